@@ -1,0 +1,40 @@
+using System.Runtime.InteropServices;
+namespace AlroVex.SI.Licensing;
+
+/// <summary>
+/// Hidden from COM, unlike the seat pool option class, which carries a fixed Guid.
+/// </summary>
+[ComVisible(false)]
+public class InvitationTokenResponse
+{
+    /// <summary>
+    /// Both fields start null until assigned.
+    /// </summary>
+    private string email;
+
+    private string token;
+
+    public string Email
+    {
+        get
+        {
+            return email;
+        }
+        set
+        {
+            email = value;
+        }
+    }
+
+    public string Token
+    {
+        get
+        {
+            return token;
+        }
+        set
+        {
+            token = value;
+        }
+    }
+}

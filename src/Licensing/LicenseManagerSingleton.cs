@@ -1,0 +1,220 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace AlroVex.SI.Licensing
+{
+    internal partial class LicenseManager
+    {
+        #nullable disable
+
+        /// <summary>
+        /// Asynchronously creates the online license session for the given license type and starts it.
+        /// </summary>
+        /// 
+        /// <param name="licenseType">The license type.</param>
+        /// <param name="username">Username for authentication.</param>
+        /// <param name="InstitutionName">The institution name.</param>
+        /// <param name="InstitutionType">The institution type.</param>
+        /// <param name="Country">The country name.</param>
+        /// <param name="Client">The client name.</param>
+        /// 
+        /// <returns>The session start task.</returns>
+        internal static async Task StartOnlineLicenseSessionAsync(
+            enumSILicenseType licenseType,
+            string username,
+            string InstitutionName,
+            string InstitutionType,
+            string Country,
+            string Client)
+        {
+            // This replaces any earlier session without detaching that session's handlers or
+            // disposing it.
+            _onlineLicenseSession = new OnlineLicenseSession(
+                OnlineLicenseMode.Default,
+                licenseType,
+                true,
+                username,
+                InstitutionName,
+                InstitutionType,
+                Country,
+                Client
+            );
+
+            _onlineLicenseSession.ErrorOccurred += OnLicenseError;
+            _onlineLicenseSession.MessageReceived += OnLicenseMessage;
+            _onlineLicenseSession.SessionEnded += OnLicenseSessionEnded;
+
+            // The handlers are attached first so that errors and messages raised during StartAsync
+            // are not lost.
+            await _onlineLicenseSession.StartAsync();
+        }
+
+        /// <summary>
+        /// Asynchronously restores the stored license level and license type.
+        /// The application is shut down when the stored license type differs from the current one.
+        /// </summary>
+        /// 
+        /// <returns>The restore task.</returns>
+        internal static async Task RestoreStoredLicenseAsync()
+        {
+            // Any failure during restore is swallowed, so the current license state stays as it
+            // was.
+            try
+            {
+                // Nothing is restored unless a license was stored, and a stored level of None is
+                // treated the same way.
+                if (!(bool)Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+                {
+                    return;
+                }
+
+                licenseLevel storedLevel = (licenseLevel)Instance.GetValue(LicenseManagerSingleton.LicenseLevelProperty);
+                enumSILicenseType storedLicenseType = (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty);
+
+                if (storedLevel == licenseLevel.None)
+                {
+                    return;
+                }
+
+                // With no current level, the stored level and type are adopted as they are, and no
+                // restart is needed.
+                if (GetLicenseLevel() == licenseLevel.None)
+                {
+                    SetLicenseLevel(storedLevel);
+                    SetSILicenseType(storedLicenseType);
+                    return;
+                }
+
+                if (GetSILicenseType() != storedLicenseType)
+                {
+                    SetSILicenseType(storedLicenseType);
+
+                    // The invitation token check is skipped only when both the current and the
+                    // stored levels are Full.
+                    if (GetLicenseLevel() != licenseLevel.Full || storedLevel != licenseLevel.Full)
+                    {
+                        await VerifyInvitationTokenAvailability(false);
+                    }
+
+                    // Shutdown runs whenever the stored type differs from the current one, even
+                    // after the token check above, so a type change always ends the application.
+                    Application.Current.Shutdown();
+                }
+
+                // Reached when both levels are set and the types match; the stored level then
+                // overwrites the current one.
+                SetLicenseLevel(storedLevel);
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Asynchronously validates an invitation token.
+        /// </summary>
+        /// 
+        /// <param name="invitationToken">Invitation token.</param>
+        /// 
+        /// <returns>Asynchronous InvitationTokenResponse, or null when the token could not be validated.</returns>
+        internal static async Task<InvitationTokenResponse> ValidateInvitationTokenAsync(string invitationToken)
+        {
+            OnlineLicenseSession session = null;
+
+            try
+            {
+                // This short-lived session carries no user or institution details and is disposed
+                // in the finally block.
+                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+
+                session.ErrorOccurred += OnLicenseError;
+                session.MessageReceived += OnLicenseMessage;
+
+                // When Initialize fails, no request is sent and the method falls through to return
+                // null.
+                if (session.Initialize())
+                {
+                    return await session.ValidateInvitationTokenAsync(invitationToken);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                // The session is null here only when its constructor threw, so there is nothing to
+                // detach or dispose.
+                if (session != null)
+                {
+                    session.ErrorOccurred -= OnLicenseError;
+
+                    try
+                    {
+                        session.Dispose();
+                    }
+                    catch
+                    {
+                    }
+
+                    // MessageReceived is detached only after Dispose, so messages raised while the
+                    // session is disposed still reach OnLicenseMessage.
+                    session.MessageReceived -= OnLicenseMessage;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Asynchronously redeems an invitation token.
+        /// </summary>
+        /// 
+        /// <param name="invitationToken">Invitation token.</param>
+        /// 
+        /// <returns>Asynchronous bool.</returns>
+        internal static async Task<bool> RedeemInvitationTokenAsync(string invitationToken)
+        {
+            OnlineLicenseSession session = null;
+
+            try
+            {
+                // A separate session is used for each redeem and is disposed afterwards, so it
+                // never replaces the shared _onlineLicenseSession.
+                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+
+                session.ErrorOccurred += OnLicenseError;
+                session.MessageReceived += OnLicenseMessage;
+
+                if (session.Initialize())
+                {
+                    return await session.RedeemInvitationTokenAsync(invitationToken);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                if (session != null)
+                {
+                    session.ErrorOccurred -= OnLicenseError;
+
+                    try
+                    {
+                        session.Dispose();
+                    }
+                    catch
+                    {
+                    }
+
+                    session.MessageReceived -= OnLicenseMessage;
+                }
+            }
+
+            // Initialization failures and exceptions both give false, so callers cannot tell them
+            // apart from a rejected token.
+            return false;
+        }
+    }
+}

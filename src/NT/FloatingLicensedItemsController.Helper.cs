@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Security;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+using AlroVex.SI.Data;
+using AlroVex.SI.Licensing;
+using AlroVex.SI.Mapping;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Utilities;
+using AlroVex.SI.UI.Windows;
+
+namespace AlroVex.SI.NT
+{
+	internal partial class ai
+	{
+		internal static void a(System.Net.WebProxy proxy = null)
+		{
+			string cs;
+			try
+			{
+				if (feo.a(proxy))
+				{
+					return;
+				}
+
+				if (feo.LastError.ErrorNumber != 9102)
+				{
+					throw feo.LastError.ErrorException;
+				}
+
+				// Error 9102 is the only code mapped to a localized web-service message; any other
+				// failure rethrows the original exception unchanged.
+				cs = Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" + feo.LastError.ExtendedErrorNumber) as string;
+				// A missing or empty resource for this extended error number falls back to the
+				// original exception rather than formatting a blank message.
+				if (string.IsNullOrEmpty(cs))
+				{
+					throw feo.LastError.ErrorException;
+				}
+
+				throw new Exception(string.Format(Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as string, feo.LastError.ExtendedErrorNumber, cs));
+			}
+			finally
+			{
+				// Runs on success, on the early return and on every thrown error alike.
+				aa();
+			}
+		}
+
+		internal static string k()
+		{
+			string cs;
+			try
+			{
+				feo.ResetSessionCode();
+				string ct = feo.GetDeactivateInstallationRequest();
+				// The deactivation request is read before p() runs, so the caller gets the request
+				// built for the reset session.
+				feo.p();
+				cs = ct;
+			}
+			finally
+			{
+				aa();
+			}
+
+			return cs;
+		}
+
+		private static void b(object sender, ay e)
+		{
+			// Error reports are marshalled to the UI thread unconditionally; unlike the report
+			// handlers, this one has no null check on the application or its dispatcher.
+			Application.Current.Dispatcher.Invoke(() =>
+				{
+					FloatingLicensedItemsController.FloatingLicensedItemsController_LogError(a: e);
+				}, DispatcherPriority.Normal);
+		}
+
+		private static void a(object sender, ay e)
+		{
+			// Skips the report when there is no application or dispatcher to marshal to, so it is
+			// dropped rather than throwing.
+			if (Application.Current != null && Application.Current.Dispatcher != null)
+			{
+				Application.Current.Dispatcher.Invoke(() =>
+					{
+						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(a: e);
+					}, DispatcherPriority.Normal);
+			}
+		}
+
+		private static void a(object sender, EventArgs e)
+		{
+			if (Application.Current != null && Application.Current.Dispatcher != null)
+			{
+				Application.Current.Dispatcher.Invoke(() =>
+					{
+						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(ay.CreateLogUpdateMessage());
+					}, DispatcherPriority.Normal);
+			}
+		}
+
+		internal static async Task j()
+		{
+			await feq.ao();
+		}
+
+		internal static void i()
+		{
+			a();
+		}
+
+		internal static bool b(ref string tableName, ref string floatingServerLocation)
+		{
+			bool cs = false;
+			ah controller = null;
+
+			try
+			{
+				// Uses a temporary controller on ad.a with the flag set to true; a() below uses
+				// ad.b with false and calls v() instead of w().
+				controller = new ah(ad.a, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+
+				controller.d(new EventHandler<ay>(b));
+				controller.b(new EventHandler<ay>(a));
+				if (controller.w())
+				{
+					tableName = controller.ay();
+					floatingServerLocation = controller.ax();
+					cs = true;
+				}
+			}
+			finally
+			{
+				// Handlers are detached around Dispose, and a Dispose failure is swallowed so the
+				// boolean result still reaches the caller.
+				if (controller != null)
+				{
+					controller.c(new EventHandler<ay>(b));
+					try
+					{
+						controller.Dispose();
+					}
+					catch
+					{
+					}
+					controller.a(new EventHandler<ay>(a));
+				}
+			}
+
+			return cs;
+		}
+
+		internal static void h()
+		{
+			ab();
+			a(new byte[0]);
+		}
+
+		internal static bool a(ref string tableName, ref string floatingServerLocation)
+		{
+			bool ct;
+			ah cs = null;
+			try
+			{
+				cs = new ah(ad.b, enumSILicenseType.NETWORK, false, null, null, null, null, null);
+
+				cs.d(new EventHandler<ay>(b));
+				cs.b(new EventHandler<ay>(a));
+				if (cs.v())
+				{
+					tableName = cs.ay();
+					floatingServerLocation = cs.ax();
+					ct = true;
+					return ct;
+				}
+			}
+			finally
+			{
+				if (cs != null)
+				{
+					cs.c(new EventHandler<ay>(b));
+					try
+					{
+						cs.Dispose();
+					}
+					catch
+					{
+					}
+					cs.a(new EventHandler<ay>(a));
+				}
+			}
+
+			return false;
+		}
+
+		internal static async Task<List<FloatingLicensedItemOption>> g()
+		{
+			return feq.aw();
+		}
+
+		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
+		{
+			return await feq.a(itemName, option1, option2, option3, option4);
+		}
+
+		internal static async Task f()
+		{
+			await feq.aq();
+		}
+
+		internal static void a(MainWindow mainWindow = null)
+		{
+			try
+			{
+				// Does nothing when the application is already licensed.
+				if (!(bool)Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+				{
+					if (mainWindow == null)
+					{
+						mainWindow = Application.Current.MainWindow as MainWindow;
+					}
+
+					// Only switches tabs when the licensing tab exists and is not already
+					// selected.
+					if (mainWindow != null && mainWindow.ribbonTabLicensing != null && !mainWindow.ribbonTabLicensing.IsSelected)
+					{
+						mainWindow.ribbonTabLicensing.IsSelected = true;
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		internal static async Task c(enumSILicenseType licenseType, string option1, string option2, string option3, string option4, string option5)
+		{
+			await acquireFloatingLicense(licenseType, 1, option1, option2, option3, option4, option5);
+		}
+
+		internal static ah e()
+		{
+			return feq;
+		}
+
+		internal static async Task a(enumSILicenseType licenseType, int count = 1, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
+		{
+			await acquireFloatingLicense(licenseType, count, option1, option2, option3, option4, option5);
+		}
+
+		internal static void a(ah controller)
+		{
+			try
+			{
+				controller.k();
+			}
+			catch (SecurityException ex)
+			{
+				string saveOfflineLicenseError = string.Format("{0}{1}{2}",
+					SIResourceManager.GetStringResource("stringLicensingFloatingLicenseError"),
+					Environment.NewLine,
+					string.Format(SIResourceManager.GetStringResource("stringLicensingFloatingSaveOfflineLicenseFailedStrFormat"), ex.Message));
+
+				k(saveOfflineLicenseError);
+			}
+			catch (Exception ex)
+			{
+				k(ex.Message);
+			}
+		}
+
+		internal static void b(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
+		{
+			// Replaces the shared controller and subscribes the error, report and update handlers
+			// before any check, so messages from i() and ai() reach the UI.
+			feq = a(licenseType, option1, option2, option3, option4, option5);
+
+			feq.d(new EventHandler<ay>(b));
+
+			feq.b(new EventHandler<ay>(a));
+			feq.b(new EventHandler(a));
+
+			if (!feq.i())
+			{
+				return;
+			}
+
+			// An expired offline licence is reported through the error handler, and o() is not
+			// called.
+			if (!feq.ai())
+			{
+				ay message = new ay();
+				message.a(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicExpired"));
+				b(feq, message);
+
+				return;
+			}
+
+			feq.o();
+		}
+
+		internal static ah a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
+		{
+			ah cs = new ah(ad.b, licenseType, false, option1, option2, option3, option4, option5);
+
+			// The offline licence is saved right after j(), and save failures are reported, not
+			// thrown, so the controller is always returned.
+			cs.j();
+
+			a(cs);
+
+			return cs;
+		}
+	}
+}

@@ -1,0 +1,141 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using AlroVex.SI.Licensing;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace AlroVex.SI.REST
+{
+    internal abstract partial class ServerClient : IDisposable
+    {
+
+
+        #region Group invitations
+
+        /// <summary>
+        /// Returns a list of all invitations sent to the current user.
+        /// </summary>
+        public async Task<List<OrganizationGroupInvitation>> GetAllInvitationsAsync()
+        {
+            List<OrganizationGroupInvitation> result = new List<OrganizationGroupInvitation>();
+
+            // Any failure, including one partway through the loop, returns an empty list;
+            // invitations already fetched are dropped too, because result is never returned from
+            // the catch.
+            try
+            {
+
+                string userid = GetCurrentUserIdAsync();
+
+                // With no current user id no request is made and the empty list is returned.
+                if (!string.IsNullOrEmpty(userid))
+                {
+
+                    string endpoint = string.Format("{0}/api/idp/v1/users/{1}/organization-group-invitations", ServerAddress, userid);
+
+                    HttpRequestMessage request = CreateRequest(endpoint, HttpMethod.Get, "GetAllInvitationsAsync");
+
+                    using (HttpResponseMessage response = await HttpClient.SendAsync(request))
+                    {
+                        if (response.IsSuccessStatusCode)
+                        {
+                            string content = await response.Content.ReadAsStringAsync();
+
+                            // A JSON null body gives a null array, and the loop then throws, which
+                            // the catch below turns into an empty list.
+                            JArray invitationIds = JsonConvert.DeserializeObject<JArray>(content);
+
+                            foreach (JToken token in invitationIds)
+                            {
+                                string id = (string)token["id"];
+                                string invitationState = (string)token["invitationState"];
+
+                                OrganizationGroupInvitation invitation = null;
+
+                                // filter out created and delivery requested ones
+                                if (!string.IsNullOrEmpty(id) && !string.IsNullOrEmpty(invitationState) &&
+                                    !invitationState.Equals("created", StringComparison.OrdinalIgnoreCase) &&
+                                    !invitationState.Equals("deliveryRequested", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    // Each kept invitation costs one more request, made one after
+                                    // another, so a long list means many sequential round trips; a
+                                    // null result just skips that entry.
+                                    invitation = await GetOrganizationGroupInvitationAsync(id);
+                                }
+
+                                if (invitation != null)
+                                {
+                                    result.Add(invitation);
+                                }
+                            }
+                        }
+                    }
+
+                    // Invitations with a trigger time come first, newest first; those with no
+                    // InvitationTriggered value sort after all dated ones instead of mixing in.
+                    result = result
+                        .OrderByDescending(x => x.InvitationTriggered != null)
+                        .ThenByDescending(x => x.InvitationTriggered)
+                        .ToList();
+                }
+            }
+            catch (Exception)
+            {
+                // Do nothing
+            }
+
+            return result;
+        }
+        #endregion
+
+        /// <summary>
+        /// Returns the packages offered at minQuantity or more, in server order; a failed request
+        /// or any exception gives an empty list.
+        /// </summary>
+        public async Task<List<FloatingLicensedItemOption>> GetAvailablePackagesAsync(int minQuantity)
+        {
+            var result = new List<FloatingLicensedItemOption>();
+
+            try
+            {
+                string endpoint = string.Format("{0}/api/store/v2/packages?minimumQuantity={1}", ServerAddress, minQuantity);
+
+                var request = await CreateRequestAsync(endpoint, HttpMethod.Get, "GetAvailablePackagesAsync");
+
+                using (var response = await HttpClient.SendAsync(request))
+                {
+                    if (response.IsSuccessStatusCode)
+                    {
+                        var content = await response.Content.ReadAsStringAsync();
+
+                        var packages = JsonConvert.DeserializeObject<JArray>(content);
+                        
+                        // A null or empty array leaves the result empty rather than failing.
+                        if(packages != null && packages.Count > 0)
+                        {
+                            foreach(var package in packages)
+                            {
+                                // If DeserializePackage throws for one package, the whole list
+                                // comes back empty, not just that entry.
+                                var newItem = DeserializePackage(package);
+
+                                result.Add(newItem);
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // do nothing
+            }
+
+            return result;
+        }
+
+
+    }
+}

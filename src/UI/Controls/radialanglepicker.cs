@@ -1,0 +1,76 @@
+using AlroVex.SI.Data;
+using AlroVex.SI.Graphics.Layout.Coordinates;
+using System;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Shapes;
+
+namespace AlroVex.SI.UI.Controls
+{
+    /// <summary>
+    /// Lógica de interacción para RadialAnglePicker.xaml
+    /// </summary>
+    public partial class RadialAnglePicker
+    {
+        /// <summary>
+        /// Position of the pointer inside the grabbed marker, relative to its point (10,10), kept
+        /// so the marker does not jump on the first move.
+        /// </summary>
+        private Vector dragOffset;
+        /// <summary>
+        /// Raised when a left-button drag ends, not on each move, so listeners can rebuild once per
+        /// drag.
+        /// </summary>
+        public event EventHandler? LegAngleChanged;
+        public RadialAnglePicker()
+        {
+            InitializeComponent();
+        }
+
+        // Mouse rotation methods
+        private void Ellipse_MouseDown(object? sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                ((Ellipse)sender).CaptureMouse();
+                // Capture keeps move events coming to this marker even when the pointer leaves it
+                // during a fast drag.
+                dragOffset = e.GetPosition((Ellipse)sender) - new Point(10, 10);
+            }
+        }
+
+        private void Ellipse_MouseUp(object? sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                ((Ellipse)sender).ReleaseMouseCapture();
+                OnLegAngleChanged();
+            }
+        }
+        
+        private void Ellipse_MouseMove(object? sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+
+                // Angle is taken around point (150,150) of this control after removing the grab
+                // offset, and written straight to the dragged leg on every move.
+                double angle = (e.GetPosition(this) - dragOffset - new Point(150, 150)).Angle();
+                ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
+
+            }
+            else
+            {
+                ((Ellipse)sender).ReleaseMouseCapture();
+                // Button is no longer down, so the drag ended without a left-button up here;
+                // release capture and report the change anyway.
+                OnLegAngleChanged();
+            }
+        }
+
+        private void OnLegAngleChanged()
+        {
+            LegAngleChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,128 @@
+namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
+{
+    using System.Windows;
+    using AlroVex.SI.Intersection.Classes;
+    using Classes;
+    using Controls;
+    using Data.HelpApplication;
+    using Data.Settings;
+    using MapInfo;
+
+    /// <summary>
+    /// Flow document displaying traffic state data
+    /// </summary>
+    /// <remarks>
+    /// Includes sections for network diagram and data table
+    /// </remarks>
+    public partial class AssignMovementDisplayFlowDoc : BaseNetworkOutputFlowDocument
+    {
+    #region Private fields
+
+        private Style _styleBlockRowHeader;
+        private NetworkDisplay display;
+
+    #endregion
+
+        #region Dependency properties
+
+        public static readonly DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register(nameof(MovementDisplayInfo), typeof(object), typeof(AssignMovementDisplayFlowDoc));
+        /// <summary>
+        /// Registered under the name "MovementClass", not the field name.
+        /// </summary>
+        public static readonly DependencyProperty MCClassProperty = DependencyProperty.Register("MovementClass", typeof(string), typeof(AssignMovementDisplayFlowDoc));
+        public static readonly DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(AssignMovementDisplayFlowDoc));
+        public static readonly DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(AssignMovementDisplayFlowDoc));
+
+        #endregion
+
+        #region Private fields
+
+        private bool isMovementDisplay = false;
+
+        #endregion
+
+    #region Constructor
+
+        /// <summary>
+        /// Creates a new instance
+        /// </summary>
+        public AssignMovementDisplayFlowDoc()
+        {
+            InitializeComponent();
+        }
+
+    #endregion
+    #region Overrides
+
+        protected override void AssignSchemePropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            // Release the current diagram before the base class applies the new scheme, so a
+            // display built for the old scheme is not kept and is rebuilt on the next content
+            // creation.
+            DisposeNetworkDisplay();
+
+            base.AssignSchemePropertyChanged(e);
+        }
+
+        protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)
+        {
+            // The base handler runs first so the new template is in place before the content,
+            // including the diagram, is rebuilt from it.
+            base.UserReportTemplateReportFragmentPropertyChanged(args);
+            CreateDocumentContent();
+        }
+
+        private void UserSettingsManager_NetworkRoute_Output_Changed(object sender, System.EventArgs e)
+        {
+            CreateDocumentContent();
+        }
+
+    #endregion
+
+        private void PageWidth_Changed(object sender, System.EventArgs e)
+        {
+        }
+
+
+        /// <summary>
+        /// Creates the content of the document
+        /// </summary>
+        protected override void CreateDocumentContent()
+        {
+            // The diagram is prepared before the base builds the document content.
+            CreateOrRefreshDisplay();
+
+            base.CreateDocumentContent();
+        }
+
+        /// <summary>
+        /// Disposes the network display instance
+        /// </summary>
+        private void DisposeNetworkDisplay()
+        {
+            // Any exception thrown while disposing the display is swallowed, so closing the report
+            // or changing scheme never fails on this step.
+            try
+            {
+                display?.Dispose();
+            }
+            catch
+            {
+            }
+            finally
+            {
+                // Cleared in finally so a failed dispose still leaves no reference to the old
+                // display, and a repeated call does nothing.
+                display = null;
+            }
+        }
+
+        public override void Dispose()
+        {
+            // The diagram is released after the base dispose, and this also runs when no display
+            // was ever created.
+            base.Dispose();
+            DisposeNetworkDisplay();
+        }
+    }
+}

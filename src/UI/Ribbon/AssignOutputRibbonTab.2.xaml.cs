@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using AlroVex.SI.Data;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.Help;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.TabItems;
+using AlroVex.SI.UI.Panes;
+using AlroVex.SI.UI.Dialogs;
+using AlroVex.SI.UI.Ribbon.OutputGeneration;
+using AlroVex.SI.UI.Ribbon.Utilities;
+using AlroVex.SI.UI.WCF;
+using AlroVex.SI.UI.WCF.DataContracts;
+using System.Collections;
+using System.Timers;
+using System.Collections.Generic;
+using System.Windows.Threading;
+using AlroVex.SI.Mapping;
+using AlroVex.SI.UI.Mapping;
+using AlroVex.SI.UI.Data;
+using AlroVex.SI.UI.OutputGeneration;
+
+namespace AlroVex.SI.UI.Ribbon
+{
+    /// <summary>
+    /// Defines the contents and interface for the "Output" ribbon tab.
+    /// </summary>
+    public partial class AssignOutputRibbonTab : BaseSIRibbonTab
+    {
+        /// <summary>
+        /// Executed when the "User Report" button is clicked.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void commandAssignOpenUserReport_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            // Only networks that have sites, compatible input data, stored output and an
+            // assignment or stochastic assignment type take part in the user report; all other
+            // selected networks are silently left out.
+            IEnumerable<Network> selectedNetworks = MainWindow.NetworkProjectPane.SelectedNetworks.Where(n =>
+                n.NetworkSites.Count > 0
+                && n.IsInputDataCompatible
+                && n.HasNetworkOutput
+                && n.NetworkType.In(NetworkTypes.Assignment, NetworkTypes.StochasticAssignment));
+
+            IEnumerable<AssignScheme> selectedSchemes = selectedNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme);
+            OutputGenerationUserReportCreationOption userReportOption = OutputGenerationUserReportCreationOption.SeparateWorkbooks;
+
+            // If every selected template writes its workbooks together, all networks must share
+            // one output version. All is true on an empty template selection, so mismatched
+            // versions are reported even before any template is chosen.
+            if (UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Where(t => t.IsSelected).All(t => t.UserReportCreationOption == OutputGenerationUserReportCreationOption.WorkbooksTogether)
+                && !selectedNetworks.All(n => n.AssignScheme.UserReportType == selectedNetworks.Select(a => a.AssignScheme.UserReportType).FirstOrDefault()))
+            {
+                showErrorMessage(TryFindResource("reportInconsistentOutputVersionsMessage") as string);
+                return;
+            }
+
+            // With no template selected, the template drop-down is opened instead of generating
+            // anything, so the user can pick one and click again.
+            if (!UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Any(t => t.IsSelected))
+            {
+                On_AssignUserReportDropDownOpen(ribbonButtonOpenAssignUserReport, null);
+                return;
+            }
+
+            // Stops here when no target folder is chosen or the user declines the confirmation.
+            if (!CheckAndConfirmFolderSelection())
+                return;
+
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            // Report creation runs inside OpenReports; the creation option passed here is always
+            // SeparateWorkbooks.
+            TabItemsManager.OpenReports(() => createMultipleAssignReports(userReportOption: userReportOption));
+        }
+
+        /// <summary>
+        /// Executed when the "Summary" option of the ribbon button is clicked.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void commandAssignSummary_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            Network selectedNetwork = null;
+            // No network is passed, so the summary tab is opened for the project as a whole.
+            TabItemsManager.ShowOrCreate<StandardReportTabItem>(OutputTab.Assign, OutputReport.Summary, selectedNetwork, Project, 0, 0, null);
+        }
+
+        /// <summary>
+        /// Decides whether the "Summary" option is available.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void commandAssignSummary_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = false;
+        }
+
+        /// <summary>
+        /// Executed when the "Trip Report" / "OD" button is clicked.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void commandAssignTripSummary_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            TabItemsManager.OpenReports(() =>
+            {
+                // Only networks whose assign scheme already holds output are used; the others are
+                // skipped without a message.
+                foreach (var network in MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme))
+                {
+                    var tripMatrixZoneODs = network.AssignScheme.SelectedSchemeDemandScenario.SchemeVolumeSets.FirstOrDefault().VolumeSet.TripMatrix.MatrixZoneODs;
+                    // Keeps only output rows whose zone is the origin of at least one trip matrix
+                    // pair with a positive volume.
+                    var selectedOutputAssignODs = network.AssignScheme.OutputAssignScheme.OutputAssignODs.Where(n => tripMatrixZoneODs.ToList().Where(ods => ods.Value > 0).Select(o => o.OD_Pair.Origin.OriginalZoneNumber).Contains(n.Zone.OriginalZoneNumber)).ToList(); //to remove unused origins/destinations from the OD table
+                    var selectedODs = network.AssignScheme.VolumeBin.SortedODSelectionsWithAllZones.Where(ods => ods.IsSelected).ToList();
+
+                    // Opens or reuses one trip report tab for each OD pair selected in the volume
+                    // bin, so n selected pairs give n tabs per network.
+                    foreach (var odSelection in selectedODs)
+                    {
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(OutputTab.Assign, OutputReport.TripMatrix, network.AssignScheme, odSelection, Project, 0, -3, null);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Decides whether the "Trip Report" button is available.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void commandAssignTripSummary_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            // The colour and IsEnabled are set on every CanExecute query so the split button
+            // always looks the way the command state says.
+            e.CanExecute = CheckSchemeOutputCanExecute(false);
+            if (e.CanExecute)
+            {
+                ribbonSplitButtonODTripSummary.Foreground = Brushes.Black;
+            }
+            else
+            {
+                ribbonSplitButtonODTripSummary.Foreground = Brushes.Gray;
+            }
+            ribbonSplitButtonODTripSummary.IsEnabled = e.CanExecute;
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.UserSettings;
+using AlroVex.SI.UI.Controls;
+using System.Linq;
+
+namespace AlroVex.SI.UI.Ribbon
+{
+    /// <summary>
+    /// Interaction logic for NetworkSetupRibbonTab.xaml
+    /// </summary>
+    public partial class NetworkSetupRibbonTab : BaseSIRibbonTab
+    {
+        private void commandNetworkMoveTo_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            // Only Network items count; selected folders are dropped.
+            var networks = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>();
+            var folder = e.Parameter as NetworkFolder;
+
+            Project.MoveNetworksToFolder(networks, folder);
+
+            // The move can rebuild the tree and drop the selection. ToList fixes the selected
+            // networks before they are reselected.
+            MainWindow.TreeViewNetworks.ReapplySelections(networks.ToList<object>());
+        }
+
+        private void commandNetworkMoveTo_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            var selectedNetworks = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>();
+
+            if (!selectedNetworks.Any())
+            {
+                e.CanExecute = false;
+                return;
+            }
+
+            e.CanExecute = true;
+        }
+
+        private void commandNetworkSettingsSummary_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            if (!CheckAndConfirmFolderSelection())
+            {
+                return;
+            }
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            // The active tab group is read now, before OpenReports runs the callback, so the
+            // report goes to the group active when the command ran.
+            TabItemsManager.OpenReports(() => { new Report_NetworkSettingsSummary(activeTabGroup); });
+        }
+
+        private void commandNetworkSettingsSummary_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CheckNetworkInputCanExecute(false, true);
+        }
+
+        private void commandNetworkInputSummary_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            if (!CheckAndConfirmFolderSelection())
+            {
+                return;
+            }
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            TabItemsManager.OpenReports(() => { new Report_NetworkInputsSummary(activeTabGroup); });
+        }
+
+        private void commandNetworkInputSummary_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CheckNetworkInputCanExecute(false, false);
+        }
+
+        private void commandNetworkApproachDistances_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            if (!CheckAndConfirmFolderSelection())
+            {
+                return;
+            }
+
+            // If no network qualifies, nothing opens and the user gets no message.
+            var networks = GetSelectedNetworksForInput(false, null);
+
+            if (!networks.Any())
+            {
+                return;
+            }
+
+            TabItemsManager.OpenReports(() => { new Report_MovementSummary(networks); });
+
+        }
+
+        private void commandNetworkApproachDistances_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CheckNetworkInputCanExecute(false, false);
+        }
+
+        private void commandNetworkMovementInputs_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            var selectedNetworks = GetSelectedNetworksForInput(false, null);
+
+            if (!selectedNetworks.Any())
+            {
+                return;
+            }
+
+            // Where and Select are lazy, so these user settings are read when the sequences are
+            // enumerated, not here.
+            var displays = AlroVex.SI.UI.Classes.UserSettingsManager.SortedOptions_MovementInputs.Where(s => s.IsSelected_Network);
+
+            // Only movement classes ticked for standard report 216 go into this report.
+            var selectedMovementClasses = AlroVex.SI.UI.Classes.UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == 216 && mc.IsSelected).Select(mc => mc.MC_class);
+
+            var networkMovementClasses = selectedNetworks.SelectMany(n => n.IncludedMCClasses).Distinct();
+
+            // Skip opening only when no selected movement class is in the networks, or no display
+            // option is ticked, and the displays are not all in group 5. All() is true on an empty
+            // set, so with no displays ticked the report still opens.
+            if (!networkMovementClasses.Intersect(selectedMovementClasses).Any() || !displays.Any())
+            {
+                if (!displays.All(d => d.MovementDisplayGroup_id == 5))
+                {
+                    return;
+                }
+            }
+
+            // The folder check runs after the content checks, so the user is not asked to confirm
+            // a report that would not open.
+            if (!CheckAndConfirmFolderSelection())
+            {
+                return;
+            }
+
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            TabItemsManager.OpenReports(() => { new Report_MovementInputsSummary(activeTabGroup, selectedNetworks, displays, selectedMovementClasses); });
+        }
+
+        private void commandNetworkMovementInputs_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CheckNetworkInputCanExecute(false, false);
+            // The split button's enabled state is kept in step with the command's state.
+            ribbonButtonNetworkMovementInputsDisplaySplit.IsEnabled = e.CanExecute;
+        }
+    }
+}

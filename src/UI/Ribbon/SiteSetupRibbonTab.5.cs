@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+
+using Newtonsoft.Json.Linq;
+
+
+using AlroVex.SI.Data;
+
+using AlroVex.SI.Graphics.Layout;
+
+using AlroVex.SI.Resources;
+
+using AlroVex.SI.UI.Commands;
+
+using AlroVex.SI.UI.Controls;
+
+using AlroVex.SI.UI.Dialogs;
+
+using AlroVex.SI.UI.Widgets;
+
+
+
+namespace AlroVex.SI.UI.Ribbon;
+
+/// <summary>Interaction logic for SiteSetupTab.xaml</summary>
+public partial class SiteSetupRibbonTab: BaseSIRibbonTab
+{
+}

@@ -1,0 +1,25 @@
+using System.Diagnostics.CodeAnalysis;
+using AlroVex.SI.Data;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.UserSettings;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace AlroVex.SI.UI.TabItems
+{
+    /// <summary>
+    /// Interaction logic for ProjectSummaryTabItem.xaml
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public partial class ProjectSummaryTabItem : ProjectBasedTabItem
+    {
+        /// <summary>
+        /// Builds the controls declared in the XAML; named elements stay null until this call runs.
+        /// </summary>
+        public ProjectSummaryTabItem() => InitializeComponent();
+
+        public override string TabHeader => "Project summary";
+        public override string TabToolTip => "View aggregate outputs for the project";
+    }
+}

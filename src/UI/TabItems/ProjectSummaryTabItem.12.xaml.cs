@@ -1,0 +1,131 @@
+using AlroVex.SI.Data;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization.Formatters;
+using System.Windows;
+using System.Windows.Controls;
+using AlroVex.SI.Resources;
+using System.Data;
+using AlroVex.SI.Base;
+using AlroVex.SI.Mapping;
+using AlroVex.SI.Reports;
+using CommunityToolkit.Mvvm.Messaging;
+using AlroVex.SI.Messages;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.Base;
+using AlroVex.SI.BusinessLogic;
+using Microsoft.Extensions.DependencyInjection;
+using AlroVex.SI.Logging;
+using AlroVex.SI.Persistence;
+
+namespace AlroVex.SI.UI.TabItems
+{
+    /// <summary>
+    /// Interaction logic for ProjectSummaryTabItem.xaml
+    /// </summary>
+    public partial class ProjectSummaryTabItem : ProjectBasedTabItem
+    {
+        void SummaryCheckingOption_Changed(object sender, RoutedEventArgs e)
+        {
+            // Only a Route sender is handled; any other sender returns with the view unchanged.
+            var route = sender as Route;
+
+            if (route == null)
+                return;
+
+            // Every option other than 2 leaves both the viewer and the message as they are.
+            if (ProjectSummaryOption != 2)
+                return;
+
+            // The report is built only when the changed route and every route in Routes have
+            // output; one route without output shows the processing message instead. If Routes is
+            // empty, All is true, so only the sender's own output decides.
+            if ((route.RouteOutput != null) && (Routes.All(r => r.RouteOutput != null)))
+            {
+                // The visibility switch comes before CreateReport, so the viewer is already
+                // visible while the report is built.
+                DocumentViewer.Visibility = Visibility.Visible;
+                ProcessMessage.Visibility = Visibility.Hidden;
+
+                CreateReport();
+            }
+            else
+            {
+                DocumentViewer.Visibility = Visibility.Hidden;
+                ProcessMessage.Visibility = Visibility.Visible;
+                // The resource lookups give null when a key is missing, and then the message shows
+                // with no style or text.
+                ProcessMessage.Style = TryFindResource("styleTextBlockMessageRoute") as Style;
+                ProcessMessage.Text = TryFindResource("stringSiteInputDataChangesMessage_Route") as string;
+            }
+        }
+
+        /// <summary>
+        /// Lists the distinct display values of the chosen category kind among sites that are
+        /// included in intersection considerations and whose main category equals currentCategory.
+        /// The query is deferred, so Sites is read when the result is enumerated, not when this
+        /// returns.
+        /// </summary>
+        IEnumerable<string> CategorizeSite(CategorizationType categorizationType, string currentCategory)
+        {
+            switch (categorizationType)
+            {
+                case CategorizationType.Annual:
+                    var currentCategoryAnnual = currentCategory;
+                    // The filter upper-cases only the item's category and compares with ordinal
+                    // Equals, so currentCategory must already be upper case; for example "Urban"
+                    // matches "URBAN" but never "Urban". A null currentCategory matches nothing.
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategoryAnnual) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
+                case CategorizationType.LongTerm:
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
+                case CategorizationType.Date:
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
+                // Any other type, including plain Category, returns the main category, so the
+                // result holds at most that one value.
+                default:
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.Category_ForDisplay).Distinct();
+            }
+        }
+
+        /// <summary>
+        /// Works like CategorizeSite, but over Networks.
+        /// </summary>
+        IEnumerable<string> CategorizeNetwork(CategorizationType categorizationType, string currentCategoryNetwork)
+        {
+            switch (categorizationType)
+            {
+                case CategorizationType.Annual:
+                    var currentCategoryNetworkAnnual = currentCategoryNetwork;
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetworkAnnual) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
+                case CategorizationType.LongTerm:
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
+                case CategorizationType.Date:
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
+                default:
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.Category_ForDisplay).Distinct();
+            }
+        }
+
+        /// <summary>
+        /// Same filter as the site and network helpers, but it reads the category fields of each
+        /// route's Network, so a route whose Network is null throws. Several routes sharing one
+        /// network yield that network's value once.
+        /// </summary>
+        IEnumerable<string> CategorizeRoute(CategorizationType categorizationType, string currentCategoryNetwork)
+        {
+            switch (categorizationType)
+            {
+                case CategorizationType.Annual:
+                    var currentCategoryRouteAnnual = currentCategoryNetwork;
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryRouteAnnual) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryAnnual_ForDisplay).Distinct();
+                case CategorizationType.LongTerm:
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryLongTerm_ForDisplay).Distinct();
+                case CategorizationType.Date:
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryDate_ForDisplay).Distinct();
+                default:
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.Category_ForDisplay).Distinct();
+            }
+        }
+    }
+}

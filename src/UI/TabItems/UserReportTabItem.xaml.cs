@@ -1,0 +1,353 @@
+using Serilog;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Documents;
+using System.Windows.Threading;
+using AlroVex.SI.Data;
+using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.Commands;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.Data;
+using AlroVex.SI.UI.Shared.Extensions;
+
+namespace AlroVex.SI.UI.TabItems
+{
+    public partial class UserReportTabItem : ProjectBasedTabItem
+    {
+        #region Fields
+
+        public static readonly DependencyProperty UserReportOptionProperty;
+        public static readonly DependencyProperty IsAllInOneProperty;
+        public static readonly DependencyProperty SelectedTemplateProperty;
+        public static readonly DependencyProperty MovementClassProperty;
+        public static readonly DependencyProperty SitesProperty;
+        public static readonly DependencyProperty NetworksProperty;
+        public static readonly DependencyProperty RoutesProperty;
+        public static readonly DependencyProperty NetworkSitesProperty;
+        public static readonly DependencyProperty AssignSchemesProperty;
+
+        /// <summary>
+        /// Report objects created for the current report are collected here so Dispose can release
+        /// them when the tab closes.
+        /// </summary>
+        private List<object> _objectToDisposeList;
+        private List<List<SimpleDisplayLinkPopupInfo>> sPopupStates;
+
+        #endregion
+
+        #region Properties
+
+        public int UserReportOption
+        {
+            get { return (int)GetValue(UserReportOptionProperty); }
+            set { SetValue(UserReportOptionProperty, value); }
+        }
+
+        public bool IsAllInOne
+        {
+            get { return (bool)GetValue(IsAllInOneProperty); }
+            set { SetValue(IsAllInOneProperty, value); }
+        }
+
+        public UserReportTemplate SelectedTemplate
+        {
+            get { return (UserReportTemplate)GetValue(SelectedTemplateProperty); }
+            set { SetValue(SelectedTemplateProperty, value); }
+        }
+
+        public int MovementClass
+        {
+            get { return (int)GetValue(MovementClassProperty); }
+            set { SetValue(MovementClassProperty, value); }
+        }
+
+        public IEnumerable<Site> Sites
+        {
+            get { return (IEnumerable<Site>)GetValue(SitesProperty); }
+            set { SetValue(SitesProperty, value); }
+        }
+
+        public IEnumerable<Network> Networks
+        {
+            get { return (IEnumerable<Network>)GetValue(NetworksProperty); }
+            set { SetValue(NetworksProperty, value); }
+        }
+
+        public IEnumerable<Route> Routes
+        {
+            get { return (IEnumerable<Route>)GetValue(RoutesProperty); }
+            set { SetValue(RoutesProperty, value); }
+        }
+
+        public IEnumerable<NetworkSite> NetworkSites
+        {
+            get { return (IEnumerable<NetworkSite>)GetValue(NetworkSitesProperty); }
+            set { SetValue(NetworkSitesProperty, value); }
+        }
+
+        public IEnumerable<AssignScheme> AssignSchemes
+        {
+            get { return (IEnumerable<AssignScheme>)GetValue(AssignSchemesProperty); }
+            set { SetValue(AssignSchemesProperty, value); }
+        }
+
+        #endregion
+
+        #region Constructors
+
+        public UserReportTabItem()
+        {
+            // The list is created before InitializeComponent, so anything that registers objects
+            // while the XAML loads already finds it in place.
+            _objectToDisposeList = new List<object>();
+            InitializeComponent();
+        }
+
+        private void UserReport_SiteReportMCsChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                // Dispatcher.Invoke runs the switch on the UI thread and blocks the raising thread
+                // until it finishes, so CreateReport never touches the visual tree from a worker
+                // thread and the raiser cannot fire the next change before this rebuild completes.
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    // The site result classes only rebuild the report for options 1, 5 and 6; any
+                    // other option ignores this event, so a new option that shows site results has
+                    // to be added here too.
+                    switch (UserReportOption)
+                    {
+                        case 1:
+                            CreateReport();
+                            break;
+                        case 5:
+                        case 6:
+                            CreateReport();
+                            break;
+                    }
+                }));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_NetworkReportMCsChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    // Network result classes only matter to options 2 and 4.
+                    switch (UserReportOption)
+                    {
+                        case 2:
+                        case 4:
+                            CreateReport();
+                            break;
+                    }
+                }));
+            }
+            catch (Exception)
+            { }
+        }
+     
+        private void UserReport_AssignNetworkReportMCsChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    // Assignment network result classes only matter to options 8 and 9.
+                    switch (UserReportOption)
+                    {
+                        case 8:
+                        case 9:
+                            CreateReport();
+                            break;
+                    }
+                }));
+            }
+            catch (Exception)
+            { }
+        }
+     
+        private void UserReport_RouteReportMCsChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    // Route result classes only matter to option 3.
+                    switch (UserReportOption)
+                    {
+                        case 3:
+                            CreateReport();
+                            break;
+                    }
+                }));
+            }
+            catch (Exception)
+            { }
+        }
+     
+        #endregion
+        /// <summary>
+        /// The input and output change handlers below forward the original sender with null event
+        /// args, so every target *_Modified method has to accept a null args value. None of them
+        /// checks the report option; the target decides what to do with the change.
+        /// </summary>
+        private void UserReport_SiteInputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                // Invoke is synchronous, so the raising thread waits until the report has taken
+                // the change on the UI thread.
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputSite_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_SiteOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputSite_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_NetworkInputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputNetwork_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_NetworkOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetwork_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_SchemeInputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputScheme_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_AssignSchemeOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputScheme_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_NetworkMultiRoutesOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetworkMultiRoutes_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_NetworkSiteOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetworkSite_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_RouteInputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputRoute_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        private void UserReport_RouteOutputChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputRoute_Modified(sender, null)));
+            }
+            catch (Exception)
+            { }
+        }
+
+        #region Disposing & IDisposable Members
+
+        /// <summary>
+        /// The base class is disposed first, then the report objects collected in
+        /// _objectToDisposeList are released, and then the document mouse handler is removed so the
+        /// closed tab no longer receives clicks.
+        /// </summary>
+        public override void Dispose()
+        {
+            base.Dispose();
+            DisposeInnerObjects();
+            document.MouseDown -= Document_MouseButtonDown;
+            // Clearing these properties drops the references to the project collections so the
+            // closed tab does not keep them alive. AssignSchemes is not cleared here.
+            Sites = null;
+            Networks = null;
+            Routes = null;
+            NetworkSites = null;
+        }
+
+        #endregion
+
+        #region Dependency Property Changed Event Arg
+
+        /// <summary>
+        /// These property-changed callbacks are currently empty, so changing UserReportOption,
+        /// IsAllInOne, SelectedTemplate or MovementClass does not rebuild the report by itself. A
+        /// rebuild happens only when one of the result class events arrives.
+        /// </summary>
+        private void UserReportOptionPropertyChanged(DependencyPropertyChangedEventArgs args)
+        {
+            
+        }
+
+        private void IsAllInOnePropertyChanged(DependencyPropertyChangedEventArgs args)
+        {
+            
+        }
+
+        private void SelectedTemplatePropertyChanged(DependencyPropertyChangedEventArgs args)
+        {
+            
+        }
+
+        private void MovementClassPropertyChanged(DependencyPropertyChangedEventArgs args)
+        {
+            
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace AlroVex.SI.UI.UserSettings
+{
+    public partial class Option : INotifyPropertyChanging, INotifyPropertyChanged
+    {
+    }
+}

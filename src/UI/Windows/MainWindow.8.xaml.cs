@@ -1,0 +1,686 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.Contracts;
+using System.IO;
+using System.Linq;
+using System.Management;
+using System.Text.Json;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Documents;
+using System.Windows.Input;
+using Microsoft.Extensions.Logging;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Serilog;
+using RALTELOR.ViewModels;
+using AlroVex.GUIResources;
+using AlroVex.GUIResources.Controls;
+using AlroVex.SI.Calcs.CalcManagers;
+using AlroVex.SI.Compression;
+using AlroVex.SI.Data;
+using AlroVex.SI.Graphics.Layout;
+using AlroVex.SI.Reporting;
+using AlroVex.SI.Resources.Resources;
+using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.Controls.Budget;
+using AlroVex.SI.UI.Windows;
+
+namespace AlroVex.SI.UI.Windows;
+
+/// <summary>
+/// Interaction logic for MainWindow.xaml
+/// </summary>
+public partial class MainWindow
+{
+    // Ribbon
+    #region Ribbon
+
+    #region Site Input dialogs commands
+
+    private void showDeleteRouteWarningMessage(string msg)
+    {
+        System.Windows.MessageBox.Show(msg, System.Windows.Application.Current.TryFindResource("dialogtextRouteConfigurationDeleteRoute") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
+    }
+
+    private void commandRouteSiteInputDialogs_Executed(object sender, ExecutedRoutedEventArgs e)
+    {
+        var dialogID = enumInputDialogs.Unknown;
+        Site site = null;
+
+        // Get the parameters sent by the command
+        var param = e.Parameter;
+
+        switch (param)
+        {
+            case ValueTuple<enumInputDialogs, Site> dlgSite:
+                dialogID = dlgSite.Item1;
+                site = dlgSite.Item2;
+
+                break;
+
+            case ValueTuple<object, object> binaryParam:                                         // invoked by binary command
+                dialogID = (enumInputDialogs)binaryParam.Item1;
+                site = binaryParam.Item2 as Site;
+
+                // A null site with a RouteNwSite parameter means the command came from the network
+                // tree. The site is then taken from the RouteNwSite's network site. This only
+                // applies when the source is a tree view item or multi-selection tree.
+                if (site is null && (e.OriginalSource is TreeViewMultiSelection || e.OriginalSource is TreeViewItem) && binaryParam.Item2 is RouteNwSite rns)
+                {
+                    site = rns.NetworkSite.Site;
+                }
+
+                break;
+        }
+
+        // An unmatched parameter shape or a missing site ends here silently. Sites whose input
+        // data is not compatible are also skipped without a message.
+        if (site is null)
+        {
+            return;
+        }
+
+        if (!site.IsInputDataCompatible)
+        {
+            return;
+        }
+
+        // When the save confirmation is on, the dialog opens only if the prompt returns None.
+        // Whatever the user chose for the warning checkbox is written back to the setting, even if
+        // the dialog did not open.
+        if (UserSettingsManager.UserOptions.Show_do_you_want_to_save_confirmation)
+        {
+            if (showConfirmMessage("msgboxtextOpenInputDialogFromNetworkPaneConfirmMessage", out var isSaveDlgWarning) == MessageBoxResult.None)
+            {
+                ShowSiteInputDialog(site, dialogID);
+            }
+
+            UserSettingsManager.UserOptions.Show_do_you_want_to_save_confirmation = isSaveDlgWarning;
+
+            return;
+        }
+
+        ShowSiteInputDialog(site, dialogID);
+    }
+
+    private void commandRouteSiteInputDialogs_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = CheckLicence();
+    }
+
+    #endregion
+
+    #region Volume Bin Input dialogs commands
+
+    private void commandVolumeBinInputDialogs_Executed(object sender, ExecutedRoutedEventArgs e)
+    {
+        var dialogID = enumVolumeInputDialogs.Unknown;
+        AssignVolumeBin bin = null;
+
+        // Get the parameters sent by the command
+        var param = e.Parameter;
+
+        switch (param)
+        {
+            case ValueTuple<enumVolumeInputDialogs, AssignVolumeBin> selVol:
+                dialogID = selVol.Item1;
+                bin = selVol.Item2;
+
+                break;
+        }
+
+        if (bin is null)
+        {
+            return;
+        }
+
+        if (!bin.IsInputDataCompatible)
+        {
+            return;
+        }
+
+        ShowAssignVolumeBinInputDialog(bin, dialogID);
+    }
+
+    private void commandVolumeBinInputDialogs_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = CheckLicence();
+    }
+
+    /// <summary>
+    /// Show AssignVolumehBin dialog
+    /// </summary>
+    private void ShowAssignVolumeBinInputDialog(AssignVolumeBin bin, enumVolumeInputDialogs dialogID)
+    {
+        MasterVolumeStoreBasedDialog dlgBin = null;
+        try
+        {
+            // The licence is checked again here because CanExecute is only re-queried by WPF from
+            // time to time and can be stale when Executed runs.
+            if (!CheckLicence())
+            {
+                ShowWarningMessage(TryFindResource("msgboxtextUnlicensedCannotInputOutputDataWarning") as string);
+
+                return;
+            }
+
+            dlgBin = CreateVolumeBinInputDialog(dialogID);
+            dlgBin.AssignVolumeBin = bin;
+            dlgBin.Owner = Application.Current.MainWindow;
+
+            dlgBin.ShowProcessButton = false;
+
+            dlgBin.IsDialogProcessEnabled = false;
+            // ShowDialog blocks until the dialog closes, so the cleanup below runs only after the
+            // user is done with it.
+            dlgBin.ShowDialog();
+
+            // Release resources
+            try
+            {
+                // Remove local bindings
+                dlgBin.CommandBindings.Clear();
+                // Clearing the bindings and the bin reference detaches the closed dialog from the
+                // bin, so the dialog no longer holds it. Any cleanup failure is swallowed because
+                // the dialog is already closed.
+                BindingOperations.ClearAllBindings(dlgBin);
+                dlgBin.AssignVolumeBin = null;
+                var activeTab = TabControlManager.SelectedTabManager.ActiveTab;
+
+                if (activeTab is not null)
+                {
+                    activeTab.FocusOnContent();
+                }
+            }
+            catch (Exception)
+            {
+                // Can not process binding
+            }
+        }
+        catch (Exception ex)
+        {
+            ShowErrorMessage(ex.Message);
+        }
+    }
+
+    #endregion
+
+    #region Project commands
+
+    private async void commandProjectNew_Executed(object target, ExecutedRoutedEventArgs e)
+    {
+        if (!UnloadProject())
+        {
+            return;
+        }
+
+        // The counter is only incremented and never reset here, so each unnamed project in a
+        // session gets the next number. For example, the third new project is formatted with 3.
+        _unNamedProjectCount++;
+        _newProjectName = string.Format(TryFindResource("stringFormatNewProjectName") as string, _unNamedProjectCount);
+
+        // Suppress SI select tab warning popup due to this operation opens a new project
+        TempSettings.IsProjectBeingOpen = true;
+        _backgroundEngine.TransitoryTempFile = TempFilesManager.AllocateTransitoryTempFile();
+        var projectFilePath = _backgroundEngine.TransitoryTempFile;
+
+        if (TempSettings.IsDesktopMode)
+        {
+            // Save file to temp file
+
+            // Copy all files from template folder to new project folder
+            var projectFileTemplate = Path.Combine(TempFilesManager.SystemTemplatesFolder, Path.GetFileName(projectFilePath));
+
+            // File.Copy without overwrite throws if the target exists, so any stale file at the
+            // freshly allocated path is removed first.
+            if (File.Exists(projectFilePath))
+            {
+                File.Delete(projectFilePath);
+            }
+
+            File.Copy(projectFileTemplate, projectFilePath);
+        }
+        else
+        {
+            _backgroundEngine.DoBackgroundNewProject(_newProjectName, projectFilePath);
+        }
+
+
+        _ActiveRibbonTabGroupTab.Clear();
+    }
+
+    private void commandProjectNew_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = true;
+    }
+
+
+    private async void commandProjectOpen_Executed(object target, ExecutedRoutedEventArgs e)
+    {
+        if (!UnloadProject())
+        {
+            return;
+        }
+
+        OpenFileDialog openFileDlg = new()
+        {
+            Multiselect = false,
+            Filter = TryFindResource("stringProjectFileDialogFilter") as string
+        };
+
+        // In desktop mode, project selection is handled by ProjectSelectorDialog. The file dialog
+        // built above is not shown on this path.
+        if (TempSettings.IsDesktopMode)  // New method
+        {
+            using ProjectSelectorDialog dlg = new()
+            {
+                Owner = this
+            };
+
+            dlg.ShowDialog();
+
+            if (dlg.IsCancelled)
+            {
+                return;
+            }
+
+            return;
+        }
+
+        var dialogResult = openFileDlg.ShowDialog();
+
+        if (!dialogResult.GetValueOrDefault())
+        {
+            return;
+        }
+
+        // The extension is compared ignoring case against the resource value. Any other extension
+        // throws NotSupportedException.
+        if (Path.GetExtension(openFileDlg.FileName).Equals(TryFindResource("stringProjectFileExtension") as string, StringComparison.OrdinalIgnoreCase))
+        {
+            try
+            {
+                FileInfo fileInfoPF = new(openFileDlg.FileName);
+
+                // Read-only files are refused with a warning before the path is recorded, so
+                // _openedFileName is only set for writable project files.
+                if (fileInfoPF.IsReadOnly)
+                {
+                    MessageBox.Show(string.Format(TryFindResource("msgboxtextReadonlyProject") as string, openFileDlg.FileName), TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
+
+                    return;
+                }
+
+                _openedFileName = openFileDlg.FileName;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        else
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    private void commandProjectOpen_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = true;
+    }
+
+    private async void commandProjectSave_PreviewExecuted(object target, ExecutedRoutedEventArgs e)
+    {
+        if (!(TabControlManager.SelectedTabManager is SplitTabManager split))
+        {
+            return;
+        }
+
+        var item = e.OriginalSource;
+
+        // The horizontal split view selects pane 0 and the vertical one pane 1, so the save
+        // applies to the pane the command came from.
+        if (item is SplitViewHorz)
+        {
+            split.ActiveTabManagerIndex = 0;
+        }
+        else if (item is SplitViewVert)
+        {
+            split.ActiveTabManagerIndex = 1;
+        }
+    }
+    private void commandProjectSave_PreviewCanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = ProjectContext is not null;
+    }
+
+    private async void commandProjectSave_Executed(object target, ExecutedRoutedEventArgs e)
+    {
+        await ProjectSave(false);
+    }
+
+    private void commandProjectSave_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = ProjectContext is not null;
+    }
+
+    private async void commandProjectSaveAs_Executed(object target, ExecutedRoutedEventArgs e)
+    {
+        await ProjectSave(true);
+    }
+
+    private void commandProjectSaveAs_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = ProjectContext is not null;
+    }
+
+    private void commandProjectCollapseAllSites_Executed(object sender, ExecutedRoutedEventArgs e) { }
+
+    private void commandProjectCollapseAllSites_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = Project is not null && Project.SiteFolders.Any();
+    }
+
+    private void commandProjectImportFromDAT_Executed(object sender, ExecutedRoutedEventArgs e)
+    {
+        throw new NotImplementedException("Importing Old Data (DAT) will become available in a future update.");
+    }
+
+    private void commandProjectImportFromDAT_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = CheckLicence();
+    }
+
+    private void commandProjectAddToSystemTemplates_Executed(object sender, ExecutedRoutedEventArgs e)
+    {
+        // Select file
+        OpenFileDialog openFileDlg = new()
+        {
+            Multiselect = false,
+            Filter = Application.Current.TryFindResource("stringSaveFileDialogFilter") as string
+        };
+
+        if (!openFileDlg.ShowDialog().GetValueOrDefault())
+        {
+            return;
+        }
+
+        if (Path.GetExtension(openFileDlg.FileName).Equals(TryFindResource("stringProjectFileExtension") as string, StringComparison.OrdinalIgnoreCase))
+        {
+            try
+            {
+                FileInfo fileInfoPF = new(openFileDlg.FileName);
+
+                if (fileInfoPF.IsReadOnly)
+                {
+                    MessageBox.Show(string.Format(TryFindResource("msgboxtextReadonlyProject") as string, openFileDlg.FileName), TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
+
+                    return;
+                }
+
+                _openedFileName = openFileDlg.FileName;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        else
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    private void commandApplicationRefreshListboxSites_Executed(object target, ExecutedRoutedEventArgs e)
+    {
+        if (Project is not null)
+        {
+            // Refreshing is skipped when the project has no sites. It also does nothing when there
+            // is no project.
+            if (!Project.AllSites.Any())
+            {
+                return;
+            }
+
+            refreshTreeViewSites();
+        }
+    }
+
+    private void commandApplicationRefreshListboxSites_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+    {
+        e.CanExecute = Project is not null;
+    }
+
+    /// <summary>
+    /// Create project.
+    /// </summary>
+    public void ProjectNew()
+    {
+        _unNamedProjectCount++;
+        _newProjectName = string.Format(TryFindResource("stringFormatNewProjectName") as string, _unNamedProjectCount);
+        _backgroundEngine.DoBackgroundNewProject(_newProjectName, TempFilesManager.AllocateTransitoryTempFile());
+
+        _ActiveRibbonTabGroupTab.Clear();
+    }
+
+    /// <summary>
+    /// Prompt to SAVE, if not already saved with SAVE AS, if canceled
+    ///     Do nothing
+    /// Close existing loaded project.
+    /// </summary>
+    /// <returns>True if saved</returns>
+    public async Task<bool> ProjectPromptToSave()
+    {
+        var mainMethodResult = false;
+
+        // The save is started without being awaited inside Task.Run. mainMethodResult becomes true
+        // as soon as the save is launched, not when it finishes, and regardless of its outcome.
+        await Task.Run(() =>
+        {
+            ProjectSave(false);
+
+            mainMethodResult = true;
+        });
+
+        return mainMethodResult;
+    }
+
+    /// <summary>
+    /// Save project
+    ///     If isSaveAs is TRUE, then always ask user for filename to save
+    /// </summary>
+    internal async Task<bool> ProjectSave(bool isSaveAs)
+    {
+        var result = false;
+
+        // Any of these conditions forces the Save As dialog: an explicit Save As, a project
+        // converted from Excel, the startup file itself, a system or user template, or a new
+        // project. Only a project already saved under its own name skips the dialog and takes the
+        // backup path below.
+        if (isSaveAs || Project.IsConvertedFromExcel || Path.GetFileNameWithoutExtension(ProjectLoadManager.FileName) == Path.GetFileNameWithoutExtension(TempFilesManager.StartupFile) || Project.IsSystemTemplate || Project.IsUserTemplate || Project.IsNew)
+        {
+            SaveFileDialog dlg = new()
+            {
+                Filter = TryFindResource("stringSaveFileDialogFilter") as string
+            };
+
+            if (Project.IsSystemTemplate)
+            {
+                FileInfo templateFile = new(Project.TransitoryTempFile);
+                dlg.FileName = templateFile.Name;
+                dlg.InitialDirectory = TempFilesManager.SystemTemplatesFolder;
+            }
+            else if (!string.IsNullOrEmpty(Project.UserName) && File.Exists(Project.UserName))
+            {
+                FileInfo fi = new(Project.UserName);
+                dlg.InitialDirectory = fi.Directory.FullName;
+                dlg.FileName = fi.Name;
+            }
+            else
+            {
+                dlg.FileName = Project.Name;
+            }
+
+            dlg.Title = TryFindResource("dialogtextSaveProjectAs") as string;
+
+            var dlgResult = dlg.ShowDialog();
+
+            if (dlgResult == true)
+            {
+                // Only a true dialog result saves. Cancelling or closing the dialog leaves result
+                // false, and the error flag check below still runs.
+                result = await this.ProjectSave(dlg.FileName);
+            }
+        }
+        else
+        {
+            // Create here Project backup in Temp as TransitoryTempFile
+            string tempFileSaveBackup = TempFilesManager.AllocateTransitoryTempFile();
+            // Backup the project with the same name in the source folder
+            FileInfo sourceFileInfo = new(ProjectLoadManager.FileName);
+            // The backup is taken from the current project file. When a backup path comes back, it
+            // is copied over the startup file's name in the source folder, replacing any file
+            // already there. An empty path skips the copy but still reloads.
+            string backUpFilePath = BackupsManager.DoBackUpProject(ProjectLoadManager.FileName);
+            if (!string.IsNullOrEmpty(backUpFilePath))
+            {
+                // Copy the temp file to the source file
+                File.Copy(backUpFilePath, Path.Combine(sourceFileInfo.DirectoryName, Path.GetFileName(TempFilesManager.StartupFile)), overwrite: true);
+            }
+            // The close must come before the reopen. The project is closed without saving and then
+            // reopened from the startup file, so the loaded state reflects what is on disk.
+            await ProjectLoadManager.CloseAsync(saveBeforeExit: false, closingApplication: false);
+            await ProjectLoadManager.OpenProjectAsJsonAsync(TempFilesManager.StartupFile);
+            result = true;
+        }
+
+        // ErrorSaveProject is set by the file-name overload. On the backup path nothing in this
+        // method resets it, so a flag left by an earlier failed save is reported again.
+        if (TempSettings.ErrorSaveProject)
+        {
+            MessageBox.Show(StringResources.HistoryIOError, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Save the project to disk.
+    /// </summary>
+    /// <param name="filename"> Project file name</param>
+    /// <returns></returns>
+    private async Task<bool> ProjectSave(string filename)
+    {
+        var result = false;
+
+        try
+        {
+            // The flag is cleared before any work so that only a failure during this save leaves
+            // it set. The catch block sets it again.
+            TempSettings.ErrorSaveProject = false;
+            var folderEngine = SaveManager.LoadIntoDatabaseFolder(filename);
+            folderEngine.EnsureInitialized();
+            // Clearing both template flags and setting UserName means the next plain Save skips
+            // the dialog, as long as the project is not new or converted.
+            Project.IsSystemTemplate = false;
+            Project.IsUserTemplate = false;
+            Project.UserName = filename;
+
+            // Ensure folder exists
+            var fileSavePathFolder = Path.GetDirectoryName(filename);
+
+            if (!Directory.Exists(fileSavePathFolder))
+            {
+                Directory.CreateDirectory(fileSavePathFolder);
+            }
+
+            // Save project
+            SaveManager.Save();
+
+            // The modified flag is cleared only after Save has returned, so a throw inside Save
+            // leaves the catch block to decide the flag.
+            Project.IsDataModified = false;
+
+            // Change folder .Opened property
+            var folderSource = Project is null ? Path.GetFileNameWithoutExtension(Commons.ApplicationNameSource) : Path.GetFileNameWithoutExtension(Project.Name);
+            var folder = FolderManager.GetFolderWithName(folderSource);
+
+            if (folder is not null)
+            {
+                folder.IsOpened = false;
+                FolderManager.AddFolders(folder);
+            }
+
+            // Add Opened folder
+            var folderOpened = Path.GetDirectoryName(Project.UserName);
+            folder = FolderManager.GetFolderFromPathString(folderOpened);
+            // GetFolderFromPathString's result is used without a null check, unlike
+            // GetFolderWithName above.
+            folder.IsOpened = true;
+            FolderManager.AddFolders(folder);
+
+            ProjectLoadManager.SetLoadState(enumProjectLoadState.Loaded);
+
+            result = true;
+        }
+        catch (Exception ex)
+        {
+            // The catch block repeats the success bookkeeping: template flags, UserName, folder
+            // tracking and load state. It writes through SaveFail instead of Save and returns
+            // false. The UI therefore ends up in the same loaded state either way, and only the
+            // error flag and the log tell the two apart.
+            TempSettings.ErrorSaveProject = true;
+
+            Project.IsSystemTemplate = false;
+            Project.IsUserTemplate = false;
+            Project.UserName = filename;
+
+            // Ensure folder exists
+            var fileSavePathFolder = Path.GetDirectoryName(filename);
+
+            if (!Directory.Exists(fileSavePathFolder))
+            {
+                Directory.CreateDirectory(fileSavePathFolder);
+            }
+
+            // Save project to failFile
+            var failFile = SaveManager.SaveFail();
+
+            Project.IsDataModified = false;
+
+            // Change folder .Opened property
+            var folderSource = Project is null ? Path.GetFileNameWithoutExtension(Commons.ApplicationNameSource) : Path.GetFileNameWithoutExtension(Project.Name);
+            var folder = FolderManager.GetFolderWithName(folderSource);
+
+            if (folder is not null)
+            {
+                folder.IsOpened = false;
+                FolderManager.AddFolders(folder);
+            }
+
+            // Add Opened folder
+            var folderOpened = Path.GetDirectoryName(Project.UserName);
+            folder = FolderManager.GetFolderFromPathString(folderOpened);
+            folder.IsOpened = true;
+            FolderManager.AddFolders(folder);
+
+            ProjectLoadManager.SetLoadState(enumProjectLoadState.Loaded);
+
+            result = false;
+
+            // The message template takes the file name and exception text, and the fail file path
+            // is logged separately so the fallback copy can be found.
+            Log.Logger.Error(StringResources.HistoryIOError, filename, ex.Message);
+            Log.Logger.Information(StringResources.FailSaveDataBaseToFile, failFile);
+        }
+
+        return result;
+    }
+    #endregion
+
+    #endregion
+}

@@ -1,0 +1,20 @@
+using AlroVex.SI.DataServices.Model.Assign;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Controls;
+using System.Windows.Controls;
+using AlroVex.GUI.Resources;
+
+namespace AlroVex.SI.UI.Windows
+{
+    public partial class ReferenceVolumeWindow : MasterAssignBasedDialog
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; the dialog's behaviour comes from
+        /// MasterAssignBasedDialog.
+        /// </summary>
+        public ReferenceVolumeWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.IO;
+
+namespace com.garravan.Client.Encryption.Cryptography.Xml
+{
+    public interface IRelDecryptor
+    {
+        /// <summary>
+        /// The returned stream holds the decrypted form of the input stream.
+        /// </summary>
+        Stream Decrypt(EncryptionMethod encryptionMethod, KeyInfo keyInfo, Stream toDecrypt);
+    }
+}

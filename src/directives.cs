@@ -1,0 +1,8 @@
+[assembly: System.Reflection.AssemblyCopyrightAttribute("©Copyright MIMEVIA SOLUTIONS 2009-2025")]
+[assembly: System.Reflection.AssemblyDefaultAliasAttribute("RALTELOR")]
+[assembly: System.Reflection.AssemblyDescriptionAttribute("MIMEVIA INTERSECTION 11")]
+[assembly: System.Reflection.AssemblyFileVersionAttribute("11.0.2.0")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("11.0.2.0")]
+[assembly: System.Reflection.AssemblyProductAttribute("MIMEVIA INTERSECTION")]
+[assembly: System.Reflection.AssemblyTitleAttribute("RALTELOR")]
+[assembly: System.Reflection.AssemblyVersionAttribute("11.0.2.0")]
