@@ -22,7 +22,7 @@ namespace EVMEVIK
 				_stage = value;
 				switch (_stage)
 				{
-					case SplashWindowProgressStages.ApplicationStart:
+					case SplashWindowProgressStages.SplashShown:
 					// Any value outside the four named stages falls through here and shows the
 					// first stage's progress.
 					default:
