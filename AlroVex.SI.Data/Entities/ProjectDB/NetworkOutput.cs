@@ -1,0 +1,6 @@
+namespace AlroVex.SI.Entities.ProjectDB
+{
+    public partial class NetworkOutput
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlroVex.SI.Entities.ProjectDB
+{
+    public partial class Output_network_person_mc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlroVex.SI.Entities.ProjectDB
+{
+    public partial class Output_route_movement_based_person_mc
+    {
+    }
+}

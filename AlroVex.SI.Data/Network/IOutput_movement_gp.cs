@@ -1,0 +1,6 @@
+namespace AlroVex.SI.Data
+{
+    public interface IOutput_movement_gp
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Common = AlroVex.SI.Entities.ProjectDB;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Output_site_vehicle_mc : INotifyPropertyChanging, INotifyPropertyChanged
+    {
+        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
+
+        public Output_site_vehicle_mc()
+            : this(null)
+        {
+        }
+
+        public Output_site_vehicle_mc(Common.Output_site_vehicle_mc entity)
+        {
+            // A null entity gets an empty new record, so Entity is never null after construction.
+            Entity = entity ?? new Common.Output_site_vehicle_mc();
+        }
+
+        /// <summary>
+        /// The stored record: every stored property reads and writes through it.
+        /// </summary>
+        internal Common.Output_site_vehicle_mc Entity { get; set; }
+
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void SendPropertyChanging()
+        {
+            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+        }
+
+        protected virtual void SendPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
