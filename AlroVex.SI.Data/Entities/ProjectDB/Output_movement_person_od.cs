@@ -1,6 +1,29 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     public partial class Output_movement_person_od
     {
+        public int Output_movement_person_od_id { get; set; }
+        public float Arrival_flow_total { get; set; }
+        public float Delay_control_average { get; set; }
+        public float Delay_control_average_worstmov { get; set; }
+        public float Delay_control_total { get; set; }
+        public float Demand_flow_total { get; set; }
+        public int Destination { get; set; }
+        public float Operating_cost_total { get; set; }
+        public int Origin { get; set; }
+        public int Outputset_id { get; set; }
+        public float Performance_index { get; set; }
+        public float Proportion_queued { get; set; }
+        public float Stop_rate { get; set; }
+        public float Stops_total { get; set; }
+        public float Travel_distance_average { get; set; }
+        public float Travel_distance_total { get; set; }
+        public float Travel_speed { get; set; }
+        public float Travel_time_average { get; set; }
+        public float Travel_time_total { get; set; }
+        public virtual Outputset Outputset { get; set; }
+        public virtual ICollection<Output_movement_person_od_mc> Output_movement_person_od_mcs { get; set; } = new HashSet<Output_movement_person_od_mc>();
     }
 }
