@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+
+namespace AlroVex.SI.Data
+{
+    /// <summary>
+    /// Maps every stored record of the namespace AlroVex.SI.Entities.ProjectDB by its naming rules:
+    /// the key of record X is X_id; a parent reference N of record type P is held by the column N_id
+    /// (or P_id), and pairs with the parent's one child collection of this record type (with several,
+    /// the one whose name ends with "_as_" + N); a child collection that no reference pairs with is
+    /// held by the column P_id of the child.
+    /// </summary>
+    internal static class ProjectDBModel
+    {
+        internal const string RecordNamespace = "AlroVex.SI.Entities.ProjectDB";
+
+        private static List<Type> _recordTypes;
+
+        /// <summary>
+        /// The record types of the project database: the classes of the record namespace that carry
+        /// their key property.
+        /// </summary>
+        internal static List<Type> RecordTypes
+        {
+            get
+            {
+                if (_recordTypes == null)
+                {
+                    _recordTypes = typeof(ProjectDBModel).Assembly.GetTypes()
+                        .Where(t => t.IsClass && !t.IsAbstract && t.Namespace == RecordNamespace && KeyProperty(t) != null)
+                        .OrderBy(t => t.Name, StringComparer.Ordinal)
+                        .ToList();
+                }
+                return _recordTypes;
+            }
+        }
+
+        internal static PropertyInfo KeyProperty(Type recordType)
+        {
+            return recordType.GetProperty(recordType.Name + "_id", BindingFlags.Public | BindingFlags.Instance);
+        }
+
+        private static IEnumerable<PropertyInfo> MappedProperties(Type recordType)
+        {
+            return recordType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0
+                            && p.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.NotMappedAttribute>() == null);
+        }
+
+        private static Type CollectionElement(PropertyInfo property)
+        {
+            Type type = property.PropertyType;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ICollection<>))
+                return type.GetGenericArguments()[0];
+            return null;
+        }
+
+        internal static void Configure(ModelBuilder modelBuilder)
+        {
+            HashSet<Type> records = new HashSet<Type>(RecordTypes);
+
+            foreach (Type record in RecordTypes)
+            {
+                EntityTypeBuilder builder = modelBuilder.Entity(record);
+                builder.ToTable(record.Name);
+                builder.HasKey(KeyProperty(record).Name);
+            }
+
+            // The child collections already paired with a parent reference.
+            HashSet<PropertyInfo> pairedCollections = new HashSet<PropertyInfo>();
+
+            foreach (Type record in RecordTypes)
+            {
+                List<PropertyInfo> references = MappedProperties(record).Where(p => records.Contains(p.PropertyType)).ToList();
+                foreach (PropertyInfo reference in references)
+                {
+                    Type parent = reference.PropertyType;
+                    string foreignKey = record.GetProperty(reference.Name + "_id") != null ? reference.Name + "_id"
+                        : references.Count(r => r.PropertyType == parent) == 1 && record.GetProperty(parent.Name + "_id") != null ? parent.Name + "_id"
+                        : null;
+                    // A reference without a column of its own is the other side of a one-to-one
+                    // link whose column the parent holds; that side configures it.
+                    if (foreignKey == null)
+                    {
+                        PropertyInfo back = MappedProperties(parent).FirstOrDefault(p => p.PropertyType == record && parent.GetProperty(p.Name + "_id") != null);
+                        if (back != null)
+                            continue;
+                        foreignKey = reference.Name + "_id";
+                    }
+
+                    List<PropertyInfo> collections = MappedProperties(parent).Where(p => CollectionElement(p) == record && !pairedCollections.Contains(p)).ToList();
+                    PropertyInfo inverse = collections.Count == 1 && references.Count(r => r.PropertyType == parent) == 1
+                        ? collections[0]
+                        : collections.FirstOrDefault(c => c.Name.EndsWith("_as_" + reference.Name, StringComparison.Ordinal));
+                    PropertyInfo oneToOne = inverse == null
+                        ? MappedProperties(parent).FirstOrDefault(p => p.PropertyType == record && parent.GetProperty(p.Name + "_id") == null)
+                        : null;
+
+                    if (inverse != null)
+                    {
+                        pairedCollections.Add(inverse);
+                        modelBuilder.Entity(record).HasOne(parent, reference.Name).WithMany(inverse.Name).HasForeignKey(foreignKey);
+                    }
+                    else if (oneToOne != null)
+                    {
+                        modelBuilder.Entity(record).HasOne(parent, reference.Name).WithOne(oneToOne.Name).HasForeignKey(record, foreignKey);
+                    }
+                    else
+                    {
+                        modelBuilder.Entity(record).HasOne(parent, reference.Name).WithMany().HasForeignKey(foreignKey);
+                    }
+                }
+            }
+
+            foreach (Type parent in RecordTypes)
+            {
+                foreach (PropertyInfo collection in MappedProperties(parent).Where(p => CollectionElement(p) != null && records.Contains(CollectionElement(p)) && !pairedCollections.Contains(p)))
+                {
+                    modelBuilder.Entity(parent).HasMany(CollectionElement(collection), collection.Name).WithOne().HasForeignKey(parent.Name + "_id");
+                }
+            }
+        }
+    }
+}
