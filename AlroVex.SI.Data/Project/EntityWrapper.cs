@@ -1,0 +1,55 @@
+using System;
+using System.ComponentModel;
+
+namespace AlroVex.SI.Data
+{
+    /// <summary>
+    /// Common part of the project-and-site classes: each wraps one stored record, reads and writes
+    /// it through its properties and raises PropertyChanging/PropertyChanged around each change.
+    /// </summary>
+    public abstract class EntityWrapper<TEntity> : INotifyPropertyChanging, INotifyPropertyChanged
+        where TEntity : class, new()
+    {
+        /// <summary>
+        /// Shared by every notice, so PropertyChanging never says which property is about to change.
+        /// </summary>
+        private static readonly PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
+
+        protected EntityWrapper(TEntity entity)
+        {
+            // A null record gets an empty new one, so Entity is never null after construction.
+            Entity = entity ?? new TEntity();
+        }
+
+        /// <summary>
+        /// The stored record: every stored property reads and writes through it.
+        /// </summary>
+        internal TEntity Entity { get; set; }
+
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void SendPropertyChanging()
+        {
+            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+        }
+
+        protected virtual void SendPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Writes a stored value when it differs from the current one, with the change notices
+        /// around the write.
+        /// </summary>
+        protected void Set<T>(T current, T value, Action<T> write, string propertyName)
+        {
+            if (Equals(current, value)) return;
+            SendPropertyChanging();
+            write(value);
+            SendPropertyChanged(propertyName);
+        }
+    }
+}

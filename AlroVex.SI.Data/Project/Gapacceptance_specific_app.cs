@@ -1,0 +1,15 @@
+namespace AlroVex.SI.Data
+{
+    public partial class Gapacceptance_specific_app : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Gapacceptance_specific_app>
+    {
+        public Gapacceptance_specific_app()
+            : this(null)
+        {
+        }
+
+        public Gapacceptance_specific_app(AlroVex.SI.Entities.ProjectDB.Gapacceptance_specific_app entity)
+            : base(entity)
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace AlroVex.SI.Data
+{
+    public delegate void LegItemClickedEventHandler(object sender, LegItemClickedEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace AlroVex.SI.Data
+{
+    public partial class Model_sequence
+    {
+    }
+}
