@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Designlife
     {
+        public int Designlife_id { get; set; }
     }
 }

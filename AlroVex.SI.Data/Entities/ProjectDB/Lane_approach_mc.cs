@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,20 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Lane_approach_mc
     {
+        public int Lane_approach_mc_id { get; set; }
+        public int Lane_approach_id { get; set; }
+        public int? Movement_class_id { get; set; }
+        public int Spare_int_1 { get; set; }
+        public int Spare_int_2 { get; set; }
+        public int Spare_int_3 { get; set; }
+        public int Spare_int_4 { get; set; }
+        public int Spare_int_5 { get; set; }
+        public float Spare_real_1 { get; set; }
+        public float Spare_real_2 { get; set; }
+        public float Spare_real_3 { get; set; }
+        public float Spare_real_4 { get; set; }
+        public float Spare_real_5 { get; set; }
+        public virtual Lane_approach Lane_approach { get; set; }
+        public virtual Movement_class Movement_class { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Lane_approach_movement
     {
+        public int Lane_approach_movement_id { get; set; }
+        public int Destination { get; set; }
+        public float Free_queue { get; set; }
+        public int Lane_approach_id { get; set; }
+        public virtual Lane_approach Lane_approach { get; set; }
+        public virtual ICollection<Lane_approach_movement_mc> Lane_approach_movement_mcs { get; set; } = new HashSet<Lane_approach_movement_mc>();
     }
 }

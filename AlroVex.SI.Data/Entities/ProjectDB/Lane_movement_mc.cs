@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Lane_movement_mc
     {
+        public int Lane_movement_mc_id { get; set; }
+        public float Flow_proportion { get; set; }
+        public int Lane_movement_id { get; set; }
+        public int? Movement_class_id { get; set; }
+        public virtual Lane_movement Lane_movement { get; set; }
+        public virtual Movement_class Movement_class { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Mc_decel_param
     {
+        public int Mc_decel_param_id { get; set; }
+        public float Distance { get; set; }
+        public int Movement_class_id { get; set; }
+        public int Parameter { get; set; }
+        public float Rate { get; set; }
+        public virtual Movement_class Movement_class { get; set; }
     }
 }

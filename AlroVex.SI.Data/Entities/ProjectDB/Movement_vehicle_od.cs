@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,36 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Movement_vehicle_od
     {
+        public int Movement_vehicle_od_id { get; set; }
+        public float Critical_gap { get; set; }
+        public int Destination { get; set; }
+        public string Display_ltr_id { get; set; }
+        public string Display_od_id { get; set; }
+        public float End_departures { get; set; }
+        public bool Exists { get; set; }
+        public float Exit_flow_effect { get; set; }
+        public float Followup_headway { get; set; }
+        public bool Is_TWSC_adj_applied { get; set; }
+        public bool Is_gap_acceptance_usergiven { get; set; }
+        public float Minimum_departures { get; set; }
+        public float Opposing_ped_effect_critical_gap { get; set; }
+        public float Opposing_ped_effect_followup_headway { get; set; }
+        public int Opposing_ped_effect_option { get; set; }
+        public int Opposing_ped_effect_option_signals { get; set; }
+        public int Opposing_ped_effect_start_loss { get; set; }
+        public int Origin { get; set; }
+        public float Percent_opposed_by_nearest { get; set; }
+        public int Site_id { get; set; }
+        public int Staged_crossing_type { get; set; }
+        public double Total_volume { get; set; }
+        public int Turndesignation { get; set; }
+        public float Zebra_ped_critical_gap { get; set; }
+        public float Zebra_ped_followup_headway { get; set; }
+        public int Zebra_ped_gap_acceptance_option { get; set; }
+        public float Zebra_ped_minimum_departures { get; set; }
+        public virtual Site Site { get; set; }
+        public virtual ICollection<Movement_vehicle_od_mc> Movement_vehicle_od_mcs { get; set; } = new HashSet<Movement_vehicle_od_mc>();
+        public virtual ICollection<Opposingmovement_ped> Opposingmovement_peds { get; set; } = new HashSet<Opposingmovement_ped>();
+        public virtual ICollection<Opposingmovement_vehicle> Opposingmovement_vehicles { get; set; } = new HashSet<Opposingmovement_vehicle>();
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,16 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Phasemovement_vehicle
     {
+        public int Phasemovement_vehicle_id { get; set; }
+        public bool Is_red_arrow_drop_off_enabled { get; set; }
+        public int MC_class { get; set; }
+        public int Movement_vehicle_destination { get; set; }
+        public int Movement_vehicle_origin { get; set; }
+        public int Phase_id { get; set; }
+        public int Red_arrow_drop_off { get; set; }
+        public bool Running { get; set; }
+        public bool Terminates { get; set; }
+        public bool Undetected { get; set; }
+        public virtual Phase Phase { get; set; }
     }
 }

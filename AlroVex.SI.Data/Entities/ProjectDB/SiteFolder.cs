@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,12 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class SiteFolder
     {
+        public int SiteFolder_id { get; set; }
+        public bool IsExpanded { get; set; }
+        public string Name { get; set; }
+        public int Position { get; set; }
+        public int Project_id { get; set; }
+        public virtual Project Project { get; set; }
+        public virtual ICollection<Site> Sites { get; set; } = new HashSet<Site>();
     }
 }

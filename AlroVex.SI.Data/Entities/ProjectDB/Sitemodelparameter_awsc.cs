@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Sitemodelparameter_awsc
     {
+        public int Sitemodelparameter_awsc_id { get; set; }
+        public float Def_lane_width { get; set; }
+        public int Sitemodelparameter_id { get; set; }
+        public float Xp { get; set; }
+        public float Xp_uninterrupted { get; set; }
+        public virtual Sitemodelparameter Sitemodelparameter { get; set; }
     }
 }

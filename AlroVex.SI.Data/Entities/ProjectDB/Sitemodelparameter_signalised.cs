@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Entities.ProjectDB
 {
     /// <summary>
@@ -5,5 +7,22 @@ namespace AlroVex.SI.Entities.ProjectDB
     /// </summary>
     public partial class Sitemodelparameter_signalised
     {
+        public int Sitemodelparameter_signalised_id { get; set; }
+        public float ALPMAX { get; set; }
+        public float ALPMIN { get; set; }
+        public float BETMAX { get; set; }
+        public float BETMIN { get; set; }
+        public float Def_lane_width { get; set; }
+        public int Def_min_green_veh { get; set; }
+        public float Def_tor_alpha { get; set; }
+        public float Def_tor_beta { get; set; }
+        public float Def_tor_endeps { get; set; }
+        public float Min_walk_time { get; set; }
+        public float Ped_clear_overlap { get; set; }
+        public float Ped_min_clear_time { get; set; }
+        public int Sitemodelparameter_id { get; set; }
+        public float Xp { get; set; }
+        public float Xp_uninterrupted { get; set; }
+        public virtual Sitemodelparameter Sitemodelparameter { get; set; }
     }
 }
