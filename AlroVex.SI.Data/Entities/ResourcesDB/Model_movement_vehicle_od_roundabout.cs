@@ -1,0 +1,22 @@
+namespace AlroVex.SI.Entities.ResourcesDB
+{
+    /// <summary>
+    /// Stored record of the resource database: Model_movement_vehicle_od_roundabout.
+    /// </summary>
+    public partial class Model_movement_vehicle_od_roundabout
+    {
+        public float Critical_gap { get; set; }
+        public float Exit_flow_effect { get; set; }
+        public float Followup_headway { get; set; }
+        public bool Is_gap_acceptance_usergiven { get; set; }
+        public int Local_dest { get; set; }
+        public float Minimum_departures { get; set; }
+        public int Model_id { get; set; }
+        public int Model_movement_vehicle_od_roundabout_id { get; set; }
+        public int Mov_type { get; set; }
+        public float Percent_opposed_by_nearest { get; set; }
+        public float Practical_degree_of_saturation { get; set; }
+        public bool Practical_degree_of_saturation_user { get; set; }
+        public Model Model { get; set; }
+    }
+}
