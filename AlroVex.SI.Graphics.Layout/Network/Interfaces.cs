@@ -1,0 +1,46 @@
+using System.Windows;
+
+namespace AlroVex.SI.Graphics.Layout.Network
+{
+    using AlroVex.SI.Data;
+
+    /// <summary>
+    /// A control drawing one site of a network configuration.
+    /// </summary>
+    public interface INetworkLayoutControl
+    {
+        NetworkSite NetworkSite { get; set; }
+
+        /// <summary>
+        /// The point of the control that stands at the site's layout position.
+        /// </summary>
+        Point Origin { get; }
+
+        double Width { get; }
+
+        double Height { get; }
+
+        /// <summary>
+        /// The top left corner of the whole drawn network, in layout coordinates.
+        /// </summary>
+        Point NetworkMinimumLocation { set; }
+    }
+
+    /// <summary>
+    /// A control drawing a link of a network configuration or one of its ends.
+    /// </summary>
+    public interface INetworkLayoutLinkControl
+    {
+        NetworkConfigurationLink ConfigurationLink { get; set; }
+    }
+}
+
+namespace AlroVex.SI.Graphics.Layout.AssignNetwork
+{
+    /// <summary>
+    /// A control drawing a connection between a zone and a leg.
+    /// </summary>
+    public interface IAssignNetworkLayoutZoneConnectionControl
+    {
+    }
+}

@@ -1,0 +1,208 @@
+// Stand-in for the site layout renderer: it draws each leg of a site as plain lines, one per
+// lane or island side by side, with the leg's name, and raises LegItemClicked when a lane is
+// clicked. It does not reproduce the real drawing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Shapes;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Graphics.Layout.Site
+{
+    using AlroVex.SI.Data;
+
+    public enum enumSILayoutDisplayMode
+    {
+        Standard,
+        Display,
+        DisplayOutput,
+        FullSite,
+        Independent,
+        LandscapeFit,
+        MIMEVIASeriesIIProgram,
+    }
+
+    public class LegItemClickedEventArgs : EventArgs
+    {
+        public LegItemClickedEventArgs(Leg_item legItem)
+        {
+            LegItem = legItem;
+        }
+
+        public Leg_item LegItem { get; }
+    }
+
+    public delegate void LegItemClickedEventHandler(object sender, LegItemClickedEventArgs e);
+
+    /// <summary>
+    /// What a click on the drawing hit: the leg or leg item of the site.
+    /// </summary>
+    public class SiteElement
+    {
+        public SiteElement(object element)
+        {
+            Element = element;
+        }
+
+        public object Element { get; }
+    }
+
+    public class SiteLayout : Canvas, IDisposable
+    {
+        /// <summary>
+        /// Length of a drawn leg in metres from the centre of the site.
+        /// </summary>
+        protected const double LegLength = 40.0;
+
+        protected SiteLayout(ISite site, double laneWidth, double displayScale)
+        {
+            Site = site;
+            LaneWidth = laneWidth;
+            Scale = displayScale;
+            ClipToBounds = false;
+        }
+
+        public event LegItemClickedEventHandler LegItemClicked;
+
+        public ISite Site { get; }
+
+        public double LaneWidth { get; }
+
+        public double Scale { get; }
+
+        public bool DriveOnLeft { get; protected set; }
+
+        public List<SiteLeg> SiteLegs { get; } = new List<SiteLeg>();
+
+        /// <summary>
+        /// The area the drawing covers, in its own coordinates.
+        /// </summary>
+        public Rect Bounds { get; set; }
+
+        public static SiteLayout Create(ISite site)
+        {
+            return Create(site, default(enumSILayoutDisplayMode));
+        }
+
+        public static SiteLayout Create(ISite site, enumSILayoutDisplayMode displayMode, Outputset outputset = null, double laneWidth = 6.0,
+            bool showLaneMarkings = true, bool showIslands = true, bool showLegNames = true, bool showMovements = false, double displayScale = 1.0,
+            object highlightedLeg = null, object highlightedLegItem = null, int mcClass = 0, double offsetAngle = 0.0, double islandRadius = 0.0,
+            bool showBackground = true, bool showNorthArrow = true, LayoutOptions options = null, bool isThumbnail = false)
+        {
+            var layout = new SiteLayout(site, laneWidth, displayScale);
+            layout.Build(showLegNames);
+            return layout;
+        }
+
+        /// <summary>
+        /// Maps a point of the drawing into the coordinates of an element that contains it.
+        /// </summary>
+        public Point TranslateToContainer(Visual container, Point point)
+        {
+            return TransformToAncestor(container).Transform(point);
+        }
+
+        /// <summary>
+        /// The stand-in keeps no highlight state, so there is nothing to redraw.
+        /// </summary>
+        public void UpdateHighlighting()
+        {
+        }
+
+        public void Dispose()
+        {
+            Children.Clear();
+            SiteLegs.Clear();
+            LegItemClicked = null;
+        }
+
+        private void Build(bool showLegNames)
+        {
+            if (Site is Data.Site dataSite)
+            {
+                DriveOnLeft = dataSite.Driveonleft;
+                foreach (Leg leg in dataSite.SortedLegs)
+                {
+                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
+                    foreach (Leg_item legItem in leg.SortedLegItems)
+                        siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Type) : new SiteLegItem(legItem, legItem.Type));
+                    SiteLegs.Add(siteLeg);
+                }
+            }
+
+            double width = LaneWidth * Scale;
+            double length = LegLength * Scale;
+            var centre = new Point(0, 0);
+            foreach (SiteLeg siteLeg in SiteLegs)
+            {
+                // Items run across the leg from its approach side to its exit side, centred on the
+                // leg's axis.
+                Vector across = siteLeg.UnitVectors.TowardsExit;
+                double first = -(siteLeg.LegItems.Count - 1) / 2.0;
+                for (int i = 0; i < siteLeg.LegItems.Count; i++)
+                {
+                    SiteLegItem item = siteLeg.LegItems[i];
+                    Point axis = centre + (first + i) * width * across;
+                    Point inner = axis + width * siteLeg.UnitVectors.Outwards;
+                    Point outer = axis + length * siteLeg.UnitVectors.Outwards;
+                    item.SegmentEnds.Add(new SegmentEnd(inner, inner + width * across));
+                    item.SegmentEnds.Add(new SegmentEnd(outer, outer + width * across));
+                    AddItemLine(item, inner, outer, width);
+                }
+
+                if (showLegNames)
+                {
+                    var label = new TextBlock { Text = siteLeg.Orientation.ToString(), FontSize = Math.Max(6.0, width) };
+                    Point at = centre + (length + width) * siteLeg.UnitVectors.Outwards;
+                    SetLeft(label, at.X);
+                    SetTop(label, at.Y);
+                    Children.Add(label);
+                }
+            }
+
+            IEnumerable<Point> points = SiteLegs.SelectMany(l => l.LegItems).SelectMany(i => i.SegmentEnds).SelectMany(s => new[] { s.InnerPoint, s.OuterPoint });
+            Rect bounds = points.Any() ? new Rect(points.First(), points.First()) : new Rect(0, 0, 0, 0);
+            foreach (Point p in points)
+                bounds.Union(p);
+            bounds.Inflate(width, width);
+            Bounds = bounds;
+
+            // Shift the drawing so its bounds start at the origin of the canvas.
+            RenderTransform = new TransformGroup { Children = { new TranslateTransform(-bounds.Left, -bounds.Top) } };
+            Width = bounds.Width;
+            Height = bounds.Height;
+        }
+
+        private void AddItemLine(SiteLegItem item, Point inner, Point outer, double width)
+        {
+            var line = new Line
+            {
+                X1 = inner.X,
+                Y1 = inner.Y,
+                X2 = outer.X,
+                Y2 = outer.Y,
+                Stroke = item is SiteLane ? Brushes.DimGray : Brushes.Silver,
+                StrokeThickness = Math.Max(1.0, width * 0.8),
+                Tag = new SiteElement(item.LegItem),
+            };
+            if (item.LegItem is Leg_item legItem)
+                line.MouseLeftButtonDown += (s, e) => LegItemClicked?.Invoke(this, new LegItemClickedEventArgs(legItem));
+            Children.Add(line);
+        }
+    }
+
+    /// <summary>
+    /// The stand-in drawing of a roundabout site: legs as for any site.
+    /// </summary>
+    public class RoundaboutLayout : SiteLayout
+    {
+        internal RoundaboutLayout(ISite site, double laneWidth, double displayScale)
+            : base(site, laneWidth, displayScale)
+        {
+        }
+    }
+}
