@@ -1,0 +1,132 @@
+using AlroVex.SI.Data;
+
+namespace AlroVex.SI.Resources
+{
+    /// <summary>
+    /// Model defaults: wraps the stored Model_movement_vehicle_od_signcontrolled record of the resource database.
+    /// </summary>
+    public partial class Model_movement_vehicle_od_signcontrolled : EntityWrapper<global::AlroVex.SI.Entities.ResourcesDB.Model_movement_vehicle_od_signcontrolled>
+    {
+        public Model_movement_vehicle_od_signcontrolled()
+            : this(null)
+        {
+        }
+
+        public Model_movement_vehicle_od_signcontrolled(global::AlroVex.SI.Entities.ResourcesDB.Model_movement_vehicle_od_signcontrolled entity)
+            : base(entity)
+        {
+        }
+
+        public float Critical_gap
+        {
+            get { return Entity.Critical_gap; }
+            set { Set(Entity.Critical_gap, value, v => Entity.Critical_gap = v, nameof(Critical_gap)); }
+        }
+
+        public float Exit_flow_effect
+        {
+            get { return Entity.Exit_flow_effect; }
+            set { Set(Entity.Exit_flow_effect, value, v => Entity.Exit_flow_effect = v, nameof(Exit_flow_effect)); }
+        }
+
+        public float Followup_headway
+        {
+            get { return Entity.Followup_headway; }
+            set { Set(Entity.Followup_headway, value, v => Entity.Followup_headway = v, nameof(Followup_headway)); }
+        }
+
+        public bool Is_TWSC_adj_applied
+        {
+            get { return Entity.Is_TWSC_adj_applied; }
+            set { Set(Entity.Is_TWSC_adj_applied, value, v => Entity.Is_TWSC_adj_applied = v, nameof(Is_TWSC_adj_applied)); }
+        }
+
+        public int Local_dest
+        {
+            get { return Entity.Local_dest; }
+            set { Set(Entity.Local_dest, value, v => Entity.Local_dest = v, nameof(Local_dest)); }
+        }
+
+        public float Minimum_departures
+        {
+            get { return Entity.Minimum_departures; }
+            set { Set(Entity.Minimum_departures, value, v => Entity.Minimum_departures = v, nameof(Minimum_departures)); }
+        }
+
+        public int Model_id
+        {
+            get { return Entity.Model_id; }
+            set { Set(Entity.Model_id, value, v => Entity.Model_id = v, nameof(Model_id)); }
+        }
+
+        public int Model_movement_vehicle_od_signcontrolled_id
+        {
+            get { return Entity.Model_movement_vehicle_od_signcontrolled_id; }
+            set { Set(Entity.Model_movement_vehicle_od_signcontrolled_id, value, v => Entity.Model_movement_vehicle_od_signcontrolled_id = v, nameof(Model_movement_vehicle_od_signcontrolled_id)); }
+        }
+
+        public int Mov_type
+        {
+            get { return Entity.Mov_type; }
+            set { Set(Entity.Mov_type, value, v => Entity.Mov_type = v, nameof(Mov_type)); }
+        }
+
+        public float Percent_opposed_by_nearest
+        {
+            get { return Entity.Percent_opposed_by_nearest; }
+            set { Set(Entity.Percent_opposed_by_nearest, value, v => Entity.Percent_opposed_by_nearest = v, nameof(Percent_opposed_by_nearest)); }
+        }
+
+        public float Practical_degree_of_saturation
+        {
+            get { return Entity.Practical_degree_of_saturation; }
+            set { Set(Entity.Practical_degree_of_saturation, value, v => Entity.Practical_degree_of_saturation = v, nameof(Practical_degree_of_saturation)); }
+        }
+
+        public bool Practical_degree_of_saturation_user
+        {
+            get { return Entity.Practical_degree_of_saturation_user; }
+            set { Set(Entity.Practical_degree_of_saturation_user, value, v => Entity.Practical_degree_of_saturation_user = v, nameof(Practical_degree_of_saturation_user)); }
+        }
+
+        public int Staged_crossing_type
+        {
+            get { return Entity.Staged_crossing_type; }
+            set { Set(Entity.Staged_crossing_type, value, v => Entity.Staged_crossing_type = v, nameof(Staged_crossing_type)); }
+        }
+
+        /// <summary>
+        /// The model this record belongs to; setting it moves the record (and its stored record)
+        /// from the old model's set to the new one's.
+        /// </summary>
+        public Model Model
+        {
+            get { return _model; }
+            set
+            {
+                if (ReferenceEquals(_model, value)) return;
+                SendPropertyChanging();
+                var previous = _model;
+                if (previous != null)
+                {
+                    Entity.Model = null;
+                    previous.Entity.Model_movement_vehicle_od_signcontrolleds.Remove(Entity);
+                    _model = null;
+                    previous.Model_movement_vehicle_od_signcontrolleds.Remove(this);
+                }
+                _model = value;
+                if (value != null)
+                {
+                    value.Model_movement_vehicle_od_signcontrolleds.Add(this);
+                    if (!ReferenceEquals(Entity.Model, value.Entity))
+                    {
+                        Entity.Model = value.Entity;
+                        value.Entity.Model_movement_vehicle_od_signcontrolleds.Add(Entity);
+                    }
+                }
+                SendPropertyChanged(nameof(Model));
+            }
+        }
+        private Model _model;
+    }
+}
