@@ -8,7 +8,8 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 namespace AlroVex.SI.Data
 {
     /// <summary>
-    /// Maps every stored record of the namespace AlroVex.SI.Entities.ProjectDB by its naming rules:
+    /// Maps every stored record of a record namespace (AlroVex.SI.Entities.ProjectDB for the project
+    /// database, AlroVex.SI.Entities.ResourcesDB for the resource database) by its naming rules:
     /// the key of record X is X_id; a parent reference N of record type P is held by the column N_id
     /// (or P_id), and pairs with the parent's one child collection of this record type (with several,
     /// the one whose name ends with "_as_" + N); a child collection that no reference pairs with is
@@ -16,27 +17,20 @@ namespace AlroVex.SI.Data
     /// </summary>
     internal static class ProjectDBModel
     {
-        internal const string RecordNamespace = "AlroVex.SI.Entities.ProjectDB";
+        internal const string ProjectNamespace = "AlroVex.SI.Entities.ProjectDB";
 
-        private static List<Type> _recordTypes;
+        internal const string ResourcesNamespace = "AlroVex.SI.Entities.ResourcesDB";
 
         /// <summary>
-        /// The record types of the project database: the classes of the record namespace that carry
-        /// their key property.
+        /// The record types of a database: the classes of its record namespace that carry their key
+        /// property.
         /// </summary>
-        internal static List<Type> RecordTypes
+        internal static List<Type> RecordTypes(string recordNamespace)
         {
-            get
-            {
-                if (_recordTypes == null)
-                {
-                    _recordTypes = typeof(ProjectDBModel).Assembly.GetTypes()
-                        .Where(t => t.IsClass && !t.IsAbstract && t.Namespace == RecordNamespace && KeyProperty(t) != null)
-                        .OrderBy(t => t.Name, StringComparer.Ordinal)
-                        .ToList();
-                }
-                return _recordTypes;
-            }
+            return typeof(ProjectDBModel).Assembly.GetTypes()
+                .Where(t => t.IsClass && !t.IsAbstract && t.Namespace == recordNamespace && KeyProperty(t) != null)
+                .OrderBy(t => t.Name, StringComparer.Ordinal)
+                .ToList();
         }
 
         internal static PropertyInfo KeyProperty(Type recordType)
@@ -59,11 +53,12 @@ namespace AlroVex.SI.Data
             return null;
         }
 
-        internal static void Configure(ModelBuilder modelBuilder)
+        internal static void Configure(ModelBuilder modelBuilder, string recordNamespace)
         {
-            HashSet<Type> records = new HashSet<Type>(RecordTypes);
+            List<Type> recordTypes = RecordTypes(recordNamespace);
+            HashSet<Type> records = new HashSet<Type>(recordTypes);
 
-            foreach (Type record in RecordTypes)
+            foreach (Type record in recordTypes)
             {
                 EntityTypeBuilder builder = modelBuilder.Entity(record);
                 builder.ToTable(record.Name);
@@ -73,7 +68,7 @@ namespace AlroVex.SI.Data
             // The child collections already paired with a parent reference.
             HashSet<PropertyInfo> pairedCollections = new HashSet<PropertyInfo>();
 
-            foreach (Type record in RecordTypes)
+            foreach (Type record in recordTypes)
             {
                 List<PropertyInfo> references = MappedProperties(record).Where(p => records.Contains(p.PropertyType)).ToList();
                 foreach (PropertyInfo reference in references)
@@ -116,7 +111,7 @@ namespace AlroVex.SI.Data
                 }
             }
 
-            foreach (Type parent in RecordTypes)
+            foreach (Type parent in recordTypes)
             {
                 foreach (PropertyInfo collection in MappedProperties(parent).Where(p => CollectionElement(p) != null && records.Contains(CollectionElement(p)) && !pairedCollections.Contains(p)))
                 {
