@@ -207,7 +207,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 return string.Format(TryFindResource("reportHeaderInputSignalisedSite") as string, 
                     siteType, 
-                    this.Site.Signal_analysis_method == Resources.enumSISignalAnalysisMethods.RBT? 
+                    this.Site.Signal_analysis_method == SI.Resources.enumSISignalAnalysisMethods.RBT? 
                         this.Site.IsEffectiveCoordinated?TryFindResource("enumTextSignalControlType_1")?.ToString()+" Coordinated": 
                         (TryFindResource("enumTextSignalControlType_1")?.ToString()+" Isolated"):
                         this.Site.Units==AlroVex.Data.enumMimeviaUnits.Metric?

@@ -28,9 +28,9 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
     private Point persistButtonLocation = new Point(0d, 0d);
 
     protected Data.NetworkSite fromSite;
-    protected Resources.enumSILegOrientations fromOrientation;
+    protected SI.Resources.enumSILegOrientations fromOrientation;
     protected Data.NetworkSite toSite;
-    protected Resources.enumSILegOrientations toOrientation;
+    protected SI.Resources.enumSILegOrientations toOrientation;
     protected int Movementdisplay_id;
     protected int Movementdisplay_group_id;
 
@@ -490,7 +490,7 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
     }
 
 
-    protected void FormatSiteText(Label destLabel, string sPrompt, SimpleDisplayNode node, Resources.enumSIOrientationShort? orient, int descmaxlength)
+    protected void FormatSiteText(Label destLabel, string sPrompt, SimpleDisplayNode node, SI.Resources.enumSIOrientationShort? orient, int descmaxlength)
     {
         string sSiteIDText;
         // An empty site name is shown as "NA"; the orientation is appended only when one is given.

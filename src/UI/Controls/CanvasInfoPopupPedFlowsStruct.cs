@@ -13,7 +13,7 @@ namespace AlroVex.SI.UI.Controls
     /// </summary>
     internal class CanvasInfoPopupPedFlowsStruct
     {
-        public Resources.enumSIPedMovTypes crossingType;
+        public SI.Resources.enumSIPedMovTypes crossingType;
         public string value;
         public Brush arrowColour;
         public int stage;
@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="sValParam">The value to be displayed for the movement.</param>
         /// <param name="arrowColour">The colour of the arrow for the movement.</param>
         /// <param name="stage">The crossing's stage</param>
-        public CanvasInfoPopupPedFlowsStruct(Data.Output_movement_ped pm, Resources.enumSIPedMovTypes crossingType,
+        public CanvasInfoPopupPedFlowsStruct(Data.Output_movement_ped pm, SI.Resources.enumSIPedMovTypes crossingType,
           string sValParam, Brush arrowColour, int stage)
         {
             this.pm = pm;
@@ -50,13 +50,13 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="rightMostPoint">The rightmost point.</param>
         /// <param name="offset">The offset to move the arrow and label.</param>
         public static void AddItemsToCanvas(List<CanvasInfoPopupPedFlowsStruct> itemList, Canvas hRotCanvas, Canvas labelCanvas,
-          int iRotDeg, bool driveOnLeft, Resources.enumSIResourcesMovementDisplays movementDisplayId, int odMovementCount,
+          int iRotDeg, bool driveOnLeft, SI.Resources.enumSIResourcesMovementDisplays movementDisplayId, int odMovementCount,
           ref double rightMostPoint, ref double offset)
         {
             double scale = DisplayIdSettings.displayIdSettingsDict[movementDisplayId].scale;
 
-            bool hasStagedCrossing = itemList.Any(pm => pm.crossingType == Resources.enumSIPedMovTypes.signalizedStage1);
-            bool hasSlipLane = itemList.Any(i => i.crossingType == Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane);
+            bool hasStagedCrossing = itemList.Any(pm => pm.crossingType == SI.Resources.enumSIPedMovTypes.signalizedStage1);
+            bool hasSlipLane = itemList.Any(i => i.crossingType == SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane);
             int mpOffset = 5;               // multiple arrows offset
             RotateTransform rotateTransform = hRotCanvas.RenderTransform as RotateTransform;
 
@@ -64,7 +64,7 @@ namespace AlroVex.SI.UI.Controls
             // shows one arrow per stage-1 entry and nothing for stage 2.
             foreach (CanvasInfoPopupPedFlowsStruct pedMovement in itemList)
             {
-                if (pedMovement.crossingType == Resources.enumSIPedMovTypes.signalizedStage2)
+                if (pedMovement.crossingType == SI.Resources.enumSIPedMovTypes.signalizedStage2)
                 {
                     continue;
                 }
@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.Controls
                 doubleHeadedArrow = new DoubleHeadedArrow(arrowLength)
                 {
                     UnselectedBrush = pedMovement.arrowColour,
-                    Orientation = Resources.enumSILegOrientations.Right,
+                    Orientation = SI.Resources.enumSILegOrientations.Right,
                     IsSelectable = false,
                     IsRunning = true,
                     Scale = scale,
@@ -187,7 +187,7 @@ namespace AlroVex.SI.UI.Controls
                       FlowDirection.LeftToRight, new Typeface(valLabel.FontFamily, valLabel.FontStyle, valLabel.FontWeight, valLabel.FontStretch),
                       valLabel.FontSize, valLabel.Foreground, 1);
 
-                    if (pedMovement.crossingType != Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
+                    if (pedMovement.crossingType != SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
                     {
                         // The test includes the mpOffset gap of 5, but the stored value does not,
                         // so a later item only pushes the bound when it overruns by more than that
@@ -220,7 +220,7 @@ namespace AlroVex.SI.UI.Controls
                             rightMostPoint = arrowTransformedPoint.X - 21;
                         }
                     }
-                    else if (pedMovement.crossingType != Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
+                    else if (pedMovement.crossingType != SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
                     {
                         // At 270 the full length plus both arrow heads counts, less the same 21
                         // used at 90.
@@ -261,11 +261,11 @@ namespace AlroVex.SI.UI.Controls
             int minCount = hasStagedCrossing ? 3 : 2;
             int maxCount = Math.Max(odMovementCount, minCount);
 
-            Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
+            SI.Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
 
             switch (crossingType)
             {
-                case Resources.enumSIPedMovTypes.signalizedCrossing:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossing:
                     switch (iRotDeg)
                     {
                         case 0:
@@ -312,7 +312,7 @@ namespace AlroVex.SI.UI.Controls
                     }
                     break;
 
-                case Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
                     switch (iRotDeg)
                     {
                         case 0:
@@ -337,7 +337,7 @@ namespace AlroVex.SI.UI.Controls
                     }
                     break;
 
-                case Resources.enumSIPedMovTypes.signalizedStage1:
+                case SI.Resources.enumSIPedMovTypes.signalizedStage1:
                     {
                         // stageFactor picks which half of the road this stage-1 arrow covers, and
                         // driving on the left mirrors it. It is 0 or 1 only when stage is 0 or 1.
@@ -403,11 +403,11 @@ namespace AlroVex.SI.UI.Controls
         /// <returns>The calculated length of the arrow.</returns>
         private static double CalculateArrowLength(CanvasInfoPopupPedFlowsStruct pedMovement, int odMovementCount, int iRotDeg)
         {
-            Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
+            SI.Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
 
             switch (crossingType)
             {
-                case Resources.enumSIPedMovTypes.signalizedCrossing:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossing:
                     if (iRotDeg == 0 || iRotDeg == 180)
                     {
                         // A full crossing grows 30 per OD movement with a floor of 40, so up to 2
@@ -417,7 +417,7 @@ namespace AlroVex.SI.UI.Controls
                     }
 
                     return Math.Max(50 * odMovementCount - 35, 65);
-                case Resources.enumSIPedMovTypes.signalizedStage1:
+                case SI.Resources.enumSIPedMovTypes.signalizedStage1:
                     if (iRotDeg == 0 || iRotDeg == 180)
                     {
                         // A stage-1 arrow covers half the road, so it grows at half the
@@ -426,7 +426,7 @@ namespace AlroVex.SI.UI.Controls
                     }
 
                     return Math.Max(25 * odMovementCount - 17.5, 65);
-                case Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
                     // Slip-lane arrows have a fixed length of 50, whatever the lane count or
                     // rotation.
                     return 50;
@@ -442,7 +442,7 @@ namespace AlroVex.SI.UI.Controls
         /// <returns>The calculated rotation.</returns>
         private static double CalculateArrowRotation(CanvasInfoPopupPedFlowsStruct pedMovement, bool driveOnLeft)
         {
-            if (pedMovement.crossingType == Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
+            if (pedMovement.crossingType == SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane)
             {
                 if (!driveOnLeft)
                 {
@@ -480,11 +480,11 @@ namespace AlroVex.SI.UI.Controls
             int minCount = hasStagedCrossing ? 3 : 2;
             int maxCount = Math.Max(odMovementCount, minCount);
 
-            Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
+            SI.Resources.enumSIPedMovTypes crossingType = pedMovement.crossingType;
 
             switch (crossingType)
             {
-                case Resources.enumSIPedMovTypes.signalizedCrossing:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossing:
                     switch (iRotDeg)
                     {
                         case 0:
@@ -553,7 +553,7 @@ namespace AlroVex.SI.UI.Controls
                     }
                     break;
 
-                case Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
+                case SI.Resources.enumSIPedMovTypes.signalizedCrossingNextToSlipLane:
                     switch (iRotDeg)
                     {
                         case 0:
@@ -577,7 +577,7 @@ namespace AlroVex.SI.UI.Controls
                     }
                     break;
 
-                case Resources.enumSIPedMovTypes.signalizedStage1:
+                case SI.Resources.enumSIPedMovTypes.signalizedStage1:
                     {
                         int stageFactor = driveOnLeft ? pedMovement.stage : 1 - pedMovement.stage;
 

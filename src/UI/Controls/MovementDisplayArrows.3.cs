@@ -152,7 +152,7 @@ public partial class MovementDisplayArrows : Grid
                     // slip crossing counts only for Native data. In the first case
                     // slipLane_Existing can still be null when passed on.
                     if (Leg.MovementPedSlipLaneSignalCrossing_Existing != null ||
-                        (slipLane_Existing != null && DataSourceType == enumSiteVolumeDataType.Native))
+                        (slipLane_Existing != null && DataSourceType == enumSIMovementDisplayDataSource.Input))
                     {
                         AddPedMov_Slip(pedestrianGrid, slipLane_Existing, driveLeft);
                     }
@@ -275,7 +275,7 @@ public partial class MovementDisplayArrows : Grid
 
                     Movement_ped? slipLane_Existing = Leg.MovementPedSlipLane_Existing;
                     if (Leg.MovementPedSlipLaneSignalCrossing_Existing != null ||
-                        (slipLane_Existing != null && DataSourceType == enumSiteVolumeDataType.Native))
+                        (slipLane_Existing != null && DataSourceType == enumSIMovementDisplayDataSource.Input))
                     {
                         AddPedMov_Slip(pedestrianGrid, slipLane_Existing, driveLeft);
                     }

@@ -156,20 +156,20 @@ namespace AlroVex.SI.UI.Controls
             // first slot.
             switch (Leg.Orientation)
             {
-                case enumSILegOrientations.N:
-                case enumSILegOrientations.NE:
-                case enumSILegOrientations.W:
-                case enumSILegOrientations.NW:
+                case enumSILegOrientations.North:
+                case enumSILegOrientations.NorthEast:
+                case enumSILegOrientations.West:
+                case enumSILegOrientations.NorthWest:
                     if (isDriveOnLeft)
                         isRow0 = stageMovement.Stage_no == 0;
                     else
                         isRow0 = stageMovement.Stage_no == 1;
                     break;
 
-                case enumSILegOrientations.E:
-                case enumSILegOrientations.SE:
-                case enumSILegOrientations.S:
-                case enumSILegOrientations.SW:
+                case enumSILegOrientations.East:
+                case enumSILegOrientations.SouthEast:
+                case enumSILegOrientations.South:
+                case enumSILegOrientations.SouthWest:
                     if (isDriveOnLeft)
                         isRow0 = stageMovement.Stage_no == 1;
                     else

@@ -175,16 +175,16 @@ namespace AlroVex.SI.UI.Controls
             // traffic.
             switch (Leg.Orientation)
             {
-                case enumSILegOrientations.LegOrientationNorth:
+                case enumSILegOrientations.North:
                 case enumSILegOrientations.LegOrientationNorthNorthWest:
-                case enumSILegOrientations.LegOrientationWest:
+                case enumSILegOrientations.West:
                 case enumSILegOrientations.LegOrientationWestOblique:
                     placeFirst = isDriveOnLeft;
                     break;
 
-                case enumSILegOrientations.LegOrientationEast:
+                case enumSILegOrientations.East:
                 case enumSILegOrientations.LegOrientationEastOblique:
-                case enumSILegOrientations.LegOrientationSouth:
+                case enumSILegOrientations.South:
                 case enumSILegOrientations.LegOrientationSouthSouthEast:
                     placeFirst = !isDriveOnLeft;
                     break;
@@ -267,9 +267,9 @@ namespace AlroVex.SI.UI.Controls
             // For these orientations the label lane comes before the arrow lane, so labels end up
             // on the outer side of the arrows; every other orientation keeps the arrows in lane 0.
             if (legOrientation == enumSILegOrientations.LegOrientationEastOblique ||
-                legOrientation == enumSILegOrientations.LegOrientationSouth ||
+                legOrientation == enumSILegOrientations.South ||
                 legOrientation == enumSILegOrientations.LegOrientationSouthSouthEast ||
-                legOrientation == enumSILegOrientations.LegOrientationWest)
+                legOrientation == enumSILegOrientations.West)
             {
                 childLane = 0;
                 arrowLane = 1;

@@ -847,7 +847,7 @@ namespace AlroVex.SI.UI.Controls
             // reverse od order for southern legs
             //
             if (UserSettingsManager.UserOptions.Movement_display_column_order == 1 &&
-                Leg.Orientation <= enumSILegOrientations.Southwest && Leg.Orientation >= enumSILegOrientations.Southeast)
+                Leg.Orientation <= enumSILegOrientations.SouthWest && Leg.Orientation >= enumSILegOrientations.SouthEast)
             {
                 // The range test depends on the enum declaring Southeast before Southwest with the
                 // southern orientations between them. Reordering the enum changes which legs are
@@ -1101,7 +1101,7 @@ namespace AlroVex.SI.UI.Controls
             // reverse od order for southern legs
             //
             if (UserSettingsManager.UserOptions.Movement_display_column_order == 1 &&
-                Leg.Orientation <= enumSILegOrientations.Southwest && Leg.Orientation >= enumSILegOrientations.Southeast)
+                Leg.Orientation <= enumSILegOrientations.SouthWest && Leg.Orientation >= enumSILegOrientations.SouthEast)
             {
                 movementVehicleODs = movementVehicleODs.Reverse();
             }

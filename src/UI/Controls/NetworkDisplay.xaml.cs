@@ -218,7 +218,7 @@ namespace AlroVex.SI.UI.Controls
             Arrow arrow = new Arrow
             {
                 UnselectedBrush = arrowBrush,
-                Orientation = enumSILegOrientations.WEST,
+                Orientation = enumSILegOrientations.West,
                 LocalDestination = enumSILocalTurns.STRAIGHT,
                 IsSelectable = false,
                 IsRunning = true,

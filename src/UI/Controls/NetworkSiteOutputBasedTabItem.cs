@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Documents;
 using System.Windows;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Controls
 {

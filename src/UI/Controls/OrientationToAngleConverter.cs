@@ -21,9 +21,9 @@ namespace AlroVex.SI.UI.Controls
       double Angle = 0;
       switch (orientation)
       {
-        case enumSILegOrientations.E: break;
+        case enumSILegOrientations.East: break;
         case enumSILegOrientations.EW_D: break;
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           Angle = 90;
           break;
         case enumSILegOrientations.NE_D:
@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.NW_D:
           Angle = 90;
           break;
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           Angle = -90;
           break;
         case enumSILegOrientations.SE_D:
@@ -43,7 +43,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.SW_D:
           Angle = -90;
           break;
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           Angle = 180;
           break;
         case enumSILegOrientations.User:

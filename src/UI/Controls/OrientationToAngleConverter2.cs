@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.EW_D:
           Angle = 180;
           break;
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           break;
         case enumSILegOrientations.NE_D:
           break;
@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.NW_D:
           Angle = 180;
           break;
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           if (Inverse)
             Angle= 180;
           break;
@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.Controls
           if (Inverse)
             Angle = 180;
           break;
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           Angle = 180;
           break;
         case enumSILegOrientations.User:

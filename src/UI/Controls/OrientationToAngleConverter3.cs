@@ -24,11 +24,11 @@ namespace AlroVex.SI.UI.Controls
       {
         // E, EW_D, W and User all give 0, as do unlisted values. Inverse is not read anywhere in
         // this converter.
-        case enumSILegOrientations.E:
+        case enumSILegOrientations.East:
           break;
         case enumSILegOrientations.EW_D:
           break;
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           Angle = -45;
           break;
         case enumSILegOrientations.NE_D:
@@ -40,7 +40,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.NW_D:
           Angle = 180;
           break;
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           Angle = 135;
           break;
         case enumSILegOrientations.SE_D:
@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.Controls
         case enumSILegOrientations.SW_D:
           Angle = 45;
           break;
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           break;
         case enumSILegOrientations.User:
           break;

@@ -21,13 +21,13 @@ namespace AlroVex.SI.UI.Controls
 
       switch (orientation)
       {
-        case enumSILegOrientations.E:
+        case enumSILegOrientations.East:
           // For E and EW_D the result equals Invert, while every other direction returns its
           // opposite.
           return Invert ? true : false;
         case enumSILegOrientations.EW_D:
           return Invert ? true : false;
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           return !Invert;
         case enumSILegOrientations.NE_D:
           return !Invert;
@@ -35,13 +35,13 @@ namespace AlroVex.SI.UI.Controls
           return !Invert;
         case enumSILegOrientations.NW_D:
           return !Invert;
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           return !Invert;
         case enumSILegOrientations.SE_D:
           return !Invert;
         case enumSILegOrientations.SW_D:
           return !Invert;
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           return !Invert;
         // User always returns false, whatever Invert is.
         case enumSILegOrientations.User:

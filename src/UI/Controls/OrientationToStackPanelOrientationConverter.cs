@@ -23,13 +23,13 @@ namespace AlroVex.SI.UI.Controls
 
       switch (orientation)
       {
-        case enumSILegOrientations.E:
+        case enumSILegOrientations.East:
           return Inverse ? System.Windows.Controls.Orientation.Vertical : System.Windows.Controls.Orientation.Horizontal;
 
         case enumSILegOrientations.EW_D:
           return Inverse ? System.Windows.Controls.Orientation.Vertical : System.Windows.Controls.Orientation.Horizontal;
 
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           return Inverse ? System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical;
 
         case enumSILegOrientations.NE_D:
@@ -44,7 +44,7 @@ namespace AlroVex.SI.UI.Controls
           else
             return System.Windows.Controls.Orientation.Horizontal;
 
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           if (Inverse)
             return System.Windows.Controls.Orientation.Horizontal;
           else
@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.Controls
           else
             return System.Windows.Controls.Orientation.Vertical;
 
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           return Inverse ? System.Windows.Controls.Orientation.Vertical : System.Windows.Controls.Orientation.Horizontal;
 
         case enumSILegOrientations.User:

@@ -21,14 +21,14 @@ namespace AlroVex.SI.UI.Controls
       double Angle = 0;
       switch (orientation)
       {
-        case enumSILegOrientations.E:
+        case enumSILegOrientations.East:
           break;
         case enumSILegOrientations.EW_D:
           if(Inverse)
             Angle = 180;
           break;
         // These vertical legs are stored as -90 and come out as +90 after the final negation.
-        case enumSILegOrientations.N:
+        case enumSILegOrientations.North:
           Angle = -90;
           break;
         case enumSILegOrientations.NE_D:
@@ -40,7 +40,7 @@ namespace AlroVex.SI.UI.Controls
           if(Inverse)
             Angle = 180;
           break;
-        case enumSILegOrientations.S:
+        case enumSILegOrientations.South:
           Angle = -90;
           break;
         case enumSILegOrientations.SE_D:
@@ -50,7 +50,7 @@ namespace AlroVex.SI.UI.Controls
           if (Inverse)
             Angle = 180;
           break;
-        case enumSILegOrientations.W:
+        case enumSILegOrientations.West:
           Angle = 180;
           break;
         case enumSILegOrientations.User:

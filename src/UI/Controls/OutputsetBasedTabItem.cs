@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Controls
 
             // HCM signalised roundabouts use a separate resource with an "_HCM" suffix on the same
             // key.
-            if (Site.Sitetype == Resources.enumSIIntersectionTypes.Signalised_roundabout && Site.Hcm)
+            if (Site.Sitetype == SI.Resources.enumSIIntersectionTypes.Signalised_roundabout && Site.Hcm)
                 siteTypeStr = base.TryFindResource("enumIntersectionType_" + (int)Site.Sitetype + "_HCM") as string;
 
             // Non-signalised sites get only the type label, with no cycle time or control text.
@@ -111,18 +111,18 @@ namespace AlroVex.SI.UI.Controls
             // The stored integer is cast without validation. Values not listed in the switch fall
             // to default and produce an empty string.
             int timingOption = Outputset.CurrentOutputSequence.Cycle_time_option;
-            Resources.enumSICycleTimeOptions selectedCycleTimeOption = (Resources.enumSICycleTimeOptions)timingOption;
+            SI.Resources.enumSICycleTimeOptions selectedCycleTimeOption = (SI.Resources.enumSICycleTimeOptions)timingOption;
 
             switch (selectedCycleTimeOption)
             {
-                case Resources.enumSICycleTimeOptions.UserChosen:
-                case Resources.enumSICycleTimeOptions.MinGMRCT:
-                case Resources.enumSICycleTimeOptions.Practical:
+                case SI.Resources.enumSICycleTimeOptions.UserChosen:
+                case SI.Resources.enumSICycleTimeOptions.MinGMRCT:
+                case SI.Resources.enumSICycleTimeOptions.Practical:
                     result = string.Format(base.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, 
                                                                     "Site " + base.TryFindResource("dialogtextSequenceDataCycleTimeOption_" + timingOption)?.ToString());
                     break;
-                case Resources.enumSICycleTimeOptions.SiteOptimum:
-                case Resources.enumSICycleTimeOptions.ApproachOptimum:
+                case SI.Resources.enumSICycleTimeOptions.SiteOptimum:
+                case SI.Resources.enumSICycleTimeOptions.ApproachOptimum:
                     result = string.Format(base.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionOptimumStr") as string,
                                                                     "Site " + base.TryFindResource("dialogtextSequenceDataCycleTimeOption_" + timingOption)?.ToString(),
                                                                               base.TryFindResource("reportOptimumCycleTimeObjective_" + Site.ModelSetting.Performance_measure));
@@ -134,7 +134,7 @@ namespace AlroVex.SI.UI.Controls
 
             // Only the approach-optimum option appends the maximum green percentage line,
             // formatted to one decimal place.
-            if (selectedCycleTimeOption != Resources.enumSICycleTimeOptions.ApproachOptimum)
+            if (selectedCycleTimeOption != SI.Resources.enumSICycleTimeOptions.ApproachOptimum)
                 return result;
 
             string maxGreenPercentMaxStr = "NULL";
@@ -161,31 +161,31 @@ namespace AlroVex.SI.UI.Controls
             if (Site.Outputset_Mostrecent == null)
                 return string.Empty;
 
-            var option = (Resources.enumSIAnalysisOptions)Site.AnalysisData.Analysis_option;
+            var option = (SI.Resources.enumSIAnalysisOptions)Site.AnalysisData.Analysis_option;
 
             // Each case fills only the value for its own option. Options not listed leave every
             // placeholder unchanged.
             switch (option)
             {
-                case Resources.enumSIAnalysisOptions.FlowScale:
+                case SI.Resources.enumSIAnalysisOptions.FlowScale:
                     if (Outputset.OutputAnalysisFlowScale != null)
                         analysisParameterScale = Outputset.OutputAnalysisFlowScale.Largest_movement_flow_scale.ToString("F1");
                     break;
 
-                case Resources.enumSIAnalysisOptions.TimetoFailure:
+                case SI.Resources.enumSIAnalysisOptions.TimetoFailure:
 
                     if (Outputset.OutputAnalysisDesignLife != null)
                         designLifeYear = Outputset.OutputAnalysisDesignLife.Selected_future_year.ToString("F0");
                     break;
 
-                case Resources.enumSIAnalysisOptions.Sensitivity:
+                case SI.Resources.enumSIAnalysisOptions.Sensitivity:
 
                     if (Outputset.OutputAnalysisSensitivity != null)
                         flowscaleMax = Outputset.OutputAnalysisSensitivity.Selected_parameter_scale.ToString("F1");
                     break;
             }
 
-            if (option == Resources.enumSIAnalysisOptions.FlowScale)
+            if (option == SI.Resources.enumSIAnalysisOptions.FlowScale)
             {
                 // When the results came from the same analysis option now selected, the
                 // objective-based wording is used. Otherwise the constant-factor wording is used.
@@ -193,14 +193,14 @@ namespace AlroVex.SI.UI.Controls
                     return string.Format(base.TryFindResource("reportFlowScaleAnalysisMsgFormat") as string, base.TryFindResource(string.Format("reportFlowScaleAnalysisObjective_{0}", Site.AnalysisData.Flowscale.Target)), analysisParameterScale);
                 return string.Format(base.TryFindResource("reportFlowScaleAnalysisConstFactMsgFormat") as string, analysisParameterScale);
             }
-            if (option == Resources.enumSIAnalysisOptions.TimetoFailure)
+            if (option == SI.Resources.enumSIAnalysisOptions.TimetoFailure)
             {
                 // Same choice as for flow scale, but the year is formatted without decimals.
                 if (Site.AnalysisData.Analysis_option == Outputset.Analysis_method)
                     return string.Format(base.TryFindResource("reportDesignLifeAnalysisMsgFormat") as string, base.TryFindResource(string.Format("reportDesignLifeAnalysisObjective_{0}", Site.AnalysisData.DesignLife.Target)), designLifeYear);
                 return string.Format(base.TryFindResource("reportDesignLifeAnalysisConstYearMsgFormat") as string, designLifeYear);
             }
-            if (option == Resources.enumSIAnalysisOptions.Sensitivity)
+            if (option == SI.Resources.enumSIAnalysisOptions.Sensitivity)
             {
                 if (Site.AnalysisData.Analysis_option == Outputset.Analysis_method)
                     return string.Format(base.TryFindResource("reportSensitivityAnalysisMsgFormat") as string, Site.AnalysisData.SelectedSensitivityGroup.ParameterName, flowscaleMax);

@@ -9,7 +9,7 @@ namespace AlroVex.SI.UI.Controls
     {
         #region Constructor
 
-        public SimpleDisplayNodeLink(SimpleDisplayNode startNode, Resources.enumSILegOrientations startOrientation, SimpleDisplayNode endNode, Resources.enumSILegOrientations endOrientation, SimpleDisplay parentDisplayParam) :
+        public SimpleDisplayNodeLink(SimpleDisplayNode startNode, SI.Resources.enumSILegOrientations startOrientation, SimpleDisplayNode endNode, SI.Resources.enumSILegOrientations endOrientation, SimpleDisplay parentDisplayParam) :
                            base(startNode, startOrientation, endNode, endOrientation, parentDisplayParam)
         {
             // The data line runs opposite to the end leg's orientation, so its start angle is that

@@ -950,16 +950,16 @@ namespace AlroVex.SI.UI.Controls
 
                         switch (leg.Orientation)
                         {
-                            case enumSILegOrientations.Northeast:
-                            case enumSILegOrientations.Southwest:
+                            case enumSILegOrientations.NorthEast:
+                            case enumSILegOrientations.SouthWest:
                                 angle = -45;
                                 break;
                             case enumSILegOrientations.East:
                             case enumSILegOrientations.West:
                                 angle = -90;
                                 break;
-                            case enumSILegOrientations.Southeast:
-                            case enumSILegOrientations.Northwest:
+                            case enumSILegOrientations.SouthEast:
+                            case enumSILegOrientations.NorthWest:
                                 angle = 45;
                                 break;
                         }

@@ -733,16 +733,16 @@ namespace AlroVex.SI.UI.Controls
                         var roadNameAngle = 0;
                         switch (leg.Orientation)
                         {
-                            case enumSILegOrientations.legNorthEast:
-                            case enumSILegOrientations.legSouthWest:
+                            case enumSILegOrientations.NorthEast:
+                            case enumSILegOrientations.SouthWest:
                                 roadNameAngle = -45;
                                 break;
-                            case enumSILegOrientations.legEast:
-                            case enumSILegOrientations.legWest:
+                            case enumSILegOrientations.East:
+                            case enumSILegOrientations.West:
                                 roadNameAngle = -90;
                                 break;
-                            case enumSILegOrientations.legSouthEast:
-                            case enumSILegOrientations.legNorthWest:
+                            case enumSILegOrientations.SouthEast:
+                            case enumSILegOrientations.NorthWest:
                                 roadNameAngle = 45;
                                 break;
                         }

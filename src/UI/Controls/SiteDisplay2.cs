@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.Controls
         /// orientation. It is cleared whenever containers are regenerated and refilled by the
         /// LayoutUpdated handlers.
         /// </summary>
-        private Dictionary<Resources.enumSILegOrientations, SiteDisplayItem> containers = new();
+        private Dictionary<SI.Resources.enumSILegOrientations, SiteDisplayItem> containers = new();
 
 
 
@@ -449,34 +449,34 @@ namespace AlroVex.SI.UI.Controls
             }
 
 
-            Dictionary<Resources.enumSILegOrientations, double> stemLength = new();
+            Dictionary<SI.Resources.enumSILegOrientations, double> stemLength = new();
             // South, East, North and West are read from maxStemLength below even when that leg has
             // no container. This seeds the even enum values 0, 2, 4 and 6 with zero.
-            for (int i = 0; i < 8; i += 2) { stemLength[(Resources.enumSILegOrientations)i] = 0; }
+            for (int i = 0; i < 8; i += 2) { stemLength[(SI.Resources.enumSILegOrientations)i] = 0; }
 
-            if (containers.ContainsKey(Resources.enumSILegOrientations.South))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.South))
             {
                 // For the south and north legs the horizontal width is used, and for east and west
                 // the vertical height. This is the extent a diagonal leg must clear on that axis.
-                stemLength[Resources.enumSILegOrientations.South] = containers[Resources.enumSILegOrientations.South].ItemSize.Width;
+                stemLength[SI.Resources.enumSILegOrientations.South] = containers[SI.Resources.enumSILegOrientations.South].ItemSize.Width;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.East))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.East))
             {
-                stemLength[Resources.enumSILegOrientations.East] = containers[Resources.enumSILegOrientations.East].ItemSize.Height;
+                stemLength[SI.Resources.enumSILegOrientations.East] = containers[SI.Resources.enumSILegOrientations.East].ItemSize.Height;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.North))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.North))
             {
-                stemLength[Resources.enumSILegOrientations.North] = containers[Resources.enumSILegOrientations.North].ItemSize.Width;
+                stemLength[SI.Resources.enumSILegOrientations.North] = containers[SI.Resources.enumSILegOrientations.North].ItemSize.Width;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.West))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.West))
             {
-                stemLength[Resources.enumSILegOrientations.West] = containers[Resources.enumSILegOrientations.West].ItemSize.Height;
+                stemLength[SI.Resources.enumSILegOrientations.West] = containers[SI.Resources.enumSILegOrientations.West].ItemSize.Height;
             }
 
             // Cardinal legs sit at least half the centre picture away from the centre. With
             // CentreImageSize 500, a West height of 600 and an East height of 300, the South leg's
             // top is max(600, 500, 300, 500) / 2 = 300.
-            Dictionary<Resources.enumSILegOrientations, double> maxStemLength = stemLength
+            Dictionary<SI.Resources.enumSILegOrientations, double> maxStemLength = stemLength
                 .ToDictionary(p => p.Key, p => Math.Max(p.Value, CentreImageSize));
 
 
@@ -492,39 +492,39 @@ namespace AlroVex.SI.UI.Controls
                 SiteDisplayItem i = containers[item];
                 switch (item)
                 {
-                    case Resources.enumSILegOrientations.South:
+                    case SI.Resources.enumSILegOrientations.South:
                         Canvas.SetLeft(i, s.Width / -2.0);
-                        Canvas.SetTop(i, Math.Max(maxStemLength[Resources.enumSILegOrientations.West], maxStemLength[Resources.enumSILegOrientations.East]) / 2.0);
+                        Canvas.SetTop(i, Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.West], maxStemLength[SI.Resources.enumSILegOrientations.East]) / 2.0);
                         break;
-                    case Resources.enumSILegOrientations.SouthEast:
-                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.South]) / 2.0);
-                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.East]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.SouthEast:
+                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.South]) / 2.0);
+                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.East]) / 2.0);
                         break;
-                    case Resources.enumSILegOrientations.East:
-                        Canvas.SetLeft(i, Math.Max(maxStemLength[Resources.enumSILegOrientations.South], maxStemLength[Resources.enumSILegOrientations.North]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.East:
+                        Canvas.SetLeft(i, Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.South], maxStemLength[SI.Resources.enumSILegOrientations.North]) / 2.0);
                         Canvas.SetTop(i, s.Height / -2.0);
                         break;
-                    case Resources.enumSILegOrientations.NorthEast:
-                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.North]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.NorthEast:
+                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.North]) / 2.0);
                         // Northern items subtract their own height so that their bottom edge lies
                         // on the computed offset. Western items likewise subtract their width.
-                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
+                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.North:
+                    case SI.Resources.enumSILegOrientations.North:
                         Canvas.SetLeft(i, s.Width / -2.0);
-                        Canvas.SetTop(i, -Math.Max(maxStemLength[Resources.enumSILegOrientations.West], maxStemLength[Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
+                        Canvas.SetTop(i, -Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.West], maxStemLength[SI.Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.NorthWest:
-                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
-                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.West]) / 2.0 - s.Height);
+                    case SI.Resources.enumSILegOrientations.NorthWest:
+                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
+                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.West]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.West:
-                        Canvas.SetLeft(i, -Math.Max(maxStemLength[Resources.enumSILegOrientations.South], maxStemLength[Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
+                    case SI.Resources.enumSILegOrientations.West:
+                        Canvas.SetLeft(i, -Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.South], maxStemLength[SI.Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
                         Canvas.SetTop(i, s.Height / -2.0);
                         break;
-                    case Resources.enumSILegOrientations.SouthWest:
-                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.South]) / 2.0 - s.Width);
-                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.West]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.SouthWest:
+                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.South]) / 2.0 - s.Width);
+                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.West]) / 2.0);
                         break;
                     default:
                         break;
@@ -613,27 +613,27 @@ namespace AlroVex.SI.UI.Controls
             }
 
 
-            Dictionary<Resources.enumSILegOrientations, double> stemLength = new();
-            for (int i = 0; i < 8; i += 2) { stemLength[(Resources.enumSILegOrientations)i] = 0; }
+            Dictionary<SI.Resources.enumSILegOrientations, double> stemLength = new();
+            for (int i = 0; i < 8; i += 2) { stemLength[(SI.Resources.enumSILegOrientations)i] = 0; }
 
-            if (containers.ContainsKey(Resources.enumSILegOrientations.South))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.South))
             {
-                stemLength[Resources.enumSILegOrientations.South] = containers[Resources.enumSILegOrientations.South].ItemSize.Width;
+                stemLength[SI.Resources.enumSILegOrientations.South] = containers[SI.Resources.enumSILegOrientations.South].ItemSize.Width;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.East))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.East))
             {
-                stemLength[Resources.enumSILegOrientations.East] = containers[Resources.enumSILegOrientations.East].ItemSize.Height;
+                stemLength[SI.Resources.enumSILegOrientations.East] = containers[SI.Resources.enumSILegOrientations.East].ItemSize.Height;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.North))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.North))
             {
-                stemLength[Resources.enumSILegOrientations.North] = containers[Resources.enumSILegOrientations.North].ItemSize.Width;
+                stemLength[SI.Resources.enumSILegOrientations.North] = containers[SI.Resources.enumSILegOrientations.North].ItemSize.Width;
             }
-            if (containers.ContainsKey(Resources.enumSILegOrientations.West))
+            if (containers.ContainsKey(SI.Resources.enumSILegOrientations.West))
             {
-                stemLength[Resources.enumSILegOrientations.West] = containers[Resources.enumSILegOrientations.West].ItemSize.Height;
+                stemLength[SI.Resources.enumSILegOrientations.West] = containers[SI.Resources.enumSILegOrientations.West].ItemSize.Height;
             }
 
-            Dictionary<Resources.enumSILegOrientations, double> maxStemLength = stemLength
+            Dictionary<SI.Resources.enumSILegOrientations, double> maxStemLength = stemLength
                 .ToDictionary(p => p.Key, p => Math.Max(p.Value, CentreImageSize));
 
 
@@ -646,37 +646,37 @@ namespace AlroVex.SI.UI.Controls
                 SiteDisplayItem i = containers[item];
                 switch (item)
                 {
-                    case Resources.enumSILegOrientations.South:
+                    case SI.Resources.enumSILegOrientations.South:
                         Canvas.SetLeft(i, s.Width / -2.0);
-                        Canvas.SetTop(i, Math.Max(maxStemLength[Resources.enumSILegOrientations.West], maxStemLength[Resources.enumSILegOrientations.East]) / 2.0);
+                        Canvas.SetTop(i, Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.West], maxStemLength[SI.Resources.enumSILegOrientations.East]) / 2.0);
                         break;
-                    case Resources.enumSILegOrientations.SouthEast:
-                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.South]) / 2.0);
-                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.East]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.SouthEast:
+                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.South]) / 2.0);
+                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.East]) / 2.0);
                         break;
-                    case Resources.enumSILegOrientations.East:
-                        Canvas.SetLeft(i, Math.Max(maxStemLength[Resources.enumSILegOrientations.South], maxStemLength[Resources.enumSILegOrientations.North]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.East:
+                        Canvas.SetLeft(i, Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.South], maxStemLength[SI.Resources.enumSILegOrientations.North]) / 2.0);
                         Canvas.SetTop(i, s.Height / -2.0);
                         break;
-                    case Resources.enumSILegOrientations.NorthEast:
-                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.North]) / 2.0);
-                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
+                    case SI.Resources.enumSILegOrientations.NorthEast:
+                        Canvas.SetLeft(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.North]) / 2.0);
+                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.North:
+                    case SI.Resources.enumSILegOrientations.North:
                         Canvas.SetLeft(i, s.Width / -2.0);
-                        Canvas.SetTop(i, -Math.Max(maxStemLength[Resources.enumSILegOrientations.West], maxStemLength[Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
+                        Canvas.SetTop(i, -Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.West], maxStemLength[SI.Resources.enumSILegOrientations.East]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.NorthWest:
-                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
-                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.West]) / 2.0 - s.Height);
+                    case SI.Resources.enumSILegOrientations.NorthWest:
+                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
+                        Canvas.SetTop(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.West]) / 2.0 - s.Height);
                         break;
-                    case Resources.enumSILegOrientations.West:
-                        Canvas.SetLeft(i, -Math.Max(maxStemLength[Resources.enumSILegOrientations.South], maxStemLength[Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
+                    case SI.Resources.enumSILegOrientations.West:
+                        Canvas.SetLeft(i, -Math.Max(maxStemLength[SI.Resources.enumSILegOrientations.South], maxStemLength[SI.Resources.enumSILegOrientations.North]) / 2.0 - s.Width);
                         Canvas.SetTop(i, s.Height / -2.0);
                         break;
-                    case Resources.enumSILegOrientations.SouthWest:
-                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.South]) / 2.0 - s.Width);
-                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[Resources.enumSILegOrientations.West]) / 2.0);
+                    case SI.Resources.enumSILegOrientations.SouthWest:
+                        Canvas.SetLeft(i, -Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.South]) / 2.0 - s.Width);
+                        Canvas.SetTop(i, Math.Max(imageMargin, stemLength[SI.Resources.enumSILegOrientations.West]) / 2.0);
                         break;
                     default:
                         break;

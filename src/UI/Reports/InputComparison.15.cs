@@ -53,9 +53,9 @@ namespace AlroVex.SI.UI.Reports
 
                 // Ensure there is a leg at this orientation.
                 Leg site1Leg = _site1.SortedLegs.FirstOrDefault(l => l != null
-                                                                && l.Orientation == (enumLegOrientation)DesiredOrientation);
+                                                                && l.Orientation == (enumSILegOrientations)DesiredOrientation);
                 Leg site2Leg = _site2.SortedLegs.FirstOrDefault(l => l != null
-                                                                && l.Orientation == (enumLegOrientation)DesiredOrientation);
+                                                                && l.Orientation == (enumSILegOrientations)DesiredOrientation);
                 // When only one site has a leg here, the row is still built, so a leg that exists
                 // on one side only is shown against an empty counterpart.
                 if (site1Leg == null && site2Leg == null)

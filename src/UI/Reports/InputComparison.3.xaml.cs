@@ -33,8 +33,8 @@ namespace AlroVex.SI.UI.Reports
             // both sites is skipped.
             for (int orientation = 0; orientation < 8; orientation++)
             {
-                Data.Leg leg1 = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == (Data.enumLegOrientation)orientation);
-                Data.Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == (Data.enumLegOrientation)orientation);
+                Data.Leg leg1 = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
+                Data.Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
                 if (leg1 == null && leg2 == null)
                     continue;
 

@@ -16,20 +16,20 @@ namespace AlroVex.SI.UI.Reports
             // of names. Any other value leaves the text empty.
             switch (Site.Freeway_orientation)
             {
-                case enumSILegOrientations.lNorth:
-                case enumSILegOrientations.lSouth:
+                case enumSILegOrientations.North:
+                case enumSILegOrientations.South:
                     stringFreewayOrientation = (TryFindResource("enumLegOrientation_4") as string) + " - " + TryFindResource("enumLegOrientation_0");
                     break;
-                case enumSILegOrientations.lNorthEast:
-                case enumSILegOrientations.lSouthWest:
+                case enumSILegOrientations.NorthEast:
+                case enumSILegOrientations.SouthWest:
                     stringFreewayOrientation = (TryFindResource("enumLegOrientation_5") as string) + " - " + TryFindResource("enumLegOrientation_1");
                     break;
-                case enumSILegOrientations.lEast:
-                case enumSILegOrientations.lWest:
+                case enumSILegOrientations.East:
+                case enumSILegOrientations.West:
                     stringFreewayOrientation = (TryFindResource("enumLegOrientation_2") as string) + " - " + TryFindResource("enumLegOrientation_6");
                     break;
-                case enumSILegOrientations.lSouthEast:
-                case enumSILegOrientations.lNorthWest:
+                case enumSILegOrientations.SouthEast:
+                case enumSILegOrientations.NorthWest:
                     stringFreewayOrientation = (TryFindResource("enumLegOrientation_3") as string) + " - " + TryFindResource("enumLegOrientation_7");
                     break;
                 default:

@@ -38,33 +38,33 @@ namespace AlroVex.SI.UI.Reports
 
             // Network 1 CCG row
             var row = new TableRow();
-            row.Cells.Add(createValueCell(_Network1.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+            row.Cells.Add(createValueCell(_Network1.Name, enumSITableCellSuperscript.Superscript));
             // With no current group, the ID and name cells fall back to the not-available text so
             // the row keeps three cells.
             if (_Network1.CurrentNetworkCCG != null)
             {
-                row.Cells.Add(createValueCell(_Network1.CurrentNetworkCCG.NetworkCCGID, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                row.Cells.Add(createValueCell(_Network1.CurrentNetworkCCG.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_Network1.CurrentNetworkCCG.NetworkCCGID, enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_Network1.CurrentNetworkCCG.Name, enumSITableCellSuperscript.Superscript));
             }
             else
             {
-                row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
             }
             rowGroup.Rows.Add(row);
 
             // Network 2 CCG row
             row = new TableRow();
-            row.Cells.Add(createValueCell(_Network2.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+            row.Cells.Add(createValueCell(_Network2.Name, enumSITableCellSuperscript.Superscript));
             if (_Network2.CurrentNetworkCCG != null)
             {
-                row.Cells.Add(createValueCell(_Network2.CurrentNetworkCCG.NetworkCCGID, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                row.Cells.Add(createValueCell(_Network2.CurrentNetworkCCG.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_Network2.CurrentNetworkCCG.NetworkCCGID, enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_Network2.CurrentNetworkCCG.Name, enumSITableCellSuperscript.Superscript));
             }
             else
             {
-                row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
             }
             rowGroup.Rows.Add(row);
 
@@ -110,15 +110,15 @@ namespace AlroVex.SI.UI.Reports
                 {
                     row = new TableRow();
                     {
-                        row.Cells.Add(createValueCell(sitesCCG.NetworkCCGID_forUI, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(sitesCCG.Site.Intersectionid, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(sitesCCG.Site.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.NetworkCCGID_forUI, enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.Site.Intersectionid, enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.Site.Name, enumSITableCellSuperscript.Superscript));
                         // The site type is shown through a resource keyed by its numeric enum
                         // value, so a type with no matching "enumIntersectionType_" entry gets a
                         // null cell text.
                         row.Cells.Add(createValueCell(
                             TryFindResource("enumIntersectionType_" + (int)sitesCCG.Site.Sitetype) as string,
-                            Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                            enumSITableCellSuperscript.Superscript));
                     }
                     rowGroupSites.Rows.Add(row);
                 }
@@ -129,10 +129,10 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // Four cells match the four columns of a site row: group ID, intersection ID,
                     // name and type.
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
                 }
                 rowGroupSites.Rows.Add(row);
             }
@@ -168,12 +168,12 @@ namespace AlroVex.SI.UI.Reports
                 {
                     row = new TableRow();
                     {
-                        row.Cells.Add(createValueCell(sitesCCG.NetworkCCGID_forUI, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(sitesCCG.Site.Intersectionid, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(sitesCCG.Site.Name, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.NetworkCCGID_forUI, enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.Site.Intersectionid, enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(sitesCCG.Site.Name, enumSITableCellSuperscript.Superscript));
                         row.Cells.Add(createValueCell(
                             TryFindResource("enumIntersectionType_" + (int)sitesCCG.Site.Sitetype) as string,
-                            Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                            enumSITableCellSuperscript.Superscript));
                     }
                     rowGroupSites.Rows.Add(row);
                 }
@@ -182,10 +182,10 @@ namespace AlroVex.SI.UI.Reports
             {
                 row = new TableRow();
                 {
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
-                    row.Cells.Add(createValueCell(_valueNAStr, Controls.BaseNetwork.enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
+                    row.Cells.Add(createValueCell(_valueNAStr, enumSITableCellSuperscript.Superscript));
                 }
                 rowGroupSites.Rows.Add(row);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.UserSettings
 {

@@ -16,10 +16,10 @@ namespace AlroVex.SI.UI.Windows
 			set { SetValue(FileNameProperty, value);}
         }
 
-        public static readonly DependencyProperty NewUserModelProperty = DependencyProperty.Register("NewUserModel", typeof(Resources.Model), typeof(ImportUserModelDialog), new UIPropertyMetadata(null));
-        public Resources.Model NewUserModel
+        public static readonly DependencyProperty NewUserModelProperty = DependencyProperty.Register("NewUserModel", typeof(SI.Resources.Model), typeof(ImportUserModelDialog), new UIPropertyMetadata(null));
+        public SI.Resources.Model NewUserModel
         {
-            get { return (Resources.Model)GetValue(NewUserModelProperty); }
+            get { return (SI.Resources.Model)GetValue(NewUserModelProperty); }
             set { SetValue(NewUserModelProperty, value); }
         }
 

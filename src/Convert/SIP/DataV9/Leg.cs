@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {

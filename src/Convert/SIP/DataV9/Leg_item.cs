@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using AlroVex.SI.Entities.ProjectDB;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {

@@ -201,10 +201,10 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                 default:
                     return 0;
 
-                case AlroVex.SI.Resources.enumSILegOrientations.W:
+                case AlroVex.SI.Resources.enumSILegOrientations.West:
                     return 90;
 
-                case AlroVex.SI.Resources.enumSILegOrientations.E:
+                case AlroVex.SI.Resources.enumSILegOrientations.East:
                     return -90;
             }
         }

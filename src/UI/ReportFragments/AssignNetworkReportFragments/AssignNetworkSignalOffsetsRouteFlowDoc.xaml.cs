@@ -236,7 +236,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             string unitSecondsString = TryFindResource("unitstring_Sec") as string;
             string distanceString;
             // Distance units follow the network's unit system, metres or feet.
-            if (route.Network.Units == (int)Network.enumUnits.Metric)
+            if (route.Network.Units == (int)enumUnits.Metric)
                 distanceString = TryFindResource("unitstring_M") as string;
             else
                 distanceString = TryFindResource("unitstring_Ft") as string;

@@ -239,7 +239,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
 								// The class name is appended only when more than one class can
 								// appear, or when the class is not light vehicles.
-								if (phaseGroup.Key.MovementClass != enumSIMovementClasses.Light_Vehicles || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
+								if (phaseGroup.Key.MovementClass != enumSIMovementClasses.LightVehicles || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
 								{
 									text += " " + s.Site.IncludedMovementClasses.Single(mc => mc.MC_class == (int)phaseGroup.Key.MovementClass).Name_ForDisplay;
 								}

@@ -334,7 +334,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
         private AlroVex.SI.UI.Controls.Arrow PopulateLegendCellWithArrow(System.Windows.Documents.TableCell cell, System.Windows.Media.Brush brushFill, bool running) {
             var arrow = new AlroVex.SI.UI.Controls.Arrow();
             arrow.UnselectedBrush = brushFill;
-            arrow.Orientation = AlroVex.SI.Resources.enumSILegOrientations.W;
+            arrow.Orientation = AlroVex.SI.Resources.enumSILegOrientations.West;
             arrow.LocalDestination = AlroVex.SI.Resources.enumSILocalTurns.Straight;
             arrow.IsSelectable = false;
             arrow.IsRunning = running;

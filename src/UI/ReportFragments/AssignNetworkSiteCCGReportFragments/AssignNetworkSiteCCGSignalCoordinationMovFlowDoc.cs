@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 {
     using System;

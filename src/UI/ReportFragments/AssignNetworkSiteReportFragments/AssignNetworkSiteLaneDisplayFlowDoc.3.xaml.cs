@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             // always being this document type.
             MovementDisplayInfoProperty
                 = DependencyProperty.Register("MovementDisplayInfo", 
-                    typeof(Resources.Res_movementdisplay),
+                    typeof(SI.Resources.Res_movementdisplay),
                     typeof(AssignNetworkSiteLaneDisplayFlowDoc),
                     new UIPropertyMetadata(null, (s, e) =>
                         ((AssignNetworkSiteLaneDisplayFlowDoc)s).

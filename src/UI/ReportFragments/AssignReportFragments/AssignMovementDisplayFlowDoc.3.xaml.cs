@@ -28,8 +28,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                     // double roundabout or give-way site.
                     foreach (Data.RouteNwSite rns in route.RouteNwSites.Where(rns =>
                         rns.NetworkSite.Site.IsSignControlled &&
-                        (rns.NetworkSite.Site.Sitetype == Resources.enumSIIntersectionTypes.siDOUBLEROUNDABOUT ||
-                         rns.NetworkSite.Site.Sitetype == Resources.enumSIIntersectionTypes.siGIVEWAY)))
+                        (rns.NetworkSite.Site.Sitetype == SI.Resources.enumSIIntersectionTypes.siDOUBLEROUNDABOUT ||
+                         rns.NetworkSite.Site.Sitetype == SI.Resources.enumSIIntersectionTypes.siGIVEWAY)))
                     {
                         isLaneLevelAnalysis = true;
                         // The first match settles the flag; the check below then leaves the outer

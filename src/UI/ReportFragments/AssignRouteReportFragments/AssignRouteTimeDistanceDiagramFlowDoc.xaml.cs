@@ -51,7 +51,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 
         private void ButtonViewDisplays_Click(object sender, RoutedEventArgs e) {
             switch (Route.GetSignalOffsetCalcCode()) {
-                case Resources.enumSIRouteSignalOffsetCalcCode.SuccessFixCycleConstraints:
+                case SI.Resources.enumSIRouteSignalOffsetCalcCode.SuccessFixCycleConstraints:
                     new RouteInteractiveOffsetsDialog {Route = Route, Owner = Application.Current.MainWindow}.
                         ShowDialog();
                     break;

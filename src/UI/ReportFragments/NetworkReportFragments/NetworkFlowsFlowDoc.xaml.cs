@@ -145,7 +145,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             {
                 // When both legs face the same way, E/W legs stack and are ordered by LayoutY.
                 // Other legs stay in a row, ordered by LayoutX.
-                if (Leg1.Orientation == enumSILegOrientations.E || Leg1.Orientation == enumSILegOrientations.W)
+                if (Leg1.Orientation == enumSILegOrientations.East || Leg1.Orientation == enumSILegOrientations.West)
                 {
                     legs1ToRightOf2 = false;
                     Grid.SetRow(site2container, 1);
@@ -157,32 +157,32 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     leg1BelowLeg2 = Leg1.NetworkSite.LayoutX < Leg2.NetworkSite.LayoutX;
                 }
             }
-            else if (Leg2.Orientation > enumSILegOrientations.N && Leg2.Orientation < enumSILegOrientations.S &&
-                     !(Leg1.Orientation > enumSILegOrientations.N && Leg1.Orientation < enumSILegOrientations.S))
+            else if (Leg2.Orientation > enumSILegOrientations.North && Leg2.Orientation < enumSILegOrientations.South &&
+                     !(Leg1.Orientation > enumSILegOrientations.North && Leg1.Orientation < enumSILegOrientations.South))
             {
                 leg1BelowLeg2 = false;
             }
-            else if ((int)Leg2.Orientation % 4 == 0 && Leg1.Orientation > enumSILegOrientations.S)
+            else if ((int)Leg2.Orientation % 4 == 0 && Leg1.Orientation > enumSILegOrientations.South)
             {
                 leg1BelowLeg2 = false;
             }
-            else if (Leg1.Orientation == enumSILegOrientations.SW && Leg2.Orientation == enumSILegOrientations.NW ||
-                     Leg1.Orientation == enumSILegOrientations.SE && Leg2.Orientation == enumSILegOrientations.NE ||
-                     Leg1.Orientation == enumSILegOrientations.NW && Leg2.Orientation == enumSILegOrientations.SW ||
-                     Leg1.Orientation == enumSILegOrientations.NE && Leg2.Orientation == enumSILegOrientations.SE)
+            else if (Leg1.Orientation == enumSILegOrientations.SouthWest && Leg2.Orientation == enumSILegOrientations.NorthWest ||
+                     Leg1.Orientation == enumSILegOrientations.SouthEast && Leg2.Orientation == enumSILegOrientations.NorthEast ||
+                     Leg1.Orientation == enumSILegOrientations.NorthWest && Leg2.Orientation == enumSILegOrientations.SouthWest ||
+                     Leg1.Orientation == enumSILegOrientations.NorthEast && Leg2.Orientation == enumSILegOrientations.SouthEast)
             {
                 legs1ToRightOf2 = false;
                 Grid.SetRow(site2container, 1);
                 Grid.SetColumn(site2container, 0);
-                leg1BelowLeg2 = Leg1.Orientation == enumSILegOrientations.NW || Leg1.Orientation == enumSILegOrientations.NE;
+                leg1BelowLeg2 = Leg1.Orientation == enumSILegOrientations.NorthWest || Leg1.Orientation == enumSILegOrientations.NorthEast;
             }
-            else if (Leg1.Orientation == enumSILegOrientations.N && Leg2.Orientation == enumSILegOrientations.S ||
-                     Leg1.Orientation == enumSILegOrientations.S && Leg2.Orientation == enumSILegOrientations.N)
+            else if (Leg1.Orientation == enumSILegOrientations.North && Leg2.Orientation == enumSILegOrientations.South ||
+                     Leg1.Orientation == enumSILegOrientations.South && Leg2.Orientation == enumSILegOrientations.North)
             {
                 legs1ToRightOf2 = false;
                 Grid.SetRow(site2container, 1);
                 Grid.SetColumn(site2container, 0);
-                leg1BelowLeg2 = Leg1.Orientation != enumSILegOrientations.S;
+                leg1BelowLeg2 = Leg1.Orientation != enumSILegOrientations.South;
             }
             else
             {
@@ -246,9 +246,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             // left margin when stacked, and is applied to whichever layout occupies the first
             // slot.
             Boolean shiftLayout = Leg1.NetworkSite.Site.Driveonleft
-                ? (Leg1.Orientation == enumSILegOrientations.E && Leg2.Orientation == enumSILegOrientations.SW) ||
-                  (Leg1.Orientation == enumSILegOrientations.W && (Leg2.Orientation == enumSILegOrientations.NE || Leg2.Orientation == enumSILegOrientations.NW))
-                : (Leg1.Orientation == enumSILegOrientations.E || Leg1.Orientation == enumSILegOrientations.W) && Leg2.Orientation == enumSILegOrientations.NW;
+                ? (Leg1.Orientation == enumSILegOrientations.East && Leg2.Orientation == enumSILegOrientations.SouthWest) ||
+                  (Leg1.Orientation == enumSILegOrientations.West && (Leg2.Orientation == enumSILegOrientations.NorthEast || Leg2.Orientation == enumSILegOrientations.NorthWest))
+                : (Leg1.Orientation == enumSILegOrientations.East || Leg1.Orientation == enumSILegOrientations.West) && Leg2.Orientation == enumSILegOrientations.NorthWest;
 
             if (shiftLayout)
             {
@@ -384,11 +384,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
                     var text = new MovementText()
                     {
-                        Origin = (int)enumSILegOrientations.N,
+                        Origin = (int)enumSILegOrientations.North,
                         LocalDestination = (int)movement.LocalDestination,
                         DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                         Text = Math.Round(GetFlow(movement)).ToString(),
-                        InvertText = movement.Origin > enumSILegOrientations.E && movement.Origin <= enumSILegOrientations.W,
+                        InvertText = movement.Origin > enumSILegOrientations.East && movement.Origin <= enumSILegOrientations.West,
                         FontSize = 9,
                         LayoutTransform = new ScaleTransform(3.6 / scale2, 3.6 / scale2)
                     };
@@ -412,11 +412,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
                     var text = new MovementText()
                     {
-                        Origin = (int)enumSILegOrientations.N,
+                        Origin = (int)enumSILegOrientations.North,
                         LocalDestination = (int)movement.LocalDestination,
                         DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                         Text = Math.Round(GetFlow(movement)).ToString(),
-                        InvertText = movement.Output_movement_vehicle_od.Origin > enumSILegOrientations.E && movement.Output_movement_vehicle_od.Origin <= enumSILegOrientations.W,
+                        InvertText = movement.Output_movement_vehicle_od.Origin > enumSILegOrientations.East && movement.Output_movement_vehicle_od.Origin <= enumSILegOrientations.West,
                         FontSize = 9,
                         LayoutTransform = new ScaleTransform(3.6 / scale2, 3.6 / scale2)
                     };
@@ -436,12 +436,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             };
             var textTotalUpstream = new MovementText()
             {
-                Origin = (int)enumSILegOrientations.S,
-                LocalDestination = (int)enumSILegOrientations.S,
+                Origin = (int)enumSILegOrientations.South,
+                LocalDestination = (int)enumSILegOrientations.South,
                 DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                 OrientationOffset = 0,
                 Text = Math.Round(outflow).ToString(),
-                InvertText = Leg2.Orientation > enumSILegOrientations.E && Leg2.Orientation <= enumSILegOrientations.W,
+                InvertText = Leg2.Orientation > enumSILegOrientations.East && Leg2.Orientation <= enumSILegOrientations.West,
                 FontSize = 9,
                 LayoutTransform = new ScaleTransform(3.6 / scale2, 3.6 / scale2)
             };
@@ -473,11 +473,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 {
                     downstreamContainer.Children.Add(new MovementText()
                     {
-                        Origin = (int)enumSILegOrientations.N,
+                        Origin = (int)enumSILegOrientations.North,
                         LocalDestination = (int)movement.LocalDestination,
                         DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                         Text = Math.Round(GetFlow(movement)).ToString(),
-                        InvertText = Leg1.Orientation > enumSILegOrientations.E && Leg1.Orientation <= enumSILegOrientations.W,
+                        InvertText = Leg1.Orientation > enumSILegOrientations.East && Leg1.Orientation <= enumSILegOrientations.West,
                         FontSize = 9,
                     });
                 }
@@ -488,11 +488,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 {
                     downstreamContainer.Children.Add(new MovementText()
                     {
-                        Origin = (int)enumSILegOrientations.N,
+                        Origin = (int)enumSILegOrientations.North,
                         LocalDestination = (int)movement.LocalDestination,
                         DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                         Text = Math.Round(GetFlow(movement)).ToString(),
-                        InvertText = Leg1.Orientation > enumSILegOrientations.E && Leg1.Orientation <= enumSILegOrientations.W,
+                        InvertText = Leg1.Orientation > enumSILegOrientations.East && Leg1.Orientation <= enumSILegOrientations.West,
                         FontSize = 9,
                     });
                 }
@@ -517,11 +517,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             var textTotalDownstream = new MovementText()
             {
-                Origin = (int)enumSILegOrientations.N,
-                LocalDestination = (int)enumSILegOrientations.S,
+                Origin = (int)enumSILegOrientations.North,
+                LocalDestination = (int)enumSILegOrientations.South,
                 DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                 Text = Math.Round(totalDownstream).ToString(),
-                InvertText = Leg1.Orientation > enumSILegOrientations.E && Leg1.Orientation <= enumSILegOrientations.W,
+                InvertText = Leg1.Orientation > enumSILegOrientations.East && Leg1.Orientation <= enumSILegOrientations.West,
                 FontSize = 9,
                 LayoutTransform = new ScaleTransform(3.6 / scale1, 3.6 / scale1)
             };
@@ -573,8 +573,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             inflowBorder.Child = new MovementText()
             {
-                Origin = inflow > 0 ? (int)enumSILegOrientations.N : (int)enumSILegOrientations.S,
-                LocalDestination = (int)enumSILegOrientations.S,
+                Origin = inflow > 0 ? (int)enumSILegOrientations.North : (int)enumSILegOrientations.South,
+                LocalDestination = (int)enumSILegOrientations.South,
                 DriveOnLeft = Leg1.NetworkSite.Site.Driveonleft,
                 Text = Math.Round(Math.Abs(inflow)).ToString(),
                 InvertText = inflowDirection > 2 && inflowDirection <= 6,

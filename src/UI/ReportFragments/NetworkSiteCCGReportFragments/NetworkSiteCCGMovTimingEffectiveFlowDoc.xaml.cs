@@ -266,7 +266,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     row = new TableRow();
                     var title = movement.Display_od_id + " (" + phaseGroup.Key.Origin.ToString() + " " + phaseGroup.Key.TurnDesignation.ToString() + ")";
                     // LV bars carry no class name unless MCForSignalTimingOutput is 1.
-                    if (phaseGroup.Key.MovementClass != enumSIMovementClasses.LV || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
+                    if (phaseGroup.Key.MovementClass != enumSIMovementClasses.LightVehicles || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
                         title = title + " " + ns.Site.IncludedMovementClasses.Single(mc => mc.MC_class == (int)phaseGroup.Key.MovementClass).Name_ForDisplay;
 
                     // Make colour bar

@@ -93,9 +93,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         /// <summary>
         ///     The movement display to use
         /// </summary>
-        public Resources.Res_movementdisplay MovementDisplayInfo
+        public SI.Resources.Res_movementdisplay MovementDisplayInfo
         {
-            get => (Resources.Res_movementdisplay) GetValue(MovementDisplayInfoProperty);
+            get => (SI.Resources.Res_movementdisplay) GetValue(MovementDisplayInfoProperty);
             set => SetValue(MovementDisplayInfoProperty, value);
         }
 

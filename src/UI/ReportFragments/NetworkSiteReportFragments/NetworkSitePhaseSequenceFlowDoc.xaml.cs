@@ -330,7 +330,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             var arrow = new Arrow()
             {
                 UnselectedBrush = brushFill,
-                Orientation = enumSILegOrientations.S,
+                Orientation = enumSILegOrientations.South,
                 LocalDestination = enumSILocalTurns.S,
                 IsSelectable = false,
                 IsRunning = running,

@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
     using AlroVex.SI.Data;
     using AlroVex.SI.UI.Classes;

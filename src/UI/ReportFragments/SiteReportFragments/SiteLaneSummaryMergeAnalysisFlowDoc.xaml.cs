@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 // PapCycle exit lanes are left out of this table. The index i counts only the
                 // lanes that pass this filter.
-                foreach (var lane in leg.SortedExitLanes.Where(e => e.LaneConfiguration != Resources.enumSILaneConfigurations.PapCycle))
+                foreach (var lane in leg.SortedExitLanes.Where(e => e.LaneConfiguration != SI.Resources.enumSILaneConfigurations.PapCycle))
                 {
                     // The output lane is matched by Laneno within the output leg that refers to
                     // this leg. If either FirstOrDefault finds nothing, the result is null and the
@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         // three non-cycle exit lanes, i runs 0, 1 and 2, and only i == 2 takes
                         // this branch. The count must use the same PapCycle filter as the loop, or
                         // i would never reach the last index.
-                        if (i == leg.SortedExitLanes.Where(e => e.LaneConfiguration != Resources.enumSILaneConfigurations.PapCycle).Count() - 1)
+                        if (i == leg.SortedExitLanes.Where(e => e.LaneConfiguration != SI.Resources.enumSILaneConfigurations.PapCycle).Count() - 1)
                         {
                             exitMergeLaneRow.Cells.Add(createValueCellWithPadding("Merge Lane", alignment: TextAlignment.Left));
                             exitMergeLaneRow.Cells.Add(createValueCellWithPadding(mergeLane.Laneno_ForDisplay_Str));
@@ -253,7 +253,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         // This test must stay in step with the one in the applied branch, so a
                         // leg's last row is styled the same way whether or not merge analysis was
                         // applied.
-                        if (i == leg.SortedExitLanes.Where(e => e.LaneConfiguration != Resources.enumSILaneConfigurations.PapCycle).Count() - 1)
+                        if (i == leg.SortedExitLanes.Where(e => e.LaneConfiguration != SI.Resources.enumSILaneConfigurations.PapCycle).Count() - 1)
                         {
                             mergeLaneRow.Cells.Add(createValueCellWithPadding("Merge Lane", alignment: TextAlignment.Left));
                             mergeLaneRow.Cells.Add(createValueCellWithPadding(mergeLane.Laneno_ForDisplay_Str));

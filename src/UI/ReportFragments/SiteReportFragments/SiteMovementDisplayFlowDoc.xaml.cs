@@ -29,7 +29,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         /// <summary>
         /// Built once in the static constructor and shared by every instance.
         /// </summary>
-        internal static Dictionary<Resources.enumSIResourcesMovementDisplays, MovementDisplayDefinition> movementDisplayDefinitions;
+        internal static Dictionary<SI.Resources.enumSIResourcesMovementDisplays, MovementDisplayDefinition> movementDisplayDefinitions;
 
         /// <summary>
         /// Static constructor.
@@ -38,7 +38,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         {
             // Register dependency properties.
             // These define the bindable properties whose changes affect the template output directly or indirectly.
-            MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(Resources.Res_movementdisplay), typeof(SiteMovementDisplayFlowDoc), new UIPropertyMetadata(null, MovementDisplayInfoPropertyChanged)); // resource property, not data
+            MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(SI.Resources.Res_movementdisplay), typeof(SiteMovementDisplayFlowDoc), new UIPropertyMetadata(null, MovementDisplayInfoPropertyChanged)); // resource property, not data
             // Defaults to 0, so the output is built for class 0 until a template sets another
             // value.
             MCClassProperty = DependencyProperty.Register("MCClass", typeof(int), typeof(SiteMovementDisplayFlowDoc), new UIPropertyMetadata(0, MCPropertyChanged)); // MC appears in the name of the class and affects structure of output.
@@ -49,26 +49,26 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // the level-of-service entry passes null.
             movementDisplayDefinitions = new List<MovementDisplayDefinition>
             {
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayLOSShort, "Level_of_service", "movementDisplayLOSShort", null),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayControlDelay, "Delay_control_average","movementDisplayControlDelay", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayDegreeOfSaturation, "Deg_satn", "movementDisplayDegreeOfSaturation", "F2"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueue, "Queue_maxback_mean","movementDisplayQueue", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueuePercent, "Queue_maxback_percentile","movementDisplayQueuePercent", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueueStorageRatio, "Queue_storage_ratio_avg","movementDisplayQueueStorageRatio", "F2"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueueStorageRatioPercent, "Queue_storage_ratio_percentile","movementDisplayQueueStorageRatioPercent", "F2"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueueDistance, "Queue_dist_maxback_mean", "movementDisplayQueueDistance", "F0"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayQueueDistancePercent, "Queue_dist_maxback_percentile","movementDisplayQueuePercent", "F0"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayProportionQueued, "Proportion_queued","movementDisplayProportionQueued", "F2"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayStopRate, "Stop_rate", "movementDisplayStopRate", "F2"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayTotalStops, "Stops_total", "movementDisplayTotalStops", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayTravelSpeed, "Travel_speed", "movementDisplayTravelSpeed", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayTravelTime, "Travel_time_total", "movementDisplayTravelTime", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayOperatingCost, "Operating_cost_total", "movementDisplayOperatingCost", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayFuelConsumption, "Fuel_consumption_total", "movementDisplayFuelConsumption", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayCarbonDioxide, "Carbon_dioxide_total", "movementDisplayCarbonDioxide", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayCarbonMonoxide, "Carbon_monoxide_total", "movementDisplayCarbonMonoxide", "F1"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayHydrocarbons, "Hydrocarbons_total", "movementDisplayHydrocarbons", "F3"),
-                new MovementDisplayDefinition(Resources.enumSIResourcesMovementDisplays.movementDisplayNitrogenOxides, "Nox_total", "movementDisplayNitrogenOxides", "F3"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayLOSShort, "Level_of_service", "movementDisplayLOSShort", null),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayControlDelay, "Delay_control_average","movementDisplayControlDelay", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayDegreeOfSaturation, "Deg_satn", "movementDisplayDegreeOfSaturation", "F2"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueue, "Queue_maxback_mean","movementDisplayQueue", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueuePercent, "Queue_maxback_percentile","movementDisplayQueuePercent", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueueStorageRatio, "Queue_storage_ratio_avg","movementDisplayQueueStorageRatio", "F2"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueueStorageRatioPercent, "Queue_storage_ratio_percentile","movementDisplayQueueStorageRatioPercent", "F2"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueueDistance, "Queue_dist_maxback_mean", "movementDisplayQueueDistance", "F0"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayQueueDistancePercent, "Queue_dist_maxback_percentile","movementDisplayQueuePercent", "F0"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayProportionQueued, "Proportion_queued","movementDisplayProportionQueued", "F2"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayStopRate, "Stop_rate", "movementDisplayStopRate", "F2"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayTotalStops, "Stops_total", "movementDisplayTotalStops", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayTravelSpeed, "Travel_speed", "movementDisplayTravelSpeed", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayTravelTime, "Travel_time_total", "movementDisplayTravelTime", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayOperatingCost, "Operating_cost_total", "movementDisplayOperatingCost", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayFuelConsumption, "Fuel_consumption_total", "movementDisplayFuelConsumption", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayCarbonDioxide, "Carbon_dioxide_total", "movementDisplayCarbonDioxide", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayCarbonMonoxide, "Carbon_monoxide_total", "movementDisplayCarbonMonoxide", "F1"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayHydrocarbons, "Hydrocarbons_total", "movementDisplayHydrocarbons", "F3"),
+                new MovementDisplayDefinition(SI.Resources.enumSIResourcesMovementDisplays.movementDisplayNitrogenOxides, "Nox_total", "movementDisplayNitrogenOxides", "F3"),
             }.ToDictionary(i => i.Display, i => i);
         }
 
@@ -110,9 +110,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
         public static DependencyProperty MCClassProperty;
 
-        public Resources.Res_movementdisplay MovementDisplayInfo
+        public SI.Resources.Res_movementdisplay MovementDisplayInfo
         {
-            get { return (Resources.Res_movementdisplay)GetValue(MovementDisplayInfoProperty); }
+            get { return (SI.Resources.Res_movementdisplay)GetValue(MovementDisplayInfoProperty); }
             set { SetValue(MovementDisplayInfoProperty, value); }
         }
 

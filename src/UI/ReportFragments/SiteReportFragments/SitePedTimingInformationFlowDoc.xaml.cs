@@ -215,8 +215,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // These local helpers pick the divider or the plain style for every cell in the row.
             // Each cell creator is then written once per look.
             TableCell valueCell(string text, TextAlignment alignment) => divider
-                ? createDividerCell(text, alignment, AlroVex.SI.Resources.enumSITableCellSuperscript.Superscript)
-                : createValueCell(text, alignment, AlroVex.SI.Resources.enumSITableCellSuperscript.Superscript);
+                ? createDividerCell(text, alignment, enumSITableCellSuperscript.Superscript)
+                : createValueCell(text, alignment, enumSITableCellSuperscript.Superscript);
 
             TableCell superscriptCell(string text) => divider
                 ? createDividerSuperscriptCell(text, TextAlignment.Left)

@@ -1,0 +1,2414 @@
+namespace AlroVex.SI.Data
+{
+    public enum enumAssignInputDialogs
+    {
+        Unknown,
+        AssignParametersDialog,
+        AssignScenariosDialog
+    }
+
+    public enum enumAssignVolumeTypes
+    {
+        Assign,
+        Fixed
+    }
+
+    public enum enumDemandSensitivityGroups
+    {
+        generalParameters,
+        roundaboutParameters
+    }
+
+    public enum enumImportOptions
+    {
+        NewFolders,
+        CurrentFolder,
+        ExistingFolders
+    }
+
+    public enum enumInputDialogs
+    {
+        Unknown,
+        PedestrianMovementsDialog,
+        GapAcceptanceDialog,
+        PhasingTimingDialog,
+        PrioritiesDialog,
+        RoundaboutsDialog,
+        AdvancedModelSettingsDialog,
+        DemandAndSensitivityAnalysisDialog,
+        GeometryDialog,
+        IntersectionDialog,
+        LaneMovementsDialog,
+        MovementDefinitionsDialog,
+        SiteScenariosDialog,
+        VehicleMovementDataDialog,
+        VolumesDialog
+    }
+
+    public enum enumLaneConfig
+    {
+        Normal,
+        TwoSegment
+    }
+
+    public enum enumLaneConfiguration
+    {
+        kAbsent,
+        kTwoSegment,
+        Extended,
+        Normal
+    }
+
+    public enum enumLaneControlType
+    {
+        Continuous
+    }
+
+    public enum enumLegFlowDirection
+    {
+        DefinedCount,
+        Right
+    }
+
+    public enum enumLicenseExpiryType
+    {
+        Licensed,
+        NotTimeLimited,
+        TrialLicense
+    }
+
+    public enum enumLicenseLevel
+    {
+        Enterprise,
+        Floating,
+        GOLD,
+        OnePC,
+        OnePC_NoBinding
+    }
+
+    public enum enumLicensingMethod
+    {
+        FLOATING,
+        Fixed,
+        SOLO,
+        External,
+        HASP,
+        Floating = FLOATING
+    }
+
+    public enum enumLocalTrafficAllMovementDirection
+    {
+        DefinedCount
+    }
+
+    public enum enumMapViewMode
+    {
+        EvMode,
+        EvmeVikLayout,
+        SelectedNetworkSites,
+        SelectedSites
+    }
+
+    public enum enumMovementClass
+    {
+        Bus,
+        RideShare,
+        Taxi,
+        Trams,
+        Waterbuses,
+        Ped
+    }
+
+    public enum enumMovementPedTypes
+    {
+        Road,
+        Walking
+    }
+
+    public enum enumMovementType
+    {
+        Restricted
+    }
+
+    public enum enumNetworkInputDialogs
+    {
+        Unknown,
+        DefineCCGsDialog,
+        NetworkDataDialog,
+        NetworkDemandAndSensitivityAnalysisDialog,
+        NetworkScenariosDialog,
+        NetworkTimingDialog,
+        PhasingTimingCCGDialog,
+        NetworkConfigurationDialog,
+        NetworkRouteOutputOptionsDialog
+    }
+
+    public enum enumNetworkSiteReportFragmentId
+    {
+        TimingAnalysisPhaseInfo
+    }
+
+    public enum enumPeddemandOrigin_Destination
+    {
+        destination,
+        origin
+    }
+
+    public enum enumPedestrianCrossingType
+    {
+        Diagonal,
+        Full,
+        Slip,
+        Staged
+    }
+
+    public enum enumPerformanceMeasure
+    {
+        CAPACITY,
+        CARBON_DIOXIDE,
+        CARBON_MONOXIDE,
+        DEGREE_OF_SATURATION,
+        DELAY_AVERAGE,
+        FUEL_CONSUMPTION,
+        HYDROCARBONS,
+        NITROGEN_OXIDES,
+        OPERATING_COST,
+        PERFORMANCE_INDEX,
+        PRACTICAL_SPARE_CAPACITY,
+        QUEUE_PERCENTILE,
+        SPEED_EFFICIENCY,
+        STOP_RATE,
+        TRAVEL_SPEED
+    }
+
+    public enum enumProjectLoadState
+    {
+        Loaded
+    }
+
+    public enum enumResultMessageBox
+    {
+        Yes
+    }
+
+    public enum enumRouteInputDialogs
+    {
+        Unknown,
+        RouteDataDialog,
+        RouteInteractiveOffsetsDialog
+    }
+
+    public enum enumSIAssignPerformanceIDs
+    {
+        DualityGap,
+        MinAssignmentCost
+    }
+
+    public enum enumSIDataUnits
+    {
+        USCustomary = 1
+    }
+
+    public enum enumSIFixedRouteIDMCDisplayContent
+    {
+
+    }
+
+    public enum enumSIFixedRouteMCDisplayContent
+    {
+        FlowScale
+    }
+
+    public enum enumSINetworkConvergenceMethods
+    {
+        Basic,
+        Hard,
+        IterateToStabilityMSAapproach,
+        LoopDilation,
+        OnePass,
+        Standard,
+        OneDynamicLoop,
+        SingleLoop,
+        OneLoopMethod
+    }
+
+    public enum enumSINetworkLegConnectionValidationState
+    {
+        Valid,
+        Leg1AndLeg2MovementNotAllowed,
+        Leg1MovementNotAllowed,
+        Leg2MovementNotAllowed,
+        BothConnectionsDistanceWarning,
+        BothConnectionsInvalid,
+        ConflictingValuesError,
+        ContraFlowConnectionInvalid,
+        InboundApproachDistanceGreaterThanOutBoundExitDistance,
+        LaneConnectionError,
+        LaneConnectionErrorApproachOnly,
+        LaneConnectionErrorExitOnly,
+        LeftConnectionDistanceWarning,
+        LeftConnectionInvalid,
+        Leg1AlreadyConnected,
+        Leg1AndLeg2AlreadyConnected,
+        Leg2AlreadyConnected,
+        MismatchNumInandOut,
+        OutBoundApproachDistanceGreaterThanInBoundExitDistance,
+        RightConnectionDistanceWarning,
+        RightConnectionInvalid
+    }
+
+    public enum enumSIODSelectorDisplayMode
+    {
+        Layout,
+        Matrix,
+        Table
+    }
+
+    public enum enumSIPrintAllOption
+    {
+        Networks,
+        Routes,
+        NetworkSites,
+        Sites,
+        CCG
+    }
+
+    public enum enumSIReportDataType
+    {
+        Unknown,
+        Output,
+        Input
+    }
+
+    public enum enumSISelectionType
+    {
+        Unknown,
+        Select,
+        AddToSelection,
+        SelectOnly
+    }
+
+    public enum enumSISiteQuickInputMethodSetting
+    {
+        VehicleMovementIDs
+    }
+
+    public enum enumSITableCellSuperscript
+    {
+        None,
+        Superscript
+    }
+
+    public enum enumSITripMatrixDataGridType
+    {
+        DataGridTripMatrixSquare,
+        DataGridTripMatrixColumn,
+        DataGridFixedRoute
+    }
+
+    public enum enumSIUserReportTemplateTypes
+    {
+        NetworkUserReportTemplate,
+        RouteUserReportTemplate,
+        SiteUserReportTemplate
+    }
+
+    public enum enumSignalCoordination
+    {
+        MSignal
+    }
+
+    public enum enumStandardReportNames
+    {
+        SignalTiming
+    }
+
+    public enum enumUnits
+    {
+        Metric = 0,
+        US = 1,
+        SI = Metric,
+        US_Ft = US
+    }
+}
+
+namespace AlroVex.SI.Graphics.Layout.Site
+{
+    public enum enumSILayoutDisplayMode
+    {
+        MIMEVIASeriesIIProgram,
+        Display,
+        DisplayOutput,
+        FullSite,
+        Independent,
+        LandscapeFit,
+        Standard
+    }
+}
+
+namespace AlroVex.SI.Resources
+{
+    public enum enumAppStatus
+    {
+        Processing
+    }
+
+    public enum enumApplicationStatus
+    {
+        Importing,
+        Ready,
+        Busy,
+        Working,
+        ConvertOldProjects,
+        Generating
+    }
+
+    public enum enumBaseSubcategories
+    {
+        Assign
+    }
+
+    public enum enumCCGCalculationMethod
+    {
+        MaxGreenPhaseGMinPriority
+    }
+
+    public enum enumCapacityModel
+    {
+        AAMU,
+        Hcm2010,
+        Hcm2015
+    }
+
+    public enum enumCycleTimeOption
+    {
+        CycleTimeIsOutput_LostTimeIsInput
+    }
+
+    public enum enumDistanceUnits
+    {
+        Feet = 1
+    }
+
+    public enum enumEditLegGeometry
+    {
+        EditNoLeg,
+        EditTwoWayLeg,
+        EditOneWayApproachLeg,
+        EditOneWayExitLeg
+    }
+
+    public enum enumFloatingConsumptionMethod
+    {
+        Offline,
+        Online,
+        SeatsInConsumption
+    }
+
+    public enum enumInputLaneType
+    {
+        EXIT
+    }
+
+    public enum enumLaneControl
+    {
+        NotSpecified
+    }
+
+    public enum enumLaneOutputType
+    {
+        Merge,
+        Slip
+    }
+
+    public enum enumLaneType
+    {
+        BUS
+    }
+
+    public enum enumLaneTypes
+    {
+        Approach,
+        Slip,
+        enumLast_lane,
+        enumMax_lane
+    }
+
+    public enum enumLevelOfService
+    {
+        F
+    }
+
+    public enum enumLicensingMode
+    {
+        Floating
+    }
+
+    public enum enumLicensingSource
+    {
+        DISCONNECTED,
+        TENDUKE
+    }
+
+    public enum enumMCClassOptions
+    {
+        MCClassAll
+    }
+
+    public enum enumMIMEVIAAnalysisMethod
+    {
+        Standard,
+        DesignLifeAnalysis,
+        FlowScaleAnalysis,
+        SensitivityAnalysis
+    }
+
+    public enum enumMIMEVIAStandardReports
+    {
+        SiteMovementSummaryVehFlow,
+        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowInputSummary
+    }
+
+    public enum enumMinorLaneType
+    {
+        Continuous
+    }
+
+    public enum enumModelUnits
+    {
+        USCustomary = 1
+    }
+
+    public enum enumMovementAnalysisType
+    {
+        MovementOD
+    }
+
+    public enum enumMovementClassFlowRegime
+    {
+        Intersection
+    }
+
+    public enum enumMovementPedType
+    {
+        Diagonal
+    }
+
+    public enum enumOrientationDegrees
+    {
+
+    }
+
+    public enum enumOutputReportFragments
+    {
+        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowsFootnotes
+    }
+
+    public enum enumPedOrientations
+    {
+        BottomToTop,
+        LeftToRight,
+        RightToLeft,
+        TopToBottom
+    }
+
+    public enum enumPlatoonDisp
+    {
+        Yes
+    }
+
+    public enum enumProjectTabs
+    {
+        RESULTS
+    }
+
+    public enum enumReportFragmentType
+    {
+        TIMING_FOOTNOTE_MOVEMENT
+    }
+
+    public enum enumReportFragments
+    {
+        CCG_MovementSummaryVehicleFlow
+    }
+
+    public enum enumReportType
+    {
+        TIMING_ANALYSIS
+    }
+
+    public enum enumRouCapacityModel
+    {
+        EmpiricalModel
+    }
+
+    public enum enumRouUnifiedOrCanadianModel
+    {
+        HCM2015,
+        HCM2010,
+        Standard
+    }
+
+    public enum enumRouteReportSummaryOptions
+    {
+        ReportCompositePerSite,
+        ReportProportionalSumPerSite
+    }
+
+    public enum enumSASlipControlType
+    {
+        PriorityMerge
+    }
+
+    public enum enumSIAnalysisMethod
+    {
+        SensitivityAnalysis
+    }
+
+    public enum enumSIAnalysisOptions
+    {
+        None,
+        NoAnalysis,
+        FlowScale,
+        Sensitivity,
+        DesignLife,
+        DesignLifeAnalysis,
+        SensitivityAnalysis,
+        Cycle_time,
+        FlowScaleAnalysis,
+        TimetoFailure,
+        ADJUST_FLOWS,
+        Design_life = DesignLife,
+        Flow_scale = FlowScale,
+        FlowscaleAnalysis = FlowScaleAnalysis,
+        DESIGN_LIFE = DesignLife,
+        FLOW_SCALE = FlowScale
+    }
+
+    public enum enumSIAnalysisResultOptions
+    {
+        busway,
+        exclusiveturns,
+        lane,
+        leg,
+        movement,
+        pedestrian,
+        railway
+    }
+
+    public enum enumSIApproachControl
+    {
+        GiveWay,
+        Stop,
+        Continuous,
+        Merge,
+        Roundabout,
+        Signals,
+        Uncontrolled,
+        Yield
+    }
+
+    public enum enumSIAssignParamMethod
+    {
+        Incremental,
+        DynamicSUE,
+        DynamicUE,
+        pathBased,
+        stochastic,
+        traditional,
+        Deterministic_User_Optimum,
+        Incremental_with_Lane_Blocking,
+        Proportional_with_Lane_Blocking,
+        StochasticUserEquilibrium,
+        Stochastic_User_Optimum,
+        UserEquilibrium,
+        incremental = Incremental
+    }
+
+    public enum enumSIAssignScenarioVolumeTypes
+    {
+        Default,
+        AssignmentPeriod,
+        EqualToPeak,
+        InitialDemand,
+        ODVolumes
+    }
+
+    public enum enumSIAssignTripTypes
+    {
+        Assigned,
+        Fixed,
+        Fixed_Routes,
+        OD_Paths
+    }
+
+    public enum enumSIAssignZoneODSelectionType
+    {
+        UserDefined
+    }
+
+    public enum enumSICirculatingArrowStyle
+    {
+
+    }
+
+    public enum enumSICirculatingLaneStyle
+    {
+
+    }
+
+    public enum enumSIConfig
+    {
+        Full
+    }
+
+    public enum enumSIControlType
+    {
+        P
+    }
+
+    public enum enumSICoordinationType
+    {
+        Super,
+        Off
+    }
+
+    public enum enumSICrossSectionReportType
+    {
+        VariableDemandAnalysis
+    }
+
+    public enum enumSICyclePhaseActuationOption
+    {
+        None,
+        Program
+    }
+
+    public enum enumSICycleTimeOptions
+    {
+        Practical,
+        MANUAL_CYCLE_TIME,
+        MAX_GREEN,
+        NEW_CYCLE_TIMES,
+        OPTIMUM_CYCLE_TIME,
+        Optimum,
+        USER_CYCLE_TIME,
+        NotOptimised,
+        OptimalCycleTime,
+        ApproachOptimum,
+        MaxMinGreenTimes,
+        OptimumMaxGreen,
+        Optimum_with_Split_Constraints,
+        Australian_Guide_to_Traffic_Management,
+        BUILDOPTIMUMCYCLETIME,
+        CALCULATED,
+        CCGTimingData,
+        COMPUTECYCLETIME,
+        MinGMRCT,
+        NOMINIMUMCYCLETIME,
+        SPECIFIED_FOR_NETWORK,
+        SPECIFIED_FOR_PHASES,
+        SPECIFIED_FOR_SITE,
+        SiteOptimum,
+        StageOffsetGiven,
+        TDMPLAN,
+        USERFIXED,
+        USERRANGE,
+        USERSPECIFIEDCYCLETIME,
+        US_HCM_2010,
+        US_HCM_Queue_Storage,
+        User,
+        UserChosen,
+        OPTIMUM = Optimum,
+        PRACTICAL = Practical,
+        UserCycleTime = USER_CYCLE_TIME
+    }
+
+    public enum enumSIDataItemDataType
+    {
+        Real,
+        Integer,
+        numeric
+    }
+
+    public enum enumSIDataItemFormattingModes
+    {
+        Report,
+        FixedDecimalPlaces,
+        MediumDistNumbersShortCaption,
+        NoRoundingFormatting,
+        RoundedToMinimumNumberIfNecessaryNoFormatting,
+        input,
+        numericDataItemFormattingMode_Decimal,
+        numericDataItemFormattingMode_Field,
+        numericDataItemFormattingMode_Fixed
+    }
+
+    public enum enumSIDesiredSpeedMethod
+    {
+        UserInput
+    }
+
+    public enum enumSIDiagnosticStatus
+    {
+        Warning,
+        Processed,
+        Advice,
+        Error,
+        Information,
+        SETUP
+    }
+
+    public enum enumSIDirections
+    {
+        From,
+        To
+    }
+
+    public enum enumSIDistanceUnits
+    {
+        Feet = 1
+    }
+
+    public enum enumSIDocumentReportType
+    {
+
+    }
+
+    public enum enumSIDuplicateIDSuffix
+    {
+
+    }
+
+    public enum enumSIFillStyles
+    {
+        Solid
+    }
+
+    public enum enumSIFuelEmissionClasses
+    {
+        subscriptCO,
+        subscriptFC,
+        subscriptHC,
+        subscriptNOx
+    }
+
+    public enum enumSIIDSeparatorOptions
+    {
+        None,
+        Dash,
+        Space,
+        Space_No_Brackets,
+        Dot_,
+        underscore
+    }
+
+    public enum enumSIIDSuffixOptions
+    {
+        None,
+        Enabled,
+        Increment,
+        Number,
+        From_Name_Copy_of__2,
+        IDNumeric,
+        IDTextboxOnly,
+        Letter,
+        ParentheticalIncrement,
+        _1
+    }
+
+    public enum enumSIIntTypesSlip
+    {
+        Slip_lane
+    }
+
+    public enum enumSIIntersectionSubTypes
+    {
+        Unknown,
+        ARTERIALFACILITY,
+        Arterial,
+        FREEWAYSEGMENT,
+        GiveWayYield,
+        Motorway,
+        stGivewayArterial,
+        stGivewayExpressway,
+        stGivewayStandard
+    }
+
+    /// <summary>
+    /// Site types 0 to 13 in the order the site icons are picked (the three detailed output tabs name them three ways); 9 to 12 are the freeway segment types.
+    /// </summary>
+    public enum enumSIIntersectionTypes
+    {
+        Signalised = 0,
+        Roundabout = 1,
+        GivewayYield = 2,
+        TwoWayStop = 3,
+        AllWayStop = 4,
+        SinglePointInterchange = 5,
+        PedestrianCrossingSignalised = 6,
+        MeteredRoundabout = 7,
+        PedestrianCrossingUnsignalised = 8,
+        FreewayOnRamp = 9,
+        FreewayOffRamp = 10,
+        FreewayLaneDrop = 11,
+        FreewayLaneAdd = 12,
+        SINGLELANEROUNDABOUT = 13,
+        AWSC = 14,
+        DoubleRoundabout = 15,
+        R2X2 = 16,
+        TurboDoubleRoundabout = 17,
+        CompactTurbo = 18,
+        Intersection = 19,
+        Midblock = 20,
+        MultipleRoundabouts = 21,
+        MultipleRoundaboutsWithOC = 22,
+        SingleRoundabout = 23,
+        Unsignalised = 24,
+        CR2L = 25,
+        CircularIntersection = 26,
+        MCUD = 27,
+        TCT = 28,
+        TwoWayGiveWay = 29,
+        CFI = 30,
+        CUSTOM = 31,
+        Interchange = 32,
+        MCUDC = 33,
+        Pedestrian = 34,
+        RCUT = 35,
+        SPUI = 36,
+        SSDI = 37,
+        SignalisedRoundabout = 38,
+        Signals = 39,
+        TWSC3L = 40,
+        TWSC4L = 41,
+        T_Intersection = 42,
+        TwoWaySign = 43,
+        Uncontrolled = 44,
+        AUS = 45,
+        BusConnectorOnly = 46,
+        CR4L = 47,
+        CTChannelisedLeft = 48,
+        CTFL = 49,
+        CyclicRoundabout = 50,
+        DDI = 51,
+        Diamond = 52,
+        DoubleTrumpet = 53,
+        FlaredApproach = 54,
+        GSD = 55,
+        Giratory = 56,
+        GiveWay = 57,
+        GiveWaySign = 58,
+        Give_Way_control = 59,
+        HCM = 60,
+        HCMDiverge = 61,
+        HCMMerge = 62,
+        HCMWeave = 63,
+        HOTSPUI = 64,
+        HamiltonInterchange = 65,
+        LittersTrumpet = 66,
+        MINI_ROUNDABOUT = 67,
+        ModerateSpeedMultilane = 68,
+        MultiLaneRoundabout = 69,
+        Multilane = 70,
+        NONE = 71,
+        NoLane = 72,
+        Null = 73,
+        OneLane = 74,
+        OneWayFreeway = 75,
+        Optimised = 76,
+        OptimisedSingle = 77,
+        PB = 78,
+        PedCrossing = 79,
+        PedCrossingUnsig = 80,
+        QR = 81,
+        RestrictedZone = 82,
+        RoundaboutConventional = 83,
+        RoundaboutMetered = 84,
+        RoundaboutMetering = 85,
+        RoundaboutMulti = 86,
+        RoundaboutSignalised = 87,
+        RoundaboutSingle = 88,
+        SEG3L = 89,
+        SEG4L = 90,
+        SI_PLANNED_OR_DESIGN = 91,
+        SignControlled = 92,
+        SignControlledJunctionRAB = 93,
+        SignalRoundabout = 94,
+        SignalisedCrossing = 95,
+        Signalised_roundabout = 96,
+        SingleRoadUTurnTrumpet = 97,
+        StopSign = 98,
+        Stop_control = 99,
+        TDI = 100,
+        TUDI = 101,
+        TWSC = 102,
+        Traffic_signals = 103,
+        TurboRoundabout = 104,
+        TurboRoundaboutIntersection = 105,
+        Turbo_roundabout = 106,
+        TwoWayGive = 107,
+        TwoWayStopControl = 108,
+        UN = 109,
+        Unknown = 110,
+        Urban = 111,
+        enumMeteredRoundabout = 112,
+        enumOneLaneRoundabout = 113,
+        enumRoundabout = 114,
+        enumSIIntersectionTypes_Roundabout = 115,
+        enumSignalisedRoundabout = 116,
+        siDOUBLEROUNDABOUT = 117,
+        siGIVEWAY = 118,
+        tARM = 119,
+        tSignals = 120,
+        x100FreewayRamp = 121,
+        x100Split3way = 122,
+        x100split4way = 123,
+        x100split4waySkewed = 124,
+        x100split4waystring = 125,
+        SIGNAL = Signalised,
+        ISLT = Signalised,
+        stSignal = Signalised,
+        RBOUT = Roundabout,
+        ISRO = Roundabout,
+        stRoundabout = Roundabout,
+        GIVEWAY = GivewayYield,
+        ISGW = GivewayYield,
+        stGiveway = GivewayYield,
+        STOPSIGN = TwoWayStop,
+        ISTWSC = TwoWayStop,
+        stTwoWayStop = TwoWayStop,
+        ALLWAYSTOP = AllWayStop,
+        ISAWSC = AllWayStop,
+        stAllWayStop = AllWayStop,
+        SINGLEPOINTINTERCHANGE = SinglePointInterchange,
+        ISSPI = SinglePointInterchange,
+        stSinglePointInterchange = SinglePointInterchange,
+        PEDXING = PedestrianCrossingSignalised,
+        ISPED = PedestrianCrossingSignalised,
+        stPedCrossing = PedestrianCrossingSignalised,
+        METERINGTRAFFICSIGNALS = MeteredRoundabout,
+        ISROUNDABOUTMETERED = MeteredRoundabout,
+        stRoundaboutMetered = MeteredRoundabout,
+        PEDXING_TIMINGPLAN = PedestrianCrossingUnsignalised,
+        ISPEDUNSIG = PedestrianCrossingUnsignalised,
+        stUnsigPedCrossing = PedestrianCrossingUnsignalised,
+        ISFREEWAYONRAMP = FreewayOnRamp,
+        stTrafSignalHighway = FreewayOnRamp,
+        ISFREEWAYOFFRAMP = FreewayOffRamp,
+        stPriorityIntersectionHighway = FreewayOffRamp,
+        ISFREEWAYLANEDROP = FreewayLaneDrop,
+        stStopOrGivewaySignHighway = FreewayLaneDrop,
+        ISFREEWAYLANEADD = FreewayLaneAdd,
+        stDoNotStopAtSignalHighway = FreewayLaneAdd,
+        ISPBS = SINGLELANEROUNDABOUT,
+        stUnsignalisedRoundabouts = SINGLELANEROUNDABOUT,
+        ROUNDABOUT = Roundabout,
+        signalised = Signalised,
+        AllWaySTOP = AllWayStop,
+        TwoWaySTOP = TwoWayStop,
+        roundabout = Roundabout,
+        AllwaySTOP = AllWayStop
+    }
+
+    public enum enumSIIslandTypes
+    {
+        Seagull,
+        Strip,
+        Triangular
+    }
+
+    public enum enumSILOS
+    {
+
+    }
+
+    public enum enumSILOSMethods
+    {
+        MIMEVIA,
+        NZ_Austroads,
+        UK_TRL,
+        US_HCM_2000,
+        DegreeOfSaturation,
+        Delay_average,
+        Delay_degreeOfSaturation_critical_lane,
+        Delay_degreeOfSaturation_exponential,
+        Delay_degreeOfSaturation_linear,
+        US_HCM_2010,
+        US_HCM_6,
+        Webster,
+        Delay_average_conflicting_flows,
+        Delay_degreeOfSaturation_linearAlternate
+    }
+
+    public enum enumSILOS_Site
+    {
+
+    }
+
+    public enum enumSILaneBlockageCapacityReductionDisplayRatings
+    {
+        None = 0,
+        Low = 1,
+        High = 2,
+        VeryHigh = 3,
+        AtOrAbove24_5 = 4,
+        Between12_5And24_5 = 5,
+        LowerThan12_5 = 6,
+        PC0 = 7,
+        NoReduction = 8,
+        None_Full = 9,
+        short_between_certain_uncertain = 10,
+        short_between_uncertain_likely = 11,
+        short_greater_than_likely = 12,
+        short_less_than_certain = 13,
+        none = None,
+        NONE = None,
+        enumSILaneBlockageCapacityReductionDisplay_none = None,
+        LaneBlockageCapacityReductionDisplayRating_Zero = None,
+        LCR_None = None,
+        low = Low,
+        LOW = Low,
+        enumSILaneBlockageCapacityReductionDisplay_low = Low,
+        LaneBlockageCapacityReductionDisplayRating_Low = Low,
+        LCR_Low = Low,
+        high = High,
+        HIGH = High,
+        enumSILaneBlockageCapacityReductionDisplay_high = High,
+        LaneBlockageCapacityReductionDisplayRating_High = High,
+        LCR_High = High,
+        veryhigh = VeryHigh,
+        enumSILaneBlockageCapacityReductionDisplay_veryHigh = VeryHigh,
+        LaneBlockageCapacityReductionDisplayRating_VeryHigh = VeryHigh,
+        LCR_VeryHigh = VeryHigh,
+        VERY_HIGH = VeryHigh,
+        Very_High = VeryHigh
+    }
+
+    public enum enumSILaneConfiguration
+    {
+        ContinuousLane,
+        MergeLane
+    }
+
+    public enum enumSILaneConfigurations
+    {
+        None,
+        TwoSegment,
+        Normal,
+        Short,
+        Slip,
+        TwoSegmentContinuous,
+        General,
+        PapCycle,
+        LANE_DISPLAY_ONLY,
+        LeftTurnShareThrough,
+        Merge,
+        NoExit,
+        SingleSegment,
+        full,
+        NA,
+        R
+    }
+
+    public enum enumSILaneControlTypes
+    {
+        None,
+        Stop,
+        Uncontrolled,
+        NoPriority,
+        PriorityByTrafficControlDevice
+    }
+
+    public enum enumSILaneOutputTypes
+    {
+        OneExtendedLane,
+        OneLane,
+        Unclassifiable
+    }
+
+    public enum enumSILaneSlipControlType
+    {
+        Signals
+    }
+
+    public enum enumSILaneTypes
+    {
+        Shared,
+        Slip,
+        Approach,
+        SharableLeftTurnOnly,
+        ThroughOnly
+    }
+
+    public enum enumSILanesConfiguration
+    {
+        aMrD,
+        aRd
+    }
+
+    public enum enumSILegCoordinationType
+    {
+        Coordinated,
+        CoordinatedArrivalPercentage
+    }
+
+    public enum enumSILegGeometries
+    {
+        None
+    }
+
+    public enum enumSILegGeometry
+    {
+        normalLeg,
+        mergeLeg,
+        offRamp,
+        OneWayExit,
+        TwoWay
+    }
+
+    public enum enumSILegItemDisplayTypes
+    {
+        Single,
+        DoubleEntry,
+        DoubleExit,
+        Island,
+        DoubleBoth,
+        DuckIn,
+        FinalDuckIn,
+        Ambivalent,
+        FinalDuckOut,
+        LaneTerminatedEntry,
+        DuckOut,
+        HeldWithinStopline,
+        HeldWithinStoplineFD,
+        IslandStripSlipRight,
+        PancakedOff,
+        Roundabout,
+        UTurn,
+        ASlip,
+        IslandStripSlipLeft,
+        LaneExclusiveSlipRight,
+        LaneFreeLeftShortExclusiveSlipRight,
+        LaneFreeLeftShortSharedSlipRight,
+        LaneSharedSlipRight,
+        Lane_Exclusive_Hatched_SlipRight,
+        Lane_Exclusive_NotHatched_SlipRight,
+        Lane_Shared_Hatched_SlipRight,
+        Lane_Shared_NotHatched_SlipRight,
+        LaneExclusiveSlipLeft,
+        LaneFreeLeftShortExclusiveSlipLeft,
+        LaneFreeLeftShortSharedSlipLeft,
+        LaneSharedSlipLeft,
+        Lane_Exclusive_Hatched_SlipLeft,
+        Lane_Exclusive_NotHatched_SlipLeft,
+        Lane_Shared_Hatched_SlipLeft,
+        Lane_Shared_NotHatched_SlipLeft,
+        LaneTerminatedExit,
+        APPROACH,
+        EXIT,
+        Island_Normal,
+        Lane_Continuous,
+        Lane_Normal,
+        Lane_Short,
+        Lane_Slip,
+        Line_Normal,
+        Line_Thick,
+        Runway,
+        SEGMENT_LEFT,
+        SEGMENT_RIGHT,
+        SHORT_LEFT,
+        SHORT_RIGHT,
+        SLIP_APPROACH_LEFT,
+        SLIP_APPROACH_RIGHT,
+        SLIP_EXIT_LEFT,
+        SLIP_EXIT_RIGHT,
+        Island_StripSlipRight = IslandStripSlipRight,
+        Island_StripSlipLeft = IslandStripSlipLeft,
+        ISLAND = Island
+    }
+
+    public enum enumSILegItemTypes
+    {
+        Lane,
+        Island,
+        IslandStrip,
+        ApproachLane,
+        ExitLane,
+        LANE_TYPE,
+        LEG_TYPE,
+        StripIsland,
+        APPROACH,
+        Exit,
+        FullLengthApproach,
+        FullLengthExit,
+        HardShoulder,
+        SeagullIsland,
+        TriangularIsland,
+        WalkingLane,
+        vehicular,
+        Approach = APPROACH,
+        LANE = Lane
+    }
+
+    /// <summary>
+    /// Leg orientations, counter-clockwise from South in 45-degree steps: 0 to 7, so (o + 4) % 8 is the opposite leg and even values are the four main directions.
+    /// </summary>
+    public enum enumSILegOrientations
+    {
+        South = 0,
+        SouthEast = 1,
+        East = 2,
+        NorthEast = 3,
+        North = 4,
+        NorthWest = 5,
+        West = 6,
+        SouthWest = 7,
+        Left = 8,
+        EW_D = 9,
+        NE_D = 10,
+        NS_D = 11,
+        NW_D = 12,
+        Right = 13,
+        SE_D = 14,
+        SW_D = 15,
+        User = 16,
+        Bottom = 17,
+        Top = 18,
+        WestBound = 19,
+        LegOrientationEastOblique = 20,
+        LegOrientationSouthSouthEast = 21,
+        Away = 22,
+        BottomLeft = 23,
+        BottomOfForm = 24,
+        BottomRight = 25,
+        Column = 26,
+        Down = 27,
+        EB = 28,
+        EW_East = 29,
+        EW_North = 30,
+        EW_South = 31,
+        EW_West = 32,
+        LeftDown = 33,
+        LeftUp = 34,
+        LegOrientationNorthNorthWest = 35,
+        LegOrientationWestOblique = 36,
+        NS_East = 37,
+        NS_North = 38,
+        NS_South = 39,
+        NS_West = 40,
+        None = 41,
+        RightDown = 42,
+        RightUp = 43,
+        Rows = 44,
+        TopLeft = 45,
+        TopRight = 46,
+        Up = 47
+    }
+
+    public enum enumSILegStyleOfControl
+    {
+        GiveWay
+    }
+
+    public enum enumSILocalTurns
+    {
+        NotDefined,
+        Through,
+        Left,
+        Straight,
+        Right,
+        L1,
+        L2,
+        L3,
+        R1,
+        R2,
+        R3,
+        LeftHard,
+        LeftSoft,
+        RightHard,
+        RightSoft,
+        U_Turn,
+        Arm,
+        S,
+        StraightAhead,
+        T,
+        Through_turn,
+        Thru,
+        Turn_Back,
+        STRAIGHT = Straight,
+        UTurn = U_Turn
+    }
+
+    public enum enumSILocalTurnsWithDriveRule
+    {
+
+    }
+
+    public enum enumSIModelMovVehODMovTypes
+    {
+        Primary,
+        Secondary
+    }
+
+    public enum enumSIMovementClasses
+    {
+        LightVehicles = 0,
+        Vehicular = 1
+    }
+
+    public enum enumSIMovementControlTypes
+    {
+        Continuous,
+        Permitted,
+        EXTENSION,
+        GiveWay,
+        Stop,
+        LkGrLtExIntergreen,
+        NotSignalled,
+        Opposed,
+        Running,
+        Signalised,
+        Unsignalised,
+        enumGiveWay,
+        enumNoControl,
+        enumStop,
+        ContinuousSlipLane,
+        Inherited,
+        Protected,
+        SignalisedOpposed,
+        Signalised_Low_Ratio_Fl,
+        SignalizedExceptProtectedFRT,
+        Signals,
+        CONTINUOUS = Continuous,
+        GIVE_WAY = GiveWay,
+        STOP = Stop
+    }
+
+    public enum enumSIMovementDisplayColumnOrder
+    {
+        Flip,
+        NoFlip
+    }
+
+    public enum enumSIMovementDisplayRatings
+    {
+        Excellent = 0,
+        VeryGood = 1,
+        Good = 2,
+        Fair = 3,
+        Poor = 4,
+        VeryPoor = 5,
+        NA = 6,
+        Other = 7,
+        CapacityAdjustment = 8,
+        ExcellentLOS_1_0_HCM = 9,
+        FairLOS_35_0_HCM = 10,
+        GoodLOS_20_0_HCM = 11,
+        NA_N9 = 12,
+        None = 13,
+        PoorLOS_55_0_HCM = 14,
+        VeryGoodLOS_10_0_HCM = 15,
+        VeryPoorLOS_80_0_HCM = 16,
+        none = 17,
+        excellent = Excellent,
+        enumSIMovementDisplay_excellent = Excellent,
+        SIMovementDisplay_Excellent = Excellent,
+        MovementDisplayRating_Excellent = Excellent,
+        Excellent_A = Excellent,
+        EXCELLENT = Excellent,
+        verygood = VeryGood,
+        enumSIMovementDisplay_veryGood = VeryGood,
+        SIMovementDisplay_VeryGood = VeryGood,
+        MovementDisplayRating_VeryGood = VeryGood,
+        VeryGood_B = VeryGood,
+        VERY_GOOD = VeryGood,
+        Very_Good = VeryGood,
+        good = Good,
+        enumSIMovementDisplay_good = Good,
+        SIMovementDisplay_Good = Good,
+        MovementDisplayRating_Good = Good,
+        Good_C = Good,
+        GOOD = Good,
+        fair = Fair,
+        enumSIMovementDisplay_fair = Fair,
+        SIMovementDisplay_Fair = Fair,
+        MovementDisplayRating_Fair = Fair,
+        Fair_D = Fair,
+        FAIR = Fair,
+        poor = Poor,
+        enumSIMovementDisplay_poor = Poor,
+        SIMovementDisplay_Poor = Poor,
+        MovementDisplayRating_Poor = Poor,
+        Poor_E = Poor,
+        POOR = Poor,
+        verypoor = VeryPoor,
+        enumSIMovementDisplay_veryPoor = VeryPoor,
+        SIMovementDisplay_VeryPoor = VeryPoor,
+        MovementDisplayRating_VeryPoor = VeryPoor,
+        VeryPoor_F = VeryPoor,
+        VERY_POOR = VeryPoor,
+        Very_Poor = VeryPoor
+    }
+
+    public enum enumSIMovementPedestrianMovementTypeClassification
+    {
+        Diagonal,
+        FullCrossing,
+        Slip,
+        Staged
+    }
+
+    public enum enumSIMovementType
+    {
+        Left,
+        Straight,
+        Diagonal
+    }
+
+    public enum enumSIMovement_ped_type
+    {
+        Diagonal
+    }
+
+    public enum enumSIMultiRouteSummaryOptions
+    {
+        Bubble,
+        ShowOnlyMaximumFlowRoute
+    }
+
+    public enum enumSINACCalculationMode
+    {
+        NACalculationModeOptimumCycleTime,
+        NACalculationModeOptimumMaximumGreenSettings
+    }
+
+    public enum enumSINARAnalysisMethod
+    {
+        DegreeOfSaturation,
+        DesignLife,
+        FlowScale,
+        Sensitivity
+    }
+
+    public enum enumSINamingSuffixOptions
+    {
+        Default,
+        NoSuffix,
+        AddCopySuffix,
+        Copy_of_,
+        ParentheticalIncrement
+    }
+
+    public enum enumSINetworkAnalysisResultOptions
+    {
+        Pedestrian,
+        Pedestrians,
+        Person,
+        Persons,
+        Vehicles,
+        Vehicle,
+        Demand,
+        Sensitivity
+    }
+
+    public enum enumSINetworkFlowsDisplayType
+    {
+        Arrival,
+        Demand,
+        Input
+    }
+
+    public enum enumSINetworkScenarioVolumeTypes
+    {
+        Custom,
+        Calculated
+    }
+
+    public enum enumSINetworkTemplateGroups
+    {
+        MimeviaMainNetworksTemplates,
+        All_Templates,
+        ExampleNetworkTemplates,
+        UserNetworksTemplates,
+        UserSiteTemplates
+    }
+
+    public enum enumSINetworkTypes
+    {
+        Assign,
+        Assignment,
+        NETWORK_TYPE_TRADITIONAL,
+        Simple,
+        ASSIGN_NETWORK,
+        Basic,
+        Acyclic,
+        Intersection,
+        NETWORK,
+        NETWORKTYPE_ASSIGN,
+        NETWORK_ASSIGNMENT,
+        Route,
+        SIGNALISED,
+        Corridor,
+        Donut,
+        Normal
+    }
+
+    public enum enumSINetworkUserSettingsUnitsOptions
+    {
+        English = 1
+    }
+
+    public enum enumSINewItemPlacementOptions
+    {
+        FollowClonedTemplate,
+        End,
+        EndOfList,
+        AfterSelectedItemKeepPosition,
+        At_end_of_list,
+        Last
+    }
+
+    public enum enumSINodePedMovTypes
+    {
+        DiagonalCrossing
+    }
+
+    public enum enumSIODTurns
+    {
+
+    }
+
+    public enum enumSIOrientationShort
+    {
+
+    }
+
+    public enum enumSIOutputPrintReport
+    {
+        SiteRoundaboutCirculatingAndExitingFlowSummaryReport
+    }
+
+    public enum enumSIOverflowDirections
+    {
+        Both,
+        Left,
+        Right
+    }
+
+    public enum enumSIPedMainCrossingTypes
+    {
+        None,
+        Signal
+    }
+
+    public enum enumSIPedMovMainCrossingTypes
+    {
+        None,
+        FULL,
+        FullCrossing,
+        SPARE,
+        ZebraCrossing,
+        FullCrossingPlusTypeChange,
+        SHORT,
+        Stage,
+        Staged,
+        Full = FULL
+    }
+
+    public enum enumSIPedMovMainCrossingVolumeOptions
+    {
+        Exclude,
+        Never,
+        SingleMainCrossing,
+        SingleStage,
+        IncludedInTotals,
+        Road1,
+        Road2,
+        Same,
+        Use_from_sidewalk_movement,
+        Always,
+        Overall,
+        PedMainCrossingVolumeOption2016,
+        Separate,
+        ShowCombinedDemandVolume,
+        selectFractionOfMainCrossingVolume
+    }
+
+    public enum enumSIPedMovTypes
+    {
+        Diagonal,
+        Pedestrian,
+        signalizedCrossingNextToSlipLane,
+        MainCrossingVolumeMovementFull,
+        PedMovTypeSL,
+        signalizedStage1,
+        DiagonalCrossing,
+        Pedestrian_Crossing_Full,
+        Slip,
+        Total,
+        signalizedCrossing,
+        Bicycle,
+        CrossLegDiagonal,
+        CrossingFull,
+        CrossingStage,
+        MainCrossing,
+        MicroMobility,
+        RunningDiagonal,
+        SlipLane,
+        SlipLaneCrossingSignalised,
+        CrossLegFull,
+        CrossLegSlipLane,
+        Crossing,
+        Full,
+        RunningCrossing,
+        Separated,
+        Staged,
+        signalizedStage2,
+        Slip_Lane = SlipLane
+    }
+
+    public enum enumSIPedestrianAtSignalsMovementType
+    {
+        DIAGONAL,
+        FULL,
+        SLIP,
+        STAGED
+    }
+
+    public enum enumSIPedestrianCrossingFillStyle
+    {
+
+    }
+
+    public enum enumSIPedestrianCrossingLineStyle
+    {
+
+    }
+
+    public enum enumSIProcessVariableIndex
+    {
+        Flow_proportion
+    }
+
+    public enum enumSIProjectEventType
+    {
+        Undefined,
+        NetworkDeleted,
+        SiteConvert,
+        SiteNameChange,
+        AddAssignNetwork,
+        ModifyAssignNetwork,
+        NetworkNameChange,
+        RouteNameChange,
+        SiteAdd,
+        SiteCopy,
+        SiteDataChange,
+        SiteDelete,
+        SiteFolderAdd,
+        AddNewNetwork,
+        AssignSchemeAdd,
+        AssignSchemeCopy,
+        AssignSchemeDelete,
+        AssignSchemeFolderAdd,
+        AssignSchemeFolderDelete,
+        AssignSchemeFolderNameChange,
+        AssignSchemeImport,
+        AssignSchemeMove,
+        AssignSchemeNameChange,
+        CurrentNetworkChanged,
+        LegGeometryChangeStart,
+        NetworkAdd,
+        NetworkCopy,
+        NetworkCopyStart,
+        NetworkCreate,
+        NetworkCreateStart,
+        NetworkDataChange,
+        NetworkDelete,
+        NetworkFolderAdd,
+        NetworkFolderDelete,
+        NetworkFolderMove,
+        NetworkFolderNameChange,
+        NetworkRemoved,
+        ProgressUpdate,
+        RouteAdd,
+        RouteConvert,
+        RouteConvertStart,
+        RouteCopy,
+        RouteDataChange,
+        RouteDelete,
+        RouteReverse,
+        SiteAddStart,
+        SiteConvertStart,
+        SiteCopyStart,
+        SiteDeleteStart,
+        SiteFolderDelete,
+        SiteFolderMove,
+        SiteFolderNameChange,
+        VolumeBinAdd,
+        VolumeBinAddStart,
+        VolumeBinCopy,
+        VolumeBinDataChange,
+        VolumeBinDelete,
+        VolumeBinFolderAdd,
+        VolumeBinFolderDelete,
+        VolumeBinFolderNameChange,
+        VolumeBinNameChange,
+        VolumeBinSelect,
+        autoLensEnd,
+        curveStatusUpdated,
+        flowsheetLinkWasChanged,
+        flowsheetLinkWasCreated,
+        flowsheetWasChanged,
+        flowsheetWasCleared,
+        flowsheetWasReloaded,
+        networkAssigned,
+        nodeNameWasChanged,
+        nodeWasDeleted,
+        onlineExportEnded,
+        onlineExportStarted,
+        onlineMessage,
+        outputsWasCleared,
+        outputsWasUpdated,
+        possibleChangedInSchema,
+        projectRenamed,
+        saDataWasReset,
+        schemaChanged,
+        sensitivityMetricsWasUpdated
+    }
+
+    public enum enumSIProjectSummaryOptions
+    {
+        Network_Sites_Summary,
+        Networks_Summary,
+        Routes_Summary,
+        Sites_Summary
+    }
+
+    public enum enumSIReportFragment
+    {
+        NetworkSiteLaneSummaryVariableDemandAnalysisFlowDoc,
+        SiteRoundaboutCirculatingAndExitingFlowSummaryReport02
+    }
+
+    public enum enumSIReportFragments
+    {
+        PhaseTimes_YAR
+    }
+
+    public enum enumSIReportTemplates
+    {
+        CCG_NetworkSiteMovementSummaryVehicles
+    }
+
+    public enum enumSIReports
+    {
+        AssignNetworkSiteSignControlAnalysis,
+        PhaseTimes
+    }
+
+    /// <summary>
+    /// Movement display kinds, valued by the display ids of the stored movement displays (Movementdisplay_id).
+    /// </summary>
+    public enum enumSIResourcesMovementDisplays
+    {
+        ControlDelay = 1,
+        AverageDelay = 2,
+        LevelOfService = 3,
+        DegreeOfSaturation = 4,
+        Queue = 7,
+        QueueDistance = 8,
+        QueueStorageRatio = 9,
+        ProportionQueued = 10,
+        StopRate = 11,
+        TotalStops = 12,
+        TravelSpeed = 13,
+        TravelTime = 16,
+        OperatingCost = 17,
+        FuelConsumption = 18,
+        CarbonDioxide = 19,
+        CarbonMonoxide = 20,
+        Hydrocarbons = 21,
+        NitrogenOxides = 22,
+        QueuePercentile = 24,
+        QueueDistancePercentile = 25,
+        QueueStorageRatioPercentile = 26,
+        LaneBlockage = 27,
+        LaneBlockageCapacityReduction = 28,
+        mMovementDisplayFlow29_Approaches_ApproachResults_CapacityConstrained = 29,
+        SignalCoordination = 32,
+        mMovementDisplayFlow33_ApproachFlows_MovementResults_CapacityConstrained = 33,
+        mMovementDisplayFlow34_ApproachFlows_LaneResults_CapacityConstrained = 34,
+        mMovementDisplayFlow51_ApproachFlow_ArrivalCapacityConstrained = 51,
+        HCMPublishedLOS = 100,
+        HCMPublishedLOSComparison = 101,
+        HCMPublishedLOSComparisonWithOnRampCoordination = 102,
+        HCMPublishedLOSWithOnRampCoordination = 103,
+        BaseCapacity = 104,
+        CapacityContinuityDisplay = 105,
+        CapacityReduction = 106,
+        CongestionCostDisplay = 107,
+        Delay = 108,
+        FixedCycleTimes = 109,
+        FixedCycleTimesWithFlowRates = 110,
+        HCMPublishedLOSDifferentSpeedPriority = 111,
+        HCMPublishedLOSFlowRateBased = 112,
+        HCMPublishedLOSFlowRateBasedDifferentSpeedPriority = 113,
+        HealthBasedDelayDisplay = 114,
+        HeavyVehicleTravelTimeCongestionCostDisplay = 115,
+        LaneBlockageCapacityReductionDisplay = 116,
+        RoundaboutCapacity = 117,
+        SignalisedIntersection = 118,
+        SignalisedIntersectionPhaseTiming = 119,
+        ArrivalStopRate = 120,
+        BlockageProb = 121,
+        CO2Total = 122,
+        COTotal = 123,
+        Capacity = 124,
+        CapacityAdjustment = 125,
+        CapacityReductionDisplay = 126,
+        CarbonCost = 127,
+        CostTotal = 128,
+        CruiseSpeed = 129,
+        DegreeOfPlatooning = 130,
+        DegreeOfSaturationGreen = 131,
+        DelayAver = 132,
+        DelayGeom = 133,
+        DelayStopAver = 134,
+        DelayStopTotal = 135,
+        EntryFlowRates = 136,
+        EquivalentOverlapRate = 137,
+        ExitCruiseSpeed = 138,
+        FlowsExits = 139,
+        FuelTotal = 140,
+        HCTotal = 141,
+        LOS = 142,
+        Mimevia1L = 143,
+        Mimevia2L = 144,
+        Mimevia3L = 145,
+        Mimevia4L = 146,
+        Movdispperform_capadj = 147,
+        Movement = 148,
+        MovementDescription = 149,
+        MovementID = 150,
+        NOxTotal = 151,
+        NodeDescription = 152,
+        OpexAndCarbonCost = 153,
+        OpexCost = 154,
+        PowerConsumption = 155,
+        PracSpareCap = 156,
+        PropnQueued = 157,
+        QueueDist = 158,
+        QueueDistPercent = 159,
+        QueueProbNonZero = 160,
+        QueueProbPer50 = 161,
+        QueueProbPer95 = 162,
+        QueueSpaceRatio = 163,
+        QueueStorageRatioPercent = 164,
+        QueueUpstreamStopLine = 165,
+        QueueUpstreamStopLineRate = 166,
+        QueueVeh = 167,
+        QueueVehPercent = 168,
+        RunningSpeed = 169,
+        SatnDegr = 170,
+        SecondaryEffects = 171,
+        SflowPerLane = 172,
+        SignalCoord = 173,
+        SpeedAccelerationDecelerationDouble = 174,
+        SpeedAccelerationDecelerationSingle = 175,
+        SpeedEfficiency = 176,
+        TotalIntersectionDelayCost = 177,
+        TotalStop = 178,
+        TravelDistAver = 179,
+        TravelDistTotal = 180,
+        TravelTimeAver = 181,
+        TravelTimeTotal = 182,
+        UserCapAdj = 183,
+        VehicleExitFlowRates = 184,
+        VolPropn = 185,
+        Volume = 186,
+        A_1U_2U = 187,
+        A_1U_2U_C = 188,
+        A_2U_3U = 189,
+        A_2U_3U_C = 190,
+        A_3U_4U = 191,
+        A_3U_4U_C = 192,
+        A_4U_1U = 193,
+        A_4U_1U_C = 194,
+        CS_2U_PHASE_RED_MARK_SIGNAL = 195,
+        CarbonMonoxideTotal = 196,
+        DelayControlAverage = 197,
+        EntryFlowAntonisContours = 198,
+        EstimatedAverageUpstreamSpeed = 199,
+        EstimatedExpectedScopeForCrashes = 200,
+        HydrocarbonsTotal = 201,
+        InputApproachNegotiationSpeed = 202,
+        InputApproachSpeed = 203,
+        InputExitNegotiationSpeed = 204,
+        InputExitSpeed = 205,
+        InputGapAcceptanceFactor = 206,
+        InputMaxQueueLength = 207,
+        InputMovementIDs = 208,
+        InputOpposingVehicleFactor = 209,
+        InputPracDegOfSaturation = 210,
+        InputPriority = 211,
+        InputTargetDegOfSaturation = 212,
+        InputTurningVehicleFactor = 213,
+        InputVehicleLength = 214,
+        InputVehicleOccupancy = 215,
+        KerbTubesAssignedRelease = 216,
+        KerbTubesLocations = 217,
+        LOSWithSignalCoordination = 218,
+        LaneQueue = 219,
+        LaneTypes = 220,
+        LevelOfServiceAverageDelay = 221,
+        LevelOfServiceDisplay = 222,
+        Movdisplaygen_arrowcolor = 223,
+        Movdispoverview_approach = 224,
+        Movdispperform_lanebloc = 225,
+        Movementdisplay_queuestorageratio = 226,
+        NoxTotal = 227,
+        P_1U4U_2U = 228,
+        P_1U4U_2U_C = 229,
+        P_2U1U_3U = 230,
+        P_2U1U_3U_C = 231,
+        P_3U2U_4U = 232,
+        P_3U2U_4U_C = 233,
+        P_4U3U_1U = 234,
+        P_4U3U_1U_C = 235,
+        ProbabilityOfTheQueueBlocking = 236,
+        Queue95 = 237,
+        R_1U = 238,
+        R_2U = 239,
+        R_3U = 240,
+        R_4U = 241,
+        R_5U = 242,
+        R_7U = 243,
+        SSAM = 244,
+        Safety = 245,
+        T1_1U2 = 246,
+        T1_1U2U = 247,
+        T2_1U2U = 248,
+        T2_2U3 = 249,
+        T3_2U3U = 250,
+        T3_3U4 = 251,
+        T4_3U4U = 252,
+        T4_4U1 = 253,
+        T5_4U5U = 254,
+        T5_5U6 = 255,
+        T7_6U7U = 256,
+        T7_7U8 = 257,
+        T_1U_2 = 258,
+        T_1U_2_SIGNAL = 259,
+        T_2U_3 = 260,
+        T_2U_3_SIGNAL = 261,
+        T_3U_4 = 262,
+        T_4U_1 = 263,
+        T_5U_6 = 264,
+        T_7U_8 = 265,
+        T_8U_1 = 266,
+        Total_Flow = 267,
+        Total_Flow_Diagonal = 268,
+        Total_Flow_Paired = 269,
+        Total_Flow_Perpendicular = 270,
+        Travel = 271,
+        _LastDisplayedMovement = 272,
+        movement_display_9_QueueStorageRatio = QueueStorageRatio,
+        movement_display_26_QueueStorageRatioPercentile = QueueStorageRatioPercentile,
+        movement_display_1_ControlDelay = ControlDelay,
+        movement_display_3_LevelOfService = LevelOfService,
+        movement_display_4_DegreeOfSaturation = DegreeOfSaturation,
+        movement_display_7_Queue = Queue,
+        movement_display_8_QueueDistance = QueueDistance,
+        movement_display_10_ProportionQueued = ProportionQueued,
+        movement_display_11_StopRate = StopRate,
+        movement_display_12_TotalStops = TotalStops,
+        movement_display_13_TravelSpeed = TravelSpeed,
+        movement_display_16_TravelTime = TravelTime,
+        movement_display_17_OperatingCost = OperatingCost,
+        movement_display_18_FuelConsumption = FuelConsumption,
+        movement_display_19_CarbonDioxide = CarbonDioxide,
+        movement_display_20_CarbonMonoxide = CarbonMonoxide,
+        movement_display_21_Hydrocarbons = Hydrocarbons,
+        movement_display_22_NitrogenOxides = NitrogenOxides,
+        movement_display_24_QueuePercentile = QueuePercentile,
+        movement_display_25_QueueDistancePercentile = QueueDistancePercentile,
+        movement_display_32_SignalCoordination = SignalCoordination,
+        movement_display_27_LaneBlockage = LaneBlockage,
+        movement_display_28_LaneBlockageCapacityReduction = LaneBlockageCapacityReduction,
+        movement_display_2_AverageDelay = AverageDelay,
+        movementDisplayControlDelay = ControlDelay,
+        movementDisplayDegreeOfSaturation = DegreeOfSaturation,
+        movementDisplayQueue = Queue,
+        movementDisplayQueueStorageRatio = QueueStorageRatio,
+        movementDisplayQueueDistance = QueueDistance,
+        movementDisplayProportionQueued = ProportionQueued,
+        movementDisplayStopRate = StopRate,
+        movementDisplayTotalStops = TotalStops,
+        movementDisplayTravelSpeed = TravelSpeed,
+        movementDisplayTravelTime = TravelTime,
+        movementDisplayOperatingCost = OperatingCost,
+        movementDisplayFuelConsumption = FuelConsumption,
+        movementDisplayCarbonDioxide = CarbonDioxide,
+        movementDisplayCarbonMonoxide = CarbonMonoxide,
+        movementDisplayHydrocarbons = Hydrocarbons,
+        movementDisplayNitrogenOxides = NitrogenOxides,
+        movementDisplayQueuePercent = QueuePercentile,
+        movementDisplayQueueStorageRatioPercent = QueueStorageRatioPercentile,
+        movementDisplayQueueDistancePercent = QueueDistancePercentile,
+        movementDisplayLOSShort = LevelOfService
+    }
+
+    public enum enumSIResourcesMovementLOS
+    {
+        NA
+    }
+
+    public enum enumSIResourcesSIDRUNCompletionClass
+    {
+        ERROR
+    }
+
+    public enum enumSIRoadOrientation
+    {
+
+    }
+
+    public enum enumSIRouteOuputOptions
+    {
+        APPROACHES,
+        LANES,
+        approaches_used_by_route,
+        lanes_used_by_route
+    }
+
+    public enum enumSIRouteSignalOffsetCalcCode
+    {
+        AllInCCG,
+        Calculate,
+        Interrupted,
+        InvalidFirstLast,
+        NA,
+        SIRouteSignalOffsetCalcCode_ValidInputs,
+        SuccessFixCycleConstraints,
+        TfirstQfirst,
+        Uncoord,
+        Valid,
+        sicOK
+    }
+
+    public enum enumSIRouteSummaryOptions
+    {
+        SeeLastSiteInParticularRoute
+    }
+
+    public enum enumSIRouteTypes
+    {
+        G,
+        AssignG
+    }
+
+    public enum enumSISignalAnalysisMethods
+    {
+        None,
+        Actuated,
+        ISOLATEDSITE,
+        Isolated,
+        Conventional_isolated,
+        Cycle_Stage_Based_Analysis_Methodology,
+        EQ,
+        Egan,
+        Equilibrium,
+        Metering,
+        SiteSpecifiedPhases,
+        dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes,
+        All_Red,
+        ControlParameters,
+        Equisaturation,
+        FixedTime,
+        Pedal_Cycles,
+        PermittedMovementsMethod,
+        RBT,
+        SIGCALC,
+        SIGPAR20,
+        Timed,
+        ISOLATED = Isolated
+    }
+
+    public enum enumSISignalControlType
+    {
+        Pretimed
+    }
+
+    public enum enumSISignalUnitTypes
+    {
+        PENNI
+    }
+
+    public enum enumSISignalUnitsType
+    {
+        PRETIMED
+    }
+
+    public enum enumSISiteControlTypes
+    {
+        Undefined,
+        Signalised,
+        NoControls,
+        SISITECONTROLTYPES_USERGIVEN,
+        SignControl,
+        Roundabout,
+        TWSC,
+        combined_sign,
+        SMSA,
+        SignalisedOperating,
+        signcontrolled,
+        AWSC,
+        DeadZone,
+        SMSB,
+        Signalized,
+        TWSC_with_TWSC_MergeAnalyis,
+        TwoWay,
+        enumSISiteControlTypes_GiveWay,
+        roundabout = Roundabout,
+        signalised = Signalised,
+        SignControlled = signcontrolled
+    }
+
+    public enum enumSISiteOutputOptions
+    {
+        Network
+    }
+
+    public enum enumSISiteScenarioVolumeTypes
+    {
+        None,
+        Standard,
+        NominatedLocations,
+        Bin,
+        LocalVolumes,
+        Volume,
+        ConnectedFromLocalVolumes,
+        Local,
+        NoODM,
+        EntrySimple,
+        EvenlySplitToPeak,
+        HourlyProfile,
+        Maximum,
+        VirtualTopology,
+        CellVolumesInPCUs,
+        Intervals,
+        ProjectVolumeBins,
+        VolumeBins
+    }
+
+    public enum enumSIStandardReport
+    {
+        UninterruptedFlowStats
+    }
+
+    public enum enumSITemplateDisplayMode
+    {
+        LargeTiles,
+        List,
+        ListCompact,
+        MediumTiles,
+        SmallTiles
+    }
+
+    public enum enumSITemplateTypes
+    {
+        SITE_BLANK,
+        CONNECTOR_ONLY,
+        ROUNDABOUT,
+        SITE_SIGNALLED,
+        Site,
+        TURBO
+    }
+
+    public enum enumSITrafficSignalDataCycleTimeOptions
+    {
+        OptimiseCyclingTimes,
+        OptimiseMaximumGreen
+    }
+
+    public enum enumSITripMatrixDialogTypes
+    {
+        Default,
+        ColumnMatrix,
+        ODMatrix,
+        eGenerateODRates,
+        ColumnMatrixDO,
+        ColumnMatrixOD,
+        DOColumns,
+        DOMatrix,
+        FullMatrix,
+        ODColumns,
+        RowMatrix,
+        SquareMatrix,
+        TotalOnly
+    }
+
+    /// <summary>
+    /// Which trip ends a flow scale or growth rate applies to; a flag combination (the Lock names are the options as the trip factor check boxes set them).
+    /// </summary>
+    [System.Flags]
+    public enum enumSITripMatrixFlowScaleGrowthRateApplyOption
+    {
+        None = 0,
+        ApplyToGeneration = 1,
+        ApplyToAttraction = 2,
+        ApplyOnGeneration = ApplyToGeneration,
+        LockGeneration = ApplyToGeneration,
+        ApplyOnAttraction = ApplyToAttraction,
+        LockAttraction = ApplyToAttraction,
+        ApplyOnGenerationAndAttraction = ApplyToGeneration | ApplyToAttraction,
+        Lockall = ApplyToGeneration | ApplyToAttraction
+    }
+
+    public enum enumSIUIDataComparisonSiteCompareOptions
+    {
+        CompareWithCoreModelDefaults,
+        CompareWithExternalModelDefaults,
+        DirectComparePerSite
+    }
+
+    public enum enumSIUIProcessingModes
+    {
+        Network,
+        AllNetworks,
+        AllRoutes,
+        AllSites,
+        Route,
+        Site
+    }
+
+    /// <summary>
+    /// Unit systems of a site or network (Units): 0 metric, 1 US customary. The other unit enums below keep the same values.
+    /// </summary>
+    public enum enumSIUnits
+    {
+        Metric = 0,
+        US = 1,
+        enumSIUnits_Metres = Metric,
+        SIAustralian = US
+    }
+
+    public enum enumSIVolumeDataMethods
+    {
+        Volume,
+        Percent,
+        Percentage,
+        MovementClassAsPercentage,
+        PERCENTAGES,
+        ProportionOfTotal,
+        VolumeDataAsPercent,
+        vmPCU,
+        ByApproachLane,
+        Units,
+        ValuesInVehicleUnits,
+        Percentages = PERCENTAGES
+    }
+
+    public enum enumSequenceCycleTimeOption
+    {
+        CalculateIntervalOptimum,
+        CalculateMinimum,
+        FixedTime,
+        UserGiven
+    }
+
+    public enum enumSiLicensingMethod
+    {
+        Keys,
+        License,
+        Subscription
+    }
+
+    public enum enumSignalMovementTimingDisplayOption
+    {
+        Effective,
+        Realistic
+    }
+
+    public enum enumSignalOffsetCalculationOption
+    {
+        SignalOffsetReferenceAndRoutes
+    }
+
+    public enum enumSignalOffsetOption
+    {
+        NetworkSpecification
+    }
+
+    public enum enumSignalTimingOptions
+    {
+        OTHER
+    }
+
+    public enum enumStandardReport
+    {
+        LevelOfServiceSummaryReport,
+        NetworkSiteSignalCoordAssignReport
+    }
+
+    public enum enumStandardReportFragment
+    {
+        NetworkSiteSignalCoordinationLaneFlowOption
+    }
+
+    public enum enumStandardReportFragmentIDs
+    {
+        SiteMovementSummaryVehFlowDoc
+    }
+
+    public enum enumStandardReportFragments
+    {
+        AssignNetworkCCGFootnote,
+        UninterruptedFlowStatsDetails
+    }
+
+    public enum enumStandardReportOptions
+    {
+        NotDefined
+    }
+
+    public enum enumTreeCollectionDataItem
+    {
+        Sensitivity_Demand_flow_scale
+    }
+
+    public enum enumUnitsMode
+    {
+        US = 1
+    }
+
+    public enum enumVolumeInputType
+    {
+
+    }
+
+    public enum enumVolumeType
+    {
+        Local
+    }
+
+    public enum enumWindowStates
+    {
+        SaveChanges,
+        Idle
+    }
+}
+
+namespace AlroVex.SI.UI.Classes
+{
+    public enum enumRibbonTabGroups
+    {
+        Undefined,
+        Site,
+        Assign,
+        Network,
+        Route,
+        VolumeStore
+    }
+}
