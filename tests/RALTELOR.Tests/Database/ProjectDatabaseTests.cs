@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using Microsoft.Data.Sqlite;
+using Xunit;
+using Records = AlroVex.SI.Entities.ProjectDB;
+
+namespace RALTELOR.Tests.Database
+{
+    public class ProjectDatabaseTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-db-" + Guid.NewGuid().ToString("N"));
+
+        public ProjectDatabaseTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private string FilePath(string name)
+        {
+            return Path.Combine(_folder, name);
+        }
+
+        [Fact]
+        public void ASiteSavedIntoTheProjectFileIsReadBackOnReopen()
+        {
+            string working = FilePath("working.sip");
+            string projectFile = FilePath("project.sip");
+
+            using (SIProjectDB db = SIProjectDB.CreateAndOpenSIProjectDB(working))
+            {
+                db.CreateSIProject("Junctions");
+                var project = db.Set<Records.Project>().Single();
+                var folder = project.SiteFolders.Single();
+                var site = new Records.Site { Name = "Main St", Project = project, SiteFolder = folder };
+                project.Sites.Add(site);
+                folder.Sites.Add(site);
+
+                db.Save(projectFile);
+                Assert.True(db.IsModified);
+            }
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Assert.NotNull(reopened.CurrentProject);
+                var project = reopened.Set<Records.Project>().Local.Single();
+                Assert.Equal("Junctions", project.Name);
+                // The loaded records are joined up: the site is found through its folder.
+                Assert.Equal("Main St", project.SiteFolders.Single().Sites.Single().Name);
+                Assert.Single(project.NetworkFolders);
+            }
+        }
+
+        [Fact]
+        public void CancelEditUndoesTheChangesSinceTheLastSave()
+        {
+            using (SIProjectDB db = SIProjectDB.CreateAndOpenSIProjectDB(FilePath("edit.sip")))
+            {
+                db.CreateSIProject("Before");
+                var project = db.Set<Records.Project>().Local.Single();
+
+                db.BeginEdit();
+                project.Name = "After";
+                project.Sites.Add(new Records.Site { Name = "New", Project = project });
+                db.CancelEdit();
+
+                Assert.Equal("Before", project.Name);
+                db.SaveChanges();
+                Assert.Empty(db.Set<Records.Site>().AsEnumerable());
+            }
+        }
+
+        [Theory]
+        [InlineData("missing", typeof(FileNotFoundException))]
+        [InlineData("damaged", typeof(SqliteException))]
+        [InlineData("foreign", typeof(SIIncompatibleException))]
+        public void OpeningAFileThatIsNoProjectFails(string kind, Type expected)
+        {
+            string file = FilePath(kind + ".sip");
+            if (kind == "damaged")
+            {
+                File.WriteAllText(file, "This is not a database file, though it is long enough to look like one to a reader.");
+            }
+            else if (kind == "foreign")
+            {
+                using (var connection = new SqliteConnection("Data Source=" + file + ";Pooling=False"))
+                {
+                    connection.Open();
+                    using (var command = connection.CreateCommand())
+                    {
+                        command.CommandText = "CREATE TABLE Other (Other_id INTEGER PRIMARY KEY)";
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+
+            Exception error = Record.Exception(() => SIProjectDB.OpenSIProjectDB(file, true));
+
+            Assert.IsType(expected, error);
+        }
+
+        [Fact]
+        public void AModelFileHoldsTheModelWithItsRecords()
+        {
+            var record = new AlroVex.SI.Entities.ResourcesDB.Model { Name = "Standard", Signature = "S-1" };
+            record.Model_legs.Add(new AlroVex.SI.Entities.ResourcesDB.Model_leg { Approach_distance = 500f, Model = record });
+            string file = FilePath("model.db");
+
+            SIResourceManager.WriteModelToFile(new Model(record), file);
+            Model loaded = SIResourceManager.LoadModelFromFile(file);
+
+            Assert.Equal("S-1", loaded.Signature);
+            Assert.Equal(500f, loaded.Model_legs.Single().Approach_distance);
+            Assert.Same(loaded, loaded.Model_legs.Single().Model);
+        }
+
+        [Fact]
+        public void StoredDatesReadBackAsTheSameUtcTime()
+        {
+            var local = new DateTime(2024, 3, 5, 14, 30, 15, DateTimeKind.Local);
+
+            DateTime read = SIResourcesDB.ParseStringToUtcDateTime(SIResourcesDB.ConvertDateTimeToString(local));
+
+            Assert.Equal(DateTimeKind.Utc, read.Kind);
+            Assert.Equal(local.ToUniversalTime(), read);
+        }
+    }
+}
