@@ -366,7 +366,7 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The stored record of the project of this file.
         /// </summary>
-        private AlroVex.SI.Entities.ProjectDB.Project ProjectRecord
+        internal AlroVex.SI.Entities.ProjectDB.Project ProjectRecord
         {
             get
             {
