@@ -1,16 +1,9 @@
-namespace AlroVex.SI.Graphics.Layout.Site
-{
-    /// <summary>
-    /// A site the layout drawing can be asked to draw: a site of the project or a test site.
-    /// </summary>
-    public interface ISite
-    {
-    }
-}
-
 namespace AlroVex.SI.Data
 {
-    public partial class Site : AlroVex.SI.Graphics.Layout.Site.ISite
+    /// <summary>
+    /// A site of the project is a site the layout drawing can be asked to draw.
+    /// </summary>
+    public partial class Site : AlroVex.SI.Data.LayoutModel.Interfaces.ISite
     {
     }
 }

@@ -14,17 +14,7 @@ using AlroVex.SI.Resources;
 namespace AlroVex.SI.Graphics.Layout.Site
 {
     using AlroVex.SI.Data;
-
-    public enum enumSILayoutDisplayMode
-    {
-        Standard,
-        Display,
-        DisplayOutput,
-        FullSite,
-        Independent,
-        LandscapeFit,
-        MIMEVIASeriesIIProgram,
-    }
+    using AlroVex.SI.Data.LayoutModel.Interfaces;
 
     public class LegItemClickedEventArgs : EventArgs
     {
