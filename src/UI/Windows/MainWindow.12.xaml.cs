@@ -315,21 +315,4 @@ public partial class MainWindow
         }
     }
 
-
-    public struct MONITORINFO
-    {
-        public int cbSize;
-        public RECT rcMonitor;
-        public RECT rcWork;
-        public int dwFlags;
-
-        public MONITORINFO()
-        {
-            // cbSize has to hold the size of the structure before GetMonitorInfo will fill it.
-            cbSize = Marshal.SizeOf(typeof(MONITORINFO));
-            rcMonitor = default;
-            rcWork = default;
-            dwFlags = 0;
-        }
-    }
 }

@@ -86,18 +86,6 @@ namespace AlroVex.SI.UI.Windows
             }
         }
 
-        // Manages the slide-up map view
-        public bool IsMapViewRestored
-        {
-            get => (bool)GetValue(IsMapViewRestoredProperty);
-            set => SetValue(IsMapViewRestoredProperty, value);
-        }
-
-        public bool IsMapViewMaximised
-        {
-            get => (bool)GetValue(IsMapViewMaximisedProperty);
-            set => SetValue(IsMapViewMaximisedProperty, value);
-        }
         private static void IsMapViewMaximisedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
             => ((MainWindow)d).IsMapViewMaximisedChanged(e);
         private void IsMapViewMaximisedChanged(DependencyPropertyChangedEventArgs e)

@@ -28,28 +28,7 @@ namespace AlroVex.SI.UI.Windows
 {
     public partial class MainWindow : Window
     {
-        public static readonly DependencyProperty SelectedRibbonTabProperty =
-         DependencyProperty.Register("SelectedRibbonTab", typeof(object), typeof(MainWindow), new UIPropertyMetadata(null));
 
-
-        /// <summary>
-        /// The project is read from the application on every access, so the title shows whatever
-        /// project is current when RefreshWindowTitle is called.
-        /// </summary>
-        public Project Project { get { return EVMEVIK.SIApp.Project; } }
-
-        public object SelectedRibbonTab
-        {
-            get { return base.GetValue(SelectedRibbonTabProperty); }
-            set { base.SetValue(SelectedRibbonTabProperty, value); }
-        }
-
-        /// <summary>
-        /// The default TabItemsManager lives in the property metadata, so every MainWindow instance
-        /// shares that one object until the value is set.
-        /// </summary>
-        public static DependencyProperty TabItemsManagerProperty = DependencyProperty.Register("TabItemsManager", typeof(TabItemsManager), typeof(MainWindow), new PropertyMetadata(new TabItemsManager()));
-        public TabItemsManager TabItemsManager { get { return (TabItemsManager)GetValue(TabItemsManagerProperty); } }
 
 
 

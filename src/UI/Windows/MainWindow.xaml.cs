@@ -56,22 +56,6 @@ namespace AlroVex.SI.UI.Windows
                 )
             );
 
-        public SIProjectDB ProjectContext
-        {
-            get { return (SIProjectDB)GetValue(ProjectContextProperty); }
-            set { SetValue(ProjectContextProperty, value); }
-        }
-
-        public bool IsProjectOpen
-        {
-            get { return (bool)GetValue(IsProjectOpenProperty); }
-        }
-
-        public SIResourcesDB ResourceContext
-        {
-            get { return (SIResourcesDB)GetValue(ResourceContextProperty); }
-        }
-        
         #region Properties
 
         public static readonly DependencyProperty ProjectProperty = DependencyProperty.Register
@@ -86,11 +70,6 @@ namespace AlroVex.SI.UI.Windows
                 )
             );
 
-        public Project Project
-        {
-            get { return (Project)GetValue(ProjectProperty); }
-        }
-
         #region SiteProjectPane
 
         public static readonly DependencyProperty SiteProjectPaneProperty =
@@ -104,12 +83,6 @@ namespace AlroVex.SI.UI.Windows
                         (PropertyChangedCallback) null
                     )
                 );
-
-        public SiteProjectPane SiteProjectPane
-        {
-            get { return (SiteProjectPane) GetValue(SiteProjectPaneProperty); }
-            set { SetValue(SiteProjectPaneProperty, value); }
-        }
 
         #endregion
 
@@ -127,12 +100,6 @@ namespace AlroVex.SI.UI.Windows
                     )
                 );
 
-        public NetworkProjectPane NetworkProjectPane
-        {
-            get { return (NetworkProjectPane) GetValue(NetworkProjectPaneProperty); }
-            set { SetValue(NetworkProjectPaneProperty, value); }
-        }
-
         #endregion
 
         #region VolumeStoreProjectPane
@@ -148,12 +115,6 @@ namespace AlroVex.SI.UI.Windows
                         (PropertyChangedCallback) null
                     )
                 );
-
-        public VolumeStoreProjectPane VolumeStoreProjectPane
-        {
-            get { return (VolumeStoreProjectPane) GetValue(VolumeStoreProjectPaneProperty); }
-            set { SetValue(VolumeStoreProjectPaneProperty, value); }
-        }
 
         #endregion
 
@@ -172,12 +133,6 @@ namespace AlroVex.SI.UI.Windows
                     )
                 );
 
-        public InputReportTabItem CurrentInputReportTabItem
-        {
-            get { return (InputReportTabItem)GetValue(CurrentInputReportTabItemProperty); }
-            set { SetValue(CurrentInputReportTabItemProperty, value); }
-        }
-
         #endregion
 
         #region ApplicationStatus
@@ -194,12 +149,6 @@ namespace AlroVex.SI.UI.Windows
                         ApplicationStatusPropertyChanged
                     )
                 );
-
-        public int ApplicationStatus
-        {
-            get { return (int)GetValue(ApplicationStatusProperty); }
-            set { SetValue(ApplicationStatusProperty, value); }
-        }
 
         #endregion
 
@@ -223,12 +172,6 @@ namespace AlroVex.SI.UI.Windows
                     )
                 );
 
-        public string ApplicationStatusText
-        {
-            get { return (string)GetValue(ApplicationStatusTextProperty); }
-            set { SetValue(ApplicationStatusTextProperty, value); }
-        }
-
         #endregion
 
         #region ApplicationOperationProgressPercentage
@@ -248,12 +191,6 @@ namespace AlroVex.SI.UI.Windows
                         0.0
                     )
                 );
-
-        public double ApplicationOperationProgressPercentage
-        {
-            get { return (double)GetValue(ApplicationOperationProgressPercentageProperty); }
-            set { SetValue(ApplicationOperationProgressPercentageProperty, value); }
-        }
 
         #endregion
 
@@ -314,12 +251,6 @@ namespace AlroVex.SI.UI.Windows
                     )
                 );
 
-        public enumTreeViews ActiveTreeView
-        {
-            get { return (enumTreeViews) GetValue(ActiveTreeViewProperty); }
-            set { SetValue(ActiveTreeViewProperty, value); }
-        }
-
         #endregion
 
         #region ActiveRibbonTabGroup
@@ -340,12 +271,6 @@ namespace AlroVex.SI.UI.Windows
                         (s, e) => (s as MainWindow).ActiveRibbonTabGroupChanged(e)
                     )
                 );
-
-        public enumRibbonTabGroups ActiveRibbonTabGroup
-        {
-            get { return (enumRibbonTabGroups) GetValue(ActiveRibbonTabGroupProperty); }
-            set { SetValue(ActiveRibbonTabGroupProperty, value); }
-        }
 
         #endregion
 
