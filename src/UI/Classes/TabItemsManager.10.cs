@@ -13,7 +13,7 @@ namespace AlroVex.SI.UI.Classes
     /// Each method rebuilds the matching report tabs in place across every tab manager of the main
     /// window.
     /// </summary>
-    public class TabItemsManager
+    public partial class TabItemsManager
     {
 
         /// <summary>

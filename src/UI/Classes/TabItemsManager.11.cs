@@ -13,7 +13,7 @@ namespace AlroVex.SI.UI.Classes
     /// <summary>
     /// class managing <see cref="System.Windows.Controls.TabItem"/>s over all <see cref="TabManager"/>s
     /// </summary>
-    public class TabItemsManager
+    public partial class TabItemsManager
     {
         #region Public methods
 

@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace AlroVex.SI.UI.Classes
 {
-    public class TabItemsManager
+    public partial class TabItemsManager
     {
         public void ReloadAssignRoutesDisplays()
         {

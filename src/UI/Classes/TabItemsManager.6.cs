@@ -12,8 +12,6 @@ namespace AlroVex.SI.UI.Classes
     {
         #region Construction and Destruction
 
-        public TabManager Tabmanager { get; }
-
         #endregion
 
         #region Public Methods

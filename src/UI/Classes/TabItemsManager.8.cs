@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Classes
     /// Closes tabs in all open tab groups when the object they show is removed. Each method reads
     /// the groups from the main window, so it must run while that window is a MainWindow.
     /// </summary>
-    public class TabItemsManager
+    public partial class TabItemsManager
     {
         /// <summary>Remove TabItems associated with a network Input</summary>
         public void RemoveNetworkInputTabItems(Network network)

@@ -21,7 +21,7 @@ namespace AlroVex.SI.UI.Classes
     /// <summary>
     ///     Handles construction of TabItems.
     /// </summary>
-    public class TabItemsManager
+    public partial class TabItemsManager
     {
         #region Fields
 
