@@ -9,17 +9,9 @@ namespace AlroVex.SI.UI.Classes
     /// These objects are queried to return sorted data when SelectedIndex is changed
     /// in multiple different ComboBoxes.
     /// </summary>
-    public static class UserSettingsManager
+    public static partial class UserSettingsManager
     {
         #region Variables
-
-        // A reference to the existing instance of UserSettingModel
-        private static UserSettings.UserSettingModel _context = new();
-
-        /// <summary>
-        /// Get the Options_StandardReports from the model
-        /// </summary>
-        public static ObservableCollection<UserSettings.Options_StandardReport> Options_StandardReports {  get; } = _context.Options_StandardReports;
 
         #endregion
 
