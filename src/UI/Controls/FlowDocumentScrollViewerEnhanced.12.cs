@@ -6,7 +6,7 @@ using System.Windows.Documents;
 namespace AlroVex.SI.UI.Controls
 {
     // Enhanced FlowDocumentScrollViewer to get access to the FlowDocument and Tables in code
-    public class FlowDocumentScrollViewerEnhanced : FlowDocumentScrollViewer
+    public partial class FlowDocumentScrollViewerEnhanced : FlowDocumentScrollViewer
     {
         public IEnumerable<Table> GetAllTables()
         {

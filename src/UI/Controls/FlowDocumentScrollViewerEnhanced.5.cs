@@ -10,7 +10,7 @@ using static AlroVex.SI.Constants.SITE;
 
 namespace AlroVex.SI.UI.Controls;
 
-public class FlowDocumentScrollViewerEnhanced : FlowDocumentScrollViewer
+public partial class FlowDocumentScrollViewerEnhanced : FlowDocumentScrollViewer
 {
     #region Private methods
 

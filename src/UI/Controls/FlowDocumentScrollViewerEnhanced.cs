@@ -105,18 +105,6 @@ namespace AlroVex.SI.UI.Controls
         }
 
         /// <summary>
-        /// The amount of margin space reserved on every page of printed output specified as a Size.
-        /// Height is the top and bottom reserved margin.
-        /// Width is the left and right reserved margin.
-        /// Both measured in pixels.
-        /// </summary>
-        public Size PrintPageReservedMargin
-        {
-            get => amsn;
-            set => amsn = value;
-        }
-
-        /// <summary>
         /// Sets the reserved top/bottom margin from the height between the first and last character
         /// of the document, keeping the width unchanged.
         /// </summary>

@@ -12,60 +12,8 @@ namespace AlroVex.SI.UI.Controls
     /// <summary>
     /// Implements the display of network schemes and routes.
     /// </summary>
-    public class NetworkDisplay : SimpleDisplay, IDisposable
+    public partial class NetworkDisplay : SimpleDisplay, IDisposable
     {
-        /// <summary>
-        /// Gets or sets the network scheme to be displayed.
-        /// </summary>
-        /// <value>The scheme.</value>
-        public Network Network { get; set; }
-
-        /// <summary>
-        /// Gets or sets the assign scheme related to the network.
-        /// </summary>
-        /// <value>The assign scheme.</value>
-        public AssignScheme AssignScheme { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether this instance is assign display.
-        /// </summary>
-        /// <value><c>true</c> if this instance is assign display; otherwise, <c>false</c>.</value>
-        public bool IsAssignDisplay { get; set; }
-
-        /// <summary>
-        /// Gets or sets the selected network site.
-        /// </summary>
-        /// <value>The selected network site.</value>
-        public NetworkSite SelectedNetworkSite { get; set; }
-
-        /// <summary>
-        /// Gest or sets the route to be displayed.
-        /// </summary>
-        /// <value>The selected route.</value>
-        public Route Route { get; set; }
-
-        /// <summary>
-        /// Gest or sets the route to be displayed.
-        /// </summary>
-        /// <value>The selected route.</value>
-        public IEnumerable<Route> Routes { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether a route will be shown as part of a network.
-        /// </summary>
-        /// <value><c>true</c> if a route will be shown as part of a network; otherwise, <c>false</c>.</value>
-        public bool ShowRouteAsPartOfNetwork { get; set; }
-
-        /// <summary>
-        /// Gets or sets the subnetwork to be displayed.
-        /// </summary>
-        /// <value>The subnetwork of network sites that will be displayed</value>
-        public IEnumerable<NetworkSite> NetworkSitesSubNetwork { get; set; }
-        /// <summary>
-        /// Get or Set a bool for whether to show the route as part of the network
-        /// </summary>
-        public bool ForceShowRouteAsPartOfNetwork { get; set; }
-
 
         /// <summary>
         /// Gets the network sites with network CCG to display.
