@@ -16,22 +16,6 @@ namespace AlroVex.SI.UI.Controls
     public partial class AssignODSelectorControl : UserControl, INotifyPropertyChanged
     {
         /// <summary>
-        /// This is registered without metadata, so there is no change callback. Bindings call
-        /// SetValue directly and skip the CLR setter below, so nothing else reacts when the value
-        /// changes.
-        /// </summary>
-        public static readonly DependencyProperty AssignVolumeBinProperty =
-          DependencyProperty.Register(nameof(AssignVolumeBin), typeof(AssignVolumeBin), typeof(AssignODSelectorControl));
-
-        public enumSIODSelectorDisplayMode DisplayMode { get; set; } = enumSIODSelectorDisplayMode.Layout;
-
-        public ObservableCollection<DataItemZoneOD> ODList { get; set; }
-        public ObservableCollection<MatrixRowItem> ODMatrix { get; set; }
-
-        public AssignZoneODSelection ODSelection { get; set; }
-
-        public Network Network { get; set; } = null;
-        /// <summary>
         /// Every item and the layout are given the same ODSelection reference. If ODList has not
         /// been built yet, the data is initialised instead and nothing is assigned here.
         /// </summary>
