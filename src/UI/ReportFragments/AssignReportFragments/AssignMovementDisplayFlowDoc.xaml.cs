@@ -25,14 +25,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 
         #region Dependency properties
 
-        public static readonly DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register(nameof(MovementDisplayInfo), typeof(object), typeof(AssignMovementDisplayFlowDoc));
-        /// <summary>
-        /// Registered under the name "MovementClass", not the field name.
-        /// </summary>
-        public static readonly DependencyProperty MCClassProperty = DependencyProperty.Register("MovementClass", typeof(string), typeof(AssignMovementDisplayFlowDoc));
-        public static readonly DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(AssignMovementDisplayFlowDoc));
-        public static readonly DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(AssignMovementDisplayFlowDoc));
-
         #endregion
 
         #region Private fields

@@ -20,38 +20,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         #region Data Dependancy Properties
 
         /// <summary>
-        /// Resourcing for Movement Display
-        /// </summary>
-        public Res_movementdisplay MovementDisplayInfo { get; set; }
-        public static readonly DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register
-            (
-                "MovementDisplayInfo",
-                typeof (Res_movementdisplay),
-                typeof (NetworkSiteMovementDisplayFlowDoc),
-                new UIPropertyMetadata
-                    (
-                        null,
-                        MovementDisplayInfoPropertyChanged
-                    )
-            );
-
-
-        public int MCClass { get; set; }
-
-        /// <summary>
-        /// Defaults to 0; MCPropertyChanged runs whenever the value changes.
-        /// </summary>
-        public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass",
-            typeof(int),
-            typeof(NetworkSiteMovementDisplayFlowDoc),
-            new UIPropertyMetadata
-            (
-                0,
-                MCPropertyChanged
-            )
-            );
-
-        /// <summary>
         /// Returns true only when both network sites have the same NetworkCCG_id. A site with no id
         /// never matches, even if the current network site also has none.
         /// </summary>
