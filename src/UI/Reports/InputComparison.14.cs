@@ -13,10 +13,7 @@ namespace AlroVex.SI.UI.Reports {
     /// from scratch and sets its footer text to empty, "No Difference" or "Data Not Applicable To
     /// Both Sites".
     /// </summary>
-    public class InputComparison : BaseSite2FlowDocument {
-
-        private Site _site1;
-        private Site _site2;
+    public partial class InputComparison : BaseSite2FlowDocument {
 
         /// <summary>
         /// Fills the two parameter tables. The left table takes the first ten capacity parameters

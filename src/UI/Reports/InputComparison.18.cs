@@ -9,10 +9,8 @@ using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class InputComparison : BaseSite2FlowDocument
+    public partial class InputComparison : BaseSite2FlowDocument
     {
-        private Site _site1;
-        private Site _site2;
         private void populatePedestrianMovDataRouTable()
         {
             Boolean blnDifference = false;

@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.Reports
 	/// <summary>
 	/// Produce the flow documents for side-by-side comparison of inputs to two sites
 	/// </summary>
-	public class InputComparison : BaseSite2FlowDocument
+	public partial class InputComparison : BaseSite2FlowDocument
 	{
 		/// <summary>
 		/// Add the comparison cells for the listed properties to the table rows

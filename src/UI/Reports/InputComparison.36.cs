@@ -14,10 +14,7 @@ using AlroVex.SI.UI.Controls;
 #endregion
 
 namespace AlroVex.SI.UI.Reports {
-    public class InputComparison : BaseSite2FlowDocument {
-
-        private Site _site1;
-        private Site _site2;
+    public partial class InputComparison : BaseSite2FlowDocument {
 
         /// <summary>
         /// Fills the demand and sensitivity analysis table with only the settings that differ

@@ -8,12 +8,8 @@ using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class InputComparison : BaseSite2FlowDocument
+    public partial class InputComparison : BaseSite2FlowDocument
     {
-        private Site _site1;
-        private Site _site2;
-        private bool _compareUnderlyingModel;
-
         /// <summary>
         /// Returns true if any leg differs, or if differs was already true on entry.
         /// </summary>

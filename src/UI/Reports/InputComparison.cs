@@ -7,7 +7,7 @@ using System.Windows.Documents;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class InputComparison : Controls.BaseSite2FlowDocument
+    public partial class InputComparison : Controls.BaseSite2FlowDocument
     {
         /// <summary>
         /// Fills the comparison report for Site (A) and Site2 (B). Each optional section is either

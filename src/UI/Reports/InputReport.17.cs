@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Reports
     /// Flow document for the input report; this part fills the vehicle movement signal data table,
     /// one block per movement class and approach.
     /// </summary>
-    public class InputReport : BaseSiteFlowDocument
+    public partial class InputReport : BaseSiteFlowDocument
     {
         /// <summary>
         /// Display texts for not applicable, true and false; they must be set before the table is

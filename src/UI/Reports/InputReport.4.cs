@@ -10,12 +10,8 @@ using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class InputReport : BaseSiteFlowDocument
+    public partial class InputReport : BaseSiteFlowDocument
     {
-        string _valueNAStr;
-        string _valueTrueStr;
-        string _valueFalseStr;
-
         /// <summary>
         /// Fills the movement class table with one row per included class: name, display id, model
         /// designation and standard or user type.

@@ -17,9 +17,6 @@ using AlroVex.SI.Resources.Formulae;
 namespace AlroVex.SI.UI.Reports {
     public partial class InputReport : BaseSiteFlowDocument {
 
-        private string _valueNAStr;
-        private string _valueFalseStr;
-
         /// <summary>
         /// Fills the unit captions, then adds one header row per included class, one per approach,
         /// and one row per movement.

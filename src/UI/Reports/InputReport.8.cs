@@ -16,10 +16,8 @@ namespace AlroVex.SI.UI.Reports
     /// Fills the pedestrian table of the signal input report: one row for the diagonal crossing,
     /// then for each leg with pedestrian movements a header row and a row per crossing.
     /// </summary>
-    public class InputReport : BaseSiteFlowDocument
+    public partial class InputReport : BaseSiteFlowDocument
     {
-        private string _valueNAStr;
-
         /// <summary>
         /// Populates the pedestrian movement data table in the Signal Report
         /// </summary>

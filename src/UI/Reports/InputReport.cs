@@ -13,14 +13,11 @@ using AlroVex.SI.UI.Windows;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class InputReport : BaseSiteFlowDocument
+    public partial class InputReport : BaseSiteFlowDocument
     {
         #region User interface
 
-        private string _valueNAStr;
         private string _valueNone;
-        private string _valueTrueStr;
-        private string _valueFalseStr;
 
         private void UserSettingsManagerNew_VolumeEntryMethodChanged(object sender, EventArgs e)
         {

@@ -14,11 +14,8 @@ namespace AlroVex.SI.UI.Reports
     /// Report section comparing the fixed-route assignment volume factors of two networks, grouped
     /// by origin–destination pair and movement class.
     /// </summary>
-    public class NetworkInputComparison : BaseNetwork2FlowDocument
+    public partial class NetworkInputComparison : BaseNetwork2FlowDocument
     {
-        private Network _Network1;
-        private Network _Network2;
-
         private void populateAssignFixedTripTable()
         {
             TableRowGroup trowsgrp = FindName("tableAssignFixedTripRowGroup") as TableRowGroup;

@@ -26,11 +26,8 @@ namespace AlroVex.SI.UI.Reports
     /// Report comparing input assumptions of two networks, with differing values highlighted red
     /// for the first and blue for the second.
     /// </summary>
-    public class NetworkInputComparison : BaseNetwork2FlowDocument
+    public partial class NetworkInputComparison : BaseNetwork2FlowDocument
     {
-        private Network _Network1;
-        private Network _Network2;       
-        private bool _compareUnderlyingModel;  
         /// <summary>
         /// Rebuilds the assignment scenario rows; the row group is cleared first so repeated calls
         /// do not stack rows.

@@ -10,11 +10,8 @@ using AlroVex.SI.Data;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class NetworkInputComparison : BaseNetwork2FlowDocument
+    public partial class NetworkInputComparison : BaseNetwork2FlowDocument
     {
-        private Network _Network1;
-        private Network _Network2;
-        
         /// <summary>
         /// Builds the table of network parameters, keeping only those that differ between the two
         /// networks, and sets the footer to "No Difference" when none do. It clears the group

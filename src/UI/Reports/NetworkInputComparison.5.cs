@@ -9,13 +9,8 @@ namespace AlroVex.SI.UI.Reports
     /// Report page that compares two networks: one row per network with its current coordinated
     /// control group, then each network's sites in that group.
     /// </summary>
-    public class NetworkInputComparison : Controls.BaseNetwork2FlowDocument
+    public partial class NetworkInputComparison : Controls.BaseNetwork2FlowDocument
     {
-        private string _valueNAStr;
-
-        private Data.Network _Network1;
-        private Data.Network _Network2;
-
         #region Network CCGs
 
         /// <summary>

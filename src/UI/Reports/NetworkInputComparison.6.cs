@@ -8,7 +8,7 @@ using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports
 {
-    public class NetworkInputComparison : BaseNetwork2FlowDocument
+    public partial class NetworkInputComparison : BaseNetwork2FlowDocument
     {
         /// <summary>
         /// Populates the Phasing and Timing Report in the UI

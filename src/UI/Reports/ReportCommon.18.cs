@@ -7,7 +7,7 @@ using System.Windows.Documents;
 
 namespace AlroVex.SI.UI.Reports
 {
-    internal static class ReportCommon
+    internal static partial class ReportCommon
     {
         public static Paragraph AddSiteMessageParagraph(Site site, Paragraph parag)
         {

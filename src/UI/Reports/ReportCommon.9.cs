@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Reports
     /// Helper class :ReportCommon
     /// 进行报告通用数据处理相关操作
     /// </summary>
-    internal static class ReportCommon
+    internal static partial class ReportCommon
     {
 
         /// <summary>
