@@ -28,23 +28,6 @@ namespace AlroVex.SI.UI.Ribbon
         //ASSIGN RIBBON COMMANDS -----------------------------------------
 
         // GLOBAL
-
-        public static readonly RoutedUICommand TripMatrixForecastCommand = new RoutedUICommand("TripMatrixForecast", "TripMatrixForecast", typeof(MainWindow));
-        /// <summary>
-        /// The commands are owned by MainWindow, so ribbon buttons route to it whichever tab is
-        /// shown.
-        /// </summary>
-        public static readonly RoutedUICommand AssignSchemeNewCommand = new RoutedUICommand("AssignSchemeNew", "AssignSchemeNew", typeof(MainWindow));
-        public static readonly RoutedUICommand ModifyAssignSchemeCommand = new RoutedUICommand("ModifyAssignScheme", "ModifyAssignScheme", typeof(MainWindow));
-        public static readonly RoutedUICommand AssignNetworkLayoutCommand = new RoutedUICommand("AssignNetworkLayout", "AssignNetworkLayout", typeof(MainWindow));
-        public static readonly RoutedUICommand AssignNetworkOutputsCommand = new RoutedUICommand("AssignNetworkOutputs", "AssignNetworkOutputs", typeof(MainWindow));
-        public static readonly RoutedUICommand DesireLinesCommand = new RoutedUICommand("DesireLines", "DesireLines", typeof(MainWindow));
-        public static readonly RoutedUICommand GATripDisplayCommand = new RoutedUICommand("GATripDisplay", "GATripDisplay", typeof(MainWindow));
-        public static readonly RoutedUICommand FixedPathsDisplayCommand = new RoutedUICommand("FixedPathsDisplay", "FixedPathsDisplay", typeof(MainWindow));
-        public static readonly RoutedUICommand AssignNetworkInputSummaryCommand = new RoutedUICommand("AssignNetworkInputSummary", "AssignNetworkInputSummary", typeof(MainWindow));
-        public static readonly RoutedUICommand TripMatrixCommand = new RoutedUICommand("TripMatrix", "TripMatrix", typeof(MainWindow));
-        public static readonly RoutedUICommand CloneWithoutAssignDataCommand = new RoutedUICommand("CloneWithoutAssignData", "CloneWithoutAssignData", typeof(MainWindow));
-        public static readonly RoutedUICommand AssignExportNetworkFlowsCommand = new RoutedUICommand("AssignExportNetworkFlows", "AssignExportNetworkFlows", typeof(MainWindow));
         #endregion
 
         #region Fields

@@ -14,11 +14,6 @@ namespace AlroVex.SI.UI.TabItems
     [ExcludeFromCodeCoverage]
     public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
-        /// <summary>
-        /// Builds the controls declared in the XAML; named elements stay null until this call runs.
-        /// </summary>
-        public ProjectSummaryTabItem() => InitializeComponent();
-
         public override string TabHeader => "Project summary";
         public override string TabToolTip => "View aggregate outputs for the project";
     }

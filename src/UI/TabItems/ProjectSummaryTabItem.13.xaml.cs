@@ -17,9 +17,8 @@ namespace AlroVex.SI.UI.TabItems
         /// Pairs a grid field with the direction it is sorted in, so one sort choice can be held as
         /// a single value.
         /// </summary>
-        private class CellSortInfo
+        private partial class CellSortInfo
         {
-            public DataGridField sortingField;
             public ListSortDirection direction;
         }
     }

@@ -12,10 +12,6 @@ namespace AlroVex.SI.UI.TabItems
     /// </summary>
     public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
-        public ProjectSummaryTabItem()
-        { }
-
-
         private void FillNetworkSummaryData()
         {
             List<Network_VariableRun> networkProjectSummaryFiltered = new List<Network_VariableRun>();

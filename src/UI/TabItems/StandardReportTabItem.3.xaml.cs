@@ -16,15 +16,6 @@ namespace AlroVex.SI.UI.TabItems
     /// </summary>
     public partial class StandardReportTabItem : ProjectBasedTabItem
     {
-        private IEnumerable<StandardReportFragmentSetting> FragmentList; // All the current options for this tab item
-
-        public int StandardReportOption { get; set; }
-        public int ReportID { get; set; }
-        public int ReportOption { get; set; }
-        public Site Site { get; set; }
-        public Network Network { get; set; }
-
-
 
         private void ReportOptionPropertyChanged(DependencyPropertyChangedEventArgs args)
         {

@@ -14,14 +14,6 @@ namespace AlroVex.SI.UI.TabItems
     /// </summary>
     public partial class StandardReportTabItem : ProjectBasedTabItem
     {
-        public int ReportID { get; set; }
-        public AssignVolumeBin AssignVolumeBin { get; set; }
-        public Site Site { get; set; }
-        public Network Network { get; set; }
-        public Route Route { get; set; }
-        public NetworkSite NetworkSite { get; set; }
-        public AssignScheme AssignScheme { get; set; }
-
         /// <summary>
         /// Read by every property-changed handler below, so it must be assigned before any of those
         /// properties is set, or Any() throws on null.

@@ -61,7 +61,6 @@ namespace AlroVex.SI.UI.TabItems {
       public bool isCCGReport { get => skk; set => skk = value; }
 
       // Non-fragment report variables
-      IEnumerable<StandardReportFragmentSetting> FragmentList;
       private List<object> _objectToDisposeList = new();
       private List<List<SimpleDisplayLinkPopupInfo>> sPopupStates;
       private List<bool> _firstRun;

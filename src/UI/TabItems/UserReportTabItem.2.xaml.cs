@@ -14,11 +14,6 @@ namespace AlroVex.SI.UI.TabItems
 {
     public partial class UserReportTabItem : ProjectBasedTabItem
     {        
-        public UserReportTemplate SelectedTemplate { get; set; }
-
-        public IEnumerable<Route> Routes { get; set; }
-        public IEnumerable<NetworkSite> NetworkSites { get; set; } 
-
         private void RoutesPropertyChanged(DependencyPropertyChangedEventArgs args) 
         {
             if (args.OldValue != null) //unsubscribe from events

@@ -421,16 +421,6 @@ namespace AlroVex.SI.UI.TabItems.Route
 
         #endregion
 
-        /// <summary>
-        /// The layout is built in the constructor, so every field already points into the report
-        /// before any route is assigned.
-        /// </summary>
-        public RouteOutputComparisonTabItem()
-            : base()
-        {
-            InitializeLayout();
-        }
-
         protected override void DataPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             // Response to DataProperty has changed: no response required

@@ -44,7 +44,7 @@ namespace AlroVex.SI.UI.TabItems.Route
         /// </summary>
         public RouteOutputComparisonTabItem() : base()
             {
-            InitializeComponent();
+            InitializeLayout();
             report.MouseDown += new System.Windows.Input.MouseButtonEventHandler(Document_MouseButtonDown);
 
             _styleOutputReportParagraphHeader = TryFindResource("outputReportStyleParagraphHeader") as Style;
