@@ -315,13 +315,6 @@ namespace AlroVex.SI.UI.UserSettings
 
         #region Private variables
 
-        /// <summary>
-        /// Backing field for ID_separator_option. It is not itself a DataMember, so the value is
-        /// persisted only through the property. An assignment made directly to the field raises no
-        /// change notifications.
-        /// </summary>
-        private enumSIIDSeparatorOptions _ID_separator_option;
-
         #endregion
     }
 }

@@ -101,9 +101,6 @@ namespace AlroVex.SI.UI.Windows
         // CommandBindings for Move Fixed Route Down
         public static RoutedUICommand MoveFixedRouteDownCommand = new RoutedUICommand("Move Fixed Route Down", "MoveFixedRouteDown", typeof(AssignFixedRouteVolumeBinDialog));
 
-        public static readonly DependencyProperty NetworksInProjectProperty =
-            DependencyProperty.Register("NetworksInProject", typeof(ObservableCollection<Network>), typeof(AssignFixedRouteVolumeBinDialog), null);
-
         /// <summary>
         /// Changes to the included movement classes collection are forwarded to the instance
         /// handler of the dialog that owns the property.

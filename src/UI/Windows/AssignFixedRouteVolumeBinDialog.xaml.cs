@@ -23,20 +23,6 @@ namespace AlroVex.SI.UI.Windows
 		#region Window data and initialisation
 
 		/// <summary>
-		/// Each command uses the CustomCommands member name as both its text and its name, with
-		/// this dialog as the owner type.
-		/// </summary>
-		public static readonly RoutedUICommand NewFixedRouteDatasetCommand = new RoutedUICommand(CustomCommands.NewFixedRouteDataset.ToString(), CustomCommands.NewFixedRouteDataset.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand DeleteFixedRouteDatasetCommand = new RoutedUICommand(CustomCommands.DeleteFixedRouteDataset.ToString(), CustomCommands.DeleteFixedRouteDataset.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand CloneFixedRouteDatasetCommand = new RoutedUICommand(CustomCommands.CloneFixedRouteDataset.ToString(), CustomCommands.CloneFixedRouteDataset.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand NewFixedRouteCommand = new RoutedUICommand(CustomCommands.NewFixedRoute.ToString(), CustomCommands.NewFixedRoute.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand DeleteFixedRouteCommand = new RoutedUICommand(CustomCommands.DeleteFixedRoute.ToString(), CustomCommands.DeleteFixedRoute.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand CloneFixedRouteCommand = new RoutedUICommand(CustomCommands.CloneFixedRoute.ToString(), CustomCommands.CloneFixedRoute.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand ImportFixedRoutesFromNetworkCommand = new RoutedUICommand(CustomCommands.ImportFixedRoutesFromNetwork.ToString(), CustomCommands.ImportFixedRoutesFromNetwork.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand MoveFixedRouteUpCommand = new RoutedUICommand(CustomCommands.MoveFixedRouteUp.ToString(), CustomCommands.MoveFixedRouteUp.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-		public static readonly RoutedUICommand MoveFixedRouteDownCommand = new RoutedUICommand(CustomCommands.MoveFixedRouteDown.ToString(), CustomCommands.MoveFixedRouteDown.ToString(), typeof(AssignFixedRouteVolumeBinDialog));
-
-		/// <summary>
 		/// True while the shown movement class checkboxes are being set from code rather than by
 		/// the user.
 		/// </summary>
@@ -161,12 +147,6 @@ namespace AlroVex.SI.UI.Windows
 		/// Registered without metadata, so a change to this property runs no callback.
 		/// </summary>
 		public static readonly DependencyProperty NetworksInProjectProperty = DependencyProperty.Register(nameof(NetworksInProject), typeof(ObservableCollection<Network>), typeof(AssignFixedRouteVolumeBinDialog));
-
-		/// <summary>
-		/// Registered without metadata, so reassigning the collection runs no change handler;
-		/// FixedRouteDatasetIncludedMovementClassesChanged is not wired to it.
-		/// </summary>
-		public static readonly DependencyProperty FixedRouteDatasetIncludedMovementClassesProperty = DependencyProperty.Register(nameof(FixedRouteDatasetIncludedMovementClasses), typeof(ObservableCollection<bool>), typeof(AssignFixedRouteVolumeBinDialog));
 
 		/// <summary>
 		/// DependencyProperty functional declaration
