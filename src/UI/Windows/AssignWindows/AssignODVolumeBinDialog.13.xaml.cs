@@ -7,7 +7,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// Row item for the zone matrix labels. It raises both the changing and the changed
         /// notifications so bound cells refresh when the label text or enabled state changes.
         /// </summary>
-        public class DataItemZoneLabel : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
+        public partial class DataItemZoneLabel : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
         {
             string content;
             private static System.ComponentModel.PropertyChangingEventArgs emptyChangingEventArgs;
@@ -128,18 +128,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         public static readonly System.Windows.Input.RoutedUICommand NewTripMatrixCommand = new System.Windows.Input.RoutedUICommand("Create New Matrix", "CreateNewMatrix", typeof(AssignODVolumeBinDialog));
         public static readonly System.Windows.Input.RoutedUICommand DeleteTripMatrixCommand = new System.Windows.Input.RoutedUICommand("Delete Matrix", "DeleteMatrix", typeof(AssignODVolumeBinDialog));
         public static readonly System.Windows.Input.RoutedUICommand ImportTripMatrixCommand = new System.Windows.Input.RoutedUICommand("Import Matrix", "ImportMatrix", typeof(AssignODVolumeBinDialog));
-
-        public static readonly System.Windows.DependencyProperty SortedZoneMCsProperty;
-        public static readonly System.Windows.DependencyProperty SortedZonesProperty;
-        public static readonly System.Windows.DependencyProperty SelectedZoneGroupProperty;
-        public static readonly System.Windows.DependencyProperty SelectedTripMatrixProperty;
-        public static readonly System.Windows.DependencyProperty TripMatricesProperty;
-        public static readonly System.Windows.DependencyProperty MatrixHeightProperty;
-        public static readonly System.Windows.DependencyProperty MatrixWidthProperty;
-        public static readonly System.Windows.DependencyProperty SquareMatrixSizeProperty;
-        public static readonly System.Windows.DependencyProperty ColumnMatrixHeightProperty;
-        public static readonly System.Windows.DependencyProperty ColumnMatrixWidthProperty;
-        public static readonly System.Windows.DependencyProperty ColumnMatrixSizeProperty;
 
         /// <summary>
         /// All dependency properties are registered here, once per type, before any instance

@@ -27,25 +27,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
 		// Commands
 
-		public static readonly RoutedUICommand NewZoneGroupCommand = new();
-		public static readonly RoutedUICommand DeleteZoneGroupCommand = new();
-		public static readonly RoutedUICommand CloneZoneGroupCommand = new();
-		public static readonly RoutedUICommand ImportZoneGroupCommand = new();
-
-		public static readonly RoutedUICommand MoveUpZoneGroupCommand = new();
-		public static readonly RoutedUICommand MoveDownZoneGroupCommand = new();
-
-		public static readonly RoutedUICommand NewZoneCommand = new();
-		public static readonly RoutedUICommand DeleteZoneCommand = new();
-		public static readonly RoutedUICommand CloneZoneCommand = new();
-
-		public static readonly RoutedUICommand MoveUpZoneCommand = new();
-		public static readonly RoutedUICommand MoveDownZoneCommand = new();
-
-		public static readonly RoutedUICommand NewTripMatrixCommand = new();
-		public static readonly RoutedUICommand DeleteTripMatrixCommand = new();
-		public static readonly RoutedUICommand ImportTripMatrixCommand = new();
-
 		#endregion Command Properties
 
 		#region Private data
