@@ -26,12 +26,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
     {
         #region Properties
 
-        public int SquareMatrixSize { get; set; }
-
-        public AssignVolumeSet? SelectedODVolume { get; set; }
-
-        public AssignVolumeMC? SelectedMovementClass { get; set; }
-
         #endregion
 
         #region Private methods for updating tables

@@ -14,10 +14,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows;
 /// </summary>
 public partial class AssignODVolumeBinTripMatrixDialog2: MasterVolumeStoreBasedDialog
 {
-  public AssignVolumeSet SelectedODVolume { get; set; }
-
-  public AssignVolumeMC SelectedMovementClass { get; set; }
-
   private void cvsMC_Filter(object sender, FilterEventArgs e)
   {
     // Only included movement classes are listed; anything that is not an AssignVolumeMC is also

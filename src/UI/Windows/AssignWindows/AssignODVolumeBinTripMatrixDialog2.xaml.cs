@@ -29,14 +29,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// </summary>
         private List<AssignVolumeSet> _initialAssignVolumeSets;
 
-        public static readonly RoutedUICommand CopyToClipboardCommand;
-        public static readonly RoutedUICommand SelectAllCellsCommand;
-        public static readonly RoutedUICommand ClearSelectedCellsCommand;
-        public static readonly RoutedUICommand CopySelectedCellsCommand;
-        public static readonly RoutedUICommand PasteToMatrixCommand;
-        public static readonly RoutedUICommand QuickInputGrowthRatesCommand;
-        public static readonly RoutedUICommand EditVolumeSetCommand;
-
         private DataView dataViewTripMatrix1;
         private DataView dataViewTripMatrix2;
         private DataView dataViewAssignRoute1;
@@ -65,17 +57,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         private RelayCommand _cloneODVolumeCommand;
         private RelayCommand _newCalculatedODVolumeCommand;
         private RelayCommand _deleteODVolumeCommand;
-
-        public static readonly DependencyProperty MatrixHeightProperty;
-        public static readonly DependencyProperty MatrixWidthProperty;
-        public static readonly DependencyProperty SquareMatrixSizeProperty;
-
-        public static readonly DependencyProperty ColumnMatrixHeightProperty;
-        public static readonly DependencyProperty ColumnMatrixWidthProperty;
-        public static readonly DependencyProperty ColumnMatrixSizeProperty;
-
-        public static DependencyProperty SelectedODVolumeProperty;
-        public static DependencyProperty SelectedMovementClassProperty;
 
         private DataGridColumn _initialColumn;
         private DataGridColumn _lastColumn;

@@ -10,7 +10,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows;
 
 public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
 {
-    public ObservableCollection<RouteConfigurationListItem> RouteSites { get; set; }
     private void AddRouteSite(NetworkLeg selectedNetworkLeg)
     {
         RouteConfigurationListItem lastPath = null;
@@ -112,6 +111,4 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
 
         return true;
     }
-
-    private NetworkLeg firstLeg = null;
 }

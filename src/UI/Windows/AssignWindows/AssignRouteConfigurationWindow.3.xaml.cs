@@ -14,20 +14,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
     /// </summary>
     public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
     {
-        /// <summary>
-        /// Scheme whose selected demand scenario supplies the trip matrix used to check movement
-        /// classes with non-zero volume. When null, that check is skipped.
-        /// </summary>
-        public AssignScheme AssignScheme { get; set; }
-
-        public string RouteName { get; set; }
-        public string RouteID { get; set; }
-
-        public AssignZone ZoneOrigin { get; set; }
-        public AssignZone ZoneDestination { get; set; }
-
-        public System.Collections.ObjectModel.ObservableCollection<RouteConfigurationListItem> RouteSites { get; set; }
-
         protected override void DoAcceptChanges()
         {
             // With zero or one entry there is nothing to link, so the dialog stays open and no
