@@ -39,77 +39,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// </summary>
         public static readonly DependencyProperty AssignODVolumeBinsProperty = DependencyProperty.Register("AssignODVolumeBins", typeof(IEnumerable<AssignVolumeBin>), typeof(AssignSchemeDialog));
 
-        public bool IsSaved
-        {
-            get { return (bool)GetValue(IsSavedProperty); }
-            set { SetValue(IsSavedProperty, value); }
-        }
-
-
-        public static readonly DependencyProperty IsSavedProperty = DependencyProperty.Register("IsSaved", typeof(bool), typeof(AssignSchemeDialog));
-
-        public bool IsAssignNetworkModifyMode
-        {
-            get { return (bool)GetValue(IsAssignNetworkModifyModeProperty); }
-            set { SetValue(IsAssignNetworkModifyModeProperty, value); }
-        }
-
-
-        /// <summary>
-        /// This property defaults to true. The other flags in this dialog default to false.
-        /// </summary>
-        public static readonly DependencyProperty IsAssignNetworkModifyModeProperty = DependencyProperty.Register("IsAssignNetworkModifyMode", typeof(bool), typeof(AssignSchemeDialog), new UIPropertyMetadata(true));
-
-        /// <summary>
-        /// Zoom
-        /// </summary>
-        public new double Scale
-        {
-            get { return (double)GetValue(ScaleProperty); }
-            set { SetValue(ScaleProperty, value); }
-        }
-
-
-        /// <summary>
-        /// "new" hides the base Scale. Code typed as the base class reads and writes a different
-        /// dependency property, so a value set here is not seen there, and the reverse holds too.
-        /// </summary>
-        public new static readonly DependencyProperty ScaleProperty = DependencyProperty.Register("Scale", typeof(double), typeof(AssignSchemeDialog));
-
-        public string AssignNetworkName
-        {
-            get { return (string)GetValue(AssignNetworkNameProperty); }
-            set { SetValue(AssignNetworkNameProperty, value); }
-        }
-
-        public static readonly DependencyProperty AssignNetworkNameProperty = DependencyProperty.Register("AssignNetworkName", typeof(string), typeof(AssignSchemeDialog));
-
-        public string AssignNetworkID
-        {
-            get { return (string)GetValue(AssignNetworkIDProperty); }
-            set { SetValue(AssignNetworkIDProperty, value); }
-        }
-
-        public static readonly DependencyProperty AssignNetworkIDProperty = DependencyProperty.Register("AssignNetworkID", typeof(string), typeof(AssignSchemeDialog));
-
-        public string AssignNetworkTitle
-        {
-            get { return (string)GetValue(AssignNetworkTitleProperty); }
-            set { SetValue(AssignNetworkTitleProperty, value); }
-        }
-
-        public static readonly DependencyProperty AssignNetworkTitleProperty = DependencyProperty.Register("AssignNetworkTitle", typeof(string), typeof(AssignSchemeDialog));
-
-        public AssignVolumeBin SelectedZoneGroup
-        {
-            get { return (AssignVolumeBin)GetValue(SelectedZoneGroupProperty); }
-            set { SetValue(SelectedZoneGroupProperty, value); }
-        }
-
-        /// <summary>
-        /// The default is null, which also stands for no zone group being selected.
-        /// </summary>
-        public static readonly DependencyProperty SelectedZoneGroupProperty = DependencyProperty.Register("SelectedZoneGroup", typeof(AssignVolumeBin), typeof(AssignSchemeDialog));
 
         public IEnumerable<AssignConfigurationListItem> ZoneListItems
         {
@@ -151,41 +80,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         #endregion
 
         #region Commands
-
-        /// <summary>
-        /// NewZoneGroupCommand
-        /// </summary>
-        public static readonly RoutedUICommand NewZoneGroupCommand = new RoutedUICommand("New Zone Group", "NewZoneGroup", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// ChangeZoneGroupCommand
-        /// </summary>
-        public static readonly RoutedUICommand ChangeZoneGroupCommand = new RoutedUICommand("Change Zone Group", "ChangeZoneGroup", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// DeleteZoneGroupCommand
-        /// </summary>
-        public static readonly RoutedUICommand DeleteZoneGroupCommand = new RoutedUICommand("Delete Zone Group", "DeleteZoneGroup", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// BringToFrontCommand
-        /// </summary>
-        public static readonly RoutedUICommand BringToFrontCommand = new RoutedUICommand("Bring To Front", "BringToFront", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// SendToBackCommand
-        /// </summary>
-        public static readonly RoutedUICommand SendToBackCommand = new RoutedUICommand("Send To Back", "SendToBack", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// Remove Zone
-        /// </summary>
-        public static readonly RoutedUICommand RemoveZoneCommand = new RoutedUICommand("Remove Zone", "Remove Zone", typeof(AssignSchemeDialog));
-
-        /// <summary>
-        /// SelectZoneGroupCommand
-        /// </summary>
-        public static readonly RoutedUICommand SelectZoneGroupCommand = new RoutedUICommand("Select Zone Group", "SelectZoneGroup", typeof(AssignSchemeDialog));
 
         #endregion
 

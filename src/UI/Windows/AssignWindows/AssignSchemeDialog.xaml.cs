@@ -30,20 +30,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         #region Assign OD Volume Bin
 
-        /// <summary>
-        /// Zone groups (volume bins) offered for selection. SelectedZoneGroup is expected to be one
-        /// of these.
-        /// </summary>
-        public static DependencyProperty AssignODVolumeBinsProperty =
-            DependencyProperty.Register("AssignODVolumeBins", typeof(IEnumerable<AssignVolumeBin>), typeof(AssignSchemeDialog),
-                new FrameworkPropertyMetadata(null));
-
-        internal IEnumerable<AssignVolumeBin> AssignODVolumeBins
-        {
-            get => (IEnumerable<AssignVolumeBin>)GetValue(AssignODVolumeBinsProperty);
-            set => SetValue(AssignODVolumeBinsProperty, value);
-        }
-
         #endregion
 
         #region Is Saved
@@ -182,42 +168,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         #region Items
 
-        public static DependencyProperty ZoneListItemsProperty =
-            DependencyProperty.Register("ZoneListItems", typeof(IEnumerable<AssignConfigurationListItem>), typeof(AssignSchemeDialog),
-                new FrameworkPropertyMetadata(null));
-
-        internal IEnumerable<AssignConfigurationListItem> ZoneListItems
-        {
-            get => (IEnumerable<AssignConfigurationListItem>)GetValue(ZoneListItemsProperty);
-            set => SetValue(ZoneListItemsProperty, value);
-        }
-
-        public static DependencyProperty NetworkListItemsProperty =
-            DependencyProperty.Register("NetworkListItems", typeof(IEnumerable<AssignConfigurationNetworkListItem>), typeof(AssignSchemeDialog),
-                new FrameworkPropertyMetadata(null));
-
-        internal IEnumerable<AssignConfigurationNetworkListItem> NetworkListItems
-        {
-            get => (IEnumerable<AssignConfigurationNetworkListItem>)GetValue(NetworkListItemsProperty);
-            set => SetValue(NetworkListItemsProperty, value);
-        }
-
         #endregion
 
         #region Configuration
-
-        /// <summary>
-        /// The site and zone layout the zone items are built against. It must be assigned before
-        /// the list items are initialised.
-        /// </summary>
-        internal static DependencyProperty ConfigurationProperty = DependencyProperty.Register(
-            "Configuration", typeof(AlroVex.SI.Graphics.Layout.Network.NetworkConfiguration), typeof(AssignSchemeDialog), new PropertyMetadata(default(AlroVex.SI.Graphics.Layout.Network.NetworkConfiguration)));
-
-        public AlroVex.SI.Graphics.Layout.Network.NetworkConfiguration Configuration
-        {
-            get => (AlroVex.SI.Graphics.Layout.Network.NetworkConfiguration)GetValue(ConfigurationProperty);
-            set => SetValue(ConfigurationProperty, value);
-        }
 
         #endregion
 
