@@ -31,22 +31,10 @@ namespace AlroVex.SI.UI.Windows {
         /// </summary>
         public static readonly RoutedCommand DeleteLegItem = new("DeleteLegItem", typeof(GeometryDialog));
         /// <summary>
-        /// The name passed to Register is the name that XAML bindings resolve. It has to stay
-        /// identical to the property name declared below, or bindings to these colour lists will
-        /// not find it.
-        /// </summary>
-        public static readonly DependencyProperty AvailableColoursProperty = DependencyProperty.Register("AvailableColours", typeof(ObservableCollection<ColorItem>), typeof(GeometryDialog));
-        public static readonly DependencyProperty StandardColoursProperty = DependencyProperty.Register("StandardColours", typeof(ObservableCollection<ColorItem>), typeof(GeometryDialog));
-        public static readonly DependencyProperty SiteColoursProperty = DependencyProperty.Register("SiteColours", typeof(ObservableCollection<ColorItem>), typeof(GeometryDialog));
-        /// <summary>
         /// The metadata default is true, so the dialog opens in layout-editing mode until something
         /// sets the value to false.
         /// </summary>
         public static readonly DependencyProperty IsLayoutEditingProperty = DependencyProperty.Register("IsLayoutEditing", typeof(bool), typeof(GeometryDialog), new PropertyMetadata(true));
-        public ObservableCollection<ColorItem> AvailableColours { get; set; }
-        public ObservableCollection<ColorItem> StandardColours { get; set; }
-        public ObservableCollection<ColorItem> SiteColours { get; set; }
-        public bool IsLayoutEditing { get; set; }
         #endregion
 
         #region Site Filters

@@ -15,17 +15,6 @@ namespace AlroVex.SI.UI.Windows
 {    
     public partial class GeometryDialog : MasterSiteBasedDialog
     {        
-        private Dictionary<Lane_approach, GeoDialogLaneApproachData> _oldLaneApprDataDict;
-        private Dictionary<enumSILegOrientations, List<Leg_item>> _addedItemLists;
-        private Dictionary<enumSILegOrientations, List<Leg_item>> _initialItemLists;
-        private List<IslandConnection> _addedIslandConnections;
-        private List<GeoDialogIslandConnectionData> _removedIslandConnections;
-
-        private Dictionary<string, Object> allSitesAllLegsList;
-        private Dictionary<string, Object> allSitesAllLegsListForComboBox;
-        private Dictionary<string, Object> allSitesAllLanesList;
-        private Dictionary<string, Object> allSitesAllLanesListForComboBox;
-
         /// <summary>
         /// Returns false and shows a warning for the first leg that has an existing U-turn movement
         /// (origin equals destination) where no approach lane sits next to an exit lane; legs with

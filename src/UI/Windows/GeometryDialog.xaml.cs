@@ -45,18 +45,6 @@ namespace AlroVex.SI.UI.Windows {
         private System.Collections.Generic.Dictionary<string, object> allSitesAllLanesList;
         private System.Collections.Generic.Dictionary<string, object> allSitesAllLanesListForComboBox;
 
-        /// <summary>
-        /// These commands are static and shared by every GeometryDialog instance. Each window
-        /// supplies its own CommandBindings to handle them.
-        /// </summary>
-        public static RoutedCommand AddApproachLaneToLeftCommand = new RoutedCommand();
-        public static RoutedCommand AddApproachLaneToRightCommand = new RoutedCommand();
-        public static RoutedCommand AddExitLaneToLeftCommand = new RoutedCommand();
-        public static RoutedCommand AddExitLaneToRightCommand = new RoutedCommand();
-        public static RoutedCommand AddStripIslandToLeftCommand = new RoutedCommand();
-        public static RoutedCommand AddStripIslandToRightCommand = new RoutedCommand();
-        public static RoutedCommand DeleteLegItem = new RoutedCommand();
-
         private Island _currentIsland;
 
         /// <summary>
@@ -94,11 +82,6 @@ namespace AlroVex.SI.UI.Windows {
             get { return (bool)GetValue(IsLayoutEditingProperty); }
             set { SetValue(IsLayoutEditingProperty, value); }
         }
-        /// <summary>
-        /// With no metadata the default is false, so the dialog opens outside layout editing unless
-        /// this is set.
-        /// </summary>
-        public static DependencyProperty IsLayoutEditingProperty = DependencyProperty.Register("IsLayoutEditing", typeof(bool), typeof(GeometryDialog));
 
         public GeometryDialog() {
             // These fields share the dictionary objects held by ApplyToButton and ApplyToComboBox
