@@ -13,20 +13,6 @@ namespace AlroVex.SI.UI.Windows
         #region Fields
 
         /// <summary>
-        /// This holds the list of pedestrian movements the diagonal-crossing controls work with. It
-        /// is registered without a default value, so it stays null until something assigns it.
-        /// </summary>
-        public static readonly DependencyProperty DiagonalCrossingListProperty =
-            DependencyProperty.Register("DiagonalCrossingList", typeof(List<Movement_ped>), typeof(PedestrianMovementsDialog), new UIPropertyMetadata());
-
-        /// <summary>
-        /// This holds the site being edited. It is also registered without a default value, so it
-        /// is null until it is set.
-        /// </summary>
-        public static readonly DependencyProperty SiteInternalProperty =
-            DependencyProperty.Register("SiteInternal", typeof(Site), typeof(PedestrianMovementsDialog), new UIPropertyMetadata());
-
-        /// <summary>
         /// This is set to this in InitializeComponent, so the field and this are the same object
         /// once construction is done.
         /// </summary>

@@ -19,8 +19,6 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
     /// </summary>
 	public partial class NetworkConfigurationDialog : MasterNetworkBasedDialog
 	{
-		public NetworkConfiguration Configuration { get; set; }
-
 
 		#region Util methods
 

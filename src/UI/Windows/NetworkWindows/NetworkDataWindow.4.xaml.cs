@@ -145,16 +145,6 @@ public partial class NetworkDataWindow : MasterNetworkBasedDialog
 
     #region TextBox Focus and LostFocus
 
-    private void QuickInputTarget_GotFocus(object sender, RoutedEventArgs e)
-    {
-        ButtonAndComboBox.BorderBrush = new SolidColorBrush(LinkButton.RecordHighligthedTextBox);
-    }
-
-    private void QuickInputTarget_LostFocus(object sender, RoutedEventArgs e)
-    {
-        ButtonAndComboBox.BorderBrush = new SolidColorBrush(LinkButton.RecordUnHighligthedTextBox);
-    }
-
     #endregion
 
     #region Quick input ... alternate row colours in data grid
@@ -180,37 +170,6 @@ public partial class NetworkDataWindow : MasterNetworkBasedDialog
 
     public static readonly RoutedCommand ResetDefaultMeasure = new RoutedCommand("ResetDefaultMeasure",
                                                                 typeof(NetworkDataWindow));
-
-    /// <summary>
-    /// Exactly one selected class sets the network's class filter and index; zero or several
-    /// selected reset both to -1. The heavy vehicle percentage is recalculated for either case, and
-    /// the buttons are refreshed even when this fails.
-    /// </summary>
-    private void listboxMC_SelectionChanged(object sender, SelectionChangedEventArgs e)
-    {
-        try
-        {
-            int c = listboxMC.SelectedItems.Count;
-            if (c == 1)
-            {
-                var selectedItem = (Network_mc)listboxMC.SelectedItems[0];
-                _network.filter_mc = selectedItem.mc;
-                _network.movementClass_index = selectedItem.movementClass_index;
-            }
-            else
-            {
-                _network.filter_mc = -1;
-                _network.movementClass_index = -1;
-            }
-            _network.CalculateHeavyVehiclePercentage();
-
-        }
-        catch (Exception exception)
-        {
-            LocalExceptionHander(exception, "NetwordDataWindow - listboxMC_SelectionChanged");
-        }
-        ToggleButtonsAppearance();
-    }
 
     /// <summary>
     /// The route filter is one-based: the first list entry gives 1, and 0 means no route is

@@ -27,11 +27,6 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         #region Dependency properties
 
-        // MVVM commands
-        public static RoutedCommand AddCategoryCommand = new RoutedCommand();
-
-        public static RoutedCommand ResetDefaultMeasure = new RoutedCommand();
-
         #endregion
 
 
