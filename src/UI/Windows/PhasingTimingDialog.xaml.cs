@@ -22,23 +22,6 @@ namespace AlroVex.SI.UI.Windows
     {
         private MemoryStream _memstreamOriginalSequenceData;
 
-        public AggregatePhase AggregatePhase
-        {
-            get { return (AggregatePhase)GetValue(AggregatePhaseProperty); }
-            set { SetValue(AggregatePhaseProperty, value); }
-        }
-        /// <summary>
-        /// Registered without metadata, so the default is null until a value is assigned.
-        /// </summary>
-        public static DependencyProperty AggregatePhaseProperty = DependencyProperty.Register("AggregatePhase", typeof(AggregatePhase), typeof(PhasingTimingDialog));
-
-        public ObservableCollection<int> ObservablePerfMeasures
-        {
-            get { return (ObservableCollection<int>)GetValue(ObservablePerfMeasuresProperty); }
-            set { SetValue(ObservablePerfMeasuresProperty, value); }
-        }
-        public static DependencyProperty ObservablePerfMeasuresProperty = DependencyProperty.Register("ObservablePerfMeasures", typeof(ObservableCollection<int>), typeof(PhasingTimingDialog));
-
 
         /// <summary>
         /// These per-site maps stay null until their setters are called, so any code that reads
@@ -77,27 +60,6 @@ namespace AlroVex.SI.UI.Windows
         /// elsewhere.
         /// </summary>
         private Phase PreviousReferencePhase;
-
-        /// <summary>
-        /// These are static, so every dialog instance shares the same command objects.
-        /// </summary>
-        public static RoutedCommand NewSequence = new RoutedCommand();
-        public static RoutedCommand CloneSequence = new RoutedCommand();
-        public static RoutedCommand DeleteSequence = new RoutedCommand();
-        public static RoutedCommand MoveSequenceUp = new RoutedCommand();
-        public static RoutedCommand MoveSequenceDown = new RoutedCommand();
-        public static RoutedCommand ResetDefaultMeasure = new RoutedCommand();
-        public static RoutedCommand MoveMeasureUp = new RoutedCommand();
-        public static RoutedCommand MoveMeasureDown = new RoutedCommand();
-        public static RoutedCommand NewPhase = new RoutedCommand();
-        public static RoutedCommand NewPhaseLeft = new RoutedCommand();
-        public static RoutedCommand NewPhaseRight = new RoutedCommand();
-        public static RoutedCommand ClonePhase = new RoutedCommand();
-        public static RoutedCommand ClonePhaseLeft = new RoutedCommand();
-        public static RoutedCommand ClonePhaseRight = new RoutedCommand();
-        public static RoutedCommand DeletePhase = new RoutedCommand();
-        public static RoutedCommand MovePhaseLeft = new RoutedCommand();
-        public static RoutedCommand MovePhaseRight = new RoutedCommand();
 
         public PhasingTimingDialog()
         {

@@ -32,20 +32,11 @@ namespace AlroVex.SI.UI.Windows
         public static RoutedUICommand MoveDownSiteScenarioCommand = new RoutedUICommand("Move Down Site Scenario", "MoveDownSiteScenario", typeof(VolumesDialog));
         public static RoutedUICommand ModifyDataSourceCommand = new RoutedUICommand("Modify Data Source", "ModifyDataSource", typeof(VolumesDialog));
 
-        public static DependencyProperty DiagonalCrossingListProperty = DependencyProperty.Register("DiagonalCrossingList", typeof(List<Movement_ped>), typeof(VolumesDialog), new UIPropertyMetadata(null));
-        public static DependencyProperty SiteInternalProperty = DependencyProperty.Register("SiteInternal", typeof(Site), typeof(VolumesDialog), new UIPropertyMetadata(null));
-        public static DependencyProperty IsShowLocalVolumesProperty = DependencyProperty.Register("IsShowLocalVolumes", typeof(bool), typeof(VolumesDialog), new UIPropertyMetadata(null));
-        public static DependencyProperty IsCurrentMCStandardOrUserProperty = DependencyProperty.Register("IsCurrentMCStandardOrUser", typeof(bool), typeof(VolumesDialog), new UIPropertyMetadata(null));
-
         /// <summary>
         /// The callback casts the sender to VolumesDialog and forwards the change, so each dialog
         /// instance reacts to its own scenario selection.
         /// </summary>
         public static DependencyProperty SelectedSiteScenarioProperty = DependencyProperty.Register("SelectedSiteScenario", typeof(SiteScenario), typeof(VolumesDialog), new PropertyMetadata((s, e) => ((VolumesDialog)s).SelectedSiteScenarioChanged(e)));
-        /// <summary>
-        /// With no metadata there is no change callback, so setting this bin runs no dialog logic.
-        /// </summary>
-        public static DependencyProperty SelectedSiteVolumeBinProperty = DependencyProperty.Register("SelectedSiteVolumeBin", typeof(SiteVolumeBin), typeof(VolumesDialog), null);
         /// <summary>
         /// The change callback forwards to SelectedSiteScenarioVolumeBinChanged on the instance
         /// that owns the value.

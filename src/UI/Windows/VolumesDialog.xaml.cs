@@ -18,16 +18,6 @@ namespace AlroVex.SI.UI.Windows
     {
         #region Commands
 
-        public static readonly System.Windows.Input.RoutedUICommand NewSiteScenarioCommand = new System.Windows.Input.RoutedUICommand("NewSiteScenario", "NewSiteScenario", typeof(VolumesDialog));
-        public static readonly System.Windows.Input.RoutedUICommand DeleteSiteScenarioCommand = new System.Windows.Input.RoutedUICommand("DeleteSiteScenario", "DeleteSiteScenario", typeof(VolumesDialog));
-        public static readonly System.Windows.Input.RoutedUICommand CloneSiteScenarioCommand = new System.Windows.Input.RoutedUICommand("CloneSiteScenario", "CloneSiteScenario", typeof(VolumesDialog));
-
-        public static readonly System.Windows.Input.RoutedUICommand MoveUpSiteScenarioCommand = new System.Windows.Input.RoutedUICommand("MoveUpSiteScenario", "MoveUpSiteScenario", typeof(VolumesDialog));
-
-        public static readonly System.Windows.Input.RoutedUICommand MoveDownSiteScenarioCommand = new System.Windows.Input.RoutedUICommand("MoveDownSiteScenario", "MoveDownSiteScenario", typeof(VolumesDialog));
-
-        public static readonly System.Windows.Input.RoutedUICommand ModifyDataSourceCommand = new System.Windows.Input.RoutedUICommand("ModifyDataSource", "ModifyDataSourceCommand", typeof(VolumesDialog));
-
         #endregion
         #region Fields
 
@@ -73,7 +63,6 @@ namespace AlroVex.SI.UI.Windows
             private set { SetValue(IsCurrentMCStandardOrUserProperty, value); }
         }
 
-        public static DependencyProperty SelectedSiteScenarioProperty = DependencyProperty.Register("SelectedSiteScenario", typeof(SiteScenario), typeof(VolumesDialog));
         /// <summary>
         /// Get the selected Site Scenario.
         /// </summary>
@@ -259,8 +248,6 @@ namespace AlroVex.SI.UI.Windows
         }
 
         public static DependencyProperty SelectedSiteVolumeBinProperty = DependencyProperty.Register("SelectedSiteVolumeBin", typeof(SiteVolumeBin), typeof(VolumesDialog));
-
-        public static DependencyProperty SelectedSiteScenarioVolumeBinProperty = DependencyProperty.Register("SelectedSiteScenarioVolumeBin", typeof(SiteScenarioVolumeBin), typeof(VolumesDialog));
         #endregion
 
     }
