@@ -14,69 +14,67 @@ namespace AlroVex.SI.UI.Controls
     public partial class MovementDisplayArrows : Grid
     {
         /// <summary>The data source type property</summary>
-        public static DependencyProperty DataSourceTypeProperty = DependencyProperty.Register("DataSourceType", typeof(enumSIMovementDisplayDataSource), typeof(MovementDisplayArrows), new UIPropertyMetadata(enumSIMovementDisplayDataSource.VOD, (d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty DataSourceTypeProperty;
 
         /// <summary>The data path property</summary>
-        public static DependencyProperty DataPathProperty = DependencyProperty.Register("DataPath", typeof(string), typeof(MovementDisplayArrows));
+        public static DependencyProperty DataPathProperty;
 
         /// <summary>The pedestrian data path property</summary>
-        public static DependencyProperty PedestrianDataPathProperty = DependencyProperty.Register("PedestrianDataPath", typeof(string), typeof(MovementDisplayArrows));
+        public static DependencyProperty PedestrianDataPathProperty;
 
         /// <summary>The data template property</summary>
-        public static DependencyProperty DataTemplateProperty = DependencyProperty.Register("DataTemplate", typeof(DataTemplate), typeof(MovementDisplayArrows));
+        public static DependencyProperty DataTemplateProperty;
 
         /// <summary>The pedestrian data template property</summary>
-        public static DependencyProperty PedestrianDataTemplateProperty = DependencyProperty.Register("PedestrianDataTemplate", typeof(DataTemplate), typeof(MovementDisplayArrows));
+        public static DependencyProperty PedestrianDataTemplateProperty;
 
         /// <summary>The brush property</summary>
-        public static DependencyProperty BrushProperty = DependencyProperty.Register("Brush", typeof(Brush), typeof(MovementDisplayArrows));
+        public static DependencyProperty BrushProperty;
 
         /// <summary>The brush path property</summary>
-        public static DependencyProperty BrushPathProperty = DependencyProperty.Register("BrushPath", typeof(string), typeof(MovementDisplayArrows));
+        public static DependencyProperty BrushPathProperty;
 
         /// <summary>The selected brush property</summary>
-        public static DependencyProperty SelectedBrushProperty = DependencyProperty.Register("SelectedBrush", typeof(Brush), typeof(MovementDisplayArrows));
+        public static DependencyProperty SelectedBrushProperty;
 
         /// <summary>The pedestrian brush property</summary>
-        public static DependencyProperty PedestrianBrushProperty = DependencyProperty.Register("PedestrianBrush", typeof(Brush), typeof(MovementDisplayArrows));
+        public static DependencyProperty PedestrianBrushProperty;
 
         /// <summary>The pedestrian brush path property</summary>
-        public static DependencyProperty PedestrianBrushPathProperty = DependencyProperty.Register("PedestrianBrushPath", typeof(string), typeof(MovementDisplayArrows));
+        public static DependencyProperty PedestrianBrushPathProperty;
 
         /// <summary>The format string property</summary>
-        public static DependencyProperty FormatStringProperty = DependencyProperty.Register("FormatString", typeof(string), typeof(MovementDisplayArrows));
+        public static DependencyProperty FormatStringProperty;
 
         /// <summary>The show vehicles property</summary>
-        public static DependencyProperty ShowVehiclesProperty = DependencyProperty.Register("ShowVehicles", typeof(bool), typeof(MovementDisplayArrows), new UIPropertyMetadata(true, (d, e) => { MovementDisplayArrows mda = d as MovementDisplayArrows; mda.Refresh(); }));
+        public static DependencyProperty ShowVehiclesProperty;
 
         /// <summary>The show pedestrians property</summary>
-        public static DependencyProperty ShowPedestriansProperty = DependencyProperty.Register("ShowPedestrians", typeof(bool?), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { MovementDisplayArrows mda = d as MovementDisplayArrows; mda.Refresh(); }));
+        public static DependencyProperty ShowPedestriansProperty;
 
         /// <summary>The show movement i ds property</summary>
-        public static DependencyProperty ShowMovementIDsProperty = DependencyProperty.Register("ShowMovementIDs", typeof(bool), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { MovementDisplayArrows mda = d as MovementDisplayArrows; mda.Refresh(); }));
+        public static DependencyProperty ShowMovementIDsProperty;
 
         /// <summary>The show movement o d names property</summary>
-        public static DependencyProperty ShowMovementODNamesProperty = DependencyProperty.Register("ShowMovementODNames", typeof(bool), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { MovementDisplayArrows mda = d as MovementDisplayArrows; mda.Refresh(); }));
+        public static DependencyProperty ShowMovementODNamesProperty;
 
         /// <summary>The font size property</summary>
-        public static DependencyProperty FontSizeProperty = DependencyProperty.Register("FontSize", typeof(double), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) =>
-        { MovementDisplayArrows mda = d as MovementDisplayArrows; mda.Refresh(); }));
+        public static DependencyProperty FontSizeProperty;
 
         /// <summary>The leg property</summary>
-        public static DependencyProperty LegProperty = DependencyProperty.Register(nameof(Leg), typeof(Leg), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty LegProperty;
 
         /// <summary>The site volume leg property</summary>
-        public static DependencyProperty SiteVolumeLegProperty = DependencyProperty.Register(nameof(SiteVolumeLeg), typeof(SiteVolumeLeg),
-typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty SiteVolumeLegProperty;
 
         /// <summary>The site volume bin property</summary>
-        public static DependencyProperty SiteVolumeBinProperty = DependencyProperty.Register("SiteVolumeBin", typeof(SiteVolumeBin), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty SiteVolumeBinProperty;
 
         /// <summary>The outputset property</summary>
-        public static DependencyProperty OutputsetProperty = DependencyProperty.Register("Outputset", typeof(Outputset), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty OutputsetProperty;
 
         /// <summary>The show all pedestrians for volume bin property</summary>
-        public static DependencyProperty ShowAllPedestriansForVolumeBinProperty = DependencyProperty.Register(nameof(ShowAllPedestriansForVolumeBin), typeof(bool), typeof(MovementDisplayArrows), new UIPropertyMetadata((d, e) => { (d as MovementDisplayArrows).DataChanged(e); }));
+        public static DependencyProperty ShowAllPedestriansForVolumeBinProperty;
 
         /// <summary>Initializes a new instance of the <see cref="MovementDisplayArrows"/> class using default settings.</summary>
         public MovementDisplayArrows()
