@@ -21,9 +21,6 @@ namespace AlroVex.SI.UI.Controls
             ODListProperty = System.Windows.DependencyProperty.Register("ODList", typeof(System.Collections.ObjectModel.ObservableCollection<DataItemZoneOD>), typeof(AssignODSelectorControl),
                 new System.Windows.PropertyMetadata((s, e) => ((AssignODSelectorControl)s).ODListPropertyChanged(e)));
 
-            DisplayModeProperty = System.Windows.DependencyProperty.Register("DisplayMode", typeof(enumSIODSelectorDisplayMode), typeof(AssignODSelectorControl),
-                new System.Windows.PropertyMetadata((s, e) => ((AssignODSelectorControl)s).DisplayModePropertyChanged(e)));
-
             ControlEditedProperty = System.Windows.DependencyProperty.Register("ControlEdited", typeof(bool), typeof(AssignODSelectorControl), new System.Windows.PropertyMetadata(false));
 
             ShowZeroVolumesProperty = System.Windows.DependencyProperty.Register("ShowZeroVolumes", typeof(bool), typeof(AssignODSelectorControl),
@@ -39,8 +36,6 @@ namespace AlroVex.SI.UI.Controls
 
             ODMatrixProperty = System.Windows.DependencyProperty.Register("ODMatrix", typeof(System.Collections.ObjectModel.ObservableCollection<MatrixRowItem>), typeof(AssignODSelectorControl),
                 new System.Windows.PropertyMetadata((s, e) => ((AssignODSelectorControl)s).ODMatrixPropertyChanged(e)));
-
-            ReadOnlyShowEntireNetworkProperty = System.Windows.DependencyProperty.Register("ReadOnlyShowEntireNetwork", typeof(bool), typeof(AssignODSelectorControl), new System.Windows.PropertyMetadata(null));
 
             ODSelectionProperty = System.Windows.DependencyProperty.Register("ODSelection", typeof(AlroVex.SI.Data.AssignZoneODSelection), typeof(AssignODSelectorControl),
                 new System.Windows.PropertyMetadata((s, e) => ((AssignODSelectorControl)s).ODSelectionPropertyChanged(e)));

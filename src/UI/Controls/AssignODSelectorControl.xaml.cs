@@ -53,16 +53,14 @@ namespace AlroVex.SI.UI.Controls
 		public static readonly RoutedUICommand SelectIntrazonalODPairsCommand = new RoutedUICommand("Select [intrazonal] OD Pairs", "SelectIntrazonal ODPairs", typeof(AssignODSelectorControl));
 		public static readonly RoutedUICommand DeselectIntrazonalODPairsCommand = new RoutedUICommand("Deselect [intrazonal] OD Pairs", "DeselectIntrazonal ODPairs", typeof(AssignODSelectorControl));
 
-		public static readonly DependencyProperty OriginZoneSelectionItemsProperty =
-			DependencyProperty.Register("OriginZoneSelectionItems", typeof(ObservableCollection<ZoneSelectionItem>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
+		public static readonly DependencyProperty OriginZoneSelectionItemsProperty;
 		public ObservableCollection<ZoneSelectionItem> OriginZoneSelectionItems
 		{
 			get { return (ObservableCollection<ZoneSelectionItem>)GetValue(OriginZoneSelectionItemsProperty); }
 			set { SetValue(OriginZoneSelectionItemsProperty, value); }
 		}
 
-		public static readonly DependencyProperty DestZoneSelectionItemsProperty =
-			DependencyProperty.Register("DestZoneSelectionItems", typeof(ObservableCollection<ZoneSelectionItem>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
+		public static readonly DependencyProperty DestZoneSelectionItemsProperty;
 		public ObservableCollection<ZoneSelectionItem> DestZoneSelectionItems
 		{
 			get { return (ObservableCollection<ZoneSelectionItem>)GetValue(DestZoneSelectionItemsProperty); }
@@ -156,14 +154,12 @@ namespace AlroVex.SI.UI.Controls
 			return wrapper;
 		}
 
-		public static DependencyProperty ODMatrixProperty =
-			  DependencyProperty.Register("_ODMatrix", typeof(DataTable), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
+		public static DependencyProperty ODMatrixProperty;
 
 		public static DependencyProperty ReadOnlyShowEntireNetworkProperty =
 			 DependencyProperty.Register("ReadOnlyShowEntireNetwork", typeof(bool), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
 
-		public static readonly DependencyProperty SearchResultsProperty =
-			DependencyProperty.Register("SearchResults", typeof(ObservableCollection<string>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
+		public static readonly DependencyProperty SearchResultsProperty;
 
 		public static DependencyProperty ODSelectionProperty;
 		public static DependencyProperty TripMatrixProperty;
@@ -212,8 +208,7 @@ namespace AlroVex.SI.UI.Controls
 			}
 		}
 
-		public static DependencyProperty ODListProperty =
-			DependencyProperty.Register("ODList", typeof(ObservableCollection<DataItemZoneOD>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata());
+		public static DependencyProperty ODListProperty;
 
 		public ObservableCollection<DataItemZoneOD> ODList
 		{
@@ -227,24 +222,11 @@ namespace AlroVex.SI.UI.Controls
 			set { SetValue(ControlEditedProperty, value); }
 		}
 
-		/// <summary>
-		/// Changing the movement class rebuilds the OD matrix for the new class; the default is all
-		/// classes.
-		/// </summary>
-		public static DependencyProperty MovementClassProperty =
-		   DependencyProperty.Register("MovementClass", typeof(MovementClasses), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata(MovementClasses.All, (s, e) => ((AssignODSelectorControl)s).RefreshODMatrix((MovementClasses)e.NewValue)));
+		public static DependencyProperty MovementClassProperty;
 
-		public static DependencyProperty ControlEditedProperty = DependencyProperty.Register(
-			"ControlEdited",
-			typeof(bool),
-			typeof(AssignODSelectorControl),
-			new FrameworkPropertyMetadata());
+		public static DependencyProperty ControlEditedProperty;
 
-		public static DependencyProperty ShowZeroVolumesProperty = DependencyProperty.Register(
-			  "ShowZeroVolumes",
-			  typeof(bool),
-			  typeof(AssignODSelectorControl),
-			  new FrameworkPropertyMetadata((s, e) => ((AssignODSelectorControl)s).ShowZeroVolumesPropertyChanged(e)));
+		public static DependencyProperty ShowZeroVolumesProperty;
 
 		private void ShowZeroVolumesPropertyChanged(DependencyPropertyChangedEventArgs e)
 		{
@@ -271,12 +253,10 @@ namespace AlroVex.SI.UI.Controls
 		/// Origin and destination filters share one change handler, so it cannot tell which side
 		/// changed.
 		/// </summary>
-		public static DependencyProperty OriginZoneFilterProperty =
-			DependencyProperty.Register("OriginZoneFilter", typeof(ObservableCollection<AssignZone>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata((s, e) => ((AssignODSelectorControl)s).ZoneFilterPropertyChanged(e)));
+		public static DependencyProperty OriginZoneFilterProperty;
 
 
-		public static DependencyProperty DestZoneFilterProperty =
-			DependencyProperty.Register("DestZoneFilter", typeof(ObservableCollection<AssignZone>), typeof(AssignODSelectorControl), new FrameworkPropertyMetadata((s, e) => ((AssignODSelectorControl)s).ZoneFilterPropertyChanged(e)));
+		public static DependencyProperty DestZoneFilterProperty;
 
 
 		/// <summary>
