@@ -82,18 +82,18 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         /// <summary>
         /// Defaults to null until a network with one to six control groups is assigned.
         /// </summary>
-        public static DependencyProperty SelectedControlGroupProperty = DependencyProperty.Register("SelectedControlGroup", typeof(NetworkCCG), typeof(CommonControlPhasingTimingDialog), new UIPropertyMetadata(null));
-        public static DependencyProperty IncludedMCClassesProperty = DependencyProperty.Register("IncludedMCClasses", typeof(IncludedMCClasses), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty CurrentControlGroupSitesProperty = DependencyProperty.Register("CurrentControlGroupSites", typeof(IEnumerable<Site>), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty SequencesProperty = DependencyProperty.Register("Sequences", typeof(ObservableCollection<SingleControllerSequence>), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty SortedSequencesProperty = DependencyProperty.Register("SortedSequences", typeof(IEnumerable<SingleControllerSequence>), typeof(CommonControlPhasingTimingDialog), new UIPropertyMetadata(null));
-        public static DependencyProperty SelectedSequenceProperty = DependencyProperty.Register("SelectedSequence", typeof(SingleControllerSequence), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty PhasesProperty = DependencyProperty.Register("Phases", typeof(ObservableCollection<SingleControllerPhase>), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty ObservablePerfMeasuresProperty = DependencyProperty.Register(nameof(ObservablePerfMeasures), typeof(ObservableCollection<int>), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty SelectedPhaseProperty = DependencyProperty.Register("SelectedPhase", typeof(SingleControllerPhase), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(string), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty IsSelectionPedProperty = DependencyProperty.Register("IsSelectionPed", typeof(bool), typeof(CommonControlPhasingTimingDialog));
-        public static DependencyProperty AdvancedSelectionProperty = DependencyProperty.Register("AdvancedSelection", typeof(string), typeof(CommonControlPhasingTimingDialog));
+        public static DependencyProperty SelectedControlGroupProperty;
+        public static DependencyProperty IncludedMCClassesProperty;
+        public static DependencyProperty CurrentControlGroupSitesProperty;
+        public static DependencyProperty SequencesProperty;
+        public static DependencyProperty SortedSequencesProperty;
+        public static DependencyProperty SelectedSequenceProperty;
+        public static DependencyProperty PhasesProperty;
+        public static DependencyProperty ObservablePerfMeasuresProperty;
+        public static DependencyProperty SelectedPhaseProperty;
+        public static DependencyProperty MCClassProperty;
+        public static DependencyProperty IsSelectionPedProperty;
+        public static DependencyProperty AdvancedSelectionProperty;
 
         #endregion //Dependency properties
 
