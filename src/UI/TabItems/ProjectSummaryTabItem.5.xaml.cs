@@ -13,17 +13,10 @@ namespace AlroVex.SI.UI.TabItems {
 public partial class ProjectSummaryTabItem : ProjectBasedTabItem {
 
     /// <summary>
-    /// The static constructor registers every dependency property and the SortTable command once
+    /// The static constructor registers the entity dependency properties and the SortTable command once
     /// per type, before any instance reads them.
     /// </summary>
     static ProjectSummaryTabItem() {
-        // Create dependency properties
-        ProjectSummaryOptionProperty = DependencyProperty.Register("ProjectSummaryOption", typeof(int), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(1, (s, e) => ((ProjectSummaryTabItem)s).ProjectSummaryOptionPropertyChanged(e)));
-        // The three Include flags default to true, so hourly values, annual values and annual
-        // category totals all show until a binding clears them.
-        IncludeHourlyValuesProperty = DependencyProperty.Register("IncludeHourlyValues", typeof(bool), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(true));
-        IncludeAnnualValuesProperty = DependencyProperty.Register("IncludeAnnualValues", typeof(bool), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(true));
-        IncludeAnnualCategoryTotalsProperty = DependencyProperty.Register("IncludeAnnualCategoryTotals", typeof(bool), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(true));
         // Entity type dependency properties
         SitesProperty = DependencyProperty.Register("Sites", typeof(IEnumerable<Site>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).SitesPropertyChanged(e)));
         // The entity collections start as null and notify their own handler when they change;

@@ -109,7 +109,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <summary>
         /// Collection of 'Site's used to create the report. 
         /// </summary>
-        public static readonly DependencyProperty SitesProperty = DependencyProperty.Register(nameof(Sites), typeof(IEnumerable<Site>), typeof(ProjectSummaryTabItem));
+        public static readonly DependencyProperty SitesProperty;
 
         public IEnumerable<Site> Sites
         {
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <summary>
         /// Collection of 'Network's used to create the report. 
         /// </summary>
-        public static readonly DependencyProperty NetworksProperty = DependencyProperty.Register(nameof(Networks), typeof(IEnumerable<Network>), typeof(ProjectSummaryTabItem));
+        public static readonly DependencyProperty NetworksProperty;
 
         public IEnumerable<Network> Networks
         {
@@ -131,7 +131,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <summary>
         /// Collection of 'Route's used to create the report. 
         /// </summary>
-        public static readonly DependencyProperty RoutesProperty = DependencyProperty.Register(nameof(Routes), typeof(IEnumerable<Route>), typeof(ProjectSummaryTabItem));
+        public static readonly DependencyProperty RoutesProperty;
 
         public IEnumerable<Route> Routes
         {
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <summary>
         /// Collection of 'NetworkSite's used to create the report. 
         /// </summary>
-        public static readonly DependencyProperty NetworkSitesProperty = DependencyProperty.Register(nameof(NetworkSites), typeof(IEnumerable<NetworkSite>), typeof(ProjectSummaryTabItem));
+        public static readonly DependencyProperty NetworkSitesProperty;
 
         public IEnumerable<NetworkSite> NetworkSites
         {

@@ -21,37 +21,31 @@ using System.Windows;
 
 namespace AlroVex.SI.UI.TabItems {
    public partial class StandardReportTabItem : ProjectBasedTabItem {
-      /// <summary>
-      /// These registrations pass no metadata, so each property starts at its type's default: 0 for
-      /// the int properties, null for the object ones and the zero value for TripMatrixType. A
-      /// ReportID of 0 appears in none of the ID lists below, so every Is... flag reads false until
-      /// ReportID is set.
-      /// </summary>
-      public static readonly DependencyProperty StandardReportOptionProperty = DependencyProperty.Register("StandardReportOption", typeof(int), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty ReportIDProperty = DependencyProperty.Register("ReportID", typeof(int), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty ReportOptionProperty = DependencyProperty.Register("ReportOption", typeof(int), typeof(StandardReportTabItem));
+      public static readonly DependencyProperty StandardReportOptionProperty;
+      public static readonly DependencyProperty ReportIDProperty;
+      public static readonly DependencyProperty ReportOptionProperty;
       /// <summary>
       /// The new modifier hides an inherited MovementClassProperty. Code that reaches this tab
       /// through a base-class reference uses the inherited property, not this one.
       /// </summary>
-      public new static readonly DependencyProperty MovementClassProperty = DependencyProperty.Register("MovementClass", typeof(int), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty SiteProperty = DependencyProperty.Register("Site", typeof(Site), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty SiteVolumeBinProperty = DependencyProperty.Register("SiteVolumeBin", typeof(SiteVolumeBin), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty AssignVolumeBinProperty = DependencyProperty.Register("AssignVolumeBin", typeof(AssignVolumeBin), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty AssignVolumeSetProperty = DependencyProperty.Register("AssignVolumeSet", typeof(AssignVolumeSet), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty NetworkProperty = DependencyProperty.Register("Network", typeof(Network), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty RouteProperty = DependencyProperty.Register("Route", typeof(Route), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty NetworkSiteProperty = DependencyProperty.Register("NetworkSite", typeof(NetworkSite), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty AssignSchemeProperty = DependencyProperty.Register("AssignScheme", typeof(AssignScheme), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty ODSelectionProperty = DependencyProperty.Register("ODSelection", typeof(AssignZoneODSelection), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty AssignSchemeZoneOriginProperty = DependencyProperty.Register("AssignSchemeZoneOrigin", typeof(AssignSchemeZone), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty AssignSchemeZoneDestinationProperty = DependencyProperty.Register("AssignSchemeZoneDestination", typeof(AssignSchemeZone), typeof(StandardReportTabItem));
+      public new static readonly DependencyProperty MovementClassProperty;
+      public static readonly DependencyProperty SiteProperty;
+      public static readonly DependencyProperty SiteVolumeBinProperty;
+      public static readonly DependencyProperty AssignVolumeBinProperty;
+      public static readonly DependencyProperty AssignVolumeSetProperty;
+      public static readonly DependencyProperty NetworkProperty;
+      public static readonly DependencyProperty RouteProperty;
+      public static readonly DependencyProperty NetworkSiteProperty;
+      public static readonly DependencyProperty AssignSchemeProperty;
+      public static readonly DependencyProperty ODSelectionProperty;
+      public static readonly DependencyProperty AssignSchemeZoneOriginProperty;
+      public static readonly DependencyProperty AssignSchemeZoneDestinationProperty;
       /// <summary>
       /// The registered name must stay identical to the CLR property name, including its casing, or
       /// XAML and bindings will not resolve it.
       /// </summary>
-      public static readonly DependencyProperty MultipleMCCLassesTableForReportProperty = DependencyProperty.Register("MultipleMCCLassesTableForReport", typeof(IEnumerable<int>), typeof(StandardReportTabItem));
-      public static readonly DependencyProperty TripMatrixTypeProperty = DependencyProperty.Register("TripMatrixType", typeof(enumSITripMatrixDialogTypes), typeof(StandardReportTabItem));
+      public static readonly DependencyProperty MultipleMCCLassesTableForReportProperty;
+      public static readonly DependencyProperty TripMatrixTypeProperty;
 
       private bool skk;
       /// <summary>
