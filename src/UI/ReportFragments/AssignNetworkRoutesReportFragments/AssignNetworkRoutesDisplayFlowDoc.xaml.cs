@@ -34,13 +34,13 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
 
 		#region Dependency properties
 
-		public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(int), typeof(AssignNetworkRoutesDisplayFlowDoc));
+		public static DependencyProperty MovementDisplayInfoProperty;
 
-		public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(string), typeof(AssignNetworkRoutesDisplayFlowDoc));
+		public static DependencyProperty MCClassProperty;
 
-		public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(AssignNetworkRoutesDisplayFlowDoc));
+		public static DependencyProperty ShowArrivalValuesProperty;
 
-		public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(AssignNetworkRoutesDisplayFlowDoc));
+		public static DependencyProperty ShowInputValuesProperty;
 
 		#endregion
 

@@ -24,7 +24,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// Defaults to null, so the legend properties below can only be read once a movement
         /// display has been assigned.
         /// </summary>
-        public static readonly DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(Res_movementdisplay), typeof(AssignNetworkSiteLaneDisplayFlowDoc), new PropertyMetadata(null, OnMovementDisplayInfoPropertyChanged));
+        public static readonly DependencyProperty MovementDisplayInfoProperty;
 
         public AssignNetworkSiteLaneDisplayFlowDoc()
         {

@@ -17,14 +17,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
         private NetworkDisplay display;
 
 
-        public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register
-            ("MovementDisplayInfo", typeof(MovementDisplaySchemeInfo), typeof(AssignRouteDisplayFlowDoc), new FrameworkPropertyMetadata(null));
-        public static DependencyProperty MCClassProperty = DependencyProperty.Register
-            ("ShowMovementClassInfo", typeof(bool), typeof(WebMapDisplayDoc), new FrameworkPropertyMetadata(false));
-        public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register
-            ("ShowArrivalValues", typeof(bool), typeof(WebMapDisplayDoc), new FrameworkPropertyMetadata(false));
-        public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register
-            ("ShowInputValues", typeof(bool), typeof(WebMapDisplayDoc), new FrameworkPropertyMetadata(false));
+        public static DependencyProperty MovementDisplayInfoProperty;
+        public static DependencyProperty MCClassProperty;
+        public static DependencyProperty ShowArrivalValuesProperty;
+        public static DependencyProperty ShowInputValuesProperty;
 
         private bool isMovementDisplay = false;
 

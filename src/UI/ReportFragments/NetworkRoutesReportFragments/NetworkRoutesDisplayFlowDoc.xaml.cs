@@ -20,72 +20,19 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
         #region DEPENDENCY PROPERTIES
 
         #region MOVEMENT DISPLAY INFO
-        public static DependencyProperty MovementDisplayInfoProperty =
-            DependencyProperty.Register(
-                nameof(MovementDisplayInfo),
-                typeof(IMovementDisplayInfo),
-                typeof(NetworkRoutesDisplayFlowDoc),
-                new FrameworkPropertyMetadata(null, (d, e) =>
-                {
-                    var me = (NetworkRoutesDisplayFlowDoc)d;
-
-                    // The handler is moved from the old info object to the new one so a replaced
-                    // object no longer triggers refreshes on this section.
-                    var oldMovementDispInfo = (IMovementDisplayInfo)e.OldValue;
-                    if (oldMovementDispInfo != null)
-                    {
-                        oldMovementDispInfo.RequestRefresh -= me.RefreshDisplays;
-                    }
-
-                    var newMovementDispInfo = (IMovementDisplayInfo)e.NewValue;
-                    if (newMovementDispInfo != null)
-                    {
-                        newMovementDispInfo.RequestRefresh += me.RefreshDisplays;
-                    }
-
-                    // Runs on every change, including a change to null, so the displays are
-                    // rebuilt even when no info object remains.
-                    me.RefreshDisplays();
-                }));
+        public static DependencyProperty MovementDisplayInfoProperty;
         #endregion
 
         #region MC CLASS
-        public static DependencyProperty MCClassProperty =
-            DependencyProperty.Register(
-                nameof(MCClass),
-                typeof(McClass),
-                typeof(NetworkRoutesDisplayFlowDoc),
-                new FrameworkPropertyMetadata(McClass.General, (d, e) =>
-                {
-                    var me = (NetworkRoutesDisplayFlowDoc)d;
-                    me.RefreshDisplays();
-                }));
+        public static DependencyProperty MCClassProperty;
         #endregion
 
         #region SHOW ARRIVAL VALUES
-        public static DependencyProperty ShowArrivalValuesProperty =
-            DependencyProperty.Register(
-                nameof(ShowArrivalValues),
-                typeof(bool),
-                typeof(NetworkRoutesDisplayFlowDoc),
-                new FrameworkPropertyMetadata(false, (d, e) =>
-                {
-                    var me = (NetworkRoutesDisplayFlowDoc)d;
-                    me.RefreshDisplays();
-                }));
+        public static DependencyProperty ShowArrivalValuesProperty;
         #endregion
 
         #region SHOW INPUT VALUES
-        public static DependencyProperty ShowInputValuesProperty =
-            DependencyProperty.Register(
-                nameof(ShowInputValues),
-                typeof(bool),
-                typeof(NetworkRoutesDisplayFlowDoc),
-                new FrameworkPropertyMetadata(false, (d, e) =>
-                {
-                    var me = (NetworkRoutesDisplayFlowDoc)d;
-                    me.RefreshDisplays();
-                }));
+        public static DependencyProperty ShowInputValuesProperty;
         #endregion
 
         #endregion

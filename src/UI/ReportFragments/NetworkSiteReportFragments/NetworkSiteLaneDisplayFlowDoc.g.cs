@@ -8,15 +8,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
     /// </summary>
     public partial class NetworkSiteLaneDisplayFlowDoc : global::AlroVex.SI.UI.Controls.BaseNetworkSiteOutputFlowDocument, global::System.Windows.Markup.IComponentConnector {
 
-        static NetworkSiteLaneDisplayFlowDoc() {
-            MovementDisplayInfoProperty =
-                    global::System.Windows.DependencyProperty.Register(
-                            "MovementDisplayInfo",
-                            typeof(global::AlroVex.SI.Resources.Res_movementdisplay),
-                            typeof(NetworkSiteLaneDisplayFlowDoc),
-                            new global::System.Windows.UIPropertyMetadata(null, new global::System.Windows.PropertyChangedCallback((s,e) => ((NetworkSiteLaneDisplayFlowDoc) s).MovementDisplayInfoPropertyChanged(e))));
-        }
-
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.1.0")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
