@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using WPF.Miscellaneous;
-using XpsToPdf;
 
 namespace AlroVex.SI.UI.TabItems
 {

@@ -13,7 +13,6 @@ using System;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit.Core.Converters;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Data;
 

@@ -18,7 +18,6 @@ using Tenduke.Client;
 using AlroVex.SI.UI.Plots;
 using Xceed.Wpf.Toolkit;
 using System.Reflection.Metadata.Ecma335;
-using static Xceed.Wpf.Toolkit.Zoombox;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Windows.SlidePanels.Site.LegEdit;
 using AlroVex.SI.Module;

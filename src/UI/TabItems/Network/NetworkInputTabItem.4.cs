@@ -9,7 +9,6 @@ using AlroVex.SI.UI.Controls;
 using ReportTemplate = AlroVex.SI.Resources.Reports.Presentation.SIReportTemplate;
 using System.Linq;
 using System.Windows.Xps.Packaging;
-using XpsToPdf;
 using SIReportHyperlink = AlroVex.SI.Resources.Reports.Presentation.SIReportHyperlink;
 using AlroVex.SI.Resources.Reports.Presentation;
 using SIReportHanderInputAndOutput = AlroVex.SI.Resources.Reports.Presentation.SIReportHanderSignal;

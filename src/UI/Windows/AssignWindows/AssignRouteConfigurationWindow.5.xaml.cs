@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using DragDrop = GongSolutions.WPF.DragDrop.DragDrop;
+using DragDrop = GongSolutions.Wpf.DragDrop.DragDrop;
 using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.UI.Controls;
@@ -10,7 +10,7 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Resources;
 using System.Windows.Controls.Primitives;
 using System;
-using GongSolutions.WPF.DragDrop;
+using GongSolutions.Wpf.DragDrop;
 using System.Windows.Media;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
