@@ -1,43 +1,69 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignSchemeDemandScenario : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignSchemeDemandScenario : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignSchemeDemandScenario>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignSchemeDemandScenario()
             : this(null)
         {
         }
 
-        public AssignSchemeDemandScenario(Common.AssignSchemeDemandScenario entity)
+        public AssignSchemeDemandScenario(AlroVex.SI.Entities.ProjectDB.AssignSchemeDemandScenario entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignSchemeDemandScenario();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignSchemeDemandScenario Entity { get; set; }
+        public string ID { get => Entity.ID; set => Set(Entity.ID, value, v => Entity.ID = v, nameof(ID)); }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int AssignSchemeDemandScenario_id { get => Entity.AssignSchemeDemandScenario_id; set => Set(Entity.AssignSchemeDemandScenario_id, value, v => Entity.AssignSchemeDemandScenario_id = v, nameof(AssignSchemeDemandScenario_id)); }
+        public int AssignScheme_id { get => Entity.AssignScheme_id; set => Set(Entity.AssignScheme_id, value, v => Entity.AssignScheme_id = v, nameof(AssignScheme_id)); }
+        public bool Analyse { get => Entity.Analyse; set => Set(Entity.Analyse, value, v => Entity.Analyse = v, nameof(Analyse)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignScheme _AssignScheme;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignScheme AssignScheme
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _AssignScheme;
+            set
+            {
+                if (_AssignScheme == value)
+                    return;
+                SendPropertyChanging();
+                if (_AssignScheme != null)
+                {
+                    _AssignScheme.Entity.SchemeDemandScenarios.Remove(Entity);
+                    _AssignScheme.SchemeDemandScenarios.Remove(this);
+                }
+                _AssignScheme = value;
+                Entity.AssignScheme = value?.Entity;
+                if (value != null)
+                {
+                    value.SchemeDemandScenarios.Add(this);
+                    if (!value.Entity.SchemeDemandScenarios.Contains(Entity))
+                        value.Entity.SchemeDemandScenarios.Add(Entity);
+                }
+                SendPropertyChanged(nameof(AssignScheme));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignSchemeVolumeSet> _SchemeVolumeSets;
+
+        public HashSet<AssignSchemeVolumeSet> SchemeVolumeSets
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_SchemeVolumeSets == null)
+                {
+                    _SchemeVolumeSets = new HashSet<AssignSchemeVolumeSet>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignSchemeVolumeSet childEntity in Entity.SchemeVolumeSets.ToList())
+                        _SchemeVolumeSets.Add(new AssignSchemeVolumeSet(childEntity) { _DemandScenario = this });
+                }
+                return _SchemeVolumeSets;
+            }
         }
     }
 }

@@ -1,43 +1,68 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignSchemeFolder : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignSchemeFolder : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignSchemeFolder>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignSchemeFolder()
             : this(null)
         {
         }
 
-        public AssignSchemeFolder(Common.AssignSchemeFolder entity)
+        public AssignSchemeFolder(AlroVex.SI.Entities.ProjectDB.AssignSchemeFolder entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignSchemeFolder();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignSchemeFolder Entity { get; set; }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int AssignSchemeFolder_id { get => Entity.AssignSchemeFolder_id; set => Set(Entity.AssignSchemeFolder_id, value, v => Entity.AssignSchemeFolder_id = v, nameof(AssignSchemeFolder_id)); }
+        public int Network_id { get => Entity.Network_id; set => Set(Entity.Network_id, value, v => Entity.Network_id = v, nameof(Network_id)); }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public bool IsExpanded { get => Entity.IsExpanded; set => Set(Entity.IsExpanded, value, v => Entity.IsExpanded = v, nameof(IsExpanded)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal Network _Network;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public Network Network
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _Network;
+            set
+            {
+                if (_Network == value)
+                    return;
+                SendPropertyChanging();
+                if (_Network != null)
+                {
+                    _Network.Entity.AssignSchemeFolders.Remove(Entity);
+                    _Network.AssignSchemeFolders.Remove(this);
+                }
+                _Network = value;
+                Entity.Network = value?.Entity;
+                if (value != null)
+                {
+                    value.AssignSchemeFolders.Add(this);
+                    if (!value.Entity.AssignSchemeFolders.Contains(Entity))
+                        value.Entity.AssignSchemeFolders.Add(Entity);
+                }
+                SendPropertyChanged(nameof(Network));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignScheme> _AssignSchemes;
+
+        public HashSet<AssignScheme> AssignSchemes
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_AssignSchemes == null)
+                {
+                    _AssignSchemes = new HashSet<AssignScheme>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignScheme childEntity in Entity.AssignSchemes.ToList())
+                        _AssignSchemes.Add(new AssignScheme(childEntity) { _AssignSchemeFolder = this });
+                }
+                return _AssignSchemes;
+            }
         }
     }
 }

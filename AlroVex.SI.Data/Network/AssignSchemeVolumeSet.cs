@@ -1,43 +1,51 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignSchemeVolumeSet : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignSchemeVolumeSet : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignSchemeVolumeSet>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignSchemeVolumeSet()
             : this(null)
         {
         }
 
-        public AssignSchemeVolumeSet(Common.AssignSchemeVolumeSet entity)
+        public AssignSchemeVolumeSet(AlroVex.SI.Entities.ProjectDB.AssignSchemeVolumeSet entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignSchemeVolumeSet();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignSchemeVolumeSet Entity { get; set; }
+        public int AssignSchemeVolumeSet_id { get => Entity.AssignSchemeVolumeSet_id; set => Set(Entity.AssignSchemeVolumeSet_id, value, v => Entity.AssignSchemeVolumeSet_id = v, nameof(AssignSchemeVolumeSet_id)); }
+        public int DemandScenario_id { get => Entity.DemandScenario_id; set => Set(Entity.DemandScenario_id, value, v => Entity.DemandScenario_id = v, nameof(DemandScenario_id)); }
+        public int? VolumeSet_id { get => Entity.VolumeSet_id; set => Set(Entity.VolumeSet_id, value, v => Entity.VolumeSet_id = v, nameof(VolumeSet_id)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignSchemeDemandScenario _DemandScenario;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignSchemeDemandScenario DemandScenario
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _DemandScenario;
+            set
+            {
+                if (_DemandScenario == value)
+                    return;
+                SendPropertyChanging();
+                if (_DemandScenario != null)
+                {
+                    _DemandScenario.Entity.SchemeVolumeSets.Remove(Entity);
+                    _DemandScenario.SchemeVolumeSets.Remove(this);
+                }
+                _DemandScenario = value;
+                Entity.DemandScenario = value?.Entity;
+                if (value != null)
+                {
+                    value.SchemeVolumeSets.Add(this);
+                    if (!value.Entity.SchemeVolumeSets.Contains(Entity))
+                        value.Entity.SchemeVolumeSets.Add(Entity);
+                }
+                SendPropertyChanged(nameof(DemandScenario));
+            }
         }
     }
 }

@@ -1,43 +1,55 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignSchemeZoneConnection : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignSchemeZoneConnection : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignSchemeZoneConnection>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignSchemeZoneConnection()
             : this(null)
         {
         }
 
-        public AssignSchemeZoneConnection(Common.AssignSchemeZoneConnection entity)
+        public AssignSchemeZoneConnection(AlroVex.SI.Entities.ProjectDB.AssignSchemeZoneConnection entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignSchemeZoneConnection();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignSchemeZoneConnection Entity { get; set; }
+        public float Angle { get => Entity.Angle; set => Set(Entity.Angle, value, v => Entity.Angle = v, nameof(Angle)); }
+        public int AssignSchemeZoneConnection_id { get => Entity.AssignSchemeZoneConnection_id; set => Set(Entity.AssignSchemeZoneConnection_id, value, v => Entity.AssignSchemeZoneConnection_id = v, nameof(AssignSchemeZoneConnection_id)); }
+        public int SchemeZone_id { get => Entity.SchemeZone_id; set => Set(Entity.SchemeZone_id, value, v => Entity.SchemeZone_id = v, nameof(SchemeZone_id)); }
+        public int? NetworkLeg_id { get => Entity.NetworkLeg_id; set => Set(Entity.NetworkLeg_id, value, v => Entity.NetworkLeg_id = v, nameof(NetworkLeg_id)); }
+        public float ApproachX { get => Entity.ApproachX; set => Set(Entity.ApproachX, value, v => Entity.ApproachX = v, nameof(ApproachX)); }
+        public float ApproachY { get => Entity.ApproachY; set => Set(Entity.ApproachY, value, v => Entity.ApproachY = v, nameof(ApproachY)); }
+        public float ExitX { get => Entity.ExitX; set => Set(Entity.ExitX, value, v => Entity.ExitX = v, nameof(ExitX)); }
+        public float ExitY { get => Entity.ExitY; set => Set(Entity.ExitY, value, v => Entity.ExitY = v, nameof(ExitY)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignSchemeZone _SchemeZone;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignSchemeZone SchemeZone
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _SchemeZone;
+            set
+            {
+                if (_SchemeZone == value)
+                    return;
+                SendPropertyChanging();
+                if (_SchemeZone != null)
+                {
+                    _SchemeZone.Entity.ZoneConnections.Remove(Entity);
+                    _SchemeZone.ZoneConnections.Remove(this);
+                }
+                _SchemeZone = value;
+                Entity.SchemeZone = value?.Entity;
+                if (value != null)
+                {
+                    value.ZoneConnections.Add(this);
+                    if (!value.Entity.ZoneConnections.Contains(Entity))
+                        value.Entity.ZoneConnections.Add(Entity);
+                }
+                SendPropertyChanged(nameof(SchemeZone));
+            }
         }
     }
 }

@@ -1,43 +1,84 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignTripMatrix : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignTripMatrix : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignTripMatrix>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignTripMatrix()
             : this(null)
         {
         }
 
-        public AssignTripMatrix(Common.AssignTripMatrix entity)
+        public AssignTripMatrix(AlroVex.SI.Entities.ProjectDB.AssignTripMatrix entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignTripMatrix();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignTripMatrix Entity { get; set; }
+        public enumSITripMatrixFlowScaleGrowthRateApplyOption FlowScaleGrowthRateApplyOption { get => (enumSITripMatrixFlowScaleGrowthRateApplyOption)Entity.FlowScaleGrowthRateApplyOption; set => Set(Entity.FlowScaleGrowthRateApplyOption, (int)value, v => Entity.FlowScaleGrowthRateApplyOption = v, nameof(FlowScaleGrowthRateApplyOption)); }
+        public int AssignTripMatrix_id { get => Entity.AssignTripMatrix_id; set => Set(Entity.AssignTripMatrix_id, value, v => Entity.AssignTripMatrix_id = v, nameof(AssignTripMatrix_id)); }
+        public int VolumeSet_id { get => Entity.VolumeSet_id; set => Set(Entity.VolumeSet_id, value, v => Entity.VolumeSet_id = v, nameof(VolumeSet_id)); }
+        public float FurnessMethodPercentageStoppingCondition { get => Entity.FurnessMethodPercentageStoppingCondition; set => Set(Entity.FurnessMethodPercentageStoppingCondition, value, v => Entity.FurnessMethodPercentageStoppingCondition = v, nameof(FurnessMethodPercentageStoppingCondition)); }
+        public int FurnessMethodMaximumStoppingIterations { get => Entity.FurnessMethodMaximumStoppingIterations; set => Set(Entity.FurnessMethodMaximumStoppingIterations, value, v => Entity.FurnessMethodMaximumStoppingIterations = v, nameof(FurnessMethodMaximumStoppingIterations)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignVolumeSet _VolumeSet;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignVolumeSet VolumeSet
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _VolumeSet;
+            set
+            {
+                if (_VolumeSet == value)
+                    return;
+                SendPropertyChanging();
+                if (_VolumeSet != null)
+                {
+                    _VolumeSet.Entity.TripMatrices.Remove(Entity);
+                    _VolumeSet.TripMatrices.Remove(this);
+                }
+                _VolumeSet = value;
+                Entity.VolumeSet = value?.Entity;
+                if (value != null)
+                {
+                    value.TripMatrices.Add(this);
+                    if (!value.Entity.TripMatrices.Contains(Entity))
+                        value.Entity.TripMatrices.Add(Entity);
+                }
+                SendPropertyChanged(nameof(VolumeSet));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignTripMatrixZoneOD> _MatrixZoneODs;
+
+        public HashSet<AssignTripMatrixZoneOD> MatrixZoneODs
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_MatrixZoneODs == null)
+                {
+                    _MatrixZoneODs = new HashSet<AssignTripMatrixZoneOD>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneOD childEntity in Entity.MatrixZoneODs.ToList())
+                        _MatrixZoneODs.Add(new AssignTripMatrixZoneOD(childEntity) { _TripMatrix = this });
+                }
+                return _MatrixZoneODs;
+            }
+        }
+
+        private HashSet<AssignTripMatrixZone> _MatrixZones;
+
+        public HashSet<AssignTripMatrixZone> MatrixZones
+        {
+            get
+            {
+                if (_MatrixZones == null)
+                {
+                    _MatrixZones = new HashSet<AssignTripMatrixZone>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZone childEntity in Entity.MatrixZones.ToList())
+                        _MatrixZones.Add(new AssignTripMatrixZone(childEntity) { _TripMatrix = this });
+                }
+                return _MatrixZones;
+            }
         }
     }
 }

@@ -1,43 +1,66 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignTripMatrixZone : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignTripMatrixZone : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZone>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignTripMatrixZone()
             : this(null)
         {
         }
 
-        public AssignTripMatrixZone(Common.AssignTripMatrixZone entity)
+        public AssignTripMatrixZone(AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZone entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignTripMatrixZone();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignTripMatrixZone Entity { get; set; }
+        public int AssignTripMatrixZone_id { get => Entity.AssignTripMatrixZone_id; set => Set(Entity.AssignTripMatrixZone_id, value, v => Entity.AssignTripMatrixZone_id = v, nameof(AssignTripMatrixZone_id)); }
+        public int TripMatrix_id { get => Entity.TripMatrix_id; set => Set(Entity.TripMatrix_id, value, v => Entity.TripMatrix_id = v, nameof(TripMatrix_id)); }
+        public int? Zone_id { get => Entity.Zone_id; set => Set(Entity.Zone_id, value, v => Entity.Zone_id = v, nameof(Zone_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignTripMatrix _TripMatrix;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignTripMatrix TripMatrix
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _TripMatrix;
+            set
+            {
+                if (_TripMatrix == value)
+                    return;
+                SendPropertyChanging();
+                if (_TripMatrix != null)
+                {
+                    _TripMatrix.Entity.MatrixZones.Remove(Entity);
+                    _TripMatrix.MatrixZones.Remove(this);
+                }
+                _TripMatrix = value;
+                Entity.TripMatrix = value?.Entity;
+                if (value != null)
+                {
+                    value.MatrixZones.Add(this);
+                    if (!value.Entity.MatrixZones.Contains(Entity))
+                        value.Entity.MatrixZones.Add(Entity);
+                }
+                SendPropertyChanged(nameof(TripMatrix));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignTripMatrixZoneMC> _ZoneMCs;
+
+        public HashSet<AssignTripMatrixZoneMC> ZoneMCs
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_ZoneMCs == null)
+                {
+                    _ZoneMCs = new HashSet<AssignTripMatrixZoneMC>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneMC childEntity in Entity.ZoneMCs.ToList())
+                        _ZoneMCs.Add(new AssignTripMatrixZoneMC(childEntity) { _MatrixZone = this });
+                }
+                return _ZoneMCs;
+            }
         }
     }
 }

@@ -1,43 +1,52 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignTripMatrixZoneMC : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignTripMatrixZoneMC : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneMC>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignTripMatrixZoneMC()
             : this(null)
         {
         }
 
-        public AssignTripMatrixZoneMC(Common.AssignTripMatrixZoneMC entity)
+        public AssignTripMatrixZoneMC(AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneMC entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignTripMatrixZoneMC();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignTripMatrixZoneMC Entity { get; set; }
+        public int AssignTripMatrixZoneMC_id { get => Entity.AssignTripMatrixZoneMC_id; set => Set(Entity.AssignTripMatrixZoneMC_id, value, v => Entity.AssignTripMatrixZoneMC_id = v, nameof(AssignTripMatrixZoneMC_id)); }
+        public int MatrixZone_id { get => Entity.MatrixZone_id; set => Set(Entity.MatrixZone_id, value, v => Entity.MatrixZone_id = v, nameof(MatrixZone_id)); }
+        public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
+        public float GenerationGrowthRate { get => Entity.GenerationGrowthRate; set => Set(Entity.GenerationGrowthRate, value, v => Entity.GenerationGrowthRate = v, nameof(GenerationGrowthRate)); }
+        public float AttractionGrowthRate { get => Entity.AttractionGrowthRate; set => Set(Entity.AttractionGrowthRate, value, v => Entity.AttractionGrowthRate = v, nameof(AttractionGrowthRate)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignTripMatrixZone _MatrixZone;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignTripMatrixZone MatrixZone
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _MatrixZone;
+            set
+            {
+                if (_MatrixZone == value)
+                    return;
+                SendPropertyChanging();
+                if (_MatrixZone != null)
+                {
+                    _MatrixZone.Entity.ZoneMCs.Remove(Entity);
+                    _MatrixZone.ZoneMCs.Remove(this);
+                }
+                _MatrixZone = value;
+                Entity.MatrixZone = value?.Entity;
+                if (value != null)
+                {
+                    value.ZoneMCs.Add(this);
+                    if (!value.Entity.ZoneMCs.Contains(Entity))
+                        value.Entity.ZoneMCs.Add(Entity);
+                }
+                SendPropertyChanged(nameof(MatrixZone));
+            }
         }
     }
 }

@@ -1,43 +1,67 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignTripMatrixZoneOD : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignTripMatrixZoneOD : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneOD>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignTripMatrixZoneOD()
             : this(null)
         {
         }
 
-        public AssignTripMatrixZoneOD(Common.AssignTripMatrixZoneOD entity)
+        public AssignTripMatrixZoneOD(AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneOD entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignTripMatrixZoneOD();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignTripMatrixZoneOD Entity { get; set; }
+        public int AssignTripMatrixZoneOD_id { get => Entity.AssignTripMatrixZoneOD_id; set => Set(Entity.AssignTripMatrixZoneOD_id, value, v => Entity.AssignTripMatrixZoneOD_id = v, nameof(AssignTripMatrixZoneOD_id)); }
+        public int TripMatrix_id { get => Entity.TripMatrix_id; set => Set(Entity.TripMatrix_id, value, v => Entity.TripMatrix_id = v, nameof(TripMatrix_id)); }
+        public int? OriginZone_id { get => Entity.OriginZone_id; set => Set(Entity.OriginZone_id, value, v => Entity.OriginZone_id = v, nameof(OriginZone_id)); }
+        public int? DestinationZone_id { get => Entity.DestinationZone_id; set => Set(Entity.DestinationZone_id, value, v => Entity.DestinationZone_id = v, nameof(DestinationZone_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignTripMatrix _TripMatrix;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignTripMatrix TripMatrix
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _TripMatrix;
+            set
+            {
+                if (_TripMatrix == value)
+                    return;
+                SendPropertyChanging();
+                if (_TripMatrix != null)
+                {
+                    _TripMatrix.Entity.MatrixZoneODs.Remove(Entity);
+                    _TripMatrix.MatrixZoneODs.Remove(this);
+                }
+                _TripMatrix = value;
+                Entity.TripMatrix = value?.Entity;
+                if (value != null)
+                {
+                    value.MatrixZoneODs.Add(this);
+                    if (!value.Entity.MatrixZoneODs.Contains(Entity))
+                        value.Entity.MatrixZoneODs.Add(Entity);
+                }
+                SendPropertyChanged(nameof(TripMatrix));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignTripMatrixZoneODMC> _MatrixZoneODMCs;
+
+        public HashSet<AssignTripMatrixZoneODMC> MatrixZoneODMCs
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_MatrixZoneODMCs == null)
+                {
+                    _MatrixZoneODMCs = new HashSet<AssignTripMatrixZoneODMC>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneODMC childEntity in Entity.MatrixZoneODMCs.ToList())
+                        _MatrixZoneODMCs.Add(new AssignTripMatrixZoneODMC(childEntity) { _MatrixZoneOD = this });
+                }
+                return _MatrixZoneODMCs;
+            }
         }
     }
 }

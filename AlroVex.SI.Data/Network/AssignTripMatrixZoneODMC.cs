@@ -1,43 +1,53 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignTripMatrixZoneODMC : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignTripMatrixZoneODMC : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneODMC>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignTripMatrixZoneODMC()
             : this(null)
         {
         }
 
-        public AssignTripMatrixZoneODMC(Common.AssignTripMatrixZoneODMC entity)
+        public AssignTripMatrixZoneODMC(AlroVex.SI.Entities.ProjectDB.AssignTripMatrixZoneODMC entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignTripMatrixZoneODMC();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignTripMatrixZoneODMC Entity { get; set; }
+        public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
+        public float RouteVolume { get => Entity.RouteVolume; set => Set(Entity.RouteVolume, value, v => Entity.RouteVolume = v, nameof(RouteVolume)); }
+        public float RouteVolumeGrowthRate { get => Entity.RouteVolumeGrowthRate; set => Set(Entity.RouteVolumeGrowthRate, value, v => Entity.RouteVolumeGrowthRate = v, nameof(RouteVolumeGrowthRate)); }
+        public float Volume { get => Entity.Volume; set => Set(Entity.Volume, value, v => Entity.Volume = v, nameof(Volume)); }
+        public int AssignTripMatrixZoneODMC_id { get => Entity.AssignTripMatrixZoneODMC_id; set => Set(Entity.AssignTripMatrixZoneODMC_id, value, v => Entity.AssignTripMatrixZoneODMC_id = v, nameof(AssignTripMatrixZoneODMC_id)); }
+        public int MatrixZoneOD_id { get => Entity.MatrixZoneOD_id; set => Set(Entity.MatrixZoneOD_id, value, v => Entity.MatrixZoneOD_id = v, nameof(MatrixZoneOD_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignTripMatrixZoneOD _MatrixZoneOD;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignTripMatrixZoneOD MatrixZoneOD
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _MatrixZoneOD;
+            set
+            {
+                if (_MatrixZoneOD == value)
+                    return;
+                SendPropertyChanging();
+                if (_MatrixZoneOD != null)
+                {
+                    _MatrixZoneOD.Entity.MatrixZoneODMCs.Remove(Entity);
+                    _MatrixZoneOD.MatrixZoneODMCs.Remove(this);
+                }
+                _MatrixZoneOD = value;
+                Entity.MatrixZoneOD = value?.Entity;
+                if (value != null)
+                {
+                    value.MatrixZoneODMCs.Add(this);
+                    if (!value.Entity.MatrixZoneODMCs.Contains(Entity))
+                        value.Entity.MatrixZoneODMCs.Add(Entity);
+                }
+                SendPropertyChanged(nameof(MatrixZoneOD));
+            }
         }
     }
 }

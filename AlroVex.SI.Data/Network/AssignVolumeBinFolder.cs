@@ -1,43 +1,41 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignVolumeBinFolder : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignVolumeBinFolder : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignVolumeBinFolder>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignVolumeBinFolder()
             : this(null)
         {
         }
 
-        public AssignVolumeBinFolder(Common.AssignVolumeBinFolder entity)
+        public AssignVolumeBinFolder(AlroVex.SI.Entities.ProjectDB.AssignVolumeBinFolder entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignVolumeBinFolder();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignVolumeBinFolder Entity { get; set; }
+        public bool IsExpanded { get => Entity.IsExpanded; set => Set(Entity.IsExpanded, value, v => Entity.IsExpanded = v, nameof(IsExpanded)); }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int AssignVolumeBinFolder_id { get => Entity.AssignVolumeBinFolder_id; set => Set(Entity.AssignVolumeBinFolder_id, value, v => Entity.AssignVolumeBinFolder_id = v, nameof(AssignVolumeBinFolder_id)); }
+        public int Project_id { get => Entity.Project_id; set => Set(Entity.Project_id, value, v => Entity.Project_id = v, nameof(Project_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        private HashSet<AssignVolumeBin> _VolumeBins;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public HashSet<AssignVolumeBin> VolumeBins
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_VolumeBins == null)
+                {
+                    _VolumeBins = new HashSet<AssignVolumeBin>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignVolumeBin childEntity in Entity.VolumeBins.ToList())
+                        _VolumeBins.Add(new AssignVolumeBin(childEntity) { _VolumeBinFolder = this });
+                }
+                return _VolumeBins;
+            }
         }
     }
 }

@@ -1,43 +1,51 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignVolumeMC : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignVolumeMC : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignVolumeMC>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignVolumeMC()
             : this(null)
         {
         }
 
-        public AssignVolumeMC(Common.AssignVolumeMC entity)
+        public AssignVolumeMC(AlroVex.SI.Entities.ProjectDB.AssignVolumeMC entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignVolumeMC();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignVolumeMC Entity { get; set; }
+        public bool IsIncluded { get => Entity.IsIncluded; set => Set(Entity.IsIncluded, value, v => Entity.IsIncluded = v, nameof(IsIncluded)); }
+        public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
+        public int AssignVolumeMC_id { get => Entity.AssignVolumeMC_id; set => Set(Entity.AssignVolumeMC_id, value, v => Entity.AssignVolumeMC_id = v, nameof(AssignVolumeMC_id)); }
+        public int VolumeBin_id { get => Entity.VolumeBin_id; set => Set(Entity.VolumeBin_id, value, v => Entity.VolumeBin_id = v, nameof(VolumeBin_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignVolumeBin _VolumeBin;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignVolumeBin VolumeBin
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _VolumeBin;
+            set
+            {
+                if (_VolumeBin == value)
+                    return;
+                SendPropertyChanging();
+                if (_VolumeBin != null)
+                {
+                    _VolumeBin.Entity.VolumeMCs.Remove(Entity);
+                    _VolumeBin.VolumeMCs.Remove(this);
+                }
+                _VolumeBin = value;
+                Entity.VolumeBin = value?.Entity;
+                if (value != null)
+                {
+                    value.VolumeMCs.Add(this);
+                    if (!value.Entity.VolumeMCs.Contains(Entity))
+                        value.Entity.VolumeMCs.Add(Entity);
+                }
+                SendPropertyChanged(nameof(VolumeBin));
+            }
         }
     }
 }

@@ -1,43 +1,71 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignVolumeSet : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignVolumeSet : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignVolumeSet>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignVolumeSet()
             : this(null)
         {
         }
 
-        public AssignVolumeSet(Common.AssignVolumeSet entity)
+        public AssignVolumeSet(AlroVex.SI.Entities.ProjectDB.AssignVolumeSet entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignVolumeSet();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignVolumeSet Entity { get; set; }
+        public float HoursPerYear { get => Entity.HoursPerYear; set => Set(Entity.HoursPerYear, value, v => Entity.HoursPerYear = v, nameof(HoursPerYear)); }
+        public string ID { get => Entity.ID; set => Set(Entity.ID, value, v => Entity.ID = v, nameof(ID)); }
+        public bool IsSelectedForODReport { get => Entity.IsSelectedForODReport; set => Set(Entity.IsSelectedForODReport, value, v => Entity.IsSelectedForODReport = v, nameof(IsSelectedForODReport)); }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int UnitTimeForVolumes { get => Entity.UnitTimeForVolumes; set => Set(Entity.UnitTimeForVolumes, value, v => Entity.UnitTimeForVolumes = v, nameof(UnitTimeForVolumes)); }
+        public int AssignVolumeSet_id { get => Entity.AssignVolumeSet_id; set => Set(Entity.AssignVolumeSet_id, value, v => Entity.AssignVolumeSet_id = v, nameof(AssignVolumeSet_id)); }
+        public int VolumeBin_id { get => Entity.VolumeBin_id; set => Set(Entity.VolumeBin_id, value, v => Entity.VolumeBin_id = v, nameof(VolumeBin_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignVolumeBin _VolumeBin;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignVolumeBin VolumeBin
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _VolumeBin;
+            set
+            {
+                if (_VolumeBin == value)
+                    return;
+                SendPropertyChanging();
+                if (_VolumeBin != null)
+                {
+                    _VolumeBin.Entity.VolumeSets.Remove(Entity);
+                    _VolumeBin.VolumeSets.Remove(this);
+                }
+                _VolumeBin = value;
+                Entity.VolumeBin = value?.Entity;
+                if (value != null)
+                {
+                    value.VolumeSets.Add(this);
+                    if (!value.Entity.VolumeSets.Contains(Entity))
+                        value.Entity.VolumeSets.Add(Entity);
+                }
+                SendPropertyChanged(nameof(VolumeBin));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignTripMatrix> _TripMatrices;
+
+        public HashSet<AssignTripMatrix> TripMatrices
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_TripMatrices == null)
+                {
+                    _TripMatrices = new HashSet<AssignTripMatrix>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignTripMatrix childEntity in Entity.TripMatrices.ToList())
+                        _TripMatrices.Add(new AssignTripMatrix(childEntity) { _VolumeSet = this });
+                }
+                return _TripMatrices;
+            }
         }
     }
 }

@@ -1,43 +1,70 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignZoneODSelection : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignZoneODSelection : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignZoneODSelection>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignZoneODSelection()
             : this(null)
         {
         }
 
-        public AssignZoneODSelection(Common.AssignZoneODSelection entity)
+        public AssignZoneODSelection(AlroVex.SI.Entities.ProjectDB.AssignZoneODSelection entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignZoneODSelection();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignZoneODSelection Entity { get; set; }
+        public bool IsDefaultAllZonesOD { get => Entity.IsDefaultAllZonesOD; set => Set(Entity.IsDefaultAllZonesOD, value, v => Entity.IsDefaultAllZonesOD = v, nameof(IsDefaultAllZonesOD)); }
+        public bool IsSelected { get => Entity.IsSelected; set => Set(Entity.IsSelected, value, v => Entity.IsSelected = v, nameof(IsSelected)); }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public int ODSelectionType { get => Entity.ODSelectionType; set => Set(Entity.ODSelectionType, value, v => Entity.ODSelectionType = v, nameof(ODSelectionType)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int AssignZoneODSelection_id { get => Entity.AssignZoneODSelection_id; set => Set(Entity.AssignZoneODSelection_id, value, v => Entity.AssignZoneODSelection_id = v, nameof(AssignZoneODSelection_id)); }
+        public int VolumeBin_id { get => Entity.VolumeBin_id; set => Set(Entity.VolumeBin_id, value, v => Entity.VolumeBin_id = v, nameof(VolumeBin_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignVolumeBin _VolumeBin;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignVolumeBin VolumeBin
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _VolumeBin;
+            set
+            {
+                if (_VolumeBin == value)
+                    return;
+                SendPropertyChanging();
+                if (_VolumeBin != null)
+                {
+                    _VolumeBin.Entity.ODSelections.Remove(Entity);
+                    _VolumeBin.ODSelections.Remove(this);
+                }
+                _VolumeBin = value;
+                Entity.VolumeBin = value?.Entity;
+                if (value != null)
+                {
+                    value.ODSelections.Add(this);
+                    if (!value.Entity.ODSelections.Contains(Entity))
+                        value.Entity.ODSelections.Add(Entity);
+                }
+                SendPropertyChanged(nameof(VolumeBin));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<AssignZoneODSelectionItem> _AssignZoneODSelectionItems;
+
+        public HashSet<AssignZoneODSelectionItem> AssignZoneODSelectionItems
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_AssignZoneODSelectionItems == null)
+                {
+                    _AssignZoneODSelectionItems = new HashSet<AssignZoneODSelectionItem>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.AssignZoneODSelectionItem childEntity in Entity.AssignZoneODSelectionItems.ToList())
+                        _AssignZoneODSelectionItems.Add(new AssignZoneODSelectionItem(childEntity) { _AssignZoneODSelection = this });
+                }
+                return _AssignZoneODSelectionItems;
+            }
         }
     }
 }

@@ -1,43 +1,52 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class AssignZoneODSelectionItem : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class AssignZoneODSelectionItem : EntityWrapper<AlroVex.SI.Entities.ProjectDB.AssignZoneODSelectionItem>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public AssignZoneODSelectionItem()
             : this(null)
         {
         }
 
-        public AssignZoneODSelectionItem(Common.AssignZoneODSelectionItem entity)
+        public AssignZoneODSelectionItem(AlroVex.SI.Entities.ProjectDB.AssignZoneODSelectionItem entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.AssignZoneODSelectionItem();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.AssignZoneODSelectionItem Entity { get; set; }
+        public int AssignZoneODSelectionItem_id { get => Entity.AssignZoneODSelectionItem_id; set => Set(Entity.AssignZoneODSelectionItem_id, value, v => Entity.AssignZoneODSelectionItem_id = v, nameof(AssignZoneODSelectionItem_id)); }
+        public int AssignZoneODSelection_id { get => Entity.AssignZoneODSelection_id; set => Set(Entity.AssignZoneODSelection_id, value, v => Entity.AssignZoneODSelection_id = v, nameof(AssignZoneODSelection_id)); }
+        public int? OriginZone_id { get => Entity.OriginZone_id; set => Set(Entity.OriginZone_id, value, v => Entity.OriginZone_id = v, nameof(OriginZone_id)); }
+        public int? DestinationZone_id { get => Entity.DestinationZone_id; set => Set(Entity.DestinationZone_id, value, v => Entity.DestinationZone_id = v, nameof(DestinationZone_id)); }
+        public bool IsSelected { get => Entity.IsSelected; set => Set(Entity.IsSelected, value, v => Entity.IsSelected = v, nameof(IsSelected)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal AssignZoneODSelection _AssignZoneODSelection;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public AssignZoneODSelection AssignZoneODSelection
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _AssignZoneODSelection;
+            set
+            {
+                if (_AssignZoneODSelection == value)
+                    return;
+                SendPropertyChanging();
+                if (_AssignZoneODSelection != null)
+                {
+                    _AssignZoneODSelection.Entity.AssignZoneODSelectionItems.Remove(Entity);
+                    _AssignZoneODSelection.AssignZoneODSelectionItems.Remove(this);
+                }
+                _AssignZoneODSelection = value;
+                Entity.AssignZoneODSelection = value?.Entity;
+                if (value != null)
+                {
+                    value.AssignZoneODSelectionItems.Add(this);
+                    if (!value.Entity.AssignZoneODSelectionItems.Contains(Entity))
+                        value.Entity.AssignZoneODSelectionItems.Add(Entity);
+                }
+                SendPropertyChanged(nameof(AssignZoneODSelection));
+            }
         }
     }
 }

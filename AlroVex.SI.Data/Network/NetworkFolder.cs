@@ -1,43 +1,41 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class NetworkFolder : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class NetworkFolder : EntityWrapper<AlroVex.SI.Entities.ProjectDB.NetworkFolder>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public NetworkFolder()
             : this(null)
         {
         }
 
-        public NetworkFolder(Common.NetworkFolder entity)
+        public NetworkFolder(AlroVex.SI.Entities.ProjectDB.NetworkFolder entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.NetworkFolder();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.NetworkFolder Entity { get; set; }
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int NetworkFolder_id { get => Entity.NetworkFolder_id; set => Set(Entity.NetworkFolder_id, value, v => Entity.NetworkFolder_id = v, nameof(NetworkFolder_id)); }
+        public bool IsExpanded { get => Entity.IsExpanded; set => Set(Entity.IsExpanded, value, v => Entity.IsExpanded = v, nameof(IsExpanded)); }
+        public int Project_id { get => Entity.Project_id; set => Set(Entity.Project_id, value, v => Entity.Project_id = v, nameof(Project_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        private HashSet<Network> _Networks;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public HashSet<Network> Networks
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_Networks == null)
+                {
+                    _Networks = new HashSet<Network>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.Network childEntity in Entity.Networks.ToList())
+                        _Networks.Add(new Network(childEntity) { _NetworkFolder = this });
+                }
+                return _Networks;
+            }
         }
     }
 }

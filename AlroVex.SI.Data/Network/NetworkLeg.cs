@@ -1,43 +1,50 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class NetworkLeg : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class NetworkLeg : EntityWrapper<AlroVex.SI.Entities.ProjectDB.NetworkLeg>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public NetworkLeg()
             : this(null)
         {
         }
 
-        public NetworkLeg(Common.NetworkLeg entity)
+        public NetworkLeg(AlroVex.SI.Entities.ProjectDB.NetworkLeg entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.NetworkLeg();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.NetworkLeg Entity { get; set; }
+        public int NetworkLeg_id { get => Entity.NetworkLeg_id; set => Set(Entity.NetworkLeg_id, value, v => Entity.NetworkLeg_id = v, nameof(NetworkLeg_id)); }
+        public int? Leg_id { get => Entity.Leg_id; set => Set(Entity.Leg_id, value, v => Entity.Leg_id = v, nameof(Leg_id)); }
+        public int NetworkSite_id { get => Entity.NetworkSite_id; set => Set(Entity.NetworkSite_id, value, v => Entity.NetworkSite_id = v, nameof(NetworkSite_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal NetworkSite _NetworkSite;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public NetworkSite NetworkSite
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _NetworkSite;
+            set
+            {
+                if (_NetworkSite == value)
+                    return;
+                SendPropertyChanging();
+                if (_NetworkSite != null)
+                {
+                    _NetworkSite.Entity.NetworkLegs.Remove(Entity);
+                    _NetworkSite.NetworkLegs.Remove(this);
+                }
+                _NetworkSite = value;
+                Entity.NetworkSite = value?.Entity;
+                if (value != null)
+                {
+                    value.NetworkLegs.Add(this);
+                    if (!value.Entity.NetworkLegs.Contains(Entity))
+                        value.Entity.NetworkLegs.Add(Entity);
+                }
+                SendPropertyChanged(nameof(NetworkSite));
+            }
         }
     }
 }

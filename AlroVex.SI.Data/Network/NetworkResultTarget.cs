@@ -1,43 +1,107 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class NetworkResultTarget : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class NetworkResultTarget : EntityWrapper<AlroVex.SI.Entities.ProjectDB.NetworkResultTarget>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public NetworkResultTarget()
             : this(null)
         {
         }
 
-        public NetworkResultTarget(Common.NetworkResultTarget entity)
+        public NetworkResultTarget(AlroVex.SI.Entities.ProjectDB.NetworkResultTarget entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.NetworkResultTarget();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.NetworkResultTarget Entity { get; set; }
+        public int Option { get => Entity.Option; set => Set(Entity.Option, value, v => Entity.Option = v, nameof(Option)); }
+        public int NetworkResultTarget_id { get => Entity.NetworkResultTarget_id; set => Set(Entity.NetworkResultTarget_id, value, v => Entity.NetworkResultTarget_id = v, nameof(NetworkResultTarget_id)); }
+        public int Analysis_level { get => Entity.Analysis_level; set => Set(Entity.Analysis_level, value, v => Entity.Analysis_level = v, nameof(Analysis_level)); }
+        public int? NetworkSite_id { get => Entity.NetworkSite_id; set => Set(Entity.NetworkSite_id, value, v => Entity.NetworkSite_id = v, nameof(NetworkSite_id)); }
+        public int Network_id { get => Entity.Network_id; set => Set(Entity.Network_id, value, v => Entity.Network_id = v, nameof(Network_id)); }
+        public int? Route_id { get => Entity.Route_id; set => Set(Entity.Route_id, value, v => Entity.Route_id = v, nameof(Route_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal Network _Network;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public Network Network
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _Network;
+            set
+            {
+                if (_Network == value)
+                    return;
+                SendPropertyChanging();
+                if (_Network != null)
+                {
+                    _Network.Entity.NetworkResultTargets.Remove(Entity);
+                    _Network.NetworkResultTargets.Remove(this);
+                }
+                _Network = value;
+                Entity.Network = value?.Entity;
+                if (value != null)
+                {
+                    value.NetworkResultTargets.Add(this);
+                    if (!value.Entity.NetworkResultTargets.Contains(Entity))
+                        value.Entity.NetworkResultTargets.Add(Entity);
+                }
+                SendPropertyChanged(nameof(Network));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        internal NetworkSite _NetworkSite;
+
+        public NetworkSite NetworkSite
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _NetworkSite;
+            set
+            {
+                if (_NetworkSite == value)
+                    return;
+                SendPropertyChanging();
+                if (_NetworkSite != null)
+                {
+                    _NetworkSite.Entity.NetworkResultTargets.Remove(Entity);
+                    _NetworkSite.NetworkResultTargets.Remove(this);
+                }
+                _NetworkSite = value;
+                Entity.NetworkSite = value?.Entity;
+                if (value != null)
+                {
+                    value.NetworkResultTargets.Add(this);
+                    if (!value.Entity.NetworkResultTargets.Contains(Entity))
+                        value.Entity.NetworkResultTargets.Add(Entity);
+                }
+                SendPropertyChanged(nameof(NetworkSite));
+            }
+        }
+
+        internal Route _Route;
+
+        public Route Route
+        {
+            get => _Route;
+            set
+            {
+                if (_Route == value)
+                    return;
+                SendPropertyChanging();
+                if (_Route != null)
+                {
+                    _Route.Entity.NetworkResultTargets.Remove(Entity);
+                    _Route.NetworkResultTargets.Remove(this);
+                }
+                _Route = value;
+                Entity.Route = value?.Entity;
+                if (value != null)
+                {
+                    value.NetworkResultTargets.Add(this);
+                    if (!value.Entity.NetworkResultTargets.Contains(Entity))
+                        value.Entity.NetworkResultTargets.Add(Entity);
+                }
+                SendPropertyChanged(nameof(Route));
+            }
         }
     }
 }

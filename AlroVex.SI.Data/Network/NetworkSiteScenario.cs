@@ -1,43 +1,51 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class NetworkSiteScenario : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class NetworkSiteScenario : EntityWrapper<AlroVex.SI.Entities.ProjectDB.NetworkSiteScenario>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public NetworkSiteScenario()
             : this(null)
         {
         }
 
-        public NetworkSiteScenario(Common.NetworkSiteScenario entity)
+        public NetworkSiteScenario(AlroVex.SI.Entities.ProjectDB.NetworkSiteScenario entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.NetworkSiteScenario();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.NetworkSiteScenario Entity { get; set; }
+        public int NetworkSiteScenario_id { get => Entity.NetworkSiteScenario_id; set => Set(Entity.NetworkSiteScenario_id, value, v => Entity.NetworkSiteScenario_id = v, nameof(NetworkSiteScenario_id)); }
+        public int NetworkScenario_id { get => Entity.NetworkScenario_id; set => Set(Entity.NetworkScenario_id, value, v => Entity.NetworkScenario_id = v, nameof(NetworkScenario_id)); }
+        public int? NetworkSite_id { get => Entity.NetworkSite_id; set => Set(Entity.NetworkSite_id, value, v => Entity.NetworkSite_id = v, nameof(NetworkSite_id)); }
+        public string SiteScenarioID { get => Entity.SiteScenarioID; set => Set(Entity.SiteScenarioID, value, v => Entity.SiteScenarioID = v, nameof(SiteScenarioID)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal NetworkScenario _NetworkScenario;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public NetworkScenario NetworkScenario
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _NetworkScenario;
+            set
+            {
+                if (_NetworkScenario == value)
+                    return;
+                SendPropertyChanging();
+                if (_NetworkScenario != null)
+                {
+                    _NetworkScenario.Entity.NetworkSiteScenarios.Remove(Entity);
+                    _NetworkScenario.NetworkSiteScenarios.Remove(this);
+                }
+                _NetworkScenario = value;
+                Entity.NetworkScenario = value?.Entity;
+                if (value != null)
+                {
+                    value.NetworkSiteScenarios.Add(this);
+                    if (!value.Entity.NetworkSiteScenarios.Contains(Entity))
+                        value.Entity.NetworkSiteScenarios.Add(Entity);
+                }
+                SendPropertyChanged(nameof(NetworkScenario));
+            }
         }
     }
 }

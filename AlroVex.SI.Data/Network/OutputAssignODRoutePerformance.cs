@@ -1,43 +1,80 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class OutputAssignODRoutePerformance : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class OutputAssignODRoutePerformance : EntityWrapper<AlroVex.SI.Entities.ProjectDB.OutputAssignODRoutePerformance>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public OutputAssignODRoutePerformance()
             : this(null)
         {
         }
 
-        public OutputAssignODRoutePerformance(Common.OutputAssignODRoutePerformance entity)
+        public OutputAssignODRoutePerformance(AlroVex.SI.Entities.ProjectDB.OutputAssignODRoutePerformance entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.OutputAssignODRoutePerformance();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.OutputAssignODRoutePerformance Entity { get; set; }
+        public float Carbon_dioxide_average { get => Entity.Carbon_dioxide_average; set => Set(Entity.Carbon_dioxide_average, value, v => Entity.Carbon_dioxide_average = v, nameof(Carbon_dioxide_average)); }
+        public float Carbon_monoxide_average { get => Entity.Carbon_monoxide_average; set => Set(Entity.Carbon_monoxide_average, value, v => Entity.Carbon_monoxide_average = v, nameof(Carbon_monoxide_average)); }
+        public float Deg_satn { get => Entity.Deg_satn; set => Set(Entity.Deg_satn, value, v => Entity.Deg_satn = v, nameof(Deg_satn)); }
+        public float Delay_control_average { get => Entity.Delay_control_average; set => Set(Entity.Delay_control_average, value, v => Entity.Delay_control_average = v, nameof(Delay_control_average)); }
+        public float Delay_stopline_average { get => Entity.Delay_stopline_average; set => Set(Entity.Delay_stopline_average, value, v => Entity.Delay_stopline_average = v, nameof(Delay_stopline_average)); }
+        public float Flow_total { get => Entity.Flow_total; set => Set(Entity.Flow_total, value, v => Entity.Flow_total = v, nameof(Flow_total)); }
+        public float Flow_total_assigned { get => Entity.Flow_total_assigned; set => Set(Entity.Flow_total_assigned, value, v => Entity.Flow_total_assigned = v, nameof(Flow_total_assigned)); }
+        public float Flow_total_fixed { get => Entity.Flow_total_fixed; set => Set(Entity.Flow_total_fixed, value, v => Entity.Flow_total_fixed = v, nameof(Flow_total_fixed)); }
+        public float Fuel_consumption_average { get => Entity.Fuel_consumption_average; set => Set(Entity.Fuel_consumption_average, value, v => Entity.Fuel_consumption_average = v, nameof(Fuel_consumption_average)); }
+        public float Hydrocarbons_average { get => Entity.Hydrocarbons_average; set => Set(Entity.Hydrocarbons_average, value, v => Entity.Hydrocarbons_average = v, nameof(Hydrocarbons_average)); }
+        public float Nox_average { get => Entity.Nox_average; set => Set(Entity.Nox_average, value, v => Entity.Nox_average = v, nameof(Nox_average)); }
+        public float Operating_cost_average { get => Entity.Operating_cost_average; set => Set(Entity.Operating_cost_average, value, v => Entity.Operating_cost_average = v, nameof(Operating_cost_average)); }
+        public float Travel_distance_average { get => Entity.Travel_distance_average; set => Set(Entity.Travel_distance_average, value, v => Entity.Travel_distance_average = v, nameof(Travel_distance_average)); }
+        public float Travel_speed { get => Entity.Travel_speed; set => Set(Entity.Travel_speed, value, v => Entity.Travel_speed = v, nameof(Travel_speed)); }
+        public float Travel_time_average { get => Entity.Travel_time_average; set => Set(Entity.Travel_time_average, value, v => Entity.Travel_time_average = v, nameof(Travel_time_average)); }
+        public int OutputAssignODRoutePerformance_id { get => Entity.OutputAssignODRoutePerformance_id; set => Set(Entity.OutputAssignODRoutePerformance_id, value, v => Entity.OutputAssignODRoutePerformance_id = v, nameof(OutputAssignODRoutePerformance_id)); }
+        public int OutputAssignODRoute_id { get => Entity.OutputAssignODRoute_id; set => Set(Entity.OutputAssignODRoute_id, value, v => Entity.OutputAssignODRoute_id = v, nameof(OutputAssignODRoute_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal OutputAssignODRoute _OutputAssignODRoute;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public OutputAssignODRoute OutputAssignODRoute
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
+            get => _OutputAssignODRoute;
+            set
+            {
+                if (_OutputAssignODRoute == value)
+                    return;
+                SendPropertyChanging();
+                if (_OutputAssignODRoute != null)
+                {
+                    _OutputAssignODRoute.Entity.OutputAssignODRoutePerformances.Remove(Entity);
+                    _OutputAssignODRoute.OutputAssignODRoutePerformances.Remove(this);
+                }
+                _OutputAssignODRoute = value;
+                Entity.OutputAssignODRoute = value?.Entity;
+                if (value != null)
+                {
+                    value.OutputAssignODRoutePerformances.Add(this);
+                    if (!value.Entity.OutputAssignODRoutePerformances.Contains(Entity))
+                        value.Entity.OutputAssignODRoutePerformances.Add(Entity);
+                }
+                SendPropertyChanged(nameof(OutputAssignODRoute));
+            }
         }
 
-        protected virtual void SendPropertyChanged(string propertyName)
+        private HashSet<OutputAssignODRoutePerformanceMC> _OutputAssignODRoutePerformanceMCs;
+
+        public HashSet<OutputAssignODRoutePerformanceMC> OutputAssignODRoutePerformanceMCs
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get
+            {
+                if (_OutputAssignODRoutePerformanceMCs == null)
+                {
+                    _OutputAssignODRoutePerformanceMCs = new HashSet<OutputAssignODRoutePerformanceMC>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.OutputAssignODRoutePerformanceMC childEntity in Entity.OutputAssignODRoutePerformanceMCs.ToList())
+                        _OutputAssignODRoutePerformanceMCs.Add(new OutputAssignODRoutePerformanceMC(childEntity) { _OutputAssignODRoutePerformance = this });
+                }
+                return _OutputAssignODRoutePerformanceMCs;
+            }
         }
     }
 }

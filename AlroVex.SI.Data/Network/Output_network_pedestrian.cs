@@ -1,43 +1,64 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class Output_network_pedestrian : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_network_pedestrian : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Output_network_pedestrian>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public Output_network_pedestrian()
             : this(null)
         {
         }
 
-        public Output_network_pedestrian(Common.Output_network_pedestrian entity)
+        public Output_network_pedestrian(AlroVex.SI.Entities.ProjectDB.Output_network_pedestrian entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.Output_network_pedestrian();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.Output_network_pedestrian Entity { get; set; }
+        public float ArrivalFlowTotal { get => Entity.ArrivalFlowTotal; set => Set(Entity.ArrivalFlowTotal, value, v => Entity.ArrivalFlowTotal = v, nameof(ArrivalFlowTotal)); }
+        public float DelayControlAverage { get => Entity.DelayControlAverage; set => Set(Entity.DelayControlAverage, value, v => Entity.DelayControlAverage = v, nameof(DelayControlAverage)); }
+        public float DelayControlAverageWorstMovement { get => Entity.DelayControlAverageWorstMovement; set => Set(Entity.DelayControlAverageWorstMovement, value, v => Entity.DelayControlAverageWorstMovement = v, nameof(DelayControlAverageWorstMovement)); }
+        public float DelayControlTotal { get => Entity.DelayControlTotal; set => Set(Entity.DelayControlTotal, value, v => Entity.DelayControlTotal = v, nameof(DelayControlTotal)); }
+        public float DemandFlowTotal { get => Entity.DemandFlowTotal; set => Set(Entity.DemandFlowTotal, value, v => Entity.DemandFlowTotal = v, nameof(DemandFlowTotal)); }
+        public float OperatingCostTotal { get => Entity.OperatingCostTotal; set => Set(Entity.OperatingCostTotal, value, v => Entity.OperatingCostTotal = v, nameof(OperatingCostTotal)); }
+        public float PerformanceIndex { get => Entity.PerformanceIndex; set => Set(Entity.PerformanceIndex, value, v => Entity.PerformanceIndex = v, nameof(PerformanceIndex)); }
+        public float ProportionQueued { get => Entity.ProportionQueued; set => Set(Entity.ProportionQueued, value, v => Entity.ProportionQueued = v, nameof(ProportionQueued)); }
+        public float StopRate { get => Entity.StopRate; set => Set(Entity.StopRate, value, v => Entity.StopRate = v, nameof(StopRate)); }
+        public float StopsTotal { get => Entity.StopsTotal; set => Set(Entity.StopsTotal, value, v => Entity.StopsTotal = v, nameof(StopsTotal)); }
+        public float TravelDistanceTotal { get => Entity.TravelDistanceTotal; set => Set(Entity.TravelDistanceTotal, value, v => Entity.TravelDistanceTotal = v, nameof(TravelDistanceTotal)); }
+        public float TravelSpeed { get => Entity.TravelSpeed; set => Set(Entity.TravelSpeed, value, v => Entity.TravelSpeed = v, nameof(TravelSpeed)); }
+        public float TravelTimeTotal { get => Entity.TravelTimeTotal; set => Set(Entity.TravelTimeTotal, value, v => Entity.TravelTimeTotal = v, nameof(TravelTimeTotal)); }
+        public int Output_network_pedestrian_id { get => Entity.Output_network_pedestrian_id; set => Set(Entity.Output_network_pedestrian_id, value, v => Entity.Output_network_pedestrian_id = v, nameof(Output_network_pedestrian_id)); }
+        public int NetworkOutput_id { get => Entity.NetworkOutput_id; set => Set(Entity.NetworkOutput_id, value, v => Entity.NetworkOutput_id = v, nameof(NetworkOutput_id)); }
+        public float TravelDistanceAverage { get => Entity.TravelDistanceAverage; set => Set(Entity.TravelDistanceAverage, value, v => Entity.TravelDistanceAverage = v, nameof(TravelDistanceAverage)); }
+        public float TravelTimeAverage { get => Entity.TravelTimeAverage; set => Set(Entity.TravelTimeAverage, value, v => Entity.TravelTimeAverage = v, nameof(TravelTimeAverage)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal NetworkOutput _NetworkOutput;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public NetworkOutput NetworkOutput
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _NetworkOutput;
+            set
+            {
+                if (_NetworkOutput == value)
+                    return;
+                SendPropertyChanging();
+                if (_NetworkOutput != null)
+                {
+                    _NetworkOutput.Entity.Output_network_pedestrians.Remove(Entity);
+                    _NetworkOutput.Output_network_pedestrians.Remove(this);
+                }
+                _NetworkOutput = value;
+                Entity.NetworkOutput = value?.Entity;
+                if (value != null)
+                {
+                    value.Output_network_pedestrians.Add(this);
+                    if (!value.Entity.Output_network_pedestrians.Contains(Entity))
+                        value.Entity.Output_network_pedestrians.Add(Entity);
+                }
+                SendPropertyChanged(nameof(NetworkOutput));
+            }
         }
     }
 }

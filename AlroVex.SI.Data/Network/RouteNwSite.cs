@@ -1,43 +1,56 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using Common = AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Data
 {
-    public partial class RouteNwSite : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class RouteNwSite : EntityWrapper<AlroVex.SI.Entities.ProjectDB.RouteNwSite>
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
         public RouteNwSite()
             : this(null)
         {
         }
 
-        public RouteNwSite(Common.RouteNwSite entity)
+        public RouteNwSite(AlroVex.SI.Entities.ProjectDB.RouteNwSite entity)
+            : base(entity)
         {
-            // A null entity gets an empty new record, so Entity is never null after construction.
-            Entity = entity ?? new Common.RouteNwSite();
         }
 
-        /// <summary>
-        /// The stored record: every stored property reads and writes through it.
-        /// </summary>
-        internal Common.RouteNwSite Entity { get; set; }
+        public enumSILegOrientations Destination { get => (enumSILegOrientations)Entity.Destination; set => Set(Entity.Destination, (int)value, v => Entity.Destination = v, nameof(Destination)); }
+        public enumSILegOrientations Origin { get => (enumSILegOrientations)Entity.Origin; set => Set(Entity.Origin, (int)value, v => Entity.Origin = v, nameof(Origin)); }
+        public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public int RouteNwSite_id { get => Entity.RouteNwSite_id; set => Set(Entity.RouteNwSite_id, value, v => Entity.RouteNwSite_id = v, nameof(RouteNwSite_id)); }
+        public int CoordinatedOption { get => Entity.CoordinatedOption; set => Set(Entity.CoordinatedOption, value, v => Entity.CoordinatedOption = v, nameof(CoordinatedOption)); }
+        public bool IsRefSite { get => Entity.IsRefSite; set => Set(Entity.IsRefSite, value, v => Entity.IsRefSite = v, nameof(IsRefSite)); }
+        public int? NetworkSite_id { get => Entity.NetworkSite_id; set => Set(Entity.NetworkSite_id, value, v => Entity.NetworkSite_id = v, nameof(NetworkSite_id)); }
+        public int Offset { get => Entity.Offset; set => Set(Entity.Offset, value, v => Entity.Offset = v, nameof(Offset)); }
+        public int Route_id { get => Entity.Route_id; set => Set(Entity.Route_id, value, v => Entity.Route_id = v, nameof(Route_id)); }
 
-        public event PropertyChangingEventHandler PropertyChanging;
+        internal Route _Route;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void SendPropertyChanging()
+        public Route Route
         {
-            PropertyChanging?.Invoke(this, emptyChangingEventArgs);
-        }
-
-        protected virtual void SendPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            get => _Route;
+            set
+            {
+                if (_Route == value)
+                    return;
+                SendPropertyChanging();
+                if (_Route != null)
+                {
+                    _Route.Entity.RouteNwSites.Remove(Entity);
+                    _Route.RouteNwSites.Remove(this);
+                }
+                _Route = value;
+                Entity.Route = value?.Entity;
+                if (value != null)
+                {
+                    value.RouteNwSites.Add(this);
+                    if (!value.Entity.RouteNwSites.Contains(Entity))
+                        value.Entity.RouteNwSites.Add(Entity);
+                }
+                SendPropertyChanged(nameof(Route));
+            }
         }
     }
 }

@@ -102,6 +102,16 @@ namespace AlroVex.SI.Entities.ProjectDB
         public string Title { get; set; }
         public int Units { get; set; }
         public int Variable_phasing_perf_measure { get; set; }
+        public int ConvergenceMethod { get; set; }
+        public bool ApplyFinalRun { get; set; }
+        public int TwoLoops_OuterMaxIterations { get; set; }
+        public int TwoLoops_InnerMaxIterations { get; set; }
+        public float TwoLoops_StoppingPercent { get; set; }
+        public int CalibrationCongDelay { get; set; }
+        public int Practical_min_cycle_time { get; set; }
+        public bool Practical_min_cycle_time_user { get; set; }
+        public bool Practical_cycle_rounding_applied { get; set; }
+        public bool OffsetsFromInteractiveOffsets { get; set; }
         public virtual NetworkFolder NetworkFolder { get; set; }
         public virtual Project Project { get; set; }
         public virtual ICollection<Analysis> Analyses { get; set; } = new HashSet<Analysis>();
@@ -112,5 +122,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public virtual ICollection<RouteFolder> RouteFolders { get; set; } = new HashSet<RouteFolder>();
         public virtual ICollection<Route> Routes { get; set; } = new HashSet<Route>();
         public virtual ICollection<Outputset> Outputsets { get; set; } = new HashSet<Outputset>();
+        public virtual ICollection<SIDiagnostic> SIDiagnostics { get; set; } = new HashSet<SIDiagnostic>();
+        public virtual ICollection<AssignSchemeFolder> AssignSchemeFolders { get; set; } = new HashSet<AssignSchemeFolder>();
+        public virtual ICollection<NetworkScenario> NetworkScenarios { get; set; } = new HashSet<NetworkScenario>();
+        public virtual ICollection<NetworkOutput> NetworkOutputs { get; set; } = new HashSet<NetworkOutput>();
     }
 }

@@ -20,8 +20,11 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Selected_future_year { get; set; }
         public float Selected_parameter_scale { get; set; }
         public int Single_ccg { get; set; }
+        public bool IsMultiRoutes { get; set; }
+        public int? AssignScheme_id { get; set; }
         public virtual Network DBNetwork { get; set; }
         public virtual Route DBRoute { get; set; }
+        public virtual AssignScheme AssignScheme { get; set; }
         public virtual ICollection<Output_network_graph_tuple> Output_network_graph_tuples { get; set; } = new HashSet<Output_network_graph_tuple>();
         public virtual ICollection<Output_network_pedestrian> Output_network_pedestrians { get; set; } = new HashSet<Output_network_pedestrian>();
         public virtual ICollection<Output_network_person> Output_network_persons { get; set; } = new HashSet<Output_network_person>();

@@ -25,6 +25,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Spare_real_3 { get; set; }
         public float Spare_real_4 { get; set; }
         public float Spare_real_5 { get; set; }
+        public int ZIndex { get; set; }
         public virtual Network Network { get; set; }
         public virtual NetworkCCG NetworkCCG { get; set; }
         public virtual Site Site { get; set; }

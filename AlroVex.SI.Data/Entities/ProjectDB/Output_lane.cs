@@ -143,6 +143,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Upstr_flow_after_exit_sl { get; set; }
         public float Util_factor { get; set; }
         public int X1_flag { get; set; }
+        public float Excess_queue_from_downstream_merge_mean { get; set; }
         public virtual Output_leg Output_leg { get; set; }
         public virtual ICollection<Output_lane_greenperiod> Output_lane_greenperiods { get; set; } = new HashSet<Output_lane_greenperiod>();
         public virtual ICollection<Output_lane_mc> Output_lane_mcs { get; set; } = new HashSet<Output_lane_mc>();

@@ -28,6 +28,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Opposing_flow_rate_veh_ml { get; set; }
         public float Opposing_flow_rate_veh_sl { get; set; }
         public int Output_leg_id { get; set; }
+        public float Queue_dist_maxback_mean_ml { get; set; }
+        public float Queue_dist_maxback_mean_sl { get; set; }
+        public float Queue_maxback_mean_ml { get; set; }
+        public float Queue_maxback_mean_sl { get; set; }
         public virtual Output_leg Output_leg { get; set; }
     }
 }

@@ -42,6 +42,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Proportion_bunched_flag { get; set; }
         public bool Subdom_eq_dom { get; set; }
         public float Unblocked_time_ratio { get; set; }
+        public float Rou_ped_entry_adj_factor { get; set; }
+        public float Opng_pedvol { get; set; }
+        public float Conflict_zone_length { get; set; }
         public virtual Output_lane Output_lane { get; set; }
         public virtual ICollection<Output_lane_od_mc> Output_lane_od_mcs { get; set; } = new HashSet<Output_lane_od_mc>();
     }

@@ -107,6 +107,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Uninterrupted_speed { get; set; }
         public float Uninterrupted_travel_delay { get; set; }
         public int X1_flag { get; set; }
+        public float Rou_exit_peds_conflict_zone_len { get; set; }
+        public float Rou_exit_peds_crit_gap { get; set; }
+        public float Rou_exit_peds_followup_hdwy { get; set; }
+        public float Rou_exit_peds_lane_capacity { get; set; }
         public virtual Outputset Outputset { get; set; }
         public virtual ICollection<Output_circulating_lane> Output_circulating_lanes { get; set; } = new HashSet<Output_circulating_lane>();
         public virtual ICollection<Output_lane_exit> Output_lane_exits { get; set; } = new HashSet<Output_lane_exit>();

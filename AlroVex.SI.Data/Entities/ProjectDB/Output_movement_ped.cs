@@ -33,6 +33,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Travel_time_average { get; set; }
         public float Travel_time_total { get; set; }
         public int Type { get; set; }
+        public float Demand_flow_total_adj { get; set; }
         public virtual Outputset Outputset { get; set; }
         public virtual ICollection<Output_movement_ped_gp> Output_movement_ped_gps { get; set; } = new HashSet<Output_movement_ped_gp>();
     }

@@ -51,6 +51,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Total_walk_time { get; set; }
         public float Unadj_reqd_time { get; set; }
         public int Walk_extension_time { get; set; }
+        public float Practical_degree_of_saturation { get; set; }
+        public bool Undetected { get; set; }
         public virtual Output_movement_ped Output_movement_ped { get; set; }
     }
 }

@@ -45,6 +45,12 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Tmin_noact { get; set; }
         public float Unadj_reqd_time { get; set; }
         public bool Undetected { get; set; }
+        public float Practical_degree_of_saturation { get; set; }
+        public float Early_cutoff { get; set; }
+        public bool Early_cutoff_applied { get; set; }
+        public float Late_start { get; set; }
+        public bool Late_start_applied { get; set; }
+        public float Red_arrow_drop_off { get; set; }
         public virtual Output_movement_vehicle_od_mc Output_movement_vehicle_od_mc { get; set; }
     }
 }

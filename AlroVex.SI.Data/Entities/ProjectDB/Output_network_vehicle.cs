@@ -70,6 +70,15 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float TravelTimeAverage_rate { get; set; }
         public float TravelTimeIndex { get; set; }
         public float TravelTimeTotal { get; set; }
+        public float DiffDelayControlAveragePct { get; set; }
+        public float DiffDelayControlAveragePctPrev { get; set; }
+        public float DiffDelayControlAveragePctPrev2 { get; set; }
+        public float DiffDelayControlAveragePctFinal { get; set; }
+        public float DiffSpeedEfficiencyPct { get; set; }
+        public float DiffSpeedEfficiencyPctPrev { get; set; }
+        public float DiffSpeedEfficiencyPctPrev2 { get; set; }
+        public float DiffSpeedEfficiencyPctFinal { get; set; }
+        public float Max_dx_percent_final { get; set; }
         public virtual NetworkOutput NetworkOutput { get; set; }
         public virtual ICollection<Output_network_vehicle_mc> Output_network_vehicle_mcs { get; set; } = new HashSet<Output_network_vehicle_mc>();
     }

@@ -32,6 +32,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Start_intergreen { get; set; }
         public int Terminating_intergreen { get; set; }
         public int Yellow_time { get; set; }
+        public int? Phase_id { get; set; }
         public virtual Output_sequence Output_sequence { get; set; }
     }
 }

@@ -16,6 +16,12 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Ped_stage_no { get; set; }
         public int Ped_type { get; set; }
         public int Position { get; set; }
+        public bool Critical_mov { get; set; }
+        public float Eff_green { get; set; }
+        public float Reqd_time { get; set; }
+        public int Start_phase { get; set; }
+        public int End_phase { get; set; }
+        public int MaxGreenPeriod { get; set; }
         public virtual Output_phase_mov_timing_path Output_phase_mov_timing_path { get; set; }
     }
 }

@@ -24,6 +24,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Reqd_green_time_ratio_total { get; set; }
         public float Reqd_movement_time_total { get; set; }
         public int Warning_flag { get; set; }
+        public int? Sequence_id { get; set; }
+        public bool IsGreenSplitPriorityApplied { get; set; }
+        public int RoundaboutMeteringBlankPhase { get; set; }
+        public int RoundaboutMeteringRedPhase { get; set; }
         public virtual Outputset Outputset { get; set; }
         public virtual ICollection<Output_phase> Output_phases { get; set; } = new HashSet<Output_phase>();
     }

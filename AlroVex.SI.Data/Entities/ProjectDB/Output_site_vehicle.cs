@@ -90,6 +90,18 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Travel_time_average { get; set; }
         public float Travel_time_total { get; set; }
         public float Travel_time_total_at_desired_speed { get; set; }
+        public float DiffDelayControlAveragePct { get; set; }
+        public float DiffDelayControlAveragePctPrev { get; set; }
+        public float DiffDelayControlAveragePctPrev2 { get; set; }
+        public float DiffDelayControlAveragePctFinal { get; set; }
+        public float DiffSpeedEfficiencyPct { get; set; }
+        public float DiffSpeedEfficiencyPctPrev { get; set; }
+        public float DiffSpeedEfficiencyPctPrev2 { get; set; }
+        public float DiffSpeedEfficiencyPctFinal { get; set; }
+        public float MaxDxPct { get; set; }
+        public float MaxDxPctPrev { get; set; }
+        public float MaxDxPctPrev2 { get; set; }
+        public float MaxDxPctFinal { get; set; }
         public virtual Outputset Outputset { get; set; }
         public virtual ICollection<Output_site_vehicle_mc> Output_site_vehicle_mcs { get; set; } = new HashSet<Output_site_vehicle_mc>();
     }

@@ -15,8 +15,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int SIDRUNMessageType { get; set; }
         public int Site_id { get; set; }
         public int TWSC_calib_adjusted { get; set; }
+        public int? AssignScheme_id { get; set; }
         public virtual Network DBNetwork { get; set; }
         public virtual Site DBSite { get; set; }
+        public virtual AssignScheme AssignScheme { get; set; }
         public virtual ICollection<Output_detailedtable> Output_detailedtables { get; set; } = new HashSet<Output_detailedtable>();
         public virtual ICollection<Output_graph_tuple> Output_graph_tuples { get; set; } = new HashSet<Output_graph_tuple>();
         public virtual ICollection<Output_leg_person> Output_leg_persons { get; set; } = new HashSet<Output_leg_person>();

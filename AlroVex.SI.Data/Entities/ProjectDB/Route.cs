@@ -58,6 +58,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Spare_real_5 { get; set; }
         public int Time_distance_direction { get; set; }
         public string Title { get; set; }
+        public int RouteType { get; set; }
+        public int Colour { get; set; }
+        public bool IsIncludedInAssignReports { get; set; }
+        public bool ShowSecondaryPlatoons { get; set; }
         public virtual Network Network { get; set; }
         public virtual RouteFolder RouteFolder { get; set; }
         public virtual ICollection<RouteNwSite> RouteNwSites { get; set; } = new HashSet<RouteNwSite>();

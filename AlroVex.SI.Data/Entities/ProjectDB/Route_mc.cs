@@ -10,6 +10,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float LowerLimitOfSpeedEfficiency { get; set; }
         public int MC_class { get; set; }
         public int Route_id { get; set; }
+        public bool UseAssignRouteVolumeFactor { get; set; }
+        public float AssignRouteVolumeFactor { get; set; }
         public virtual Route Route { get; set; }
     }
 }

@@ -1,0 +1,10 @@
+namespace AlroVex.SI.Data
+{
+    public partial class AssignZone
+    {
+        public int ZoneId
+        {
+            get { return AssignZone_id; }
+        }
+    }
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Network
+    {
+        private HashSet<NetworkOutput> _NetworkOutputs;
+        private HashSet<Outputset> _Outputsets;
+
+        #region Outputs
+
+        /// <summary>
+        /// Every output of the network: its own, by routes, of its routes and of its schemes.
+        /// </summary>
+        internal HashSet<NetworkOutput> NetworkOutputs
+        {
+            get
+            {
+                if (_NetworkOutputs == null)
+                    _NetworkOutputs = new HashSet<NetworkOutput>(Entity.NetworkOutputs.ToList().Select(e => new NetworkOutput(e) { _DBNetwork = this }));
+                return _NetworkOutputs;
+            }
+        }
+
+        /// <summary>
+        /// The site outputs of the network sites: those of the network's own processing and
+        /// those of its schemes.
+        /// </summary>
+        internal HashSet<Outputset> Outputsets
+        {
+            get
+            {
+                if (_Outputsets == null)
+                    _Outputsets = new HashSet<Outputset>(Entity.Outputsets.ToList().Select(e => new Outputset(e) { _DBNetwork = this }));
+                return _Outputsets;
+            }
+        }
+
+        internal void AddNetworkOutput(NetworkOutput networkOutput)
+        {
+            networkOutput._DBNetwork = this;
+            networkOutput.Entity.DBNetwork = Entity;
+            Entity.NetworkOutputs.Add(networkOutput.Entity);
+            NetworkOutputs.Add(networkOutput);
+        }
+
+        internal void AddOutputset(Outputset outputset)
+        {
+            outputset._DBNetwork = this;
+            outputset.Entity.DBNetwork = Entity;
+            Entity.Outputsets.Add(outputset.Entity);
+            Outputsets.Add(outputset);
+        }
+
+        internal void RemoveNetworkOutput(NetworkOutput networkOutput)
+        {
+            NetworkOutputs.Remove(networkOutput);
+            Entity.NetworkOutputs.Remove(networkOutput.Entity);
+            networkOutput.Entity.DBRoute?.NetworkOutputs.Remove(networkOutput.Entity);
+        }
+
+        internal void RemoveOutputset(Outputset outputset)
+        {
+            Outputsets.Remove(outputset);
+            Entity.Outputsets.Remove(outputset.Entity);
+        }
+
+        /// <summary>
+        /// The output of the last processing of the whole network.
+        /// </summary>
+        public NetworkOutput NetworkOutput
+        {
+            get { return NetworkOutputs.FirstOrDefault(o => o.Entity.DBRoute == null && o.AssignScheme == null && !o.IsMultiRoutes); }
+        }
+
+        /// <summary>
+        /// The output of the last processing of the network by its routes.
+        /// </summary>
+        public NetworkOutput NetworkMultiRoutesOutput
+        {
+            get { return NetworkOutputs.FirstOrDefault(o => o.Entity.DBRoute == null && o.AssignScheme == null && o.IsMultiRoutes); }
+        }
+
+        public bool HasNetworkOutput
+        {
+            get { return NetworkOutput != null; }
+        }
+
+        public bool HasNetworkMultiRoutesOutput
+        {
+            get { return NetworkMultiRoutesOutput != null; }
+        }
+
+        /// <summary>
+        /// Removes the output of the network and of its sites (with includeRoutes, the outputs of
+        /// its routes and by routes too). The outputs of its schemes stay.
+        /// </summary>
+        public void RemoveOutput(bool includeRoutes, bool verifyWithUser)
+        {
+            bool removed = false;
+            foreach (NetworkOutput networkOutput in NetworkOutputs.Where(o => o.AssignScheme == null && (includeRoutes || (o.Entity.DBRoute == null && !o.IsMultiRoutes))).ToList())
+            {
+                RemoveNetworkOutput(networkOutput);
+                removed = true;
+            }
+            foreach (Outputset outputset in Outputsets.Where(o => o.AssignScheme == null).ToList())
+            {
+                RemoveOutputset(outputset);
+                removed = true;
+            }
+            foreach (AlroVex.SI.Entities.ProjectDB.SIDiagnostic diagnostic in Entity.SIDiagnostics.Where(d => d.Route == null).ToList())
+                Entity.SIDiagnostics.Remove(diagnostic);
+            DiagnosticStatus = (int)enumSIDiagnosticStatus.SETUP;
+            if (removed)
+            {
+                NotifyNetworkOutputChanged();
+                if (includeRoutes)
+                {
+                    foreach (Route route in Routes)
+                        route.NotifyRouteOutputChanged();
+                    NotifyNetworkMultiRoutesOutputChanged();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removes the output of the network by its routes; with OutputMode, tells the listeners.
+        /// </summary>
+        public void RemoveMultiRoutesOutput(bool OutputMode)
+        {
+            NetworkOutput multiRoutesOutput = NetworkMultiRoutesOutput;
+            if (multiRoutesOutput == null)
+                return;
+            RemoveNetworkOutput(multiRoutesOutput);
+            if (OutputMode)
+                NotifyNetworkMultiRoutesOutputChanged();
+        }
+
+        /// <summary>
+        /// The messages of the last processing of the network, most serious first.
+        /// </summary>
+        public IEnumerable<SIDiagnostic> SortedSIDiagnostics
+        {
+            get
+            {
+                return Entity.SIDiagnostics.Where(d => d.Route == null).ToList()
+                    .Select(d => new SIDiagnostic(d))
+                    .OrderByDescending(d => d.Entity.Message_type).ThenBy(d => d.Entity.SIDiagnostic_id)
+                    .ToList();
+            }
+        }
+
+        #endregion
+
+        #region Cloning
+
+        /// <summary>
+        /// A copy of the network with the same sites (no outputs), put in the same folder.
+        /// </summary>
+        public Network Clone()
+        {
+            Network clone = new Network(RecordCopier.CloneNetwork(Entity, null, false, null));
+            clone.NetworkID = Project.GetNewUniqueName(NetworkID, Project == null ? Enumerable.Empty<string>() : Project.AllNetworks.Select(n => n.NetworkID));
+            NetworkFolder?.AddNetwork(clone);
+            return clone;
+        }
+
+        /// <summary>
+        /// A copy of the network on the copies of its sites (siteMap maps each site to its copy).
+        /// With includeAssignScheme, the network's schemes are copied too, on volumeBin when given.
+        /// </summary>
+        public Network CloneWithSites(Dictionary<Site, Site> siteMap, bool includeOutput, bool includeAssignScheme, bool keepIDs, AssignVolumeBin volumeBin)
+        {
+            Dictionary<AlroVex.SI.Entities.ProjectDB.Site, AlroVex.SI.Entities.ProjectDB.Site> recordMap =
+                siteMap.ToDictionary(p => p.Key.Entity, p => p.Value.Entity);
+            Network clone = new Network(RecordCopier.CloneNetwork(Entity, recordMap, includeAssignScheme, volumeBin?.Entity));
+            if (!keepIDs && Project != null)
+                clone.NetworkID = Project.GetNewUniqueName(NetworkID, Project.AllNetworks.Select(n => n.NetworkID));
+            return clone;
+        }
+
+        /// <summary>
+        /// Copies the routes into this network, named and placed by the user's options; returns
+        /// the copies.
+        /// </summary>
+        public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, string idSeparator)
+        {
+            List<Route> clones = new List<Route>();
+            foreach (Route route in routes.ToList())
+            {
+                Route clone = new Route(RecordCopier.CloneRoute(route.Entity, e => e));
+                clone.Name = Project.GetNewUniqueName(route.Name, Routes.Select(r => r.Name));
+                clone.RouteID = Project.GetNewUniqueName(route.RouteID, Routes.Select(r => r.RouteID));
+                if (placementOption == 0)
+                {
+                    foreach (Route other in Routes.Where(r => r.Position > route.Position))
+                        other.Position++;
+                    clone.Position = route.Position + 1;
+                }
+                else
+                {
+                    clone.Position = Routes.Count;
+                }
+                AddRoute(clone);
+                clones.Add(clone);
+            }
+            return clones;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    /// <summary>
+    /// A common control group: signalised sites of a network run by one controller, with common
+    /// sequences (the sites' sequences that belong to the group).
+    /// </summary>
+    public partial class NetworkCCG
+    {
+        public event EventHandler ChangesSubmitted;
+        public event EventHandler ChangesRejected;
+        public event EventHandler NameChanged;
+        public event EventHandler NetworkCCGIDChanged;
+        public event EventHandler SelectedSequenceVariablePhaseChanged;
+
+        public IEnumerable<NetworkSite> SortedNetworkSites
+        {
+            get { return NetworkSites.OrderBy(ns => ns.Site == null ? string.Empty : ns.Site.Name, StringComparer.CurrentCultureIgnoreCase).ToList(); }
+        }
+
+        public void AddNetworkSite(NetworkSite networkSite)
+        {
+            networkSite.NetworkCCG = this;
+        }
+
+        /// <summary>
+        /// Takes the site out of the group, with the sequences it had for the group.
+        /// </summary>
+        public void DeleteNetworkSite(NetworkSite networkSite)
+        {
+            if (networkSite.Site != null)
+                DeleteSequencesTemporary(networkSite.Site.Sequences.Where(s => s.NetworkCCG == this).ToList());
+            networkSite.NetworkCCG = null;
+        }
+
+        public string LongName_ForDisplay
+        {
+            get { return string.IsNullOrEmpty(Name) || Name == NetworkCCGID ? NetworkCCGID : string.Format("{0} ({1})", NetworkCCGID, Name); }
+        }
+
+        /// <summary>
+        /// True when the group runs coordinated and holds a signalised site.
+        /// </summary>
+        public bool IsEffectiveCoordinated
+        {
+            get { return CoordinatedOption == 1 && NetworkSites.Any(ns => ns.IsSignalised); }
+        }
+
+        public IEnumerable<int> IncludedMCClassesWithAllMC
+        {
+            get
+            {
+                return NetworkSites.Where(ns => ns.Site != null)
+                    .SelectMany(ns => ns.Site.IncludedMovementClassesWithAllMC.Select(m => m.MC_class))
+                    .Distinct().OrderBy(c => c).ToList();
+            }
+        }
+
+        /// <summary>
+        /// True when every site of the group can be reached from every other through leg
+        /// connections between sites of the group.
+        /// </summary>
+        public bool IsAllSitesConnected
+        {
+            get
+            {
+                List<NetworkSite> sites = NetworkSites.ToList();
+                if (sites.Count <= 1)
+                    return true;
+                HashSet<NetworkSite> reached = new HashSet<NetworkSite> { sites[0] };
+                Queue<NetworkSite> queue = new Queue<NetworkSite>(reached);
+                while (queue.Count > 0)
+                {
+                    NetworkSite site = queue.Dequeue();
+                    foreach (NetworkSite next in site.NetworkLegs.SelectMany(l => l.ConnectedLegs).Select(l => l.NetworkSite))
+                    {
+                        if (next != null && next.NetworkCCG == this && reached.Add(next))
+                            queue.Enqueue(next);
+                    }
+                }
+                return reached.Count == sites.Count;
+            }
+        }
+
+        /// <summary>
+        /// True when a site of the group is joined to a site outside it.
+        /// </summary>
+        public bool HasOutsideConnection
+        {
+            get
+            {
+                return NetworkSites.SelectMany(ns => ns.NetworkLegs).SelectMany(l => l.ConnectedLegs)
+                    .Any(l => l.NetworkSite != null && l.NetworkSite.NetworkCCG != this);
+            }
+        }
+
+        /// <summary>
+        /// The first site of the group.
+        /// </summary>
+        public Site Site
+        {
+            get { return SortedNetworkSites.Select(ns => ns.Site).FirstOrDefault(); }
+        }
+
+        public NetworkSite GetNetworkSite(Site site)
+        {
+            return NetworkSites.FirstOrDefault(ns => ns.Site == site);
+        }
+
+        /// <summary>
+        /// True when the site's selected sequence looks for the optimum cycle time (option 4).
+        /// </summary>
+        public bool GetOptimalCycleTime(NetworkSite networkSite)
+        {
+            Sequence sequence = networkSite?.Site?.Sequences.FirstOrDefault(s => s.NetworkCCG == this && s.Is_selected)
+                ?? networkSite?.Site?.Sequences.FirstOrDefault(s => s.Is_selected);
+            return sequence != null && sequence.Cycle_time_option == 4;
+        }
+
+        /// <summary>
+        /// The group's sequences of the first site: the one marked selected, else the first.
+        /// </summary>
+        public Sequence SelectedSequenceForEditing
+        {
+            get
+            {
+                List<Sequence> sequences = GroupSequences(Site).ToList();
+                return sequences.FirstOrDefault(s => s.Is_selected) ?? sequences.FirstOrDefault();
+            }
+        }
+
+        private IEnumerable<Sequence> GroupSequences(Site site)
+        {
+            if (site == null)
+                return Enumerable.Empty<Sequence>();
+            return site.SortedSequences.Where(s => s.NetworkCCG == this);
+        }
+
+        /// <summary>
+        /// Gives each site of the group a sequence for the group when it has none (its selected
+        /// sequence, else its first); returns the group's sequences.
+        /// </summary>
+        public List<Sequence> AddDefaultSequence()
+        {
+            List<Sequence> sequences = new List<Sequence>();
+            foreach (NetworkSite networkSite in SortedNetworkSites.Where(ns => ns.Site != null))
+            {
+                Sequence sequence = GroupSequences(networkSite.Site).FirstOrDefault();
+                if (sequence == null)
+                {
+                    sequence = networkSite.Site.SortedSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SortedSequences.FirstOrDefault();
+                    if (sequence == null)
+                        continue;
+                    sequence.NetworkCCG = this;
+                }
+                sequences.Add(sequence);
+            }
+            return sequences;
+        }
+
+        /// <summary>
+        /// Checks that each signalised site of the group has a sequence for the group; with
+        /// addMissing, gives those without one a default.
+        /// </summary>
+        public void CheckAllSiteSequenceAndPhase(bool addMissing)
+        {
+            bool missing = NetworkSites.Where(ns => ns.IsSignalised).Any(ns => !GroupSequences(ns.Site).Any());
+            if (missing && addMissing)
+                AddDefaultSequence();
+        }
+
+        /// <summary>
+        /// Takes the sequences out of the group (they stay with their sites).
+        /// </summary>
+        public void DeleteSequences(IEnumerable<Sequence> sequences)
+        {
+            DeleteSequencesTemporary(sequences);
+            NotifyNetworkCCGSelectedSequenceVariablePhaseChanged();
+        }
+
+        public void DeleteSequencesTemporary(IEnumerable<Sequence> sequences)
+        {
+            foreach (Sequence sequence in sequences.ToList())
+            {
+                if (sequence.NetworkCCG == this)
+                    sequence.NetworkCCG = null;
+            }
+        }
+
+        /// <summary>
+        /// The timing outputs of the group from the last processing of its network.
+        /// </summary>
+        public NetworkOutput NetworkCCGOutput
+        {
+            get { return Network?.NetworkOutput; }
+        }
+
+        /// <summary>
+        /// Takes the group settings of the model.
+        /// </summary>
+        public void SetDefaultValuesFromModel(Model model)
+        {
+            var modelCCG = model?.Model_NetworkCCGs.FirstOrDefault();
+            if (modelCCG == null)
+                return;
+            ObjectReflector.CopySIDataClassToClass(modelCCG, this, false, new string[] { "NetworkCCG_id", "Network_id", "Name", "NetworkCCGID", "Position" });
+        }
+
+        public void NotifyNameChanged()
+        {
+            SendPropertyChanged(nameof(LongName_ForDisplay));
+            NameChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void NotifyNetworkCCGIDChanged()
+        {
+            SendPropertyChanged(nameof(LongName_ForDisplay));
+            NetworkCCGIDChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void NotifyChangesSubmitted()
+        {
+            ChangesSubmitted?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void NotifyChangesRejected()
+        {
+            ChangesRejected?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void NotifyNetworkCCGSelectedSequenceVariablePhaseChanged()
+        {
+            SendPropertyChanged(nameof(SelectedSequenceForEditing));
+            SelectedSequenceVariablePhaseChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Windows.Media;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    /// <summary>
+    /// The colour scales of the output displays (movement arrows and lanes): by level of service,
+    /// by degree of saturation and by bands of other results.
+    /// </summary>
+    internal static class OutputColours
+    {
+        private static readonly Brush[] Scale =
+        {
+            Brushes.Green, Brushes.LimeGreen, Brushes.Gold, Brushes.Orange, Brushes.Red, Brushes.DarkRed,
+        };
+
+        /// <summary>
+        /// The colour of a level of service (1 = A ... 6 = F); none for 0 (not applicable).
+        /// </summary>
+        internal static Brush ByLevelOfService(int levelOfService)
+        {
+            if (levelOfService <= 0)
+                return Brushes.Gray;
+            return Scale[System.Math.Min(levelOfService, Scale.Length) - 1];
+        }
+
+        /// <summary>
+        /// The colour of a value by the upper limits of the bands of the scale (low values first).
+        /// </summary>
+        internal static Brush ByBands(float value, params float[] upperLimits)
+        {
+            for (int i = 0; i < upperLimits.Length && i < Scale.Length - 1; i++)
+            {
+                if (value < upperLimits[i])
+                    return Scale[i];
+            }
+            return Scale[Scale.Length - 1];
+        }
+
+        /// <summary>
+        /// As ByBands, for results where high values are good (speeds, ratios of speeds).
+        /// </summary>
+        internal static Brush ByBandsDescending(float value, params float[] lowerLimits)
+        {
+            for (int i = 0; i < lowerLimits.Length && i < Scale.Length - 1; i++)
+            {
+                if (value >= lowerLimits[i])
+                    return Scale[i];
+            }
+            return Scale[Scale.Length - 1];
+        }
+
+        internal static Brush None
+        {
+            get { return Brushes.Black; }
+        }
+
+        /// <summary>
+        /// The letter of a level of service, as the resources name it.
+        /// </summary>
+        internal static string LevelOfServiceText(int levelOfService)
+        {
+            return SIResourceManager.GetStringResource("enumLOS_" + levelOfService);
+        }
+    }
+}

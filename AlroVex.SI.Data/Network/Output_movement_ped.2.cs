@@ -1,0 +1,58 @@
+using System.Linq;
+using System.Windows.Media;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Output_movement_ped
+    {
+        private Movement_ped _Movement_ped;
+
+        /// <summary>
+        /// The pedestrian movement of the site whose outputs these are (by origin and type).
+        /// </summary>
+        public Movement_ped Movement_ped
+        {
+            get
+            {
+                if (_Movement_ped == null)
+                    _Movement_ped = Outputset?.Site?.Movement_peds.FirstOrDefault(m => (int)m.Origin == Entity.Origin && (int)m.Type == Entity.Type);
+                return _Movement_ped;
+            }
+        }
+
+        public string LOS
+        {
+            get { return OutputColours.LevelOfServiceText(Level_of_service); }
+        }
+
+        public bool Is_LOS_highlighted
+        {
+            get { return Outputset.IsWorseThanTarget(Outputset, Level_of_service); }
+        }
+
+        public Brush LOSColorCode
+        {
+            get { return OutputColours.ByLevelOfService(Level_of_service); }
+        }
+
+        public Brush DegSatnColorCode
+        {
+            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public Brush DelayControlAverageColorCode
+        {
+            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public Brush ProportionQueuedColorCode
+        {
+            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush StopRateColorCode
+        {
+            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+    }
+}

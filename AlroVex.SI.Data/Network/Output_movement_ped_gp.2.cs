@@ -1,0 +1,25 @@
+namespace AlroVex.SI.Data
+{
+    public partial class Output_movement_ped_gp : IOutput_movement_gp
+    {
+        public int Start_phase_id
+        {
+            get { return OutputPhaseIds.PhaseId(Output_movement_ped?.Outputset, Start_phase); }
+        }
+
+        public int End_phase_id
+        {
+            get { return OutputPhaseIds.PhaseId(Output_movement_ped?.Outputset, End_phase); }
+        }
+
+        public int Gaf_phase_start
+        {
+            get { return Start_phase; }
+        }
+
+        public int Gaf_phase_end
+        {
+            get { return End_phase; }
+        }
+    }
+}

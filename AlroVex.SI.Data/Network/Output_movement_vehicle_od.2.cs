@@ -1,0 +1,233 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Media;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Output_movement_vehicle_od
+    {
+        private Movement_vehicle_od _MovVehOD;
+
+        /// <summary>
+        /// The movement of the site whose outputs these are (by origin and destination).
+        /// </summary>
+        public Movement_vehicle_od MovVehOD
+        {
+            get
+            {
+                if (_MovVehOD == null)
+                    _MovVehOD = Outputset?.Site?.Movement_vehicle_ods.FirstOrDefault(m => (int)m.Origin == Entity.Origin && (int)m.Destination == Entity.Destination);
+                return _MovVehOD;
+            }
+        }
+
+        /// <summary>
+        /// The leg the movement enters the site by.
+        /// </summary>
+        public Leg Leg1
+        {
+            get { return Outputset?.Site?.Legs.FirstOrDefault(l => (int)l.Orientation == Entity.Origin); }
+        }
+
+        /// <summary>
+        /// The leg the movement leaves the site by.
+        /// </summary>
+        public Leg Leg2
+        {
+            get { return Outputset?.Site?.Legs.FirstOrDefault(l => (int)l.Orientation == Entity.Destination); }
+        }
+
+        public Leg Origin_leg
+        {
+            get { return Leg1; }
+        }
+
+        public Output_leg Output_leg1
+        {
+            get { return Outputset?.Output_legs.FirstOrDefault(l => l.Entity.Orientation == Entity.Origin); }
+        }
+
+        public Output_leg Output_leg2
+        {
+            get { return Outputset?.Output_legs.FirstOrDefault(l => l.Entity.Orientation == Entity.Destination); }
+        }
+
+        public enumSILocalTurns LocalDestination
+        {
+            get { return MovVehOD == null ? enumSILocalTurns.NotDefined : MovVehOD.LocalDestination; }
+        }
+
+        public IEnumerable<Output_movement_vehicle_od_mc> CurrentVersionOutputMovementVehicleODMCs
+        {
+            get { return Output_movement_vehicle_od_mcs.OrderBy(m => m.MC_class).ToList(); }
+        }
+
+        /// <summary>
+        /// The class outputs of the classes whose movement exists at the site.
+        /// </summary>
+        public IEnumerable<Output_movement_vehicle_od_mc> ExistingOutputMovVehODMCs
+        {
+            get { return Output_movement_vehicle_od_mcs.Where(m => m.MovVehODMC == null || m.MovVehODMC.Exists).ToList(); }
+        }
+
+        public IEnumerable<Output_movement_vehicle_od_mc> SortedExistingOutputMovVehODMCs
+        {
+            get { return ExistingOutputMovVehODMCs.OrderBy(m => m.MC_class).ToList(); }
+        }
+
+        public IEnumerable<Output_lane> SortedOutputApproachLanes
+        {
+            get { return Output_leg1 == null ? Enumerable.Empty<Output_lane>() : Output_leg1.SortedOutputApproachLanes; }
+        }
+
+        public bool IsQueueFromDownstream
+        {
+            get { return SortedOutputApproachLanes.Any(l => l.IsQueueFromDownstream); }
+        }
+
+        public bool QueueConstraintApplied
+        {
+            get { return SortedOutputApproachLanes.Any(l => l.QueueConstraintApplied); }
+        }
+
+        public float Queue_storage_ratio_max_back
+        {
+            get { return Queue_storage_ratio_avg; }
+        }
+
+        public float Queue_storage_ratio_max_back_percentile
+        {
+            get { return Queue_storage_ratio_percentile; }
+        }
+
+        /// <summary>
+        /// The phases in which the movement has green (from the start to the end phase of each of
+        /// its green periods).
+        /// </summary>
+        public List<Output_phase> RunningOnOutputPhases
+        {
+            get { return OutputMovement.RunningPhases(Outputset, Output_movement_vehicle_od_mcs.SelectMany(m => m.Output_movement_vehicle_od_mc_gps)); }
+        }
+
+        public string LOS
+        {
+            get { return OutputColours.LevelOfServiceText(Level_of_service); }
+        }
+
+        public bool Is_LOS_highlighted
+        {
+            get { return Outputset.IsWorseThanTarget(Outputset, Level_of_service); }
+        }
+
+        /// <summary>
+        /// The ratio of the movement's speed to its desired speed (in the site or network).
+        /// </summary>
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
+        /// <summary>
+        /// As SpeedEfficiencyRatioSiteOrNetwork; the route (first value, if any) does not change
+        /// the movement's ratio.
+        /// </summary>
+        public float SpeedEfficiencyRatioRoute(params object[] values)
+        {
+            return SpeedEfficiency;
+        }
+
+        #region Colours
+
+        public Brush NoColorCode
+        {
+            get { return OutputColours.None; }
+        }
+
+        public Brush LOSColorCode
+        {
+            get { return OutputColours.ByLevelOfService(Level_of_service); }
+        }
+
+        public Brush DegSatnColorCode
+        {
+            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public Brush DelayControlAverageColorCode
+        {
+            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public Brush ProportionQueuedColorCode
+        {
+            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush StopRateColorCode
+        {
+            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush Platoon_ratioColorCode
+        {
+            get { return OutputColours.ByBandsDescending(Platoon_ratio, 1.5f, 1.2f, 1.0f, 0.8f, 0.5f); }
+        }
+
+        public Brush QueueStorageratioMaxbackAvgColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush QueueStorageratioMaxbackPercentileColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        /// <summary>
+        /// The colour of the movement's speed efficiency.
+        /// </summary>
+        public Brush TravelSpeedColorCodeSiteOrNetwork(params object[] values)
+        {
+            return OutputColours.ByBandsDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f);
+        }
+
+        public Brush TravelSpeedColorCodeRoute(params object[] values)
+        {
+            return TravelSpeedColorCodeSiteOrNetwork(values);
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// What the movement outputs of vehicles and pedestrians share.
+    /// </summary>
+    internal static class OutputMovement
+    {
+        /// <summary>
+        /// The phases of the sequence in use that lie between the start and end phases of the
+        /// green periods.
+        /// </summary>
+        internal static List<Output_phase> RunningPhases(Outputset outputset, IEnumerable<IOutput_movement_gp> greenPeriods)
+        {
+            List<Output_phase> phases = outputset?.CurrentOutputSequence?.SortedOutputPhases.ToList() ?? new List<Output_phase>();
+            List<Output_phase> running = new List<Output_phase>();
+            foreach (IOutput_movement_gp greenPeriod in greenPeriods)
+            {
+                int start = phases.FindIndex(p => p.Position == greenPeriod.Start_phase);
+                int end = phases.FindIndex(p => p.Position == greenPeriod.End_phase);
+                if (start < 0 || end < 0)
+                    continue;
+                for (int i = start; ; i = (i + 1) % phases.Count)
+                {
+                    if (!running.Contains(phases[i]))
+                        running.Add(phases[i]);
+                    if (i == end)
+                        break;
+                }
+            }
+            return running.OrderBy(p => p.Position).ToList();
+        }
+    }
+}

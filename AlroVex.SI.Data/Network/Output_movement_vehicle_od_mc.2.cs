@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Media;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Output_movement_vehicle_od_mc
+    {
+        /// <summary>
+        /// How the timing of a green period was found (Timing_data_type).
+        /// </summary>
+        public enum eMovementTimingType
+        {
+            Calculated = 0,
+            Predefined = 1,
+        }
+
+        /// <summary>
+        /// The control of the movement (Effective_control).
+        /// </summary>
+        public enum enumMovementControlType
+        {
+            UNCONTROLLED = 0,
+            SIGNALS = 1,
+            GIVEWAY = 2,
+            STOP = 3,
+        }
+
+        public Movement_vehicle_od MovVehOD
+        {
+            get { return Output_movement_vehicle_od?.MovVehOD; }
+        }
+
+        /// <summary>
+        /// The class of the site movement whose outputs these are.
+        /// </summary>
+        public Movement_vehicle_od_mc MovVehODMC
+        {
+            get { return MovVehOD?.Movement_vehicle_od_mcs.FirstOrDefault(m => m.Movement_class != null && m.Movement_class.MC_class == MC_class); }
+        }
+
+        /// <summary>
+        /// The input volume of the class's movement.
+        /// </summary>
+        public double Volume
+        {
+            get { return MovVehODMC == null ? 0 : MovVehODMC.Volume; }
+        }
+
+        public SiteVolumeMovVehODMC RetrieveSiteVolumeMovVehODMCFromVolumeBin(SiteVolumeBin volumeBin)
+        {
+            return MovVehODMC?.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin);
+        }
+
+        public enumSILocalTurns LocalDestination
+        {
+            get { return Output_movement_vehicle_od == null ? enumSILocalTurns.NotDefined : Output_movement_vehicle_od.LocalDestination; }
+        }
+
+        public bool IsQueueFromDownstream
+        {
+            get { return Output_movement_vehicle_od != null && Output_movement_vehicle_od.IsQueueFromDownstream; }
+        }
+
+        public bool QueueConstraintApplied
+        {
+            get { return Output_movement_vehicle_od != null && Output_movement_vehicle_od.QueueConstraintApplied; }
+        }
+
+        public float Queue_storage_ratio_max_back
+        {
+            get { return Queue_storage_ratio_avg; }
+        }
+
+        public float Queue_storage_ratio_max_back_percentile
+        {
+            get { return Queue_storage_ratio_percentile; }
+        }
+
+        public List<Output_phase> RunningOnOutputPhases
+        {
+            get { return OutputMovement.RunningPhases(Output_movement_vehicle_od?.Outputset, Output_movement_vehicle_od_mc_gps); }
+        }
+
+        public string LOS
+        {
+            get { return OutputColours.LevelOfServiceText(Level_of_service); }
+        }
+
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
+        public float SpeedEfficiencyRatioRoute(params object[] values)
+        {
+            return SpeedEfficiency;
+        }
+
+        #region Colours
+
+        public Brush NoColorCode
+        {
+            get { return OutputColours.None; }
+        }
+
+        public Brush LOSColorCode
+        {
+            get { return OutputColours.ByLevelOfService(Level_of_service); }
+        }
+
+        public Brush DegSatnColorCode
+        {
+            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public Brush DelayControlAverageColorCode
+        {
+            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public Brush ProportionQueuedColorCode
+        {
+            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush StopRateColorCode
+        {
+            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush Platoon_ratioColorCode
+        {
+            get { return OutputColours.ByBandsDescending(Platoon_ratio, 1.5f, 1.2f, 1.0f, 0.8f, 0.5f); }
+        }
+
+        public Brush QueueStorageratioMaxbackAvgColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush QueueStorageratioMaxbackPercentileColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush TravelSpeedColorCodeSiteOrNetwork(params object[] values)
+        {
+            return OutputColours.ByBandsDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f);
+        }
+
+        public Brush TravelSpeedColorCodeRoute(params object[] values)
+        {
+            return TravelSpeedColorCodeSiteOrNetwork(values);
+        }
+
+        #endregion
+    }
+}
