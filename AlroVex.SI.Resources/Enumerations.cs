@@ -1534,24 +1534,27 @@ namespace AlroVex.SI.Resources
         UserSiteTemplates
     }
 
+    /// <summary>
+    /// Network types: 0 a network of sites, 1 an assignment network.
+    /// </summary>
     public enum enumSINetworkTypes
     {
-        Assign,
-        Assignment,
-        NETWORK_TYPE_TRADITIONAL,
-        Simple,
-        ASSIGN_NETWORK,
-        Basic,
-        Acyclic,
-        Intersection,
-        NETWORK,
-        NETWORKTYPE_ASSIGN,
-        NETWORK_ASSIGNMENT,
-        Route,
-        SIGNALISED,
-        Corridor,
-        Donut,
-        Normal
+        Basic = 0,
+        Assign = 1,
+        Acyclic = 2,
+        Intersection = 3,
+        Route = 4,
+        SIGNALISED = 5,
+        Corridor = 6,
+        Donut = 7,
+        NETWORK_TYPE_TRADITIONAL = Basic,
+        Simple = Basic,
+        Normal = Basic,
+        NETWORK = Basic,
+        Assignment = Assign,
+        ASSIGN_NETWORK = Assign,
+        NETWORK_ASSIGNMENT = Assign,
+        NETWORKTYPE_ASSIGN = Assign
     }
 
     public enum enumSINetworkUserSettingsUnitsOptions
