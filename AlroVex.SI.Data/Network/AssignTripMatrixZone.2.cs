@@ -24,5 +24,15 @@ namespace AlroVex.SI.Data
                 SendPropertyChanged(nameof(Zone));
             }
         }
+
+        public System.Collections.Generic.IEnumerable<AssignTripMatrixZoneMC> CurrentVersionMatrixZoneMCs
+        {
+            get { return ZoneMCs.OrderBy(m => m.MCClass).ToList(); }
+        }
+
+        public System.Collections.Generic.IEnumerable<AssignTripMatrixZoneMC> SortedMatrixZoneMCs
+        {
+            get { return CurrentVersionMatrixZoneMCs; }
+        }
     }
 }

@@ -60,5 +60,10 @@ namespace AlroVex.SI.Data
                 return MatrixZoneODMCs.Where(m => classes.Contains(m.MCClass)).OrderBy(m => m.MCClass).ToList();
             }
         }
+
+        public IEnumerable<AssignTripMatrixZoneODMC> SortedMatrixZoneODMCs
+        {
+            get { return CurrentVersionMatrixZoneODMCs; }
+        }
     }
 }

@@ -17,5 +17,34 @@ namespace AlroVex.SI.Data
         {
             get { return MatrixZoneOD?.DestinationZone?.Position ?? -1; }
         }
+
+        public AssignZone OriginZone
+        {
+            get { return MatrixZoneOD?.OriginZone; }
+        }
+
+        public AssignZone DestinationZone
+        {
+            get { return MatrixZoneOD?.DestinationZone; }
+        }
+
+        /// <summary>
+        /// True when the origin zone is placed in the network of a scheme that uses the zone group.
+        /// </summary>
+        public bool IsOriginAssignZone
+        {
+            get { return IsInSchemeNetwork(OriginZone); }
+        }
+
+        public bool IsDestinationAssignZone
+        {
+            get { return IsInSchemeNetwork(DestinationZone); }
+        }
+
+        private bool IsInSchemeNetwork(AssignZone zone)
+        {
+            AssignVolumeBin bin = MatrixZoneOD?.TripMatrix?.VolumeSet?.VolumeBin;
+            return zone != null && bin != null && bin.LinkedAssignSchemes.SelectMany(s => s.SchemeZones).Any(z => z.Zone == zone && z.IsInAssignNetwork);
+        }
     }
 }

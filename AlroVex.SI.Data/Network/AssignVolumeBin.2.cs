@@ -400,5 +400,15 @@ namespace AlroVex.SI.Data
         }
 
         #endregion
+
+        public IEnumerable<AssignZoneODSelection> SortedODSelections
+        {
+            get { return ODSelections.Where(s => !s.IsDefaultAllZonesOD).OrderBy(s => s.Position).ToList(); }
+        }
+
+        public string MinViableVersionL2
+        {
+            get { return MinViableVersionL2_Version.ToString(); }
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace AlroVex.SI.Data
         public string ID { get => Entity.ID; set => Set(Entity.ID, value, v => Entity.ID = v, nameof(ID)); }
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
+        public bool DriveOnLeft { get => Entity.DriveOnLeft; set => Set(Entity.DriveOnLeft, value, v => Entity.DriveOnLeft = v, nameof(DriveOnLeft)); }
         public int AssignVolumeBin_id { get => Entity.AssignVolumeBin_id; set => Set(Entity.AssignVolumeBin_id, value, v => Entity.AssignVolumeBin_id = v, nameof(AssignVolumeBin_id)); }
         public int VolumeBinFolder_id { get => Entity.VolumeBinFolder_id; set => Set(Entity.VolumeBinFolder_id, value, v => Entity.VolumeBinFolder_id = v, nameof(VolumeBinFolder_id)); }
         public string Title { get => Entity.Title; set => Set(Entity.Title, value, v => Entity.Title = v, nameof(Title)); }

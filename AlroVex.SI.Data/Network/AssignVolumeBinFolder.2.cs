@@ -102,5 +102,18 @@ namespace AlroVex.SI.Data
             SendPropertyChanged(nameof(SortedVolumeBins));
             SendPropertyChanged(nameof(HasVolumeBins));
         }
+
+        public void AddVolumeBin(AssignVolumeBin bin)
+        {
+            bin.Position = VolumeBins.Count;
+            bin.VolumeBinFolder = this;
+            NotifySortedVolumeBinsChanged();
+        }
+
+        public void MoveVolumeBinDown(AssignVolumeBin bin)
+        {
+            Network.MoveInOrder(SortedVolumeBins.ToList(), bin, true, b => b.Position, (b, p) => b.Position = p);
+            NotifySortedVolumeBinsChanged();
+        }
     }
 }

@@ -18,6 +18,7 @@ namespace AlroVex.SI.Data
 
         public bool IsIncluded { get => Entity.IsIncluded; set => Set(Entity.IsIncluded, value, v => Entity.IsIncluded = v, nameof(IsIncluded)); }
         public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
+        public bool IsUserClass { get => Entity.IsUserClass; set => Set(Entity.IsUserClass, value, v => Entity.IsUserClass = v, nameof(IsUserClass)); }
         public int AssignVolumeMC_id { get => Entity.AssignVolumeMC_id; set => Set(Entity.AssignVolumeMC_id, value, v => Entity.AssignVolumeMC_id = v, nameof(AssignVolumeMC_id)); }
         public int VolumeBin_id { get => Entity.VolumeBin_id; set => Set(Entity.VolumeBin_id, value, v => Entity.VolumeBin_id = v, nameof(VolumeBin_id)); }
 

@@ -6,5 +6,10 @@ namespace AlroVex.SI.Data
         {
             get { return AssignZone_id; }
         }
+
+        public int Id
+        {
+            get { return AssignZone_id; }
+        }
     }
 }

@@ -12,5 +12,7 @@ namespace AlroVex.SI.Data
         int End_phase { get; }
 
         float Reqd_time { get; }
+
+        string MovementDisplayID { get; }
     }
 }

@@ -237,5 +237,49 @@ namespace AlroVex.SI.Data
             SendPropertyChanged(nameof(SelectedSequenceForEditing));
             SelectedSequenceVariablePhaseChanged?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// The sequences of the group's sites that belong to the group.
+        /// </summary>
+        public IEnumerable<Sequence> Sequences
+        {
+            get { return SortedNetworkSites.SelectMany(ns => GroupSequences(ns.Site)).ToList(); }
+        }
+
+        /// <summary>
+        /// The number of the group in its network (1 for the first).
+        /// </summary>
+        public int NumericalID
+        {
+            get { return Position + 1; }
+        }
+
+        /// <summary>
+        /// Gives the site the group's sequences (a default one when the group has none yet).
+        /// </summary>
+        public void AddSequencesToNetworkSite(NetworkSite networkSite)
+        {
+            if (networkSite?.Site == null || GroupSequences(networkSite.Site).Any())
+                return;
+            Sequence sequence = networkSite.Site.SortedSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SortedSequences.FirstOrDefault();
+            if (sequence != null)
+                sequence.NetworkCCG = this;
+        }
+
+        /// <summary>
+        /// Makes the group's sequence of every other site run the cycle time of the site's
+        /// selected group sequence.
+        /// </summary>
+        public void CopySequenceAndPhaseDataToAllSites(NetworkSite networkSite)
+        {
+            Sequence source = GroupSequences(networkSite?.Site).FirstOrDefault(s => s.Is_selected) ?? GroupSequences(networkSite?.Site).FirstOrDefault();
+            if (source == null)
+                return;
+            foreach (NetworkSite other in NetworkSites.Where(ns => ns != networkSite))
+            {
+                foreach (Sequence sequence in GroupSequences(other.Site))
+                    sequence.Cycle_time_option = source.Cycle_time_option;
+            }
+        }
     }
 }

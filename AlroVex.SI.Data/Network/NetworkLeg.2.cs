@@ -106,5 +106,10 @@ namespace AlroVex.SI.Data
         {
             get { return ConnectedLegs.FirstOrDefault(); }
         }
+
+        public int NetworkLegID
+        {
+            get { return NetworkLeg_id; }
+        }
     }
 }

@@ -19,6 +19,7 @@ namespace AlroVex.SI.Data
         public bool IsPerfectlyAligned { get => Entity.IsPerfectlyAligned; set => Set(Entity.IsPerfectlyAligned, value, v => Entity.IsPerfectlyAligned = v, nameof(IsPerfectlyAligned)); }
         public bool IsShortNetworkSection { get => Entity.IsShortNetworkSection; set => Set(Entity.IsShortNetworkSection, value, v => Entity.IsShortNetworkSection = v, nameof(IsShortNetworkSection)); }
         public int ZIndex { get => Entity.ZIndex; set => Set(Entity.ZIndex, value, v => Entity.ZIndex = v, nameof(ZIndex)); }
+        public bool HasBreakSymbol { get => Entity.HasBreakSymbol; set => Set(Entity.HasBreakSymbol, value, v => Entity.HasBreakSymbol = v, nameof(HasBreakSymbol)); }
         public int NetworkLegConnection_id { get => Entity.NetworkLegConnection_id; set => Set(Entity.NetworkLegConnection_id, value, v => Entity.NetworkLegConnection_id = v, nameof(NetworkLegConnection_id)); }
         public int ConnectionType { get => Entity.ConnectionType; set => Set(Entity.ConnectionType, value, v => Entity.ConnectionType = v, nameof(ConnectionType)); }
         public int Leg1Orientation { get => Entity.Leg1Orientation; set => Set(Entity.Leg1Orientation, value, v => Entity.Leg1Orientation = v, nameof(Leg1Orientation)); }

@@ -186,5 +186,36 @@ namespace AlroVex.SI.Data
         /// another site.
         /// </summary>
         public bool NwMatchOtherGeometry { get; set; }
+
+        public int NetworkSiteID
+        {
+            get { return NetworkSite_id; }
+        }
+
+        /// <summary>
+        /// True when the offset of the site was found by the signal offset calculation (not given
+        /// by the user); cleared when the user moves the site's timing.
+        /// </summary>
+        public bool IsOffsetCalculated { get; set; }
+
+        public string GetApproachDisplayTitle(int displayNumber, bool isNetwork)
+        {
+            return Site?.GetApproachDisplayTitle(displayNumber, isNetwork);
+        }
+
+        public string GetMovementDisplayFormattedSubtitle(int displayNumber)
+        {
+            return Site?.GetMovementDisplayFormattedSubtitle(displayNumber);
+        }
+
+        public string GetLaneDisplayFormattedSubtitle(int displayNumber)
+        {
+            return Site?.GetLaneDisplayFormattedSubtitle(displayNumber);
+        }
+
+        public string GetTriptableFormattedSubtitle(int displayNumber)
+        {
+            return Site?.GetTriptableFormattedSubtitle(displayNumber);
+        }
     }
 }

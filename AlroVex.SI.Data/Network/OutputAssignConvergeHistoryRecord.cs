@@ -16,14 +16,14 @@ namespace AlroVex.SI.Data
         {
         }
 
+        public float Maximum_movement_change { get => Entity.Maximum_movement_change; set => Set(Entity.Maximum_movement_change, value, v => Entity.Maximum_movement_change = v, nameof(Maximum_movement_change)); }
+        public float Maximum_route_change { get => Entity.Maximum_route_change; set => Set(Entity.Maximum_route_change, value, v => Entity.Maximum_route_change = v, nameof(Maximum_route_change)); }
+        public float Total_trip_cost_change_pct { get => Entity.Total_trip_cost_change_pct; set => Set(Entity.Total_trip_cost_change_pct, value, v => Entity.Total_trip_cost_change_pct = v, nameof(Total_trip_cost_change_pct)); }
         public int OutputAssignConvergeHistoryRecord_id { get => Entity.OutputAssignConvergeHistoryRecord_id; set => Set(Entity.OutputAssignConvergeHistoryRecord_id, value, v => Entity.OutputAssignConvergeHistoryRecord_id = v, nameof(OutputAssignConvergeHistoryRecord_id)); }
         public int OutputAssignScheme_id { get => Entity.OutputAssignScheme_id; set => Set(Entity.OutputAssignScheme_id, value, v => Entity.OutputAssignScheme_id = v, nameof(OutputAssignScheme_id)); }
         public int Iteration { get => Entity.Iteration; set => Set(Entity.Iteration, value, v => Entity.Iteration = v, nameof(Iteration)); }
         public float Duality_gap { get => Entity.Duality_gap; set => Set(Entity.Duality_gap, value, v => Entity.Duality_gap = v, nameof(Duality_gap)); }
         public float Consistency_index { get => Entity.Consistency_index; set => Set(Entity.Consistency_index, value, v => Entity.Consistency_index = v, nameof(Consistency_index)); }
-        public float Travel_time_change { get => Entity.Travel_time_change; set => Set(Entity.Travel_time_change, value, v => Entity.Travel_time_change = v, nameof(Travel_time_change)); }
-        public float Route_flow_change { get => Entity.Route_flow_change; set => Set(Entity.Route_flow_change, value, v => Entity.Route_flow_change = v, nameof(Route_flow_change)); }
-        public float Movement_flow_change { get => Entity.Movement_flow_change; set => Set(Entity.Movement_flow_change, value, v => Entity.Movement_flow_change = v, nameof(Movement_flow_change)); }
 
         internal OutputAssignScheme _OutputAssignScheme;
 

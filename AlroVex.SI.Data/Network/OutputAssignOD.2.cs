@@ -21,5 +21,25 @@ namespace AlroVex.SI.Data
         {
             get { return OutputAssignODPerformances.FirstOrDefault(); }
         }
+
+        public AssignSchemeZone OriginZone
+        {
+            get { return OriginSchemeZone; }
+        }
+
+        public AssignSchemeZone DestinationZone
+        {
+            get { return DestinationSchemeZone; }
+        }
+
+        public string OriginId
+        {
+            get { return OriginSchemeZone?.MovementZoneId; }
+        }
+
+        public string DestinationId
+        {
+            get { return DestinationSchemeZone?.MovementZoneId; }
+        }
     }
 }

@@ -46,6 +46,11 @@ namespace AlroVex.SI.Data
         public int Proportion_bunched_flag { get => Entity.Proportion_bunched_flag; set => Set(Entity.Proportion_bunched_flag, value, v => Entity.Proportion_bunched_flag = v, nameof(Proportion_bunched_flag)); }
         public float Rou_ped_entry_adj_factor { get => Entity.Rou_ped_entry_adj_factor; set => Set(Entity.Rou_ped_entry_adj_factor, value, v => Entity.Rou_ped_entry_adj_factor = v, nameof(Rou_ped_entry_adj_factor)); }
         public float Unblocked_time_ratio { get => Entity.Unblocked_time_ratio; set => Set(Entity.Unblocked_time_ratio, value, v => Entity.Unblocked_time_ratio = v, nameof(Unblocked_time_ratio)); }
+        public float Capacity { get => Entity.Capacity; set => Set(Entity.Capacity, value, v => Entity.Capacity = v, nameof(Capacity)); }
+        public float Critical_gap { get => Entity.Critical_gap; set => Set(Entity.Critical_gap, value, v => Entity.Critical_gap = v, nameof(Critical_gap)); }
+        public float Followup_headway { get => Entity.Followup_headway; set => Set(Entity.Followup_headway, value, v => Entity.Followup_headway = v, nameof(Followup_headway)); }
+        public float Gap_acc_factor { get => Entity.Gap_acc_factor; set => Set(Entity.Gap_acc_factor, value, v => Entity.Gap_acc_factor = v, nameof(Gap_acc_factor)); }
+        public float Walking_speed { get => Entity.Walking_speed; set => Set(Entity.Walking_speed, value, v => Entity.Walking_speed = v, nameof(Walking_speed)); }
         public int Output_lane_od_id { get => Entity.Output_lane_od_id; set => Set(Entity.Output_lane_od_id, value, v => Entity.Output_lane_od_id = v, nameof(Output_lane_od_id)); }
         public int Arrival_flow_flag { get => Entity.Arrival_flow_flag; set => Set(Entity.Arrival_flow_flag, value, v => Entity.Arrival_flow_flag = v, nameof(Arrival_flow_flag)); }
         public float Average_speed { get => Entity.Average_speed; set => Set(Entity.Average_speed, value, v => Entity.Average_speed = v, nameof(Average_speed)); }

@@ -21,5 +21,13 @@ namespace AlroVex.SI.Data
         {
             get { return End_phase; }
         }
+
+        /// <summary>
+        /// The ID of the movement as the displays show it.
+        /// </summary>
+        public string MovementDisplayID
+        {
+            get { return Output_movement_ped?.Movement_ped?.Display_id; }
+        }
     }
 }

@@ -29,6 +29,14 @@ namespace AlroVex.SI.Data
         {
             get { return End_phase; }
         }
+
+        /// <summary>
+        /// The ID of the movement as the displays show it.
+        /// </summary>
+        public string MovementDisplayID
+        {
+            get { return Output_movement_vehicle_od_mc?.MovVehOD?.Display_od_id; }
+        }
     }
 
     internal static class OutputPhaseIds

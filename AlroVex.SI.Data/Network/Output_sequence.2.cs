@@ -23,5 +23,13 @@ namespace AlroVex.SI.Data
         {
             get { return Output_phases.OrderBy(p => p.Position).ToList(); }
         }
+
+        /// <summary>
+        /// The names of the phases in their order, e.g. "A B C".
+        /// </summary>
+        public string OutputPhaseNamesString
+        {
+            get { return string.Join(" ", SortedOutputPhases.Select(p => p.Phase?.Name).Where(n => !string.IsNullOrEmpty(n))); }
+        }
     }
 }

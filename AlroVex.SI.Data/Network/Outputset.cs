@@ -168,6 +168,22 @@ namespace AlroVex.SI.Data
             }
         }
 
+        private HashSet<Output_site_route> _Output_site_routes;
+
+        public HashSet<Output_site_route> Output_site_routes
+        {
+            get
+            {
+                if (_Output_site_routes == null)
+                {
+                    _Output_site_routes = new HashSet<Output_site_route>();
+                    foreach (AlroVex.SI.Entities.ProjectDB.Output_site_route childEntity in Entity.Output_site_routes.ToList())
+                        _Output_site_routes.Add(new Output_site_route(childEntity) { _Outputset = this });
+                }
+                return _Output_site_routes;
+            }
+        }
+
         private HashSet<Output_site_vehicle> _Output_site_vehicles;
 
         public HashSet<Output_site_vehicle> Output_site_vehicles

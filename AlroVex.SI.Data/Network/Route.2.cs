@@ -460,5 +460,19 @@ namespace AlroVex.SI.Data
         }
 
         #endregion
+
+        public IEnumerable<Site> SortedSites
+        {
+            get { return SortedNwSites_Distinct.Where(ns => ns.Site != null).Select(ns => ns.Site).ToList(); }
+        }
+
+        /// <summary>
+        /// True when the route can be a fixed path of an assignment: a valid assignment route
+        /// from a zone to a zone.
+        /// </summary>
+        public bool IsPossbleFixedRoute
+        {
+            get { return IsValidAssignRoute && OriginSchemeZone != null && DestinationSchemeZone != null; }
+        }
     }
 }

@@ -121,5 +121,10 @@ namespace AlroVex.SI.Data
             Output_movement_vehicle_od_mc outputMC = output?.Output_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == MCClass);
             return outputMC != null && outputMC.Has_continuous_control;
         }
+
+        public Site site
+        {
+            get { return NetworkSite?.Site; }
+        }
     }
 }

@@ -21,5 +21,10 @@ namespace AlroVex.SI.Data
         {
             get { return Route?.DestinationSchemeZone?.Zone?.Name; }
         }
+
+        public int MCClass
+        {
+            get { return MC_class; }
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public string Modified_version { get; set; }
         public string Modified_by { get; set; }
         public string Modified_by_company { get; set; }
+        public bool DriveOnLeft { get; set; }
         public virtual AssignVolumeBinFolder VolumeBinFolder { get; set; }
         public virtual ICollection<AssignZone> Zones { get; set; } = new HashSet<AssignZone>();
         public virtual ICollection<AssignVolumeSet> VolumeSets { get; set; } = new HashSet<AssignVolumeSet>();

@@ -8,6 +8,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int VolumeBin_id { get; set; }
         public int MCClass { get; set; }
         public bool IsIncluded { get; set; }
+        public bool IsUserClass { get; set; }
         public virtual AssignVolumeBin VolumeBin { get; set; }
     }
 }

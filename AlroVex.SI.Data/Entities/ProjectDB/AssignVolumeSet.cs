@@ -12,6 +12,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int UnitTimeForVolumes { get; set; }
         public float HoursPerYear { get; set; }
         public bool IsSelectedForODReport { get; set; }
+        public float PeakFlowFactor { get; set; }
+        public string Title { get; set; }
         public virtual AssignVolumeBin VolumeBin { get; set; }
         public virtual ICollection<AssignTripMatrix> TripMatrices { get; set; } = new HashSet<AssignTripMatrix>();
     }

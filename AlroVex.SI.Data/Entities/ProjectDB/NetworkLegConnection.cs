@@ -23,6 +23,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Spare_real_5 { get; set; }
         public int ZIndex { get; set; }
         public bool IsPerfectlyAligned { get; set; }
+        public bool HasBreakSymbol { get; set; }
         public virtual NetworkLeg NetworkLeg1 { get; set; }
         public virtual NetworkLeg NetworkLeg2 { get; set; }
     }

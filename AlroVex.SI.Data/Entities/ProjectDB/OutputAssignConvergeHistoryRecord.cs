@@ -9,9 +9,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Iteration { get; set; }
         public float Duality_gap { get; set; }
         public float Consistency_index { get; set; }
-        public float Travel_time_change { get; set; }
-        public float Route_flow_change { get; set; }
-        public float Movement_flow_change { get; set; }
+        public float Total_trip_cost_change_pct { get; set; }
+        public float Maximum_route_change { get; set; }
+        public float Maximum_movement_change { get; set; }
         public virtual OutputAssignScheme OutputAssignScheme { get; set; }
     }
 }

@@ -45,6 +45,11 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Rou_ped_entry_adj_factor { get; set; }
         public float Opng_pedvol { get; set; }
         public float Conflict_zone_length { get; set; }
+        public float Capacity { get; set; }
+        public float Critical_gap { get; set; }
+        public float Followup_headway { get; set; }
+        public float Gap_acc_factor { get; set; }
+        public float Walking_speed { get; set; }
         public virtual Output_lane Output_lane { get; set; }
         public virtual ICollection<Output_lane_od_mc> Output_lane_od_mcs { get; set; } = new HashSet<Output_lane_od_mc>();
     }

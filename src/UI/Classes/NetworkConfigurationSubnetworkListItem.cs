@@ -24,13 +24,13 @@ public class NetworkConfigurationSubnetworkListItem : DependencyObject
     #region Fields
 
     private NetworkConfiguration _configuration;
-    private Data.Network _subNetwork;
+    private SI.Data.Network _subNetwork;
 
     #endregion
 
     #region Constructors
 
-    public NetworkConfigurationSubnetworkListItem(NetworkConfiguration configuration, Data.Network subNetwork)
+    public NetworkConfigurationSubnetworkListItem(NetworkConfiguration configuration, SI.Data.Network subNetwork)
     {
         Configuration = configuration;
         Subnetwork = subNetwork;
@@ -89,7 +89,7 @@ public class NetworkConfigurationSubnetworkListItem : DependencyObject
 
     #region Properties
 
-    public Data.Network Subnetwork
+    public SI.Data.Network Subnetwork
     {
         get { return _subNetwork; }
         private set { _subNetwork = value; }

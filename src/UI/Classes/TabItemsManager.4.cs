@@ -21,7 +21,7 @@ namespace AlroVex.SI.UI.Classes
             // SingleOrDefault throws when more than one open tab matches, so the key compared here
             // must stay identical to the properties set on a new tab below, or repeated calls
             // could create duplicates and later fail.
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.ODSelection == odSelection && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.ODSelection == odSelection && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
             if (selected is null)
             {
                 // T needs a public parameterless constructor, because Activator.CreateInstance<T>
@@ -63,7 +63,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The comparison does not include mcClasses, so the existing tab is shown without
             // updating its MultipleMCCLassesTableForReport.
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.ODSelection == odSelection && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.ODSelection == odSelection && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
 
             if (selected is null)
             {
@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public T ShowOrCreate<T>(int standardReportOption, int reportID, AssignScheme scheme, Project project, int reportOption = 0, int movClass = -3, TabGroup tabGroup = null) where T : StandardReportTabItem
         {
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.MovementClass == movClass && tab.Project == project).SingleOrDefault();
             if (selected is null)
             {
                 selected = Activator.CreateInstance<T>();
@@ -132,7 +132,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // TripMatrixType is compared here and set on a new tab below, so the two places must
             // stay in step.
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.MovementClass == movClass && tab.TripMatrixType == enumSITripMatrixDialogType && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.MovementClass == movClass && tab.TripMatrixType == enumSITripMatrixDialogType && tab.Project == project).SingleOrDefault();
             if (selected is null)
             {
                 selected = Activator.CreateInstance<T>();
@@ -168,7 +168,7 @@ namespace AlroVex.SI.UI.Classes
             // The lookup leaves out MovementClass and ODSelection, so a tab opened through another
             // overload with the same report key can be returned here, and SingleOrDefault throws
             // when more than one such tab is open.
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.Project == project).SingleOrDefault();
 
             if (selected is null)
             {
@@ -204,7 +204,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public T ShowOrCreate<T>(int standardReportOption, int reportID, AssignScheme scheme, Project project, IEnumerable<int> MCClasses, enumSITripMatrixDialogTypes enumSITripMatrixDialogType, int reportOption = 0, TabGroup tabGroup = null) where T : StandardReportTabItem
         {
-            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.SchemeId == scheme.SchemeId && tab.TripMatrixType == enumSITripMatrixDialogType && tab.Project == project).SingleOrDefault();
+            var selected = Tabmanager.TryGetTabs<T>(tab => tab.StandardReportOption == standardReportOption && tab.ReportID == reportID && tab.ReportOption == reportOption && tab.AssignScheme.AssignScheme_id == scheme.AssignScheme_id && tab.TripMatrixType == enumSITripMatrixDialogType && tab.Project == project).SingleOrDefault();
 
             if (selected is null)
             {

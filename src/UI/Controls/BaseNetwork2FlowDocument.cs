@@ -20,18 +20,18 @@ namespace AlroVex.SI.UI.Controls
             this.ColumnWidth = Double.PositiveInfinity;
         }
 
-        public Data.Network Network
+        public SI.Data.Network Network
         {
-            get { return (Data.Network)this.GetValue(NetworkProperty); }
+            get { return (SI.Data.Network)this.GetValue(NetworkProperty); }
             set { this.SetValue(NetworkProperty, value); }
         }
 
         protected virtual void NetworkPropertyChanged(DependencyPropertyChangedEventArgs e)
         { }
             
-        public Data.Network Network2
+        public SI.Data.Network Network2
         {
-            get { return (Data.Network)this.GetValue(Network2Property); }
+            get { return (SI.Data.Network)this.GetValue(Network2Property); }
             set { this.SetValue(Network2Property, value); }
         }
 

@@ -27,9 +27,9 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
     public PopupCreatorCanvas popupCreator;
     private Point persistButtonLocation = new Point(0d, 0d);
 
-    protected Data.NetworkSite fromSite;
+    protected SI.Data.NetworkSite fromSite;
     protected SI.Resources.enumSILegOrientations fromOrientation;
-    protected Data.NetworkSite toSite;
+    protected SI.Data.NetworkSite toSite;
     protected SI.Resources.enumSILegOrientations toOrientation;
     protected int Movementdisplay_id;
     protected int Movementdisplay_group_id;

@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.Controls
         public string value;
         public Brush arrowColour;
         public int stage;
-        public Data.Output_movement_ped pm;
+        public SI.Data.Output_movement_ped pm;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CanvasInfoPopupPedFlowsStruct"/> class.
@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="sValParam">The value to be displayed for the movement.</param>
         /// <param name="arrowColour">The colour of the arrow for the movement.</param>
         /// <param name="stage">The crossing's stage</param>
-        public CanvasInfoPopupPedFlowsStruct(Data.Output_movement_ped pm, SI.Resources.enumSIPedMovTypes crossingType,
+        public CanvasInfoPopupPedFlowsStruct(SI.Data.Output_movement_ped pm, SI.Resources.enumSIPedMovTypes crossingType,
           string sValParam, Brush arrowColour, int stage)
         {
             this.pm = pm;

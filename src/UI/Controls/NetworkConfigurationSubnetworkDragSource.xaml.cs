@@ -21,7 +21,7 @@ namespace AlroVex.SI.UI.Controls
     /// <summary>
     /// Representation of a subnetwork in a network configuration list
     /// </summary>
-    internal class NetworkConfigurationSubnetworkDragSource : DragSource<Data.Network>
+    internal class NetworkConfigurationSubnetworkDragSource : DragSource<SI.Data.Network>
     {
         Grid grid;
         Image image;
@@ -61,7 +61,7 @@ namespace AlroVex.SI.UI.Controls
             new PropertyMetadata(
                 (t, e) => ((NetworkConfigurationSubnetworkDragSource)t).OnIsSelectionVisibleChanged(e)));
 
-        public static DependencyProperty DragDataProperty = DependencyProperty.Register("DragData", typeof(Data.Network), typeof(NetworkConfigurationSubnetworkDragSource),
+        public static DependencyProperty DragDataProperty = DependencyProperty.Register("DragData", typeof(SI.Data.Network), typeof(NetworkConfigurationSubnetworkDragSource),
             new PropertyMetadata(
                 (t, e) => ((NetworkConfigurationSubnetworkDragSource)t).OnDragDataChanged(e)));
 
@@ -406,9 +406,9 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         protected override string DragFormat => "SI10NetworkConfiguration";
 
-        public override Data.Network DragData
+        public override SI.Data.Network DragData
         {
-            get => (Data.Network)GetValue(DragDataProperty);
+            get => (SI.Data.Network)GetValue(DragDataProperty);
             set => SetValue(DragDataProperty, value);
         }
 

@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.Controls
         /// Gets the assign zones to display.
         /// </summary>
         /// <returns></returns>
-        public IEnumerable<Data.AssignSchemeZone> FindVisibleZones()
+        public IEnumerable<SI.Data.AssignSchemeZone> FindVisibleZones()
         {
             // The zones are copied into a list, so later changes to SchemeZones do not affect the
             // returned sequence.

@@ -10,7 +10,7 @@ namespace AlroVex.SI.UI.Controls
         // Data context
         public static DependencyProperty NetworkSiteProperty = DependencyProperty.Register
         (
-            "NetworkSite", typeof(Data.NetworkSite), typeof(NetworkDisplayNode),
+            "NetworkSite", typeof(SI.Data.NetworkSite), typeof(NetworkDisplayNode),
             new PropertyMetadata(
                 (DependencyObject s, DependencyPropertyChangedEventArgs e) =>
                     { ((NetworkDisplayNode)s).OnNetworkSiteChanged(e); }
@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.Controls
         );
         public static DependencyProperty AssignSchemeProperty = DependencyProperty.Register
         (
-            "AssignScheme", typeof(Data.AssignScheme), typeof(NetworkDisplayNode), new PropertyMetadata()
+            "AssignScheme", typeof(SI.Data.AssignScheme), typeof(NetworkDisplayNode), new PropertyMetadata()
         );
 
         // Constructors
@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.Controls
         /// Assigning NetworkSite here fires OnNetworkSiteChanged, which fills in the icon, ID and
         /// tooltip.
         /// </summary>
-        public NetworkDisplayNode(Data.NetworkSite site, SimpleDisplay parentDisplay, Data.AssignScheme scheme = null) : this(parentDisplay)
+        public NetworkDisplayNode(SI.Data.NetworkSite site, SimpleDisplay parentDisplay, SI.Data.AssignScheme scheme = null) : this(parentDisplay)
 	    {
             NetworkSite = site;
             // A null scheme is skipped so the property keeps its default rather than being set
@@ -39,14 +39,14 @@ namespace AlroVex.SI.UI.Controls
 	    }
 
         // Properties
-        public Data.NetworkSite NetworkSite
+        public SI.Data.NetworkSite NetworkSite
         {
-            get { return (Data.NetworkSite)GetValue(NetworkSiteProperty); }
+            get { return (SI.Data.NetworkSite)GetValue(NetworkSiteProperty); }
             set { SetValue(NetworkSiteProperty, value); }
         }
-        public Data.AssignScheme AssignScheme
+        public SI.Data.AssignScheme AssignScheme
         {
-            get { return (Data.AssignScheme)GetValue(AssignSchemeProperty); }
+            get { return (SI.Data.AssignScheme)GetValue(AssignSchemeProperty); }
             set { SetValue(AssignSchemeProperty, value); }
         }
 
@@ -132,7 +132,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
         // Current output set
-        public override Data.Outputset SiteOutputset
+        public override SI.Data.Outputset SiteOutputset
         {
             get
             {

@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Controls
 
         protected override void SetInternalLinkControlText(SimpleDisplayNodeCurvedLink approachLinkControl,
             SimpleDisplayNodeCurvedLink exitLinkControl, object movement1Output, object movement2Output,
-            Data.Output_leg leg1Output, Data.Output_leg leg2Output, Data.NetworkLegConnection connection,
+            SI.Data.Output_leg leg1Output, SI.Data.Output_leg leg2Output, SI.Data.NetworkLegConnection connection,
             object movementMC1Output, object movementMC2Output)
         {
             // Leg 1's movements are written to the exit link and leg 2's to the approach link, not
@@ -148,7 +148,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
         protected override void SetExternalLinkControlText(
-            Data.NetworkLeg networkLeg, object movement2Output, SimpleDisplayLinkCanvas approachLinkControl,
+            SI.Data.NetworkLeg networkLeg, object movement2Output, SimpleDisplayLinkCanvas approachLinkControl,
             object movementMC2Output)
         {
             var brushConverter = new MovementDisplayArrowColorConverter();
@@ -248,12 +248,12 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         /// Empty output text, because this display shows input values only.
         /// </summary>
-        public override string GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput)
+        public override string GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput)
         {
             return "";
         }
 
-        public override string GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+        public override string GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
         {
             return "";
         }
@@ -261,12 +261,12 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         /// All arrows are gray because highlights are off.
         /// </summary>
-        public override Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput)
+        public override Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput)
         {
             return Brushes.Gray;
         }
 
-        public override Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+        public override Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
         {
             return Brushes.Gray;
         }

@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Controls
         /// movement2Output feeds the approach link and movement1Output feeds the exit link. A link
         /// marked NotInRoute is never written, so its earlier text stays.
         /// </summary>
-        protected override void SetInternalLinkControlText(SimpleDisplayNodeCurvedLink approachLinkControl, SimpleDisplayNodeCurvedLink exitLinkControl, object movement1Output, object movement2Output, Data.Output_leg leg1Output, Data.Output_leg leg2Output, Data.NetworkLegConnection connection, object movementMC1Output, object movementMC2Output)
+        protected override void SetInternalLinkControlText(SimpleDisplayNodeCurvedLink approachLinkControl, SimpleDisplayNodeCurvedLink exitLinkControl, object movement1Output, object movement2Output, SI.Data.Output_leg leg1Output, SI.Data.Output_leg leg2Output, SI.Data.NetworkLegConnection connection, object movementMC1Output, object movementMC2Output)
         {
             UI.Classes.MovementDisplayArrowColorConverter converter = new UI.Classes.MovementDisplayArrowColorConverter();
 
@@ -37,8 +37,8 @@ namespace AlroVex.SI.UI.Controls
                         // Output_movement_vehicle_od_mc; the as-casts pick the type, and if it is
                         // neither, or null, the link text is left as it was rather than set to
                         // "N/A".
-                        Data.Output_leg_mc legMc2Route = movementMC2Output as Data.Output_leg_mc;
-                        Data.Output_movement_vehicle_od_mc movementMC2RouteOutput = movementMC2Output as Data.Output_movement_vehicle_od_mc;
+                        SI.Data.Output_leg_mc legMc2Route = movementMC2Output as SI.Data.Output_leg_mc;
+                        SI.Data.Output_movement_vehicle_od_mc movementMC2RouteOutput = movementMC2Output as SI.Data.Output_movement_vehicle_od_mc;
 
                         // Output_leg_mc is read through "TravelDistanceTotal", while the movement
                         // OD output uses "Travel_distance_total"; the converter is given the
@@ -77,8 +77,8 @@ namespace AlroVex.SI.UI.Controls
                     {
                         // Same rules as the approach link: a leg output takes priority over a
                         // movement OD output.
-                        Data.Output_leg_mc legMc1Route = movementMC1Output as Data.Output_leg_mc;
-                        Data.Output_movement_vehicle_od_mc movementMC1RouteOutput = movementMC1Output as Data.Output_movement_vehicle_od_mc;
+                        SI.Data.Output_leg_mc legMc1Route = movementMC1Output as SI.Data.Output_leg_mc;
+                        SI.Data.Output_movement_vehicle_od_mc movementMC1RouteOutput = movementMC1Output as SI.Data.Output_movement_vehicle_od_mc;
 
                         if (legMc1Route != null) // route is defined
                         {
@@ -101,7 +101,7 @@ namespace AlroVex.SI.UI.Controls
             }
         }
 
-        protected override void SetExternalLinkControlText(Data.NetworkLeg networkLeg, object movement2Output, SimpleDisplayLinkCanvas approachLinkControl, object movementMC2Output)
+        protected override void SetExternalLinkControlText(SI.Data.NetworkLeg networkLeg, object movement2Output, SimpleDisplayLinkCanvas approachLinkControl, object movementMC2Output)
         {
             UI.Classes.MovementDisplayArrowColorConverter converter = new UI.Classes.MovementDisplayArrowColorConverter();
 
@@ -126,8 +126,8 @@ namespace AlroVex.SI.UI.Controls
             }
             else // MC Scheme
             {
-                Data.Output_leg_mc legMc2Route = movementMC2Output as Data.Output_leg_mc;
-                Data.Output_movement_vehicle_od_mc movementMC2RouteOutput = movementMC2Output as Data.Output_movement_vehicle_od_mc;
+                SI.Data.Output_leg_mc legMc2Route = movementMC2Output as SI.Data.Output_leg_mc;
+                SI.Data.Output_movement_vehicle_od_mc movementMC2RouteOutput = movementMC2Output as SI.Data.Output_movement_vehicle_od_mc;
 
                 if (legMc2Route != null) // route is defined
                 {
@@ -183,24 +183,24 @@ namespace AlroVex.SI.UI.Controls
             return false;
         }
 
-        public override string GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput)
+        public override string GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput)
         {
             // Uses the "0.0" format, which matches the F1 link labels so arrows and links show the
             // same rounding.
             return movementOutput.Travel_distance_total.ToString("0.0");
         }
 
-        public override string GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+        public override string GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
         {
             return movementODMCOutput.Travel_distance_total.ToString("0.0");
         }
 
-        public override System.Windows.Media.Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput)
+        public override System.Windows.Media.Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput)
         {
             return movementOutput.NoColorCode;
         }
 
-        public override System.Windows.Media.Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+        public override System.Windows.Media.Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
         {
             return movementODMCOutput.NoColorCode;
         }

@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Controls
 	public class NetworkSiteOutputBasedTabItem : NetworkOutputBasedTabItem
 	{
 		/// <summary>
-		/// The focused <see cref="Data.NetworkSite"/>.
+		/// The focused <see cref="SI.Data.NetworkSite"/>.
 		/// </summary>
 		public NetworkSite NetworkSite
 		{

@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         /// The outputset corresponding to this tab item
         /// </summary>
-        public Data.Outputset Outputset
+        public SI.Data.Outputset Outputset
         {
             // Always mirrors the site's most recent outputset, so it is null whenever there is no
             // site or the site has no results yet.

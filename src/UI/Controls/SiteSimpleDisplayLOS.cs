@@ -24,7 +24,7 @@ namespace AlroVex.SI.UI.Controls
 			this.isMovementDisplay = isMovementDisplay;
 		}
 
-		protected override void SetApproachControlText(Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
+		protected override void SetApproachControlText(SI.Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
 		{
 			var propConverter = new MovementDisplayMCPropertyValueConverter();
 
@@ -71,22 +71,22 @@ namespace AlroVex.SI.UI.Controls
 		/// <summary>
 		/// Shows only the last character of the LOS string.
 		/// </summary>
-		public override string GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput) =>
+		public override string GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput) =>
 			movementOutput.LOS[movementOutput.LOS.Length - 1].ToString();
 
-		public override string GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput) =>
+		public override string GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) =>
 			movementODMCOutput.LOS[movementODMCOutput.LOS.Length - 1].ToString();
 
-		public override Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput) => movementOutput.LOSColorCode;
+		public override Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput) => movementOutput.LOSColorCode;
 
-		public override Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.LOSColorCode;
+		public override Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.LOSColorCode;
 
 		public override string GetPopupTitle() => (string)TryFindResource("reportSimpleDisplayPopupTitleLOS");
 
-		public override string GetPedMovementTextValue(Data.Output_movement_ped pedMovementOutput) =>
+		public override string GetPedMovementTextValue(SI.Data.Output_movement_ped pedMovementOutput) =>
 			pedMovementOutput.LOS[pedMovementOutput.LOS.Length - 1].ToString();
 
-		public override Brush GetPedMovementArrowColour(Data.Output_movement_ped pedMovementOutput) =>
+		public override Brush GetPedMovementArrowColour(SI.Data.Output_movement_ped pedMovementOutput) =>
 			pedMovementOutput.LOSColorCode;
 
 		public override bool ShowPedMovements

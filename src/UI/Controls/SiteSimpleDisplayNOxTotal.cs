@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.Controls
 		{
 		}
 
-		protected override void SetApproachControlText(Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
+		protected override void SetApproachControlText(SI.Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
 		{
 			var propConverter = new MovementDisplayMCPropertyValueConverter();
 
@@ -45,14 +45,14 @@ namespace AlroVex.SI.UI.Controls
 
 		public override bool HighlightsEnabled() => false;
 
-		public override string GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput)
+		public override string GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput)
 		{
 			// Movement values use the same three-decimal form as approaches, so the labels line
 			// up.
 			return movementOutput.Nox_total.ToString("0.000");
 		}
 
-		public override string GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+		public override string GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
 		{
 			return movementODMCOutput.Nox_total.ToString("0.000");
 		}
@@ -60,9 +60,9 @@ namespace AlroVex.SI.UI.Controls
 		/// <summary>
 		/// No result-based colouring; arrows use the neutral colour.
 		/// </summary>
-		public override Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
+		public override Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
 
-		public override Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
+		public override Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
 
 		public override string GetPopupTitle() => (string)TryFindResource("reportSimpleDisplayPopupTitleNOxTotal");
 

@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Controls
 		{
 		}
 
-		protected override void SetApproachControlText(Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
+		protected override void SetApproachControlText(SI.Data.Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
 		{
 			// legOutput is never read here, so a missing leg result still shows "N/A".
 			if (approachLinkControl.NotInRoute)
@@ -32,13 +32,13 @@ namespace AlroVex.SI.UI.Controls
 
 		public override bool HighlightsEnabled() => false;
 
-		public override string GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput)
+		public override string GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput)
 		{
 			// One decimal, e.g. 12.34 is shown as "12.3".
 			return movementOutput.Practical_spare_capacity.ToString("0.0");
 		}
 
-		public override string GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput)
+		public override string GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput)
 		{
 			return movementODMCOutput.Practical_spare_capacity.ToString("0.0");
 		}
@@ -46,9 +46,9 @@ namespace AlroVex.SI.UI.Controls
 		/// <summary>
 		/// No result-based colouring; arrows use the neutral colour.
 		/// </summary>
-		public override Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
+		public override Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
 
-		public override Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
+		public override Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
 
 		public override string GetPopupTitle() => (string)TryFindResource("reportSimpleDisplayPopupTitlePracticalSpareCap");
 

@@ -198,7 +198,7 @@ namespace AlroVex.SI.UI.Reports
         /// Network-site version of the subtitle. It takes the analysis message from the site's
         /// network and adds an unconnected notice.
         /// </summary>
-        public static Paragraph AddSiteSubtitleInfo(Data.NetworkSite nsite, Paragraph parag, bool isHighlighted, bool isInputReport, bool retainPreviousParagraph = false)
+        public static Paragraph AddSiteSubtitleInfo(SI.Data.NetworkSite nsite, Paragraph parag, bool isHighlighted, bool isInputReport, bool retainPreviousParagraph = false)
         {
             // When retainPreviousParagraph is true, the subtitle is appended to the existing
             // content instead of replacing it.

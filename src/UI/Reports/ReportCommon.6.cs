@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Reports {
         /// paragraph can be reused across refreshes. Title and category are shown even when the
         /// network has no output yet; everything after that needs output.
         /// </summary>
-        public static Paragraph AddNetworkSubtitleInfo(Data.Network network, Paragraph parag, bool isHighlighted, bool isInputReport) {
+        public static Paragraph AddNetworkSubtitleInfo(SI.Data.Network network, Paragraph parag, bool isHighlighted, bool isInputReport) {
             String statusString;
             String[] titleStr;
             NetworkSite nwSite;
@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.Reports {
         /// Unlike the network version, a break is added only between items, never before the first,
         /// so there is no leading or trailing blank line.
         /// </summary>
-        public static Paragraph AddSchemeSubtitleInfo(Data.AssignScheme scheme, Paragraph parag, bool isHighlighted, bool isInputReport) {
+        public static Paragraph AddSchemeSubtitleInfo(SI.Data.AssignScheme scheme, Paragraph parag, bool isHighlighted, bool isInputReport) {
             String[] titleStr;
             Int32 count;
 

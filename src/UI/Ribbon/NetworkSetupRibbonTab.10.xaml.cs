@@ -18,7 +18,6 @@ namespace AlroVex.SI.UI.Ribbon
     using Network = AlroVex.SI.Data.Network;
     using NetworkCCG = AlroVex.SI.Data.NetworkCCG;
     using NetworkGraphics = Data_MIMEVIA.NetworkGraphics;
-    using NetworkSetup = AlroVex.SI.Data.NetworkSetup;
     using NetworkSite = AlroVex.SI.Data.NetworkSite;
     using Options = AlroVex.SI.UI.UserSettings.Options;
     using SignalisedSetup = AlroVex.SI.Data.SignalisedSetup;

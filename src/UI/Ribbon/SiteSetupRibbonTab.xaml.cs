@@ -299,7 +299,7 @@ namespace AlroVex.SI.UI.Ribbon
             else if (e.Parameter.Equals("0"))
             {
                 // Are we trying to do site layouts for selected sites (a network site)?
-                var selNSites = MainWindow.TreeViewNetworkSites.SelectedItems.OfType<Data.NetworkSite>().Where(ns => ns.Site?.IsInputDataCompatible == true).ToList();
+                var selNSites = MainWindow.TreeViewNetworkSites.SelectedItems.OfType<SI.Data.NetworkSite>().Where(ns => ns.Site?.IsInputDataCompatible == true).ToList();
 
                 try
                 {

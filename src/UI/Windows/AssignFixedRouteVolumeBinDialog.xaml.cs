@@ -10,7 +10,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.Resources.Module;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Views.Panels;
-using NetworkCompareStatus = AlroVex.SI.Data.NetworkComparisonStatus;
 using Wpf = System.Windows.Controls;
 
 namespace AlroVex.SI.UI.Windows

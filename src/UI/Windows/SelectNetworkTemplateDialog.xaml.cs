@@ -299,7 +299,7 @@ namespace AlroVex.SI.UI.Windows
                 using (SIProjectDB templateDb = Data.SIProjectDB.OpenSIProjectDB(transitoryDbName, false))
                 {
                     // Networks are matched to the selected templates by name only.
-                    List<Data.Network> networks = templateDb.CurrentProject.AllNetworks.Where(n => group.Any(t => t.Name == n.Name)).ToList();
+                    List<SI.Data.Network> networks = templateDb.CurrentProject.AllNetworks.Where(n => group.Any(t => t.Name == n.Name)).ToList();
                     List<Data.Site> sites = new List<Data.Site>();
                     Dictionary<Data.Site, Data.Site> clonedSites = new Dictionary<Data.Site, Data.Site>();
 
@@ -389,7 +389,7 @@ namespace AlroVex.SI.UI.Windows
                                 string.Format(stringFormatImportNetworkTemplateProgress, network.Name, newNetworkGlobalCount, newNetworkTotal));
                             // The network is cloned with the site map so that it refers to the
                             // imported sites, not to the ones in the template database.
-                            Data.Network newNetwork = network.CloneWithSites(clonedSites, false, false, false, null);
+                            SI.Data.Network newNetwork = network.CloneWithSites(clonedSites, false, false, false, null);
                             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() =>
                             {
                                 newNetwork.UpdateModifiedInfo();

@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         }
 
 
-        private void populateContent(Data.NetworkCCG networkCCG)
+        private void populateContent(SI.Data.NetworkCCG networkCCG)
         {
             List<MovTimingInfo> movements = CriticalMovementsHelper.GenerateCriticalMovementDisplay(networkCCG, AssignScheme);
 

@@ -113,7 +113,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                         // of the same movement.
                                         var idStr = greenPeriod == 1 ? odMovement.MovVehOD.Display_od_id.ToString() : "";
                                         var nameStr = greenPeriod == 1 ? odMovement.MovVehOD.ODMovName : "";
-                                        var gp = mc.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault();
+                                        var gp = mc.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault();
                                         // Computing the marker here registers its footnote even
                                         // though only one of the two branches below places it in a
                                         // cell.
@@ -169,7 +169,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                     var tableRow = new TableRow();
 
                                     var existingMcs = odMovement.CurrentVersionOutputMovementVehicleODMCs.Where(i => i.Calc_exists);
-                                    var gp = firstMc.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault();
+                                    var gp = firstMc.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault();
 
                                     if (greenPeriod == firstMc.Green_periods && odCount != odTotal)
                                     {
@@ -208,10 +208,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                         // The saturation flow is summed over the existing classes
                                         // for this green period. For example, classes at 1800 and
                                         // 200 show 2000.
-                                        tableRow.Cells.Add(createDividerCell(existingMcs.Sum(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault().Satn_flow).ToString("F0"), enumSITableCellSuperscript.Superscript));
+                                        tableRow.Cells.Add(createDividerCell(existingMcs.Sum(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault().Satn_flow).ToString("F0"), enumSITableCellSuperscript.Superscript));
                                         tableRow.Cells.Add(createSuperscriptWithDividerCell(footnote, TextAlignment.Left));
                                         // Cycle average flow ratio over the existing movement classes
-                                        tableRow.Cells.Add(createDividerCell(existingMcs.Average(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault().Flow_ratio).ToString("F3"), enumSITableCellSuperscript.Superscript));
+                                        tableRow.Cells.Add(createDividerCell(existingMcs.Average(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault().Flow_ratio).ToString("F3"), enumSITableCellSuperscript.Superscript));
                                         tableRow.Cells.Add(createDividerCell("", enumSITableCellSuperscript.Superscript));
                                     }
                                     else
@@ -240,10 +240,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                                         // This is the same sum as in the divider branch: for
                                         // example, 1800 + 200 shows 2000.
-                                        tableRow.Cells.Add(createValueCell(existingMcs.Sum(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault().Satn_flow).ToString("F0"), enumSITableCellSuperscript.Superscript));
+                                        tableRow.Cells.Add(createValueCell(existingMcs.Sum(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault().Satn_flow).ToString("F0"), enumSITableCellSuperscript.Superscript));
                                         tableRow.Cells.Add(createSuperscriptCell(footnote, TextAlignment.Left));
                                         // Cycle average flow ratio over the existing movement classes
-                                        tableRow.Cells.Add(createValueCell(existingMcs.Average(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault().Flow_ratio).ToString("F3"), enumSITableCellSuperscript.Superscript));
+                                        tableRow.Cells.Add(createValueCell(existingMcs.Average(i => i.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault().Flow_ratio).ToString("F3"), enumSITableCellSuperscript.Superscript));
                                         tableRow.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
                                     }
 
@@ -289,7 +289,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                                     var idStr = greenPeriod == 1 ? odMovement.MovVehOD.Display_od_id.ToString() : "";
                                     var nameStr = greenPeriod == 1 ? odMovement.MovVehOD.ODMovName : "";
-                                    var gp = mc.Output_movement_vehicle_od_mc_gps.Where(p => p.Green_period == greenPeriod).FirstOrDefault();
+                                    var gp = mc.Output_movement_vehicle_od_mc_gps.Where(p => p.Greenperiod == greenPeriod).FirstOrDefault();
                                     var footnote = addSatnFlowFootnote(gp.Satn_flow_flag);
 
                                     if (greenPeriod == mc.Green_periods && movCount != movTotal)
@@ -368,7 +368,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                                 // The period record is looked up by its 1-based green period
                                 // number.
-                                var gp = mov.Output_movement_ped_gps.FirstOrDefault(p => p.Green_period == greenPeriod);
+                                var gp = mov.Output_movement_ped_gps.FirstOrDefault(p => p.Greenperiod == greenPeriod);
 
                                 if (greenPeriod == mov.Green_periods && pedsCycle != pedsCount)
                                 {

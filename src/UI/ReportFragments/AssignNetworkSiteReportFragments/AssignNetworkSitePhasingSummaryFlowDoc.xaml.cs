@@ -57,9 +57,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
         protected override void AssignSchemePropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            Assign_scheme oldAssignScheme = args.OldValue as Assign_scheme;
+            AssignScheme oldAssignScheme = args.OldValue as AssignScheme;
             base.AssignSchemePropertyChanged(args);
-            Assign_scheme newAssignScheme = args.NewValue as Assign_scheme;
+            AssignScheme newAssignScheme = args.NewValue as AssignScheme;
         }
 
         protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)

@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 {
                     // Lane-level analysis applies when any route site is sign controlled and is a
                     // double roundabout or give-way site.
-                    foreach (Data.RouteNwSite rns in route.RouteNwSites.Where(rns =>
+                    foreach (SI.Data.RouteNwSite rns in route.RouteNwSites.Where(rns =>
                         rns.NetworkSite.Site.IsSignControlled &&
                         (rns.NetworkSite.Site.Sitetype == SI.Resources.enumSIIntersectionTypes.siDOUBLEROUNDABOUT ||
                          rns.NetworkSite.Site.Sitetype == SI.Resources.enumSIIntersectionTypes.siGIVEWAY)))

@@ -56,7 +56,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
                         ShowDialog();
                     break;
                 default:
-                    var offsetCodeStr = Data.Route.SignalOffsetCalcCodeToString(Route.GetSignalOffsetCalcCode());
+                    var offsetCodeStr = SI.Data.Route.SignalOffsetCalcCodeToString(Route.GetSignalOffsetCalcCode());
                     MessageBox.Show(
                         string.Format(
                             Application.Current.TryFindResource("msgboxtextInteractiveOffsetsInvalidRoute") as string,

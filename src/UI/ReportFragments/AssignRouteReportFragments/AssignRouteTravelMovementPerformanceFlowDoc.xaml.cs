@@ -236,7 +236,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 
 				// FIND MATCHING ASSIGNMENT OUTPUT
 				Site site = rNsite.NetworkSite.Site;
-				AssignOutput output = AssignScheme.GetNetworkSiteOutputset(rNsite.NetworkSite);
+				Outputset output = AssignScheme.GetNetworkSiteOutputset(rNsite.NetworkSite);
 				var outputMovOd = output.Output_movement_vehicle_ods.Where(o => o.Origin == rNsite.Origin && o.Destination == rNsite.Destination).FirstOrDefault();
 
 				// ADD OD/PATH ROW

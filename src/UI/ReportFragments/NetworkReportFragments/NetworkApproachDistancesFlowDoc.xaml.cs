@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 		protected override void NetworkPropertyChanged(DependencyPropertyChangedEventArgs args)
 		{
 			base.NetworkPropertyChanged(args);
-			Data.Network oldN = args.OldValue as Data.Network;
+			SI.Data.Network oldN = args.OldValue as SI.Data.Network;
 
 			if (oldN != null)
 			{

@@ -28,7 +28,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
         protected override void NetworkPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             base.NetworkPropertyChanged(args);
-            if (args.OldValue != null) { (args.OldValue as Data.Network).NetworkOutputSignalOffsetDataChanged -= Network_NetworkOutputSignalOffsetDataChanged; }
+            if (args.OldValue != null) { (args.OldValue as SI.Data.Network).NetworkOutputSignalOffsetDataChanged -= Network_NetworkOutputSignalOffsetDataChanged; }
             if (Network != null) { Network.NetworkOutputSignalOffsetDataChanged += Network_NetworkOutputSignalOffsetDataChanged; }
         }
 
@@ -143,11 +143,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             // set _refSiteNA for the footnote.
             if (Network.SignalOffsetOption == 0)
             {
-                Data.Route firstRoute = Network.SortedRoutesForOffsetsCalc.FirstOrDefault();
+                SI.Data.Route firstRoute = Network.SortedRoutesForOffsetsCalc.FirstOrDefault();
 
                 if (firstRoute != null)
                 {
-                    Data.RouteNwSite rnwSite = firstRoute.SortedRouteNwSites.
+                    SI.Data.RouteNwSite rnwSite = firstRoute.SortedRouteNwSites.
                         Where(s => s.NetworkSite.IsReference_active == true).FirstOrDefault();
 
                     if (rnwSite == null) { _refSiteNA = true; }
@@ -158,7 +158,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
                         // FirstOrDefault is dereferenced directly, so the reference site must have
                         // an output movement for the route's origin and destination.
-                        Data.Output_movement_vehicle_od_mc refSiteMC = od.Output_movement_vehicle_ods_exists
+                        SI.Data.Output_movement_vehicle_od_mc refSiteMC = od.Output_movement_vehicle_ods_exists
                                 .Where(m => m.Origin == rnwSite.Origin && m.Destination == rnwSite.Destination)
                                 .FirstOrDefault().CurrentVersionOutputMovementVehicleODMCs.Where(c => c.MC_class == firstRoute.SignalOffsetCalMCClass).FirstOrDefault();
 
@@ -277,7 +277,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
                     // The route shown is the first offset route containing the site itself, not
                     // one reached through its group, so a P site can still show "-".
-                    Data.Route refRoute = nwSite.Network.SortedRoutesForOffsetsCalc.Where(r => r.SortedNwSites_Distinct.Contains(nwSite)).FirstOrDefault();
+                    SI.Data.Route refRoute = nwSite.Network.SortedRoutesForOffsetsCalc.Where(r => r.SortedNwSites_Distinct.Contains(nwSite)).FirstOrDefault();
 
                     routeIDTableRow.Cells.Add(createBorderedValueCell(refRoute != null ? refRoute.RouteID : "-"));
                 }

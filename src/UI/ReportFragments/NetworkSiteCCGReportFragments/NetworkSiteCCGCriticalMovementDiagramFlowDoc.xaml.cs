@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
         /// <summary>
         ///     Populates the diagram and its legend for the given network.
         /// </summary>
-        private void populateContent(Data.NetworkCCG networkCCG) {
+        private void populateContent(SI.Data.NetworkCCG networkCCG) {
             var critMovs = CriticalMovementsHelper.GenerateCriticalMovementDisplay(networkCCG);
 
             if (contentCritMovParagraph != null) {

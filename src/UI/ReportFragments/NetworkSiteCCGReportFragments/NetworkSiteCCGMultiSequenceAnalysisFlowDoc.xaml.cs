@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             if (args.OldValue != null)
             {
                 UserSettingsManager.Options_Variable_Runs_Changed -= UserSettingsManager_Options_Variable_Run_Changed;
-                (args.OldValue as Data.Network).NetworkOutputChanged -= NwCCG_OutputsetChanged;
+                (args.OldValue as SI.Data.Network).NetworkOutputChanged -= NwCCG_OutputsetChanged;
             }
 
             // Both subscriptions are added only while a network is set, so they stay paired with

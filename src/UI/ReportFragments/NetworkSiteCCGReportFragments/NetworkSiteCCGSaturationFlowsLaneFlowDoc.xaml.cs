@@ -77,9 +77,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
             tablerowgroupLaneSaturationFlowRates.Rows.Clear();
 
-            foreach (Data.NetworkSite site in NetworkCCG.SortedNetworkSites) {
+            foreach (SI.Data.NetworkSite site in NetworkCCG.SortedNetworkSites) {
 
-                Data.Outputset set = site.SiteOutputset;
+                SI.Data.Outputset set = site.SiteOutputset;
 
                 if (set == null) {
                     continue;
@@ -99,8 +99,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
                 // Results per leg
 
-                IEnumerable<Data.Output_leg> sortedResults = set.SortedOutput_Legs_User_Settings(Classes.UserSettingsManager.Options_Interface.LegOrderInReports, Classes.UserSettingsManager.Options_Interface.StartingLegInReports, Classes.UserSettingsManager.Options_Interface.PairLegsTogetherInReports);
-                foreach (Data.Output_leg leg in sortedResults) {
+                IEnumerable<SI.Data.Output_leg> sortedResults = set.SortedOutput_Legs_User_Settings(Classes.UserSettingsManager.Options_Interface.LegOrderInReports, Classes.UserSettingsManager.Options_Interface.StartingLegInReports, Classes.UserSettingsManager.Options_Interface.PairLegsTogetherInReports);
+                foreach (SI.Data.Output_leg leg in sortedResults) {
 
                     // Legs without approach lanes get no header row at all.
                     if (leg.SortedOutputApproachLanes.Count() < 1) {
@@ -121,7 +121,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
 
                     // Lane detail rows
-                    foreach (Data.Output_lane lane in leg.SortedOutputApproachLanes) {
+                    foreach (SI.Data.Output_lane lane in leg.SortedOutputApproachLanes) {
 
                         tempTable = new TableRow();
 
@@ -197,7 +197,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
                                 // Expects an output entry for every green period from 1 to
                                 // Green_periods. If one is missing, og is null and the reads below
                                 // throw.
-                                Data.Output_lane_greenperiod og = lane.Output_lane_greenperiods.FirstOrDefault(g => g.Greenperiod == counter2);
+                                SI.Data.Output_lane_greenperiod og = lane.Output_lane_greenperiods.FirstOrDefault(g => g.Greenperiod == counter2);
 
                                 if (tempDivider) {
                                     tempTable.Cells.Add(createDividerCell(counter2.ToString(), enumSITableCellSuperscript.Superscript));
@@ -292,7 +292,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
                                 // Expects an entry for every green period from 1 to Green_periods.
                                 // A missing one leaves og null.
-                                Data.Output_lane_greenperiod og = lane.Output_lane_greenperiods.FirstOrDefault(g => g.Greenperiod == counter);
+                                SI.Data.Output_lane_greenperiod og = lane.Output_lane_greenperiods.FirstOrDefault(g => g.Greenperiod == counter);
 
                                 if (tempDivider) {
                                     tempTable.Cells.Add(createDividerCell(counter.ToString(), enumSITableCellSuperscript.Superscript));
@@ -391,7 +391,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
         }
 
 
-        private void addFootnote(SortedDictionary<string, string> fnDict, string key, Data.Output_lane outputlane = null) {
+        private void addFootnote(SortedDictionary<string, string> fnDict, string key, SI.Data.Output_lane outputlane = null) {
 
             // Footnotes 3 and 5 depend on the network and are always refreshed
             if (key.Equals("3") || key.Equals("5")) {

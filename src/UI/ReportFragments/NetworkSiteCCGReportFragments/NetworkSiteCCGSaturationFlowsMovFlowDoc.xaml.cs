@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                                             // below depend on every period from 1 to
                                                             // Green_periods being present.
                                                             Output_movement_vehicle_od_mc_gp gp = mc.Output_movement_vehicle_od_mc_gps
-                                                                .FirstOrDefault(g => g.Green_period == greenPeriod);
+                                                                .FirstOrDefault(g => g.Greenperiod == greenPeriod);
 
                                                             string footnote = satnFlowFootnote(gp);
 
@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                                         bool firstRow = greenPeriod == 1;
 
                                                         Output_movement_vehicle_od_mc_gp gp = mc.Output_movement_vehicle_od_mc_gps
-                                                            .FirstOrDefault(g => g.Green_period == greenPeriod);
+                                                            .FirstOrDefault(g => g.Greenperiod == greenPeriod);
 
                                                         string footnote = satnFlowFootnote(gp);
 
@@ -250,14 +250,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                                             // summed across movement classes. For example, 1800
                                                             // and 150 are shown as 1950.
                                                             tr4.Cells.Add(createDividerCell(
-                                                                calcMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Satn_flow).ToString("F0"),
+                                                                calcMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Satn_flow).ToString("F0"),
                                                                 enumSITableCellSuperscript.Superscript));
                                                             tr4.Cells.Add(createSuperscriptWithDividerCell(footnote, TextAlignment.Left));
                                                             // Flow ratios are a plain average across movement
                                                             // classes, not weighted by flow. For example, 0.300
                                                             // and 0.100 are shown as 0.200.
                                                             tr4.Cells.Add(createDividerCell(
-                                                                calcMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Flow_ratio).ToString("F3"),
+                                                                calcMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Flow_ratio).ToString("F3"),
                                                                 enumSITableCellSuperscript.Superscript));
                                                             tr4.Cells.Add(createDividerCell("",
                                                                 enumSITableCellSuperscript.Superscript));
@@ -287,11 +287,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                                             tr4.Cells.Add(createValueCell(greenPeriod.ToString(),
                                                                 enumSITableCellSuperscript.Superscript));
                                                             tr4.Cells.Add(createValueCell(
-                                                                calcMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Satn_flow).ToString("F0"),
+                                                                calcMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Satn_flow).ToString("F0"),
                                                                 enumSITableCellSuperscript.Superscript));
                                                             tr4.Cells.Add(createSuperscriptCell(footnote, TextAlignment.Left));
                                                             tr4.Cells.Add(createValueCell(
-                                                                calcMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Flow_ratio).ToString("F3"),
+                                                                calcMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Flow_ratio).ToString("F3"),
                                                                 enumSITableCellSuperscript.Superscript));
                                                             tr4.Cells.Add(createValueCell("",
                                                                 enumSITableCellSuperscript.Superscript));
@@ -366,7 +366,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                                         bool firstRow = greenPeriod == 1;
 
                                                         Output_movement_vehicle_od_mc_gp gp = mc.Output_movement_vehicle_od_mc_gps
-                                                            .FirstOrDefault(g => g.Green_period == greenPeriod);
+                                                            .FirstOrDefault(g => g.Greenperiod == greenPeriod);
 
                                                         string footnote = satnFlowFootnote(gp);
 
@@ -491,11 +491,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     tr4.Cells.Add(createDividerCell(firstRow ? outputmov.Demand_flow_total.ToString("F0") : "", enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createDividerCell(firstRow ? outputmov.Practical_degree_of_saturation.ToString("F2") : "", enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createDividerCell(greenPeriod.ToString(), enumSITableCellSuperscript.Superscript));
-                                    tr4.Cells.Add(createDividerCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Satn_flow.ToString("F0"),
+                                    tr4.Cells.Add(createDividerCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Satn_flow.ToString("F0"),
                                             enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createSuperscriptWithDividerCell("",
                                         TextAlignment.Left));
-                                    tr4.Cells.Add(createDividerCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Flow_ratio.ToString("F3"),
+                                    tr4.Cells.Add(createDividerCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Flow_ratio.ToString("F3"),
                                             enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createSuperscriptWithDividerCell("",
                                         TextAlignment.Left));
@@ -508,11 +508,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     tr4.Cells.Add(createValueCell(firstRow ? outputmov.Demand_flow_total.ToString("F0") : "", enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createValueCell(firstRow ? outputmov.Practical_degree_of_saturation.ToString("F2") : "", enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createValueCell(greenPeriod.ToString(), enumSITableCellSuperscript.Superscript));
-                                    tr4.Cells.Add(createValueCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Satn_flow.ToString("F0"),
+                                    tr4.Cells.Add(createValueCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Satn_flow.ToString("F0"),
                                         enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createSuperscriptCell("",
                                         TextAlignment.Left));
-                                    tr4.Cells.Add(createValueCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Flow_ratio.ToString("F3"),
+                                    tr4.Cells.Add(createValueCell(outputmov.Output_movement_ped_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Flow_ratio.ToString("F3"),
                                         enumSITableCellSuperscript.Superscript));
                                     tr4.Cells.Add(createSuperscriptCell("",
                                         TextAlignment.Left));

@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         /// Populate the content for the document
         /// </summary>
         /// <param name="outputset"></param>
-        private void populateContent(Data.Outputset outputset)
+        private void populateContent(SI.Data.Outputset outputset)
         {
             var criticalMovements = CriticalMovementsHelper.GenerateCriticalMovementDisplay(outputset);
             if (contentPhaseTimingParagraph != null)

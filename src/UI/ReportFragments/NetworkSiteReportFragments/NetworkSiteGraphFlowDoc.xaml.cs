@@ -48,7 +48,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (args.OldValue is not null)
             {
                 UserSettingsManager.Options_Graph_Displays_Changed -= UserSettingsManager_Options_Graph_Displays_Changed;
-                (args.OldValue as Data.NetworkSite).OutputsetChanged -= NwSite_OutputsetChanged;
+                (args.OldValue as SI.Data.NetworkSite).OutputsetChanged -= NwSite_OutputsetChanged;
             }
 
             // Old subscriptions are removed before new ones are added, so switching sites does not

@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                                     // FirstOrDefault returns null when a class has no entry for
                                     // this green period. The footnote lookup and the saturation
                                     // flow cell then dereference it.
-                                    var gpModeInd = moveVehODMcI.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod);
+                                    var gpModeInd = moveVehODMcI.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod);
                                     // The footnote is registered before the row is built, so it
                                     // appears in the footnote list even though the row only shows
                                     // its marker.
@@ -189,17 +189,17 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                                 // The footnote for the combined row is taken from the first
                                 // movement class's green period entry only. The flags of the other
                                 // classes do not add footnotes here.
-                                var gpModeInd = firstODMC.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod);
+                                var gpModeInd = firstODMC.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod);
                                 string footnote = addSatnFlowFootnote(footnotes, gpModeInd);
 
                                 // The combined saturation flow for a green period is the sum over
                                 // every movement class that has calculated results, taking each
                                 // class's entry for that same green period.
-                                float satnFlow = existingODMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod).Satn_flow);
+                                float satnFlow = existingODMCs.Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod).Satn_flow);
                                 // The combined flow ratio is the plain average of the per-class
                                 // flow ratios for the green period, not a flow-weighted one. For
                                 // example, classes with ratios 0.300 and 0.500 show 0.400.
-                                float flowRatio = existingODMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod).Flow_ratio);
+                                float flowRatio = existingODMCs.Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod).Flow_ratio);
 
                                 if (dividerRow)
                                 {
@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                                 // of movements on this leg.
                                 bool dividerRow = greenPeriod == moveVehODMcI.Green_periods && odmcNumber != maximumGreenPeriodNumber;
 
-                                var gpModeInd = moveVehODMcI.Output_movement_vehicle_od_mc_gps.Where(gp => gp.Green_period == greenPeriod).FirstOrDefault();
+                                var gpModeInd = moveVehODMcI.Output_movement_vehicle_od_mc_gps.Where(gp => gp.Greenperiod == greenPeriod).FirstOrDefault();
                                 string footnote = addSatnFlowFootnote(footnotes, gpModeInd);
 
                                 if (dividerRow)
@@ -399,8 +399,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                             string movementType = firstRow ? _valueShortPedStr : "";
                             string flow = firstRow ? pedMov.Demand_flow_total.ToString("F0") : "";
                             string degreeOfSaturation = firstRow ? pedMov.Practical_degree_of_saturation.ToString("F2") : "";
-                            float satnFlow = pedMov.Output_movement_ped_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod).Satn_flow;
-                            float flowRatio = pedMov.Output_movement_ped_gps.FirstOrDefault(gp => gp.Green_period == greenPeriod).Flow_ratio;
+                            float satnFlow = pedMov.Output_movement_ped_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod).Satn_flow;
+                            float flowRatio = pedMov.Output_movement_ped_gps.FirstOrDefault(gp => gp.Greenperiod == greenPeriod).Flow_ratio;
 
                             if (dividerRow)
                             {

@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (args.OldValue != null)
             {
               UserSettingsManager.Options_Variable_Runs_Changed -= UserSettingsManager_Options_Variable_Run_Changed;
-              (args.OldValue as Data.NetworkSite).OutputsetChanged -= NwSite_OutputsetChanged;
+              (args.OldValue as SI.Data.NetworkSite).OutputsetChanged -= NwSite_OutputsetChanged;
             }
 
             // With no site there is nothing to subscribe to or report on. The handlers were

@@ -47,12 +47,12 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         protected override void SitePropertyChanged(DependencyPropertyChangedEventArgs args)
         {
 // Old Value 
-            Outputset_base _oldVal = args.OldValue as Outputset_base;
+            Outputset _oldVal = args.OldValue as Outputset;
 
             base.SitePropertyChanged(args);
 
 // New Value 
-            Outputset_base _newVal = args.NewValue as Outputset_base;
+            Outputset _newVal = args.NewValue as Outputset;
         }
 
         protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)

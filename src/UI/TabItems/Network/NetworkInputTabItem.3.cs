@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.TabItems.Network
         /// One-column, one-cell header table for a site. It uses the white-on-header-brush style
         /// shared with the zone and route headers.
         /// </summary>
-        private Table createNetworkSiteDataTable(Data.NetworkSite nsite)
+        private Table createNetworkSiteDataTable(SI.Data.NetworkSite nsite)
         {
             // If the header brush resource is missing, the cast gives null and the table has no
             // background.
@@ -50,7 +50,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             return table;
         }
 
-        private Table createAssignSchemeZoneDataTable(Data.AssignSchemeZone schemeZone)
+        private Table createAssignSchemeZoneDataTable(SI.Data.AssignSchemeZone schemeZone)
         {
             var table = new Table { Margin = new Thickness(0), Padding = new Thickness(0), 
                 Background = TryFindResource("outputReportBrushTableHeaderBackground") as Brush, 
@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             return table;
         }
 
-        private Table createRouteDataTable(Data.Route route)
+        private Table createRouteDataTable(SI.Data.Route route)
         {
             var table = new Table { Margin = new Thickness(0), Padding = new Thickness(0), 
                 Background = TryFindResource("outputReportBrushTableHeaderBackground") as Brush, 

@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             base.NetworkPropertyChanged(args);
 
             // If old value was NOT null, and object IS a Network object...
-            if (args.OldValue != null && args.OldValue is Data.Network oldNetwork)
+            if (args.OldValue != null && args.OldValue is SI.Data.Network oldNetwork)
             {
                 // Unsubscribe from the changesSubmitted event
                 oldNetwork.ChangesSubmitted -= Network_ChangesSubmitted;

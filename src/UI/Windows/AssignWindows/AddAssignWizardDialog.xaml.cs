@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         #region Public fields
 
-        public Data.AssignVolumeBin NewVolumeBin;
+        public SI.Data.AssignVolumeBin NewVolumeBin;
 
         #endregion Public fields
 
@@ -138,7 +138,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// <summary>
         ///     Closes the dialog modal and sets DialogResult as true.
         /// </summary>
-        public void CloseDialogAndSetAssignNetwork(Data.Network newAssignNetwork)
+        public void CloseDialogAndSetAssignNetwork(SI.Data.Network newAssignNetwork)
         {
             // DialogResult is set before Close, so the caller of ShowDialog sees true; setting it
             // also closes a modal window.

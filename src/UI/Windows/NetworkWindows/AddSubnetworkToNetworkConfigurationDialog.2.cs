@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
     {
         public void RemoveSubnetworkFromNetwork(NetworkConfigurationSubnetwork configurationSubNetwork)
         {
-            HashSet<Data.NetworkSite> subnetNetworkSites = configurationSubNetwork.Network.NetworkSites;
+            HashSet<SI.Data.NetworkSite> subnetNetworkSites = configurationSubNetwork.Network.NetworkSites;
 
             List<NetworkConfigurationSite> tempSites = new List<NetworkConfigurationSite>();
             // Sites are found through their controls on the canvas and collected first, so

@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         private void RemoveSiteFromNetwork(NetworkConfigurationSite configurationSite, bool displayMessage = true,
                                            bool defaultConfiguration = true,
-                                           NetworkConfiguration configuration = null, Data.Network network = null)
+                                           NetworkConfiguration configuration = null, SI.Data.Network network = null)
         {
             NetworkSite networkSite = null;
             NetworkCCG ccgToDelete = null;

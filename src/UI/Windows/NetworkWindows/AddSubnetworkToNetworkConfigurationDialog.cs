@@ -55,11 +55,11 @@ public partial class AddSubnetworkToNetworkConfigurationDialog : MasterNetworkBa
         var window = Application.Current.MainWindow;
 
         //Drag and drop
-        AddHandler(DragSource<Data.Network>.DragStartedEvent, new RoutedEventHandler(DragSource_DragStarted));
+        AddHandler(DragSource<SI.Data.Network>.DragStartedEvent, new RoutedEventHandler(DragSource_DragStarted));
         // PreviewDrop is a tunnelling event, so the handler runs before any child element handles
         // the drop.
         AddHandler(UIElement.PreviewDropEvent, new RoutedEventHandler(DragSource_Drop));
-        AddHandler(DragSource<Data.Network>.DragEndedEvent, new RoutedEventHandler(DragSource_DragEnded));
+        AddHandler(DragSource<SI.Data.Network>.DragEndedEvent, new RoutedEventHandler(DragSource_DragEnded));
 
         //Bind commands
         CommandBindings.Add(new CommandBinding(RemoveSiteFromNetworkCommand, Network_RemoveSiteExecuted));
@@ -127,7 +127,7 @@ public partial class AddSubnetworkToNetworkConfigurationDialog : MasterNetworkBa
                 SubNetworkListItems = null;
                 // The new value is already null here, so the old network has to come from
                 // args.OldValue to detach the name handler.
-                if (args.OldValue is Data.Network oldNetwork)
+                if (args.OldValue is SI.Data.Network oldNetwork)
                 {
                     oldNetwork.NameChanged -= Network_NameChanged;
                 }

@@ -68,18 +68,18 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
 		private void DragSource_DragStarted(object sender, RoutedEventArgs e)
 		{
-			if(e.OriginalSource is DragSource<Data.Network>)
+			if(e.OriginalSource is DragSource<SI.Data.Network>)
 			{
-				dropContainer.DragStarted(((DragSource<Data.Network>)e.OriginalSource).DragData);
+				dropContainer.DragStarted(((DragSource<SI.Data.Network>)e.OriginalSource).DragData);
 				e.Handled = true;
 			}
 		}
 
 		private void DragSource_DragEnded(object sender, RoutedEventArgs e)
 		{
-			if(e.OriginalSource is DragSource<Data.Network>)
+			if(e.OriginalSource is DragSource<SI.Data.Network>)
 			{
-				dropContainer.DragEnded(((DragSource<Data.Network>)e.OriginalSource).DragData);
+				dropContainer.DragEnded(((DragSource<SI.Data.Network>)e.OriginalSource).DragData);
 				e.Handled = true;
 			}
 		}

@@ -29,13 +29,13 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         //Create Source property for source data
         public static readonly DependencyProperty RoutesProperty = DependencyProperty.Register("Sites",
-            typeof(IEnumerable<Data.Route>), typeof(RouteLaneDisplaysDialog),
+            typeof(IEnumerable<SI.Data.Route>), typeof(RouteLaneDisplaysDialog),
             new UIPropertyMetadata(null,
             new PropertyChangedCallback((s, e) => ((RouteLaneDisplaysDialog)s).RoutesPropertyChanged(e))));
 
-        public IEnumerable<Data.Route> Routes
+        public IEnumerable<SI.Data.Route> Routes
         {
-            get => (IEnumerable<Data.Route>)GetValue(RoutesProperty);
+            get => (IEnumerable<SI.Data.Route>)GetValue(RoutesProperty);
             set => SetValue(RoutesProperty, value);
         }
 

@@ -12,7 +12,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
     using System.Linq;
     using AlroVex.SI.Data;
     using AlroVex.SI.UI.Extension;
-    using Route = Data.Route;
+    using Route = SI.Data.Route;
     using AlroVex.SI.UI.Controls;
     using AlroVex.SI.Graphics.Layout.Network;
     using AlroVex.SI.Graphics.Layout.Site;

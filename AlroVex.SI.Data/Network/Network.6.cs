@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Network
+    {
+        /// <summary>
+        /// A new route of the type at the end of the network's routes, with the model's route
+        /// settings.
+        /// </summary>
+        public Route AddNewRoute(enumSIRouteTypes routeType)
+        {
+            Route route = new Route();
+            route.SetDefaultValuesFromModel(Model);
+            route.RouteType = routeType;
+            route.Name = Project.GetNewUniqueName("Route", Routes.Select(r => r.Name));
+            route.RouteID = Project.GetNewUniqueName("R", Routes.Select(r => r.RouteID));
+            route.Position = Routes.Count;
+            route.SignalOffsetPriority = Routes.Count;
+            route.InitialiseCreatedModifiedInfo();
+            AddRoute(route);
+            return route;
+        }
+
+        /// <summary>
+        /// Adds a route back along each route given; returns the new routes.
+        /// </summary>
+        public List<Route> ReverseRoutes(List<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, object idSeparatorOption)
+        {
+            return routes.Select(r => r.CloneReverse()).ToList();
+        }
+
+        public string MinViableVersionL2
+        {
+            get { return MinViableVersionL2_Version.ToString(); }
+        }
+
+        public string MinViableVersionL3
+        {
+            get { return MinViableVersionL3_Version.ToString(); }
+        }
+
+        /// <summary>
+        /// True when the network is a model network (a template of the program): its category is
+        /// that of the model.
+        /// </summary>
+        public bool IsModelNetwork
+        {
+            get { return Model != null && string.Equals(Category, Model.Name, StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>
+        /// True when, at every site of the route, each class included at the sites has the same
+        /// base class as at the other sites.
+        /// </summary>
+        public bool IsAllRouteNetworkSitesIncludedMCCLassesHaveConsistentBaseClasses(Route route)
+        {
+            Dictionary<int, int> baseClasses = new Dictionary<int, int>();
+            foreach (Site site in route.SortedNwSites_Distinct.Select(ns => ns.Site).Where(s => s != null))
+            {
+                foreach (Movement_class movementClass in site.IncludedMovementClasses)
+                {
+                    int baseClass;
+                    if (baseClasses.TryGetValue(movementClass.MC_class, out baseClass))
+                    {
+                        if (baseClass != movementClass.Base_class)
+                            return false;
+                    }
+                    else
+                    {
+                        baseClasses[movementClass.MC_class] = movementClass.Base_class;
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Removes the outputs of the scheme's processing.
+        /// </summary>
+        internal void RemoveSchemeOutputs(AssignScheme scheme)
+        {
+            foreach (NetworkOutput networkOutput in NetworkOutputs.Where(o => o.Entity.AssignScheme == scheme.Entity).ToList())
+                RemoveNetworkOutput(networkOutput);
+            foreach (Outputset outputset in Outputsets.Where(o => o.Entity.AssignScheme == scheme.Entity).ToList())
+                RemoveOutputset(outputset);
+            foreach (OutputAssignScheme output in scheme.OutputAssignSchemes.ToList())
+            {
+                scheme.OutputAssignSchemes.Remove(output);
+                scheme.Entity.OutputAssignSchemes.Remove(output.Entity);
+            }
+        }
+
+        /// <summary>
+        /// Makes the flows the scheme assigned at the sites of the source network the volumes of
+        /// the movements of this network's sites (each the copy, at the same place of the layout,
+        /// of a site of the source).
+        /// </summary>
+        public void TakeAssignFlowsFrom(Network source, AssignScheme scheme)
+        {
+            foreach (NetworkSite networkSite in NetworkSites.Where(ns => ns.Site != null))
+            {
+                NetworkSite sourceSite = source.NetworkSites.FirstOrDefault(ns => ns.LayoutX == networkSite.LayoutX && ns.LayoutY == networkSite.LayoutY);
+                Outputset outputset = sourceSite == null ? null : scheme.GetNetworkSiteOutputset(sourceSite);
+                if (outputset == null)
+                    continue;
+                foreach (Output_movement_vehicle_od output in outputset.Output_movement_vehicle_ods)
+                {
+                    Movement_vehicle_od movement = networkSite.Site.Movement_vehicle_ods
+                        .FirstOrDefault(m => (int)m.Origin == output.Entity.Origin && (int)m.Destination == output.Entity.Destination);
+                    if (movement == null)
+                        continue;
+                    foreach (Output_movement_vehicle_od_mc outputMC in output.Output_movement_vehicle_od_mcs)
+                    {
+                        Movement_vehicle_od_mc movementMC = movement.Movement_vehicle_od_mcs
+                            .FirstOrDefault(m => m.Movement_class != null && m.Movement_class.MC_class == outputMC.MC_class);
+                        if (movementMC != null)
+                            movementMC.Volume = outputMC.Flow;
+                    }
+                }
+            }
+        }
+    }
+}
