@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
     public partial class AssignTripMatrixZoneODMC

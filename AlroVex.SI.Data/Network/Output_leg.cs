@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -49,7 +50,7 @@ namespace AlroVex.SI.Data
         public int Num_entry_lanes { get => Entity.Num_entry_lanes; set => Set(Entity.Num_entry_lanes, value, v => Entity.Num_entry_lanes = v, nameof(Num_entry_lanes)); }
         public float Operating_cost_rate { get => Entity.Operating_cost_rate; set => Set(Entity.Operating_cost_rate, value, v => Entity.Operating_cost_rate = v, nameof(Operating_cost_rate)); }
         public float Operating_cost_total { get => Entity.Operating_cost_total; set => Set(Entity.Operating_cost_total, value, v => Entity.Operating_cost_total = v, nameof(Operating_cost_total)); }
-        public int Orientation { get => Entity.Orientation; set => Set(Entity.Orientation, value, v => Entity.Orientation = v, nameof(Orientation)); }
+        public enumSILegOrientations Orientation { get => (enumSILegOrientations)Entity.Orientation; set => Set(Entity.Orientation, (int)value, v => Entity.Orientation = v, nameof(Orientation)); }
         public float Prop_queued_upstr_signal { get => Entity.Prop_queued_upstr_signal; set => Set(Entity.Prop_queued_upstr_signal, value, v => Entity.Prop_queued_upstr_signal = v, nameof(Prop_queued_upstr_signal)); }
         public int Prop_queued_upstr_signal_flag { get => Entity.Prop_queued_upstr_signal_flag; set => Set(Entity.Prop_queued_upstr_signal_flag, value, v => Entity.Prop_queued_upstr_signal_flag = v, nameof(Prop_queued_upstr_signal_flag)); }
         public float Proportion_queued { get => Entity.Proportion_queued; set => Set(Entity.Proportion_queued, value, v => Entity.Proportion_queued = v, nameof(Proportion_queued)); }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -30,7 +31,7 @@ namespace AlroVex.SI.Data
         public float Delay_control_average { get => Entity.Delay_control_average; set => Set(Entity.Delay_control_average, value, v => Entity.Delay_control_average = v, nameof(Delay_control_average)); }
         public float Delay_geometric { get => Entity.Delay_geometric; set => Set(Entity.Delay_geometric, value, v => Entity.Delay_geometric = v, nameof(Delay_geometric)); }
         public float Delay_stopline_average { get => Entity.Delay_stopline_average; set => Set(Entity.Delay_stopline_average, value, v => Entity.Delay_stopline_average = v, nameof(Delay_stopline_average)); }
-        public int Destination { get => Entity.Destination; set => Set(Entity.Destination, value, v => Entity.Destination = v, nameof(Destination)); }
+        public enumSILegOrientations Destination { get => (enumSILegOrientations)Entity.Destination; set => Set(Entity.Destination, (int)value, v => Entity.Destination = v, nameof(Destination)); }
         public float Exit_cruise_speed { get => Entity.Exit_cruise_speed; set => Set(Entity.Exit_cruise_speed, value, v => Entity.Exit_cruise_speed = v, nameof(Exit_cruise_speed)); }
         public float Flow_HV_pct { get => Entity.Flow_HV_pct; set => Set(Entity.Flow_HV_pct, value, v => Entity.Flow_HV_pct = v, nameof(Flow_HV_pct)); }
         public float Flow_HV_pct_capconstr { get => Entity.Flow_HV_pct_capconstr; set => Set(Entity.Flow_HV_pct_capconstr, value, v => Entity.Flow_HV_pct_capconstr = v, nameof(Flow_HV_pct_capconstr)); }
@@ -45,7 +46,7 @@ namespace AlroVex.SI.Data
         public float Nox_total { get => Entity.Nox_total; set => Set(Entity.Nox_total, value, v => Entity.Nox_total = v, nameof(Nox_total)); }
         public float Operating_cost_rate { get => Entity.Operating_cost_rate; set => Set(Entity.Operating_cost_rate, value, v => Entity.Operating_cost_rate = v, nameof(Operating_cost_rate)); }
         public float Operating_cost_total { get => Entity.Operating_cost_total; set => Set(Entity.Operating_cost_total, value, v => Entity.Operating_cost_total = v, nameof(Operating_cost_total)); }
-        public int Origin { get => Entity.Origin; set => Set(Entity.Origin, value, v => Entity.Origin = v, nameof(Origin)); }
+        public enumSILegOrientations Origin { get => (enumSILegOrientations)Entity.Origin; set => Set(Entity.Origin, (int)value, v => Entity.Origin = v, nameof(Origin)); }
         public float Platoon_ratio { get => Entity.Platoon_ratio; set => Set(Entity.Platoon_ratio, value, v => Entity.Platoon_ratio = v, nameof(Platoon_ratio)); }
         public float Practical_spare_capacity { get => Entity.Practical_spare_capacity; set => Set(Entity.Practical_spare_capacity, value, v => Entity.Practical_spare_capacity = v, nameof(Practical_spare_capacity)); }
         public float Proportion_queued { get => Entity.Proportion_queued; set => Set(Entity.Proportion_queued, value, v => Entity.Proportion_queued = v, nameof(Proportion_queued)); }

@@ -1,0 +1,213 @@
+// Stand-in for the network analysis engine: it does not run the program's network model. It
+// writes the outputs of a network (each site's movements, legs and totals, and the network
+// totals), of a route, of a network by its routes and of an assignment scheme, worked out by the
+// plain site model of StandInSiteModel from the volumes of the network's own input (or, for a
+// scheme, from the trips it assigns to the network's routes).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using AlroVex.SI.Data;
+
+namespace AlroVex.SI.SIDNET
+{
+    public class NetworkEngine
+    {
+        public event AsyncCompletedEventHandler NetworkProcessingWarning;
+        public event AsyncCompletedEventHandler NetworkProcessingComplete;
+
+        /// <summary>
+        /// Processes the network: replaces its outputs (and those of its scheme, when it has one
+        /// with demand) with new ones.
+        /// </summary>
+        public void Process(Network network)
+        {
+            Run(() =>
+            {
+                network.RemoveOutput(false, false);
+                Dictionary<NetworkSite, Outputset> outputsets = WriteSiteOutputs(network, null, StandInSiteModel.InputFlows);
+                WriteNetworkOutput(network, null, null, false, outputsets);
+                AssignScheme scheme = network.AssignScheme;
+                if (scheme != null && scheme.VolumeBin != null)
+                    new StandInAssignment(this, network, scheme).Run();
+            });
+        }
+
+        /// <summary>
+        /// Processes the network by its routes (the multi-route summary).
+        /// </summary>
+        public void ProcessNetworkByRoutes(Network network, bool includeRoutes, AssignScheme scheme)
+        {
+            Run(() =>
+            {
+                if (scheme == null)
+                    network.RemoveMultiRoutesOutput(false);
+                Dictionary<NetworkSite, Outputset> outputsets = SiteOutputsOf(network, scheme);
+                if (!outputsets.Any())
+                    outputsets = WriteSiteOutputs(network, scheme, StandInSiteModel.InputFlows);
+                WriteNetworkOutput(network, null, scheme, true, outputsets);
+                if (includeRoutes)
+                {
+                    foreach (Route route in network.SortedRoutes.Where(r => r.IsIncludedInMultiRoutesSummary))
+                        WriteRouteOutput(route, scheme, outputsets);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Processes the route: its travel along the sites it passes.
+        /// </summary>
+        public void Process(Route route, AssignScheme scheme)
+        {
+            Run(() =>
+            {
+                if (scheme == null)
+                    route.RemoveOutput();
+                Dictionary<NetworkSite, Outputset> outputsets = SiteOutputsOf(route.Network, scheme);
+                if (!outputsets.Any())
+                    outputsets = WriteSiteOutputs(route.Network, scheme, StandInSiteModel.InputFlows);
+                WriteRouteOutput(route, scheme, outputsets);
+            });
+        }
+
+        private void Run(Action work)
+        {
+            Exception error = null;
+            try
+            {
+                work();
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            NetworkProcessingComplete?.Invoke(this, new AsyncCompletedEventArgs(error, false, null));
+        }
+
+        internal void Warn(string message)
+        {
+            NetworkProcessingWarning?.Invoke(this, new AsyncCompletedEventArgs(null, false, message));
+        }
+
+        internal static string Now
+        {
+            get { return DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture); }
+        }
+
+        internal static string Version
+        {
+            get { return typeof(NetworkEngine).Assembly.GetName().Version.ToString(); }
+        }
+
+        private static Dictionary<NetworkSite, Outputset> SiteOutputsOf(Network network, AssignScheme scheme)
+        {
+            Dictionary<NetworkSite, Outputset> outputsets = new Dictionary<NetworkSite, Outputset>();
+            foreach (NetworkSite networkSite in network.NetworkSites)
+            {
+                Outputset outputset = scheme == null ? networkSite.SiteOutputset : scheme.GetNetworkSiteOutputset(networkSite);
+                if (outputset != null)
+                    outputsets[networkSite] = outputset;
+            }
+            return outputsets;
+        }
+
+        /// <summary>
+        /// Writes the outputs of each site of the network, from the flows given for its movements.
+        /// </summary>
+        internal Dictionary<NetworkSite, Outputset> WriteSiteOutputs(Network network, AssignScheme scheme, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows)
+        {
+            Dictionary<NetworkSite, Outputset> outputsets = new Dictionary<NetworkSite, Outputset>();
+            foreach (NetworkSite networkSite in network.SortedNetworkSites.Where(ns => ns.Site != null))
+            {
+                Outputset outputset = new Outputset
+                {
+                    GeneratedByVersion = Version,
+                    GeneratedTime_string = Now,
+                    Analysis_method = 0,
+                };
+                outputset.Site = networkSite.Site;
+                outputset.Entity.AssignScheme = scheme?.Entity;
+                network.AddOutputset(outputset);
+                if (!StandInSiteModel.Write(networkSite, outputset, flows(networkSite)))
+                    Warn(string.Format("Site {0}: no movement has a volume.", networkSite.Name));
+                outputsets[networkSite] = outputset;
+            }
+            return outputsets;
+        }
+
+        /// <summary>
+        /// Writes the network totals of the site outputs.
+        /// </summary>
+        internal NetworkOutput WriteNetworkOutput(Network network, Route route, AssignScheme scheme, bool multiRoutes, Dictionary<NetworkSite, Outputset> outputsets)
+        {
+            NetworkOutput output = new NetworkOutput
+            {
+                GeneratedByVersion = Version,
+                GeneratedTime_string = Now,
+                IterationsCount = 1,
+                NetworkCycleTime = network.NetworkCycleTime,
+                Cycle_time_option = network.Cycle_time_option,
+                IsMultiRoutes = multiRoutes,
+            };
+            output.Entity.AssignScheme = scheme?.Entity;
+            output.DBRoute = route;
+            network.AddNetworkOutput(output);
+
+            List<Output_site_vehicle> sites = outputsets.Values.Select(o => o.OutputSiteVehicle).Where(o => o != null).ToList();
+            float demand = sites.Sum(s => s.Flow_total);
+            float delayTotal = sites.Sum(s => s.Delay_control_total);
+            Output_network_vehicle vehicle = new Output_network_vehicle
+            {
+                DemandFlowTotal = demand,
+                ArrivalFlowTotal = demand,
+                DelayControlTotal = delayTotal,
+                DelayControlAverage = demand > 0 ? delayTotal * 3600f / demand : 0,
+                DegreeSaturation = sites.Any() ? sites.Max(s => s.Deg_satn) : 0,
+                TravelDistanceTotal = sites.Sum(s => s.Travel_distance_total),
+                TravelTimeTotal = sites.Sum(s => s.Travel_time_total),
+                FuelConsumptionTotal = sites.Sum(s => s.Fuel_consumption_total),
+                CarbonDioxideTotal = sites.Sum(s => s.Carbon_dioxide_total),
+            };
+            vehicle.TravelSpeed = vehicle.TravelTimeTotal > 0 ? vehicle.TravelDistanceTotal / vehicle.TravelTimeTotal : 0;
+            vehicle.LevelOfService = StandInSiteModel.LevelOfService(vehicle.DelayControlAverage);
+            vehicle.NetworkOutput = output;
+            return output;
+        }
+
+        /// <summary>
+        /// Writes the travel along the route from the outputs of the movements it makes.
+        /// </summary>
+        internal NetworkOutput WriteRouteOutput(Route route, AssignScheme scheme, Dictionary<NetworkSite, Outputset> outputsets)
+        {
+            NetworkOutput output = WriteNetworkOutput(route.Network, route, scheme, false,
+                outputsets.Where(p => route.SortedNwSites_Distinct.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value));
+            float distance = 0, time = 0, delay = 0, stops = 0;
+            foreach (RouteNwSite routeSite in route.SortedRouteNwSites)
+            {
+                Outputset outputset;
+                if (routeSite.NetworkSite == null || !outputsets.TryGetValue(routeSite.NetworkSite, out outputset))
+                    continue;
+                Output_movement_vehicle_od movement = outputset.Output_movement_vehicle_ods
+                    .FirstOrDefault(o => o.Entity.Origin == (int)routeSite.Origin && o.Entity.Destination == (int)routeSite.Destination);
+                if (movement == null)
+                    continue;
+                distance += movement.Travel_distance_average;
+                time += movement.Travel_time_average;
+                delay += movement.Delay_control_average;
+                stops += movement.Stop_rate;
+            }
+            Output_route_movement_based_vehicle travel = new Output_route_movement_based_vehicle
+            {
+                TravelDistanceAverage = distance,
+                TravelTimeAverage = time,
+                TravelDelayAverage = delay,
+                RouteStopRate = stops,
+                TravelSpeed = time > 0 ? distance / time * 3.6f : 0,
+                LevelOfService = StandInSiteModel.LevelOfService(delay),
+            };
+            travel.NetworkOutput = output;
+            return output;
+        }
+    }
+}

@@ -1,0 +1,193 @@
+// Stand-in for the site model of the network analysis engine: a plain model, not the program's.
+// Each movement gets a capacity from its share of the approach (a fixed saturation flow of
+// 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
+// delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
+// time over the approach distance of its leg and fuel follow from it, and the legs and the site
+// sum their movements.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.SIDNET
+{
+    internal static class StandInSiteModel
+    {
+        private const float SaturationFlow = 1800f;
+        private const float DefaultDistance = 100f;
+        private const float FreeSpeed = 50f / 3.6f;
+        private const float FuelPerKm = 0.1f;
+        private const float Co2PerLitre = 2.3f;
+
+        /// <summary>
+        /// The volume of each class of each existing movement of the site, from its input.
+        /// </summary>
+        internal static Dictionary<Movement_vehicle_od, Dictionary<int, double>> InputFlows(NetworkSite networkSite)
+        {
+            return networkSite.Site.Movement_vehicle_ods.ToDictionary(
+                m => m,
+                m => m.Movement_vehicle_od_mcs.Where(mc => mc.Exists && mc.Movement_class != null)
+                    .GroupBy(mc => mc.Movement_class.MC_class)
+                    .ToDictionary(g => g.Key, g => g.Sum(mc => mc.Volume)));
+        }
+
+        /// <summary>
+        /// Levels of service A to F (1 to 6) by average delay: up to 10, 20, 35, 55, 80 s, more.
+        /// </summary>
+        internal static int LevelOfService(float delay)
+        {
+            float[] limits = { 10f, 20f, 35f, 55f, 80f };
+            int level = 1;
+            foreach (float limit in limits)
+            {
+                if (delay <= limit)
+                    return level;
+                level++;
+            }
+            return level;
+        }
+
+        /// <summary>
+        /// Writes the movement, leg and site outputs of the network site into the outputset, from
+        /// the flows of its movements; false when no movement has a flow.
+        /// </summary>
+        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        {
+            Site site = networkSite.Site;
+            bool signals = site.Sitecontroltype == enumSISiteControlTypes.Signalised;
+            float greenShare = signals ? 0.45f : 0.6f;
+            float baseDelay = signals ? 15f : 8f;
+
+            List<Output_movement_vehicle_od> movements = new List<Output_movement_vehicle_od>();
+            foreach (KeyValuePair<Movement_vehicle_od, Dictionary<int, double>> movementFlows in flows)
+            {
+                Movement_vehicle_od movement = movementFlows.Key;
+                float flow = (float)movementFlows.Value.Values.Sum();
+                Leg approach = site.Legs.FirstOrDefault(l => l.Orientation == movement.Origin);
+                float distance = approach != null && approach.Approach_distance > 0 ? approach.Approach_distance : DefaultDistance;
+                int movementsFromLeg = Math.Max(1, flows.Keys.Count(m => m.Origin == movement.Origin));
+                float capacity = SaturationFlow * greenShare / movementsFromLeg * Math.Max(1, approach == null ? 1 : approach.Lanes.Count());
+
+                Output_movement_vehicle_od output = new Output_movement_vehicle_od
+                {
+                    Origin = movement.Origin,
+                    Destination = movement.Destination,
+                    Has_signals_control = signals,
+                    Has_giveway_control = !signals,
+                };
+                Fill(output, flow, capacity, distance, baseDelay);
+                output.Outputset = outputset;
+
+                foreach (KeyValuePair<int, double> classFlow in movementFlows.Value)
+                {
+                    Output_movement_vehicle_od_mc outputMC = new Output_movement_vehicle_od_mc
+                    {
+                        MC_class = classFlow.Key,
+                        Calc_exists = true,
+                        Has_signals_control = signals,
+                        Has_giveway_control = !signals,
+                        Flow = (float)classFlow.Value,
+                        Flow_capconstr = (float)classFlow.Value,
+                        Deg_satn = output.Deg_satn,
+                        Delay_control_average = output.Delay_control_average,
+                        Level_of_service = output.Level_of_service,
+                        Proportion_queued = output.Proportion_queued,
+                        Stop_rate = output.Stop_rate,
+                        Travel_speed = output.Travel_speed,
+                        SpeedEfficiency = output.SpeedEfficiency,
+                    };
+                    outputMC.Output_movement_vehicle_od = output;
+                }
+                movements.Add(output);
+            }
+
+            foreach (Leg leg in site.Legs)
+            {
+                List<Output_movement_vehicle_od> fromLeg = movements.Where(m => m.Entity.Origin == (int)leg.Orientation).ToList();
+                List<Output_movement_vehicle_od> toLeg = movements.Where(m => m.Entity.Destination == (int)leg.Orientation).ToList();
+                float flow = fromLeg.Sum(m => m.Flow_total);
+                Output_leg outputLeg = new Output_leg
+                {
+                    Orientation = leg.Orientation,
+                    Flow_total = flow,
+                    Flow_total_capconstr = flow,
+                    Exiting_flow = toLeg.Sum(m => m.Flow_total),
+                    Exiting_flow_capconstr = toLeg.Sum(m => m.Flow_total),
+                    Deg_satn = fromLeg.Any() ? fromLeg.Max(m => m.Deg_satn) : 0,
+                    Delay_control_average = Weighted(fromLeg, m => m.Delay_control_average),
+                    Queue_maxback_mean = fromLeg.Sum(m => m.Queue_maxback_mean),
+                    Queue_maxback_percentile = fromLeg.Sum(m => m.Queue_maxback_percentile),
+                    Queue_dist_maxback_mean = fromLeg.Sum(m => m.Queue_dist_maxback_mean),
+                    Queue_dist_maxback_percentile = fromLeg.Sum(m => m.Queue_dist_maxback_percentile),
+                    Proportion_queued = Weighted(fromLeg, m => m.Proportion_queued),
+                    Stop_rate = Weighted(fromLeg, m => m.Stop_rate),
+                    Travel_speed = Weighted(fromLeg, m => m.Travel_speed),
+                    Num_entry_lanes = leg.Lanes.Count(),
+                };
+                outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);
+                NetworkLeg networkLeg = networkSite.NetworkLegs.FirstOrDefault(l => l.Leg == leg);
+                if (networkLeg != null && networkLeg.ConnectedLegs.Any())
+                {
+                    outputLeg.Net_inflow = outputLeg.Exiting_flow;
+                    outputLeg.Net_outflow = flow;
+                }
+                outputLeg.Outputset = outputset;
+            }
+
+            float total = movements.Sum(m => m.Flow_total);
+            Output_site_vehicle siteOutput = new Output_site_vehicle
+            {
+                Flow_total = total,
+                Flow_total_capconstr = total,
+                Deg_satn = movements.Any() ? movements.Max(m => m.Deg_satn) : 0,
+                Delay_control_average = Weighted(movements, m => m.Delay_control_average),
+                Delay_control_total = movements.Sum(m => m.Delay_control_total_veh),
+                Travel_distance_total = movements.Sum(m => m.Travel_distance_total),
+                Travel_time_total = movements.Sum(m => m.Travel_time_total),
+                Fuel_consumption_total = movements.Sum(m => m.Fuel_consumption_total),
+                Carbon_dioxide_total = movements.Sum(m => m.Carbon_dioxide_total),
+            };
+            siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
+            siteOutput.Outputset = outputset;
+            return total > 0;
+        }
+
+        private static void Fill(Output_movement_vehicle_od output, float flow, float capacity, float distance, float baseDelay)
+        {
+            float x = capacity > 0 ? flow / capacity : 0;
+            float delay = Math.Min(300f, baseDelay / (1f - Math.Min(x, 0.95f)));
+            float queue = flow * delay / 3600f;
+            float travelTime = distance / FreeSpeed + delay;
+            output.Flow_total = flow;
+            output.Flow_total_capconstr = Math.Min(flow, capacity);
+            output.Capacity_mov = capacity;
+            output.Deg_satn = x;
+            output.Practical_spare_capacity = x > 0 ? (0.9f / x - 1f) * 100f : 0;
+            output.Delay_control_average = delay;
+            output.Delay_stopline_average = delay;
+            output.Delay_control_total_veh = flow * delay / 3600f;
+            output.Level_of_service = LevelOfService(delay);
+            output.Queue_maxback_mean = queue;
+            output.Queue_maxback_percentile = queue * 1.5f;
+            output.Queue_dist_maxback_mean = queue * 7f;
+            output.Queue_dist_maxback_percentile = queue * 1.5f * 7f;
+            output.Proportion_queued = Math.Min(1f, x);
+            output.Stop_rate = Math.Min(1f, 0.5f + 0.5f * x);
+            output.Travel_distance_average = distance;
+            output.Travel_distance_total = flow * distance / 1000f;
+            output.Travel_time_average = travelTime;
+            output.Travel_time_total = flow * travelTime / 3600f;
+            output.Travel_speed = travelTime > 0 ? distance / travelTime * 3.6f : 0;
+            output.SpeedEfficiency = travelTime > 0 ? (distance / FreeSpeed) / travelTime : 1f;
+            output.Fuel_consumption_total = output.Travel_distance_total * FuelPerKm;
+            output.Carbon_dioxide_total = output.Fuel_consumption_total * Co2PerLitre;
+        }
+
+        private static float Weighted(IEnumerable<Output_movement_vehicle_od> movements, Func<Output_movement_vehicle_od, float> value)
+        {
+            float flow = movements.Sum(m => m.Flow_total);
+            return flow > 0 ? movements.Sum(m => value(m) * m.Flow_total) / flow : 0;
+        }
+    }
+}
