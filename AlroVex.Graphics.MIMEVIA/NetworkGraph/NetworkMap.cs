@@ -43,6 +43,14 @@ namespace AlroVex.SI.Mapping.NetworkGraph
         /// </summary>
         public string Name => Way.Tags != null && Way.Tags.ContainsKey("name") ? Way.Tags["name"] : null;
 
+        /// <summary>
+        /// The other links that meet this one at one of its nodes.
+        /// </summary>
+        public IEnumerable<NetworkLink> ConnectedLinks()
+        {
+            return Nodes.SelectMany(n => n.Links).Where(l => l != this).Distinct();
+        }
+
         public override string ToString() => "Way " + Way.Id + (Name == null ? "" : " " + Name);
     }
 

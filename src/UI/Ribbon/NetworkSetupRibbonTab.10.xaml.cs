@@ -6,18 +6,11 @@ namespace AlroVex.SI.UI.Ribbon
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using StringResources = AlroVex.Resources;
-    using NetworkUI = Data_MIMEVIA.Network_Visualiser;
-    using CallPath = Data_MIMEVIA.CallPath;
     using ControlColours = AlroVex.SI.Resources.ControlColours;
     using DataSource = AlroVex.SI.UI.Controls.DataSourceIcons.DataSource;
     using HAP2015 = AlroVex.SI.Data.HAP2015;
-    using JobReport = Data_MIMEVIA.JobReport;
-    using MicrosimPath = Data_MIMEVIA.MicrosimPath;
-    using MovementGroup = Data_MIMEVIA.MovementGroup;
-    using MovementClass = Data_MIMEVIA.MovementClass;
     using Network = AlroVex.SI.Data.Network;
     using NetworkCCG = AlroVex.SI.Data.NetworkCCG;
-    using NetworkGraphics = Data_MIMEVIA.NetworkGraphics;
     using NetworkSite = AlroVex.SI.Data.NetworkSite;
     using Options = AlroVex.SI.UI.UserSettings.Options;
     using SignalisedSetup = AlroVex.SI.Data.SignalisedSetup;

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Mapping.Geo;
+using AlroVex.SI.Mapping.NetworkGraph;
+using AlroVex.SI.Resources;
+using OsmSharp;
+using OsmSharp.Complete;
+
+namespace AlroVex.SI.Mapping.Layout
+{
+    /// <summary>
+    /// A site made from a roundabout found on the map: one leg per road that meets it.
+    /// </summary>
+    public static class Roundabout
+    {
+        public static Site CreateRoundabout(Map map, List<CompleteWay> roundaboutWays, Model siteModel, int siteIncrement, Dictionary<double, int> moveLeg)
+        {
+            var ringNodes = new HashSet<long>(roundaboutWays.SelectMany(w => w.Nodes).Where(n => n?.Id != null).Select(n => n.Id.Value));
+            var ringWays = new HashSet<long>(roundaboutWays.Select(w => w.Id));
+            var approaches = new List<(Node From, Node To, string Name)>();
+            foreach (CompleteWay way in map.Ways.Values.Where(w => !ringWays.Contains(w.Id) && w.Tags != null && w.Tags.ContainsKey("highway")))
+            {
+                for (int i = 0; i < way.Nodes.Length; i++)
+                {
+                    if (way.Nodes[i]?.Id == null || !ringNodes.Contains(way.Nodes[i].Id.Value))
+                        continue;
+                    // The road leaves the ring towards its neighbour off the ring.
+                    foreach (int j in new[] { i - 1, i + 1 })
+                    {
+                        if (j >= 0 && j < way.Nodes.Length && way.Nodes[j]?.Id != null && !ringNodes.Contains(way.Nodes[j].Id.Value))
+                            approaches.Add((way.Nodes[i], way.Nodes[j], SiteFromMap.NameOf(way)));
+                    }
+                }
+            }
+            List<Node> centreNodes = roundaboutWays.SelectMany(w => w.Nodes).ToList();
+            return SiteFromMap.Create(map, centreNodes, approaches, enumSIIntersectionTypes.Roundabout, siteModel, siteIncrement, moveLeg);
+        }
+    }
+
+    /// <summary>
+    /// A site made from the nodes of a junction found on the map: one leg per road that leaves it.
+    /// </summary>
+    public static class AtGrade
+    {
+        public static Site CreateAtGrade(Map map, List<NetworkNode> selectedNodes, Model siteModel, int siteIncrement, int? forceSiteType, Dictionary<double, int> moveLeg)
+        {
+            var region = new HashSet<NetworkNode>(selectedNodes);
+            var approaches = new List<(Node From, Node To, string Name)>();
+            foreach (NetworkNode node in selectedNodes)
+            {
+                foreach (NetworkLink link in node.Links.Where(l => l.Way.Tags != null && l.Way.Tags.ContainsKey("highway")))
+                {
+                    int i = link.Nodes.IndexOf(node);
+                    foreach (int j in new[] { i - 1, i + 1 })
+                    {
+                        if (j >= 0 && j < link.Nodes.Count && !region.Contains(link.Nodes[j]))
+                            approaches.Add((node.Node, link.Nodes[j].Node, link.Name));
+                    }
+                }
+            }
+
+            enumSIIntersectionTypes siteType;
+            if (forceSiteType.HasValue)
+                siteType = (enumSIIntersectionTypes)forceSiteType.Value;
+            else if (selectedNodes.Any(n => SiteFromMap.HasTag(n.Node, "highway", "traffic_signals")))
+                siteType = enumSIIntersectionTypes.Signalised;
+            else if (selectedNodes.Any(n => SiteFromMap.HasTag(n.Node, "highway", "stop")))
+                siteType = selectedNodes.Any(n => SiteFromMap.HasTag(n.Node, "stop", "all")) ? enumSIIntersectionTypes.AllWayStop : enumSIIntersectionTypes.TwoWayStop;
+            else
+                siteType = enumSIIntersectionTypes.GivewayYield;
+
+            return SiteFromMap.Create(map, selectedNodes.Select(n => n.Node).ToList(), approaches, siteType, siteModel, siteIncrement, moveLeg);
+        }
+    }
+
+    internal static class SiteFromMap
+    {
+        /// <summary>
+        /// Roads whose headings from the centre differ by less than this (degrees) are one leg.
+        /// </summary>
+        private const double SameLegAngle = 30;
+
+        internal static string NameOf(CompleteWay way) => way.Tags != null && way.Tags.TryGetValue("name", out string name) ? name : null;
+
+        internal static bool HasTag(Node node, string key, string value) => node.Tags != null && node.Tags.TryGetValue(key, out string v) && v == value;
+
+        /// <summary>
+        /// The site at the centre of the nodes with a leg for each road leaving it, each at the
+        /// orientation (N = 0, then clockwise in eighths) nearest its heading, or the one moveLeg
+        /// holds for that heading; new headings are added to moveLeg.
+        /// </summary>
+        internal static Site Create(Map map, List<Node> centreNodes, List<(Node From, Node To, string Name)> approaches, enumSIIntersectionTypes siteType, Model model, int siteIncrement, Dictionary<double, int> moveLeg)
+        {
+            List<Node> located = centreNodes.Where(n => n?.Latitude != null && n.Longitude != null).ToList();
+            var centre = new Coordinate(located.Average(n => n.Longitude.Value), located.Average(n => n.Latitude.Value), map.DataProjection);
+
+            // One heading per road leaving the junction, near ones merged.
+            var legs = new List<(double Heading, string Name)>();
+            foreach (var approach in approaches.Where(a => a.To.Latitude != null && a.To.Longitude != null))
+            {
+                double heading = Math.Round(Heading(centre, new Coordinate(approach.To.Longitude.Value, approach.To.Latitude.Value, map.DataProjection)), 1);
+                if (!legs.Any(l => AngleBetween(l.Heading, heading) < SameLegAngle))
+                    legs.Add((heading, approach.Name));
+            }
+            legs = legs.OrderBy(l => l.Heading).Take(8).ToList();
+
+            var orientations = new Dictionary<double, int>();
+            foreach (var leg in legs)
+            {
+                if (moveLeg != null && moveLeg.TryGetValue(leg.Heading, out int moved) && !orientations.ContainsValue(moved))
+                {
+                    orientations[leg.Heading] = moved;
+                    continue;
+                }
+                // The nearest orientation still free.
+                int orientation = Enumerable.Range(0, 8)
+                    .Where(o => !orientations.ContainsValue(o))
+                    .OrderBy(o => AngleBetween(o * 45.0, leg.Heading))
+                    .First();
+                orientations[leg.Heading] = orientation;
+                if (moveLeg != null)
+                    moveLeg[leg.Heading] = orientation;
+            }
+
+            var site = new Site(siteType, model, null, legs.Count);
+            site.Name = string.Join(" / ", legs.Select(l => l.Name).Where(n => !string.IsNullOrEmpty(n)).Distinct());
+            site.SiteNo = (siteIncrement + 1) + " (From Map)";
+            site.MapCoordinate = new MapCoordinate { Longitude = centre.X, Latitude = centre.Y };
+            List<Leg> siteLegs = site.SortedLegs.ToList();
+            for (int i = 0; i < siteLegs.Count && i < legs.Count; i++)
+            {
+                siteLegs[i].Orientation = (enumSILegOrientations)orientations[legs[i].Heading];
+                siteLegs[i].LayoutAngle = legs[i].Heading;
+                siteLegs[i].Name = legs[i].Name;
+            }
+            return site;
+        }
+
+        /// <summary>
+        /// Compass heading in degrees (north 0, east 90) from one point to another.
+        /// </summary>
+        private static double Heading(Coordinate from, Coordinate to)
+        {
+            double lat1 = from.Y * Math.PI / 180.0;
+            double lat2 = to.Y * Math.PI / 180.0;
+            double dLon = (to.X - from.X) * Math.PI / 180.0;
+            double y = Math.Sin(dLon) * Math.Cos(lat2);
+            double x = Math.Cos(lat1) * Math.Sin(lat2) - Math.Sin(lat1) * Math.Cos(lat2) * Math.Cos(dLon);
+            return (Math.Atan2(y, x) * 180.0 / Math.PI + 360.0) % 360.0;
+        }
+
+        private static double AngleBetween(double a, double b)
+        {
+            double d = Math.Abs(a - b) % 360.0;
+            return d > 180.0 ? 360.0 - d : d;
+        }
+    }
+}
