@@ -108,7 +108,7 @@ namespace AlroVex.SI.UI.TabItems
 			// The name handler is moved from the old network to the new one, so only the current
 			// network's renames rebuild the report.
 			if (args.OldValue != null)
-				(args.OldValue as Network).NameChanged -= new EventHandler(Network_NameChanged);
+				(args.OldValue as SI.Data.Network).NameChanged -= new EventHandler(Network_NameChanged);
 
 			if (Network != null) 
 				Network.NameChanged += new EventHandler(Network_NameChanged);

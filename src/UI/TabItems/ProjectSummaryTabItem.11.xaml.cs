@@ -66,7 +66,7 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem
         {
             case ProjectSummaryOptions.networkresults:
                 {
-                    if (sender is Network network)
+                    if (sender is SI.Data.Network network)
                     {
                         // Same rule as for sites: the sender and every network need an output, and
                         // an empty Networks passes.

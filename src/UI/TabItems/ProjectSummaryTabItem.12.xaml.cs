@@ -29,7 +29,7 @@ namespace AlroVex.SI.UI.TabItems
         void SummaryCheckingOption_Changed(object sender, RoutedEventArgs e)
         {
             // Only a Route sender is handled; any other sender returns with the view unchanged.
-            var route = sender as Route;
+            var route = sender as SI.Data.Route;
 
             if (route == null)
                 return;

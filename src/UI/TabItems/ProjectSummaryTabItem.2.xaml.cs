@@ -52,16 +52,16 @@ namespace AlroVex.SI.UI.TabItems
          
               if (args.OldValue != null)
             {
-            IEnumerable<Network> networks = args.OldValue as IEnumerable<Network>;
+            IEnumerable<SI.Data.Network> networks = args.OldValue as IEnumerable<SI.Data.Network>;
 
                 if (networks != null && networks.Any())
-                    foreach (Network network in networks)
+                    foreach (SI.Data.Network network in networks)
                         network.NetworkOutputChanged -= ProjectSummary_NetworkOutputChanged;
             }
 
             if (Networks != null && Networks.Any())
             {
-                foreach (Network network in Networks)
+                foreach (SI.Data.Network network in Networks)
                  network.NetworkOutputChanged += ProjectSummary_NetworkOutputChanged;
             }
         }
@@ -70,16 +70,16 @@ namespace AlroVex.SI.UI.TabItems
         
               if (args.OldValue != null)
             {
-            IEnumerable<Route> Routes = args.OldValue as IEnumerable<Route>;
+            IEnumerable<SI.Data.Route> Routes = args.OldValue as IEnumerable<SI.Data.Route>;
                 
 				if (Routes != null && Routes.Any())
-                    foreach (Route route in Routes)
+                    foreach (SI.Data.Route route in Routes)
                         route.RouteOutputChanged -= ProjectSummary_RouteOutputChanged;
             }
 
             if (Routes != null && Routes.Any())
             {
-                foreach (Route route in Routes)
+                foreach (SI.Data.Route route in Routes)
                  route.RouteOutputChanged += ProjectSummary_RouteOutputChanged;
             }
         }

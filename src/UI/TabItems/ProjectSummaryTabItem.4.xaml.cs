@@ -374,7 +374,7 @@ namespace AlroVex.SI.UI.TabItems {
         /// <summary>
         /// Method for getting corresponding sorting value of sortingRoute
         /// </summary>
-        private object getSortFieldByRoute(Route sortingRoute, int variableRunValue, bool useAnnualValues = false) {
+        private object getSortFieldByRoute(SI.Data.Route sortingRoute, int variableRunValue, bool useAnnualValues = false) {
             if (!sortingRoute.HasRouteOutput) {
                 return null;
             }

@@ -21,8 +21,8 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem {
         SitesProperty = DependencyProperty.Register("Sites", typeof(IEnumerable<Site>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).SitesPropertyChanged(e)));
         // The entity collections start as null and notify their own handler when they change;
         // those handlers have to accept a null value.
-        NetworksProperty = DependencyProperty.Register("Networks", typeof(IEnumerable<Network>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).NetworksPropertyChanged(e)));
-        RoutesProperty = DependencyProperty.Register("Routes", typeof(IEnumerable<Route>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).RoutesPropertyChanged(e)));
+        NetworksProperty = DependencyProperty.Register("Networks", typeof(IEnumerable<SI.Data.Network>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).NetworksPropertyChanged(e)));
+        RoutesProperty = DependencyProperty.Register("Routes", typeof(IEnumerable<SI.Data.Route>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).RoutesPropertyChanged(e)));
         NetworkSitesProperty = DependencyProperty.Register("NetworkSites", typeof(IEnumerable<NetworkSite>), typeof(ProjectSummaryTabItem), new UIPropertyMetadata(null, (s, e) => ((ProjectSummaryTabItem)s).NetworkSitesPropertyChanged(e)));
 
         // Custom commands
@@ -44,15 +44,15 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem {
     private Object getSortFieldIntersectionAnnual_SitesAnnual(Site i) { return getSortFieldBySite(i, sortingSettings["SiteAnnual"].sortingField, false); }
     private Object getSortFieldIntersectionHourly_SitesAnnual(Site i) { return getSortFieldBySite(i, sortingSettings["SiteAnnual"].sortingField, false); }
 
-    private Object getSortFieldIntersection_Networks(Network i) { return getSortFieldByNetwork(i, sortingSettings["Network"].sortingField, false); }
-    private Object getSortFieldIntersectionAnnual_Networks(Network i) { return getSortFieldByNetwork(i, sortingSettings["Network"].sortingField, false); }
-    private Object getSortFieldIntersectionAnnual_NetworksAnnual(Network i) { return getSortFieldByNetwork(i, sortingSettings["NetworkAnnual"].sortingField, false); }
-    private Object getSortFieldIntersectionHourly_NetworksAnnual(Network i) { return getSortFieldByNetwork(i, sortingSettings["NetworkAnnual"].sortingField, false); }
+    private Object getSortFieldIntersection_Networks(SI.Data.Network i) { return getSortFieldByNetwork(i, sortingSettings["Network"].sortingField, false); }
+    private Object getSortFieldIntersectionAnnual_Networks(SI.Data.Network i) { return getSortFieldByNetwork(i, sortingSettings["Network"].sortingField, false); }
+    private Object getSortFieldIntersectionAnnual_NetworksAnnual(SI.Data.Network i) { return getSortFieldByNetwork(i, sortingSettings["NetworkAnnual"].sortingField, false); }
+    private Object getSortFieldIntersectionHourly_NetworksAnnual(SI.Data.Network i) { return getSortFieldByNetwork(i, sortingSettings["NetworkAnnual"].sortingField, false); }
 
-    private Object getSortFieldIntersection_Routes(Route i) { return getSortFieldByRoute(i, sortingSettings["Route"].sortingField, false); }
-    private Object getSortFieldIntersectionAnnual_Routes(Route i) { return getSortFieldByRoute(i, sortingSettings["Route"].sortingField, false); }
-    private Object getSortFieldIntersectionAnnual_RoutesAnnual(Route i) { return getSortFieldByRoute(i, sortingSettings["RouteAnnual"].sortingField, false); }
-    private Object getSortFieldIntersectionHourly_RoutesAnnual(Route i) { return getSortFieldByRoute(i, sortingSettings["RouteAnnual"].sortingField, false); }
+    private Object getSortFieldIntersection_Routes(SI.Data.Route i) { return getSortFieldByRoute(i, sortingSettings["Route"].sortingField, false); }
+    private Object getSortFieldIntersectionAnnual_Routes(SI.Data.Route i) { return getSortFieldByRoute(i, sortingSettings["Route"].sortingField, false); }
+    private Object getSortFieldIntersectionAnnual_RoutesAnnual(SI.Data.Route i) { return getSortFieldByRoute(i, sortingSettings["RouteAnnual"].sortingField, false); }
+    private Object getSortFieldIntersectionHourly_RoutesAnnual(SI.Data.Route i) { return getSortFieldByRoute(i, sortingSettings["RouteAnnual"].sortingField, false); }
 
     private Object getSortFieldIntersection_NetworkSites(NetworkSite i) { return getSortFieldByNetworkSite(i, sortingSettings["NetworkSite"].sortingField, false); }
     private Object getSortFieldIntersectionAnnual_NetworkSites(NetworkSite i) { return getSortFieldByNetworkSite(i, sortingSettings["NetworkSite"].sortingField, false); }

@@ -152,7 +152,7 @@ namespace AlroVex.SI.UI.TabItems
             /// ToUpper follows the current culture, so the same category can produce different text
             /// under different culture settings. A null Category_ForDisplay throws here.
             /// </summary>
-            internal string GetCategoryUpper(Network i)
+            internal string GetCategoryUpper(SI.Data.Network i)
             {
                 return (i.Category_ForDisplay.ToUpper());
             }
@@ -194,17 +194,17 @@ namespace AlroVex.SI.UI.TabItems
             /// IsGeometricDelayExcluded and IsGeometricDelayIncluded read the same flag and are
             /// always opposite to each other, so exactly one of the two is true for any network.
             /// </summary>
-            internal bool IsGeometricDelayExcluded(Network n)
+            internal bool IsGeometricDelayExcluded(SI.Data.Network n)
             {
                 return n.Is_geometric_delay_excluded;
             }
 
-            internal bool IsGeometricDelayIncluded(Network n)
+            internal bool IsGeometricDelayIncluded(SI.Data.Network n)
             {
                 return !n.Is_geometric_delay_excluded;
             }
 
-            internal bool IsHcmDelayFormulaApplied(Network n)
+            internal bool IsHcmDelayFormulaApplied(SI.Data.Network n)
             {
                 return n.Is_hcm_delay_formula_applied;
             }

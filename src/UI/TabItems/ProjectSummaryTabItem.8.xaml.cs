@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.TabItems
         /// Builds a summary row for one network with its identity, display flags and zeroed totals;
         /// the network and its output object must not be null.
         /// </summary>
-        public Network_VariableRun DefaultNetworkVariableRun(Network network)
+        public Network_VariableRun DefaultNetworkVariableRun(SI.Data.Network network)
         {
             Network_VariableRun networkVariableRun = new Network_VariableRun();
             // Network

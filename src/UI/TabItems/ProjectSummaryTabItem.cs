@@ -23,7 +23,7 @@ namespace AlroVex.SI.UI.TabItems
     /// </summary>
     public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
-        private object getSortFieldByNetwork(Network sortingNetwork, int variableRunValue, Boolean useAnnualValues = false)
+        private object getSortFieldByNetwork(SI.Data.Network sortingNetwork, int variableRunValue, Boolean useAnnualValues = false)
         {
             // Networks without output return null, so they sort by null against the others.
             if (!sortingNetwork.HasNetworkOutput)

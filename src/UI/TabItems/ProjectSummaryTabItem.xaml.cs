@@ -122,9 +122,9 @@ namespace AlroVex.SI.UI.TabItems
         /// </summary>
         public static readonly DependencyProperty NetworksProperty;
 
-        public IEnumerable<Network> Networks
+        public IEnumerable<SI.Data.Network> Networks
         {
-            get { return (IEnumerable<Network>)GetValue(NetworksProperty); }
+            get { return (IEnumerable<SI.Data.Network>)GetValue(NetworksProperty); }
             set { SetValue(NetworksProperty, value); }
         }
 
@@ -133,9 +133,9 @@ namespace AlroVex.SI.UI.TabItems
         /// </summary>
         public static readonly DependencyProperty RoutesProperty;
 
-        public IEnumerable<Route> Routes
+        public IEnumerable<SI.Data.Route> Routes
         {
-            get { return (IEnumerable<Route>)GetValue(RoutesProperty); }
+            get { return (IEnumerable<SI.Data.Route>)GetValue(RoutesProperty); }
             set { SetValue(RoutesProperty, value); }
         }
 

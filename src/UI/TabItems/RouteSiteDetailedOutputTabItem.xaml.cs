@@ -129,7 +129,7 @@ namespace AlroVex.SI.UI.TabItems
 
             if (args.OldValue != null)
             {
-                (args.OldValue as Network).NameChanged -= Network_NameChanged;
+                (args.OldValue as SI.Data.Network).NameChanged -= Network_NameChanged;
             }
 
             if (Network != null)

@@ -54,7 +54,7 @@ namespace AlroVex.SI.UI.TabItems
             AssignVolumeSetProperty = DependencyProperty.Register("AssignVolumeSet", typeof(AssignVolumeSet), typeof(StandardReportTabItem));
             NetworkProperty = DependencyProperty.Register("Network", typeof(AlroVex.SI.Data.Network), typeof(StandardReportTabItem),
                 new UIPropertyMetadata(null, (s, e) => ((StandardReportTabItem)s).NetworkPropertyChanged(e)));
-            RouteProperty = DependencyProperty.Register("Route", typeof(Route), typeof(StandardReportTabItem),
+            RouteProperty = DependencyProperty.Register("Route", typeof(SI.Data.Route), typeof(StandardReportTabItem),
                 new UIPropertyMetadata(null, (s, e) => ((StandardReportTabItem)s).RoutePropertyChanged(e)));
             NetworkSiteProperty = DependencyProperty.Register("NetworkSite", typeof(NetworkSite), typeof(StandardReportTabItem),
                 new UIPropertyMetadata(null, (s, e) => ((StandardReportTabItem)s).NetworkSitePropertyChanged(e)));

@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.TabItems
     /// </summary>
     private void OnDataChanged_Edit_Route(object sender)
         {
-            Route r = sender as Route;
+            SI.Data.Route r = sender as SI.Data.Route;
 
             switch (StandardReportOption)
             {
@@ -43,7 +43,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <param name="sender"></param>
         private void OnDataChanged_OutputRequired_Route(object sender)
         {
-            Route r = sender as Route;
+            SI.Data.Route r = sender as SI.Data.Route;
 
             // Only route report option 3 depends on route output.
             if ((r != null) && (StandardReportOption == 3))

@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.TabItems
         }
         private void NetworkPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            Network _Network = args.OldValue as Network;
+            SI.Data.Network _Network = args.OldValue as SI.Data.Network;
             if (_Network != null) // Remove from old network
             {
                 UserSettingsManager.StandardReportSettings_Changed -= StandardReport_FragmentListChanged;

@@ -103,10 +103,10 @@ namespace AlroVex.SI.UI.TabItems
                 // Routes have no report-specific case, so FragmentList alone decides between
                 // output and input changes.
                 if (FragmentList.Any(o => o.ReportDataType == enumSIReportDataType.Output))
-                    ((Route)args.OldValue).RouteOutputChanged -= StandardReport_RouteOutputChanged;
+                    ((SI.Data.Route)args.OldValue).RouteOutputChanged -= StandardReport_RouteOutputChanged;
 
                 else if (FragmentList.Any())
-                    ((Route)args.OldValue).ChangesSubmitted -= StandardReport_RouteInputChanged;
+                    ((SI.Data.Route)args.OldValue).ChangesSubmitted -= StandardReport_RouteInputChanged;
             }
 
             if (Route == null)

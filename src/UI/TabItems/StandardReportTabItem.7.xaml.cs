@@ -261,7 +261,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <summary>
         /// Adds a line saying whether the signal offsets were set by the user or by the program.
         /// </summary>
-        private void InsertOffsetParagraph(Network network)
+        private void InsertOffsetParagraph(SI.Data.Network network)
         {
             var paragraph = new Paragraph();
 

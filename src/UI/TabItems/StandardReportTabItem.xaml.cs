@@ -210,15 +210,15 @@ namespace AlroVex.SI.UI.TabItems {
       /// <summary>
       /// Network of interest, if needed by the report 
       /// </summary>
-      public Network Network {
-         get => (Network)GetValue(NetworkProperty);
+      public SI.Data.Network Network {
+         get => (SI.Data.Network)GetValue(NetworkProperty);
          set => SetValue(NetworkProperty, value);
       }
       /// <summary>
       /// Route of interest, if needed by the report 
       /// </summary>
-      public Route Route {
-         get => (Route)GetValue(RouteProperty);
+      public SI.Data.Route Route {
+         get => (SI.Data.Route)GetValue(RouteProperty);
          set => SetValue(RouteProperty, value);
       }
       /// <summary>

@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.TabItems
         /// <param name="e"></param>
         private async void Network_Selected(object sender, RoutedEventArgs e)
         {
-            if (sender is Network)
+            if (sender is SI.Data.Network)
             {
                 if (UserReportOption == 2)
                     CreateReport();
@@ -104,7 +104,7 @@ namespace AlroVex.SI.UI.TabItems
 		/// <param name="e"></param>
 		private void Network_NetworkOutput_Changed(object sender, EventArgs e)
         {
-            Network network = sender as Network;
+            SI.Data.Network network = sender as SI.Data.Network;
 
             // Only report option 2 depends on the network output; option 4 is handled by the
             // multi-routes handler.
@@ -174,7 +174,7 @@ namespace AlroVex.SI.UI.TabItems
 				{
 					// Option 11 needs an output for every route; one null output is enough to hide
 					// the report. With no routes nothing is missing, so the report is built.
-					foreach (Route route in this.Routes)
+					foreach (SI.Data.Route route in this.Routes)
 						if (scheme.GetRouteOutput(route) == null)
 							routeOutputMissing = true;
 				}
@@ -221,7 +221,7 @@ namespace AlroVex.SI.UI.TabItems
 		/// <param name="e"></param>
 		private void Network_NetworkMultiRoutesOutput_Changed(object sender, EventArgs e)
         {
-            Network network = sender as Network;
+            SI.Data.Network network = sender as SI.Data.Network;
 
             switch (UserReportOption)
             {
@@ -302,7 +302,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             // Only report option 3 is rebuilt on route selection; this handler does not check for
             // missing route output.
-            if (sender is Route)
+            if (sender is SI.Data.Route)
             {
                 if (UserReportOption == 3)
                     CreateReport();

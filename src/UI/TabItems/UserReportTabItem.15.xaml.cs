@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             switch (this.Project.UserReport.ItemSource)
             {
-                case Route sender:
+                case SI.Data.Route sender:
                     // Only option 3 is handled here; any other option leaves the document viewer
                     // and message in whatever state they already had.
                     switch (this.UserReportOption)

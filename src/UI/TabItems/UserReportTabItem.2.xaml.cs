@@ -20,7 +20,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 // An empty old set never subscribed anything, including the settings handler, so
                 // it is skipped here as well.
-                if (args.OldValue is IEnumerable<Route> oldValue && oldValue.Any())
+                if (args.OldValue is IEnumerable<SI.Data.Route> oldValue && oldValue.Any())
                 {
                     // The same template test picks the event on both sides, so this removes what
                     // was added only while the template's fragments are unchanged. Any Output

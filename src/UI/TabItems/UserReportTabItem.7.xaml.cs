@@ -71,7 +71,7 @@ namespace AlroVex.SI.UI.TabItems
                     }
                 }
 
-                foreach (Route route in Routes)
+                foreach (SI.Data.Route route in Routes)
                 {
                     Paragraph paraGap = new Paragraph();
                     Paragraph paraSiteNumber = new Paragraph();

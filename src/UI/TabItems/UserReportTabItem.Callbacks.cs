@@ -72,7 +72,7 @@ public partial class UserReportTabItem
     /// </summary>
     private void NetworksPropertyChanged(DependencyPropertyChangedEventArgs args)
     {
-        if (args.OldValue is IEnumerable<Network> networks && networks.Any())
+        if (args.OldValue is IEnumerable<SI.Data.Network> networks && networks.Any())
         {
             if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>()
                 .Any(o => o.ReportDataType == enumSIReportDataType.Output))

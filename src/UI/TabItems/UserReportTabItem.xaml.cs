@@ -68,15 +68,15 @@ namespace AlroVex.SI.UI.TabItems
             set { SetValue(SitesProperty, value); }
         }
 
-        public IEnumerable<Network> Networks
+        public IEnumerable<SI.Data.Network> Networks
         {
-            get { return (IEnumerable<Network>)GetValue(NetworksProperty); }
+            get { return (IEnumerable<SI.Data.Network>)GetValue(NetworksProperty); }
             set { SetValue(NetworksProperty, value); }
         }
 
-        public IEnumerable<Route> Routes
+        public IEnumerable<SI.Data.Route> Routes
         {
-            get { return (IEnumerable<Route>)GetValue(RoutesProperty); }
+            get { return (IEnumerable<SI.Data.Route>)GetValue(RoutesProperty); }
             set { SetValue(RoutesProperty, value); }
         }
 

@@ -129,7 +129,7 @@ namespace AlroVex.SI.UI.TabItems.Network
              return;
           }
 
-          foreach (Route _route in this.Network.SortedSignalOffsetRoutes)
+          foreach (SI.Data.Route _route in this.Network.SortedSignalOffsetRoutes)
           {
              var _row = new TableRow();
              _row.Cells.Add(createValueCell(_route.IsIncludedInSignalOffsetCal ? _valueTrueStr : _valueFalseStr));

@@ -412,7 +412,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                 // previous route's text.
                 string routeSummaryOption = "";
 
-                foreach (Route route in Network.SortedRoutes)
+                foreach (SI.Data.Route route in Network.SortedRoutes)
                 {
                     TableRow tableRow = new TableRow();
                     tableRow.Cells.Add(createValueCell(route.RouteID));
@@ -561,7 +561,7 @@ namespace AlroVex.SI.UI.TabItems.Network
 
             int lastColumnNo = tableRouteConnections.Columns.Count;
 
-            foreach (Route route in Network.SortedRoutes)
+            foreach (SI.Data.Route route in Network.SortedRoutes)
             {
                 // Route Data Title
                 TableRow networkSiteRow = new TableRow();
