@@ -66,6 +66,11 @@ namespace AlroVex.SI.Data
         {
             Outputsets.Remove(outputset);
             Entity.Outputsets.Remove(outputset.Entity);
+            // An outputset need not belong to a network (a site's own outputs), so leaving the
+            // network does not delete it: it is deleted from the database here.
+            SIProjectDB db = Project?.SIProjectDB;
+            if (db != null && db.Entry(outputset.Entity).State != Microsoft.EntityFrameworkCore.EntityState.Detached)
+                db.Remove(outputset.Entity);
         }
 
         /// <summary>

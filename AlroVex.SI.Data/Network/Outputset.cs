@@ -29,6 +29,8 @@ namespace AlroVex.SI.Data
         public int SIDRUNMessageType { get => Entity.SIDRUNMessageType; set => Set(Entity.SIDRUNMessageType, value, v => Entity.SIDRUNMessageType = v, nameof(SIDRUNMessageType)); }
         public int Site_id { get => Entity.Site_id; set => Set(Entity.Site_id, value, v => Entity.Site_id = v, nameof(Site_id)); }
         public int? AssignScheme_id { get => Entity.AssignScheme_id; set => Set(Entity.AssignScheme_id, value, v => Entity.AssignScheme_id = v, nameof(AssignScheme_id)); }
+        public int? DBNetwork_id { get => Entity.DBNetwork_id; set => Set(Entity.DBNetwork_id, value, v => Entity.DBNetwork_id = v, nameof(DBNetwork_id)); }
+        public int? DBSite_id { get => Entity.DBSite_id; set => Set(Entity.DBSite_id, value, v => Entity.DBSite_id = v, nameof(DBSite_id)); }
 
         internal Network _DBNetwork;
 

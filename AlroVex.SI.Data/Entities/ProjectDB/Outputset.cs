@@ -16,6 +16,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Site_id { get; set; }
         public int TWSC_calib_adjusted { get; set; }
         public int? AssignScheme_id { get; set; }
+        public int? DBNetwork_id { get; set; }
+        public int? DBSite_id { get; set; }
         public virtual Network DBNetwork { get; set; }
         public virtual Site DBSite { get; set; }
         public virtual AssignScheme AssignScheme { get; set; }
