@@ -83,7 +83,8 @@ namespace AlroVex.SI.Graphics.Layout.Site
             object highlightedLeg = null, object highlightedLegItem = null, int mcClass = 0, double offsetAngle = 0.0, double islandRadius = 0.0,
             bool showBackground = true, bool showNorthArrow = true, LayoutOptions options = null, bool isThumbnail = false)
         {
-            var layout = new SiteLayout(site, laneWidth, displayScale);
+            bool isRoundabout = site is Data.Site dataSite ? dataSite.IsRoundabout : site is Test.Mock.Site mockSite && mockSite.Legs.Any(l => l.IsRoundaboutLeg);
+            SiteLayout layout = isRoundabout ? new Roundabout.RoundaboutLayout(site, laneWidth, displayScale) : new SiteLayout(site, laneWidth, displayScale);
             layout.Build(showLegNames);
             return layout;
         }
@@ -120,6 +121,17 @@ namespace AlroVex.SI.Graphics.Layout.Site
                     var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
                     foreach (Leg_item legItem in leg.SortedLegItems)
                         siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Type) : new SiteLegItem(legItem, legItem.Type));
+                    SiteLegs.Add(siteLeg);
+                }
+            }
+            else if (Site is Test.Mock.Site mockSite)
+            {
+                DriveOnLeft = mockSite.DriveOnLeft;
+                foreach (Test.Mock.Leg leg in mockSite.Legs.OrderBy(l => l.Orientation))
+                {
+                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
+                    foreach (Test.Mock.Leg_item legItem in leg.LegItems.OrderBy(i => i.Position))
+                        siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Lane.IsApproachLane ? enumSILegItemTypes.FullLengthApproach : enumSILegItemTypes.FullLengthExit) : new SiteLegItem(legItem, enumSILegItemTypes.Island));
                     SiteLegs.Add(siteLeg);
                 }
             }
@@ -182,17 +194,6 @@ namespace AlroVex.SI.Graphics.Layout.Site
             if (item.LegItem is Leg_item legItem)
                 line.MouseLeftButtonDown += (s, e) => LegItemClicked?.Invoke(this, new LegItemClickedEventArgs(legItem));
             Children.Add(line);
-        }
-    }
-
-    /// <summary>
-    /// The stand-in drawing of a roundabout site: legs as for any site.
-    /// </summary>
-    public class RoundaboutLayout : SiteLayout
-    {
-        internal RoundaboutLayout(ISite site, double laneWidth, double displayScale)
-            : base(site, laneWidth, displayScale)
-        {
         }
     }
 }
