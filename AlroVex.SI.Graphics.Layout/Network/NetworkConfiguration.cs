@@ -243,7 +243,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
             CCGsToDeleteOnSave.Clear();
 
             foreach (NetworkSite networkSite in Network.NetworkSites.Where(ns => !Sites.Any(s => s.Site == ns.Site)).ToList())
-                Network.RemoveNetworkSite(networkSite);
+                networkSite.Network = null;
 
             foreach (NetworkConfigurationSite configurationSite in Sites)
             {
@@ -267,7 +267,10 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 foreach (NetworkLegConnection connection in networkLeg.NetworkLegConnection1s.Where(c => c != null).ToList())
                 {
                     if (!Links.Any(l => Joins(l, connection)))
-                        networkLeg.RemoveNetworkLegConnection(connection);
+                    {
+                        connection.NetworkLeg1 = null;
+                        connection.NetworkLeg2 = null;
+                    }
                 }
             }
 
@@ -281,13 +284,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 NetworkLegConnection connection = networkLeg1.NetworkLegConnection1s.FirstOrDefault(c => c != null && Joins(link, c));
                 if (connection == null)
                 {
+                    // Setting the legs joins the connection to them.
                     connection = new NetworkLegConnection
                     {
+                        NetworkLeg1 = networkLeg1,
                         NetworkLeg2 = networkLeg2,
-                        Leg1Orientation = (int)link.Leg1.Orientation,
-                        Leg2Orientation = (int)link.Leg2.Orientation,
                     };
-                    networkLeg1.AddNetworkLegConnection(connection);
                 }
 
                 connection.IsShortNetworkSection = link.IsShortNetworkSection;
