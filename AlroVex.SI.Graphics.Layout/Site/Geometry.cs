@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
+using System.Windows.Media;
+using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Coordinates;
 using AlroVex.SI.Resources;
 
@@ -20,6 +23,29 @@ namespace AlroVex.SI.Graphics.Layout.Site
         public Point InnerPoint { get; set; }
 
         public Point OuterPoint { get; set; }
+
+        /// <summary>
+        /// The middle of the item across its width.
+        /// </summary>
+        public Point CentrePoint => Geometric.MidPoint(InnerPoint, OuterPoint);
+
+        public double X => CentrePoint.X;
+
+        public double Y => CentrePoint.Y;
+    }
+
+    /// <summary>
+    /// A drawn lane that leads into the site.
+    /// </summary>
+    public interface IApproachLane
+    {
+    }
+
+    /// <summary>
+    /// A drawn lane that leads out of the site.
+    /// </summary>
+    public interface IExitLane
+    {
     }
 
     /// <summary>
@@ -40,12 +66,89 @@ namespace AlroVex.SI.Graphics.Layout.Site
 
         public enumSILegItemTypes LegItemType { get; }
 
-        public List<SegmentEnd> SegmentEnds { get; } = new List<SegmentEnd>();
+        /// <summary>
+        /// The leg the item is drawn in.
+        /// </summary>
+        public SiteLeg Parent { get; internal set; }
+
+        /// <summary>
+        /// Ends of the item's segments from the stop line out, along its length.
+        /// </summary>
+        public SegmentEnd[] SegmentEnds { get; internal set; } = new SegmentEnd[0];
+
+        /// <summary>
+        /// The colour to draw the item in instead of its own.
+        /// </summary>
+        public Color? OverrideColour { get; set; }
     }
 
-    public class SiteLane : SiteLegItem
+    /// <summary>
+    /// A drawn lane, approach or exit.
+    /// </summary>
+    public abstract class SiteLane : SiteLegItem
     {
-        public SiteLane(object legItem, enumSILegItemTypes legItemType)
+        protected SiteLane(object legItem, enumSILegItemTypes legItemType)
+            : base(legItem, legItemType)
+        {
+        }
+
+        /// <summary>
+        /// The lane of the site, where the drawing is of a project site.
+        /// </summary>
+        public Lane Lane => (LegItem as Leg_item)?.Lane;
+
+        /// <summary>
+        /// The lane's results, where the drawing shows an output set.
+        /// </summary>
+        public Output_lane LaneOutput { get; internal set; }
+
+        /// <summary>
+        /// The lane is shorter than the leg.
+        /// </summary>
+        public bool IsShort => Lane != null && Lane.LaneConfiguration != enumSILaneConfigurations.SingleSegment;
+
+        /// <summary>
+        /// The legs the lane's movements go to.
+        /// </summary>
+        public List<enumSILegOrientations> Destinations
+        {
+            get
+            {
+                if (LegItem is Test.Mock.Leg_item mockItem)
+                    return mockItem.Lane?.LaneApproach?.Lane_approach_movements.Select(m => m.Destination).ToList() ?? new List<enumSILegOrientations>();
+                return Lane?.LaneApproach?.Lane_approach_movements.Select(m => m.Destination).ToList() ?? new List<enumSILegOrientations>();
+            }
+        }
+
+        /// <summary>
+        /// The lane before this one across the leg, of the same direction.
+        /// </summary>
+        public SiteLane PreviousLane => Neighbour(-1);
+
+        /// <summary>
+        /// The lane after this one across the leg, of the same direction.
+        /// </summary>
+        public SiteLane NextLane => Neighbour(1);
+
+        private SiteLane Neighbour(int step)
+        {
+            List<SiteLane> lanes = Parent?.LegItems.OfType<SiteLane>().Where(l => l.GetType() == GetType()).ToList();
+            int index = lanes?.IndexOf(this) ?? -1;
+            return index < 0 || index + step < 0 || index + step >= lanes.Count ? null : lanes[index + step];
+        }
+    }
+
+    public class SiteApproachLane : SiteLane, IApproachLane
+    {
+        public SiteApproachLane(object legItem, enumSILegItemTypes legItemType)
+            : base(legItem, legItemType)
+        {
+        }
+    }
+
+    public class SiteExitLane : SiteLane, IExitLane
+    {
+        public SiteExitLane(object legItem, enumSILegItemTypes legItemType)
             : base(legItem, legItemType)
         {
         }
@@ -70,6 +173,20 @@ namespace AlroVex.SI.Graphics.Layout.Site
         public UnitVectorSet UnitVectors { get; }
 
         public List<SiteLegItem> LegItems { get; } = new List<SiteLegItem>();
+
+        public List<SiteLegItem> ApproachLegItems => LegItems.Where(i => i is IApproachLane).ToList();
+
+        public List<SiteLegItem> ExitLegItems => LegItems.Where(i => i is IExitLane).ToList();
+
+        /// <summary>
+        /// The colour to draw the approach lanes in instead of their own.
+        /// </summary>
+        public Color? OverrideColourApproach { get; set; }
+
+        /// <summary>
+        /// The colour to draw the exit lanes in instead of their own.
+        /// </summary>
+        public Color? OverrideColourExit { get; set; }
 
         /// <summary>
         /// The item in the middle of the leg's items.

@@ -13,5 +13,24 @@ namespace AlroVex.SI.Graphics.Layout.Roundabout
             : base(site, laneWidth, displayScale)
         {
         }
+
+        /// <summary>
+        /// The roundabout can be drawn when it has legs and each of them can be; otherwise reason
+        /// tells why not.
+        /// </summary>
+        public bool IsValid(ref string reason)
+        {
+            if (SiteLegs.Count == 0)
+            {
+                reason = "The roundabout has no legs.";
+                return false;
+            }
+            foreach (SiteLeg leg in SiteLegs)
+            {
+                if (!leg.IsValid(ref reason))
+                    return false;
+            }
+            return true;
+        }
     }
 }

@@ -48,6 +48,16 @@ namespace AlroVex.SI.Graphics.Layout.Site
         /// </summary>
         protected const double LegLength = 40.0;
 
+        /// <summary>
+        /// How many segment ends each drawn item has along its length.
+        /// </summary>
+        protected const int SegmentEndCount = 6;
+
+        /// <summary>
+        /// The line drawn for each item.
+        /// </summary>
+        private readonly Dictionary<Line, SiteLegItem> _itemLines = new Dictionary<Line, SiteLegItem>();
+
         protected SiteLayout(ISite site, double laneWidth, double displayScale)
         {
             Site = site;
@@ -85,7 +95,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
         {
             bool isRoundabout = site is Data.Site dataSite ? dataSite.IsRoundabout : site is Test.Mock.Site mockSite && mockSite.Legs.Any(l => l.IsRoundaboutLeg);
             SiteLayout layout = isRoundabout ? new Roundabout.RoundaboutLayout(site, laneWidth, displayScale) : new SiteLayout(site, laneWidth, displayScale);
-            layout.Build(showLegNames);
+            layout.Build(showLegNames, outputset);
             return layout;
         }
 
@@ -98,20 +108,43 @@ namespace AlroVex.SI.Graphics.Layout.Site
         }
 
         /// <summary>
-        /// The stand-in keeps no highlight state, so there is nothing to redraw.
+        /// Draws the items again in their override colours.
         /// </summary>
         public void UpdateHighlighting()
         {
+            foreach (KeyValuePair<Line, SiteLegItem> drawn in _itemLines)
+            {
+                Line line = drawn.Key;
+                SiteLegItem item = drawn.Value;
+                Color? colour = item.OverrideColour
+                    ?? (item is IApproachLane ? item.Parent?.OverrideColourApproach : null)
+                    ?? (item is IExitLane ? item.Parent?.OverrideColourExit : null);
+                line.Stroke = colour.HasValue ? new SolidColorBrush(colour.Value) : (item is SiteLane ? Brushes.DimGray : Brushes.Silver);
+            }
+        }
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            UpdateHighlighting();
+            return base.MeasureOverride(constraint);
         }
 
         public void Dispose()
         {
             Children.Clear();
+            _itemLines.Clear();
             SiteLegs.Clear();
             LegItemClicked = null;
         }
 
-        private void Build(bool showLegNames)
+        private static SiteLegItem CreateItem(object legItem, enumSILegItemTypes type, bool isLane, bool isApproach)
+        {
+            if (!isLane)
+                return new SiteLegItem(legItem, type);
+            return isApproach ? new SiteApproachLane(legItem, type) : new SiteExitLane(legItem, type);
+        }
+
+        private void Build(bool showLegNames, Outputset outputset)
         {
             if (Site is Data.Site dataSite)
             {
@@ -120,7 +153,12 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 {
                     var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
                     foreach (Leg_item legItem in leg.SortedLegItems)
-                        siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Type) : new SiteLegItem(legItem, legItem.Type));
+                    {
+                        SiteLegItem item = CreateItem(legItem, legItem.Type, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane);
+                        if (item is SiteLane lane && outputset != null)
+                            lane.LaneOutput = outputset.Output_legs.SelectMany(l => l.Output_lanes).FirstOrDefault(ol => ol.Lane == legItem.Lane);
+                        siteLeg.LegItems.Add(item);
+                    }
                     SiteLegs.Add(siteLeg);
                 }
             }
@@ -131,7 +169,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 {
                     var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
                     foreach (Test.Mock.Leg_item legItem in leg.LegItems.OrderBy(i => i.Position))
-                        siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Lane.IsApproachLane ? enumSILegItemTypes.FullLengthApproach : enumSILegItemTypes.FullLengthExit) : new SiteLegItem(legItem, enumSILegItemTypes.Island));
+                        siteLeg.LegItems.Add(CreateItem(legItem, legItem.Lane == null ? enumSILegItemTypes.Island : legItem.Lane.IsApproachLane ? enumSILegItemTypes.FullLengthApproach : enumSILegItemTypes.FullLengthExit, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane));
                     SiteLegs.Add(siteLeg);
                 }
             }
@@ -151,8 +189,12 @@ namespace AlroVex.SI.Graphics.Layout.Site
                     Point axis = centre + (first + i) * width * across;
                     Point inner = axis + width * siteLeg.UnitVectors.Outwards;
                     Point outer = axis + length * siteLeg.UnitVectors.Outwards;
-                    item.SegmentEnds.Add(new SegmentEnd(inner, inner + width * across));
-                    item.SegmentEnds.Add(new SegmentEnd(outer, outer + width * across));
+                    item.Parent = siteLeg;
+                    // Segment ends evenly along the item from the stop line out.
+                    item.SegmentEnds = Enumerable.Range(0, SegmentEndCount)
+                        .Select(k => inner + (outer - inner) * k / (SegmentEndCount - 1))
+                        .Select(p => new SegmentEnd(p, p + width * across))
+                        .ToArray();
                     AddItemLine(item, inner, outer, width);
                 }
 
@@ -193,6 +235,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
             };
             if (item.LegItem is Leg_item legItem)
                 line.MouseLeftButtonDown += (s, e) => LegItemClicked?.Invoke(this, new LegItemClickedEventArgs(legItem));
+            _itemLines.Add(line, item);
             Children.Add(line);
         }
     }
