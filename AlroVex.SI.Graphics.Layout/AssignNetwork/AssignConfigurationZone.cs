@@ -31,6 +31,8 @@ namespace AlroVex.SI.Graphics.Layout.AssignNetwork
 
         public AssignSchemeZone Zone { get; }
 
+        public string Name => Zone?.Zone?.Name;
+
         public bool IsSelected
         {
             get { return (bool)GetValue(IsSelectedProperty); }

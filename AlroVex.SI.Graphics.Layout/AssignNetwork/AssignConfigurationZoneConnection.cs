@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using AlroVex.SI.Graphics.Layout.Network;
 
@@ -53,6 +54,16 @@ namespace AlroVex.SI.Graphics.Layout.AssignNetwork
         {
             get { return Configuration?.FindNetworkLeg(Leg); }
         }
+
+        /// <summary>
+        /// The end of the connection at the zone: the zone on the canvas.
+        /// </summary>
+        public AssignConfigurationZone Origin => Configuration?.Zones.FirstOrDefault(z => z.Zone == Zone);
+
+        /// <summary>
+        /// The end of the connection at the leg: its site on the canvas.
+        /// </summary>
+        public NetworkConfigurationSite Target => Configuration?.Sites.FirstOrDefault(s => s.Site == Leg.Site);
 
         public double EquivalentZoneConnectionAngleInConfiguration { get; }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -6,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
+using AlroVex.SI.Graphics.Layout.Site;
 
 namespace AlroVex.SI.Graphics.Layout.Network
 {
@@ -208,6 +210,64 @@ namespace AlroVex.SI.Graphics.Layout.Network
             {
                 ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, connection.NetworkLeg.Leg, connection.Angle, connection.Angle,
                     connection.ApproachCoordinates, connection.ExitCoordinates));
+            }
+        }
+
+        /// <summary>
+        /// Puts the scheme's zones of the volume bin on the canvas again, with their connections.
+        /// </summary>
+        public void RefreshZones(AssignVolumeBin volumeBin)
+        {
+            Empty(ZoneConnections);
+            Empty(Zones);
+            if (AssignScheme == null || volumeBin == null)
+                return;
+            foreach (AssignSchemeZone schemeZone in AssignScheme.SortedSchemeZones.Where(z => volumeBin.Zones.Contains(z.Zone)))
+                AddZoneAndConnectionsForSelectedAssignODVolumeBin(schemeZone);
+        }
+
+        /// <summary>
+        /// Connects each of the zones that has no connection yet to the open leg (one with no link
+        /// and no zone) nearest to it.
+        /// </summary>
+        public void AutoConnectAssignZones(List<AssignSchemeZone> schemeZones)
+        {
+            foreach (AssignSchemeZone schemeZone in schemeZones)
+            {
+                AssignConfigurationZone zone = Zones.FirstOrDefault(z => z.Zone == schemeZone);
+                if (zone == null || ZoneConnections.Any(c => c.Zone == schemeZone))
+                    continue;
+
+                var openLegs = Sites.SelectMany(s => s.Site.Legs.Select(l => new { Site = s, Leg = l }))
+                    .Where(x => !Links.Any(k => k.Leg1 == x.Leg || k.Leg2 == x.Leg) && !ZoneConnections.Any(c => c.Leg == x.Leg));
+                var nearest = openLegs.OrderBy(x => (x.Site.Position - zone.Position).Length).FirstOrDefault();
+                if (nearest == null)
+                    continue;
+
+                double angle = nearest.Leg.Orientation.Angle();
+                ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, nearest.Leg, angle, angle, zone.Position, zone.Position));
+            }
+        }
+
+        /// <summary>
+        /// The sites linked to the site, each with its leg of the link and the site's own leg.
+        /// </summary>
+        public IEnumerable<Tuple<NetworkConfigurationSite, Leg, Leg>> GetConnectedLegs(NetworkConfigurationSite site)
+        {
+            foreach (NetworkConfigurationLink link in Links)
+            {
+                if (link.Leg1.Site == site.Site && link.Leg2.Site != site.Site)
+                {
+                    NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg2.Site);
+                    if (other != null)
+                        yield return Tuple.Create(other, link.Leg2, link.Leg1);
+                }
+                else if (link.Leg2.Site == site.Site && link.Leg1.Site != site.Site)
+                {
+                    NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg1.Site);
+                    if (other != null)
+                        yield return Tuple.Create(other, link.Leg1, link.Leg2);
+                }
             }
         }
 
