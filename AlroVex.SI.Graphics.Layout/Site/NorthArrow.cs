@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
-namespace AlroVex.SI.Graphics.Layout.Drawing
+namespace AlroVex.SI.Graphics.Layout.Site
 {
     /// <summary>
     /// An arrow pointing up the drawing with an N above it, scaled to its Height.
