@@ -71,6 +71,7 @@ namespace RALTELOR.Tests.Graphics
                 Assert.Single(graph.Nodes[1].Links);
                 Assert.Equal("High Street", graph.Links[10].Name);
                 Assert.Same(junction, graph.Links[11].Nodes.Last());
+                Assert.Equal(new long[] { 11, 12 }, graph.Links[10].ConnectedLinks().Select(l => l.Way.Id).OrderBy(id => id));
                 Assert.True(graph.Links[12].Way.IsLink());
                 Assert.Null(graph.AddWay(graph.Links[10].Way));
             }
