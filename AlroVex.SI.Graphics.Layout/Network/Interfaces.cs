@@ -32,6 +32,11 @@ namespace AlroVex.SI.Graphics.Layout.Network
     public interface INetworkLayoutLinkControl
     {
         NetworkConfigurationLink ConfigurationLink { get; set; }
+
+        /// <summary>
+        /// Widens the bounds to take in what the control draws.
+        /// </summary>
+        void UpdateBounds(ref Rect bounds);
     }
 }
 
