@@ -415,7 +415,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 IsShortNetworkSection = connection.IsShortNetworkSection,
                 ZIndex = connection.ZIndex,
             };
-            if (link.ValidateConnection() != Resources.enumSINetworkLegConnectionValidationState.Valid)
+            if (link.ValidateConnection() != enumSINetworkLegConnectionValidationState.Valid)
                 HasConnectionErrors = true;
             Links.Add(link);
         }
