@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace AlroVex.SI.Data
 {
@@ -38,6 +40,37 @@ namespace AlroVex.SI.Data
         protected virtual void SendPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The wrappers of a child collection of the record, made on first read; later reads return
+        /// the same set, which Add/Remove methods keep in step with the record.
+        /// </summary>
+        protected static HashSet<TChild> LoadChildren<TChildEntity, TChild>(ref HashSet<TChild> set, ICollection<TChildEntity> entities, Func<TChildEntity, TChild> wrap)
+        {
+            if (set == null)
+                set = new HashSet<TChild>(entities.ToList().Select(wrap));
+            return set;
+        }
+
+        /// <summary>
+        /// Puts a child into the wrapper set and its record into the record's collection.
+        /// </summary>
+        protected static void AddChild<TChildEntity, TChild>(HashSet<TChild> set, ICollection<TChildEntity> entities, TChild child, TChildEntity childEntity)
+        {
+            if (!entities.Contains(childEntity))
+                entities.Add(childEntity);
+            set.Add(child);
+        }
+
+        /// <summary>
+        /// Takes a child out of the wrapper set and its record out of the record's collection, so
+        /// the record is deleted when the changes are saved.
+        /// </summary>
+        protected static void RemoveChild<TChildEntity, TChild>(HashSet<TChild> set, ICollection<TChildEntity> entities, TChild child, TChildEntity childEntity)
+        {
+            set.Remove(child);
+            entities.Remove(childEntity);
         }
 
         /// <summary>

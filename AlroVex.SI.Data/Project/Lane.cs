@@ -1,5 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
 namespace AlroVex.SI.Data
 {
+    /// <summary>
+    /// A lane of a leg: an approach lane (with its approach data and the movements it serves) or an
+    /// exit lane, made of one to three segments along its length.
+    /// </summary>
     public partial class Lane : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Lane>
     {
         public Lane()
@@ -11,5 +19,280 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+
+        /// <summary>
+        /// The values of Configuration: a full length lane, a lane of two segments (continuous or
+        /// not) and a short lane.
+        /// </summary>
+        public static class Lane_configuration
+        {
+            public const int DEFAULT = 0;
+            public const int APPR = 1;
+            public const int TWO_SEGMENT = 2;
+            public const int TWO_SEGMENT_CONTINUOUS = 3;
+            public const int SHORT = 4;
+        }
+
+        /// <summary>
+        /// The values of Lane_approach.Shortlane_capacity_option.
+        /// </summary>
+        public static class Shortlane_capacity_option_number
+        {
+            public const int NOT_APPLICABLE = 0;
+            public const int PROGRAM = 1;
+            public const int USER = 2;
+        }
+
+        /// <summary>
+        /// The values of Type: a normal lane, a bypass (continuous) lane, a slip lane and a
+        /// low-angle slip lane.
+        /// </summary>
+        internal const int TypeNormal = 0, TypeBypass = 1, TypeSlip = 2, TypeLowAngleSlip = 3;
+
+        /// <summary>
+        /// The Control_type of a lane that flows on without stopping.
+        /// </summary>
+        internal const int ContinuousControlType = 3;
+
+        internal const float DefaultWidth = 3.5f;
+
+        public int Laneno { get => Entity.Laneno; set => Set(Entity.Laneno, value, v => Entity.Laneno = v, nameof(Laneno)); }
+        public int Configuration { get => Entity.Configuration; set => Set(Entity.Configuration, value, v => Entity.Configuration = v, nameof(Configuration)); }
+        public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
+        public int Control_type { get => Entity.Control_type; set => Set(Entity.Control_type, value, v => Entity.Control_type = v, nameof(Control_type)); }
+        public float Width { get => Entity.Width; set => Set(Entity.Width, value, v => Entity.Width = v, nameof(Width)); }
+        public float Grade { get => Entity.Grade; set => Set(Entity.Grade, value, v => Entity.Grade = v, nameof(Grade)); }
+
+        internal Leg_item _Leg_item;
+
+        public Leg_item Leg_item
+        {
+            get { return _Leg_item; }
+        }
+
+        public Leg Leg
+        {
+            get { return _Leg_item?.Leg; }
+        }
+
+        #region Children
+
+        private HashSet<Lane_approach> _Lane_approaches;
+
+        public HashSet<Lane_approach> Lane_approaches
+        {
+            get { return LoadChildren(ref _Lane_approaches, Entity.Lane_approaches, e => new Lane_approach(e) { _Lane = this }); }
+        }
+
+        private HashSet<Lane_exit> _Lane_exits;
+
+        internal HashSet<Lane_exit> Lane_exits
+        {
+            get { return LoadChildren(ref _Lane_exits, Entity.Lane_exits, e => new Lane_exit(e) { _Lane = this }); }
+        }
+
+        private HashSet<Lane_segment> _Lane_segments;
+
+        public HashSet<Lane_segment> Lane_segments
+        {
+            get { return LoadChildren(ref _Lane_segments, Entity.Lane_segments, e => new Lane_segment(e) { _Lane = this }); }
+        }
+
+        private HashSet<Lane_movement> _Lane_movements_as_SourceLane;
+
+        public HashSet<Lane_movement> Lane_movements_as_SourceLane
+        {
+            get { return LoadChildren(ref _Lane_movements_as_SourceLane, Entity.Lane_movements_as_SourceLane, e => new Lane_movement(e) { _SourceLane = this }); }
+        }
+
+        internal void AddLane_approach(Lane_approach approach)
+        {
+            approach._Lane = this;
+            AddChild(Lane_approaches, Entity.Lane_approaches, approach, approach.Entity);
+        }
+
+        internal void AddLane_exit(Lane_exit exit)
+        {
+            exit._Lane = this;
+            AddChild(Lane_exits, Entity.Lane_exits, exit, exit.Entity);
+        }
+
+        internal void AddLane_segment(Lane_segment segment)
+        {
+            segment._Lane = this;
+            AddChild(Lane_segments, Entity.Lane_segments, segment, segment.Entity);
+        }
+
+        public void AddLane_movement(Lane_movement movement)
+        {
+            movement._SourceLane = this;
+            AddChild(Lane_movements_as_SourceLane, Entity.Lane_movements_as_SourceLane, movement, movement.Entity);
+        }
+
+        internal void RemoveLane_movement(Lane_movement movement)
+        {
+            RemoveChild(Lane_movements_as_SourceLane, Entity.Lane_movements_as_SourceLane, movement, movement.Entity);
+        }
+
+        public Lane_approach LaneApproach
+        {
+            get { return Lane_approaches.FirstOrDefault(); }
+        }
+
+        public Lane_exit LaneExit
+        {
+            get { return Lane_exits.FirstOrDefault(); }
+        }
+
+        private Lane_segment Segment(int number)
+        {
+            Lane_segment segment = Lane_segments.FirstOrDefault(s => s.Segment_no == number);
+            if (segment == null)
+            {
+                segment = new Lane_segment { Segment_no = number };
+                AddLane_segment(segment);
+            }
+            return segment;
+        }
+
+        /// <summary>
+        /// The segment of a full length lane.
+        /// </summary>
+        public Lane_segment Segment0
+        {
+            get { return Segment(0); }
+        }
+
+        /// <summary>
+        /// The first (downstream) segment of a lane of two segments or of a short lane.
+        /// </summary>
+        public Lane_segment Segment1
+        {
+            get { return Segment(1); }
+        }
+
+        /// <summary>
+        /// The second (upstream) segment.
+        /// </summary>
+        public Lane_segment Segment2
+        {
+            get { return Segment(2); }
+        }
+
+        #endregion
+
+        #region Kind of lane
+
+        public bool IsApproachLane
+        {
+            get { return Lane_approaches.Any(); }
+        }
+
+        public bool IsExitLane
+        {
+            get { return !IsApproachLane; }
+        }
+
+        public bool IsSlipLane
+        {
+            get { return Type == TypeSlip || Type == TypeLowAngleSlip; }
+        }
+
+        public bool IsShortLane
+        {
+            get { return Configuration == Lane_configuration.SHORT; }
+        }
+
+        public bool isShortOrSegmented
+        {
+            get { return Configuration != Lane_configuration.APPR && Configuration != Lane_configuration.DEFAULT; }
+        }
+
+        /// <summary>
+        /// An exit lane that approach traffic uses against the flow (a contraflow bus lane): an exit
+        /// lane of the bypass type.
+        /// </summary>
+        public bool IsContraflowLane
+        {
+            get { return IsExitLane && Type == TypeBypass; }
+        }
+
+        public enumSILaneConfigurations LaneConfiguration
+        {
+            get
+            {
+                switch (Configuration)
+                {
+                    case Lane_configuration.TWO_SEGMENT: return enumSILaneConfigurations.TwoSegment;
+                    case Lane_configuration.TWO_SEGMENT_CONTINUOUS: return enumSILaneConfigurations.TwoSegmentContinuous;
+                    case Lane_configuration.SHORT: return enumSILaneConfigurations.Short;
+                    default: return IsSlipLane ? enumSILaneConfigurations.Slip : enumSILaneConfigurations.Normal;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The length of the lane: the sum of its segments for a segmented lane, else the length of
+        /// its single segment.
+        /// </summary>
+        public float Length
+        {
+            get { return isShortOrSegmented ? Lane_segments.Where(s => s.Segment_no > 0).Sum(s => s.Length) : Segment0.Length; }
+        }
+
+        /// <summary>
+        /// The lane number as the displays count lanes (from 1).
+        /// </summary>
+        public int Laneno_ForDisplay
+        {
+            get { return Laneno; }
+        }
+
+        public string Laneno_ForDisplay_Str
+        {
+            get { return Laneno_ForDisplay.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        }
+
+        public int LaneNumber
+        {
+            get { return Laneno; }
+        }
+
+        #endregion
+
+        #region Making lanes
+
+        private static Lane NewLane(float width, int configuration)
+        {
+            var lane = new Lane { Width = width, Configuration = configuration, Type = TypeNormal };
+            for (int number = 0; number <= 2; number++)
+                lane.AddLane_segment(new Lane_segment { Segment_no = number, Length = number == 0 ? 500 : 0 });
+            return lane;
+        }
+
+        internal static Lane NewApproachLane(float width, Model model)
+        {
+            Lane lane = NewLane(width, Lane_configuration.APPR);
+            lane.AddLane_approach(Lane_approach.FromModel(model));
+            return lane;
+        }
+
+        internal static Lane NewExitLane(float width, Model model)
+        {
+            Lane lane = NewLane(width, Lane_configuration.APPR);
+            lane.AddLane_exit(Lane_exit.FromModel(model));
+            return lane;
+        }
+
+        /// <summary>
+        /// A copy of the lane with its segments and its approach or exit data; the lane movements
+        /// are not copied.
+        /// </summary>
+        internal Lane CloneLane()
+        {
+            return new Lane(RecordCloner.Clone(Entity, new[] { nameof(Entity.Lane_movements_as_SourceLane), nameof(Entity.Lane_movements_as_DestinationLane), nameof(Entity.Islands) }));
+        }
+
+        #endregion
     }
 }

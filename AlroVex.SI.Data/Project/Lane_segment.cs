@@ -1,5 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
+    /// <summary>
+    /// A segment along a lane: its length, display ID and colour, and where short lane traffic
+    /// overflows to.
+    /// </summary>
     public partial class Lane_segment : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Lane_segment>
     {
         public Lane_segment()
@@ -10,6 +17,33 @@ namespace AlroVex.SI.Data
         public Lane_segment(AlroVex.SI.Entities.ProjectDB.Lane_segment entity)
             : base(entity)
         {
+        }
+
+        public int Segment_no { get => Entity.Segment_no; set => Set(Entity.Segment_no, value, v => Entity.Segment_no = v, nameof(Segment_no)); }
+        public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
+        public float Length { get => Entity.Length; set => Set(Entity.Length, value, v => Entity.Length = v, nameof(Length)); }
+        public string Display_id { get => Entity.Display_id; set => Set(Entity.Display_id, value, v => Entity.Display_id = v, nameof(Display_id)); }
+        public int Colour { get => Entity.Colour; set => Set(Entity.Colour, value, v => Entity.Colour = v, nameof(Colour)); }
+        public int Fill_style { get => Entity.Fill_style; set => Set(Entity.Fill_style, value, v => Entity.Fill_style = v, nameof(Fill_style)); }
+        public int Overflow_merge_lane_num_1 { get => Entity.Overflow_merge_lane_num_1; set => Set(Entity.Overflow_merge_lane_num_1, value, v => Entity.Overflow_merge_lane_num_1 = v, nameof(Overflow_merge_lane_num_1)); }
+
+        internal Lane _Lane;
+
+        public Lane Lane
+        {
+            get { return _Lane; }
+        }
+
+        private HashSet<Lane_segment_mc> _Lane_segment_mcs;
+
+        internal HashSet<Lane_segment_mc> Lane_segment_mcs
+        {
+            get { return LoadChildren(ref _Lane_segment_mcs, Entity.Lane_segment_mcs, e => new Lane_segment_mc(e) { _Lane_segment = this }); }
+        }
+
+        public IEnumerable<Lane_segment_mc> CurrentVersionLaneSegmentMCs
+        {
+            get { return Lane_segment_mcs.Where(m => SIProjectDB.IsCurrentVersionMC(m.MC_class)).ToList(); }
         }
     }
 }

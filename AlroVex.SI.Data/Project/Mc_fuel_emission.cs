@@ -1,5 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
+    /// <summary>
+    /// The fuel consumption or emission rate model of a movement class for one emission class.
+    /// </summary>
     public partial class Mc_fuel_emission : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Mc_fuel_emission>
     {
         public Mc_fuel_emission()
@@ -11,5 +17,57 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+
+        public int Emission_class { get => Entity.Emission_class; set => Set(Entity.Emission_class, value, v => Entity.Emission_class = v, nameof(Emission_class)); }
+        public float A { get => Entity.A; set => Set(Entity.A, value, v => Entity.A = v, nameof(A)); }
+        public float B { get => Entity.B; set => Set(Entity.B, value, v => Entity.B = v, nameof(B)); }
+        public float Beta1 { get => Entity.Beta1; set => Set(Entity.Beta1, value, v => Entity.Beta1 = v, nameof(Beta1)); }
+        public float Beta2 { get => Entity.Beta2; set => Set(Entity.Beta2, value, v => Entity.Beta2 = v, nameof(Beta2)); }
+        public float Idle { get => Entity.Idle; set => Set(Entity.Idle, value, v => Entity.Idle = v, nameof(Idle)); }
+
+        internal Movement_class _Movement_class;
+
+        private Site Site
+        {
+            get { return _Movement_class?.Site; }
+        }
+
+        /// <summary>
+        /// Takes the model's rates for this movement class and emission class.
+        /// </summary>
+        internal void ResetDefaults()
+        {
+            var model = Site?.Model?.Model_MC_fuel_emissions.FirstOrDefault(m => m.MC_class == _Movement_class.MC_class && m.Emission_class == Emission_class);
+            ParameterCopier.Copy(model, this, nameof(A), nameof(B), nameof(Beta1), nameof(Beta2), nameof(Idle));
+        }
+
+        /// <summary>
+        /// The same emission class of the given movement classes.
+        /// </summary>
+        private IEnumerable<object> Targets(IEnumerable<Site> sites, bool allClasses)
+        {
+            return sites.SelectMany(s => s.Movement_classes)
+                .Where(mc => allClasses || mc.MC_class == _Movement_class.MC_class)
+                .Select(mc => (object)mc.Mc_fuel_emissions.FirstOrDefault(e => e.Emission_class == Emission_class));
+        }
+
+        private IEnumerable<Site> Scope(Site.SiteScope scope)
+        {
+            return Site?.ScopeSites(scope) ?? Enumerable.Empty<Site>();
+        }
+
+        public void ApplyToSiteAllMCs(string parameterName)
+        {
+            ParameterCopier.Apply(this, parameterName, Targets(Site == null ? Enumerable.Empty<Site>() : new[] { Site }, true));
+        }
+
+        public void ApplyToAllSitesCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.All), false));
+        public void ApplyToAllSitesAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.All), true));
+        public void ApplyToAllSitesCurrentFolderCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.CurrentFolder), false));
+        public void ApplyToAllSitesCurrentFolderAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.CurrentFolder), true));
+        public void ApplyToAllSitesAllSelectedNetworksCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllSelectedNetworks), false));
+        public void ApplyToAllSitesAllSelectedNetworksAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllSelectedNetworks), true));
+        public void ApplyToAllSitesAllNetworksCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllNetworks), false));
+        public void ApplyToAllSitesAllNetworksAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllNetworks), true));
     }
 }

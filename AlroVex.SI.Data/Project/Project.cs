@@ -1,5 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
 namespace AlroVex.SI.Data
 {
+    /// <summary>
+    /// The project of one project file: its site folders (holding the sites), network folders
+    /// (holding the networks), volume stores and user models.
+    /// </summary>
     public partial class Project : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Project>
     {
         public Project()
@@ -11,5 +20,310 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+
+        public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
+        public string Modified_version { get => Entity.Modified_version; set => Set(Entity.Modified_version, value, v => Entity.Modified_version = v, nameof(Modified_version)); }
+        public string Min_version_required { get => Entity.Min_version_required; set => Set(Entity.Min_version_required, value, v => Entity.Min_version_required = v, nameof(Min_version_required)); }
+
+        /// <summary>
+        /// The database the project was read from.
+        /// </summary>
+        public SIProjectDB SIProjectDB { get; set; }
+
+        /// <summary>
+        /// The project file the user opened; the database itself works on a copy of it.
+        /// </summary>
+        public string OriginalProjectFileFullPath { get; set; }
+
+        /// <summary>
+        /// Set while routes are being converted, so the route pane knows to refresh afterwards.
+        /// </summary>
+        public bool RouteConversionFlag { get; set; }
+
+        public List<Network> CurrentSelectedNetworks { get; set; }
+
+        public List<Network> CurrentSelectedNetworksExcludeFolders { get; set; }
+
+        /// <summary>
+        /// The sites and site folders selected in the project pane.
+        /// </summary>
+        public List<Site> SelectedSites { get; set; } = new List<Site>();
+
+        public List<SiteFolder> SelectedSiteFolders { get; set; } = new List<SiteFolder>();
+
+        public event EventHandler<ProjectEventArgs> ProjectEvent;
+
+        public void RaiseProjectEvent(enumSIProjectEventType eventType, object eventdata, object eventdata1, object eventdata2)
+        {
+            ProjectEvent?.Invoke(this, new ProjectEventArgs(eventType, eventdata, eventdata1, eventdata2));
+        }
+
+        /// <summary>
+        /// Stamps the project with the time and program version of this change.
+        /// </summary>
+        public void UpdateModifiedInfo()
+        {
+            string now = DateTime.UtcNow.ToString("o", System.Globalization.CultureInfo.InvariantCulture);
+            string version = SIProjectDB.ProgramVersion?.ToString();
+            if (string.IsNullOrEmpty(Entity.Created_date_string))
+            {
+                Entity.Created_date_string = now;
+                Entity.Created_version = version;
+            }
+            Entity.Modified_date_string = now;
+            Modified_version = version;
+        }
+
+        /// <summary>
+        /// The name and description of the project in one line, as exports label it.
+        /// </summary>
+        public string BriefDescription
+        {
+            get { return string.IsNullOrWhiteSpace(Entity.Description) ? Name : string.Format("{0} - {1}", Name, Entity.Description); }
+        }
+
+        #region Children
+
+        private HashSet<SiteFolder> _SiteFolders;
+
+        public HashSet<SiteFolder> SiteFolders
+        {
+            get
+            {
+                if (_SiteFolders == null)
+                    _SiteFolders = new HashSet<SiteFolder>(Entity.SiteFolders.ToList().Select(e => new SiteFolder(e) { _Project = this }));
+                return _SiteFolders;
+            }
+        }
+
+        public void AddSiteFolder(SiteFolder folder)
+        {
+            folder._Project = this;
+            folder.Entity.Project = Entity;
+            if (!Entity.SiteFolders.Contains(folder.Entity))
+                Entity.SiteFolders.Add(folder.Entity);
+            SiteFolders.Add(folder);
+            // Sites that came with the folder belong to this project too.
+            foreach (Site site in folder.Sites)
+                site.AttachToProject(this);
+        }
+
+        private HashSet<NetworkFolder> _NetworkFolders;
+
+        public HashSet<NetworkFolder> NetworkFolders
+        {
+            get
+            {
+                if (_NetworkFolders == null)
+                {
+                    _NetworkFolders = new HashSet<NetworkFolder>();
+                    foreach (var e in Entity.NetworkFolders.ToList())
+                        _NetworkFolders.Add(new NetworkFolder(e) { Project = this });
+                }
+                return _NetworkFolders;
+            }
+        }
+
+        public void AddNetworkFolder(NetworkFolder folder)
+        {
+            folder.Project = this;
+            if (!Entity.NetworkFolders.Contains(folder.Entity))
+                Entity.NetworkFolders.Add(folder.Entity);
+            NetworkFolders.Add(folder);
+        }
+
+        private HashSet<SiteVolumeBinFolder> _SiteVolumeBinFolders;
+
+        public HashSet<SiteVolumeBinFolder> SiteVolumeBinFolders
+        {
+            get
+            {
+                if (_SiteVolumeBinFolders == null)
+                    _SiteVolumeBinFolders = new HashSet<SiteVolumeBinFolder>(Entity.SiteVolumeBinFolders.ToList().Select(e => new SiteVolumeBinFolder(e) { _Project = this }));
+                return _SiteVolumeBinFolders;
+            }
+        }
+
+        private HashSet<AssignVolumeBinFolder> _AssignVolumeBinFolders;
+
+        public HashSet<AssignVolumeBinFolder> AssignVolumeBinFolders
+        {
+            get
+            {
+                if (_AssignVolumeBinFolders == null)
+                {
+                    _AssignVolumeBinFolders = new HashSet<AssignVolumeBinFolder>();
+                    foreach (var e in Entity.AssignVolumeBinFolders.ToList())
+                        _AssignVolumeBinFolders.Add(new AssignVolumeBinFolder(e) { Project = this });
+                }
+                return _AssignVolumeBinFolders;
+            }
+        }
+
+        private HashSet<Repository_model_custom> _Repository_model_customs;
+
+        /// <summary>
+        /// The user models stored in the project, for sites whose model is not a built-in one.
+        /// </summary>
+        public HashSet<Repository_model_custom> Repository_model_customs
+        {
+            get
+            {
+                if (_Repository_model_customs == null)
+                    _Repository_model_customs = new HashSet<Repository_model_custom>(Entity.Repository_model_customs.ToList().Select(e => new Repository_model_custom(e)));
+                return _Repository_model_customs;
+            }
+        }
+
+        private HashSet<SIMap> _SIMaps;
+
+        public HashSet<SIMap> SIMaps
+        {
+            get
+            {
+                if (_SIMaps == null)
+                    _SIMaps = new HashSet<SIMap>(Entity.SIMaps.ToList().Select(e => new SIMap(e)));
+                return _SIMaps;
+            }
+        }
+
+        /// <summary>
+        /// The map the project shows; the project gets one the first time it is asked for.
+        /// </summary>
+        public SIMap CurrentSIMap
+        {
+            get
+            {
+                SIMap map = SIMaps.FirstOrDefault();
+                if (map == null)
+                {
+                    map = new SIMap();
+                    Entity.SIMaps.Add(map.Entity);
+                    SIMaps.Add(map);
+                }
+                return map;
+            }
+        }
+
+        #endregion
+
+        #region Lists
+
+        public IEnumerable<SiteFolder> SortedSiteFolders
+        {
+            get { return SiteFolders.OrderBy(f => f.Position).ToList(); }
+        }
+
+        public IEnumerable<Site> AllSites
+        {
+            get { return SiteFolders.SelectMany(f => f.Sites).ToList(); }
+        }
+
+        public IEnumerable<Site> SortedSites
+        {
+            get { return SortedSiteFolders.SelectMany(f => f.SortedSites).ToList(); }
+        }
+
+        public IEnumerable<Site> SortedInputCompatibleSites
+        {
+            get { return SortedSites.Where(s => s.IsInputDataCompatible).ToList(); }
+        }
+
+        public bool HasSites
+        {
+            get { return SiteFolders.Any(f => f.Sites.Any()); }
+        }
+
+        public IEnumerable<NetworkFolder> SortedNetworkFolders
+        {
+            get { return NetworkFolders.OrderBy(f => f.Position).ToList(); }
+        }
+
+        public IEnumerable<Network> AllNetworks
+        {
+            get { return NetworkFolders.SelectMany(f => f.Networks).ToList(); }
+        }
+
+        public IEnumerable<Network> SortedNetworks
+        {
+            get { return SortedNetworkFolders.SelectMany(f => f.SortedNetworks).ToList(); }
+        }
+
+        public IEnumerable<Network> SortedInputCompatibleNetworks
+        {
+            get { return SortedNetworks.Where(n => n.IsInputDataCompatible).ToList(); }
+        }
+
+        public IEnumerable<Network> SortedOutputCompatibleNetworks
+        {
+            get { return SortedNetworks.Where(n => n.IsOutputDataCompatible).ToList(); }
+        }
+
+        public bool HasNetworks
+        {
+            get { return NetworkFolders.Any(f => f.Networks.Any()); }
+        }
+
+        public IEnumerable<SiteVolumeBinFolder> SortedSiteVolumeBinFolders
+        {
+            get { return SiteVolumeBinFolders.OrderBy(f => f.Position).ToList(); }
+        }
+
+        public IEnumerable<SiteVolumeBin> AllSiteVolumeBins
+        {
+            get { return SiteVolumeBinFolders.SelectMany(f => f.VolumeBins).ToList(); }
+        }
+
+        public IEnumerable<SiteVolumeBin> SortedSiteVolumeBins
+        {
+            get { return SortedSiteVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).ToList(); }
+        }
+
+        public IEnumerable<SiteVolumeBin> SortedInputCompatibleSiteVolumeBins
+        {
+            get { return SortedSiteVolumeBins.Where(b => b.IsInputDataCompatible).ToList(); }
+        }
+
+        public SiteVolumeBin FirstSiteVolumeBinInProject
+        {
+            get { return SortedSiteVolumeBins.FirstOrDefault(); }
+        }
+
+        public bool HasSiteVolumeBinFolders
+        {
+            get { return SiteVolumeBinFolders.Any(); }
+        }
+
+        public bool HasSiteVolumeBins
+        {
+            get { return SiteVolumeBinFolders.Any(f => f.VolumeBins.Any()); }
+        }
+
+        public IEnumerable<AssignVolumeBinFolder> SortedAssignVolumeBinFolders
+        {
+            get { return AssignVolumeBinFolders.OrderBy(f => f.Position).ToList(); }
+        }
+
+        public IEnumerable<AssignVolumeBin> AllAssignVolumeBins
+        {
+            get { return AssignVolumeBinFolders.SelectMany(f => f.VolumeBins).ToList(); }
+        }
+
+        public IEnumerable<AssignVolumeBin> SortedAssignVolumeBins
+        {
+            get { return SortedAssignVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).ToList(); }
+        }
+
+        public bool HasAssignVolumeBinFolders
+        {
+            get { return AssignVolumeBinFolders.Any(); }
+        }
+
+        public bool HasAssignVolumeBins
+        {
+            get { return AssignVolumeBinFolders.Any(f => f.VolumeBins.Any()); }
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,63 @@
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
-    public partial class SiteVolumeMovVehODMC
+    /// <summary>
+    /// The volume and volume factors of one movement class for a vehicle movement of a volume bin.
+    /// </summary>
+    public partial class SiteVolumeMovVehODMC : EntityWrapper<AlroVex.SI.Entities.ProjectDB.SiteVolumeMovVehODMC>
     {
+        public SiteVolumeMovVehODMC()
+            : this(null)
+        {
+        }
+
+        public SiteVolumeMovVehODMC(AlroVex.SI.Entities.ProjectDB.SiteVolumeMovVehODMC entity)
+            : base(entity)
+        {
+        }
+
+        public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
+        public double Volume { get => Entity.Volume; set => Set(Entity.Volume, value, v => Entity.Volume = v, nameof(Volume)); }
+        public float PeakFlowFactor { get => Entity.PeakFlowFactor; set => Set(Entity.PeakFlowFactor, value, v => Entity.PeakFlowFactor = v, nameof(PeakFlowFactor)); }
+        public float FlowScale { get => Entity.FlowScale; set => Set(Entity.FlowScale, value, v => Entity.FlowScale = v, nameof(FlowScale)); }
+        public float GrowthRate { get => Entity.GrowthRate; set => Set(Entity.GrowthRate, value, v => Entity.GrowthRate = v, nameof(GrowthRate)); }
+        public float Occupancy { get => Entity.Occupancy; set => Set(Entity.Occupancy, value, v => Entity.Occupancy = v, nameof(Occupancy)); }
+
+        internal SiteVolumeMovVehOD _VolumeMovVehOD;
+
+        public SiteVolumeMovVehOD VolumeMovVehOD
+        {
+            get { return _VolumeMovVehOD; }
+        }
+
+        public int Mcid => MCClass;
+
+        public int OriginLegNumber
+        {
+            get { return VolumeMovVehOD?.OriginLegNumber ?? 0; }
+        }
+
+        /// <summary>
+        /// Sets the volume from the separate (vehicle) volume the calculator works out.
+        /// </summary>
+        public int VolumeForSeparate
+        {
+            set { Volume = value; }
+        }
+
+        /// <summary>
+        /// The row and column of the class record in the volume grids: the leg of the movement and
+        /// its class.
+        /// </summary>
+        public int EditRow
+        {
+            get { return OriginLegNumber - 1; }
+        }
+
+        public int EditCol
+        {
+            get { return MCClass; }
+        }
     }
 }

@@ -1,5 +1,10 @@
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
+    /// <summary>
+    /// The model settings of a site: capacity and delay models, queue percentile, platoon dispersion, costs and hours per year.
+    /// </summary>
     public partial class Site_modelsetting : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Site_modelsetting>
     {
         public Site_modelsetting()
@@ -11,5 +16,22 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+
+        public bool Is_ped_cost_included { get => Entity.Is_ped_cost_included; set => Set(Entity.Is_ped_cost_included, value, v => Entity.Is_ped_cost_included = v, nameof(Is_ped_cost_included)); }
+        public float Ped_average_income { get => Entity.Ped_average_income; set => Set(Entity.Ped_average_income, value, v => Entity.Ped_average_income = v, nameof(Ped_average_income)); }
+        public float Ped_time_value_factor { get => Entity.Ped_time_value_factor; set => Set(Entity.Ped_time_value_factor, value, v => Entity.Ped_time_value_factor = v, nameof(Ped_time_value_factor)); }
+        public float Platoon_disp_distance_max { get => Entity.Platoon_disp_distance_max; set => Set(Entity.Platoon_disp_distance_max, value, v => Entity.Platoon_disp_distance_max = v, nameof(Platoon_disp_distance_max)); }
+        public float Platoon_disp_distance_min { get => Entity.Platoon_disp_distance_min; set => Set(Entity.Platoon_disp_distance_min, value, v => Entity.Platoon_disp_distance_min = v, nameof(Platoon_disp_distance_min)); }
+        public float Platoon_disp_factor_max { get => Entity.Platoon_disp_factor_max; set => Set(Entity.Platoon_disp_factor_max, value, v => Entity.Platoon_disp_factor_max = v, nameof(Platoon_disp_factor_max)); }
+        public float Platoon_disp_factor_min { get => Entity.Platoon_disp_factor_min; set => Set(Entity.Platoon_disp_factor_min, value, v => Entity.Platoon_disp_factor_min = v, nameof(Platoon_disp_factor_min)); }
+        public float Platoon_disp_n { get => Entity.Platoon_disp_n; set => Set(Entity.Platoon_disp_n, value, v => Entity.Platoon_disp_n = v, nameof(Platoon_disp_n)); }
+        public float Platoon_front_factor { get => Entity.Platoon_front_factor; set => Set(Entity.Platoon_front_factor, value, v => Entity.Platoon_front_factor = v, nameof(Platoon_front_factor)); }
+        public int Rou_capacity_model { get => Entity.Rou_capacity_model; set => Set(Entity.Rou_capacity_model, value, v => Entity.Rou_capacity_model = v, nameof(Rou_capacity_model)); }
+        public bool Shortlane_upstream_delay_stops_included { get => Entity.Shortlane_upstream_delay_stops_included; set => Set(Entity.Shortlane_upstream_delay_stops_included, value, v => Entity.Shortlane_upstream_delay_stops_included = v, nameof(Shortlane_upstream_delay_stops_included)); }
+        public int Percentile_queue { get => Entity.Percentile_queue; set => Set(Entity.Percentile_queue, value, v => Entity.Percentile_queue = v, nameof(Percentile_queue)); }
+        public int Percentile_queue_option { get => Entity.Percentile_queue_option; set => Set(Entity.Percentile_queue_option, value, v => Entity.Percentile_queue_option = v, nameof(Percentile_queue_option)); }
+        public int Hours_per_year { get => Entity.Hours_per_year; set => Set(Entity.Hours_per_year, value, v => Entity.Hours_per_year = v, nameof(Hours_per_year)); }
+
+        internal Site _Site;
     }
 }

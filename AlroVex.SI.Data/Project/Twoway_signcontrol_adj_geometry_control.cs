@@ -11,5 +11,6 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+        public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
     }
 }

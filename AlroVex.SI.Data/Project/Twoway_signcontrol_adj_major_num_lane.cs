@@ -11,5 +11,7 @@ namespace AlroVex.SI.Data
             : base(entity)
         {
         }
+        public int Movement_type { get => Entity.Movement_type; set => Set(Entity.Movement_type, value, v => Entity.Movement_type = v, nameof(Movement_type)); }
+        public int Major_num_lane { get => Entity.Major_num_lane; set => Set(Entity.Major_num_lane, value, v => Entity.Major_num_lane = v, nameof(Major_num_lane)); }
     }
 }

@@ -8,5 +8,12 @@ namespace AlroVex.SI.Entities.ProjectDB
     public partial class Designlife
     {
         public int Designlife_id { get; set; }
+        public int Analysis_id { get; set; }
+        public int Target { get; set; }
+        public int Growth_model { get; set; }
+        public float Years { get; set; }
+        public float Constant_num_years { get; set; }
+        public bool Is_constant_num_years_applied { get; set; }
+        public virtual Analysis Analysis { get; set; }
     }
 }

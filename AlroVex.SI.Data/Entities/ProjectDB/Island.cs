@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AlroVex.SI.Entities.ProjectDB
 {
@@ -24,7 +25,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Width_back { get; set; }
         public virtual Lane Lane { get; set; }
         public virtual Leg_item Leg_item { get; set; }
+        [InverseProperty(nameof(IslandConnection.Island1))]
         public virtual ICollection<IslandConnection> IslandConnection1s { get; set; } = new HashSet<IslandConnection>();
+        [InverseProperty(nameof(IslandConnection.Island2))]
         public virtual ICollection<IslandConnection> IslandConnection2s { get; set; } = new HashSet<IslandConnection>();
     }
 }

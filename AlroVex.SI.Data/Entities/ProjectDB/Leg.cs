@@ -24,6 +24,18 @@ namespace AlroVex.SI.Entities.ProjectDB
         public string Name { get; set; }
         public int Orientation { get; set; }
         public int Site_id { get; set; }
+        public int LegGeometry { get; set; }
+        public double LayoutAngle { get; set; }
+        public bool Exit_start_point_user { get; set; }
+        public bool Exit_end_point_user { get; set; }
+        public int? Approach_start_point_id { get; set; }
+        public int? Approach_end_point_id { get; set; }
+        public int? Exit_start_point_id { get; set; }
+        public int? Exit_end_point_id { get; set; }
+        public virtual MapCoordinate Approach_start_point { get; set; }
+        public virtual MapCoordinate Approach_end_point { get; set; }
+        public virtual MapCoordinate Exit_start_point { get; set; }
+        public virtual MapCoordinate Exit_end_point { get; set; }
         public virtual Site Site { get; set; }
         public virtual ICollection<Leg_item> Leg_items { get; set; } = new HashSet<Leg_item>();
         public virtual ICollection<Leg_roundabout> Leg_roundabouts { get; set; } = new HashSet<Leg_roundabout>();

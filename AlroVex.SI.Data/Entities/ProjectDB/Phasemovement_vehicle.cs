@@ -17,6 +17,10 @@ namespace AlroVex.SI.Entities.ProjectDB
         public bool Running { get; set; }
         public bool Terminates { get; set; }
         public bool Undetected { get; set; }
+        public bool Is_early_cutoff { get; set; }
+        public float Early_cutoff { get; set; }
+        public bool Is_late_start { get; set; }
+        public float Late_start { get; set; }
         public virtual Phase Phase { get; set; }
     }
 }

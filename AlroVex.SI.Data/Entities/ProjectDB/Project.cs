@@ -26,5 +26,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public virtual ICollection<SIDiagnostic> SIDiagnostics { get; set; } = new HashSet<SIDiagnostic>();
         public virtual ICollection<SiteFolder> SiteFolders { get; set; } = new HashSet<SiteFolder>();
         public virtual ICollection<Site> Sites { get; set; } = new HashSet<Site>();
+        public virtual ICollection<SiteVolumeBinFolder> SiteVolumeBinFolders { get; set; } = new HashSet<SiteVolumeBinFolder>();
+        public virtual ICollection<AssignVolumeBinFolder> AssignVolumeBinFolders { get; set; } = new HashSet<AssignVolumeBinFolder>();
+        public virtual ICollection<SIMap> SIMaps { get; set; } = new HashSet<SIMap>();
     }
 }

@@ -39,6 +39,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Site_id { get; set; }
         public int Usergiven_cycle_time { get; set; }
         public int Variable_phasing_perf_measure { get; set; }
+        public bool Practical_cycle_rounding_applied { get; set; }
+        public int Practical_min_cycle_time { get; set; }
+        public bool Practical_min_cycle_time_user { get; set; }
         public virtual NetworkCCG NetworkCCG { get; set; }
         public virtual Site Site { get; set; }
         public virtual ICollection<Phase> Phases { get; set; } = new HashSet<Phase>();

@@ -20,12 +20,12 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Created_by_source_app_type { get; set; }
         public string Created_date_string { get; set; }
         public string Created_version { get; set; }
-        public string? Description { get; set; }
+        public string Description { get; set; }
         public int DiagnosticStatus { get; set; }
         public bool Driveonleft { get; set; }
         public int Freeway_orientation { get; set; }
         public bool Hcm { get; set; }
-        public string? Intersectionid { get; set; }
+        public string Intersectionid { get; set; }
         public bool IsIncludedInProjectSummary { get; set; }
         public bool Is_multi_sequence_enabled { get; set; }
         public bool Is_ped_in_volume_display { get; set; }
@@ -41,7 +41,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Modified_by_source_app_type { get; set; }
         public string Modified_date_string { get; set; }
         public string Modified_version { get; set; }
-        public string? Name { get; set; }
+        public string Name { get; set; }
         public bool Nzrule { get; set; }
         public int Peakflowperiod { get; set; }
         public int Position { get; set; }
@@ -64,7 +64,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Spare_real_3 { get; set; }
         public float Spare_real_4 { get; set; }
         public float Spare_real_5 { get; set; }
-        public string? Title { get; set; }
+        public string Title { get; set; }
         public int Units { get; set; }
         public int Unittimeforvolumes { get; set; }
         public int Variable_seq_perf_measure_1 { get; set; }
@@ -73,6 +73,9 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Variable_seq_perf_measure_4 { get; set; }
         public int Variable_seq_perf_measure_5 { get; set; }
         public int Volume_data_method { get; set; }
+        public int Sitesubtype { get; set; }
+        public int? MapCoordinate_id { get; set; }
+        public virtual MapCoordinate MapCoordinate { get; set; }
         public virtual Project Project { get; set; }
         public virtual SiteFolder SiteFolder { get; set; }
         public virtual ICollection<Analysis> Analyses { get; set; } = new HashSet<Analysis>();
@@ -92,6 +95,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public virtual ICollection<Output_site_vehicle> Output_site_vehicles { get; set; } = new HashSet<Output_site_vehicle>();
         public virtual ICollection<Result_target> Result_targets { get; set; } = new HashSet<Result_target>();
         public virtual ICollection<SIDiagnostic> SIDiagnostics { get; set; } = new HashSet<SIDiagnostic>();
+        public virtual ICollection<SiteScenario> SiteScenarios { get; set; } = new HashSet<SiteScenario>();
+        public virtual ICollection<Outputset> Outputsets { get; set; } = new HashSet<Outputset>();
         public virtual ICollection<Sequence> Sequences { get; set; } = new HashSet<Sequence>();
         public virtual ICollection<Site_modelsetting> Site_modelsettings { get; set; } = new HashSet<Site_modelsetting>();
         public virtual ICollection<Sitemodelparameter> Sitemodelparameters { get; set; } = new HashSet<Sitemodelparameter>();

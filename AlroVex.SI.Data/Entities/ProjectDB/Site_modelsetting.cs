@@ -44,6 +44,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public bool Rou_naasra_1986_model_applied { get; set; }
         public bool Shortlane_queue_storage_ratio_incl { get; set; }
         public int Site_id { get; set; }
+        public bool Shortlane_upstream_delay_stops_included { get; set; }
         public virtual Site Site { get; set; }
     }
 }

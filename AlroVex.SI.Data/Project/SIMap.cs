@@ -1,0 +1,40 @@
+namespace AlroVex.SI.Data
+{
+    /// <summary>
+    /// The map a project shows: the map file and the view (zoom and centre) it was left at.
+    /// </summary>
+    public partial class SIMap : EntityWrapper<AlroVex.SI.Entities.ProjectDB.SIMap>
+    {
+        public SIMap()
+            : this(null)
+        {
+        }
+
+        public SIMap(AlroVex.SI.Entities.ProjectDB.SIMap entity)
+            : base(entity)
+        {
+        }
+
+        public string Map_file_path { get => Entity.Map_file_path; set => Set(Entity.Map_file_path, value, v => Entity.Map_file_path = v, nameof(Map_file_path)); }
+        public double Zoom_level { get => Entity.Zoom_level; set => Set(Entity.Zoom_level, value, v => Entity.Zoom_level = v, nameof(Zoom_level)); }
+
+        private MapCoordinate _Pan_centre_point;
+
+        public MapCoordinate Pan_centre_point
+        {
+            get
+            {
+                if (_Pan_centre_point == null && Entity.Pan_centre_point != null)
+                    _Pan_centre_point = new MapCoordinate(Entity.Pan_centre_point);
+                return _Pan_centre_point;
+            }
+            set
+            {
+                SendPropertyChanging();
+                _Pan_centre_point = value;
+                Entity.Pan_centre_point = value?.Entity;
+                SendPropertyChanged(nameof(Pan_centre_point));
+            }
+        }
+    }
+}

@@ -1,0 +1,177 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Resources;
+
+namespace AlroVex.SI.Data
+{
+    public partial class Site
+    {
+        #region New sites
+
+        private static readonly enumSILegOrientations[] FourLegs = { enumSILegOrientations.South, enumSILegOrientations.East, enumSILegOrientations.North, enumSILegOrientations.West };
+
+        /// <summary>
+        /// A new site of the type with the model's defaults: the given number of legs (four, or
+        /// three without the west leg), each with one approach lane serving the other legs and one
+        /// exit lane, the vehicle and pedestrian movements, and the default scenario.
+        /// </summary>
+        public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
+            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+        {
+            Model = model;
+            SetDefaultValuesFromModel(sitetype);
+            InitialiseCreatedModifiedInfo();
+            int count = numLegs ?? 4;
+            if (IsSegment || IsPedCrossing || IsZebraCrossing)
+                count = 2;
+            IEnumerable<enumSILegOrientations> orientations = count == 2 ? new[] { enumSILegOrientations.South, enumSILegOrientations.North } : FourLegs.Take(System.Math.Max(1, System.Math.Min(count, 4)));
+            BuildLegs(orientations.Select(o => (o, (int)enumEditLegGeometry.EditTwoWayLeg)).ToList());
+            CreateDefaultScenario();
+        }
+
+        /// <summary>
+        /// A site made to show and edit a volume bin in the volume dialogs: the bin's legs (one lane
+        /// each way where the bin's leg geometry has them), movements and volumes. With
+        /// keepBinMovements the movements exist as the bin has them, else every possible movement
+        /// exists.
+        /// </summary>
+        public Site(enumSIIntersectionTypes sitetype, Model model, SiteVolumeBin volumeBin, bool keepBinMovements = true)
+            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+        {
+            Model = model;
+            SetDefaultValuesFromModel(sitetype);
+            Driveonleft = volumeBin.DriveOnLeft;
+            Units = volumeBin.Units;
+            BuildLegs(volumeBin.SortedVolumeLegs.Select(l => (l.Orientation, l.LegGeometry)).ToList());
+            foreach (Leg leg in Legs)
+                leg.Name = volumeBin.VolumeLegs.FirstOrDefault(l => l.Orientation == leg.Orientation)?.Name ?? leg.Name;
+            if (keepBinMovements)
+            {
+                foreach (Movement_vehicle_od od in Movement_vehicle_ods)
+                    od.Exists = volumeBin.VolumeMovVehODs.Any(v => v.Origin == od.Origin && v.Destination == od.Destination && v.Exists);
+            }
+            UpdateInternalSiteVolumesAndFactorsFromVolumeBin(this, volumeBin);
+        }
+
+        /// <summary>
+        /// A site of the same type and legs as the source site with the given model's defaults (to
+        /// compare the site with a model's defaults).
+        /// </summary>
+        public Site(string name, enumSIIntersectionTypes sitetype, Model model, Site source)
+            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+        {
+            Model = model;
+            SetDefaultValuesFromModel(sitetype);
+            Name = name;
+            Driveonleft = source.Driveonleft;
+            Units = source.Units;
+            BuildLegs(source.SortedLegs.Select(l => (l.Orientation, l.LegGeometry)).ToList());
+            foreach (Movement_vehicle_od od in Movement_vehicle_ods)
+                od.Exists = source.Movement_vehicle_ods.Any(m => m.Origin == od.Origin && m.Destination == od.Destination && m.Exists);
+        }
+
+        /// <summary>
+        /// Makes the legs with their lanes (by geometry) and the movements between them.
+        /// </summary>
+        private void BuildLegs(List<(enumSILegOrientations orientation, int geometry)> legs)
+        {
+            foreach (var (orientation, geometry) in legs)
+            {
+                var leg = new Leg(Model?.ModelLeg, Sitecontroltype) { Orientation = orientation, Name = Leg.OrientationFullName(orientation) };
+                AddLeg(leg);
+                if (geometry == (int)enumEditLegGeometry.EditTwoWayLeg || geometry == (int)enumEditLegGeometry.EditOneWayExitLeg)
+                    leg.AddExitLane(0);
+            }
+            foreach (var (orientation, geometry) in legs)
+            {
+                if (geometry == (int)enumEditLegGeometry.EditTwoWayLeg || geometry == (int)enumEditLegGeometry.EditOneWayApproachLeg)
+                {
+                    Leg leg = Legs.First(l => l.Orientation == orientation);
+                    leg.AddApproachLane(Driveonleft ? leg.Leg_items.Count : 0);
+                }
+            }
+            foreach (Leg leg in Legs.ToList())
+            {
+                leg.UpdateLegGeometry();
+                CreateMovementsForLeg(leg);
+            }
+            foreach (Lane lane in Legs.SelectMany(l => l.ApproachLanes))
+            {
+                CreateLaneApproachMovements(lane);
+                foreach (Lane_approach_movement movement in lane.LaneApproach.Lane_approach_movements)
+                    movement.SetExistsForAllMC(movement.Destination != lane.Leg.Orientation && Legs.Any(l => l.Orientation == movement.Destination && l.HasExitLane));
+            }
+            ResetMovVehODMC();
+            ResetLaneMovementFlowProportions(IncludedMovementClasses, true, true);
+        }
+
+        #endregion
+
+        #region Copies
+
+        /// <summary>
+        /// A copy of the site with all its input (legs, lanes, movements, sequences, scenarios),
+        /// not in any project or network and without outputs. Scenario links to volume bins are
+        /// pointed at the bins with the same IDs in the given set (the bins of the target project).
+        /// </summary>
+        public Site Clone(Dictionary<int, SiteVolumeBin> volumeBins = null)
+        {
+            var clone = new Site(RecordCloner.Clone(Entity, new[] { nameof(Entity.Outputsets), nameof(Entity.SIDiagnostics) }));
+            clone._Model = _Model;
+            if (volumeBins != null)
+            {
+                foreach (SiteScenarioVolumeBin link in clone.Scenarios.SelectMany(s => s.ScenarioVolumeBins))
+                {
+                    int id = link.Entity.SiteVolumeBin?.SiteVolumeBin_id ?? link.Entity.SiteVolumeBin_id ?? 0;
+                    if (volumeBins.TryGetValue(id, out SiteVolumeBin bin))
+                        link.VolumeBin = bin;
+                }
+            }
+            return clone;
+        }
+
+        /// <summary>
+        /// A site of another type made from this one: the new type's defaults, the legs (turned so
+        /// the first leg takes the given road orientation), lanes by leg geometry, the movement
+        /// classes and the volumes.
+        /// </summary>
+        internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
+        {
+            var converted = new Site((AlroVex.SI.Entities.ProjectDB.Site)null) { Modelsignature = Modelsignature, Isusermodel = Isusermodel };
+            converted._Model = _Model;
+            converted.SetDefaultValuesFromModel(sitetype);
+            converted.InitialiseCreatedModifiedInfo();
+            converted.Name = Name;
+            converted.Intersectionid = Intersectionid;
+            converted.Driveonleft = Driveonleft;
+            converted.Units = Units;
+            converted.Unittimeforvolumes = Unittimeforvolumes;
+            converted.Peakflowperiod = Peakflowperiod;
+            converted.Volume_data_method = Volume_data_method;
+            converted.BuildLegs(SortedLegs.Select(l => (l.Orientation, l.LegGeometry)).ToList());
+            foreach (Leg leg in converted.Legs)
+                leg.Name = Legs.FirstOrDefault(l => l.Orientation == leg.Orientation)?.Name ?? leg.Name;
+            foreach (Movement_vehicle_od od in converted.Movement_vehicle_ods)
+            {
+                Movement_vehicle_od source = Movement_vehicle_ods.FirstOrDefault(m => m.Origin == od.Origin && m.Destination == od.Destination);
+                if (source == null)
+                    continue;
+                od.Exists = source.Exists;
+                foreach (Movement_vehicle_od_mc mc in od.Movement_vehicle_od_mcs)
+                {
+                    Movement_vehicle_od_mc sourceMC = source.Movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == mc.MC_class);
+                    if (sourceMC != null)
+                    {
+                        mc.Volume = sourceMC.Volume;
+                        mc.Exists = sourceMC.Exists;
+                    }
+                }
+                od.CalculateTotalVolume();
+            }
+            converted.CreateDefaultScenario();
+            return converted;
+        }
+
+        #endregion
+    }
+}

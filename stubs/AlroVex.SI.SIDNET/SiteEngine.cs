@@ -1,0 +1,54 @@
+// Stand-in for the site analysis engine: it does not run the program's site model. It writes a new
+// output set of the site (movements, legs and site totals by the plain model of StandInSiteModel)
+// from the site's own input: the volume of each movement class, turned into an hourly flow rate by
+// the unit time for volumes, the peak flow factor and the flow scale.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.DataEngines;
+
+namespace AlroVex.SI.SIDNET
+{
+    public class SiteEngine : ISiteEngine
+    {
+        /// <summary>
+        /// Adds the site's new output set (the one Outputset_Mostrecent then gives) and writes the
+        /// outputs into it; a site none of whose movements has a volume gets a warning message.
+        /// </summary>
+        public void Process(Site site)
+        {
+            Outputset outputset = new Outputset
+            {
+                GeneratedByVersion = NetworkEngine.Version,
+                GeneratedTime_string = NetworkEngine.Now,
+                Analysis_method = 0,
+            };
+            site.AddOutputset(outputset);
+
+            // The site on its own is a network site of no network: it has no connected legs.
+            NetworkSite alone = new NetworkSite { Site = site };
+            if (!StandInSiteModel.Write(alone, outputset, Flows(site)))
+                site.AddSIDiagnostic(new SIDiagnostic { Message_type = SIDiagnostic.TypeWarning, Message_source = SIDiagnostic.SourceProcessing, Message = string.Format("Site {0}: no movement has a volume.", site.Name) });
+        }
+
+        /// <summary>
+        /// The hourly flow rate of each class of each existing movement: volume x 60 / unit time
+        /// x 100 / peak flow factor x flow scale / 100.
+        /// </summary>
+        private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
+        {
+            double perHour = 60.0 / Math.Max(1, site.Unittimeforvolumes);
+            return site.SortedExistingMovVehODs.ToDictionary(
+                m => m,
+                m => m.ExistingMovVehODMCs
+                    .GroupBy(mc => mc.MC_class)
+                    .ToDictionary(g => g.Key, g => g.Sum(mc =>
+                    {
+                        double peak = mc.Peak_flow_factor > 0 ? mc.Peak_flow_factor / 100.0 : 1.0;
+                        double scale = mc.Flow_scale > 0 ? mc.Flow_scale / 100.0 : 1.0;
+                        return mc.VolumeForSeparate * perHour / peak * scale;
+                    })));
+        }
+    }
+}
