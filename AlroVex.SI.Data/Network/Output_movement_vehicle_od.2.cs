@@ -55,7 +55,7 @@ namespace AlroVex.SI.Data
 
         public enumSILocalTurns LocalDestination
         {
-            get { return MovVehOD == null ? enumSILocalTurns.NotDefined : MovVehOD.LocalDestination; }
+            get { return MovVehOD == null ? enumSILocalTurns.NotDefined : (enumSILocalTurns)MovVehOD.LocalDestination; }
         }
 
         public IEnumerable<Output_movement_vehicle_od_mc> CurrentVersionOutputMovementVehicleODMCs

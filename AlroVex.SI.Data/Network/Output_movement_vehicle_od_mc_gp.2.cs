@@ -47,7 +47,7 @@ namespace AlroVex.SI.Data
         internal static int PhaseId(Outputset outputset, int position)
         {
             Output_phase phase = outputset?.CurrentOutputSequence?.Output_phases.FirstOrDefault(p => p.Position == position);
-            return phase?.Phase == null ? -1 : phase.Phase.Id;
+            return phase?.Phase == null ? -1 : phase.Phase.Entity.Phase_id;
         }
     }
 }
