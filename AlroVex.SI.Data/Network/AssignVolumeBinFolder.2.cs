@@ -115,5 +115,11 @@ namespace AlroVex.SI.Data
             Network.MoveInOrder(SortedVolumeBins.ToList(), bin, true, b => b.Position, (b, p) => b.Position = p);
             NotifySortedVolumeBinsChanged();
         }
+
+        public void MoveVolumeBinUp(AssignVolumeBin bin)
+        {
+            Network.MoveInOrder(SortedVolumeBins.ToList(), bin, false, b => b.Position, (b, p) => b.Position = p);
+            NotifySortedVolumeBinsChanged();
+        }
     }
 }

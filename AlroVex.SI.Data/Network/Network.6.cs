@@ -123,5 +123,53 @@ namespace AlroVex.SI.Data
                 }
             }
         }
+
+        public void MoveRoute(Route route, bool moveDown)
+        {
+            MoveInOrder(SortedRoutes.ToList(), route, moveDown, r => r.Position, (r, p) => r.Position = p);
+            SendPropertyChanged(nameof(SortedRoutes));
+        }
+
+        private string DisplayTitle(string kind, int displayNumber)
+        {
+            string number = displayNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return SIResourceManager.GetStringResource(kind + number) ?? ("Display " + number);
+        }
+
+        private string DisplaySubtitle(string kind, int displayNumber)
+        {
+            string subtitle = SIResourceManager.GetStringResource(kind + displayNumber.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            return string.IsNullOrEmpty(subtitle) ? Name : string.Format("{0} - {1}", Name, subtitle);
+        }
+
+        /// <summary>
+        /// The subtitles of the network's approach, movement and lane displays: the network's name
+        /// and the display's description.
+        /// </summary>
+        public string GetApproachDisplayFormattedSubtitle(int displayNumber) => DisplaySubtitle("stringMovementDisplaySubtitle_", displayNumber);
+
+        public string GetMovementDisplayFormattedSubtitle(int displayNumber) => DisplaySubtitle("stringMovementDisplaySubtitle_", displayNumber);
+
+        public string GetLaneDisplayFormattedSubtitle(int displayNumber) => DisplaySubtitle("stringLaneDisplaySubtitle_", displayNumber);
+
+        /// <summary>
+        /// The title of a route display by its number: for all classes (summary option 0) or for
+        /// the one class chosen.
+        /// </summary>
+        public string GetRouteDisplayTitle(int summaryOption, int displayNumber)
+        {
+            return DisplayTitle("stringMovementDisplayTitle_", displayNumber) + (summaryOption == 1 ? " (one class)" : string.Empty);
+        }
+
+        public string GetRouteLaneDisplayTitle(int summaryOption, int displayNumber)
+        {
+            return DisplayTitle("stringLaneDisplayTitle_", displayNumber) + (summaryOption == 1 ? " (one class)" : string.Empty);
+        }
+
+        public string GetNetworkLaneDisplayByRoutesTitle(int summaryOption, int displayNumber, bool isNetwork = true)
+        {
+            string title = GetRouteLaneDisplayTitle(summaryOption, displayNumber);
+            return isNetwork ? "Network " + title : title;
+        }
     }
 }

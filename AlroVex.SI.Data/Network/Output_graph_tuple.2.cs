@@ -36,5 +36,13 @@ namespace AlroVex.SI.Data
                 default: return X_value;
             }
         }
+
+        /// <summary>
+        /// As GetFieldByVariableIDForNetwork, for a site on its own.
+        /// </summary>
+        public object GetFieldByVariableIDForSite(int variableId)
+        {
+            return GetFieldByVariableIDForNetwork(variableId, null);
+        }
     }
 }

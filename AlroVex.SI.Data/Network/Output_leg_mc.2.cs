@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace AlroVex.SI.Data
 {
     public partial class Output_leg_mc
@@ -28,6 +30,16 @@ namespace AlroVex.SI.Data
         private static float Percent(float part, float total)
         {
             return total == 0 ? 0 : 100f * part / total;
+        }
+
+        public Movement_class MovementClass
+        {
+            get { return Output_leg?.Outputset?.Site?.Movement_classes.FirstOrDefault(m => m.MC_class == MC_class); }
+        }
+
+        public bool Is_LOS_highlighted
+        {
+            get { return Outputset.IsWorseThanTarget(Output_leg?.Outputset, Level_of_service); }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Media;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -53,6 +54,29 @@ namespace AlroVex.SI.Data
         public Brush StopRateColorCode
         {
             get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        /// <summary>
+        /// The leg the pedestrians cross (by origin).
+        /// </summary>
+        public Leg MovementLeg
+        {
+            get { return Outputset?.Site?.Legs.FirstOrDefault(l => (int)l.Orientation == Entity.Origin); }
+        }
+
+        public Leg Leg
+        {
+            get { return MovementLeg; }
+        }
+
+        public enumSIPedMovTypes Pedestriantype
+        {
+            get { return (enumSIPedMovTypes)Type; }
+        }
+
+        public int Stage
+        {
+            get { return Stage_no; }
         }
     }
 }

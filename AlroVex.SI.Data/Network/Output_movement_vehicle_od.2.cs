@@ -137,6 +137,19 @@ namespace AlroVex.SI.Data
             return SpeedEfficiency;
         }
 
+        /// <summary>
+        /// The turn of the movement for sorting (as the site movement sorts it).
+        /// </summary>
+        public int LocalDestinationForSorting
+        {
+            get { return MovVehOD == null ? 0 : MovVehOD.LocalDestinationForSorting; }
+        }
+
+        public Leg From_Leg
+        {
+            get { return Leg1; }
+        }
+
         #region Colours
 
         public Brush NoColorCode

@@ -156,5 +156,23 @@ namespace AlroVex.SI.Data
         }
 
         #endregion
+
+        public int LocalDestinationForSorting
+        {
+            get { return Output_movement_vehicle_od == null ? 0 : Output_movement_vehicle_od.LocalDestinationForSorting; }
+        }
+
+        /// <summary>
+        /// The movement class of the site whose outputs these are.
+        /// </summary>
+        public Movement_class MovementClass
+        {
+            get { return Output_movement_vehicle_od?.Outputset?.Site?.Movement_classes.FirstOrDefault(m => m.MC_class == MC_class); }
+        }
+
+        public Movement_class Movement_class
+        {
+            get { return MovementClass; }
+        }
     }
 }

@@ -62,6 +62,7 @@ namespace AlroVex.SI.Data
         public float Travel_time_stopline_total { get => Entity.Travel_time_stopline_total; set => Set(Entity.Travel_time_stopline_total, value, v => Entity.Travel_time_stopline_total = v, nameof(Travel_time_stopline_total)); }
         public float Travel_time_total { get => Entity.Travel_time_total; set => Set(Entity.Travel_time_total, value, v => Entity.Travel_time_total = v, nameof(Travel_time_total)); }
         public int X1_flag { get => Entity.X1_flag; set => Set(Entity.X1_flag, value, v => Entity.X1_flag = v, nameof(X1_flag)); }
+        public float Flow_capconstr_no_initial { get => Entity.Flow_capconstr_no_initial; set => Set(Entity.Flow_capconstr_no_initial, value, v => Entity.Flow_capconstr_no_initial = v, nameof(Flow_capconstr_no_initial)); }
         public int Output_movement_vehicle_od_mc_id { get => Entity.Output_movement_vehicle_od_mc_id; set => Set(Entity.Output_movement_vehicle_od_mc_id, value, v => Entity.Output_movement_vehicle_od_mc_id = v, nameof(Output_movement_vehicle_od_mc_id)); }
         public float Approach_negotiation_speed { get => Entity.Approach_negotiation_speed; set => Set(Entity.Approach_negotiation_speed, value, v => Entity.Approach_negotiation_speed = v, nameof(Approach_negotiation_speed)); }
         public int Arrival_flow_flag { get => Entity.Arrival_flow_flag; set => Set(Entity.Arrival_flow_flag, value, v => Entity.Arrival_flow_flag = v, nameof(Arrival_flow_flag)); }

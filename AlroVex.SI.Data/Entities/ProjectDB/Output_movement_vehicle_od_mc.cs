@@ -98,6 +98,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Travel_time_total { get; set; }
         public float Unblocked_time_ratio { get; set; }
         public int X1_flag { get; set; }
+        public float Flow_capconstr_no_initial { get; set; }
         public virtual Output_movement_vehicle_od Output_movement_vehicle_od { get; set; }
         public virtual ICollection<Output_movement_vehicle_od_mc_gp> Output_movement_vehicle_od_mc_gps { get; set; } = new HashSet<Output_movement_vehicle_od_mc_gp>();
     }
