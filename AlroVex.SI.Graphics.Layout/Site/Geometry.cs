@@ -6,8 +6,27 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Coordinates;
 using AlroVex.SI.Resources;
 
+namespace AlroVex.SI.Graphics.Layout.Site.Interfaces
+{
+    /// <summary>
+    /// A drawn lane that leads into the site.
+    /// </summary>
+    public interface IApproachLane
+    {
+    }
+
+    /// <summary>
+    /// A drawn lane that leads out of the site.
+    /// </summary>
+    public interface IExitLane
+    {
+    }
+}
+
 namespace AlroVex.SI.Graphics.Layout.Site
 {
+    using AlroVex.SI.Graphics.Layout.Site.Interfaces;
+
     /// <summary>
     /// Where a drawn leg item begins or ends a segment: the point on its side nearer the centre
     /// line of the leg and the point on its far side.
@@ -32,20 +51,6 @@ namespace AlroVex.SI.Graphics.Layout.Site
         public double X => CentrePoint.X;
 
         public double Y => CentrePoint.Y;
-    }
-
-    /// <summary>
-    /// A drawn lane that leads into the site.
-    /// </summary>
-    public interface IApproachLane
-    {
-    }
-
-    /// <summary>
-    /// A drawn lane that leads out of the site.
-    /// </summary>
-    public interface IExitLane
-    {
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
 {
     using AlroVex.SI.Data;
     using AlroVex.SI.Data.LayoutModel.Interfaces;
+    using AlroVex.SI.Graphics.Layout.Site.Interfaces;
 
     public class LegItemClickedEventArgs : EventArgs
     {
