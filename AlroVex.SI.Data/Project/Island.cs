@@ -114,5 +114,6 @@ namespace AlroVex.SI.Data
             SendPropertyChanged(nameof(ConnectedIsland));
             SendPropertyChanged(nameof(ConnectedIsland_ShortName_ForDisplay_Str));
         }
+        public bool Is_for_freeway { get => Entity.Is_for_freeway; set => Set(Entity.Is_for_freeway, value, v => Entity.Is_for_freeway = v, nameof(Is_for_freeway)); }
     }
 }

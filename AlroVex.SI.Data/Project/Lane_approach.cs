@@ -174,5 +174,17 @@ namespace AlroVex.SI.Data
         public IEnumerable<Lane_approach_movement_mc> SortedPossibleLaneApproachMovements_U4 => ForClass(Movement_class.U1 + 3);
         public IEnumerable<Lane_approach_movement_mc> SortedPossibleLaneApproachMovements_U5 => ForClass(Movement_class.U1 + 4);
         public IEnumerable<Lane_approach_movement_mc> SortedPossibleLaneApproachMovements_U6 => ForClass(Movement_class.U1 + 5);
+        public int Buses_stopping { get => Entity.Buses_stopping; set => Set(Entity.Buses_stopping, value, v => Entity.Buses_stopping = v, nameof(Buses_stopping)); }
+        public float Capacity_adjustment { get => Entity.Capacity_adjustment; set => Set(Entity.Capacity_adjustment, value, v => Entity.Capacity_adjustment = v, nameof(Capacity_adjustment)); }
+        public float Delay_model_param { get => Entity.Delay_model_param; set => Set(Entity.Delay_model_param, value, v => Entity.Delay_model_param = v, nameof(Delay_model_param)); }
+        public float Departure_headway_awsc { get => Entity.Departure_headway_awsc; set => Set(Entity.Departure_headway_awsc, value, v => Entity.Departure_headway_awsc = v, nameof(Departure_headway_awsc)); }
+        public float Initial_demand_vol { get => Entity.Initial_demand_vol; set => Set(Entity.Initial_demand_vol, value, v => Entity.Initial_demand_vol = v, nameof(Initial_demand_vol)); }
+        public bool Is_capacity_adj_for_network { get => Entity.Is_capacity_adj_for_network; set => Set(Entity.Is_capacity_adj_for_network, value, v => Entity.Is_capacity_adj_for_network = v, nameof(Is_capacity_adj_for_network)); }
+        public bool Is_dominant_lane { get => Entity.Is_dominant_lane; set => Set(Entity.Is_dominant_lane, value, v => Entity.Is_dominant_lane = v, nameof(Is_dominant_lane)); }
+        public bool Is_sliplane_excluded_from_signal_analysis { get => Entity.Is_sliplane_excluded_from_signal_analysis; set => Set(Entity.Is_sliplane_excluded_from_signal_analysis, value, v => Entity.Is_sliplane_excluded_from_signal_analysis = v, nameof(Is_sliplane_excluded_from_signal_analysis)); }
+        public bool Is_sliplane_included_in_entry_lane_count { get => Entity.Is_sliplane_included_in_entry_lane_count; set => Set(Entity.Is_sliplane_included_in_entry_lane_count, value, v => Entity.Is_sliplane_included_in_entry_lane_count = v, nameof(Is_sliplane_included_in_entry_lane_count)); }
+        public int Parking_manoeuvres { get => Entity.Parking_manoeuvres; set => Set(Entity.Parking_manoeuvres, value, v => Entity.Parking_manoeuvres = v, nameof(Parking_manoeuvres)); }
+        public float Saturation_speed { get => Entity.Saturation_speed; set => Set(Entity.Saturation_speed, value, v => Entity.Saturation_speed = v, nameof(Saturation_speed)); }
+        public float Shortlane_capacity_factor { get => Entity.Shortlane_capacity_factor; set => Set(Entity.Shortlane_capacity_factor, value, v => Entity.Shortlane_capacity_factor = v, nameof(Shortlane_capacity_factor)); }
     }
 }

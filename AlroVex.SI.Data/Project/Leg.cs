@@ -751,5 +751,7 @@ namespace AlroVex.SI.Data
         {
             get { return Exit_distance_user ? Exit_distance : Approach_distance; }
         }
+        public bool Is_departure_headway_awsc_applied { get => Entity.Is_departure_headway_awsc_applied; set => Set(Entity.Is_departure_headway_awsc_applied, value, v => Entity.Is_departure_headway_awsc_applied = v, nameof(Is_departure_headway_awsc_applied)); }
+        public bool Is_uturn_before_intersection_excluded_from_signal_analysis { get => Entity.Is_uturn_before_intersection_excluded_from_signal_analysis; set => Set(Entity.Is_uturn_before_intersection_excluded_from_signal_analysis, value, v => Entity.Is_uturn_before_intersection_excluded_from_signal_analysis = v, nameof(Is_uturn_before_intersection_excluded_from_signal_analysis)); }
     }
 }

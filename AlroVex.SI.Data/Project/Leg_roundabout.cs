@@ -116,5 +116,9 @@ namespace AlroVex.SI.Data
         public float Hcm6x_single_circ_multi_entry_subdominant_param_b => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_b;
 
         #endregion
+        public float App_half_width { get => Entity.App_half_width; set => Set(Entity.App_half_width, value, v => Entity.App_half_width = v, nameof(App_half_width)); }
+        public float Capacity_at_zero_flow { get => Entity.Capacity_at_zero_flow; set => Set(Entity.Capacity_at_zero_flow, value, v => Entity.Capacity_at_zero_flow = v, nameof(Capacity_at_zero_flow)); }
+        public float Flare_length { get => Entity.Flare_length; set => Set(Entity.Flare_length, value, v => Entity.Flare_length = v, nameof(Flare_length)); }
+        public bool Grade_separated { get => Entity.Grade_separated; set => Set(Entity.Grade_separated, value, v => Entity.Grade_separated = v, nameof(Grade_separated)); }
     }
 }

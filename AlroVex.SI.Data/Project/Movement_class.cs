@@ -195,5 +195,8 @@ namespace AlroVex.SI.Data
         }
 
         #endregion
+        public float Gap_acceptance_factor_midblock_zebra { get => Entity.Gap_acceptance_factor_midblock_zebra; set => Set(Entity.Gap_acceptance_factor_midblock_zebra, value, v => Entity.Gap_acceptance_factor_midblock_zebra = v, nameof(Gap_acceptance_factor_midblock_zebra)); }
+        public float Gap_acceptance_factor_sliplane_zebra { get => Entity.Gap_acceptance_factor_sliplane_zebra; set => Set(Entity.Gap_acceptance_factor_sliplane_zebra, value, v => Entity.Gap_acceptance_factor_sliplane_zebra = v, nameof(Gap_acceptance_factor_sliplane_zebra)); }
+        public int Movement_class_id { get => Entity.Movement_class_id; set => Set(Entity.Movement_class_id, value, v => Entity.Movement_class_id = v, nameof(Movement_class_id)); }
     }
 }

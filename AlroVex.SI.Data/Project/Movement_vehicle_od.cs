@@ -396,5 +396,8 @@ namespace AlroVex.SI.Data
             object model = Site?.Model?.ModelMovementVehicleOD;
             ParameterCopier.Copy(model, this, nameof(Critical_gap), nameof(Followup_headway), nameof(End_departures), nameof(Exit_flow_effect));
         }
+        public bool Is_gap_acceptance_usergiven { get => Entity.Is_gap_acceptance_usergiven; set => Set(Entity.Is_gap_acceptance_usergiven, value, v => Entity.Is_gap_acceptance_usergiven = v, nameof(Is_gap_acceptance_usergiven)); }
+        public float Minimum_departures { get => Entity.Minimum_departures; set => Set(Entity.Minimum_departures, value, v => Entity.Minimum_departures = v, nameof(Minimum_departures)); }
+        public int Staged_crossing_type { get => Entity.Staged_crossing_type; set => Set(Entity.Staged_crossing_type, value, v => Entity.Staged_crossing_type = v, nameof(Staged_crossing_type)); }
     }
 }

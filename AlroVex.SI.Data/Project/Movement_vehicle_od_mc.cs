@@ -151,5 +151,6 @@ namespace AlroVex.SI.Data
                 .FirstOrDefault(v => v.Origin == Movement_vehicle_od.Origin && v.Destination == Movement_vehicle_od.Destination)?
                 .SiteVolumeMovVehODMCs.FirstOrDefault(m => m.MCClass == MC_class);
         }
+        public int? Movement_class_id { get => Entity.Movement_class_id; set => Set(Entity.Movement_class_id, value, v => Entity.Movement_class_id = v, nameof(Movement_class_id)); }
     }
 }

@@ -72,5 +72,6 @@ namespace AlroVex.SI.Data
                 return _Model;
             }
         }
+        public int Base_model_id { get => Entity.Base_model_id; set => Set(Entity.Base_model_id, value, v => Entity.Base_model_id = v, nameof(Base_model_id)); }
     }
 }

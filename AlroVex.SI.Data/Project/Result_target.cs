@@ -22,5 +22,11 @@ namespace AlroVex.SI.Data
         public int Pedmov_option { get => Entity.Pedmov_option; set => Set(Entity.Pedmov_option, value, v => Entity.Pedmov_option = v, nameof(Pedmov_option)); }
         public int Vehmov_origin { get => Entity.Vehmov_origin; set => Set(Entity.Vehmov_origin, value, v => Entity.Vehmov_origin = v, nameof(Vehmov_origin)); }
         public int Vehmov_dest { get => Entity.Vehmov_dest; set => Set(Entity.Vehmov_dest, value, v => Entity.Vehmov_dest = v, nameof(Vehmov_dest)); }
+        public int Lane_origin { get => Entity.Lane_origin; set => Set(Entity.Lane_origin, value, v => Entity.Lane_origin = v, nameof(Lane_origin)); }
+        public int Laneno { get => Entity.Laneno; set => Set(Entity.Laneno, value, v => Entity.Laneno = v, nameof(Laneno)); }
+        public int Leg_origin { get => Entity.Leg_origin; set => Set(Entity.Leg_origin, value, v => Entity.Leg_origin = v, nameof(Leg_origin)); }
+        public int Pedmov_origin { get => Entity.Pedmov_origin; set => Set(Entity.Pedmov_origin, value, v => Entity.Pedmov_origin = v, nameof(Pedmov_origin)); }
+        public int Pedmov_stage_no { get => Entity.Pedmov_stage_no; set => Set(Entity.Pedmov_stage_no, value, v => Entity.Pedmov_stage_no = v, nameof(Pedmov_stage_no)); }
+        public int Pedmov_type { get => Entity.Pedmov_type; set => Set(Entity.Pedmov_type, value, v => Entity.Pedmov_type = v, nameof(Pedmov_type)); }
     }
 }

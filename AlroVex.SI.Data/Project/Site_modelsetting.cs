@@ -33,5 +33,17 @@ namespace AlroVex.SI.Data
         public int Hours_per_year { get => Entity.Hours_per_year; set => Set(Entity.Hours_per_year, value, v => Entity.Hours_per_year = v, nameof(Hours_per_year)); }
 
         internal Site _Site;
+        public string Calibration_note { get => Entity.Calibration_note; set => Set(Entity.Calibration_note, value, v => Entity.Calibration_note = v, nameof(Calibration_note)); }
+        public int Gap_acceptance_capacity { get => Entity.Gap_acceptance_capacity; set => Set(Entity.Gap_acceptance_capacity, value, v => Entity.Gap_acceptance_capacity = v, nameof(Gap_acceptance_capacity)); }
+        public int Los_method { get => Entity.Los_method; set => Set(Entity.Los_method, value, v => Entity.Los_method = v, nameof(Los_method)); }
+        public int Los_target { get => Entity.Los_target; set => Set(Entity.Los_target, value, v => Entity.Los_target = v, nameof(Los_target)); }
+        public float Major_road_turn_flow_factor { get => Entity.Major_road_turn_flow_factor; set => Set(Entity.Major_road_turn_flow_factor, value, v => Entity.Major_road_turn_flow_factor = v, nameof(Major_road_turn_flow_factor)); }
+        public float Midblock_eff_det_zone_len { get => Entity.Midblock_eff_det_zone_len; set => Set(Entity.Midblock_eff_det_zone_len, value, v => Entity.Midblock_eff_det_zone_len = v, nameof(Midblock_eff_det_zone_len)); }
+        public int Ped_los_target { get => Entity.Ped_los_target; set => Set(Entity.Ped_los_target, value, v => Entity.Ped_los_target = v, nameof(Ped_los_target)); }
+        public int Performance_measure { get => Entity.Performance_measure; set => Set(Entity.Performance_measure, value, v => Entity.Performance_measure = v, nameof(Performance_measure)); }
+        public int Reduct_opposing_flow_rate_level { get => Entity.Reduct_opposing_flow_rate_level; set => Set(Entity.Reduct_opposing_flow_rate_level, value, v => Entity.Reduct_opposing_flow_rate_level = v, nameof(Reduct_opposing_flow_rate_level)); }
+        public bool Rou_fhwa_2000_model_applied { get => Entity.Rou_fhwa_2000_model_applied; set => Set(Entity.Rou_fhwa_2000_model_applied, value, v => Entity.Rou_fhwa_2000_model_applied = v, nameof(Rou_fhwa_2000_model_applied)); }
+        public bool Rou_fhwa_2000_urban_compact_applied { get => Entity.Rou_fhwa_2000_urban_compact_applied; set => Set(Entity.Rou_fhwa_2000_urban_compact_applied, value, v => Entity.Rou_fhwa_2000_urban_compact_applied = v, nameof(Rou_fhwa_2000_urban_compact_applied)); }
+        public bool Shortlane_queue_storage_ratio_incl { get => Entity.Shortlane_queue_storage_ratio_incl; set => Set(Entity.Shortlane_queue_storage_ratio_incl, value, v => Entity.Shortlane_queue_storage_ratio_incl = v, nameof(Shortlane_queue_storage_ratio_incl)); }
     }
 }

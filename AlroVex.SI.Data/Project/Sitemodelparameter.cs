@@ -29,5 +29,9 @@ namespace AlroVex.SI.Data
         {
             get { return _Site; }
         }
+        public bool Is_geometric_delay_excluded { get => Entity.Is_geometric_delay_excluded; set => Set(Entity.Is_geometric_delay_excluded, value, v => Entity.Is_geometric_delay_excluded = v, nameof(Is_geometric_delay_excluded)); }
+        public bool Is_hcm_delay_formula_applied { get => Entity.Is_hcm_delay_formula_applied; set => Set(Entity.Is_hcm_delay_formula_applied, value, v => Entity.Is_hcm_delay_formula_applied = v, nameof(Is_hcm_delay_formula_applied)); }
+        public bool Is_hcm_queue_formula_applied { get => Entity.Is_hcm_queue_formula_applied; set => Set(Entity.Is_hcm_queue_formula_applied, value, v => Entity.Is_hcm_queue_formula_applied = v, nameof(Is_hcm_queue_formula_applied)); }
+        public float Min_prob_blockage { get => Entity.Min_prob_blockage; set => Set(Entity.Min_prob_blockage, value, v => Entity.Min_prob_blockage = v, nameof(Min_prob_blockage)); }
     }
 }

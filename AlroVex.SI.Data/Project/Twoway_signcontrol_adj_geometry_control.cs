@@ -12,5 +12,7 @@ namespace AlroVex.SI.Data
         {
         }
         public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
+        public float Critical_gap_adj { get => Entity.Critical_gap_adj; set => Set(Entity.Critical_gap_adj, value, v => Entity.Critical_gap_adj = v, nameof(Critical_gap_adj)); }
+        public float Followup_headway_adj { get => Entity.Followup_headway_adj; set => Set(Entity.Followup_headway_adj, value, v => Entity.Followup_headway_adj = v, nameof(Followup_headway_adj)); }
     }
 }

@@ -13,5 +13,7 @@ namespace AlroVex.SI.Data
         }
         public int Movement_type { get => Entity.Movement_type; set => Set(Entity.Movement_type, value, v => Entity.Movement_type = v, nameof(Movement_type)); }
         public int Major_num_lane { get => Entity.Major_num_lane; set => Set(Entity.Major_num_lane, value, v => Entity.Major_num_lane = v, nameof(Major_num_lane)); }
+        public float Critical_gap_adj { get => Entity.Critical_gap_adj; set => Set(Entity.Critical_gap_adj, value, v => Entity.Critical_gap_adj = v, nameof(Critical_gap_adj)); }
+        public float Followup_headway_adj { get => Entity.Followup_headway_adj; set => Set(Entity.Followup_headway_adj, value, v => Entity.Followup_headway_adj = v, nameof(Followup_headway_adj)); }
     }
 }
