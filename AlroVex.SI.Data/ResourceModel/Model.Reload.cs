@@ -16,6 +16,8 @@ namespace AlroVex.SI.Resources
                 if (typeof(IEnumerable).IsAssignableFrom(field.FieldType))
                     field.SetValue(this, null);
             }
+            _Createddate = null;
+            _Lastmodifieddate = null;
         }
     }
 }

@@ -950,6 +950,29 @@ namespace AlroVex.SI.Resources
         }
 
         /// <summary>
+        /// Wrappers of the stored Model_sequence records, made on first read.
+        /// </summary>
+        public HashSet<Model_sequence> Model_sequences
+        {
+            get
+            {
+                if (_Model_sequences == null)
+                {
+                    _Model_sequences = new HashSet<Model_sequence>();
+                    foreach (var record in Entity.Model_sequences.ToList())
+                        new Model_sequence(record).Model = this;
+                }
+                return _Model_sequences;
+            }
+        }
+        private HashSet<Model_sequence> _Model_sequences;
+
+        public void AddModel_sequence(Model_sequence obj)
+        {
+            obj.Model = this;
+        }
+
+        /// <summary>
         /// Wrappers of the stored Model_result_target records, made on first read.
         /// </summary>
         public HashSet<Model_result_target> Model_result_targets

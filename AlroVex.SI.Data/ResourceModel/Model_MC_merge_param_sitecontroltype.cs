@@ -77,10 +77,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Opposing_veh_factor_shortlane, value, v => Entity.Opposing_veh_factor_shortlane = v, nameof(Opposing_veh_factor_shortlane)); }
         }
 
-        public int Sitecontroltype
+        public enumSISiteControlTypes Sitecontroltype
         {
-            get { return Entity.Sitecontroltype; }
-            set { Set(Entity.Sitecontroltype, value, v => Entity.Sitecontroltype = v, nameof(Sitecontroltype)); }
+            get { return (enumSISiteControlTypes)Entity.Sitecontroltype; }
+            set { Set((enumSISiteControlTypes)Entity.Sitecontroltype, value, v => Entity.Sitecontroltype = (int)v, nameof(Sitecontroltype)); }
         }
 
         /// <summary>

@@ -173,7 +173,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.MultiRoutesSummaryOption, value, v => Entity.MultiRoutesSummaryOption = v, nameof(MultiRoutesSummaryOption)); }
         }
 
-        public int NetworkCycleTime
+        public float NetworkCycleTime
         {
             get { return Entity.NetworkCycleTime; }
             set { Set(Entity.NetworkCycleTime, value, v => Entity.NetworkCycleTime = v, nameof(NetworkCycleTime)); }
@@ -305,7 +305,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Practical_cycle_rounding, value, v => Entity.Practical_cycle_rounding = v, nameof(Practical_cycle_rounding)); }
         }
 
-        public int Practical_max_cycle_time
+        public float Practical_max_cycle_time
         {
             get { return Entity.Practical_max_cycle_time; }
             set { Set(Entity.Practical_max_cycle_time, value, v => Entity.Practical_max_cycle_time = v, nameof(Practical_max_cycle_time)); }
@@ -363,6 +363,24 @@ namespace AlroVex.SI.Resources
         {
             get { return Entity.StoppingDxPercent; }
             set { Set(Entity.StoppingDxPercent, value, v => Entity.StoppingDxPercent = v, nameof(StoppingDxPercent)); }
+        }
+
+        public int TwoLoops_InnerMaxIterations
+        {
+            get { return Entity.TwoLoops_InnerMaxIterations; }
+            set { Set(Entity.TwoLoops_InnerMaxIterations, value, v => Entity.TwoLoops_InnerMaxIterations = v, nameof(TwoLoops_InnerMaxIterations)); }
+        }
+
+        public int TwoLoops_OuterMaxIterations
+        {
+            get { return Entity.TwoLoops_OuterMaxIterations; }
+            set { Set(Entity.TwoLoops_OuterMaxIterations, value, v => Entity.TwoLoops_OuterMaxIterations = v, nameof(TwoLoops_OuterMaxIterations)); }
+        }
+
+        public float TwoLoops_StoppingPercent
+        {
+            get { return Entity.TwoLoops_StoppingPercent; }
+            set { Set(Entity.TwoLoops_StoppingPercent, value, v => Entity.TwoLoops_StoppingPercent = v, nameof(TwoLoops_StoppingPercent)); }
         }
 
         public int Units

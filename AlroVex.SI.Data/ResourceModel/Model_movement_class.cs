@@ -41,6 +41,24 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Approach_speed_freeway, value, v => Entity.Approach_speed_freeway = v, nameof(Approach_speed_freeway)); }
         }
 
+        public float Approach_speed_ramp
+        {
+            get { return Entity.Approach_speed_ramp; }
+            set { Set(Entity.Approach_speed_ramp, value, v => Entity.Approach_speed_ramp = v, nameof(Approach_speed_ramp)); }
+        }
+
+        public float Arrival_percentage
+        {
+            get { return Entity.Arrival_percentage; }
+            set { Set(Entity.Arrival_percentage, value, v => Entity.Arrival_percentage = v, nameof(Arrival_percentage)); }
+        }
+
+        public int Arrival_type
+        {
+            get { return Entity.Arrival_type; }
+            set { Set(Entity.Arrival_type, value, v => Entity.Arrival_type = v, nameof(Arrival_type)); }
+        }
+
         public float Average_income
         {
             get { return Entity.Average_income; }
@@ -57,6 +75,12 @@ namespace AlroVex.SI.Resources
         {
             get { return Entity.Co2_to_fuel_ratio; }
             set { Set(Entity.Co2_to_fuel_ratio, value, v => Entity.Co2_to_fuel_ratio = v, nameof(Co2_to_fuel_ratio)); }
+        }
+
+        public int Coordination_type
+        {
+            get { return Entity.Coordination_type; }
+            set { Set(Entity.Coordination_type, value, v => Entity.Coordination_type = v, nameof(Coordination_type)); }
         }
 
         public int Cost_method
@@ -107,6 +131,12 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Display_id_resourcekey, value, v => Entity.Display_id_resourcekey = v, nameof(Display_id_resourcekey)); }
         }
 
+        public float End_gain
+        {
+            get { return Entity.End_gain; }
+            set { Set(Entity.End_gain, value, v => Entity.End_gain = v, nameof(End_gain)); }
+        }
+
         public float Exit_speed
         {
             get { return Entity.Exit_speed; }
@@ -119,10 +149,28 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Exit_speed_freeway, value, v => Entity.Exit_speed_freeway = v, nameof(Exit_speed_freeway)); }
         }
 
+        public float Exit_speed_ramp
+        {
+            get { return Entity.Exit_speed_ramp; }
+            set { Set(Entity.Exit_speed_ramp, value, v => Entity.Exit_speed_ramp = v, nameof(Exit_speed_ramp)); }
+        }
+
+        public float Extra_midblock_delay
+        {
+            get { return Entity.Extra_midblock_delay; }
+            set { Set(Entity.Extra_midblock_delay, value, v => Entity.Extra_midblock_delay = v, nameof(Extra_midblock_delay)); }
+        }
+
         public float Fuel_pump_price
         {
             get { return Entity.Fuel_pump_price; }
             set { Set(Entity.Fuel_pump_price, value, v => Entity.Fuel_pump_price = v, nameof(Fuel_pump_price)); }
+        }
+
+        public bool Has_extra_midblock_delay
+        {
+            get { return Entity.Has_extra_midblock_delay; }
+            set { Set(Entity.Has_extra_midblock_delay, value, v => Entity.Has_extra_midblock_delay = v, nameof(Has_extra_midblock_delay)); }
         }
 
         public bool Is_autoimported
@@ -153,6 +201,12 @@ namespace AlroVex.SI.Resources
         {
             get { return Entity.Is_fuel_consumption_included; }
             set { Set(Entity.Is_fuel_consumption_included, value, v => Entity.Is_fuel_consumption_included = v, nameof(Is_fuel_consumption_included)); }
+        }
+
+        public bool Is_high_priority
+        {
+            get { return Entity.Is_high_priority; }
+            set { Set(Entity.Is_high_priority, value, v => Entity.Is_high_priority = v, nameof(Is_high_priority)); }
         }
 
         public bool Is_included
@@ -221,7 +275,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Max_speed, value, v => Entity.Max_speed = v, nameof(Max_speed)); }
         }
 
-        public int Maximum_green_time
+        public float Maximum_green_time
         {
             get { return Entity.Maximum_green_time; }
             set { Set(Entity.Maximum_green_time, value, v => Entity.Maximum_green_time = v, nameof(Maximum_green_time)); }
@@ -233,7 +287,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Maximum_green_time_user, value, v => Entity.Maximum_green_time_user = v, nameof(Maximum_green_time_user)); }
         }
 
-        public int Minimum_green_time
+        public float Minimum_green_time
         {
             get { return Entity.Minimum_green_time; }
             set { Set(Entity.Minimum_green_time, value, v => Entity.Minimum_green_time = v, nameof(Minimum_green_time)); }
@@ -293,6 +347,18 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Pc_equivalent, value, v => Entity.Pc_equivalent = v, nameof(Pc_equivalent)); }
         }
 
+        public int Phase_actuation_option
+        {
+            get { return Entity.Phase_actuation_option; }
+            set { Set(Entity.Phase_actuation_option, value, v => Entity.Phase_actuation_option = v, nameof(Phase_actuation_option)); }
+        }
+
+        public float Phase_actuation_percent
+        {
+            get { return Entity.Phase_actuation_percent; }
+            set { Set(Entity.Phase_actuation_percent, value, v => Entity.Phase_actuation_percent = v, nameof(Phase_actuation_percent)); }
+        }
+
         public int Position_in_separate_volumesummary
         {
             get { return Entity.Position_in_separate_volumesummary; }
@@ -327,6 +393,24 @@ namespace AlroVex.SI.Resources
         {
             get { return Entity.Run_cost_fuel_ratio; }
             set { Set(Entity.Run_cost_fuel_ratio, value, v => Entity.Run_cost_fuel_ratio = v, nameof(Run_cost_fuel_ratio)); }
+        }
+
+        public float Start_loss
+        {
+            get { return Entity.Start_loss; }
+            set { Set(Entity.Start_loss, value, v => Entity.Start_loss = v, nameof(Start_loss)); }
+        }
+
+        public float Stopline_travel_time
+        {
+            get { return Entity.Stopline_travel_time; }
+            set { Set(Entity.Stopline_travel_time, value, v => Entity.Stopline_travel_time = v, nameof(Stopline_travel_time)); }
+        }
+
+        public bool Stopline_travel_time_user
+        {
+            get { return Entity.Stopline_travel_time_user; }
+            set { Set(Entity.Stopline_travel_time_user, value, v => Entity.Stopline_travel_time_user = v, nameof(Stopline_travel_time_user)); }
         }
 
         public float Time_value_factor

@@ -59,10 +59,22 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Opposing_veh_factor, value, v => Entity.Opposing_veh_factor = v, nameof(Opposing_veh_factor)); }
         }
 
-        public int Sitecontroltype
+        public float Practical_degree_of_saturation
         {
-            get { return Entity.Sitecontroltype; }
-            set { Set(Entity.Sitecontroltype, value, v => Entity.Sitecontroltype = v, nameof(Sitecontroltype)); }
+            get { return Entity.Practical_degree_of_saturation; }
+            set { Set(Entity.Practical_degree_of_saturation, value, v => Entity.Practical_degree_of_saturation = v, nameof(Practical_degree_of_saturation)); }
+        }
+
+        public bool Practical_degree_of_saturation_user
+        {
+            get { return Entity.Practical_degree_of_saturation_user; }
+            set { Set(Entity.Practical_degree_of_saturation_user, value, v => Entity.Practical_degree_of_saturation_user = v, nameof(Practical_degree_of_saturation_user)); }
+        }
+
+        public enumSISiteControlTypes Sitecontroltype
+        {
+            get { return (enumSISiteControlTypes)Entity.Sitecontroltype; }
+            set { Set((enumSISiteControlTypes)Entity.Sitecontroltype, value, v => Entity.Sitecontroltype = (int)v, nameof(Sitecontroltype)); }
         }
 
         /// <summary>

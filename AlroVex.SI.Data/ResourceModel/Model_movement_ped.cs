@@ -35,7 +35,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Approach_distance, value, v => Entity.Approach_distance = v, nameof(Approach_distance)); }
         }
 
-        public int Clearance1_time
+        public float Clearance1_time
         {
             get { return Entity.Clearance1_time; }
             set { Set(Entity.Clearance1_time, value, v => Entity.Clearance1_time = v, nameof(Clearance1_time)); }
@@ -47,7 +47,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Clearance1_time_user, value, v => Entity.Clearance1_time_user = v, nameof(Clearance1_time_user)); }
         }
 
-        public int Clearance2_time
+        public float Clearance2_time
         {
             get { return Entity.Clearance2_time; }
             set { Set(Entity.Clearance2_time, value, v => Entity.Clearance2_time = v, nameof(Clearance2_time)); }
@@ -101,7 +101,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Crosswalk_space, value, v => Entity.Crosswalk_space = v, nameof(Crosswalk_space)); }
         }
 
-        public int End_gain
+        public float End_gain
         {
             get { return Entity.End_gain; }
             set { Set(Entity.End_gain, value, v => Entity.End_gain = v, nameof(End_gain)); }
@@ -137,7 +137,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Is_high_priority, value, v => Entity.Is_high_priority = v, nameof(Is_high_priority)); }
         }
 
-        public int Maximum_green_time
+        public float Maximum_green_time
         {
             get { return Entity.Maximum_green_time; }
             set { Set(Entity.Maximum_green_time, value, v => Entity.Maximum_green_time = v, nameof(Maximum_green_time)); }
@@ -149,13 +149,13 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Maximum_green_time_user, value, v => Entity.Maximum_green_time_user = v, nameof(Maximum_green_time_user)); }
         }
 
-        public int Minimum_clearance_time
+        public float Minimum_clearance_time
         {
             get { return Entity.Minimum_clearance_time; }
             set { Set(Entity.Minimum_clearance_time, value, v => Entity.Minimum_clearance_time = v, nameof(Minimum_clearance_time)); }
         }
 
-        public int Minimum_green_time
+        public float Minimum_green_time
         {
             get { return Entity.Minimum_green_time; }
             set { Set(Entity.Minimum_green_time, value, v => Entity.Minimum_green_time = v, nameof(Minimum_green_time)); }
@@ -167,7 +167,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Minimum_green_time_user, value, v => Entity.Minimum_green_time_user = v, nameof(Minimum_green_time_user)); }
         }
 
-        public int Minimum_walk_time
+        public float Minimum_walk_time
         {
             get { return Entity.Minimum_walk_time; }
             set { Set(Entity.Minimum_walk_time, value, v => Entity.Minimum_walk_time = v, nameof(Minimum_walk_time)); }
@@ -221,7 +221,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Saturation_flow_rate, value, v => Entity.Saturation_flow_rate = v, nameof(Saturation_flow_rate)); }
         }
 
-        public int Start_loss
+        public float Start_loss
         {
             get { return Entity.Start_loss; }
             set { Set(Entity.Start_loss, value, v => Entity.Start_loss = v, nameof(Start_loss)); }

@@ -191,7 +191,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Opposing_ped_effect_option_signals, value, v => Entity.Opposing_ped_effect_option_signals = v, nameof(Opposing_ped_effect_option_signals)); }
         }
 
-        public int Opposing_ped_effect_start_loss
+        public float Opposing_ped_effect_start_loss
         {
             get { return Entity.Opposing_ped_effect_start_loss; }
             set { Set(Entity.Opposing_ped_effect_start_loss, value, v => Entity.Opposing_ped_effect_start_loss = v, nameof(Opposing_ped_effect_start_loss)); }

@@ -41,10 +41,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Is_gap_acceptance_usergiven, value, v => Entity.Is_gap_acceptance_usergiven = v, nameof(Is_gap_acceptance_usergiven)); }
         }
 
-        public int Local_dest
+        public enumSILocalTurns Local_dest
         {
-            get { return Entity.Local_dest; }
-            set { Set(Entity.Local_dest, value, v => Entity.Local_dest = v, nameof(Local_dest)); }
+            get { return (enumSILocalTurns)Entity.Local_dest; }
+            set { Set((enumSILocalTurns)Entity.Local_dest, value, v => Entity.Local_dest = (int)v, nameof(Local_dest)); }
         }
 
         public float Minimum_departures
@@ -65,10 +65,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Model_movement_vehicle_od_roundabout_id, value, v => Entity.Model_movement_vehicle_od_roundabout_id = v, nameof(Model_movement_vehicle_od_roundabout_id)); }
         }
 
-        public int Mov_type
+        public enumSIModelMovVehODMovTypes Mov_type
         {
-            get { return Entity.Mov_type; }
-            set { Set(Entity.Mov_type, value, v => Entity.Mov_type = v, nameof(Mov_type)); }
+            get { return (enumSIModelMovVehODMovTypes)Entity.Mov_type; }
+            set { Set((enumSIModelMovVehODMovTypes)Entity.Mov_type, value, v => Entity.Mov_type = (int)v, nameof(Mov_type)); }
         }
 
         public float Percent_opposed_by_nearest

@@ -17,7 +17,7 @@ namespace AlroVex.SI.Resources
         {
         }
 
-        public int All_red_time
+        public float All_red_time
         {
             get { return Entity.All_red_time; }
             set { Set(Entity.All_red_time, value, v => Entity.All_red_time = v, nameof(All_red_time)); }
@@ -65,7 +65,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Maximum_time, value, v => Entity.Maximum_time = v, nameof(Maximum_time)); }
         }
 
-        public int Minimum_time
+        public float Minimum_time
         {
             get { return Entity.Minimum_time; }
             set { Set(Entity.Minimum_time, value, v => Entity.Minimum_time = v, nameof(Minimum_time)); }
@@ -107,7 +107,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Sitetype, value, v => Entity.Sitetype = v, nameof(Sitetype)); }
         }
 
-        public int Yellow_time
+        public float Yellow_time
         {
             get { return Entity.Yellow_time; }
             set { Set(Entity.Yellow_time, value, v => Entity.Yellow_time = v, nameof(Yellow_time)); }

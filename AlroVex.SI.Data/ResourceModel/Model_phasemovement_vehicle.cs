@@ -17,10 +17,22 @@ namespace AlroVex.SI.Resources
         {
         }
 
+        public float Early_cutoff
+        {
+            get { return Entity.Early_cutoff; }
+            set { Set(Entity.Early_cutoff, value, v => Entity.Early_cutoff = v, nameof(Early_cutoff)); }
+        }
+
         public bool Is_red_arrow_drop_off_enabled
         {
             get { return Entity.Is_red_arrow_drop_off_enabled; }
             set { Set(Entity.Is_red_arrow_drop_off_enabled, value, v => Entity.Is_red_arrow_drop_off_enabled = v, nameof(Is_red_arrow_drop_off_enabled)); }
+        }
+
+        public float Late_start
+        {
+            get { return Entity.Late_start; }
+            set { Set(Entity.Late_start, value, v => Entity.Late_start = v, nameof(Late_start)); }
         }
 
         public int Model_id

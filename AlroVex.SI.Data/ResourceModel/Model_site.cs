@@ -95,7 +95,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Rou_controlling_leg_orientation, value, v => Entity.Rou_controlling_leg_orientation = v, nameof(Rou_controlling_leg_orientation)); }
         }
 
-        public int Rou_metered_end_gain
+        public float Rou_metered_end_gain
         {
             get { return Entity.Rou_metered_end_gain; }
             set { Set(Entity.Rou_metered_end_gain, value, v => Entity.Rou_metered_end_gain = v, nameof(Rou_metered_end_gain)); }
@@ -107,7 +107,7 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Rou_metered_leg_orientation, value, v => Entity.Rou_metered_leg_orientation = v, nameof(Rou_metered_leg_orientation)); }
         }
 
-        public int Rou_metered_start_loss
+        public float Rou_metered_start_loss
         {
             get { return Entity.Rou_metered_start_loss; }
             set { Set(Entity.Rou_metered_start_loss, value, v => Entity.Rou_metered_start_loss = v, nameof(Rou_metered_start_loss)); }
@@ -119,10 +119,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Rou_stopline_setback_dist, value, v => Entity.Rou_stopline_setback_dist = v, nameof(Rou_stopline_setback_dist)); }
         }
 
-        public int Signal_analysis_method
+        public enumSISignalAnalysisMethods Signal_analysis_method
         {
-            get { return Entity.Signal_analysis_method; }
-            set { Set(Entity.Signal_analysis_method, value, v => Entity.Signal_analysis_method = v, nameof(Signal_analysis_method)); }
+            get { return (enumSISignalAnalysisMethods)Entity.Signal_analysis_method; }
+            set { Set((enumSISignalAnalysisMethods)Entity.Signal_analysis_method, value, v => Entity.Signal_analysis_method = (int)v, nameof(Signal_analysis_method)); }
         }
 
         public int Units
@@ -167,10 +167,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Variable_seq_perf_measure_5, value, v => Entity.Variable_seq_perf_measure_5 = v, nameof(Variable_seq_perf_measure_5)); }
         }
 
-        public int Volume_data_method
+        public enumSIVolumeDataMethods Volume_data_method
         {
-            get { return Entity.Volume_data_method; }
-            set { Set(Entity.Volume_data_method, value, v => Entity.Volume_data_method = v, nameof(Volume_data_method)); }
+            get { return (enumSIVolumeDataMethods)Entity.Volume_data_method; }
+            set { Set((enumSIVolumeDataMethods)Entity.Volume_data_method, value, v => Entity.Volume_data_method = (int)v, nameof(Volume_data_method)); }
         }
 
         /// <summary>

@@ -65,10 +65,10 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Sitecontroltype, value, v => Entity.Sitecontroltype = v, nameof(Sitecontroltype)); }
         }
 
-        public int Sitetype
+        public enumSIIntersectionTypes Sitetype
         {
-            get { return Entity.Sitetype; }
-            set { Set(Entity.Sitetype, value, v => Entity.Sitetype = v, nameof(Sitetype)); }
+            get { return (enumSIIntersectionTypes)Entity.Sitetype; }
+            set { Set((enumSIIntersectionTypes)Entity.Sitetype, value, v => Entity.Sitetype = (int)v, nameof(Sitetype)); }
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace AlroVex.SI.Resources
         }
 
         /// <summary>
-        /// The resource database, opened on first use.
+        /// The resource database, opened on first use; a new one gets the standard models.
         /// </summary>
         public static SIResourcesDB Context
         {
@@ -69,6 +69,7 @@ namespace AlroVex.SI.Resources
                 {
                     Directory.CreateDirectory(ResourceDatabaseFolder);
                     _context = new SIResourcesDB(Path.Combine(ResourceDatabaseFolder, ResourceDatabaseFileName));
+                    AddStandardModels(_context);
                 }
                 return _context;
             }

@@ -62,6 +62,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public ICollection<Model_phasemovement_vehicle> Model_phasemovement_vehicles { get; set; } = new HashSet<Model_phasemovement_vehicle>();
         public ICollection<Model_phase> Model_phases { get; set; } = new HashSet<Model_phase>();
         public ICollection<Model_result_target> Model_result_targets { get; set; } = new HashSet<Model_result_target>();
+        public ICollection<Model_sequence> Model_sequences { get; set; } = new HashSet<Model_sequence>();
         public ICollection<Model_sensitivity_group> Model_sensitivity_groups { get; set; } = new HashSet<Model_sensitivity_group>();
         public ICollection<Model_site_bytype> Model_site_bytypes { get; set; } = new HashSet<Model_site_bytype>();
         public ICollection<Model_site_modelsetting> Model_site_modelsettings { get; set; } = new HashSet<Model_site_modelsetting>();

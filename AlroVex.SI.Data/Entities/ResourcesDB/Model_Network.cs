@@ -31,7 +31,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public int MultiRoutesDisplayOption { get; set; }
         public int MultiRoutesSummaryMCClass { get; set; }
         public int MultiRoutesSummaryOption { get; set; }
-        public int NetworkCycleTime { get; set; }
+        public float NetworkCycleTime { get; set; }
         public string NetworkID { get; set; }
         public int NetworkType { get; set; }
         public int Offset { get; set; }
@@ -53,7 +53,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public int Performance_measure { get; set; }
         public int PlatoonDispersionMethod { get; set; }
         public int Practical_cycle_rounding { get; set; }
-        public int Practical_max_cycle_time { get; set; }
+        public float Practical_max_cycle_time { get; set; }
         public int SignalOffsetOption { get; set; }
         public int SitePhaseTimeOption { get; set; }
         public int Site_los_method { get; set; }
@@ -63,6 +63,9 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public float SpeedEfficiencyLOSUpperLimit_E { get; set; }
         public float SpeedEfficiencyLOSUpperLimit_F { get; set; }
         public float StoppingDxPercent { get; set; }
+        public int TwoLoops_InnerMaxIterations { get; set; }
+        public int TwoLoops_OuterMaxIterations { get; set; }
+        public float TwoLoops_StoppingPercent { get; set; }
         public int Units { get; set; }
         public int Variable_phasing_perf_measure { get; set; }
         public Model Model { get; set; }

@@ -12,6 +12,8 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public int Model_id { get; set; }
         public int Model_movement_class_sitecontroltype_id { get; set; }
         public float Opposing_veh_factor { get; set; }
+        public float Practical_degree_of_saturation { get; set; }
+        public bool Practical_degree_of_saturation_user { get; set; }
         public int Sitecontroltype { get; set; }
         public Model Model { get; set; }
     }

@@ -34,7 +34,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public float Opposing_ped_effect_followup_headway { get; set; }
         public int Opposing_ped_effect_option { get; set; }
         public int Opposing_ped_effect_option_signals { get; set; }
-        public int Opposing_ped_effect_start_loss { get; set; }
+        public float Opposing_ped_effect_start_loss { get; set; }
         public float Peak_flow_factor { get; set; }
         public int Phase_actuation_option { get; set; }
         public float Phase_actuation_percent { get; set; }

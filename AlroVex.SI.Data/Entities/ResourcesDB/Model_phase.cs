@@ -5,7 +5,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
     /// </summary>
     public partial class Model_phase
     {
-        public int All_red_time { get; set; }
+        public float All_red_time { get; set; }
         public int Dummy_maximum_green_time { get; set; }
         public bool Dummy_maximum_green_time_user { get; set; }
         public int Dummy_minimum_green_time { get; set; }
@@ -13,14 +13,14 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public bool Has_dummy { get; set; }
         public bool Is_variable { get; set; }
         public int Maximum_time { get; set; }
-        public int Minimum_time { get; set; }
+        public float Minimum_time { get; set; }
         public int Model_id { get; set; }
         public int Model_phase_id { get; set; }
         public float Phase_frequency { get; set; }
         public bool Phase_frequency_user { get; set; }
         public int Phase_time { get; set; }
         public int Sitetype { get; set; }
-        public int Yellow_time { get; set; }
+        public float Yellow_time { get; set; }
         public Model Model { get; set; }
     }
 }

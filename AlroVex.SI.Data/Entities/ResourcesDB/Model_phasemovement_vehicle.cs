@@ -5,7 +5,9 @@ namespace AlroVex.SI.Entities.ResourcesDB
     /// </summary>
     public partial class Model_phasemovement_vehicle
     {
+        public float Early_cutoff { get; set; }
         public bool Is_red_arrow_drop_off_enabled { get; set; }
+        public float Late_start { get; set; }
         public int Model_id { get; set; }
         public int Model_phasemovement_vehicle_id { get; set; }
         public int Red_arrow_drop_off { get; set; }

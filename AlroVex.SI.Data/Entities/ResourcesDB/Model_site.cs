@@ -18,9 +18,9 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public string Resource_intersectionid { get; set; }
         public float Rou_controlling_detector_setback_dist { get; set; }
         public int Rou_controlling_leg_orientation { get; set; }
-        public int Rou_metered_end_gain { get; set; }
+        public float Rou_metered_end_gain { get; set; }
         public int Rou_metered_leg_orientation { get; set; }
-        public int Rou_metered_start_loss { get; set; }
+        public float Rou_metered_start_loss { get; set; }
         public float Rou_stopline_setback_dist { get; set; }
         public int Signal_analysis_method { get; set; }
         public int Units { get; set; }
