@@ -11,8 +11,9 @@ namespace AlroVex.SI.Data
     /// Maps every stored record of a record namespace (AlroVex.SI.Entities.ProjectDB for the project
     /// database, AlroVex.SI.Entities.ResourcesDB for the resource database) by its naming rules:
     /// the key of record X is X_id; a parent reference N of record type P is held by the column N_id
-    /// (or P_id), and pairs with the parent's one child collection of this record type (with several,
-    /// the one whose name ends with "_as_" + N); a child collection that no reference pairs with is
+    /// (or P_id), and pairs with the parent's child collection that names N as its inverse property,
+    /// else its one child collection of this record type (with several, the one whose name ends with
+    /// "_as_" + N); a child collection that no reference pairs with is
     /// held by the column P_id of the child.
     /// </summary>
     internal static class ProjectDBModel
@@ -88,9 +89,10 @@ namespace AlroVex.SI.Data
                     }
 
                     List<PropertyInfo> collections = MappedProperties(parent).Where(p => CollectionElement(p) == record && !pairedCollections.Contains(p)).ToList();
-                    PropertyInfo inverse = collections.Count == 1 && references.Count(r => r.PropertyType == parent) == 1
-                        ? collections[0]
-                        : collections.FirstOrDefault(c => c.Name.EndsWith("_as_" + reference.Name, StringComparison.Ordinal));
+                    PropertyInfo inverse = collections.FirstOrDefault(c => c.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.InversePropertyAttribute>()?.Property == reference.Name)
+                        ?? (collections.Count == 1 && references.Count(r => r.PropertyType == parent) == 1
+                            ? collections[0]
+                            : collections.FirstOrDefault(c => c.Name.EndsWith("_as_" + reference.Name, StringComparison.Ordinal)));
                     PropertyInfo oneToOne = inverse == null
                         ? MappedProperties(parent).FirstOrDefault(p => p.PropertyType == record && parent.GetProperty(p.Name + "_id") == null)
                         : null;
