@@ -22,4 +22,5 @@ public static partial class UserSettingsManager
     public static event EventHandler Options_Intersection_Layout_Changed;
     public static event EventHandler Options_StandardReportMCs_Changed;
     public static event EventHandler Options_Desire_Lines_Display_Changed;
+    public static event EventHandler draw_elliptical_rou_as_circular_Changed;
 }

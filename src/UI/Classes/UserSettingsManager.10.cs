@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Classes
 				    // Options_DetailedTableGroup_ID, so one bad ID stops the whole import. The
 				    // table is not added to any _context collection here; assigning this property
 				    // is its only link to the model.
-				    Options_DetailedTableGroup options_DetailedTableGroup = _context.Options_DetailedTableGroups.First((Options_DetailedTableGroup group) => group.Options_DetailedTableGroup_ID == Conversion.StringToInt(csvRecord8.GetField("Options_DetailedTableGroup_ID")));
+				    Options_DetailedTableGroup options_DetailedTableGroup = _context.Options_DetailedTableGroups.First((Options_DetailedTableGroup group) => group.GroupID == Conversion.StringToInt(csvRecord8.GetField("Options_DetailedTableGroup_ID")));
 				    options_DetailedTable.Options_DetailedTableGroup = options_DetailedTableGroup;
 				    csvRecord8 = csvReader8.ReadRecordLine();
 			    }
@@ -167,7 +167,7 @@ namespace AlroVex.SI.UI.Classes
 				    // Same parent lookup as for detailed tables. Options_MovementDisplayGroup.csv
 				    // must be read before this file, and an ID with no matching group makes First
 				    // throw. The movement display is only attached through this property.
-				    Options_MovementDisplayGroup options_MovementDisplayGroup = _context.Options_MovementDisplayGroups.First((Options_MovementDisplayGroup group) => group.Options_MovementDisplayGroup_ID == Conversion.StringToInt(csvRecord10.GetField("Options_MovementDisplayGroup_ID")));
+				    Options_MovementDisplayGroup options_MovementDisplayGroup = _context.Options_MovementDisplayGroups.First((Options_MovementDisplayGroup group) => group.MovementDisplayGroup_id == Conversion.StringToInt(csvRecord10.GetField("Options_MovementDisplayGroup_ID")));
 				    options_MovementDisplay.Options_MovementDisplayGroup = options_MovementDisplayGroup;
 				    csvRecord10 = csvReader10.ReadRecordLine();
 			    }
@@ -319,7 +319,7 @@ namespace AlroVex.SI.UI.Classes
 				    // StandardReportSetting.csv, so that file must be read first. An unknown
 				    // StandardReportSetting_ID makes First throw. The fragment is reachable only
 				    // through this property.
-				    StandardReportSetting standardReportSetting = _context.StandardReportSettings.First((StandardReportSetting x) => x.StandardReportSetting_ID == Conversion.StringToInt(csvRecord22.GetField("StandardReportSetting_ID")));
+				    StandardReportSetting standardReportSetting = _context.StandardReportSettings.First((StandardReportSetting x) => x.ReportID == Conversion.StringToInt(csvRecord22.GetField("StandardReportSetting_ID")));
 				    item.StandardReportSetting = standardReportSetting;
 				    csvRecord22 = csvReader22.ReadRecordLine();
 			    }

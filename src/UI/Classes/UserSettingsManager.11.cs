@@ -115,7 +115,7 @@ namespace AlroVex.SI.UI.Classes
                     // The handler is copied to a local first so it cannot turn null between the
                     // check and the call. Listeners receive the shared LayoutOptions instance as
                     // sender.
-                    var handler = asiy;
+                    var handler = LayoutOptionsChanged;
                     if (handler != null)
                         handler(LayoutOptions.Instance, EventArgs.Empty);
                 }));

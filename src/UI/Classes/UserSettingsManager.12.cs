@@ -1,6 +1,5 @@
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.UserSettings;
-using MIMEVIASystem.SIConstants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

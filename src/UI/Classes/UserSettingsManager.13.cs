@@ -154,13 +154,13 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void OnVolumeEntryMethodChanged(EventArgs e)
         {
-            if (asht != null) { asht(null, e); }
+            if (VolumeEntryMethodChanged != null) { VolumeEntryMethodChanged(null, e); }
         }
 
         //Model Signature Changed
         static void OnModelSignatureChanged(EventArgs e)
         {
-            if (ashu != null) { ashu(null, e); }
+            if (ModelSignatureChanged != null) { ModelSignatureChanged(null, e); }
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void OnDetailedTableOptionsChanged(EventArgs e)
         {
-            if (ashv != null) { ashv(null, e); }
+            if (DetailedTableOptionsChanged != null) { DetailedTableOptionsChanged(null, e); }
         }
 
         /// <summary>
@@ -178,67 +178,67 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_Options_Output_Reports_Changed(EventArgs e)
         {
-            if (ashw != null) { ashw(null, e); }
+            if (Options_Output_Reports_Changed != null) { Options_Output_Reports_Changed(null, e); }
         }
 
         public static void On_Options_Movement_Displays_Changed(EventArgs e)
         {
-            if (ashx != null) { ashx(null, e); }
+            if (Options_Movement_Displays_Changed != null) { Options_Movement_Displays_Changed(null, e); }
         }
 
         public static void On_Options_Lane_Displays_Changed(EventArgs e)
         {
-            if (ashy != null) { ashy(null, e); }
+            if (Options_Lane_Displays_Changed != null) { Options_Lane_Displays_Changed(null, e); }
         }
 
         public static void On_Options_Approach_Displays_Changed(EventArgs e)
         {
-            if (ashz != null) { ashz(null, e); }
+            if (Options_Approach_Displays_Changed != null) { Options_Approach_Displays_Changed(null, e); }
         }
 
         public static void On_Options_Graph_Displays_Changed(EventArgs e)
         {
-            if (asia != null) { asia(null, e); }
+            if (Options_Graph_Displays_Changed != null) { Options_Graph_Displays_Changed(null, e); }
         }
 
         public static void On_Options_Variable_Runs_Changed(EventArgs e)
         {
-            if (asib != null) { asib(null, e); }
+            if (Options_Variable_Runs_Changed != null) { Options_Variable_Runs_Changed(null, e); }
         }
 
         public static void On_Options_Assign_Performance_ODs_Changed(EventArgs e)
         {
-            if (asic != null) { asic(null, e); }
+            if (Options_Assign_Performance_ODs_Changed != null) { Options_Assign_Performance_ODs_Changed(null, e); }
         }
 
         public static void On_Options_Assign_OD_Trip_Displays_Changed(EventArgs e)
         {
-            if (asid != null) { asid(null, e); }
+            if (Options_Assign_OD_Trip_Displays_Changed != null) { Options_Assign_OD_Trip_Displays_Changed(null, e); }
         }
 
         public static void On_Options_Volume_Displays_Changed(EventArgs e)
         {
-            if (asie != null) { asie(null, e); }
+            if (Options_Volume_Display_Changed != null) { Options_Volume_Display_Changed(null, e); }
         }
 
         public static void On_Options_Desire_Lines_Display_Changed(EventArgs e)
         {
-            if (asil != null) { asil(null, e); }
+            if (Options_Desire_Lines_Display_Changed != null) { Options_Desire_Lines_Display_Changed(null, e); }
         }
 
         public static void On_Options_GA_Trips_Display_Changed(EventArgs e)
         {
-            if (asim != null) { asim(null, e); }
+            if (Options_GA_Trips_Display_Changed != null) { Options_GA_Trips_Display_Changed(null, e); }
         }
 
         public static void On_Options_Signal_Timing_Output_Changed(EventArgs e)
         {
-            if (asif != null) { asif(null, e); }
+            if (Options_Signal_Timing_Output_Changed != null) { Options_Signal_Timing_Output_Changed(null, e); }
         }
 
         public static void On_Options_Pedestrian_Person_Output_Changed(EventArgs e)
         {
-            if (asig != null) { asig(null, e); }
+            if (Options_Pedestrian_Person_Output_Changed != null) { Options_Pedestrian_Person_Output_Changed(null, e); }
         }
         #endregion
     }

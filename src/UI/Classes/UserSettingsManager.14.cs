@@ -18,9 +18,9 @@ namespace AlroVex.SI.UI.Classes
         {
             // The event is static, so it is raised with a null sender. Handlers must not rely on
             // the sender argument, and should use the event args or read the settings directly.
-            if(Highlight_Special_Results_Changed!=null)
+            if(Options_Highlight_Special_Results_Changed!=null)
             {
-                Highlight_Special_Results_Changed(null, e);
+                Options_Highlight_Special_Results_Changed(null, e);
             }
         }
 
@@ -31,9 +31,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_Options_LegOrder_Settings_Changed(EventArgs e)
         {
-            if(LegOrderSettingsChanged!=null)
+            if(Options_LegOrder_Changed!=null)
             {
-                LegOrderSettingsChanged(null, e);
+                Options_LegOrder_Changed(null, e);
             }
         }
         #endregion
@@ -42,9 +42,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_Options_AssignDisplayRouteOptions_Changed(EventArgs e)
         {
-            if(AssignedDisplayRouteOptionsChanged != null) 
+            if(Options_AssignDisplayRouteOptions_Changed != null) 
             {
-                AssignedDisplayRouteOptionsChanged(null, e);
+                Options_AssignDisplayRouteOptions_Changed(null, e);
             }
         }
 
@@ -53,9 +53,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_Options_Route_Output_Changed(EventArgs e)
         {
-            if(OutputRouteOptionsChanged != null)
+            if(Options_Route_Output_Changed != null)
             {
-                OutputRouteOptionsChanged(null, e);
+                Options_Route_Output_Changed(null, e);
             }    
         }
         #region OPTIONS - INTERSECTION LAYOUT SETTINGS - CHANGE HANDLE, ETC
@@ -65,9 +65,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_Options_Intersection_Layout_Changed(EventArgs e)
         {
-            if (OptionsIntersectionLayoutChanged!= null)
+            if (Options_Intersection_Layout_Changed!= null)
             {
-                OptionsIntersectionLayoutChanged(null, e);
+                Options_Intersection_Layout_Changed(null, e);
             }            
         }
         #region WHEN CIRCULATING LANE LINE SETTINGS CHANGED
@@ -78,9 +78,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void OnCirculating_Lane_LinesChanged(EventArgs e)
         {
-            if (Circulating_Lane_Lines_Changed != null)
+            if (CirculatingLaneLinesChanged != null)
             {
-                Circulating_Lane_Lines_Changed(null, e);
+                CirculatingLaneLinesChanged(null, e);
             }
             UpdateLayoutOptions();
         }
@@ -92,9 +92,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void On_Circulating_Lane_ArrowsChanged(EventArgs e)
         {
-            if(Circulating_Lane_Arrows_Changed!=null)
+            if(CirculatingLaneArrowsChanged!=null)
             {
-                Circulating_Lane_Arrows_Changed(null, e);
+                CirculatingLaneArrowsChanged(null, e);
             }
             UpdateLayoutOptions();
         }
@@ -130,15 +130,15 @@ namespace AlroVex.SI.UI.Classes
         #endregion
         #region WHENS SPLITTER ISLAND COLOUR CHANGED
         /// <summary>
-        /// The event raised is OptionsIntersectionSplitterIslandColourChanged, whose name differs
+        /// The event raised is SplitterIslandColourChanged, whose name differs
         /// from this method's. Keep the two in step when renaming. The layout is refreshed
         /// afterwards.
         /// </summary>
         private static void OnSplitterIslandColourChanged(EventArgs e)
         {
-            if(OptionsIntersectionSplitterIslandColourChanged != null)
+            if(SplitterIslandColourChanged != null)
             {
-                OptionsIntersectionSplitterIslandColourChanged(null, e);
+                SplitterIslandColourChanged(null, e);
             }
             UpdateLayoutOptions();
         }
@@ -166,9 +166,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static void On_StandardReportSettings_Changed(EventArgs e)
         {
-            if(StandardReportSettingsChanged!=null)
+            if(StandardReportSettings_Changed!=null)
             {
-                StandardReportSettingsChanged(null, e);
+                StandardReportSettings_Changed(null, e);
             }
         }
         #endregion
@@ -190,23 +190,23 @@ namespace AlroVex.SI.UI.Classes
         #region ON STANDARD REPORT FRAGMENT SETTINGS CHANGED
         public static void On_StandardReportFragmentSettings_Changed(EventArgs e)
         {
-            if(StandardReportFragmentSettingsChanged!=null)
+            if(StandardReportFragmentSettings_Changed!=null)
             {
-                StandardReportFragmentSettingsChanged(null, e);
+                StandardReportFragmentSettings_Changed(null, e);
             }
         }
         #endregion
 
         #region WHEN MOVEMENT COLUMNS CHANGED
         /// <summary>
-        /// Raised separately from StandardReportSettingsChanged. A subscriber that needs both must
+        /// Raised separately from StandardReportSettings_Changed. A subscriber that needs both must
         /// attach to both events.
         /// </summary>
         public static void On_Options_StandardReportMCs_Changed(EventArgs e)
         {
-            if(StandardReportMCsChanged !=null)
+            if(Options_StandardReportMCs_Changed !=null)
             {
-                StandardReportMCsChanged(null, e);
+                Options_StandardReportMCs_Changed(null, e);
 
             }
         }
@@ -219,9 +219,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void OnShow_Capacity_Model_ConfirmationChanged(EventArgs e)
         {
-            if(ShowCapModelConfirmationChanged != null)
+            if(ShowCapacityModelConfirmationChanged != null)
             {
-                ShowCapModelConfirmationChanged(null, e);
+                ShowCapacityModelConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -239,14 +239,14 @@ namespace AlroVex.SI.UI.Classes
 
         #region SHOW ALL PARKING MANOUVERES CONFIRMATION CHANGED
         /// <summary>
-        /// The event name ShowAllParkingManouveresZero is spelt differently from the method name.
+        /// The event name ShowAllParkingManoeuvresZeroConfirmationChanged is spelt differently from the method name.
         /// Search for it by this exact name.
         /// </summary>
         private static void OnShow_All_Parking_Manoeuvres_Zero_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllParkingManouveresZero != null)
+            if(ShowAllParkingManoeuvresZeroConfirmationChanged != null)
             {
-                ShowAllParkingManouveresZero(null, e);
+                ShowAllParkingManoeuvresZeroConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -254,9 +254,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW  PROJECT OPEN PROCES ALL CONFIRMATION CHANGED
         private static void OnShow_Project_Open_Process_All_ConfirmationChanged(EventArgs e)
         {
-            if(ShowProjectOpenProcessAllChanged!=null)
+            if(ShowProjectOpenProcessAllConfirmationChanged!=null)
             {
-                ShowProjectOpenProcessAllChanged(null, e);
+                ShowProjectOpenProcessAllConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -264,9 +264,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL ARRIVAL TYPES THREE CONFIRMATION CHANGED
         private static void OnShow_All_Arrival_Types_Three_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllArrivalTypesThreeSet != null)
+            if(OnShowAllArrivalTypesThreeConfirmationChanged != null)
             {
-                ShowAllArrivalTypesThreeSet(null, e);
+                OnShowAllArrivalTypesThreeConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -274,9 +274,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL FREE QUEUES ZERO 
         private static void OnShow_All_Free_Queues_Zero_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllFreeQueuesZeroSet!=null)
+            if(ShowAllFreeQueuesZeroConfirmationChanged!=null)
             {
-                ShowAllFreeQueuesZeroSet(null, e);
+                ShowAllFreeQueuesZeroConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -284,9 +284,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL BUSSES STOPPING ZERO
         private static void OnShow_All_Busses_Stopping_Zero_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllBussesStoppingSet != null)
+            if(ShowAllBussesStoppingZeroConfirmationChanged != null)
             {
-                ShowAllBussesStoppingSet(null, e);
+                ShowAllBussesStoppingZeroConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -294,9 +294,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL UTILISATION RATIOS 100
         private static void OnShow_All_Utilisation_Ratios_100_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllUtilisationRatios100Set!=null)
+            if(ShowAllUtilisationRatios100ConfirmationChanged!=null)
             {
-                ShowAllUtilisationRatios100Set(null, e);
+                ShowAllUtilisationRatios100ConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -304,9 +304,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL SHORT LANES TO FULL
         private static void OnShow_All_Short_Lanes_To_Full_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllShortLanesToFullSet != null)
+            if(ShowAllShortLanesToFullConfirmationChanged != null)
             {
-                ShowAllShortLanesToFullSet(null, e);
+                ShowAllShortLanesToFullConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -314,9 +314,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL VEH MOVEMENT ID RESET
         private static void OnShow_All_Veh_MovementId_Reset_ConfirmationChanged(EventArgs e)
         {
-            if(ShowAllVehMovementIdResetSet != null)
+            if(ShowAllVehMovementidResetConfirmationChanged != null)
             {
-                ShowAllVehMovementIdResetSet(null, e);
+                ShowAllVehMovementidResetConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -324,9 +324,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW ALL PED MOVEMENT ID RESET
         private static void OnShow_All_Ped_MovementId_Reset_ConfirmationChanged(EventArgs e)
         {
-            if (ShowAllPedMovementIdResetSet != null)
+            if (ShowAllPedMovementidResetConfirmationChanged != null)
             {
-                ShowAllPedMovementIdResetSet(null, e);
+                ShowAllPedMovementidResetConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -334,9 +334,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW DO YOU WANT TO SAVE
         private static void OnShow_Do_You_Want_To_Save_ConfirmationChanged(EventArgs e)
         {
-            if(ShowDoYouWantToSaveSet != null)
+            if(ShowDoYouWantToSaveConfirmationChanged != null)
             {
-                ShowDoYouWantToSaveSet(null, e);
+                ShowDoYouWantToSaveConfirmationChanged(null, e);
             }
         }
         #endregion
@@ -344,9 +344,9 @@ namespace AlroVex.SI.UI.Classes
         #region SHOW UNIT CONFLICT MESSAGE
         private static void OnShow_Unit_Conflict_MessageChanged(EventArgs e)
         {
-            if(ShowUnitConflictMessageSet != null)
+            if(ShowUnitConflictMessageChanged != null)
             {
-                ShowUnitConflictMessageSet(null, e);
+                ShowUnitConflictMessageChanged(null, e);
             }
         }
         #endregion
@@ -358,9 +358,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private static void OnShow_Road_Names_Changed(EventArgs e)
         {
-            if(ShowRoadNamesSet!=null)
+            if(ShowRoadNamesChanged!=null)
             {
-                ShowRoadNamesSet(null, e);
+                ShowRoadNamesChanged(null, e);
             }
         }
         #endregion

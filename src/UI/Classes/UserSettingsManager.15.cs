@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The sender is null because the manager is static, so handlers must not rely on the
             // sender argument.
-            Show_Route_Movements_Changed?.Invoke(null, e);
+            ShowRouteMovementsChanged?.Invoke(null, e);
         }
 
         private static void OnDraw_elliptical_rou_as_circular_Changed(EventArgs e)
@@ -32,9 +32,9 @@ namespace AlroVex.SI.UI.Classes
         // to force SI to re-load the predifined table
         private static void OnIs_Assign_Volume_Mode_Changed(EventArgs e)
         {
-            if (Is_Assign_Volume_Mode_Changed is not null)
+            if (IsAssignVolumeModeChanged is not null)
             {
-                Is_Assign_Volume_Mode_Changed(null, e);
+                IsAssignVolumeModeChanged(null, e);
             }
         }
         #endregion
@@ -42,7 +42,7 @@ namespace AlroVex.SI.UI.Classes
         #region << to increase the ram of the trip performance mrulist item >>
         private static void OnMax_Number_Routes_Trip_Performance_Changed(EventArgs e)
         {
-            Max_Number_Routes_Trip_Performance_Changed?.Invoke(null, e);
+            MaxNumberRoutesTripPerformanceChanged?.Invoke(null, e);
         }
         #endregion
     }

@@ -1,12 +1,6 @@
 using System;
 using System.Buffers.Text;
 
-using AlroVex.SI.Types;
-using AlroVex.SI.Tools;
-using AlroVex.SI.Logging;
-using AlroVex.SI.Components;
-using AlroVex.SI.Platform;
-using AlroVex.SI.Mapping.Models;
 
 namespace AlroVex.SI.UI.Classes
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using EVMEVIK;
 using System.Windows;
-using AlroVex.Resources.Language;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.Classes

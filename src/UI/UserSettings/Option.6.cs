@@ -10,6 +10,10 @@ namespace AlroVex.SI.UI.UserSettings
 {
 	public partial class Option : INotifyPropertyChanging, INotifyPropertyChanged
 	{
+		private PropertyChangingEventHandler qop;
+
+		private PropertyChangedEventHandler qoq;
+
 		protected virtual void SendPropertyChanging()
 		{
 			if (this.qop != null)

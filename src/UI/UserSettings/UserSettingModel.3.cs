@@ -1,5 +1,3 @@
-using AlroVex.SI.Core;
-
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
@@ -11,7 +9,6 @@ using System.Runtime.Serialization;
 
 namespace AlroVex.SI.UI.UserSettings
 {
-    [DataContract]
     public partial class UserSettingModel
     {
 

@@ -1,14 +1,9 @@
 using System.Xml.Serialization;
-using AlroVex.GUI;
-using AlroVex.SI.Data.IO;
-using AlroVex.SI.GUI;
-using AlroVex.SI.GUI.ViewModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Serilog;
-using AlroVex.SI.Reporting;
 using System;
 using System.Linq.Expressions;
 using System.Windows;
@@ -150,7 +145,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         // Groups are matched first, then displays inside that
                                         // group. A display ID is therefore only looked up within
                                         // its own group's Options_MovementDisplays.
-                                        var movementDisplayGroup = System.Linq.Enumerable.FirstOrDefault(Options_MovementDisplayGroups, g => g.GroupID == movementDisplayGroupIdGroup.groupID);
+                                        var movementDisplayGroup = System.Linq.Enumerable.FirstOrDefault(Options_MovementDisplayGroups, g => g.MovementDisplayGroup_id == movementDisplayGroupIdGroup.groupID);
                                         if (movementDisplayGroup != null)
                                         {
                                             XElement? movementDisplays = Options_MovementDisplayGroup.Elements().FirstOrDefault(e => e.Name.LocalName.Equals("Options_MovementDisplays"));
@@ -168,7 +163,7 @@ namespace AlroVex.SI.UI.UserSettings
                                                         {
                                                             itemID = (int)movementDisplayID
                                                         };
-                                                        var movementItemToSet = System.Linq.Enumerable.FirstOrDefault(movementDisplayGroup.Options_MovementDisplays, b => b.ItemID == movementDisplayIdOrieontationDisplay.itemID);
+                                                        var movementItemToSet = System.Linq.Enumerable.FirstOrDefault(movementDisplayGroup.Options_MovementDisplays, b => b.MovementDisplay_id == movementDisplayIdOrieontationDisplay.itemID);
                                                         if (movementItemToSet != null)
                                                         {
                                                             // One isSelected local is reused for the four
@@ -230,7 +225,7 @@ namespace AlroVex.SI.UI.UserSettings
                                                         {
                                                             itemID = (int)tableID
                                                         };
-                                                        var detailedTableItemToSet = System.Linq.Enumerable.FirstOrDefault(detailedTableGroup.Options_DetailedTables, OrientDetailed => OrientDetailed.ItemID == detailedTableGroupID.itemID);
+                                                        var detailedTableItemToSet = System.Linq.Enumerable.FirstOrDefault(detailedTableGroup.Options_DetailedTables, OrientDetailed => OrientDetailed.TableID == detailedTableGroupID.itemID);
                                                         if (detailedTableItemToSet != null)
                                                         {
                                                             bool visible = false;
@@ -382,7 +377,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         {
                                             reportID = (int)StandardReportElement
                                         };
-                                        var rs = System.Linq.Enumerable.FirstOrDefault(StandardReportSettings, OrientStaticReport => OrientStaticReport.reportID == StandardReportFragmentReportID.reportID);
+                                        var rs = System.Linq.Enumerable.FirstOrDefault(StandardReportSettings, OrientStaticReport => OrientStaticReport.ReportID == StandardReportFragmentReportID.reportID);
                                         if (rs != null)
                                         {
                                             XElement? StandardReportFragmentSettings = Options_StandardReportSettings.Elements().FirstOrDefault(e => e.Name.LocalName.Equals("StandardReportFragmentSettings"));
@@ -495,7 +490,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         {
                                             itemID = (int)VariableRunID
                                         };
-                                        var VariableRunItem = System.Linq.Enumerable.FirstOrDefault(this.Options_VariableRuns, x => x.ItemID == VariableRunIDVariableRunID.itemID);
+                                        var VariableRunItem = System.Linq.Enumerable.FirstOrDefault(this.Options_VariableRuns, x => x.VariableRun_id == VariableRunIDVariableRunID.itemID);
                                         if (VariableRunItem != null)
                                         {
                                             bool visible = false;
@@ -528,7 +523,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         };
                                         // ItemID goes through Convert.ToInt32 before it is
                                         // compared with the integer read from the file.
-                                        var OptionToSet = System.Linq.Enumerable.FirstOrDefault(this.Options_AssignODsPerformance, o => Convert.ToInt32(o.ItemID) == optionAssignODsPerformanceToSet.itemID);
+                                        var OptionToSet = System.Linq.Enumerable.FirstOrDefault(this.Options_AssignODsPerformance, o => System.Convert.ToInt32(o.ODPerformance_id) == optionAssignODsPerformanceToSet.itemID);
                                         if (OptionToSet != null)
                                         {
                                             bool visible = false;
@@ -556,7 +551,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         {
                                             itemID = (int)laneDisplayID
                                         };
-                                        var laneDisplayItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_LaneDisplays, f => f.ItemID == laneDisplayIdOptionLaneDisplay.itemID);
+                                        var laneDisplayItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_LaneDisplays, f => f.LaneDisplay_id == laneDisplayIdOptionLaneDisplay.itemID);
                                         if (laneDisplayItemToSet != null)
                                         {
                                             bool visible = false, isSelected = false;
@@ -597,7 +592,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         {
                                             itemID = (int)approachDisplayID
                                         };
-                                        var approachDisplayItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_ApproachDisplays, p => p.ItemID == approachDisplayIdOptions_ApproachDisplay.itemID);
+                                        var approachDisplayItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_ApproachDisplays, p => p.ApproachDisplay_id == approachDisplayIdOptions_ApproachDisplay.itemID);
                                         if (approachDisplayItemToSet != null)
                                         {
                                             bool visible = false, isSelected = false;
@@ -655,7 +650,7 @@ namespace AlroVex.SI.UI.UserSettings
                                         {
                                             itemID = (int)graphID
                                         };
-                                        var graphIDItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_OutputGraphs, WU => WU.GraphID == graphIDOptions_OutputGraph.itemID);
+                                        var graphIDItemToSet = System.Linq.Enumerable.FirstOrDefault(Options_OutputGraphs, WU => WU.Graphid == graphIDOptions_OutputGraph.itemID);
                                         if (graphIDItemToSet != null)
                                         {
                                             Boolean visibleElementBool = false;
