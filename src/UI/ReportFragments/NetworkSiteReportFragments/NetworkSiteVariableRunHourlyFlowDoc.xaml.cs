@@ -11,7 +11,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Components;
 using AlroVex.SI.UI.Controls;
-using SqliteDbContext = AlroVex.SI.UI.Classes.SqliteDbContext;
 
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
