@@ -11,6 +11,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public bool DriveOnLeft { get; set; }
         public int Green_split_priority_option { get; set; }
         public float HoursPerYear { get; set; }
+        public bool IsDeleted { get; set; }
         public bool IsLaneBlockageModelApplied { get; set; }
         public bool IsPlatoonDispersionApplied { get; set; }
         public bool IsShortlaneQueueStorageRatioIncl { get; set; }

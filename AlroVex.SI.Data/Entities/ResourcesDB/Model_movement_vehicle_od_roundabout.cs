@@ -9,6 +9,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public float Exit_flow_effect { get; set; }
         public float Followup_headway { get; set; }
         public bool Is_gap_acceptance_usergiven { get; set; }
+        public bool IsDeleted { get; set; }
         public int Local_dest { get; set; }
         public float Minimum_departures { get; set; }
         public int Model_id { get; set; }

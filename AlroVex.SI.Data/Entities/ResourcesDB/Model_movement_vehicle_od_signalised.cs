@@ -9,6 +9,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public float End_departures { get; set; }
         public float Exit_flow_effect { get; set; }
         public float Followup_headway { get; set; }
+        public bool IsDeleted { get; set; }
         public int Local_dest { get; set; }
         public int Model_id { get; set; }
         public int Model_movement_vehicle_od_signalised_id { get; set; }

@@ -2,19 +2,8 @@ using System.Linq;
 
 namespace AlroVex.SI.Convert.ResModel.ModelV9
 {
-    [System.Runtime.Serialization.DataContract(IsReference=true)]
     public partial class Model : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
     {
-        /// <summary>
-        /// Stored record this model wraps; the Load methods read their child records from it and do
-        /// nothing while it is null.
-        /// </summary>
-        internal AlroVex.SI.Entities.ResourcesDB.Model Entity
-        {
-            get;
-            set;
-        }
-
         private System.Collections.Generic.HashSet<Model_designlife> _Model_designlifes;
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Windows;
 using AlroVex.SI.Resources;
 using System;
 using System.Runtime.Serialization;
-using AlroVex.SI.Common.Files;
 namespace AlroVex.SI.Convert.ResModel.ModelV9
 {
 	public partial class Model : INotifyPropertyChanging, INotifyPropertyChanged 

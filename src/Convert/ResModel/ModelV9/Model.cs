@@ -27,16 +27,6 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
 
         private HashSet<Model_analysis> _Model_analyses;
 
-        private HashSet<Model_designlife> _Model_designlifes;
-
-        private HashSet<Model_flowscale> _Model_flowscales;
-
-        private HashSet<Model_gapacceptance_specific_app> _Model_gapacceptance_specific_apps;
-
-        private HashSet<Model_island> _Model_islands;
-
-        private HashSet<Model_lane> _Model_lanes;
-
         private HashSet<Model_lane_approach> _Model_lane_approaches;
 
         private HashSet<Model_lane_segment> _Model_lane_segments;

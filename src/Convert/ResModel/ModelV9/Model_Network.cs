@@ -676,7 +676,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return this.Entity.NetworkCycleTime;
+                return (int)this.Entity.NetworkCycleTime;
             }
             set
             {
@@ -712,7 +712,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return this.Entity.Practical_max_cycle_time;
+                return (int)this.Entity.Practical_max_cycle_time;
             }
             set
             {

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using AlroVex.SI.Entities;
-using AlroVex.SI.Data.Access;
 using AlroVex.SI.Entities.ResourcesDB;
 namespace AlroVex.SI.Convert.ResModel.ModelV9
 {

@@ -631,7 +631,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return Entity.Minimum_green_time;
+                return (int)Entity.Minimum_green_time;
             }
 
             set
@@ -673,7 +673,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return Entity.Maximum_green_time;
+                return (int)Entity.Maximum_green_time;
             }
 
             set

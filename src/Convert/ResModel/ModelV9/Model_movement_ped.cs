@@ -580,7 +580,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Minimum_green_time;
+                return (int)_entity.Minimum_green_time;
             }
             set
             {
@@ -616,7 +616,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Maximum_green_time;
+                return (int)_entity.Maximum_green_time;
             }
             set
             {
@@ -712,7 +712,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Minimum_walk_time;
+                return (int)_entity.Minimum_walk_time;
             }
             set
             {
@@ -730,7 +730,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Minimum_clearance_time;
+                return (int)_entity.Minimum_clearance_time;
             }
             set
             {
@@ -748,7 +748,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Start_loss;
+                return (int)_entity.Start_loss;
             }
             set
             {
@@ -766,7 +766,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.End_gain;
+                return (int)_entity.End_gain;
             }
             set
             {
@@ -802,7 +802,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Clearance1_time;
+                return (int)_entity.Clearance1_time;
             }
             set
             {
@@ -841,7 +841,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return _entity.Clearance2_time;
+                return (int)_entity.Clearance2_time;
             }
             set
             {

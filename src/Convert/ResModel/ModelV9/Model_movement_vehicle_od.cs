@@ -692,7 +692,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return this.Entity.Opposing_ped_effect_start_loss;
+                return (int)this.Entity.Opposing_ped_effect_start_loss;
             }
             set
             {

@@ -156,7 +156,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int Yellow_time {
             get {
-                return this.Entity.Yellow_time;
+                return (int)this.Entity.Yellow_time;
             }
             set {
                 if ((this.Entity.Yellow_time != value)) {
@@ -170,7 +170,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int All_red_time {
             get {
-                return this.Entity.All_red_time;
+                return (int)this.Entity.All_red_time;
             }
             set {
                 if ((this.Entity.All_red_time != value)) {
@@ -268,7 +268,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int Minimum_time {
             get {
-                return this.Entity.Minimum_time;
+                return (int)this.Entity.Minimum_time;
             }
             set {
                 if ((this.Entity.Minimum_time != value)) {

@@ -5,7 +5,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
     using System.Runtime.Serialization;
     using System.ComponentModel;
     using System.Diagnostics;
-    using AlroVex.SI.Entities;
+    using ResourcesDB = AlroVex.SI.Entities.ResourcesDB;
     using System.ComponentModel.DataAnnotations;
     
     
@@ -523,7 +523,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return this.Entity.Rou_metered_start_loss;
+                return (int)this.Entity.Rou_metered_start_loss;
             }
             set
             {
@@ -540,7 +540,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
         {
             get
             {
-                return this.Entity.Rou_metered_end_gain;
+                return (int)this.Entity.Rou_metered_end_gain;
             }
             set
             {

@@ -1,7 +1,7 @@
-using Entities = AlroVex.SI.Entities.ResourcesDB;
-
 namespace AlroVex.SI.Convert.ResModel.ModelV9
 {
+    using Entities = AlroVex.SI.Entities.ResourcesDB;
+
     /// <summary>
     /// Wrapper over a stored record that keeps its parent link consistent on both the wrapper side
     /// and the record side. IsReference keeps shared and circular references (such as the parent
