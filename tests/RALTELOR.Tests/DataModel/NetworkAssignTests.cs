@@ -1,0 +1,78 @@
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// An assignment scheme on the corridor network: a zone group of three zones with a trip
+    /// matrix, its zones placed at the ends of the route, and the assignment of its trips.
+    /// </summary>
+    public partial class NetworkTests
+    {
+        private static AssignVolumeBin ZoneGroup(Project project)
+        {
+            AssignVolumeBin bin = project.AddNewAssignVolumeBinFolder("Zones").AddNewVolumeBin(null);
+            new AssignVolumeMC { MCClass = 1, IsIncluded = true }.VolumeBin = bin;
+            for (int i = 0; i < 3; i++)
+                bin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.Increment);
+            bin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
+            return bin;
+        }
+
+        private static AssignTripMatrixZoneODMC Cell(AssignTripMatrix matrix, AssignZone origin, AssignZone destination)
+        {
+            return matrix.MatrixZoneODs.Single(o => o.OriginZone == origin && o.DestinationZone == destination).CurrentVersionMatrixZoneODMCs.Single();
+        }
+
+        [Fact]
+        public void TheTripMatrixKeepsARowAndAColumnForEachZoneOfTheGroup()
+        {
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignTripMatrix matrix = bin.SortedVolumeSets.Single().TripMatrix;
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            Assert.Equal(9, matrix.MatrixZoneODs.Count);
+            Cell(matrix, zones[0], zones[1]).Volume = 100;
+            Cell(matrix, zones[0], zones[2]).Volume = 50;
+            Cell(matrix, zones[2], zones[0]).Volume = 20;
+
+            bin.DeleteZones(new[] { zones[2] }.ToList());
+
+            // The callers total a row (the trips a zone generates) over the cells of the matrix.
+            Assert.Equal(4, matrix.MatrixZoneODs.Count);
+            Assert.Equal(100f, matrix.MatrixZoneODs.Where(o => o.OriginZone == zones[0]).SelectMany(o => o.CurrentVersionMatrixZoneODMCs).Sum(m => m.Volume));
+            Assert.Equal(new[] { 0, 1 }, bin.SortedZones.Select(z => z.Position));
+        }
+
+        [Fact]
+        public void TheTripsOfTheSchemeAreAssignedToTheRouteBetweenTheirZones()
+        {
+            Network network = BuildCorridor();
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignVolumeSet volumeSet = bin.SortedVolumeSets.Single();
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            Cell(volumeSet.TripMatrix, zones[0], zones[1]).Volume = 300;
+
+            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
+            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
+            scheme.PopulateSchemeZones();
+            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, volumeSet).Analyse = true;
+            Route route = network.Routes.Single();
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+
+            new NetworkEngine().Process(network);
+
+            OutputAssignOD od = scheme.OutputAssignScheme.OutputAssignODs.Single();
+            Assert.Equal(zones[0], od.OriginSchemeZone.Zone);
+            Assert.Equal(300f, od.OutputAssignODPerformance.Flow_total);
+            foreach (NetworkSite networkSite in network.NetworkSites)
+            {
+                Output_leg west = scheme.GetNetworkSiteOutputset(networkSite).Output_legs.Single(l => l.Orientation == enumSILegOrientations.West);
+                Assert.Equal(300f, west.Flow_total, 3);
+            }
+        }
+    }
+}

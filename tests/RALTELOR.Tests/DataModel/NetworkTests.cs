@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
+using Xunit;
+using Records = AlroVex.SI.Entities.ProjectDB;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// Networks of sites: two sites joined by a leg connection, a route through them, saving and
+    /// reopening, the rules of connections and routes, and processing.
+    /// </summary>
+    public partial class NetworkTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-net-" + Guid.NewGuid().ToString("N"));
+        private readonly SIProjectDB _db;
+
+        public NetworkTests()
+        {
+            Directory.CreateDirectory(_folder);
+            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
+            _db.CreateSIProject("Corridor");
+            Records.Project project = _db.Set<Records.Project>().Local.Single();
+            AddSite(project, "First St", 600);
+            AddSite(project, "Second St", 400);
+            _db.SaveChanges();
+        }
+
+        public void Dispose()
+        {
+            _db.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>
+        /// A signalised site with a west and an east leg and a west-to-east movement of cars.
+        /// </summary>
+        private static void AddSite(Records.Project project, string name, double volume)
+        {
+            Records.SiteFolder folder = project.SiteFolders.First();
+            Records.Site site = new Records.Site { Name = name, Project = project, SiteFolder = folder, Sitecontroltype = (int)enumSISiteControlTypes.Signalised };
+            Records.Movement_class car = new Records.Movement_class { MC_class = 1, Is_included = true, Site = site };
+            site.Movement_classes.Add(car);
+            foreach (enumSILegOrientations orientation in new[] { enumSILegOrientations.West, enumSILegOrientations.East })
+                site.Legs.Add(new Records.Leg { Orientation = (int)orientation, Approach_distance = 200, Site = site });
+            Records.Movement_vehicle_od through = new Records.Movement_vehicle_od { Origin = (int)enumSILegOrientations.West, Destination = (int)enumSILegOrientations.East, Site = site };
+            through.Movement_vehicle_od_mcs.Add(new Records.Movement_vehicle_od_mc { Movement_class = car, Exists = true, Volume = volume, Movement_vehicle_od = through });
+            site.Movement_vehicle_ods.Add(through);
+            project.Sites.Add(site);
+            folder.Sites.Add(site);
+        }
+
+        private Site SiteNamed(string name)
+        {
+            return _db.CurrentProject.AllSites.Single(s => s.Name == name);
+        }
+
+        private static NetworkLeg LegOf(NetworkSite networkSite, enumSILegOrientations orientation)
+        {
+            return networkSite.NetworkLegs.Single(l => l.Orientation == orientation);
+        }
+
+        /// <summary>
+        /// The network of the two sites, the east leg of the first joined to the west leg of the
+        /// second, and a route running west to east through both.
+        /// </summary>
+        internal Network BuildCorridor()
+        {
+            Network network = new Network { Name = "Corridor", NetworkID = "N1" };
+            _db.CurrentProject.NetworkFolders.First().AddNetwork(network);
+            NetworkSite first = new NetworkSite(SiteNamed("First St"), null);
+            NetworkSite second = new NetworkSite(SiteNamed("Second St"), null) { LayoutX = 100 };
+            network.AddNetworkSite(first);
+            network.AddNetworkSite(second);
+            new NetworkLegConnection { NetworkLeg1 = LegOf(first, enumSILegOrientations.East), NetworkLeg2 = LegOf(second, enumSILegOrientations.West) };
+
+            Route route = new Route { Name = "Eastbound", RouteID = "R1" };
+            network.AddRoute(route);
+            route.AddRouteNwSite(new RouteNwSite { NetworkSite = first, Origin = enumSILegOrientations.West, Destination = enumSILegOrientations.East, Position = 0 });
+            route.AddRouteNwSite(new RouteNwSite { NetworkSite = second, Origin = enumSILegOrientations.West, Destination = enumSILegOrientations.East, Position = 1 });
+            return network;
+        }
+
+        [Fact]
+        public void ANetworkWithAConnectionAndARouteIsReadBackOnReopen()
+        {
+            BuildCorridor();
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Network network = reopened.CurrentProject.AllNetworks.Single();
+                Assert.Equal("N1", network.NetworkID);
+                NetworkSite first = network.NetworkSites.Single(ns => ns.Site.Name == "First St");
+                NetworkLeg east = LegOf(first, enumSILegOrientations.East);
+                NetworkLeg joined = Assert.Single(east.ConnectedLegs);
+                Assert.Equal("Second St", joined.NetworkSite.Site.Name);
+                Assert.Equal(enumSILegOrientations.West, joined.Orientation);
+
+                Route route = network.Routes.Single();
+                Assert.Equal(new[] { "First St", "Second St" }, route.SortedRouteNwSites.Select(r => r.NetworkSite.Site.Name));
+                Assert.True(route.IsValidAssignRoute);
+            }
+        }
+
+        [Theory]
+        [InlineData(false, false, true)]
+        [InlineData(true, false, false)]
+        [InlineData(false, true, false)]
+        public void AConnectionIsValidOnlyBetweenTwoSitesWithOneConnectionPerLeg(bool sameSite, bool secondConnection, bool valid)
+        {
+            Network network = BuildCorridor();
+            NetworkSite first = network.NetworkSites.Single(ns => ns.Site.Name == "First St");
+            NetworkSite second = network.NetworkSites.Single(ns => ns.Site.Name == "Second St");
+            NetworkLegConnection connection = LegOf(first, enumSILegOrientations.East).NetworkLegConnections.Single();
+            if (sameSite)
+                connection.NetworkLeg2 = LegOf(first, enumSILegOrientations.West);
+            if (secondConnection)
+                new NetworkLegConnection { NetworkLeg1 = LegOf(second, enumSILegOrientations.West), NetworkLeg2 = LegOf(first, enumSILegOrientations.West) };
+
+            Assert.Equal(valid, connection.IsValid);
+        }
+
+        [Theory]
+        [InlineData(0, 1, true)]
+        [InlineData(1, 0, false)]
+        public void ARouteMustRunAlongTheConnectionsInItsOrder(int firstPosition, int secondPosition, bool continuous)
+        {
+            Network network = BuildCorridor();
+            Route route = network.Routes.Single();
+            route.SortedRouteNwSites.First().Position = firstPosition;
+            route.SortedRouteNwSites.Last().Position = secondPosition;
+
+            Assert.Equal(continuous, route.IsValidAssignRoute);
+        }
+
+        [Fact]
+        public void ProcessingTheNetworkFillsTheOutputsOfItsSites()
+        {
+            Network network = BuildCorridor();
+
+            new NetworkEngine().Process(network);
+
+            Assert.True(network.HasNetworkOutput);
+            foreach (NetworkSite networkSite in network.NetworkSites)
+            {
+                Output_leg west = networkSite.SiteOutputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.West);
+                double input = networkSite.Site.Movement_vehicle_ods.Single().Movement_vehicle_od_mcs.Single().Volume;
+                Assert.Equal(input, west.Flow_total, 3);
+            }
+            Assert.Equal(1000f, network.NetworkOutput.OutputNetworkVehicle.DemandFlowTotal, 3);
+        }
+    }
+}
