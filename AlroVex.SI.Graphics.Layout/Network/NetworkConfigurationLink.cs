@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Windows;
 
 namespace AlroVex.SI.Graphics.Layout.Network
 {
@@ -35,6 +36,14 @@ namespace AlroVex.SI.Graphics.Layout.Network
         /// The stored connection this link was loaded from; null for a link drawn since.
         /// </summary>
         public NetworkLegConnection Connection { get; internal set; }
+
+        /// <summary>
+        /// The controls drawing the first and second link points of the item, set by the canvas
+        /// that draws them.
+        /// </summary>
+        public FrameworkElement startPoint1 { get; set; }
+
+        public FrameworkElement startPoint2 { get; set; }
 
         public bool CanBeRemoved
         {

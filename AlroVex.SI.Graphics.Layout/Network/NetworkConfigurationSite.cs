@@ -35,6 +35,14 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public Site Site { get; }
 
         /// <summary>
+        /// The controls drawing the first and second link points of the item, set by the canvas
+        /// that draws them.
+        /// </summary>
+        public FrameworkElement startPoint1 { get; set; }
+
+        public FrameworkElement startPoint2 { get; set; }
+
+        /// <summary>
         /// Identifies this placement of the site on the canvas.
         /// </summary>
         public Guid ID { get; } = Guid.NewGuid();
