@@ -33,6 +33,7 @@ namespace AlroVex.SI.Data
         public int NetworkCCG_id { get => Entity.NetworkCCG_id; set => Set(Entity.NetworkCCG_id, value, v => Entity.NetworkCCG_id = v, nameof(NetworkCCG_id)); }
         public bool IsSelected { get => Entity.IsSelected; set => Set(Entity.IsSelected, value, v => Entity.IsSelected = v, nameof(IsSelected)); }
         public int Network_id { get => Entity.Network_id; set => Set(Entity.Network_id, value, v => Entity.Network_id = v, nameof(Network_id)); }
+        public bool SYS_DELETED { get => Entity.SYS_DELETED; set => Set(Entity.SYS_DELETED, value, v => Entity.SYS_DELETED = v, nameof(SYS_DELETED)); }
 
         internal Network _Network;
 

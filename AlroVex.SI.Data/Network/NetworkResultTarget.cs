@@ -23,6 +23,7 @@ namespace AlroVex.SI.Data
         public int? NetworkSite_id { get => Entity.NetworkSite_id; set => Set(Entity.NetworkSite_id, value, v => Entity.NetworkSite_id = v, nameof(NetworkSite_id)); }
         public int Network_id { get => Entity.Network_id; set => Set(Entity.Network_id, value, v => Entity.Network_id = v, nameof(Network_id)); }
         public int? Route_id { get => Entity.Route_id; set => Set(Entity.Route_id, value, v => Entity.Route_id = v, nameof(Route_id)); }
+        public bool SYS_DELETED { get => Entity.SYS_DELETED; set => Set(Entity.SYS_DELETED, value, v => Entity.SYS_DELETED = v, nameof(SYS_DELETED)); }
 
         internal Network _Network;
 

@@ -25,6 +25,7 @@ namespace AlroVex.SI.Data
         public int Metered_effective_red { get => Entity.Metered_effective_red; set => Set(Entity.Metered_effective_red, value, v => Entity.Metered_effective_red = v, nameof(Metered_effective_red)); }
         public int Output_site_meteredroundabout_id { get => Entity.Output_site_meteredroundabout_id; set => Set(Entity.Output_site_meteredroundabout_id, value, v => Entity.Output_site_meteredroundabout_id = v, nameof(Output_site_meteredroundabout_id)); }
         public int Outputset_id { get => Entity.Outputset_id; set => Set(Entity.Outputset_id, value, v => Entity.Outputset_id = v, nameof(Outputset_id)); }
+        public bool IsMarkedForDeletion { get => Entity.IsMarkedForDeletion; set => Set(Entity.IsMarkedForDeletion, value, v => Entity.IsMarkedForDeletion = v, nameof(IsMarkedForDeletion)); }
 
         internal Outputset _Outputset;
 

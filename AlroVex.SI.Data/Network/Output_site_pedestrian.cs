@@ -39,6 +39,7 @@ namespace AlroVex.SI.Data
         public int Output_site_pedestrian_id { get => Entity.Output_site_pedestrian_id; set => Set(Entity.Output_site_pedestrian_id, value, v => Entity.Output_site_pedestrian_id = v, nameof(Output_site_pedestrian_id)); }
         public int Level_of_service_worstmov { get => Entity.Level_of_service_worstmov; set => Set(Entity.Level_of_service_worstmov, value, v => Entity.Level_of_service_worstmov = v, nameof(Level_of_service_worstmov)); }
         public int Outputset_id { get => Entity.Outputset_id; set => Set(Entity.Outputset_id, value, v => Entity.Outputset_id = v, nameof(Outputset_id)); }
+        public bool IsMarkedForDeletion { get => Entity.IsMarkedForDeletion; set => Set(Entity.IsMarkedForDeletion, value, v => Entity.IsMarkedForDeletion = v, nameof(IsMarkedForDeletion)); }
 
         internal Outputset _Outputset;
 

@@ -20,8 +20,16 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Variable_seq_perf_measure_3 { get; set; }
         public int Variable_seq_perf_measure_4 { get; set; }
         public int Variable_seq_perf_measure_5 { get; set; }
+        public bool SYS_DELETED { get; set; }
         public virtual Network Network { get; set; }
         public virtual ICollection<NetworkSite> NetworkSites { get; set; } = new HashSet<NetworkSite>();
         public virtual ICollection<Sequence> Sequences { get; set; } = new HashSet<Sequence>();
+
+        /// <summary>
+        /// The key of the record (the previous version of the model named it so).
+        /// </summary>
+        public int ID => NetworkCCG_id;
+
+        public int KeyValue => NetworkCCG_id;
     }
 }

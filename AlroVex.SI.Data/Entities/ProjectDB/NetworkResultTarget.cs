@@ -10,6 +10,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Network_id { get; set; }
         public int Option { get; set; }
         public int? Route_id { get; set; }
+        public bool SYS_DELETED { get; set; }
         public virtual Network Network { get; set; }
         public virtual NetworkSite NetworkSite { get; set; }
         public virtual Route Route { get; set; }

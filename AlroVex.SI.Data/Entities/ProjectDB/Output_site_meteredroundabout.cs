@@ -12,6 +12,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int Metered_effective_blank { get; set; }
         public int Metered_effective_red { get; set; }
         public int Outputset_id { get; set; }
+        public bool IsMarkedForDeletion { get; set; }
         public virtual Outputset Outputset { get; set; }
     }
 }

@@ -26,6 +26,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Travel_speed { get; set; }
         public float Travel_time_average { get; set; }
         public float Travel_time_total { get; set; }
+        public bool IsMarkedForDeletion { get; set; }
         public virtual Outputset Outputset { get; set; }
     }
 }

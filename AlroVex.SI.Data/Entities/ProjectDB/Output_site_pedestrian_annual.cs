@@ -12,6 +12,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float Stops_total { get; set; }
         public float Travel_distance_total { get; set; }
         public float Travel_time_total { get; set; }
+        public bool IsMarkedForDeletion { get; set; }
         public virtual Outputset Outputset { get; set; }
     }
 }
