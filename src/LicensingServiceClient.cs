@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Tenduke.Client.UserInfo;
 using Tenduke.Client.Util;
-using AlroVex.SI.Resources.Resx;
 
 /// <summary>
 /// Provides integration with Licencing Service.

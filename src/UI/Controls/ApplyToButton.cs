@@ -1,5 +1,4 @@
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Converters;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Converters;

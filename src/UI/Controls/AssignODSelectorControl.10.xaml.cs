@@ -4,7 +4,6 @@ using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Resources.Localization;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

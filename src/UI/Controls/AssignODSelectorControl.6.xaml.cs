@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
-using AlroVex.SI.Resources.Localization;
 
 namespace AlroVex.SI.UI.Controls
 {

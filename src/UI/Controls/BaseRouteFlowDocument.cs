@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
-using ai = AlroVex.SI.Resources.ApplicationResources;
+using ai = AlroVex.SI.Licensing.LicenseManagerSingleton;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Classes.AvalonEdit;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
 using AlroVex.SI.Graphics.Layout.Network;

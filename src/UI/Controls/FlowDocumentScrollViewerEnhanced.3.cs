@@ -5,8 +5,6 @@ using Serilog;
 using Serilog.Extensions.Logging;
 
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Commands;
-using AlroVex.GUIResources.Converters;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Gateways;

@@ -1,5 +1,4 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
-using AlroVex.GUIResources.Helpers;
 using AlroVex.SI.Data;
 using AlroVex.SI.Managers;
 using AlroVex.SI.Resources;

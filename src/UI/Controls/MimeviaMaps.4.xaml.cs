@@ -15,7 +15,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.Server;
 using AlroVex.SI.Server.Service;
 using AlroVex.SI.UI.Forms;
-using AlroVex.SI.UI.Resources.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

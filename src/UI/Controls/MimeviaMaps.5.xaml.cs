@@ -6,8 +6,6 @@ using Microsoft.Sample.Controls;
 using Microsoft.Win32;
 using Serilog;
 using AlroVex.GUIResources.Controls;
-using AlroVex.GUIResources.Wpf.Converters;
-using AlroVex.GUIResources.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Coordinate;
 using AlroVex.SI.Graphics.Layout;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.GUIResources.Controls;
 
 namespace AlroVex.SI.UI.Controls
 {

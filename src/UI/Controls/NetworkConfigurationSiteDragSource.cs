@@ -2,7 +2,6 @@ using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Licensing;
-using AlroVex.SI.Resources.Language;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Extension;
 using System.Windows;

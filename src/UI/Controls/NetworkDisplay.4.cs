@@ -2,7 +2,6 @@ using AlroVex.Logging;
 using AlroVex.Observer;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Global;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Resources.Extensions;
 using AlroVex.SI.UI.Classes;
 using System;
 using System.Globalization;

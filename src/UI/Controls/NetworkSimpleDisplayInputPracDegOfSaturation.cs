@@ -9,7 +9,6 @@ using RALTELOR.Classes;
 using RALTELOR.UserControls.reportsIntersection.controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Modelling;
-using AlroVex.Resources;
 using AlroVex.DB;
 using AlroVex.SI.Modelling.Export;
 using Tenduke.Client;

@@ -3,7 +3,6 @@ using GongSolutions.Wpf.DragDrop;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Report.Containers;
-using AlroVex.SI.Resources.Resx;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.SiteVolumeStoreWindows;
 using System;

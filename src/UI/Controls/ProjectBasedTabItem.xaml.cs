@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Properties;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.Graphics.Layout;

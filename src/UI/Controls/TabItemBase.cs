@@ -3,7 +3,6 @@ using AlroVex.Licensing;
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Extension;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.UI.Helpers;

@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.LocalisationSI;
 using AlroVex.SI.Licensing;
-using AlroVex.SI.Resources.Languages;
 using AlroVex.SI.UI.Classes;
 
 namespace AlroVex.SI.UI.Controls

@@ -1,7 +1,5 @@
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Resources.Classes;
-using AlroVex.SI.UI.Resources.Classes;
 using AlroVex.SI.UI.Windows;
 using System.Windows;
 using System.Windows.Controls;

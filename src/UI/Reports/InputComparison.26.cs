@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 

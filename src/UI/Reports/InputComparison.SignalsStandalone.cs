@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.DomainModel;
 using AlroVex.SI.Mapping;
 using System;

@@ -8,7 +8,6 @@ using AlroVex.Diagnostics.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Definitions;
 using AlroVex.SI.UI.Application.SIIX;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Services;

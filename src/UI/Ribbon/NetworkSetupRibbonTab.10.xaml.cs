@@ -5,8 +5,6 @@ namespace AlroVex.SI.UI.Ribbon
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using StringResources = AlroVex.Resources;
-    using ControlColours = AlroVex.SI.Resources.ControlColours;
     using DataSource = AlroVex.SI.UI.Controls.DataSourceIcons.DataSource;
     using HAP2015 = AlroVex.SI.Data.HAP2015;
     using Network = AlroVex.SI.Data.Network;

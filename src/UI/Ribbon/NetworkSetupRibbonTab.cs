@@ -6,7 +6,6 @@ using System.Windows.Input;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.GUIResources;
 using CommandLibrary = AlroVex.SI.UI.Commands.CommandLibrary;
 using AlroVex.SI.UI.Controls.Markup;
 using AlroVex.SI.UI.Commands;

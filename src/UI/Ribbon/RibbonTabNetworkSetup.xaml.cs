@@ -14,7 +14,6 @@ using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Classes.ReportRegeneration;
 using AlroVex.Common.Classes;
-using AlroVex.SI.UI.GUIResources;
 
 
 namespace AlroVex.SI.UI.Ribbon

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using AlroVex.GUIResources.Icons;
 using AlroVex.FluentRibbon.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.GlobalSettings;

@@ -5,24 +5,17 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 
-using AlroVex.SI.Resources.Text;
-using AlroVex.SI.Resources.Images;
 
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.TabItems;
-using AlroVex.GUIResources.Windows;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.IO;
 using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.Reporting.HMTL;
-using AlroVex.SI.Reporting.Services;
 using Microsoft.Extensions.DependencyInjection;
-using AlroVex.SI.Reporting;
-using AlroVex.SI.Reporting.Html;
 
 
 

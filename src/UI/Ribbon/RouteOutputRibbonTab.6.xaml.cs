@@ -9,7 +9,6 @@ using AlroVex.SI.ExceptionHandling;
 using AlroVex.SI.Graphics.UI;
 using AlroVex.SI.Reports.DOCX;
 using AlroVex.SI.Reports.PDF;
-using AlroVex.SI.Resources.Locale;
 using AlroVex.SI.UI.Common;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;

@@ -9,8 +9,6 @@ using System.Windows.Input;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Reporting.Standard;
-using AlroVex.SI.Reporting.UserReport;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

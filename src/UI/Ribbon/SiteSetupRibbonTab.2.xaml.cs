@@ -9,7 +9,6 @@ using System.Data;
 using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.Resources.Resx;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -9,7 +9,6 @@ using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Resources.GUIResources;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.SiteVolumeStoreWindows;

@@ -6,7 +6,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Properties;
 using AlroVex.GUIResources.Controls;
 
 namespace AlroVex.SI.UI.TabItems

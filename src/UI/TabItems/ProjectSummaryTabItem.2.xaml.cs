@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Commands;
 using AlroVex.SI.Mapping;
-using AlroVex.Resources.Properties;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.TabItems

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Reporting;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Graphics.OGL;
 using AlroVex.SI.UI.Controls;
@@ -13,7 +12,6 @@ using AlroVex.SI.UI.Shared.Controls;
 using AlroVex.SI.Data.Import;
 using AlroVex.SI.Logging;
 using AlroVex.SI.UI.Shared.Windows;
-using AlroVex.SI.Resources.LSTM;
 
 namespace AlroVex.SI.UI.TabItems
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using AlroVex.GUIResources.Utilities;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;

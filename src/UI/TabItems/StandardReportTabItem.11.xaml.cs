@@ -15,7 +15,6 @@ using AlroVex.SI.UI.TabItems.SettingsInterfaces;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Utilities;
 using static AlroVex.SI.UI.Reports.ReportCommon;
-using MB = AlroVex.GUIResources.MessageBox2;
 
 namespace AlroVex.SI.UI.TabItems
 {

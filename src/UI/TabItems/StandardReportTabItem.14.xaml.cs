@@ -10,7 +10,6 @@ using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Graphics.Layout.Drawing;
 using AlroVex.SI.Guides;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.Output;
 
 namespace AlroVex.SI.UI.TabItems

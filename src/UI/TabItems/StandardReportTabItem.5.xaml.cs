@@ -6,7 +6,6 @@ using AlroVex.SI.Graphics;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.NetworkConnectivityMatrix;
-using AlroVex.SI.Resources.Localization;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Dialogs.Export;

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
 using AlroVex.GUIResources;
-using AlroVex.GUIResources.MVVM;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;

@@ -8,7 +8,6 @@ using System.Windows.Data;
 using System.Windows.Markup;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Reporting.Model;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.TabItems;
@@ -16,9 +15,7 @@ using AlroVex.SI.UI.TabItems;
 using Xceed.Wpf.Toolkit;
 using static AlroVex.SI.Data.Models;
 using static AlroVex.SI.Licensing.Licensing;
-using static AlroVex.SI.Reporting.Preferences.ReportingPreferences;
 using static AlroVex.SI.UI.Modelling.Calibration.PQueueSummaryWindow;
-using static AlroVex.SI.Reporting.Model.Enumerations;
 using AlroVex.SI.UI.Windows.SiteSummaries;
 using static AlroVex.SI.Graphics.Layout.LayoutOptions;
 

@@ -1,4 +1,3 @@
-using AlroVex.SI.Resources.Properties;
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Resources;

@@ -7,7 +7,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Mapping.Colour;
 using AlroVex.SI.ModelObjects.ProfilesAndPlugins;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Module;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Views.Panels;
 using Wpf = System.Windows.Controls;

@@ -1,10 +1,8 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.GUIResources;
 using AlroVex.SI.IO;
 using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
-using Resources = AlroVex.SI.GUIResources.Resources;
 
 namespace AlroVex.SI.UI.Windows
 {

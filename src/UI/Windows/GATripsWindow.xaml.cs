@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.GUIResources;
 using AlroVex.SI.IO;
 using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
@@ -8,7 +7,6 @@ using AlroVex.SI.UI.Windows.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Resources = AlroVex.SI.GUIResources.Resources;
 
 namespace AlroVex.SI.UI.Windows
 {

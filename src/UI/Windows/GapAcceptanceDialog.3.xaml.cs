@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using RALTELOR.ReferenceCodes;
 using AlroVex.SI.Utilities.GeneralToolkit;
 using AlroVex.SI.Resources;
-using MimeviaResources = AlroVex.SI.Resources.Resources;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Messages;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Model;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Infrastructure;
 using AlroVex.SI.UI.Controls;
-using AlroVex.GUIResources.Infrastructure;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Windows

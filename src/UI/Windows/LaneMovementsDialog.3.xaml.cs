@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.Resources;
 
 
 namespace AlroVex.SI.UI.Windows

@@ -7,7 +7,6 @@ using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using Res = AlroVex.SI.Resources.Resources;
 
 namespace AlroVex.SI.UI.Windows
 {

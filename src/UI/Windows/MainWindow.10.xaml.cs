@@ -22,7 +22,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Data.Imports;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Plotting;
 using AlroVex.SI.UI.Classes;
 
 using Tenduke.Client;

@@ -13,7 +13,6 @@ using AlroVex.SI.UI.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
 using AlroVex.SI.UI.Classes;
-using AlroVex.GUIResources.Messaging;
 
 namespace AlroVex.SI.UI.Windows
 {

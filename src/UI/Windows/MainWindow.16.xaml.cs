@@ -3,8 +3,6 @@ using GongSolutions.Wpf.DragDrop;
 using Microsoft.Win32;
 using EVMEVIK;
 using AlroVex.GUIResources.Classes;
-using AlroVex.GUIResources.Dialogs;
-using AlroVex.GUIResources.Windows;
 using AlroVex.SI.Convert.SIP;
 using AlroVex.SI.Convert.STAS;
 using AlroVex.SI.Data;

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Markup;
 
-using ControlSpatialHelpers = AlroVex.GUIResources.Helpers.SpatialHelpers;
 using SpatialHelpers = AlroVex.SI.Helpers.SpatialHelpers;
 using System.Windows.Data;
 
@@ -23,7 +22,6 @@ using AlroVex.SI.Repository.TemplateDefaults;
 using AlroVex.SI.Repository.TemplateDefaults.Converter;
 using AlroVex.SI.Repository.TemplateDefaults.Converter.CustomDefaults;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Repositories;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Classes.LicenceManagement;
 using AlroVex.SI.UI.Commands;
@@ -40,13 +38,11 @@ using TabData = AlroVex.SI.UI.Controls.TabData;
 
 
 using TabItem = System.Windows.Controls.TabItem;
-using MessageBoxSI = AlroVex.GUIResources.MessageBoxSI;
 using enumCreateWizardDefaults = AlroVex.SI.UI.Windows.CreateNew.enumCreateWizardDefaults;
 using enumTemplateRepositoryAction = AlroVex.SI.Repository.TemplateDefaults.groupResource.enumTemplateRepositoryAction;
 using SIProjectDB = AlroVex.SI.Data.SIProjectDB;
 using Xceed.Wpf.Toolkit;
 using AlroVex.SI.UI.Controls.Results;
-using NavigationBar = AlroVex.GUIResources.NavigationBar;
 using WindowsI = System.Windows.Input;
 using AlroVex.SI.UI.Controls.Driving;
 using MainData = AlroVex.SI.UI.Controls.MainData;
@@ -59,7 +55,6 @@ using AlroVex.SI.Convert.SIP.TCSIGNAL;
 using Tenduke.Client.DefaultBrowser.Desktop.Linux;
 using ProjectDB = AlroVex.SI.Data.SIProjectDB;
 using FileOperationState = AlroVex.SI.UI.Classes.BackgroundProjectFileOperationEngine.FileOperationState;
-using AlroVex.SI.Resources.UserControls;
 using AlroVex.SI.UI.Commands.SiteProjectPane;
 using AlroVex.SI.UI.Commands.NetworkProjectPane;
 using AlroVex.SI.UI.DXF;

@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using AlroVex.GUIResources.Controls;
-using AlroVex.GUIResources.Windows;
 using AlroVex.SI.Calculate;
 using AlroVex.SI.Data;
 using AlroVex.SI.ESRIMapping;

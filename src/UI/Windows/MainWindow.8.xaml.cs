@@ -22,8 +22,6 @@ using AlroVex.SI.Calcs.CalcManagers;
 using AlroVex.SI.Compression;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Reporting;
-using AlroVex.SI.Resources.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Controls.Budget;

@@ -3,8 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using AlroVex.GUIResources.Controls;
-using AlroVex.GUIResources.Dialogs;
-using AlroVex.GUIResources.Extension;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Dialog;

@@ -28,7 +28,6 @@ using Timer = System.Threading.Timer;
 using System.Security.Cryptography;
 using System.Windows.Controls.Ribbon;
 using AlroVex.GUIResources;
-using AlroVex.GUIResources.Themes;
 using Serilog;
 using Serilog.Context;
 using System.Windows.Forms;

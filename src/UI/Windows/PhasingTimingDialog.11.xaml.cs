@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Markup;
 using AlroVex.GUIResources.Controls;
-using AlroVex.GUIResources.Utilities;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using AlroVex.GUIResources.Controls;
-using AlroVex.GUIResources.Controls.ButtonsAndDropDowns.DataComboboxLogic;
 using AlroVex.SI.Data;
 using AlroVex.SI.Engine.Utilities.Extensions;
 using AlroVex.SI.UI.Classes;

@@ -5,7 +5,6 @@ using AlroVex.SI.Algorithms;
 using AlroVex.SI.Data;
 using AlroVex.SI.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Enums;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Layout;
 using AlroVex.SI.UI.Util;

@@ -1,7 +1,6 @@
 using SCMS;
 using AlroVex.Logging;
 using AlroVex.SI.Data;
-using AlroVex.SI.GUIResources;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Controls;

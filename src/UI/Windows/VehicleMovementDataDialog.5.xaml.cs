@@ -6,7 +6,6 @@ using AlroVex.SI.BackEnd;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.BackEnd.Commands;
 using AlroVex.SI.Data;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Windows.SlidePanels;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;

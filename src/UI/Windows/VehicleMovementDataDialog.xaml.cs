@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.GUIResources.Localization;
 
 namespace AlroVex.SI.UI.Windows
 {

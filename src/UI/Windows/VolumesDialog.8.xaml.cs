@@ -6,11 +6,8 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Drawing;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Access.ControlModel;
-using AlroVex.SI.Resources.Converters;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Graphics.Views.Input;
-using AlroVex.SI.UI.Resources.Property_Grid_Helpers.Generic;
 using System.Windows.Controls;
 using AlroVex.SI.UI.Windows.SlidePanels.Data;
 

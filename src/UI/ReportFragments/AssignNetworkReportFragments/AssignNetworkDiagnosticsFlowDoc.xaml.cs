@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Language;
 using System;
 using System.Collections.Generic;
 using System.Linq;

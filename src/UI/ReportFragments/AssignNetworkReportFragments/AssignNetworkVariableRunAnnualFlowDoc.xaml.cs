@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.CommonWords;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Controls.Graphics;

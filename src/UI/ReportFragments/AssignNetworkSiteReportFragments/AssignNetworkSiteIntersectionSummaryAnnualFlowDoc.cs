@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Resources.Reports;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.ReportFragments.BaseReportFragments;

@@ -1,8 +1,6 @@
-using AlroVex.GUIResources.UI;
 using AlroVex.SI.Data;
 using AlroVex.SI.IO;
 using AlroVex.SI.Processing;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UserSettings;

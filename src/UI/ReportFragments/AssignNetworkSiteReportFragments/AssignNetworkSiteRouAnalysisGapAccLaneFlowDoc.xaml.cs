@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Linq;
 
-using AlroVex.GUIResources.Widgets;
 
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

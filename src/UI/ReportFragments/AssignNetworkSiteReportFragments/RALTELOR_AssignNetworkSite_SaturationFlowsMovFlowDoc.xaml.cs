@@ -7,7 +7,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
     using Resources = AlroVex.SI.Resources;
     using AlroVex.SI.UI.Classes;
     using AlroVex.SI.UI.Controls;
-    using AlroVex.SI.GUIResources;
 
 
     public partial class AssignNetworkSiteSaturationFlowsMovFlowDoc : BaseNetworkSiteOutputFlowDocument

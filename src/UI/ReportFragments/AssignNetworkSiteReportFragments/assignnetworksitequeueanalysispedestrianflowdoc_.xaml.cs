@@ -1,4 +1,3 @@
-using AlroVex.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Messages;
 using AlroVex.SI.Resources;

@@ -10,8 +10,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Resources;
-using AlroVex.SI.GUIResources;
-using Style = AlroVex.SI.GUIResources.Style;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 {

@@ -7,7 +7,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Detail;
 using AlroVex.SI.UI.ReportFragments.StandardReportFragments;
-using AlroVex.Resources;
 using AlroVex.SI.DataModel;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments

@@ -9,7 +9,6 @@ using System.Configuration;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.GUIResources.Languages;
 using AlroVex.SI.Mapping;
 using System.Windows.Media;
 using AlroVex.SI.UI.Controls;

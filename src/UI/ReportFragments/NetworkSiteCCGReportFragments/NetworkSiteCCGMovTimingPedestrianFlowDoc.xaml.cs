@@ -10,7 +10,6 @@ using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.GUIResources.Extensions;
 using System.Windows.Markup;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.ReportFragments;

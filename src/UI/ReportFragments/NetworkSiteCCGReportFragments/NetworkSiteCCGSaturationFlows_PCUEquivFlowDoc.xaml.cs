@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Documents;
 
-using AlroVex.SI.Reporting;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
 using System.Windows.Controls;

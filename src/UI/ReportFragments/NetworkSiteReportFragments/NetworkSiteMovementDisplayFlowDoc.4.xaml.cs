@@ -2,8 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Agency;
-using AlroVex.SI.Resources.Help;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.ReportFragments.SharedReportFragments;
 using AlroVex.SI.UI.UserSettings;

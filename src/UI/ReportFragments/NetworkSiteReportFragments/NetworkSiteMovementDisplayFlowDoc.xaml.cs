@@ -1,5 +1,4 @@
 using System.Windows;
-using Enums = AlroVex.SI.Resources.SIEnums;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

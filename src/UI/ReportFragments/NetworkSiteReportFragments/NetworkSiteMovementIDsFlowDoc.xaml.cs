@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Help;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Converters;
 using AlroVex.SI.UI.ReportFragments.SharedReportFragments;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Collections.Generic;
-using AlroVex.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Resources;

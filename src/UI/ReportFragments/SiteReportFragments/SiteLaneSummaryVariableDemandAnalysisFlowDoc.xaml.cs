@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.SiteOutputProperties;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 

@@ -1,4 +1,3 @@
-using AlroVex.SI.Resources.Language;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.ReportTemplates;

@@ -11,7 +11,6 @@ using AlroVex.SI.UI.Resources;
 using AlroVex.SI.UI.Users;
 using AlroVex.SI.UI.ViewMenu;
 using AlroVex.SI.UI.ViewMenu.TabsAndPanels;
-using AlroVex.SI.Reporting;
 
 namespace AlroVex.SI.UI.TabItems.Network
 {

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using AlroVex.SI.Conversions;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Utilities;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 

@@ -6,19 +6,8 @@ using AlroVex.SI.Mapping;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using ReportTemplate = AlroVex.SI.Resources.Reports.Presentation.SIReportTemplate;
 using System.Linq;
 using System.Windows.Xps.Packaging;
-using SIReportHyperlink = AlroVex.SI.Resources.Reports.Presentation.SIReportHyperlink;
-using AlroVex.SI.Resources.Reports.Presentation;
-using SIReportHanderInputAndOutput = AlroVex.SI.Resources.Reports.Presentation.SIReportHanderSignal;
-using SIReportHandlerDoubleNumeric = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerDoubleNumeric;
-using SIReportHandlerInteger = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerInteger;
-using SIReportHandlerOutputAndInput = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerOutputAndInput;
-using SIReportHandlerSignal = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerSignal;
-using SIReportHandlerString = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerString;
-using SIReportHandlerTableGrid = AlroVex.SI.Resources.Reports.Presentation.SIReportHandlerTableGrid;
-using static AlroVex.SI.Resources.Reports.Presentation.SIReportTemplateSection;
 
 namespace AlroVex.SI.UI.TabItems.Network
 {

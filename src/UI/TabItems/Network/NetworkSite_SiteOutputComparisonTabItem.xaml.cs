@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using AlroVex.SI.UI.Controls;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Resources.Services;
-using AlroVex.SI.Resources.Library;
 
 namespace AlroVex.SI.UI.TabItems.Network;
 

@@ -15,7 +15,6 @@ using AlroVex.SI.UI.Presenters;
 using AlroVex.SI.Utilities;
 using AlroVex.SI.Versioning;
 
-using MIMEVIAOutputResources = AlroVex.SI.Resources.Resources;
 using SIDRASIApp = AlroVex.SI.UI.App;
 using MIMEVIACommonFunctions = AlroVex.SI.Common.CommonFunctions;
 

@@ -10,7 +10,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Data;
 using System.Windows.Input;
-using AlroVex.Resources;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Data.Resources;
 using AlroVex.SI.UI.Resources;

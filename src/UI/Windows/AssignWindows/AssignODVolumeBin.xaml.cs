@@ -6,7 +6,6 @@ using AlroVex.SI.Utilities;
 using System.Collections.Generic;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.GraphicsResources;
-using AlroVex.SI.GUIResources;
 using System.Windows.Controls;
 using System;
 using AlroVex.SI.Data.Civil;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Microsoft.Extensions.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Resources.Ribbon;
 using AlroVex.SI.Utilities;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows;

@@ -10,7 +10,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.GUIResources.Icons;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

@@ -1,8 +1,6 @@
 // AssignODVolumeBinDialog.xaml.cs
-using AlroVex.GUIResources.Helpers.Loaders;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Models.Results;
-using AlroVex.SI.UI.Resources.Helpers;
 using System;
 using System.Data;
 using System.Linq;

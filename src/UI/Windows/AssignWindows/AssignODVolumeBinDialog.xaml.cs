@@ -1,7 +1,6 @@
 using Serilog;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Log;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Collections.Generic;

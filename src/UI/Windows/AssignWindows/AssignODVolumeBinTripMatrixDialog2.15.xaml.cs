@@ -3,7 +3,6 @@ using GongSolutions.Wpf.DragDrop;
 using AlroVex.SI;
 using AlroVex.SI.Data;
 using AlroVex.SI.ModelConfig;
-using AlroVex.SI.Reporting.ReportsSpecific;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Settings;
 using AlroVex.SI.UI.Controls;

@@ -1,19 +1,15 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using GongSolutions.Wpf.DragDrop;
-using AlroVex.Resources.XML;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.GUIResources.Extension;
 using AlroVex.SI.UI.Windows.Helper;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Model;
-using AlroVex.GUIResources.Helpers;
 using AlroVex.SI.Helpers;
-using AlroVex.Resources.Strings;
 using Serilog;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

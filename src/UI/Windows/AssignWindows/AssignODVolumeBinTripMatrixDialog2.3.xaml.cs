@@ -1,4 +1,5 @@
 using System;
+using StringResources = AlroVex.SI.Resources.StringResources;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -15,14 +16,12 @@ using AlroVex.SI.Data;
 using AlroVex.SI.BusinessLogic.Helpers;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.GUIResources.Localisation.XamlLanguageConverters;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.BusinessLogic.Helpers.DataGridHelpers;
 using AlroVex.SI.UI.Windows.EditConfigurationXML;
 using AlroVex.SI.Definitions.Property;
 using AlroVex.SI.UI.Services.ControlHelpers;
 
-using StringResources = AlroVex.SI.Resources.StringResources;
 using GongSolutions.Wpf.DragDrop.Utilities;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

@@ -1,8 +1,6 @@
 using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
-using AlroVex.SI.GUIResources;
-using AlroVex.SI.GUIResources.Framework;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -7,7 +7,6 @@ using GongSolutions.Wpf.DragDrop;
 using AlroVex.SI.Common;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Languages;
 using AlroVex.SI.Store.Intersection;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Controls.Library;

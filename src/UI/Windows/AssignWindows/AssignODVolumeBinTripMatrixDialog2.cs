@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Maths.Functions;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.GUIResources.SIScreen;
 using AlroVex.SI.UI.Windows.Windows;
 using System;
 using System.Data;
@@ -23,8 +22,6 @@ using AlroVex.SI.UI.BusinessLogic.Management;
 using AlroVex.SI.UI.BusinessLogic.Management.HtmlReports;
 using AlroVex.SI.UI.Controls.ManagementControls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.GUIResources.SIDialog;
-using AlroVex.SI.UI.GUIResources.Screens;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

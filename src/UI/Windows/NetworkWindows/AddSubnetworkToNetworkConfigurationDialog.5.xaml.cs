@@ -1,11 +1,8 @@
 using Newtonsoft.Json;
-using AlroVex.GUIResources.Control.XAML.Command;
-using AlroVex.GUIResources.Utilities;
 using AlroVex.SI.Core;
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.ModelHandling;
-using AlroVex.SI.Resources.Readers;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Utilities;
 using AlroVex.SI.Utilities.Extensions;

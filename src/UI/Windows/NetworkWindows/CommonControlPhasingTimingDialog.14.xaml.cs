@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using AlroVex.SI.General;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Language;
-using AlroVex.SI.Reporting;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.ControlPhasingTimingWindows;

@@ -9,12 +9,10 @@ using AlroVex.SI.Graphics.Rendering;
 using GongSolutions.Wpf.DragDrop;
 using System.Collections;
 using AlroVex.SI.IO;
-using AlroVex.SI.Resources.Languages;
 using AlroVex.Utilities;
 using AlroVex.SI.Utilities;
 using Microsoft.Win32;
 using AlroVex.SI.UI.Controls;
-using AlroVex.GUIResources.GenericWindows;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Windows.NetworkElementWindows;
 

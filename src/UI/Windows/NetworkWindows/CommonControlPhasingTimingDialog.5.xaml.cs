@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using AlroVex.GUIResources.Services.DialogService;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.AppWindows;

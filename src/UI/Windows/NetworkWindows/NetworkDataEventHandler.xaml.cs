@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using AlroVex.SI.Resources.Text;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

@@ -1,7 +1,6 @@
 using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
-using AlroVex.SI.GUIResources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Graphics;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using AlroVex.SI.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Mathematics;

@@ -2,7 +2,6 @@ using Common;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Resources.Images;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows.RoutesWindows;
 using System;
