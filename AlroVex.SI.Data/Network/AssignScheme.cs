@@ -19,7 +19,7 @@ namespace AlroVex.SI.Data
 
         public string AssignFixedPathIDsSelectedForFixedPathsReport { get => Entity.AssignFixedPathIDsSelectedForFixedPathsReport; set => Set(Entity.AssignFixedPathIDsSelectedForFixedPathsReport, value, v => Entity.AssignFixedPathIDsSelectedForFixedPathsReport = v, nameof(AssignFixedPathIDsSelectedForFixedPathsReport)); }
         public string AssignSchemeRoutePickerSelectedRoutesIDs { get => Entity.AssignSchemeRoutePickerSelectedRoutesIDs; set => Set(Entity.AssignSchemeRoutePickerSelectedRoutesIDs, value, v => Entity.AssignSchemeRoutePickerSelectedRoutesIDs = v, nameof(AssignSchemeRoutePickerSelectedRoutesIDs)); }
-        public int DiagnosticStatus { get => Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
+        public enumSIDiagnosticStatus DiagnosticStatus { get => (enumSIDiagnosticStatus)Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, (int)value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
         public string ID { get => Entity.ID; set => Set(Entity.ID, value, v => Entity.ID = v, nameof(ID)); }
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }

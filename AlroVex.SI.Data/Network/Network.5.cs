@@ -118,7 +118,7 @@ namespace AlroVex.SI.Data
             }
             foreach (AlroVex.SI.Entities.ProjectDB.SIDiagnostic diagnostic in Entity.SIDiagnostics.Where(d => d.Route == null).ToList())
                 Entity.SIDiagnostics.Remove(diagnostic);
-            DiagnosticStatus = (int)enumSIDiagnosticStatus.SETUP;
+            DiagnosticStatus = enumSIDiagnosticStatus.SETUP;
             if (removed)
             {
                 NotifyNetworkOutputChanged();

@@ -26,7 +26,7 @@ namespace AlroVex.SI.Data
         public string Created_by_company { get => Entity.Created_by_company; set => Set(Entity.Created_by_company, value, v => Entity.Created_by_company = v, nameof(Created_by_company)); }
         public string Created_version { get => Entity.Created_version; set => Set(Entity.Created_version, value, v => Entity.Created_version = v, nameof(Created_version)); }
         public int Cycle_time_option { get => Entity.Cycle_time_option; set => Set(Entity.Cycle_time_option, value, v => Entity.Cycle_time_option = v, nameof(Cycle_time_option)); }
-        public int DiagnosticStatus { get => Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
+        public enumSIDiagnosticStatus DiagnosticStatus { get => (enumSIDiagnosticStatus)Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, (int)value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
         public bool DriveOnLeft { get => Entity.DriveOnLeft; set => Set(Entity.DriveOnLeft, value, v => Entity.DriveOnLeft = v, nameof(DriveOnLeft)); }
         public int Green_split_priority_option { get => Entity.Green_split_priority_option; set => Set(Entity.Green_split_priority_option, value, v => Entity.Green_split_priority_option = v, nameof(Green_split_priority_option)); }
         public float HoursPerYear { get => Entity.HoursPerYear; set => Set(Entity.HoursPerYear, value, v => Entity.HoursPerYear = v, nameof(HoursPerYear)); }
@@ -49,7 +49,7 @@ namespace AlroVex.SI.Data
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public int NetworkCycleTime { get => Entity.NetworkCycleTime; set => Set(Entity.NetworkCycleTime, value, v => Entity.NetworkCycleTime = v, nameof(NetworkCycleTime)); }
         public string NetworkID { get => Entity.NetworkID; set => Set(Entity.NetworkID, value, v => Entity.NetworkID = v, nameof(NetworkID)); }
-        public int NetworkType { get => Entity.NetworkType; set => Set(Entity.NetworkType, value, v => Entity.NetworkType = v, nameof(NetworkType)); }
+        public enumSINetworkTypes NetworkType { get => (enumSINetworkTypes)Entity.NetworkType; set => Set(Entity.NetworkType, (int)value, v => Entity.NetworkType = v, nameof(NetworkType)); }
         public int OffsetDefinition { get => Entity.OffsetDefinition; set => Set(Entity.OffsetDefinition, value, v => Entity.OffsetDefinition = v, nameof(OffsetDefinition)); }
         public bool OffsetsFromInteractiveOffsets { get => Entity.OffsetsFromInteractiveOffsets; set => Set(Entity.OffsetsFromInteractiveOffsets, value, v => Entity.OffsetsFromInteractiveOffsets = v, nameof(OffsetsFromInteractiveOffsets)); }
         public int Optimum_cycle_time_increment { get => Entity.Optimum_cycle_time_increment; set => Set(Entity.Optimum_cycle_time_increment, value, v => Entity.Optimum_cycle_time_increment = v, nameof(Optimum_cycle_time_increment)); }

@@ -24,7 +24,7 @@ namespace AlroVex.SI.Data
         public string NetworkCCGID { get => Entity.NetworkCCGID; set => Set(Entity.NetworkCCGID, value, v => Entity.NetworkCCGID = v, nameof(NetworkCCGID)); }
         public int Offset { get => Entity.Offset; set => Set(Entity.Offset, value, v => Entity.Offset = v, nameof(Offset)); }
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
-        public int Signal_analysis_method { get => Entity.Signal_analysis_method; set => Set(Entity.Signal_analysis_method, value, v => Entity.Signal_analysis_method = v, nameof(Signal_analysis_method)); }
+        public enumSISignalAnalysisMethods Signal_analysis_method { get => (enumSISignalAnalysisMethods)Entity.Signal_analysis_method; set => Set(Entity.Signal_analysis_method, (int)value, v => Entity.Signal_analysis_method = v, nameof(Signal_analysis_method)); }
         public int Variable_seq_perf_measure_1 { get => Entity.Variable_seq_perf_measure_1; set => Set(Entity.Variable_seq_perf_measure_1, value, v => Entity.Variable_seq_perf_measure_1 = v, nameof(Variable_seq_perf_measure_1)); }
         public int Variable_seq_perf_measure_2 { get => Entity.Variable_seq_perf_measure_2; set => Set(Entity.Variable_seq_perf_measure_2, value, v => Entity.Variable_seq_perf_measure_2 = v, nameof(Variable_seq_perf_measure_2)); }
         public int Variable_seq_perf_measure_3 { get => Entity.Variable_seq_perf_measure_3; set => Set(Entity.Variable_seq_perf_measure_3, value, v => Entity.Variable_seq_perf_measure_3 = v, nameof(Variable_seq_perf_measure_3)); }

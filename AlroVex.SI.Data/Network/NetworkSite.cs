@@ -18,7 +18,7 @@ namespace AlroVex.SI.Data
         }
 
         public int CoordinatedOption { get => Entity.CoordinatedOption; set => Set(Entity.CoordinatedOption, value, v => Entity.CoordinatedOption = v, nameof(CoordinatedOption)); }
-        public int DiagnosticStatus { get => Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
+        public enumSIDiagnosticStatus DiagnosticStatus { get => (enumSIDiagnosticStatus)Entity.DiagnosticStatus; set => Set(Entity.DiagnosticStatus, (int)value, v => Entity.DiagnosticStatus = v, nameof(DiagnosticStatus)); }
         public bool IsIncludedInProjectSummary { get => Entity.IsIncludedInProjectSummary; set => Set(Entity.IsIncludedInProjectSummary, value, v => Entity.IsIncludedInProjectSummary = v, nameof(IsIncludedInProjectSummary)); }
         public bool IsReference { get => Entity.IsReference; set => Set(Entity.IsReference, value, v => Entity.IsReference = v, nameof(IsReference)); }
         public float LayoutX { get => Entity.LayoutX; set => Set(Entity.LayoutX, value, v => Entity.LayoutX = v, nameof(LayoutX)); }

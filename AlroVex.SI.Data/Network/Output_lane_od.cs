@@ -22,7 +22,7 @@ namespace AlroVex.SI.Data
         public float Crit_gap { get => Entity.Crit_gap; set => Set(Entity.Crit_gap, value, v => Entity.Crit_gap = v, nameof(Crit_gap)); }
         public int Crit_gap_flag { get => Entity.Crit_gap_flag; set => Set(Entity.Crit_gap_flag, value, v => Entity.Crit_gap_flag = v, nameof(Crit_gap_flag)); }
         public float Critical_spacing { get => Entity.Critical_spacing; set => Set(Entity.Critical_spacing, value, v => Entity.Critical_spacing = v, nameof(Critical_spacing)); }
-        public int Destination { get => Entity.Destination; set => Set(Entity.Destination, value, v => Entity.Destination = v, nameof(Destination)); }
+        public enumSILegOrientations Destination { get => (enumSILegOrientations)Entity.Destination; set => Set(Entity.Destination, (int)value, v => Entity.Destination = v, nameof(Destination)); }
         public float Flow { get => Entity.Flow; set => Set(Entity.Flow, value, v => Entity.Flow = v, nameof(Flow)); }
         public float Flow_capconstr { get => Entity.Flow_capconstr; set => Set(Entity.Flow_capconstr, value, v => Entity.Flow_capconstr = v, nameof(Flow_capconstr)); }
         public float Foll_up_hdwy { get => Entity.Foll_up_hdwy; set => Set(Entity.Foll_up_hdwy, value, v => Entity.Foll_up_hdwy = v, nameof(Foll_up_hdwy)); }

@@ -71,7 +71,7 @@ namespace AlroVex.SI.Data
 
         public enumSIPedMovTypes Pedestriantype
         {
-            get { return (enumSIPedMovTypes)Type; }
+            get { return (enumSIPedMovTypes)Entity.Type; }
         }
 
         public int Stage

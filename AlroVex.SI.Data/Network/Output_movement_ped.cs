@@ -37,10 +37,10 @@ namespace AlroVex.SI.Data
         public float Travel_distance_average { get => Entity.Travel_distance_average; set => Set(Entity.Travel_distance_average, value, v => Entity.Travel_distance_average = v, nameof(Travel_distance_average)); }
         public float Travel_speed { get => Entity.Travel_speed; set => Set(Entity.Travel_speed, value, v => Entity.Travel_speed = v, nameof(Travel_speed)); }
         public float Travel_time_average { get => Entity.Travel_time_average; set => Set(Entity.Travel_time_average, value, v => Entity.Travel_time_average = v, nameof(Travel_time_average)); }
-        public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
+        public enumSIMovementPedestrianMovementTypeClassification Type { get => (enumSIMovementPedestrianMovementTypeClassification)Entity.Type; set => Set(Entity.Type, (int)value, v => Entity.Type = v, nameof(Type)); }
         public int Output_movement_ped_id { get => Entity.Output_movement_ped_id; set => Set(Entity.Output_movement_ped_id, value, v => Entity.Output_movement_ped_id = v, nameof(Output_movement_ped_id)); }
         public float Delay_control_total { get => Entity.Delay_control_total; set => Set(Entity.Delay_control_total, value, v => Entity.Delay_control_total = v, nameof(Delay_control_total)); }
-        public int Origin { get => Entity.Origin; set => Set(Entity.Origin, value, v => Entity.Origin = v, nameof(Origin)); }
+        public enumSILegOrientations Origin { get => (enumSILegOrientations)Entity.Origin; set => Set(Entity.Origin, (int)value, v => Entity.Origin = v, nameof(Origin)); }
         public int Outputset_id { get => Entity.Outputset_id; set => Set(Entity.Outputset_id, value, v => Entity.Outputset_id = v, nameof(Outputset_id)); }
         public float Performance_index { get => Entity.Performance_index; set => Set(Entity.Performance_index, value, v => Entity.Performance_index = v, nameof(Performance_index)); }
         public bool Practical_degree_of_saturation_user_spec { get => Entity.Practical_degree_of_saturation_user_spec; set => Set(Entity.Practical_degree_of_saturation_user_spec, value, v => Entity.Practical_degree_of_saturation_user_spec = v, nameof(Practical_degree_of_saturation_user_spec)); }
