@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using SI = AlroVex.SI;
 using AlroVex.SI.Convert.SIP.DataV9;
+using Network = AlroVex.SI.Convert.SIP.DataV9.Network;
+using NetworkCCG = AlroVex.SI.Convert.SIP.DataV9.NetworkCCG;
+using NetworkSite = AlroVex.SI.Convert.SIP.DataV9.NetworkSite;
+using Route = AlroVex.SI.Convert.SIP.DataV9.Route;
 using Logger = Serilog.Core.Logger;
 
 namespace AlroVex.SI.Convert.SIP

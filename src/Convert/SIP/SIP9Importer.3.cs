@@ -1,5 +1,10 @@
 using AlroVex.SI.Convert.ResModel;
 using AlroVex.SI.Convert.SIP.DataV9;
+using Leg = AlroVex.SI.Convert.SIP.DataV9.Leg;
+using Network = AlroVex.SI.Convert.SIP.DataV9.Network;
+using Project = AlroVex.SI.Convert.SIP.DataV9.Project;
+using Repository_model_custom = AlroVex.SI.Convert.SIP.DataV9.Repository_model_custom;
+using Site = AlroVex.SI.Convert.SIP.DataV9.Site;
 using AlroVex.SI.Resources;
 using System;
 using System.IO;
@@ -11,9 +16,6 @@ namespace AlroVex.SI.Convert.SIP
     partial class SIP9Importer
     {
         // Attributes...
-
-        private bool _keepNewDefaults;          // Flag which indicates whether the new defaults should be kept if the version 9 file has empty information for them
-        private SIP9DB _oldDB;                  // Database to convert data from
 
 
         // Private methods...

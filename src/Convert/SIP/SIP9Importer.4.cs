@@ -7,8 +7,6 @@ namespace AlroVex.SI.Convert.SIP
 {
     internal partial class SIP9Importer
     {
-        private bool _keepNewDefaults;
-
         /// <summary>
         /// Orientations run 0 to 7, so adding 4 modulo 8 gives the opposite direction. For example,
         /// 6 and 2 are aligned.

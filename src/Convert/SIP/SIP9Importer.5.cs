@@ -1,9 +1,13 @@
 using System;
 using System.Linq;
 using System.Windows;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Convert.SIP.DataV9;
+using Lane = AlroVex.SI.Convert.SIP.DataV9.Lane;
+using Lane_approach = AlroVex.SI.Convert.SIP.DataV9.Lane_approach;
+using Lane_segment_mc = AlroVex.SI.Convert.SIP.DataV9.Lane_segment_mc;
+using Leg = AlroVex.SI.Convert.SIP.DataV9.Leg;
+using Site = AlroVex.SI.Convert.SIP.DataV9.Site;
 using static AlroVex.SI.Resources.ObjectReflector;
 
 

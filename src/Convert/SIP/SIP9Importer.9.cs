@@ -5,9 +5,8 @@ using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Convert.SIP
 {
-    internal class SIP9Importer
+    internal partial class SIP9Importer
     {
-        private bool _keepNewDefaults;
         #region -------- Sequence DATA -------------
 
         private void ConvertSequeneData(

@@ -1,14 +1,8 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Extensions;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Resources.Language;
 using System;
 using System.Linq;
 using SIP9 = AlroVex.SI.Convert.SIP.DataV9;
-using ConvLinkType = AlroVex.SI.Convert.SIP.DataV9.Constants.LinkType;
-using ConvMovementType = AlroVex.SI.Convert.SIP.DataV9.Constants.MovementType;
-using ConvTurnType = AlroVex.SI.Convert.SIP.DataV9.Constants.TurnType;
-using ConvUserClassType = AlroVex.SI.Convert.SIP.DataV9.Constants.UserClassType;
 
 namespace AlroVex.SI.Convert.SIP
 {
@@ -47,7 +41,7 @@ namespace AlroVex.SI.Convert.SIP
 				{
 					// Rows are matched on lane count; a new row with no old counterpart keeps its
 					// existing adjustments.
-					var oldData = oldSite.Twoway_signcontrol_adj_major_num_lanes.FirstOrDefault(e => e.Number_of_major_lanes == newData.Number_of_major_lanes);
+					var oldData = oldSite.Twoway_signcontrol_adj_major_num_lanes.FirstOrDefault(e => e.Major_num_lane == newData.Major_num_lane);
 					if (oldData != null)
 					{
 						newData.Critical_gap_adj = oldData.Critical_gap_adj;
@@ -57,8 +51,8 @@ namespace AlroVex.SI.Convert.SIP
 
 				foreach (var newData in newSite.Twoway_signcontrol_adj_geometry_controls)
 				{
-					// Rows are matched on Number, with the same fallback as above.
-					var oldData = oldSite.Twoway_signcontrol_adj_geometry_controls.FirstOrDefault(e => e.Number == newData.Number);
+					// Rows are matched on Type, with the same fallback as above.
+					var oldData = oldSite.Twoway_signcontrol_adj_geometry_controls.FirstOrDefault(e => e.Type == newData.Type);
 					if (oldData != null)
 					{
 						newData.Critical_gap_adj = oldData.Critical_gap_adj;

@@ -6,9 +6,6 @@ namespace AlroVex.SI.Convert.SIP
     using AlroVex.SI.Convert;
     using AlroVex.SI.Convert.SIP.DataV9;
     using AlroVex.SI.Data;
-    using AlroVex.SI.Data.AnalyticsAndSpatial;
-    using AlroVex.SI.Data.ExternalDamage;
-    using AlroVex.SI.Data.External_damage;
     using AlroVex.SI.Resources;
 #pragma warning disable CA1416
 

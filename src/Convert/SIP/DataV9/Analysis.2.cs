@@ -7,20 +7,8 @@ using AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
-    [DataContract(IsReference = true)]
     public partial class Analysis : INotifyPropertyChanging, INotifyPropertyChanged
     {
-        /// <summary>
-        /// This is a shared, immutable argument for change events that cover all properties.
-        /// </summary>
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
-        /// <summary>
-        /// This is the stored analysis being wrapped. Every child load and the Project getter read
-        /// it.
-        /// </summary>
-        internal AlroVex.SI.Entities.ProjectDB.Analysis Entity { get; set; }
-
         #region Children
 
         private HashSet<Output_analysis_design_life> _Output_analysis_design_lifes;
@@ -287,41 +275,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         public void AddOutput_movement_vehicle_od(Output_movement_vehicle_od obj)
         {
             obj.Analysis = this;
-        }
-
-        #endregion
-
-        #region Parents
-
-        private Project _Project;
-        
-        /// <summary>
-        /// The getter wraps the stored project once and caches it. The setter keeps Entity.Project
-        /// in step, but assigning null clears only the cached wrapper and leaves Entity.Project
-        /// unchanged.
-        /// </summary>
-        [DataMember(EmitDefaultValue = false)]
-        public Project Project { get { if (_Project == null && Entity != null && Entity.Project != null) _Project = new Project(Entity.Project); return _Project; } set { _Project = value; if (value != null) Entity.Project = value.Entity; } }
-
-        #endregion
-
-        private void Initialize(AlroVex.SI.Entities.ProjectDB.Analysis entity = null)
-        {
-            // A blank stored analysis is used when none is given, so Entity is non-null
-            // afterwards.
-            Entity = entity ?? new AlroVex.SI.Entities.ProjectDB.Analysis();
-        }
-
-        #region Plumbing
-
-        /// <summary>
-        /// Deserialization bypasses constructors, and this gives the instance an entity before
-        /// members arrive.
-        /// </summary>
-        [OnDeserializing, EditorBrowsable(EditorBrowsableState.Never)]
-        public void OnDeserializing(StreamingContext context)
-        {
-            Initialize();
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// its children are written once and not repeated without end.
     /// </summary>
     [DataContract(IsReference=true)]
-    public class Analysis : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Analysis : INotifyPropertyChanging, INotifyPropertyChanged
     {
         private Network _Network;
         private Site _Site;

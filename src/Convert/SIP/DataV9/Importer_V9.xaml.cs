@@ -13,7 +13,6 @@ using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
-    [DataContract (IsReference = true)]
     public partial class Output_leg : INotifyPropertyChanging, INotifyPropertyChanged
     {
         private static PropertyChangingEventArgs emptyChangingEventArgs;

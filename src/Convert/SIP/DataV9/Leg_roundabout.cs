@@ -825,7 +825,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 // wraps entity children that are not yet represented. This stops duplicate
                 // wrappers for the same record.
                 List<AlroVex.SI.Entities.ProjectDB.Leg_rou_hcm> currentEntities = _Leg_rou_hcms.Select(o => o.Entity).ToList();
-                HashSet<AlroVex.SI.Entities.ProjectDB.Leg_rou_hcm> entries = Entity.Leg_rou_hcms;
+                ICollection<AlroVex.SI.Entities.ProjectDB.Leg_rou_hcm> entries = Entity.Leg_rou_hcms;
                 // The filtered sequence is materialised with ToList because attaching each new
                 // wrapper may change the entity's child set while it is being enumerated.
                 foreach (AlroVex.SI.Entities.ProjectDB.Leg_rou_hcm entry in entries.Where(e => (!currentEntities.Contains(e))).ToList())

@@ -6,16 +6,8 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 {
     #region Data contracts for network and road network
     #region Network
-    [global::System.Runtime.Serialization.DataContractAttribute(IsReference = true)]
     public partial class Network : object, System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
     {
-        /// <summary>
-        /// Every property reads and writes straight through this entity, so it must be set before
-        /// any property is touched; while it is null each getter and setter throws a
-        /// NullReferenceException.
-        /// </summary>
-        internal AlroVex.SI.Entities.ProjectDB.Network Entity { get; set; }
-
 
 
         /// <summary>

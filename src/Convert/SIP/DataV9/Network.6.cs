@@ -1,4 +1,3 @@
-using AlroVex.SI.Convert.SIP.DataV11;
 using System;
 using System.Collections.Generic;
 using System.Linq;

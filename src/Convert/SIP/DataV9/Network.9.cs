@@ -3,12 +3,8 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     using System;
     using System.ComponentModel;
     using System.Linq;
-    using L11N.Native;
-    using AlroVex.SI.Data.GumbelDistribution;
-    using AlroVex.SI.Data.Styles;
     using AlroVex.SI.Entities;
     using AlroVex.SI.Entities.ProjectDB;
-    using AlroVex.SI.Entities.Traffic;
     using AlroVex.SI.Resources;
 
 

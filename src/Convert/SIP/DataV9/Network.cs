@@ -1,4 +1,3 @@
-using Common = AlroVex.SI.Entities.ProjectDB;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -6,6 +5,8 @@ using System.ComponentModel;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
+    using Common = AlroVex.SI.Entities.ProjectDB;
+
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     public partial class Network : INotifyPropertyChanging, INotifyPropertyChanged
     {            

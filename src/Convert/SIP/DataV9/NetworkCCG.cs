@@ -14,7 +14,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9;
 /// other are written once and linked by reference instead of being copied.
 /// </summary>
 [DataContract(IsReference = true)]
-public class NetworkCCG : INotifyPropertyChanging, INotifyPropertyChanged {
+public partial class NetworkCCG : INotifyPropertyChanging, INotifyPropertyChanged {
 
     /// <summary>
     /// One shared instance carries an empty property name, which tells listeners that any property

@@ -12,7 +12,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 	/// movement does not cause endless recursion.
 	/// </summary>
 	[DataContract(IsReference = true)]
-	public class Opposingmovement_ped : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Opposingmovement_ped : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		/// <summary>
 		/// One shared instance with an empty name, so every changing notification reads as "some

@@ -12,7 +12,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9;
 /// set are written once and not repeated without end.
 /// </summary>
 [DataContract(IsReference = true)]
-public class Output_analysis_design_life : INotifyPropertyChanging, INotifyPropertyChanged
+public partial class Output_analysis_design_life : INotifyPropertyChanging, INotifyPropertyChanged
 {
     // Implement the INotifyPropertyChanging interface
     private static PropertyChangingEventArgs emptyChangingEventArgs = new(String.Empty);

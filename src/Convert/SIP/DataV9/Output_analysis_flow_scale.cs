@@ -18,7 +18,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// wrapped Entity directly, so the wrapper holds no copy of the column values.
     /// </summary>
     [DataContract(IsReference = true)]
-    public class Output_analysis_flow_scale :
+    public partial class Output_analysis_flow_scale :
         INotifyPropertyChanging,
         INotifyPropertyChanged
     {

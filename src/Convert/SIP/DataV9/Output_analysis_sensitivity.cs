@@ -11,7 +11,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
     /// each other serialize without looping.
     /// </summary>
     [DataContract(IsReference = true)]
-    public class Output_analysis_sensitivity : INotifyPropertyChanging, INotifyPropertyChanged {
+    public partial class Output_analysis_sensitivity : INotifyPropertyChanging, INotifyPropertyChanged {
 
         /// <summary>
         /// One shared instance with an empty name, since changing events here never say which

@@ -14,7 +14,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 	/// reachable twice in one graph is restored as one shared object.
 	/// </summary>
 	[DataContract(IsReference=true)]
-	public class Output_graph_tuple : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Output_graph_tuple : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		/// <summary>
 		/// One shared instance, because Changing is always raised with an empty name. Listeners

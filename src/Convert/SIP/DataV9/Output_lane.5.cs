@@ -2,15 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 namespace AlroVex.SI.Convert.SIP.DataV9 {
-    [DataContract(IsReference=true)]
     public partial class Output_lane: System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged {
-        /// <summary>
-        /// Every property reads and writes through this entity, so it must be assigned before any
-        /// property is touched; an unset entity makes each getter and setter throw a
-        /// NullReferenceException.
-        /// </summary>
-        internal AlroVex.SI.Entities.ProjectDB.Output_lane Entity { get; set; }
-
         /// <summary>
         /// DataMember on each property makes serialization go through these accessors, so
         /// deserializing calls the setters and needs the entity in place beforehand. Any setter

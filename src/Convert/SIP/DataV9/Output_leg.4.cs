@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
-using AlroVex.SI.APIModels;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 

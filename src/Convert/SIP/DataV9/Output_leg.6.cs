@@ -4,6 +4,8 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
         private sealed partial class eud
         {
+            internal System.Collections.Generic.List<AlroVex.SI.Entities.ProjectDB.Output_leg_mc> currentEntities;
+
             /// <summary>
             /// Filter predicate: true only when e is absent from currentEntities, so records
             /// already present are dropped.

@@ -10,7 +10,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 	/// its parent Outputset serializes without endless recursion.
 	/// </summary>
 	[DataContract(IsReference = true)]
-	public class Output_leg_person : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Output_leg_person : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		
 		/// <summary>

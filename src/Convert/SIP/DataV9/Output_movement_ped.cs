@@ -15,7 +15,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// forever.
     /// </summary>
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
-    public class Output_movement_ped : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_movement_ped : INotifyPropertyChanging, INotifyPropertyChanged
     {
         #region Primitive Properties
 

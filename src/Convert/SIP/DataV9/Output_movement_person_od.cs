@@ -12,7 +12,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 	//DataFields:Demand_flow_total,Arrival_flow_total,Delay_control_average,Delay_control_average_worstmov,Delay_control_total,Stop_rate,Stops_total,Proportion_queued,Travel_distance_total,Travel_distance_average,Travel_time_total,Travel_time_average,Travel_speed,Operating_cost_total,Performance_index
 
 	[DataContract(IsReference = true)]
-	public class Output_movement_person_od : INotifyPropertyChanging, INotifyPropertyChanged {
+	public partial class Output_movement_person_od : INotifyPropertyChanging, INotifyPropertyChanged {
 		/// <summary>
 		/// One shared instance with an empty property name is used for every changing notification,
 		/// so listeners cannot tell which property is about to change.

@@ -3,15 +3,8 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
-    [DataContract(IsReference = true)]
     public partial class Output_movement_vehicle_od : global::System.ComponentModel.INotifyPropertyChanging, global::System.ComponentModel.INotifyPropertyChanged
     {
-        /// <summary>
-        /// Every property reads and writes straight through this wrapped record, so it must be set
-        /// before any property is touched; the wrapper holds no copy of the values.
-        /// </summary>
-        internal global::AlroVex.SI.Entities.ProjectDB.Output_movement_vehicle_od Entity { get; set; }
-
         /// <summary>
         /// Each DataMember property is serialized through its getter and restored through its
         /// setter, so deserializing also raises the change events and needs the wrapped record in

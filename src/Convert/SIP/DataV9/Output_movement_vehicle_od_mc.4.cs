@@ -7,12 +7,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     public partial class Output_movement_vehicle_od_mc 
     {
         /// <summary>
-        /// Backing row that every property reads and writes; it must be assigned before any
-        /// property is touched, since no accessor checks it for null.
-        /// </summary>
-        internal AlroVex.SI.Entities.ProjectDB.Output_movement_vehicle_od_mc Entity { get; set; }
-
-        /// <summary>
         /// Marked for data contract serialization; the value is read from and written to the
         /// entity, so deserializing into this wrapper needs Entity already set.
         /// </summary>

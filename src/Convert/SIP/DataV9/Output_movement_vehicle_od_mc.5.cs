@@ -10,14 +10,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     public partial class Output_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyPropertyChanged
     {
         /// <summary>
-        /// Backing store for every property; all getters and setters read and write through it, so
-        /// it must be assigned before any property is touched or a NullReferenceException follows.
-        /// Only Entity holds the values, so replacing it changes every property at once without
-        /// raising any change notification.
-        /// </summary>
-        internal Entities.ProjectDB.Output_movement_vehicle_od_mc Entity { get; set; }
-
-        /// <summary>
         /// Each DataMember property serializes the value stored on Entity, so deserialization runs
         /// these setters and raises change events for every value that differs from the entity's
         /// current one.

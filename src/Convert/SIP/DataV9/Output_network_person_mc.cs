@@ -1,5 +1,3 @@
-using AlroVex.SI.Entities.ProjectDB.Base;
-using System.Data.Entity;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
@@ -7,10 +5,7 @@ using System.ComponentModel;
 using System.Data.Common;
 using AlroVex.SI.Entities;
 using System.Runtime.Serialization;
-using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq.Expressions;
-using System.Data.Entity.Infrastructure;
-using System.Data.Entity.Core.Objects;
 using System;
 
 // This file *5DF337B7244CCB076533967DED627D19713CB71486A9CA1166308524CF3FF07A*

@@ -12,7 +12,7 @@ using AlroVex.SI.Entities.ProjectDB;
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
 	[DataContract(IsReference = true)]
-	public class Output_phase_mov_timing_path : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Output_phase_mov_timing_path : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 
 		#region Entity

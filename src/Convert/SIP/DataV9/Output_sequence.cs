@@ -14,7 +14,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 	/// back-links do not recurse endlessly.
 	/// </summary>
 	[DataContract(IsReference = true)]
-	public class Output_sequence : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Output_sequence : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		#region Private fields
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(string.Empty);

@@ -13,7 +13,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
     /// 
     /// </summary>
     [System.Runtime.Serialization.DataContract(IsReference=true)]
-    public class Output_site_pedestrian_annual : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged {
+    public partial class Output_site_pedestrian_annual : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged {
         
         private static System.ComponentModel.PropertyChangingEventArgs emptyChangingEventArgs;
         

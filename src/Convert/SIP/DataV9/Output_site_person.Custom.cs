@@ -15,7 +15,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// references below can form cycles without being written out again and again.
     /// </summary>
     [DataContract(IsReference = true)]
-    public class Output_site_person : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_site_person : INotifyPropertyChanging, INotifyPropertyChanged
     {
         #region Private members
 

@@ -9,7 +9,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// Annual outputs per person for a site
     /// </summary>
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
-    public class Output_site_person_annual : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_site_person_annual : INotifyPropertyChanging, INotifyPropertyChanged
     {
         private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 

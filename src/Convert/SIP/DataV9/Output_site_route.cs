@@ -13,7 +13,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// after deserialization.
     /// </summary>
     [DataContract(IsReference = true)]
-    public class Output_site_route : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_site_route : INotifyPropertyChanging, INotifyPropertyChanged
     {
         /// <summary>
         /// One shared args instance with an empty property name is sent on every changing event, so

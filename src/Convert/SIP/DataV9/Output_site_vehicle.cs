@@ -9,7 +9,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
     using System.Xml.Serialization;
     using AlroVex.SI.Convert.SIP;
     using AlroVex.SI.Entities.ProjectDB;
-    using AlroVex.SI.Resources.Properties;
 
 
     /// <summary>
@@ -19,7 +18,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
     /// each other without being duplicated or looping forever.
     /// </summary>
     [DataContract(IsReference = true)]
-    public class Output_site_vehicle : INotifyPropertyChanging, INotifyPropertyChanged {
+    public partial class Output_site_vehicle : INotifyPropertyChanging, INotifyPropertyChanged {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] 
         private AlroVex.SI.Entities.ProjectDB.Output_site_vehicle entityOutput_site_vehicleInternal;
 

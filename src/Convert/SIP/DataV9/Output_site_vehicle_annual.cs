@@ -10,7 +10,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     /// Wrapper for database Entity.Output_site_vehicle_annual
     /// </summary>
     [System.Runtime.Serialization.DataContract( IsReference = true )]
-    public class Output_site_vehicle_annual : INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class Output_site_vehicle_annual : INotifyPropertyChanging, INotifyPropertyChanged
     {
         /// <summary>
         /// One shared instance serves every change notice, so PropertyChanging never names the

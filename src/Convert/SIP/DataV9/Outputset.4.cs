@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using AlroVex.SI.Entities.Service;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {

@@ -9,7 +9,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 {
   #region "Outputset:  entity class that strongly typed data object named Outputset"
 
-  [DataContract(IsReference = true)]
   public partial class Outputset : INotifyPropertyChanging, INotifyPropertyChanged
   {
 

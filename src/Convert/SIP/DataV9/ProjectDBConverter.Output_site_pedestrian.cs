@@ -14,7 +14,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 	/// keeps shared instances as one object in the serialized graph.
 	/// </summary>
 	[DataContract(IsReference = true)]
-	public class Output_site_pedestrian: INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class Output_site_pedestrian: INotifyPropertyChanging, INotifyPropertyChanged
 		{
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private AlroVex.SI.Entities.ProjectDB.Output_site_pedestrian _Entity;

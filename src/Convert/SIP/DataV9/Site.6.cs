@@ -6,18 +6,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 	using System.Linq;
 	using System.Runtime.Serialization;
 
-	[DataContract(IsReference=true)]
 	public partial class Site : INotifyPropertyChanging, INotifyPropertyChanged {
-		private HashSet<Movement_ped> _Movement_peds;
-		private HashSet<Movement_vehicle_od> _Movement_vehicle_ods;
-		
-		private Project _Project;
-		private HashSet<Result_target> _Result_targets;
-		private HashSet<Sequence> _Sequences;
-		/// <summary>
-		/// Reference to the underlying legacy entity
-		/// </summary>
-		internal Entities.ProjectDB.Site Entity{get;set;}
 
 		[DataMember(EmitDefaultValue=false)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]

@@ -1,6 +1,4 @@
 using GongSolutions.Wpf.DragDrop;
-using AlroVex.SI.Convert.ProjectDB.DataV12;
-using AlroVex.SI.Convert.SIP.DataV8;
 using System.Runtime.Serialization;
 using System;
 using System.Collections.Generic;
@@ -8,8 +6,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Collections;
 using AlroVex.SI.Entities.ProjectDB;
-using static AlroVex.SI.Library.UserDialog;
-using AlroVex.SI.Resources.Languages;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
-using AlroVex.SI.FileAccess.SIP;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {

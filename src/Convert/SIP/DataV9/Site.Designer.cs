@@ -4,7 +4,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
     using System.ComponentModel;
     using AlroVex.SI.Resources;
     using AlroVex.SI.Entities.ProjectDB;
-    using AlroVex.SI.Utilities;
     
     
     public partial class Site : INotifyPropertyChanging, INotifyPropertyChanged {

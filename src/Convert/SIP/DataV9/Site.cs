@@ -7,20 +7,8 @@ using AlroVex.SI.Entities.ProjectDB;
 
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
-    [DataContract(IsReference = true)]
     public partial class Site : INotifyPropertyChanging, INotifyPropertyChanged
     {
-        /// <summary>
-        /// This is shared across all instances, so the empty property name means "all properties".
-        /// </summary>
-        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
-
-        /// <summary>
-        /// This is the stored record that the wrapper reads. When it is null, every child set stays
-        /// empty.
-        /// </summary>
-        internal AlroVex.SI.Entities.ProjectDB.Site Entity { get; set; }
-
         #region Children
 
         private HashSet<Output_site_meteredroundabout> _Output_site_meteredroundabouts;
@@ -233,26 +221,6 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         public void AddOutput_site_vehicle_annual(Output_site_vehicle_annual obj)
         {
             obj.Site = this;
-        }
-
-        #endregion
-
-        private void Initialize(AlroVex.SI.Entities.ProjectDB.Site entity = null)
-        {
-            // A new site has a blank stored record, so the child loads find nothing.
-            Entity = entity ?? new AlroVex.SI.Entities.ProjectDB.Site();
-        }
-
-        #region Plumbing
-
-        /// <summary>
-        /// This runs before members are read, because DataContractSerializer skips constructors and
-        /// would otherwise leave Entity null.
-        /// </summary>
-        [OnDeserializing, EditorBrowsable(EditorBrowsableState.Never)]
-        public void OnDeserializing(StreamingContext context)
-        {
-            Initialize();
         }
 
         #endregion

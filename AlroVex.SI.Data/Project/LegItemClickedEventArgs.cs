@@ -1,6 +1,0 @@
-namespace AlroVex.SI.Data
-{
-    public partial class LegItemClickedEventArgs
-    {
-    }
-}

@@ -1,4 +1,0 @@
-namespace AlroVex.SI.Data
-{
-    public delegate void LegItemClickedEventHandler(object sender, LegItemClickedEventArgs e);
-}
