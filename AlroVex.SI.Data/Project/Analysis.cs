@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -22,6 +23,39 @@ namespace AlroVex.SI.Data
         public Analysis(AlroVex.SI.Entities.ProjectDB.Analysis entity)
             : base(entity)
         {
+        }
+
+        /// <summary>
+        /// The site of the analysis (none for a network's analysis).
+        /// </summary>
+        internal Site _Site;
+
+        /// <summary>
+        /// The name of the analysis option, as the reports give it.
+        /// </summary>
+        public string AnalysisMethodDescription
+        {
+            get { return SIResourceManager.GetStringResource("dialogtextDemandAndSensitivityAnalysisMethod_" + Analysis_option); }
+        }
+
+        /// <summary>
+        /// The parameter the selected sensitivity group varies.
+        /// </summary>
+        public int SelectedSensitivityParameter
+        {
+            get { return SelectedSensitivityGroup?.Entity.Selected_parameter ?? 0; }
+        }
+
+        /// <summary>
+        /// The pedestrian movement the site's demand and sensitivity results are for.
+        /// </summary>
+        public Movement_ped SelectedResultPedMov
+        {
+            get
+            {
+                Result_target target = _Site?.ResultTarget_DemandSensitivity;
+                return target == null ? null : _Site.Movement_peds.FirstOrDefault(m => (int)m.Origin == target.Pedmov_origin && m.Type == target.Pedmov_type && m.Stage_no == target.Pedmov_stage_no);
+            }
         }
 
         public int Analysis_option { get => Entity.Analysis_option; set => Set(Entity.Analysis_option, value, v => Entity.Analysis_option = v, nameof(Analysis_option)); }

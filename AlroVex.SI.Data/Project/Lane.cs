@@ -258,6 +258,19 @@ namespace AlroVex.SI.Data
             get { return Laneno; }
         }
 
+        /// <summary>
+        /// The place of the lane (from 1) among the approach or the exit lanes of its leg.
+        /// </summary>
+        public int SortedLaneNumber
+        {
+            get
+            {
+                if (Leg == null)
+                    return Laneno;
+                return (IsApproachLane ? Leg.SortedApproachLanes : Leg.SortedExitLanes).ToList().IndexOf(this) + 1;
+            }
+        }
+
         #endregion
 
         #region Making lanes

@@ -157,6 +157,64 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// The movements of the lane that some class uses.
+        /// </summary>
+        public IEnumerable<Lane_approach_movement> SortedExistingLaneApproachMovements
+        {
+            get { return SortedPossibleLaneApproachMovements.Where(m => m.HasMovMC).ToList(); }
+        }
+
+        /// <summary>
+        /// The movements of the lane that the class uses.
+        /// </summary>
+        public IEnumerable<Lane_approach_movement> GetSortedLaneApproachMovbyMC(Movement_class mc)
+        {
+            return SortedPossibleLaneApproachMovements.Where(m => m.Lane_approach_movement_mcs.Any(x => x.Exists && x.Movement_class == mc)).ToList();
+        }
+
+        /// <summary>
+        /// True for a slip lane under sign control (give way).
+        /// </summary>
+        public bool HasSignControlledSlipLane
+        {
+            get { return IsSlipLane && Slip_control_type == SignalControlType.GiveWay; }
+        }
+
+        /// <summary>
+        /// True for a slip lane whose movements all have no free queue.
+        /// </summary>
+        public bool SlipLaneHasAllEmptyFreeQueueMovements
+        {
+            get { return IsSlipLane && SortedExistingLaneApproachMovements.Any() && SortedExistingLaneApproachMovements.All(m => m.Free_queue == 0); }
+        }
+
+        /// <summary>
+        /// True for a shared lane of a leg with the U-turn before the intersection whose U-turn has
+        /// no free queue.
+        /// </summary>
+        public bool SharedLanesUTurnBeforeIntersectionHaveAllEmptyFreeQueueMovements
+        {
+            get
+            {
+                Leg leg = Lane?.Leg;
+                if (leg == null || IsSlipLane || !IsShared || !leg.Is_uturn_before_intersection)
+                    return false;
+                List<Lane_approach_movement> uTurns = SortedExistingLaneApproachMovements.Where(m => m.Destination == leg.Orientation).ToList();
+                return uTurns.Any() && uTurns.All(m => m.Free_queue == 0);
+            }
+        }
+
+        /// <summary>
+        /// Tells the displays that the movements the lane serves changed.
+        /// </summary>
+        public void NotifyLaneDisciplineChanged()
+        {
+            SendPropertyChanged(nameof(SortedExistingLaneApproachMovements));
+            SendPropertyChanged(nameof(SortedPossibleLaneApproachMovements_CurrentMC));
+            SendPropertyChanged(nameof(SortedPossibleLaneApproachMovements_AllMC));
+        }
+
         private IEnumerable<Lane_approach_movement_mc> ForClass(int mcClass)
         {
             return SortedPossibleLaneApproachMovements.SelectMany(m => m.Lane_approach_movement_mcs).Where(mc => mc.MC_class == mcClass).ToList();

@@ -66,6 +66,18 @@ namespace AlroVex.SI.Data
             get { return Lane_approach_movement_mcs.Any(m => m.Exists && m.Movement_class != null && m.Movement_class.Is_included); }
         }
 
+        /// <summary>
+        /// True when the class selected in the site's dialogs uses the lane for this movement.
+        /// </summary>
+        public bool HasCurrentMCMov
+        {
+            get
+            {
+                Movement_class current = Lane_approach?.Lane?.Leg?.Site?.CurrentMC;
+                return current != null && (current.IsAllClass ? HasMovMC : Lane_approach_movement_mcs.Any(m => m.Exists && m.Movement_class == current));
+            }
+        }
+
         public bool AnyMCExists
         {
             get { return Lane_approach_movement_mcs.Any(m => m.Exists); }

@@ -74,6 +74,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The class records of the lane movement for the included classes.
+        /// </summary>
+        public IEnumerable<Lane_movement_mc> ExistingLaneMovMCs
+        {
+            get { return CurrentVersionLaneMovementMCs.Where(m => m.Movement_class.Is_included).ToList(); }
+        }
+
+        /// <summary>
         /// True when some movement class sends flow along the lane movement.
         /// </summary>
         public bool Exists

@@ -407,17 +407,20 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Numbers the approach lanes and the exit lanes each from 1, in the order of their items.
+        /// Numbers the approach lanes and the exit lanes each from 1, and the islands from 0, in the
+        /// order of their items.
         /// </summary>
         internal void RenumberLanes()
         {
-            int approach = 1, exit = 1;
+            int approach = 1, exit = 1, island = 0;
             foreach (Leg_item item in SortedLegItems)
             {
                 if (item.ApproachLane != null)
                     item.ApproachLane.Laneno = approach++;
                 else if (item.ExitLane != null)
                     item.ExitLane.Laneno = exit++;
+                else if (item.Island != null)
+                    item.Island.Island_no = island++;
             }
         }
 
@@ -508,6 +511,56 @@ namespace AlroVex.SI.Data
             UpdateLegGeometry();
         }
 
+        /// <summary>
+        /// Takes the item off the leg while a dialog edits the leg; DeleteLegItems removes it for
+        /// good when the dialog's changes are accepted, and cancelling puts it back.
+        /// </summary>
+        public void DeleteLegItemTemporary(Leg_item item)
+        {
+            if (CurrentLegItem == item)
+                CurrentLegItem = null;
+            RemoveChild(Leg_items, Entity.Leg_items, item, item.Entity);
+            RenumberLanes();
+        }
+
+        /// <summary>
+        /// Numbers the items from 0 in their order, and their lanes and islands.
+        /// </summary>
+        public void ResetPositions()
+        {
+            int position = 0;
+            foreach (Leg_item item in SortedLegItems)
+                item.Position = position++;
+            RenumberLanes();
+        }
+
+        /// <summary>
+        /// Inserts a strip island with the model's island values at the position.
+        /// </summary>
+        public Leg_item AddStripIsland(int position, bool isForFreeway)
+        {
+            var island = new Island();
+            ParameterCopier.Copy(Site?.Model?.ModelIsland, island, nameof(Island.Width), nameof(Island.Width_back), nameof(Island.Length), nameof(Island.Fill_style), nameof(Island.Is_short));
+            island.Type = (int)enumSIIslandTypes.Strip;
+            island.Is_for_freeway = isForFreeway;
+            var item = new Leg_item();
+            item.AddIsland(island);
+            return InsertLegItem(item, position);
+        }
+
+        public int NumIslands
+        {
+            get { return Islands.Count(); }
+        }
+
+        /// <summary>
+        /// The lanes of the leg in the order of their items.
+        /// </summary>
+        public IEnumerable<Lane> SortedLanes
+        {
+            get { return SortedLegItems.Where(i => i.Lane != null).Select(i => i.Lane).ToList(); }
+        }
+
         #endregion
 
         #region Roundabout
@@ -548,6 +601,115 @@ namespace AlroVex.SI.Data
         public IEnumerable<Movement_vehicle_od> SortedExistingMovVehODs
         {
             get { return MovementVehicleODsByOriginLeg.Where(m => m.Exists).ToList(); }
+        }
+
+        /// <summary>
+        /// The class records of the movements from this leg for the class selected in the site's
+        /// dialogs, where the class uses the movement.
+        /// </summary>
+        public IEnumerable<Movement_vehicle_od_mc> SortedExistingMovVehODs_CurrentMC_Exists
+        {
+            get
+            {
+                Movement_class current = Site?.CurrentMC;
+                return SortedExistingMovVehODs.SelectMany(m => m.ExistingMovVehODMCs).Where(mc => current != null && mc.Movement_class == current).ToList();
+            }
+        }
+
+        public IEnumerable<Movement_vehicle_od_mc> SortedExistingMovVehODs_LV
+        {
+            get { return SortedExistingMovVehODs.SelectMany(m => m.ExistingMovVehODMCs).Where(mc => mc.MC_class == Movement_class.LV).ToList(); }
+        }
+
+        public IEnumerable<Movement_vehicle_od> SortedExistingMovVehODs_HasMovMC
+        {
+            get { return SortedExistingMovVehODs.Where(m => m.HasMovMC).ToList(); }
+        }
+
+        public bool HasCurrentMCMov
+        {
+            get { return SortedExistingMovVehODs_CurrentMC_Exists.Any(); }
+        }
+
+        public bool HasVehOrPedMov
+        {
+            get { return SortedExistingMovVehODs.Any() || HasPedMov; }
+        }
+
+        /// <summary>
+        /// The legs the existing movements from this leg go to.
+        /// </summary>
+        public IEnumerable<Leg> SortedExistingDestinationLegs
+        {
+            get { return SortedExistingMovVehODs.Select(m => m.DestinationLeg).Where(l => l != null).Distinct().ToList(); }
+        }
+
+        /// <summary>
+        /// The leg across the site from this one.
+        /// </summary>
+        public Leg OppositeLeg
+        {
+            get { return Site?.Legs.FirstOrDefault(l => (int)l.Orientation == ((int)Orientation + 4) % 8 && (int)Orientation < 8); }
+        }
+
+        /// <summary>
+        /// The number of the leg (from 1) in the site's order of legs.
+        /// </summary>
+        public int LegNumber
+        {
+            get { return Site == null ? 0 : Site.SortedLegs.ToList().IndexOf(this) + 1; }
+        }
+
+        /// <summary>
+        /// True when the U-turn movement of the leg exists.
+        /// </summary>
+        public bool HasUTurn
+        {
+            get { return SortedExistingMovVehODs.Any(m => m.Destination == Orientation); }
+        }
+
+        /// <summary>
+        /// The U-turn before the intersection is a choice only where the leg has a U-turn.
+        /// </summary>
+        public bool IsUTurnBeforeIntersectionEnabled
+        {
+            get { return HasUTurn; }
+        }
+
+        /// <summary>
+        /// Leaving the U-turn out of the signal analysis is a choice only for a U-turn before the
+        /// intersection of a signalised site.
+        /// </summary>
+        public bool IsExcludeUTurnFromSignalAnalysisEnabled
+        {
+            get { return IsUTurnBeforeIntersectionEnabled && Is_uturn_before_intersection && Site != null && Site.IsSignals; }
+        }
+
+        public void NotifyUTurnChanged()
+        {
+            SendPropertyChanged(nameof(HasUTurn));
+            SendPropertyChanged(nameof(IsUTurnBeforeIntersectionEnabled));
+            SendPropertyChanged(nameof(IsExcludeUTurnFromSignalAnalysisEnabled));
+        }
+
+        /// <summary>
+        /// The existing movements from this leg that cross its slip lane zebra crossing (those that
+        /// use a slip lane of the leg).
+        /// </summary>
+        public IEnumerable<Movement_vehicle_od> ExistingMovementVehODs_ForPedZebraCrossing
+        {
+            get
+            {
+                if (MovementPedSlipLaneZebraCrossing_Existing == null)
+                    return Enumerable.Empty<Movement_vehicle_od>();
+                return SortedExistingMovVehODs.Where(od => ApproachLanes.Any(l => l.IsSlipLane && l.LaneApproach != null
+                    && l.LaneApproach.Lane_approach_movements.Any(m => m.Destination == od.Destination && m.AnyMCExists))).ToList();
+            }
+        }
+
+        public bool HasExistingMovementVehODs_ForPedZebraCrossing
+        {
+            get { return ExistingMovementVehODs_ForPedZebraCrossing.Any(); }
         }
 
         /// <summary>
@@ -624,6 +786,28 @@ namespace AlroVex.SI.Data
         public IEnumerable<Movement_ped> SortedPossibleAndExistingMovementPeds_ForSignalised
         {
             get { return SortedPossibleAndExistingMovementPeds.Where(m => m.Type != Movement_ped.TypeSlipLane || m.SlipLaneSignalCrossingExists).ToList(); }
+        }
+
+        /// <summary>
+        /// The pedestrian movements of the leg (possible or not).
+        /// </summary>
+        public IEnumerable<Movement_ped> SortedPedMovs
+        {
+            get { return Site == null ? Enumerable.Empty<Movement_ped>() : Site.SortedMovementPeds.Where(m => m.Origin == Orientation && m.Type != Movement_ped.TypeDiagonal).ToList(); }
+        }
+
+        public IEnumerable<Movement_ped> SortedExistingMovementPeds
+        {
+            get { return SortedPossibleAndExistingMovementPeds.Where(m => m.Exists && m.IsPossible).ToList(); }
+        }
+
+        /// <summary>
+        /// The existing crossings of the leg that the volume dialogs show (the slip lane crossing
+        /// has its own place there).
+        /// </summary>
+        public IEnumerable<Movement_ped> SortedExistingMovementPeds_ForDialog
+        {
+            get { return SortedExistingMovementPeds.Where(m => m.Type != Movement_ped.TypeSlipLane).ToList(); }
         }
 
         public bool HasPedMov

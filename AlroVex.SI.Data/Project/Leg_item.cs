@@ -107,12 +107,41 @@ namespace AlroVex.SI.Data
         /// </summary>
         public Leg_item LeftAdjacentLegItem
         {
-            get { return Leg?.Leg_items.FirstOrDefault(i => i.Position == Position - 1); }
+            get { return Leg?.SortedLegItems.LastOrDefault(i => i.Position < Position); }
         }
 
         public Leg_item RightAdjacentLegItem
         {
-            get { return Leg?.Leg_items.FirstOrDefault(i => i.Position == Position + 1); }
+            get { return Leg?.SortedLegItems.FirstOrDefault(i => i.Position > Position); }
+        }
+
+        /// <summary>
+        /// The nearest item towards the lower positions that holds a lane (islands passed over).
+        /// </summary>
+        public Leg_item LeftAdjacentLaneLegItem
+        {
+            get { return Leg?.SortedLegItems.LastOrDefault(i => i.Position < Position && i.Lane != null); }
+        }
+
+        public Leg_item RightAdjacentLaneLegItem
+        {
+            get { return Leg?.SortedLegItems.FirstOrDefault(i => i.Position > Position && i.Lane != null); }
+        }
+
+        /// <summary>
+        /// From for the items traffic comes in on, To for the exit lanes.
+        /// </summary>
+        public enumSIDirections Direction
+        {
+            get { return ExitLane != null ? enumSIDirections.To : enumSIDirections.From; }
+        }
+
+        /// <summary>
+        /// The lane discipline of the item: the movements its approach lane serves.
+        /// </summary>
+        public IEnumerable<Lane_approach_movement> DisciplineList
+        {
+            get { return ApproachLane?.LaneApproach?.SortedExistingLaneApproachMovements ?? Enumerable.Empty<Lane_approach_movement>(); }
         }
 
         /// <summary>

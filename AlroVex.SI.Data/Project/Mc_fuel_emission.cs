@@ -27,6 +27,11 @@ namespace AlroVex.SI.Data
 
         internal Movement_class _Movement_class;
 
+        public Movement_class Movement_class
+        {
+            get { return _Movement_class; }
+        }
+
         private Site Site
         {
             get { return _Movement_class?.Site; }

@@ -122,6 +122,27 @@ namespace AlroVex.SI.Data
             get { return LoadChildren(ref _Mc_fuel_emissions, Entity.Mc_fuel_emissions, e => new Mc_fuel_emission(e) { _Movement_class = this }); }
         }
 
+        /// <summary>
+        /// The class's merge parameters (of merge type 1), made when the class has none yet.
+        /// </summary>
+        public Mc_merge_param MCMergeParam
+        {
+            get
+            {
+                var record = Entity.Mc_merge_params.FirstOrDefault(m => m.Merge_type == 1);
+                if (record == null)
+                {
+                    record = new AlroVex.SI.Entities.ProjectDB.Mc_merge_param { Merge_type = 1 };
+                    Entity.Mc_merge_params.Add(record);
+                }
+                if (_MCMergeParam == null || _MCMergeParam.Entity != record)
+                    _MCMergeParam = new Mc_merge_param(record);
+                return _MCMergeParam;
+            }
+        }
+
+        private Mc_merge_param _MCMergeParam;
+
         public IEnumerable<Mc_fuel_emission> SortedMCFuelEmissions
         {
             get { return Mc_fuel_emissions.OrderBy(e => e.Emission_class).ToList(); }
@@ -142,6 +163,22 @@ namespace AlroVex.SI.Data
         private static readonly string[] CostParameters = { nameof(Cost_method), nameof(Fuel_pump_price), nameof(Resource_cost_factor), nameof(Run_cost_fuel_ratio), nameof(Average_income), nameof(Time_value_factor) };
 
         private static readonly string[] VehicleParameters = { nameof(Mass), nameof(Max_power), nameof(Co2_to_fuel_ratio), nameof(Applicable_AFE_model), "Max_accel_rate", "Max_decel_rate", "Max_speed", "Max_grade", "Accel_rate_factor", "Decel_rate_factor" };
+
+        /// <summary>
+        /// Takes the model's zebra crossing gap-acceptance factors and merge parameters of the
+        /// class for the site control type.
+        /// </summary>
+        public void resetDefaultsForMergeAnalysisZebraCrossingParameters(enumSISiteControlTypes siteControlType)
+        {
+            Model model = Site?.Model;
+            if (model == null)
+                return;
+            ParameterCopier.Copy(model.Model_movement_class_sitecontroltypes.FirstOrDefault(m => m.Sitecontroltype == siteControlType && m.MC_class == MC_class),
+                this, nameof(Gap_acceptance_factor_sliplane_zebra), nameof(Gap_acceptance_factor_midblock_zebra));
+            ParameterCopier.Copy(model.Model_MC_merge_param_sitecontroltypes.FirstOrDefault(m => m.Sitecontroltype == siteControlType && m.Merge_type == 1 && m.MC_class == MC_class),
+                MCMergeParam, nameof(Mc_merge_param.Gap_acceptance_factor_shortlane), nameof(Mc_merge_param.Gap_acceptance_factor_mergelane), nameof(Mc_merge_param.Opposing_veh_factor_shortlane),
+                nameof(Mc_merge_param.Opposing_veh_factor_mergelane), nameof(Mc_merge_param.Contlane_cap_shortlane), nameof(Mc_merge_param.Contlane_cap_mergelane));
+        }
 
         public void ResetDefaultsForCostParameters()
         {

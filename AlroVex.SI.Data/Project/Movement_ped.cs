@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Resources;
 
@@ -85,6 +86,39 @@ namespace AlroVex.SI.Data
         public Site Site
         {
             get { return _Site; }
+        }
+
+        /// <summary>
+        /// The phase movements of the site's phases for this movement.
+        /// </summary>
+        /// <summary>
+        /// The name of the kind of crossing (a staged crossing by its stage).
+        /// </summary>
+        public string TypeString
+        {
+            get
+            {
+                string key;
+                switch (Type)
+                {
+                    case TypeFullCrossing: key = "dialogtextPedMovFullCrossing"; break;
+                    case TypeSlipLane: key = "dialogtextPedMovSlipLaneCrossing"; break;
+                    case TypeStaged: key = Stage_no == 0 ? "dialogtextPedMovStage1" : "dialogtextPedMovStage2"; break;
+                    case TypeDiagonal: key = "dialogtextPedMovDiagonalCrossing"; break;
+                    default: return string.Empty;
+                }
+                return SIResourceManager.GetStringResource(key) ?? string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The phase movements of the site's phases for this movement.
+        /// </summary>
+        public IEnumerable<Phasemovement_ped> GetExistingPhasemovement_peds()
+        {
+            if (Site == null)
+                return Enumerable.Empty<Phasemovement_ped>();
+            return Site.Sequences.SelectMany(s => s.Phases).SelectMany(p => p.Phasemovement_peds).Where(m => m.MovementPed == this).ToList();
         }
 
         public Leg OriginLeg

@@ -396,8 +396,45 @@ namespace AlroVex.SI.Data
             object model = Site?.Model?.ModelMovementVehicleOD;
             ParameterCopier.Copy(model, this, nameof(Critical_gap), nameof(Followup_headway), nameof(End_departures), nameof(Exit_flow_effect));
         }
+
+        /// <summary>
+        /// Gives the movement the model's gap-acceptance values for a zebra crossing again.
+        /// </summary>
+        public void ResetGapAcceptanceZebraData()
+        {
+            ParameterCopier.Copy(Site?.Model?.ModelMovementVehicleOD, Entity, nameof(Entity.Zebra_ped_critical_gap), nameof(Entity.Zebra_ped_followup_headway), nameof(Entity.Zebra_ped_gap_acceptance_option), nameof(Entity.Zebra_ped_minimum_departures));
+        }
         public bool Is_gap_acceptance_usergiven { get => Entity.Is_gap_acceptance_usergiven; set => Set(Entity.Is_gap_acceptance_usergiven, value, v => Entity.Is_gap_acceptance_usergiven = v, nameof(Is_gap_acceptance_usergiven)); }
         public float Minimum_departures { get => Entity.Minimum_departures; set => Set(Entity.Minimum_departures, value, v => Entity.Minimum_departures = v, nameof(Minimum_departures)); }
         public int Staged_crossing_type { get => Entity.Staged_crossing_type; set => Set(Entity.Staged_crossing_type, value, v => Entity.Staged_crossing_type = v, nameof(Staged_crossing_type)); }
+        public float Approach_speed { get => Entity.Approach_speed; set => Set(Entity.Approach_speed, value, v => Entity.Approach_speed = v, nameof(Approach_speed)); }
+        public float Exit_speed { get => Entity.Exit_speed; set => Set(Entity.Exit_speed, value, v => Entity.Exit_speed = v, nameof(Exit_speed)); }
+        public float Negotiation_speed { get => Entity.Negotiation_speed; set => Set(Entity.Negotiation_speed, value, v => Entity.Negotiation_speed = v, nameof(Negotiation_speed)); }
+        public bool Negotiation_speed_user { get => Entity.Negotiation_speed_user; set => Set(Entity.Negotiation_speed_user, value, v => Entity.Negotiation_speed_user = v, nameof(Negotiation_speed_user)); }
+        public float Negotiation_distance { get => Entity.Negotiation_distance; set => Set(Entity.Negotiation_distance, value, v => Entity.Negotiation_distance = v, nameof(Negotiation_distance)); }
+        public bool Negotiation_distance_user { get => Entity.Negotiation_distance_user; set => Set(Entity.Negotiation_distance_user, value, v => Entity.Negotiation_distance_user = v, nameof(Negotiation_distance_user)); }
+        public int Negotiation_radius_option { get => Entity.Negotiation_radius_option; set => Set(Entity.Negotiation_radius_option, value, v => Entity.Negotiation_radius_option = v, nameof(Negotiation_radius_option)); }
+        public float Negotiation_radius { get => Entity.Negotiation_radius; set => Set(Entity.Negotiation_radius, value, v => Entity.Negotiation_radius = v, nameof(Negotiation_radius)); }
+        public float Exit_distance { get => Entity.Exit_distance; set => Set(Entity.Exit_distance, value, v => Entity.Exit_distance = v, nameof(Exit_distance)); }
+        public bool Exit_distance_user { get => Entity.Exit_distance_user; set => Set(Entity.Exit_distance_user, value, v => Entity.Exit_distance_user = v, nameof(Exit_distance_user)); }
+        public int Coordination_type { get => Entity.Coordination_type; set => Set(Entity.Coordination_type, value, v => Entity.Coordination_type = v, nameof(Coordination_type)); }
+        public int Arrival_type { get => Entity.Arrival_type; set => Set(Entity.Arrival_type, value, v => Entity.Arrival_type = v, nameof(Arrival_type)); }
+        public float Arrival_percentage { get => Entity.Arrival_percentage; set => Set(Entity.Arrival_percentage, value, v => Entity.Arrival_percentage = v, nameof(Arrival_percentage)); }
+        public int Stopline_travel_time { get => Entity.Stopline_travel_time; set => Set(Entity.Stopline_travel_time, value, v => Entity.Stopline_travel_time = v, nameof(Stopline_travel_time)); }
+        public bool Stopline_travel_time_user { get => Entity.Stopline_travel_time_user; set => Set(Entity.Stopline_travel_time_user, value, v => Entity.Stopline_travel_time_user = v, nameof(Stopline_travel_time_user)); }
+        public bool Turn_on_red { get => Entity.Turn_on_red; set => Set(Entity.Turn_on_red, value, v => Entity.Turn_on_red = v, nameof(Turn_on_red)); }
+        public bool Is_high_priority { get => Entity.Is_high_priority; set => Set(Entity.Is_high_priority, value, v => Entity.Is_high_priority = v, nameof(Is_high_priority)); }
+        public int Start_loss { get => Entity.Start_loss; set => Set(Entity.Start_loss, value, v => Entity.Start_loss = v, nameof(Start_loss)); }
+        public int End_gain { get => Entity.End_gain; set => Set(Entity.End_gain, value, v => Entity.End_gain = v, nameof(End_gain)); }
+        public int Minimum_green_time { get => Entity.Minimum_green_time; set => Set(Entity.Minimum_green_time, value, v => Entity.Minimum_green_time = v, nameof(Minimum_green_time)); }
+        public bool Minimum_green_time_user { get => Entity.Minimum_green_time_user; set => Set(Entity.Minimum_green_time_user, value, v => Entity.Minimum_green_time_user = v, nameof(Minimum_green_time_user)); }
+        public int Maximum_green_time { get => Entity.Maximum_green_time; set => Set(Entity.Maximum_green_time, value, v => Entity.Maximum_green_time = v, nameof(Maximum_green_time)); }
+        public bool Maximum_green_time_user { get => Entity.Maximum_green_time_user; set => Set(Entity.Maximum_green_time_user, value, v => Entity.Maximum_green_time_user = v, nameof(Maximum_green_time_user)); }
+        public int Phase_actuation_option { get => Entity.Phase_actuation_option; set => Set(Entity.Phase_actuation_option, value, v => Entity.Phase_actuation_option = v, nameof(Phase_actuation_option)); }
+        public float Phase_actuation_percent { get => Entity.Phase_actuation_percent; set => Set(Entity.Phase_actuation_percent, value, v => Entity.Phase_actuation_percent = v, nameof(Phase_actuation_percent)); }
+        public float Zebra_ped_critical_gap { get => Entity.Zebra_ped_critical_gap; set => Set(Entity.Zebra_ped_critical_gap, value, v => Entity.Zebra_ped_critical_gap = v, nameof(Zebra_ped_critical_gap)); }
+        public float Zebra_ped_followup_headway { get => Entity.Zebra_ped_followup_headway; set => Set(Entity.Zebra_ped_followup_headway, value, v => Entity.Zebra_ped_followup_headway = v, nameof(Zebra_ped_followup_headway)); }
+        public int Zebra_ped_gap_acceptance_option { get => Entity.Zebra_ped_gap_acceptance_option; set => Set(Entity.Zebra_ped_gap_acceptance_option, value, v => Entity.Zebra_ped_gap_acceptance_option = v, nameof(Zebra_ped_gap_acceptance_option)); }
+        public float Zebra_ped_minimum_departures { get => Entity.Zebra_ped_minimum_departures; set => Set(Entity.Zebra_ped_minimum_departures, value, v => Entity.Zebra_ped_minimum_departures = v, nameof(Zebra_ped_minimum_departures)); }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Resources;
 
@@ -145,6 +146,27 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The class record of the same movement and class in the volume bin.
         /// </summary>
+        /// <summary>
+        /// The phase movements of the site's phases for this class of the movement.
+        /// </summary>
+        public IEnumerable<Phasemovement_vehicle> GetExistingPhasemovement_vehicles()
+        {
+            Site site = Movement_vehicle_od?.Site;
+            if (site == null)
+                return Enumerable.Empty<Phasemovement_vehicle>();
+            return site.Sequences.SelectMany(s => s.Phases).SelectMany(p => p.Phasemovement_vehicles).Where(m => m.MovementVehOD_MC == this).ToList();
+        }
+
+        /// <summary>
+        /// The volume of the class movement in the volume bin (its own volume without a bin).
+        /// </summary>
+        public double GetVolume(SiteVolumeBin volumeBin)
+        {
+            if (volumeBin == null)
+                return Volume;
+            return RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin)?.Volume ?? 0d;
+        }
+
         public SiteVolumeMovVehODMC RetrieveSiteVolumeMovVehODMCFromVolumeBin(SiteVolumeBin volumeBin)
         {
             return volumeBin?.VolumeMovVehODs

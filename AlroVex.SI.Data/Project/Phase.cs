@@ -86,6 +86,28 @@ namespace AlroVex.SI.Data
             get { return Phasemovement_vehicles.Where(m => SIProjectDB.IsCurrentVersionMC(m.MC_class)).ToList(); }
         }
 
+        /// <summary>
+        /// The phase movements (running or not) of the existing movements of the class selected in
+        /// the site's dialogs (every class when "All" is), by origin and destination.
+        /// </summary>
+        public IEnumerable<Phasemovement_vehicle> SortedAllExistingPhasemovementVehicles_CurrentMC
+        {
+            get
+            {
+                Movement_class current = Sequence?.Site?.CurrentMC;
+                return CurrentVersionPhaseMovementVehicles.Where(m => m.IsMovODMCExisting && (current == null || current.IsAllClass || m.Movement_class == current))
+                    .OrderBy(m => m.LocalOriginForSorting).ThenBy(m => m.LocalDestinationForSorting).ThenBy(m => m.MC_class).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The phase movements of the existing pedestrian movements, by origin, type and stage.
+        /// </summary>
+        public IEnumerable<Phasemovement_ped> SortedExistingPhaseMovementPeds_ForDialog
+        {
+            get { return CurrentVersionPhaseMovementPeds.Where(m => m.IsMovementPedExisting).OrderBy(m => m.Movement_ped_origin).ThenBy(m => m.Movement_ped_type).ThenBy(m => m.Movement_ped_stage_no).ToList(); }
+        }
+
         public IEnumerable<Phasemovement_ped> CurrentVersionPhaseMovementPeds
         {
             get { return Phasemovement_peds.Where(m => m.Movement_ped_type != Movement_ped.TypeStaged || m.Movement_ped_stage_no <= 1).ToList(); }

@@ -97,6 +97,24 @@ namespace AlroVex.SI.Data
             get { Movement_vehicle_od_mc mc = MovementVehOD_MC; return mc != null && mc.IsPossibleAndExisting && mc.Movement_class != null && mc.Movement_class.Is_included; }
         }
 
+        public bool IsMovODPossibleAndExisting
+        {
+            get { return MovementVehOD != null && MovementVehOD.IsPossibleAndExisting; }
+        }
+
+        /// <summary>
+        /// The origin leg's place among the eight orientations, for ordering.
+        /// </summary>
+        public int LocalOriginForSorting
+        {
+            get { return (int)Movement_vehicle_origin; }
+        }
+
+        public int LocalDestinationForSorting
+        {
+            get { return MovementVehOD?.LocalDestinationForSorting ?? 0; }
+        }
+
         public bool ExistsAndRunning
         {
             get { return IsMovODMCExisting && Running; }

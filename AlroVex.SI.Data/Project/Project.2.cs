@@ -177,6 +177,52 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// Finds the objects whose ID an object of the same kind met before already has (sites,
+        /// networks, the routes of each network, site and assign volume bins); with
+        /// overwriteExistingIDs each gets a new ID of its own. Returns them with their former IDs.
+        /// </summary>
+        public Dictionary<object, string> GenerateUniqueIDs(bool overwriteExistingIDs)
+        {
+            var duplicates = new Dictionary<object, string>();
+            MakeIDsUnique(SortedSites.ToList(), s => s.Intersectionid, (s, id) => s.Intersectionid = id, duplicates, overwriteExistingIDs);
+            MakeIDsUnique(SortedNetworks.ToList(), n => n.NetworkID, (n, id) => n.NetworkID = id, duplicates, overwriteExistingIDs);
+            foreach (Network network in SortedNetworks)
+                MakeIDsUnique(network.Routes.OrderBy(r => r.Position).ToList(), r => r.RouteID, (r, id) => r.RouteID = id, duplicates, overwriteExistingIDs);
+            MakeIDsUnique(SortedSiteVolumeBins.ToList(), b => b.ID, (b, id) => b.ID = id, duplicates, overwriteExistingIDs);
+            MakeIDsUnique(SortedAssignVolumeBins.ToList(), b => b.ID, (b, id) => b.ID = id, duplicates, overwriteExistingIDs);
+            return duplicates;
+        }
+
+        private static void MakeIDsUnique<T>(List<T> items, Func<T, string> getID, Action<T, string> setID, Dictionary<object, string> duplicates, bool overwrite)
+        {
+            var used = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (T item in items)
+            {
+                string id = getID(item) ?? string.Empty;
+                if (used.Add(id))
+                    continue;
+                duplicates.Add(item, id);
+                if (overwrite)
+                {
+                    string newID = GetClonedUniqueName(id, items.Select(getID).Concat(used), enumSIIDSeparatorOptions.underscore);
+                    used.Add(newID);
+                    setID(item, newID);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Compares the program version that made some outputs with another version: negative when
+        /// it is earlier, positive when later, 0 when the same (or either is not a version).
+        /// </summary>
+        public int CompareProcessedVersion(string processedVersion, string version)
+        {
+            if (!Version.TryParse(processedVersion, out Version processed) || !Version.TryParse(version, out Version other))
+                return 0;
+            return processed.CompareTo(other);
+        }
+
         #endregion
 
         #region Site folders and sites
@@ -582,29 +628,85 @@ namespace AlroVex.SI.Data
         public void CloneNetworksWithSites(List<Network> networks, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
         {
             foreach (Network network in networks.OrderBy(n => n.NetworkFolderPosition).ThenBy(n => n.Position).ToList())
+                CloneNetworkWithSites(network, targetFolder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, notify);
+        }
+
+        public Network CloneNetworkWithSites(Network network, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
+        {
+            RaiseProjectEvent(enumSIProjectEventType.NetworkCopyStart, network.Name, null, null);
+            var siteMap = new Dictionary<Site, Site>();
+            List<Site> sites = network.NetworkSites.Select(ns => ns.Site).Where(s => s != null).Distinct().ToList();
+            if (sites.Any())
             {
-                RaiseProjectEvent(enumSIProjectEventType.NetworkCopyStart, network.Name, null, null);
-                var siteMap = new Dictionary<Site, Site>();
-                List<Site> sites = network.NetworkSites.Select(ns => ns.Site).Where(s => s != null).Distinct().ToList();
-                if (sites.Any())
+                SiteFolder siteFolder = AddNewSiteFolder(GetNewUniqueName(network.Name, SiteFolders.Select(f => f.Name)));
+                foreach (Site site in sites)
                 {
-                    SiteFolder siteFolder = AddNewSiteFolder(GetNewUniqueName(network.Name, SiteFolders.Select(f => f.Name)));
-                    foreach (Site site in sites)
-                    {
-                        Site clone = site.Clone(null);
-                        clone.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
-                        clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
-                        PlaceSite(clone, siteFolder, null);
-                        siteMap.Add(site, clone);
-                    }
+                    Site clone = site.Clone(null);
+                    clone.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
+                    clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
+                    PlaceSite(clone, siteFolder, null);
+                    siteMap.Add(site, clone);
                 }
-                Network networkClone = network.CloneWithSites(siteMap, false, false, false, null);
-                NameNetworkCopy(networkClone, network, namingSuffixOption, idSuffixOption, separatorOption);
-                NetworkFolder folder = targetFolder ?? network.NetworkFolder;
-                PlaceNetwork(networkClone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
-                if (notify)
-                    RaiseProjectEvent(enumSIProjectEventType.NetworkCopy, networkClone.Name, networkClone.Position, networkClone);
             }
+            Network networkClone = network.CloneWithSites(siteMap, false, false, false, null);
+            NameNetworkCopy(networkClone, network, namingSuffixOption, idSuffixOption, separatorOption);
+            NetworkFolder folder = targetFolder ?? network.NetworkFolder;
+            PlaceNetwork(networkClone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
+            if (notify)
+                RaiseProjectEvent(enumSIProjectEventType.NetworkCopy, networkClone.Name, networkClone.Position, networkClone);
+            return networkClone;
+        }
+
+        /// <summary>
+        /// A copy of the network on the same sites, placed in the project (a sub-network is cut
+        /// from it).
+        /// </summary>
+        public Network CreateNewNetworkFromSelectedSites(Network network, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption)
+        {
+            Network clone = network.Clone();
+            NameNetworkCopy(clone, network, namingSuffixOption, idSuffixOption, enumSIIDSeparatorOptions.underscore);
+            NetworkFolder folder = targetFolder ?? network.NetworkFolder;
+            PlaceNetwork(clone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
+            return clone;
+        }
+
+        /// <summary>
+        /// A working copy of a sub-network, placed beside it, whose network sites and routes are
+        /// moved into the network it is added to; the copy is deleted afterwards.
+        /// </summary>
+        public Network MergeClonedSubnetworkIntoOriginalNetwork(Network subnetwork)
+        {
+            Network clone = subnetwork.Clone();
+            clone.Name = GetNewUniqueName(subnetwork.Name, AllNetworks.Select(n => n.Name));
+            clone.NetworkID = GetNewUniqueName(subnetwork.NetworkID, AllNetworks.Select(n => n.NetworkID));
+            PlaceNetwork(clone, subnetwork.NetworkFolder, subnetwork);
+            return clone;
+        }
+
+        /// <summary>
+        /// The name new networks start with and the highest number that follows it in a network
+        /// name of the project (0 when none).
+        /// </summary>
+        public Tuple<string, int> RetrieveNamePrefixAndNumber()
+        {
+            const string prefix = "Network";
+            int highest = 0;
+            foreach (string name in AllNetworks.Select(n => n.Name).Where(n => n != null && n.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)))
+            {
+                if (int.TryParse(name.Substring(prefix.Length).Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out int number) && number > highest)
+                    highest = number;
+            }
+            return Tuple.Create(prefix, highest);
+        }
+
+        public void NotifySubNetworkAdding(string name)
+        {
+            RaiseProjectEvent(enumSIProjectEventType.NetworkCreateStart, name, null, null);
+        }
+
+        public void NotifySubNetworkAdded(Network network)
+        {
+            RaiseProjectEvent(enumSIProjectEventType.NetworkCreate, network.Name, network.Position, network);
         }
 
         public void CloneNetworkFolder(NetworkFolder folder, int namingSuffixOption, int newItemPlacementOption, bool withSites, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
@@ -700,8 +802,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public Network ExportAssignNetworkFlows(Network network, AssignScheme assignScheme, NetworkFolder folder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
-            CloneNetworksWithSites(new List<Network> { network }, folder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, false);
-            Network exported = (folder ?? network.NetworkFolder).SortedNetworks.Last(n => n.IsNewCreated);
+            Network exported = CloneNetworkWithSites(network, folder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, false);
             exported.TakeAssignFlowsFrom(network, assignScheme);
             RaiseProjectEvent(enumSIProjectEventType.NetworkCopy, exported.Name, exported.Position, exported);
             return exported;

@@ -51,6 +51,59 @@ namespace AlroVex.SI.Data
 
         public List<SiteFolder> SelectedSiteFolders { get; set; } = new List<SiteFolder>();
 
+        public bool IsNewCreated { get; set; }
+
+        /// <summary>
+        /// The folder of the project file, where debug output of processing goes.
+        /// </summary>
+        public string DebugFolderPath { get; set; }
+
+        #region Objects edited by a dialog
+
+        /// <summary>
+        /// The sites and networks a dialog changed besides its own object (a quick input applied
+        /// to several); their outputs are removed when the dialog's changes are accepted.
+        /// </summary>
+        private readonly HashSet<object> _EditedObjects = new HashSet<object>();
+
+        public void MarkObjectAsEdited(Site site)
+        {
+            _EditedObjects.Add(site);
+        }
+
+        public void MarkObjectAsEdited(Network network)
+        {
+            _EditedObjects.Add(network);
+        }
+
+        public void RemoveObjectFromEditedObjects(Site site)
+        {
+            _EditedObjects.Remove(site);
+        }
+
+        /// <summary>
+        /// Removes the outputs of the edited sites (with those of their networks) and networks, and
+        /// empties the list.
+        /// </summary>
+        public void RemoveOutputsOfEditedObjects()
+        {
+            foreach (object edited in _EditedObjects.ToList())
+            {
+                if (edited is Site site)
+                    site.RemoveOutputset(true, true, true);
+                else if (edited is Network network)
+                    network.RemoveOutput(true, false);
+            }
+            _EditedObjects.Clear();
+        }
+
+        public void ClearEditedObjects()
+        {
+            _EditedObjects.Clear();
+        }
+
+        #endregion
+
         public event EventHandler<ProjectEventArgs> ProjectEvent;
 
         public void RaiseProjectEvent(enumSIProjectEventType eventType, object eventdata, object eventdata1, object eventdata2)
@@ -176,6 +229,12 @@ namespace AlroVex.SI.Data
         }
 
         private HashSet<SIMap> _SIMaps;
+
+        public void RemoveRepositoryModelCustoms(List<Repository_model_custom> models)
+        {
+            foreach (Repository_model_custom model in models)
+                RemoveChild(Repository_model_customs, Entity.Repository_model_customs, model, model.Entity);
+        }
 
         public HashSet<SIMap> SIMaps
         {

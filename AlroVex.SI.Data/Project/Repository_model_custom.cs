@@ -52,6 +52,14 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The model, read from the kept model file the first time it is asked for.
         /// </summary>
+        /// <summary>
+        /// The name of the user model kept with the project.
+        /// </summary>
+        public string Name
+        {
+            get { return Model?.Name; }
+        }
+
         public Model Model
         {
             get

@@ -191,6 +191,37 @@ namespace AlroVex.SI.Data
             return ClonePhaseTo(phase.Position + 1, phase);
         }
 
+        /// <summary>
+        /// Moves the phase to the position, the phases between moving one place along.
+        /// </summary>
+        public void MovePhaseTo(Phase phase, int position)
+        {
+            if (phase == null)
+                return;
+            List<Phase> sorted = SortedPhases.Where(p => p != phase).ToList();
+            sorted.Insert(System.Math.Max(0, System.Math.Min(position, sorted.Count)), phase);
+            Renumber(sorted);
+            NotifyPhaseNamesStringChanged();
+        }
+
+        /// <summary>
+        /// True when a phase of the sequence is a variable phase.
+        /// </summary>
+        public bool HasVariablePhase
+        {
+            get { return Phases.Any(p => p.Is_variable); }
+        }
+
+        public void NotifyHasVariablePhaseChanged()
+        {
+            SendPropertyChanged(nameof(HasVariablePhase));
+        }
+
+        public void NotifyPhaseNamesStringChanged()
+        {
+            SendPropertyChanged(nameof(PhaseNamesString));
+        }
+
         public void DeletePhases(List<Phase> phases)
         {
             foreach (Phase phase in phases)

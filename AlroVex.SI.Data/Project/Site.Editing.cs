@@ -45,6 +45,19 @@ namespace AlroVex.SI.Data
 
         #region What the dialogs show
 
+        /// <summary>
+        /// True while a diagonal pedestrian crossing is the one picked in a dialog.
+        /// </summary>
+        public bool IsDiagonalCrossingSelected { get; set; }
+
+        /// <summary>
+        /// True when no other site of the project has the same site ID.
+        /// </summary>
+        public bool IsIDUnique
+        {
+            get { return Project == null || !Project.AllSites.Any(s => s != this && string.Equals(s.Intersectionid, Intersectionid, StringComparison.OrdinalIgnoreCase)); }
+        }
+
         private Leg _CurrentLeg;
 
         /// <summary>

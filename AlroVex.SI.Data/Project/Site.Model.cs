@@ -104,6 +104,11 @@ namespace AlroVex.SI.Data
             }
         }
 
+        public IEnumerable<Site_modelsetting> Site_modelsettings
+        {
+            get { return new[] { ModelSetting }; }
+        }
+
         private Sitemodelparameter _SiteModelParameter;
 
         public Sitemodelparameter SiteModelParameter
@@ -135,7 +140,7 @@ namespace AlroVex.SI.Data
                     Entity.Analyses.Add(record);
                 }
                 if (_AnalysisData == null || _AnalysisData.Entity != record)
-                    _AnalysisData = new Analysis(record);
+                    _AnalysisData = new Analysis(record) { _Site = this };
                 return _AnalysisData;
             }
         }

@@ -40,6 +40,14 @@ namespace AlroVex.SI.Data
             get { return SortedLegs.Where(l => l.LegGeometry != (int)enumEditLegGeometry.EditNoLeg || l.Lanes.Any()).ToList(); }
         }
 
+        /// <summary>
+        /// The metered legs of a roundabout.
+        /// </summary>
+        public IEnumerable<Leg> Rou_MeteredLegs
+        {
+            get { return SortedLegs.Where(l => l.LegRoundabout != null && l.LegRoundabout.Is_metered).ToList(); }
+        }
+
         public IEnumerable<Leg> SortedLegsWithApproachLanes
         {
             get { return SortedLegs.Where(l => l.HasApproachLane).ToList(); }

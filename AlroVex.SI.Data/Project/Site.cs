@@ -10,7 +10,7 @@ namespace AlroVex.SI.Data
     /// An intersection (or crossing, roundabout, freeway segment) of the project: its legs and lanes,
     /// movement classes, vehicle and pedestrian movements, signal sequences, scenarios and outputs.
     /// </summary>
-    public partial class Site : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Site>
+    public partial class Site : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Site>, LayoutModel.Interfaces.ISite
     {
         public Site()
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -110,6 +110,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The site ID with the name in brackets where the site has a name of its own.
+        /// </summary>
+        public string LongName_ForDisplay
+        {
+            get { return string.IsNullOrEmpty(Name) || Name == Intersectionid ? Intersectionid : string.Format("{0} ({1})", Intersectionid, Name); }
+        }
+
+        /// <summary>
         /// Set on a site just created or imported, until it is first saved.
         /// </summary>
         public bool IsNewCreated { get; set; }
@@ -183,6 +191,16 @@ namespace AlroVex.SI.Data
         public string MinViableVersionL3
         {
             get { return Outputset_Mostrecent?.GeneratedByVersion ?? Modified_version; }
+        }
+
+        public Version MinViableVersionL2_Version
+        {
+            get { return ParseVersion(MinViableVersionL2); }
+        }
+
+        public Version MinViableVersionL3_Version
+        {
+            get { return ParseVersion(MinViableVersionL3); }
         }
 
         private static Version ParseVersion(string value)

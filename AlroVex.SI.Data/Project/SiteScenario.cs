@@ -71,6 +71,17 @@ namespace AlroVex.SI.Data
             link._Scenario = null;
         }
 
+        /// <summary>
+        /// Links the volume bin to the scenario, after its other bins.
+        /// </summary>
+        public void AddNewSiteScenarioVolumeBin(SiteVolumeBin bin)
+        {
+            var link = new SiteScenarioVolumeBin();
+            link.Entity.Position = ScenarioVolumeBins.Any() ? ScenarioVolumeBins.Max(b => b.Entity.Position) + 1 : 0;
+            link.VolumeBin = bin;
+            AddScenarioVolumeBin(link);
+        }
+
         public IEnumerable<SiteScenarioVolumeBin> SortedSiteScenarioVolumeBins
         {
             get { return ScenarioVolumeBins.OrderBy(b => b.Entity.Position).ToList(); }

@@ -105,9 +105,22 @@ namespace AlroVex.SI.Data
             Entity.Modified_version = ProgramVersionString;
         }
 
+        /// <summary>
+        /// The lowest program version that reads the bin: the version that last modified it.
+        /// </summary>
+        public string MinViableVersionL2
+        {
+            get { return Entity.Modified_version; }
+        }
+
+        public Version MinViableVersionL2_Version
+        {
+            get { return Version.TryParse(Entity.Modified_version, out Version version) ? version : new Version(0, 0); }
+        }
+
         public bool IsInputDataCompatible
         {
-            get { return !Version.TryParse(Entity.Modified_version, out Version version) || version <= typeof(SiteVolumeBin).Assembly.GetName().Version; }
+            get { return MinViableVersionL2_Version <= typeof(SiteVolumeBin).Assembly.GetName().Version; }
         }
 
         public void CheckVersionCompatibilityForInput()
@@ -218,6 +231,22 @@ namespace AlroVex.SI.Data
         {
             od._VolumeBin = this;
             AddChild(VolumeMovVehODs, Entity.SiteVolumeMovVehODs, od, od.Entity);
+        }
+
+        /// <summary>
+        /// The bin's record of the site's vehicle movement (same origin and destination).
+        /// </summary>
+        public SiteVolumeMovVehOD GetSiteVolumeMovVehOD(Movement_vehicle_od movement)
+        {
+            return VolumeMovVehODs.FirstOrDefault(v => v.Origin == movement.Origin && v.Destination == movement.Destination);
+        }
+
+        /// <summary>
+        /// The bin's record of a class of the site's vehicle movement.
+        /// </summary>
+        public SiteVolumeMovVehODMC GetSiteVolumeMovVehODMC(Movement_vehicle_od_mc movementMC)
+        {
+            return movementMC.RetrieveSiteVolumeMovVehODMCFromVolumeBin(this);
         }
 
         public IEnumerable<SiteVolumeMovVehOD> SortedMovVehODs

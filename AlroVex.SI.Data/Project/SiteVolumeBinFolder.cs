@@ -52,6 +52,33 @@ namespace AlroVex.SI.Data
             get { return Project == null ? VolumeBins : Project.AllSiteVolumeBins; }
         }
 
+        public void MoveVolumeBinUp(SiteVolumeBin bin)
+        {
+            MoveVolumeBin(bin, -1);
+        }
+
+        public void MoveVolumeBinDown(SiteVolumeBin bin)
+        {
+            MoveVolumeBin(bin, 1);
+        }
+
+        /// <summary>
+        /// Swaps the bin with its neighbour above (-1) or below (1); nothing happens at either end.
+        /// </summary>
+        private void MoveVolumeBin(SiteVolumeBin bin, int step)
+        {
+            List<SiteVolumeBin> sorted = SortedVolumeBins.ToList();
+            int index = sorted.IndexOf(bin);
+            int other = index + step;
+            if (index < 0 || other < 0 || other >= sorted.Count)
+                return;
+            sorted[index] = sorted[other];
+            sorted[other] = bin;
+            for (int position = 0; position < sorted.Count; position++)
+                sorted[position].Position = position;
+            NotifySortedVolumeBinsChanged();
+        }
+
         internal void AddVolumeBin(SiteVolumeBin bin)
         {
             bin._VolumeBinFolder?.RemoveVolumeBin(bin);

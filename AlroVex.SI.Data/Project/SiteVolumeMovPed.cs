@@ -27,6 +27,14 @@ namespace AlroVex.SI.Data
         public float FlowScale { get => Entity.FlowScale; set => Set(Entity.FlowScale, value, v => Entity.FlowScale = v, nameof(FlowScale)); }
         public float GrowthRate { get => Entity.GrowthRate; set => Set(Entity.GrowthRate, value, v => Entity.GrowthRate = v, nameof(GrowthRate)); }
 
+        /// <summary>
+        /// True for the diagonal crossing.
+        /// </summary>
+        public bool IsDiagonal
+        {
+            get { return Type == Movement_ped.TypeDiagonal; }
+        }
+
         internal SiteVolumeBin _VolumeBin;
 
         public SiteVolumeBin VolumeBin

@@ -52,6 +52,11 @@ namespace AlroVex.SI.Data
             get { return this; }
         }
 
+        public IEnumerable<SiteVolumeMovVehODMC> SortedMovVehODMCs
+        {
+            get { return SiteVolumeMovVehODMCs.OrderBy(m => m.MCClass).ToList(); }
+        }
+
         public IEnumerable<SiteVolumeMovVehODMC> CurrentVersionVolumeMovVehODMCs
         {
             get { return SiteVolumeMovVehODMCs.Where(m => SIProjectDB.IsCurrentVersionMC(m.MCClass)).OrderBy(m => m.MCClass).ToList(); }

@@ -1,4 +1,5 @@
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -33,6 +34,70 @@ namespace AlroVex.SI.Data
         public int Hours_per_year { get => Entity.Hours_per_year; set => Set(Entity.Hours_per_year, value, v => Entity.Hours_per_year = v, nameof(Hours_per_year)); }
 
         internal Site _Site;
+
+        /// <summary>
+        /// The percentile of the back of queue used by the calculations.
+        /// </summary>
+        public int PercentileQueueForCalculation
+        {
+            get { return Percentile_queue; }
+        }
+
+        /// <summary>
+        /// True when the level of service is worked out from delays, not from the degree of
+        /// saturation.
+        /// </summary>
+        public bool isLOSMethodDelayBased
+        {
+            get { return (enumSILOSMethods)Los_method != enumSILOSMethods.DegreeOfSaturation; }
+        }
+
+        /// <summary>
+        /// The name of the roundabout capacity model (the HCM model says whether its extended form
+        /// applies).
+        /// </summary>
+        public string stringRouCapacityModel
+        {
+            get
+            {
+                switch (Rou_capacity_model)
+                {
+                    case 0:
+                        return SIResourceManager.GetStringResource("dialogtextAMSRoundaboutCapacityMethod_0");
+                    case 1:
+                        return SIResourceManager.GetStringResource("dialogtextAMSRoundaboutCapacityMethod_1");
+                    case 2:
+                        return SIResourceManager.GetStringResource(Is_hcm6_extended_applied ? "dialogtextAMSRoundaboutCapacityMethod_2x" : "dialogtextAMSRoundaboutCapacityMethod_2");
+                    default:
+                        return string.Empty;
+                }
+            }
+        }
+
+        public string stringRouLOSMethod
+        {
+            get { return SIResourceManager.GetStringResource("enumSIRoundaboutLOSMethods_" + Rou_los_method); }
+        }
+
+        /// <summary>
+        /// After the roundabout capacity model changed: the movements take the model's
+        /// gap-acceptance values again.
+        /// </summary>
+        public void ChangeGapAccCapacityModelParameters()
+        {
+            if (_Site == null)
+                return;
+            foreach (Leg leg in _Site.Legs)
+                leg.ResetGapAcceptanceData();
+        }
+
+        /// <summary>
+        /// Gives the pedestrian cost values the model's values again.
+        /// </summary>
+        public void ResetToDefaultsForPedCost()
+        {
+            ParameterCopier.Copy(_Site?.Model?.ModelSiteModelSetting, this, nameof(Ped_average_income), nameof(Ped_time_value_factor));
+        }
         public string Calibration_note { get => Entity.Calibration_note; set => Set(Entity.Calibration_note, value, v => Entity.Calibration_note = v, nameof(Calibration_note)); }
         public int Gap_acceptance_capacity { get => Entity.Gap_acceptance_capacity; set => Set(Entity.Gap_acceptance_capacity, value, v => Entity.Gap_acceptance_capacity = v, nameof(Gap_acceptance_capacity)); }
         public int Los_method { get => Entity.Los_method; set => Set(Entity.Los_method, value, v => Entity.Los_method = v, nameof(Los_method)); }
@@ -45,5 +110,7 @@ namespace AlroVex.SI.Data
         public bool Rou_fhwa_2000_model_applied { get => Entity.Rou_fhwa_2000_model_applied; set => Set(Entity.Rou_fhwa_2000_model_applied, value, v => Entity.Rou_fhwa_2000_model_applied = v, nameof(Rou_fhwa_2000_model_applied)); }
         public bool Rou_fhwa_2000_urban_compact_applied { get => Entity.Rou_fhwa_2000_urban_compact_applied; set => Set(Entity.Rou_fhwa_2000_urban_compact_applied, value, v => Entity.Rou_fhwa_2000_urban_compact_applied = v, nameof(Rou_fhwa_2000_urban_compact_applied)); }
         public bool Shortlane_queue_storage_ratio_incl { get => Entity.Shortlane_queue_storage_ratio_incl; set => Set(Entity.Shortlane_queue_storage_ratio_incl, value, v => Entity.Shortlane_queue_storage_ratio_incl = v, nameof(Shortlane_queue_storage_ratio_incl)); }
+        public bool Is_hcm6_extended_applied { get => Entity.Is_hcm6_extended_applied; set => Set(Entity.Is_hcm6_extended_applied, value, v => Entity.Is_hcm6_extended_applied = v, nameof(Is_hcm6_extended_applied)); }
+        public int Rou_los_method { get => Entity.Rou_los_method; set => Set(Entity.Rou_los_method, value, v => Entity.Rou_los_method = v, nameof(Rou_los_method)); }
     }
 }

@@ -45,6 +45,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public bool Shortlane_queue_storage_ratio_incl { get; set; }
         public int Site_id { get; set; }
         public bool Shortlane_upstream_delay_stops_included { get; set; }
+        public bool Is_hcm6_extended_applied { get; set; }
         public virtual Site Site { get; set; }
     }
 }

@@ -150,7 +150,7 @@ namespace AlroVex.SI.UI.Classes
           string pdfName = GetPDFName(tab);
           if (existingNames.Contains(pdfName))
           {
-            pdfName = Data.Project.GetNewUniqueName(pdfName, existingNames);
+            pdfName = SI.Data.Project.GetNewUniqueName(pdfName, existingNames);
           }
           pdfFileName = DestinationPath + "\\" + pdfName + ".pdf";
           ConvertXPSToPDF(xps, pdfFileName, null, true);
@@ -181,7 +181,7 @@ namespace AlroVex.SI.UI.Classes
           if (!ReplaceFiles)
           {
             string uniqueName = UserSettingsManager.UserOptions.OutputPdfCombinedFilename;
-            uniqueName = Data.Project.GetNewUniqueName(uniqueName, Directory.GetFiles(DestinationPath, "*.pdf").Select(f => Path.GetFileNameWithoutExtension(f)));
+            uniqueName = SI.Data.Project.GetNewUniqueName(uniqueName, Directory.GetFiles(DestinationPath, "*.pdf").Select(f => Path.GetFileNameWithoutExtension(f)));
             outPath = DestinationPath + "\\" + uniqueName + ".pdf";
           }
         }

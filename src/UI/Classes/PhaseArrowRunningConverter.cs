@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            Data.Phasemovement_vehicle pmv;
+            SI.Data.Phasemovement_vehicle pmv;
 
             //Only the expected set of bound values can be interpreted.
             if (values.Length != 5)
@@ -35,7 +35,7 @@ namespace AlroVex.SI.UI.Classes
             }
 
             //Retrieve the first item in the array of values passed from the PhaseView to the converter.
-            pmv = values[0] as Data.Phasemovement_vehicle;
+            pmv = values[0] as SI.Data.Phasemovement_vehicle;
 
             //Unpack the bools into meaningful variables (e.g. this decles chart is running [ -767 ]).
             bool runningDecLessChart = (bool)values[1];

@@ -24,11 +24,11 @@ namespace AlroVex.SI.UI.Classes
             {
                 // Only vehicle movements highlight anything; any other selection, or none, falls
                 // through to the standard template.
-                case Data.Movement_vehicle_od mv:
+                case SI.Data.Movement_vehicle_od mv:
                     // The hard cast throws InvalidCastException if an item that is not a Leg
                     // reaches this selector while a vehicle movement is selected; null items
                     // compare unequal and get the standard template.
-                    if (mv.OriginLeg == (Data.Leg)item)
+                    if (mv.OriginLeg == (SI.Data.Leg)item)
                         return SelectedTemplate;
                     break;
             }

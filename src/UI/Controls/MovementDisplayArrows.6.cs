@@ -11,7 +11,7 @@ namespace AlroVex.SI.UI.Controls;
 
 public partial class MovementDisplayArrows : Grid
 {
-    private void AddPedMov_Full(Grid pedestrianGrid, Data.Movement_ped fullCrossingMovement)
+    private void AddPedMov_Full(Grid pedestrianGrid, SI.Data.Movement_ped fullCrossingMovement)
     {
         var arrow = new PedestrianArrow
         {

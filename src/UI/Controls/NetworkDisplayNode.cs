@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
         // Expose specific data items
-        public override Data.Site Site
+        public override SI.Data.Site Site
         {
             // Site and InternalId read through NetworkSite and so require it to be set before use.
             get { return NetworkSite.Site; }

@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.Controls
                     orderby mc.Gap_acceptance_factor descending
                     select mc;
 
-                Data.Movement_vehicle_od_mc leg1Movement =
+                SI.Data.Movement_vehicle_od_mc leg1Movement =
                     leg1Movements?.FirstOrDefault(m => m.MC_class == MCClass);
 
                 // Null means no possible and existing movement of this class leaves leg 1, so the
@@ -81,7 +81,7 @@ namespace AlroVex.SI.UI.Controls
                     orderby mc.Gap_acceptance_factor descending
                     select mc;
 
-                Data.Movement_vehicle_od_mc leg2Movement =
+                SI.Data.Movement_vehicle_od_mc leg2Movement =
                     leg2Movements?.FirstOrDefault(m => m.MC_class == MCClass);
 
                 if (leg2Movement != null)
@@ -170,7 +170,7 @@ namespace AlroVex.SI.UI.Controls
                     orderby mc.Gap_acceptance_factor descending
                     select mc;
 
-                Data.Movement_vehicle_od_mc movement =
+                SI.Data.Movement_vehicle_od_mc movement =
                     movements == null ? null : movements.FirstOrDefault(m => m.MC_class == MCClass);
 
                 // The movement != null check runs first, so All is only called with a non-null
@@ -240,7 +240,7 @@ namespace AlroVex.SI.UI.Controls
             }
         }
 
-        public override string GetInputMovementODMCTextValue(Data.Movement_vehicle_od_mc movementODMCInput)
+        public override string GetInputMovementODMCTextValue(SI.Data.Movement_vehicle_od_mc movementODMCInput)
         {
             return movementODMCInput.Gap_acceptance_factor.ToString("0.0#");
         }

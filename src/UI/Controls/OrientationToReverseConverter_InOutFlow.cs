@@ -108,7 +108,7 @@ namespace AlroVex.SI.UI.Controls
         {
             // values[0] may be null and then counts as driving on the right. values[1] must be a
             // boxed int or the cast throws.
-            var leg = (Data.Leg)values[0];
+            var leg = (SI.Data.Leg)values[0];
             int result = (int)values[1];
             bool driveonleft = false;
 
@@ -158,7 +158,7 @@ namespace AlroVex.SI.UI.Controls
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var leg = (Data.Leg)values[0];
+            var leg = (SI.Data.Leg)values[0];
             int result = (int)values[1];
             bool driveonleft = false;
 

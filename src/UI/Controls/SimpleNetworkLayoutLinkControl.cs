@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.Controls
             // remapped angle. Which side each falls on depends on Driveonleft. With Centre
             // (100,50) and TowardsApproach (0,1), ApproachCentre is (100,62). A null configuration
             // counts as rotation 0.
-            UnitVectorSet unitVectors = new(Data.Site.LegRemap(Leg.Orientation, (configuration == null) ? 0 : configuration.Rotation).Angle(), Leg.Site.Driveonleft);
+            UnitVectorSet unitVectors = new(SI.Data.Site.LegRemap(Leg.Orientation, (configuration == null) ? 0 : configuration.Rotation).Angle(), Leg.Site.Driveonleft);
             ApproachCentre = Centre + (12 * unitVectors.TowardsApproach);
             ExitCentre = Centre + (12 * unitVectors.TowardsExit);
         }

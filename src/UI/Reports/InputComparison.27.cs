@@ -125,11 +125,11 @@ namespace AlroVex.SI.UI.Reports
                 for (int iRow = 0; iRow < 2; iRow++)
                 {
                     // Major-road lane counts 2 to 6 inclusive, five values per pass. An entry with
-                    // a Num_lanes outside this range is never compared or shown.
+                    // a Major_num_lane outside this range is never compared or shown.
                     for (int lane = 2; lane < 7; lane++)
                     {
-                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorLeft.FirstOrDefault(adj => adj.Num_lanes == lane);
-                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorLeft.FirstOrDefault(adj => adj.Num_lanes == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorLeft.FirstOrDefault(adj => adj.Major_num_lane == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorLeft.FirstOrDefault(adj => adj.Major_num_lane == lane);
                         // A lane count is skipped only when neither site has an entry. If just one
                         // site has it, the missing side is passed as null so the comparison still
                         // runs for that lane.
@@ -175,8 +175,8 @@ namespace AlroVex.SI.UI.Reports
                 {
                     for (int lane = 2; lane < 7; lane++)
                     {
-                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorThrough.FirstOrDefault(adj => adj.Num_lanes == lane);
-                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorThrough.FirstOrDefault(adj => adj.Num_lanes == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorThrough.FirstOrDefault(adj => adj.Major_num_lane == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorThrough.FirstOrDefault(adj => adj.Major_num_lane == lane);
                         if (adjSite1 != null || adjSite2 != null)
                         {
                             if (this.CreateRowWithProperties(adjSite1, adjSite2, trSite1Row, trSite2Row, lsGapAcceptAdjTblRowMIMEVIANo[iRow]))
@@ -211,8 +211,8 @@ namespace AlroVex.SI.UI.Reports
                 {
                     for (int lane = 2; lane < 7; lane++)
                     {
-                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorRight.FirstOrDefault(adj => adj.Num_lanes == lane);
-                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorRight.FirstOrDefault(adj => adj.Num_lanes == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_MinorRight.FirstOrDefault(adj => adj.Major_num_lane == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_MinorRight.FirstOrDefault(adj => adj.Major_num_lane == lane);
                         if (adjSite1 != null || adjSite2 != null)
                         {
                             if (this.CreateRowWithProperties(adjSite1, adjSite2, trSite1Row, trSite2Row, lsGapAcceptAdjTblRowMIMEVIANo[iRow]))
@@ -247,8 +247,8 @@ namespace AlroVex.SI.UI.Reports
                 {
                     for (int lane = 2; lane < 7; lane++)
                     {
-                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_Major.FirstOrDefault(adj => adj.Num_lanes == lane);
-                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_Major.FirstOrDefault(adj => adj.Num_lanes == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite1 = _site1.SortedTwowaySigControlAdjNumLanes_Major.FirstOrDefault(adj => adj.Major_num_lane == lane);
+                        Twoway_signcontrol_adj_major_num_lane adjSite2 = _site2.SortedTwowaySigControlAdjNumLanes_Major.FirstOrDefault(adj => adj.Major_num_lane == lane);
                         if (adjSite1 != null || adjSite2 != null)
                         {
                             if (this.CreateRowWithProperties(adjSite1, adjSite2, trSite1Row, trSite2Row, lsGapAcceptAdjTblRowMIMEVIANo[iRow]))

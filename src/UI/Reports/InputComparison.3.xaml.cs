@@ -33,8 +33,8 @@ namespace AlroVex.SI.UI.Reports
             // both sites is skipped.
             for (int orientation = 0; orientation < 8; orientation++)
             {
-                Data.Leg leg1 = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
-                Data.Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
+                SI.Data.Leg leg1 = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
+                SI.Data.Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == (enumSILegOrientations)orientation);
                 if (leg1 == null && leg2 == null)
                     continue;
 
@@ -48,8 +48,8 @@ namespace AlroVex.SI.UI.Reports
                     bool laneIsEmpty = true; // true until lane movements are added into new rows
                     // Lanes are matched across the two sites by OffsideOrder, which is only looked
                     // up in the range 0 to 19.
-                    Data.Lane lane1 = leg1?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
-                    Data.Lane lane2 = leg2?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
+                    SI.Data.Lane lane1 = leg1?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
+                    SI.Data.Lane lane2 = leg2?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
 
                     if (lane1 == null && lane2 == null)
                         continue;
@@ -87,8 +87,8 @@ namespace AlroVex.SI.UI.Reports
                     // add lane name row
                     rowGroupApproachLaneDisciplines.Rows.Add(laneRow);
 
-                    IEnumerable<Data.Lane_approach_movement> lamovs1 = lane1?.LaneApproach.SortedPossibleLaneApproachMovements_AllMC;
-                    IEnumerable<Data.Lane_approach_movement> lamovs2 = lane2?.LaneApproach.SortedPossibleLaneApproachMovements_AllMC;
+                    IEnumerable<SI.Data.Lane_approach_movement> lamovs1 = lane1?.LaneApproach.SortedPossibleLaneApproachMovements_AllMC;
+                    IEnumerable<SI.Data.Lane_approach_movement> lamovs2 = lane2?.LaneApproach.SortedPossibleLaneApproachMovements_AllMC;
                     // create lane movement rows for two sites
                     for (int localTurn = 0; localTurn < 8; localTurn++)
                     {
@@ -96,8 +96,8 @@ namespace AlroVex.SI.UI.Reports
 
                         // Movements are matched by LocalTurn 0 to 7; a turn present in only one
                         // site still gets a row, with the missing side handled as null.
-                        Data.Lane_approach_movement lamov1 = lamovs1?.FirstOrDefault(i => i.LocalTurn == localTurn);
-                        Data.Lane_approach_movement lamov2 = lamovs2?.FirstOrDefault(i => i.LocalTurn == localTurn);
+                        SI.Data.Lane_approach_movement lamov1 = lamovs1?.FirstOrDefault(i => i.LocalTurn == localTurn);
+                        SI.Data.Lane_approach_movement lamov2 = lamovs2?.FirstOrDefault(i => i.LocalTurn == localTurn);
                         if (lamov1 == null && lamov2 == null)
                             continue;
 

@@ -286,8 +286,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                         // with no item in either leg, and never goes past 49.
                         for (int position = 0; position < 50; position++)
                         {
-                            Leg_item leg1LegItem = leg1.SortedLegItems.FirstOrDefault(l => (l.IsLane && l.Lane.Laneno == position) || (l.IsIsland && l.Island.Islandno == position));
-                            Leg_item leg2LegItem = leg2.SortedLegItems.FirstOrDefault(l => (l.IsLane && l.Lane.Laneno == position) || (l.IsIsland && l.Island.Islandno == position));
+                            Leg_item leg1LegItem = leg1.SortedLegItems.FirstOrDefault(l => (l.IsLane && l.Lane.Laneno == position) || (l.IsIsland && l.Island.Island_no == position));
+                            Leg_item leg2LegItem = leg2.SortedLegItems.FirstOrDefault(l => (l.IsLane && l.Lane.Laneno == position) || (l.IsIsland && l.Island.Island_no == position));
 
                             // Only a position empty in both legs ends the scan.
                             if (leg1LegItem == null && leg2LegItem == null) break;

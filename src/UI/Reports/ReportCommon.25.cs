@@ -127,7 +127,7 @@ namespace AlroVex.SI.UI.Reports
                 else
                 {
                     // Populate volumes.
-                    IEnumerable<Movement_vehicle_od> ods = site.SortedExistingMovVehODs.Where(od => od.From_Leg == leg);
+                    IEnumerable<Movement_vehicle_od> ods = site.SortedExistingMovVehODs.Where(od => od.OriginLeg == leg);
 
                     // "F0" rounds to whole numbers for display only; totals are summed before
                     // rounding, so a column of rounded values may not add up to the printed total,

@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.Reports
         /// Builds the site subtitle: up to three title lines, the category, the site type, the
         /// analysis message, and then the scenario details.
         /// </summary>
-        public static Paragraph AddSiteSubtitleInfo(Data.Site site, Paragraph parag, bool isInputReport)
+        public static Paragraph AddSiteSubtitleInfo(SI.Data.Site site, Paragraph parag, bool isInputReport)
         {
             parag.Inlines.Clear();
 

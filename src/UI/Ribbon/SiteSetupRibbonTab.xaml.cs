@@ -180,7 +180,7 @@ namespace AlroVex.SI.UI.Ribbon
             // ignored. A site whose input data is not compatible is skipped silently.
             if (e.Parameter != null)
             {
-                var site = e.Parameter as Data.Site;
+                var site = e.Parameter as SI.Data.Site;
 
                 if (site != null && site.IsInputDataCompatible)
                 {
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.Ribbon
             }
 
             // Are we trying to process selected sites?
-            IEnumerable<Data.Site> selSites = GetSelectedSitesForInput();
+            IEnumerable<SI.Data.Site> selSites = GetSelectedSitesForInput();
 
             // An empty selection does nothing, and the application status is left unchanged.
             if (selSites.Any())
@@ -220,7 +220,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 e.CanExecute = CheckSiteCanExecute();
             }
-            else if (e.Parameter is Data.Site site)
+            else if (e.Parameter is SI.Data.Site site)
             {
                 e.CanExecute = CheckLicence() && site.IsInputDataCompatible;
             }
@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.Ribbon
                     MessageBox.Show(Application.Current.MainWindow, "The Site Layout picture could not be drawn.  For Site Layout, check all data in the Lane Geometry input dialog.", Application.Current.TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
-            else if (e.Parameter is Data.Site site)
+            else if (e.Parameter is SI.Data.Site site)
             {
                 // A Site parameter opens the reports without the folder confirmation, and an
                 // incompatible site does nothing. The active tab group is not restored on this
@@ -320,7 +320,7 @@ namespace AlroVex.SI.UI.Ribbon
             // When a specific site is passed, only the licence is checked here, and input
             // compatibility is checked later in Executed. Any other parameter, including "0", uses
             // the general site check.
-            if (e.Parameter is Data.Site)
+            if (e.Parameter is SI.Data.Site)
             {
                 e.CanExecute = CheckLicence();
                 return;

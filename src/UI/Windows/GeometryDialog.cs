@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 // Only movements that start on this leg are checked, so each existing movement is
                 // tested once, against the lanes of its origin leg.
-                foreach (var movOd in leg.Site.SortedExistingMovVehODs.Where(od => od.Origin_leg == leg))
+                foreach (var movOd in leg.Site.SortedExistingMovVehODs.Where(od => od.OriginLeg == leg))
                 {
                     var laneFound = false;
 

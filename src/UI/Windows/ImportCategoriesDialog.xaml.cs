@@ -114,7 +114,7 @@ namespace AlroVex.SI.UI.Windows
         {
           // Only the name is taken from the file; every other member of the imported category
           // keeps the new instance's defaults.
-          newc.Name = Data.Project.GetNewUniqueName(old.Name, UserSettingsManager.Categories.Select(o => o.Name));
+          newc.Name = SI.Data.Project.GetNewUniqueName(old.Name, UserSettingsManager.Categories.Select(o => o.Name));
 
           // Appends after the existing categories: with three already present, the first import
           // gets Position 3, the next 4.

@@ -31,7 +31,7 @@ namespace AlroVex.SI.UI.Windows
                 // from before the site change do not carry over.
                 foreach (Leg sourceLeg in Site.Legs)
                     foreach (Leg_item sourceLegItem in sourceLeg.Leg_items?? [])
-                        sourceLegItem.CurrentLegItem = null;
+                        sourceLeg.CurrentLegItem = null;
 
                 Site.CurrentMC = Movement_class.All;
                 RefreshLaneMovementsForHighlight();
@@ -59,13 +59,13 @@ namespace AlroVex.SI.UI.Windows
                     {
                         // Exits that no possible vehicle movement reaches from this source leg are
                         // skipped, so their lanes carry no share requirement.
-                        if (!Site.SortedPossibleMovement_vehicle_ods.Any(vod => vod.SourceLeg == sourceLeg && vod.DestinationLeg == destLeg))
+                        if (!Site.SortedPossibleMovement_vehicle_ods.Any(vod => vod.OriginLeg == sourceLeg && vod.DestinationLeg == destLeg))
                         {
                             continue;
                         }
                         foreach (Lane sourceLane in sourceLeg.SortedApproachLanes)
                         {
-                            Lane_approach_movement laneApproachMovement = sourceLane.LaneApproach.Lane_approach_movements.FirstOrDefault(lam => lam.DestLeg == destLeg);
+                            Lane_approach_movement laneApproachMovement = sourceLane.LaneApproach.Lane_approach_movements.FirstOrDefault(lam => lam.DestinationLeg == destLeg);
 
                             if (laneApproachMovement == null)
                                 continue;
@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.Windows
 
                             float flowProportion = 0;
 
-                            foreach (var laneMovement in sourceLane.Lane_movements_as_SourceLane.Where(lm => lm.DestLaneApproach.Leg == destLeg))
+                            foreach (var laneMovement in sourceLane.Lane_movements_as_SourceLane.Where(lm => lm.DestinationLane.Leg == destLeg))
                             {
                                 Lane_movement_mc laneMovementMC = laneMovement.CurrentVersionLaneMovementMCs.FirstOrDefault(lmmc => lmmc.Movement_class == mc);
 

@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void UpdateAdvancedLayoutHighlighting()
         {
-            if (phaseAdvanced.Selection is Data.Phasemovement_vehicle phasemovement_v)
+            if (phaseAdvanced.Selection is SI.Data.Phasemovement_vehicle phasemovement_v)
             {
                 Movement_vehicle_od movementVehOD = phasemovement_v.MovementVehOD;
                 Movement_vehicle_od_mc movementVehOD_MC = phasemovement_v.MovementVehOD_MC;
@@ -103,7 +103,7 @@ namespace AlroVex.SI.UI.Windows
                 }
             }
 
-            if (phaseAdvanced.Selection is Data.Phasemovement_ped phasemovement_p)
+            if (phaseAdvanced.Selection is SI.Data.Phasemovement_ped phasemovement_p)
             {
                 Movement_ped movementIDsPed = phasemovement_p.MovementPed;
 

@@ -22,7 +22,7 @@ namespace AlroVex.SI.UI.Windows
         #region Local Variables
 
         private System.ComponentModel.BackgroundWorker _backgroundWorker = null;
-        private Data.Project Project;
+        private SI.Data.Project Project;
         private SiteFolder currentSiteFolder;
         private NetworkFolder currentNetworkFolder;
         private ObservableCollection<TemplateGroupDataItem> _templateGroups = new ObservableCollection<TemplateGroupDataItem>();
@@ -249,7 +249,7 @@ namespace AlroVex.SI.UI.Windows
             if (argument == null || !argument.Any()) return;
             int newNetworkTotal = argument.Count();
             MainWindow win = null;
-            Data.Project project = null;
+            SI.Data.Project project = null;
             string stringFormatImportNetworkTemplateProgress = "";
 
             // DoWork runs off the UI thread, so the main window, the project and the format string
@@ -300,8 +300,8 @@ namespace AlroVex.SI.UI.Windows
                 {
                     // Networks are matched to the selected templates by name only.
                     List<SI.Data.Network> networks = templateDb.CurrentProject.AllNetworks.Where(n => group.Any(t => t.Name == n.Name)).ToList();
-                    List<Data.Site> sites = new List<Data.Site>();
-                    Dictionary<Data.Site, Data.Site> clonedSites = new Dictionary<Data.Site, Data.Site>();
+                    List<SI.Data.Site> sites = new List<SI.Data.Site>();
+                    Dictionary<SI.Data.Site, SI.Data.Site> clonedSites = new Dictionary<SI.Data.Site, SI.Data.Site>();
 
                     // Collect the sites used by the networks to import
                     foreach (var network in networks.OrderBy(n => n.NetworkFolderPosition).ThenBy(n => n.Position))
@@ -347,7 +347,7 @@ namespace AlroVex.SI.UI.Windows
                                 string.Format(stringFormatImportNetworkTemplateProgress, group.First().Name, newNetworkGlobalCount, newNetworkTotal));
                             // The clone is made on the worker thread, but it is added to the
                             // project on the UI thread.
-                            Data.Site siteCloned = site.Clone(null);
+                            SI.Data.Site siteCloned = site.Clone(null);
                             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() =>
                             {
                                 siteCloned.UpdateModifiedInfo();

@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
         public PedestrianVolumesMainCrossingGrid()
         {
             this.ShowTotals = false;
-            this.ColHeaderPath = nameof(Data.Movement_ped.DisplayPedIDForGridDisplay);
+            this.ColHeaderPath = nameof(SI.Data.Movement_ped.DisplayPedIDForGridDisplay);
         }
 
 
@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
             {
                 // The guard must come before the bare PedestrianVolumeField case, since that case
                 // would also match a leg column and cast it to Movement_ped.
-                case PedestrianVolumeField volume when colDataItem is Data.Leg leg:
+                case PedestrianVolumeField volume when colDataItem is SI.Data.Leg leg:
                     pedestrianVolumeField = volume;
                     switch (pedestrianVolumeField)
                     {
@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                     pedestrianVolumeField = volume2;
                     // Any column other than a leg is taken to be a Movement_ped; as returns null
                     // for other types, and the member access below would then throw.
-                    Data.Movement_ped movement = colDataItem as Data.Movement_ped;
+                    SI.Data.Movement_ped movement = colDataItem as SI.Data.Movement_ped;
                     switch (pedestrianVolumeField)
                     {
                         default:
@@ -136,7 +136,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
             {
                 // Leg columns bind to the leg's main crossing properties; the order of this case
                 // before the next matters for the same reason as in GetCellData.
-                case PedestrianVolumeField volume when colDataItem is Data.Leg:
+                case PedestrianVolumeField volume when colDataItem is SI.Data.Leg:
                 {
                     PedestrianVolumeField pedestrianVolumeField = volume;
                     switch (pedestrianVolumeField)
@@ -169,16 +169,16 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                             return null;
 
                         case PedestrianVolumeField.Volume:
-                            return nameof(Data.Movement_ped.Volume);
+                            return nameof(SI.Data.Movement_ped.Volume);
 
                         case PedestrianVolumeField.PeakFlowFactor:
-                            return nameof(Data.Movement_ped.Peak_flow_factor);
+                            return nameof(SI.Data.Movement_ped.Peak_flow_factor);
 
                         case PedestrianVolumeField.FlowScale:
-                            return nameof(Data.Movement_ped.Flow_scale);
+                            return nameof(SI.Data.Movement_ped.Flow_scale);
 
                         case PedestrianVolumeField.GrowthRate:
-                            return nameof(Data.Movement_ped.Growth_rate);
+                            return nameof(SI.Data.Movement_ped.Growth_rate);
                     }
                 }
 

@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             // previous content stays until then.
             if (AssignScheme == null || NetworkSite == null || SiteOutput == null) return;
 
-            Data.Site site = NetworkSite.Site;
+            SI.Data.Site site = NetworkSite.Site;
             // Add footnotes to this dictionary when necessary
             SortedDictionary<string, string> fnDictionary = new SortedDictionary<string, string>();
 

@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments {
         /// call, so it can run again whenever a setting or the report template changes.
         /// </summary>
         protected override void CreateDocumentContent() {
-            Data.Site Site = NetworkSite.Site;
+            SI.Data.Site Site = NetworkSite.Site;
             Outputset Output_Site = SiteOutput;
 
             if(AssignScheme == null || Output_Site == null) {

@@ -127,7 +127,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
                         // Laneno is zero-based. For example, Laneno 0 is shown as lane 1.
                         string tempLane = string.Format(TryFindResource("reportLaneSummaryLaneAndNum") as string, lane.Laneno + 1);
-                        Data.Lane laneProps = lane.Lane;
+                        SI.Data.Lane laneProps = lane.Lane;
 
                         // Add lane configuration to lane label
                         switch (laneProps.Configuration) {

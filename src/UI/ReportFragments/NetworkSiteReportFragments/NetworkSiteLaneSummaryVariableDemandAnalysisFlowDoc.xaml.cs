@@ -129,7 +129,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     string footnoteMarker = "";
                     string laneNoText = string.Format(TryFindResource("reportLaneSummaryLaneAndNum") as string, (o.Laneno + 1));
 
-                    Data.Lane currLane = o.Lane;
+                    SI.Data.Lane currLane = o.Lane;
 
                     // Configuration 4 labels the lane with its upstream and downstream segment
                     // ids, e.g. "(3-7)", or "(3-..)" and "(..-7)" when one side is blank; nothing

@@ -42,7 +42,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             base.SitePropertyChanged(args);
 
             #region Unsubscribe event handlers
-            var oldSite = args.OldValue as Data.Site;
+            var oldSite = args.OldValue as SI.Data.Site;
 
             // Unsubscribe old handlers
 

@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments
         {
             base.SiteVolumeBinPropertyChanged(args);
 
-            SiteVolumeBin prevSiVb = args.OldValue as Data.SiteVolumeBin;
+            SiteVolumeBin prevSiVb = args.OldValue as SI.Data.SiteVolumeBin;
 
             if (prevSiVb != null)
             {

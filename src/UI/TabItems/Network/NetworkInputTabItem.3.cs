@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.TabItems.Network
         /// Builds a name cell that starts with an icon for the site type, then a space, then the
         /// site's name. The name stays bound to the site, so a rename updates the report.
         /// </summary>
-        private TableCell createValueCellName(Data.Site site)
+        private TableCell createValueCellName(SI.Data.Site site)
         {
             var img = new Image
             {
@@ -276,7 +276,7 @@ namespace AlroVex.SI.UI.TabItems.Network
         /// <summary>
         /// Creates a table cell containing the site's bound name
         /// </summary>
-        private TableCell createSiteNameCell(Data.Site site)
+        private TableCell createSiteNameCell(SI.Data.Site site)
 
         {
             var p = new Paragraph

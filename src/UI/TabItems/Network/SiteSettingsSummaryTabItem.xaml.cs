@@ -308,7 +308,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             };
         }
 
-        private TableCell createValueCellName(Data.Site site)
+        private TableCell createValueCellName(SI.Data.Site site)
         {
             var img = new Image
             {

@@ -180,7 +180,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             }
 
             // Set the IsSelectionPed property
-            IsSelectionPed = AdvancedSelection.GetType() == typeof(Data.Phasemovement_ped);
+            IsSelectionPed = AdvancedSelection.GetType() == typeof(SI.Data.Phasemovement_ped);
         }
 
 

@@ -21,8 +21,8 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             {
                 // Volumes copied into the store are not raised through the movement events, so
                 // each movement is told to refresh what the dialog shows.
-                foreach (Data.Leg leg in SiteInternal.SortedLegs)
-                    foreach (Data.Movement_vehicle_od movVehOD in leg.SortedExistingMovVehODs)
+                foreach (SI.Data.Leg leg in SiteInternal.SortedLegs)
+                    foreach (SI.Data.Movement_vehicle_od movVehOD in leg.SortedExistingMovVehODs)
                         movVehOD.NotifyVolumeDialogDataChanged();
 
                 // Set only when the copy dialog is accepted; a cancelled copy leaves the edited
@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             UpdateInternalSite();
 
             // Check no movements
-            foreach (Data.Leg leg in SiteInternal.SortedLegs)
+            foreach (SI.Data.Leg leg in SiteInternal.SortedLegs)
             {
                 // Any leg with a movement lacking HasMovMC shows the no-movements message; later
                 // legs only set the same text again.
@@ -72,9 +72,9 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
             // Movement events flow the other way, from the internal site into the store, covering
             // factors and volumes per mode and the total per movement.
-            foreach (Data.Movement_vehicle_od vehOD in SiteInternal.SortedExistingMovVehODs)
+            foreach (SI.Data.Movement_vehicle_od vehOD in SiteInternal.SortedExistingMovVehODs)
             {
-                foreach (Data.Movement_vehicle_od_mc vehODMC in vehOD.ExistingMovVehODMCs)
+                foreach (SI.Data.Movement_vehicle_od_mc vehODMC in vehOD.ExistingMovVehODMCs)
                 {
                     vehODMC.eventVolumeFactorsUpdated += VehODMC_VolumeFactorsChanged;
                     vehODMC.eventVolumeUpdated += VehODMC_VolumesChanged;
@@ -89,15 +89,15 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
         /// InitialiseEventHandlers attached to, even after SiteVolumeBin or SiteInternal has been
         /// replaced.
         /// </summary>
-        private void RemoveEventHandlers(Data.SiteVolumeBin oldBin, Data.Site oldSite)
+        private void RemoveEventHandlers(SI.Data.SiteVolumeBin oldBin, SI.Data.Site oldSite)
         {
             oldBin.VolumeMethodChangedEvent -= SiteVolumeBin_VolumeMethodChanged;
             oldBin.UnitTimeChangedEvent -= SiteVolumeBin_UnitTimeChanged;
             oldBin.PeakFlowPeriodChangedEvent -= SiteVolumeBin_PeakFlowPeriodChanged;
 
-            foreach (Data.Movement_vehicle_od vehOD in oldSite.SortedExistingMovVehODs)
+            foreach (SI.Data.Movement_vehicle_od vehOD in oldSite.SortedExistingMovVehODs)
             {
-                foreach (Data.Movement_vehicle_od_mc vehODMC in vehOD.ExistingMovVehODMCs)
+                foreach (SI.Data.Movement_vehicle_od_mc vehODMC in vehOD.ExistingMovVehODMCs)
                 {
                     vehODMC.eventVolumeFactorsUpdated -= VehODMC_VolumeFactorsChanged;
                     vehODMC.eventVolumeUpdated -= VehODMC_VolumesChanged;
@@ -109,31 +109,31 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
         private void SiteVolumeBin_PeakFlowPeriodChanged(object sender, System.EventArgs e)
         {
-            SiteInternal.Peakflowperiod = (sender as Data.SiteVolumeBin).PeakFlowPeriod;
+            SiteInternal.Peakflowperiod = (sender as SI.Data.SiteVolumeBin).PeakFlowPeriod;
         }
 
         private void SiteVolumeBin_UnitTimeChanged(object sender, System.EventArgs e)
         {
-            SiteInternal.Unittimeforvolumes = (sender as Data.SiteVolumeBin).UnitTimeForVolumes;
+            SiteInternal.Unittimeforvolumes = (sender as SI.Data.SiteVolumeBin).UnitTimeForVolumes;
         }
 
         public void SiteVolumeBin_VolumeMethodChanged(object sender, System.EventArgs e)
         {
-            SiteInternal.Volume_data_method = (sender as Data.SiteVolumeBin).VolumeDataMethod;
+            SiteInternal.Volume_data_method = (sender as SI.Data.SiteVolumeBin).VolumeDataMethod;
         }
 
         public void VehODMC_VolumeFactorsChanged(object sender, System.EventArgs e)
         {
-            Data.Movement_vehicle_od_mc movODMC = sender as Data.Movement_vehicle_od_mc;
+            SI.Data.Movement_vehicle_od_mc movODMC = sender as SI.Data.Movement_vehicle_od_mc;
             // Matches the store's movement to the site movement by origin and destination, then
             // the mode within it; the first store movement that matches ends the search.
-            foreach (Data.SiteVolumeMovVehOD siteMovODMC in SiteVolumeBin.VolumeMovVehODs)
+            foreach (SI.Data.SiteVolumeMovVehOD siteMovODMC in SiteVolumeBin.VolumeMovVehODs)
                 if (siteMovODMC.Origin == movODMC.MovVehOD.Origin
                     && siteMovODMC.Destination == movODMC.MovVehOD.Destination)
                 {
                     // FirstOrDefault gives null when the store movement has no entry for this
                     // mode, and the assignments below would then throw.
-                    Data.SiteVolumeMovVehODMC siteODModeMC = siteMovODMC.ExistingMovVehODMCs
+                    SI.Data.SiteVolumeMovVehODMC siteODModeMC = siteMovODMC.ExistingMovVehODMCs
                         .Where(o => o.Mode == movODMC.Mode).FirstOrDefault();
                     siteODModeMC.PeakFlowFactor = movODMC.Peak_flow_factor;
                     siteODModeMC.FlowScale = movODMC.Flow_scale;
@@ -145,8 +145,8 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
         public void VehODMC_VolumesChanged(object sender, System.EventArgs e)
         {
-            Data.Movement_vehicle_od_mc movODMC = sender as Data.Movement_vehicle_od_mc;
-            foreach (Data.SiteVolumeMovVehOD siteMovODMC in SiteVolumeBin.VolumeMovVehODs)
+            SI.Data.Movement_vehicle_od_mc movODMC = sender as SI.Data.Movement_vehicle_od_mc;
+            foreach (SI.Data.SiteVolumeMovVehOD siteMovODMC in SiteVolumeBin.VolumeMovVehODs)
                 if (siteMovODMC.Origin == movODMC.MovVehOD.Origin
                     && siteMovODMC.Destination == movODMC.MovVehOD.Destination)
                 {
@@ -158,8 +158,8 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
         public void VehOD_TotalVolumeChanged(object sender, System.EventArgs e)
         {
-            Data.Movement_vehicle_od movVehOD = sender as Data.Movement_vehicle_od;
-            foreach (Data.SiteVolumeMovVehOD siteMovVehOD in SiteVolumeBin.VolumeMovVehODs)
+            SI.Data.Movement_vehicle_od movVehOD = sender as SI.Data.Movement_vehicle_od;
+            foreach (SI.Data.SiteVolumeMovVehOD siteMovVehOD in SiteVolumeBin.VolumeMovVehODs)
                 if (siteMovVehOD.Origin == movVehOD.Origin
                     && siteMovVehOD.Destination == movVehOD.Destination)
                 {

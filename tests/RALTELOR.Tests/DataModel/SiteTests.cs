@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Data.SIDRUN;
+using AlroVex.SI.Resources;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// Sites of a project: a four-leg site built through the data model, saved and reopened; the
+    /// rules of IDs, movements and volumes; processing a site.
+    /// </summary>
+    public class SiteTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-site-" + Guid.NewGuid().ToString("N"));
+        private SIProjectDB _db;
+
+        public SiteTests()
+        {
+            Directory.CreateDirectory(_folder);
+            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
+            _db.CreateSIProject("Town centre");
+        }
+
+        public void Dispose()
+        {
+            _db.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        private Project Project => _db.CurrentProject;
+
+        /// <summary>
+        /// A new signalised four-leg site of the project, with 400 light vehicles (per hour) on each
+        /// movement from the south leg.
+        /// </summary>
+        private Site AddSite()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Last();
+            site.Unittimeforvolumes = 60;
+            site.Peakflowperiod = 60;
+            foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South))
+            {
+                od.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 400;
+                od.CalculateTotalVolume();
+            }
+            return site;
+        }
+
+        private void SaveAndReopen()
+        {
+            _db.SaveChanges();
+            string file = _db.DatabaseFileName;
+            _db.Dispose();
+            _db = SIProjectDB.OpenSIProjectDB(file);
+        }
+
+        [Fact]
+        public void SiteBuiltThroughTheDataModelSurvivesSaveAndReopen()
+        {
+            Site site = AddSite();
+            site.Name = "Main St / High St";
+            int laneMovements = site.Legs.SelectMany(l => l.ApproachLanes).Sum(l => l.Lane_movements_as_SourceLane.Count);
+            SaveAndReopen();
+
+            Site reopened = Project.AllSites.Single();
+            Assert.Equal("Main St / High St", reopened.Name);
+            Assert.Equal(4, reopened.Legs.Count);
+            Assert.All(reopened.Legs, l => Assert.True(l.IsTwoWay));
+            Assert.Equal(4, reopened.Legs.Sum(l => l.NumApproachLanes));
+            Assert.Equal(12, reopened.SortedExistingMovVehODs.Count());
+            Assert.Equal(1200, reopened.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South).Sum(m => m.Total_volume));
+            Assert.NotNull(reopened.SelectedSiteScenario);
+            Assert.True(reopened.AreLocalVolumesSelected);
+            List<Lane_movement> reopenedLaneMovements = reopened.Legs.SelectMany(l => l.ApproachLanes).SelectMany(l => l.Lane_movements_as_SourceLane).ToList();
+            Assert.NotEmpty(reopenedLaneMovements);
+            Assert.Equal(laneMovements, reopenedLaneMovements.Count);
+            Assert.All(reopenedLaneMovements, m => Assert.True(m.DestinationLane.IsExitLane));
+        }
+
+        [Theory]
+        [InlineData("", new string[0], "1")]
+        [InlineData("Site", new[] { "Site" }, "Site1")]
+        [InlineData("O-D Volume1", new[] { "o-d volume1", "O-D Volume2" }, "O-D Volume3")]
+        [InlineData("Fresh", new[] { "Other" }, "Fresh")]
+        public void NewUniqueNamesAvoidTheNamesInUse(string baseName, string[] existing, string expected)
+        {
+            Assert.Equal(expected, Project.GetNewUniqueName(baseName, existing));
+        }
+
+        [Theory]
+        [InlineData("3", new[] { "3", "4" }, enumSIIDSeparatorOptions.underscore, "5")]
+        [InlineData("A", new[] { "A", "A_1" }, enumSIIDSeparatorOptions.underscore, "A_2")]
+        [InlineData("A", new[] { "A" }, enumSIIDSeparatorOptions.Dash, "A-1")]
+        public void ClonedIDsCountOnOrTakeASuffix(string id, string[] existing, enumSIIDSeparatorOptions separator, string expected)
+        {
+            Assert.Equal(expected, Project.GetClonedUniqueName(id, existing, separator));
+        }
+
+        [Fact]
+        public void ASiteIDUsedByAnotherSiteIsRefused()
+        {
+            Site first = AddSite();
+            Site second = AddSite();
+            Assert.NotEqual(first.Intersectionid, second.Intersectionid);
+
+            second.Intersectionid = first.Intersectionid.ToLowerInvariant();
+            Assert.Throws<InvalidOperationException>(() => second.ValidateIntersectionid());
+        }
+
+        [Fact]
+        public void MovementsRunBetweenLegsWithLanesAndAreNumberedInOrder()
+        {
+            Site site = AddSite();
+
+            Assert.Equal(16, site.Movement_vehicle_ods.Count);
+            Assert.All(site.Movement_vehicle_ods.Where(m => m.Origin == m.Destination), m => Assert.False(m.Exists));
+            Assert.Equal(Enumerable.Range(1, 16).Select(n => n.ToString()), site.SortedMovVehODs.Select(m => m.Display_od_id));
+
+            Leg west = site.Legs.Single(l => l.Orientation == enumSILegOrientations.West);
+            west.RemoveExitLanes(null);
+            Assert.True(west.IsOneWayApproach);
+            Assert.DoesNotContain(site.SortedExistingMovVehODs, m => m.Destination == enumSILegOrientations.West);
+        }
+
+        [Theory]
+        [InlineData(enumSILegOrientations.South, enumSILegOrientations.North, 4)]
+        [InlineData(enumSILegOrientations.South, enumSILegOrientations.South, 0)]
+        [InlineData(enumSILegOrientations.North, enumSILegOrientations.South, 4)]
+        public void TheLocalTurnIsCountedFromTheOrigin(enumSILegOrientations origin, enumSILegOrientations destination, int turn)
+        {
+            Assert.Equal(turn, Movement_vehicle_od.CovertODToLocalTurn((int)origin, (int)destination));
+        }
+
+        [Theory]
+        [InlineData(-5, 3)]
+        [InlineData(0, 0)]
+        [InlineData(250, 0)]
+        public void ClassVolumesAddUpAndANegativeVolumeIsAnError(double heavyVehicles, int errorCode)
+        {
+            Site site = AddSite();
+            Movement_vehicle_od od = site.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South);
+            od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).Volume = heavyVehicles;
+            od.CalculateTotalVolume();
+
+            Assert.Equal(400 + heavyVehicles, od.Total_volume);
+            Assert.Equal(errorCode, od.VolumeInputErrorCode);
+        }
+
+        [Fact]
+        public void ProcessingASiteFillsItsOutputSetFromItsVolumes()
+        {
+            Site site = AddSite();
+            AsyncCompletedEventArgs completion = null;
+            site.SIDRUNSiteProcessingComplete += (s, e) => completion = e;
+
+            site.Process();
+
+            Assert.Null(completion.Error);
+            Outputset outputset = site.Outputset_Mostrecent;
+            Assert.NotNull(outputset);
+            Output_movement_vehicle_od through = outputset.Output_movement_vehicle_ods.Single(o => o.Origin == enumSILegOrientations.South && o.Destination == enumSILegOrientations.North);
+            // 400 vehicles in the 60 minute unit time with no peak flow factor: 400 veh/h.
+            Assert.Equal(400f, through.Flow_total, 1);
+            Assert.Equal(1200f, outputset.Output_site_vehicles.Single().Flow_total, 1);
+        }
+
+        [Fact]
+        public void ProcessingRefusesASiteWithANegativeVolume()
+        {
+            Site site = AddSite();
+            site.SortedExistingMovVehODs.First().ExistingMovVehODMCs.First().Volume = -1;
+            AsyncCompletedEventArgs completion = null;
+            site.SIDRUNSiteProcessingComplete += (s, e) => completion = e;
+
+            site.Process();
+
+            Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
+            Assert.Null(site.Outputset_Mostrecent);
+        }
+    }
+}
