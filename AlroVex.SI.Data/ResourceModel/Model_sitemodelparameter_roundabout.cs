@@ -71,6 +71,12 @@ namespace AlroVex.SI.Resources
             set { Set(Entity.Def_lane_width, value, v => Entity.Def_lane_width = v, nameof(Def_lane_width)); }
         }
 
+        public float Def_lane_width_midblock
+        {
+            get { return Entity.Def_lane_width_midblock; }
+            set { Set(Entity.Def_lane_width_midblock, value, v => Entity.Def_lane_width_midblock = v, nameof(Def_lane_width_midblock)); }
+        }
+
         public int Model_id
         {
             get { return Entity.Model_id; }

@@ -14,6 +14,7 @@ namespace AlroVex.SI.Entities.ResourcesDB
         public float BETMAX { get; set; }
         public float BETMIN { get; set; }
         public float Def_lane_width { get; set; }
+        public float Def_lane_width_midblock { get; set; }
         public int Model_id { get; set; }
         public int Model_sitemodelparameter_roundabout_id { get; set; }
         public float Rou_max_neg_spd { get; set; }

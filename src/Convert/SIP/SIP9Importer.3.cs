@@ -37,7 +37,7 @@ namespace AlroVex.SI.Convert.SIP
             }
             else
             {
-                Repository_model_custom oldRepositoryModel = _oldDB.CurrentProject.Repository_model_customs.FirstOrDefault(r => r.Base_model_id == oldSite.Modelsignature);
+                Repository_model_custom oldRepositoryModel = _oldDB.CurrentProject.Repository_model_customs.FirstOrDefault(r => r.Modelsignature == oldSite.Modelsignature);
                 bool isCustomized = oldRepositoryModel != null;
 
                 if (isCustomized)
@@ -45,8 +45,8 @@ namespace AlroVex.SI.Convert.SIP
                     // The lookup is by Base_model_id, which equals the old signature, so a model
                     // missing from the resources stops the import with an exception rather than
                     // leaving a dangling signature.
-                    Model model = AlroVex.SI.Resources.SIResourceManager.Models.FirstOrDefault(m => m.Signature == oldRepositoryModel.Base_model_id);
-                    if (model == null) throw new System.Exception(string.Format("Could not find a new Model which ID is {0}", oldRepositoryModel.Base_model_id));
+                    Model model = AlroVex.SI.Resources.SIResourceManager.Models.FirstOrDefault(m => m.Signature == oldRepositoryModel.Modelsignature);
+                    if (model == null) throw new System.Exception(string.Format("Could not find a new Model which ID is {0}", oldRepositoryModel.Modelsignature));
 
                     newSite.Isusermodel = false;
                     newSite.Modelsignature = model.Signature;
@@ -68,13 +68,13 @@ namespace AlroVex.SI.Convert.SIP
             }
             else
             {
-                Repository_model_custom oldRepositoryModel = _oldDB.CurrentProject.Repository_model_customs.FirstOrDefault(r => r.Base_model_id == oldNetwork.ModelSignature);
+                Repository_model_custom oldRepositoryModel = _oldDB.CurrentProject.Repository_model_customs.FirstOrDefault(r => r.Modelsignature == oldNetwork.ModelSignature);
                 bool isCustomized = oldRepositoryModel != null;
 
                 if (isCustomized)
                 {
-                    Model model = AlroVex.SI.Resources.SIResourceManager.Models.FirstOrDefault(m => m.Signature == oldRepositoryModel.Base_model_id);
-                    if (model == null) throw new System.Exception(string.Format("Could not find a new Model which ID is {0}", oldRepositoryModel.Base_model_id));
+                    Model model = AlroVex.SI.Resources.SIResourceManager.Models.FirstOrDefault(m => m.Signature == oldRepositoryModel.Modelsignature);
+                    if (model == null) throw new System.Exception(string.Format("Could not find a new Model which ID is {0}", oldRepositoryModel.Modelsignature));
 
                     newNetwork.ModelSignature = model.Signature;
                 }
@@ -100,13 +100,13 @@ namespace AlroVex.SI.Convert.SIP
             if (isNativeModel) return;
 
             // Add new customized model if needed
-            if (newProject.Repository_model_customs.Any(m => m.Base_model_id == oldSignature))
+            if (newProject.Repository_model_customs.Any(m => m.Modelsignature == oldSignature))
             {
                 // New ID is already there, do nothing
             }
             else
             {
-                Repository_model_custom oldRepositoryModel = oldProject.Repository_model_customs.FirstOrDefault(m => m.Base_model_id == oldSignature);
+                Repository_model_custom oldRepositoryModel = oldProject.Repository_model_customs.FirstOrDefault(m => m.Modelsignature == oldSignature);
                 bool isCustomized = oldRepositoryModel != null;
                 // An unknown signature that is neither built-in nor stored in the old project is
                 // passed through without adding a model.

@@ -42,8 +42,8 @@ namespace AlroVex.SI.Convert.SIP
             // and these flag values.
             var ignoreProp = new string[]{nameof(DataV9.Site_modelsetting.Site_modelsetting_id),
                                          nameof(DataV9.Site_modelsetting.Site_id),
-                                         nameof(DataV9.Site_modelsetting.Is_hcm6_extended_applied),
-                                         nameof(DataV9.Site_modelsetting.Shortlane_upstream_delay_stops_included)};
+                                         "Is_hcm6_extended_applied",
+                                         "Shortlane_upstream_delay_stops_included"};
 
             ObjectReflector.CopySIDataClassToClass(oldSiteParam, newSiteParam, false, ignoreProp);
 
@@ -57,7 +57,7 @@ namespace AlroVex.SI.Convert.SIP
             // class by name, or Single throws and the import stops.
             foreach (var oldMC in oldSite.SortedMovementClasses.Where(mc => mc.Is_included))
             {
-                var newMC = newSite.CurrentVersionMovementClasses.Single(mcold => mcold.Movement_class_name == oldMC.Movement_class_name);
+                var newMC = newSite.CurrentVersionMovementClasses.Single(mcold => mcold.Name == oldMC.Name);
 
 
                 newMC.Is_included = oldMC.Is_included;

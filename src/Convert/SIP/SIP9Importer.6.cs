@@ -29,8 +29,8 @@ internal partial class SIP9Importer
             // higher orientation, otherwise the next lower. When no leg has that orientation, the
             // first leg in the same sort order is used, so the choice wraps around the roundabout.
             newLeg = driveOnLeft
-                         ? newSite.SortedLegs.FirstOrDefault(l => l.Orientation == oldOrientation + 1) ?? newSite.SortedLegs.First()
-                         : newSite.SortedDescendLegs.FirstOrDefault(l => l.Orientation == oldOrientation - 1) ?? newSite.SortedDescendLegs.First();
+                         ? newSite.SortedLegs.FirstOrDefault(l => (int)l.Orientation == oldOrientation + 1) ?? newSite.SortedLegs.First()
+                         : newSite.SortedDescendLegs.FirstOrDefault(l => (int)l.Orientation == oldOrientation - 1) ?? newSite.SortedDescendLegs.First();
 
             newLeg.LegRoundabout.Circulating_transition_line = true;
         }
@@ -43,12 +43,12 @@ internal partial class SIP9Importer
         foreach (DataV9.Leg oldLeg in oldSite.Legs)
         {
             // Each old leg orientation must match exactly one new leg, or Single throws.
-            Leg newLeg = newSite.Legs.Single(l => l.Orientation == oldLeg.Orientation);
+            Leg newLeg = newSite.Legs.Single(l => (int)l.Orientation == oldLeg.Orientation);
 
             foreach (DataV9.Island oldIsland1 in oldLeg.Islands.Where(i => i.IslandConnection1s.Any()))
             {
                 // Islands with no counterpart on the new leg are skipped without error.
-                Island? island1 = newLeg.Islands.SingleOrDefault(i1 => i1.Orientation == oldIsland1.Orientation);
+                Island? island1 = newLeg.Islands.SingleOrDefault(i1 => i1.Island_no == oldIsland1.Island_no);
 
                 if (island1 != null)
                 {
@@ -59,10 +59,10 @@ internal partial class SIP9Importer
 
                         if (hasIsland2)
                         {
-                            // The second island's leg is found by relation number rather than
-                            // orientation. It must also match exactly one leg.
-                            Leg  newLeg2      = newSite.Legs.Single(l2 => l2.IsRelation(islandConn1.Island2_leg_number));
-                            var  island2Opt   = newLeg2.Islands.SingleOrDefault(i2 => i2.Orientation == oldIsland2.Orientation);
+                            // The second island's leg is found by the orientation of the old
+                            // second island's leg. It must also match exactly one leg.
+                            Leg  newLeg2      = newSite.Legs.Single(l2 => (int)l2.Orientation == oldIsland2.Leg.Orientation);
+                            var  island2Opt   = newLeg2.Islands.SingleOrDefault(i2 => i2.Island_no == oldIsland2.Island_no);
                             bool island2Found = island2Opt is not null;
 
                             if (island2Found)
@@ -93,7 +93,7 @@ internal partial class SIP9Importer
 
                 // Every origin and destination pair is covered, including a leg to itself. First
                 // throws if the old file has no entry for a pair.
-                DataV9.Movement_vehicle_od oldMvtVehOD = oldSite.Movement_vehicle_ods.First(o => o.Orientation_from == newOriginLeg.Orientation && o.Orientation_to == newDestLeg.Orientation);
+                DataV9.Movement_vehicle_od oldMvtVehOD = oldSite.Movement_vehicle_ods.First(o => o.Origin == (int)newOriginLeg.Orientation && o.Destination == (int)newDestLeg.Orientation);
                 // IDs and the total are excluded because the new object keeps its own keys, and
                 // the total is recomputed below from the copied class values.
                 ObjectReflector.CopySIDataClassToClass(oldMvtVehOD, newMvtVehOD, false, [ "Movement_vehicle_od_id", "Site_id", "Total_volume" ]);

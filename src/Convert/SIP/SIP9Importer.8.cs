@@ -31,7 +31,7 @@ namespace AlroVex.SI.Convert.SIP
 
             foreach (var newLeg in newSite.SortedLegs.Where(l => l.HasApproachLane))
             {
-                var oldLeg = oldSite.Legs.First(l => l.Index == newLeg.Index);
+                var oldLeg = oldSite.Legs.First(l => l.Orientation == (int)newLeg.Orientation);
 
                 List<DataV9.Lane> oldApproachLanes = oldLeg.SortedApproachLanes.ToList();
 
@@ -41,12 +41,12 @@ namespace AlroVex.SI.Convert.SIP
 
                     try
                     {
-                        oldApprLane = oldApproachLanes.First(l => l.Index == newApprLane.Index);
+                        oldApprLane = oldApproachLanes.First(l => l.Laneno == newApprLane.Laneno);
                     }
                     catch (Exception)
                     {
                         Debug.WriteLine("Lane movement import error. New approach lane: " +
-                            newApprLane.Leg.Orientation + "." + newApprLane.Index);
+                            newApprLane.Leg.Orientation + "." + newApprLane.Laneno);
                         // Rethrown after logging, so a new approach lane without an old
                         // counterpart stops the whole conversion.
                         throw;
@@ -62,7 +62,7 @@ namespace AlroVex.SI.Convert.SIP
                         // Throws if the new exit lane's orientation had no old exit leg or no old
                         // lane with the same index, so both sites must share the same exit-lane
                         // layout.
-                        var oldExitLane = allExitLanesByOrientation[(int)newExitLane.Leg.Orientation].First(p => p.Index == newExitLane.Index);
+                        var oldExitLane = allExitLanesByOrientation[(int)newExitLane.Leg.Orientation].First(p => p.Laneno == newExitLane.Laneno);
 
                         // Every old approach lane must hold a movement to every old exit lane; a
                         // missing pair throws here and aborts the import.
@@ -72,7 +72,7 @@ namespace AlroVex.SI.Convert.SIP
 
                         foreach (var newMC in allMCs)
                         {
-                            var oldLM_MC = oldLM.Lane_movement_mcs.FirstOrDefault(p => p.MC_class == newMC.MC_class);
+                            var oldLM_MC = oldLM.Lane_movement_mcs.FirstOrDefault(p => p.Movement_class.MC_class == newMC.MC_class);
                             var ok = oldLM_MC != null;
 
                             var lm_mc = new Lane_movement_mc();
@@ -127,16 +127,15 @@ namespace AlroVex.SI.Convert.SIP
 
             foreach (var newMovODOpposed in allMovObODs)
             {
-                // Old movements are matched on orientation, lane number and turn; First throws if
+                // Old movements are matched on origin and destination; First throws if
                 // the old site has no such movement.
                 var oldMovODOpposed = oldSite.Movement_vehicle_ods.First(
-                    m => m.Orientation == newMovODOpposed.Orientation && m.Lane_no == newMovODOpposed.Lane_no
-                                && m.Turn == newMovODOpposed.Turn);
+                    m => m.Origin == (int)newMovODOpposed.Origin && m.Destination == (int)newMovODOpposed.Destination);
 
                 foreach (var newMovODOpposing in allMovObODs)
                 {
                     var oldMovODOpposing = oldMovODOpposed.Opposingmovement_vehicles.FirstOrDefault(
-                        m => m.Origin == newMovODOpposing.Origin);
+                        m => m.Opposingmovement_vehicle_origin == (int)newMovODOpposing.Origin);
 
                     newMovODOpposed.AddOpposingmovement_vehicle(
                         new Data.Opposingmovement_vehicle()
@@ -151,7 +150,7 @@ namespace AlroVex.SI.Convert.SIP
                 foreach (var newMovPedOpposing in allMovPedODs)
                 {
                     var oldMovPedOpposing = oldMovODOpposed.Opposingmovement_peds.FirstOrDefault(
-                        m => m.Type == newMovPedOpposing.Type && m.Origin == newMovPedOpposing.Origin);
+                        m => m.Opposingmovement_ped_type == newMovPedOpposing.Type && m.Opposingmovement_ped_origin == (int)newMovPedOpposing.Origin);
 
                         newMovODOpposed.AddOpposingmovement_ped(
                            new Data.Opposingmovement_ped()

@@ -75,8 +75,8 @@ namespace AlroVex.SI.Convert.SIP
                         var oldPMV =
                             oldPhase.Phasemovement_vehicles.FirstOrDefault(
                                 pmv =>
-                                pmv.Approach_no == newMovOD.Approach_no
-                                && pmv.To_leg == newMovOD.To_leg
+                                pmv.Movement_vehicle_origin == (int)newMovOD.Origin
+                                && pmv.Movement_vehicle_destination == (int)newMovOD.Destination
                                 && pmv.MC_class == newMC.MC_class);
 
                         if (oldPMV != null)

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using AlroVex.SI.Entities.ProjectDB;
 
 [DataContract(IsReference = true)]
-public class Phasemovement_ped : INotifyPropertyChanging, INotifyPropertyChanged
+public partial class Phasemovement_ped : INotifyPropertyChanging, INotifyPropertyChanged
 {
     /// <summary>
     /// One shared instance with an empty property name, which observers take to mean that any

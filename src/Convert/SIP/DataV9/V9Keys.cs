@@ -1,6 +1,6 @@
 namespace AlroVex.SI.Convert.SIP.DataV9
 {
-    // The keys of V9 records under the names the V9 reader compares them by.
+    // The keys of V9 records under the names the V9 reader and SIP9Importer compare them by.
 
     public partial class Analysis
     {
@@ -17,6 +17,15 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     public partial class Site
     {
         public int ID => Entity.ID;
+    }
+
+    public partial class Phasemovement_ped
+    {
+        /// <summary>
+        /// The number of the crossing among the stages of a staged crossing (from 1), as the data
+        /// model numbers its pedestrian movements.
+        /// </summary>
+        public int Crossing_no => Movement_ped_stage_no + 1;
     }
 
     public partial class Opposingmovement_ped
