@@ -2,19 +2,21 @@ using System;
 using System.Text;
 using System.Xml;
 using com.garravan.Client.Licensing;
+using com.garravan.Client.Encryption.Cryptography;
 using com.garravan.Client.Utils;
+using RALTELOR.Licensing;
 
 internal partial class LicenseEnvelope : IDisposable {
     private byte[] envelopeIV;
     private byte[] envelopeKey;
-    private bo clientKey;
-    private bo serverKey;
-    private bo clientKeyV2;
-    private bo serverKeyV2;
+    private RsaHelper clientKey;
+    private RsaHelper serverKey;
+    private RsaHelper clientKeyV2;
+    private RsaHelper serverKeyV2;
     private string encryptionKeyId;
     private DateTime expirationDate;
     private LicenseError lastError;
-    private a9 keyVersion;
+    private AuthorEncryptionKeyVersion keyVersion;
     private bool disposed;
 
     public bool HasExpirationDate() {
@@ -60,11 +62,11 @@ internal partial class LicenseEnvelope : IDisposable {
         }
         if (this.clientKey != null) {
             // Clear releases through c() rather than Dispose and does not set the disposed flag.
-            this.clientKey.c();
+            this.clientKey.Clear();
             this.clientKey = null;
         }
         if (this.serverKey != null) {
-            this.serverKey.c();
+            this.serverKey.Clear();
             this.serverKey = null;
         }
     }
@@ -77,17 +79,17 @@ internal partial class LicenseEnvelope : IDisposable {
             XmlDocument xmlDocument = new XmlDocument();
             // A null resolver stops LoadXml from fetching external DTDs or entities.
             xmlDocument.XmlResolver = null;
-            using (bn bnVar = new bn(this.envelopeIV, this.envelopeKey)) {
-                xmlDocument.LoadXml(Encoding.UTF8.GetString(bnVar.b(Convert.FromBase64String(A_0))));
+            using (AesWithCbc bnVar = new AesWithCbc(this.envelopeIV, this.envelopeKey)) {
+                xmlDocument.LoadXml(Encoding.UTF8.GetString(bnVar.Decrypt(Convert.FromBase64String(A_0))));
             }
             // The IV and key are zeroed once the envelope is decrypted, so SetEnvelopeKey must be
             // called again before a second Load.
             Array.Clear(this.envelopeIV, 0, this.envelopeIV.Length);
             Array.Clear(this.envelopeKey, 0, this.envelopeKey.Length);
-            bo boVar = new bo();
-            bo boVar2 = new bo();
-            boVar.d(this.l());
-            boVar2.d(this.a());
+            RsaHelper boVar = new RsaHelper();
+            RsaHelper boVar2 = new RsaHelper();
+            boVar.FromXmlString(this.l());
+            boVar2.FromXmlString(this.a());
             bool flag = false;
             bool flag2 = false;
             XmlNode xmlNode = null;
@@ -118,7 +120,7 @@ internal partial class LicenseEnvelope : IDisposable {
                     // the document as received.
                     xmlDocument.DocumentElement.RemoveChild(xmlNode);
                 }
-                if (!boVar2.a("SignatureV2", xmlDocument)) {
+                if (!boVar2.VerifyXml("SignatureV2", xmlDocument)) {
                     this.lastError = new LicenseError(9005);
                     boVar2.Dispose();
                     boVar.Dispose();
@@ -130,7 +132,7 @@ internal partial class LicenseEnvelope : IDisposable {
             }
             // The legacy signature is checked whenever it is present, even if SignatureV2 has
             // already passed. Both must pass.
-            if (flag && !boVar.a(xmlDocument)) {
+            if (flag && !boVar.VerifyXml(xmlDocument)) {
                 this.lastError = new LicenseError(9005);
                 boVar2.Dispose();
                 boVar.Dispose();
@@ -158,20 +160,20 @@ internal partial class LicenseEnvelope : IDisposable {
             XmlHelper.GetNodeValue(xmlDocument.DocumentElement, "PrivateData/ServerKey", ref text4);
             XmlHelper.GetNodeValue(xmlDocument.DocumentElement, "PrivateData/KeyType", ref text5);
             XmlHelper.GetNodeValue(xmlDocument.DocumentElement, "PrivateData/EnvelopeVersion", ref num);
-            this.clientKey = new bo();
-            this.clientKey.d(text3);
-            this.serverKey = new bo();
-            this.serverKey.d(text4);
+            this.clientKey = new RsaHelper();
+            this.clientKey.FromXmlString(text3);
+            this.serverKey = new RsaHelper();
+            this.serverKey.FromXmlString(text4);
             if (2 == num) {
-                this.keyVersion = a9.b;
+                this.keyVersion = AuthorEncryptionKeyVersion.Version2;
                 string text = string.Empty;
                 string text2 = string.Empty;
                 XmlHelper.GetNodeValue(xmlDocument.DocumentElement, "PrivateData/ClientKeyV2", ref text);
                 XmlHelper.GetNodeValue(xmlDocument.DocumentElement, "PrivateData/ServerKeyV2", ref text2);
-                this.clientKeyV2 = new bo(4096);
-                this.clientKeyV2.d(text);
-                this.serverKeyV2 = new bo(4096);
-                this.serverKeyV2.d(text2);
+                this.clientKeyV2 = new RsaHelper(4096);
+                this.clientKeyV2.FromXmlString(text);
+                this.serverKeyV2 = new RsaHelper(4096);
+                this.serverKeyV2.FromXmlString(text2);
             }
             if (!string.IsNullOrEmpty(text5)) {
                 int keyType = 0;
@@ -208,19 +210,19 @@ internal partial class LicenseEnvelope : IDisposable {
     internal string GetEncryptionKeyId() {
         return this.encryptionKeyId;
     }
-    internal a9 GetKeyVersion() {
+    internal AuthorEncryptionKeyVersion GetKeyVersion() {
         return this.keyVersion;
     }
-    internal bo GetClientKey() {
+    internal RsaHelper GetClientKey() {
         return this.clientKey;
     }
-    internal bo GetServerKey() {
+    internal RsaHelper GetServerKey() {
         return this.serverKey;
     }
-    internal bo GetClientKeyV2() {
+    internal RsaHelper GetClientKeyV2() {
         return this.clientKeyV2;
     }
-    internal bo GetServerKeyV2() {
+    internal RsaHelper GetServerKeyV2() {
         return this.serverKeyV2;
     }
 }

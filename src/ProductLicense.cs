@@ -1,7 +1,8 @@
 using com.garravan.Client.Licensing;
 using AlroVex.Licensing;
+using com.garravan.Client.Utils;
 
-internal class ProductLicense : WritableLicense
+internal partial class ProductLicense : WritableLicense
 {
 	private const int IdentifierMismatchError = 9400;
 
@@ -15,7 +16,7 @@ internal class ProductLicense : WritableLicense
 
 	private string licenseFilePath;
 
-	private static ag settings;
+	private static LicenseServerSettings settings;
 
 	internal ab GetExpirationMode()
 	{
@@ -69,9 +70,9 @@ internal class ProductLicense : WritableLicense
 
 	internal bool IsPreRelease()
 	{
-		// Depends on the declaration order of ac, so that every value up to Beta counts as
-		// pre-release.
-		if (GetReleaseType() <= ac.Beta)
+		// Depends on the declaration order of ac, so that every value up to b (a licence bound
+		// to one PC) counts as pre-release.
+		if (GetReleaseType() <= global::ac.b)
 		{
 			return true;
 		}
@@ -80,7 +81,7 @@ internal class ProductLicense : WritableLicense
 
 	internal bool IsTimeLimited()
 	{
-		return GetExpirationMode() == ab.a;
+		return GetExpirationMode() == global::ab.a;
 	}
 
 	/// <summary>
@@ -269,7 +270,7 @@ internal class ProductLicense : WritableLicense
 				return false;
 			}
 		}
-		// Hardware identifiers are checked only for releases at or below Beta.
+		// Hardware identifiers are checked only for licences at or below b (bound to one PC).
 		if (IsPreRelease() && !ValidateSystemIdentifiers())
 		{
 			return false;
@@ -455,7 +456,7 @@ internal class ProductLicense : WritableLicense
 	{
 		string licenseContent = "";
 		com.garravan.Client.WebService.XmlActivationService.XmlActivationService service = new com.garravan.Client.WebService.XmlActivationService.XmlActivationService();
-		service.Url = ag.faj;
+		service.Url = LicenseServerSettings.ActivationServiceUrl;
 		if (proxy != null)
 		{
 			service.Proxy = proxy;
@@ -476,7 +477,7 @@ internal class ProductLicense : WritableLicense
 	internal bool DeactivateOnline(System.Net.WebProxy proxy = null)
 	{
 		com.garravan.Client.WebService.XmlActivationService.XmlActivationService service = new com.garravan.Client.WebService.XmlActivationService.XmlActivationService();
-		service.Url = ag.faj;
+		service.Url = LicenseServerSettings.ActivationServiceUrl;
 		if (proxy != null)
 		{
 			service.Proxy = proxy;
@@ -513,8 +514,23 @@ internal class ProductLicense : WritableLicense
 		return true;
 	}
 
+	internal ProductLicense(AuthorEncryptionKey encryptionKey, int productId, string licensePath, System.Collections.Generic.List<SystemIdentifierAlgorithm> algorithms)
+		: base(encryptionKey, true, true, productId, string.Empty, algorithms)
+	{
+		SetLicenseFilePath(licensePath);
+	}
+
+	/// <summary>
+	/// Keeps a copy of the licence at this path, a file-system alias that is written with the
+	/// licence and checked against it.
+	/// </summary>
+	internal void SetAliasPath(string path)
+	{
+		AddAlias(new LicenseFileSystemAlias(path, GetEncryptionKey(), true));
+	}
+
 	static ProductLicense()
 	{
-		settings = new ag();
+		settings = new LicenseServerSettings();
 	}
 }

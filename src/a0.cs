@@ -7,7 +7,7 @@ using AlroVex.SI.Licensing;
 using com.garravan.Client.Licensing;
 using com.garravan.Client.Utils;
 
-internal class a0 : ae
+internal class a0 : ProductLicense
 {
 	private enumSILicenseType licenseType;
 
@@ -18,7 +18,7 @@ internal class a0 : ae
 		// The alias path is set before any aliases are added or validated.
 		if (!string.IsNullOrEmpty(aliasPath))
 		{
-			this.b(aliasPath);
+			SetAliasPath(aliasPath);
 		}
 		if (addAliases && global::s.f() != null)
 		{
@@ -31,13 +31,13 @@ internal class a0 : ae
 		// because both read what it loads.
 		if (load)
 		{
-			LoadFile(this.h());
+			LoadFile(GetLicenseFilePath());
 			// Alias validation runs only when at least one alias exists.
 			if (base.Aliases.Count > 0)
 			{
 				new LicenseAliasValidation(this).Validate();
 			}
-			this.e();
+			OnLicenseLoaded();
 		}
 	}
 
@@ -57,7 +57,7 @@ internal class a0 : ae
 	/// Reads the custom XML element by element. Names match case-insensitively. Unknown names or
 	/// values leave that setting at its default.
 	/// </summary>
-	internal override void e()
+	internal override void OnLicenseLoaded()
 	{
 		az settings;
 		try
@@ -156,9 +156,9 @@ internal class a0 : ae
 		// These settings are applied on success and on failure alike, so stored settings always
 		// get a full set of values.
 		this.a(settings.a);
-		base.a(settings.b);
-		base.a(settings.c);
-		base.a(settings.d);
-		base.a(settings.e);
+		SetExpirationMode(settings.b);
+		SetLicenseCategory(settings.c);
+		SetReleaseType(settings.d);
+		SetWatermarkOption(settings.e);
 	}
 }

@@ -25,6 +25,45 @@ class LicenseServerSettings
     internal static string UnlockCodeUrl = "https://secure.licensing.example/solo/unlock/getcode.asp";
     internal static string PostRegDataUrl = "https://secure.licensing.example/solo/postings/postregdata.asp";
 
+    /// <summary>
+    /// The application setting "LicenseServer" (for example http://127.0.0.1:5080) sends every
+    /// service request to that server instead of the one above; without it the URLs stay as they
+    /// are.
+    /// </summary>
+    static LicenseServerSettings()
+    {
+        string server = System.Configuration.ConfigurationManager.AppSettings["LicenseServer"];
+        if (!string.IsNullOrEmpty(server))
+        {
+            UseServer(server);
+        }
+    }
+
+    /// <summary>
+    /// Points every service URL at another server: the scheme, host and port are replaced and the
+    /// paths kept.
+    /// </summary>
+    internal static void UseServer(string serverUrl)
+    {
+        System.Uri server = new System.Uri(serverUrl);
+        ManualRequestUrl = OnServer(server, ManualRequestUrl);
+        ActivationServiceUrl = OnServer(server, ActivationServiceUrl);
+        LicenseFileServiceUrl = OnServer(server, LicenseFileServiceUrl);
+        LicenseServiceUrl = OnServer(server, LicenseServiceUrl);
+        NetworkFloatingServiceUrl = OnServer(server, NetworkFloatingServiceUrl);
+        TrialSignupUrl = OnServer(server, TrialSignupUrl);
+        LicenseStatusUrl = OnServer(server, LicenseStatusUrl);
+        RegDataUrl = OnServer(server, RegDataUrl);
+        UnlockCodeUrl = OnServer(server, UnlockCodeUrl);
+        PostRegDataUrl = OnServer(server, PostRegDataUrl);
+    }
+
+    private static string OnServer(System.Uri server, string url)
+    {
+        System.Uri original = new System.Uri(url);
+        return new System.Uri(server, original.PathAndQuery).ToString();
+    }
+
     internal LicenseServerSettings()
     {
         this.licenseError = new LicenseError(0);
@@ -85,61 +124,5 @@ class LicenseServerSettings
     internal PostRegData CreatePostRegData()
     {
         return new PostRegData(PostRegDataUrl);
-    }
-}
-    
-/// <summary>
-/// Floating licence that signs in through the default browser, showing the sign-in dialog on the
-/// WPF user-interface thread.
-/// </summary>
-class DefaultBrowserFloatingLicense : aj
-{
-    internal DefaultBrowserFloatingLicense(ad licenseContext, enumSILicenseType licenseType, bool option, string argument1 = null, string argument2 = null, string argument3 = null, string argument4 = null, string argument5 = null)
-    : base(true, licenseContext, licenseType, option, argument1, argument2, argument3, argument4, argument5)
-    {
-       
-    }
-
-    protected override void a()
-    {
-        LicFloatingDefaultBrowserDialog LFDBD = new LicFloatingDefaultBrowserDialog();
-        LFDBD.DefaultBrowserEntClient = this.a1();
-        // The owner is set only when the main window is a MainWindow, so the dialog stays unowned
-        // during startup or in other hosts.
-        if (Application.Current != null && Application.Current.MainWindow is MainWindow)
-        {
-            LFDBD.Owner = Application.Current.MainWindow;
-        }
-        // ShowDialog blocks until the user closes the sign-in dialog.
-        LFDBD.ShowDialog();
-    }
-
-    protected override void b()
-    {
-        // WPF windows must be created on the dispatcher thread; Invoke runs the dialog there
-        // synchronously, so this returns only after the dialog closes.
-        if (Application.Current != null && Application.Current.Dispatcher != null)
-        {
-            Application.Current.Dispatcher.Invoke(new System.Action(this.ShowDialogOnDispatcher), System.Windows.Threading.DispatcherPriority.Normal);
-            return;
-        }
-
-        // Without a WPF application the dialog is shown on the calling thread.
-        this.a();
-    }
-
-    protected override byte[] c()
-    {
-        return ai.v();
-    }
-
-    protected override void d()
-    {
-        ai.a(this.a1().a());
-    }
-
-    private void ShowDialogOnDispatcher()
-    {
-        this.a();
     }
 }

@@ -5,7 +5,9 @@ using System.Text;
 using System.Collections.Generic;
 
 using com.garravan.Client.Licensing;
+using com.garravan.Client.Encryption.Cryptography;
 using com.garravan.Client.Utils;
+using RALTELOR.Licensing;
 
 namespace com.garravan.Client.Encryption
 {
@@ -85,10 +87,10 @@ namespace com.garravan.Client.Encryption
             output.XmlResolver = null;
             output.LoadXml(InputDocument.OuterXml);
 
-            // The newer path runs only for the RSAPSSVN2 scheme and only when the raw XML contains
+            // The newer path runs only for a version 2 key envelope and only when the raw XML contains
             // the exact text Id="PrivateSection1". The match is on literal text, so single quotes
             // or extra spaces around the attribute send the document down the older path.
-            if (EncryptionKey.Envelope.GetEncryptionScheme() == EncryptionSchemes.RSAPSSVN2 && InputDocument.OuterXml.Contains("Id=\"PrivateSection1\""))
+            if (EncryptionKey.Envelope.GetKeyVersion() == AuthorEncryptionKeyVersion.Version2 && InputDocument.OuterXml.Contains("Id=\"PrivateSection1\""))
             {
                 if (SplitPrivateAndDecrypt(ref output))
                 {
@@ -124,7 +126,7 @@ namespace com.garravan.Client.Encryption
             if (EncryptionOptions == XmlRsaEncryptionOptions.Custom)
                 return true;
 
-            XmlRsaKey Key;
+            RsaHelper Key;
             // For decryption, Default means the client key. For verification, anything other than
             // UseClientKey means the server key.
             if (EncryptionOptions == XmlRsaEncryptionOptions.Default || EncryptionOptions == XmlRsaEncryptionOptions.UseClientKey)
@@ -134,7 +136,7 @@ namespace com.garravan.Client.Encryption
 
             try
             {
-                Key.Decrypt(ref outputDocument, Recursive);
+                Key.DecryptXml(ref outputDocument, Recursive);
             }
             catch (Exception ex)
             {
@@ -216,7 +218,7 @@ namespace com.garravan.Client.Encryption
                 Array.Copy(buffer2, 32, s1iv, 0, 16);
                 Array.Copy(buffer2, s1key, 32);
 
-                using (TripleDesHmac4Envelope tripleDesHmac4Envelope = new TripleDesHmac4Envelope(s1iv, s1key))
+                using (AesWithCbc tripleDesHmac4Envelope = new AesWithCbc(s1iv, s1key))
                 {
                     byte[] buffer3 = Convert.FromBase64String(elementValue.InnerXml);
                     byte[] bytes = tripleDesHmac4Envelope.Decrypt(buffer3);
@@ -248,7 +250,7 @@ namespace com.garravan.Client.Encryption
             if (EncryptionOptions == XmlRsaEncryptionOptions.Custom)
                 return true;
 
-            XmlRsaKey PrivateKey;
+            RsaHelper PrivateKey;
             if (EncryptionOptions == XmlRsaEncryptionOptions.Default || EncryptionOptions == XmlRsaEncryptionOptions.UseClientKey)
                 PrivateKey = EncryptionKey.ClientKeyV2;
             else
@@ -258,7 +260,7 @@ namespace com.garravan.Client.Encryption
             {
                 // Stage one: the V2 RSA key decrypts PrivateSection1. Its text is the base64
                 // symmetric key for the inner sections.
-                PrivateKey.Decrypt(ref outputDocument, Recursive, "EncryptedData", "PrivateSection1");
+                PrivateKey.DecryptXml(ref outputDocument, Recursive, "EncryptedData", "PrivateSection1");
             }
             catch (Exception ex)
             {
@@ -287,7 +289,7 @@ namespace com.garravan.Client.Encryption
             if (SignatureOptions == XmlRsaSignatureOptions.Custom)
                 return true;
 
-            XmlRsaKey Key;
+            RsaHelper Key;
             if (SignatureOptions == XmlRsaSignatureOptions.UseClientKey)
                 Key = EncryptionKey.ClientKey;
             else
@@ -306,17 +308,17 @@ namespace com.garravan.Client.Encryption
 
                     // With both keys allowed, the client key is tried first and the server key is
                     // the fallback. Only a double failure reports 9005.
-                    if (!EncryptionKey.ClientKey.Verify(outputDocument))
+                    if (!EncryptionKey.ClientKey.VerifyXml(outputDocument))
                     {
                         outputDocument = input;
-                        if (!EncryptionKey.ServerKey.Verify(outputDocument))
+                        if (!EncryptionKey.ServerKey.VerifyXml(outputDocument))
                         {
                             LastError = new LicenseError(9005);
                             return false;
                         }
                     }
                 }
-                else if (!Key.Verify(outputDocument))
+                else if (!Key.VerifyXml(outputDocument))
                 {
                     LastError = new LicenseError(9005);
                     return false;
@@ -336,7 +338,7 @@ namespace com.garravan.Client.Encryption
             if (SignatureOptions == XmlRsaSignatureOptions.Custom)
                 return true;
 
-            XmlRsaKey Key;
+            RsaHelper Key;
             if (SignatureOptions == XmlRsaSignatureOptions.UseClientKey)
                 Key = EncryptionKey.ClientKeyV2;
             else
@@ -350,17 +352,17 @@ namespace com.garravan.Client.Encryption
                     input.XmlResolver = null;
                     input.LoadXml(outputDocument.OuterXml);
 
-                    if (!EncryptionKey.ClientKeyV2.Verify(outputDocument))
+                    if (!EncryptionKey.ClientKeyV2.VerifyXml(outputDocument))
                     {
                         outputDocument = input;
-                        if (!EncryptionKey.ServerKeyV2.Verify(outputDocument))
+                        if (!EncryptionKey.ServerKeyV2.VerifyXml(outputDocument))
                         {
                             LastError = new LicenseError(9005);
                             return false;
                         }
                     }
                 }
-                else if (!Key.Verify(outputDocument))
+                else if (!Key.VerifyXml(outputDocument))
                 {
                     LastError = new LicenseError(9005);
                     return false;

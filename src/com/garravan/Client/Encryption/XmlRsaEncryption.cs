@@ -2,7 +2,9 @@ using System;
 using System.Xml;
 
 using com.garravan.Client.Licensing;
+using com.garravan.Client.Encryption.Cryptography;
 using com.garravan.Client.Utils;
+using RALTELOR.Licensing;
 
 
 namespace com.garravan.Client.Encryption
@@ -83,7 +85,7 @@ namespace com.garravan.Client.Encryption
                 return true;
             }
 
-            Rsa1024TwoPartPublicKey rsaProviderKey;
+            RsaHelper rsaProviderKey;
 
             // Default and UseServerKey pick the server key; any other non-zero value, including
             // both flags combined, picks the client key.
@@ -98,7 +100,7 @@ namespace com.garravan.Client.Encryption
 
             try
             {
-                rsaProviderKey.TransformElement(ref workingDocument, "PrivateData");
+                rsaProviderKey.EncryptXmlElement(ref workingDocument, "PrivateData");
             }
             catch (Exception ex)
             {
@@ -138,7 +140,7 @@ namespace com.garravan.Client.Encryption
                 return true;
             }
 
-            Rsa1024TwoPartPublicKey rsaProviderKey;
+            RsaHelper rsaProviderKey;
 
             if (this.EncryptionOptions == XmlRsaEncryptionOptions.Default || this.EncryptionOptions == XmlRsaEncryptionOptions.UseServerKey)
             {
@@ -153,7 +155,7 @@ namespace com.garravan.Client.Encryption
             {
                 // The session key is disposed when this block ends, after it has encrypted
                 // PrivateData and its material has been written to PrivateSection1.
-                using (EnvelopeSessionKey sessionKey = new EnvelopeSessionKey())
+                using (AesWithCbc sessionKey = new AesWithCbc())
                 {
                     // Part 2 is read first but placed second: the stored key is part 1 followed by
                     // part 2. With 16-byte parts the combined value is 32 bytes.
@@ -172,11 +174,11 @@ namespace com.garravan.Client.Encryption
                         {
                             if (this.SignatureOptions == XmlRsaSignatureOptions.UseServerKey)
                             {
-                                this.EncryptionKey.ServerKeyV2.ProcessSignature(ref workingDocument);
+                                this.EncryptionKey.ServerKeyV2.SignXml(ref workingDocument);
                             }
                             else
                             {
-                                this.EncryptionKey.ClientKeyV2.ProcessSignature(ref workingDocument);
+                                this.EncryptionKey.ClientKeyV2.SignXml(ref workingDocument);
                             }
                         }
                         catch (Exception sex)
@@ -188,7 +190,7 @@ namespace com.garravan.Client.Encryption
 
                     // An exception here has no inner handler and falls to the outer catch, which
                     // reports it as 9006, the same code as a PrivateData failure.
-                    rsaProviderKey.TransformElement(ref workingDocument, "PrivateSection1");
+                    rsaProviderKey.EncryptXmlElement(ref workingDocument, "PrivateSection1");
 
                     try
                     {
@@ -246,11 +248,11 @@ namespace com.garravan.Client.Encryption
                 // value signs with the client key.
                 if (this.SignatureOptions == XmlRsaSignatureOptions.UseServerKey)
                 {
-                    this.EncryptionKey.ServerKey.ProcessSignature(ref workingDocument);
+                    this.EncryptionKey.ServerKey.SignXml(ref workingDocument);
                 }
                 else
                 {
-                    this.EncryptionKey.ClientKey.ProcessSignature(ref workingDocument);
+                    this.EncryptionKey.ClientKey.SignXml(ref workingDocument);
                 }
             }
             catch (Exception ex)

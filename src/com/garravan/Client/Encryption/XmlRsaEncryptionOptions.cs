@@ -8,6 +8,10 @@ namespace com.garravan.Client.Encryption
         OmitEncryption = 0,
         UseClientKey = 1,
         UseServerKey = 2,
-        Default = 3
+        Default = 3,
+        /// <summary>
+        /// The caller handles encryption itself: the built-in decryption step is skipped.
+        /// </summary>
+        Custom = 4
     }
 }

@@ -87,7 +87,7 @@ namespace com.garravan.Client.Licensing
 				{
 					// A legacy key envelope meeting a document with a private section, where older
 					// envelopes are not allowed, gets its own error instead of the decryptor's.
-					if (decryption.EncryptionKey.Envelope.GetFormat() == EnvelopeFormat.Legacy
+					if (decryption.EncryptionKey.Envelope.GetKeyVersion() != AuthorEncryptionKeyVersion.Version2
 						&& decryption.EnvelopeUpgradeBehavior != EnvelopeUpgradeBehaviorOptions.AllowOlder
 						&& decryption.InputDocument.OuterXml.Contains("Id=\"PrivateSection1\""))
 					{

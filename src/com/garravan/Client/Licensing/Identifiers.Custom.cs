@@ -14,6 +14,15 @@ namespace com.garravan.Client.Licensing
         }
 
         private static int m_customIdNumber = 1;
+
+        /// <summary>
+        /// An identifier of a type this library does not know; a missing name gets a numbered
+        /// default.
+        /// </summary>
+        public CustomSystemIdentifier(string name, string value, string hash, string type)
+            : base(GetNameOrDefault(name), value, hash, type)
+        {
+        }
         public override string Type
         {
             get { return m_type; }

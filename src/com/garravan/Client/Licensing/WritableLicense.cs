@@ -201,7 +201,7 @@ namespace com.garravan.Client.Licensing
                 // allowed, and the input must lack the PrivateSection1 attribute on its root
                 // EncryptedData element. In every other failure case, the decryption object's own
                 // LastError is passed through unchanged.
-                if ( decryption.EncryptionKey.Envelope.h() == global::a9.b
+                if ( decryption.EncryptionKey.Envelope.GetKeyVersion() == AuthorEncryptionKeyVersion.Version2
                     && decryption.EnvelopeUpgradeBehavior != EnvelopeUpgradeBehaviorOptions.AllowOlder
                     && decryption.InputDocument.SelectSingleNode( "/EncryptedData/@PrivateSection1" ) == null )
                 {
@@ -736,7 +736,7 @@ namespace com.garravan.Client.Licensing
                     // This follow-up call on the written file is best effort. Any exception it
                     // throws is ignored, so the method still returns true once the text has been
                     // written.
-                    IOHelper.a( path );
+                    IOHelper.HideFile( path );
                 }
                 catch ( Exception )
                 {

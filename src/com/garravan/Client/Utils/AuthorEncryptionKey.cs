@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Security.Cryptography;
 using Microsoft.Extensions.Logging;
 using com.garravan.Client.Licensing;
+using RALTELOR.Licensing;
 
 namespace com.garravan.Client.Utils
 {
@@ -17,24 +18,24 @@ namespace com.garravan.Client.Utils
 				#region version_2B6A43CE
 
 				/// <summary>
-				/// bo object reference for the client key.
+				/// RsaHelper object reference for the client key.
 				/// </summary>
-				private bo m_ClientKey;
+				private RsaHelper m_ClientKey;
 
 				/// <summary>
-				/// bo object reference for the server key.
+				/// RsaHelper object reference for the server key.
 				/// </summary>
-				private bo m_ServerKey;
+				private RsaHelper m_ServerKey;
 
 				/// <summary>
-				/// bo object reference for the client key (version 4 and above).
+				/// RsaHelper object reference for the client key (version 4 and above).
 				/// </summary>
-				private bo m_ClientKeyV2;
+				private RsaHelper m_ClientKeyV2;
 
 				/// <summary>
-				/// bo object reference for the server key (version 4 and above).
+				/// RsaHelper object reference for the server key (version 4 and above).
 				/// </summary>
-				private bo m_ServerKeyV2;
+				private RsaHelper m_ServerKeyV2;
 
 				/// <summary>
 				/// A string containing the generated key identifier.
@@ -49,7 +50,7 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// A Client object that is the client endpoint of key and envelope loading and validation.
 				/// </summary>
-				private a7 m_Client;
+				private LicenseEnvelope m_Client;
 
 				/// <summary>
 				/// Whether the object has been disposed.
@@ -94,7 +95,7 @@ namespace com.garravan.Client.Utils
 				/// <param name="keyID">The encryption key id that identifies the keys.</param>
 				/// <param name="clientKey">The encryption client key.</param>
 				/// <param name="serverKey">The encryption server key.</param>
-				internal AuthorEncryptionKey(string keyID, bo clientKey, bo serverKey)
+				internal AuthorEncryptionKey(string keyID, RsaHelper clientKey, RsaHelper serverKey)
 				{
 						m_EncryptionKeyID = string.Empty;
 						m_LastError = new LicenseError(0);
@@ -116,14 +117,14 @@ namespace com.garravan.Client.Utils
 				/// <param name="envelope">The envelope that contains a region for the encryption key.</param>
 				private void LoadKeysFromEnvelope(string envelopeKey, string envelope)
 				{
-						m_Client = new a7();
-						m_Client.b(envelopeKey);
+						m_Client = new LicenseEnvelope();
+						m_Client.SetEnvelopeKey(envelopeKey);
 						// When the envelope is rejected, the error comes from the client object
 						// itself. The client is still kept in m_Client, so the key properties
 						// below read from it and not from the fields.
-						if (!m_Client.a(envelope))
+						if (!m_Client.Load(envelope))
 						{
-								m_LastError = m_Client.j();
+								m_LastError = m_Client.GetLastError();
 						}
 						else
 						{
@@ -131,7 +132,7 @@ namespace com.garravan.Client.Utils
 								// loading still succeeds, but LastError is set to 9019, so callers
 								// must not treat a non-zero LastError as meaning that no keys were
 								// loaded.
-								if (m_Client.c())
+								if (m_Client.HasExpirationDate())
 								{
 										m_LastError = new LicenseError(9019);
 								}
@@ -172,15 +173,15 @@ namespace com.garravan.Client.Utils
 						// created with 4096 rather than the default used for the client keys.
 						if ((int)Version >= 2)
 						{
-								m_ClientKey = new bo();
-								m_ClientKeyV2 = new bo();
-								m_ServerKey = new bo(4096);
-								m_ServerKeyV2 = new bo(4096);
+								m_ClientKey = new RsaHelper();
+								m_ClientKeyV2 = new RsaHelper();
+								m_ServerKey = new RsaHelper(4096);
+								m_ServerKeyV2 = new RsaHelper(4096);
 
 								try
 								{
-										m_ClientKey.d(clientKey);
-										m_ClientKeyV2.d(clientKeyV2);
+										m_ClientKey.FromXmlString(clientKey);
+										m_ClientKeyV2.FromXmlString(clientKeyV2);
 								}
 								catch (Exception ex)
 								{
@@ -193,8 +194,8 @@ namespace com.garravan.Client.Utils
 
 								try
 								{
-										m_ServerKey.d(serverKey);
-										m_ServerKeyV2.d(serverKeyV2);
+										m_ServerKey.FromXmlString(serverKey);
+										m_ServerKeyV2.FromXmlString(serverKeyV2);
 								}
 								catch (Exception ex)
 								{
@@ -203,12 +204,12 @@ namespace com.garravan.Client.Utils
 						}
 						else
 						{
-								m_ClientKey = new bo();
-								m_ServerKey = new bo();
+								m_ClientKey = new RsaHelper();
+								m_ServerKey = new RsaHelper();
 
 								try
 								{
-										m_ClientKey.d(clientKey);
+										m_ClientKey.FromXmlString(clientKey);
 								}
 								catch (Exception ex)
 								{
@@ -218,7 +219,7 @@ namespace com.garravan.Client.Utils
 
 								try
 								{
-										m_ServerKey.d(serverKey);
+										m_ServerKey.FromXmlString(serverKey);
 								}
 								catch (Exception ex)
 								{
@@ -228,7 +229,7 @@ namespace com.garravan.Client.Utils
 
 								try
 								{
-										m_ClientKey.d(clientKey);
+										m_ClientKey.FromXmlString(clientKey);
 								}
 								catch (Exception ex)
 								{
@@ -238,7 +239,7 @@ namespace com.garravan.Client.Utils
 
 								try
 								{
-										m_ServerKey.d(serverKey);
+										m_ServerKey.FromXmlString(serverKey);
 								}
 								catch (Exception ex)
 								{
@@ -258,7 +259,7 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// The client portion of the key pair.
 				/// </summary>
-				internal bo ClientKey
+				internal RsaHelper ClientKey
 				{
 						get 
 						{
@@ -267,7 +268,7 @@ namespace com.garravan.Client.Utils
 								// internal constructor, which leaves m_Client null.
 								if (m_Client != null)
 								{
-										return m_Client.g();
+										return m_Client.GetClientKey();
 								}
 								else
 								{
@@ -279,13 +280,13 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// The server portion of the key pair.
 				/// </summary>
-				internal bo ServerKey
+				internal RsaHelper ServerKey
 				{
 						get 
 						{
 								if (m_Client != null)
 								{
-										return m_Client.f();
+										return m_Client.GetServerKey();
 								}
 								else
 								{
@@ -297,13 +298,13 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// V2 client key.
 				/// </summary>
-				internal bo ClientKeyV2
+				internal RsaHelper ClientKeyV2
 				{
 						get 
 						{
 						    if (m_Client != null)
 							{
-								return m_Client.e();
+								return m_Client.GetClientKeyV2();
 							}
 						    else
 							{
@@ -315,13 +316,13 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// V2 server key.
 				/// </summary>
-				internal bo ServerKeyV2
+				internal RsaHelper ServerKeyV2
 				{
 						get 
 						{
 						    if (m_Client != null)
 							{
-								return m_Client.d();
+								return m_Client.GetServerKeyV2();
 							}
 						    else
 							{
@@ -333,7 +334,7 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// The envelope that backs this object, if applicable.
 				/// </summary>
-				internal a7 Envelope
+				internal LicenseEnvelope Envelope
 				{
 						get 
 						{
@@ -350,7 +351,7 @@ namespace com.garravan.Client.Utils
 						{
 								if (m_Client != null)
 								{
-										return m_Client.i();
+										return m_Client.GetEncryptionKeyId();
 								}
 								else
 								{
@@ -379,7 +380,7 @@ namespace com.garravan.Client.Utils
 						{
 								if (m_Client != null)
 								{
-										return m_Client.c();
+										return m_Client.HasExpirationDate();
 								}
 								else
 								{
@@ -397,7 +398,7 @@ namespace com.garravan.Client.Utils
 						{
 								if (m_Client != null)
 								{
-										return m_Client.b();
+										return m_Client.IsExpired();
 								}
 								else
 								{
@@ -409,14 +410,14 @@ namespace com.garravan.Client.Utils
 				/// <summary>
 				/// The envelope version.
 				/// </summary>
-				internal a9 Version
+				internal AuthorEncryptionKeyVersion Version
 				{
 						get 
 						{
 								// This has no null check, unlike the other properties, so it needs
 								// m_Client to be set. LoadKeysFromStrings reads it, so that path
 								// depends on an envelope having been loaded.
-								return m_Client.h();
+								return m_Client.GetKeyVersion();
 						}
 				}
 
@@ -428,7 +429,7 @@ namespace com.garravan.Client.Utils
 				{
 						if (m_Client != null)
 						{
-								m_Client.k();
+								m_Client.Clear();
 								m_Client = null;
 						}
 
@@ -441,13 +442,13 @@ namespace com.garravan.Client.Utils
 
 						if (m_ClientKey != null)
 						{
-								m_ClientKey.c();
+								m_ClientKey.Clear();
 								m_ClientKey = null;
 						}
 
 						if (m_ServerKey != null)
 						{
-								m_ServerKey.c();
+								m_ServerKey.Clear();
 								m_ServerKey = null;
 						}
 				}

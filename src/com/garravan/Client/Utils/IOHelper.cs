@@ -84,6 +84,15 @@ namespace com.garravan.Client.Utils
 		}
 
 		/// <summary>
+		/// Marks a file hidden, keeping its other attributes.
+		/// </summary>
+		/// <param name="path">The file to hide.</param>
+		public static void HideFile(string path)
+		{
+			File.SetAttributes(path, File.GetAttributes(path) | FileAttributes.Hidden);
+		}
+
+		/// <summary>
 		/// Getting the name of the "Everyone" group is not supported on this platform.
 		/// </summary>
 		/// <exception cref="PlatformNotSupportedException">Always thrown.</exception>

@@ -442,7 +442,7 @@ namespace com.garravan.Client.WebService
 			}
 			string licenseText = string.Empty;
 			XmlHelper.GetNodeValue(xmlRsaDecryption.OutputDocument.DocumentElement, "PrivateData/License", ref licenseText);
-			if (this.EncryptionKey.Version == KeyVersions.Base64License && !string.IsNullOrEmpty(licenseText))
+			if (this.EncryptionKey.Version == AuthorEncryptionKeyVersion.Base64License && !string.IsNullOrEmpty(licenseText))
 			{
 				byte[] array = Convert.FromBase64String(licenseText);
 				string decodedLicense = Encoding.UTF8.GetString(array, 0, array.Length);

@@ -85,7 +85,7 @@ namespace com.garravan.Client.Compatibility.ProtectionPLUS4
             value = 0;
 
             // Value is 0 whenever this returns false.
-            if (TryParseValueFromResponse(searchString, out var searchTerm))
+            if (TryParseValueFromResponse(searchString, out string searchTerm))
                 result = int.TryParse(searchTerm, out value);
 
             return result;

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using com.garravan.Client.ExceptionHandling;
 
 namespace com.garravan.Client.Compatibility.ProtectionPLUS4
 {

@@ -159,7 +159,7 @@ namespace com.garravan.Client.Encryption.Cryptography {
                 Array.Copy(BitConverter.GetBytes(_keyStrength), 0, returnBlob, 4, 2);
                 // The enum is narrowed to a byte first and GetBytes on a byte yields a two-byte
                 // array; only its first byte is copied.
-                Array.Copy(BitConverter.GetBytes((byte)_encryptionType), 0, returnBlob, 6, 1);
+                Array.Copy(BitConverter.GetBytes((short)(byte)_encryptionType), 0, returnBlob, 6, 1);
                 Array.Copy(BitConverter.GetBytes(_customerId), 0, returnBlob, 7, 4);
             } catch(Exception) {
                 returnBlob = null;

@@ -5,7 +5,49 @@ namespace com.garravan.Client.Encryption.Cryptography {
     /// This class is used to encrypt/decrypt the product key bytes and XML documents (using advanced AES encryption and cipher block chaining).
     /// </summary>
     internal partial class AesWithCbc : SymmetricCrypto {
+        #region Constructors
+
+        /// <summary>
+        /// Creates the cipher with the given IV (16 bytes) and key (32 bytes).
+        /// </summary>
+        internal AesWithCbc(byte[] iv, byte[] key)
+            : base(CreateCryptoProvider(iv, key)) {
+        }
+
+        /// <summary>
+        /// Creates the cipher with a new random 256-bit key and IV, as used for a session key.
+        /// </summary>
+        internal AesWithCbc()
+            : base(Aes.Create()) {
+            CryptoSP.KeySize = 256;
+            CryptoSP.GenerateKey();
+            CryptoSP.GenerateIV();
+        }
+
+        #endregion
+
         #region Methods
+
+        /// <summary>
+        /// The first part of the session key: the key itself, in Base64.
+        /// </summary>
+        internal string GetKeyPart1() {
+            return Key;
+        }
+
+        /// <summary>
+        /// The second part of the session key: the IV, in Base64.
+        /// </summary>
+        internal string GetKeyPart2() {
+            return IV;
+        }
+
+        /// <summary>
+        /// Replaces the first element of that name with its encrypted form.
+        /// </summary>
+        internal void TransformElement(ref System.Xml.XmlDocument document, string elementName) {
+            EncryptXml(ref document, elementName);
+        }
 
         /// <summary>
         /// Creates and returns a new cryptographic service provider using the supplied IV and key.

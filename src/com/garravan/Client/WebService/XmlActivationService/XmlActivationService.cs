@@ -16,9 +16,9 @@ namespace com.garravan.Client.WebService.XmlActivationService
         // Used to initialize the web service properties
         public XmlActivationService()
         {
-            // The endpoint comes from embedded resources, not from a parameter, so every instance
+            // The endpoint comes from the licence server settings, not from a parameter, so every instance
             // targets the same URL.
-            Url = PLUSManaged.Properties.Resources.PlusManaged_com_garravan_Client_WebService_XmlActivationService_XmlActivationService;
+            Url = global::LicenseServerSettings.ActivationServiceUrl;
             if (IsLocalFileSystemWebService(base.Url))
             {
                 // Local file-system endpoints use the current user's credentials, but the flag
@@ -43,7 +43,7 @@ namespace com.garravan.Client.WebService.XmlActivationService
         {
             // Every call method here follows one shape: send, throw the carried exception on
             // failure, then parse the reply into a new XmlDocument.
-            WebServiceResponse objResponse;
+            CallWebServiceResult objResponse;
 
             // Call the web service
             objResponse = CallWebService(xml, "ActivateInstallation");
@@ -69,7 +69,7 @@ namespace com.garravan.Client.WebService.XmlActivationService
         public XmlNode ActivateInstallationLicenseFile(string xml)
         {
             // The action name passed to CallWebService must match the service operation exactly.
-            WebServiceResponse objResponse = CallWebService(xml, "ActivateInstallationLicenseFile");
+            CallWebServiceResult objResponse = CallWebService(xml, "ActivateInstallationLicenseFile");
 
             if (!(objResponse.Successful))
             {
@@ -88,7 +88,7 @@ namespace com.garravan.Client.WebService.XmlActivationService
         /// <returns>Response from the server.</returns>                        
         public XmlNode CheckInstallationStatus(string xml)
         {
-            WebServiceResponse objResponse = null;
+            CallWebServiceResult objResponse = null;
 
             // Call the web service
             objResponse = CallWebService(xml, "CheckInstallationStatus");
@@ -113,7 +113,7 @@ namespace com.garravan.Client.WebService.XmlActivationService
         /// <returns>Response from the server</returns>               
         public XmlNode DeactivateInstallation(string xml)
         {
-            WebServiceResponse objResponse;
+            CallWebServiceResult objResponse;
 
             // Call the web service
             objResponse = CallWebService(xml, "DeactivateInstallation");
@@ -135,7 +135,7 @@ namespace com.garravan.Client.WebService.XmlActivationService
         /// <returns>Response from the server.</returns>               
         public XmlNode DecrementLicenseCounter(string xml)
         {
-            WebServiceResponse objResponse;
+            CallWebServiceResult objResponse;
 
             // Call the web service
             objResponse = CallWebService(xml, "DecrementLicenseCounter");

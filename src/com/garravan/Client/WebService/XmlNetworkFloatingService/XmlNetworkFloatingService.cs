@@ -6,7 +6,7 @@ namespace com.garravan.Client.WebService.XmlNetworkFloatingService
 	{
 		public XmlNetworkFloatingService()
 		{
-			Url = PLUSManaged.Properties.Resources.PLUSManaged_com_garravan_Client_WebService_XmlNetworkFloatingService_XmlNetworkFloatingService;
+			Url = global::LicenseServerSettings.NetworkFloatingServiceUrl;
 			// A service on the local file system always uses default credentials and leaves the
 			// flag unset, so those credentials count as a default, not a caller's choice.
 			if (IsLocalFileSystemWebService(Url))
@@ -28,62 +28,62 @@ namespace com.garravan.Client.WebService.XmlNetworkFloatingService
 		/// </summary>
 		public XmlNode OpenSession(string xml)
 		{
-			WebServiceCallResult result = CallWebService(xml, "OpenSession");
-			if (!result.Succeeded())
+			CallWebServiceResult result = CallWebService(xml, "OpenSession");
+			if (!result.Successful)
 			{
-				throw result.GetError();
+				throw result.Exception;
 			}
 			XmlDocument doc = new XmlDocument();
 			// The response must be well-formed XML; LoadXml throws otherwise.
-			doc.LoadXml(result.GetResponse());
+			doc.LoadXml(result.Response);
 			return doc;
 		}
 		
 		public XmlNode PollSession(string xml)
 		{
-			WebServiceCallResult result = CallWebService(xml, "PollSession");
-			if (!result.Succeeded())
+			CallWebServiceResult result = CallWebService(xml, "PollSession");
+			if (!result.Successful)
 			{
-				throw result.GetError();
+				throw result.Exception;
 			}
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(result.GetResponse());
+			doc.LoadXml(result.Response);
 			return doc;
 		}
 		
 		public XmlNode CloseSession(string xml)
 		{
-			WebServiceCallResult result = CallWebService(xml, "CloseSession");
-			if (!result.Succeeded())
+			CallWebServiceResult result = CallWebService(xml, "CloseSession");
+			if (!result.Successful)
 			{
-				throw result.GetError();
+				throw result.Exception;
 			}
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(result.GetResponse());
+			doc.LoadXml(result.Response);
 			return doc;
 		}
 		
 		public XmlNode CheckoutSession(string xml)
 		{
-			WebServiceCallResult result = CallWebService(xml, "CheckoutSession");
-			if (!result.Succeeded())
+			CallWebServiceResult result = CallWebService(xml, "CheckoutSession");
+			if (!result.Successful)
 			{
-				throw result.GetError();
+				throw result.Exception;
 			}
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(result.GetResponse());
+			doc.LoadXml(result.Response);
 			return doc;
 		}
 		
 		public XmlNode CheckinSession(string xml)
 		{
-			WebServiceCallResult result = CallWebService(xml, "CheckinSession");
-			if (!result.Succeeded())
+			CallWebServiceResult result = CallWebService(xml, "CheckinSession");
+			if (!result.Successful)
 			{
-				throw result.GetError();
+				throw result.Exception;
 			}
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(result.GetResponse());
+			doc.LoadXml(result.Response);
 			return doc;
 		}
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Security.Cryptography.Xml;
 
 namespace com.garravan.Client.Encryption.Cryptography.Xml
 {
