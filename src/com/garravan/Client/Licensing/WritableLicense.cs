@@ -49,6 +49,13 @@ namespace com.garravan.Client.Licensing
             // DateTime.MinValue marks a license that has never been stamped. It never lies in the
             // future, so WriteLicenseFile's time check passes.
             this.lastUpdated = DateTime.MinValue;
+
+            // A new licence can be filled in and written before any licence was loaded into it.
+            Author.Writable = true;
+            Customer.Writable = true;
+            Distributor.Writable = true;
+            Product.Writable = true;
+            ( ProductOption as LicenseDataObject ).Writable = true;
         }
 
         //*************************************************************************
