@@ -7,17 +7,17 @@ namespace Tenduke.Client.DefaultBrowser
         /// <summary>
         /// Disabled, with every section at its own default value.
         /// </summary>
-        internal static readonly ClientSettings Default = new ClientSettings(false, an.a, ao.a, al.a, am.a, TimeoutSettings.Default, ProductCodeSettings.Default);
+        internal static readonly ClientSettings Default = new ClientSettings(false, siEdition.Standard, siProgram.None, siCapabilities.None, siWatermarkPolicy.None, TimeoutSettings.Default, ProductCodeSettings.Default);
 
         private readonly bool enabled;
-        private readonly an firstSection;
-        private readonly ao secondSection;
-        private readonly al thirdSection;
-        private readonly am fourthSection;
+        private readonly siEdition firstSection;
+        private readonly siProgram secondSection;
+        private readonly siCapabilities thirdSection;
+        private readonly siWatermarkPolicy fourthSection;
         private readonly TimeoutSettings timeout;
         private readonly ProductCodeSettings productCodes;
 
-        internal ClientSettings(bool enabled, an firstSection, ao secondSection, al thirdSection, am fourthSection, TimeoutSettings timeout, ProductCodeSettings productCodes)
+        internal ClientSettings(bool enabled, siEdition firstSection, siProgram secondSection, siCapabilities thirdSection, siWatermarkPolicy fourthSection, TimeoutSettings timeout, ProductCodeSettings productCodes)
         {
             this.enabled = enabled;
             this.firstSection = firstSection;
@@ -32,13 +32,13 @@ namespace Tenduke.Client.DefaultBrowser
 
         internal bool Enabled => enabled;
 
-        internal an FirstSection => firstSection;
+        internal siEdition FirstSection => firstSection;
 
-        internal ao SecondSection => secondSection;
+        internal siProgram SecondSection => secondSection;
 
-        internal al ThirdSection => thirdSection;
+        internal siCapabilities ThirdSection => thirdSection;
 
-        internal am FourthSection => fourthSection;
+        internal siWatermarkPolicy FourthSection => fourthSection;
 
         internal TimeoutSettings Timeout => timeout;
 
