@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using com.garravan.Client.Licensing;
 using com.garravan.Client.Utils;
 using LicenseServerStandIn;
-using RALTELOR.Licensing;
 using Xunit;
 
 namespace RALTELOR.Tests.Licensing
@@ -29,24 +27,12 @@ namespace RALTELOR.Tests.Licensing
         internal string Folder { get; }
 
         /// <summary>
-        /// A key pair as a loaded key envelope leaves it. The publisher's envelope keys are not in
-        /// the source, so the test sets the envelope's keys directly.
+        /// The product key with an envelope key of the right length (48 bytes) and no envelope:
+        /// the publisher's envelope is not in the source, so the key holds no keys.
         /// </summary>
-        internal static AuthorEncryptionKey CreateKey(out RsaHelper client)
+        internal static AuthorEncryptionKey ProductKey()
         {
-            client = new RsaHelper();
-            RsaHelper server = new RsaHelper();
-            AuthorEncryptionKey key = new AuthorEncryptionKey("TEST", client, server);
-            LicenseEnvelope envelope = new LicenseEnvelope();
-            SetField(envelope, "clientKey", client);
-            SetField(envelope, "serverKey", server);
-            SetField(key, "m_Client", envelope);
-            return key;
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+            return new AuthorEncryptionKey(Convert.ToBase64String(new byte[48]), string.Empty);
         }
 
         public void Dispose()
