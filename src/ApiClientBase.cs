@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-internal abstract partial class ApiClientBase : IDisposable {
+internal abstract partial class aj : IDisposable {
     /// <summary>
     /// Returns null when no item's Name equals name. The document must have "objects" with an
     /// "Items" list, or the lookup throws.

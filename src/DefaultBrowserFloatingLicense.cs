@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 using System.Diagnostics;
 using com.garravan.Client.Utils;
 using com.garravan.Client.Licensing;
@@ -12,7 +13,7 @@ using AlroVex.SI.UI.Windows;
 /// </summary>
 class DefaultBrowserFloatingLicense : aj
 {
-    internal DefaultBrowserFloatingLicense(ad licenseContext, enumSILicenseType licenseType, bool option, string argument1 = null, string argument2 = null, string argument3 = null, string argument4 = null, string argument5 = null)
+    internal DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod licenseContext, enumSILicenseType licenseType, bool option, string argument1 = null, string argument2 = null, string argument3 = null, string argument4 = null, string argument5 = null)
     : base(true, licenseContext, licenseType, option, argument1, argument2, argument3, argument4, argument5)
     {
        
@@ -21,7 +22,7 @@ class DefaultBrowserFloatingLicense : aj
     protected override void a()
     {
         LicFloatingDefaultBrowserDialog LFDBD = new LicFloatingDefaultBrowserDialog();
-        LFDBD.DefaultBrowserEntClient = this.a1();
+        LFDBD.DefaultBrowserEntClient = this.LicenseState;
         // The owner is set only when the main window is a MainWindow, so the dialog stays unowned
         // during startup or in other hosts.
         if (Application.Current != null && Application.Current.MainWindow is MainWindow)
@@ -48,12 +49,12 @@ class DefaultBrowserFloatingLicense : aj
 
     protected override byte[] c()
     {
-        return ai.v();
+        return global::ai.GetStoredFloatingAuthorization();
     }
 
     protected override void d()
     {
-        ai.a(this.a1().a());
+        global::ai.SaveStoredFloatingAuthorization(this.LicenseState.SaveAuthorization());
     }
 
     private void ShowDialogOnDispatcher()

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-abstract partial class HttpService : IDisposable
+abstract partial class aj : IDisposable
 {
 	public async Task<bool> DeclineInvitationTokenAsync(string token)
 	{

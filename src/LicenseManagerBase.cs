@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -10,7 +11,7 @@ using Tenduke.Client.Authorization;
 using Tenduke.Client.UserInfo;
 using AuthorizationCodeGrant = Tenduke.Client.DefaultBrowser.Authorization.AuthorizationCodeGrant;
 
-internal abstract partial class LicenseManagerBase : IDisposable
+internal abstract partial class aj : IDisposable
 {
     /// <summary>
     /// Generates the user name from the identity token and stores it with the user's email.
@@ -26,7 +27,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
         StringBuilder username_full;
 
         // Get access token
-        authorization = a1().Authorization;
+        authorization = LicenseState.Authorization;
         if (authorization != null)
         {
             accessToken = authorization.AccessTokenResponse;
@@ -43,7 +44,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
         }
 
         // Use subject and name fields
-        l(accessToken.IDTokenObject.Subject);
+        ExtraText = accessToken.IDTokenObject.Subject;
         name = accessToken.IDTokenObject.Name;
 
         // Build the name from its parts if no full name is given
@@ -72,8 +73,8 @@ internal abstract partial class LicenseManagerBase : IDisposable
         }
 
         // Set name details
-        n(name);
-        m(accessToken.IDTokenObject.Email);
+        StatusText = name;
+        DetailText = accessToken.IDTokenObject.Email;
     }
 
     /// <summary>
@@ -122,7 +123,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
             AuthorizationInfo authorization;
 
             // Get access token
-            authorization = a1().Authorization;
+            authorization = LicenseState.Authorization;
             if (authorization != null)
             {
                 accessToken = authorization.AccessTokenResponse;
@@ -135,9 +136,9 @@ internal abstract partial class LicenseManagerBase : IDisposable
             // Check ID token expiry
             if (accessToken != null && accessToken.IDTokenObject != null)
             {
-                // Expiry is a count of seconds after fbl; the token counts as valid only while
+                // Expiry is a count of seconds after lastRequestTime; the token counts as valid only while
                 // that moment is still later than the current UTC time.
-                if (fbl.AddSeconds(accessToken.IDTokenObject.Expiry) > DateTime.UtcNow)
+                if (lastRequestTime.AddSeconds(accessToken.IDTokenObject.Expiry) > DateTime.UtcNow)
                 {
                     expired = false;
                 }
@@ -154,7 +155,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
     /// <returns>True if a refresh was requested.</returns>
     private bool RefreshAccessToken()
     {
-        object authorization = a1().Authorization;
+        object authorization = LicenseState.Authorization;
         if (authorization is AuthorizationCodeGrant acg)
         {
             acg.RefreshAuthorization();
@@ -177,12 +178,12 @@ internal abstract partial class LicenseManagerBase : IDisposable
             // Variable
             Task<UserInfoData> taskInfo;
 
-            // The fetch runs on the thread pool so the wait below can give up after fbj; on
+            // The fetch runs on the thread pool so the wait below can give up after RequestTimeoutMilliseconds; on
             // timeout the task keeps running and its result is ignored.
-            taskInfo = Task.Run(new Func<Task<UserInfoData>>(new oy { fdl = a1().UserInfoApi }.b));
+            taskInfo = Task.Run(new Func<Task<UserInfoData>>(new oy { fdl = LicenseState.UserInfoApi }.b));
 
             // Get user info
-            if (taskInfo.Wait(fbj) && taskInfo.Result != null)
+            if (taskInfo.Wait(RequestTimeoutMilliseconds) && taskInfo.Result != null)
             {
                 success = true;
             }
@@ -198,8 +199,8 @@ internal abstract partial class LicenseManagerBase : IDisposable
     /// <returns>True if the license has been updated.</returns>
     protected bool RefreshToken()
     {
-        // d() is called only when fbv is set; otherwise nothing is updated.
-        if (fbv)
+        // d() is called only when isValidated is set; otherwise nothing is updated.
+        if (isValidated)
         {
             d();
             return true;
@@ -215,15 +216,15 @@ internal abstract partial class LicenseManagerBase : IDisposable
         oz loginTask = new oz();
         loginTask.fdo = this;
 
-        // Sign-in is skipped only when av() returns ad.b and ai() is false.
-        if (av() == global::ad.b && !ai())
+        // Sign-in is skipped only when LicenseRecord returns ad.b and ai() is false.
+        if (LicenseRecord == enumFloatingConsumptionMethod.Offline && !ai())
         {
             return;
         }
 
         // Task to log user in
-        loginTask.b = fce.Token;
-        // The token fce.Token stops the task only before it starts; the continuation runs whether
+        loginTask.b = cancellationSource.Token;
+        // The token cancellationSource.Token stops the task only before it starts; the continuation runs whether
         // the task finished, faulted or was cancelled.
         Task.Run(new Func<Task>(loginTask.c), loginTask.b).ContinueWith(new Action<Task>(loginTask.c));
     }
@@ -234,12 +235,12 @@ internal abstract partial class LicenseManagerBase : IDisposable
     private void ResetLicense()
     {
         b(false);
-        a(false);
-        a(global::ac.a);
-        a(global::ab.a);
-        a(enumSSLicenseWatermarkOption.Showing);
-        a(enumSSLicenseCategory.Trial);
-        a(enumSILicenseType.NETWORK);
+        IsLicenseValidated = false;
+        LicenseOptions = global::ac.a;
+        LicenseContext = global::ab.a;
+        WatermarkOption = enumSSLicenseWatermarkOption.Showing;
+        LicenseCategory = enumSSLicenseCategory.Trial;
+        RequestedLicenseType = enumSILicenseType.NETWORK;
         c(default(DateTime));
         k(string.Empty);
         j(string.Empty);
@@ -247,7 +248,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
         c(0);
         h(string.Empty);
         b(0);
-        a(global::ar.fga);
+        a(siResult.Empty);
         return;
     }
 
@@ -265,60 +266,60 @@ internal abstract partial class LicenseManagerBase : IDisposable
         {
             return;
         }
-        computerID = a1().ComputerId;
+        computerID = LicenseState.ComputerId;
 
         // License properties
         int featureCode = ak();
         string encodedString = fcq();
-        string applicationName = faw;
-        enumSILicenseType siLicenseType = ap();
+        string applicationName = ServiceUrl1;
+        enumSILicenseType siLicenseType = RequestedLicenseType;
         int siLicenseSubType = 0;
-        enumSSLicenseWatermarkOption watermarkOption = ar();
-        enumSSLicenseCategory licenseCategory = aq();
+        enumSSLicenseWatermarkOption watermarkOption = WatermarkOption;
+        enumSSLicenseCategory licenseCategory = LicenseCategory;
         int maximumSites = ah();
         string collectionType = an();
         string username = am();
         string email = al();
-        string issuer = a2();
-        // Seconds since fbl, truncated toward zero by the cast; e.g. 90.7 seconds after fbl gives
+        string issuer = InstanceGuid;
+        // Seconds since lastRequestTime, truncated toward zero by the cast; e.g. 90.7 seconds after lastRequestTime gives
         // 90.
-        long StartingDate = (long)(af() - fbl).TotalSeconds;
-        string licenseRegistry = fbw[0];
-        string userID = fbx ?? string.Empty;
-        string licenseFilePath = fby ?? string.Empty;
-        // ExpiryDate is taken as the current UTC time, in whole seconds since fbl, not as a future
+        long StartingDate = (long)(af() - lastRequestTime).TotalSeconds;
+        string licenseRegistry = itemCodes[0];
+        string userID = textValue1 ?? string.Empty;
+        string licenseFilePath = textValue2 ?? string.Empty;
+        // ExpiryDate is taken as the current UTC time, in whole seconds since lastRequestTime, not as a future
         // date.
-        long ExpiryDate = (long)(DateTime.UtcNow - fbl).TotalSeconds;
+        long ExpiryDate = (long)(DateTime.UtcNow - lastRequestTime).TotalSeconds;
 
         // Create license data and write it to the registry
-        var licenseData = new r<int, string, string, int, int, int, int, int, string, string, string, string, string, long, string, string, string, long>
-            (
-                featureCode,
-                encodedString,
-                applicationName,
-                (int)siLicenseType,
-                siLicenseSubType,
-                (int)watermarkOption,
-                (int)licenseCategory,
-                maximumSites,
-                collectionType,
-                username,
-                email,
-                computerID,
-                issuer,
-                StartingDate,
-                licenseRegistry,
-                userID,
-                licenseFilePath,
-                ExpiryDate
-            );
+        var licenseData = new
+            {
+                AuthorID = featureCode,
+                ProductName = encodedString,
+                Version = applicationName,
+                SILicType = (int)siLicenseType,
+                LicExpiryType = siLicenseSubType,
+                LicWatermarkOption = (int)watermarkOption,
+                LicCategory = (int)licenseCategory,
+                MaxNetworkSites = maximumSites,
+                LicenseID = collectionType,
+                CustomerID = username,
+                CompanyName = email,
+                HW = computerID,
+                ProcessID = issuer,
+                Exp = StartingDate,
+                AuthorizedItem = licenseRegistry,
+                OwnerName = userID,
+                OwnerType = licenseFilePath,
+                LastSavedTime = ExpiryDate
+            };
 
         Exception? exKeep = null;
         var randomNumberGenerator = new Random();
 
         // A license type other than the zero value selects the path list from s.a(); the zero
         // value selects s.b().
-        registryPaths = ap() != 0 ? global::s.a() : global::s.b();
+        registryPaths = RequestedLicenseType != 0 ? global::s.a() : global::s.b();
 
         // Write license to the registry
         foreach (var registryEntry in registryPaths)
@@ -328,7 +329,7 @@ internal abstract partial class LicenseManagerBase : IDisposable
                 using RegistryKey? registryKey = Registry.CurrentUser.CreateSubKey(registryEntry.Item1, true);
                 // The same serialized record is written to every path; each write passes the one
                 // Random instance to a(), so the encoded bytes may differ per path.
-                registryKey!.SetValue(registryEntry.Item2, a(JsonConvert.SerializeObject(licenseData), randomNumberGenerator));
+                registryKey!.SetValue(registryEntry.Item2, EncryptStringStandardHidden(JsonConvert.SerializeObject(licenseData), randomNumberGenerator));
             }
             catch (Exception ex)
             {

@@ -10,24 +10,24 @@ using System.Security.Cryptography;
 using System.Text;
 using Tenduke.Client.UserInfo;
 using Tenduke.Client.Util;
-using AlroVex.SI.Resources.Resx;
+
 
 /// <summary>
 /// Provides integration with Licencing Service.
 /// </summary>
-internal abstract partial class LicensingServiceClient : IDisposable
+internal abstract partial class aj : IDisposable
 {
-	static LicensingServiceClient()
+	static aj()
 	{
-		fap = 10000;
-		faq = 90;
-		far = 10000;
-		fas = 600000;
-		fat = 2;
-		fau = 60;
+		ConnectionParameter1 = 10000;
+		ConnectionParameter2 = 90;
+		ConnectionParameter3 = 10000;
+		ConnectionParameter4 = 600000;
+		ConnectionParameter5 = 2;
+		ConnectionParameter6 = 60;
 		// Accepted timestamp layouts, from whole seconds to seven fractional digits, with either a
 		// literal Z or an offset.
-		fav = new string[]
+		UrlFragments = new string[]
 		{
 			"yyyy-MM-dd'T'HH:mm:ss'Z'",
 			"yyyy-MM-dd'T'HH:mm:ss.FFF'Z'",
@@ -36,26 +36,26 @@ internal abstract partial class LicensingServiceClient : IDisposable
 			"yyyy-MM-dd'T'HH:mm:ss.FFFK",
 			"yyyy-MM-dd'T'HH:mm:ss.FFFFFFFK"
 		};
-		faw = "11.0";
-		fax = "INTERSECTION - PLUS";
-		fay = "INTERSECTION - NETWORK";
-		faz = "https://licensing.example";
-		fba = "YOUR_CLIENT_ID";
+		ServiceUrl1 = "11.0";
+		ServiceUrl2 = "INTERSECTION - PLUS";
+		ServiceUrl3 = "INTERSECTION - NETWORK";
+		ServiceUrl4 = "https://licensing.example";
+		ServiceUrl5 = "YOUR_CLIENT_ID";
 		// Endpoint addresses are built from the base address, so changing it moves them all.
-		fbb = string.Format("{0}/user/oauth20/authz", faz);
-		fbc = string.Format("{0}/user/oauth20/token", faz);
-		fbd = string.Format("{0}/user/info", faz);
-		fbe = string.Format("{0}/api/entitlement/v1/users/me/available-licenses", faz);
-		fbf = string.Empty;
-		fbg = "client:alrovex";
-		fbh = "openid profile email";
-		fbi = string.Format("{0}/user/.well-known/jwks.json", faz);
-		fbj = 30000;
-		fbk = a4();
+		ServiceUrl6 = string.Format("{0}/user/oauth20/authz", ServiceUrl4);
+		ServiceUrl7 = string.Format("{0}/user/oauth20/token", ServiceUrl4);
+		ServiceUrl8 = string.Format("{0}/user/info", ServiceUrl4);
+		ServiceUrl9 = string.Format("{0}/api/entitlement/v1/users/me/available-licenses", ServiceUrl4);
+		ServiceUrl10 = string.Empty;
+		ServiceUrl11 = "client:alrovex";
+		ServiceUrl12 = "openid profile email";
+		ServiceUrl13 = string.Format("{0}/user/.well-known/jwks.json", ServiceUrl4);
+		RequestTimeoutMilliseconds = 30000;
+		SharedHttpClient = CreateHttpClient();
 		// Unix epoch in UTC, for converting epoch seconds.
-		fbl = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		fbm = null;
-		fbn = null;
+		lastRequestTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		sessionGuid = null;
+		instanceGuid = null;
 	}
 
 	#region Methods
@@ -73,8 +73,6 @@ internal abstract partial class LicensingServiceClient : IDisposable
 		}
 		return hash;
 	}
-
-	protected abstract void Browser();
 
 	#endregion
 

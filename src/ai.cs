@@ -11,32 +11,32 @@ using AlroVex.SI.Resources;
 internal partial class ai
 {
 	/// <summary>
-	/// Copies the current licence from feq into the shared licence state and returns feq.ai(). Must
-	/// run while feq is non-null, since every line reads from it.
+	/// Copies the current licence from st_oLicenseFileHandler into the shared licence state and returns st_oLicenseFileHandler.ai(). Must
+	/// run while st_oLicenseFileHandler is non-null, since every line reads from it.
 	/// </summary>
 	private static bool d()
 	{
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SILicenseTypeProperty, (object)feq.ap());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseCategoryProperty, (object)feq.aq());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseExpiryTypeProperty, (object)feq.@as());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.ExpirationTimeProperty, (object)feq.ao());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseWatermarkOptionProperty, (object)feq.ar());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseLevelProperty, (object)feq.at());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseIDProperty, (object)feq.an());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.CustomerIDProperty, (object)feq.am());
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SILicenseTypeProperty, (object)st_oLicenseFileHandler.RequestedLicenseType);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseCategoryProperty, (object)st_oLicenseFileHandler.LicenseCategory);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseExpiryTypeProperty, (object)st_oLicenseFileHandler.LicenseContext);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.ExpirationTimeProperty, (object)st_oLicenseFileHandler.ao());
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseWatermarkOptionProperty, (object)st_oLicenseFileHandler.WatermarkOption);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseLevelProperty, (object)st_oLicenseFileHandler.LicenseOptions);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseIDProperty, (object)st_oLicenseFileHandler.an());
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.CustomerIDProperty, (object)st_oLicenseFileHandler.am());
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SoloLicenseIDProperty, (object)0);
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SoloCustomerIDProperty, (object)0);
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.CompanyNameProperty, (object)feq.al());
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsTrialProperty, (object)(feq.aq() == global::AlroVex.Licensing.enumSSLicenseCategory.Trial));
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsRegisteredProperty, (object)(feq.at() != 0));
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsTimeLimitedProperty, (object)(feq.@as() == ab.a));
-		SIResourceManager.LicenseAuthorID = feq.ak();
-		SIResourceManager.LicenseProductName = feq.fcq();
-		// few is cached here as well as published, so later code can read the site count without
-		// going back to feq.
-		few = feq.ah();
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.MaxNetworkSitesProperty, (object)few);
-		ar principal = feq.ag();
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.CompanyNameProperty, (object)st_oLicenseFileHandler.al());
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsTrialProperty, (object)(st_oLicenseFileHandler.LicenseCategory == global::AlroVex.Licensing.enumSSLicenseCategory.Trial));
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsRegisteredProperty, (object)(st_oLicenseFileHandler.LicenseOptions != 0));
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsTimeLimitedProperty, (object)(st_oLicenseFileHandler.LicenseContext == ab.a));
+		SIResourceManager.LicenseAuthorID = st_oLicenseFileHandler.ak();
+		SIResourceManager.LicenseProductName = st_oLicenseFileHandler.fcq();
+		// st_nNumOfPack is cached here as well as published, so later code can read the site count without
+		// going back to st_oLicenseFileHandler.
+		st_nNumOfPack = st_oLicenseFileHandler.ah();
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.MaxNetworkSitesProperty, (object)st_nNumOfPack);
+		siResult principal = st_oLicenseFileHandler.ag();
 		bool isAssignFeatureEnabled;
 		if (principal == null)
 		{
@@ -44,133 +44,33 @@ internal partial class ai
 		}
 		else
 		{
-			// The assign feature is on only when every bit of al.c is set in the principal's
+			// The assign feature is on only when every bit of siCapabilities.Assign is set in the principal's
 			// flags; a missing principal counts as off.
-			isAssignFeatureEnabled = (principal.d() & al.c) == al.c;
+			isAssignFeatureEnabled = (principal.Capabilities & siCapabilities.Assign) == siCapabilities.Assign;
 		}
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsAssignFeatureEnabledProperty, (object)isAssignFeatureEnabled);
-		return feq.ai();
-	}
-
-	internal static Task<List<OrganizationGroupInvitation>> c()
-	{
-		qn stateMachine = default(qn);
-		stateMachine.b = AsyncTaskMethodBuilder<List<OrganizationGroupInvitation>>.Create();
-		stateMachine.a = -1;
-		stateMachine.b.Start(ref stateMachine);
-		return stateMachine.b.Task;
-	}
-
-	internal static Task<List<OrganizationGroupInvitation>> b()
-	{
-		qk stateMachine = default(qk);
-		stateMachine.b = AsyncTaskMethodBuilder<List<OrganizationGroupInvitation>>.Create();
-		stateMachine.a = -1;
-		stateMachine.b.Start(ref stateMachine);
-		return stateMachine.b.Task;
-	}
-
-	internal static Task<InvitationTokenResponse> c(string A_0)
-	{
-		qh stateMachine = default(qh);
-		stateMachine.b = AsyncTaskMethodBuilder<InvitationTokenResponse>.Create();
-		stateMachine.c = A_0;
-		stateMachine.a = -1;
-		stateMachine.b.Start(ref stateMachine);
-		return stateMachine.b.Task;
+		return st_oLicenseFileHandler.ai();
 	}
 
 	/// <summary>
-	/// Checks an invitation token against a fresh network licence. Any exception, or v() returning
-	/// false, gives false rather than an error.
-	/// </summary>
-	internal static async Task<bool> b(string A_0)
-	{
-		ah licensing = null;
-		try
-		{
-			licensing = new ah(ad.a, AlroVex.SI.Licensing.enumSILicenseType.NETWORK, true, null, null, null, null, null);
-			licensing.d(new EventHandler<ay>(b));
-			licensing.b(new EventHandler<ay>(a));
-			if (licensing.v())
-			{
-				return await licensing.d(A_0);
-			}
-		}
-		catch (Exception)
-		{
-		}
-		finally
-		{
-			// Teardown detaches one handler, disposes, then detaches the other. Dispose errors are
-			// swallowed so the second handler is still removed and the method still returns.
-			if (licensing != null)
-			{
-				licensing.c(new EventHandler<ay>(b));
-				try
-				{
-					licensing.Dispose();
-				}
-				catch
-				{
-				}
-				licensing.a(new EventHandler<ay>(a));
-			}
-		}
-		return false;
-	}
-
-	internal static Task<bool> a(string A_0)
-	{
-		qi stateMachine = default(qi);
-		stateMachine.b = AsyncTaskMethodBuilder<bool>.Create();
-		stateMachine.c = A_0;
-		stateMachine.a = -1;
-		stateMachine.b.Start(ref stateMachine);
-		return stateMachine.b.Task;
-	}
-
-	/// <summary>
-	/// Releases feq once: handlers are detached around Dispose and the field is cleared, so a
+	/// Releases st_oLicenseFileHandler once: handlers are detached around Dispose and the field is cleared, so a
 	/// second call does nothing.
 	/// </summary>
 	private static void a()
 	{
-		if (feq != null)
+		if (st_oLicenseFileHandler != null)
 		{
-			feq.c(new EventHandler<ay>(b));
-			feq.a(new EventHandler(a));
-			feq.Dispose();
-			feq.a(new EventHandler<ay>(a));
-			feq = null;
+			st_oLicenseFileHandler.LicenseNotice -= new EventHandler<ay>(b);
+			st_oLicenseFileHandler.LicenseRefreshed -= new EventHandler(a);
+			st_oLicenseFileHandler.Dispose();
+			st_oLicenseFileHandler.LicenseAlert -= new EventHandler<ay>(a);
+			st_oLicenseFileHandler = null;
 		}
 	}
 
 	public ai()
 		: base()
 	{
-	}
-
-	[StructLayout(LayoutKind.Auto)]
-	private partial struct qf : IAsyncStateMachine
-	{
-		public int a;
-
-		public AsyncTaskMethodBuilder b;
-
-		public enumSILicenseType c;
-
-		public string d;
-
-		public string e;
-
-		public string f;
-
-		public string g;
-
-		public string h;
-
-		private TaskAwaiter fff;
 	}
 
 	[Serializable]
@@ -187,7 +87,7 @@ internal partial class ai
 			// Only time-limited licences trigger Instance.a(); others are left alone.
 			if ((bool)((DependencyObject)Instance).GetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.IsTimeLimitedProperty))
 			{
-				Instance.a();
+				Instance.UpdateLicensingStatusText();
 			}
 		}
 
@@ -232,7 +132,7 @@ internal partial class ai
 		{
 			// The message puts the resource text and the event detail on separate lines, for
 			// example "title" + NewLine + "detail".
-			ai.k(string.Format("{0}{1}{2}", SIResourceManager.GetStringResource("stringLicensingFloatingLicenseError"), Environment.NewLine, a.a()));
+			ai.ReportError(string.Format("{0}{1}{2}", SIResourceManager.GetStringResource("stringLicensingFloatingLicenseError"), Environment.NewLine, a.a()));
 		}
 	}
 

@@ -39,7 +39,7 @@ internal abstract partial class aj : IDisposable
             return true;
         }
 
-        return t.a(faw, allowedVersions);
+        return t.a(ServiceUrl1, allowedVersions);
     }
 
     private bool h(JToken token)
@@ -207,7 +207,7 @@ internal abstract partial class aj : IDisposable
                 }
 
                 hasVersionRestrictions = true;
-                if (t.a(faw, allowedVersions))
+                if (t.a(ServiceUrl1, allowedVersions))
                 {
                     return true;
                 }

@@ -17,8 +17,8 @@ using Tenduke.Client.DefaultBrowser.Config;
 internal abstract partial class aj : IDisposable
 {
 	/// <summary>
-	/// Runs the renewal loop. The offline mode (ad.b) uses the fixed check count aj.fau instead of
-	/// fdo.fcb and never renews online.
+	/// Runs the renewal loop. The offline mode (ad.b) uses the fixed check count aj.ConnectionParameter6 instead of
+	/// fdo.counter1 and never renews online.
 	/// </summary>
 	private sealed class oz
 	{
@@ -28,17 +28,17 @@ internal abstract partial class aj : IDisposable
 
 		internal async Task c()
 		{
-			int maxChecks = fdo.av() == ad.b ? aj.fau : fdo.fcb;
+			int maxChecks = fdo.LicenseRecord == enumFloatingConsumptionMethod.Offline ? aj.ConnectionParameter6 : fdo.counter1;
 			bool expired = false;
 			while (!b.IsCancellationRequested && !expired)
 			{
 				int checks = 0;
-				// Each inner pass waits aj.fap per check, so a renewal is attempted only after
+				// Each inner pass waits aj.ConnectionParameter1 per check, so a renewal is attempted only after
 				// maxChecks delays with no expiry.
 				while (checks < maxChecks && !(b.IsCancellationRequested | expired))
 				{
-					await Task.Delay(aj.fap, b);
-					expired = fdo.e();
+					await Task.Delay(aj.ConnectionParameter1, b);
+					expired = fdo.AppIsClosing;
 					// Once the timestamp from af() is in the past, the licence is marked invalid
 					// and the wait ends early.
 					if (fdo.af() < DateTime.UtcNow)
@@ -52,26 +52,26 @@ internal abstract partial class aj : IDisposable
 				{
 					break;
 				}
-				if (fdo.av() != ad.b)
+				if (fdo.LicenseRecord != enumFloatingConsumptionMethod.Offline)
 				{
-					bool renewed = await fdo.a(b);
+					bool renewed = await fdo.AuthorizeWithRetryAsync(b);
 					fdo.b(renewed);
 				}
-				// A failed renewal or an expired offline licence raises fbr once and stops the
+				// A failed renewal or an expired offline licence raises LicenseNotice once and stops the
 				// loop.
 				if (!fdo.ai())
 				{
-					EventHandler<ay> eventHandler = fdo.fbr;
+					EventHandler<ay> eventHandler = fdo.LicenseNotice;
 					if (eventHandler != null)
 					{
 						aj sender = fdo;
 						ay ay = new ay();
-						ay.a(SIResourceManager.GetStringResource(fdo.av() == ad.b ? "stringLicensingFloatingOfflineLicExpired" : "stringLicensingFloatingSessionExpired"));
+						ay.a(SIResourceManager.GetStringResource(fdo.LicenseRecord == enumFloatingConsumptionMethod.Offline ? "stringLicensingFloatingOfflineLicExpired" : "stringLicensingFloatingSessionExpired"));
 						eventHandler(sender, ay);
 					}
 					break;
 				}
-				EventHandler eventHandler2 = fdo.fbt;
+				EventHandler eventHandler2 = fdo.LicenseRefreshed;
 				if (eventHandler2 != null)
 				{
 					eventHandler2(fdo, new EventArgs());
@@ -95,12 +95,12 @@ internal abstract partial class aj : IDisposable
 			{
 				return;
 			}
-			if (fdo.e())
+			if (fdo.AppIsClosing)
 			{
 				return;
 			}
 			fdo.b(false);
-			EventHandler<ay> eventHandler = fdo.fbr;
+			EventHandler<ay> eventHandler = fdo.LicenseNotice;
 			if (eventHandler != null)
 			{
 				aj sender = fdo;
@@ -134,7 +134,7 @@ internal abstract partial class aj : IDisposable
 
 		internal async Task<AuthorizationDecision> c()
 		{
-			return await ((BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)b.a1()).AuthzApi.ReleaseLicenseAsync(fdr, ResponseType.JWT);
+			return await ((BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)b.LicenseState).AuthzApi.ReleaseLicenseAsync(fdr, ResponseType.JWT);
 		}
 	}
 }

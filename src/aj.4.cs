@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -25,24 +26,24 @@ if (state != 0)
 ResponseType responseType = ResponseType.JWT;
 bool consume = true;
 List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
-parameters.Add(new KeyValuePair<string, string>("version", aj.faw));
-parameters.Add(new KeyValuePair<string, string>("process", owner.av() == ad.b ? aj.a2() : aj.a3()));
-if (owner.av() == ad.b)
+parameters.Add(new KeyValuePair<string, string>("version", aj.ServiceUrl1));
+parameters.Add(new KeyValuePair<string, string>("process", owner.LicenseRecord == enumFloatingConsumptionMethod.Offline ? aj.InstanceGuid : aj.SessionGuid));
+if (owner.LicenseRecord == enumFloatingConsumptionMethod.Offline)
 {
 // Converts the day count in bf to milliseconds; for example, 7 days gives 604800000.
-long duration = owner.bf * 24 * 60 * 60 * 1000L;
+long duration = owner.attemptCount * 24 * 60 * 60 * 1000L;
 parameters.Add(new KeyValuePair<string, string>("consumeDuration", duration.ToString()));
 }
-if (!string.IsNullOrWhiteSpace(owner.fbz))
+if (!string.IsNullOrWhiteSpace(owner.textValue3))
 {
-parameters.Add(new KeyValuePair<string, string>("entitlementId", owner.fbz));
+parameters.Add(new KeyValuePair<string, string>("entitlementId", owner.textValue3));
 }
-if (!string.IsNullOrWhiteSpace(owner.fca))
+if (!string.IsNullOrWhiteSpace(owner.textValue4))
 {
-parameters.Add(new KeyValuePair<string, string>("licenseId", owner.fca));
+parameters.Add(new KeyValuePair<string, string>("licenseId", owner.textValue4));
 }
-ConsumptionMode mode = owner.av() == ad.b ? ConsumptionMode.Cache : ConsumptionMode.Checkout;
-awaiter = ((BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)owner.a1()).AuthzApi.CheckOrConsumeAsync(owner.fbw, consume, responseType, mode, parameters).GetAwaiter();
+ConsumptionMode mode = owner.LicenseRecord == enumFloatingConsumptionMethod.Offline ? ConsumptionMode.Cache : ConsumptionMode.Checkout;
+awaiter = ((BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)owner.LicenseState).AuthzApi.CheckOrConsumeAsync(owner.itemCodes, consume, responseType, mode, parameters).GetAwaiter();
 if (!awaiter.IsCompleted)
 {
 state = 0;
@@ -60,13 +61,13 @@ state = -1;
 this.a = -1;
 }
 IList<AuthorizationDecision> decisions = awaiter.GetResult();
-// This assumes the decisions come back in the same order and count as fbw. If fewer come back,
+// This assumes the decisions come back in the same order and count as itemCodes. If fewer come back,
 // indexing throws and the returned task faults.
-for (int index = 0; index < owner.fbw.Count; index++)
+for (int index = 0; index < owner.itemCodes.Count; index++)
 {
-ax entry = new ax(owner.fbw[index], decisions[index]);
-owner.az().Add(entry);
-owner.a(decisions[index].ResponseObject as JObject);
+ax entry = new ax(owner.itemCodes[index], decisions[index]);
+owner.LicenseItems.Add(entry);
+owner.UpdateRefreshSchedule(decisions[index].ResponseObject as JObject);
 }
 // If trimming fails, the swallowed error leaves the recorded decisions in place and the call still
 // completes.
@@ -74,9 +75,9 @@ try
 {
 // Once 10 or more records build up, only the newest 5 are kept. For example, 12 records means the
 // first 7 are removed.
-if (owner.az().Count >= 10)
+if (owner.LicenseItems.Count >= 10)
 {
-owner.az().RemoveRange(0, owner.az().Count - 5);
+owner.LicenseItems.RemoveRange(0, owner.LicenseItems.Count - 5);
 }
 }
 catch

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using Tenduke.Client;
 using Tenduke.Client.DefaultBrowser.Config;
 using Tenduke.Client.Desktop.Config;
 using Tenduke.Client.Desktop.Util;
@@ -15,163 +16,163 @@ internal abstract partial class aj : IDisposable
 {
     internal DateTime ao()
     {
-        return this.fcp;
+        return this.referenceDate;
     }
     private void c(DateTime value)
     {
-        this.fcp = value;
+        this.referenceDate = value;
     }
     internal string an()
     {
-        return this.a5;
+        return this.storedText1;
     }
     private void k(string value)
     {
-        this.a5 = value;
+        this.storedText1 = value;
     }
     internal string am()
     {
-        return this.a6;
+        return this.storedText2;
     }
     private void j(string value)
     {
-        this.a6 = value;
+        this.storedText2 = value;
     }
     internal string al()
     {
-        return this.a7;
+        return this.storedText3;
     }
     private void i(string value)
     {
-        this.a7 = value;
+        this.storedText3 = value;
     }
     internal int ak()
     {
-        return this.a8;
+        return this.storedCount;
     }
     private void c(int value)
     {
-        this.a8 = value;
+        this.storedCount = value;
     }
     internal string fcq()
     {
-        return this.a9;
+        return this.storedText4;
     }
     private void h(string value)
     {
-        this.a9 = value;
+        this.storedText4 = value;
     }
     internal bool ai()
     {
-        return this.ba;
+        return this.storedFlag;
     }
     private void b(bool value)
     {
-        this.ba = value;
+        this.storedFlag = value;
     }
     internal int ah()
     {
-        return this.bb;
+        return this.storedNumber;
     }
     private void b(int value)
     {
-        this.bb = value;
+        this.storedNumber = value;
     }
-    internal ar ag()
+    internal siResult ag()
     {
-        return this.bc;
+        return this.storedRecord;
     }
-    private void a(ar value)
+    private void a(siResult value)
     {
-        this.bc = value;
+        this.storedRecord = value;
     }
     internal DateTime af()
     {
-        return this.bd;
+        return this.startTime;
     }
     private void b(DateTime value)
     {
-        this.bd = value;
+        this.startTime = value;
     }
     internal DateTime ae()
     {
-        return this.be;
+        return this.currentTime;
     }
     private void a(DateTime value)
     {
-        this.be = value;
+        this.currentTime = value;
     }
     internal int ad()
     {
-        return this.bf;
+        return this.attemptCount;
     }
     internal void a(int value)
     {
-        this.bf = value;
+        this.attemptCount = value;
     }
-    internal aj(bool enableRetry, ad mode, enumSILicenseType licenseType, bool loadSignerKey, string itemKey = null, string userId = null, string userName = null, string userEmail = null, string accessKey = null)
+    internal aj(bool enableRetry, enumFloatingConsumptionMethod mode, enumSILicenseType licenseType, bool loadSignerKey, string itemKey = null, string userId = null, string userName = null, string userEmail = null, string accessKey = null)
     {
-        this.fbv = true;
-        this.fcb = faq;
-        this.fcc = far;
-        this.fcd = 1;
-        this.fce = new CancellationTokenSource();
-        this.fcj = enumSILicenseType.NETWORK;
-        this.fco = enumSILicenseType.NETWORK;
-        this.a5 = string.Empty;
-        this.a6 = string.Empty;
-        this.a7 = string.Empty;
-        this.a9 = string.Empty;
-        this.bc = global::ar.fga;
-        this.bf = 1;
+        this.isValidated = true;
+        this.counter1 = ConnectionParameter2;
+        this.counter2 = ConnectionParameter3;
+        this.counter3 = 1;
+        this.cancellationSource = new CancellationTokenSource();
+        this.licenseType = enumSILicenseType.NETWORK;
+        this.requestedLicenseType = enumSILicenseType.NETWORK;
+        this.storedText1 = string.Empty;
+        this.storedText2 = string.Empty;
+        this.storedText3 = string.Empty;
+        this.storedText4 = string.Empty;
+        this.storedRecord = siResult.Empty;
+        this.attemptCount = 1;
 
-        this.fbu = enableRetry;
-        this.a(mode);
-        this.b(licenseType);
-        this.fbx = userId;
-        this.fby = userName;
-        this.fbz = userEmail;
-        this.fca = accessKey;
+        this.isInitialized = enableRetry;
+        this.LicenseRecord = mode;
+        this.LicenseType = licenseType;
+        this.textValue1 = userId;
+        this.textValue2 = userName;
+        this.textValue3 = userEmail;
+        this.textValue4 = accessKey;
         if (loadSignerKey)
         {
             Task<Tenduke.Client.Util.RSASigningKey> rSASingingKeyRetrievalTask = Task.Run(() => oi.fcu.fct());
 
-            // Waits at most fbj for the signing key; on timeout the constructor throws a localized
+            // Waits at most RequestTimeoutMilliseconds for the signing key; on timeout the constructor throws a localized
             // error instead of hanging, and the background task is left running.
-            if (!rSASingingKeyRetrievalTask.Wait(fbj))
+            if (!rSASingingKeyRetrievalTask.Wait(RequestTimeoutMilliseconds))
                 throw new Exception(SIResourceManager.GetStringResource("stringLicensingFloatingLicSignerKeyRetrievalTimeout"));
 
-            this.b(rSASingingKeyRetrievalTask.Result.RSAKey);
+            this.RsaProvider = rSASingingKeyRetrievalTask.Result.RSAKey;
         }
 
         // The config is built after the signer key is loaded, because the OAuth settings read that
-        // key through a0().
-        this.a(ac());
-        this.fbw = new List<string>();
+        // key through RsaProvider.
+        this.LicenseState = ac();
+        this.itemCodes = new List<string>();
 
         // An explicit item key wins once trimmed. Otherwise the default item depends on the
-        // licence type, fay for NETWORK and fax for any other type.
+        // licence type, ServiceUrl3 for NETWORK and ServiceUrl2 for any other type.
         if (!string.IsNullOrWhiteSpace(itemKey))
         {
-            this.fbw.Add(itemKey.Trim());
+            this.itemCodes.Add(itemKey.Trim());
         }
-        else if (au() == enumSILicenseType.NETWORK)
+        else if (LicenseType == enumSILicenseType.NETWORK)
         {
-            this.fbw.Add(fay);
+            this.itemCodes.Add(ServiceUrl3);
         }
         else
         {
-            this.fbw.Add(fax);
+            this.itemCodes.Add(ServiceUrl2);
         }
 
-        this.a(new List<ax>());
+        this.LicenseItems = new List<ax>();
     }
 
-    private ak ac()
+    private EntExManageClient ac()
     {
-        ak config = new ak
+        EntExManageClient config = new EntExManageClient
         {
-            OAuthConfig = a(a0()),
+            OAuthConfig = a(RsaProvider),
             ComputerIdentityConfig = ab(),
         };
 
@@ -195,18 +196,18 @@ internal abstract partial class aj : IDisposable
     {
         return new DefaultBrowserAuthorizationCodeGrantConfig
         {
-            AuthzUri = fbb,
-            TokenUri = fbc,
-            UserInfoUri = fbd,
-            ClientID = fba,
-            ClientSecret = fbf,
-            RedirectUri = fbg,
-            Scope = fbh,
+            AuthzUri = ServiceUrl6,
+            TokenUri = ServiceUrl7,
+            UserInfoUri = ServiceUrl8,
+            ClientID = ServiceUrl5,
+            ClientSecret = ServiceUrl10,
+            RedirectUri = ServiceUrl11,
+            Scope = ServiceUrl12,
             SignerKey = signerKey,
             ShowRememberMe = false,
             UsePkce = true,
             AllowInsecureCerts = false,
-            ResponseTimeout = global::ak.ffs,
+            ResponseTimeout = EntExManageClient.DefaultResponseTimeoutSeconds,
         };
     }
 
@@ -216,9 +217,9 @@ internal abstract partial class aj : IDisposable
         // skipped when the mode is ad.b.
         try
         {
-            this.fce.Cancel();
+            this.cancellationSource.Cancel();
 
-            if (this.av() != global::ad.b)
+            if (this.LicenseRecord != enumFloatingConsumptionMethod.Offline)
             {
                 this.h();
             }
@@ -229,7 +230,7 @@ internal abstract partial class aj : IDisposable
             // below, so its own errors are swallowed.
             try
             {
-                this.fce.Dispose();
+                this.cancellationSource.Dispose();
             }
             catch
             {
@@ -237,7 +238,7 @@ internal abstract partial class aj : IDisposable
 
             // The config and the flag behind ai() are always cleared, even if cancelling or h()
             // threw.
-            this.a((ak)null);
+            this.LicenseState = null;
             this.b(false);
         }
     }
@@ -271,12 +272,12 @@ internal abstract partial class aj : IDisposable
         }
         return null;
     }
-    private ar b(IEnumerable<string> items)
+    private siResult b(IEnumerable<string> items)
     {
-        return global::@as.a(items, "FloatingAggregateItems");
+        return siEntitlementPolicy.Evaluate(items, "FloatingAggregateItems");
     }
     /// <summary>
-    /// Turns a server date token into UTC. The exact format fav is tried first, then a general
+    /// Turns a server date token into UTC. The exact format UrlFragments is tried first, then a general
     /// invariant-culture parse. Text without an offset is taken as UTC. Empty, whitespace or
     /// unparseable text gives null.
     /// </summary>
@@ -286,7 +287,7 @@ internal abstract partial class aj : IDisposable
         string text = (string)token;
         if (!string.IsNullOrWhiteSpace(text))
         {
-            if (DateTimeOffset.TryParseExact(text, fav, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value))
+            if (DateTimeOffset.TryParseExact(text, UrlFragments, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value))
             {
                 return new DateTime?(value.UtcDateTime);
             }

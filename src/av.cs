@@ -2,9 +2,9 @@ using Tenduke.Client.EntApi.Authz;
 
 internal static class av
 {
-	internal static ar a(a0 license)
+	internal static siResult a(a0 license)
 	{
 		// The same value is returned whatever the license, including null.
-		return ar.fga;
+		return siResult.Empty;
 	}
 }

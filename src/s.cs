@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using com.garravan.Client.Licensing;
 
@@ -14,5 +15,24 @@ internal static partial class s
     internal static List<LicenseAlias> f()
     {
         return aliases;
+    }
+
+    /// <summary>
+    /// Where copies of the offline floating licence of a PLUS licence are kept (registry key,
+    /// value name). The shipped program hides these locations; they are not in this source and
+    /// none is put in their place, so no offline licence is kept.
+    /// </summary>
+    internal static List<Tuple<string, string>> a()
+    {
+        return new List<Tuple<string, string>>();
+    }
+
+    /// <summary>
+    /// Where copies of the offline floating licence of a NETWORK licence are kept; likewise not in
+    /// this source.
+    /// </summary>
+    internal static List<Tuple<string, string>> b()
+    {
+        return new List<Tuple<string, string>>();
     }
 }

@@ -10,19 +10,10 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using AlroVex.SI.Licensing;
+using AlroVex;
 
-namespace AlroVex
-{
-    internal abstract partial class DataHandler : IDisposable
+    internal abstract partial class aj : IDisposable
     {
-        protected abstract void __decryptObject();
-
-        protected abstract void __encryptObject();
-
-        protected abstract byte[] __loadBytes();
-
-        protected abstract void __saveBytes();
-
         private string ProcessAggregateExceptions(AggregateException ae)
         {
             string result = null;
@@ -68,7 +59,7 @@ namespace AlroVex
 
         private HttpRequestMessage ApplyRequestSettings(string endpoint, HttpMethod method, string content = null)
         {
-            string accessToken = GetAuthClient().AccessToken;
+            string accessToken = LicenseState.AccessToken;
 
             if (string.IsNullOrEmpty(accessToken))
             {
@@ -89,6 +80,10 @@ namespace AlroVex
                     }
                 }
             };
+            if (content != null)
+            {
+                request.Content = new StringContent(content, Encoding.UTF8, "application/json");
+            }
 
             return request;
         }
@@ -122,7 +117,7 @@ namespace AlroVex
             string requestContent = MakeJSONLicInfo(details);
 
             var request = ApplyRequestSettings(endpoint, HttpMethod.Patch, requestContent);
-            var httpResponse = await httpClient.SendAsync(request);
+            var httpResponse = await SharedHttpClient.SendAsync(request);
 
             if (httpResponse.IsSuccessStatusCode)
             {
@@ -144,7 +139,7 @@ namespace AlroVex
                 return result; // No need to attempt if we are not authorized, just return an empty list.
             }
 
-            var httpResponse = await httpClient.SendAsync(request);
+            var httpResponse = await SharedHttpClient.SendAsync(request);
 
             if (!httpResponse.IsSuccessStatusCode)
             {
@@ -165,7 +160,7 @@ namespace AlroVex
         {
             string invitationsEndpoint = $"{InvitationsRestEndPoint}/{id}";
             var request = ApplyRequestSettings(invitationsEndpoint, HttpMethod.Get);
-            var httpResponse = await httpClient.SendAsync(request);
+            var httpResponse = await SharedHttpClient.SendAsync(request);
 
             if (!httpResponse.IsSuccessStatusCode)
             {
@@ -187,7 +182,7 @@ namespace AlroVex
                 return result; // No need to attempt if we are not authorized, just return an empty list.
             }
 
-            var httpResponse = await httpClient.SendAsync(request);
+            var httpResponse = await SharedHttpClient.SendAsync(request);
 
             if (!httpResponse.IsSuccessStatusCode)
             {
@@ -208,7 +203,7 @@ namespace AlroVex
             string requestContent = MakeJSONLicInfo(details);
 
             var request = ApplyRequestSettings(endpoint, HttpMethod.Post, requestContent);
-            var httpResponse = await httpClient.SendAsync(request);
+            var httpResponse = await SharedHttpClient.SendAsync(request);
 
             if (httpResponse.IsSuccessStatusCode)
             {
@@ -230,7 +225,7 @@ namespace AlroVex
                     Message = $"Invalid invitation {id}"
                 };
             }
-            if (!invitation.IsWaitingForUser)
+            if (!invitation.IsPending)
             {
                 return new InvitationTokenResponse()
                 {
@@ -365,9 +360,8 @@ namespace AlroVex
         {
             get
             {
-                return fbu && (Application.Current == null || Application.Current.Dispatcher == null ||
+                return isInitialized && (Application.Current == null || Application.Current.Dispatcher == null ||
                     Application.Current.Dispatcher.HasShutdownStarted);
             }
         }
     }
-}

@@ -5,9 +5,8 @@ using Microsoft.Win32;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
 using AlroVex.Licensing;
+using AlroVex;
 
-namespace AlroVex
-{
 
     internal partial class ai
     {
@@ -25,16 +24,16 @@ namespace AlroVex
             }
             catch (SecurityException ex)
             {
-                // Write errors never reach the caller. They are reported through k only when feu
+                // Write errors never reach the caller. They are reported through k only when st_bOffline
                 // is set.
-                if (feu)
+                if (st_bOffline)
                 {
                     k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(ex.Message);
                 }
@@ -52,14 +51,14 @@ namespace AlroVex
             }
             catch (SecurityException ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(ex.Message);
                 }
@@ -114,14 +113,14 @@ namespace AlroVex
             }
             catch (SecurityException ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(ex.Message);
                 }
@@ -142,14 +141,14 @@ namespace AlroVex
             }
             catch (SecurityException ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
-                if (feu)
+                if (st_bOffline)
                 {
                     k(ex.Message);
                 }
@@ -181,15 +180,15 @@ namespace AlroVex
         }
 
         /// <summary>
-        /// A positive few overrides the licence type and is capped at 50, so few = 80 gives 50 and
-        /// few = 7 gives 7. Otherwise licence type 0 gives 2, an educational category gives 10, and
+        /// A positive st_nNumOfPack overrides the licence type and is capped at 50, so st_nNumOfPack = 80 gives 50 and
+        /// st_nNumOfPack = 7 gives 7. Otherwise licence type 0 gives 2, an educational category gives 10, and
         /// anything else gives 50.
         /// </summary>
         internal static int GetMaxNumberOfSites()
         {
-            if (few > 0)
+            if (st_nNumOfPack > 0)
             {
-                return Math.Min(few, 50);
+                return Math.Min(st_nNumOfPack, 50);
             }
             enumSILicenseType licenseType = (enumSILicenseType)((LicenseManagerSingleton)Instance).GetValue(LicenseManagerSingleton.SILicenseTypeProperty);
             enumSSLicenseCategory licenseCategory = (enumSSLicenseCategory)((LicenseManagerSingleton)Instance).GetValue(LicenseManagerSingleton.LicenseCategoryProperty);
@@ -291,7 +290,7 @@ namespace AlroVex
         }
 
         /// <summary>
-        /// Checks run in a fixed order: licence type 0 first, then the educational category. few
+        /// Checks run in a fixed order: licence type 0 first, then the educational category. st_nNumOfPack
         /// only picks between the two network keys for the remaining licences.
         /// </summary>
         internal static string GetSiteLimitResourceKey()
@@ -304,7 +303,7 @@ namespace AlroVex
             {
                 return "stringLicensingEduNWCheckNumOfSitesTextFormat";
             }
-            if (few <= 0)
+            if (st_nNumOfPack <= 0)
             {
                 return "stringLicensingNETWORKCheckNumOfSitesText";
             }
@@ -323,4 +322,3 @@ namespace AlroVex
         }
     }
 
-}

@@ -10,36 +10,35 @@ using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
 using Tenduke.Client.DefaultBrowser.Config;
 
-namespace EvmeVik;
 
-internal abstract partial class LicenseFlowCoordinator : IDisposable
+internal abstract partial class aj : IDisposable
 {
     internal bool CheckAuthentication()
     {
         bool num = false;
         // Any prior activation is dropped first, so an unauthorised client returns false with
         // nothing left active.
-        Deactivate();
-        if (!Client.IsAuthorized())
+        a();
+        if (!LicenseState.IsAuthorized())
         {
             return num;
         }
 
         // Authorization is refreshed before activating.
-        RefreshAuthorization();
+        RefreshAccessToken();
         num = Activate();
         return num;
     }
 
     internal bool Activate()
     {
-        // Activation is skipped and reports false unless fbv is set.
-        if (!fbv)
+        // Activation is skipped and reports false unless isValidated is set.
+        if (!isValidated)
         {
             return false;
         }
 
-        byte[] accessToken = GetAccessToken();
+        byte[] accessToken = c();
         // A null or empty token fails before the client is called.
         if ((accessToken == null) || (accessToken.Length == 0))
         {
@@ -49,8 +48,8 @@ internal abstract partial class LicenseFlowCoordinator : IDisposable
         try
         {
             // Any exception from activation or the token step ends in false.
-            Client.Activate(accessToken);
-            EnsureAuthorizationCodeGrantToken();
+            LicenseState.LoadAuthorization(accessToken);
+            GenerateUsername();
             return true;
         }
         catch
@@ -64,15 +63,11 @@ internal abstract partial class LicenseFlowCoordinator : IDisposable
     {
         // Activation short-circuits: the token is checked only after a successful activation, and
         // either failure deactivates.
-        if (!Activate() || !EnsureValidToken())
+        if (!Activate() || !CheckLicense())
         {
-            Deactivate();
+            a();
         }
     }
-
-    protected abstract void Deactivate();
-    protected abstract void Logout();
-    protected abstract byte[] GetAccessToken();
 
     private HashSet<string> ParseLicensedItemNamesFromResponse(JToken response)
     {
@@ -113,7 +108,7 @@ internal abstract partial class LicenseFlowCoordinator : IDisposable
         return names;
     }
 
-    private void LogLicenseEntitlementsForTroubleshooting(ActivatedLicense? activatedLicense, LicensedFeatures? licensedFeatures)
+    private void LogLicenseEntitlementsForTroubleshooting(ActivatedLicense? activatedLicense, siEvaluatedLicenseType? licensedFeatures)
     {
         // Exceptions are swallowed, so this logging never disturbs licence handling.
         try
@@ -136,9 +131,9 @@ internal abstract partial class LicenseFlowCoordinator : IDisposable
                 Debug.WriteLine(profileLicenseNames);
             }
 
-            if (licensedFeatures?.LicenseType != null)
+            if (licensedFeatures?.SILicenseType != null)
             {
-                string licenseType = licensedFeatures.LicenseType.Value.ToString();
+                string licenseType = licensedFeatures.SILicenseType.Value.ToString();
                 Debug.WriteLine(licenseType);
             }
 
@@ -154,9 +149,9 @@ internal abstract partial class LicenseFlowCoordinator : IDisposable
                 Debug.WriteLine(watermarkOption);
             }
 
-            if (licensedFeatures?.SeatCount != null)
+            if (licensedFeatures?.MaxNetworkSites != null)
             {
-                string seatCount = licensedFeatures.SeatCount.Value.ToString();
+                string seatCount = licensedFeatures.MaxNetworkSites.Value.ToString();
                 Debug.WriteLine(seatCount);
             }
         }

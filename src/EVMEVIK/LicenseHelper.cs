@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -6,10 +7,9 @@ using System.Security.Cryptography;
 using System.Threading;
 using AlroVex.Licensing;
 using AlroVex.SI.Licensing;
+using Tenduke.Client;
 
-namespace EVMEVIK
-{
-    internal abstract partial class LicenseHelper : IDisposable
+    internal abstract partial class aj : IDisposable
     {
     private static readonly int ConnectionParameter1;
     private static readonly int ConnectionParameter2;
@@ -45,7 +45,7 @@ namespace EVMEVIK
     private static string sessionGuid = null;
     private static string instanceGuid = null;
 
-    private ak licenseState;
+    private EntExManageClient licenseState;
     private RSACryptoServiceProvider rsaProvider;
     private List<ax> licenseItems = new List<ax>();
     private bool isInitialized = false;
@@ -63,7 +63,7 @@ namespace EVMEVIK
     private string statusText = null;
     private string detailText = null;
     private string extraText = null;
-    private ad licenseRecord = new ad();
+    private enumFloatingConsumptionMethod licenseRecord = new enumFloatingConsumptionMethod();
     private enumSILicenseType licenseType;
     private ac licenseOptions = new ac();
     private ab licenseContext = new ab();
@@ -86,7 +86,7 @@ namespace EVMEVIK
 
         private int storedNumber;
 
-        private ar storedRecord = null;
+        private siResult storedRecord = null;
 
         private DateTime startTime = new DateTime();
 
@@ -109,30 +109,6 @@ namespace EVMEVIK
         /// properties of this class.
         /// </summary>
         internal event EventHandler LicenseRefreshed;
-
-        #region Abstract methods
-
-        /// <summary>
-        /// Subclasses supply the edition check.
-        /// </summary>
-        protected abstract void ValidateEdition();
-
-        /// <summary>
-        /// Subclasses supply the steps that renew licence data.
-        /// </summary>
-        protected abstract void RefreshLicense();
-
-        /// <summary>
-        /// Subclasses return the raw licence bytes.
-        /// </summary>
-        protected abstract byte[] GetLicenseData();
-
-        /// <summary>
-        /// Subclasses set up the licensing session.
-        /// </summary>
-        protected abstract void CreateSession();
-
-        #endregion Abstract methods
 
         /// <summary>
         /// Builds the client used for licensing requests. Every path returns a client with the same
@@ -225,7 +201,7 @@ namespace EVMEVIK
 
         #region Security License Data
 
-        protected ak LicenseState
+        protected EntExManageClient LicenseState
         {
             get { return licenseState; }
             set { licenseState = value; }
@@ -269,7 +245,7 @@ namespace EVMEVIK
         /// Starts as an empty record rather than null, so reads before validation need no null
         /// check. The same holds for LicenseOptions and LicenseContext.
         /// </summary>
-        internal ad LicenseRecord
+        internal enumFloatingConsumptionMethod LicenseRecord
         {
             get { return licenseRecord; }
             private set { licenseRecord = value; }
@@ -317,4 +293,3 @@ namespace EVMEVIK
 
         #endregion
     }
-}

@@ -13,11 +13,10 @@ using AlroVex.SI.Licensing;
 using AlroVex.SI.UI.Windows;
 
 using EVMEVIK.Enums;
+using EVMEVIK;
 
 
-namespace EVMEVIK
-{
-    internal partial class LicenseManager
+    internal partial class ai
     {
         // Floating licence connection, items selection, and manager
 
@@ -225,4 +224,3 @@ namespace EVMEVIK
             }
         }
     }
-}

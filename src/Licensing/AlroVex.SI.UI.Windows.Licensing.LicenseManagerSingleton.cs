@@ -6,14 +6,13 @@ using System;
 using System.Windows;
 using static AlroVex.SI.Licensing.LicenseManagerSingleton;
 using V8 = global::AlroVex.Licensing.enumSSLicenseCategory;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing
-{
     /// <summary>
     /// Manages Licensing. All Windows UI dependant functions should be
     /// handled by this class.
     /// </summary>
-    internal partial class LicenseController
+    internal partial class ai
     {
         #region --- Constants ---
 
@@ -26,12 +25,12 @@ namespace AlroVex.SI.Licensing
 
         private static readonly string sAppFolder;
         private static LicenseManagerSingleton sInstance;
-        private static SubscriptionLicenseClient st_oSubscriptionClient;
-        private static KeyLicenseClient st_oKeyLicenseClient;
-        private static LicenseFileHandler st_oLicenseFileHandler;
+        private static a0 st_oSubscriptionClient;
+        private static a0 st_oKeyLicenseClient;
+        private static DefaultBrowserFloatingLicense st_oLicenseFileHandler;
 
         private static enumSILicenseType st_eLicType = enumSILicenseType.NETWORK;
-        private static enumSiLicenseLevel st_eLicLevel;
+        private static ac st_eLicLevel;
 
         private static string st_szSorFname;
         private static bool st_bOffline;
@@ -387,4 +386,3 @@ namespace AlroVex.SI.Licensing
 
         #endregion
     }
-}

@@ -37,4 +37,14 @@ public class InvitationTokenResponse
             token = value;
         }
     }
+
+    /// <summary>
+    /// Whether the invitation can be processed.
+    /// </summary>
+    public bool IsValid { get; set; }
+
+    /// <summary>
+    /// Why the invitation cannot be processed; null when it can.
+    /// </summary>
+    public string Message { get; set; }
 }

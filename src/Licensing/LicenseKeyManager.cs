@@ -4,10 +4,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing;
 
-internal abstract partial class LicenseKeyManager : IDisposable {
+internal abstract partial class aj : IDisposable {
     /// <summary>
     /// Returns null when the request cannot be built, the call throws, the status is unsuccessful,
     /// or the body deserializes to no object; otherwise the invitation mapped from the response

@@ -1,10 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing
-{
-    internal partial class LicenseManager
+    internal partial class ai
     {
         #nullable disable
 
@@ -30,8 +29,8 @@ namespace AlroVex.SI.Licensing
         {
             // This replaces any earlier session without detaching that session's handlers or
             // disposing it.
-            _onlineLicenseSession = new OnlineLicenseSession(
-                OnlineLicenseMode.Default,
+            _onlineLicenseSession = new DefaultBrowserFloatingLicense(
+                enumFloatingConsumptionMethod.SeatsInConsumption,
                 licenseType,
                 true,
                 username,
@@ -120,13 +119,13 @@ namespace AlroVex.SI.Licensing
         /// <returns>Asynchronous InvitationTokenResponse, or null when the token could not be validated.</returns>
         internal static async Task<InvitationTokenResponse> ValidateInvitationTokenAsync(string invitationToken)
         {
-            OnlineLicenseSession session = null;
+            DefaultBrowserFloatingLicense session = null;
 
             try
             {
                 // This short-lived session carries no user or institution details and is disposed
                 // in the finally block.
-                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+                session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
                 session.ErrorOccurred += OnLicenseError;
                 session.MessageReceived += OnLicenseMessage;
@@ -175,13 +174,13 @@ namespace AlroVex.SI.Licensing
         /// <returns>Asynchronous bool.</returns>
         internal static async Task<bool> RedeemInvitationTokenAsync(string invitationToken)
         {
-            OnlineLicenseSession session = null;
+            DefaultBrowserFloatingLicense session = null;
 
             try
             {
                 // A separate session is used for each redeem and is disposed afterwards, so it
                 // never replaces the shared _onlineLicenseSession.
-                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+                session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
                 session.ErrorOccurred += OnLicenseError;
                 session.MessageReceived += OnLicenseMessage;
@@ -217,4 +216,3 @@ namespace AlroVex.SI.Licensing
             return false;
         }
     }
-}

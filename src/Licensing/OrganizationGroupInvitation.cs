@@ -430,6 +430,11 @@ namespace AlroVex.SI.Licensing
         }
 
         /// <summary>
+        /// Gets the end of validity as ISO 8601 text, or empty when the invitation has none
+        /// </summary>
+        public string ValidUntilString => this.ValidUntil.HasValue ? this.ValidUntil.Value.ToString("o") : string.Empty;
+
+        /// <summary>
         /// Gets whether this invitation has a personal message
         /// </summary>
         public bool HasMessage => !string.IsNullOrEmpty(this.Message);

@@ -3,10 +3,9 @@ using AlroVex.SI.UI.Windows;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing
-{
-    internal partial class SILicensing
+    internal partial class ai
     {
         #region Methods
 
@@ -101,4 +100,3 @@ namespace AlroVex.SI.Licensing
 
         #endregion
     }
-}

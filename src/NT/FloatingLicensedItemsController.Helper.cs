@@ -11,8 +11,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Utilities;
 using AlroVex.SI.UI.Windows;
 
-namespace AlroVex.SI.NT
-{
 	internal partial class ai
 	{
 		internal static void a(System.Net.WebProxy proxy = null)
@@ -20,27 +18,27 @@ namespace AlroVex.SI.NT
 			string cs;
 			try
 			{
-				if (feo.a(proxy))
+				if (st_oSubscriptionClient.a(proxy))
 				{
 					return;
 				}
 
-				if (feo.LastError.ErrorNumber != 9102)
+				if (st_oSubscriptionClient.LastError.ErrorNumber != 9102)
 				{
-					throw feo.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException;
 				}
 
 				// Error 9102 is the only code mapped to a localized web-service message; any other
 				// failure rethrows the original exception unchanged.
-				cs = Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" + feo.LastError.ExtendedErrorNumber) as string;
+				cs = Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" + st_oSubscriptionClient.LastError.ExtendedErrorNumber) as string;
 				// A missing or empty resource for this extended error number falls back to the
 				// original exception rather than formatting a blank message.
 				if (string.IsNullOrEmpty(cs))
 				{
-					throw feo.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException;
 				}
 
-				throw new Exception(string.Format(Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as string, feo.LastError.ExtendedErrorNumber, cs));
+				throw new Exception(string.Format(Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as string, st_oSubscriptionClient.LastError.ExtendedErrorNumber, cs));
 			}
 			finally
 			{
@@ -54,11 +52,11 @@ namespace AlroVex.SI.NT
 			string cs;
 			try
 			{
-				feo.ResetSessionCode();
-				string ct = feo.GetDeactivateInstallationRequest();
+				st_oSubscriptionClient.ResetSessionCode();
+				string ct = st_oSubscriptionClient.GetDeactivateInstallationRequest();
 				// The deactivation request is read before p() runs, so the caller gets the request
 				// built for the reset session.
-				feo.p();
+				st_oSubscriptionClient.p();
 				cs = ct;
 			}
 			finally
@@ -105,7 +103,7 @@ namespace AlroVex.SI.NT
 
 		internal static async Task j()
 		{
-			await feq.ao();
+			await st_oLicenseFileHandler.ao();
 		}
 
 		internal static void i()
@@ -116,20 +114,20 @@ namespace AlroVex.SI.NT
 		internal static bool b(ref string tableName, ref string floatingServerLocation)
 		{
 			bool cs = false;
-			ah controller = null;
+			DefaultBrowserFloatingLicense controller = null;
 
 			try
 			{
 				// Uses a temporary controller on ad.a with the flag set to true; a() below uses
 				// ad.b with false and calls v() instead of w().
-				controller = new ah(ad.a, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+				controller = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
 				controller.d(new EventHandler<ay>(b));
 				controller.b(new EventHandler<ay>(a));
 				if (controller.w())
 				{
-					tableName = controller.ay();
-					floatingServerLocation = controller.ax();
+					tableName = controller.StatusText;
+					floatingServerLocation = controller.DetailText;
 					cs = true;
 				}
 			}
@@ -163,17 +161,17 @@ namespace AlroVex.SI.NT
 		internal static bool a(ref string tableName, ref string floatingServerLocation)
 		{
 			bool ct;
-			ah cs = null;
+			DefaultBrowserFloatingLicense cs = null;
 			try
 			{
-				cs = new ah(ad.b, enumSILicenseType.NETWORK, false, null, null, null, null, null);
+				cs = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.Offline, enumSILicenseType.NETWORK, false, null, null, null, null, null);
 
 				cs.d(new EventHandler<ay>(b));
 				cs.b(new EventHandler<ay>(a));
 				if (cs.v())
 				{
-					tableName = cs.ay();
-					floatingServerLocation = cs.ax();
+					tableName = cs.StatusText;
+					floatingServerLocation = cs.DetailText;
 					ct = true;
 					return ct;
 				}
@@ -199,17 +197,17 @@ namespace AlroVex.SI.NT
 
 		internal static async Task<List<FloatingLicensedItemOption>> g()
 		{
-			return feq.aw();
+			return st_oLicenseFileHandler.ExtraText;
 		}
 
 		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
 		{
-			return await feq.a(itemName, option1, option2, option3, option4);
+			return await st_oLicenseFileHandler.a(itemName, option1, option2, option3, option4);
 		}
 
 		internal static async Task f()
 		{
-			await feq.aq();
+			await st_oLicenseFileHandler.LicenseCategory;
 		}
 
 		internal static void a(MainWindow mainWindow = null)
@@ -242,9 +240,9 @@ namespace AlroVex.SI.NT
 			await acquireFloatingLicense(licenseType, 1, option1, option2, option3, option4, option5);
 		}
 
-		internal static ah e()
+		internal static DefaultBrowserFloatingLicense e()
 		{
-			return feq;
+			return st_oLicenseFileHandler;
 		}
 
 		internal static async Task a(enumSILicenseType licenseType, int count = 1, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
@@ -252,7 +250,7 @@ namespace AlroVex.SI.NT
 			await acquireFloatingLicense(licenseType, count, option1, option2, option3, option4, option5);
 		}
 
-		internal static void a(ah controller)
+		internal static void a(DefaultBrowserFloatingLicense controller)
 		{
 			try
 			{
@@ -277,35 +275,35 @@ namespace AlroVex.SI.NT
 		{
 			// Replaces the shared controller and subscribes the error, report and update handlers
 			// before any check, so messages from i() and ai() reach the UI.
-			feq = a(licenseType, option1, option2, option3, option4, option5);
+			st_oLicenseFileHandler = a(licenseType, option1, option2, option3, option4, option5);
 
-			feq.d(new EventHandler<ay>(b));
+			st_oLicenseFileHandler.d(new EventHandler<ay>(b));
 
-			feq.b(new EventHandler<ay>(a));
-			feq.b(new EventHandler(a));
+			st_oLicenseFileHandler.b(new EventHandler<ay>(a));
+			st_oLicenseFileHandler.b(new EventHandler(a));
 
-			if (!feq.i())
+			if (!st_oLicenseFileHandler.i())
 			{
 				return;
 			}
 
 			// An expired offline licence is reported through the error handler, and o() is not
 			// called.
-			if (!feq.ai())
+			if (!st_oLicenseFileHandler.ai())
 			{
 				ay message = new ay();
 				message.a(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicExpired"));
-				b(feq, message);
+				b(st_oLicenseFileHandler, message);
 
 				return;
 			}
 
-			feq.o();
+			st_oLicenseFileHandler.o();
 		}
 
-		internal static ah a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
+		internal static DefaultBrowserFloatingLicense a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
 		{
-			ah cs = new ah(ad.b, licenseType, false, option1, option2, option3, option4, option5);
+			DefaultBrowserFloatingLicense cs = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.Offline, licenseType, false, option1, option2, option3, option4, option5);
 
 			// The offline licence is saved right after j(), and save failures are reported, not
 			// thrown, so the controller is always returned.
@@ -316,4 +314,3 @@ namespace AlroVex.SI.NT
 			return cs;
 		}
 	}
-}

@@ -8,15 +8,13 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 
-namespace RALTELOR
-{
-    partial class Licenser
+    partial class aj
     {
         #region "Get pending organization group invitations"
 
         /// <summary>
         /// Never throws and never returns null: any failure (no email, no request, non-success
-        /// status, bad JSON) yields the list built so far, often empty.
+        /// status, bad JSON) yields the list built so ConnectionParameter3, often empty.
         /// </summary>
         private async Task<List<AlroVex.SI.Licensing.OrganizationGroupInvitation>> GetPendingInvitationsAsync()
         {
@@ -152,4 +150,3 @@ namespace RALTELOR
 
     }
 
-}

@@ -20,9 +20,7 @@ using AlroVex.SI.Resources;
 
 using Microsoft.Win32;
 
-namespace RALTELOR
-{
-    internal partial class modKSoftware
+    internal partial class ai
     {
         #region Public Properties
 
@@ -30,7 +28,7 @@ namespace RALTELOR
         {
             get
             {
-                return fen;
+                return sInstance;
             }
         }
 
@@ -38,11 +36,11 @@ namespace RALTELOR
         {
             get
             {
-                return fes;
+                return st_eLicLevel;
             }
             private set
             {
-                fes = value;
+                st_eLicLevel = value;
             }
         }
 
@@ -50,11 +48,11 @@ namespace RALTELOR
         {
             get
             {
-                return fer;
+                return st_eLicType;
             }
             private set
             {
-                fer = value;
+                st_eLicType = value;
             }
         }
 
@@ -64,11 +62,11 @@ namespace RALTELOR
 
         internal static void LoadLicensingSettings()
         {
-            // feu stays false while settings load and is set to true only at the end, even when
+            // st_bOffline stays false while settings load and is set to true only at the end, even when
             // applying them failed and was reported.
-            feu = false;
+            st_bOffline = false;
             int licensingMethod = 0;
-            ad consumptionMethod = ad.a;
+            enumFloatingConsumptionMethod consumptionMethod = enumFloatingConsumptionMethod.SeatsInConsumption;
             enumSILicenseType floatingLicenseType = enumSILicenseType.NETWORK;
             string floatingLicensedItemName = string.Empty;
             string floatingLicensedOwnerName = string.Empty;
@@ -87,7 +85,7 @@ namespace RALTELOR
                     int.TryParse(((string)(myKeyHidden.GetValue(
                         SIResourceManager.GetStringResource("stringRegKeySILicensingMethod")))),
                         out licensingMethod);
-                    fet = (string)(myKeyHidden.GetValue(
+                    st_szSorFname = (string)(myKeyHidden.GetValue(
                         SIResourceManager.GetStringResource("stringRegKeySIFixedLicenseFile")));
                     customLicenseFile = (string)(myKeyHidden.GetValue(
                         SIResourceManager.GetStringResource("stringRegKeySICustomLicenseFile")));
@@ -95,11 +93,11 @@ namespace RALTELOR
                 catch (Exception)
                 {
                     // If the machine key or its values cannot be read (for example, the key is
-                    // missing), the fixed licence file falls back to fem under the common
+                    // missing), the fixed licence file falls back to sAppFolder under the common
                     // application data folder.
-                    fet = Path.Combine(
+                    st_szSorFname = Path.Combine(
                         Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                        fem);
+                        sAppFolder);
                 }
             }
 
@@ -133,7 +131,7 @@ namespace RALTELOR
                     {
                         // The value must be a registry DWORD; any other type fails the cast, is
                         // ignored, and leaves the default ad.a unread.
-                        consumptionMethod = (ad)(int)storedConsumptionMethod;
+                        consumptionMethod = (enumFloatingConsumptionMethod)(int)storedConsumptionMethod;
                         consumptionMethodRead = true;
                     }
                 }
@@ -225,7 +223,7 @@ namespace RALTELOR
                     SIResourceManager.GetStringResource("stringLicensingLicManagerInitialError"),
                     Environment.NewLine, err.Message));
             }
-            feu = true;
+            st_bOffline = true;
         }
 
         #endregion
@@ -273,37 +271,37 @@ namespace RALTELOR
 
         internal static void ActivateInstallation(int licenseId, string password, string installationName = "", System.Net.WebProxy proxy = null)
         {
-            ffa = feo.InstallationName;
+            ffa = st_oSubscriptionClient.InstallationName;
             try
             {
                 // The licence is checked online first, so a wrong password, wrong product or a
                 // licence without "1PC" throws before the installation name is changed.
                 ValidateLicence(licenseId, password, ac.b, proxy);
-                feo.InstallationName = installationName;
-                if (!feo.a(licenseId, password, proxy))
+                st_oSubscriptionClient.InstallationName = installationName;
+                if (!st_oSubscriptionClient.a(licenseId, password, proxy))
                 {
                     // For error 9102, a localised message is looked up by the extended error
                     // number; if there is none, the client's exception is thrown instead.
-                    if (feo.LastError.ErrorNumber == 9102)
+                    if (st_oSubscriptionClient.LastError.ErrorNumber == 9102)
                     {
                         string message = System.Windows.Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" +
-                            feo.LastError.ExtendedErrorNumber.ToString()) as string;
+                            st_oSubscriptionClient.LastError.ExtendedErrorNumber.ToString()) as string;
                         if (!string.IsNullOrEmpty(message))
                         {
                             throw new Exception(string.Format(
                                 System.Windows.Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as
                                     string,
-                                feo.LastError.ExtendedErrorNumber, message));
+                                st_oSubscriptionClient.LastError.ExtendedErrorNumber, message));
                         }
                     }
-                    throw feo.LastError.ErrorException;
+                    throw st_oSubscriptionClient.LastError.ErrorException;
                 }
             }
             catch (Exception)
             {
                 // On any failure the installation name saved in ffa is put back before the
                 // exception is rethrown.
-                feo.InstallationName = ffa;
+                st_oSubscriptionClient.InstallationName = ffa;
                 throw;
             }
             finally
@@ -401,13 +399,13 @@ namespace RALTELOR
 
         internal static string GetActivationRequest(int licenseId, string password, string installationName = "")
         {
-            ffa = feo.InstallationName;
+            ffa = st_oSubscriptionClient.InstallationName;
             // The previous installation name is saved in ffa so ProcessActivationResponse can
             // restore it if the response is rejected; this only works if ProcessActivationResponse
             // is called after this method.
-            feo.InstallationName = installationName;
-            feo.ResetSessionCode();
-            return feo.GetActivationInstallationLicenseFileRequest(licenseId, password);
+            st_oSubscriptionClient.InstallationName = installationName;
+            st_oSubscriptionClient.ResetSessionCode();
+            return st_oSubscriptionClient.GetActivationInstallationLicenseFileRequest(licenseId, password);
         }
 
         internal static void ProcessActivationResponse(string response)
@@ -416,14 +414,14 @@ namespace RALTELOR
             {
                 // If the response is rejected, the client's exception is thrown and the previous
                 // installation name is restored in the catch.
-                if (!feo.a(response))
+                if (!st_oSubscriptionClient.a(response))
                 {
-                    throw feo.LastError.ErrorException;
+                    throw st_oSubscriptionClient.LastError.ErrorException;
                 }
             }
             catch (Exception)
             {
-                feo.InstallationName = ffa;
+                st_oSubscriptionClient.InstallationName = ffa;
                 throw;
             }
             finally
@@ -435,4 +433,3 @@ namespace RALTELOR
 
         #endregion
     }
-}

@@ -9,13 +9,11 @@ using Tenduke.Client;
 using Tenduke.Client.DefaultBrowser;
 using Tenduke.Client.DefaultBrowser.Config;
 
-namespace RDF {
-    internal partial class RDFCore {
 
         /// <summary>
         /// Base class for the licensing web services API.
         /// </summary>
-        internal abstract partial class McWebServicesApi : IDisposable {
+        internal abstract partial class aj : IDisposable {
 
             /// <summary>
             /// Gets floating licensed items visible to the currently authenticated user.
@@ -149,5 +147,3 @@ namespace RDF {
 
             }
         }
-    }
-}

@@ -7,9 +7,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-namespace AlroVex.SI.REST
-{
-    internal abstract partial class ServerClient : IDisposable
+    internal abstract partial class aj : IDisposable
     {
 
 
@@ -138,4 +136,3 @@ namespace AlroVex.SI.REST
 
 
     }
-}

@@ -20,8 +20,7 @@ using AnimationTimer = System.Windows.Threading.DispatcherTimer;
 using Application = System.Windows.Application;
 using Task = System.Threading.Tasks.Task;
 
-namespace SIGUIINTERSECTION11 {
-    partial class MainWindow {
+    partial class ai {
         #region LoadSILicense
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace SIGUIINTERSECTION11 {
             bool returnValue = false;
 
             // Reset before each load so values from an earlier load do not carry over.
-            few = 0;
+            st_nNumOfPack = 0;
 
             // Always reset to 0 here; this method never sets a new value for it.
             Instance.SetValue(MaxNetworkSitesProperty, 0);
@@ -46,96 +45,96 @@ namespace SIGUIINTERSECTION11 {
             // Any method other than Network takes the second branch.
             if (licensingMethod == SILicensingMethod.Network) {
 
-                Instance.SetValue(IsTrialProperty, fep.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial);
 
-                Instance.SetValue(LicenseLevelProperty, fep.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oKeyLicenseClient.LicenseLevel);
 
-                Instance.SetValue(LicenseExpiryTypeProperty, fep.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oKeyLicenseClient.LicenseExpiryType);
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, fep.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oKeyLicenseClient.LicenseWatermarkOption);
 
-                Instance.SetValue(LicenseCategoryProperty, fep.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oKeyLicenseClient.LicenseCategory);
 
-                Instance.SetValue(SILicenseTypeProperty, fep.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oKeyLicenseClient.GetLicenseType());
 
                 // The Assign feature is on whenever the licence type is recognised, whatever the
                 // level or trial state.
-                Instance.SetValue(IsAssignFeatureEnabledProperty, fep.GetLicenseType() != SILicenseType.Unknown);
+                Instance.SetValue(IsAssignFeatureEnabledProperty, st_oKeyLicenseClient.GetLicenseType() != SILicenseType.Unknown);
 
-                fev = fep.TriggerCodeFixedValue;
+                st_nLicSeats = st_oKeyLicenseClient.TriggerCodeFixedValue;
 
-                fex = fep.ProductOption.OptionName;
+                st_szLicenseString = st_oKeyLicenseClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, fep.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oKeyLicenseClient.TimeRemaining);
 
-                Instance.SetValue(LicenseIDProperty, fep.LicenseID.ToString());
+                Instance.SetValue(LicenseIDProperty, st_oKeyLicenseClient.LicenseID.ToString());
 
-                Instance.SetValue(CustomerIDProperty, fep.Customer.CustomerID.ToString());
+                Instance.SetValue(CustomerIDProperty, st_oKeyLicenseClient.Customer.CustomerID.ToString());
 
-                Instance.SetValue(SoloLicenseIDProperty, fep.LicenseID);
+                Instance.SetValue(SoloLicenseIDProperty, st_oKeyLicenseClient.LicenseID);
 
-                Instance.SetValue(SoloCustomerIDProperty, fep.Customer.CustomerID);
+                Instance.SetValue(SoloCustomerIDProperty, st_oKeyLicenseClient.Customer.CustomerID);
 
-                Instance.SetValue(CompanyNameProperty, fep.Customer.CompanyName);
+                Instance.SetValue(CompanyNameProperty, st_oKeyLicenseClient.Customer.CompanyName);
 
                 // Registered means the level differs from its default, so a default level counts
                 // as unregistered even if the licence is valid.
-                Instance.SetValue(IsRegisteredProperty, fep.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oKeyLicenseClient.LicenseLevel != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, fep.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oKeyLicenseClient.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
 
-                SIResourceManager.LicenseAuthorID = fep.Author.AuthorID;
+                SIResourceManager.LicenseAuthorID = st_oKeyLicenseClient.Author.AuthorID;
 
-                SIResourceManager.LicenseProductName = fep.Product.ProductName;
+                SIResourceManager.LicenseProductName = st_oKeyLicenseClient.Product.ProductName;
 
             } else {
 
-                Instance.SetValue(IsTrialProperty, feo.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oSubscriptionClient.IsTrial);
 
-                Instance.SetValue(LicenseLevelProperty, feo.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oSubscriptionClient.LicenseLevel);
 
-                Instance.SetValue(LicenseExpiryTypeProperty, feo.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oSubscriptionClient.LicenseExpiryType);
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, feo.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oSubscriptionClient.LicenseWatermarkOption);
 
-                Instance.SetValue(LicenseCategoryProperty, feo.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oSubscriptionClient.LicenseCategory);
 
-                Instance.SetValue(SILicenseTypeProperty, feo.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oSubscriptionClient.GetLicenseType());
 
                 Instance.SetValue(IsAssignFeatureEnabledProperty,
-                    feo.GetLicenseType() != SILicenseType.Unknown);
+                    st_oSubscriptionClient.GetLicenseType() != SILicenseType.Unknown);
 
-                fev = feo.TriggerCodeFixedValue;
+                st_nLicSeats = st_oSubscriptionClient.TriggerCodeFixedValue;
 
-                fex = feo.ProductOption.OptionName;
+                st_szLicenseString = st_oSubscriptionClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, feo.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oSubscriptionClient.TimeRemaining);
 
-                Instance.SetValue(LicenseIDProperty, feo.LicenseID.ToString());
+                Instance.SetValue(LicenseIDProperty, st_oSubscriptionClient.LicenseID.ToString());
 
-                Instance.SetValue(CustomerIDProperty, feo.Customer.CustomerID.ToString());
+                Instance.SetValue(CustomerIDProperty, st_oSubscriptionClient.Customer.CustomerID.ToString());
 
-                Instance.SetValue(SoloLicenseIDProperty, feo.LicenseID);
+                Instance.SetValue(SoloLicenseIDProperty, st_oSubscriptionClient.LicenseID);
 
-                Instance.SetValue(SoloCustomerIDProperty, feo.Customer.CustomerID);
+                Instance.SetValue(SoloCustomerIDProperty, st_oSubscriptionClient.Customer.CustomerID);
 
-                Instance.SetValue(CompanyNameProperty, feo.Customer.CompanyName);
+                Instance.SetValue(CompanyNameProperty, st_oSubscriptionClient.Customer.CompanyName);
 
-                Instance.SetValue(IsRegisteredProperty, feo.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oSubscriptionClient.LicenseLevel != default);
 
                 // Only this branch sets Is1PCActivated, so in Network mode it keeps whatever value
                 // it had before.
-                Instance.SetValue(Is1PCActivatedProperty, feo.LicenseLevel != default);
+                Instance.SetValue(Is1PCActivatedProperty, st_oSubscriptionClient.LicenseLevel != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, feo.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oSubscriptionClient.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
 
-                SIResourceManager.LicenseAuthorID = feo.Author.AuthorID;
+                SIResourceManager.LicenseAuthorID = st_oSubscriptionClient.Author.AuthorID;
 
-                SIResourceManager.LicenseProductName = feo.Product.ProductName;
+                SIResourceManager.LicenseProductName = st_oSubscriptionClient.Product.ProductName;
             }
 
             // Validity is read from the same source that filled the settings above.
-            returnValue = licensingMethod == SILicensingMethod.Network ? fep.LicenseValid : feo.LicenseValid;
+            returnValue = licensingMethod == SILicensingMethod.Network ? st_oKeyLicenseClient.LicenseValid : st_oSubscriptionClient.LicenseValid;
 
             // A valid licence returns at once and shows no message.
             if (returnValue)
@@ -146,12 +145,12 @@ namespace SIGUIINTERSECTION11 {
                 string lastErrorText = string.Empty;
 
                 int errorNumber = licensingMethod == SILicensingMethod.Network
-                    ? fep.LastError.ErrorNumber
-                    : feo.LastError.ErrorNumber;
+                    ? st_oKeyLicenseClient.LastError.ErrorNumber
+                    : st_oSubscriptionClient.LastError.ErrorNumber;
 
                 // Only errors 9200 and 9201 produce a message, and only when the aliases file
                 // exists. Every other failure returns false without a message.
-                if ((errorNumber == 9200 || errorNumber == 9201) && File.Exists(feo.LicenseAliasesFile)) {
+                if ((errorNumber == 9200 || errorNumber == 9201) && File.Exists(st_oSubscriptionClient.LicenseAliasesFile)) {
 
                     // The text is masked first so private licence file paths do not appear in the
                     // message.
@@ -185,27 +184,27 @@ namespace SIGUIINTERSECTION11 {
             try {
 
                 // With no object to read from, the text stays null and is returned as is.
-                if (feo != null)
-                    errorText = feo.LastError.ErrorString;
+                if (st_oSubscriptionClient != null)
+                    errorText = st_oSubscriptionClient.LastError.ErrorString;
 
                 if (string.IsNullOrEmpty(errorText))
                     return errorText;
 
                 // For each alias, the full location is replaced first. Only when the full location
                 // is absent is a file system alias matched by its file name alone.
-                for (int i = 0; i < feo.Aliases.Count; i++)
+                for (int i = 0; i < st_oSubscriptionClient.Aliases.Count; i++)
 
-                    if (errorText.Contains(feo.Aliases[i].Location))
-                        errorText = errorText.Replace(feo.Aliases[i].Location, $"LicAlias{i}");
+                    if (errorText.Contains(st_oSubscriptionClient.Aliases[i].Location))
+                        errorText = errorText.Replace(st_oSubscriptionClient.Aliases[i].Location, $"LicAlias{i}");
 
-                    else if (feo.Aliases[i] is LicenseFileSystemAlias) {
+                    else if (st_oSubscriptionClient.Aliases[i] is LicenseFileSystemAlias) {
 
                         string licenseFileKey = null;
 
                         try {
                             // A location that Path cannot parse is skipped rather than stopping
                             // the masking of later aliases.
-                            licenseFileKey = Path.GetFileName(feo.Aliases[i].Location);
+                            licenseFileKey = Path.GetFileName(st_oSubscriptionClient.Aliases[i].Location);
                         } catch {
                             ;
                         }
@@ -280,15 +279,15 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                // Errors are shown only when feu is set. Otherwise a failed write is silent and
+                // Errors are shown only when st_bOffline is set. Otherwise a failed write is silent and
                 // the caller is not told.
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
@@ -318,13 +317,13 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
@@ -351,13 +350,13 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
@@ -384,13 +383,13 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
@@ -417,13 +416,13 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
@@ -451,17 +450,16 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
+                if (st_bOffline)
                     DisplayMessageBox(exception.Message);
             }
         }
 
         #endregion
     }
-}

@@ -6,17 +6,15 @@ using System.Threading.Tasks;
 using Tenduke.Client;
 using Tenduke.Client.DefaultBrowser.Config;
 
-namespace TIC
-{
-    internal abstract partial class JWWT : IDisposable
+    internal abstract partial class aj : IDisposable
     {
         public async Task SelectLastEntryAsync()
         {
             // Refresh runs first so that the last entry is taken from current data. An empty list
             // selects nothing.
-            Refresh();
+            ResetLicense();
 
-            Entry last = GetEntries().LastOrDefault();
+            ax last = LicenseItems.LastOrDefault();
 
             if (last != null)
             {
@@ -31,7 +29,7 @@ namespace TIC
         /// </summary>
         public async Task<string> HttpRequest(Uri µuri, HttpMethod µhtm)
         {
-            BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig> client = (BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)GetCurrentClient();
+            BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig> client = (BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)LicenseState;
 
             string token = client.AccessToken;
 
@@ -51,7 +49,7 @@ namespace TIC
                 // stale copy of a token-authenticated response.
                 request.Headers.CacheControl = new CacheControlHeaderValue { NoCache = true, NoStore = true };
 
-                using (HttpResponseMessage response = await hc.SendAsync(request))
+                using (HttpResponseMessage response = await SharedHttpClient.SendAsync(request))
                 {
                     response.EnsureSuccessStatusCode();
 
@@ -62,4 +60,3 @@ namespace TIC
             }
         }
     }
-}

@@ -10,6 +10,32 @@ namespace Tenduke.Client.Authorization
     public class AccessTokenResponse
     {
         public string AccessToken { get; set; }
+
+        /// <summary>
+        /// The identity token that came with the access token.
+        /// </summary>
+        public IDToken IDTokenObject { get; set; }
+    }
+
+    /// <summary>
+    /// The signed-in user's identity claims.
+    /// </summary>
+    public class IDToken
+    {
+        public string Subject { get; set; }
+
+        public string Name { get; set; }
+
+        public string GivenName { get; set; }
+
+        public string FamilyName { get; set; }
+
+        public string Email { get; set; }
+
+        /// <summary>
+        /// Expiry in seconds since 1970-01-01 UTC.
+        /// </summary>
+        public long Expiry { get; set; }
     }
 
     /// <summary>

@@ -9,12 +9,39 @@ using Tenduke.Client.DefaultBrowser.Config;
 
 namespace Tenduke.Client.DefaultBrowser.Config
 {
+    public interface IDefaultBrowserAuthorizationCodeGrantConfig
+    {
+    }
+
     /// <summary>
     /// The OAuth settings of a browser sign-in.
     /// </summary>
-    public class DefaultBrowserAuthorizationCodeGrantConfig
+    public class DefaultBrowserAuthorizationCodeGrantConfig : IDefaultBrowserAuthorizationCodeGrantConfig
     {
+        public string AuthzUri { get; set; }
+
+        public string TokenUri { get; set; }
+
+        public string UserInfoUri { get; set; }
+
+        public string ClientID { get; set; }
+
+        public string ClientSecret { get; set; }
+
+        public string RedirectUri { get; set; }
+
+        public string Scope { get; set; }
+
+        /// <summary>
+        /// The service's key that signs the identity tokens.
+        /// </summary>
+        public System.Security.Cryptography.RSACryptoServiceProvider SignerKey { get; set; }
+
+        public bool ShowRememberMe { get; set; }
+
         public bool UsePkce { get; set; }
+
+        public bool AllowInsecureCerts { get; set; }
 
         /// <summary>
         /// Seconds to wait for the user to finish signing in; null for the caller's default.
@@ -44,6 +71,14 @@ namespace Tenduke.Client.DefaultBrowser.Authorization
             Received = DateTime.UtcNow;
             return Task.FromException<string>(new InvalidOperationException(ErrorDescription));
         }
+
+        /// <summary>
+        /// Renews the token with the refresh token; with no sign-in there is none to renew.
+        /// </summary>
+        public void RefreshAuthorization()
+        {
+            throw new InvalidOperationException("The user is not signed in.");
+        }
     }
 }
 
@@ -52,7 +87,7 @@ namespace Tenduke.Client.DefaultBrowser
     /// <summary>
     /// The client of the sign-in service. It holds no authorization.
     /// </summary>
-    public class EntClient
+    public class EntClient : Tenduke.Client.WinBase.BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>
     {
         public DefaultBrowserAuthorizationCodeGrantConfig OAuthConfig { get; set; } = new DefaultBrowserAuthorizationCodeGrantConfig();
 
@@ -61,9 +96,9 @@ namespace Tenduke.Client.DefaultBrowser
         /// </summary>
         public Tenduke.Client.DefaultBrowser.Authorization.AuthorizationCodeGrant Authorization { get; set; }
 
-        public bool IsAuthorized()
+        protected override AuthorizationInfo CurrentAuthorization
         {
-            return Authorization?.AccessTokenResponse != null;
+            get { return Authorization; }
         }
 
         protected Tenduke.Client.DefaultBrowser.Authorization.AuthorizationCodeGrant InitializeAuthorizationCodeGrant()

@@ -10,6 +10,11 @@ namespace Tenduke.Client.EntApi.Authz
     public class AuthorizationDecision : Dictionary<string, object>
     {
         /// <summary>
+        /// The decoded response the decision was read from.
+        /// </summary>
+        public object ResponseObject { get; set; }
+
+        /// <summary>
         /// The entry of an item, or null when the decision holds none.
         /// </summary>
         public new object this[string key]

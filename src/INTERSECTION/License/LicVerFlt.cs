@@ -9,22 +9,19 @@ using Tenduke.Client.DefaultBrowser.Config;
 using Tenduke.Client.EntApi.Authz;
 using Tenduke.Client.WinBase;
 
-namespace INTERSECTION.License;
 
 /// <summary>
 /// License validation component for floating licensing source: Entitlement Bundler.
 /// </summary>
-internal abstract partial class LicVerFlt : IDisposable
+internal abstract partial class aj : IDisposable
 {
-    protected abstract void StartLicenseValidation();
-
     /// <summary>
     /// Indicates whether the license has been validated.
     /// </summary>
     internal bool IsLicenseValidated
     {
-        get => bg;
-        set => bg = value;
+        get => pendingFlag;
+        set => pendingFlag = value;
     }
 
     /// <summary>
@@ -32,9 +29,9 @@ internal abstract partial class LicVerFlt : IDisposable
     /// </summary>
     internal void ParseLicense()
     {
-        m();
+        ResetLicense();
         List<JObject> storedLicenses = new List<JObject>();
-        List<Tuple<string, string>> registryKeys = au() != 0 ? s.a() : s.b();
+        List<Tuple<string, string>> registryKeys = LicenseType != 0 ? s.a() : s.b();
 
         foreach (Tuple<string, string> registryEntry in registryKeys)
         {
@@ -46,7 +43,7 @@ internal abstract partial class LicVerFlt : IDisposable
                     byte[] buffer = registryKey.GetValue(registryEntry.Item2) as byte[];
                     if (buffer != null && buffer.Length != 0)
                     {
-                        JObject jobject = JObject.Parse(a(buffer));
+                        JObject jobject = JObject.Parse(DecryptStringStandardHidden(buffer));
                         storedLicenses.Add(jobject);
                     }
                 }
@@ -84,7 +81,7 @@ internal abstract partial class LicVerFlt : IDisposable
         // A license saved more than 10 minutes in the future is not accepted
         try
         {
-            DateTime lastSavedTime = fbl.AddSeconds((long)license["LastSavedTime"]);
+            DateTime lastSavedTime = lastRequestTime.AddSeconds((long)license["LastSavedTime"]);
             // Allows 600 seconds of clock difference. The exception thrown here is caught below
             // and replaced by the localized timestamp message.
             if (lastSavedTime >= DateTime.UtcNow.AddSeconds(600d))
@@ -97,7 +94,7 @@ internal abstract partial class LicVerFlt : IDisposable
 
         try
         {
-            b(fbl.AddSeconds((long)license["Exp"]));
+            b(lastRequestTime.AddSeconds((long)license["Exp"]));
         }
         catch (Exception ex)
         {
@@ -109,22 +106,22 @@ internal abstract partial class LicVerFlt : IDisposable
         // carries on.
         if (af() < DateTime.UtcNow.AddDays(-1d))
         {
-            a(registryKeys);
+            DeleteLicense(registryKeys);
             return;
         }
         c(af());
 
         string licenseVersion = (string)license["Version"];
-        if (licenseVersion != faw)
+        if (licenseVersion != ServiceUrl1)
             throw new Exception(string.Format(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicIncorrectProductVersionStrFormat"), licenseVersion));
 
         string ownerName = ((string)license["OwnerName"])?.Trim();
         string ownerType = ((string)license["OwnerType"])?.Trim();
 
         string authorizedItem = (string)license["AuthorizedItem"];
-        string expectedItem = fbw[0];
-        string expectedOwnerName = fbx?.Trim();
-        string expectedOwnerType = fby?.Trim();
+        string expectedItem = itemCodes[0];
+        string expectedOwnerName = textValue1?.Trim();
+        string expectedOwnerType = textValue2?.Trim();
         // Without OwnerName, CompanyName is used instead, and any casing of "PERSONAL" becomes
         // "Personal".
         if (string.IsNullOrWhiteSpace(ownerName))
@@ -148,7 +145,7 @@ internal abstract partial class LicVerFlt : IDisposable
         if (!identityMatches)
             throw new Exception(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicIdentityMismatch"));
 
-        var client = (BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)a1();
+        var client = (BaseWinClient<IDefaultBrowserAuthorizationCodeGrantConfig>)LicenseState;
         // Ordinal, case-sensitive comparison, so the computer ID must match exactly.
         if (client.ComputerId != (string)license["HW"])
             throw new Exception(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicIncorrectComputerID"));
@@ -163,14 +160,14 @@ internal abstract partial class LicVerFlt : IDisposable
             {
                 string processId = (string)license["ProcessID"];
                 if (!string.IsNullOrEmpty(processId))
-                    fbn = processId;
+                    instanceGuid = processId;
             }
             catch
             {
             }
         }
 
-        a(ac.c);
+        LicenseOptions = global::ac.c;
         h((string)license["ProductName"]);
 
         // Fields that are missing or not numeric leave the earlier setting unchanged.
@@ -178,16 +175,16 @@ internal abstract partial class LicVerFlt : IDisposable
             c(authorId);
 
         if (int.TryParse((string)license["SILicType"], out int siLicenseType))
-            a((enumSILicenseType)siLicenseType);
+            RequestedLicenseType = (enumSILicenseType)siLicenseType;
 
         if (int.TryParse((string)license["LicExpiryType"], out int expiryType))
-            a((ab)expiryType);
+            LicenseContext = (ab)expiryType;
 
         if (int.TryParse((string)license["LicWatermarkOption"], out int watermarkOption))
-            a((enumSSLicenseWatermarkOption)watermarkOption);
+            WatermarkOption = (enumSSLicenseWatermarkOption)watermarkOption;
 
         if (int.TryParse((string)license["LicCategory"], out int category))
-            a((enumSSLicenseCategory)category);
+            LicenseCategory = (enumSSLicenseCategory)category;
 
         // Zero or negative values are ignored, and larger ones are capped at 50.
         if (int.TryParse((string)license["MaxNetworkSites"], out int maxNetworkSites) && maxNetworkSites > 0)
@@ -209,7 +206,7 @@ internal abstract partial class LicVerFlt : IDisposable
 
         try
         {
-            b(fbl.AddSeconds((long)token["exp"]));
+            b(lastRequestTime.AddSeconds((long)token["exp"]));
             expiryReceived = true;
         }
         catch
@@ -219,47 +216,47 @@ internal abstract partial class LicVerFlt : IDisposable
 
         try
         {
-            a(fbl.AddSeconds((long)token["rfr"]));
+            a(lastRequestTime.AddSeconds((long)token["rfr"]));
             refreshReceived = true;
             // Ticks until the refresh time, plus a 2000 ms margin. With a refresh 60 s away and
-            // fap of 1000, this gives (60000 + 2000) / 1000 = 62, never less than faq.
-            fcb = (int)Math.Floor(((ae() - DateTime.UtcNow).TotalMilliseconds + 2000d) / fap);
-            if (fcb < faq)
-                fcb = faq;
+            // ConnectionParameter1 of 1000, this gives (60000 + 2000) / 1000 = 62, never less than ConnectionParameter2.
+            counter1 = (int)Math.Floor(((ae() - DateTime.UtcNow).TotalMilliseconds + 2000d) / ConnectionParameter1);
+            if (counter1 < ConnectionParameter2)
+                counter1 = ConnectionParameter2;
         }
         catch
         {
             a(default(DateTime));
             // Without a refresh time, 3,240,000 ms (54 minutes) is used.
-            fcb = (int)(3.24e+06 / fap);
+            counter1 = (int)(3.24e+06 / ConnectionParameter1);
         }
 
         try
         {
             if (expiryReceived && refreshReceived)
             {
-                // Splits the span from refresh to expiry into fat + 1 parts, clamped to far..fas.
-                // A one-hour span with fat of 3 gives 900000 ms.
-                fcc = (int)Math.Floor((af() - ae()).TotalMilliseconds / (fat + 1));
-                if (fcc < far)
-                    fcc = far;
-                else if (fcc > fas)
-                    fcc = fas;
+                // Splits the span from refresh to expiry into ConnectionParameter5 + 1 parts, clamped to ConnectionParameter3..ConnectionParameter4.
+                // A one-hour span with ConnectionParameter5 of 3 gives 900000 ms.
+                counter2 = (int)Math.Floor((af() - ae()).TotalMilliseconds / (ConnectionParameter5 + 1));
+                if (counter2 < ConnectionParameter3)
+                    counter2 = ConnectionParameter3;
+                else if (counter2 > ConnectionParameter4)
+                    counter2 = ConnectionParameter4;
             }
             else
             {
-                fcc = far;
+                counter2 = ConnectionParameter3;
             }
 
-            // Converted to ticks, at least 1, so a value below fap still schedules a check.
-            fcd = fcc / fap;
-            if (fcd < 1)
-                fcd = 1;
+            // Converted to ticks, at least 1, so a value below ConnectionParameter1 still schedules a check.
+            counter3 = counter2 / ConnectionParameter1;
+            if (counter3 < 1)
+                counter3 = 1;
         }
         catch
         {
-            fcc = far;
-            fcd = 1;
+            counter2 = ConnectionParameter3;
+            counter3 = 1;
         }
     }
 

@@ -11,12 +11,8 @@ using Tenduke.Client.DefaultBrowser.Config;
 using Tenduke.Client.EntApi;
 using Tenduke.Client.EntApi.Authz;
 
-namespace TenantManager.ReleaseUserLicenceSeats
-{
     internal abstract partial class aj : IDisposable
     {
-        protected abstract void a();
-
         private void a(string content, HashSet<string> grantedItems)
         {
             if (string.IsNullOrWhiteSpace(content)) return;
@@ -124,17 +120,17 @@ namespace TenantManager.ReleaseUserLicenceSeats
 
         private void h()
         {
-            if (this.az() == null)
+            if (this.LicenseItems == null)
                 return;
 
             List<ax> tokens = null;
 
-            // Only the last five entries of az() are released, newest first after the reverse
+            // Only the last five entries of LicenseItems are released, newest first after the reverse
             // below; e.g. with 8 entries, indexes 3..7 are taken.
-            if (this.az().Count > 5)
-                tokens = this.az().GetRange(this.az().Count - 5, 5);
+            if (this.LicenseItems.Count > 5)
+                tokens = this.LicenseItems.GetRange(this.LicenseItems.Count - 5, 5);
             else
-                tokens = this.az().ToList();
+                tokens = this.LicenseItems.ToList();
 
             tokens.Reverse();
 
@@ -144,12 +140,12 @@ namespace TenantManager.ReleaseUserLicenceSeats
                 {
                     // Sign-in runs once before the loop; a failure is reported but the loop still
                     // attempts each release.
-                    this.v();
-                    if (!this.t())
+                    this.Activate();
+                    if (!this.CheckLicense())
                     {
                         this.a();
-                        if (((BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)this.a1()).IsAuthorized())
-                            this.p();
+                        if (((BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)this.LicenseState).IsAuthorized())
+                            this.GenerateUsername();
                     }
                 }
                 catch (Exception ex)
@@ -167,11 +163,11 @@ namespace TenantManager.ReleaseUserLicenceSeats
                         continue;
 
                     Task<AuthorizationDecision> releaseTask = Task.Run<AuthorizationDecision>(() =>
-                        ((BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)this.a1()).AuthzApi.ReleaseLicenseAsync(tokenId, ResponseType.JWT));
+                        ((BaseClient<IDefaultBrowserAuthorizationCodeGrantConfig>)this.LicenseState).AuthzApi.ReleaseLicenseAsync(tokenId, ResponseType.JWT));
 
                     // A timed-out wait only throws when b() is true; otherwise execution falls
                     // through to Result, which blocks until the release call finishes.
-                    if (!releaseTask.Wait(token.b() ? fbj : 5000) && token.b())
+                    if (!releaseTask.Wait(token.b() ? RequestTimeoutMilliseconds : 5000) && token.b())
                         throw new Exception("The method to release a Licence Seat timeouts.");
 
                     AuthorizationDecision decision = releaseTask.Result;
@@ -198,7 +194,7 @@ namespace TenantManager.ReleaseUserLicenceSeats
             // Both lists are emptied even when some releases failed, so failed entries are not
             // retried by a later call.
             tokens.Clear();
-            this.az().Clear();
+            this.LicenseItems.Clear();
         }
 
         private void a(Exception error)
@@ -208,10 +204,10 @@ namespace TenantManager.ReleaseUserLicenceSeats
             // An AggregateException from Task.Wait or Result is flattened into one message by its
             // own overload.
             string message = aggregateException != null ?
-                this.a(aggregateException) :
+                this.ProcessAggregateExceptions(aggregateException) :
                 error.Message;
 
-            EventHandler<ay> handler = this.fbs;
+            EventHandler<ay> handler = this.LicenseAlert;
 
             // With no subscriber the error is dropped silently.
             if (handler == null)
@@ -222,4 +218,3 @@ namespace TenantManager.ReleaseUserLicenceSeats
             handler(this, args);
         }
     }
-}

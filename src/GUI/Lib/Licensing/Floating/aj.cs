@@ -1,3 +1,4 @@
+using AlroVex.SI.Resources;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -7,13 +8,9 @@ using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Threading.Tasks;
-using AlroVex.SI.GUI.Lib.Licensing.Floating.Common;
-using AlroVex.SI.GUI.Lib.Licensing.Floating.Common.Models;
 using Tenduke.Client.WinBase;
 using System.Net.Http.Headers;
 
-namespace AlroVex.SI.GUI.Lib.Licensing.Floating
-{
     abstract partial class aj : IDisposable
     {
         public async Task<bool> AcceptInvitationAsync(string token)
@@ -23,9 +20,9 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
                 // Empty or whitespace tokens are rejected before any request is built.
                 if (string.IsNullOrWhiteSpace(token)) return false;
 
-                var url = string.Format("{0}/api/idp/v1/organization-group-invitations/accept", faz);
+                var url = string.Format("{0}/api/idp/v1/organization-group-invitations/accept", ServiceUrl4);
 
-                using (var request = a(url, HttpMethod.Put, "AcceptInvitationAsync"))
+                using (var request = ApplyRequestSettings(url, HttpMethod.Put))
                 {
                     if (request == null) return false;
 
@@ -33,7 +30,7 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
                 new KeyValuePair<string,string>("token", token)
             });
 
-                    using (var response = await fbk.SendAsync(request))
+                    using (var response = await SharedHttpClient.SendAsync(request))
                     {
                         if (!response.IsSuccessStatusCode)
                         {
@@ -54,38 +51,38 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
 
         public async Task RefreshLicenseStateAsync()
         {
-            x();
-            if (a1().IsAuthorized())
+            ActivateOrDeactivate();
+            if (LicenseState.IsAuthorized())
             {
-                p();
+                GenerateUsername();
                 await n();
             }
 
-            ax licenseData = az().LastOrDefault();
+            ax licenseData = LicenseItems.LastOrDefault();
             if (licenseData == null) return;
 
             if (!licenseData.b())
             {
-                // The error code key is built from the first fbw entry, so that entry must match
+                // The error code key is built from the first itemCodes entry, so that entry must match
                 // the key naming used by the license data.
-                object errorValue = licenseData.a()[string.Format("{0}_errorCode", fbw[0])];
+                object errorValue = licenseData.a()[string.Format("{0}_errorCode", itemCodes[0])];
                 string errorCode = errorValue != null ? (string)errorValue : null;
                 string licenseStateMessage;
                 // Only licenseQuotaExceeded, compared case-insensitively, gets the no-seat
                 // message; any other or missing code falls back to the generic message naming
-                // fbw[0].
+                // itemCodes[0].
                 if (!string.IsNullOrEmpty(errorCode) && errorCode.Equals("licenseQuotaExceeded", StringComparison.OrdinalIgnoreCase))
                 {
                     licenseStateMessage = AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingFloatingNoLicSeat");
                 }
                 else
                 {
-                    licenseStateMessage = string.Format(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingFloatingNoValidLicenseStrFormat"), fbw[0]);
+                    licenseStateMessage = string.Format(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingFloatingNoValidLicenseStrFormat"), itemCodes[0]);
                 }
 
                 // Copying the handler first keeps a concurrent unsubscribe from nulling it between
                 // the check and the Invoke.
-                var handler = fbr;
+                var handler = LicenseNotice;
                 if (handler != null)
                 {
                     var args = new ay();
@@ -96,39 +93,39 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
                 return;
             }
 
-            if (av() != ad.b)
+            if (LicenseRecord != enumFloatingConsumptionMethod.Offline)
             {
-                o();
+                StartLogIn();
             }
-            await l();
+            await SelectLastEntryAsync();
         }
 
         public async Task<bool> AuthorizeWithRetryAsync(CancellationToken cancellationToken)
         {
             bool authorized = false;
             Exception lastError = null;
-            int attemptsLeft = fat;
+            int attemptsLeft = ConnectionParameter5;
             bool stopRequested = false;
 
-            // Runs up to fat + 1 attempts: attemptsLeft counts down to 0 and the loop still runs
-            // once at 0, e.g. fat = 3 gives 4 attempts.
+            // Runs up to ConnectionParameter5 + 1 attempts: attemptsLeft counts down to 0 and the loop still runs
+            // once at 0, e.g. ConnectionParameter5 = 3 gives 4 attempts.
             while (attemptsLeft >= 0)
             {
                 try
                 {
-                    v();
-                    if (!t())
+                    Activate();
+                    if (!CheckLicense())
                     {
                         b();
-                        if (a1().IsAuthorized())
+                        if (LicenseState.IsAuthorized())
                         {
-                            p();
+                            GenerateUsername();
                         }
                     }
                     await n();
-                    // Last() throws on an empty az() result; the catch records that as lastError
+                    // Last() throws on an empty LicenseItems result; the catch records that as lastError
                     // and the attempt counts as failed.
-                    authorized = az().Last().b();
+                    authorized = LicenseItems.Last().b();
                 }
                 catch (Exception ex)
                 {
@@ -142,15 +139,15 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
                     break;
                 }
 
-                stopRequested = e();
+                stopRequested = AppIsClosing;
                 if (stopRequested)
                 {
                     break;
                 }
 
-                // Waits up to fcd steps of fap each between attempts, checking e() after every
+                // Waits up to counter3 steps of ConnectionParameter1 each between attempts, checking e() after every
                 // step so a stop request cuts the wait short.
-                for (int i = 0; i < fcd; i++)
+                for (int i = 0; i < counter3; i++)
                 {
                     if (cancellationToken.IsCancellationRequested || stopRequested)
                     {
@@ -159,8 +156,8 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
                     // Passing the token makes Task.Delay throw TaskCanceledException on cancel, so
                     // a cancel during a wait leaves the method by exception instead of returning
                     // false.
-                    await Task.Delay(fap, cancellationToken);
-                    stopRequested = e();
+                    await Task.Delay(ConnectionParameter1, cancellationToken);
+                    stopRequested = AppIsClosing;
                 }
 
                 if (cancellationToken.IsCancellationRequested || stopRequested)
@@ -181,4 +178,3 @@ namespace AlroVex.SI.GUI.Lib.Licensing.Floating
             return authorized;
         }
     }
-}
