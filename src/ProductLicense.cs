@@ -526,8 +526,14 @@ internal partial class ProductLicense : WritableLicense
 	/// </summary>
 	internal void SetAliasPath(string path)
 	{
+		LicenseAliasesFile = path;
 		AddAlias(new LicenseFileSystemAlias(path, GetEncryptionKey(), true));
 	}
+
+	/// <summary>
+	/// The file-system alias copy of the licence set by SetAliasPath, or null when there is none.
+	/// </summary>
+	internal string LicenseAliasesFile { get; private set; }
 
 	static ProductLicense()
 	{

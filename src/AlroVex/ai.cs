@@ -28,14 +28,14 @@ using AlroVex;
                 // is set.
                 if (st_bOffline)
                 {
-                    k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
+                    ReportError(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
                 if (st_bOffline)
                 {
-                    k(ex.Message);
+                    ReportError(ex.Message);
                 }
             }
         }
@@ -53,14 +53,14 @@ using AlroVex;
             {
                 if (st_bOffline)
                 {
-                    k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
+                    ReportError(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
                 if (st_bOffline)
                 {
-                    k(ex.Message);
+                    ReportError(ex.Message);
                 }
             }
         }
@@ -115,14 +115,14 @@ using AlroVex;
             {
                 if (st_bOffline)
                 {
-                    k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
+                    ReportError(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
                 if (st_bOffline)
                 {
-                    k(ex.Message);
+                    ReportError(ex.Message);
                 }
             }
         }
@@ -143,14 +143,14 @@ using AlroVex;
             {
                 if (st_bOffline)
                 {
-                    k(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
+                    ReportError(string.Format(SIResourceManager.GetStringResource("stringLicensingCannotWriteRegistryValueError"), ex.Message));
                 }
             }
             catch (Exception ex)
             {
                 if (st_bOffline)
                 {
-                    k(ex.Message);
+                    ReportError(ex.Message);
                 }
             }
         }

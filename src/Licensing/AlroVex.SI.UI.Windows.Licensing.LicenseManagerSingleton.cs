@@ -23,8 +23,8 @@ using AlroVex.SI.Licensing;
 
         #region --- Private Fields ---
 
-        private static readonly string sAppFolder;
-        private static LicenseManagerSingleton sInstance;
+        private static readonly string sAppFolder = System.IO.Path.Combine("RALTELOR", "RALTELOR.lic");
+        private static LicenseManagerSingleton sInstance = new LicenseManagerSingleton();
         private static a0 st_oSubscriptionClient;
         private static a0 st_oKeyLicenseClient;
         private static DefaultBrowserFloatingLicense st_oLicenseFileHandler;
@@ -51,11 +51,11 @@ using AlroVex.SI.Licensing;
         /// </summary>
         internal static void Reset()
         {
-            // The finally block resets every property even if Unlicense throws. The exception
+            // The finally block resets every property even if releasing the floating session throws. The exception
             // still propagates afterwards, but the UI state is left unlicensed either way.
             try
             {
-                Unlicense();
+                a();
 
                 st_oSubscriptionClient = null;
                 st_oKeyLicenseClient = null;
@@ -124,10 +124,10 @@ using AlroVex.SI.Licensing;
                 {
                     case enumSiLicensingMethod.Subscription:
                     case enumSiLicensingMethod.Keys:
-                        bIsLicensed = Licensed();
+                        bIsLicensed = d();
                         break;
                     case enumSiLicensingMethod.License:
-                        bIsLicensed = LicCheck();
+                        bIsLicensed = LoadSILicense();
                         break;
                     default:
                         break;

@@ -12,10 +12,10 @@ namespace AlroVex.SI.Licensing
     /// <summary>
     /// Holds the current licence state as dependency properties so the UI can bind to it. It
     /// derives from UIElement so it can raise the bubbling Error and Message routed events. The
-    /// static change callbacks read and write state through LicenseManager.Instance, not through
+    /// static change callbacks read and write state through Instance, not through
     /// the source object.
     /// </summary>
-    public class LicenseManagerSingleton : UIElement
+    public partial class LicenseManagerSingleton : UIElement
     {
         /// <summary>
         /// The default of -1 is the "no method chosen yet" value. Assigning any other value raises
@@ -276,8 +276,8 @@ namespace AlroVex.SI.Licensing
             {
                 // Earlier licence state is cleared before the new method is saved and read, so
                 // values from the previous method do not persist alongside the new one.
-                LicenseManager.ResetLicensingState();
-                LicenseManager.SaveLicensingMethod((int)e.NewValue);
+                ai.Reset();
+                ai.SetLicensingMethod((int)e.NewValue);
                 // A short pause after saving the method and before any licence read or dialog
                 // starts.
                 await Task.Delay(100);
@@ -285,7 +285,7 @@ namespace AlroVex.SI.Licensing
                 switch ((enumLicensingMethod)e.NewValue)
                 {
                     case enumLicensingMethod.HASP:
-                        await LicenseManager.ReadHaspLicenseAsync();
+                        await ai.ReadHaspLicenseAsync();
                         break;
 
                     case enumLicensingMethod.FLOATING:
@@ -293,9 +293,9 @@ namespace AlroVex.SI.Licensing
                         // If authorization data is already stored, an existing licensed item name
                         // counts as holding a seat. Only when that name is blank is the user asked
                         // to acquire a seat.
-                        if ((bool)LicenseManager.Instance.GetValue(HasFloatingStoredAuthorizationDataProperty))
+                        if ((bool)Instance.GetValue(HasFloatingStoredAuthorizationDataProperty))
                         {
-                            hasSeat = !string.IsNullOrWhiteSpace((string)LicenseManager.Instance.GetValue(FloatingLicensedItemNameProperty));
+                            hasSeat = !string.IsNullOrWhiteSpace((string)Instance.GetValue(FloatingLicensedItemNameProperty));
                             if (!hasSeat)
                                 LicensingRibbonTab.OpenLicFloatingAcquireSeatDialog(out hasSeat);
                         }
@@ -304,9 +304,9 @@ namespace AlroVex.SI.Licensing
                             // With no stored authorization, the state is cleared again before the
                             // user profile dialog opens. The seat dialog follows only if that
                             // dialog left authorization data behind.
-                            LicenseManager.ResetLicensingState();
+                            ai.Reset();
                             LicensingRibbonTab.OpenLicFloatingUserProfileDialog();
-                            if ((bool)LicenseManager.Instance.GetValue(HasFloatingStoredAuthorizationDataProperty))
+                            if ((bool)Instance.GetValue(HasFloatingStoredAuthorizationDataProperty))
                                 LicensingRibbonTab.OpenLicFloatingAcquireSeatDialog(out hasSeat);
                         }
 
@@ -314,15 +314,15 @@ namespace AlroVex.SI.Licensing
                         // or missing authorization, goes to the failure handling with a null
                         // argument.
                         if (hasSeat)
-                            await LicenseManager.RegisterSessionLicense();
+                            await ai.RegisterSessionLicense();
                         else
-                            LicenseManager.HandleLicensingFailure(null);
+                            ai.HandleLicensingFailure(null);
                         break;
 
                     // SOLO reads the licence through the same path that CustomLicenseFileChanged
                     // uses.
                     case enumLicensingMethod.SOLO:
-                        await LicenseManager.ReadLicenseAsync();
+                        await ai.ReadLicenseAsync();
                         break;
                 }
             }
@@ -336,7 +336,7 @@ namespace AlroVex.SI.Licensing
         {
             try
             {
-                LicenseManager.SetServerUrl(e.NewValue as string);
+                ai.SetFloatingLicenseServerAddress(e.NewValue as string);
             }
             catch (Exception)
             {
@@ -350,12 +350,12 @@ namespace AlroVex.SI.Licensing
         {
             if (e.NewValue != e.OldValue)
             {
-                LicenseManager.SetCustomLicenseFile((string)e.NewValue);
+                ai.SetCustomLicenseFile((string)e.NewValue);
 
                 // A licence file change triggers a re-read only under the SOLO method. Under other
                 // methods the path is just stored until SOLO is selected.
-                if ((enumLicensingMethod)LicenseManager.Instance.GetValue(LicensingMethodProperty) == enumLicensingMethod.SOLO)
-                    await LicenseManager.ReadLicenseAsync();
+                if ((enumLicensingMethod)Instance.GetValue(LicensingMethodProperty) == enumLicensingMethod.SOLO)
+                    await ai.ReadLicenseAsync();
             }
         }
 

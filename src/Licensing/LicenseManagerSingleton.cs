@@ -1,4 +1,5 @@
-using System;
+﻿using System;
+using AlroVex.SI.Resources;
 using System.Threading.Tasks;
 using System.Windows;
 using AlroVex.SI.Licensing;
@@ -29,7 +30,7 @@ using AlroVex.SI.Licensing;
         {
             // This replaces any earlier session without detaching that session's handlers or
             // disposing it.
-            _onlineLicenseSession = new DefaultBrowserFloatingLicense(
+            st_oLicenseFileHandler = new DefaultBrowserFloatingLicense(
                 enumFloatingConsumptionMethod.SeatsInConsumption,
                 licenseType,
                 true,
@@ -40,13 +41,13 @@ using AlroVex.SI.Licensing;
                 Client
             );
 
-            _onlineLicenseSession.ErrorOccurred += OnLicenseError;
-            _onlineLicenseSession.MessageReceived += OnLicenseMessage;
-            _onlineLicenseSession.SessionEnded += OnLicenseSessionEnded;
+            st_oLicenseFileHandler.LicenseNotice += b;
+            st_oLicenseFileHandler.LicenseAlert += a;
+            st_oLicenseFileHandler.LicenseRefreshed += a;
 
             // The handlers are attached first so that errors and messages raised during StartAsync
             // are not lost.
-            await _onlineLicenseSession.StartAsync();
+            await st_oLicenseFileHandler.RefreshLicenseStateAsync();
         }
 
         /// <summary>
@@ -127,14 +128,14 @@ using AlroVex.SI.Licensing;
                 // in the finally block.
                 session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-                session.ErrorOccurred += OnLicenseError;
-                session.MessageReceived += OnLicenseMessage;
+                session.LicenseNotice += b;
+                session.LicenseAlert += a;
 
                 // When Initialize fails, no request is sent and the method falls through to return
                 // null.
-                if (session.Initialize())
+                if (session.Activate())
                 {
-                    return await session.ValidateInvitationTokenAsync(invitationToken);
+                    return await session.ProcessInvitationToken(invitationToken);
                 }
             }
             catch (Exception)
@@ -146,7 +147,7 @@ using AlroVex.SI.Licensing;
                 // detach or dispose.
                 if (session != null)
                 {
-                    session.ErrorOccurred -= OnLicenseError;
+                    session.LicenseNotice -= b;
 
                     try
                     {
@@ -157,8 +158,8 @@ using AlroVex.SI.Licensing;
                     }
 
                     // MessageReceived is detached only after Dispose, so messages raised while the
-                    // session is disposed still reach OnLicenseMessage.
-                    session.MessageReceived -= OnLicenseMessage;
+                    // session is disposed still reach a.
+                    session.LicenseAlert -= a;
                 }
             }
 
@@ -179,15 +180,15 @@ using AlroVex.SI.Licensing;
             try
             {
                 // A separate session is used for each redeem and is disposed afterwards, so it
-                // never replaces the shared _onlineLicenseSession.
+                // never replaces the shared st_oLicenseFileHandler.
                 session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-                session.ErrorOccurred += OnLicenseError;
-                session.MessageReceived += OnLicenseMessage;
+                session.LicenseNotice += b;
+                session.LicenseAlert += a;
 
-                if (session.Initialize())
+                if (session.Activate())
                 {
-                    return await session.RedeemInvitationTokenAsync(invitationToken);
+                    return await session.AcceptInvitationAsync(invitationToken);
                 }
             }
             catch (Exception)
@@ -197,7 +198,7 @@ using AlroVex.SI.Licensing;
             {
                 if (session != null)
                 {
-                    session.ErrorOccurred -= OnLicenseError;
+                    session.LicenseNotice -= b;
 
                     try
                     {
@@ -207,7 +208,7 @@ using AlroVex.SI.Licensing;
                     {
                     }
 
-                    session.MessageReceived -= OnLicenseMessage;
+                    session.LicenseAlert -= a;
                 }
             }
 

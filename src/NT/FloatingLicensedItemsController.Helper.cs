@@ -8,7 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Utilities;
 using AlroVex.SI.UI.Windows;
 
 	internal partial class ai
@@ -18,7 +17,7 @@ using AlroVex.SI.UI.Windows;
 			string cs;
 			try
 			{
-				if (st_oSubscriptionClient.a(proxy))
+				if (st_oSubscriptionClient.DeactivateOnline(proxy))
 				{
 					return;
 				}
@@ -43,7 +42,7 @@ using AlroVex.SI.UI.Windows;
 			finally
 			{
 				// Runs on success, on the early return and on every thrown error alike.
-				aa();
+				RefreshLicensingStatus();
 			}
 		}
 
@@ -56,12 +55,12 @@ using AlroVex.SI.UI.Windows;
 				string ct = st_oSubscriptionClient.GetDeactivateInstallationRequest();
 				// The deactivation request is read before p() runs, so the caller gets the request
 				// built for the reset session.
-				st_oSubscriptionClient.p();
+				st_oSubscriptionClient.ResetLicense();
 				cs = ct;
 			}
 			finally
 			{
-				aa();
+				RefreshLicensingStatus();
 			}
 
 			return cs;
@@ -73,7 +72,7 @@ using AlroVex.SI.UI.Windows;
 			// handlers, this one has no null check on the application or its dispatcher.
 			Application.Current.Dispatcher.Invoke(() =>
 				{
-					FloatingLicensedItemsController.FloatingLicensedItemsController_LogError(a: e);
+					new qb { a = e }.b();
 				}, DispatcherPriority.Normal);
 		}
 
@@ -85,7 +84,7 @@ using AlroVex.SI.UI.Windows;
 			{
 				Application.Current.Dispatcher.Invoke(() =>
 					{
-						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(a: e);
+						new qc { a = e }.b();
 					}, DispatcherPriority.Normal);
 			}
 		}
@@ -96,14 +95,14 @@ using AlroVex.SI.UI.Windows;
 			{
 				Application.Current.Dispatcher.Invoke(() =>
 					{
-						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(ay.CreateLogUpdateMessage());
+						qa.ffb.a();
 					}, DispatcherPriority.Normal);
 			}
 		}
 
 		internal static async Task j()
 		{
-			await st_oLicenseFileHandler.ao();
+			await st_oLicenseFileHandler.RefreshLicenseStateAsync();
 		}
 
 		internal static void i()
@@ -122,9 +121,9 @@ using AlroVex.SI.UI.Windows;
 				// ad.b with false and calls v() instead of w().
 				controller = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-				controller.d(new EventHandler<ay>(b));
-				controller.b(new EventHandler<ay>(a));
-				if (controller.w())
+				controller.LicenseNotice += new EventHandler<ay>(b);
+				controller.LicenseAlert += new EventHandler<ay>(a);
+				if (controller.CheckAuthentication())
 				{
 					tableName = controller.StatusText;
 					floatingServerLocation = controller.DetailText;
@@ -137,7 +136,7 @@ using AlroVex.SI.UI.Windows;
 				// boolean result still reaches the caller.
 				if (controller != null)
 				{
-					controller.c(new EventHandler<ay>(b));
+					controller.LicenseNotice -= new EventHandler<ay>(b);
 					try
 					{
 						controller.Dispose();
@@ -145,7 +144,7 @@ using AlroVex.SI.UI.Windows;
 					catch
 					{
 					}
-					controller.a(new EventHandler<ay>(a));
+					controller.LicenseAlert -= new EventHandler<ay>(a);
 				}
 			}
 
@@ -154,8 +153,8 @@ using AlroVex.SI.UI.Windows;
 
 		internal static void h()
 		{
-			ab();
-			a(new byte[0]);
+			Reset();
+			SaveStoredFloatingAuthorization(new byte[0]);
 		}
 
 		internal static bool a(ref string tableName, ref string floatingServerLocation)
@@ -166,9 +165,9 @@ using AlroVex.SI.UI.Windows;
 			{
 				cs = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.Offline, enumSILicenseType.NETWORK, false, null, null, null, null, null);
 
-				cs.d(new EventHandler<ay>(b));
-				cs.b(new EventHandler<ay>(a));
-				if (cs.v())
+				cs.LicenseNotice += new EventHandler<ay>(b);
+				cs.LicenseAlert += new EventHandler<ay>(a);
+				if (cs.Activate())
 				{
 					tableName = cs.StatusText;
 					floatingServerLocation = cs.DetailText;
@@ -180,7 +179,7 @@ using AlroVex.SI.UI.Windows;
 			{
 				if (cs != null)
 				{
-					cs.c(new EventHandler<ay>(b));
+					cs.LicenseNotice -= new EventHandler<ay>(b);
 					try
 					{
 						cs.Dispose();
@@ -188,7 +187,7 @@ using AlroVex.SI.UI.Windows;
 					catch
 					{
 					}
-					cs.a(new EventHandler<ay>(a));
+					cs.LicenseAlert -= new EventHandler<ay>(a);
 				}
 			}
 
@@ -197,17 +196,17 @@ using AlroVex.SI.UI.Windows;
 
 		internal static async Task<List<FloatingLicensedItemOption>> g()
 		{
-			return st_oLicenseFileHandler.ExtraText;
+			return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
 		}
 
 		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
 		{
-			return await st_oLicenseFileHandler.a(itemName, option1, option2, option3, option4);
+			return await FloatingLicensedItemOptionsSelectionAsync(itemName, option1, option2, option3, option4);
 		}
 
 		internal static async Task f()
 		{
-			await st_oLicenseFileHandler.LicenseCategory;
+			await st_oLicenseFileHandler.SelectLastEntryAsync();
 		}
 
 		internal static void a(MainWindow mainWindow = null)
@@ -254,7 +253,7 @@ using AlroVex.SI.UI.Windows;
 		{
 			try
 			{
-				controller.k();
+				controller.CreateLicense();
 			}
 			catch (SecurityException ex)
 			{
@@ -263,11 +262,11 @@ using AlroVex.SI.UI.Windows;
 					Environment.NewLine,
 					string.Format(SIResourceManager.GetStringResource("stringLicensingFloatingSaveOfflineLicenseFailedStrFormat"), ex.Message));
 
-				k(saveOfflineLicenseError);
+				ReportError(saveOfflineLicenseError);
 			}
 			catch (Exception ex)
 			{
-				k(ex.Message);
+				ReportError(ex.Message);
 			}
 		}
 
@@ -277,12 +276,12 @@ using AlroVex.SI.UI.Windows;
 			// before any check, so messages from i() and ai() reach the UI.
 			st_oLicenseFileHandler = a(licenseType, option1, option2, option3, option4, option5);
 
-			st_oLicenseFileHandler.d(new EventHandler<ay>(b));
+			st_oLicenseFileHandler.LicenseNotice += new EventHandler<ay>(b);
 
-			st_oLicenseFileHandler.b(new EventHandler<ay>(a));
-			st_oLicenseFileHandler.b(new EventHandler(a));
+			st_oLicenseFileHandler.LicenseAlert += new EventHandler<ay>(a);
+			st_oLicenseFileHandler.LicenseRefreshed += new EventHandler(a);
 
-			if (!st_oLicenseFileHandler.i())
+			if (!st_oLicenseFileHandler.IsLicenseValidated)
 			{
 				return;
 			}
@@ -298,7 +297,7 @@ using AlroVex.SI.UI.Windows;
 				return;
 			}
 
-			st_oLicenseFileHandler.o();
+			st_oLicenseFileHandler.StartLogIn();
 		}
 
 		internal static DefaultBrowserFloatingLicense a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
@@ -307,7 +306,7 @@ using AlroVex.SI.UI.Windows;
 
 			// The offline licence is saved right after j(), and save failures are reported, not
 			// thrown, so the controller is always returned.
-			cs.j();
+			cs.ParseLicense();
 
 			a(cs);
 

@@ -73,7 +73,7 @@ using Microsoft.Win32;
             string floatingLicensedOwnerType = string.Empty;
             bool hasFloatingStoredAuthorizationData = false;
             string customLicenseFile = string.Empty;
-            ab();
+            Reset();
 
             using (RegistryKey myKeyHidden = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                 SIResourceManager.GetStringResource("stringRegKeySI")))
@@ -194,23 +194,23 @@ using Microsoft.Win32;
                 Instance.SetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty,
                     floatingLicensedOwnerType ?? string.Empty);
                 Instance.SetValue(LicenseManagerSingleton.CustomLicenseFileProperty, customLicenseFile);
-                // Only the values of z.a, z.b and z.c set the licensing method; any other number
+                // Only the values Keys, License and Subscription set the licensing method; any other number
                 // leaves the manager's value unchanged.
-                switch ((z)licensingMethod)
+                switch ((enumSiLicensingMethod)licensingMethod)
                 {
-                    case z.a:
+                    case enumSiLicensingMethod.Keys:
                         {
                             Instance.SetValue(LicenseManagerSingleton.LicensingMethodProperty, 0);
                             break;
                         }
 
-                    case z.b:
+                    case enumSiLicensingMethod.License:
                         {
                             Instance.SetValue(LicenseManagerSingleton.LicensingMethodProperty, 1);
                             break;
                         }
 
-                    case z.c:
+                    case enumSiLicensingMethod.Subscription:
                         {
                             Instance.SetValue(LicenseManagerSingleton.LicensingMethodProperty, 2);
                             break;
@@ -219,7 +219,7 @@ using Microsoft.Win32;
             }
             catch (Exception err)
             {
-                k(string.Format("{0}{1}{2}",
+                ReportError(string.Format("{0}{1}{2}",
                     SIResourceManager.GetStringResource("stringLicensingLicManagerInitialError"),
                     Environment.NewLine, err.Message));
             }
@@ -278,7 +278,7 @@ using Microsoft.Win32;
                 // licence without "1PC" throws before the installation name is changed.
                 ValidateLicence(licenseId, password, ac.b, proxy);
                 st_oSubscriptionClient.InstallationName = installationName;
-                if (!st_oSubscriptionClient.a(licenseId, password, proxy))
+                if (!st_oSubscriptionClient.ActivateOnline(licenseId, password, proxy))
                 {
                     // For error 9102, a localised message is looked up by the extended error
                     // number; if there is none, the client's exception is thrown instead.
@@ -308,14 +308,14 @@ using Microsoft.Win32;
             {
                 // ffa is cleared and aa() runs whether activation succeeds or fails.
                 ffa = "";
-                aa();
+                RefreshLicensingStatus();
             }
         }
 
         private static void ValidateLicence(int licenseId, string password, ac mode, System.Net.WebProxy proxy = null)
         {
             XmlLicenseService webService = new XmlLicenseService();
-            webService.Url = ag.fal;
+            webService.Url = LicenseServerSettings.LicenseServiceUrl;
             if (proxy != null)
             {
                 webService.Proxy = proxy;
@@ -414,7 +414,7 @@ using Microsoft.Win32;
             {
                 // If the response is rejected, the client's exception is thrown and the previous
                 // installation name is restored in the catch.
-                if (!st_oSubscriptionClient.a(response))
+                if (!st_oSubscriptionClient.ActivateManually(response))
                 {
                     throw st_oSubscriptionClient.LastError.ErrorException;
                 }
@@ -427,7 +427,7 @@ using Microsoft.Win32;
             finally
             {
                 ffa = "";
-                aa();
+                RefreshLicensingStatus();
             }
         }
 

@@ -1,4 +1,4 @@
-using com.garravan.Client.Licensing;
+﻿using com.garravan.Client.Licensing;
 using Microsoft.Win32;
 using AlroVex.SI;
 using AlroVex.SI.Data;
@@ -13,9 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Tenduke.Client.Updates;
-using Tenduke.Language;
 using static AlroVex.SI.Licensing.LicenseManagerSingleton;
-using static AlroVex.SIGuiCommon.RibbonManager;
 using AnimationTimer = System.Windows.Threading.DispatcherTimer;
 using Application = System.Windows.Application;
 using Task = System.Threading.Tasks.Task;
@@ -30,7 +28,7 @@ using Task = System.Threading.Tasks.Task;
         private static bool LoadSILicense() {
             // Loads licence details from the Network source or from the other source into the
             // shared settings, and returns whether that source reports a valid licence.
-            SILicensingMethod licensingMethod;
+            enumLicensingMethod licensingMethod;
 
             bool returnValue = false;
 
@@ -40,32 +38,32 @@ using Task = System.Threading.Tasks.Task;
             // Always reset to 0 here; this method never sets a new value for it.
             Instance.SetValue(MaxNetworkSitesProperty, 0);
 
-            licensingMethod = (SILicensingMethod)Instance.GetValue(LicensingMethodProperty);
+            licensingMethod = (enumLicensingMethod)Instance.GetValue(LicensingMethodProperty);
 
             // Any method other than Network takes the second branch.
-            if (licensingMethod == SILicensingMethod.Network) {
+            if (licensingMethod == enumLicensingMethod.Fixed) {
 
-                Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, st_oKeyLicenseClient.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oKeyLicenseClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, st_oKeyLicenseClient.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oKeyLicenseClient.GetExpirationMode());
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, st_oKeyLicenseClient.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oKeyLicenseClient.GetWatermarkOption());
 
-                Instance.SetValue(LicenseCategoryProperty, st_oKeyLicenseClient.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oKeyLicenseClient.GetLicenseCategory());
 
-                Instance.SetValue(SILicenseTypeProperty, st_oKeyLicenseClient.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oKeyLicenseClient.a());
 
                 // The Assign feature is on whenever the licence type is recognised, whatever the
                 // level or trial state.
-                Instance.SetValue(IsAssignFeatureEnabledProperty, st_oKeyLicenseClient.GetLicenseType() != SILicenseType.Unknown);
+                Instance.SetValue(IsAssignFeatureEnabledProperty, st_oKeyLicenseClient.a() != enumSILicenseType.NOLICENSE);
 
                 st_nLicSeats = st_oKeyLicenseClient.TriggerCodeFixedValue;
 
                 st_szLicenseString = st_oKeyLicenseClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, st_oKeyLicenseClient.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oKeyLicenseClient.GetExpirationDateUtc());
 
                 Instance.SetValue(LicenseIDProperty, st_oKeyLicenseClient.LicenseID.ToString());
 
@@ -79,9 +77,9 @@ using Task = System.Threading.Tasks.Task;
 
                 // Registered means the level differs from its default, so a default level counts
                 // as unregistered even if the licence is valid.
-                Instance.SetValue(IsRegisteredProperty, st_oKeyLicenseClient.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oKeyLicenseClient.GetReleaseType() != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, st_oKeyLicenseClient.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oKeyLicenseClient.GetExpirationMode() == global::ab.a);
 
                 SIResourceManager.LicenseAuthorID = st_oKeyLicenseClient.Author.AuthorID;
 
@@ -89,26 +87,26 @@ using Task = System.Threading.Tasks.Task;
 
             } else {
 
-                Instance.SetValue(IsTrialProperty, st_oSubscriptionClient.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oSubscriptionClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, st_oSubscriptionClient.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oSubscriptionClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, st_oSubscriptionClient.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oSubscriptionClient.GetExpirationMode());
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, st_oSubscriptionClient.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oSubscriptionClient.GetWatermarkOption());
 
-                Instance.SetValue(LicenseCategoryProperty, st_oSubscriptionClient.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oSubscriptionClient.GetLicenseCategory());
 
-                Instance.SetValue(SILicenseTypeProperty, st_oSubscriptionClient.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oSubscriptionClient.a());
 
                 Instance.SetValue(IsAssignFeatureEnabledProperty,
-                    st_oSubscriptionClient.GetLicenseType() != SILicenseType.Unknown);
+                    st_oSubscriptionClient.a() != enumSILicenseType.NOLICENSE);
 
                 st_nLicSeats = st_oSubscriptionClient.TriggerCodeFixedValue;
 
                 st_szLicenseString = st_oSubscriptionClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, st_oSubscriptionClient.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oSubscriptionClient.GetExpirationDateUtc());
 
                 Instance.SetValue(LicenseIDProperty, st_oSubscriptionClient.LicenseID.ToString());
 
@@ -120,13 +118,13 @@ using Task = System.Threading.Tasks.Task;
 
                 Instance.SetValue(CompanyNameProperty, st_oSubscriptionClient.Customer.CompanyName);
 
-                Instance.SetValue(IsRegisteredProperty, st_oSubscriptionClient.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
                 // Only this branch sets Is1PCActivated, so in Network mode it keeps whatever value
                 // it had before.
-                Instance.SetValue(Is1PCActivatedProperty, st_oSubscriptionClient.LicenseLevel != default);
+                Instance.SetValue(Is1PCActivatedProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, st_oSubscriptionClient.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oSubscriptionClient.GetExpirationMode() == global::ab.a);
 
                 SIResourceManager.LicenseAuthorID = st_oSubscriptionClient.Author.AuthorID;
 
@@ -134,7 +132,7 @@ using Task = System.Threading.Tasks.Task;
             }
 
             // Validity is read from the same source that filled the settings above.
-            returnValue = licensingMethod == SILicensingMethod.Network ? st_oKeyLicenseClient.LicenseValid : st_oSubscriptionClient.LicenseValid;
+            returnValue = licensingMethod == enumLicensingMethod.Fixed ? st_oKeyLicenseClient.ValidateLicense() : st_oSubscriptionClient.ValidateLicense();
 
             // A valid licence returns at once and shows no message.
             if (returnValue)
@@ -144,7 +142,7 @@ using Task = System.Threading.Tasks.Task;
 
                 string lastErrorText = string.Empty;
 
-                int errorNumber = licensingMethod == SILicensingMethod.Network
+                int errorNumber = licensingMethod == enumLicensingMethod.Fixed
                     ? st_oKeyLicenseClient.LastError.ErrorNumber
                     : st_oSubscriptionClient.LastError.ErrorNumber;
 
@@ -162,7 +160,7 @@ using Task = System.Threading.Tasks.Task;
                 }
 
             } catch (Exception exception) {
-                DisplayMessageBox(exception.Message);
+                ReportError(exception.Message);
             }
 
             return returnValue;
@@ -282,13 +280,13 @@ using Task = System.Threading.Tasks.Task;
                 // Errors are shown only when st_bOffline is set. Otherwise a failed write is silent and
                 // the caller is not told.
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 
@@ -318,13 +316,13 @@ using Task = System.Threading.Tasks.Task;
                 }
             } catch (SecurityException securityException) {
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 
@@ -351,13 +349,13 @@ using Task = System.Threading.Tasks.Task;
                 }
             } catch (SecurityException securityException) {
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 
@@ -384,13 +382,13 @@ using Task = System.Threading.Tasks.Task;
                 }
             } catch (SecurityException securityException) {
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 
@@ -417,13 +415,13 @@ using Task = System.Threading.Tasks.Task;
                 }
             } catch (SecurityException securityException) {
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 
@@ -451,13 +449,13 @@ using Task = System.Threading.Tasks.Task;
                 }
             } catch (SecurityException securityException) {
                 if (st_bOffline)
-                    DisplayMessageBox(string.Format(
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
                 if (st_bOffline)
-                    DisplayMessageBox(exception.Message);
+                    ReportError(exception.Message);
             }
         }
 

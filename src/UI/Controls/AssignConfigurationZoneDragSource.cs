@@ -158,7 +158,7 @@ internal class AssignConfigurationZoneDragSource : DragSource<AssignSchemeZone>
     protected override void BeginDrag()
     {
         // When the product is unlicensed, no drag is started and no message is shown.
-        if ((bool)LicenseState.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+        if ((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
         {
             base.BeginDrag();
         }

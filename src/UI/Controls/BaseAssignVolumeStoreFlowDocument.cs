@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Controls
                 return;
             }
 
-            if ((bool)LicenseProvider.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
+            if ((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
             {
                 // The Contains check keeps repeated calls from inserting the row twice. The Remove
                 // in the other branch does nothing when the row is absent.

@@ -202,7 +202,7 @@ public abstract class BaseNetworkFlowDocument : BaseFlowDocument, IDisposable
         }
         // The trial notice row is put back only when it is absent, so calling this again never
         // adds it twice. It always goes in at the top of the group.
-        if ((bool)LicenseManagerProvider.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
+        if ((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
         {
             if (!rowgroup.Rows.Contains(row))
             {

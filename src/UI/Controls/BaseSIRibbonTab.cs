@@ -167,7 +167,7 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         protected bool CheckLicence()
         {
-            return (bool)UserSettingsManager.Instance.GetValue(Licensing.LicenseManagerSingleton.IsLicensedProperty);
+            return (bool)LicenseManagerSingleton.Instance.GetValue(Licensing.LicenseManagerSingleton.IsLicensedProperty);
         }
 
         // Methods to determine of an item should be 'IsEnables' for input display and calculation

@@ -18,10 +18,10 @@ namespace AlroVex.SI.UI.Controls
 
                 // The license is checked against the total after the merge, so the drop is refused
                 // before anything is changed when the sum exceeds the licensed count.
-                if (!Licensing.ValidateSiteCount(Configuration.Sites.Count() + networkSiteCount, false))
+                if (!ai.IsWithinSiteLimit(Configuration.Sites.Count() + networkSiteCount, false))
                 {
-                    string licenseStatus = Licensing.GetLicenseStatus();
-                    showLicensingWarningMessage(Licensing.GetWarningMessage(licenseStatus));
+                    string licenseStatus = ai.GetSiteLimitResourceKey();
+                    showLicensingWarningMessage(ai.FormatSiteLimitText(licenseStatus));
                     return;
                 }
 

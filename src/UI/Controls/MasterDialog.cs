@@ -569,11 +569,11 @@ namespace AlroVex.SI.UI.Controls
             // these kinds leaves CanExecute at its default of false.
             if (sd != null)
             {
-                args.CanExecute = (bool)InstanceManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && sd.IsDialogProcessEnabled;
+                args.CanExecute = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && sd.IsDialogProcessEnabled;
             }
             else if (ad != null)
             {
-                if (!(bool)InstanceManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+                if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
                     args.CanExecute = false;
                 else
                 {
@@ -593,7 +593,7 @@ namespace AlroVex.SI.UI.Controls
             }
             else if (nd != null)
             {
-                if (!(bool)InstanceManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+                if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
                     args.CanExecute = false;
                 else
                 {
@@ -608,7 +608,7 @@ namespace AlroVex.SI.UI.Controls
             }
             else if (rd != null)
             {
-                if (!(bool)InstanceManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+                if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
                     args.CanExecute = false;
                 else
                 {

@@ -85,7 +85,7 @@ namespace AlroVex.SI.UI.Controls
         {
             // Without a license the drag never starts, so DragStart and DragEnded are not raised
             // and the colours stay unchanged.
-            if (!((bool)LicenseHost.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty)))
+            if (!((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty)))
             {
                 return;
             }

@@ -676,14 +676,14 @@ namespace AlroVex.SI.UI.Ribbon
                 if (network != null)
                 {
                     // Enabled only when the licence allows this many network sites.
-                    e.CanExecute = LicenseManagerSingleton.IsNetworkSiteCountAllowed(network.NetworkSites.Count, true);
+                    e.CanExecute = ai.IsWithinSiteLimit(network.NetworkSites.Count, true);
                     return;
                 }
 
                 if (route != null)
                 {
                     // A route is limited by the site count of the network it belongs to.
-                    e.CanExecute = LicenseManagerSingleton.IsNetworkSiteCountAllowed(route.Network.NetworkSites.Count, true);
+                    e.CanExecute = ai.IsWithinSiteLimit(route.Network.NetworkSites.Count, true);
                     return;
                 }
             }

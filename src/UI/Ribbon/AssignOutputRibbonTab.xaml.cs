@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.Ribbon
             // Enabled only when licensed, at least one network is selected, every selected network
             // is a valid Assignment network, and at least one of them has assignment scheme
             // output. An empty selection fails the Any check, so allowEmpty has no effect here.
-            return (bool)App.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasNetworks && networks.Any(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.All(n => ValidNetworkSelected(n)) && networks.All(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.Where(n => n.NetworkType == enumSINetworkTypes.Assignment).Any(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme);
+            return (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasNetworks && networks.Any(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.All(n => ValidNetworkSelected(n)) && networks.All(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.Where(n => n.NetworkType == enumSINetworkTypes.Assignment).Any(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme);
         }
 
         private bool CheckSelectedNetworkHasFixedRouteOutput(bool allowEmpty = false)
@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Ribbon
             var networks = MainWindow.NetworkProjectPane.SelectedNetworks;
             // Beyond the scheme output checks, every selected network must have at least one route
             // for which IsValidAssignRoute holds. A network with no routes fails this test.
-            return (bool)App.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project.HasNetworks && networks.Any(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.All(n => ValidNetworkSelected(n)) && networks.All(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.Where(n => n.NetworkType == enumSINetworkTypes.Assignment).Any(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme) && networks.All(n => n.Routes.Any(r => r.IsValidAssignRoute));
+            return (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project.HasNetworks && networks.Any(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.All(n => ValidNetworkSelected(n)) && networks.All(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.Where(n => n.NetworkType == enumSINetworkTypes.Assignment).Any(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme) && networks.All(n => n.Routes.Any(r => r.IsValidAssignRoute));
         }
         
         private void showErrorMessage(string msg)

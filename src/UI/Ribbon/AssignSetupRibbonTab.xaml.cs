@@ -118,7 +118,7 @@ namespace AlroVex.SI.UI.Ribbon
                    (allowSingleOnly ? selectedNetworks.Count() == 1 : selectedNetworks.Any()) &&
                    selectedNetworks.Any(n => n.NetworkType == enumSINetworkTypes.Assign) &&
                    selectedNetworks.All(n => allowEmpty || n.NetworkType == enumSINetworkTypes.Assign) &&
-                   selectedNetworks.All(n => LicenseManagerSingleton.IsNetworkTypeLicensed(n.NetworkType)) &&
+                   selectedNetworks.All(n => ai.IsAssignFeatureAvailable(n.NetworkType)) &&
                    selectedNetworks.All(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme);
         }
 

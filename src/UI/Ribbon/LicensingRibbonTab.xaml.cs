@@ -1,4 +1,5 @@
-using System;
+﻿using System;
+using AlroVex.SI.Resources;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -143,7 +144,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Re-reading the status lets the CanExecute rules pick up the new activation state and
             // switch Activate and Deactivate accordingly.
-            await LicenseManagerSingleton.RefreshLicenseStatus();
+            await ai.ReadLicenseAsync();
 
         }
 
@@ -208,7 +209,7 @@ namespace AlroVex.SI.UI.Ribbon
                         {
                             // Awaited so that failures from the server call land in the catch
                             // below.
-                            await LicenseManagerSingleton.FloatingLicenseAcquireSeat();
+                            await ai.FloatingLicenceItemSelectAndConnect();
                         }
                     }
                 }
@@ -267,7 +268,7 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     // Wait until license acquisition completes
 
-                    await LicenseManagerSingleton.FloatingLicenseAcquireSeat();
+                    await ai.FloatingLicenceItemSelectAndConnect();
                 }
 
             }
@@ -296,7 +297,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Store initial values for comparison later
 
-            enumLicensingMethod initialFloatingConsumptionMethod = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
+            enumFloatingConsumptionMethod initialFloatingConsumptionMethod = (enumFloatingConsumptionMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
             enumSILicenseType initialFloatingLicType = (enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty);
             // A missing (null) or non-string value is read as empty. Null to empty therefore
             // compares equal and never triggers a refresh on its own.
@@ -309,8 +310,8 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Initial values
 
-            licFloatingAcquireSeatDialog.FloatingConsumptionMethod = initialFloatingConsumptionMethod;
-            licFloatingAcquireSeatDialog.FloatingLicType = initialFloatingLicType;
+            licFloatingAcquireSeatDialog.FloatingConsumptionMethod = (int)initialFloatingConsumptionMethod;
+            licFloatingAcquireSeatDialog.FloatingLicType = (int)initialFloatingLicType;
             licFloatingAcquireSeatDialog.SelectedLicensedItemName = initialSelectedLicensedItemName;
             licFloatingAcquireSeatDialog.SelectedLicensedOwnerName = initialSelectedLicensedOwnerName;
             licFloatingAcquireSeatDialog.SelectedLicensedOwnerType = initialSelectedLicensedOwnerType;
@@ -321,7 +322,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Final values
 
-            var finalFloatingConsumptionMethod = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
+            var finalFloatingConsumptionMethod = (enumFloatingConsumptionMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
             // These must be read from the singleton after ShowDialog, not from the dialog's own
             // properties, so that only committed changes are compared.
             var finalFloatingLicType = (enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty);

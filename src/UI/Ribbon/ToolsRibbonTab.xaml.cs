@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.Ribbon
         /// </summary>
         private void commandApplicationDefineUserReportTemplate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandApplicationDefineUserReportTemplate_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandApplicationImportUserReportTemplate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 
@@ -181,7 +181,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandApplicationExportUserReportTemplate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandApplicationExportUserReportTemplate_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -201,7 +201,7 @@ namespace AlroVex.SI.UI.Ribbon
 		/// </summary>
 		private void commandApplicationManageCategories_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandApplicationManageCategories_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -218,7 +218,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandApplicationImportCategories_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandApplicationImportCategories_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -255,7 +255,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandApplicationExportCategories_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandApplicationExportCategories_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -303,7 +303,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandSiteInputComparison_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandNetworkInputCompare_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -338,7 +338,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandNetworkInputCompare_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandNetworkOutputComparison_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -386,7 +386,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandNetworkOutputComparison_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
 		private void commandSiteOutputComparison_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -485,12 +485,12 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void commandSiteOutputComparison_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = (bool) AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+			e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 		}
 
         private void commandRouteOutputComparison_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool)AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+            e.CanExecute = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
         }
 
         private void commandRouteOutputComparison_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -550,7 +550,7 @@ namespace AlroVex.SI.UI.Ribbon
             // Besides the license, this command needs a loaded project holding sites or volume
             // bins. With nothing to renumber it stays disabled, and Project is never dereferenced
             // when null.
-            e.CanExecute = (bool)AppLicenseManager.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && (Project.HasSites || Project.HasSiteVolumeBins || Project.HasAssignVolumeBins);
+            e.CanExecute = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && (Project.HasSites || Project.HasSiteVolumeBins || Project.HasAssignVolumeBins);
         }
 
         #endregion

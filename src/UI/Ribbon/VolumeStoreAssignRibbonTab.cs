@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.Ribbon
         /// </summary>
         private bool CheckAssignIsPermitted()
         {
-            if (!(bool)LicenseHelper.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
             {
                 return false;
             }
@@ -153,7 +153,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            if (!(bool)LicenseHelper.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) || Project == null)
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) || Project == null)
             {
                 e.CanExecute = false;
                 return;
@@ -265,7 +265,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            if (!(bool)LicenseHelper.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) || Project == null)
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) || Project == null)
             {
                 e.CanExecute = false;
                 return;
@@ -532,7 +532,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandNewFolder_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool)LicenseHelper.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null;
+            e.CanExecute = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null;
         }
 
         private void commandNewFolder_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -811,7 +811,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandSelectAllAssignBinsInFolder_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool)LicenseHelper.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasAssignVolumeBins && e.Parameter is AssignVolumeBinFolder;
+            e.CanExecute = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasAssignVolumeBins && e.Parameter is AssignVolumeBinFolder;
 
             if (!e.CanExecute)
             {

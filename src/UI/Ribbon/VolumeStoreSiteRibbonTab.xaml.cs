@@ -92,7 +92,7 @@ namespace AlroVex.SI.UI.Ribbon
         // StorePane SiteVolumeBins
         private void commandCreateVolumeBin_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+            e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
         }
 
         private void commandCreateVolumeBin_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -119,7 +119,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            if (!(bool)LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
             {
                 e.CanExecute = false;
                 return;
@@ -208,7 +208,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            if (!(bool)LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
             {
                 e.CanExecute = false;
                 return;
@@ -452,7 +452,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandNewFolder_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null;
+            e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null;
         }
 
         private void commandNewFolder_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -496,7 +496,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandImport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+            e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
         }
 
         private void commandImport_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -523,14 +523,14 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandExport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+            e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
         }
 
         private void commandExport_Executed(object sender, ExecutedRoutedEventArgs e)
         {
         }
 
-        private void commandAddVolumeBin_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
+        private void commandAddVolumeBin_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
 
         private void commandAddVolumeBin_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -567,7 +567,7 @@ namespace AlroVex.SI.UI.Ribbon
             }
         }
 
-        private void commandVolumeBinCalculator_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && MainWindow?.Project != null && MainWindow.Project.HasSiteVolumeBins;
+        private void commandVolumeBinCalculator_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && MainWindow?.Project != null && MainWindow.Project.HasSiteVolumeBins;
 
         private void commandVolumeBinCalculator_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -607,7 +607,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandSelectAllSiteBinsInFolder_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (bool) LicenseStatus.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasSiteVolumeBins && e.Parameter is SiteVolumeBinFolder;
+            e.CanExecute = (bool) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasSiteVolumeBins && e.Parameter is SiteVolumeBinFolder;
 
             // A folder with no bins has nothing to select, so the command stays off for it.
             if (e.CanExecute && e.Parameter is SiteVolumeBinFolder folder && !folder.HasVolumeBins)

@@ -188,18 +188,18 @@ namespace AlroVex.SI.UI.TabItems
 			// A nonzero watermark option suppresses the background image. Otherwise license
 			// category 0 uses the trial image, category 2 uses the education image, and any other
 			// category has none.
-			if ((int)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseWatermarkOptionProperty) != 0)
+			if ((int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseWatermarkOptionProperty) != 0)
 			{
 				htmlBuilder.AppendLine(@"<body class=""styleNetworkSiteDetailedOutputBody"">");
 			}
-			else if ((int)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == 0)
+			else if ((int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == 0)
 			{
 				// Directory separators are turned into '/' so that the file path works inside the
 				// CSS url().
 				htmlBuilder.AppendLine(string.Format(@"<body class=""styleNetworkSiteDetailedOutputBody"" style=""background-image: url({0}); background-repeat: no-repeat;"">",
 					TempFilesManager.WatermarkTrialPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
 			}
-			else if ((int)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == 2)
+			else if ((int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == 2)
 			{
 				htmlBuilder.AppendLine(string.Format(@"<body class=""styleNetworkSiteDetailedOutputBody"" style=""background-image: url({0}); background-repeat: no-repeat;"">",
 					TempFilesManager.WatermarkEduPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
@@ -211,18 +211,18 @@ namespace AlroVex.SI.UI.TabItems
 			htmlBuilder.AppendLine(@"<table class=""styleNetworkSiteDetailedOutputTable"" cellpadding=""0"" cellspacing=""0"">");
 			// The trial check comes first, so a trial build shows only the trial banner, even if
 			// its category is Preview or Beta.
-			if ((bool)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
+			if ((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
 			{
 				htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleUnregisteredTrialCell""  style=""width:450px;"">{0}</td><td>&nbsp;</td></tr>",
 					TryFindResource("reportUnlicensedTrialVersion")));
 			}
-			else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) ==
+			else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) ==
 				AlroVex.Licensing.enumSSLicenseCategory.Preview)
 			{
 				htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleUnregisteredTrialCell"">{0}</td><td>&nbsp;</td></tr>",
 					TryFindResource("reportUnlicensedPreviewVersion")));
 			}
-			else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) ==
+			else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) ==
 				AlroVex.Licensing.enumSSLicenseCategory.Beta)
 			{
 				htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleUnregisteredTrialCell"">{0}</td><td>&nbsp;</td></tr>",
@@ -281,7 +281,7 @@ namespace AlroVex.SI.UI.TabItems
 			htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleReportFooterTableCell3"">{0}{1}{2}{3}{4}</td></tr>",
 				EVMEVIK.SIApp.ProductString, " | ", EVMEVIK.SIApp.CopyrightString, " | ", "trafficvendor.example"));
 			htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleReportFooterTableCell4"">{0}{1}{2}{3}{4}</td></tr>",
-				this.Network.stringOrganisationName, " | ", string.Format(TryFindResource("reportLicenceNamePrefix") as string, LicenseManagerHost.Instance.GetValue(LicenseManagerSingleton.LicenseTypeTextProperty)), " | ", this.Network.NetworkOutput.ProcessingTimestampString));
+				this.Network.stringOrganisationName, " | ", string.Format(TryFindResource("reportLicenceNamePrefix") as string, LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseTypeTextProperty)), " | ", this.Network.NetworkOutput.ProcessingTimestampString));
 			htmlBuilder.AppendLine(string.Format(@"<tr><td class=""styleReportFooterTableCell4"">{0}{1}</td></tr>",
 				TryFindResource("reportProjectNamePrefix"), (Application.Current.MainWindow as AlroVex.SI.UI.Windows.MainWindow).ProjectFileName));
 			htmlBuilder.AppendLine(@"</table>");

@@ -229,11 +229,11 @@ namespace AlroVex.SI.UI.TabItems
 
             // A non-zero watermark option turns off the background watermark whatever the licence
             // category is.
-            if ((int)LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseWatermarkOptionProperty) != 0)
+            if ((int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseWatermarkOptionProperty) != 0)
                 sb.AppendLine("<body class=\"styleDetailedOutputBody\">");
-            else if ((enumSSLicenseCategory)LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Trial)
+            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Trial)
                 sb.AppendLine(string.Format("<body class=\"styleDetailedOutputBody\" style=\"background-image: url({0}); background-repeat: no-repeat;\">", TempFilesManager.WatermarkTrialPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
-            else if ((enumSSLicenseCategory)LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Education)
+            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Education)
                 sb.AppendLine(string.Format("<body class=\"styleDetailedOutputBody\" style=\"background-image: url({0}); background-repeat: no-repeat;\">", TempFilesManager.WatermarkEduPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
             else
                 sb.AppendLine("<body class=\"styleDetailedOutputBody\">");
@@ -242,13 +242,13 @@ namespace AlroVex.SI.UI.TabItems
 
             // The trial check uses the IsTrial flag, not the category, and it takes precedence
             // over the Preview and Beta banners.
-            if ((bool)LicenseManager.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty) == true)
+            if ((bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty) == true)
                 // Print Unregistered Trial or Preview Version header
                 sb.AppendLine(string.Format("<tr><td class=\"styleUnregisteredTrialCell\" style=\"width:450px;\">{0}</td><td>&nbsp;</td></tr>", TryFindResource("reportUnlicensedTrialVersion")));
-            else if ((enumSSLicenseCategory)LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Preview)
+            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Preview)
                 // Print Unregistered Trial or Preview Version header
                 sb.AppendLine(string.Format("<tr><td class=\"styleUnregisteredTrialCell\">{0}</td><td>&nbsp;</td></tr>", TryFindResource("reportUnlicensedPreviewVersion")));
-            else if ((enumSSLicenseCategory)LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Beta)
+            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Beta)
                 sb.AppendLine(string.Format("<tr><td class=\"styleUnregisteredTrialCell\">{0}</td><td>&nbsp;</td></tr>", TryFindResource("reportUnlicensedBetaVersion")));
 
             sb.AppendLine(string.Format("<tr><td class=\"styleReportTitleCellRoute\">{0}<br />", TryFindResource("reportDetailedOutputTitleUpperCase")));
@@ -294,7 +294,7 @@ namespace AlroVex.SI.UI.TabItems
             sb.AppendLine("<hr />");
             sb.AppendLine("<table class=\"styleReportFooterTable\" cellpadding=\"0\" cellspacing=\"0\">");
             sb.AppendLine(string.Format("<tr><td class=\"styleReportFooterTableCell3\">{0}{1}{2}{3}{4}</td></tr>", SIApp.ProductString, " | ", SIApp.CopyrightString, " | ", "traffic-software.example"));
-            sb.AppendLine(string.Format("<tr><td class=\"styleReportFooterTableCell4\">{0}{1}{2}{3}{4}</td></tr>", Route.stringOrganisationName, " | ", String.Format(TryFindResource("reportLicenceNamePrefix") as string, LicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseTypeTextProperty)), " | ", Route.RouteOutput.ProcessingTimestampString));
+            sb.AppendLine(string.Format("<tr><td class=\"styleReportFooterTableCell4\">{0}{1}{2}{3}{4}</td></tr>", Route.stringOrganisationName, " | ", String.Format(TryFindResource("reportLicenceNamePrefix") as string, LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseTypeTextProperty)), " | ", Route.RouteOutput.ProcessingTimestampString));
             sb.AppendLine(string.Format("<tr><td class=\"styleReportFooterTableCell4\">{0}{1}</td></tr>", TryFindResource("reportProjectNamePrefix"), HttpUtility.HtmlEncode((Application.Current.MainWindow as MainWindow).ProjectFileName)));
             sb.AppendLine("</table>");
             sb.AppendLine("</body></html>");

@@ -217,7 +217,7 @@ namespace AlroVex.SI.UI.TreeItems
 		{
             // Unlicensed users get a warning and no dialog. Nothing else in the method runs,
             // including the finally block.
-            if (!(bool)CommonResource.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty))
             {
 				ShowWarningMessage(TryFindResource("msgboxtextUnlicensedCannotInputOutputDataWarning") as string);
 				return;

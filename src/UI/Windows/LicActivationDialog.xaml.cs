@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.Windows
 
                         // wp stays null when the proxy box is unchecked; an empty string is sent
                         // in place of a null install name.
-                        LicenceActivationManager.ActivateOnline(licenseId, pwdBoxPassword.Password, textBoxLicenceInstallName.Text == null ? "" : textBoxLicenceInstallName.Text, wp);
+                        ai.ActivateInstallation(licenseId, pwdBoxPassword.Password, textBoxLicenceInstallName.Text == null ? "" : textBoxLicenceInstallName.Text, wp);
                         MessageBox.Show(this, string.Format(TryFindResource("dialogtextLicenseActivationSucceedMsgStrFormat") as string, licenseId),
                             TryFindResource("dialogtextLicenseActivationOnlineActivation") as string, MessageBoxButton.OK, MessageBoxImage.Information);
                         // The dialog closes only after activation and the success message both
@@ -161,7 +161,7 @@ namespace AlroVex.SI.UI.Windows
                 case 2: // offline activation option
                     try
                     {
-                        LicenceActivationManager.ActivateOffline(textBoxActivationResponse.Text);
+                        ai.ProcessActivationResponse(textBoxActivationResponse.Text);
                         // The success message uses the raw text of the licence ID box, which
                         // offline mode never validates, so it may be empty or non-numeric.
                         MessageBox.Show(this, string.Format(TryFindResource("dialogtextLicenseActivationSucceedMsgStrFormat") as string, textBoxLicenceID.Text),
@@ -217,7 +217,7 @@ namespace AlroVex.SI.UI.Windows
 
         #region offline activation
         /// <summary>
-        /// Call LicenceActivationManager.ActivateOfflineRequest() to generate an activation request, asking for user to send this request to a
+        /// Call ai.GetActivationRequest() to generate an activation request, asking for user to send this request to a
         /// licensing server to generate a response; the offline activation UI controls get enabled
         /// </summary>
         /// <param name="sender"></param>
@@ -234,7 +234,7 @@ namespace AlroVex.SI.UI.Windows
                 textBoxActivationRequest.IsEnabled = true;
                 // The same credentials as online mode are passed, with an empty string for a null
                 // install name.
-                textBoxActivationRequest.Text = LicenceActivationManager.ActivateOfflineRequest(licenseId, pwdBoxPassword.Password, textBoxLicenceInstallName.Text == null ? "" : textBoxLicenceInstallName.Text);
+                textBoxActivationRequest.Text = ai.GetActivationRequest(licenseId, pwdBoxPassword.Password, textBoxLicenceInstallName.Text == null ? "" : textBoxLicenceInstallName.Text);
                 textBoxActivationResponse.IsEnabled = true;
                 buttonCopy.IsEnabled = true;
                 buttonWebPage.IsEnabled = true;
@@ -268,7 +268,7 @@ namespace AlroVex.SI.UI.Windows
             // disposing the Process releases only the local handle and leaves the browser running.
             using (var _process = new Process())
             {
-                _process.StartInfo.FileName = ApplicationUrls.LicenseWebSiteUrl;
+                _process.StartInfo.FileName = LicenseServerSettings.ManualRequestUrl;
                 _process.StartInfo.UseShellExecute = true;
                 _process.Start();
             }

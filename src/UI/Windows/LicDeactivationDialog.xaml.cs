@@ -132,7 +132,7 @@ namespace AlroVex.SI.UI.Windows
                                 {
                                     proxy.Credentials = new NetworkCredential(textBoxProxyUsername.Text, pwdBoxProxyPassword.Password);
                                 }
-                                LicenseActivation.DeactivateOnline(proxy);
+                                ai.a(proxy);
                                 MessageBox.Show(this, TryFindResource("dialogtextLicenseDeactivationSucceedMsg") as string, TryFindResource("dialogtextLicenseDeactivationOnlineDeactivation") as string, MessageBoxButton.OK, MessageBoxImage.Information);
                                 // The dialog closes only after DeactivateOnline returns without
                                 // throwing; any exception from it leaves the dialog open and shows
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Windows
                         }
                         else
                         {
-                            LicenseActivation.DeactivateOnline(proxy);
+                            ai.a(proxy);
                             MessageBox.Show(this, TryFindResource("dialogtextLicenseDeactivationSucceedMsg") as string, TryFindResource("dialogtextLicenseDeactivationOnlineDeactivation") as string, MessageBoxButton.OK, MessageBoxImage.Information);
                             Close();
                         }
@@ -206,7 +206,7 @@ namespace AlroVex.SI.UI.Windows
                     textBoxDeactivationRequest.IsEnabled = true;
                     // The text box is enabled before it is filled; if generation throws, it stays
                     // enabled but Copy and Web Page remain disabled.
-                    textBoxDeactivationRequest.Text = LicenseActivation.GenerateDeactivationRequest();
+                    textBoxDeactivationRequest.Text = ai.k();
                     buttonCopy.IsEnabled = true;
                     buttonWebPage.IsEnabled = true;
                 }
@@ -227,7 +227,7 @@ namespace AlroVex.SI.UI.Windows
         {
             using (Process process = new Process())
             {
-                process.StartInfo.FileName = LicenseSettings.DeactivationWebPageUrl;
+                process.StartInfo.FileName = LicenseServerSettings.ManualRequestUrl;
                 process.StartInfo.UseShellExecute = true;
                 process.Start();
 

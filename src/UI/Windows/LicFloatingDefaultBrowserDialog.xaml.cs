@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.Windows
 		private string _msgFormat;
 		private DateTime _stopTime;
 
-		internal EntClient DefaultBrowserEntClient { get; set; }
+		internal Tenduke.Client.EntExManageClient DefaultBrowserEntClient { get; set; }
 
 		public LicFloatingDefaultBrowserDialog()
 		{
@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Windows
 			}
 
 			// The deadline is fixed when the dialog is constructed, not when it is shown.
-			_stopTime = DateTime.Now.AddSeconds(EntClient.ACTIVATION_TIMEOUT);
+			_stopTime = DateTime.Now.AddSeconds(Tenduke.Client.EntExManageClient.DefaultResponseTimeoutSeconds);
 		}
 
 		private void dialog_Loaded(object sender, RoutedEventArgs e)
@@ -44,7 +44,7 @@ namespace AlroVex.SI.UI.Windows
 			Countdown(_stopTime, sleepInterval, UpdateMessage);
 
 			Task
-				.Run(() => DefaultBrowserEntClient.Activate(_cancelTokenSource.Token))
+				.Run(() => DefaultBrowserEntClient.AuthorizeWithCodeGrant(_cancelTokenSource.Token))
 				.ContinueWith(t =>
 				{
 					while (true)

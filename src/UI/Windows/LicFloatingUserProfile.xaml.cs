@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 string id = string.Empty, un = string.Empty;
 
-                if (!SILicManager.GetStoredUserByFloatingLicense (out id, out un))
+                if (!ai.a(ref id, ref un))
                 {
                     HasStoredAuthorization = false;
                     return;
@@ -133,7 +133,7 @@ namespace AlroVex.SI.UI.Windows
 
             try
             {
-                if (SILicManager.SignIn (out id, out un))
+                if (ai.b(ref id, ref un))
                 {
                     UserFullName = id;
                     UserEmail = un;
@@ -188,7 +188,7 @@ namespace AlroVex.SI.UI.Windows
                 // The flag is cleared before SignOut is called, so if SignOut throws, the profile
                 // is still hidden and the error is shown.
                 HasStoredAuthorization = false;
-                SILicManager.SignOut();
+                ai.h();
             }
             catch (Exception err)
             {

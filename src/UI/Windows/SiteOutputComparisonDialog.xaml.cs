@@ -818,9 +818,9 @@ public partial class SiteOutputComparisonDialog : GeneralPurposeModelDialog {
     // Licensing: number of network sites
 
     if (
-      (NetworkA != null && !LicenseManagerSingleton.CheckNumOfNetworkSites(NetworkA.NetworkSites.Count, false))
+      (NetworkA != null && !ai.IsWithinSiteLimit(NetworkA.NetworkSites.Count, false))
       ||
-      (NetworkB != null && !LicenseManagerSingleton.CheckNumOfNetworkSites(NetworkB.NetworkSites.Count, false))
+      (NetworkB != null && !ai.IsWithinSiteLimit(NetworkB.NetworkSites.Count, false))
     ) {
 
       // The message depends on the license: a Plus license gets one text, non-educational
@@ -851,7 +851,7 @@ public partial class SiteOutputComparisonDialog : GeneralPurposeModelDialog {
         return;
       }
 
-      ShowLicensingWarningMessage(LicenseManagerSingleton.GetErrorText("stringLicensingEduNWCheckNumOfSitesNetworkOutputCompareText"));
+      ShowLicensingWarningMessage(ai.FormatSiteLimitText("stringLicensingEduNWCheckNumOfSitesNetworkOutputCompareText"));
       return;
     }
 

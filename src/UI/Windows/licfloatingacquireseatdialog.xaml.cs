@@ -240,10 +240,10 @@ namespace AlroVex.SI.UI.Windows
             // active, and the licence type actually changes. Picking another item of the same type
             // is accepted silently.
             if (IsLoaded &&
-                LicenceManager.GetLicensingMode() == enumLicensingMode.Floating &&
-                LicenceManager.GetFloatingLicenseType() != newLicenseType)
+                (int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicensingMethodProperty) == (int)enumLicensingMethod.FLOATING &&
+                (enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty) != newLicenseType)
             {
-                acceptChange = await LicenceManager.ConfirmFloatingLicenseChange(true);
+                acceptChange = await ai.ConfirmLicenseTypeChange(true);
             }
 
             if (!acceptChange)
@@ -354,7 +354,7 @@ namespace AlroVex.SI.UI.Windows
 
             try
             {
-                var availableItems = await LicenceManager.GetAvailableLicensedItems();
+                var availableItems = await ai.g();
                 // OrderBy on a bool puts false before true. Non-expired items are listed ahead of
                 // expired ones, and the original order is kept within each group.
                 var orderedItems = availableItems
@@ -462,29 +462,29 @@ namespace AlroVex.SI.UI.Windows
                 return;
             }
 
-            LicenceManager.Instance.SetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty, (enumSILicenseType)FloatingLicType);
-            LicenceManager.SetFloatingLicenseType(FloatingLicType);
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty, (enumSILicenseType)FloatingLicType);
+            ai.SetFloatingLicenseType(FloatingLicType);
 
-            LicenceManager.Instance.SetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty, SelectedLicensedItemName ?? string.Empty);
-            LicenceManager.SetFloatingLicensedItemName(SelectedLicensedItemName ?? string.Empty);
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty, SelectedLicensedItemName ?? string.Empty);
+            ai.SetFloatingLicensedItemName(SelectedLicensedItemName ?? string.Empty);
 
-            LicenceManager.Instance
+            LicenseManagerSingleton.Instance
                 .SetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty, SelectedLicensedOwnerName ?? string.Empty);
-            LicenceManager.SetFloatingLicensedOwnerName(SelectedLicensedOwnerName ?? string.Empty);
+            ai.SetFloatingLicensedOwnerName(SelectedLicensedOwnerName ?? string.Empty);
 
-            LicenceManager.Instance
+            LicenseManagerSingleton.Instance
                 .SetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty, SelectedLicensedOwnerType ?? string.Empty);
-            LicenceManager.SetFloatingLicensedOwnerType(SelectedLicensedOwnerType ?? string.Empty);
+            ai.SetFloatingLicensedOwnerType(SelectedLicensedOwnerType ?? string.Empty);
 
-            LicenceManager.Instance.SetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty, SelectedLicensedItem.EntitlementId ?? string.Empty);
-            LicenceManager.Instance.SetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty, SelectedLicensedItem.LicenseId ?? string.Empty);
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty, SelectedLicensedItem.EntitlementId ?? string.Empty);
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty, SelectedLicensedItem.LicenseId ?? string.Empty);
         }
 
 
         private void PersistFloatingConsumptionMethod()
         {
-            LicenceManager.Instance.SetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty, (enumFloatingConsumptionMethod)FloatingConsumptionMethod);
-            LicenceManager.SetFloatingConsumptionMethod(FloatingConsumptionMethod);
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty, (enumFloatingConsumptionMethod)FloatingConsumptionMethod);
+            ai.SetFloatingConsumptionMethod(FloatingConsumptionMethod);
         }
 
         #endregion
@@ -554,7 +554,7 @@ namespace AlroVex.SI.UI.Windows
             // the renewal call runs.
             await Task.Delay(100);
 
-            await LicenceManager.RenewOfflineLicence(
+            await ai.a(
                 (enumSILicenseType)FloatingLicType,
                 SelectedDuration,
                 SelectedLicensedItem.LicensedItemName,
@@ -574,11 +574,11 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void TryReadOfflineLicenceData()
         {
-            OfflineLicence? lic = null;
+            DefaultBrowserFloatingLicense? lic = null;
 
             try
             {
-                lic = LicenceManager.GetOfflineLicence(
+                lic = ai.a(
                     (enumSILicenseType)FloatingLicType,
                     SelectedLicensedItem?.LicensedItemName,
                     SelectedLicensedItem?.OwnerName,
@@ -589,14 +589,14 @@ namespace AlroVex.SI.UI.Windows
                 // Assigning IsOfflineLicenseValid fires its change callback before the expiry text
                 // below is updated. The UpdateStatusPanel call at the end redraws with the final
                 // text.
-                HasOfflineLicense = lic.HasLeaseExpiration();
+                HasOfflineLicense = lic.af() != default(DateTime);
 
                 if (HasOfflineLicense)
                 {
-                    IsOfflineLicenseValid = lic.IsValid();
+                    IsOfflineLicenseValid = lic.ai();
                     // Shown in local time as a two-digit day, a short month name, a four-digit
                     // year and 24-hour time.
-                    _offlineLeaseExpirationText = lic.GetLeaseExpiration().ToLocalTime().ToString("dd MMM yyyy HH:mm:ss");
+                    _offlineLeaseExpirationText = lic.af().ToLocalTime().ToString("dd MMM yyyy HH:mm:ss");
 
                     var licenceDisplayName = SelectedLicensedItem?.LicensedItemDisplayName ?? TryFindResource($"enumSILicenseType_{FloatingLicType}") as string;
 
@@ -671,7 +671,7 @@ namespace AlroVex.SI.UI.Windows
         private void UpdateInstructions()
         {
             string offlineLicenceDisplayName;
-            OfflineLicence lic;
+            DefaultBrowserFloatingLicense lic;
             bool hasOnlineSeat = false;
             string releaseOnlineSeatNote = "An Online Licence Seat has been successfully acquired.";
             string instructionsText = "Click OK to close the dialog.";
@@ -684,13 +684,13 @@ namespace AlroVex.SI.UI.Windows
                 offlineLicenceDisplayName = SelectedLicensedItem?.LicensedItemDisplayName ?? TryFindResource($"enumSILicenseType_{FloatingLicType}") as string;
                 // Unlike TryReadOfflineLicenceData, this is called with no arguments. Its
                 // consumption method and type form the "old" side of every transition below.
-                lic = LicenceManager.GetOfflineLicence();
+                lic = ai.e();
 
                 // A missing or invalid stored licence is treated as unlicensed.
-                if (lic is not null && lic.IsValid())
+                if (lic is not null && lic.ai())
                 {
-                    var oldConsumptionMethod = lic.GetConsumptionMethod();
-                    var oldFltLicType = lic.GetLicenseType();
+                    var oldConsumptionMethod = lic.LicenseRecord;
+                    var oldFltLicType = lic.RequestedLicenseType;
 
                     // Transition to NEW offline
                     if (consumptionMethod != enumFloatingConsumptionMethod.Online)

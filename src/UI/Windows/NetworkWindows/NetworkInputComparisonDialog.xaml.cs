@@ -334,9 +334,9 @@ public partial class NetworkInputComparisonDialog : Window
             || !LicensingHelper.IsNumOfSitesAllowed(NetworkB.NetworkSites.Count, false))
         {
             // The warning text depends on the licence type first, then on the licence category.
-            if ((enumSILicenseType) LicensingHelper.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Plus)
+            if ((enumSILicenseType) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Plus)
                 ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesNetworkInputCompareText") as string));
-            else if ((enumSSLicenseCategory) LicensingHelper.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Educational)
+            else if ((enumSSLicenseCategory) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Educational)
                 ShowLicensingWarningMessage(LicensingHelper.GetLicensingText("stringLicensingEduNWCheckNumOfSitesNetworkInputCompareText"));
             else
                 ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingNETWORKCheckNumOfSitesText") as string));

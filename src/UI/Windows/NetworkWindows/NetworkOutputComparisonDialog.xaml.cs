@@ -327,11 +327,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // type first and then on the licence category.
             if (!SILicenseManager.IsNumberOfSitesAllowed(NetworkA.NetworkSites.Count, false) || !SILicenseManager.IsNumberOfSitesAllowed(NetworkB.NetworkSites.Count, false))
             {
-                if ((enumSILicenseType)SILicenseManager.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Standard)
+                if ((enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Standard)
                 {
                     ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesNetworkOutputCompareText") as string));
                 }
-                else if ((AlroVex.Licensing.enumSSLicenseCategory)SILicenseManager.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == AlroVex.Licensing.enumSSLicenseCategory.Educational)
+                else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == AlroVex.Licensing.enumSSLicenseCategory.Educational)
                 {
                     ShowLicensingWarningMessage(SILicenseManager.GetLicensingString("stringLicensingEduNWCheckNumOfSitesNetworkOutputCompareText"));
                 }

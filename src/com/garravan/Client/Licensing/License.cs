@@ -471,7 +471,7 @@ namespace com.garravan.Client.Licensing
             call.Password = password;
             call.ProductID = this.thisProductID;
             call.ProductVersion = this.productVersion;
-            call.InstallationName = Environment.MachineName;
+            call.InstallationName = this.InstallationName;
             call.ActivationData = SystemIdentifier.GenerateActivationDataXml(this.currentIdentifiers);
             call.UseEncryption = this.useWebServiceEncryption;
             call.SessionCode = this.sessionCode;
@@ -553,6 +553,46 @@ namespace com.garravan.Client.Licensing
             }
 
             return ProcessDeactivateInstallationResponse(call.WebServiceResponse);
+        }
+
+        /// <summary>
+        /// The ActivateInstallationLicenseFile request for activation by hand (the user takes it
+        /// to the manual request page): the same request ActivateInstallationLicenseFile sends.
+        /// An empty string when the request cannot be made; LastError tells why.
+        /// </summary>
+        public string GetActivationInstallationLicenseFileRequest(int licenseId, string password)
+        {
+            ActivateInstallationLicenseFile call = new ActivateInstallationLicenseFile(new XmlActivationService(), this.encryptionKey);
+            call.LicenseID = licenseId;
+            call.Password = password;
+            call.ProductID = this.thisProductID;
+            call.ProductVersion = this.productVersion;
+            call.InstallationName = this.InstallationName;
+            call.ActivationData = SystemIdentifier.GenerateActivationDataXml(this.currentIdentifiers);
+            call.UseEncryption = this.useWebServiceEncryption;
+            call.SessionCode = this.sessionCode;
+            return RequestOrError(call);
+        }
+
+        /// <summary>
+        /// The DeactivateInstallation request for deactivation by hand: the same request
+        /// DeactivateInstallation sends.
+        /// </summary>
+        public string GetDeactivateInstallationRequest()
+        {
+            DeactivateInstallation call = new DeactivateInstallation(new XmlActivationService(), this.encryptionKey);
+            call.InstallationID = this.InstallationID;
+            call.UseEncryption = this.useWebServiceEncryption;
+            call.SessionCode = this.sessionCode;
+            return RequestOrError(call);
+        }
+
+        private string RequestOrError(com.garravan.Client.WebService.WebServiceCall call)
+        {
+            string request = call.GenerateEncryptedRequest();
+            if (string.IsNullOrEmpty(request))
+                this.lastError = call.LastError;
+            return request;
         }
 
         private bool ReadLicenseFromResponse(XmlNode response, string rootName, ref string licenseContent)
