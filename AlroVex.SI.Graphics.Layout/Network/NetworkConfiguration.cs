@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -6,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
+using AlroVex.SI.Graphics.Layout.Site;
 
 namespace AlroVex.SI.Graphics.Layout.Network
 {
@@ -212,6 +214,64 @@ namespace AlroVex.SI.Graphics.Layout.Network
         }
 
         /// <summary>
+        /// Puts the scheme's zones of the volume bin on the canvas again, with their connections.
+        /// </summary>
+        public void RefreshZones(AssignVolumeBin volumeBin)
+        {
+            Empty(ZoneConnections);
+            Empty(Zones);
+            if (AssignScheme == null || volumeBin == null)
+                return;
+            foreach (AssignSchemeZone schemeZone in AssignScheme.SortedSchemeZones.Where(z => volumeBin.Zones.Contains(z.Zone)))
+                AddZoneAndConnectionsForSelectedAssignODVolumeBin(schemeZone);
+        }
+
+        /// <summary>
+        /// Connects each of the zones that has no connection yet to the open leg (one with no link
+        /// and no zone) nearest to it.
+        /// </summary>
+        public void AutoConnectAssignZones(List<AssignSchemeZone> schemeZones)
+        {
+            foreach (AssignSchemeZone schemeZone in schemeZones)
+            {
+                AssignConfigurationZone zone = Zones.FirstOrDefault(z => z.Zone == schemeZone);
+                if (zone == null || ZoneConnections.Any(c => c.Zone == schemeZone))
+                    continue;
+
+                var openLegs = Sites.SelectMany(s => s.Site.Legs.Select(l => new { Site = s, Leg = l }))
+                    .Where(x => !Links.Any(k => k.Leg1 == x.Leg || k.Leg2 == x.Leg) && !ZoneConnections.Any(c => c.Leg == x.Leg));
+                var nearest = openLegs.OrderBy(x => (x.Site.Position - zone.Position).Length).FirstOrDefault();
+                if (nearest == null)
+                    continue;
+
+                double angle = nearest.Leg.Orientation.Angle();
+                ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, nearest.Leg, angle, angle, zone.Position, zone.Position));
+            }
+        }
+
+        /// <summary>
+        /// The sites linked to the site, each with its leg of the link and the site's own leg.
+        /// </summary>
+        public IEnumerable<Tuple<NetworkConfigurationSite, Leg, Leg>> GetConnectedLegs(NetworkConfigurationSite site)
+        {
+            foreach (NetworkConfigurationLink link in Links)
+            {
+                if (link.Leg1.Site == site.Site && link.Leg2.Site != site.Site)
+                {
+                    NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg2.Site);
+                    if (other != null)
+                        yield return Tuple.Create(other, link.Leg2, link.Leg1);
+                }
+                else if (link.Leg2.Site == site.Site && link.Leg1.Site != site.Site)
+                {
+                    NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg1.Site);
+                    if (other != null)
+                        yield return Tuple.Create(other, link.Leg1, link.Leg2);
+                }
+            }
+        }
+
+        /// <summary>
         /// Takes a zone off the canvas together with its connections.
         /// </summary>
         public void DeleteZone(AssignZone zone)
@@ -243,7 +303,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
             CCGsToDeleteOnSave.Clear();
 
             foreach (NetworkSite networkSite in Network.NetworkSites.Where(ns => !Sites.Any(s => s.Site == ns.Site)).ToList())
-                Network.RemoveNetworkSite(networkSite);
+                networkSite.Network = null;
 
             foreach (NetworkConfigurationSite configurationSite in Sites)
             {
@@ -267,7 +327,10 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 foreach (NetworkLegConnection connection in networkLeg.NetworkLegConnection1s.Where(c => c != null).ToList())
                 {
                     if (!Links.Any(l => Joins(l, connection)))
-                        networkLeg.RemoveNetworkLegConnection(connection);
+                    {
+                        connection.NetworkLeg1 = null;
+                        connection.NetworkLeg2 = null;
+                    }
                 }
             }
 
@@ -281,13 +344,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 NetworkLegConnection connection = networkLeg1.NetworkLegConnection1s.FirstOrDefault(c => c != null && Joins(link, c));
                 if (connection == null)
                 {
+                    // Setting the legs joins the connection to them.
                     connection = new NetworkLegConnection
                     {
+                        NetworkLeg1 = networkLeg1,
                         NetworkLeg2 = networkLeg2,
-                        Leg1Orientation = (int)link.Leg1.Orientation,
-                        Leg2Orientation = (int)link.Leg2.Orientation,
                     };
-                    networkLeg1.AddNetworkLegConnection(connection);
                 }
 
                 connection.IsShortNetworkSection = link.IsShortNetworkSection;
@@ -353,7 +415,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 IsShortNetworkSection = connection.IsShortNetworkSection,
                 ZIndex = connection.ZIndex,
             };
-            if (link.ValidateConnection() != Resources.enumSINetworkLegConnectionValidationState.Valid)
+            if (link.ValidateConnection() != enumSINetworkLegConnectionValidationState.Valid)
                 HasConnectionErrors = true;
             Links.Add(link);
         }

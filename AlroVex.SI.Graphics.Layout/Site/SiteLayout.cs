@@ -15,6 +15,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
 {
     using AlroVex.SI.Data;
     using AlroVex.SI.Data.LayoutModel.Interfaces;
+    using AlroVex.SI.Graphics.Layout.Site.Interfaces;
 
     public class LegItemClickedEventArgs : EventArgs
     {
@@ -47,6 +48,16 @@ namespace AlroVex.SI.Graphics.Layout.Site
         /// Length of a drawn leg in metres from the centre of the site.
         /// </summary>
         protected const double LegLength = 40.0;
+
+        /// <summary>
+        /// How many segment ends each drawn item has along its length.
+        /// </summary>
+        protected const int SegmentEndCount = 6;
+
+        /// <summary>
+        /// The line drawn for each item.
+        /// </summary>
+        private readonly Dictionary<Line, SiteLegItem> _itemLines = new Dictionary<Line, SiteLegItem>();
 
         protected SiteLayout(ISite site, double laneWidth, double displayScale)
         {
@@ -83,8 +94,9 @@ namespace AlroVex.SI.Graphics.Layout.Site
             object highlightedLeg = null, object highlightedLegItem = null, int mcClass = 0, double offsetAngle = 0.0, double islandRadius = 0.0,
             bool showBackground = true, bool showNorthArrow = true, LayoutOptions options = null, bool isThumbnail = false)
         {
-            var layout = new SiteLayout(site, laneWidth, displayScale);
-            layout.Build(showLegNames);
+            bool isRoundabout = site is Data.Site dataSite ? dataSite.IsRoundabout : site is Test.Mock.Site mockSite && mockSite.Legs.Any(l => l.IsRoundaboutLeg);
+            SiteLayout layout = isRoundabout ? new Roundabout.RoundaboutLayout(site, laneWidth, displayScale) : new SiteLayout(site, laneWidth, displayScale);
+            layout.Build(showLegNames, outputset);
             return layout;
         }
 
@@ -97,20 +109,43 @@ namespace AlroVex.SI.Graphics.Layout.Site
         }
 
         /// <summary>
-        /// The stand-in keeps no highlight state, so there is nothing to redraw.
+        /// Draws the items again in their override colours.
         /// </summary>
         public void UpdateHighlighting()
         {
+            foreach (KeyValuePair<Line, SiteLegItem> drawn in _itemLines)
+            {
+                Line line = drawn.Key;
+                SiteLegItem item = drawn.Value;
+                Color? colour = item.OverrideColour
+                    ?? (item is IApproachLane ? item.Parent?.OverrideColourApproach : null)
+                    ?? (item is IExitLane ? item.Parent?.OverrideColourExit : null);
+                line.Stroke = colour.HasValue ? new SolidColorBrush(colour.Value) : (item is SiteLane ? Brushes.DimGray : Brushes.Silver);
+            }
+        }
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            UpdateHighlighting();
+            return base.MeasureOverride(constraint);
         }
 
         public void Dispose()
         {
             Children.Clear();
+            _itemLines.Clear();
             SiteLegs.Clear();
             LegItemClicked = null;
         }
 
-        private void Build(bool showLegNames)
+        private static SiteLegItem CreateItem(object legItem, enumSILegItemTypes type, bool isLane, bool isApproach)
+        {
+            if (!isLane)
+                return new SiteLegItem(legItem, type);
+            return isApproach ? new SiteApproachLane(legItem, type) : new SiteExitLane(legItem, type);
+        }
+
+        private void Build(bool showLegNames, Outputset outputset)
         {
             if (Site is Data.Site dataSite)
             {
@@ -119,7 +154,23 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 {
                     var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
                     foreach (Leg_item legItem in leg.SortedLegItems)
-                        siteLeg.LegItems.Add(legItem.Lane != null ? new SiteLane(legItem, legItem.Type) : new SiteLegItem(legItem, legItem.Type));
+                    {
+                        SiteLegItem item = CreateItem(legItem, legItem.Type, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane);
+                        if (item is SiteLane lane && outputset != null)
+                            lane.LaneOutput = outputset.Output_legs.SelectMany(l => l.Output_lanes).FirstOrDefault(ol => ol.Lane == legItem.Lane);
+                        siteLeg.LegItems.Add(item);
+                    }
+                    SiteLegs.Add(siteLeg);
+                }
+            }
+            else if (Site is Test.Mock.Site mockSite)
+            {
+                DriveOnLeft = mockSite.DriveOnLeft;
+                foreach (Test.Mock.Leg leg in mockSite.Legs.OrderBy(l => l.Orientation))
+                {
+                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
+                    foreach (Test.Mock.Leg_item legItem in leg.LegItems.OrderBy(i => i.Position))
+                        siteLeg.LegItems.Add(CreateItem(legItem, legItem.Lane == null ? enumSILegItemTypes.Island : legItem.Lane.IsApproachLane ? enumSILegItemTypes.FullLengthApproach : enumSILegItemTypes.FullLengthExit, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane));
                     SiteLegs.Add(siteLeg);
                 }
             }
@@ -139,8 +190,12 @@ namespace AlroVex.SI.Graphics.Layout.Site
                     Point axis = centre + (first + i) * width * across;
                     Point inner = axis + width * siteLeg.UnitVectors.Outwards;
                     Point outer = axis + length * siteLeg.UnitVectors.Outwards;
-                    item.SegmentEnds.Add(new SegmentEnd(inner, inner + width * across));
-                    item.SegmentEnds.Add(new SegmentEnd(outer, outer + width * across));
+                    item.Parent = siteLeg;
+                    // Segment ends evenly along the item from the stop line out.
+                    item.SegmentEnds = Enumerable.Range(0, SegmentEndCount)
+                        .Select(k => inner + (outer - inner) * k / (SegmentEndCount - 1))
+                        .Select(p => new SegmentEnd(p, p + width * across))
+                        .ToArray();
                     AddItemLine(item, inner, outer, width);
                 }
 
@@ -181,18 +236,8 @@ namespace AlroVex.SI.Graphics.Layout.Site
             };
             if (item.LegItem is Leg_item legItem)
                 line.MouseLeftButtonDown += (s, e) => LegItemClicked?.Invoke(this, new LegItemClickedEventArgs(legItem));
+            _itemLines.Add(line, item);
             Children.Add(line);
-        }
-    }
-
-    /// <summary>
-    /// The stand-in drawing of a roundabout site: legs as for any site.
-    /// </summary>
-    public class RoundaboutLayout : SiteLayout
-    {
-        internal RoundaboutLayout(ISite site, double laneWidth, double displayScale)
-            : base(site, laneWidth, displayScale)
-        {
         }
     }
 }
