@@ -75,11 +75,12 @@ internal partial class ai
     }
 
     /// <summary>
-    /// Starts the floating licence session for the licensed item chosen in the seat dialog.
+    /// Takes a seat of the licensed item chosen in the seat dialog (acquireFloatingLicense, one
+    /// seat) and refreshes the licence state.
     /// </summary>
     internal static async Task RegisterSessionLicense()
     {
-        await StartOnlineLicenseSessionAsync(
+        await c(
             (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty),
             (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty),
             (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty),
