@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 using System.IO;
+using EVMEVIK.Classes.Process;
 
 /// <summary>
 /// Drive Linux
@@ -160,19 +161,19 @@ internal class LinuxDrive
             {
                 string link = links[index];
 
-                bc command = new bc();
+                ProcessStart command = new ProcessStart();
 
-                command.b(link);
+                command.Arguments = link;
 
-                command.a("readlink");
+                command.FileName = "readlink";
 
-                command.a(bc.a(bb.b));
+                command.EnvPath = ProcessStart.SetListEnvPath(Programs.Linux);
 
-                command.b();
+                command.ExecuteWithTimeout();
 
                 // An empty DeviceName matches any output, so the first entry would be taken when
                 // mtab had no row.
-                if (command.e().Trim().EndsWith(this.DeviceName, StringComparison.Ordinal))
+                if (command.StandardOutputRead.Trim().EndsWith(this.DeviceName, StringComparison.Ordinal))
                 {
                     this.uuid = Path.GetFileName(link);
 

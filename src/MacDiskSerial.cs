@@ -1,4 +1,5 @@
 using System;
+using EVMEVIK.Classes.Process;
 
 internal class MacDiskSerial
 {
@@ -7,21 +8,21 @@ internal class MacDiskSerial
     {
         string serial = string.Empty;
 
-        bc command = new bc();
+        ProcessStart command = new ProcessStart();
 
-        command.a("system_profiler");
-        command.b("SPSerialATADataType");
+        command.FileName = "system_profiler";
+        command.Arguments = "SPSerialATADataType";
 
-        command.a();
+        command.Execute();
 
-        if (string.IsNullOrEmpty(command.e()))
+        if (string.IsNullOrEmpty(command.StandardOutputRead))
         {
             return string.Empty;
         }
 
         bool found = false;
 
-        string output = command.e();
+        string output = command.StandardOutputRead;
 
         // Only the first "Serial Number:" occurrence is read.
         int start = output.IndexOf("Serial Number:");

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using EVMEVIK.Classes.Process;
 
 /// <summary>
 /// Caches platform and Mono runtime facts in static fields; none of the lazy initialisation is
@@ -138,11 +139,11 @@ internal static class PlatformInfo
     /// </summary>
     private static bd DetectUnixPlatform()
     {
-        bc runner = new bc();
-        runner.a("uname");
-        runner.a(bc.a(bb.b));
-        runner.b();
-        string text = runner.e().Trim();
+        ProcessStart runner = new ProcessStart();
+        runner.FileName = "uname";
+        runner.EnvPath = ProcessStart.SetListEnvPath(Programs.Linux);
+        runner.ExecuteWithTimeout();
+        string text = runner.StandardOutputRead.Trim();
         switch (text)
         {
         case "Darwin":

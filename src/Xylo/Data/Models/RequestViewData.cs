@@ -1,5 +1,4 @@
 using System;
-using Xylo.Resources;
 
 namespace Xylo.Data.Models {
     /// <summary>
