@@ -16,12 +16,6 @@ namespace AlroVex.SI.UI.Controls
                                                  , IAcceptsDropData<Network>
                                                  , IAcceptsDropData<AssignSchemeZone>
     {
-        private bool _contentLoaded;
-
-        internal ConfigurationControl control;
-
-        internal Canvas canvas;
-
         /// <summary>
         /// Network drags are accepted as a drop type, but these handlers deliberately do nothing,
         /// so no drag feedback is shown for them.
@@ -33,29 +27,6 @@ namespace AlroVex.SI.UI.Controls
         public void OnDragOver(Network data) { }
 
         public void OnDragLeave(Network data) { }
-
-        /// <summary>
-        /// Runs only once per instance; the _contentLoaded flag makes later calls return early, so
-        /// handlers are never attached twice.
-        /// </summary>
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-                return;
-            _contentLoaded = true;
-
-            control = this;
-            control.MouseLeftButtonDown += UserControl_MouseLeftButtonDown;
-            control.MouseLeftButtonUp += UserControl_MouseLeftButtonUp;
-            control.MouseMove += UserControl_MouseMove;
-            control.MouseWheel += UserControl_MouseWheel;
-            control.PreviewDragEnter += UserControl_PreviewDragEnter;
-            control.PreviewDragLeave += UserControl_PreviewDragLeave;
-            control.PreviewDragOver += UserControl_PreviewDragOver;
-
-            canvas = new Canvas();
-            Content = canvas;
-        }
 
         /// <summary>
         /// Metadata passed as null falls back to the type default, so Scale reads 0 and the lists
