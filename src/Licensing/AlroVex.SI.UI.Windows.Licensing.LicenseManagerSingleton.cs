@@ -6,14 +6,13 @@ using System;
 using System.Windows;
 using static AlroVex.SI.Licensing.LicenseManagerSingleton;
 using V8 = global::AlroVex.Licensing.enumSSLicenseCategory;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing
-{
     /// <summary>
     /// Manages Licensing. All Windows UI dependant functions should be
     /// handled by this class.
     /// </summary>
-    internal partial class LicenseController
+    internal partial class ai
     {
         #region --- Constants ---
 
@@ -24,14 +23,14 @@ namespace AlroVex.SI.Licensing
 
         #region --- Private Fields ---
 
-        private static readonly string sAppFolder;
-        private static LicenseManagerSingleton sInstance;
-        private static SubscriptionLicenseClient st_oSubscriptionClient;
-        private static KeyLicenseClient st_oKeyLicenseClient;
-        private static LicenseFileHandler st_oLicenseFileHandler;
+        private static readonly string sAppFolder = System.IO.Path.Combine("RALTELOR", "RALTELOR.lic");
+        private static LicenseManagerSingleton sInstance = new LicenseManagerSingleton();
+        private static a0 st_oSubscriptionClient;
+        private static a0 st_oKeyLicenseClient;
+        private static DefaultBrowserFloatingLicense st_oLicenseFileHandler;
 
         private static enumSILicenseType st_eLicType = enumSILicenseType.NETWORK;
-        private static enumSiLicenseLevel st_eLicLevel;
+        private static ac st_eLicLevel;
 
         private static string st_szSorFname;
         private static bool st_bOffline;
@@ -52,11 +51,11 @@ namespace AlroVex.SI.Licensing
         /// </summary>
         internal static void Reset()
         {
-            // The finally block resets every property even if Unlicense throws. The exception
+            // The finally block resets every property even if releasing the floating session throws. The exception
             // still propagates afterwards, but the UI state is left unlicensed either way.
             try
             {
-                Unlicense();
+                a();
 
                 st_oSubscriptionClient = null;
                 st_oKeyLicenseClient = null;
@@ -125,10 +124,10 @@ namespace AlroVex.SI.Licensing
                 {
                     case enumSiLicensingMethod.Subscription:
                     case enumSiLicensingMethod.Keys:
-                        bIsLicensed = Licensed();
+                        bIsLicensed = d();
                         break;
                     case enumSiLicensingMethod.License:
-                        bIsLicensed = LicCheck();
+                        bIsLicensed = LoadSILicense();
                         break;
                     default:
                         break;
@@ -387,4 +386,3 @@ namespace AlroVex.SI.Licensing
 
         #endregion
     }
-}

@@ -1,10 +1,10 @@
-using System;
+﻿using System;
+using AlroVex.SI.Resources;
 using System.Threading.Tasks;
 using System.Windows;
+using AlroVex.SI.Licensing;
 
-namespace AlroVex.SI.Licensing
-{
-    internal partial class LicenseManager
+    internal partial class ai
     {
         #nullable disable
 
@@ -30,8 +30,8 @@ namespace AlroVex.SI.Licensing
         {
             // This replaces any earlier session without detaching that session's handlers or
             // disposing it.
-            _onlineLicenseSession = new OnlineLicenseSession(
-                OnlineLicenseMode.Default,
+            st_oLicenseFileHandler = new DefaultBrowserFloatingLicense(
+                enumFloatingConsumptionMethod.SeatsInConsumption,
                 licenseType,
                 true,
                 username,
@@ -41,13 +41,13 @@ namespace AlroVex.SI.Licensing
                 Client
             );
 
-            _onlineLicenseSession.ErrorOccurred += OnLicenseError;
-            _onlineLicenseSession.MessageReceived += OnLicenseMessage;
-            _onlineLicenseSession.SessionEnded += OnLicenseSessionEnded;
+            st_oLicenseFileHandler.LicenseNotice += b;
+            st_oLicenseFileHandler.LicenseAlert += a;
+            st_oLicenseFileHandler.LicenseRefreshed += a;
 
             // The handlers are attached first so that errors and messages raised during StartAsync
             // are not lost.
-            await _onlineLicenseSession.StartAsync();
+            await st_oLicenseFileHandler.RefreshLicenseStateAsync();
         }
 
         /// <summary>
@@ -120,22 +120,22 @@ namespace AlroVex.SI.Licensing
         /// <returns>Asynchronous InvitationTokenResponse, or null when the token could not be validated.</returns>
         internal static async Task<InvitationTokenResponse> ValidateInvitationTokenAsync(string invitationToken)
         {
-            OnlineLicenseSession session = null;
+            DefaultBrowserFloatingLicense session = null;
 
             try
             {
                 // This short-lived session carries no user or institution details and is disposed
                 // in the finally block.
-                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+                session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-                session.ErrorOccurred += OnLicenseError;
-                session.MessageReceived += OnLicenseMessage;
+                session.LicenseNotice += b;
+                session.LicenseAlert += a;
 
                 // When Initialize fails, no request is sent and the method falls through to return
                 // null.
-                if (session.Initialize())
+                if (session.Activate())
                 {
-                    return await session.ValidateInvitationTokenAsync(invitationToken);
+                    return await session.ProcessInvitationToken(invitationToken);
                 }
             }
             catch (Exception)
@@ -147,7 +147,7 @@ namespace AlroVex.SI.Licensing
                 // detach or dispose.
                 if (session != null)
                 {
-                    session.ErrorOccurred -= OnLicenseError;
+                    session.LicenseNotice -= b;
 
                     try
                     {
@@ -158,8 +158,8 @@ namespace AlroVex.SI.Licensing
                     }
 
                     // MessageReceived is detached only after Dispose, so messages raised while the
-                    // session is disposed still reach OnLicenseMessage.
-                    session.MessageReceived -= OnLicenseMessage;
+                    // session is disposed still reach a.
+                    session.LicenseAlert -= a;
                 }
             }
 
@@ -175,20 +175,20 @@ namespace AlroVex.SI.Licensing
         /// <returns>Asynchronous bool.</returns>
         internal static async Task<bool> RedeemInvitationTokenAsync(string invitationToken)
         {
-            OnlineLicenseSession session = null;
+            DefaultBrowserFloatingLicense session = null;
 
             try
             {
                 // A separate session is used for each redeem and is disposed afterwards, so it
-                // never replaces the shared _onlineLicenseSession.
-                session = new OnlineLicenseSession(OnlineLicenseMode.Default, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+                // never replaces the shared st_oLicenseFileHandler.
+                session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-                session.ErrorOccurred += OnLicenseError;
-                session.MessageReceived += OnLicenseMessage;
+                session.LicenseNotice += b;
+                session.LicenseAlert += a;
 
-                if (session.Initialize())
+                if (session.Activate())
                 {
-                    return await session.RedeemInvitationTokenAsync(invitationToken);
+                    return await session.AcceptInvitationAsync(invitationToken);
                 }
             }
             catch (Exception)
@@ -198,7 +198,7 @@ namespace AlroVex.SI.Licensing
             {
                 if (session != null)
                 {
-                    session.ErrorOccurred -= OnLicenseError;
+                    session.LicenseNotice -= b;
 
                     try
                     {
@@ -208,7 +208,7 @@ namespace AlroVex.SI.Licensing
                     {
                     }
 
-                    session.MessageReceived -= OnLicenseMessage;
+                    session.LicenseAlert -= a;
                 }
             }
 
@@ -217,4 +217,3 @@ namespace AlroVex.SI.Licensing
             return false;
         }
     }
-}

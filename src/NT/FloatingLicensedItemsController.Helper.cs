@@ -8,11 +8,8 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Utilities;
 using AlroVex.SI.UI.Windows;
 
-namespace AlroVex.SI.NT
-{
 	internal partial class ai
 	{
 		internal static void a(System.Net.WebProxy proxy = null)
@@ -20,32 +17,32 @@ namespace AlroVex.SI.NT
 			string cs;
 			try
 			{
-				if (feo.a(proxy))
+				if (st_oSubscriptionClient.DeactivateOnline(proxy))
 				{
 					return;
 				}
 
-				if (feo.LastError.ErrorNumber != 9102)
+				if (st_oSubscriptionClient.LastError.ErrorNumber != 9102)
 				{
-					throw feo.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException;
 				}
 
 				// Error 9102 is the only code mapped to a localized web-service message; any other
 				// failure rethrows the original exception unchanged.
-				cs = Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" + feo.LastError.ExtendedErrorNumber) as string;
+				cs = Application.Current.TryFindResource("stringLicensingSOLOWebServiceError_" + st_oSubscriptionClient.LastError.ExtendedErrorNumber) as string;
 				// A missing or empty resource for this extended error number falls back to the
 				// original exception rather than formatting a blank message.
 				if (string.IsNullOrEmpty(cs))
 				{
-					throw feo.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException;
 				}
 
-				throw new Exception(string.Format(Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as string, feo.LastError.ExtendedErrorNumber, cs));
+				throw new Exception(string.Format(Application.Current.TryFindResource("stringLicensingSOLOWebServiceErrorStrFormat") as string, st_oSubscriptionClient.LastError.ExtendedErrorNumber, cs));
 			}
 			finally
 			{
 				// Runs on success, on the early return and on every thrown error alike.
-				aa();
+				RefreshLicensingStatus();
 			}
 		}
 
@@ -54,16 +51,16 @@ namespace AlroVex.SI.NT
 			string cs;
 			try
 			{
-				feo.ResetSessionCode();
-				string ct = feo.GetDeactivateInstallationRequest();
+				st_oSubscriptionClient.ResetSessionCode();
+				string ct = st_oSubscriptionClient.GetDeactivateInstallationRequest();
 				// The deactivation request is read before p() runs, so the caller gets the request
 				// built for the reset session.
-				feo.p();
+				st_oSubscriptionClient.ResetLicense();
 				cs = ct;
 			}
 			finally
 			{
-				aa();
+				RefreshLicensingStatus();
 			}
 
 			return cs;
@@ -75,7 +72,7 @@ namespace AlroVex.SI.NT
 			// handlers, this one has no null check on the application or its dispatcher.
 			Application.Current.Dispatcher.Invoke(() =>
 				{
-					FloatingLicensedItemsController.FloatingLicensedItemsController_LogError(a: e);
+					new qb { a = e }.b();
 				}, DispatcherPriority.Normal);
 		}
 
@@ -87,7 +84,7 @@ namespace AlroVex.SI.NT
 			{
 				Application.Current.Dispatcher.Invoke(() =>
 					{
-						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(a: e);
+						new qc { a = e }.b();
 					}, DispatcherPriority.Normal);
 			}
 		}
@@ -98,14 +95,14 @@ namespace AlroVex.SI.NT
 			{
 				Application.Current.Dispatcher.Invoke(() =>
 					{
-						FloatingLicensedItemsController.FloatingLicensedItemsController_LogReport(ay.CreateLogUpdateMessage());
+						qa.ffb.a();
 					}, DispatcherPriority.Normal);
 			}
 		}
 
 		internal static async Task j()
 		{
-			await feq.ao();
+			await st_oLicenseFileHandler.RefreshLicenseStateAsync();
 		}
 
 		internal static void i()
@@ -116,20 +113,20 @@ namespace AlroVex.SI.NT
 		internal static bool b(ref string tableName, ref string floatingServerLocation)
 		{
 			bool cs = false;
-			ah controller = null;
+			DefaultBrowserFloatingLicense controller = null;
 
 			try
 			{
 				// Uses a temporary controller on ad.a with the flag set to true; a() below uses
 				// ad.b with false and calls v() instead of w().
-				controller = new ah(ad.a, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+				controller = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-				controller.d(new EventHandler<ay>(b));
-				controller.b(new EventHandler<ay>(a));
-				if (controller.w())
+				controller.LicenseNotice += new EventHandler<ay>(b);
+				controller.LicenseAlert += new EventHandler<ay>(a);
+				if (controller.CheckAuthentication())
 				{
-					tableName = controller.ay();
-					floatingServerLocation = controller.ax();
+					tableName = controller.StatusText;
+					floatingServerLocation = controller.DetailText;
 					cs = true;
 				}
 			}
@@ -139,7 +136,7 @@ namespace AlroVex.SI.NT
 				// boolean result still reaches the caller.
 				if (controller != null)
 				{
-					controller.c(new EventHandler<ay>(b));
+					controller.LicenseNotice -= new EventHandler<ay>(b);
 					try
 					{
 						controller.Dispose();
@@ -147,7 +144,7 @@ namespace AlroVex.SI.NT
 					catch
 					{
 					}
-					controller.a(new EventHandler<ay>(a));
+					controller.LicenseAlert -= new EventHandler<ay>(a);
 				}
 			}
 
@@ -156,24 +153,24 @@ namespace AlroVex.SI.NT
 
 		internal static void h()
 		{
-			ab();
-			a(new byte[0]);
+			Reset();
+			SaveStoredFloatingAuthorization(new byte[0]);
 		}
 
 		internal static bool a(ref string tableName, ref string floatingServerLocation)
 		{
 			bool ct;
-			ah cs = null;
+			DefaultBrowserFloatingLicense cs = null;
 			try
 			{
-				cs = new ah(ad.b, enumSILicenseType.NETWORK, false, null, null, null, null, null);
+				cs = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.Offline, enumSILicenseType.NETWORK, false, null, null, null, null, null);
 
-				cs.d(new EventHandler<ay>(b));
-				cs.b(new EventHandler<ay>(a));
-				if (cs.v())
+				cs.LicenseNotice += new EventHandler<ay>(b);
+				cs.LicenseAlert += new EventHandler<ay>(a);
+				if (cs.Activate())
 				{
-					tableName = cs.ay();
-					floatingServerLocation = cs.ax();
+					tableName = cs.StatusText;
+					floatingServerLocation = cs.DetailText;
 					ct = true;
 					return ct;
 				}
@@ -182,7 +179,7 @@ namespace AlroVex.SI.NT
 			{
 				if (cs != null)
 				{
-					cs.c(new EventHandler<ay>(b));
+					cs.LicenseNotice -= new EventHandler<ay>(b);
 					try
 					{
 						cs.Dispose();
@@ -190,7 +187,7 @@ namespace AlroVex.SI.NT
 					catch
 					{
 					}
-					cs.a(new EventHandler<ay>(a));
+					cs.LicenseAlert -= new EventHandler<ay>(a);
 				}
 			}
 
@@ -199,17 +196,17 @@ namespace AlroVex.SI.NT
 
 		internal static async Task<List<FloatingLicensedItemOption>> g()
 		{
-			return feq.aw();
+			return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
 		}
 
 		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
 		{
-			return await feq.a(itemName, option1, option2, option3, option4);
+			return await FloatingLicensedItemOptionsSelectionAsync(itemName, option1, option2, option3, option4);
 		}
 
 		internal static async Task f()
 		{
-			await feq.aq();
+			await st_oLicenseFileHandler.SelectLastEntryAsync();
 		}
 
 		internal static void a(MainWindow mainWindow = null)
@@ -242,9 +239,9 @@ namespace AlroVex.SI.NT
 			await acquireFloatingLicense(licenseType, 1, option1, option2, option3, option4, option5);
 		}
 
-		internal static ah e()
+		internal static DefaultBrowserFloatingLicense e()
 		{
-			return feq;
+			return st_oLicenseFileHandler;
 		}
 
 		internal static async Task a(enumSILicenseType licenseType, int count = 1, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
@@ -252,11 +249,11 @@ namespace AlroVex.SI.NT
 			await acquireFloatingLicense(licenseType, count, option1, option2, option3, option4, option5);
 		}
 
-		internal static void a(ah controller)
+		internal static void a(DefaultBrowserFloatingLicense controller)
 		{
 			try
 			{
-				controller.k();
+				controller.CreateLicense();
 			}
 			catch (SecurityException ex)
 			{
@@ -265,11 +262,11 @@ namespace AlroVex.SI.NT
 					Environment.NewLine,
 					string.Format(SIResourceManager.GetStringResource("stringLicensingFloatingSaveOfflineLicenseFailedStrFormat"), ex.Message));
 
-				k(saveOfflineLicenseError);
+				ReportError(saveOfflineLicenseError);
 			}
 			catch (Exception ex)
 			{
-				k(ex.Message);
+				ReportError(ex.Message);
 			}
 		}
 
@@ -277,43 +274,42 @@ namespace AlroVex.SI.NT
 		{
 			// Replaces the shared controller and subscribes the error, report and update handlers
 			// before any check, so messages from i() and ai() reach the UI.
-			feq = a(licenseType, option1, option2, option3, option4, option5);
+			st_oLicenseFileHandler = a(licenseType, option1, option2, option3, option4, option5);
 
-			feq.d(new EventHandler<ay>(b));
+			st_oLicenseFileHandler.LicenseNotice += new EventHandler<ay>(b);
 
-			feq.b(new EventHandler<ay>(a));
-			feq.b(new EventHandler(a));
+			st_oLicenseFileHandler.LicenseAlert += new EventHandler<ay>(a);
+			st_oLicenseFileHandler.LicenseRefreshed += new EventHandler(a);
 
-			if (!feq.i())
+			if (!st_oLicenseFileHandler.IsLicenseValidated)
 			{
 				return;
 			}
 
 			// An expired offline licence is reported through the error handler, and o() is not
 			// called.
-			if (!feq.ai())
+			if (!st_oLicenseFileHandler.ai())
 			{
 				ay message = new ay();
 				message.a(SIResourceManager.GetStringResource("stringLicensingFloatingOfflineLicExpired"));
-				b(feq, message);
+				b(st_oLicenseFileHandler, message);
 
 				return;
 			}
 
-			feq.o();
+			st_oLicenseFileHandler.StartLogIn();
 		}
 
-		internal static ah a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
+		internal static DefaultBrowserFloatingLicense a(enumSILicenseType licenseType, string option1 = null, string option2 = null, string option3 = null, string option4 = null, string option5 = null)
 		{
-			ah cs = new ah(ad.b, licenseType, false, option1, option2, option3, option4, option5);
+			DefaultBrowserFloatingLicense cs = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.Offline, licenseType, false, option1, option2, option3, option4, option5);
 
 			// The offline licence is saved right after j(), and save failures are reported, not
 			// thrown, so the controller is always returned.
-			cs.j();
+			cs.ParseLicense();
 
 			a(cs);
 
 			return cs;
 		}
 	}
-}

@@ -1,4 +1,4 @@
-using com.garravan.Client.Licensing;
+﻿using com.garravan.Client.Licensing;
 using Microsoft.Win32;
 using AlroVex.SI;
 using AlroVex.SI.Data;
@@ -13,15 +13,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Tenduke.Client.Updates;
-using Tenduke.Language;
 using static AlroVex.SI.Licensing.LicenseManagerSingleton;
-using static AlroVex.SIGuiCommon.RibbonManager;
 using AnimationTimer = System.Windows.Threading.DispatcherTimer;
 using Application = System.Windows.Application;
 using Task = System.Threading.Tasks.Task;
 
-namespace SIGUIINTERSECTION11 {
-    partial class MainWindow {
+    partial class ai {
         #region LoadSILicense
 
         /// <summary>
@@ -31,111 +28,111 @@ namespace SIGUIINTERSECTION11 {
         private static bool LoadSILicense() {
             // Loads licence details from the Network source or from the other source into the
             // shared settings, and returns whether that source reports a valid licence.
-            SILicensingMethod licensingMethod;
+            enumLicensingMethod licensingMethod;
 
             bool returnValue = false;
 
             // Reset before each load so values from an earlier load do not carry over.
-            few = 0;
+            st_nNumOfPack = 0;
 
             // Always reset to 0 here; this method never sets a new value for it.
             Instance.SetValue(MaxNetworkSitesProperty, 0);
 
-            licensingMethod = (SILicensingMethod)Instance.GetValue(LicensingMethodProperty);
+            licensingMethod = (enumLicensingMethod)Instance.GetValue(LicensingMethodProperty);
 
             // Any method other than Network takes the second branch.
-            if (licensingMethod == SILicensingMethod.Network) {
+            if (licensingMethod == enumLicensingMethod.Fixed) {
 
-                Instance.SetValue(IsTrialProperty, fep.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, fep.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oKeyLicenseClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, fep.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oKeyLicenseClient.GetExpirationMode());
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, fep.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oKeyLicenseClient.GetWatermarkOption());
 
-                Instance.SetValue(LicenseCategoryProperty, fep.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oKeyLicenseClient.GetLicenseCategory());
 
-                Instance.SetValue(SILicenseTypeProperty, fep.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oKeyLicenseClient.a());
 
                 // The Assign feature is on whenever the licence type is recognised, whatever the
                 // level or trial state.
-                Instance.SetValue(IsAssignFeatureEnabledProperty, fep.GetLicenseType() != SILicenseType.Unknown);
+                Instance.SetValue(IsAssignFeatureEnabledProperty, st_oKeyLicenseClient.a() != enumSILicenseType.NOLICENSE);
 
-                fev = fep.TriggerCodeFixedValue;
+                st_nLicSeats = st_oKeyLicenseClient.TriggerCodeFixedValue;
 
-                fex = fep.ProductOption.OptionName;
+                st_szLicenseString = st_oKeyLicenseClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, fep.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oKeyLicenseClient.GetExpirationDateUtc());
 
-                Instance.SetValue(LicenseIDProperty, fep.LicenseID.ToString());
+                Instance.SetValue(LicenseIDProperty, st_oKeyLicenseClient.LicenseID.ToString());
 
-                Instance.SetValue(CustomerIDProperty, fep.Customer.CustomerID.ToString());
+                Instance.SetValue(CustomerIDProperty, st_oKeyLicenseClient.Customer.CustomerID.ToString());
 
-                Instance.SetValue(SoloLicenseIDProperty, fep.LicenseID);
+                Instance.SetValue(SoloLicenseIDProperty, st_oKeyLicenseClient.LicenseID);
 
-                Instance.SetValue(SoloCustomerIDProperty, fep.Customer.CustomerID);
+                Instance.SetValue(SoloCustomerIDProperty, st_oKeyLicenseClient.Customer.CustomerID);
 
-                Instance.SetValue(CompanyNameProperty, fep.Customer.CompanyName);
+                Instance.SetValue(CompanyNameProperty, st_oKeyLicenseClient.Customer.CompanyName);
 
                 // Registered means the level differs from its default, so a default level counts
                 // as unregistered even if the licence is valid.
-                Instance.SetValue(IsRegisteredProperty, fep.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oKeyLicenseClient.GetReleaseType() != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, fep.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oKeyLicenseClient.GetExpirationMode() == global::ab.a);
 
-                SIResourceManager.LicenseAuthorID = fep.Author.AuthorID;
+                SIResourceManager.LicenseAuthorID = st_oKeyLicenseClient.Author.AuthorID;
 
-                SIResourceManager.LicenseProductName = fep.Product.ProductName;
+                SIResourceManager.LicenseProductName = st_oKeyLicenseClient.Product.ProductName;
 
             } else {
 
-                Instance.SetValue(IsTrialProperty, feo.IsTrial);
+                Instance.SetValue(IsTrialProperty, st_oSubscriptionClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, feo.LicenseLevel);
+                Instance.SetValue(LicenseLevelProperty, st_oSubscriptionClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, feo.LicenseExpiryType);
+                Instance.SetValue(LicenseExpiryTypeProperty, st_oSubscriptionClient.GetExpirationMode());
 
-                Instance.SetValue(LicenseWatermarkOptionProperty, feo.LicenseWatermarkOption);
+                Instance.SetValue(LicenseWatermarkOptionProperty, st_oSubscriptionClient.GetWatermarkOption());
 
-                Instance.SetValue(LicenseCategoryProperty, feo.LicenseCategory);
+                Instance.SetValue(LicenseCategoryProperty, st_oSubscriptionClient.GetLicenseCategory());
 
-                Instance.SetValue(SILicenseTypeProperty, feo.GetLicenseType());
+                Instance.SetValue(SILicenseTypeProperty, st_oSubscriptionClient.a());
 
                 Instance.SetValue(IsAssignFeatureEnabledProperty,
-                    feo.GetLicenseType() != SILicenseType.Unknown);
+                    st_oSubscriptionClient.a() != enumSILicenseType.NOLICENSE);
 
-                fev = feo.TriggerCodeFixedValue;
+                st_nLicSeats = st_oSubscriptionClient.TriggerCodeFixedValue;
 
-                fex = feo.ProductOption.OptionName;
+                st_szLicenseString = st_oSubscriptionClient.ProductOption.OptionName;
 
-                Instance.SetValue(ExpirationTimeProperty, feo.TimeRemaining);
+                Instance.SetValue(ExpirationTimeProperty, st_oSubscriptionClient.GetExpirationDateUtc());
 
-                Instance.SetValue(LicenseIDProperty, feo.LicenseID.ToString());
+                Instance.SetValue(LicenseIDProperty, st_oSubscriptionClient.LicenseID.ToString());
 
-                Instance.SetValue(CustomerIDProperty, feo.Customer.CustomerID.ToString());
+                Instance.SetValue(CustomerIDProperty, st_oSubscriptionClient.Customer.CustomerID.ToString());
 
-                Instance.SetValue(SoloLicenseIDProperty, feo.LicenseID);
+                Instance.SetValue(SoloLicenseIDProperty, st_oSubscriptionClient.LicenseID);
 
-                Instance.SetValue(SoloCustomerIDProperty, feo.Customer.CustomerID);
+                Instance.SetValue(SoloCustomerIDProperty, st_oSubscriptionClient.Customer.CustomerID);
 
-                Instance.SetValue(CompanyNameProperty, feo.Customer.CompanyName);
+                Instance.SetValue(CompanyNameProperty, st_oSubscriptionClient.Customer.CompanyName);
 
-                Instance.SetValue(IsRegisteredProperty, feo.LicenseLevel != default);
+                Instance.SetValue(IsRegisteredProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
                 // Only this branch sets Is1PCActivated, so in Network mode it keeps whatever value
                 // it had before.
-                Instance.SetValue(Is1PCActivatedProperty, feo.LicenseLevel != default);
+                Instance.SetValue(Is1PCActivatedProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
-                Instance.SetValue(IsTimeLimitedProperty, feo.LicenseExpiryType == SILicenseExpiryType.TimeLimited);
+                Instance.SetValue(IsTimeLimitedProperty, st_oSubscriptionClient.GetExpirationMode() == global::ab.a);
 
-                SIResourceManager.LicenseAuthorID = feo.Author.AuthorID;
+                SIResourceManager.LicenseAuthorID = st_oSubscriptionClient.Author.AuthorID;
 
-                SIResourceManager.LicenseProductName = feo.Product.ProductName;
+                SIResourceManager.LicenseProductName = st_oSubscriptionClient.Product.ProductName;
             }
 
             // Validity is read from the same source that filled the settings above.
-            returnValue = licensingMethod == SILicensingMethod.Network ? fep.LicenseValid : feo.LicenseValid;
+            returnValue = licensingMethod == enumLicensingMethod.Fixed ? st_oKeyLicenseClient.ValidateLicense() : st_oSubscriptionClient.ValidateLicense();
 
             // A valid licence returns at once and shows no message.
             if (returnValue)
@@ -145,13 +142,13 @@ namespace SIGUIINTERSECTION11 {
 
                 string lastErrorText = string.Empty;
 
-                int errorNumber = licensingMethod == SILicensingMethod.Network
-                    ? fep.LastError.ErrorNumber
-                    : feo.LastError.ErrorNumber;
+                int errorNumber = licensingMethod == enumLicensingMethod.Fixed
+                    ? st_oKeyLicenseClient.LastError.ErrorNumber
+                    : st_oSubscriptionClient.LastError.ErrorNumber;
 
                 // Only errors 9200 and 9201 produce a message, and only when the aliases file
                 // exists. Every other failure returns false without a message.
-                if ((errorNumber == 9200 || errorNumber == 9201) && File.Exists(feo.LicenseAliasesFile)) {
+                if ((errorNumber == 9200 || errorNumber == 9201) && File.Exists(st_oSubscriptionClient.LicenseAliasesFile)) {
 
                     // The text is masked first so private licence file paths do not appear in the
                     // message.
@@ -163,7 +160,7 @@ namespace SIGUIINTERSECTION11 {
                 }
 
             } catch (Exception exception) {
-                DisplayMessageBox(exception.Message);
+                ReportError(exception.Message);
             }
 
             return returnValue;
@@ -185,27 +182,27 @@ namespace SIGUIINTERSECTION11 {
             try {
 
                 // With no object to read from, the text stays null and is returned as is.
-                if (feo != null)
-                    errorText = feo.LastError.ErrorString;
+                if (st_oSubscriptionClient != null)
+                    errorText = st_oSubscriptionClient.LastError.ErrorString;
 
                 if (string.IsNullOrEmpty(errorText))
                     return errorText;
 
                 // For each alias, the full location is replaced first. Only when the full location
                 // is absent is a file system alias matched by its file name alone.
-                for (int i = 0; i < feo.Aliases.Count; i++)
+                for (int i = 0; i < st_oSubscriptionClient.Aliases.Count; i++)
 
-                    if (errorText.Contains(feo.Aliases[i].Location))
-                        errorText = errorText.Replace(feo.Aliases[i].Location, $"LicAlias{i}");
+                    if (errorText.Contains(st_oSubscriptionClient.Aliases[i].Location))
+                        errorText = errorText.Replace(st_oSubscriptionClient.Aliases[i].Location, $"LicAlias{i}");
 
-                    else if (feo.Aliases[i] is LicenseFileSystemAlias) {
+                    else if (st_oSubscriptionClient.Aliases[i] is LicenseFileSystemAlias) {
 
                         string licenseFileKey = null;
 
                         try {
                             // A location that Path cannot parse is skipped rather than stopping
                             // the masking of later aliases.
-                            licenseFileKey = Path.GetFileName(feo.Aliases[i].Location);
+                            licenseFileKey = Path.GetFileName(st_oSubscriptionClient.Aliases[i].Location);
                         } catch {
                             ;
                         }
@@ -280,16 +277,16 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                // Errors are shown only when feu is set. Otherwise a failed write is silent and
+                // Errors are shown only when st_bOffline is set. Otherwise a failed write is silent and
                 // the caller is not told.
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
@@ -318,14 +315,14 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
@@ -351,14 +348,14 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
@@ -384,14 +381,14 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
@@ -417,14 +414,14 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
@@ -451,17 +448,16 @@ namespace SIGUIINTERSECTION11 {
                     registryKey?.Close();
                 }
             } catch (SecurityException securityException) {
-                if (feu)
-                    DisplayMessageBox(string.Format(
+                if (st_bOffline)
+                    ReportError(string.Format(
                                           SIResourceManager.GetStringResource(
                                               "stringLicensingCannotWriteRegistryValueError"),
                                           securityException.Message));
             } catch (Exception exception) {
-                if (feu)
-                    DisplayMessageBox(exception.Message);
+                if (st_bOffline)
+                    ReportError(exception.Message);
             }
         }
 
         #endregion
     }
-}

@@ -49,6 +49,13 @@ namespace com.garravan.Client.Licensing
             // DateTime.MinValue marks a license that has never been stamped. It never lies in the
             // future, so WriteLicenseFile's time check passes.
             this.lastUpdated = DateTime.MinValue;
+
+            // A new licence can be filled in and written before any licence was loaded into it.
+            Author.Writable = true;
+            Customer.Writable = true;
+            Distributor.Writable = true;
+            Product.Writable = true;
+            ( ProductOption as LicenseDataObject ).Writable = true;
         }
 
         //*************************************************************************
@@ -201,7 +208,7 @@ namespace com.garravan.Client.Licensing
                 // allowed, and the input must lack the PrivateSection1 attribute on its root
                 // EncryptedData element. In every other failure case, the decryption object's own
                 // LastError is passed through unchanged.
-                if ( decryption.EncryptionKey.Envelope.h() == global::a9.b
+                if ( decryption.EncryptionKey.Envelope.GetKeyVersion() == AuthorEncryptionKeyVersion.Version2
                     && decryption.EnvelopeUpgradeBehavior != EnvelopeUpgradeBehaviorOptions.AllowOlder
                     && decryption.InputDocument.SelectSingleNode( "/EncryptedData/@PrivateSection1" ) == null )
                 {
@@ -736,7 +743,7 @@ namespace com.garravan.Client.Licensing
                     // This follow-up call on the written file is best effort. Any exception it
                     // throws is ignored, so the method still returns true once the text has been
                     // written.
-                    IOHelper.a( path );
+                    IOHelper.HideFile( path );
                 }
                 catch ( Exception )
                 {
