@@ -6,8 +6,8 @@ using System.Linq;
 namespace AlroVex.SI.Resources
 {
     /// <summary>
-    /// The string lookups, the numeric data items with their formatting and the movement displays
-    /// of the resource database.
+    /// The string lookups, the numeric data items with their formatting, the movement displays and
+    /// the template repository of the resource database.
     /// </summary>
     public static partial class SIResourceManager
     {
@@ -51,6 +51,41 @@ namespace AlroVex.SI.Resources
                     _resMovementDisplayGroups = Context.Set<AlroVex.SI.Entities.ResourcesDB.Res_movementdisplay_group>().Local
                         .OrderBy(d => d.Movementdisplay_group_id).Select(d => new Res_movementdisplay_group(d)).ToList();
                 return _resMovementDisplayGroups;
+            }
+        }
+
+        /// <summary>
+        /// The site templates of the resource database.
+        /// </summary>
+        public static IEnumerable<AlroVex.SI.Data.Repository_site> RepositorySites
+        {
+            get
+            {
+                return Context.Set<AlroVex.SI.Entities.ResourcesDB.Repository_site>().Local
+                    .Select(r => new AlroVex.SI.Data.Repository_site { Name = r.Name, Title = r.Title, Type = r.Type, Model_signature = r.Model_signature, File_path = r.File_path })
+                    .ToList();
+            }
+        }
+
+        /// <summary>
+        /// The network templates of the resource database with the template groups they are
+        /// listed in.
+        /// </summary>
+        public static IEnumerable<AlroVex.SI.Data.Repository_network> RepositoryNetworks
+        {
+            get
+            {
+                return Context.Set<AlroVex.SI.Entities.ResourcesDB.Repository_network>().Local
+                    .Select(r => new AlroVex.SI.Data.Repository_network
+                    {
+                        Name = r.Name,
+                        Title = r.Title,
+                        ModelSignature = r.ModelSignature,
+                        File_path = r.File_path,
+                        Repository_network_networkgroups = r.Repository_network_networkgroups
+                            .Select(g => new AlroVex.SI.Data.Repository_network_networkgroup { Networkgroup_id = g.Networkgroup_id }).ToList()
+                    })
+                    .ToList();
             }
         }
 

@@ -20,6 +20,8 @@ namespace AlroVex.SI.Resources
 
         private static SIResourcesDB _context;
 
+        private static readonly object ContextLock = new object();
+
         #region Licence information
 
         public static string COMPANYNAME { get; set; }
@@ -65,11 +67,16 @@ namespace AlroVex.SI.Resources
         {
             get
             {
-                if (_context == null)
+                // Opened once even when threads (background file operations) ask at the same time.
+                lock (ContextLock)
                 {
-                    Directory.CreateDirectory(ResourceDatabaseFolder);
-                    _context = new SIResourcesDB(Path.Combine(ResourceDatabaseFolder, ResourceDatabaseFileName));
-                    AddStandardModels(_context);
+                    if (_context == null)
+                    {
+                        Directory.CreateDirectory(ResourceDatabaseFolder);
+                        var context = new SIResourcesDB(Path.Combine(ResourceDatabaseFolder, ResourceDatabaseFileName));
+                        AddStandardModels(context);
+                        _context = context;
+                    }
                 }
                 return _context;
             }

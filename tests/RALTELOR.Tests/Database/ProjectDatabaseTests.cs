@@ -131,5 +131,27 @@ namespace RALTELOR.Tests.Database
             Assert.Equal(DateTimeKind.Utc, read.Kind);
             Assert.Equal(local.ToUniversalTime(), read);
         }
+
+        [Theory]
+        [InlineData(nameof(SIResourceManager.StandardLeftModel), true, 0, false)]
+        [InlineData(nameof(SIResourceManager.NewSouthWalesModel), true, 0, false)]
+        [InlineData(nameof(SIResourceManager.NewZealandModel), true, 0, false)]
+        [InlineData(nameof(SIResourceManager.StandardRightModel), false, 0, false)]
+        [InlineData(nameof(SIResourceManager.USHCMMetricModel), false, 0, true)]
+        [InlineData(nameof(SIResourceManager.USHCMUSUnitsModel), false, 1, true)]
+        public void TheResourceDatabaseHoldsTheStandardModelsASiteIsMadeFrom(string name, bool driveOnLeft, int units, bool hcm)
+        {
+            var model = (Model)typeof(SIResourceManager).GetProperty(name).GetValue(null);
+
+            Assert.Same(model, SIResourceManager.GetModel(model.Signature));
+            Assert.False(model.Usermodel);
+            Assert.Equal(driveOnLeft, model.ModelSite.Driveonleft);
+            Assert.Equal(units, model.ModelSite.Units);
+            Assert.Equal(hcm, model.ModelSite.Hcm);
+            Assert.NotNull(model.ModelSiteModelSetting);
+            Assert.NotNull(model.ModelSiteParameter);
+            Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 0 && m.Is_included);
+            Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 1 && m.Is_included);
+        }
     }
 }
