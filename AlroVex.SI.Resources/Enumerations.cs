@@ -1018,9 +1018,18 @@ namespace AlroVex.SI.Resources
         Triangular
     }
 
+    /// <summary>
+    /// Levels of service as stored (0 not applicable, 1 to 6 A to F); the reports show the member name.
+    /// </summary>
     public enum enumSILOS
     {
-
+        NA = 0,
+        A = 1,
+        B = 2,
+        C = 3,
+        D = 4,
+        E = 5,
+        F = 6
     }
 
     public enum enumSILOSMethods
@@ -1043,7 +1052,13 @@ namespace AlroVex.SI.Resources
 
     public enum enumSILOS_Site
     {
-
+        NA = 0,
+        A = 1,
+        B = 2,
+        C = 3,
+        D = 4,
+        E = 5,
+        F = 6
     }
 
     public enum enumSILaneBlockageCapacityReductionDisplayRatings
@@ -1311,38 +1326,52 @@ namespace AlroVex.SI.Resources
         GiveWay
     }
 
+    /// <summary>
+    /// Turns by the number of 45-degree steps from the approach leg to the exit leg, counter-clockwise (as enumSILocalTurnsWithDriveRule).
+    /// </summary>
     public enum enumSILocalTurns
     {
-        NotDefined,
-        Through,
-        Left,
-        Straight,
-        Right,
-        L1,
-        L2,
-        L3,
-        R1,
-        R2,
-        R3,
-        LeftHard,
-        LeftSoft,
-        RightHard,
-        RightSoft,
-        U_Turn,
-        Arm,
-        S,
-        StraightAhead,
-        T,
-        Through_turn,
-        Thru,
-        Turn_Back,
-        STRAIGHT = Straight,
-        UTurn = U_Turn
+        NotDefined = -1,
+        U_Turn = 0,
+        R3 = 1,
+        R2 = 2,
+        R1 = 3,
+        T = 4,
+        L1 = 5,
+        L2 = 6,
+        L3 = 7,
+        Arm = 8,
+        UTurn = U_Turn,
+        Turn_Back = U_Turn,
+        RightHard = R3,
+        Right = R2,
+        RightSoft = R1,
+        Through = T,
+        Straight = T,
+        StraightAhead = T,
+        STRAIGHT = T,
+        Through_turn = T,
+        S = T,
+        Thru = T,
+        LeftSoft = L1,
+        Left = L2,
+        LeftHard = L3
     }
 
+    /// <summary>
+    /// Turns by the number of 45-degree steps from the approach leg to the exit leg, counter-clockwise: 0 U-turn, 2 right, 4 through, 6 left; 8 is the U-turn where traffic drives on the left.
+    /// </summary>
     public enum enumSILocalTurnsWithDriveRule
     {
-
+        U = 0,
+        R3 = 1,
+        R2 = 2,
+        R1 = 3,
+        T = 4,
+        L1 = 5,
+        L2 = 6,
+        L3 = 7,
+        UL = 8
     }
 
     public enum enumSIModelMovVehODMovTypes
@@ -1582,9 +1611,19 @@ namespace AlroVex.SI.Resources
 
     }
 
+    /// <summary>
+    /// Short names of the leg orientations, in their order (see enumSILegOrientations).
+    /// </summary>
     public enum enumSIOrientationShort
     {
-
+        S = 0,
+        SE = 1,
+        E = 2,
+        NE = 3,
+        N = 4,
+        NW = 5,
+        W = 6,
+        SW = 7
     }
 
     public enum enumSIOutputPrintReport
