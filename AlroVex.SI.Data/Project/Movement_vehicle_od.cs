@@ -296,8 +296,9 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The control the movement meets: continuous where a continuous lane serves it, else that of
-        /// the site.
+        /// The control the movement meets: continuous where a continuous lane serves it; at signals,
+        /// give way where only give-way slip lanes serve it, else permitted by the signals; else that
+        /// of the site.
         /// </summary>
         public enumSIMovementControlTypes EffectiveControl
         {
@@ -308,7 +309,8 @@ namespace AlroVex.SI.Data
                 if (Site == null)
                     return enumSIMovementControlTypes.Unsignalised;
                 if (Site.IsSignals)
-                    return enumSIMovementControlTypes.Signalised;
+                    return ServingLanes.Any() && ServingLanes.All(l => l.IsSlipLane && l.LaneApproach != null && l.LaneApproach.Slip_control_type == Lane_approach.SignalControlType.GiveWay)
+                        ? enumSIMovementControlTypes.GiveWay : enumSIMovementControlTypes.Permitted;
                 if (Site.isTwoWayStop || Site.IsAWS)
                     return enumSIMovementControlTypes.Stop;
                 return enumSIMovementControlTypes.GiveWay;

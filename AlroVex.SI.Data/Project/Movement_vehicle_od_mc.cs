@@ -158,6 +158,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The control the class meets: that of its movement.
+        /// </summary>
+        public enumSIMovementControlTypes EffectiveControl
+        {
+            get { return Movement_vehicle_od?.EffectiveControl ?? enumSIMovementControlTypes.Unsignalised; }
+        }
+
+        /// <summary>
         /// The volume of the class movement in the volume bin (its own volume without a bin).
         /// </summary>
         public double GetVolume(SiteVolumeBin volumeBin)

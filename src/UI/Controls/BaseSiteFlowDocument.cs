@@ -210,7 +210,7 @@ namespace AlroVex.SI.UI.Controls
                     this.Site.Signal_analysis_method == SI.Resources.enumSISignalAnalysisMethods.RBT? 
                         this.Site.IsEffectiveCoordinated?TryFindResource("enumTextSignalControlType_1")?.ToString()+" Coordinated": 
                         (TryFindResource("enumTextSignalControlType_1")?.ToString()+" Isolated"):
-                        this.Site.Units==AlroVex.Data.enumMimeviaUnits.Metric?
+                        this.Site.Units==(int)SI.Resources.enumSIUnits.Metric?
                             this.Site.IsEffectiveCoordinated?TryFindResource("reportHeaderSignalControlPretimed")?.ToString()+ " Coordinated":TryFindResource("reportHeaderSignalControlPretimed")?.ToString()+ " Isolated":
                             this.Site.IsEffectiveCoordinated?TryFindResource("reportHeaderSignalControlFixedTime" )?.ToString()+ " Coordinated": TryFindResource("reportHeaderSignalControlFixedTime")?.ToString()+ " Isolated"
                 );
