@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.Classes
 
             // The warning is shown only when there are unsaved changes and another copy is
             // running, since Cleanup skips saving in that case.
-            if (((SIApp)System.Windows.Application.Current).IsAnotherInstanceRunning() && _context.IsModified)
+            if (SIApp.IsAnotherInstanceRunning() && _context.IsModified)
             {
                 MessageBox.Show(Application.Current.TryFindResource("msgboxtextUserSettingsDBCannotSave") as string,
                     Application.Current.TryFindResource("msgboxtextWarningCaption") as string,

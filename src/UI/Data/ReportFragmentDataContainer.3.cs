@@ -1,5 +1,4 @@
 using AlroVex.SI.UI.Data;
-using AlroVex.Toolkit;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 
