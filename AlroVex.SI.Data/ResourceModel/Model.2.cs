@@ -143,6 +143,49 @@ namespace AlroVex.SI.Resources
             return SIResourceManager.CloneModel(this, false);
         }
 
+        /// <summary>
+        /// True for the US models (the HCM models), whose sites use US terms (a bypass for a slip
+        /// lane).
+        /// </summary>
+        public bool Is_UM_US_Model
+        {
+            get { return ModelSite != null && ModelSite.Hcm; }
+        }
+
+        /// <summary>
+        /// True when values of sites of this model may be given to sites of the other model: the
+        /// two models come from a common model.
+        /// </summary>
+        public bool CanApplyAllTo(Model other)
+        {
+            return other != null && (other == this || SIResourceManager.HasCommonAncestorModel(Signature, other.Signature));
+        }
+
+        /// <summary>
+        /// The default ID of the vehicle movement from the leg of the orientation with the local
+        /// destination (0 U-turn, 1-3 the right turns from the softest, 4 through, 5-7 the left
+        /// turns from the softest), as the model's labels of that leg give it; null when the model
+        /// labels no such leg.
+        /// </summary>
+        public string GetVehicleODMovementID(enumSILegOrientations origin, int localDestination)
+        {
+            Model_leg_label label = Model_leg_labels.FirstOrDefault(l => l.Orientation == (int)origin);
+            if (label == null)
+                return null;
+            switch (localDestination)
+            {
+                case 0: return label.Movementid_vehicle_U;
+                case 1: return label.Movementid_vehicle_R1;
+                case 2: return label.Movementid_vehicle_R2;
+                case 3: return label.Movementid_vehicle_R3;
+                case 4: return label.Movementid_vehicle_T1;
+                case 5: return label.Movementid_vehicle_L1;
+                case 6: return label.Movementid_vehicle_L2;
+                case 7: return label.Movementid_vehicle_L3;
+                default: return null;
+            }
+        }
+
         #endregion
 
         #region Single records
