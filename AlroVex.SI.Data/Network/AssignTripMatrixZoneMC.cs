@@ -22,6 +22,8 @@ namespace AlroVex.SI.Data
         public int MCClass { get => Entity.MCClass; set => Set(Entity.MCClass, value, v => Entity.MCClass = v, nameof(MCClass)); }
         public float GenerationGrowthRate { get => Entity.GenerationGrowthRate; set => Set(Entity.GenerationGrowthRate, value, v => Entity.GenerationGrowthRate = v, nameof(GenerationGrowthRate)); }
         public float AttractionGrowthRate { get => Entity.AttractionGrowthRate; set => Set(Entity.AttractionGrowthRate, value, v => Entity.AttractionGrowthRate = v, nameof(AttractionGrowthRate)); }
+        public float GenerationFlowScale { get => Entity.GenerationFlowScale; set => Set(Entity.GenerationFlowScale, value, v => Entity.GenerationFlowScale = v, nameof(GenerationFlowScale)); }
+        public float AttractionFlowScale { get => Entity.AttractionFlowScale; set => Set(Entity.AttractionFlowScale, value, v => Entity.AttractionFlowScale = v, nameof(AttractionFlowScale)); }
 
         internal AssignTripMatrixZone _MatrixZone;
 

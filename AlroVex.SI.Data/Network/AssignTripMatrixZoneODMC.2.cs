@@ -5,6 +5,15 @@ namespace AlroVex.SI.Data
     public partial class AssignTripMatrixZoneODMC
     {
         /// <summary>
+        /// The movement class code of the cell (the class whose trips, in PCU tables its PCUs, the
+        /// cell holds).
+        /// </summary>
+        public int MovementClassPCU
+        {
+            get { return MCClass; }
+        }
+
+        /// <summary>
         /// The row of the cell in the matrix: the place of its origin zone.
         /// </summary>
         public int Row

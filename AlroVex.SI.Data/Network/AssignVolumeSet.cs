@@ -24,6 +24,7 @@ namespace AlroVex.SI.Data
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
         public int UnitTimeForVolumes { get => Entity.UnitTimeForVolumes; set => Set(Entity.UnitTimeForVolumes, value, v => Entity.UnitTimeForVolumes = v, nameof(UnitTimeForVolumes)); }
         public float PeakFlowFactor { get => Entity.PeakFlowFactor; set => Set(Entity.PeakFlowFactor, value, v => Entity.PeakFlowFactor = v, nameof(PeakFlowFactor)); }
+        public int PeakFlowPeriod { get => Entity.PeakFlowPeriod; set => Set(Entity.PeakFlowPeriod, value, v => Entity.PeakFlowPeriod = v, nameof(PeakFlowPeriod)); }
         public string Title { get => Entity.Title; set => Set(Entity.Title, value, v => Entity.Title = v, nameof(Title)); }
         public int AssignVolumeSet_id { get => Entity.AssignVolumeSet_id; set => Set(Entity.AssignVolumeSet_id, value, v => Entity.AssignVolumeSet_id = v, nameof(AssignVolumeSet_id)); }
         public int VolumeBin_id { get => Entity.VolumeBin_id; set => Set(Entity.VolumeBin_id, value, v => Entity.VolumeBin_id = v, nameof(VolumeBin_id)); }

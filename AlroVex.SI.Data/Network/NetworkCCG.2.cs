@@ -141,25 +141,79 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Gives each site of the group a sequence for the group when it has none (its selected
-        /// sequence, else its first); returns the group's sequences.
+        /// A new sequence of the group: every site of the group gets a new sequence (with two
+        /// phases) under one name, placed after the group's other sequences; returns them by site.
         /// </summary>
-        public List<Sequence> AddDefaultSequence()
+        public IDictionary<Site, Sequence> AddDefaultSequence()
         {
-            List<Sequence> sequences = new List<Sequence>();
-            foreach (NetworkSite networkSite in SortedNetworkSites.Where(ns => ns.Site != null))
+            var sequences = new Dictionary<Site, Sequence>();
+            List<Site> sites = SortedNetworkSites.Where(ns => ns.Site != null).Select(ns => ns.Site).Distinct().ToList();
+            if (!sites.Any())
+                return sequences;
+            string name = Project.GetNewUniqueName("Sequence 1", sites.SelectMany(s => GroupSequences(s)).Select(s => s.Name));
+            int position = sites.Max(s => GroupSequences(s).Count());
+            foreach (Site site in sites)
             {
-                Sequence sequence = GroupSequences(networkSite.Site).FirstOrDefault();
-                if (sequence == null)
-                {
-                    sequence = networkSite.Site.SortedSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SortedSequences.FirstOrDefault();
-                    if (sequence == null)
-                        continue;
-                    sequence.NetworkCCG = this;
-                }
-                sequences.Add(sequence);
+                Sequence sequence = site.AddNewSequence(true);
+                sequence.NetworkCCG = this;
+                sequence.Name = name;
+                sequence.Position = position;
+                sequences.Add(site, sequence);
             }
             return sequences;
+        }
+
+        /// <summary>
+        /// Copies the group's sequence at the position in every site of the group (named by the
+        /// naming option, placed after it with placement option 0, else at the end); returns the
+        /// copies by site.
+        /// </summary>
+        public IDictionary<Site, Sequence> CloneSequence(int position, int namingSuffixOption, int newItemPlacementOption)
+        {
+            var clones = new Dictionary<Site, Sequence>();
+            List<Site> sites = SortedNetworkSites.Where(ns => ns.Site != null).Select(ns => ns.Site).Distinct().ToList();
+            string name = null;
+            foreach (Site site in sites)
+            {
+                List<Sequence> group = GroupSequences(site).OrderBy(s => s.Position).ToList();
+                Sequence source = group.FirstOrDefault(s => s.Position == position);
+                if (source == null)
+                    continue;
+                Sequence clone = site.CloneSequence(source, namingSuffixOption, newItemPlacementOption);
+                clone.NetworkCCG = this;
+                if (name == null)
+                    name = Project.GetCopyName(source.Name, group.Select(s => s.Name), System.Math.Max(1, namingSuffixOption));
+                clone.Name = name;
+                int index = newItemPlacementOption == 0 ? group.IndexOf(source) + 1 : group.Count;
+                group.Insert(index, clone);
+                for (int i = 0; i < group.Count; i++)
+                    group[i].Position = i;
+                clones.Add(site, clone);
+            }
+            return clones;
+        }
+
+        /// <summary>
+        /// Takes the group's sequence at the position out of every site of the group while the
+        /// phasing dialog edits (the dialog deletes them for good when its edits are accepted);
+        /// returns them by site.
+        /// </summary>
+        public IDictionary<Site, Sequence> DeleteSequence(int position)
+        {
+            var removed = new Dictionary<Site, Sequence>();
+            foreach (Site site in SortedNetworkSites.Where(ns => ns.Site != null).Select(ns => ns.Site).Distinct().ToList())
+            {
+                List<Sequence> group = GroupSequences(site).OrderBy(s => s.Position).ToList();
+                Sequence sequence = group.FirstOrDefault(s => s.Position == position);
+                if (sequence == null)
+                    continue;
+                site.DeleteSequenceTemporary(sequence);
+                group.Remove(sequence);
+                for (int i = 0; i < group.Count; i++)
+                    group[i].Position = i;
+                removed.Add(site, sequence);
+            }
+            return removed;
         }
 
         /// <summary>
@@ -168,9 +222,10 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void CheckAllSiteSequenceAndPhase(bool addMissing)
         {
-            bool missing = NetworkSites.Where(ns => ns.IsSignalised).Any(ns => !GroupSequences(ns.Site).Any());
-            if (missing && addMissing)
-                AddDefaultSequence();
+            if (!addMissing)
+                return;
+            foreach (NetworkSite networkSite in NetworkSites.Where(ns => ns.IsSignalised && ns.Site != null && !GroupSequences(ns.Site).Any()).ToList())
+                AddSequencesToNetworkSite(networkSite);
         }
 
         /// <summary>

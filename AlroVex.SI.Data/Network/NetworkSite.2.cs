@@ -146,6 +146,18 @@ namespace AlroVex.SI.Data
             get { return Site == null ? Enumerable.Empty<Sequence>() : Site.Sequences; }
         }
 
+        /// <summary>
+        /// The cycle time option of the site's selected sequence (0, practical, when the site has none).
+        /// </summary>
+        public int Cycle_time_option
+        {
+            get
+            {
+                Sequence sequence = Sequences.FirstOrDefault(s => s.Is_selected) ?? Sequences.FirstOrDefault();
+                return sequence == null ? 0 : sequence.Cycle_time_option;
+            }
+        }
+
         public IEnumerable<Sequence> SortedSequences
         {
             get { return Site == null ? Enumerable.Empty<Sequence>() : Site.SortedSequences; }

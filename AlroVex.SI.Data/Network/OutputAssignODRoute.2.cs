@@ -25,6 +25,43 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The flow of each movement class (by class code) assigned to this path; 0 for a class
+        /// the path carries none of.
+        /// </summary>
+        public FlowsByClass VMCTotalAllRoutes
+        {
+            get
+            {
+                var flows = new Dictionary<int, float>();
+                OutputAssignODRoutePerformance performance = OutputAssignODRoutePerformance;
+                if (performance != null)
+                {
+                    foreach (OutputAssignODRoutePerformanceMC mc in performance.OutputAssignODRoutePerformanceMCs)
+                        flows[mc.MC_class] = (flows.TryGetValue(mc.MC_class, out float f) ? f : 0f) + mc.Flow;
+                }
+                return new FlowsByClass(flows);
+            }
+        }
+
+        /// <summary>
+        /// Flows looked up by movement class code; a class with no entry reads 0.
+        /// </summary>
+        public sealed class FlowsByClass
+        {
+            private readonly IReadOnlyDictionary<int, float> _flows;
+
+            internal FlowsByClass(IReadOnlyDictionary<int, float> flows)
+            {
+                _flows = flows;
+            }
+
+            public float this[int mcClass]
+            {
+                get { return _flows.TryGetValue(mcClass, out float f) ? f : 0f; }
+            }
+        }
+
+        /// <summary>
         /// The network sites of the path in order.
         /// </summary>
         public List<NetworkSite> GetRoutePath()

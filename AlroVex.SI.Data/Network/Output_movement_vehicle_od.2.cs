@@ -23,6 +23,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// Whether the site's movement this output belongs to is possible and exists.
+        /// </summary>
+        public bool IsPossibleAndExisting
+        {
+            get { return MovVehOD != null && MovVehOD.IsPossibleAndExisting; }
+        }
+
+        /// <summary>
         /// The leg the movement enters the site by.
         /// </summary>
         public Leg Leg1

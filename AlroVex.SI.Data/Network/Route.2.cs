@@ -461,9 +461,12 @@ namespace AlroVex.SI.Data
 
         #endregion
 
-        public IEnumerable<Site> SortedSites
+        /// <summary>
+        /// The network sites the route passes through, in route order, each once.
+        /// </summary>
+        public IEnumerable<NetworkSite> SortedSites
         {
-            get { return SortedNwSites_Distinct.Where(ns => ns.Site != null).Select(ns => ns.Site).ToList(); }
+            get { return SortedNwSites_Distinct.Where(ns => ns != null).Distinct().ToList(); }
         }
 
         /// <summary>

@@ -9,6 +9,8 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int MCClass { get; set; }
         public float GenerationGrowthRate { get; set; }
         public float AttractionGrowthRate { get; set; }
+        public float GenerationFlowScale { get; set; } = 100f;
+        public float AttractionFlowScale { get; set; } = 100f;
         public virtual AssignTripMatrixZone MatrixZone { get; set; }
     }
 }

@@ -13,6 +13,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public float HoursPerYear { get; set; }
         public bool IsSelectedForODReport { get; set; }
         public float PeakFlowFactor { get; set; }
+        public int PeakFlowPeriod { get; set; } = 15;
         public string Title { get; set; }
         public virtual AssignVolumeBin VolumeBin { get; set; }
         public virtual ICollection<AssignTripMatrix> TripMatrices { get; set; } = new HashSet<AssignTripMatrix>();

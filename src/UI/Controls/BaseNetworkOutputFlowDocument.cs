@@ -217,7 +217,7 @@ namespace AlroVex.SI.UI.Controls
         {
             // Fresh lists are assigned instead of clearing the old ones.
             AssignSchemeODFixedRoutes = new List<Route>();
-            AssignSchemeODAssignedRoutes = new();
+            AssignSchemeODAssignedRoutes = new List<OutputAssignODRoute>();
 
             // Set routes
             var ods = AssignScheme.OutputAssignScheme.GetOutputAssignODsFromODSelection(AssignZoneODSelection);
