@@ -53,8 +53,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The name of the roundabout capacity model (the HCM model says whether its extended form
-        /// applies).
+        /// The name of the roundabout capacity model (the US models name the standard model
+        /// otherwise; the HCM model says whether its extended form applies).
         /// </summary>
         public string stringRouCapacityModel
         {
@@ -63,7 +63,7 @@ namespace AlroVex.SI.Data
                 switch (Rou_capacity_model)
                 {
                     case 0:
-                        return SIResourceManager.GetStringResource("dialogtextAMSRoundaboutCapacityMethod_0");
+                        return SIResourceManager.GetStringResource(_Site?.Model != null && _Site.Model.Is_UM_US_Model ? "dialogtextAMSRoundaboutCapacityMethodAlternate_0" : "dialogtextAMSRoundaboutCapacityMethod_0");
                     case 1:
                         return SIResourceManager.GetStringResource("dialogtextAMSRoundaboutCapacityMethod_1");
                     case 2:
