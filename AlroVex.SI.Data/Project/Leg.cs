@@ -598,6 +598,23 @@ namespace AlroVex.SI.Data
             get { return Site == null ? new List<Movement_vehicle_od>() : Site.Movement_vehicle_ods.Where(m => m.Origin == Orientation).OrderBy(m => m.LocalDestinationForSorting).ToList(); }
         }
 
+        /// <summary>
+        /// The class records of one class for the possible movements from this leg.
+        /// </summary>
+        private IEnumerable<Movement_vehicle_od_mc> PossibleMovVehODMCs(int mcClass)
+        {
+            return MovementVehicleODsByOriginLeg.Where(m => m.IsPossible).SelectMany(m => m.Movement_vehicle_od_mcs).Where(mc => mc.MC_class == mcClass).ToList();
+        }
+
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_LV => PossibleMovVehODMCs(Movement_class.LV);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_HV => PossibleMovVehODMCs(Movement_class.HV);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_B => PossibleMovVehODMCs(Movement_class.B);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_C => PossibleMovVehODMCs(Movement_class.C);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_T => PossibleMovVehODMCs(Movement_class.T);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_TR => PossibleMovVehODMCs(Movement_class.TR);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_U1 => PossibleMovVehODMCs(Movement_class.U1);
+        public IEnumerable<Movement_vehicle_od_mc> SortedPossibleMovVehODs_U2 => PossibleMovVehODMCs(Movement_class.U1 + 1);
+
         public IEnumerable<Movement_vehicle_od> SortedExistingMovVehODs
         {
             get { return MovementVehicleODsByOriginLeg.Where(m => m.Exists).ToList(); }

@@ -129,19 +129,25 @@ namespace AlroVex.SI.Data
         {
             get
             {
-                var record = Entity.Mc_merge_params.FirstOrDefault(m => m.Merge_type == 1);
-                if (record == null)
+                Mc_merge_param param = Mc_merge_params.FirstOrDefault(m => m.Merge_type == 1);
+                if (param == null)
                 {
-                    record = new AlroVex.SI.Entities.ProjectDB.Mc_merge_param { Merge_type = 1 };
-                    Entity.Mc_merge_params.Add(record);
+                    param = new Mc_merge_param { Merge_type = 1 };
+                    AddChild(Mc_merge_params, Entity.Mc_merge_params, param, param.Entity);
                 }
-                if (_MCMergeParam == null || _MCMergeParam.Entity != record)
-                    _MCMergeParam = new Mc_merge_param(record);
-                return _MCMergeParam;
+                return param;
             }
         }
 
-        private Mc_merge_param _MCMergeParam;
+        private HashSet<Mc_merge_param> _Mc_merge_params;
+
+        /// <summary>
+        /// The merge parameters of the class, one for each merge type.
+        /// </summary>
+        public HashSet<Mc_merge_param> Mc_merge_params
+        {
+            get { return LoadChildren(ref _Mc_merge_params, Entity.Mc_merge_params, e => new Mc_merge_param(e)); }
+        }
 
         public IEnumerable<Mc_fuel_emission> SortedMCFuelEmissions
         {

@@ -92,6 +92,15 @@ namespace AlroVex.SI.Data
         /// The phase movements of the site's phases for this movement.
         /// </summary>
         /// <summary>
+        /// The movement's ID as the volume grids head their columns: its display ID, or the name of
+        /// the crossing where it has none.
+        /// </summary>
+        public string DisplayPedIDForGridDisplay
+        {
+            get { return string.IsNullOrEmpty(Display_id) ? TypeString : Display_id; }
+        }
+
+        /// <summary>
         /// The name of the kind of crossing (a staged crossing by its stage).
         /// </summary>
         public string TypeString

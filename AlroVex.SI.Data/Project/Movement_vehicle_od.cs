@@ -137,6 +137,18 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The total volume: the sum of the volumes of the existing classes.
         /// </summary>
+        /// <summary>
+        /// Raised when the total volume of the movement changes.
+        /// </summary>
+        public event EventHandler eventVolumeUpdated;
+
+        protected override void SendPropertyChanged(string propertyName)
+        {
+            base.SendPropertyChanged(propertyName);
+            if (propertyName == nameof(Total_volume))
+                eventVolumeUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
         public void CalculateTotalVolume()
         {
             Total_volume = ExistingMovVehODMCs.Sum(m => m.Volume);

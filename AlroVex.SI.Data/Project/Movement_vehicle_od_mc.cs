@@ -38,6 +38,23 @@ namespace AlroVex.SI.Data
             Exists = true;
         }
 
+        /// <summary>
+        /// Raised when the class volume changes, and when its peak flow factor, flow scale or
+        /// growth rate changes.
+        /// </summary>
+        public event System.EventHandler eventVolumeUpdated;
+
+        public event System.EventHandler eventVolumeFactorsUpdated;
+
+        protected override void SendPropertyChanged(string propertyName)
+        {
+            base.SendPropertyChanged(propertyName);
+            if (propertyName == nameof(Volume))
+                eventVolumeUpdated?.Invoke(this, System.EventArgs.Empty);
+            else if (propertyName == nameof(Peak_flow_factor) || propertyName == nameof(Flow_scale) || propertyName == nameof(Growth_rate))
+                eventVolumeFactorsUpdated?.Invoke(this, System.EventArgs.Empty);
+        }
+
         public bool Exists { get => Entity.Exists; set => Set(Entity.Exists, value, v => Entity.Exists = v, nameof(Exists)); }
         public double Volume { get => Entity.Volume; set => Set(Entity.Volume, value, v => Entity.Volume = v, nameof(Volume)); }
         public float Peak_flow_factor { get => Entity.Peak_flow_factor; set => Set(Entity.Peak_flow_factor, value, v => Entity.Peak_flow_factor = v, nameof(Peak_flow_factor)); }

@@ -73,6 +73,13 @@ namespace AlroVex.SI.Data
                     continue;
                 var mc = new Movement_class();
                 ObjectReflector.CopySIDataClassToClass(modelClass, mc, false, new string[] { "Movement_class_id", "Site_id", "Model_id" });
+                foreach (Model_MC_merge_param_sitecontroltype modelMerge in model.Model_MC_merge_param_sitecontroltypes.Where(m => m.MC_class == modelClass.MC_class && m.Sitecontroltype == Sitecontroltype))
+                {
+                    var merge = new Mc_merge_param();
+                    ObjectReflector.CopySIDataClassToClass(modelMerge, merge, false, new string[] { "Model_MC_merge_param_sitecontroltype_id", "Model_id", "MC_class", "Sitecontroltype" });
+                    mc.Mc_merge_params.Add(merge);
+                    mc.Entity.Mc_merge_params.Add(merge.Entity);
+                }
                 AddMovement_class(mc);
             }
             if (!Movement_classes.Any())

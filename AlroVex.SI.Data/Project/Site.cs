@@ -104,6 +104,17 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The category, or "NA" when the site has none.
         /// </summary>
+        /// <summary>
+        /// The position of the site's folder, -1 for a site outside the folders.
+        /// </summary>
+        public int SiteFolderPosition
+        {
+            get { return SiteFolder?.Position ?? -1; }
+        }
+
+        /// <summary>
+        /// The category, or "NA" when the site has none.
+        /// </summary>
         public string Category_ForDisplay
         {
             get { return string.IsNullOrWhiteSpace(Category) ? "NA" : Category; }

@@ -96,8 +96,8 @@ namespace AlroVex.SI.UI.Reports
 
                         // Movements are matched by LocalTurn 0 to 7; a turn present in only one
                         // site still gets a row, with the missing side handled as null.
-                        SI.Data.Lane_approach_movement lamov1 = lamovs1?.FirstOrDefault(i => i.LocalTurn == localTurn);
-                        SI.Data.Lane_approach_movement lamov2 = lamovs2?.FirstOrDefault(i => i.LocalTurn == localTurn);
+                        SI.Data.Lane_approach_movement lamov1 = lamovs1?.FirstOrDefault(i => i.LocalDestination == localTurn);
+                        SI.Data.Lane_approach_movement lamov2 = lamovs2?.FirstOrDefault(i => i.LocalDestination == localTurn);
                         if (lamov1 == null && lamov2 == null)
                             continue;
 

@@ -134,7 +134,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                     // FirstOrDefault gives null when the store movement has no entry for this
                     // mode, and the assignments below would then throw.
                     SI.Data.SiteVolumeMovVehODMC siteODModeMC = siteMovODMC.ExistingMovVehODMCs
-                        .Where(o => o.Mode == movODMC.Mode).FirstOrDefault();
+                        .Where(o => o.MCClass == movODMC.MC_class).FirstOrDefault();
                     siteODModeMC.PeakFlowFactor = movODMC.Peak_flow_factor;
                     siteODModeMC.FlowScale = movODMC.Flow_scale;
                     siteODModeMC.GrowthRate = movODMC.Growth_rate;
@@ -151,7 +151,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                     && siteMovODMC.Destination == movODMC.MovVehOD.Destination)
                 {
                     siteMovODMC.ExistingMovVehODMCs
-                        .Where(o => o.Mode == movODMC.Mode).FirstOrDefault().Volume = movODMC.Volume;
+                        .Where(o => o.MCClass == movODMC.MC_class).FirstOrDefault().Volume = movODMC.Volume;
                     break;
                 }
         }
