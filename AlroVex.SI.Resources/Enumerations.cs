@@ -1327,25 +1327,25 @@ namespace AlroVex.SI.Resources
     }
 
     /// <summary>
-    /// Turns by the number of 45-degree steps from the approach leg to the exit leg, counter-clockwise (as enumSILocalTurnsWithDriveRule).
+    /// Local turns, (origin - destination) % 8 as Movement_vehicle_od.CovertODToLocalTurn counts them: 0 U-turn, 2 left, 4 through, 6 right.
     /// </summary>
     public enum enumSILocalTurns
     {
         NotDefined = -1,
         U_Turn = 0,
-        R3 = 1,
-        R2 = 2,
-        R1 = 3,
+        L3 = 1,
+        L2 = 2,
+        L1 = 3,
         T = 4,
-        L1 = 5,
-        L2 = 6,
-        L3 = 7,
+        R1 = 5,
+        R2 = 6,
+        R3 = 7,
         Arm = 8,
         UTurn = U_Turn,
         Turn_Back = U_Turn,
-        RightHard = R3,
-        Right = R2,
-        RightSoft = R1,
+        LeftHard = L3,
+        Left = L2,
+        LeftSoft = L1,
         Through = T,
         Straight = T,
         StraightAhead = T,
@@ -1353,24 +1353,24 @@ namespace AlroVex.SI.Resources
         Through_turn = T,
         S = T,
         Thru = T,
-        LeftSoft = L1,
-        Left = L2,
-        LeftHard = L3
+        RightSoft = R1,
+        Right = R2,
+        RightHard = R3
     }
 
     /// <summary>
-    /// Turns by the number of 45-degree steps from the approach leg to the exit leg, counter-clockwise: 0 U-turn, 2 right, 4 through, 6 left; 8 is the U-turn where traffic drives on the left.
+    /// Local turns as enumSILocalTurns, with 8 for the U-turn where traffic drives on the left.
     /// </summary>
     public enum enumSILocalTurnsWithDriveRule
     {
         U = 0,
-        R3 = 1,
-        R2 = 2,
-        R1 = 3,
+        L3 = 1,
+        L2 = 2,
+        L1 = 3,
         T = 4,
-        L1 = 5,
-        L2 = 6,
-        L3 = 7,
+        R1 = 5,
+        R2 = 6,
+        R3 = 7,
         UL = 8
     }
 
