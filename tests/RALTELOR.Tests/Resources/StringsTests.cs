@@ -1,4 +1,5 @@
 using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Classes;
 using Xunit;
 
 namespace RALTELOR.Tests.Resources
@@ -12,6 +13,18 @@ namespace RALTELOR.Tests.Resources
         public void KnownKeysGiveTheirText(string key, string text)
         {
             Assert.Equal(text, Strings.GetString(key));
+        }
+
+        [Theory]
+        [InlineData(enumSILegOrientations.South, enumSILegOrientations.East, "Right")]
+        [InlineData(enumSILegOrientations.South, enumSILegOrientations.West, "Left")]
+        [InlineData(enumSILegOrientations.South, enumSILegOrientations.North, "Through")]
+        [InlineData(enumSILegOrientations.East, enumSILegOrientations.East, "U-turn")]
+        public void RouteTurnNamesComeFromTheLocalTurnKeys(enumSILegOrientations origin, enumSILegOrientations destination, string name)
+        {
+            // The route dialog's list names a turn through SIResourceManager.GetStringResource.
+            var item = new RouteConfigurationListItem(null, (int)origin, (int)destination, 0);
+            Assert.Equal(name, item.TurnName);
         }
 
         [Fact]
