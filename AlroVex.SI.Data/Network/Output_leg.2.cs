@@ -20,6 +20,14 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// The number of the leg these outputs are for (0 when the site no longer has the leg).
+        /// </summary>
+        public int LegNumber
+        {
+            get { return Leg == null ? 0 : Leg.LegNumber; }
+        }
+
         public string LOS
         {
             get { return OutputColours.LevelOfServiceText(Level_of_service); }

@@ -31,6 +31,11 @@ namespace AlroVex.SI.Data
             get { return Outputset.IsWorseThanTarget(Outputset, Level_of_service); }
         }
 
+        public Brush NoColorCode
+        {
+            get { return OutputColours.None; }
+        }
+
         public Brush LOSColorCode
         {
             get { return OutputColours.ByLevelOfService(Level_of_service); }

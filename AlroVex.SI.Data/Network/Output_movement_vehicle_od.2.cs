@@ -31,6 +31,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The movement of the site whose outputs these are.
+        /// </summary>
+        public Movement_vehicle_od Movement
+        {
+            get { return MovVehOD; }
+        }
+
+        /// <summary>
         /// The leg the movement enters the site by.
         /// </summary>
         public Leg Leg1

@@ -80,7 +80,7 @@ namespace AlroVex.SI.Data
 
         public List<Output_phase> RunningOnOutputPhases
         {
-            get { return OutputMovement.RunningPhases(Output_movement_vehicle_od?.Outputset, Output_movement_vehicle_od_mc_gps); }
+            get { return global::AlroVex.SI.Data.OutputMovement.RunningPhases(Output_movement_vehicle_od?.Outputset, Output_movement_vehicle_od_mc_gps); }
         }
 
         public string LOS
@@ -160,6 +160,14 @@ namespace AlroVex.SI.Data
         public int LocalDestinationForSorting
         {
             get { return Output_movement_vehicle_od == null ? 0 : Output_movement_vehicle_od.LocalDestinationForSorting; }
+        }
+
+        /// <summary>
+        /// The movement outputs these class outputs belong to.
+        /// </summary>
+        public Output_movement_vehicle_od OutputMovement
+        {
+            get { return Output_movement_vehicle_od; }
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Controls {
       set { _isMovementDisplay = value; }
     }
 
-    protected virtual int AreLegByMCMovementsAvailable(Object movementMCOutput, Data.Output_leg outputLeg, Data.Output_movement_vehicle_od outputMovOD) {
+    protected virtual int AreLegByMCMovementsAvailable(Object movementMCOutput, SI.Data.Output_leg outputLeg, SI.Data.Output_movement_vehicle_od outputMovOD) {
       // Result codes: 1 when available, 2 when no movement data exists for the unclassed view, 3
       // when none exists for the class view.
       if (!_IsInputData) return 1;
@@ -47,22 +47,22 @@ namespace AlroVex.SI.UI.Controls {
         if (outputLeg != null && outputLeg.Leg.SortedExistingMovVehODs.Count() != 0) return 1;
         return outputMovOD != null ? 1 : 2;
       }
-      Data.Output_leg_mc ol = movementMCOutput as Data.Output_leg_mc;
-      Data.Output_movement_vehicle_od_mc om = movementMCOutput as Data.Output_movement_vehicle_od_mc;
+      SI.Data.Output_leg_mc ol = movementMCOutput as SI.Data.Output_leg_mc;
+      SI.Data.Output_movement_vehicle_od_mc om = movementMCOutput as SI.Data.Output_movement_vehicle_od_mc;
       if (ol == null) return om != null ? 1 : 3;
       // Only movements whose origin and destination legs are both modelled count; with none, the
       // result is 3.
-      IEnumerable<Data.Output_movement_vehicle_od_mc> omoms = ol.Output_leg.Outputset.Output_movement_vehicle_ods_exists.SelectMany(o => o.ExistingOutputMovVehODMCs).Where(mc => mc.OutputMovement.Movement.Origin_leg.Modelled && mc.OutputMovement.Movement.Destination_leg.Modelled);
+      IEnumerable<SI.Data.Output_movement_vehicle_od_mc> omoms = ol.Output_leg.Outputset.Output_movement_vehicle_ods_exists.SelectMany(o => o.ExistingOutputMovVehODMCs).Where(mc => mc.OutputMovement.Movement.Origin_leg.Modelled && mc.OutputMovement.Movement.Destination_leg.Modelled);
       return omoms == null || omoms.Count() == 0 ? 3 : 1;
     }
 
-    public override String GetInputMovementODMCTextValue(Data.Movement_vehicle_od_mc movementODMCInput) => "";
+    public override String GetInputMovementODMCTextValue(SI.Data.Movement_vehicle_od_mc movementODMCInput) => "";
 
-    public override String GetMovementTextValue(Data.Output_movement_vehicle_od movementOutput) => "";
-    public override String GetMovementODMCTextValue(Data.Output_movement_vehicle_od_mc movementODMCOutput) => "";
+    public override String GetMovementTextValue(SI.Data.Output_movement_vehicle_od movementOutput) => "";
+    public override String GetMovementODMCTextValue(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) => "";
 
-    public override System.Windows.Media.Brush GetMovementArrowColour(Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
-    public override System.Windows.Media.Brush GetMovementODMCArrowColour(Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
+    public override System.Windows.Media.Brush GetMovementArrowColour(SI.Data.Output_movement_vehicle_od movementOutput) => movementOutput.NoColorCode;
+    public override System.Windows.Media.Brush GetMovementODMCArrowColour(SI.Data.Output_movement_vehicle_od_mc movementODMCOutput) => movementODMCOutput.NoColorCode;
 
     public override String GetPopupTitle() => "Movement Flows";
 
@@ -71,8 +71,8 @@ namespace AlroVex.SI.UI.Controls {
     /// </summary>
     public override Boolean DriveOnLeft => Network == null || Network.DriveOnLeft;
 
-    public override String GetPedMovementTextValue(Data.Output_movement_ped pedMovementOutput) => "";
-    public override System.Windows.Media.Brush GetPedMovementArrowColour(Data.Output_movement_ped pedMovementOutput) => pedMovementOutput.NoColorCode;
+    public override String GetPedMovementTextValue(SI.Data.Output_movement_ped pedMovementOutput) => "";
+    public override System.Windows.Media.Brush GetPedMovementArrowColour(SI.Data.Output_movement_ped pedMovementOutput) => pedMovementOutput.NoColorCode;
 
     public override void DisplayMC(FlowDocument doc) {
       // Outside display ids 34, 33, 31 and 29, the class block is shown only for input data.

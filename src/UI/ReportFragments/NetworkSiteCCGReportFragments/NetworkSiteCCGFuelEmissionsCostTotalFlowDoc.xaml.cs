@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 // Every row is re-added on each rebuild, so the output group is cleared first.
                 // Otherwise each setting change would append a second copy of every site.
                 this.tablerowgroupFuelEmissionsCostTotalOutput.Rows.Clear();
-                foreach (Data.NetworkSite ns in this.NetworkCCG.SortedNetworkSites)
+                foreach (SI.Data.NetworkSite ns in this.NetworkCCG.SortedNetworkSites)
                 {
                     // Sites that are null or have no output set get no heading and no rows.
                     if (ns == null || ns.SiteOutputset == null)
@@ -77,8 +77,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     this.tablerowgroupFuelEmissionsCostTotalOutput.Rows.Add(siteNameRow);
 
-                    Data.Site s = ns.Site;
-                    Data.Outputset rc = ns.SiteOutputset;
+                    SI.Data.Site s = ns.Site;
+                    SI.Data.Outputset rc = ns.SiteOutputset;
 
                     // Site Legs
                     if (s.Units == Manager.Units.US_Customary)
@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // Approaches follow the report leg order, starting leg and pairing from the
                     // user settings. This order is why the leg-order change event triggers a
                     // rebuild.
-                    foreach (Data.Output_leg outputleg in rc.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
+                    foreach (SI.Data.Output_leg outputleg in rc.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
                     {
                         // One-way exit legs have no approach traffic, so they get no heading,
                         // movement rows or totals.
@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         this.tablerowgroupFuelEmissionsCostTotalOutput.Rows.Add(legrow);
 
                         // Movements
-                        foreach (Data.Output_movement_vehicle_od om in rc.Output_movement_vehicle_ods.Where(i => i.Origin == outputleg.Orientation && i.MovVehOD.IsPossibleAndExisting).OrderBy(i => i.LocalDestinationForSorting))
+                        foreach (SI.Data.Output_movement_vehicle_od om in rc.Output_movement_vehicle_ods.Where(i => i.Origin == outputleg.Orientation && i.MovVehOD.IsPossibleAndExisting).OrderBy(i => i.LocalDestinationForSorting))
                         {
                             legrow = new System.Windows.Documents.TableRow();
 
@@ -164,7 +164,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // This query is lazy. Each Count() call and each per-leg Where enumerates the
                     // output movements again. A pedestrian movement is kept only if it exists and
                     // its type is not Restricted.
-                    IEnumerable<Data.Output_movement_ped> pedMovements = rc.CurrentVersionOutputMovementPeds.Where(m =>
+                    IEnumerable<SI.Data.Output_movement_ped> pedMovements = rc.CurrentVersionOutputMovementPeds.Where(m =>
                     {
                         if (!m.Movement_ped.Exists)
                             return false;
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                         // Only legs with a signalised pedestrian movement get a subheading. Legs
                         // are ordered the same way as the vehicle approaches.
-                        foreach (Data.Leg dleg in s.SortedLegs_Sort_By_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports).Where(leg => leg.HasSignalisedPedMov))
+                        foreach (SI.Data.Leg dleg in s.SortedLegs_Sort_By_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports).Where(leg => leg.HasSignalisedPedMov))
                         {
                             pedrow = new System.Windows.Documents.TableRow();
                             pedrow.Background = this.TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush;
@@ -205,7 +205,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             this.tablerowgroupFuelEmissionsCostTotalOutput.Rows.Add(pedrow);
 
                             // Movements
-                            foreach (Data.Output_movement_ped om in pedMovements.Where(o => dleg.SortedPossibleAndExistingMovementPeds.Contains(o.Movement_ped)))
+                            foreach (SI.Data.Output_movement_ped om in pedMovements.Where(o => dleg.SortedPossibleAndExistingMovementPeds.Contains(o.Movement_ped)))
                             {
                                 pedrow = new System.Windows.Documents.TableRow();
 
@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     }
 
                     // Diagonal crossing
-                    Data.Output_movement_ped diagonal = rc.OutputMovementPed_DiagonalCrossing;
+                    SI.Data.Output_movement_ped diagonal = rc.OutputMovementPed_DiagonalCrossing;
 
                     if (diagonal != null)
                     {
@@ -260,7 +260,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     // The site pedestrian totals come from the first entry of the output
                     // collection.
-                    Data.Output_site_pedestrian osp = rc.Output_site_pedestrians.FirstOrDefault();
+                    SI.Data.Output_site_pedestrian osp = rc.Output_site_pedestrians.FirstOrDefault();
 
                     // Site Peds
                     if ((pedMovements.Count() != 0 || diagonal != null) && s.IsSignals && !s.HasZebraMovementPedsOnly)
@@ -285,7 +285,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     }
 
                     // The site vehicle totals come from the first entry of the output collection.
-                    Data.Output_site_vehicle sov = rc.Output_site_vehicles.FirstOrDefault();
+                    SI.Data.Output_site_vehicle sov = rc.Output_site_vehicles.FirstOrDefault();
 
                     // Site Vehicles
                     System.Windows.Documents.TableRow vehrow;
