@@ -134,6 +134,35 @@ namespace AlroVex.SI.Data
             RemoveChild(Lane_movements_as_SourceLane, Entity.Lane_movements_as_SourceLane, movement, movement.Entity);
         }
 
+        /// <summary>
+        /// True while the lane is on its leg (a dialog may take it off for a time).
+        /// </summary>
+        public bool Exists
+        {
+            get { return Leg != null && Leg.Leg_items.Contains(Leg_item); }
+        }
+
+        /// <summary>
+        /// True when the approach lane serves the movement's destination.
+        /// </summary>
+        public bool HasDestinationInMovement(Movement_vehicle_od movement)
+        {
+            return LaneApproach != null && LaneApproach.Lane_approach_movements.Any(m => m.Destination == movement.Destination && m.AnyMCExists);
+        }
+
+        /// <summary>
+        /// The approach lanes of the leg to the left (lower positions) and to the right of this lane.
+        /// </summary>
+        public IEnumerable<Lane> ApproachLanesOnLeft
+        {
+            get { return Leg == null ? Enumerable.Empty<Lane>() : Leg.SortedApproachLanes.Where(l => l.Leg_item.Position < Leg_item.Position).ToList(); }
+        }
+
+        public IEnumerable<Lane> ApproachLanesOnRight
+        {
+            get { return Leg == null ? Enumerable.Empty<Lane>() : Leg.SortedApproachLanes.Where(l => l.Leg_item.Position > Leg_item.Position).ToList(); }
+        }
+
         public Lane_approach LaneApproach
         {
             get { return Lane_approaches.FirstOrDefault(); }

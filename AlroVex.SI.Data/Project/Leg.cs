@@ -954,5 +954,19 @@ namespace AlroVex.SI.Data
         }
         public bool Is_departure_headway_awsc_applied { get => Entity.Is_departure_headway_awsc_applied; set => Set(Entity.Is_departure_headway_awsc_applied, value, v => Entity.Is_departure_headway_awsc_applied = v, nameof(Is_departure_headway_awsc_applied)); }
         public bool Is_uturn_before_intersection_excluded_from_signal_analysis { get => Entity.Is_uturn_before_intersection_excluded_from_signal_analysis; set => Set(Entity.Is_uturn_before_intersection_excluded_from_signal_analysis, value, v => Entity.Is_uturn_before_intersection_excluded_from_signal_analysis = v, nameof(Is_uturn_before_intersection_excluded_from_signal_analysis)); }
+        public enumSIPedMovMainCrossingVolumeOptions PedMainCrossingVolumeOption { get => (enumSIPedMovMainCrossingVolumeOptions)Entity.PedMainCrossingVolumeOption; set => Set(Entity.PedMainCrossingVolumeOption, (int)value, v => Entity.PedMainCrossingVolumeOption = v, nameof(PedMainCrossingVolumeOption)); }
+
+        /// <summary>
+        /// The place of the leg in the volume grids (by its orientation).
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)Orientation; }
+        }
+
+        public int EditCol
+        {
+            get { return 0; }
+        }
     }
 }

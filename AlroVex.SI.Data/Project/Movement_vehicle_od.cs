@@ -450,5 +450,19 @@ namespace AlroVex.SI.Data
         public float Zebra_ped_followup_headway { get => Entity.Zebra_ped_followup_headway; set => Set(Entity.Zebra_ped_followup_headway, value, v => Entity.Zebra_ped_followup_headway = v, nameof(Zebra_ped_followup_headway)); }
         public int Zebra_ped_gap_acceptance_option { get => Entity.Zebra_ped_gap_acceptance_option; set => Set(Entity.Zebra_ped_gap_acceptance_option, value, v => Entity.Zebra_ped_gap_acceptance_option = v, nameof(Zebra_ped_gap_acceptance_option)); }
         public float Zebra_ped_minimum_departures { get => Entity.Zebra_ped_minimum_departures; set => Set(Entity.Zebra_ped_minimum_departures, value, v => Entity.Zebra_ped_minimum_departures = v, nameof(Zebra_ped_minimum_departures)); }
+
+        /// <summary>
+        /// The cell of the volume grids: the row of the origin leg and the column of the
+        /// destination.
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)Origin; }
+        }
+
+        public int EditCol
+        {
+            get { return (int)Destination; }
+        }
     }
 }

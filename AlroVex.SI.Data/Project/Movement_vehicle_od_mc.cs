@@ -199,5 +199,19 @@ namespace AlroVex.SI.Data
                 .SiteVolumeMovVehODMCs.FirstOrDefault(m => m.MCClass == MC_class);
         }
         public int? Movement_class_id { get => Entity.Movement_class_id; set => Set(Entity.Movement_class_id, value, v => Entity.Movement_class_id = v, nameof(Movement_class_id)); }
+
+        /// <summary>
+        /// The cell of the volume grids: the row of the origin leg and the column of the
+        /// destination.
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)Movement_vehicle_od.Origin; }
+        }
+
+        public int EditCol
+        {
+            get { return (int)Movement_vehicle_od.Destination; }
+        }
     }
 }

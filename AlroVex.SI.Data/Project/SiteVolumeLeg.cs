@@ -144,5 +144,18 @@ namespace AlroVex.SI.Data
         }
 
         public enumSIPedMovMainCrossingVolumeOptions PedMainCrossingVolumeOption { get => (enumSIPedMovMainCrossingVolumeOptions)Entity.PedMainCrossingVolumeOption; set => Set(Entity.PedMainCrossingVolumeOption, (int)value, v => Entity.PedMainCrossingVolumeOption = v, nameof(PedMainCrossingVolumeOption)); }
+
+        /// <summary>
+        /// The place of the leg in the volume grids (by its orientation).
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)Orientation; }
+        }
+
+        public int EditCol
+        {
+            get { return 0; }
+        }
     }
 }

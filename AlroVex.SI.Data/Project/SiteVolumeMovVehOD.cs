@@ -120,5 +120,19 @@ namespace AlroVex.SI.Data
                 return turn == 0 && VolumeBin != null && VolumeBin.DriveOnLeft ? 8 : turn;
             }
         }
+
+        /// <summary>
+        /// The cell of the volume grids: the row of the origin leg and the column of the
+        /// destination.
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)Origin; }
+        }
+
+        public int EditCol
+        {
+            get { return (int)Destination; }
+        }
     }
 }

@@ -59,5 +59,19 @@ namespace AlroVex.SI.Data
         {
             get { return MCClass; }
         }
+
+        /// <summary>
+        /// The cell of the volume grids: the row of the origin leg and the column of the
+        /// destination.
+        /// </summary>
+        public int EditRow
+        {
+            get { return (int)VolumeMovVehOD.Origin; }
+        }
+
+        public int EditCol
+        {
+            get { return (int)VolumeMovVehOD.Destination; }
+        }
     }
 }

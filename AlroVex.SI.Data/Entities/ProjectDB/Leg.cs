@@ -32,6 +32,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public int? Approach_end_point_id { get; set; }
         public int? Exit_start_point_id { get; set; }
         public int? Exit_end_point_id { get; set; }
+        public int PedMainCrossingVolumeOption { get; set; }
         public virtual MapCoordinate Approach_start_point { get; set; }
         public virtual MapCoordinate Approach_end_point { get; set; }
         public virtual MapCoordinate Exit_start_point { get; set; }
