@@ -56,19 +56,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The row and column of the leg in the volume grids.
-        /// </summary>
-        public int EditRow
-        {
-            get { return LegNo - 1; }
-        }
-
-        public int EditCol
-        {
-            get { return LegNo - 1; }
-        }
-
-        /// <summary>
         /// Not a leg but the diagonal crossing of the site, shown like a leg in the pedestrian grid.
         /// </summary>
         public bool IsForOverallCrossingLeg

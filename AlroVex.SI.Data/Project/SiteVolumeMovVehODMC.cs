@@ -47,20 +47,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The row and column of the class record in the volume grids: the leg of the movement and
-        /// its class.
-        /// </summary>
-        public int EditRow
-        {
-            get { return OriginLegNumber - 1; }
-        }
-
-        public int EditCol
-        {
-            get { return MCClass; }
-        }
-
-        /// <summary>
         /// The cell of the volume grids: the row of the origin leg and the column of the
         /// destination.
         /// </summary>
