@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Extensions;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using System;
@@ -9,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using static AlroVex.SI.Data.CaptiveFunctions;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -13,14 +13,7 @@ using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.TabItems;
 
 using Xceed.Wpf.Toolkit;
-using static AlroVex.SI.Data.Models;
-using static AlroVex.SI.Licensing.Licensing;
-using static AlroVex.SI.UI.Modelling.Calibration.PQueueSummaryWindow;
-using AlroVex.SI.UI.Windows.SiteSummaries;
-using static AlroVex.SI.Graphics.Layout.LayoutOptions;
 
-using AlroVex.Logging;
-using AlroVex.SI.UI.ConfigurationForms;
 
 namespace AlroVex.SI.UI.Windows;
 

@@ -1,10 +1,7 @@
 using Microsoft.Extensions.Logging;
-using MIMEVIAHelp;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Source;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using System;
@@ -18,10 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using static AlroVex.GUIResources.GUIHelperMethods;
 using static AlroVex.SI.Resources.StringResources;
-using static AlroVex.SI.Source.DataStructures;
-using static AlroVex.SI.Utilities.Errors;
 
 namespace AlroVex.SI.UI.Windows;
 

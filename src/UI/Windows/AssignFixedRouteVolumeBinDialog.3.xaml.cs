@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Data;
-using AlroVex.SI.BaseClasses;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.ComponentModel;
-using EVMEVIK.UI.Windows;
 using System.Windows.Media.Media3D;
 using GongSolutions.Wpf.DragDrop;
 

@@ -4,11 +4,8 @@ using System.Data;
 using System.Windows;
 using System.Windows.Input;
 using AlroVex.SI.Data;
-using AlroVex.SI.Mapping.Colour;
-using AlroVex.SI.ModelObjects.ProfilesAndPlugins;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Views.Panels;
 using Wpf = System.Windows.Controls;
 
 namespace AlroVex.SI.UI.Windows

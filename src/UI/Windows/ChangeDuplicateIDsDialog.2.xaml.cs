@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using AlroVex.SI.BAL;
-using AlroVex.SI.Model;
 using AlroVex.SI.UI.Controls;
 using System.Collections.Concurrent;
 

@@ -1,6 +1,4 @@
-using AlroVex.SI.Configuration;
 using AlroVex.SI.Data;
-using AlroVex.SI.Internationalisation;
 using AlroVex.SI.UI.Controls;
 using System.Linq;
 using System.Windows;

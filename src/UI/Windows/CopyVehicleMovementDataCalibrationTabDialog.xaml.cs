@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Logic;
 using AlroVex.SI.UI.Windows;
 
 

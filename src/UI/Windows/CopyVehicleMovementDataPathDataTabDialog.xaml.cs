@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Markup;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Helpers;
-using AlroVex.SI.UI.ViewModels;
 
 namespace AlroVex.SI.UI.Windows
 {

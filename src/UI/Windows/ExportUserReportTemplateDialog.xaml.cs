@@ -1,6 +1,7 @@
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
+using AlroVex.SI.Resources;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -93,9 +94,9 @@ namespace AlroVex.SI.UI.Windows
                         // A template whose type is not Site, Network or Route matches no case and
                         // is left out of the export without an error.
                         var typeOfTemplate = userReportTemplate.TemplateType;
-                        switch (typeOfTemplate)
+                        switch ((enumSIUserReportTemplateTypes)typeOfTemplate)
                         {
-                            case UserReportTemplateTypes.Site:
+                            case enumSIUserReportTemplateTypes.SiteUserReportTemplate:
                                 userReportTemplates.SiteUserReportTemplates.Add(userReportTemplate);
                                 // Position restarts at 0 for each template type, so each type's
                                 // list in the exported container is numbered 0..n-1 in selection
@@ -103,11 +104,11 @@ namespace AlroVex.SI.UI.Windows
                                 // positions 0, 0, 1.
                                 userReportTemplate.Position = siteUserReportTemplateCount++;
                                 break;
-                            case UserReportTemplateTypes.Network:
+                            case enumSIUserReportTemplateTypes.NetworkUserReportTemplate:
                                 userReportTemplates.NetworkUserReportTemplates.Add(userReportTemplate);
                                 userReportTemplate.Position = networkUserReportTemplateCount++;
                                 break;
-                            case UserReportTemplateTypes.Route:
+                            case enumSIUserReportTemplateTypes.RouteUserReportTemplate:
                                 userReportTemplates.RouteUserReportTemplates.Add(userReportTemplate);
                                 userReportTemplate.Position = routeUserReportTemplateCount++;
                                 break;

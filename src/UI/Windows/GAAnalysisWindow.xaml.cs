@@ -1,7 +1,5 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.IO;
-using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Windows

@@ -1,9 +1,6 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.IO;
-using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -4,8 +4,6 @@ using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using RALTELOR.ReferenceCodes;
-using AlroVex.SI.Utilities.GeneralToolkit;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Windows

@@ -4,11 +4,8 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Extensions.DependencyInjection;
 using AlroVex.SI.Data;
-using AlroVex.SI.IntersectionMovement.CAPRI;
-using AlroVex.SI.IntersectionMovement;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Help;
 
 namespace AlroVex.SI.UI.Windows
 {

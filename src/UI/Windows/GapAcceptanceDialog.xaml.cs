@@ -9,7 +9,6 @@ namespace AlroVex.SI.UI.Windows
     using AlroVex.SI.UI.Controls;
     using AlroVex.SI.Resources;
     using AlroVex.SI.Data;
-    using AlroVex.SI.UI.ValidationRules;
     using AlroVex.SI.UI.Extension;
 
     /// <summary>

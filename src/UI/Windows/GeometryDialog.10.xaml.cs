@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Utilities;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;

@@ -8,7 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
-using static AlroVex.SI.Data.Constants;
 using StrRes = AlroVex.SI.Resources.Strings;
 using SystemFonts = System.Windows.SystemFonts;
 

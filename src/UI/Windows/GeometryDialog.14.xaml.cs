@@ -7,21 +7,11 @@ using Microsoft.Extensions.Logging;
 using Xceed.Wpf.Toolkit;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Designer;
-using AlroVex.SI.DomainServices;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Indicators;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Docking;
-using AlroVex.SI.UI.Docking.Pages;
-using AlroVex.SI.UI.Docking.Panels;
 using AlroVex.SI.UI.Resources;
-using AlroVex.SI.UI.Windows.Dialogs;
-using AlroVex.SI.UI.Windows.SlidePanels.Bay;
-using AlroVex.SI.UI.Windows.SlidePanels.Movement;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
-using AlroVex.SI.UI.Windows.Templates;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -6,7 +6,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.UI.Content;
 using Xceed.Wpf.Toolkit;
 
 namespace AlroVex.SI.UI.Windows {

@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.SI.Data;
-using AlroVex.SI.Messages;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Model;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

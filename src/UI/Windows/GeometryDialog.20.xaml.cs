@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.MainToolBar;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DataTables;
 using AlroVex.SI.Mapping;
 
 namespace AlroVex.SI.UI.Windows

@@ -5,11 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Base;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.UI.Base.DialogBase;
-using static AlroVex.SI.UI.Base.WindowBase;
 
 namespace AlroVex.SI.UI.Windows
 {    

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Buttons;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using Xceed.Wpf.Toolkit;

@@ -4,7 +4,6 @@ using WPF.Interface;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.Controller;
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;

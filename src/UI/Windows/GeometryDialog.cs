@@ -8,8 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
 using AlroVex.GUIResources;
-using AlroVex.SI.UI.CommonResources;
-using AlroVex.Utilities;
 
 namespace AlroVex.SI.UI.Windows
 {

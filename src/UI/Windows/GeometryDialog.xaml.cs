@@ -13,7 +13,6 @@ using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using System.Collections.ObjectModel;
 
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.UIResources;
 using Xceed.Wpf.Toolkit;
 
 using System.Printing;

@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using GongSolutions.Wpf.DragDrop;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.Resources.Settings;
 using AlroVex.SI.Graphics.Layout.Test.Mock;
 using Leg_item = AlroVex.SI.Graphics.Layout.Test.Mock.Leg_item;
 using Lane_approach = AlroVex.SI.Graphics.Layout.Test.Mock.Lane_approach;

@@ -8,11 +8,8 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Integration;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Utilities;
-using AlroVex.Utilities;
 
 using SIGRAPHICS  = AlroVex.SI.Graphics;
 using SILAYOUT    = AlroVex.SI.Graphics.Layout;

@@ -6,8 +6,6 @@ using System;
 using AlroVex.SI.Data;
 using Mock = AlroVex.SI.Graphics.Layout.Test.Mock;
 using CommunityToolkit.Mvvm.ComponentModel;
-using AlroVex.SI.AppLib;
-using AlroVex.SI.Globalisation; 
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using static AlroVex.SI.UI.Controls.MasterSiteBasedDialog;

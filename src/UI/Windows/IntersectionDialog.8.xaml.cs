@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Infrastructure;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
 

@@ -11,10 +11,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Data.LayoutModel.Interfaces;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Misc;
 using AlroVex.SI.Utilities;
-using AlroVex.SI.Utilities.Methods;
-using AlroVex.SI.Tools.Processes;
 using Mock = AlroVex.SI.Graphics.Layout.Test.Mock;
 
 namespace AlroVex.SI.UI.Windows

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Documents;
 using Microsoft.Win32;
 
-using AlroVex.SI.Config;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

@@ -1,7 +1,6 @@
 #region Using directives
 
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Windows;
 using System;
 using System.Collections;

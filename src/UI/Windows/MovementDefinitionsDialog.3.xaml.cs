@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using System.Collections.Generic;
-using AlroVex.SI.ND;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -1,8 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Collections;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.Models;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Markup;

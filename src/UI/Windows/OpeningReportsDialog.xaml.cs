@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using AlroVex.SI.UI.Controls;
 using System.Windows;
 using System.Windows.Input;

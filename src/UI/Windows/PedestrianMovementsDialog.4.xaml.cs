@@ -10,17 +10,12 @@ namespace AlroVex.SI.UI.Windows
     using System.Windows.Controls.Primitives;
 
 
-    using AlroVex.SI.CalculationEngine;
-    using AlroVex.SI.CalculationEngine.Results;
-    using AlroVex.SI.Framework;
     using AlroVex.SI.Data;
-    using AlroVex.SI.IO;
     using AlroVex.SI.Mapping;
     using AlroVex.SI.Resources;
     using AlroVex.SI.UI.Classes;
     using AlroVex.SI.UI.Controls;
 
-    using static AlroVex.SI.Framework.SIConstants;
 
     #endregion
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
-using static AlroVex.SI.UI.SharedFunctions;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using static AlroVex.SI.Data.Movement_ped;
-using static AlroVex.SI.UI.Windows.Login;
 
 
 namespace AlroVex.SI.UI.Windows

@@ -1,14 +1,12 @@
 using GongSolutions.Wpf.DragDrop;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static AlroVex.SI.Data.SequenceParameters;
 
 namespace AlroVex.SI.UI.Windows
 {

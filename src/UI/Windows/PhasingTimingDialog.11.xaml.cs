@@ -6,11 +6,6 @@ using AlroVex.GUIResources.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Layout.Analysis;
-using AlroVex.SI.UI.Layout.Banding.Boundaries;
-using AlroVex.SI.UI.Layout.Phasesequence;
-using AlroVex.SI.UI.Layout.Phasetiming;
-using AlroVex.SI.UI.Windows.Reporting;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 
 namespace AlroVex.SI.UI.Windows

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using AlroVex.GUIResources.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Engine.Utilities.Extensions;
 using AlroVex.SI.UI.Classes;
 using System.Collections.ObjectModel;
 using System.Windows;

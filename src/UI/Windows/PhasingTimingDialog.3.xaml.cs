@@ -1,7 +1,5 @@
 using Serilog;
 using AlroVex.SI.Data;
-using AlroVex.SI.DataRetriever;
-using AlroVex.SI.UI.Classes.Personalisation;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using AlroVex.SI.UI.Controls;
-using AlroVex.Utilities;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.UI.Classes.UserSettingsManager;
 using AlroVex.SI.Resources;

@@ -9,9 +9,7 @@ using Xceed.Wpf.Toolkit;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DataConverters;
 using AlroVex.SI.Utilities;
-using static AlroVex.SI.UI.UserInterfaceGlobals;
 
 
 namespace AlroVex.SI.UI.Windows

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.MultilingualResources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;

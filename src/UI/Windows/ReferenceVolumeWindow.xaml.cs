@@ -1,8 +1,6 @@
-using AlroVex.SI.DataServices.Model.Assign;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System.Windows.Controls;
-using AlroVex.GUI.Resources;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -1,4 +1,3 @@
-using AlroVex.SI.EVMEVIK;
 using AlroVex.SI.UI.Controls;
 using System.Windows;
 using System.Windows.Input;

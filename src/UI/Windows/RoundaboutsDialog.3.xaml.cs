@@ -1,12 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Layout.Legs;
-using AlroVex.SI.Graphics.Layout.ViewModel;
-using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Views;
-using AlroVex.SI.UI.Views.Heavy;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

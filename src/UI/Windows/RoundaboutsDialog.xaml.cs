@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using AlroVex;
 using AlroVex.SI;
 using AlroVex.SI.Data;
-using AlroVex.SI.Localisation;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

@@ -1,4 +1,3 @@
-using AlroVex.SI.DataServices.Model.Assign;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System.Collections;
@@ -6,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using AlroVex.GUI.Resources;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows
 {

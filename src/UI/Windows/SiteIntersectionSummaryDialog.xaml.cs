@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Graphics;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

@@ -9,10 +9,7 @@ using System.Windows.Input;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Debugging;
-using AlroVex.SI.UI.EventArguments;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.Windows

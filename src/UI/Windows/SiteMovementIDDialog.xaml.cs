@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 using Serilog;
 using Serilog.Extensions.Logging;

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Properties;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
 

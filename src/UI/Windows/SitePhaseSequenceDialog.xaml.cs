@@ -11,7 +11,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.Utilities;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -1,20 +1,12 @@
 using CommunityToolkit.Mvvm.Input;
 using AlroVex.GUIResources;
-using AlroVex.NET.UIWPF.ViewModels;
-using AlroVex.SI.Algorithms;
 using AlroVex.SI.Data;
-using AlroVex.SI.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Layout;
-using AlroVex.SI.UI.Util;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.Toolkit.PropertyGrid;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
-using static AlroVex.NET.UIWPF.ViewModels.VehicleMovementData;
-using static AlroVex.SI.Graphics.Layout.XYLayout;
-using static AlroVex.SI.Policies.SIPolicyFunctions;
 
 namespace AlroVex.SI.UI.Windows;
 

@@ -1,18 +1,14 @@
 using SCMS;
-using AlroVex.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Messaging;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using System.Windows;
 using System.Windows.Controls;
-using AlroVex.WPF.Control;
 using System.Linq;
 using System.Windows.Input;
-using AlroVex.SI.UI.Models;
 
 namespace AlroVex.SI.UI.Windows {
     public partial class VehicleMovementDataDialog : MasterSiteBasedDialog {

@@ -1,6 +1,4 @@
-using AlroVex.SI.Common;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

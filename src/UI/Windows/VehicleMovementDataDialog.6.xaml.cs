@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Components;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Windows

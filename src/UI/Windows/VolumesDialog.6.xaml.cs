@@ -8,7 +8,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using CommunityToolkit.Mvvm.Input;
-using AlroVex.SI.UI.Converters;
 using System.Windows.Controls.Primitives;
 
 namespace AlroVex.SI.UI.Windows

@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using AlroVex.MainWindow;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Drawing;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Graphics.Views.Input;
 using System.Windows.Controls;
-using AlroVex.SI.UI.Windows.SlidePanels.Data;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -508,7 +508,7 @@ namespace AlroVex.SI.UI.Windows
             bool showMsg = true;
             var userClicked = showConfirmMessage("msgboxtextSaveChanges", out showMsg);
 
-            if (userClicked == GeneralPurposeModelDialog.DlgResults.OK)
+            if (userClicked == GeneralPurposeModelDialog.DlgResults.YES)
             {
                 if (!DoValidateChanges())
                 {
