@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -44,6 +45,46 @@ namespace AlroVex.SI.Data
         public IEnumerable<Lane_segment_mc> CurrentVersionLaneSegmentMCs
         {
             get { return Lane_segment_mcs.Where(m => SIProjectDB.IsCurrentVersionMC(m.MC_class)).ToList(); }
+        }
+
+        public IEnumerable<Lane_segment_mc> SortedLaneSegmentMCs
+        {
+            get { return CurrentVersionLaneSegmentMCs.OrderBy(m => m.MC_class).ToList(); }
+        }
+
+        /// <summary>
+        /// The class records of the classes the site includes.
+        /// </summary>
+        public IEnumerable<Lane_segment_mc> SortedIncludedLaneSegmentMCs
+        {
+            get { return SortedLaneSegmentMCs.Where(m => m.Movement_class != null && m.Movement_class.Is_included).ToList(); }
+        }
+
+        /// <summary>
+        /// True when the lane's configuration has this segment: segment 0 for a full length lane,
+        /// segments 1 and 2 for a lane of two segments, segment 1 for a short lane.
+        /// </summary>
+        public bool Exists
+        {
+            get
+            {
+                if (Lane == null)
+                    return true;
+                if (Segment_no == 0)
+                    return !Lane.isShortOrSegmented;
+                if (Segment_no == 1)
+                    return Lane.isShortOrSegmented;
+                return Lane.Configuration == Lane.Lane_configuration.TWO_SEGMENT || Lane.Configuration == Lane.Lane_configuration.TWO_SEGMENT_CONTINUOUS;
+            }
+        }
+
+        /// <summary>
+        /// The side to which the segment's traffic merges or diverges.
+        /// </summary>
+        public enumSIOverflowDirections MergeDivergeDirection
+        {
+            get { return (enumSIOverflowDirections)Entity.Diverge_direction; }
+            set { Set(Entity.Diverge_direction, (int)value, v => Entity.Diverge_direction = v, nameof(MergeDivergeDirection)); }
         }
     }
 }

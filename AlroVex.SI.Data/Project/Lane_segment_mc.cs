@@ -23,7 +23,7 @@ namespace AlroVex.SI.Data
 
         internal Lane_segment _Lane_segment;
 
-        private Movement_class Movement_class
+        public Movement_class Movement_class
         {
             get { return Movement_class.Find(_Lane_segment?.Lane?.Leg?.Site, Entity.Movement_class); }
         }

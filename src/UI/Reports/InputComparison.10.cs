@@ -84,8 +84,8 @@ namespace AlroVex.SI.UI.Reports
                     for (int number = 0; number < 20; number++)
                     {
                         bool noDifference = true;
-                        Lane? lane1 = leg1?.SortedApproachLanes.FirstOrDefault(l => l.LaneNo == number);
-                        Lane? lane2 = leg2?.SortedApproachLanes.FirstOrDefault(l => l.LaneNo == number);
+                        Lane? lane1 = leg1?.SortedApproachLanes.FirstOrDefault(l => l.Laneno == number);
+                        Lane? lane2 = leg2?.SortedApproachLanes.FirstOrDefault(l => l.Laneno == number);
 
                         if (lane1 == null && lane2 == null) continue;
                         if (_compareUnderlyingModel && lane1 == null) continue;
@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.Reports
                                 var desLaneMvt = sortedLaneApproachMovbyMC1.FirstOrDefault();
                                 var desLeg = desLaneMvt!.DestinationLeg;
                                 var exitLanes = desLeg.ExitLanes;
-                                destLane1 = exitLanes.FirstOrDefault(l => l.LaneNo_ForDisplay == i);
+                                destLane1 = exitLanes.FirstOrDefault(l => l.Laneno_ForDisplay == i);
                             }
 
                             if (sortedLaneApproachMovbyMC2 != null && sortedLaneApproachMovbyMC2.Count() != 0)
@@ -174,7 +174,7 @@ namespace AlroVex.SI.UI.Reports
                                 var desLaneMvt = sortedLaneApproachMovbyMC2.FirstOrDefault();
                                 var desLeg = desLaneMvt!.DestinationLeg;
                                 var exitLanes = desLeg.ExitLanes;
-                                destLane2 = exitLanes.FirstOrDefault(l => l.LaneNo_ForDisplay == i);
+                                destLane2 = exitLanes.FirstOrDefault(l => l.Laneno_ForDisplay == i);
                             }
 
                             // In underlying-model mode, an exit lane number missing at site 1 is
@@ -206,7 +206,7 @@ namespace AlroVex.SI.UI.Reports
                                         var desLeg = laneApproachMovement?.DestinationLeg;
                                         if (desLeg!.Orientation != destOrientation) continue;
 
-                                        destLane1 = desLeg?.ExitLanes.FirstOrDefault(l => l.LaneNo_ForDisplay == i);
+                                        destLane1 = desLeg?.ExitLanes.FirstOrDefault(l => l.Laneno_ForDisplay == i);
                                         // The lane movement is matched by destination lane object
                                         // identity, and the movement class within it is matched
                                         // against mc1.
@@ -224,7 +224,7 @@ namespace AlroVex.SI.UI.Reports
                                         var desLeg = laneApproachMovement?.DestinationLeg;
                                         if (desLeg!.Orientation != destOrientation) continue;
 
-                                        destLane2 = desLeg?.ExitLanes.FirstOrDefault(l => l.LaneNo_ForDisplay == i);
+                                        destLane2 = desLeg?.ExitLanes.FirstOrDefault(l => l.Laneno_ForDisplay == i);
                                         var lam = destLane2 != null ? lane2!.Lane_movements_as_SourceLane.FirstOrDefault(lm => lm.DestinationLane == destLane2) : null;
                                         laneMovementMC2 = lam?.CurrentVersionLaneMovementMCs.FirstOrDefault(mc => mc.Movement_class == mc2);
                                     }
