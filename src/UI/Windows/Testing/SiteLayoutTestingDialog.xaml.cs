@@ -14,6 +14,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Leg = AlroVex.SI.Graphics.Layout.Test.Mock.Leg;
 using Site = AlroVex.SI.Graphics.Layout.Test.Mock.Site;
+using Leg_item = AlroVex.SI.Graphics.Layout.Test.Mock.Leg_item;
+using Leg_roundabout = AlroVex.SI.Graphics.Layout.Test.Mock.Leg_roundabout;
+using Lane_approach = AlroVex.SI.Graphics.Layout.Test.Mock.Lane_approach;
 
 namespace AlroVex.SI.UI.Windows.Testing
 {
