@@ -163,25 +163,24 @@ namespace AlroVex.SI.Resources
 
         /// <summary>
         /// The default ID of the vehicle movement from the leg of the orientation with the local
-        /// destination (0 U-turn, 1-3 the right turns from the softest, 4 through, 5-7 the left
-        /// turns from the softest), as the model's labels of that leg give it; null when the model
-        /// labels no such leg.
+        /// destination (an enumSILocalTurns value), as the model's labels of that leg give it; null
+        /// when the model labels no such leg.
         /// </summary>
         public string GetVehicleODMovementID(enumSILegOrientations origin, int localDestination)
         {
             Model_leg_label label = Model_leg_labels.FirstOrDefault(l => l.Orientation == (int)origin);
             if (label == null)
                 return null;
-            switch (localDestination)
+            switch ((enumSILocalTurns)localDestination)
             {
-                case 0: return label.Movementid_vehicle_U;
-                case 1: return label.Movementid_vehicle_R1;
-                case 2: return label.Movementid_vehicle_R2;
-                case 3: return label.Movementid_vehicle_R3;
-                case 4: return label.Movementid_vehicle_T1;
-                case 5: return label.Movementid_vehicle_L1;
-                case 6: return label.Movementid_vehicle_L2;
-                case 7: return label.Movementid_vehicle_L3;
+                case enumSILocalTurns.U_Turn: return label.Movementid_vehicle_U;
+                case enumSILocalTurns.L1: return label.Movementid_vehicle_L1;
+                case enumSILocalTurns.L2: return label.Movementid_vehicle_L2;
+                case enumSILocalTurns.L3: return label.Movementid_vehicle_L3;
+                case enumSILocalTurns.T: return label.Movementid_vehicle_T1;
+                case enumSILocalTurns.R1: return label.Movementid_vehicle_R1;
+                case enumSILocalTurns.R2: return label.Movementid_vehicle_R2;
+                case enumSILocalTurns.R3: return label.Movementid_vehicle_R3;
                 default: return null;
             }
         }
