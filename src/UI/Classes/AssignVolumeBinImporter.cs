@@ -39,7 +39,7 @@ namespace AlroVex.SI.UI.Classes {
         void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
             var win = Application.Current.MainWindow as MainWindow;
 
-            win.ApplicationStatus = enumApplicationStatus.Ready;
+            win.ApplicationStatus = (int)enumApplicationStatus.Ready;
             win.ApplicationOperationProgressPercentage = 0;
 
             if (e.Error != null)
@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Classes {
                                                           isImport = true;
                                                       }
 
-                                                      win.ApplicationStatus = enumApplicationStatus.Working;
+                                                      win.ApplicationStatus = (int)enumApplicationStatus.Working;
 
                                                       progressTemplate = isImport
                                                                              ? win.FindResource("stringImportProgressTemplate") as string
@@ -119,13 +119,13 @@ namespace AlroVex.SI.UI.Classes {
                                 if (targetFolder == null) {
                                     targetFolder = TargetProject.AddNewAssignVolumeBinFolder(
                                         oriAssignVolumeBinFolder.Name);
-                                    win.ApplicationStatus = enumApplicationStatus.Working;
+                                    win.ApplicationStatus = (int)enumApplicationStatus.Working;
                                 }
                                 break;
                             case enumImportOptions.NewFolders:
                                 targetFolder = TargetProject.AddNewAssignVolumeBinFolder(
                                     oriAssignVolumeBinFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Working;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Working;
                                 break;
                         }
                         // This covers the default option and also a missing current folder. In
@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.Classes {
                                                               // is saved after every single bin.
                                                               if (TargetProject == win.Project)
                                                                   win.ApplicationStatus =
-                                                                          enumApplicationStatus.Working;
+                                                                          (int)enumApplicationStatus.Working;
                                                               else if (TargetProject.SIProjectDB != null)
                                                                   TargetProject.SIProjectDB.SaveChanges();
                                                           }));

@@ -8,6 +8,7 @@ using AlroVex.SI.Convert.SIP;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Windows;
+using EVMEVIK;
 
 
 namespace AlroVex.SI.UI.Classes
@@ -138,7 +139,7 @@ namespace AlroVex.SI.UI.Classes
             // Stored in a field because the worker passes only the filename array to DoWork.
             _keepNewDefaults = keepNewDefaults;
 
-            ((MainWindow)App.Current.MainWindow).ApplicationStatus = enumApplicationStatus.ConvertOldProjects;
+            ((MainWindow)App.Current.MainWindow).ApplicationStatus = (int)enumApplicationStatus.ConvertOldProjects;
             // Throws InvalidOperationException if a conversion batch is still running, since one
             // worker instance is reused.
             _convertOldProjectWorker.RunWorkerAsync(filenames);
@@ -185,7 +186,7 @@ namespace AlroVex.SI.UI.Classes
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MainWindow mw = (MainWindow)App.Current.MainWindow;
-            mw.ApplicationStatus = enumApplicationStatus.Ready;
+            mw.ApplicationStatus = (int)enumApplicationStatus.Ready;
             mw.ApplicationOperationProgressPercentage = 0;
 
             if (e.Error != null)

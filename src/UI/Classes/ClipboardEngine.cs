@@ -6,7 +6,6 @@ namespace AlroVex.SI.UI.Classes
     using System.Windows.Documents;
     using Controls;
     using System.Text;
-    using GDI;
     using AlroVex.SI.UI.Reports.Builder;
 
     /// <summary>

@@ -8,7 +8,6 @@ using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.SIDNET;
-using AlroVex.SI.UI.WPF;
 
 namespace AlroVex.SI.UI.Classes
 {

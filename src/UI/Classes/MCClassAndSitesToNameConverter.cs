@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using System.Globalization;

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Extensions;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Classes

@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Classes
     {
 
         // Configuration
-        public Network.NetworkConfiguration Configuration { get; private set; }
+        public Graphics.Layout.Network.NetworkConfiguration Configuration { get; private set; }
 
 
         // The associated site
@@ -63,7 +63,7 @@ namespace AlroVex.SI.UI.Classes
         }
 
 
-        public NetworkConfigurationListItem(Network.NetworkConfiguration configuration, Site site)
+        public NetworkConfigurationListItem(Graphics.Layout.Network.NetworkConfiguration configuration, Site site)
         {
             Configuration = configuration;
             Site = site;
@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.Classes
 
             // Membership is re-read from Sites only when a changed item refers to this site.
             // Comparison is by reference on Site.
-            if (items.OfType<Network.NetworkConfigurationSite>().Any(s => s.Site == Site))
+            if (items.OfType<Graphics.Layout.Network.NetworkConfigurationSite>().Any(s => s.Site == Site))
                 IsInNetwork = Configuration.Sites.Any(s => s.Site == Site);
 
             // Recalculate whether the site is allowed in the configuration

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System;
 using System.Linq;
 using AlroVex.SI.Data;
+using AlroVex.SI.Graphics.Layout.Network;
 
 namespace AlroVex.SI.UI.Classes
 {

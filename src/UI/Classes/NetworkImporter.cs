@@ -61,7 +61,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
         
         //Reset UI
         win = System.Windows.Application.Current.MainWindow as Windows.MainWindow;
-        win.ApplicationStatus = enumApplicationStatus.Ready;
+        win.ApplicationStatus = (int)enumApplicationStatus.Ready;
         win.ApplicationOperationProgressPercentage = 0;
         
         //Check if there was an error
@@ -120,7 +120,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
             }
 
             //Set the UI to ImportingNetwork mode.
-            win.ApplicationStatus = enumApplicationStatus.Importing;
+            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
 
             //Set template info according to import/export mode.
             progressTemplate = isImport ? FindResource("stringImportProgressTemplate") as string : FindResource("stringExportProgressTemplate") as string;
@@ -200,12 +200,12 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                             if (targetFolder == null)
                             {
                                 targetFolder = TargetProject.AddNewSiteFolder(oriSiteFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Importing;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             }
                             break;
                         case enumImportOptions.NewFolders:
                             targetFolder = TargetProject.AddNewSiteFolder(oriSiteFolder.Name);
-                            win.ApplicationStatus = enumApplicationStatus.Importing;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             break;
                     }
                 }));
@@ -240,7 +240,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                     //Update UI or save changes.
                     if (TargetProject == win.Project)
                     {
-                        win.ApplicationStatus = enumApplicationStatus.Importing;
+                        win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                     }
                     else if (TargetProject.SIProjectDB != null)
                     {
@@ -283,14 +283,14 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                                 if (NewDestinyBinFolder == null)
                                 {
                                     NewDestinyBinFolder = TargetProject.AddNewAssignVolumeBinFolder(binFolder.Name);
-                                    win.ApplicationStatus = enumApplicationStatus.Importing;
+                                    win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                                 }
                                 break;
                             }
                         case enumImportOptions.NewFolders:
                             {
                                 NewDestinyBinFolder = TargetProject.AddNewAssignVolumeBinFolder(binFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Importing;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                                 break;
                             }
                     }
@@ -316,7 +316,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                     //Update UI or save changes.
                     if (NewDestinyBinFolder?.Project == win.Project)
                     {
-                        win.ApplicationStatus = enumApplicationStatus.Importing;
+                        win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                     }
                     else if (NewDestinyBinFolder?.Project?.SIProjectDB != null)
                     {
@@ -357,12 +357,12 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                             if (targetNetworkFolder == null)
                             {
                                 targetNetworkFolder = TargetProject.AddNewNetworkFolder(oriNetworkFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Importing;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             }
                             break;
                         case enumImportOptions.NewFolders:
                             targetNetworkFolder = TargetProject.AddNewNetworkFolder(oriNetworkFolder.Name);
-                            win.ApplicationStatus = enumApplicationStatus.Importing;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             break;
                     }
                 }));
@@ -390,7 +390,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                     //Update UI or save changes.
                     if (TargetProject == win.Project)
                     {
-                        win.ApplicationStatus = enumApplicationStatus.Importing;
+                        win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                     }
                     else if (TargetProject.SIProjectDB != null)
                     {

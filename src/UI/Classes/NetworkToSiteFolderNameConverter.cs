@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Globalization;
 using System.Windows.Data;
 using AlroVex.SI.Data;

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Model_Tabs;
 
 namespace AlroVex.SI.UI.Classes
 {

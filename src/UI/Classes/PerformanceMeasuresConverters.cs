@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using AlroVex.GUIResources;
-using AlroVex.SI.UI.Model_Tabs;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.Classes

@@ -6,7 +6,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using AlroVex.GUIResources;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.GUI;
 using AlroVex.SI.UI.Windows;
 
 namespace AlroVex.SI.UI.Classes

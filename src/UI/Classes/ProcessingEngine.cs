@@ -3,11 +3,9 @@ using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Serilog;
-using AlroVex.SI.Algorithms;
 using AlroVex.SI.Data;
 using AlroVex.GUIResources;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.GUI;
 
 namespace AlroVex.SI.UI.Classes;
 

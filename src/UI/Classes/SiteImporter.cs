@@ -51,7 +51,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 var win = (Application.Current.MainWindow as MainWindow)!;
                 // The status is reset whether the job succeeded or failed.
-                win.ApplicationStatus = enumWindowStates.Idle;
+                win.ApplicationStatus = (int)enumApplicationStatus.Ready;
                 win.ApplicationOperationProgressPercentage = 0;
 
                 // An exception from DoWork arrives here as e.Error and is shown once the job has
@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Classes
                         isImport = true;
                     }
 
-                    win.ApplicationStatus = enumWindowStates.SaveChanges;
+                    win.ApplicationStatus = (int)enumApplicationStatus.Importing;
 
                     progressTemplate = isImport
                         ? win.FindResource("stringImportProgressTemplate") as string
@@ -164,14 +164,14 @@ namespace AlroVex.SI.UI.Classes
                                     if (targetFolder == null)
                                     {
                                         targetFolder = TargetProject.AddNewSiteFolder(oriSiteFolder.Name);
-                                        win!.ApplicationStatus = enumWindowStates.SaveChanges;
+                                        win!.ApplicationStatus = (int)enumApplicationStatus.Importing;
                                     }
                                     break;
 
                                 /*  add all new folders  */
                                 case enumImportOptions.NewFolders:
                                     targetFolder = TargetProject!.AddNewSiteFolder(oriSiteFolder.Name);
-                                    win!.ApplicationStatus = enumWindowStates.SaveChanges;
+                                    win!.ApplicationStatus = (int)enumApplicationStatus.Importing;
                                     break;
                             }
                         }));
@@ -323,7 +323,7 @@ namespace AlroVex.SI.UI.Classes
                                  * changes are left for the user to save  */
                                 if (TargetProject == win!.Project)
                                 {
-                                    win.ApplicationStatus = enumWindowStates.SaveChanges;
+                                    win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                                     break;
                                 }
 

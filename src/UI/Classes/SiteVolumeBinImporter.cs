@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.Classes
         {
             MainWindow win = Application.Current.MainWindow as MainWindow;
 
-            win.ApplicationStatus = enumApplicationStatus.Ready;
+            win.ApplicationStatus = (int)enumApplicationStatus.Ready;
             win.ApplicationOperationProgressPercentage = 0.0d;
 
             if (e.Error != null)
@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.Classes
                     TargetProject = win.Project;
                     isImport = true;
                 }
-                win.ApplicationStatus = enumApplicationStatus.Busy;
+                win.ApplicationStatus = (int)enumApplicationStatus.Busy;
                 // The import and export templates each take the bin name, the current step and the
                 // total step count.
                 progressTemplate = isImport == true ? win.FindResource("stringImportProgressTemplate") as string : win.FindResource("stringExportProgressTemplate") as string;
@@ -117,11 +117,11 @@ namespace AlroVex.SI.UI.Classes
                                 if (targetFolder != null)
                                     break;
                                 targetFolder = TargetProject.AddNewSiteVolumeBinFolder(oriSiteVolumeBinFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Busy;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Busy;
                                 break;
                             case enumImportOptions.NewFolders:
                                 targetFolder = TargetProject.AddNewSiteVolumeBinFolder(oriSiteVolumeBinFolder.Name);
-                                win.ApplicationStatus = enumApplicationStatus.Busy;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Busy;
                                 break;
                             default:
                                 break;
@@ -150,7 +150,7 @@ namespace AlroVex.SI.UI.Classes
                         // The open project stays marked busy. A project that is not open is saved
                         // after every bin, so bins copied before a failure are already stored.
                         if (TargetProject == win.Project)
-                            win.ApplicationStatus = enumApplicationStatus.Busy;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Busy;
                         else if (TargetProject.SIProjectDB != null)
                             TargetProject.SIProjectDB.SaveChanges();
                     });
@@ -165,7 +165,7 @@ namespace AlroVex.SI.UI.Classes
                 => {
                     if (TargetProject == win.Project)
                     {
-                        win.ApplicationStatus = enumApplicationStatus.Ready;
+                        win.ApplicationStatus = (int)enumApplicationStatus.Ready;
                         win.Focus();
                     }
                 }

@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.Classes
             if (model == null) return Binding.DoNothing;
 
             var md = SIResourceManager.GetModel(model);
-            return md.ModelSite.Units == Units.Metric;
+            return md.ModelSite.Units == (int)enumUnits.Metric;
         }
 
         // Converts from UI control to bound parameter

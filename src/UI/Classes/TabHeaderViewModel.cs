@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Mapping;
 using AlroVex.SI.Resources;
 using System.Linq;
 using System.Windows;

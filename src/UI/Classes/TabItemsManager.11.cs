@@ -1,6 +1,4 @@
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Helpers;
-using AlroVex.SI.UI.Process;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;

@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Enums;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.TabItems.Network;
 using AlroVex.SI.UI.TreeItems;

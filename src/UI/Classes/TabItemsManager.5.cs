@@ -5,7 +5,6 @@ using System.Windows;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.Data;
-using AlroVex.SI.Mathematics.NetworkComparison;
 
 namespace AlroVex.SI.UI.Classes
 {

@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Model;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.TabItems.Network;
 using AlroVex.SI.UI.Windows;

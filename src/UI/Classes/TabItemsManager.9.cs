@@ -3,10 +3,8 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.TabItems.Network;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Windows.MapWindows;
 using AlroVex.SI.Data;
 
 namespace AlroVex.SI.UI.Classes

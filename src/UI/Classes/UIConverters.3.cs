@@ -5,8 +5,6 @@ using System.Globalization;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.Data.AppState;
-using static AlroVex.SI.Data.FolderManager;
 
 namespace AlroVex.SI.UI.Classes
 {

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.UI.Windows.SiteWindows;
 
 namespace AlroVex.SI.UI.Classes
 {

@@ -402,6 +402,15 @@ namespace AlroVex.SI.UI.Classes
             return o;
         }
 
+        /// <summary>
+        /// Reads the templates into the instance: the JSON file by default, or the older file at
+        /// the path given.
+        /// </summary>
+        private static void ReadInstanceDataFromFile(string filePath = null)
+        {
+            Instance.DataContainer = filePath == null ? ReadDataFromXFile(UserReportTemplateFilePath) : ReadDataFromFile(filePath);
+        }
+
         public static void SaveInstanceDataToFile(string filePath = null)
         {
             // Source data is refreshed on the live container before it is written, so the saved

@@ -14,19 +14,19 @@ namespace AlroVex.SI.UI.Classes
         // Converts from bound parameter to UI control
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            UserReportTemplateType type;
+            enumSIUserReportTemplateTypes type;
             if (value == null) return Binding.DoNothing;
             // Only a boxed int is accepted, since unboxing straight to the enum type needs an int
             // underneath.
             if (value is not int) return Binding.DoNothing;
-            type = (UserReportTemplateType)value;
+            type = (enumSIUserReportTemplateTypes)value;
             switch (type)
             {
-                case UserReportTemplateType.SITE:
+                case enumSIUserReportTemplateTypes.SiteUserReportTemplate:
                     return "Site User Report Template";
-                case UserReportTemplateType.NETWORK:
+                case enumSIUserReportTemplateTypes.NetworkUserReportTemplate:
                     return "Network User Report Template";
-                case UserReportTemplateType.ROUTE:
+                case enumSIUserReportTemplateTypes.RouteUserReportTemplate:
                     return "Route User Report Template";
             }
             // Values outside the three known types leave the target unchanged.

@@ -48,7 +48,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 // Also ahead of the type match, so SecondValue may be any numeric type. Both sides
                 // round to four decimals, so 0.12344f and 0.12341 both give 0.1234 and match.
-                _equals = Math.Round(Convert.ToDecimal(FirstValue), 4).Equals(Math.Round(Convert.ToDecimal(SecondValue), 4));
+                _equals = Math.Round(System.Convert.ToDecimal(FirstValue), 4).Equals(Math.Round(System.Convert.ToDecimal(SecondValue), 4));
             }
             else if (FirstValue.GetType().Equals(SecondValue.GetType()) == false)
             {

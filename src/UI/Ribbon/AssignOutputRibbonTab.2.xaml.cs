@@ -6,24 +6,15 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Help;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.TabItems;
-using AlroVex.SI.UI.Panes;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Ribbon.OutputGeneration;
-using AlroVex.SI.UI.Ribbon.Utilities;
-using AlroVex.SI.UI.WCF;
-using AlroVex.SI.UI.WCF.DataContracts;
 using System.Collections;
 using System.Timers;
 using System.Collections.Generic;
 using System.Windows.Threading;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.UI.Mapping;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.OutputGeneration;
 
 namespace AlroVex.SI.UI.Ribbon
 {

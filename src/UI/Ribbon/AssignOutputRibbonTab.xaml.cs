@@ -11,7 +11,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.Utilities;
 using System.Diagnostics.CodeAnalysis;
 
 namespace AlroVex.SI.UI.Ribbon

@@ -6,10 +6,8 @@ using System.Windows.Input;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.Presentation;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.TabItems;
 
 namespace AlroVex.SI.UI.Ribbon

@@ -5,7 +5,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.AssignWindows;
-using AlroVex.SI.UI.Windows.GravitySkim;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,5 @@
-using AlroVex.SI.UI.BEWorkers;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Dialogs.ProcessProject;
-using AlroVex.SI.UI.Dialogs.Reports;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Data;

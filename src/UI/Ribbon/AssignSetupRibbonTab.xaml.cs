@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
-using AlroVex.SI.RuleSet;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;

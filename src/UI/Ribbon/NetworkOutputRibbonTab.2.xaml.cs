@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.ApproachPane;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.IO;
-using AlroVex.SI.UI.NetworkPane;
 using AlroVex.SI.UI.UserSettings;
 using static AlroVex.SI.UI.Utilities.UIUtilities;
 

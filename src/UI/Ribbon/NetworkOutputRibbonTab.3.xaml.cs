@@ -1,11 +1,6 @@
-using AlroVex.SI.Core;
-using AlroVex.SI.Core.Interfaces;
-using AlroVex.SI.Core.Util;
 using AlroVex.SI.Data;
-using AlroVex.SI.Repository;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

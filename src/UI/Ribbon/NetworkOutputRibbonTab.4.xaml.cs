@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.DataClasses;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.Ribbon

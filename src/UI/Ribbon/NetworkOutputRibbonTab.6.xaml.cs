@@ -4,7 +4,6 @@ namespace AlroVex.SI.UI.Ribbon
 
 	using AlroVex.SI.UI.Classes;
 	using AlroVex.SI.UI.Controls;
-	using AlroVex.SI.UI.Helpers;
 	using AlroVex.SI.UI.TabItems;
 	using AlroVex.SI.UI.UserSettings;
 	using AlroVex.SI.UI.Windows;

@@ -3,14 +3,8 @@ using Microsoft.Win32;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.IO;
 using AlroVex.SI.UI.Resources;
-using AlroVex.SI.UI.Ribbon.Components;
-using AlroVex.SI.UI.Views;
-using AlroVex.SI.UI.Views.Common;
-using AlroVex.SI.UI.Windows.MessageAndLog;
 using AlroVex.SI.UI.Windows.NetworkWindows;
-using AlroVex.SI.UI.Windows.ProjectWindows;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,11 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
-using AlroVex.SI.UI.API;
-using AlroVex.SI.UI.Utils;
-using AlroVex.SI.UI.Allocations;
-using AlroVex.SI.UI.IO.Network.MacroIntegration;
-using AlroVex.SI.UI.Converters;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -14,7 +14,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.GUIResources.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Common;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -7,14 +7,12 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Windows.DataEntryWindows;
 using System.ComponentModel;
 using Microsoft.Win32;
 using System.Windows.Media;
 using System.Linq;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using System.Windows.Controls;
-using AlroVex.SI.UI.Panes;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Utilities;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.Resources;
 

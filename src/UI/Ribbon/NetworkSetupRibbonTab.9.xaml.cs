@@ -3,8 +3,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DropDownListRepository;
-using AlroVex.SI.UI.GUIComponents;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.TabItems.Network;
 using AlroVex.SI.UI.UserSettings;

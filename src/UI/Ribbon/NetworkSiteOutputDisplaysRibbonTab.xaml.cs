@@ -13,7 +13,6 @@ using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.Windows.NetworkWindows;
-using AlroVex.SI.Data.Conversions2014_2023;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -12,8 +12,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Classes.ReportRegeneration;
-using AlroVex.Common.Classes;
 
 
 namespace AlroVex.SI.UI.Ribbon

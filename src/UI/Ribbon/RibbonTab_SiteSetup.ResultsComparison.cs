@@ -19,11 +19,9 @@ using AlroVex.SI.UI.Controls;
 
 using AlroVex.SI.UI.Commands;
 
-using AlroVex.SI.UI.Dialogs;
 
 using AlroVex.SI.UI.TabItems;
 
-using AlroVex.SI.UI.Widgets;
 
 
 

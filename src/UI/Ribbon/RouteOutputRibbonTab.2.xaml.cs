@@ -4,19 +4,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using AlroVex.FluentRibbon.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.GlobalSettings;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Strategy.Models;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
 using Options = AlroVex.SI.UI.UserSettings.Options;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Windows.Reports;
-using AlroVex.SI.UI.ViewModels.Reports;
 using Microsoft.Extensions.Logging;
 
 namespace AlroVex.SI.UI.Ribbon

@@ -13,8 +13,6 @@ using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.IO;
-using AlroVex.SI.UI.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
 
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Output;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;

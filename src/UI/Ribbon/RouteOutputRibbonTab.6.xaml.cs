@@ -4,17 +4,10 @@ using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Controls.Ribbon;
 
-using AlroVex.SI.BL;
-using AlroVex.SI.ExceptionHandling;
-using AlroVex.SI.Graphics.UI;
-using AlroVex.SI.Reports.DOCX;
-using AlroVex.SI.Reports.PDF;
-using AlroVex.SI.UI.Common;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.Data;
-using AlroVex.SI.Logging;
 
 
 namespace AlroVex.SI.UI.Ribbon

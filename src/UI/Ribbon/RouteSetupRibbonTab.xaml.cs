@@ -9,7 +9,6 @@ using System.Windows.Controls;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Threading;
 using AlroVex.SI.UI.Windows;
 using UserSettingsManager = AlroVex.SI.UI.Classes.UserSettingsManager;
 using FixedAssignPathsAndRoutesHelper = AlroVex.SI.UI.Classes.FixedAssignPathsAndRoutesHelper;

@@ -5,12 +5,10 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.Main;
 using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using AlroVex.SI.UI.Lib;
 
 namespace AlroVex.SI.UI.Ribbon
 {

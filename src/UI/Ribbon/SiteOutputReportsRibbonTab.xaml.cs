@@ -13,11 +13,8 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Serialization;
-using AlroVex.SI.UI.Tables;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.Units;
 
 
 namespace AlroVex.SI.UI.Ribbon {

@@ -4,9 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.JobPublisher;
-using AlroVex.SI.UI.SIObjects;
-using AlroVex.SI.UI.UserControls;
 
 namespace AlroVex.SI.UI.Ribbon;
 

@@ -13,9 +13,7 @@ using AlroVex.SI.UI.Commands;
 
 using AlroVex.SI.UI.Controls;
 
-using AlroVex.SI.UI.Dialogs;
 
-using AlroVex.SI.UI.Widgets;
 
 
 

@@ -8,10 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.TreeView;
-using AlroVex.SI.UI.UserControls;
-using AlroVex.SI.UI.ViewModel;
 using AlroVex.SI.UI.Windows;
 
 namespace AlroVex.SI.UI.Ribbon

@@ -1,16 +1,8 @@
 using Microsoft.Win32;
-using AlroVex.Logging;
 using AlroVex.SI.Data;
-using AlroVex.SI.Documents;
-using AlroVex.SI.Library.Base;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.CommonTasks;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.DataManagement;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Localisation;
-using AlroVex.SI.UI.ResultsManager;
 using AlroVex.SI.UI.Windows;
 using System;
 using System.Collections.Generic;

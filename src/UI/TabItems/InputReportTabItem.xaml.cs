@@ -4,7 +4,6 @@ using System.Windows.Threading;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Actions;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
 using static AlroVex.SI.UI.Resources.ProjectUnits;

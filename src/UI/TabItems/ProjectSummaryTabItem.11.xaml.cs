@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.SI.Data;
-using AlroVex.SI.Library;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Messages;
 using AlroVex.SI.UI.UserSettings;
 using System.ComponentModel;
 using System.Linq;

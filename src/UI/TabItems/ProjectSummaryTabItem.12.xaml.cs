@@ -7,17 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Resources;
 using System.Data;
-using AlroVex.SI.Base;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Reports;
 using CommunityToolkit.Mvvm.Messaging;
-using AlroVex.SI.Messages;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Base;
-using AlroVex.SI.BusinessLogic;
 using Microsoft.Extensions.DependencyInjection;
-using AlroVex.SI.Logging;
-using AlroVex.SI.Persistence;
 
 namespace AlroVex.SI.UI.TabItems
 {

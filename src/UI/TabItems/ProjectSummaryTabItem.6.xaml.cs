@@ -3,15 +3,8 @@ using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Graphics;
-using AlroVex.SI.Graphics.OGL;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Tasks;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.UI.Shared;
-using AlroVex.SI.UI.Shared.Controls;
-using AlroVex.SI.Data.Import;
-using AlroVex.SI.Logging;
-using AlroVex.SI.UI.Shared.Windows;
 
 namespace AlroVex.SI.UI.TabItems
 {

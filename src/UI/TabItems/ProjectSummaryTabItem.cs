@@ -11,9 +11,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.OutputReportText;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.Validation;
 
 namespace AlroVex.SI.UI.TabItems
 {

@@ -7,7 +7,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Helpers;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Input;

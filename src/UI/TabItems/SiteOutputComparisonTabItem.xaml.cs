@@ -1,6 +1,5 @@
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Helpers;
 using System.Windows;
 using System.Windows.Input;
 

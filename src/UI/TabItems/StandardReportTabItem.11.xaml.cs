@@ -9,11 +9,8 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
 using AlroVex.SI.UI.Reports;
-using AlroVex.SI.UI.TabItems.SettingsInterfaces;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.Utilities;
 using static AlroVex.SI.UI.Reports.ReportCommon;
 
 namespace AlroVex.SI.UI.TabItems

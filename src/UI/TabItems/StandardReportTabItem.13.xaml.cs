@@ -7,8 +7,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Dialogues;
-using AlroVex.SI.UI.Interfaces;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections;

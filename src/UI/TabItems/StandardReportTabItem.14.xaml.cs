@@ -4,13 +4,9 @@ using System.Windows.Controls;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.IO;
-using AlroVex.SI.UI.IO;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Graphics.Layout.Drawing;
-using AlroVex.SI.Guides;
-using AlroVex.SI.Output;
 
 namespace AlroVex.SI.UI.TabItems
 {

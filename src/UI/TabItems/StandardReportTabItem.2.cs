@@ -7,7 +7,6 @@ using System.Windows;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.Processing;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
 

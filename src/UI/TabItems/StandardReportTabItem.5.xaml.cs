@@ -1,16 +1,10 @@
 using GongSolutions.Wpf.DragDrop;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.DTOs;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.NetworkConnectivityMatrix;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Dialogs.Export;
-using AlroVex.SI.UI.Dialogs.Network;
-using AlroVex.SI.UI.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

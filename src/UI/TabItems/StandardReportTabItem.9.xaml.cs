@@ -1,15 +1,12 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
 using Serilog;
-using AlroVex.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.MessageBoxes;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.ViewModels;
 using AlroVex.SI.UI.Windows;
 using System;
 using System.Collections.Generic;

@@ -1,17 +1,13 @@
 using Microsoft.Win32;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.IO;
 using AlroVex.SI.Graphics.Layout.Drawing;
-using AlroVex.SI.Logging;
-using AlroVex.SI.Theming;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using WPF.Miscellaneous;
 
 namespace AlroVex.SI.UI.TabItems
 {

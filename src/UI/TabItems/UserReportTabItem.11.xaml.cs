@@ -3,8 +3,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.MenuItems;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System;

@@ -1,12 +1,7 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Drawing;
-using AlroVex.SI.Rendering.Common;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Exporting;
-using AlroVex.SI.UI.Exporting.XPSPDF;
-using AlroVex.SI.UI.Utilities;
-using AlroVex.SI.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.Shared.Extensions;
 
 namespace AlroVex.SI.UI.TabItems
 {

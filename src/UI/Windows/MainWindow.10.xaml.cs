@@ -19,13 +19,11 @@ using GongSolutions.Wpf.DragDrop;
 
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Imports;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 
 using Tenduke.Client;
-using Tenduke.Client.Net;
 
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.PropertyGrid;

@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.GUIResources.Controls;
-using AlroVex.SI.Graphics.Mapping.Controls;
-using AlroVex.SI.Processing;
 using AlroVex.SI.UI.ProjectPanes;
 using System;
 using System.ComponentModel.Design;

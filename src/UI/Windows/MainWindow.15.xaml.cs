@@ -1,11 +1,9 @@
 namespace AlroVex.SI.UI.Windows
 {
     using AlroVex.SI.Convert.SIP;
-    using AlroVex.SI.Core;
     using AlroVex.SI.Data;
     using AlroVex.SI.Graphics.Layout;
     using AlroVex.SI.UI.Controls;
-    using AlroVex.SI.UI.Windows.Dialogs;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -15,10 +13,8 @@ namespace AlroVex.SI.UI.Windows
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Documents;
-    using AlroVex.SI.IO;
     using AlroVex.SI.UI.TabItems;
     using Path = System.IO.Path;
-    using AlroVex.SI.Assets.Resources;
 
     public partial class MainWindow : Window
     {

@@ -14,24 +14,15 @@ using System.Windows.Markup;
 using SpatialHelpers = AlroVex.SI.Helpers.SpatialHelpers;
 using System.Windows.Data;
 
-using AlroVex.Mapping;
 using AlroVex.SI.Convert.SIP;
-using AlroVex.SI.CreateNew.ProjectWizard;
 using AlroVex.SI.Data;
-using AlroVex.SI.Repository.TemplateDefaults;
-using AlroVex.SI.Repository.TemplateDefaults.Converter;
-using AlroVex.SI.Repository.TemplateDefaults.Converter.CustomDefaults;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Classes.LicenceManagement;
 using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dockable.Results;
 using AlroVex.SI.UI.ProjectPanes;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.TabItems;
-using AlroVex.SI.Templates;
-using AlroVex.SI.ViewModels;
 
 using TabData = AlroVex.SI.UI.Controls.TabData;
 
@@ -42,23 +33,10 @@ using enumCreateWizardDefaults = AlroVex.SI.UI.Windows.CreateNew.enumCreateWizar
 using enumTemplateRepositoryAction = AlroVex.SI.Repository.TemplateDefaults.groupResource.enumTemplateRepositoryAction;
 using SIProjectDB = AlroVex.SI.Data.SIProjectDB;
 using Xceed.Wpf.Toolkit;
-using AlroVex.SI.UI.Controls.Results;
 using WindowsI = System.Windows.Input;
-using AlroVex.SI.UI.Controls.Driving;
 using MainData = AlroVex.SI.UI.Controls.MainData;
-using AlroVex.SI.UI.ProjectPanes.TreeViews;
-using AlroVex.SI.UI.Checkpoint;
-using AlroVex.SI.UI.Library;
-using AlroVex.SI.UI.Windows.VolumeStores;
-using AlroVex.SI.UI.Ribbon.ViewModels;
-using AlroVex.SI.Convert.SIP.TCSIGNAL;
-using Tenduke.Client.DefaultBrowser.Desktop.Linux;
 using ProjectDB = AlroVex.SI.Data.SIProjectDB;
 using FileOperationState = AlroVex.SI.UI.Classes.BackgroundProjectFileOperationEngine.FileOperationState;
-using AlroVex.SI.UI.Commands.SiteProjectPane;
-using AlroVex.SI.UI.Commands.NetworkProjectPane;
-using AlroVex.SI.UI.DXF;
-using Tenduke.Client.DefaultBrowser.Desktop.Win32;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -17,7 +17,6 @@ namespace AlroVex.SI.UI.Windows
   using AlroVex.SI.Resources;
   using EVMEVIK;
   using Classes;
-  using SICustomControls.xaml.cs.AngleCombo;
   using GongSolutions.Wpf.DragDrop;
   using System.Collections;
 

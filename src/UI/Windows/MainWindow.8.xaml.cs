@@ -15,16 +15,12 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Serilog;
-using RALTELOR.ViewModels;
 using AlroVex.GUIResources;
 using AlroVex.GUIResources.Controls;
-using AlroVex.SI.Calcs.CalcManagers;
-using AlroVex.SI.Compression;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Budget;
 using AlroVex.SI.UI.Windows;
 
 namespace AlroVex.SI.UI.Windows;

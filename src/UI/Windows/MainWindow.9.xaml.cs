@@ -5,7 +5,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Messages;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

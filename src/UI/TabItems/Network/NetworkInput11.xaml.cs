@@ -8,11 +8,9 @@ using System.Windows.Media;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Reports;
-using AlroVex.SI.UI.Diagrams;
 using AlroVex.SI.Data;
 using System.Windows.Media.Media3D;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Graphics.Diagrams.Network;
 
 namespace AlroVex.SI.UI.TabItems.Network
 {

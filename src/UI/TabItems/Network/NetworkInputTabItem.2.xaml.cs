@@ -8,9 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
-using AlroVex.SI.UI.Users;
-using AlroVex.SI.UI.ViewMenu;
-using AlroVex.SI.UI.ViewMenu.TabsAndPanels;
 
 namespace AlroVex.SI.UI.TabItems.Network
 {

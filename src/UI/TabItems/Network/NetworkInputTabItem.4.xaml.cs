@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
-using AlroVex.SI.Graphics.Range;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 

@@ -3,13 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 
-using AlroVex.SI.Common;
 using AlroVex.SI.Data;
-using AlroVex.SI.Helpers;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
-using AlroVex.SI.UI.ViewModels.Network;
-using AlroVex.SI.UI.Wizards;
 
 namespace AlroVex.SI.UI.TabItems.Network;
 

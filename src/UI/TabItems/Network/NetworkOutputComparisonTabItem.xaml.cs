@@ -1,5 +1,3 @@
-using AlroVex.SI.Graphics.LayoutEngine;
-using AlroVex.SI.Mapping.GoogleAPI;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System.Windows;

@@ -1,6 +1,3 @@
-using AlroVex.SI.Carbon;
-using AlroVex.LOS;
-using AlroVex.SI.IO;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System.Windows;

@@ -5,11 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 
-using AlroVex.Data;
-using AlroVex.I18N;
 using AlroVex.SI.Data;
-using AlroVex.SITools.CoreClasses;
-using AlroVex.SITools.ToolClasses;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Commands;

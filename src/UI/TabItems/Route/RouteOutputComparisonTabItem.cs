@@ -6,19 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using AlroVex.SI.BusinessEntities;
-using AlroVex.SI.DataAccess;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Presenters;
-using AlroVex.SI.Utilities;
-using AlroVex.SI.Versioning;
 
 using SIDRASIApp = AlroVex.SI.UI.App;
 using MIMEVIACommonFunctions = AlroVex.SI.Common.CommonFunctions;
 
-using AlroVex.SI.UI.Log;
 using MIMEVIAFormatting = AlroVex.SI.Common.Formatting;
 using MIMEVIACommon = AlroVex.SI.Common.CommonStrings;
 using Microsoft.Extensions.Logging;

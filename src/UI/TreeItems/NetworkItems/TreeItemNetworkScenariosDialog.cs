@@ -2,9 +2,7 @@ using System.Linq;
 using System.Windows;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.CodeBehindClasses;
 using AlroVex.SI.UI.Windows.NetworkWindows;
-using AlroVex.SI.UI.Properties;
 
 namespace AlroVex.SI.UI.TreeItems.NetworkItems
 {
