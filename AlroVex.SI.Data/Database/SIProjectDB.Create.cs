@@ -8,12 +8,13 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void CreateSIProject(string name)
         {
-            var record = new AlroVex.SI.Entities.ProjectDB.Project { Name = name };
-            record.SiteFolders.Add(new AlroVex.SI.Entities.ProjectDB.SiteFolder { Position = 0, Project = record });
-            record.NetworkFolders.Add(new AlroVex.SI.Entities.ProjectDB.NetworkFolder { Position = 0, Project = record });
-            Add(record);
+            Add(new AlroVex.SI.Entities.ProjectDB.Project { Name = name });
             _currentProject = null;
 
+            Project project = CurrentProject;
+            project.UpdateModifiedInfo();
+            project.AddNewSiteFolder();
+            project.AddNewNetworkFolder();
             SaveChanges();
         }
     }

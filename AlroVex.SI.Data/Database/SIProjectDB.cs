@@ -134,7 +134,7 @@ namespace AlroVex.SI.Data
                 {
                     var record = ProjectRecord;
                     if (record != null)
-                        _currentProject = new Project(record);
+                        _currentProject = new Project(record) { SIProjectDB = this };
                 }
                 return _currentProject;
             }
