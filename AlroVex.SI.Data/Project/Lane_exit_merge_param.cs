@@ -27,6 +27,14 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The leg whose traffic merges: the leg of the exit lane.
         /// </summary>
+        /// <summary>
+        /// The kind of merge the parameters are for: "Priority" (merge type 1) or "Zipper".
+        /// </summary>
+        public string MergeParamType
+        {
+            get { return Merge_type == 1 ? "Priority" : "Zipper"; }
+        }
+
         public Leg ApproachLeg
         {
             get { return _Lane_exit?.Lane?.Leg; }

@@ -228,20 +228,20 @@ namespace AlroVex.SI.Data
             }
         }
 
-        private HashSet<SIMap> _SIMaps;
-
         public void RemoveRepositoryModelCustoms(List<Repository_model_custom> models)
         {
             foreach (Repository_model_custom model in models)
                 RemoveChild(Repository_model_customs, Entity.Repository_model_customs, model, model.Entity);
         }
 
+        private HashSet<SIMap> _SIMaps;
+
         public HashSet<SIMap> SIMaps
         {
             get
             {
                 if (_SIMaps == null)
-                    _SIMaps = new HashSet<SIMap>(Entity.SIMaps.ToList().Select(e => new SIMap(e)));
+                    _SIMaps = new HashSet<SIMap>(Entity.SIMaps.ToList().Select(e => new SIMap(e) { _Project = this }));
                 return _SIMaps;
             }
         }
@@ -256,9 +256,7 @@ namespace AlroVex.SI.Data
                 SIMap map = SIMaps.FirstOrDefault();
                 if (map == null)
                 {
-                    map = new SIMap();
-                    Entity.SIMaps.Add(map.Entity);
-                    SIMaps.Add(map);
+                    map = new SIMap { Project = this };
                 }
                 return map;
             }

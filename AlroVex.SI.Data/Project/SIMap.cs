@@ -16,6 +16,25 @@ namespace AlroVex.SI.Data
         }
 
         public string Map_file_path { get => Entity.Map_file_path; set => Set(Entity.Map_file_path, value, v => Entity.Map_file_path = v, nameof(Map_file_path)); }
+        /// <summary>
+        /// The project of the map; setting it puts the map among the project's maps.
+        /// </summary>
+        public Project Project
+        {
+            get { return _Project; }
+            set
+            {
+                _Project = value;
+                if (value != null && !value.SIMaps.Contains(this))
+                {
+                    value.Entity.SIMaps.Add(Entity);
+                    value.SIMaps.Add(this);
+                }
+            }
+        }
+
+        internal Project _Project;
+
         public double Zoom_level { get => Entity.Zoom_level; set => Set(Entity.Zoom_level, value, v => Entity.Zoom_level = v, nameof(Zoom_level)); }
 
         private MapCoordinate _Pan_centre_point;

@@ -47,6 +47,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The name of the record's class in the bin.
+        /// </summary>
+        public string MovementClassName
+        {
+            get { return VolumeMovVehOD?.VolumeBin?.VolumeMCs.FirstOrDefault(m => m.MCClass == MCClass)?.Name; }
+        }
+
+        /// <summary>
         /// The cell of the volume grids: the row of the origin leg and the column of the
         /// destination.
         /// </summary>

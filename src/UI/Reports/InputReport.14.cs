@@ -175,7 +175,7 @@ public partial class InputReport : BaseSiteFlowDocument
                                     oppVeh =>
                                         oppVeh.
                                             OpposingMovementVehOD.
-                                                Leg.
+                                                OriginLeg.
                                                     Orientation ==
                                             opposingColLeg.
                                                 Orientation &&
@@ -218,7 +218,7 @@ public partial class InputReport : BaseSiteFlowDocument
                                     oppPed =>
                                         oppPed.
                                             OpposingMovementPed.
-                                                Leg.
+                                                OriginLeg.
                                                     Orientation ==
                                             opposingColLeg.
                                                 Orientation

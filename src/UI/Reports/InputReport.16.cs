@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // This filter depends only on the leg, not the class, so a leg with possible
                     // movements still gets a heading per class and may then be removed below.
-                    var odmovs = Site.SortedPossibleMovement_vehicle_ods.Where(o => o.Origin_leg_ID == leg.ID);                    
+                    var odmovs = Site.SortedPossibleMovement_vehicle_ods.Where(o => o.OriginLeg == leg);                    
                     if (odmovs == null || odmovs.Count() <=0)
                         continue;
 

@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.Reports
                 foreach (Leg leg in Site.SortedLegs)
                 {
                     //only show Legs that have at least one Movement although Cyclical Flow Profile may not have Results.  
-                    IEnumerable<Movement_vehicle_od> movement_vehicle_ods = Site.SortedPossibleMovement_vehicle_ods.Where(o => o.Orientation == leg.Orientation);
+                    IEnumerable<Movement_vehicle_od> movement_vehicle_ods = Site.SortedPossibleMovement_vehicle_ods.Where(o => o.Origin == leg.Orientation);
                     // Approaches with no possible vehicle movements get no header at all; the
                     // check for entries in the current class comes later.
                     if (movement_vehicle_ods.Count() > 0)

@@ -94,7 +94,7 @@ public partial class InputReport : BaseSiteFlowDocument
                                 ? laneApproach.Lane_movements_as_SourceLane.FirstOrDefault(m=>m.DestinationLane == destLane)
                                 : null;
 
-                            var movement = laneMovement?.CurrentVersionLaneMovementMCs.FirstOrDefault(l => l.movement_class == mc);
+                            var movement = laneMovement?.CurrentVersionLaneMovementMCs.FirstOrDefault(l => l.Movement_class == mc);
 
                             tableRow.Cells.Add(createValueCell(movement != null 
                                 ? movement.Flow_proportion.ToString()

@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Reports
 
 				row.Cells.Add(ReportCommon.createHeaderCell(leg.OrientationName + ": " + leg.Name, table, table.Columns[0]));
 
-				var odsForLeg = bin.SortedExistingMovVehODs.Where(od => od.Leg_id == leg.LegNo);
+				var odsForLeg = bin.SortedExistingMovVehODs.Where(od => od.OriginLegNumber == leg.LegNo);
 
 				// overall
 				total = odsForLeg.Sum(od => od.Total_volume);
