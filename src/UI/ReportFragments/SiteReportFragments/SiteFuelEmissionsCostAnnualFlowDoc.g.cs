@@ -21,92 +21,54 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
     /// <summary>
     /// SiteFuelEmissionsCostAnnualFlowDoc
     /// </summary>
-    public class SiteFuelEmissionsCostAnnualFlowDoc : AlroVex.SI.UI.Controls.BaseSiteOutputFlowDocument, System.Windows.Markup.IComponentConnector {
-        
-        #line 11 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal System.Windows.Documents.Section FuelEmissionsCostAnnual;
+    public partial class SiteFuelEmissionsCostAnnualFlowDoc : AlroVex.SI.UI.Controls.BaseSiteOutputFlowDocument, System.Windows.Markup.IComponentConnector {
         
         #line default
         #line hidden
         
         
-        #line 36 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal System.Windows.Documents.Table tableFuelEmissionsCostAnnual;
+        #line default
+        #line hidden
+        
         
         #line default
         #line hidden
         
         
-        #line 40 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnType;
+        #line default
+        #line hidden
+        
         
         #line default
         #line hidden
         
         
-        #line 42 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnFuelTotal;
+        #line default
+        #line hidden
+        
         
         #line default
         #line hidden
         
         
-        #line 44 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnCO2Total;
+        #line default
+        #line hidden
+        
         
         #line default
         #line hidden
         
         
-        #line 46 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnCOTotal;
+        #line default
+        #line hidden
+        
         
         #line default
         #line hidden
         
         
-        #line 48 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnHCTotal;
-        
         #line default
         #line hidden
-        
-        
-        #line 50 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnNOXTotal;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 52 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal AlroVex.SI.UI.Controls.TableColumnEnhanced columnCostTotal;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 61 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal System.Windows.Documents.Run runFuelAnnualTotal;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 62 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal System.Windows.Documents.Run runCostAnnualTotal;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 66 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-        internal System.Windows.Documents.TableRowGroup tablerowgroupFuelEmissionsCostAnnualOutput;
-        
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
         
         public SiteFuelEmissionsCostAnnualFlowDoc() {
             this.InitializeComponent();
@@ -195,77 +157,6 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
             #endregion
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.1.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/RALTELOR;V11.0.2.0;component/reportfragments/sitereportfragments/" +
-                    "sitefuelemissionscostannualflowdoc.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\..\ReportFragments\SiteReportFragments\SiteFuelEmissionsCostAnnualFlowDoc.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.1.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.1.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.FuelEmissionsCostAnnual = ((System.Windows.Documents.Section)(target));
-            return;
-            case 2:
-            this.tableFuelEmissionsCostAnnual = ((System.Windows.Documents.Table)(target));
-            return;
-            case 3:
-            this.columnType = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 4:
-            this.columnFuelTotal = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 5:
-            this.columnCO2Total = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 6:
-            this.columnCOTotal = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 7:
-            this.columnHCTotal = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 8:
-            this.columnNOXTotal = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 9:
-            this.columnCostTotal = ((AlroVex.SI.UI.Controls.TableColumnEnhanced)(target));
-            return;
-            case 10:
-            this.runFuelAnnualTotal = ((System.Windows.Documents.Run)(target));
-            return;
-            case 11:
-            this.runCostAnnualTotal = ((System.Windows.Documents.Run)(target));
-            return;
-            case 12:
-            this.tablerowgroupFuelEmissionsCostAnnualOutput = ((System.Windows.Documents.TableRowGroup)(target));
-            return;
-            }
-            this._contentLoaded = true;
-        }
     }
 }
 
