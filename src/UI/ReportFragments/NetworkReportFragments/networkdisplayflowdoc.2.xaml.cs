@@ -253,20 +253,5 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             set => _selectedNetworkSite = value;
         }
-
-        [GeneratedCode("PresentationBuildTasks", "10.0.1.0")]
-        [DebuggerNonUserCode()]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-
-            _contentLoaded = true;
-            Uri resourceLocater = new Uri("/RALTELOR;V11.0.2.0;component/reportfragments/networkreportfragments/networkdisplayflowdoc.xaml", UriKind.Relative);
-
-            Application.LoadComponent(this, resourceLocater);
-        }
     }
 }
