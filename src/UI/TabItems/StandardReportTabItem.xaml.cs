@@ -77,42 +77,6 @@ namespace AlroVex.SI.UI.TabItems {
       private List<int> GraphReportIDs = new List<int> { 115, 117, 120, 126, 127 };
       private List<int> VariableRunReportIDs = new List<int> { 125 };
 
-      internal StandardReportTabItem tabitem;
-      internal FlowDocumentScrollViewerEnhanced documentViewer;
-      internal System.Windows.Documents.FlowDocument document;
-      internal System.Windows.Documents.Section sectionReportTitle;
-      internal System.Windows.Documents.Table tableReportTitle;
-      internal System.Windows.Documents.TableRowGroup rowgroupReportTitle;
-      internal System.Windows.Documents.TableRow rowUnlicensed;
-      internal System.Windows.Controls.TextBlock txtBlockLicenseCategory;
-      internal System.Windows.Documents.TableCell tcReportTitle;
-      internal System.Windows.Documents.Paragraph paraProjectTitle;
-      internal System.Windows.Documents.Run runReportTitle;
-      internal System.Windows.Documents.Paragraph paraDisplaySubtitle;
-      internal System.Windows.Documents.Run runDisplaySubtitle;
-      internal System.Windows.Documents.Paragraph paraMovementClassSubtitle;
-      internal System.Windows.Documents.Run runMovementClassSubtitle;
-      internal System.Windows.Documents.Paragraph paraSiteName;
-      internal System.Windows.Documents.Paragraph paraNetworkName;
-      internal System.Windows.Documents.Paragraph paraVersionNumber;
-      internal System.Windows.Documents.Run runVersionNumberSubtitle;
-      internal System.Windows.Documents.Paragraph paraReprocessMessage;
-      internal System.Windows.Documents.Run runReprocessMessageSubtitle;
-      internal System.Windows.Documents.TableCell tcReportTitleRight;
-      internal System.Windows.Documents.Paragraph extraParagraph;
-      internal System.Windows.Documents.Paragraph extraParagraph2;
-      internal System.Windows.Documents.Paragraph extraParagraph3;
-      internal System.Windows.Documents.Paragraph extraParagraph4;
-      internal System.Windows.Documents.Paragraph paraDisplaySubtitleSpacer;
-      internal System.Windows.Documents.Run runDisplaySubtitleSpacer;
-      internal System.Windows.Documents.Paragraph paraDisplayMovementClassSpacer;
-      internal System.Windows.Documents.TableCell tcSiteSubtitleInfo;
-      internal System.Windows.Documents.Paragraph paragSiteSubtitleInfo;
-      internal System.Windows.Documents.Table tableFooterReport;
-      internal System.Windows.Documents.Run runTimestamp;
-      internal AlroVex.SI.UI.Classes.BindableRun ProjectFileNameBindableRun;
-      internal System.Windows.Controls.TextBlock ProcessMessage;
-
       /// <summary>
       /// FragmentList must be assigned before this or IsInputReport is read, because Any throws
       /// ArgumentNullException on a null source. An empty list makes both flags false.
