@@ -5,6 +5,13 @@ namespace AlroVex.SI.UI.Windows
 {
     public partial class SplitSiteLeg : ObservableObject
     {
+        /// <summary>
+        /// The Segment of an entry: the whole site, or the approach or the exit of its leg.
+        /// </summary>
+        public const int Whole = 0;
+        public const int Approach = 1;
+        public const int Exit = 2;
+
         [ObservableProperty]
         private Site _site;
 
