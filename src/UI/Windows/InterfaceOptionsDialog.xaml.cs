@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.Windows
 
                 if (_oldUseClassicFormat != UserSettingsManager.UserOptions.Is_movement_display_in_classic_format)
                 {
-                    UserSettingsManager.NotifyWhetherClassicFormatChanged();
+                    (Application.Current.MainWindow as MainWindow).TabItemsManager.ReloadSiteMovementDisplays();
                 }
             }
 

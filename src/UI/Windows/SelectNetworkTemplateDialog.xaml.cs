@@ -231,7 +231,7 @@ namespace AlroVex.SI.UI.Windows
         private void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             MainWindow w = Application.Current.MainWindow as MainWindow;
-            w.ApplicationStatus = (int)Classes.ApplicationStatuses.Idle;
+            w.ApplicationStatus = (int)enumApplicationStatus.Ready;
             w.ApplicationOperationProgressPercentage = 0;
             if (e.Error != null)
             {
@@ -270,7 +270,7 @@ namespace AlroVex.SI.UI.Windows
                 // The group's share of the 100 percent bar, rounded to a whole number. For
                 // example, 3 of 8 selected templates in one file give 3 / 8 * 100 = 37.5, which
                 // rounds to 38.
-                int templatesToImport = Convert.ToInt32((Convert.ToDouble(group.Count()) / Convert.ToDouble(newNetworkTotal) * 100));
+                int templatesToImport = System.Convert.ToInt32((System.Convert.ToDouble(group.Count()) / System.Convert.ToDouble(newNetworkTotal) * 100));
                 // Looks in the resource database folder first, then next to the executable. If
                 // neither has the file, the group is skipped, and the message shows the first
                 // path.
@@ -296,7 +296,7 @@ namespace AlroVex.SI.UI.Windows
                 // cleared before the copy is opened.
                 if (originalDBFileInfo.IsReadOnly)
                     originalDBFileInfo.IsReadOnly = false;
-                using (SIProjectDB templateDb = Data.SIProjectDB.OpenSIProjectDB(transitoryDbName, false))
+                using (SIProjectDB templateDb = SIProjectDB.OpenSIProjectDB(transitoryDbName, false))
                 {
                     // Networks are matched to the selected templates by name only.
                     List<SI.Data.Network> networks = templateDb.CurrentProject.AllNetworks.Where(n => group.Any(t => t.Name == n.Name)).ToList();
@@ -319,7 +319,7 @@ namespace AlroVex.SI.UI.Windows
                     // phase never fills the whole share. For example, a share of 38 with 4 sites
                     // gives 38 / 5 = 7.6 per site, and the bar stops at offset + 30 after the last
                     // site.
-                    double progressPerSite = Convert.ToDouble(templatesToImport) / Convert.ToDouble(sites.Count + 1);
+                    double progressPerSite = System.Convert.ToDouble(templatesToImport) / System.Convert.ToDouble(sites.Count + 1);
                     int namingSuffixOption = UserSettingsManager.UserOptions.Naming_suffix_option;
                     int idSuffixOption = UserSettingsManager.UserOptions.ID_suffix_option;
                     enumSIIDSeparatorOptions idSeparatorOption = UserSettingsManager.UserOptions.ID_separator_option;
@@ -338,7 +338,7 @@ namespace AlroVex.SI.UI.Windows
                             targetFolder = cbSelectedSiteFolder.SelectedItem is SiteFolder
                                 ? cbSelectedSiteFolder.SelectedItem as SiteFolder
                                 : project.AddNewSiteFolder(oriSiteFolder.Name);
-                            win.ApplicationStatus = (int)Classes.ApplicationStatuses.ImportingTemplates;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                         }));
 
                         foreach (var site in sites.Where(s => s.SiteFolder == oriSiteFolder).OrderBy(s => s.Position))
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.Windows
                                 siteCloned.UpdateModifiedInfo();
                                 siteCloned.IsNewCreated = true;
                                 project.AddExternalSite(siteCloned, site.Model, namingSuffixOption, targetFolder, idSuffixOption, idSeparatorOption);
-                                win.ApplicationStatus = (int)Classes.ApplicationStatuses.ImportingTemplates;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             }));
                             // Both reports carry the same value because importedSites only grows
                             // after the site is added.
@@ -378,7 +378,7 @@ namespace AlroVex.SI.UI.Windows
                             targetNetworkFolder = cbSelectedNetworkFolder.SelectedItem is NetworkFolder
                                 ? cbSelectedNetworkFolder.SelectedItem as NetworkFolder
                                 : project.AddNewNetworkFolder(oriNetworkFolder.Name);
-                            win.ApplicationStatus = (int)Classes.ApplicationStatuses.ImportingTemplates;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                         }));
 
                         // Networks within a folder are imported in name order, while sites follow
@@ -395,7 +395,7 @@ namespace AlroVex.SI.UI.Windows
                                 newNetwork.UpdateModifiedInfo();
                                 newNetwork.IsNewCreated = true;
                                 project.AddExternalNetwork(newNetwork, network.Model, namingSuffixOption, targetNetworkFolder, idSuffixOption);
-                                win.ApplicationStatus = (int)Classes.ApplicationStatuses.ImportingTemplates;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             }));
                             worker.ReportProgress(newNetworkProgressCount + (int)(importedSites * progressPerSite),
                                 string.Format(stringFormatImportNetworkTemplateProgress, network.Name, newNetworkGlobalCount, newNetworkTotal));
@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.Windows
         {
             DialogResult = true;
             Close();
-            ((MainWindow)Application.Current.MainWindow).ApplicationStatus = (int)Classes.ApplicationStatuses.ImportingTemplates;
+            ((MainWindow)Application.Current.MainWindow).ApplicationStatus = (int)enumApplicationStatus.Importing;
             // Start background operation to import the selected templates
             _backgroundWorker.RunWorkerAsync(templateList.SelectedItems.OfType<Repository_network>());
         }
@@ -527,7 +527,7 @@ namespace AlroVex.SI.UI.Windows
 
                 if (originalDBFileInfo.IsReadOnly)
                     originalDBFileInfo.IsReadOnly = false;
-                using (SIProjectDB templateDb = Data.SIProjectDB.OpenSIProjectDB(transitoryDbName, false))
+                using (SIProjectDB templateDb = SIProjectDB.OpenSIProjectDB(transitoryDbName, false))
                 {
                     foreach (var template in group)
                     {

@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.Windows
         void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             var win = Application.Current.MainWindow as MainWindow;
-            win.ApplicationStatus = MainWindow.ApplicationStatusType.Ready;
+            win.ApplicationStatus = (int)enumApplicationStatus.Ready;
             win.ApplicationOperationProgressPercentage = 0;
 
             if (e.Error != null)
@@ -288,7 +288,7 @@ namespace AlroVex.SI.UI.Windows
                         Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() =>
                         {
                             targetFolder = cbSelectedSiteFolder.SelectedItem is SiteFolder ? (SiteFolder)cbSelectedSiteFolder.SelectedItem : project.AddNewSiteFolder(oriSiteFolderClone.Name);
-                            win.ApplicationStatus = MainWindow.ApplicationStatusType.ImportSite;
+                            win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                         }));
 
                         foreach (var oriSiteCloneClone in selectedSites.Where(s => s.SiteFolder == oriSiteFolderClone).OrderBy(s => s.Position))
@@ -311,7 +311,7 @@ namespace AlroVex.SI.UI.Windows
                                 siteCloned.Modified_by = "Default";
                                 siteCloned.Modified_by_company = "Example Traffic Software Co";
                                 project.AddExternalSite(siteCloned, oriSiteCloneClone.Model, namingSuffixOption, targetFolder, idSuffixOption, idSeparatorOption);
-                                win.ApplicationStatus = MainWindow.ApplicationStatusType.ImportSite;
+                                win.ApplicationStatus = (int)enumApplicationStatus.Importing;
                             }));
                         }
                     }
@@ -341,7 +341,7 @@ namespace AlroVex.SI.UI.Windows
 
             Close();
 
-            ((MainWindow)Application.Current.MainWindow).ApplicationStatus = MainWindow.ApplicationStatusType.ImportSite;
+            ((MainWindow)Application.Current.MainWindow).ApplicationStatus = (int)enumApplicationStatus.Importing;
             // The selection is passed as a deferred LINQ query over templateList.SelectedItems.
             // DoWork enumerates it on the worker thread after the dialog has closed.
             _backgroundWorker.RunWorkerAsync(templateList.SelectedItems.OfType<Repository_site>());
