@@ -484,7 +484,7 @@ public class Arrow : Border
 		// Maps the turn value onto a leg orientation as 8 minus the turn, and uses that
 		// orientation's angle as the direction of the second stem and the head. This depends on
 		// the numeric order of enumSILocalTurns.
-		UnitVectorSet rcTurn = new UnitVectorSet(Extension.Angle((enumSILegOrientations)(8 - (int)LocalDestination)), DriveOnLeft);
+		UnitVectorSet rcTurn = new UnitVectorSet(Graphics.Layout.Site.Extension.Angle((enumSILegOrientations)(8 - (int)LocalDestination)), DriveOnLeft);
 		if (horizontalOffset < 0.0)
 		{
 			// When the offset is negative, the base point shifts clockwise by the offset so that

@@ -1,10 +1,6 @@
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Converters;
-using AlroVex.SI.UI.Legacy.Classes;
-using AlroVex.SI.UI.Legacy.Dialogs;
-using AlroVex.SI.UI.Properties.Resources;
 using AlroVex.SI.UI.Resources;
 using AlroVex.SI.UI.Windows;
 using System;

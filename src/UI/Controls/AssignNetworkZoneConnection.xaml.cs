@@ -11,7 +11,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.Model;
 using AlroVex.SI.Mapping;
 using System.Windows.Controls.Primitives;
 

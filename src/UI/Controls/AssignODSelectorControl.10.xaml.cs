@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Xceed.Wpf.Toolkit;
-using static AlroVex.SI.UI.Controls.ImportMovementSelectionControl;
 
 
 namespace AlroVex.SI.UI.Controls

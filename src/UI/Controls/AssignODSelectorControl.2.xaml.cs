@@ -86,6 +86,9 @@ public partial class AssignODSelectorControl : UserControl, INotifyPropertyChang
         set => SetValue(SearchResultsProperty, value);
     }
 
+    private NetworkLayoutODSelector alxh;
+    private ZoomAndPanControl alxi;
+
     public NetworkLayoutODSelector Layout
     {
         get => alxh;

@@ -90,14 +90,14 @@ namespace AlroVex.SI.UI.Controls
                 {
                     // Each item is checked against every stored selection item, so the cost grows
                     // with the list size times the selection size.
-                    dataZoneOD.IsSelected = ODSelection.AssignZoneODSelectionItems.Any(od => od.ZoneODId == dataZoneOD.ID);
+                    dataZoneOD.IsSelected = ODSelection.AssignZoneODSelectionItems.Any(od => od.OriginZone == dataZoneOD.OriginZone && od.DestinationZone == dataZoneOD.DestinationZone);
                 }
                 // When ODSelection is set, ODMatrix must already be filled as well as ODList. Each
                 // cell's IsSelected is recomputed by ID, so cells not in the selection are cleared
                 // to false.
                 foreach (var dataZoneOD in ODMatrix.SelectMany(od => od.DataZoneODs))
                 {
-                    dataZoneOD.IsSelected = ODSelection.AssignZoneODSelectionItems.Any(od => od.ZoneODId == dataZoneOD.ID);
+                    dataZoneOD.IsSelected = ODSelection.AssignZoneODSelectionItems.Any(od => od.OriginZone == dataZoneOD.OriginZone && od.DestinationZone == dataZoneOD.DestinationZone);
                 }
             }
         }
@@ -215,9 +215,9 @@ namespace AlroVex.SI.UI.Controls
                     break;
                 case enumSIODSelectorDisplayMode.Matrix:
                     {
-                        // Rows are matched through ODItem.ID, while the column below is matched
+                        // Rows are matched by the item itself, while the column below is matched
                         // through its header.
-                        var mrow = ODMatrix.FirstOrDefault(k => k.DataZoneODs.Any(z => z.ODItem.ID == selectedZOD.ID));
+                        var mrow = ODMatrix.FirstOrDefault(k => k.DataZoneODs.Any(z => z == selectedZOD));
                         if (mrow != null)
                         {
                             // The old cells are cleared first so that only the found cell stays

@@ -23,7 +23,7 @@ namespace AlroVex.SI.UI.Controls
 			// With no filter zones chosen every row is shown; otherwise a row is kept when its
 			// item matches one of the filter zones.
 			if (OriginZoneFilter != null && OriginZoneFilter.Count > 0 && e.Item is MatrixRowItem item)
-				e.Accepted = OriginZoneFilter.Any(p => p.Zone.item == item.item);
+				e.Accepted = OriginZoneFilter.Any(p => p.ID == item.OriginZoneID);
 			else
 				e.Accepted = true;
 		}
@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.Controls
 			// A zone is hidden only when every OD pair from it is at most 0.01 trips; a zone with
 			// no OD pairs at all is also hidden, since All is true on an empty sequence.
 			if (!ShowZeroVolumes && e.Item is AssignZone item && item != null)
-				e.Accepted = !ODList.Where(od => od.Origin == item).All(od => od.TripVolume <= 0.01);
+				e.Accepted = !ODList.Where(od => od.OriginZone == item).All(od => od.TripVolume <= 0.01);
 			else
 				e.Accepted = true;
 		}
@@ -41,7 +41,7 @@ namespace AlroVex.SI.UI.Controls
         private void cvsDestinationVisibleZones_Filter(object sender, FilterEventArgs e)
         {			
 			if (!ShowZeroVolumes && e.Item is AssignZone item && item != null)
-				e.Accepted = !ODList.Where(od => od.Destination == item).All(od => od.TripVolume <= 0.01);
+				e.Accepted = !ODList.Where(od => od.DestinationZone == item).All(od => od.TripVolume <= 0.01);
 			else
 				e.Accepted = true;
 		}

@@ -15,12 +15,9 @@ using System.Windows.Threading;
 using Serilog;
 using AlroVex.GUIResources.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Geometric;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.ILLogic;
-using AlroVex.SI.Parser;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Extension;
 

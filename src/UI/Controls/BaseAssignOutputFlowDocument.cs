@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlroVex.SI.Tools.Components;
-using AlroVex.SI.UI.Components;
-using AlroVex.SI.UI.Helpers;
 
 namespace AlroVex.SI.UI.Controls
 {

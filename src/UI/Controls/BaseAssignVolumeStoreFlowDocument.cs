@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
         /// <summary>
-        /// Shows a <see cref="TableRow"/> in a <see cref="TableRowGroup"/> only for trial licences. The trial state is read from the <see cref="LicenseManagerSingleton"/> retrieved from <see cref="LicenseProvider.Instance"/>. For a trial licence the row is inserted at the top if it's not already on the list; otherwise it is removed.
+        /// Shows a <see cref="TableRow"/> in a <see cref="TableRowGroup"/> only for trial licences. The trial state is read from the <see cref="LicenseManagerSingleton"/> retrieved from <see cref="LicenseManagerSingleton.Instance"/>. For a trial licence the row is inserted at the top if it's not already on the list; otherwise it is removed.
         /// </summary>
         /// <param name="row">The <see cref="TableRow"/> to be propertly filtered out.</param>
         /// <param name="rowgroup">The <see cref="TableRowGroup"/> in which <paramref name="row"/> belongs.</param>
@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.Controls
 
 
         /// <summary>
-        /// Sets a <see cref="TextBlock"/> content based on the licence category obtained from <see cref="LicenseProvider.Instance"/>.
+        /// Sets a <see cref="TextBlock"/> content based on the licence category obtained from <see cref="LicenseManagerSingleton.Instance"/>.
         /// </summary>
         /// <param name="txtBlockLicense">The <see cref="TextBlock"/> to have the content setted accordingly.</param>
         protected virtual void AddLicenceCategoryTitle(TextBlock txtBlockLicense)
@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Controls
             // The style is set before any branch, so it stays applied even when the block ends up
             // collapsed.
             txtBlockLicense.Style = TryFindResource("styleSIReportUnregisteredTrialText") as Style;
-            LicenseManagerSingleton licenseManager = LicenseProvider.Instance;
+            LicenseManagerSingleton licenseManager = LicenseManagerSingleton.Instance;
 
             // The enum's default value gets the trial text. Only Preview and Beta have their own
             // text, and any other category hides the block.

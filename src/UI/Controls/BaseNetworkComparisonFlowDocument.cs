@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.Formats.MarkdownInline;
 using AlroVex.SI.Data;
-using AlroVex.SI.Tools.Components;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
-using AlroVex.SI.Tools;
 using AlroVex.SI.UI.Data;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System.Windows.Controls.Ribbon;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.Data;
-using AlroVex.SI.GraphicsLayoutPackage;
 using System.Windows.Threading;
 using AlroVex.SI.Utilities;
 
@@ -167,7 +166,7 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         protected bool CheckLicence()
         {
-            return (bool)LicenseManagerSingleton.Instance.GetValue(Licensing.LicenseManagerSingleton.IsLicensedProperty);
+            return (bool)Licensing.LicenseManagerSingleton.Instance.GetValue(Licensing.LicenseManagerSingleton.IsLicensedProperty);
         }
 
         // Methods to determine of an item should be 'IsEnables' for input display and calculation

@@ -11,7 +11,6 @@ using System.CodeDom;
 using System.Windows.Media.TextFormatting;
 using AlroVex.SI.Mapping;
 using System.Runtime.ConstrainedExecution;
-using AlroVex.SI.Graphics.Layout.Signal;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using AlroVex.SI.Resources;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Controls.CanvasInfo.Displays.SimpleCanvas;
 
 
 

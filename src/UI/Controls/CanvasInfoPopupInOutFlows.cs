@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.Utilities;
 
 
 namespace AlroVex.SI.UI.Controls

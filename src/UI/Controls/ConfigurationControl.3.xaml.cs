@@ -10,11 +10,7 @@ using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.Mapping.Scenarios.Transform;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Classes.Themes.LayoutModel;
-using SC = AlroVex.SI.Data.MIMEVIASessionContent.FileDescriptorCells;
-using SF = AlroVex.SI.Data.MIMEVIASessionContent.FileColumns;
 
 namespace AlroVex.SI.UI.Controls {
     internal partial class ConfigurationControl : UserControl, IAcceptsDropData<Site>, IAcceptsDropData<Network>, IAcceptsDropData<AssignSchemeZone> {

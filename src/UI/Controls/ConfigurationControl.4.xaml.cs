@@ -1,6 +1,5 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Library;
 using AlroVex.SI.UI.Resources;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using AlroVex.SI.Core;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;

@@ -13,7 +13,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.UI.Adorners;
 using AlroVex.SI.UI.Classes;
 
 namespace AlroVex.SI.UI.Controls

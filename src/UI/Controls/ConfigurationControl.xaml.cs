@@ -6,13 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Interfaces;
 
 using AlroVex.SI.Data;
-using Tenduke.Client.DefaultBrowser.Interop;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Graphics.Layout.AssignNetwork;
-using AlroVex.SI.UI.Interfaces.Configuration;
 
 using Tenduke.Client;
 using System.Windows.Documents;

@@ -13,7 +13,6 @@ using System.Windows.Input;
 namespace AlroVex.SI.UI.Controls
 {
     using Graphics.Layout.Network;
-    using Lists;
 
     public partial class FlowDocumentScrollViewerEnhanced : FlowDocumentScrollViewer
     {

@@ -9,12 +9,8 @@ using GongSolutions.Wpf.DragDrop.Utilities;
 
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.UserSettings;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Tools;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Configuration;
-using AlroVex.SI.UI.Globals;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;

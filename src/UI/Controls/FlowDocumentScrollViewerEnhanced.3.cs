@@ -7,18 +7,11 @@ using Serilog.Extensions.Logging;
 using AlroVex.GUIResources.Classes;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Gateways;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.IO.JSON;
-using AlroVex.SI.MUTCD;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Ribbon;
-using AlroVex.SI.UI.TrialManager;
-using AlroVex.SI.UI.TrialVersions;
 using AlroVex.SI.UI.Windows;
 
 using System.Windows;

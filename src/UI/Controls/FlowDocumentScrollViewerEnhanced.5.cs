@@ -6,7 +6,6 @@ using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.Windows;
-using static AlroVex.SI.Constants.SITE;
 
 namespace AlroVex.SI.UI.Controls;
 

@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Output;
-using AlroVex.SI.Properties;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.Windows;
 

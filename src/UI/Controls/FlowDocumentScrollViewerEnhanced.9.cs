@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media.Imaging;
 
-using AlroVex.SI.Tabulations;
 
 using Bitmap = System.Drawing.Bitmap;
 using Color = System.Drawing.Color;

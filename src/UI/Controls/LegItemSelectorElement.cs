@@ -1,8 +1,6 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
-using AlroVex.SI.Managers;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Services.Interfaces;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

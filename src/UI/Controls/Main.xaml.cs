@@ -1,13 +1,13 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
 using Microsoft.Win32;
-using AlroVex.SI.Blibliothèque;
 using AlroVex.SI.Data;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Mapping.Features;
 using AlroVex.SI.Mapping.Geo;
 using AlroVex.SI.UI.Windows;
-using AlroVex.Utilities;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,6 +16,11 @@ namespace AlroVex.SI.UI.Controls;
 
 public partial class MimeviaMaps
 {
+    private string aoqg;
+    private string aoqh;
+    private bool aoqi;
+    private SIMap aoqj;
+
     public string DefaultMapFilePath
     {
         get => aoqg;

@@ -19,7 +19,6 @@ using System.Windows.Interop;
 using Serilog;
 using AlroVex.SI.Resources;
 using Screen = System.Windows.Forms.Screen;
-using AlroVex.SI.Data.MIMEVIAIntegration;
 using AlroVex.SI.Licensing;
 
 namespace AlroVex.SI.UI.Controls

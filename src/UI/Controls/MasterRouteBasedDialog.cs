@@ -197,7 +197,7 @@ namespace AlroVex.SI.UI.Controls
                 // The route is notified before its network, and only when this dialog made an
                 // edit.
                 Route.NotifyChangesSubmitted();
-                Route.Network.NotifyChangesSubmitted();
+                Route.Network.NotifyChangesSubmitted(false);
             }
         }
 

@@ -34,6 +34,9 @@ namespace AlroVex.SI.UI.Controls
     {
         #region Private or Internal Declarations
 
+        private ContextMenu aoqk;
+        private Coordinate aoql;
+
         /// <summary>
         /// context menu window; set off by right-clicking somewhere in the canvas
         /// </summary>

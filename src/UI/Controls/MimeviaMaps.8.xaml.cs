@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Serilog;
-using static AlroVex.SI.UI.Classes.MapStyle;
 
 namespace AlroVex.SI.UI.Controls;
 

@@ -13,7 +13,6 @@ using AlroVex.SI.Mapping.NetworkGraph;
 using AlroVex.SI.Mapping.TrieSearch;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Windows;
 using Microsoft.Win32;
 using System;

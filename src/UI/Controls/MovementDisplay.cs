@@ -1,7 +1,6 @@
 using System.Windows;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Types;
 
 namespace AlroVex.SI.UI.Controls
 {

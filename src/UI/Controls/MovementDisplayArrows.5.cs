@@ -9,8 +9,6 @@ using AlroVex.SI.Data;
 using System.Windows.Input;
 using System.Windows.Data;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Export;
-using AlroVex.SI.Model;
 using Xceed.Wpf.Toolkit.Primitives;
 using System.Windows.Documents;
 

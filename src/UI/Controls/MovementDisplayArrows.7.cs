@@ -1,14 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using AlroVex.SI.Core;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Graphics.Layout.CADDisplays;
-using AlroVex.SI.Graphics.Layout.Legs;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Controls.Dialogs;
-using AlroVex.SI.UI.Controls.ListPickers;
-using SolviLia.UI.Classes;
 using AlroVex.GUIResources;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

@@ -8,11 +8,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Common;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ViewModels;
 using Xceed.Wpf.Toolkit;
 
 namespace AlroVex.SI.UI.Controls

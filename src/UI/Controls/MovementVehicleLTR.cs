@@ -1,4 +1,3 @@
-using AlroVex.SI.UI.Graphics;
 using System.Windows;
 using System.Windows.Media.Effects;
 

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Globalization;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Graphics.Visual;
 
 namespace AlroVex.SI.UI.Controls {
 	public partial class NetworkDisplay : SimpleDisplay, IDisposable {

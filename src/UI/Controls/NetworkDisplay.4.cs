@@ -1,5 +1,3 @@
-using AlroVex.Logging;
-using AlroVex.Observer;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using System;

@@ -1,7 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Utilities;
-using AlroVex.XSS.GraphicsLayout;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,9 +3,6 @@ using AlroVex.SI.Resources;
 using System;
 using System.Linq;
 using System.Windows.Media;
-using static AlroVex.SI.UI.Classes.Colors;
-using static AlroVex.SI.UI.Classes.GeometryConstants;
-using static AlroVex.SI.UI.Classes.Log;
 
 namespace AlroVex.SI.UI.Controls;
 

@@ -5,15 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using RALTELOR.Classes;
-using RALTELOR.UserControls.reportsIntersection.controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Modelling;
-using AlroVex.DB;
-using AlroVex.SI.Modelling.Export;
 using Tenduke.Client;
 using Serilog.Events;
-using AlroVex.SI.Preferences;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Controls

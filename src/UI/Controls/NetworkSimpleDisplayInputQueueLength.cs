@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.ViewModels;
 using AlroVex.SI.UI.Classes;
 
 using System.Windows.Media;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using static AlroVex.SI.UI.Controls.SimpleDisplayLinkCanvas;
-using Colors = AlroVex.SI.UI.Classes.Colors;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -8,11 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Ink;
-using AlroVex.SI.Common;
-using AlroVex.SI.UI.Pages;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Controls.Maps;
-using AlroVex.SI.Chart;
 using AlroVex.SI.Data;
 
 namespace AlroVex.SI.UI.Controls

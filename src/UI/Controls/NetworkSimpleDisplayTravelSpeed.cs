@@ -4,7 +4,6 @@ namespace AlroVex.SI.UI.Controls
     using System.Windows.Documents;
     using System.Windows.Media;
     using AlroVex.SI.Data;
-    using AlroVex.SI.Data.Classes;
     using AlroVex.SI.UI.Classes;
     using System.CodeDom.Compiler;
 

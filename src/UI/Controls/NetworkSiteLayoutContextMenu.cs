@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using GongSolutions.Wpf.DragDrop;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Report.Containers;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.SiteVolumeStoreWindows;
 using System;

@@ -1,4 +1,3 @@
-using ECM.Common;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;

@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
 
-using AlroVex.SI.UI.Helpers;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Utilities = AlroVex.SI.UI.Helpers.Utilities;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Media;
 
-using Color = AlroVex.SI.Graphics.Layout.Color;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Helpers;
 
 namespace AlroVex.SI.UI.Controls
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Helpers;
 
 namespace AlroVex.SI.UI.Controls
 {

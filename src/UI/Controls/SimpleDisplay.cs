@@ -11,7 +11,6 @@ using System.Windows.Shapes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.ExportableDisplay;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.Graphics.Layout.Route;
 using AlroVex.SI.Graphics.Layout.Site;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using AlroVex.SI.Graphics.Layout.Coordinates;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Extension;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.Resources;
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using AlroVex.SI.Data.Extension;
 using AlroVex.SI.Graphics.Layout.Coordinates;
 
 namespace AlroVex.SI.UI.Controls

@@ -1,4 +1,3 @@
-using AlroVex.SI.Data.Extension;
 using AlroVex.SI.Graphics.Layout.Coordinates;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,9 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.ExportableDisplay;
-using AlroVex.SI.Graphics.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Utility.UtilityFunctions;
 using AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments;
 using AlroVex.SI.UI.ReportFragments.SiteReportFragments;
 

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.BusinessLogic;
 
 namespace AlroVex.SI.UI.Controls
 {

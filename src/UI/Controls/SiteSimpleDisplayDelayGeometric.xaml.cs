@@ -4,7 +4,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.BusinessLogic;
 using AlroVex.GUIResources;
 
 namespace AlroVex.SI.UI.Controls

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using AlroVex.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 

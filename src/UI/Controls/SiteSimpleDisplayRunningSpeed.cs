@@ -5,7 +5,6 @@ namespace AlroVex.SI.UI.Controls
 
     using AlroVex.SI.Data;
     using AlroVex.SI.Resources;
-    using AlroVex.SI.UI.Code;
 
     /// <summary>
     /// Result display for running speed, shown on movements only.

@@ -5,7 +5,6 @@ using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Helpers;
 using AlroVex.SI.UI.TreeItems;
 using System;
 using System.Collections.Generic;
@@ -148,8 +147,8 @@ namespace AlroVex.SI.UI.Controls
             }
 
             if (tabControl.Items.GetItemAt(index - 1) is TabItem previousTabItem) {
-                previousTabItem.SetNextTabIsMouseOver(this.IsMouseOver);
-                previousTabItem.SetNextTabIsSelected(this.IsSelected);
+                TabItemExtension.SetNextTabIsMouseOver(previousTabItem, this.IsMouseOver);
+                TabItemExtension.SetNextTabIsSelected(previousTabItem, this.IsSelected);
             }
         }
 

@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.Controls
 
             // These are routed handlers on the Grid, so events raised by any nested TabGroup or
             // GroupedTabControl bubble up and are caught here.
-            AddHandler(Selector.SelectionChangedEvent, new RoutedEventHandler(TabControl_SelectionChanged));
+            AddHandler(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, new RoutedEventHandler(TabControl_SelectionChanged));
             AddHandler(TabGroup.LayoutChangedEvent, new RoutedEventHandler(TabGroup_LayoutChanged));
             AddHandler(GroupedTabControl.CloseAllTabsEvent, new RoutedEventHandler(GroupedTabControl_CloseAllTabs));
             AddHandler(GroupedTabControl.CloseAllTabsButThisEvent, new RoutedEventHandler(GroupedTabControl_CloseAllTabsButThis));
@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.Controls
             allGroupedTabControls.ForEach(tc => tc.IsTopRight = false);
 
             // get the Top-Right TabGroup
-            while (root.Mode != TabGroup.TabGroupMode.None)
+            while (root.Mode != TabGroup.TabGroupMode.Single)
             {
                 if (root.Mode == TabGroup.TabGroupMode.Vertical)
                 {
@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.Controls
             allGroupedTabControls.ForEach(tc => tc.IsTopLeft = false);
 
             // get the Top-Left TabGroup
-            while (root.Mode != TabGroup.TabGroupMode.None)
+            while (root.Mode != TabGroup.TabGroupMode.Single)
             {
                 root = root.Group1;
             }
@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.Controls
 
             switch (current.Mode)
             {
-                case TabGroup.TabGroupMode.None:
+                case TabGroup.TabGroupMode.Single:
                     if (current.TabControl is not null)
                     {
                         yield return current.TabControl;
@@ -159,7 +159,7 @@ namespace AlroVex.SI.UI.Controls
 
         private void InitialiseRootTabGroup()
         {
-            rootTabGroup = new TabGroup() { IsRoot = true };
+            rootTabGroup = new TabGroup(null) { IsRoot = true };
             Children.Add(rootTabGroup);
             OnPropertyChanged("VisibleTabs");
         }

@@ -3,7 +3,6 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
-using AlroVex.SI.LocalisationSI;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.UI.Classes;
 

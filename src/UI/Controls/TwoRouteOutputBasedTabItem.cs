@@ -3,14 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using AlroVex.Data;
-using AlroVex.I18N;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.TabItems.Route;
-using AlroVex.SITools.CoreClasses;
-using AlroVex.SITools.ToolClasses;
 using AlroVex.SI.Resources;
 using System.Windows.Threading;
 

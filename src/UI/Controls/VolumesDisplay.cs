@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-using AlroVex.SI.Source;
 using System.Collections.Generic;
 using AlroVex.SI.Classes;
 using AlroVex.SI.UI.Classes;

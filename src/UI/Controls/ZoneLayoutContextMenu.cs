@@ -4,7 +4,6 @@ using AlroVex.SI.UI.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using static AlroVex.SharedClasses.Shared;
 
 namespace AlroVex.SI.UI.Controls;
 

@@ -2,7 +2,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Layout;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

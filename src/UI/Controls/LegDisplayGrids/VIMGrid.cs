@@ -6,7 +6,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Layout;
 
 namespace AlroVex.SI.UI.Controls.LegDisplayGrids
 {

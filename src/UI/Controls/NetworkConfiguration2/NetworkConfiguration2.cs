@@ -6,7 +6,6 @@ using System.Windows.Input;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.Utility;
 
 namespace AlroVex.SI.UI.Controls.NetworkConfiguration2
 {
