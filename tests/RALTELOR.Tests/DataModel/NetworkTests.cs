@@ -21,12 +21,18 @@ namespace RALTELOR.Tests.DataModel
         public NetworkTests()
         {
             Directory.CreateDirectory(_folder);
-            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
-            _db.CreateSIProject("Corridor");
-            Records.Project project = _db.Set<Records.Project>().Local.Single();
-            AddSite(project, "First St", 600);
-            AddSite(project, "Second St", 400);
-            _db.SaveChanges();
+            string file = Path.Combine(_folder, "working.sip");
+            // The two sites are written as records, then the file is opened afresh so that the
+            // project reads them as it reads any project file.
+            using (SIProjectDB seed = SIProjectDB.CreateAndOpenSIProjectDB(file))
+            {
+                seed.CreateSIProject("Corridor");
+                Records.Project project = seed.Set<Records.Project>().Local.Single();
+                AddSite(project, "First St", 600);
+                AddSite(project, "Second St", 400);
+                seed.SaveChanges();
+            }
+            _db = SIProjectDB.OpenSIProjectDB(file);
         }
 
         public void Dispose()
