@@ -12,11 +12,11 @@ public class SiteBasedSlidePanel : SlidePanel
     {
     }
 
-    public Site Site
+    public SI.Data.Site Site
     {
         get
         {
-            return (Site)GetValue(SiteProperty);
+            return (SI.Data.Site)GetValue(SiteProperty);
         }
         set
         {
@@ -51,7 +51,7 @@ public class SiteBasedSlidePanel : SlidePanel
     {
         // WPF calls this only when the stored value actually changes, so assigning the same Site
         // again does not reach OnSiteChanged.
-        SiteProperty = DependencyProperty.Register("Site", typeof(Site), typeof(SiteBasedSlidePanel), new PropertyMetadata((DependencyObject s, DependencyPropertyChangedEventArgs e) => ((SiteBasedSlidePanel)s).OnSiteChanged(e)));
+        SiteProperty = DependencyProperty.Register("Site", typeof(SI.Data.Site), typeof(SiteBasedSlidePanel), new PropertyMetadata((DependencyObject s, DependencyPropertyChangedEventArgs e) => ((SiteBasedSlidePanel)s).OnSiteChanged(e)));
         // Both callbacks cast the sender to SiteBasedSlidePanel; registering with this owner type
         // means WPF only raises them for instances of this class or derived panels.
         SiteVolumeBinProperty = DependencyProperty.Register("SiteVolumeBin", typeof(SiteVolumeBin), typeof(SiteBasedSlidePanel), new PropertyMetadata((DependencyObject s, DependencyPropertyChangedEventArgs e) => ((SiteBasedSlidePanel)s).OnSiteVolumeBinChanged(e)));

@@ -4,10 +4,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
     using AlroVex.SI.UI.Windows.SlidePanels.Site;
     using System.Windows;
     using System.Windows.Controls;
-    using AlroVex.SI.UI.Windows.Widgets.Network;
     using System.Collections.ObjectModel;
-    using AlroVex.SI.UI.Windows.Graphics.Network;
-    using AlroVex.SI.UI.Windows.Graphics.Site;
     using System.Windows.Media;
     using System.Linq;
     using AlroVex.SI.Data;
