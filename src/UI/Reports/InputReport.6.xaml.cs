@@ -12,7 +12,6 @@ using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Data;
 using Microsoft.Extensions.Logging;
 using AlroVex.GUIResources;
-using AlroVex.SI.Resources.Formulae;
 
 namespace AlroVex.SI.UI.Reports {
     public partial class InputReport : BaseSiteFlowDocument {
@@ -52,7 +51,7 @@ namespace AlroVex.SI.UI.Reports {
                 foreach (var leg in Site.SortedLegs) {
                     // A movement is matched when the approach is either its origin or its
                     // destination, so the same movement can be listed under two approaches.
-                    IEnumerable<Movement_vehicle_od> odMovs = Site.SortedPossibleMovement_vehicle_ods.Where(odMov => { return (odMov.FromLeg == leg || odMov.ToLeg == leg); });
+                    IEnumerable<Movement_vehicle_od> odMovs = Site.SortedPossibleMovement_vehicle_ods.Where(odMov => { return (odMov.OriginLeg == leg || odMov.DestinationLeg == leg); });
                     if (odMovs.Count() > 0) {
                         bool addedOD = false;
                         TableRow rowLeg = new TableRow();
