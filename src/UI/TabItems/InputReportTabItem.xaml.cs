@@ -6,7 +6,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
-using static AlroVex.SI.UI.Resources.ProjectUnits;
 using static AlroVex.SI.UI.FormattingHelpers;
 using static AlroVex.SI.UI.TextResources;
 

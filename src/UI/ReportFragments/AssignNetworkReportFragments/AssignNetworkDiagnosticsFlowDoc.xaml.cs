@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using static AlroVex.SI.Resources.Constants;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 {

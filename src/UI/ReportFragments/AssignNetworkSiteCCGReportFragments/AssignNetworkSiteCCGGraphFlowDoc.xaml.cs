@@ -14,7 +14,6 @@ using AlroVex.SI.UI.UserSettings;
 
 using AlroVex.SI.Resources;
 
-using static AlroVex.GUIResources.GUIResources;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 {

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using static AlroVex.SI.Resources.Enumerations;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments

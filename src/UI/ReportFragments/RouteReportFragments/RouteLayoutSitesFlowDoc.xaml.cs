@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Controls;
 
-using static AlroVex.SI.Resources.Resources;
 
 namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
 {

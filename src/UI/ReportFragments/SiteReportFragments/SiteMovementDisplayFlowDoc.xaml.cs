@@ -15,7 +15,6 @@ using AlroVex.SI.DataModel.GeometricData;
 using AlroVex.SI.DataModel.NonGeometricData;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using static AlroVex.SI.Resources.SIResources;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {
