@@ -58,7 +58,7 @@ namespace AlroVex.SI.UI.Windows
 
                 // The return value of ShowDialog is not checked, so this mode test is the only
                 // gate on whether anything changes.
-                if (dlg.DefaultSettingMode == enumSIQuickInputDefaultSettingMode.Defaults)
+                if (dlg.DefaultSettingMode == enumSIQuickInputDefaultSettingModes.Defaults)
                 {
                     List<Movement_class> allMovementClasses = new List<Movement_class>();
 
