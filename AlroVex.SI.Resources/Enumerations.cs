@@ -109,14 +109,17 @@ namespace AlroVex.SI.Data
         SelectedSites
     }
 
+    /// <summary>
+    /// Movement classes by MC_class and Base_class (as Movement_class numbers them: 3 buses, 5 trams); the other classes follow the user classes.
+    /// </summary>
     public enum enumMovementClass
     {
-        Bus,
-        RideShare,
-        Taxi,
-        Trams,
-        Waterbuses,
-        Ped
+        Bus = 3,
+        Trams = 5,
+        RideShare = 8,
+        Taxi = 9,
+        Waterbuses = 10,
+        Ped = 11
     }
 
     public enum enumMovementPedTypes
@@ -1380,10 +1383,13 @@ namespace AlroVex.SI.Resources
         Secondary
     }
 
+    /// <summary>
+    /// Movement classes by MC_class: 0 all vehicles, 1 light vehicles (as Movement_class numbers them).
+    /// </summary>
     public enum enumSIMovementClasses
     {
-        LightVehicles = 0,
-        Vehicular = 1
+        Vehicular = 0,
+        LightVehicles = 1
     }
 
     public enum enumSIMovementControlTypes
