@@ -120,9 +120,9 @@ namespace AlroVex.SI.Convert.SIP
                         foreach (var oldLaneApprMov in oldLaneAppr.SortedPossibleLaneApproachMovements_AllMC)
                         {
                             // Single throws if the new approach has no movement, or more than one,
-                            // with the same Mov_id, so every old movement must already exist
+                            // to the same destination, so every old movement must already exist
                             // exactly once on the new lane approach.
-                            Data.Lane_approach_movement newLaneApprMov = newLaneAppr.Lane_approach_movements.Single(o => o.Movement_class.Mov_id == oldLaneApprMov.Movement_class.Mov_id);
+                            Data.Lane_approach_movement newLaneApprMov = newLaneAppr.Lane_approach_movements.Single(o => (int)o.Destination == oldLaneApprMov.Destination);
                             newLaneApprMov.Free_queue = oldLaneApprMov.Free_queue;
 
                             foreach (var oldLaneApprMovMC in oldLaneApprMov.Lane_approach_movement_mcs.Where(m => m.Exists && m.Movement_class.Is_included))
