@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.Support;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 

@@ -10,7 +10,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 
 using static AlroVex.SI.UI.Controls.BaseSite2FlowDocument;
-using static AlroVex.SI.UI.Reports.FlowDocumentMinorSection;
 
 namespace AlroVex.SI.UI.Reports
 {

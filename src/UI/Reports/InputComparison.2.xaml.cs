@@ -4,8 +4,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using static AlroVex.SI.UI.Tools;
-using static AlroVex.SI.UI.Variables;
 
 namespace AlroVex.SI.UI.Reports
 {

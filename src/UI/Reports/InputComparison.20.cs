@@ -1,6 +1,4 @@
-using AlroVex.SI.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.EventLogging;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System;

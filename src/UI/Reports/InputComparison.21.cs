@@ -2,8 +2,6 @@ using Serilog;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Design;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,9 +1,7 @@
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Laneusage;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
 using System.Windows;
 
 namespace AlroVex.SI.UI.Reports

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

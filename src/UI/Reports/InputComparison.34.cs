@@ -6,7 +6,6 @@ namespace AlroVex.SI.UI.Reports
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Documents;
-    using AlroVex.Generic;
 
     public partial class InputComparison : BaseSite2FlowDocument
     {

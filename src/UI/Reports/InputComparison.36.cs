@@ -7,7 +7,6 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Themes;
 
 using AlroVex.SI.UI.Controls;
 

@@ -6,8 +6,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Matrix;
-using AlroVex.SI.UI.Controls.Pathway;
 
 namespace AlroVex.SI.UI.Reports
 {

@@ -1,8 +1,6 @@
 using System.Linq;
-using AlroVex.SI.BusinessLayer;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Views;
 using System.Windows.Documents;
 using System.Windows;
 using System.Windows.Media;

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Global.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
@@ -8,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.TextFormatting;
 using System.Data.Common;
 
 namespace AlroVex.SI.UI.Reports

@@ -1,8 +1,6 @@
-using AlroVex.SI.Control;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Mapping.Control;
 
 //additional libraries
 using Newtonsoft.Json;

@@ -2,15 +2,10 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
-using AlroVex.ApplicationServices;
-using AlroVex.Diagnostics;
-using AlroVex.Diagnostics.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Application.SIIX;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Services;
 using Table = System.Windows.Documents.Table;
 
 namespace AlroVex.SI.UI.Reports;

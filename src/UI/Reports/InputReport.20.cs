@@ -7,9 +7,7 @@ using System.Windows.Media;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
 using System.Resources;
-using AlroVex.SI.UI.Common;
 using Microsoft.Extensions.Logging;
-using AlroVex.SI.UI.Models;
 
 namespace AlroVex.SI.UI.Reports
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 
-using static AlroVex.SI.UI.LayoutParam;
 
 namespace AlroVex.SI.UI.Reports
 {

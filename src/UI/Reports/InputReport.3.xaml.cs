@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports {

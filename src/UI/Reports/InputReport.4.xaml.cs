@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.Web.General;
 
 namespace AlroVex.SI.UI.Reports
 {

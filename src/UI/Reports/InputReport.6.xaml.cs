@@ -6,7 +6,6 @@ using System.Linq;
 using AlroVex.SI.Data;
 using System;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Localisation;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Data;

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DataTypes;
 using System.Windows.Controls.Primitives;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;

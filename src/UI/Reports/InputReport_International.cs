@@ -7,13 +7,11 @@ namespace AlroVex.SI.UI.Reports
 	using System.Windows.Documents;
 	using System.Windows.Media;
 
-	using AlroVex.Core;
 	using AlroVex.GUIResources;
 	using AlroVex.SI.Data;
 	using AlroVex.SI.Licensing;
 	using AlroVex.SI.Resources;
 	using AlroVex.SI.UI.Controls;
-	using AlroVex.SI.UI.OutputDialogControls;
 
 	public partial class InputReport : BaseSiteFlowDocument
 	{

@@ -6,9 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.Controller;
 using AlroVex.SI.Data;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Utilities;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
@@ -8,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using static AlroVex.SI.Resources.utilsString;
 
 namespace AlroVex.SI.UI.Reports
 {

@@ -6,7 +6,6 @@ using System.Windows.Media;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.ReportsResources;
 
 namespace AlroVex.SI.UI.Reports
 {

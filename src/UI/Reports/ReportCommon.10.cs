@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Views;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;

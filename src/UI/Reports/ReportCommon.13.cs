@@ -3,7 +3,8 @@ using System.Windows.Controls.Ribbon;
 using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Data;
-using static AlroVex.SI.UI.UIManager;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace AlroVex.SI.UI.Reports
 {

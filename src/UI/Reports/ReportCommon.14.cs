@@ -6,9 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Support;
 using Block = System.Windows.Documents.Block;
-using Graphics = AlroVex.SI.Graphics.Layout.Graphics;
 using TableRow = System.Windows.Documents.TableRow;
 
 namespace AlroVex.SI.UI.Reports

@@ -1,19 +1,18 @@
 using CommunityToolkit.Mvvm.Input;
-using AlroVex.SI.BusinessEvents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.IO;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Utilities;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Table = System.Windows.Documents.Table;
 using System.Windows.Media.TextFormatting;
-using static AlroVex.SI.BusinessEvents.Logger;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -191,6 +190,18 @@ namespace AlroVex.SI.UI.Reports
             rowFooter.Cells.Add(cellFooter);
 
             return table;
+        }
+
+        /// <summary>
+        /// Adds a new paragraph to the cell, lets the caller fill it and returns the cell, so that
+        /// a cell can be built and added in one expression.
+        /// </summary>
+        public static TableCell AddParagraph(this TableCell cell, System.Action<Paragraph> fill)
+        {
+            Paragraph paragraph = new Paragraph();
+            fill(paragraph);
+            cell.Blocks.Add(paragraph);
+            return cell;
         }
 
 

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.UI.Reports.ReportGen;
 
 namespace AlroVex.SI.UI.Reports {
     /// <summary>

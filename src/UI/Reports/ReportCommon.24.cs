@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.Resources.Util;
 
 namespace AlroVex.SI.UI.Reports
 {

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Forms;
 
 
 namespace AlroVex.SI.UI.Reports

@@ -6,12 +6,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using AlroVex.SI.UI.ReportFragments.GeometricReportFragments;
-using AlroVex.SI.UI.ReportFragments.Interfaces;
-using AlroVex.SI.UI.ReportFragments.LevelOfServiceReportFragments;
 using AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments;
-using AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments.Base;
-using AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments.Shared;
 
 
 namespace AlroVex.SI.UI.Reports {

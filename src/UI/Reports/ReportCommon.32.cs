@@ -10,7 +10,6 @@ using AlroVex.SI.UI.ReportFragments.NetworkReportFragments;
 using System;
 using System.Windows;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.Helpers;
 
 
 namespace AlroVex.SI.UI.Reports

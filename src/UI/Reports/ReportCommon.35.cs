@@ -4,7 +4,6 @@ using System.Windows.Documents;
 using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Lists;
 using AlroVex.SI.UI.Data;
 
 namespace AlroVex.SI.UI.Reports

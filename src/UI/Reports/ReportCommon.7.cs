@@ -3,7 +3,6 @@ using AlroVex.SI.Resources;
 using AlroVex.GUIResources;
 using System.Drawing.Drawing2D;
 using System.Windows;
-using AlroVex.SI.UI.Dialogues;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Documents;
 using Serilog;

@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.BindableTranslation;
-using AlroVex.Logging;
 using AlroVex.GUIResources.Classes;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using static AlroVex.SI.Utilities.Formatting;
-using static AlroVex.SI.Utilities.Utilities.Utilities;
 using System.Linq;
 
 

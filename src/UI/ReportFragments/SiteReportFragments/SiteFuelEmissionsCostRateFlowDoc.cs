@@ -7,7 +7,6 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.LegReportFragments;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {

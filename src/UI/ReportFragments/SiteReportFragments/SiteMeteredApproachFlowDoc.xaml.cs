@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

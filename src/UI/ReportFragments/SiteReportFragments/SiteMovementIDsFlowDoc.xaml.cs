@@ -8,9 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DialogWindows;
-using AlroVex.SI.UI.Views.UserControls;
-using AlroVex.SI.UI.DialogWindows.Reports;
 
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments

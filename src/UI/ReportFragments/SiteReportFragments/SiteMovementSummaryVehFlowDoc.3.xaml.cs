@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using AlroVex.SI.Analysis;
-using AlroVex.SI.BLL;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Charts;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportElements;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 

@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ReportFragments.StandardReportFragments;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System;

@@ -1,12 +1,9 @@
 using Microsoft.Extensions.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Core;
-using AlroVex.SI.UI.Model;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System;

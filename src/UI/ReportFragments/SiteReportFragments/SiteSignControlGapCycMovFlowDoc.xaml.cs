@@ -8,7 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
-using AlroVex.SI.UI.ViewModels;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {

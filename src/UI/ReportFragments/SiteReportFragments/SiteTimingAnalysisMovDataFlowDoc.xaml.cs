@@ -4,7 +4,6 @@ using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs_Windows;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {

@@ -1,7 +1,5 @@
-using AlroVex.SI.Calculations;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.SupportingClasses;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -9,7 +9,6 @@ using System.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.UserInterfaces;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
