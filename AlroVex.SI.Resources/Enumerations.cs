@@ -1270,18 +1270,18 @@ namespace AlroVex.SI.Resources
     }
 
     /// <summary>
-    /// Leg orientations, counter-clockwise from South in 45-degree steps: 0 to 7, so (o + 4) % 8 is the opposite leg and even values are the four main directions.
+    /// Leg orientations, clockwise from North in 45-degree steps: 0 to 7, so (o + 4) % 8 is the opposite leg and even values are the four main directions.
     /// </summary>
     public enum enumSILegOrientations
     {
-        South = 0,
-        SouthEast = 1,
+        North = 0,
+        NorthEast = 1,
         East = 2,
-        NorthEast = 3,
-        North = 4,
-        NorthWest = 5,
+        SouthEast = 3,
+        South = 4,
+        SouthWest = 5,
         West = 6,
-        SouthWest = 7,
+        NorthWest = 7,
         Left = 8,
         EW_D = 9,
         NE_D = 10,
@@ -1330,25 +1330,25 @@ namespace AlroVex.SI.Resources
     }
 
     /// <summary>
-    /// Local turns, (origin - destination) % 8 as Movement_vehicle_od.CovertODToLocalTurn counts them: 0 U-turn, 2 left, 4 through, 6 right.
+    /// Local turns, (origin - destination) % 8 as Movement_vehicle_od.CovertODToLocalTurn counts them with the orientations clockwise: 0 U-turn, 2 right, 4 through, 6 left.
     /// </summary>
     public enum enumSILocalTurns
     {
         NotDefined = -1,
         U_Turn = 0,
-        L3 = 1,
-        L2 = 2,
-        L1 = 3,
+        R3 = 1,
+        R2 = 2,
+        R1 = 3,
         T = 4,
-        R1 = 5,
-        R2 = 6,
-        R3 = 7,
+        L1 = 5,
+        L2 = 6,
+        L3 = 7,
         Arm = 8,
         UTurn = U_Turn,
         Turn_Back = U_Turn,
-        LeftHard = L3,
-        Left = L2,
-        LeftSoft = L1,
+        RightHard = R3,
+        Right = R2,
+        RightSoft = R1,
         Through = T,
         Straight = T,
         StraightAhead = T,
@@ -1356,9 +1356,9 @@ namespace AlroVex.SI.Resources
         Through_turn = T,
         S = T,
         Thru = T,
-        RightSoft = R1,
-        Right = R2,
-        RightHard = R3
+        LeftSoft = L1,
+        Left = L2,
+        LeftHard = L3
     }
 
     /// <summary>
@@ -1367,13 +1367,13 @@ namespace AlroVex.SI.Resources
     public enum enumSILocalTurnsWithDriveRule
     {
         U = 0,
-        L3 = 1,
-        L2 = 2,
-        L1 = 3,
+        R3 = 1,
+        R2 = 2,
+        R1 = 3,
         T = 4,
-        R1 = 5,
-        R2 = 6,
-        R3 = 7,
+        L1 = 5,
+        L2 = 6,
+        L3 = 7,
         UL = 8
     }
 
@@ -1622,14 +1622,14 @@ namespace AlroVex.SI.Resources
     /// </summary>
     public enum enumSIOrientationShort
     {
-        S = 0,
-        SE = 1,
+        N = 0,
+        NE = 1,
         E = 2,
-        NE = 3,
-        N = 4,
-        NW = 5,
+        SE = 3,
+        S = 4,
+        SW = 5,
         W = 6,
-        SW = 7
+        NW = 7
     }
 
     public enum enumSIOutputPrintReport
