@@ -11,7 +11,6 @@ using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Data;
 using System.Windows.Input;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Data.Resources;
 using AlroVex.SI.UI.Resources;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

@@ -1,7 +1,6 @@
 using Microsoft.VisualBasic;
 using Newtonsoft.Json.Linq;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.CommonClasses;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Collections.Generic;

@@ -5,10 +5,8 @@ using System.ComponentModel;
 using AlroVex.SI.Utilities;
 using System.Collections.Generic;
 using AlroVex.SI.Graphics;
-using AlroVex.SI.GraphicsResources;
 using System.Windows.Controls;
 using System;
-using AlroVex.SI.Data.Civil;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Windows.ExportWindows;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using System.Windows.Threading;
 using static AlroVex.SI.Data.AssignData;
 using AlroVex.SI.UI.Windows.AssignWindows;
 using System.ComponentModel;
-using AlroVex.SI.UI.Controls.ColorPalette;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

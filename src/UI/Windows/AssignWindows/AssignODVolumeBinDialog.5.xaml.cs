@@ -8,7 +8,6 @@ using GongSolutions.Wpf.DragDrop;
 using CommunityToolkit.Mvvm.Input;
 
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.AssignWindows.Commands;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;

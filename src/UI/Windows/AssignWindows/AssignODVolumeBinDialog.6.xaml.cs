@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.ViewModels;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

@@ -1,6 +1,5 @@
 // AssignODVolumeBinDialog.xaml.cs
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Models.Results;
 using System;
 using System.Data;
 using System.Linq;

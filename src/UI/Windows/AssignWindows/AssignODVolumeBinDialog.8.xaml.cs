@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
 
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

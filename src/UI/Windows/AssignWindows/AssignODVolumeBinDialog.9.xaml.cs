@@ -7,8 +7,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using AlroVex.SI.UI.AssignAlgorithms;
-using AlroVex.SI.UI.View;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

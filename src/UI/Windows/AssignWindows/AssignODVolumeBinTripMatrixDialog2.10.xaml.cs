@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using AlroVex.SI.BLL;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Utilities;
 

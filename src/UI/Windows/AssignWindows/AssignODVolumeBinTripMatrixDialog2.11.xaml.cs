@@ -1,8 +1,5 @@
 using GongSolutions.Wpf.DragDrop;
-using AlroVex.SI.AppSettings;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.AddIns;
-using AlroVex.SI.Data.XPathReader;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;

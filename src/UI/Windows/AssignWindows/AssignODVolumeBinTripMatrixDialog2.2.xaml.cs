@@ -3,13 +3,10 @@ using CommunityToolkit.Mvvm.Input;
 using GongSolutions.Wpf.DragDrop;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Windows.Helper;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Model;
-using AlroVex.SI.Helpers;
 using Serilog;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

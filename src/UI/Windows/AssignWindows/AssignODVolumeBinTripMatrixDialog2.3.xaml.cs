@@ -13,14 +13,9 @@ using GongSolutions.Wpf.DragDrop;
 
 using AlroVex.SI;
 using AlroVex.SI.Data;
-using AlroVex.SI.BusinessLogic.Helpers;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Graphics;
-using AlroVex.SI.BusinessLogic.Helpers.DataGridHelpers;
-using AlroVex.SI.UI.Windows.EditConfigurationXML;
-using AlroVex.SI.Definitions.Property;
-using AlroVex.SI.UI.Services.ControlHelpers;
 
 using GongSolutions.Wpf.DragDrop.Utilities;
 

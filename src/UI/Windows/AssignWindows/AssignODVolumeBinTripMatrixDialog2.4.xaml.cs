@@ -7,10 +7,8 @@ using System.Windows.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.SI.CoreFunctions;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
-using AlroVex.SI.UI.DataView;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

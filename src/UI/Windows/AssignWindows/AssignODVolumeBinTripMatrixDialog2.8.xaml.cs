@@ -4,14 +4,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
-using AlroVex.SI.Common;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Store.Intersection;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Library;
-using AlroVex.SI.UI.Utils;
-using AlroVex.SI.UI.Windows.SystemWindows;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ResourceControlling;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.Utilities;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using AlroVex.SI.Maths.Functions;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.Windows;
 using System;
 using System.Data;
 using System.Windows;
@@ -12,15 +10,9 @@ using System.Windows.Input;
 using XD = System.Xml.XmlDocument;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using AlroVex.Integration.Data;
-using AlroVex.SI.Calculations;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Xml;
 using AlroVex.GUIResources;
 using GongSolutions.Wpf.DragDrop;
-using AlroVex.SI.UI.BusinessLogic.Management;
-using AlroVex.SI.UI.BusinessLogic.Management.HtmlReports;
-using AlroVex.SI.UI.Controls.ManagementControls;
 using AlroVex.SI.UI.Extension;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows

@@ -4,7 +4,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Model;
 using AlroVex.SI.UI.Resources;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows._Wizards.NewJunctionsWizard;
 using AlroVex.SI.UI.Windows.AssignWindows;
 using System;
 using System.Linq;

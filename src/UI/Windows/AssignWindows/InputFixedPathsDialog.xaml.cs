@@ -1,12 +1,6 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.MenuCommands;
-using AlroVex.SI.UI.ChooseFiles;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Column;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Events;
-using AlroVex.SI.UI.InputData;
-using AlroVex.SI.UI.Options;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

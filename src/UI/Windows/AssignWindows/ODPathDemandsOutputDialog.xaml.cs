@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Assets;
 using AlroVex.SI.UI.Classes;
 using System.Windows.Input;
 using System.Data;

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Layout.Mapping;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Graphics.Layout.Site;
 using AlroVex.SI.Resources;

@@ -1,15 +1,12 @@
 using Microsoft.VisualBasic;
 using AlroVex.SI.Data;
-using AlroVex.SI.Network;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using AlroVex.SI.Types.Network.Stitch;
 using AlroVex.SI.Utilities;
-using AlroVex.SI.Command.Network;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

@@ -1,11 +1,8 @@
 using Newtonsoft.Json;
-using AlroVex.SI.Core;
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
-using AlroVex.SI.ModelHandling;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Utilities;
-using AlroVex.SI.Utilities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +18,6 @@ using Point = System.Windows.Point;
 using AlroVex.SI.Graphics.Layout.Network;
 using System.Windows.Markup;
 using System.Xaml;
-using AlroVex.SI.UI.Events;
 
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows

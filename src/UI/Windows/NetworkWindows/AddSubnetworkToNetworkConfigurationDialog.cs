@@ -8,8 +8,6 @@ using System.Windows.Input;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Commands;
-using AlroVex.SI.UI.Windows.ZoneWindows;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows;
 

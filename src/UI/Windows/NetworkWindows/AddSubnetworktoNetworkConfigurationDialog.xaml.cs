@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Localization.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using GUIResources = AlroVex.GUIResources;
 using Controls = AlroVex.GUIResources.Controls;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Helpers;
 using System;
 using System.ComponentModel;
 using System.Linq;

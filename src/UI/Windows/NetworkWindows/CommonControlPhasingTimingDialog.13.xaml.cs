@@ -7,8 +7,6 @@ using System.Windows.Input;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.NetworkWindows.VariablesInputHelpers;
-using AlroVex.SI.UI.Windows.Printing;
 using AlroVex.SI.UI.Windows.SlidePanels.CCG;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows

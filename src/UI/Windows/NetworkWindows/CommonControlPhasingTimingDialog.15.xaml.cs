@@ -5,16 +5,12 @@ using System.Windows;
 using System.Windows.Input;
 using AlroVex.SI.Data;
 using System.Windows.Controls;
-using AlroVex.SI.Graphics.Rendering;
 using GongSolutions.Wpf.DragDrop;
 using System.Collections;
-using AlroVex.SI.IO;
-using AlroVex.Utilities;
 using AlroVex.SI.Utilities;
 using Microsoft.Win32;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Mapping;
-using AlroVex.SI.UI.Windows.NetworkElementWindows;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows;
 /// <summary>Dialog for network common control phasing and timing</summary>

@@ -1,9 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.SI.Data;
-using AlroVex.SI.Lanes.Threads;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Diagram;
-using AlroVex.SI.UI.Controls.NetworkControls;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Windows.AppWindows;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -1,11 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
-using AlroVex.Interchange;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.Network;
-using AlroVex.SI.Logging;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System;

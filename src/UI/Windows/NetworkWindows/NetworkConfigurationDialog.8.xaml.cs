@@ -9,15 +9,11 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.ActiveLayout;
-using AlroVex.SI.Graphics.Base.Styles;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Wizards.WayFinding;
-using UIMessages;
 
 /// <summary>
 ///     Interaction logic for NetworkConfigurationDialog.xaml

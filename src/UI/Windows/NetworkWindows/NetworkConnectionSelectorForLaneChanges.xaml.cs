@@ -101,7 +101,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 // for example class 3 with key "mc_name_3". If the resource is missing, the name
                 // is null.
                 foreach (var mc_class in Network.IncludedMCClassesWithAllMC)
-                    cbNetworkMovementClasses.Items.Add(new q<int, string>(mc_class, (string)Application.Current.TryFindResource("mc_name_" + mc_class)));
+                    cbNetworkMovementClasses.Items.Add(new System.Collections.Generic.KeyValuePair<int, string>(mc_class, (string)Application.Current.TryFindResource("mc_name_" + mc_class)));
 
                 cbNetworkMovementClasses.SelectedIndex = 0;
             }

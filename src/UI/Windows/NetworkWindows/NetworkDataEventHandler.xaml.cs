@@ -1,7 +1,5 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.DevTools;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.Tools;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

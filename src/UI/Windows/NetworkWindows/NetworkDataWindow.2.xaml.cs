@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using AlroVex.DataTransferObjects;
 using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;

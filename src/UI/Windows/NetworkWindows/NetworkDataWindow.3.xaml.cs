@@ -2,7 +2,6 @@ using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Graphics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

@@ -8,8 +8,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Mathematics;
-using AlroVex.SI.Common;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.ImageResources;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows;
 

@@ -330,14 +330,14 @@ public partial class NetworkInputComparisonDialog : Window
         }
 
         // Each network's site count is checked alone; both must be within the licence limit.
-        if (!LicensingHelper.IsNumOfSitesAllowed(NetworkA.NetworkSites.Count, false)
-            || !LicensingHelper.IsNumOfSitesAllowed(NetworkB.NetworkSites.Count, false))
+        if (!ai.IsWithinSiteLimit(NetworkA.NetworkSites.Count, false)
+            || !ai.IsWithinSiteLimit(NetworkB.NetworkSites.Count, false))
         {
             // The warning text depends on the licence type first, then on the licence category.
-            if ((enumSILicenseType) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Plus)
+            if ((enumSILicenseType) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.PLUS)
                 ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesNetworkInputCompareText") as string));
             else if ((enumSSLicenseCategory) LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Educational)
-                ShowLicensingWarningMessage(LicensingHelper.GetLicensingText("stringLicensingEduNWCheckNumOfSitesNetworkInputCompareText"));
+                ShowLicensingWarningMessage(ai.FormatSiteLimitText("stringLicensingEduNWCheckNumOfSitesNetworkInputCompareText"));
             else
                 ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingNETWORKCheckNumOfSitesText") as string));
             return;

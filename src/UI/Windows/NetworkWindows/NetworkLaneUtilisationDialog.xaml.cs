@@ -16,7 +16,6 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
   using AlroVex.SI.UI.Classes;
   using AlroVex.SI.UI.Controls;
   using AlroVex.SI.UI.UserSettings;
-  using AlroVex.SI.UI.Utilities;
 
   #endregion
 

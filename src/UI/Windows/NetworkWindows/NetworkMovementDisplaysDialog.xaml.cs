@@ -10,7 +10,6 @@ using AlroVex.SI.UI.Controls;
 using System.Linq;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections.ObjectModel;
-using AlroVex.SI.UI.Messages;
 using GongSolutions.Wpf.DragDrop.Utilities;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows

@@ -325,15 +325,15 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             // Both networks must fit the licence site limit. The message depends on the licence
             // type first and then on the licence category.
-            if (!SILicenseManager.IsNumberOfSitesAllowed(NetworkA.NetworkSites.Count, false) || !SILicenseManager.IsNumberOfSitesAllowed(NetworkB.NetworkSites.Count, false))
+            if (!ai.IsWithinSiteLimit(NetworkA.NetworkSites.Count, false) || !ai.IsWithinSiteLimit(NetworkB.NetworkSites.Count, false))
             {
-                if ((enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.Standard)
+                if ((enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.PLUS)
                 {
                     ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesNetworkOutputCompareText") as string));
                 }
                 else if ((AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == AlroVex.Licensing.enumSSLicenseCategory.Educational)
                 {
-                    ShowLicensingWarningMessage(SILicenseManager.GetLicensingString("stringLicensingEduNWCheckNumOfSitesNetworkOutputCompareText"));
+                    ShowLicensingWarningMessage(ai.FormatSiteLimitText("stringLicensingEduNWCheckNumOfSitesNetworkOutputCompareText"));
                 }
                 else
                 {

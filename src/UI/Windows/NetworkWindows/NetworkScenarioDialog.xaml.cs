@@ -1,14 +1,9 @@
 using Microsoft.Win32;
-using AlroVex.Logging;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.ADash;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.Models;
-using AlroVex.SI.UI.Windows.FileWindows;
-using AlroVex.SI.UI.Windows.Helpers;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Properties;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows

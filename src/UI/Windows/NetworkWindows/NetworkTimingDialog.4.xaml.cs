@@ -12,7 +12,6 @@ using System.Windows.Documents.DocumentStructures;
 using AlroVex.SI.UI.Controls;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using Tenduke.Client.Licensing;
 using System.Diagnostics.Tracing;
 using static AlroVex.SI.UI.Windows.PedestrianWindows.PedestrianSimWindow;
 

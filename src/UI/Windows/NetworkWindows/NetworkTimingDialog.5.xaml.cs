@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Library;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

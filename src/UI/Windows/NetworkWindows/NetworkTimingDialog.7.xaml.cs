@@ -6,9 +6,6 @@ using System.Windows;
 using CommunityToolkit.Mvvm;
 using GongSolutions.Wpf.DragDrop;
 
-using AlroVex.Plugins;
-using RALTELOR.Windows.UI;
-using AlroVex.SI.Calc;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;

@@ -11,7 +11,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.ViewModels;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

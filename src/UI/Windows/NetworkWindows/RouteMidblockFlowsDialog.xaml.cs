@@ -3,7 +3,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.Windows.RoutesWindows;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
-using StyleManager = AlroVex.SI.UI.StyleManager;
 using AlroVex.SI.UI.UserSettings;
 
 

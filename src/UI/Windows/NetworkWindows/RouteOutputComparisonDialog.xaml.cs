@@ -379,20 +379,20 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             // The site limit applies to each selected network separately. The message shown
             // depends on the licence type and category.
-            if ((NetworkA != null && !SILicenseManager.IsNumberOfSitesAllowed(NetworkA.NetworkSites.Count, false)) ||
-                (NetworkB != null && !SILicenseManager.IsNumberOfSitesAllowed(NetworkB.NetworkSites.Count, false)))
+            if ((NetworkA != null && !ai.IsWithinSiteLimit(NetworkA.NetworkSites.Count, false)) ||
+                (NetworkB != null && !ai.IsWithinSiteLimit(NetworkB.NetworkSites.Count, false)))
             {
-                if (SILicenseManager.Instance.SILicenseType == enumSILicenseType.SSPlus)
+                if ((enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty) == enumSILicenseType.PLUS)
                 {
                     ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesRouteOutputCompareText") as string));
                 }
-                else if (SILicenseManager.Instance.LicenseCategory != enumSSLicenseCategory.Educational)
+                else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) != enumSSLicenseCategory.Educational)
                 {
                     ShowLicensingWarningMessage(string.Format(Application.Current.TryFindResource("stringLicensingNETWORKCheckNumOfSitesText") as string));
                 }
                 else
                 {
-                    ShowLicensingWarningMessage(SILicenseManager.FindLicensingString("stringLicensingEduNWCheckNumOfSitesRouteOutputCompareText"));
+                    ShowLicensingWarningMessage(ai.FormatSiteLimitText("stringLicensingEduNWCheckNumOfSitesRouteOutputCompareText"));
                 }
                 return;
             }

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Core.Commands;
-using AlroVex.SI.Visualisation.MapDisplaySettings;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows;
 

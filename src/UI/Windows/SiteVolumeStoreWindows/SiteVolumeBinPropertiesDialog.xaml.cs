@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Validation;
 
 namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 {

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Extensions;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;

@@ -3,8 +3,6 @@ using Serilog;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using AlroVex.SI.Data;
-using AlroVex.SI.GeneralMethods;
-using AlroVex.SI.UI.ViewModels;
 using System.Windows.Controls.Ribbon;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows

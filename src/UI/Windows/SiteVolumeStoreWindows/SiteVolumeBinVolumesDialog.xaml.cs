@@ -3,7 +3,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
-using AlroVex.SI.UI.HelpSystem;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
 using System;
 using System.Linq;

@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.AddAssignWizard;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
 {

@@ -11,9 +11,6 @@ using AssignConfigurationZone = AlroVex.SI.Graphics.Layout.AssignNetwork.AssignC
 using NetworkConfigurationLink = AlroVex.SI.Graphics.Layout.Network.NetworkConfigurationLink;
 using NetworkConfigurationSite = AlroVex.SI.Graphics.Layout.Network.NetworkConfigurationSite;
 using NetworkConfiguration = AlroVex.SI.Graphics.Layout.Network.NetworkConfiguration;
-using AlroVex.SI.UI.Constants;
-using Message = AlroVex.SI.UI.Constants.Message;
-using AlroVex.SI.UI.Utilities;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
