@@ -1,20 +1,11 @@
-using MIMEVIALayout;
-using AlroVex.SI.UI.Utils;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using AlroVex.Windows;
-using AlroVex.Interface;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Support;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.UI.Windows.Dialog;
-using AlroVex.SI.UI.ReportFragments.ReportLibraryWindows;
-using AlroVex.SI.UI.Windows.ReportWindows.LaneReports;
-using AlroVex.SI.UI.Utils.GarriRel;
 using AlroVex.SI.UI.ReportFragments.NetworkReportFragments;
 using AlroVex.SI.UI;
 
@@ -32,10 +23,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
         #region DependencyProperties
 
-        public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(EArrivalCapUnits),
+        public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(Res_movementdisplay),
             typeof(NetworkDisplayFlowDoc), new PropertyMetadata(OnMovementDisplayInfoPropertyChanged));
 
-        public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(EMovementClass),
+        public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(int),
             typeof(NetworkDisplayFlowDoc), new PropertyMetadata(OnMCClassPropertyChanged));
 
         public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool),
@@ -44,6 +35,23 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
         public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool),
             typeof(NetworkDisplayFlowDoc), new PropertyMetadata(true, OnShowInputValuesPropertyChanged));
         #endregion
+
+        private static void OnMovementDisplayInfoPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((NetworkDisplayFlowDoc)d).OnDisplayOptionChanged();
+
+        private static void OnMCClassPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((NetworkDisplayFlowDoc)d).OnDisplayOptionChanged();
+
+        private static void OnShowArrivalValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((NetworkDisplayFlowDoc)d).OnDisplayOptionChanged();
+
+        private static void OnShowInputValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((NetworkDisplayFlowDoc)d).OnDisplayOptionChanged();
+
+        /// <summary>
+        /// A display option set after the network redraws the page; before the network is set
+        /// there is nothing to draw.
+        /// </summary>
+        private void OnDisplayOptionChanged()
+        {
+            if (Network != null) CreateDocumentContent();
+        }
 
         private bool isMovementDisplay;
 

@@ -302,7 +302,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             var outputLeg1 = Leg1.NetworkSite.SiteOutputset.SortedOutput_legs.Where(l => l.Orientation == Leg1.Orientation).FirstOrDefault();
             var outputLeg2 = Leg2.NetworkSite.SiteOutputset.SortedOutput_legs.Where(l => l.Orientation == Leg2.Orientation).FirstOrDefault();
 
-            if (MCClass == enumMCClassOptions.MCClassAll)
+            if (MCClass == (int)enumMCClassOptions.MCClassAll)
             {
                 if (outputLeg1 is not null && outputLeg2 is not null)
                 {
@@ -367,7 +367,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             // Upstream labels
 
-            if (MCClass == enumMCClassOptions.MCClassAll)
+            if (MCClass == (int)enumMCClassOptions.MCClassAll)
             {
                 // Each upstream label sits on site 2 at the movement's origin leg. The arrow is
                 // drawn relative to N so that LocalDestination alone sets its turn.
@@ -467,7 +467,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             movements1 = movements1.Reverse();
             downstreamBorder.Child = downstreamContainer;
 
-            if (MCClass == enumMCClassOptions.MCClassAll)
+            if (MCClass == (int)enumMCClassOptions.MCClassAll)
             {
                 foreach (var movement in movements1)
                 {
@@ -511,7 +511,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             // The downstream total is the sum of the displayed positive movement flows, not a leg
             // output value.
-            var totalDownstream = MCClass == enumMCClassOptions.MCClassAll
+            var totalDownstream = MCClass == (int)enumMCClassOptions.MCClassAll
                 ? movements1.Sum(m => GetFlow(m))
                 : movementMCsInFlow1.Sum(m => GetFlow(m));
 

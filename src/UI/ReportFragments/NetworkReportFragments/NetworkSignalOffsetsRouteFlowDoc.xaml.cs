@@ -422,16 +422,16 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     // phase is used. The same choice is applied at the end of the loop, so the
                     // difference compares like with like.
                     if (Network.OffsetDefinition != 0)
-                        reloffsetphase = (int)Math.Round(output_odmcgp.Displayed_start_time) - prevphasetime;
+                        reloffsetphase = (int)Math.Round((double)output_odmcgp.Displayed_start_time) - prevphasetime;
                     else
-                        reloffsetphase = (int)Math.Round(output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time) - prevphasetime;
+                        reloffsetphase = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time) - prevphasetime;
                 }
 
                 // A negative difference wraps by this site's cycle time. For example, start 10,
                 // previous 70, cycle 90 gives -60 + 90 = 30.
                 if (reloffsetphase < 0)
                 {
-                    reloffsetphase = (int)Math.Round(output_set.CurrentOutputSequence.Cycle_time) + reloffsetphase;
+                    reloffsetphase = (int)Math.Round((double)output_set.CurrentOutputSequence.Cycle_time) + reloffsetphase;
                 }
 
                 // The first position on the route has no upstream site, so it always shows 0.
@@ -440,12 +440,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 if (!sameCCG)
                 {
                     // The same wrap rule applies to effective green start times.
-                    reloffsetmovement = (int)Math.Round(output_odmcgp.Eff_start_time) - preveffstarttime;
+                    reloffsetmovement = (int)Math.Round((double)output_odmcgp.Eff_start_time) - preveffstarttime;
                 }
 
                 if (reloffsetmovement < 0)
                 {
-                    reloffsetmovement = (int)Math.Round(output_set.CurrentOutputSequence.Cycle_time) + reloffsetmovement;
+                    reloffsetmovement = (int)Math.Round((double)output_set.CurrentOutputSequence.Cycle_time) + reloffsetmovement;
                 }
 
                 // A site in the same group as a route-start site shows 0 because it shares that
@@ -514,11 +514,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 // The previous-site references for the next column are stored here, using the same
                 // definition as the relative-offset calculation.
                 if (Network.OffsetDefinition != 0)
-                    prevphasetime = (int)Math.Round(output_odmcgp.Displayed_start_time);
+                    prevphasetime = (int)Math.Round((double)output_odmcgp.Displayed_start_time);
                 else
-                    prevphasetime = (int)Math.Round(output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time);
+                    prevphasetime = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time);
 
-                preveffstarttime = (int)Math.Round(output_odmcgp.Eff_start_time);
+                preveffstarttime = (int)Math.Round((double)output_odmcgp.Eff_start_time);
 
                 prevNwSite = nwSite;
                 prevRnwSite = rnwSite;

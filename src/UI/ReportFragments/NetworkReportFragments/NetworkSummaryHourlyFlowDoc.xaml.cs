@@ -9,7 +9,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Enumerations;
 using AlroVex.SI.UI.UserSettings;
 
 

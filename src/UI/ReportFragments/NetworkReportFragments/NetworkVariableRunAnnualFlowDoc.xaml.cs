@@ -1,4 +1,3 @@
-using AlroVex.SI.Core.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

@@ -13,7 +13,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
     using System.Windows.Shapes;
     using AlroVex.SI.Data;
     using AlroVex.SI.Resources;
-    using AlroVex.SI.UI.AdditionalResources;
     using AlroVex.SI.UI.Classes;
     using AlroVex.SI.UI.Controls;
     

@@ -10,11 +10,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Classes.TheDraggableTree;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.Definitions;
-using AlroVex.SI.Graphics.GDIRoutes;
 
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments

@@ -1,7 +1,6 @@
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ViewModels;
 using System;
 using System.Windows;
 

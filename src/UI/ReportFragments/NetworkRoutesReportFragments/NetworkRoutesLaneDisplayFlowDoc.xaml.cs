@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
 
             _networkLayout = new AlroVex.SI.Graphics.Layout.Network.NetworkLayout(NetworkLayoutStyle.LaneDisplay, false, true, false)
             {
-                Routes = routes,
+                Routes = routes.ToList(),
                 ShowRouteArrows = false,
                 Network = Network,
                 ShowRouteAsPartOfNetwork = AlroVex.SI.UI.Classes.UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork,

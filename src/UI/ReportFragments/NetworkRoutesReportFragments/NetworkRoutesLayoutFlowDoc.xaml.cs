@@ -122,7 +122,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
 
             _networkLayout = new NetworkLayout(NetworkLayoutStyle.Routes, true, true, false)
             {
-                Routes = routes,
+                Routes = routes.ToList(),
                 Network = Network,
                 ShowRouteArrows = UserSettingsManager.UserOptions.Show_route_movements,
                 ShowRouteAsPartOfNetwork = UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork

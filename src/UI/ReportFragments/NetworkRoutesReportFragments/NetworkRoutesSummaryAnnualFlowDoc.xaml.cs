@@ -5,7 +5,6 @@ using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Helpers;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
 {

@@ -7,8 +7,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
-using AlroVex.EVMEVIK.Classes;
-using AlroVex.EVMEVIK.PhasingSchemes;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
     /// <summary>

@@ -8,17 +8,11 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media;
 using AlroVex.SI.Data;
-using AlroVex.SI.MapControl;
-using AlroVex.SI.MapCore;
-using AlroVex.SI.MapDataStructure;
-using AlroVex.SI.MapDataStructure.Geometry;
 using AlroVex.SI.Resources;
-using AlroVex.SI.SharedUI;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.Utilities.Extensions;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 {

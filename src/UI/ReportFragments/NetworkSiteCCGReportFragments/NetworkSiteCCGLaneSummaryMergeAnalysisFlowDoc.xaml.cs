@@ -1,9 +1,6 @@
-using MIMEVIA;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Settings;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

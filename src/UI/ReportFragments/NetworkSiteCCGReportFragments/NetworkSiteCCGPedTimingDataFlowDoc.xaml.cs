@@ -12,7 +12,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
     using AlroVex.SI.UI.UserSettings;
     using AlroVex.SI.UI.Controls;
     using AlroVex.SI.UI.Classes;
-    using AlroVex.SI.UI.ViewModel;
 
     /// <summary>
     /// Interaction logic for NetworkSiteCCGPedTimingDataFlowDoc.xaml

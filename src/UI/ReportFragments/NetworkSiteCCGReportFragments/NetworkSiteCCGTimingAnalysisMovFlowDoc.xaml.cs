@@ -7,14 +7,11 @@ using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Resources;
 using Si = AlroVex.SI;
 using AlroVex.SI.UI.Resources;
-using AlroVex.SI.UI.Columns;
-using AlroVex.SI.UI.Classes.Global;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 {

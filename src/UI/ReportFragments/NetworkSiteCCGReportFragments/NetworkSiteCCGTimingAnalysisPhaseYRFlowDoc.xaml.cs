@@ -1,6 +1,4 @@
-using AlroVex.SI.Calculations;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.EFModels;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

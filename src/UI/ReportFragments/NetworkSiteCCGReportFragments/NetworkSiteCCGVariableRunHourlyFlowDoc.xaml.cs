@@ -8,17 +8,11 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
-using AlroVex.SI.UI.Enumerations;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Interfaces;
 using AlroVex.SI.UI.Windows;
-using AlroVex.SI.Utses;
 using System.Windows.Documents.Serialization;
-using AlroVex.SI.Utses.SummarySpeedByTimeData.SummarySpeedByTimeDataEntrySites;
 using Color = System.Windows.Media.Color;
 using System.Data.Common;
-using AlroVex.SI.UI.ReportFragments.NetworkFCCGReportFragments;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 {

@@ -13,7 +13,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Threading;
-    using ThemeManagement.Classes;
     using UserSettingsManager = Classes.UserSettingsManager;
 
     public partial class NetworkSiteCCGPedUnsignalisedCrossingFlowDoc : BaseNetworkCCGFlowDocument

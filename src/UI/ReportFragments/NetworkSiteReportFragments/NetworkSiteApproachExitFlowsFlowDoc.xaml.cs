@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Utilities;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 {

@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Enumerations;
 using AlroVex.SI.Graphics.Layout.Site;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

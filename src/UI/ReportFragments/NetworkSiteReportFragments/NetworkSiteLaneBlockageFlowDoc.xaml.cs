@@ -9,7 +9,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
-using static AlroVex.SI.Data.CAPENUMS;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.SharedReportFragments;
 using AlroVex.SI.UI.UserSettings;
 
 

@@ -5,8 +5,6 @@ using System.Windows.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Converters;
-using AlroVex.SI.UI.ReportFragments.SharedReportFragments;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments

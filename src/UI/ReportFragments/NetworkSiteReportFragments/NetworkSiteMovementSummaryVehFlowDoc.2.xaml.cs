@@ -1,6 +1,5 @@
 using Serilog;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Dialogs;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections.Generic;

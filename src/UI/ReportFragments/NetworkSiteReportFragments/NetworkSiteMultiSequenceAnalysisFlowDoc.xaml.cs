@@ -7,9 +7,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Common;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Common.DataFilterSortOrg;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 

@@ -6,7 +6,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
     using AlroVex.SI.UI.Controls;
     using AlroVex.SI.UI.Reports;
     using AlroVex.SI.UI.UserSettings;
-    using AlroVex.SI.UserSetting;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

@@ -1,7 +1,5 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.PowerPoint;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Converters;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using System;

@@ -3,14 +3,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows;
 
-using SignalisedIntersectionModel.Controls;
-using SignalisedIntersectionModel.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using UtilitiesCC;
-using static AlroVex.SI.UI.ReportFragments.ReportFragmentUtilities;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 {

@@ -4,7 +4,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Interfaces;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments

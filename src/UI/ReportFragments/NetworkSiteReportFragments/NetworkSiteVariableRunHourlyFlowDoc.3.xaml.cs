@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Linq;
 
-using AlroVex.SI.Algorithms;
-using AlroVex.SI.Calculator;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;

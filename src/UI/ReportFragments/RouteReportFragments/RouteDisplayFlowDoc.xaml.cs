@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Markup;
-using AlroVex.GUI;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
@@ -21,6 +20,14 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
         public static DependencyProperty MCClassProperty;
         public static DependencyProperty ShowArrivalValuesProperty;
         public static DependencyProperty ShowInputValuesProperty;
+
+        static RouteDisplayFlowDoc()
+        {
+            MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(AlroVex.SI.Resources.Res_movementdisplay), typeof(RouteDisplayFlowDoc));
+            MCClassProperty = DependencyProperty.Register("MCClass", typeof(int), typeof(RouteDisplayFlowDoc));
+            ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(RouteDisplayFlowDoc));
+            ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(RouteDisplayFlowDoc));
+        }
 
         private bool isMovementDisplay;
 

@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.ReportFragments.ReportFragments;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections.Generic;
 using System.Linq;
