@@ -455,7 +455,7 @@ namespace AlroVex.SI.UI.Data
                 {
                     return enumSIReportDataType.Unknown;
                 }
-                return reportFragmentData.ReportDataType;
+                return (enumSIReportDataType)reportFragmentData.ReportDataType;
             }
         }
 

@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.Data;
-using static AlroVex.GUIResources.Controls.ViewColumnHeaderAdorner;
 using AlroVex.SI.UI.Windows.AssignWindows;
 using AlroVex.SI.UI.Windows.SiteVolumeStoreWindows;
 using AlroVex.SI.Resources;

@@ -241,7 +241,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // The project is closed only when the save prompt returns true. Cancelling leaves the
             // current project open.
-            if (await MainWindow.ProjectPromptToSave())
+            if (await MainWindow.ProjectSavePrompt())
             {
                 // Closing means replacing the current project with a new empty one and returning
                 // to the site tab.

@@ -9,7 +9,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows.AssignWindows;
-using static RalteLor.MainWindow;
 using System.Windows.Markup;
 
 namespace AlroVex.SI.UI.Ribbon

@@ -2,7 +2,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.MimeviaMaps;
 using AlroVex.SI.UI.ProjectPanes;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.Windows;

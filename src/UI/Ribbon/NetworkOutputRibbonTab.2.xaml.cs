@@ -8,7 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using static AlroVex.SI.UI.Utilities.UIUtilities;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -9,8 +9,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
-using static AlroVex.SI.UI.Classes.JunctionsOutputCommand;
-using static AlroVex.SI.UI.Classes.MCBasedProcess;
 using static AlroVex.SI.UI.Classes.UserSettingsManager;
 
 namespace AlroVex.SI.UI.Ribbon;

@@ -11,12 +11,10 @@ namespace AlroVex.SI.UI.Ribbon
     using NetworkCCG = AlroVex.SI.Data.NetworkCCG;
     using NetworkSite = AlroVex.SI.Data.NetworkSite;
     using Options = AlroVex.SI.UI.UserSettings.Options;
-    using SignalisedSetup = AlroVex.SI.Data.SignalisedSetup;
     using MIMEVIA = AlroVex.SI.Data;
     using Site = AlroVex.SI.Data.Site;
     using System.Windows.Markup;
     using Controls = AlroVex.SI.UI.Controls;
-    using CustomWindows = AlroVex.SI.UI.CustomWindows;
     using Options_MovementDisplay = AlroVex.SI.UI.UserSettings.Options_MovementDisplay;
     using AlroVex.SI.UI.UserSettings;
     using AlroVex.SI.UI.TabItems;

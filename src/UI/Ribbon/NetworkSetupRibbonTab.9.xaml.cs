@@ -1,7 +1,6 @@
 using AlroVex.GUIResources;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.TabItems.Network;

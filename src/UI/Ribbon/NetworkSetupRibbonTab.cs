@@ -6,8 +6,6 @@ using System.Windows.Input;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using CommandLibrary = AlroVex.SI.UI.Commands.CommandLibrary;
-using AlroVex.SI.UI.Commands;
 
 
 namespace AlroVex.SI.UI.Ribbon

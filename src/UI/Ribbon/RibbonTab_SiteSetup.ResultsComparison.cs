@@ -17,7 +17,6 @@ using AlroVex.SI.Resources;
 
 using AlroVex.SI.UI.Controls;
 
-using AlroVex.SI.UI.Commands;
 
 
 using AlroVex.SI.UI.TabItems;

@@ -10,7 +10,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
-using Options = AlroVex.SI.UI.UserSettings.Options;
 using AlroVex.SI.UI.Classes;
 using Microsoft.Extensions.Logging;
 

@@ -19,7 +19,6 @@ namespace AlroVex.SI.UI.Ribbon
     using System.Windows.Controls;
     using System.Windows.Input;
     using BlockTuple = System.ValueTuple<System.Collections.Generic.IEnumerable<AlroVex.SI.Data.Site>, AlroVex.SI.Data.enumImportOptions>;
-    using static AlroVex.SI.UI.Classes.ResourceTools;
 
     /// <summary>
     /// The site setup ribbon class

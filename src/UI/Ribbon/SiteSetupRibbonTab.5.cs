@@ -9,7 +9,6 @@ using AlroVex.SI.Graphics.Layout;
 
 using AlroVex.SI.Resources;
 
-using AlroVex.SI.UI.Commands;
 
 using AlroVex.SI.UI.Controls;
 

@@ -6,8 +6,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
-using static AlroVex.SI.UI.FormattingHelpers;
-using static AlroVex.SI.UI.TextResources;
 
 namespace AlroVex.SI.UI.TabItems {
     #region Class Declaration

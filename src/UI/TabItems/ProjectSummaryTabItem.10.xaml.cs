@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.TabItems
     [ExcludeFromCodeCoverage]
     public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
-        public override string TabHeader => "Project summary";
-        public override string TabToolTip => "View aggregate outputs for the project";
+        public string TabHeader => "Project summary";
+        public string TabToolTip => "View aggregate outputs for the project";
     }
 }

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using AlroVex.SI.UI.Controls;
 using CommunityToolkit.Mvvm.Input;
 using System.Windows.Threading;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 

@@ -4,13 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
-using Image = AlroVex.SI.UI.Utilities.Image;
 using Mouse = System.Windows.Input.Mouse;
-using ScalarAdditionalResult = AlroVex.SI.Reports.Tables.ScalarAdditionalResult;
 using Stream = System.IO.Stream;
-using ListDictionaryAdditionalResult = AlroVex.SI.Reports.Tables.ListDictionaryAdditionalResult;
 
 namespace AlroVex.SI.UI.TabItems
 {

@@ -175,7 +175,7 @@ namespace AlroVex.SI.UI.TabItems
                 // SingleOrDefault returns null when no display matches and throws when more than
                 // one does. The next line dereferences the result without checking it, so this
                 // branch needs a display whose ID is exactly fragmentID % 100.
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                 string strRunReportTitle1 = displayMovementClass.Name.ToUpper();
 
@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // Format for standard reports that don't have any other additional fragments to define the header
                 Boolean UseMovementFlowNoClassTitles = container.displayID == 1;  // Display ID 1 =  "Use movement flow with no movement class titles"
-                var displayFlowProfile = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayFlowProfile = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                 if (UseMovementFlowNoClassTitles == false) // Default
                 {
@@ -222,7 +222,7 @@ namespace AlroVex.SI.UI.TabItems
                     runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                 }
 
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
 
@@ -236,7 +236,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // Approach displays are matched by Name_Value here, not by Display_ID. An
                 // unmatched value passes null on to the subtitle formatter.
-                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                 var s = fragmentID;
                 string strRunReportTitle = "reportStandardFragmentName_" + s;
@@ -244,7 +244,7 @@ namespace AlroVex.SI.UI.TabItems
                 runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
 
 
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -260,7 +260,7 @@ namespace AlroVex.SI.UI.TabItems
                 // text is still set, and the empty check at the end depends on it.
                 paraDisplaySubtitle.Visibility = Visibility.Collapsed;
 
-                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                 // Format for standard reports that don't have any other additional fragments to define the header
                 var s = fragmentID;
@@ -268,8 +268,8 @@ namespace AlroVex.SI.UI.TabItems
 
                 runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
 
-                displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach);
+                displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach.ApproachDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
 
@@ -285,15 +285,15 @@ namespace AlroVex.SI.UI.TabItems
                 // links.
                 paraDisplaySubtitle.Visibility = Visibility.Collapsed;
 
-                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                 var s = fragmentID;
                 string strRunReportTitle = "reportStandardFragmentName_" + s;
 
                 runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
 
-                 displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach);
+                 displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach.ApproachDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -302,7 +302,7 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                 var s = fragmentID;                    
 
@@ -324,7 +324,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // Unlike the separate approach branch, this passes the display object itself to
                 // the formatter, not the numeric display ID.
-                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -333,12 +333,12 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                 // The title depends on the network-wide multi-route summary option. The false
                 // argument is passed through unchanged.
-                runReportTitle.Text = Network.GetNetworkLaneDisplayByRoutesTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID, false).ToUpper();
-                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                runReportTitle.Text = Network.GetNetworkLaneDisplayByRoutesTitle(Network.MultiRoutesSummaryOption, displayMovementClass.LaneDisplay_id, false).ToUpper();
+                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -348,15 +348,15 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 paraDisplaySubtitle.Visibility = Visibility.Collapsed;
 
-                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                 var s = fragmentID;
                 string strRunReportTitle = "reportStandardFragmentName_" + s;
 
                 runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
 
-                displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
-                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -397,7 +397,7 @@ namespace AlroVex.SI.UI.TabItems
                 // first chain set them.
                 if (StandardReportOption == 5 || StandardReportOption == 2) // Sep approach results and input volumes
                 {
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
                     var UseMovementFlowNoClassTitles = container.displayID == 1;
 
                     var s = fragmentID;
@@ -439,7 +439,7 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                     // For Approach variable results titles and subtitles
                     // Used for (38	Approach Variable Titles: Delay and Production)
@@ -490,7 +490,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else if (StandardReportOption == 4) // Downstream queue
                 {
-                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                     var s = fragmentID;
 
@@ -520,14 +520,14 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
 
                 }
                 else if (StandardReportOption == 1) // Sep input
                 {
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                     var s = fragmentID;
 
@@ -557,7 +557,7 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = Site.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = Site.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
 
@@ -594,38 +594,38 @@ namespace AlroVex.SI.UI.TabItems
                 // For example, fragment 120031 gives 31.
                 container = new { displayID = fragmentID % 10000 };
 
-                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                 // When no approach display matches, the first configured one is used, so this
                 // branch needs at least one approach display to exist.
                 if (displayMovementClass == null)
                 {
-                    displayMovementClass = UserSettingsManager.Options_ApproachDisplays[0];
+                    displayMovementClass = UserSettingsManager.Options_ApproachDisplays.First();
                 }
                 if(ReportID == 413)
                 {
-                    runReportTitle.Text = "NET FLOW PROFILE (INPUT VOLUMES) FOR ROUTES (" + Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID) + ")";
+                    runReportTitle.Text = "NET FLOW PROFILE (INPUT VOLUMES) FOR ROUTES (" + Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.ApproachDisplay_id) + ")";
                 }
                 else if (ReportID == 431 || ReportID == 433)
                 {
                     // Reports 431, 433, 609 and 619 use the route's own summary option. The other
                     // reports use the network's multi-route option.
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " INPUT VOLUMES";
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " INPUT VOLUMES";
                 }
                 else if (ReportID == 609)
                 {
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " CAPACITY";
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " CAPACITY";
                 }
                 else if (ReportID == 619)
                 {
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " DEGREE OF SATURATION";
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " DEGREE OF SATURATION";
                 }
                 else
                 {
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper();
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper();
                 }
 
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                 
 
                 runDisplaySubtitle.Text = displaySubtitle;
@@ -657,17 +657,17 @@ namespace AlroVex.SI.UI.TabItems
                 // point.
                 if (ReportID == 403 || ReportID == 404 || ReportID == 407 || ReportID == 408)
                 {                          
-                    var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                     if (ReportID == 405 || ReportID == 406 || ReportID == 408)
                     {
                         runReportTitle.Text = "NETWORK, EXTENDED RESULTS FOR APPROACHES";
                     }
 
-                    string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                    string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                     if (ReportID == 407 || ReportID == 408)
                     {
-                        displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                        displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                     }
 
                     runDisplaySubtitle.Text = displaySubtitle;
@@ -682,8 +682,8 @@ namespace AlroVex.SI.UI.TabItems
                     // Report 327 keeps three digits of the fragment as the display ID, not four.
                     container1 = new { displayID = fragmentID % 1000 };
 
-                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container1.displayID);
-                    string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container1.displayID);
+                    string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
                     runDisplaySubtitle.Text = displaySubtitle;
                 }
 
@@ -695,24 +695,24 @@ namespace AlroVex.SI.UI.TabItems
                     var container1 = new { displayID = 0 };
                     container1 = new { displayID = fragmentID % 1000 };
 
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container1.displayID);
-                    string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container1.displayID);
+                    string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                     runDisplaySubtitle.Text = displaySubtitle;
                 }
                 else
                 {
-                    var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper();
+                    var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper();
 
                     if (ReportID == 617)
                     {
-                        runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " GEOMETRIC DELAY";
+                        runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " GEOMETRIC DELAY";
                     }
 
-                    string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                    string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                     if (ReportID == 603)
                     {
-                        displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                        displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                     }
 
                     runDisplaySubtitle.Text = displaySubtitle;
@@ -723,18 +723,18 @@ namespace AlroVex.SI.UI.TabItems
                 var container1 = new { displayID = 0 };
                 container1 = new { displayID = fragmentID % 1000 };
 
-                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container1.displayID);
+                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container1.displayID);
                 // A summary of all routes uses the single-route lane title. Any other multi-route
                 // mode uses the title for the network by routes.
                 if (Network.MultiRoutesSummaryOption == MultiRouteSummaryOptions.SummaryOfAllRoutes)
                 {
-                    runReportTitle.Text = Network.GetRouteLaneDisplayTitle(Network.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper();
+                    runReportTitle.Text = Network.GetRouteLaneDisplayTitle(Network.RouteSummaryOption, displayMovementClass.LaneDisplay_id).ToUpper();
                 }
                 else
                 {
-                    runReportTitle.Text = Network.GetNetworkLaneDisplayByRoutesTitle(Network.MultiRoutesSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper();
+                    runReportTitle.Text = Network.GetNetworkLaneDisplayByRoutesTitle(Network.MultiRoutesSummaryOption, displayMovementClass.LaneDisplay_id).ToUpper();
                 }
-                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -745,8 +745,8 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 10000 };                        
                 runReportTitle.Text = "TRIP END VOLUMES BEFORE ASSIGNMENT";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -763,8 +763,8 @@ namespace AlroVex.SI.UI.TabItems
                 }
 
                 // Display 31 is fixed here and does not come from the fragment.
-                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Display_ID == 31);
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach);
+                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == 31);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach.ApproachDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -775,8 +775,8 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 10000 };
                 runReportTitle.Text = "EXTENDED SUMMARY RESULTS FOR NETWORK APPROACHES";
 
-                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -787,8 +787,8 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 10000 };
                 runReportTitle.Text = "TRIP END VOLUMES AFTER ASSIGNMENT";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -798,18 +798,18 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 10000 };
 
-                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Name_Value == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
                 if (ReportID == 608)
                 {
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " CAPACITY";
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " CAPACITY";
                 }
                 else if (ReportID == 618)
                 {
-                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.Resources_MovementDisplayID).ToUpper() + " DEGREE OF SATURATION";
+                    runReportTitle.Text = Network.GetRouteDisplayTitle(Route.RouteSummaryOption, displayMovementClass.ApproachDisplay_id).ToUpper() + " DEGREE OF SATURATION";
                 }
 
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayMovementClass.ApproachDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -821,8 +821,8 @@ namespace AlroVex.SI.UI.TabItems
                 
                 runReportTitle.Text = "RESULTS FOR APPROACH LANES";
 
-                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);                
-                var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);                
+                var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
 
             }
@@ -841,7 +841,7 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                 string Title2 = displayMovementClass.Name.ToUpper();
                 runDisplayMovementClassTitle.Text = Title2;
@@ -856,7 +856,7 @@ namespace AlroVex.SI.UI.TabItems
                     }
                 }
 
-                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -884,8 +884,8 @@ namespace AlroVex.SI.UI.TabItems
                                  "NETWORK MOVEMENT DEMAND ANALYSIS" :
                                     "");
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -893,8 +893,8 @@ namespace AlroVex.SI.UI.TabItems
             {
                 runReportTitle.Text = "TRIP END VOLUMES AFTER ASSIGNMENT";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == 31);
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == 31);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -902,8 +902,8 @@ namespace AlroVex.SI.UI.TabItems
             {
                 runReportTitle.Text = "TRIP END VOLUMES BEFORE ASSIGNMENT";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == 31);
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == 31);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
                 runDisplaySubtitle.Text = displaySubtitle;
             }
 
@@ -914,9 +914,9 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 10000 };
                 runReportTitle.Text = "INPUT NETWORK FLOW OVERALL PROFILE";
 
-                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
-                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach);
+                string displaySubtitle = Network.GetApproachDisplayFormattedSubtitle(displayApproach.ApproachDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -928,9 +928,9 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 10000 };
                 runReportTitle.Text = "DESIRE LINES";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
-                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = Network.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -956,7 +956,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 if (StandardReportOption == 1) // Sep input
                 {
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                     var s = fragmentID;
 
@@ -986,7 +986,7 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = Site.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = Site.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
 
@@ -994,7 +994,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 else if (StandardReportOption == 2) // Sep approach output
                 {
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                     var s = fragmentID;
 
@@ -1032,7 +1032,7 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
 
@@ -1040,7 +1040,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 else if (StandardReportOption == 4) // Downstream queue
                 {
-                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                     var s = fragmentID;
 
@@ -1070,7 +1070,7 @@ namespace AlroVex.SI.UI.TabItems
                         runReportTitle.Text = (TryFindResource(strRunReportTitle) as string).ToUpper();
                     }
 
-                    var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass);
+                    var displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayMovementClass.LaneDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
 
@@ -1085,9 +1085,9 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayLaneSummary = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Resources_MovementDisplayID == container.displayID);
+                var displayLaneSummary = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
-                var displaySubtitle = Site.GetLaneDisplayFormattedSubtitle(displayLaneSummary);
+                var displaySubtitle = Site.GetLaneDisplayFormattedSubtitle(displayLaneSummary.LaneDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -1099,7 +1099,7 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayMovementClass = UserSettingsManager.Options_TriptableDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(o => o.ODPerformance_id == container.displayID);
 
                 // Report 211 gets no title here. It is also in the second chain's DisplayID list,
                 // which catches it first, so this branch is never reached for 211.
@@ -1150,7 +1150,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 else
                 {
-                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                    var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
                     var UseMovementFlowNoClassTitles = container.displayID == 1;
 
                     paraMovementClassSubtitle.Visibility = Visibility.Collapsed;
@@ -1174,7 +1174,7 @@ namespace AlroVex.SI.UI.TabItems
                     }
 
 
-                    string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                    string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                     runDisplaySubtitle.Text = displaySubtitle;
                 }
@@ -1187,7 +1187,7 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 string Title1 = "ANALYSIS OF DESTINATION-BASED NETWORK PERFORMANCE BY ORIGIN-DESTINATION, MOVEMENT CLASS AND LANE";
 
-                var displayTrip = UserSettingsManager.Options_TriptableDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayTrip = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(o => o.ODPerformance_id == container.displayID);
                 
                 if (displayTrip.Name != null)
                 {
@@ -1211,12 +1211,12 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 runReportTitle.Text = "ORIGIN-DESTINATION-BASED NETWORK PERFORMANCE BY Lane";
 
-                var displayLane = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Resources_MovementDisplayID == container.displayID);
+                var displayLane = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                 string Title2 = displayLane.Name.ToUpper();
                 runMovementClassSubtitle.Text = Title2;
 
-                string displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayLane);
+                string displaySubtitle = NetworkSite.GetLaneDisplayFormattedSubtitle(displayLane.LaneDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -1228,7 +1228,7 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 runReportTitle.Text = "ORIGIN-DESTINATION-BASED NETWORK PERFORMANCE BY MOVEMENT CLASS";
 
-                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Display_ID == container.displayID);
+                var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
 
                 // Display 0 sets a default subtitle first. A display with a name then replaces it.
                 if (container.displayID == 0)
@@ -1241,7 +1241,7 @@ namespace AlroVex.SI.UI.TabItems
                     runMovementClassSubtitle.Text = Title2;
                 }
 
-                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass);
+                string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(displayMovementClass.MovementDisplay_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -1334,7 +1334,7 @@ namespace AlroVex.SI.UI.TabItems
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
 
-                var displayLaneSummary = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.Resources_MovementDisplayID == container.displayID);
+                var displayLaneSummary = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
                 if (displayLaneSummary.Name != null)
                 {
@@ -1588,7 +1588,7 @@ namespace AlroVex.SI.UI.TabItems
 
 
                 string subValueExtension = "";
-                string movementClassTitle3 = GetMovementClassaltitle(ReportID);
+                string movementClassTitle3 = "Movement class " + MovementClass;
                 runMovementClassSubtitle.TextDecorations.Clear();
                 // subValueExtension is always empty at this point, so only trailing spaces follow
                 // the title.

@@ -6,10 +6,8 @@ using System.Windows.Input;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
-using static AlroVex.SI.Data.SIProject;
 
 namespace AlroVex.SI.UI.TabItems;
 public partial class UserReportTabItem : ProjectBasedTabItem

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Threading;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 

@@ -28,7 +28,6 @@ using Tenduke.Client;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.PropertyGrid;
 
-using static AlroVex.SI.Data.SiteVolumeBin.BinOutline;
 using static AlroVex.SI.UI.Classes.UserSettingsManager;
 
 namespace AlroVex.SI.UI.Windows

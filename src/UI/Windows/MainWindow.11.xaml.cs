@@ -13,6 +13,7 @@ using AlroVex.SI.Convert.SIP;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.Extension;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.Resources;
 using Microsoft.Win32;
@@ -205,7 +206,7 @@ namespace AlroVex.SI.UI.Windows
                     this.addQATAlertMessage("Conversion Successful", infoMessage);
 
                     // Revised 2020-09-23... Soon after the conversion show change sites tab
-                    SiteImporter.ProjectChanging(this, sender);
+                    sipConversionProgress(sender, e);
                 }));
         }
 
@@ -245,10 +246,7 @@ namespace AlroVex.SI.UI.Windows
             await ai.StartupAsync(!SIAppSettings.CheckWebLicenseAutomatically);
 
             // ... follow-up Web Licensing check (for INTEGRATIONV11):
-            this.LicensingWindowControl?.Refresh();
-
-            // Request Cleanup On Startup:
-            SIAppHelper.CleanupOnStartup(ai);
+            this.ribbonTabLicensing?.Refresh();
 
             // Revised 2020-04-15: to check for user licence assignment when the software is launched for the first time
 
@@ -257,7 +255,7 @@ namespace AlroVex.SI.UI.Windows
             // if the user setting file slot is not available
             // show an alert ( applies to T10 only)
 
-            SIAppHelper.ChangeSettingFileLocation(this.Window);
+            SIAppHelper.ChangeSettingFileLocation(this);
         }
 
         private void TryShowFirstRunMessage()
@@ -338,7 +336,7 @@ namespace AlroVex.SI.UI.Windows
                 // The handler is async void, so the close has already gone ahead when this await
                 // yields. Setting e.Cancel after this point has no effect on the close that raised
                 // the event.
-                response = await SIAppHelper.ShowSoftwareWindowedMessageBoxAsync(this.LicensingWindowControl, msg, caption, MessageBoxButton.YesNo);
+                response = await SIAppHelper.ShowSoftwareWindowedMessageBoxAsync(this.ribbonTabLicensing, msg, caption, MessageBoxButton.YesNo);
 
                 if (response != MessageBoxResult.Yes)
                 {

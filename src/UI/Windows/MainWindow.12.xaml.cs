@@ -198,7 +198,7 @@ public partial class MainWindow
     // Keep ribbon window sised inside screen boundaries
     private static void FixMaximize_RibbonWindow_SourceInitialized(object sender, EventArgs e)
     {
-        HwndSource.FromHwnd(new WindowInteropHelper(sender as RibbonWindow).Handle).AddHook(NativeMethods.MaximizedSizeFixWindowProc);
+        HwndSource.FromHwnd(new WindowInteropHelper(sender as Window).Handle).AddHook(FixMaximize_RibbonWindow_WndProc);
     }
 
     private static IntPtr FixMaximize_RibbonWindow_WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)

@@ -4,6 +4,7 @@ using Microsoft.Win32;
 using EVMEVIK;
 using AlroVex.GUIResources.Classes;
 using AlroVex.SI.Convert.SIP;
+using AlroVex.SI.Convert.STAS;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.Resources;
@@ -109,7 +110,7 @@ namespace AlroVex.SI.UI.Windows
             // The project is flagged as modified, so ProjectSavePrompt asks before an unsaved
             // import is discarded.
             ProjectContext.IsModified = true;
-            ApplicationStatus = APPLICATIONSTATUS.IDLE;
+            ApplicationStatus = (int)enumApplicationStatus.Ready;
 
             // Selecting the tab and focusing the tree can fail depending on the window's state.
             // Such failures are ignored so that the completed import is not affected.
@@ -186,7 +187,7 @@ namespace AlroVex.SI.UI.Windows
                 network.IsNewCreated = true;
 
             ProjectContext.IsModified = true;
-            ApplicationStatus = APPLICATIONSTATUS.IDLE;
+            ApplicationStatus = (int)enumApplicationStatus.Ready;
 
             //Diagnostics
             if (string.IsNullOrEmpty(e.Message)) return;
@@ -260,10 +261,10 @@ namespace AlroVex.SI.UI.Windows
             try
             {
                 //Show progress window
-                using ProgressWindow pw = new()
+                ProgressWindow pw = new()
                 {
                     Title = TryFindResource("progressWindowTitle") as string,
-                    progressMessage = TryFindResource("savingProjectMsg") as string,
+                    Text = TryFindResource("savingProjectMsg") as string,
                     Owner = this
                 };
                 pw.Show();

@@ -10,6 +10,7 @@ using Microsoft.Win32;
 using Serilog;
 using EVMEVIK;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 
@@ -25,7 +26,7 @@ namespace AlroVex.SI.UI.Windows
 		{
 			bool isSaveOK = false;
 
-			ProjectContext projectContext = null;
+			SIProjectDB projectContext = null;
 			string previousProjectName = null,
 				currentProjectName = null,
 				projectTempFilePath = null;
@@ -62,7 +63,7 @@ namespace AlroVex.SI.UI.Windows
 
 			try
 			{
-				ApplicationStatus = ApplicationStatuses.ProjectFileSaving;
+				ApplicationStatus = (int)enumApplicationStatus.Busy;
 
 				//Log the action, and update the status bar
 				ApplicationStatusText = string.Format(System.Windows.Application.Current.TryFindResource("stringSaveAsProjectTemplate") as string, filename);
@@ -241,7 +242,7 @@ namespace AlroVex.SI.UI.Windows
 				if(!string.IsNullOrEmpty(projectTempFilePath)) TempFilesManager.DeleteTransitoryTempFile(projectTempFilePath);
 				// This runs on every path, success or failure, and returns the status set at the
 				// start of the save.
-				ApplicationStatus = ApplicationStatuses.ProjectRead;
+				ApplicationStatus = (int)enumApplicationStatus.Ready;
 			}
 
 			return isSaveOK;
@@ -250,7 +251,7 @@ namespace AlroVex.SI.UI.Windows
 		private async void ProjectNewAsync()
 		{
 			//Check whether the current project needs to be saved
-			bool isSaveOk = await ProjectPromptToSave();
+			bool isSaveOk = await ProjectSavePrompt();
 			// False means the user declined or saving failed; the current project stays open and
 			// the site ribbon tab is selected again.
 			if (!isSaveOk)

@@ -24,7 +24,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using Point = System.Windows.Point;
 using TextBox = System.Windows.Controls.TextBox;
-using static AlroVex.SI.UI.Classes.DialogManager;
 using Clipboard = System.Windows.Clipboard;
 using ComboBox = System.Windows.Controls.ComboBox;
 using ContextMenu = System.Windows.Controls.ContextMenu;
@@ -97,15 +96,15 @@ public partial class MainWindow : Window
         CheckForUpdates(true);
 
         // An empty string means no project was given on the command line.
-        if ((Application.Current as SIApp).ProjectViaCommandline != string.Empty)
+        if ((Application.Current as App).ProjectViaCommandline != string.Empty)
         {
-            _openedFileName = (Application.Current as SIApp).ProjectViaCommandline;
+            _openedFileName = (Application.Current as App).ProjectViaCommandline;
             var outputFilePath = TempFilesManager.AllocateTransitoryTempFile();
             // The project is opened in the background engine, with a fresh temporary file as the
             // output path.
             _backgroundEngine.DoBackgroundOpenProject(_openedFileName, outputFilePath);
         }
-        else if (await ProjectPromptToSave()) ProjectNew();
+        else if (await ProjectSavePrompt()) ProjectNew();
 
         // Restore saved window position and size is possible
         if (UserSettingsManager.UserWindowPlacement != null && !UserSettingsManager.UserWindowPlacement.Window_Placement_XML.IsNullOrEmpty())

@@ -11,32 +11,25 @@ using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Markup;
 
-using SpatialHelpers = AlroVex.SI.Helpers.SpatialHelpers;
 using System.Windows.Data;
 
 using AlroVex.SI.Convert.SIP;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.ProjectPanes;
 using AlroVex.SI.UI.Ribbon;
 using AlroVex.SI.UI.TabItems;
 
-using TabData = AlroVex.SI.UI.Controls.TabData;
 
 
 
 using TabItem = System.Windows.Controls.TabItem;
-using enumCreateWizardDefaults = AlroVex.SI.UI.Windows.CreateNew.enumCreateWizardDefaults;
-using enumTemplateRepositoryAction = AlroVex.SI.Repository.TemplateDefaults.groupResource.enumTemplateRepositoryAction;
 using SIProjectDB = AlroVex.SI.Data.SIProjectDB;
 using Xceed.Wpf.Toolkit;
 using WindowsI = System.Windows.Input;
-using MainData = AlroVex.SI.UI.Controls.MainData;
 using ProjectDB = AlroVex.SI.Data.SIProjectDB;
-using FileOperationState = AlroVex.SI.UI.Classes.BackgroundProjectFileOperationEngine.FileOperationState;
 
 namespace AlroVex.SI.UI.Windows
 {
@@ -204,10 +197,9 @@ namespace AlroVex.SI.UI.Windows
 
                 if (groupTab != null)
                 {
-                    // The buttons are built through the dispatcher so they are made after the
-                    // current selection change has finished. The "as" cast passes null for any
-                    // remembered tab that is not a VolumeStoreSiteRibbonTab.
-                    this.Dispatcher.BeginInvoke(new Action(() => this.GenerateManageDefaultsButtons(groupTab as VolumeStoreSiteRibbonTab)));
+                    // The remembered tab is selected through the dispatcher, after the current
+                    // selection change has finished.
+                    this.Dispatcher.BeginInvoke(new Action(() => this.SelectedRibbonTab = groupTab));
                 }
             }
             else if (_ActiveRibbonTabGroupTab.ContainsKey(ActiveRibbonTabGroup))

@@ -14,9 +14,6 @@ using System.Text.Json;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using static AlroVex.SI.Data.RtfConverter;
-using static AlroVex.SI.UI.Controls.RouteMovementControl;
-using static AlroVex.SI.UI.Controls.SignalSettingsControl;
 
 namespace AlroVex.SI.UI.Windows
 {

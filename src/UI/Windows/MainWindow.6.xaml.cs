@@ -54,24 +54,24 @@ namespace AlroVex.SI.UI.Windows
         {
             switch (ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     NetworkSetupRibbonTab.NetworkDeleteCommand.Execute(null, Application.Current.MainWindow);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     SiteSetupRibbonTab.SiteDeleteCommand.Execute(null, Application.Current.MainWindow);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore:
+                case enumTreeViews.VolumeStore:
 
                     // The ActiveTreeView test repeats the case label; the ribbon tab currently
                     // selected decides which delete command runs. When neither volume store tab is
                     // selected, nothing happens.
-                    if (ActiveTreeView == ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreSiteRibbonTab)
+                    if (ActiveTreeView == enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreSiteRibbonTab)
                     {
                         VolumeStoreSiteRibbonTab.DeleteCommand.Execute(null, Application.Current.MainWindow);
                     }
-                    else if (ActiveTreeView == ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreAssignRibbonTab)
+                    else if (ActiveTreeView == enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreAssignRibbonTab)
                     {
                         VolumeStoreAssignRibbonTab.DeleteCommand.Execute(null, Application.Current.MainWindow);
                     }
@@ -86,21 +86,21 @@ namespace AlroVex.SI.UI.Windows
             // view, e.CanExecute is left at its default, so Delete stays disabled there.
             switch (ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     e.CanExecute = NetworkSetupRibbonTab.NetworkDeleteCommand.CanExecute(null, Application.Current.MainWindow);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     e.CanExecute = SiteSetupRibbonTab.SiteDeleteCommand.CanExecute(null, Application.Current.MainWindow);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore:
+                case enumTreeViews.VolumeStore:
 
-                    if (ActiveTreeView == ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreSiteRibbonTab)
+                    if (ActiveTreeView == enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreSiteRibbonTab)
                     {
                         e.CanExecute = VolumeStoreSiteRibbonTab.DeleteCommand.CanExecute(null, Application.Current.MainWindow);
                     }
-                    else if (ActiveTreeView == ProjectPanes.TreeViewItems.enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreAssignRibbonTab)
+                    else if (ActiveTreeView == enumTreeViews.VolumeStore && SelectedRibbonTab is VolumeStoreAssignRibbonTab)
                     {
                         e.CanExecute = VolumeStoreAssignRibbonTab.DeleteCommand.CanExecute(null, Application.Current.MainWindow);
                     }
@@ -227,14 +227,14 @@ namespace AlroVex.SI.UI.Windows
         {
             switch (this.ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     // Up passes this window as the command target, while Down and Delete pass
                     // Application.Current.MainWindow. These match only while this window is the
                     // application's main window.
                     NetworkSetupRibbonTab.NetworkMoveUpCommand.Execute(null, this);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     SiteSetupRibbonTab.ProjectMoveSiteUpCommand.Execute(null, this);
                     break;
             }
@@ -244,14 +244,14 @@ namespace AlroVex.SI.UI.Windows
         {
             switch (this.ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     // Move is enabled only when something is selected in the matching tree. For
                     // other tree views CanExecute keeps its default and the command stays
                     // disabled.
                     e.CanExecute = CheckLicence() && Project != null && networkProjectPane.treeviewNetworkList.SelectedItems.Count > 0;
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     e.CanExecute = CheckLicence() && Project != null && siteProjectPane.treeviewSiteList.SelectedItems.Count > 0;
                     break;
             }
@@ -261,11 +261,11 @@ namespace AlroVex.SI.UI.Windows
         {
             switch (this.ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     NetworkSetupRibbonTab.NetworkMoveDownCommand.Execute(null, Application.Current.MainWindow);
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     SiteSetupRibbonTab.ProjectMoveSiteDownCommand.Execute(null, Application.Current.MainWindow);
                     break;
             }
@@ -275,11 +275,11 @@ namespace AlroVex.SI.UI.Windows
         {
             switch (this.ActiveTreeView)
             {
-                case ProjectPanes.TreeViewItems.enumTreeViews.Network:
+                case enumTreeViews.Network:
                     e.CanExecute = CheckLicence() && Project != null && networkProjectPane.treeviewNetworkList.SelectedItems.Count > 0;
                     break;
 
-                case ProjectPanes.TreeViewItems.enumTreeViews.Site:
+                case enumTreeViews.Site:
                     e.CanExecute = CheckLicence() && Project != null && siteProjectPane.treeviewSiteList.SelectedItems.Count > 0;
                     break;
             }

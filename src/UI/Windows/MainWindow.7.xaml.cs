@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Windows
         private void commandNetworkProperties_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = CheckLicence()
                                                                                                                       && Project != null
                                                                                                                       && NetworkProjectPane.SelectedNetworks.Count() == 1
-                                                                                                                      && NetworkProjectPane.SelectedNetworks.FirstOrDefault().NetworkSites.Count.In(true);
+                                                                                                                      && EVMEVIK.SIApp.TestNumberOfSites(NetworkProjectPane.SelectedNetworks.FirstOrDefault().NetworkSites.Count, true);
 
 
         #region Inputs - Sites

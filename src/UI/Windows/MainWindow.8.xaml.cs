@@ -83,12 +83,12 @@ public partial class MainWindow
             return;
         }
 
-        // When the save confirmation is on, the dialog opens only if the prompt returns None.
+        // When the save confirmation is on, the dialog opens only if the prompt returns Yes.
         // Whatever the user chose for the warning checkbox is written back to the setting, even if
         // the dialog did not open.
         if (UserSettingsManager.UserOptions.Show_do_you_want_to_save_confirmation)
         {
-            if (showConfirmMessage("msgboxtextOpenInputDialogFromNetworkPaneConfirmMessage", out var isSaveDlgWarning) == MessageBoxResult.None)
+            if (showConfirmMessage("msgboxtextOpenInputDialogFromNetworkPaneConfirmMessage", out var isSaveDlgWarning) == default)
             {
                 ShowSiteInputDialog(site, dialogID);
             }
@@ -207,7 +207,7 @@ public partial class MainWindow
 
     private async void commandProjectNew_Executed(object target, ExecutedRoutedEventArgs e)
     {
-        if (!UnloadProject())
+        if (!await ProjectSavePrompt())
         {
             return;
         }
@@ -217,32 +217,9 @@ public partial class MainWindow
         _unNamedProjectCount++;
         _newProjectName = string.Format(TryFindResource("stringFormatNewProjectName") as string, _unNamedProjectCount);
 
-        // Suppress SI select tab warning popup due to this operation opens a new project
-        TempSettings.IsProjectBeingOpen = true;
-        _backgroundEngine.TransitoryTempFile = TempFilesManager.AllocateTransitoryTempFile();
-        var projectFilePath = _backgroundEngine.TransitoryTempFile;
+        var projectFilePath = TempFilesManager.AllocateTransitoryTempFile();
 
-        if (TempSettings.IsDesktopMode)
-        {
-            // Save file to temp file
-
-            // Copy all files from template folder to new project folder
-            var projectFileTemplate = Path.Combine(TempFilesManager.SystemTemplatesFolder, Path.GetFileName(projectFilePath));
-
-            // File.Copy without overwrite throws if the target exists, so any stale file at the
-            // freshly allocated path is removed first.
-            if (File.Exists(projectFilePath))
-            {
-                File.Delete(projectFilePath);
-            }
-
-            File.Copy(projectFileTemplate, projectFilePath);
-        }
-        else
-        {
-            _backgroundEngine.DoBackgroundNewProject(_newProjectName, projectFilePath);
-        }
-
+        _backgroundEngine.DoBackgroundNewProject(_newProjectName, projectFilePath);
 
         _ActiveRibbonTabGroupTab.Clear();
     }
@@ -255,7 +232,7 @@ public partial class MainWindow
 
     private async void commandProjectOpen_Executed(object target, ExecutedRoutedEventArgs e)
     {
-        if (!UnloadProject())
+        if (!await ProjectSavePrompt())
         {
             return;
         }
@@ -265,25 +242,6 @@ public partial class MainWindow
             Multiselect = false,
             Filter = TryFindResource("stringProjectFileDialogFilter") as string
         };
-
-        // In desktop mode, project selection is handled by ProjectSelectorDialog. The file dialog
-        // built above is not shown on this path.
-        if (TempSettings.IsDesktopMode)  // New method
-        {
-            using ProjectSelectorDialog dlg = new()
-            {
-                Owner = this
-            };
-
-            dlg.ShowDialog();
-
-            if (dlg.IsCancelled)
-            {
-                return;
-            }
-
-            return;
-        }
 
         var dialogResult = openFileDlg.ShowDialog();
 
@@ -300,8 +258,7 @@ public partial class MainWindow
             {
                 FileInfo fileInfoPF = new(openFileDlg.FileName);
 
-                // Read-only files are refused with a warning before the path is recorded, so
-                // _openedFileName is only set for writable project files.
+                // Read-only files are refused with a warning before the project is opened.
                 if (fileInfoPF.IsReadOnly)
                 {
                     MessageBox.Show(string.Format(TryFindResource("msgboxtextReadonlyProject") as string, openFileDlg.FileName), TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -309,7 +266,7 @@ public partial class MainWindow
                     return;
                 }
 
-                _openedFileName = openFileDlg.FileName;
+                ProjectOpen(openFileDlg.FileName);
             }
             catch (Exception)
             {
@@ -461,27 +418,6 @@ public partial class MainWindow
         _ActiveRibbonTabGroupTab.Clear();
     }
 
-    /// <summary>
-    /// Prompt to SAVE, if not already saved with SAVE AS, if canceled
-    ///     Do nothing
-    /// Close existing loaded project.
-    /// </summary>
-    /// <returns>True if saved</returns>
-    public async Task<bool> ProjectPromptToSave()
-    {
-        var mainMethodResult = false;
-
-        // The save is started without being awaited inside Task.Run. mainMethodResult becomes true
-        // as soon as the save is launched, not when it finishes, and regardless of its outcome.
-        await Task.Run(() =>
-        {
-            ProjectSave(false);
-
-            mainMethodResult = true;
-        });
-
-        return mainMethodResult;
-    }
     #endregion
 
     #endregion

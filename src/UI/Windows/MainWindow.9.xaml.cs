@@ -309,40 +309,40 @@ namespace AlroVex.SI.UI.Windows
             // its model signature shares an ancestor with the user's current model signature. A
             // null item or an item of another type throws, because the cast result is used without
             // a check.
-            e.Accepted = x.Type == (int)DataManager.SiteType.Signals &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.Signals &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
         private void cvsRepositorySitesRoundabout_Filter(object sender, FilterEventArgs e)
         {
             Repository_site x = e.Item as Repository_site;
-            e.Accepted = x.Type == (int)DataManager.SiteType.Roundabout &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.Roundabout &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
         private void cvsRepositorySitesSignControl_Filter(object sender, FilterEventArgs e)
         {
             Repository_site x = e.Item as Repository_site;
-            e.Accepted = x.Type == (int)DataManager.SiteType.SignControl &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.SignControl &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
 
         private void cvsRepositorySitesMerging_Filter(object sender, FilterEventArgs e)
         {
             Repository_site x = e.Item as Repository_site;
-            e.Accepted = x.Type == (int)DataManager.SiteType.Merge &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.Merge &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
 
         private void cvsRepositorySitesFreeway_Filter(object sender, FilterEventArgs e)
         {
             Repository_site x = e.Item as Repository_site;
-            e.Accepted = x.Type == (int)DataManager.SiteType.Freeway &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.Freeway &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
 
         private void cvsRepositorySitesPedestrians_Filter(object sender, FilterEventArgs e)
         {
             Repository_site x = e.Item as Repository_site;
-            e.Accepted = x.Type == (int)DataManager.SiteType.Pedestrians &&
+            e.Accepted = x.Type == (int)enumSITemplateTypes.Pedestrians &&
                 SIResourceManager.HasCommonAncestorModel(x.Model_signature, UserSettingsManager.UserOptions.Model_signature);
         }
 

@@ -57,10 +57,10 @@ namespace AlroVex.SI.UI.Windows
                             if (TreeViewNetworks.SelectedItems[0] is Network)
                             {
                                 var selectedItem = TreeViewNetworks.SelectedItems[0] as Network;
-                                // The boolean passed to SiteCountCheck.Evaluate is true for a
+                                // The boolean passed to TestNumberOfSites is true for a
                                 // network and false for a route, so the same site count can pass
                                 // for one and fail for the other.
-                                hasItemSelected = selectedItem.IsInputDataCompatible && SiteCountCheck.Evaluate(selectedItem.NetworkSites.Count, true);
+                                hasItemSelected = selectedItem.IsInputDataCompatible && EVMEVIK.SIApp.TestNumberOfSites(selectedItem.NetworkSites.Count, true);
                             }
                             else
                             {
@@ -69,7 +69,7 @@ namespace AlroVex.SI.UI.Windows
                                 // Network nor Route, leaves Rename disabled.
                                 var selectedItem = TreeViewNetworks.SelectedItems[0] as Route;
                                 if (selectedItem != null && selectedItem.Network != null)
-                                    hasItemSelected = selectedItem.Network.IsInputDataCompatible && SiteCountCheck.Evaluate(selectedItem.Network.NetworkSites.Count, false);
+                                    hasItemSelected = selectedItem.Network.IsInputDataCompatible && EVMEVIK.SIApp.TestNumberOfSites(selectedItem.Network.NetworkSites.Count, false);
                             }
                         }
                         else

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using System.Printing;
 

@@ -7,14 +7,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Graphics;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 
-using SIDRASIApp = AlroVex.SI.UI.App;
-using MIMEVIACommonFunctions = AlroVex.SI.Common.CommonFunctions;
 
-using MIMEVIAFormatting = AlroVex.SI.Common.Formatting;
-using MIMEVIACommon = AlroVex.SI.Common.CommonStrings;
 using Microsoft.Extensions.Logging;
 
 namespace AlroVex.SI.UI.TabItems.Route

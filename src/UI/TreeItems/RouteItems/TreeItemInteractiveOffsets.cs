@@ -4,8 +4,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using System.Windows;
-using static AlroVex.SI.UI.TreeItems.TreeItemControlIds;
-using static AlroVex.SI.UI.TreeItems.TreeItemImages;
 
 namespace AlroVex.SI.UI.TreeItems.RouteItems
 {

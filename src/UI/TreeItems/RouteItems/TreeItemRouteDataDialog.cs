@@ -2,8 +2,6 @@ using AlroVex.GUIResources.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using System.Windows;
-using static AlroVex.SI.UI.TreeItems.TreeItemControlIds;
-using static AlroVex.SI.UI.TreeItems.TreeItemImages;
 
 namespace AlroVex.SI.UI.TreeItems.RouteItems
 {

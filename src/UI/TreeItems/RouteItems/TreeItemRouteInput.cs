@@ -3,7 +3,6 @@ using AlroVex.SI.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static AlroVex.SI.UI.TreeItems.TreeItemControlIds;
 
 namespace AlroVex.SI.UI.TreeItems.RouteItems
 {

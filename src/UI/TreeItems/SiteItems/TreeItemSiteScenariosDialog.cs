@@ -3,8 +3,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 using System.Windows;
-using static AlroVex.SI.UI.TreeItems.TreeItemControlIds;
-using static AlroVex.SI.UI.TreeItems.TreeItemImages;
 
 namespace AlroVex.SI.UI.TreeItems.SiteItems
 {
