@@ -110,12 +110,12 @@ namespace AlroVex.SI.Data
     }
 
     /// <summary>
-    /// Movement classes by MC_class and Base_class (as Movement_class numbers them: 3 buses, 5 trams); the other classes follow the user classes.
+    /// Movement classes by MC_class and Base_class (as Movement_class numbers them: 3 buses, 6 trams); the other classes follow the user classes.
     /// </summary>
     public enum enumMovementClass
     {
         Bus = 3,
-        Trams = 5,
+        Trams = 6,
         RideShare = 8,
         Taxi = 9,
         Waterbuses = 10,
@@ -1384,12 +1384,23 @@ namespace AlroVex.SI.Resources
     }
 
     /// <summary>
-    /// Movement classes by MC_class: 0 all vehicles, 1 light vehicles (as Movement_class numbers them).
+    /// The movement classes by MC_class, as Movement_class numbers them (0 stands for all classes
+    /// together and is no class of its own).
     /// </summary>
     public enum enumSIMovementClasses
     {
-        Vehicular = 0,
-        LightVehicles = 1
+        LightVehicles = 1,
+        HeavyVehicles = 2,
+        Buses = 3,
+        Bicycles = 4,
+        LargeTrucks = 5,
+        Trams = 6,
+        UserClass1 = 7,
+        UserClass2 = 8,
+        UserClass3 = 9,
+        UserClass4 = 10,
+        UserClass5 = 11,
+        UserClass6 = 12
     }
 
     public enum enumSIMovementControlTypes

@@ -126,7 +126,7 @@ namespace AlroVex.SI.Mapping.Layout
 
             var site = new Site(siteType, model, null, legs.Count);
             site.Name = string.Join(" / ", legs.Select(l => l.Name).Where(n => !string.IsNullOrEmpty(n)).Distinct());
-            site.SiteNo = (siteIncrement + 1) + " (From Map)";
+            site.Intersectionid = (siteIncrement + 1) + " (From Map)";
             site.MapCoordinate = new MapCoordinate { Longitude = centre.X, Latitude = centre.Y };
             List<Leg> siteLegs = site.SortedLegs.ToList();
             for (int i = 0; i < siteLegs.Count && i < legs.Count; i++)

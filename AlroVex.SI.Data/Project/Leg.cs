@@ -329,6 +329,15 @@ namespace AlroVex.SI.Data
             get { return Leg_items.Any(i => i.ExitLane != null); }
         }
 
+        /// <summary>
+        /// True when the leg is modelled at the site, i.e. it has lanes (one of the site's
+        /// SortedExistingLegs).
+        /// </summary>
+        public bool Modelled
+        {
+            get { return LegGeometry != (int)enumEditLegGeometry.EditNoLeg || Lanes.Any(); }
+        }
+
         public bool IsTwoWay
         {
             get { return HasApproachLane && HasExitLane; }

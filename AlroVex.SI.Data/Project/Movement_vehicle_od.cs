@@ -217,9 +217,9 @@ namespace AlroVex.SI.Data
             return turn < 0 ? turn + 8 : turn;
         }
 
-        public int LocalDestination
+        public enumSILocalTurns LocalDestination
         {
-            get { return CovertODToLocalTurn((int)Origin, (int)Destination); }
+            get { return (enumSILocalTurns)CovertODToLocalTurn((int)Origin, (int)Destination); }
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public int LocalDestinationForSorting
         {
-            get { int turn = LocalDestination; return turn == 0 && Site != null && Site.Driveonleft ? 8 : turn; }
+            get { int turn = (int)LocalDestination; return turn == 0 && Site != null && Site.Driveonleft ? 8 : turn; }
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public string ODMovName
         {
-            get { return SIResourceManager.GetStringResource("enumSILocalTurnName_" + LocalDestination) ?? LocalDestination.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+            get { return SIResourceManager.GetStringResource("enumSILocalTurnName_" + (int)LocalDestination) ?? ((int)LocalDestination).ToString(System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public bool IsOriginLegPossible
@@ -363,7 +363,7 @@ namespace AlroVex.SI.Data
             {
                 if (Site == null || !Site.IsSignals)
                     return false;
-                int turn = LocalDestination;
+                int turn = (int)LocalDestination;
                 return Site.Driveonleft ? turn > 4 : turn > 0 && turn < 4;
             }
         }

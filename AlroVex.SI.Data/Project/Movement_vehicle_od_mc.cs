@@ -26,7 +26,7 @@ namespace AlroVex.SI.Data
         internal Movement_vehicle_od_mc(Movement_vehicle_od movement, Movement_class movementClass)
             : this((AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od_mc)null)
         {
-            object model = movement.Site?.Model?.Model_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == movementClass.MC_class && m.Local_dest == movement.LocalDestination);
+            object model = movement.Site?.Model?.Model_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == movementClass.MC_class && m.Local_dest == (int)movement.LocalDestination);
             if (model != null)
                 ObjectReflector.CopySIDataClassToClass(model, this, false, new string[] { "Movement_vehicle_od_mc_id", "Movement_vehicle_od_id", "Movement_class_id", "Exists", "Volume" });
             else

@@ -332,7 +332,7 @@ namespace AlroVex.SI.Data
                         Opposingmovement_ped_origin = ped.Origin,
                         Opposingmovement_ped_type = ped.Type,
                         Opposingmovement_ped_stage_no = ped.Stage_no,
-                        Opposing = ped.Origin == od.Destination && od.LocalDestination != 4,
+                        Opposing = ped.Origin == od.Destination && od.LocalDestination != enumSILocalTurns.Through,
                         Proportionopposing = 100
                     };
                     opposing._Movement_vehicle_od = od;
@@ -353,7 +353,7 @@ namespace AlroVex.SI.Data
             bool merge = a.Destination == b.Destination;
             if (!merge && !ChordsCross(Leg.OrientationAngle(a.Origin), Leg.OrientationAngle(a.Destination), Leg.OrientationAngle(b.Origin), Leg.OrientationAngle(b.Destination)))
                 return false;
-            bool aThrough = a.LocalDestination == 4, bThrough = b.LocalDestination == 4;
+            bool aThrough = a.LocalDestination == enumSILocalTurns.Through, bThrough = b.LocalDestination == enumSILocalTurns.Through;
             if (aThrough != bThrough)
                 return bThrough;
             return MajorRank(b) > MajorRank(a);
@@ -414,7 +414,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void SetUTurnPriorities()
         {
-            foreach (Movement_vehicle_od uturn in Movement_vehicle_ods.Where(m => m.LocalDestination == 0))
+            foreach (Movement_vehicle_od uturn in Movement_vehicle_ods.Where(m => m.LocalDestination == enumSILocalTurns.U_Turn))
             {
                 foreach (Opposingmovement_vehicle opposing in uturn.OpposingMovementVehs)
                     opposing.Opposing = opposing.Opposingmovement_vehicle_destination == uturn.Destination || opposing.OpposingMovementVehOD?.Destination == uturn.Destination || opposing.Opposing;

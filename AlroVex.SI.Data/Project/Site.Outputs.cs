@@ -72,6 +72,19 @@ namespace AlroVex.SI.Data
             get { return Project == null ? Enumerable.Empty<NetworkSite>() : Project.AllNetworks.SelectMany(n => n.NetworkSites).Where(ns => ns.Site == this).ToList(); }
         }
 
+        /// <summary>
+        /// The ID of the assignment zone that lies at the site in an assignment scheme of its
+        /// networks (null when no zone lies there).
+        /// </summary>
+        public string ZoneID
+        {
+            get
+            {
+                return NetworkSites.SelectMany(ns => ns.Network.AssignSchemeFolders.SelectMany(f => f.AssignSchemes).SelectMany(a => a.SchemeZones).Where(z => z.NetworkSite == ns))
+                    .Select(z => z.Zone?.ID).FirstOrDefault(id => id != null);
+            }
+        }
+
         private HashSet<SIDiagnostic> _SIDiagnostics;
 
         internal HashSet<SIDiagnostic> SIDiagnostics

@@ -166,12 +166,12 @@ namespace AlroVex.SI.Resources
         /// destination (an enumSILocalTurns value), as the model's labels of that leg give it; null
         /// when the model labels no such leg.
         /// </summary>
-        public string GetVehicleODMovementID(enumSILegOrientations origin, int localDestination)
+        public string GetVehicleODMovementID(enumSILegOrientations origin, enumSILocalTurns localDestination)
         {
             Model_leg_label label = Model_leg_labels.FirstOrDefault(l => l.Orientation == (int)origin);
             if (label == null)
                 return null;
-            switch ((enumSILocalTurns)localDestination)
+            switch (localDestination)
             {
                 case enumSILocalTurns.U_Turn: return label.Movementid_vehicle_U;
                 case enumSILocalTurns.L1: return label.Movementid_vehicle_L1;

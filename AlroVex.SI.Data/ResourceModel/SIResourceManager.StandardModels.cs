@@ -26,16 +26,16 @@ namespace AlroVex.SI.Resources
         };
 
         /// <summary>
-        /// Movement classes: 0 light vehicles, 1 heavy vehicles, 2-6 the other base classes (4 the
-        /// bicycles), 7-12 the user classes 1-6.
+        /// Movement classes in MC_class order: 1 light vehicles, 2 heavy vehicles, 3-6 the other base
+        /// classes (4 the bicycles), 7-12 the user classes 1-6 (0 stands for all classes together).
         /// </summary>
         private static readonly string[] MovementClassNames =
         {
-            "Light Vehicles", "Heavy Vehicles", "Buses", "Trams", "Bicycles", "Taxis", "Ride Share",
+            "Light Vehicles", "Heavy Vehicles", "Buses", "Bicycles", "Large Trucks", "Trams",
             "User Class 1", "User Class 2", "User Class 3", "User Class 4", "User Class 5", "User Class 6"
         };
 
-        private static readonly string[] MovementClassIds = { "LV", "HV", "B", "TR", "BC", "TX", "RS", "U1", "U2", "U3", "U4", "U5", "U6" };
+        private static readonly string[] MovementClassIds = { "LV", "HV", "B", "C", "T", "TR", "U1", "U2", "U3", "U4", "U5", "U6" };
 
         private const int FirstUserClass = 7;
 
@@ -135,21 +135,21 @@ namespace AlroVex.SI.Resources
                 }
             }
 
-            for (int mc = 0; mc < MovementClassNames.Length; mc++)
+            for (int mc = 1; mc <= MovementClassNames.Length; mc++)
             {
                 bool userClass = mc >= FirstUserClass;
                 model.Model_movement_classes.Add(new R.Model_movement_class
                 {
                     MC_class = mc,
-                    Base_class = userClass ? 0 : mc,
+                    Base_class = userClass ? 1 : mc,
                     Is_userclass = userClass,
-                    Name = MovementClassNames[mc],
+                    Name = MovementClassNames[mc - 1],
                     Name_resourcekey = "mc_name_" + mc,
-                    Display_id = MovementClassIds[mc],
+                    Display_id = MovementClassIds[mc - 1],
                     Display_id_resourcekey = "mc_shortname_" + mc,
-                    Is_included = mc <= 1,
-                    Is_included_editable = mc != 0,
-                    Pc_equivalent = mc == 0 ? 1f : 0f,
+                    Is_included = mc <= 2,
+                    Is_included_editable = mc != 1,
+                    Pc_equivalent = mc == 1 ? 1f : 0f,
                     Position_in_separate_volumesummary = mc,
                     Position_in_total_volumesummary = mc,
                 });

@@ -79,9 +79,9 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         ///  Follow a network link around a closed chain of links to create a virtual intersection.
         /// </summary>
-        private VirtualIntersectionRegion? FollowRoundabout(NetworkLink link)
+        private VirtualIntersectionRegion? FollowRoundabout(Mapping.NetworkGraph.NetworkLink link)
         {
-            var virtualLinks = new List<NetworkLink> { link };
+            var virtualLinks = new List<Mapping.NetworkGraph.NetworkLink> { link };
 
             // Nodes of this link
             var linkNodes = link.Nodes;
@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 // Take the first link at the node reached that is not already in the chain. This
                 // includes the link just walked along, so the walk never turns back on itself.
-                NetworkLink? currentLink = nextNode.Links
+                Mapping.NetworkGraph.NetworkLink? currentLink = nextNode.Links
                         .FirstOrDefault(l => !virtualLinks.Contains(l));
 
                 // the chain does not close
@@ -113,7 +113,7 @@ namespace AlroVex.SI.UI.Controls
             }
 
             // Add all the link ids to the set of used link ids.
-            foreach (NetworkLink l in virtualLinks)
+            foreach (Mapping.NetworkGraph.NetworkLink l in virtualLinks)
             {
                 // Way ids are stored as strings, so the set is keyed by the text of each id.
                 usedLinkIDs.Add(l.Way.Id.ToString()); 
@@ -258,7 +258,7 @@ namespace AlroVex.SI.UI.Controls
             int current = 0;
             string placeholderDefaultName = SIResourceManager.GetStringResource("stringNewSiteNamePrefix");
             // Only site numbers that contain the localized new-site prefix are considered.
-            IEnumerable<string> ids = Project.AllSites.Where(x => x.SiteNo.Contains(placeholderDefaultName)).Select(x => x.SiteNo);
+            IEnumerable<string> ids = Project.AllSites.Where(x => x.Intersectionid.Contains(placeholderDefaultName)).Select(x => x.Intersectionid);
             foreach (string siteNo in ids)
             {
                 int val = 0;

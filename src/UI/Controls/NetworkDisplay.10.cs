@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Controls {
       if (ol == null) return om != null ? 1 : 3;
       // Only movements whose origin and destination legs are both modelled count; with none, the
       // result is 3.
-      IEnumerable<SI.Data.Output_movement_vehicle_od_mc> omoms = ol.Output_leg.Outputset.Output_movement_vehicle_ods_exists.SelectMany(o => o.ExistingOutputMovVehODMCs).Where(mc => mc.OutputMovement.Movement.Origin_leg.Modelled && mc.OutputMovement.Movement.Destination_leg.Modelled);
+      IEnumerable<SI.Data.Output_movement_vehicle_od_mc> omoms = ol.Output_leg.Outputset.Output_movement_vehicle_ods_exists.SelectMany(o => o.ExistingOutputMovVehODMCs).Where(mc => mc.OutputMovement.Movement.OriginLeg.Modelled && mc.OutputMovement.Movement.DestinationLeg.Modelled);
       return omoms == null || omoms.Count() == 0 ? 3 : 1;
     }
 

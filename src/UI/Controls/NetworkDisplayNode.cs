@@ -128,7 +128,7 @@ namespace AlroVex.SI.UI.Controls
         }
         public override string InternalId
         {
-            get { return NetworkSite.Site_id; }
+            get { return NetworkSite.Site_id.ToString(); }
         }
 
         // Current output set

@@ -274,13 +274,13 @@ namespace AlroVex.SI.UI.Controls
                             restored = RestoreHiddenLinkPopup(casted_link_child, pc, popupsZIndex,
                                 networkDisplay.Network.SortedNetworkSites.Where(n => !networkSitesOnRoute.Contains(n)),
                                 (leg, connectedLeg) =>
-                                    leg.NetworkSite.Site.Site_id == casted_link_child.StartNode?.InternalId
+                                    leg.NetworkSite.Site.Site_id.ToString() == casted_link_child.StartNode?.InternalId
                                     && leg.Orientation == casted_link_child.StartOrientation
-                                    && connectedLeg.NetworkSite.Site.Site_id == casted_link_child.EndNode?.InternalId
+                                    && connectedLeg.NetworkSite.Site.Site_id.ToString() == casted_link_child.EndNode?.InternalId
                                     && connectedLeg.Orientation == casted_link_child.EndOrientation
                                     && pc.StartId == null
                                     && pc.StartOrientation == default(enumSILegOrientations)
-                                    && pc.EndId == connectedLeg.NetworkSite.Site.Site_id
+                                    && pc.EndId == connectedLeg.NetworkSite.Site.Site_id.ToString()
                                     && pc.EndOrientation == connectedLeg.Orientation);
                         }
                         else
@@ -294,13 +294,13 @@ namespace AlroVex.SI.UI.Controls
                             restored = RestoreHiddenLinkPopup(casted_link_child, pc, popupsZIndex,
                                 networkDisplay.Network.SortedNetworkSites.Where(n => !visibleNetworkSites.Contains(n)),
                                 (leg, connectedLeg) =>
-                                    leg.NetworkSite.Site.Site_id == pc.StartId
+                                    leg.NetworkSite.Site.Site_id.ToString() == pc.StartId
                                     && leg.Orientation == pc.StartOrientation
-                                    && connectedLeg.NetworkSite.Site.Site_id == pc.EndId
+                                    && connectedLeg.NetworkSite.Site.Site_id.ToString() == pc.EndId
                                     && connectedLeg.Orientation == pc.EndOrientation
                                     && casted_link_child.StartNode == null
                                     && casted_link_child.StartOrientation == default(enumSILegOrientations)
-                                    && casted_link_child.EndNode.InternalId == connectedLeg.NetworkSite.Site.Site_id
+                                    && casted_link_child.EndNode.InternalId == connectedLeg.NetworkSite.Site.Site_id.ToString()
                                     && casted_link_child.EndOrientation == connectedLeg.Orientation);
                         }
 

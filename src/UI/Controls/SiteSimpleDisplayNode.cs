@@ -57,7 +57,7 @@ public class SiteSimpleDisplayNode : SimpleDisplayNode
     /// <summary>
     /// Both overrides assume a site is set and throw when it is null.
     /// </summary>
-    public override string InternalId => Site!.Site_id;
+    public override string InternalId => Site!.Site_id.ToString();
 
     public override Outputset? SiteOutputset => Site!.Outputset_Mostrecent;
 }

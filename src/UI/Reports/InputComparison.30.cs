@@ -116,8 +116,8 @@ namespace AlroVex.SI.UI.Reports {
                     // Local turns are scanned from 0 to 7 for this origin, and each turn is
                     // matched across the two sites by its LocalTurn value.
                     for (var localTurn = 0; localTurn < localTurn_max; localTurn++) {
-                        var modelMvOD_Exist = modelMvODs_Exist == null ? null : modelMvODs_Exist.FirstOrDefault(od => od.LocalDestination == localTurn);
-                        var modelMvOD_Exist_Latest = modelMvODs_Exist_Latest == null ? null : modelMvODs_Exist_Latest.FirstOrDefault(od => od.LocalDestination == localTurn);
+                        var modelMvOD_Exist = modelMvODs_Exist == null ? null : modelMvODs_Exist.FirstOrDefault(od => (int)od.LocalDestination == localTurn);
+                        var modelMvOD_Exist_Latest = modelMvODs_Exist_Latest == null ? null : modelMvODs_Exist_Latest.FirstOrDefault(od => (int)od.LocalDestination == localTurn);
                         if (modelMvOD_Exist == null && modelMvOD_Exist_Latest == null)
                             continue;
                         if (_compareUnderlyingModel && modelMvOD_Exist == null)

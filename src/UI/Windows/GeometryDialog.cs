@@ -82,7 +82,7 @@ namespace AlroVex.SI.UI.Windows
                         // This uses SortedPossibleLaneApproachMovements with HasMovMC, not the
                         // _AllMC list, so it does not depend on Site.CurrentMC.
                         if (lane.LaneApproach.SortedPossibleLaneApproachMovements
-                                .Where(m => m.LocalDestination == movOd.LocalDestination)
+                                .Where(m => m.LocalDestination == (int)movOd.LocalDestination)
                                 .Any(m => m.HasMovMC))
                         {
                             laneFound = true;

@@ -22,7 +22,7 @@ namespace AlroVex.SI.UI.Windows
         /// This refers to the static ApplyToButton dictionary itself, not a copy.
         /// </summary>
         private Dictionary<string, object> allSitesAllLanesList = AlroVex.SI.UI.Controls.ApplyToButton.list_AllSitesAllLanes;
-        private List<string> siteIDs = new List<string>();
+        private List<int> siteIDs = new List<int>();
 
         /// <summary>
         /// Constructor

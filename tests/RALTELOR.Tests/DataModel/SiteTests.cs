@@ -153,6 +153,17 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void MovementClassesAreNumberedFromOneAsTheCallersCountThem()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Last();
+
+            Assert.Equal(Enum.GetValues(typeof(enumSIMovementClasses)).Cast<enumSIMovementClasses>(), site.Movement_classes.Select(m => (enumSIMovementClasses)m.MC_class).OrderBy(c => c));
+            Assert.Equal(new[] { enumSIMovementClasses.LightVehicles, enumSIMovementClasses.HeavyVehicles }, site.IncludedMovementClasses.Select(m => (enumSIMovementClasses)m.MC_class));
+            Assert.Equal("C", site.Movement_classes.Single(m => m.MC_class == (int)enumSIMovementClasses.Bicycles).Display_id);
+        }
+
+        [Fact]
         public void ProcessingASiteFillsItsOutputSetFromItsVolumes()
         {
             Site site = AddSite();

@@ -150,7 +150,7 @@ namespace RALTELOR.Tests.Database
             Assert.Equal(hcm, model.ModelSite.Hcm);
             Assert.NotNull(model.ModelSiteModelSetting);
             Assert.NotNull(model.ModelSiteParameter);
-            Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 0 && m.Is_included);
+            Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 2 && m.Is_included);
             Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 1 && m.Is_included);
         }
     }

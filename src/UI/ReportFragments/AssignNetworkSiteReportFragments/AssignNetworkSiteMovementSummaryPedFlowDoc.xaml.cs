@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments {
 
             // Unit labels are set before the early return below, so they follow the site units
             // even when the section is dropped.
-            if(Site.Units == enumUnits.US) {
+            if(Site.Units == (int)enumUnits.US) {
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                 runPedTravelDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                 runPedAverageSpeedUnit.Text = TryFindResource("unitstring_Ft_S") as string;

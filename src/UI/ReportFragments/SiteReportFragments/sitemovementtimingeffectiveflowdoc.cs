@@ -111,7 +111,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       if (UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 0)
         greenPeriods = Outputset.Output_movement_vehicle_ods
           .SelectMany(m => m.CurrentVersionOutputMovementVehicleODMCs)
-          .SelectMany(od => od.Output_movement_vehicle_od_mc_gps.Where(mc_gp => mc_gp.Output_movement_vehicle_od_mc.MC_class == (int)enumSIMovementClasses.Vehicular || mc_gp.Timing_data_type == 1));
+          .SelectMany(od => od.Output_movement_vehicle_od_mc_gps.Where(mc_gp => mc_gp.Output_movement_vehicle_od_mc.MC_class == (int)enumSIMovementClasses.LightVehicles || mc_gp.Timing_data_type == 1));
       else
         greenPeriods = Outputset.Output_movement_vehicle_ods
           .SelectMany(m => m.CurrentVersionOutputMovementVehicleODMCs)
@@ -194,7 +194,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         string title = $"{movement.Display_od_id} ({phaseGroup.Key.Origin} {phaseGroup.Key.TurnDesignation})";
         // The class name is appended for non-vehicular classes, or for every class when the
         // all-classes option is set, so rows of the same movement stay distinguishable.
-        if (phaseGroup.Key.MovementClass != enumSIMovementClasses.Vehicular || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
+        if (phaseGroup.Key.MovementClass != enumSIMovementClasses.LightVehicles || UserSettingsManager.Options_SignalTimingOutput.MCForSignalTimingOutput == 1)
           title += " " + Site.IncludedMovementClasses.Single(mc => mc.MC_class == (int)phaseGroup.Key.MovementClass).Name_ForDisplay;
 
         var sizingBar = new SignalTimingBar()

@@ -178,7 +178,7 @@ namespace AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments
             // Metric units pick the left- or right-hand standard model. Otherwise drive-on-left
             // still picks the left model and everything else gets the US-units model.
             SiteInternal = new Site(enumSIIntersectionTypes.Intersection,
-                                    SiteVolumeBin.Units == enumSIUnits.Metric ?
+                                    SiteVolumeBin.Units == (int)enumSIUnits.Metric ?
                                                 (SiteVolumeBin.DriveOnLeft ? SIResourceManager.StandardLeftModel : SIResourceManager.StandardRightModel) :
                                                 SiteVolumeBin.DriveOnLeft ? SIResourceManager.StandardLeftModel : SIResourceManager.USHCMUSUnitsModel,
                                     SiteVolumeBin, false);
