@@ -81,7 +81,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     SI.Data.Outputset rc = ns.SiteOutputset;
 
                     // Site Legs
-                    if (s.Units == Manager.Units.US_Customary)
+                    if (s.Units == (int)AlroVex.SI.Resources.enumSIUnits.US)
                     {
                         // There is one shared header run for all sites, so each site overwrites
                         // it. After the loop, the fuel unit shown is the unit of the last site

@@ -327,10 +327,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             var runningOnOutputPhases = outputMovementClass == null ? new List<Output_phase>() : outputMovementClass.RunningOnOutputPhases;
 
             // Start and End are taken modulo the cycle. Phases the movement does not run on become
-            // DeadTime, not Red.
+            // Red.
             var displayedBarSegments = phases.Select(p => new SignalTimingBarSegment(cycleTime, extraTime)
                     {
-                        Start = p.Green_start % cycleTime, End = p.Green_end % cycleTime, PhaseTime = p.Displayed_green_time, Type = runningOnOutputPhases.Any(o => o == p) ? SignalTimingBarSegmentType.Green : SignalTimingBarSegmentType.DeadTime, Phase = p
+                        Start = p.Green_start % cycleTime, End = p.Green_end % cycleTime, PhaseTime = p.Displayed_green_time, Type = runningOnOutputPhases.Any(o => o == p) ? SignalTimingBarSegmentType.Green : SignalTimingBarSegmentType.Red, Phase = p
                     }).OrderBy(s => s.Start)
                     .ToList();
 

@@ -162,7 +162,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             t.Cells.Add(createSumSuperscriptCell(""));
                             t.Cells.Add(createSumValueCell(outputsite.Delay_control_average.ToString("F1")));
                             sup = "";
-                            t.Cells.Add(createSumValueSuperscriptCell(outputsite.Proportion_queued.ToString("F2"), sup));
+                            t.Cells.Add(createSumValueSuperscriptCell(outputsite.Proportion_queued.ToString("F2"), sup, TextAlignment.Right, false));
                             t.Cells.Add(createSumSuperscriptCell(""));
                             t.Cells.Add(createSumValueCell(outputsite.Stop_rate.ToString("F2")));
                             t.Cells.Add(createSumValueCell(outputsite.Avg_num_of_cycles_to_depart.ToString("F2")));

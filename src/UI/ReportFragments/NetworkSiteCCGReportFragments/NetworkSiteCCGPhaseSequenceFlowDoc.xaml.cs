@@ -399,16 +399,16 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
 		public void populateLegendImages() {
 
-			PopulateLegendCellWithRunningArrow(cellLegendImageNormalMov, (Brush)TryFindResource("brushPhaseRunning"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageOpposed, (Brush)TryFindResource("brushPhaseRunningOpposed"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageSlipLaneMovement, (Brush)TryFindResource("brushMovementVehicleSlip"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageOpposedSlipLane, (Brush)TryFindResource("brushMovementVehicleSlipOpposed"));
-			PopulateLegendCellWithStoppedArrow(cellLegendImageStoppedMov, (Brush)TryFindResource("brushPhaseNotRunning"));
-			PopulateLegendCellWithStoppedArrow(cellLegendImageTurnOnRed, (Brush)TryFindResource("brushPhaseNotRunningTurnOnRed"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageOtherMovRunning, (Brush)TryFindResource("brushPhaseOtherMCRunning"));
-			PopulateLegendCellWithStoppedArrow(cellLegendImageOtherMovStopped, (Brush)TryFindResource("brushPhaseNotEnabled"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageNotAllMCRunning, (Brush)TryFindResource("brushPhaseNotAllRunning"));
-			PopulateLegendCellWithRunningArrow(cellLegendImageContinuousMovement, (Brush)TryFindResource("brushMovementVehicleContinuous"));
+			PopulateLegendCellWithArrow(cellLegendImageNormalMov, (Brush)TryFindResource("brushPhaseRunning"), true);
+			PopulateLegendCellWithArrow(cellLegendImageOpposed, (Brush)TryFindResource("brushPhaseRunningOpposed"), true);
+			PopulateLegendCellWithArrow(cellLegendImageSlipLaneMovement, (Brush)TryFindResource("brushMovementVehicleSlip"), true);
+			PopulateLegendCellWithArrow(cellLegendImageOpposedSlipLane, (Brush)TryFindResource("brushMovementVehicleSlipOpposed"), true);
+			PopulateLegendCellWithArrow(cellLegendImageStoppedMov, (Brush)TryFindResource("brushPhaseNotRunning"), false);
+			PopulateLegendCellWithArrow(cellLegendImageTurnOnRed, (Brush)TryFindResource("brushPhaseNotRunningTurnOnRed"), false);
+			PopulateLegendCellWithArrow(cellLegendImageOtherMovRunning, (Brush)TryFindResource("brushPhaseOtherMCRunning"), true);
+			PopulateLegendCellWithArrow(cellLegendImageOtherMovStopped, (Brush)TryFindResource("brushPhaseNotEnabled"), false);
+			PopulateLegendCellWithArrow(cellLegendImageNotAllMCRunning, (Brush)TryFindResource("brushPhaseNotAllRunning"), true);
+			PopulateLegendCellWithArrow(cellLegendImageContinuousMovement, (Brush)TryFindResource("brushMovementVehicleContinuous"), true);
 
 			// The undetected-movement legend is a white running arrow with a drop shadow, so it
 			// can be seen against a light background.
@@ -465,6 +465,34 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
 			// Finally, add our new paragraph to our legend table cell
 			cell.Blocks.Add(p);
+		}
+
+		private void PopulateLegendCell(TableCell cell, FrameworkElement element) {
+			cell.Blocks.Clear();
+			Border border = new Border {
+				Width = element.Width + 2,
+				Height = element.Height + 2,
+				Padding = new Thickness(1),
+				Background = Brushes.Transparent,
+				Child = element
+			};
+			Paragraph p = new Paragraph(new BitmappableInlineUIContainer(border) {
+				BaselineAlignment = BaselineAlignment.Center,
+				PreferredCopyMaxWidth = border.Width,
+				PreferredCopyMaxHeight = border.Height,
+				PreferredCopyWidth = border.Width,
+				PreferredCopyHeight = border.Height,
+				PreferredCopySourceWidth = border.Width * 2,
+				PreferredCopySourceHeight = border.Height * 2,
+			}) {
+				TextAlignment = TextAlignment.Center
+			};
+			p.Inlines.Add(new Run(""));
+			cell.Blocks.Add(p);
+		}
+
+		private Run createRun(string text) {
+			return new Run(text);
 		}
 	}
 }

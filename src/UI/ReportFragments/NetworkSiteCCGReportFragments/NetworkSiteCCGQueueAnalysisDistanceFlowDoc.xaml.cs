@@ -165,16 +165,16 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 				// becomes "95" followed by the percentage unit string.
 				runPercentileBackofQueue.Text =
 					networkSite.Network.Percentile_queue +
-					this.TryFindResource("unitstring_Percentage") as string;
+					(this.TryFindResource("unitstring_Percentage") as string);
 				runPercentileQueueStartGreen.Text =
 					networkSite.Network.Percentile_queue +
-					this.TryFindResource("unitstring_Percentage") as string;
+					(this.TryFindResource("unitstring_Percentage") as string);
 				runPercentileCycleAverageQueue.Text =
 					networkSite.Network.Percentile_queue +
-					this.TryFindResource("unitstring_Percentage") as string;
+					(this.TryFindResource("unitstring_Percentage") as string);
 				runPercentileQueueStorageRatio.Text =
 					networkSite.Network.Percentile_queue +
-					this.TryFindResource("unitstring_Percentage") as string;
+					(this.TryFindResource("unitstring_Percentage") as string);
 
 				// Some terms that need to be displayed in the report
 				string NAString = this.TryFindResource("reportValueNAText") as string;

@@ -14,6 +14,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 {
     public partial class NetworkSiteCCGSaturationFlowsMovFlowDoc : BaseNetworkCCGOutputFlowDocument
     {
+        private string _valueShortPedStr;
+
+        public NetworkSiteCCGSaturationFlowsMovFlowDoc()
+        {
+            // Short label used for pedestrian movements in the table.
+            _valueShortPedStr = "Ped";
+            InitializeComponent();
+        }
+
         protected override void CreateDocumentContent()
         {
             // With no network output there is nothing to report. The table keeps whatever rows it

@@ -154,7 +154,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             else
             {
                 // otherwise the prefs decide whether the footnotes are shown
-                footnotesVisible = UI.Classes.UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 111).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == UserSettings.StandardReportFragmentSetting.Id.NetworkSitesCCG_DataFlow_TimingAnalysisMovement).FootnotesVisible;
+                footnotesVisible = UI.Classes.UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 111).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11106).FootnotesVisible;
             }
 
             // When footnotes are hidden, the fixed note, the numbered footnotes and the

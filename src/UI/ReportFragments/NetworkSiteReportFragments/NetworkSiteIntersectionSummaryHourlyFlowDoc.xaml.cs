@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // Any Units value other than Metric takes the imperial labels. The per-hour distance
             // units declared null above are set in both branches.
-            if (Units.Metric == site.Units)
+            if ((int)AlroVex.SI.Resources.enumSIUnits.Metric == site.Units)
             {
                 unitstring_Ft = this.TryFindResource("unitstring_M") as string;
                 unitstring_MpH = this.TryFindResource("unitstring_Km_H") as string;

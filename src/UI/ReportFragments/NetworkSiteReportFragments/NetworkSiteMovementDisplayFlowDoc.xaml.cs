@@ -13,6 +13,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
     ///
     public partial class NetworkSiteMovementDisplayFlowDoc : BaseNetworkSiteOutputFlowDocument
     {
+        private SiteDisplay movDisplay;
+
         #region "Constructor"
 
 		public NetworkSiteMovementDisplayFlowDoc()

@@ -343,7 +343,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 osp.Is_LOS_highlighted &&
                 UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted;
 
-            rowSum.Cells.Add(createSumValueCell(LOStoStr_Lane(osp.Level_of_service), sumFootnoteKey, isLOSRedHighlighted3));
+            rowSum.Cells.Add(createSumValueCell(LOStoStr_Lane(osp.Level_of_service), sumFootnoteKey, isLOSRedHighlighted3, TextAlignment.Left));
             rowSum.Cells.Add(createSumValueCell(osp.Queue_maxback_mean.ToString("F1"), TextAlignment.Right));
             rowSum.Cells.Add(createSumValueCell(osp.Queue_dist_maxback_mean.ToString("F1"), TextAlignment.Right));
             rowSum.Cells.Add(createSumValueCell(osp.Proportion_queued.ToString("F2")));

@@ -215,7 +215,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     if (outputleg.Leg.SortedExistingMovVehODs.Any(m => m.Origin == outputleg.Orientation && m.IsOpposed == true))
                     {
                         // Exit lanes have no gap-acceptance results and are skipped.
-                        if (outputlane.Lane.Type != enumInputLaneType.EXIT)
+                        if (!outputlane.Lane.IsExitLane)
                         {
 
                             var tr = new TableRow();

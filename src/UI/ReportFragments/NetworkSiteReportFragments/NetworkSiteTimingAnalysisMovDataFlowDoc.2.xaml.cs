@@ -92,7 +92,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                     // Both slip lane and continuous slip lane controls are labelled as slip.
-                    bool isSlipLane = outputMovement.Effective_control == (int)Movement_vehicle.eMovementControl.SlipLane || outputMovement.Effective_control == (int)Movement_vehicle.eMovementControl.ContinuousSlipLane;
+                    bool isSlipLane = outputMovement.Effective_control == 2 || outputMovement.Effective_control == 3;
                     tableRow.Cells.Add(createCell(isSlipLane ? _valueSlipStr : "", TextAlignment.Left, withDivider));
                     tableRow.Cells.Add(createCell(greenPeriod.ToString(), TextAlignment.Left, withDivider));
                 }
@@ -248,7 +248,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 // A leg whose first-period movements are all unsignalised gets no heading and no
                 // rows.
-                if (outputMCGreenGroupSignalised.Where(o => o.Greenperiod == 1).All(m => m.Output_movement_vehicle_od_mc.Effective_control == (int)Movement_vehicle.eMovementControl.Unsignalised))
+                if (outputMCGreenGroupSignalised.Where(o => o.Greenperiod == 1).All(m => m.Output_movement_vehicle_od_mc.Effective_control == 4))
                 {
                     continue;
                 }
@@ -301,14 +301,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         continue;
                     }
 
-                    if (outputMovement.Effective_control == (int)Movement_vehicle.eMovementControl.Unsignalised)
+                    if (outputMovement.Effective_control == 4)
                     {
                         continue;
                     }
 
                     // Slip lane movements are listed only when the user option to show them is on.
                     if (!UserSettingsManager.Options_SignalTimingOutput.ShowUnsigSlipLaneGreenPeriodsOption
-                        && (outputMovement.Effective_control == (int)Movement_vehicle.eMovementControl.SlipLane || outputMovement.Effective_control == (int)Movement_vehicle.eMovementControl.ContinuousSlipLane))
+                        && (outputMovement.Effective_control == 2 || outputMovement.Effective_control == 3))
                     {
                         continue;
                     }

@@ -4,6 +4,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
     {
         private sealed partial class cmq
         {
+            public AlroVex.SI.Data.Output_movement_ped_gp mov_mc_gp_subsequentgreen;
+
             internal bool IsStartPhase(AlroVex.SI.Data.Phase p)
             {
                 // Matches by phase position, not by name, so two phases with the same position but

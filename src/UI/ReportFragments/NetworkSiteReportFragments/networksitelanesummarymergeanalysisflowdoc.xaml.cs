@@ -82,7 +82,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             // Both length headers take the same unit string: feet for UK units, metres otherwise.
             // The lengths and queue distances in the rows are printed as stored, without
             // conversion here.
-            if (site.Units == Units.UK)
+            if (site.Units == (int)enumSIUnits.US)
             {
                 runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_Ft") as string;
                 runMergeAnalysisExitQueueLengthUnit.Text = TryFindResource("unitstring_Ft") as string;

@@ -209,7 +209,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             // A Units value of 1 selects the US strings (mph, gallons, miles), and every other
             // value selects the metric ones. Pedestrian and person distances follow the same
             // choice.
-            if (Route.Network.Units == Convert.ToInt32(Units))
+            if (Route.Network.Units == (int)enumSIUnits.US)
             {
                 unitstring_Speed = (string)TryFindResource("unitstring_Mph");
                 unitstring_Fuel_H = (string)TryFindResource("unitstring_Gal_H");
@@ -237,7 +237,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             runRouteTravelDistanceTitle.Text = TryFindResource("reportIntersectionSummaryTravelDistanceTotal") as string;
             runRouteTravelTimeTitle.Text = TryFindResource("reportIntersectionSummaryTravelTimeTotal") as string;
 
-            VOutputNetworkVeh outputNwVeh = Output.Output_network_vehicles.FirstOrDefault();
+            Output_network_vehicle outputNwVeh = Output.Output_network_vehicles.FirstOrDefault();
 
             // Pedestrian results only exist if a signalised site has running movement pedestrians
             Output_network_pedestrian pedestrianNetwork = null;
