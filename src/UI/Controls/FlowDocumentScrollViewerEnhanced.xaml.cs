@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.Controls
         public static RoutedCommand AssignODVolumesCommand;
         private Size savedPageSize;
         private static readonly string zoombarBorderTemplateName;
-        private static DivideBy100Converter DivideBy100Converter;
+        private static DivideBy100Converter DivideBy100Converter = new DivideBy100Converter();
         private Border zoombarBorder;
         private int _selectDeselectIndex;
         private double oldPageWidth;

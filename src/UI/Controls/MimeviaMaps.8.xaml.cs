@@ -83,10 +83,10 @@ public partial class MimeviaMaps : UserControl
         }
         #endregion
 
-        // Safe to read .Value only because AllSitesHaveLocationData was checked above; the centre
+        // Only reached once AllSitesHaveLocationData was checked above; the centre
         // is a plain arithmetic mean of latitudes and longitudes.
-        double avgLat = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Latitude.Value);
-        double avgLon = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Longitude.Value);
+        double avgLat = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Latitude);
+        double avgLon = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Longitude);
         // Coordinate takes longitude first, then latitude.
         var coord = Map.ViewTransform(new Coordinate(avgLon, avgLat, Map.DataProjection));
         PanToCoordinate(coord);
@@ -119,8 +119,8 @@ public partial class MimeviaMaps : UserControl
         }
         #endregion
 
-        double avgLat = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Latitude.Value);
-        double avgLon = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Longitude.Value);
+        double avgLat = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Latitude);
+        double avgLon = network.NetworkSites.Average(ns => ns.Site.MapCoordinate.Longitude);
         var coord = Map.ViewTransform(new Coordinate(avgLon, avgLat, Map.DataProjection));
         ZoomToCoordinate(coord);
     }

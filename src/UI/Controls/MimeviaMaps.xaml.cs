@@ -58,17 +58,16 @@ namespace AlroVex.SI.UI.Controls
 		public static readonly DependencyProperty MimeviaMapViewProperty = DependencyProperty.Register
 			(
 				nameof(MimeviaMapView),
-				typeof(AlroVex.SI.Data.SIMap),
-				typeof(MimeviaMaps),
-				new FrameworkPropertyMetadata(OnMimeviaMapViewPropertyChanged));
+				typeof(AlroVex.SI.Mapping.MimeviaMapView),
+				typeof(MimeviaMaps));
 
 		// Project
 		public static readonly DependencyProperty ProjectProperty = DependencyProperty.Register
 			(
 				nameof(Project),
-				typeof(SIProject),
+				typeof(Project),
 				typeof(MimeviaMaps),
-				new FrameworkPropertyMetadata(OnProjectChanged)
+				new FrameworkPropertyMetadata(ProjectPropertyChanged)
 			);
 
 		// HasIncompatibleSites
@@ -255,7 +254,7 @@ namespace AlroVex.SI.UI.Controls
 		/// Roundabout links already followed, kept apart from traversedNodes so each roundabout is
 		/// followed only once.
 		/// </summary>
-		private HashSet<NetworkLink> followedRoundabouts = new();
+		private HashSet<Mapping.NetworkGraph.NetworkLink> followedRoundabouts = new();
 		private SIMap _currentMap;
 
 		#region Map Loading

@@ -40,7 +40,7 @@ public partial class NetworkConfigurationLayout : Canvas
 		else
 		{
 			var bounds = new Rect(0, 0, Width, Height);
-			nls.ForEach(p => p.UpdateBounds(bounds));
+			nls.ForEach(p => p.UpdateBounds(ref bounds));
 
 			// Each margin is how far the bounds reach past that canvas edge, e.g. bounds.X of -20
 			// gives a left margin of 20; sides that fit stay 0.

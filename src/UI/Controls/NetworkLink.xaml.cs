@@ -803,6 +803,14 @@ public partial class NetworkLink : UserControl, INotifyPropertyChanged, INetwork
             }
         }
     }
+
+    /// <summary>
+    /// Widens the bounds to take in the visible arrow lines of the link.
+    /// </summary>
+    public void UpdateBounds(ref Rect bounds)
+    {
+        bounds.Union(Bounds);
+    }
     internal void Refresh()
     {
         // The empty args are ignored by the update, which rereads every property itself.

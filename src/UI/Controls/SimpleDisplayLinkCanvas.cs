@@ -898,6 +898,14 @@ namespace AlroVex.SI.UI.Controls
             }
         }
 
+        /// <summary>
+        /// Widens the bounds to take in the lines of this link.
+        /// </summary>
+        public void UpdateBounds(ref Rect bounds)
+        {
+            bounds.Union(Bounds);
+        }
+
         #endregion
 
         public ArrowLine ArrowLine

@@ -1,4 +1,5 @@
 using System.Windows;
+using AlroVex.SI.Graphics.Layout.Site;
 using System.Windows.Controls;
 using System.Windows.Media;
 using AlroVex.SI.Graphics.Layout.Coordinates;

@@ -218,5 +218,13 @@ namespace AlroVex.SI.UI.Controls
         public NetworkConfigurationLink ConfigurationLink { get; set; }
         Rect bounds;
         public Rect Bounds { get => bounds; private set => bounds = value; }
+
+        /// <summary>
+        /// Widens the bounds to take in the lines of this link.
+        /// </summary>
+        public void UpdateBounds(ref Rect bounds)
+        {
+            bounds.Union(Bounds);
+        }
     }
 }

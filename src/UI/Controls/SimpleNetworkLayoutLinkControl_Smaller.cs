@@ -555,6 +555,16 @@ namespace AlroVex.SI.UI.Controls
         #region NetworkLayoutItem
         private Rect bounds;
         public new Rect Bounds { get { return bounds; } private set { bounds = value; } }
+
+        /// <summary>
+        /// Widens the bounds to take in the lines of this link.
+        /// </summary>
+        public void UpdateBounds(ref Rect bounds)
+        {
+            bounds.Union(Bounds);
+        }
+
+        public NetworkConfigurationLink ConfigurationLink { get; set; }
         #endregion
         // Converts an angle in degrees to an angle in radiants
         private double DegreesToRadians(double angle)

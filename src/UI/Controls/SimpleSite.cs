@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.Controls
 
             SiteProperty = DependencyProperty.Register(
                  "Site",
-                 typeof(Data.Site),
+                 typeof(SI.Data.Site),
                  typeof(SimpleSite),
                  new PropertyMetadata(
                      new PropertyChangedCallback(
@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Controls
 
             SiteVolumeBinProperty = DependencyProperty.Register(
                  "SiteVolumeBin",
-                 typeof(Data.SiteVolumeBin),
+                 typeof(SI.Data.SiteVolumeBin),
                  typeof(SimpleSite),
                  new PropertyMetadata(
                      new PropertyChangedCallback(
@@ -276,15 +276,15 @@ namespace AlroVex.SI.UI.Controls
             set { SetValue(IslandBrushProperty, value); }
         }
 
-        public Data.Site Site
+        public SI.Data.Site Site
         {
-            get { return (Data.Site)GetValue(SiteProperty); }
+            get { return (SI.Data.Site)GetValue(SiteProperty); }
             set { SetValue(SiteProperty, value); }
         }
 
-        public Data.SiteVolumeBin SiteVolumeBin
+        public SI.Data.SiteVolumeBin SiteVolumeBin
         {
-            get { return (Data.SiteVolumeBin)GetValue(SiteVolumeBinProperty); }
+            get { return (SI.Data.SiteVolumeBin)GetValue(SiteVolumeBinProperty); }
             set { SetValue(SiteVolumeBinProperty, value); }
         }
 
@@ -475,11 +475,11 @@ namespace AlroVex.SI.UI.Controls
 
             // Add building blocks
 
-            var orderedLegs = this.Site.Legs.OrderBy(l => Data.Site.LegRemap(l.Orientation, this.Rotation * 45));
+            var orderedLegs = this.Site.Legs.OrderBy(l => SI.Data.Site.LegRemap(l.Orientation, this.Rotation * 45));
             // Last() cannot fail here because empty leg lists returned above. Seeding from the
             // last leg lets the first leg in the loop close the outline back to it.
             var lastLeg = orderedLegs.Last();
-            var previousOrientation = Data.Site.LegRemap(lastLeg.Orientation, this.Rotation * 45);
+            var previousOrientation = SI.Data.Site.LegRemap(lastLeg.Orientation, this.Rotation * 45);
             var previousDirections = legDirections[previousOrientation];
             var lastLegStartPoint = centre + previousDirections.Outwards * circleRadius;
             var previousStartPoint = lastLegStartPoint + previousDirections.CounterClockwise * this.LaneWidth;
@@ -523,7 +523,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 bool noApproach = leg.NumApproachLanes == 0;
                 bool noExit = leg.NumExitLanes == 0;
-                var orientation = Data.Site.LegRemap(leg.Orientation, this.Rotation * 45);
+                var orientation = SI.Data.Site.LegRemap(leg.Orientation, this.Rotation * 45);
                 var directions = legDirections[orientation];
                 var legStart = centre + directions.Outwards * circleRadius;
                 var clockwiseInner = legStart + directions.Clockwise * this.LaneWidth;
