@@ -10,8 +10,9 @@ namespace AlroVex.SI.Data
     /// <summary>
     /// Maps every stored record of a record namespace (AlroVex.SI.Entities.ProjectDB for the project
     /// database, AlroVex.SI.Entities.ResourcesDB for the resource database) by its naming rules:
-    /// the key of record X is X_id; a parent reference N of record type P is held by the column N_id
-    /// (or P_id), and pairs with the parent's child collection that names N as its inverse property,
+    /// the key of record X is X_id; a parent reference N of record type P is held by the column its
+    /// [ForeignKey] names, else N_id (or P_id), and pairs with the parent's child collection that
+    /// names N as its inverse property,
     /// else its one child collection of this record type (with several, the one whose name ends with
     /// "_as_" + N); a child collection that no reference pairs with is
     /// held by the column P_id of the child.
@@ -75,9 +76,10 @@ namespace AlroVex.SI.Data
                 foreach (PropertyInfo reference in references)
                 {
                     Type parent = reference.PropertyType;
-                    string foreignKey = record.GetProperty(reference.Name + "_id") != null ? reference.Name + "_id"
+                    string foreignKey = reference.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.ForeignKeyAttribute>()?.Name
+                        ?? (record.GetProperty(reference.Name + "_id") != null ? reference.Name + "_id"
                         : references.Count(r => r.PropertyType == parent) == 1 && record.GetProperty(parent.Name + "_id") != null ? parent.Name + "_id"
-                        : null;
+                        : null);
                     // A reference without a column of its own is the other side of a one-to-one
                     // link whose column the parent holds; that side configures it.
                     if (foreignKey == null)
