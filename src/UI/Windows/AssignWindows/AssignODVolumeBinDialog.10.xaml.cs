@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using static AlroVex.SI.Data.AssignData;
 using AlroVex.SI.UI.Windows.AssignWindows;
 using System.ComponentModel;
 

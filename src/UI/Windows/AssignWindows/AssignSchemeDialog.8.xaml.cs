@@ -221,44 +221,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             }
         }
         /// <summary>
-        /// Places the site one above the highest link or other site. Nothing is shifted, so indexes
-        /// grow with every call.
-        /// </summary>
-        private void commandBringToFront_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
-        {
-            // Check Whether There Are Schemes or If Multiple Schemes
-            if (configurationControl.siteControls != null && configurationControl.siteControls.Count > 0)
-            {
-                var site = e.Parameter as SiteControl;
-
-                var sites = configurationControl.canvas.Children.OfType<SiteControl>()
-                    .Where(sc => sc != site)
-                    .ToList();
-
-                var links = configurationControl.canvas.Children.OfType<NetworkLink>()
-                    .ToList();
-
-                int maxNewZIndex1 = links.Count > 0 ? links.Max(c => c.ZIndex) : 1;
-                // Example: highest link 7, highest other site 4; the site becomes 8.
-                int maxNewZIndex2 = sites.Count > 0 ? sites.Max(s => s.ZIndexSiteControl) : 1;
-
-                int maxNewZIndex = Math.Max(maxNewZIndex1, maxNewZIndex2);
-
-                // Send the primary scheme to the forefront
-                site.ZIndexSiteControl = maxNewZIndex + 1;
-                site.ConfigurationSite.ZIndex = maxNewZIndex + 1;
-
-                // This value must match the two properties set just above.
-                Panel.SetZIndex(site, maxNewZIndex + 1); // Send selected scheme to the forefront
-
-                // Refresh the connection to update the Scheme's zindex in the UI endpoint junction
-                configurationControl.RefreshSites();
-                configurationControl.RefreshLinks();
-
-                DialogEdited_Minor = true;
-            }
-        }
-        /// <summary>
         /// Brings a link one above the highest site or other link, then redraws it as selected.
         /// </summary>
         private void commandBringLinkToFront_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)

@@ -9,11 +9,8 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using static AlroVex.SI.UI.Classes.AppSignature;
 using static AlroVex.SI.Resources.SIResourceManager;
 using static AlroVex.SI.UI.Classes.UserSettingsManager;
-using static AlroVex.SI.UI.Gateway.ProjectManager;
-using static AlroVex.SI.UI.Gateway.WindowManager;
 
 namespace AlroVex.SI.UI.Windows.AssignWindows
 {

@@ -44,6 +44,18 @@ public partial class AddSubnetworkToNetworkConfigurationDialog : MasterNetworkBa
     internal static readonly DependencyProperty HasIncompatibleNetworksProperty;
     internal static DependencyProperty ConfigurationProperty;
 
+    static AddSubnetworkToNetworkConfigurationDialog()
+    {
+        DisableRefreshSelectionProperty = DependencyProperty.Register(nameof(DisableRefreshSelection), typeof(bool), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        HasNetworksMergedModeProperty = DependencyProperty.Register(nameof(HasNetworksMergedMode), typeof(bool), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        IsMergeNetworksModeProperty = DependencyProperty.Register(nameof(IsMergeNetworksMode), typeof(bool), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        ScaleProperty = DependencyProperty.Register(nameof(Scale), typeof(double), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        SubNetworkListItemsProperty = DependencyProperty.Register(nameof(SubNetworkListItems), typeof(IEnumerable<NetworkConfigurationSubnetworkListItem>), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        HasIncompatibleNetworksProperty = DependencyProperty.Register(nameof(HasIncompatibleNetworks), typeof(bool), typeof(AddSubnetworkToNetworkConfigurationDialog));
+        ConfigurationProperty = DependencyProperty.Register(nameof(Configuration), typeof(NetworkConfiguration), typeof(AddSubnetworkToNetworkConfigurationDialog),
+            new PropertyMetadata(null, (s, e) => ((AddSubnetworkToNetworkConfigurationDialog)s).OnConfigurationChanged(e)));
+    }
+
     //Constructor
 
     public AddSubnetworkToNetworkConfigurationDialog()

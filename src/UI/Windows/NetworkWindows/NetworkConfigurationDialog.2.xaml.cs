@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     return;
                 }
 
-                RemoveSiteFromNetwork(configurationSite, refreshListBox: true);
+                RemoveSiteFromNetwork(configurationSite);
 
                 return;
             }
@@ -208,7 +208,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             foreach (var s in sites)
             {
-                RemoveSiteFromNetwork(s, refreshListBox: true);
+                RemoveSiteFromNetwork(s);
             }
         }
 
@@ -216,7 +216,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             // The button's Tag is expected to hold the NetworkConfigurationSite the button belongs
             // to.
-            RemoveSiteFromNetwork((NetworkConfigurationSite)((Button)sender).Tag, refreshListBox: true);
+            RemoveSiteFromNetwork((NetworkConfigurationSite)((Button)sender).Tag);
         }
 
         #endregion

@@ -190,7 +190,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 UserSettingsManager.UserOptions.Show_do_you_want_to_save_confirmation = show_again;
 
                 // Any answer other than Yes cancels the save.
-                if (result != GeneralPurposeModelDialog.DlgResults.Yes)
+                if (result != GeneralPurposeModelDialog.DlgResults.YES)
                 {
                     return false;
                 }

@@ -181,7 +181,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             if (UserOptions.Show_do_you_want_to_save_confirmation)
             {
                 if (showConfirmMessage("msgboxtextOpenInputDialogFromNetworkPaneConfirmMessage",
-                    out bool showConfirmation) == enumResultMessageBox.Yes)
+                    out bool showConfirmation) == GeneralPurposeModelDialog.DlgResults.YES)
                 {
                     ShowSiteInputDialog(site, inputDialog);
                 }
@@ -193,5 +193,26 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             ShowSiteInputDialog(site, inputDialog);
         }
         #endregion
+
+        /// <summary>
+        /// The drawing order and short-section flag of each drawn link go back to the leg
+        /// connection it draws (in either leg direction).
+        /// </summary>
+        private void resetZIndexes(Network network = null)
+        {
+            if (network == null) network = Network;
+
+            var connections = network.NetworkSites.SelectMany(s => s.NetworkLegs.SelectMany(l => l.NetworkLegConnections));
+
+            foreach (var link in configurationControl.canvas.Children.OfType<NetworkLink>())
+            {
+                var connection = connections.FirstOrDefault(c => c.NetworkLeg1.Leg == link.ApproachLeg && c.NetworkLeg2.Leg == link.ExitLeg || c.NetworkLeg2.Leg == link.ApproachLeg && c.NetworkLeg1.Leg == link.ExitLeg);
+                if (connection != null)
+                {
+                    connection.ZIndex = link.ZIndex;
+                    connection.IsShortNetworkSection = link.IsShortNetworkSection;
+                }
+            }
+        }
     }
 }

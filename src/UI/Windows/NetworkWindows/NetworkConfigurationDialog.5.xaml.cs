@@ -18,7 +18,6 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using static AlroVex.SI.UI.Controls.ConfigurationControl;
 
-using XPSFormat = AlroVex.SI.UI.Controls.ConfigurationControl.XPSFormat;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

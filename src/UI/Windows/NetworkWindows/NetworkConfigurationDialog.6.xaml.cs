@@ -66,10 +66,10 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 return;
             }
 
-            var siteControlsNetwork = siteControls.Where(this.AscendingSiteControlsNetwork).ToList();
+            var siteControlsNetwork = siteControls.Where(s => link.IsConnectedTo(s)).ToList();
             var siteControlsBack = siteControls.Except(siteControlsNetwork).ToList();
 
-            // With no site outside the AscendingSiteControlsNetwork set, the link cannot move and
+            // With no site outside the sites the link connects, the link cannot move and
             // the command is disabled.
             if (siteControlsBack.Count <= 0)
             {

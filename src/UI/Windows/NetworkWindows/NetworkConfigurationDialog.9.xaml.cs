@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     // Resolves the leg through the configuration network's own site and leg
                     // instances, so the scheme holds those objects and not the configuration's
                     // copies.
-                    var networkLeg = Configuration.Network.NetworkSites.FirstOrDefault(s => s.Equals(zoneConnectionToAdd.NetworkLeg.Site)).NetworkLegs.FirstOrDefault(l => l.Equals(zoneConnectionToAdd.NetworkLeg));
+                    var networkLeg = Configuration.Network.NetworkSites.FirstOrDefault(s => s.Equals(zoneConnectionToAdd.NetworkLeg.NetworkSite)).NetworkLegs.FirstOrDefault(l => l.Equals(zoneConnectionToAdd.NetworkLeg));
 
                     // A zone that still has a connection with no leg is left untouched.
                     if (schemeZone.ZoneConnections.FirstOrDefault(zc => zc.NetworkLeg == null) == null)

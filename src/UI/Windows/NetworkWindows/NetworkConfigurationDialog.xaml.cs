@@ -122,6 +122,24 @@ public partial class NetworkConfigurationDialog : MasterNetworkBasedDialog
     private static void AssignSchemePropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e) =>
         (obj as NetworkConfigurationDialog).NetworkPropertyChanged(e);
 
+    /// <summary>
+    /// The dialog's scale is the scale the configuration is drawn at.
+    /// </summary>
+    private static void ScalePropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+    {
+        if ((obj as NetworkConfigurationDialog)?.configurationControl is ConfigurationControl control)
+            control.Scale = (double)e.NewValue;
+    }
+
+    /// <summary>
+    /// Command states that depend on the sites offered are asked again.
+    /// </summary>
+    private static void HasDisallowedSitesPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e) =>
+        CommandManager.InvalidateRequerySuggested();
+
+    private static void ConfigurationPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e) =>
+        (obj as NetworkConfigurationDialog).OnConfigurationChanged(e);
+
     protected override void NetworkPropertyChanged(DependencyPropertyChangedEventArgs args)
     {
         base.NetworkPropertyChanged(args);

@@ -7,6 +7,7 @@ using ComboBox = System.Windows.Controls.ComboBox;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.UI.Controls;
+using Selector = System.Windows.Controls.Primitives.Selector;
 // ReSharper disable MissingFormAttribute
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows

@@ -8,6 +8,7 @@ using System.Windows.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using System.Collections;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

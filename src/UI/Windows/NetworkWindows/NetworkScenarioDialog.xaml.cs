@@ -17,8 +17,8 @@ using System.Windows.Threading;
 using System.Collections.ObjectModel;
 using GongSolutions.Wpf.DragDrop;
 
-using Validation = AlroVex.SI.UI.Classes.Validation; 
 using System.Runtime.InteropServices;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows
 {

@@ -13,7 +13,6 @@ using AlroVex.SI.UI.Controls;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
 using System.Diagnostics.Tracing;
-using static AlroVex.SI.UI.Windows.PedestrianWindows.PedestrianSimWindow;
 
 namespace AlroVex.SI.UI.Windows.NetworkWindows {
     /// <summary>
@@ -175,8 +174,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
             // without the connection text block are skipped.
             for (var i = 0; i < OffsetData.Items.Count; i++) {
                 DependencyObject myListBoxItem = (DependencyObject)OffsetData.ItemContainerGenerator.ContainerFromIndex(i);
-                var textblockNetworkConnected = myListBoxItem.FindChildren<TextBlock>(depth: 3).Where(t => t.Name == "TextBlockNetworkLegConnection").ToList();
-                var comboBoxCoordOption = myListBoxItem.FindChildren<ComboBox>(depth: 3).Where(c => c.Name == "Coordinated").ToList();
+                var textblockNetworkConnected = myListBoxItem.FindChildren<TextBlock>(maxDepth: 3).Where(t => t.Name == "TextBlockNetworkLegConnection").ToList();
+                var comboBoxCoordOption = myListBoxItem.FindChildren<ComboBox>(maxDepth: 3).Where(c => c.Name == "Coordinated").ToList();
                 if (textblockNetworkConnected.Count() == 0) {
                     continue;
                 }

@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         private void dialog_Loaded(object sender, RoutedEventArgs e)
         {
-            var rootGrid = (Grid)Template.FindName(nameof(rootGrid), this);
+            var rootGrid = (Grid)Template.FindName("rootGrid", this);
             rootGrid.ColumnDefinitions[0].Width = new GridLength(1, GridUnitType.Star);
             rootGrid.ColumnDefinitions[1].Width = new GridLength(5, GridUnitType.Pixel);
 

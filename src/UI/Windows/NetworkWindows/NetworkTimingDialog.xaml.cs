@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // back to NetworkSpecification.
             if (!Network.HasValidSignalOffsetRoutes)
             {
-                Network.SignalOffsetOption = enumSignalOffsetOption.NetworkSpecification;
+                Network.SignalOffsetOption = (int)enumSignalOffsetOption.NetworkSpecification;
             }
         }
     }

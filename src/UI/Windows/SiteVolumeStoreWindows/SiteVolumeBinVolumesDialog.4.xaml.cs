@@ -10,6 +10,7 @@ using System.Windows.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Controls.LegDisplayGrids;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 {
