@@ -45,8 +45,8 @@ namespace AlroVex.SI.UI.Reports
                 for (int orientation = 0; orientation < 8; orientation++)
                 {
                     Boolean legEmpty = true;
-                    Leg tleg = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == orientation);
-                    Leg mleg = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == orientation);
+                    Leg tleg = _site1.SortedLegs.FirstOrDefault(x => (int)x.Orientation == orientation);
+                    Leg mleg = _site2.SortedLegs.FirstOrDefault(x => (int)x.Orientation == orientation);
 
                     if (tleg == null && mleg == null)
                     {
@@ -60,7 +60,7 @@ namespace AlroVex.SI.UI.Reports
 
                     // The header is named from site 1's leg when it exists, otherwise from site
                     // 2's.
-                    TableRow header = createLegOrientNameTable(tleg == null ? mleg : tleg);
+                    Table header = createLegOrientNameTable(tleg == null ? mleg : tleg);
                     TableCell headerCell = new TableCell(header);
                     headerCell.ColumnSpan = cols;
                     headerCell.Style = base.TryFindResource("outputReportStyleTableCellLeg") as Style;

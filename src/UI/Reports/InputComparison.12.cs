@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Reports;
 
@@ -29,8 +30,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         // Both sites must pass. If either one is not a Standard-model roundabout, the table stays
         // empty and only the footer note is shown.
         if (!_site1.IsRoundabout || !_site2.IsRoundabout
-            || _site1.ModelSetting.Rou_capacity_model != RoundaboutModel.Standard
-            || _site2.ModelSetting.Rou_capacity_model != RoundaboutModel.Standard)
+            || _site1.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.AAMU
+            || _site2.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.AAMU)
         {
             (FindName("runRouStandardCalibFooter") as Run).Text = "Data Not Applicable To Both Sites";
             return;
@@ -42,8 +43,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         {
             bool legDiff = false;
 
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
             // An orientation missing from one site is still compared, against null. An orientation
             // missing from both sites is skipped.
@@ -89,8 +90,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                 "Entry_circ_adj|dialogtextRouDataEntryCircAdjustment"
             };
 
-            if (CreateRowWithProperties(_site1.ModelSetting.Rou_capacity_model == RoundaboutModel.HCM2010 ? null : legRou1,
-                                        _site2.ModelSetting.Rou_capacity_model == RoundaboutModel.HCM2010 ? null : legRou2,
+            if (CreateRowWithProperties(_site1.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.Hcm2010 ? null : legRou1,
+                                        _site2.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.Hcm2010 ? null : legRou2,
                                         siteNameRow1,
                                         siteNameRow2,
                                         parameterList.ToArray()))
@@ -139,8 +140,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         // Uses the same HCM2010 condition as the HCM2010 calibration table, so both tables are
         // either filled or marked not applicable together.
         if (!_site1.IsRoundabout || !_site2.IsRoundabout
-            || _site1.ModelSetting.Rou_capacity_model != RoundaboutModel.HCM2010
-            || _site2.ModelSetting.Rou_capacity_model != RoundaboutModel.HCM2010)
+            || _site1.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.Hcm2010
+            || _site2.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.Hcm2010)
         {
             (FindName("runRouNCHRPDataFooter") as Run).Text = "Data Not Applicable To Both Sites";
             return;
@@ -150,8 +151,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         {
             bool legDiff = false;
 
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
             if (leg1 == null && leg2 == null)
             {
@@ -236,8 +237,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         rowGroup.Rows.Clear();
 
         if (!_site1.IsRoundabout || !_site2.IsRoundabout
-            || _site1.ModelSetting.Rou_capacity_model != RoundaboutModel.HCM2010
-            || _site2.ModelSetting.Rou_capacity_model != RoundaboutModel.HCM2010)
+            || _site1.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.Hcm2010
+            || _site2.ModelSetting.Rou_capacity_model != (int)enumCapacityModel.Hcm2010)
         {
             (FindName("runRouHCM2010CalibFooter") as Run).Text = "Data Not Applicable To Both Sites";
             return;
@@ -247,8 +248,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         {
             bool legDiff = false;
 
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
             if (leg1 == null && leg2 == null)
             {

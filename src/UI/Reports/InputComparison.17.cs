@@ -68,8 +68,8 @@ namespace AlroVex.SI.UI.Reports
             {
                 var ped2 = 1; ;
                 var ped4 = 3; ;
-                Leg legSite1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-                Leg legSite2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+                Leg legSite1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+                Leg legSite2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
                 if (legSite1 == null && legSite2 == null)
                     continue;

@@ -21,14 +21,14 @@ namespace AlroVex.SI.UI.Reports
             var pedTableColumnCnt = (FindName("tablePedestriansRou") as Table).Columns.Count;
 
             //populating units
-            (FindName("runPedRou_CrossingDistanceUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_ped_crossing_distance");
-            (FindName("runPedRou_ConflictZoneLengthUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_ped_conflict_zone_length");
-            (FindName("runPedRou_OppngPedFacUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("");
-            (FindName("runPedRou_DegSatnUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_practical_degree_of_saturation");
-            (FindName("runPedRou_WalkingSpeedUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_ped_crossing_speed");
-            (FindName("runPedRou_AppTravDistanceUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_approach_travel_distance_peds");
-            (FindName("runPedRou_DownstrDistanceUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_downstream_distance_peds");
-            (FindName("runPedRou_QueueSpaceUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_queue_space_ped");
+            (FindName("runPedRou_CrossingDistanceUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_ped_crossing_distance");
+            (FindName("runPedRou_ConflictZoneLengthUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_ped_conflict_zone_length");
+            (FindName("runPedRou_OppngPedFacUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("");
+            (FindName("runPedRou_DegSatnUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_practical_degree_of_saturation");
+            (FindName("runPedRou_WalkingSpeedUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_ped_crossing_speed");
+            (FindName("runPedRou_AppTravDistanceUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_approach_travel_distance_peds");
+            (FindName("runPedRou_DownstrDistanceUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_downstream_distance_peds");
+            (FindName("runPedRou_QueueSpaceUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_queue_space_ped");
 
             // Values are compared only when both designs are roundabouts; otherwise the table
             // stays empty and the footer says so.
@@ -39,8 +39,8 @@ namespace AlroVex.SI.UI.Reports
                 for (int orientation = 0; orientation < 8; orientation++)
                 {
                     Boolean blnLegHasNoDiff = true;
-                    var leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-                    var leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+                    var leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+                    var leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
                     if (leg1 != null || leg2 != null)
                     {

@@ -102,8 +102,8 @@ namespace AlroVex.SI.UI.Reports
       {
         bool legRowsEmpty = true;
 
-        Leg refLeg1 = _site1.SortedLegs.FirstOrDefault(leg => leg.Orientation == orientation);
-        Leg refLeg2 = _site2.SortedLegs.FirstOrDefault(leg => leg.Orientation == orientation);
+        Leg refLeg1 = _site1.SortedLegs.FirstOrDefault(leg => (int)leg.Orientation == orientation);
+        Leg refLeg2 = _site2.SortedLegs.FirstOrDefault(leg => (int)leg.Orientation == orientation);
 
         if (refLeg1 is not null || refLeg2 is not null)
         {

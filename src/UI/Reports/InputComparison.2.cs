@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Reports
 						{
 							// The stored number is zero-based and shown one-based. For example, a
 							// stored 0 is displayed as 1.
-							firstValue = Convert.ToInt32(firstValue) + 1;
+							firstValue = System.Convert.ToInt32(firstValue) + 1;
 						}
 
 						// Value 2 is replaced by "2_HCM" when the owning site has Hcm set, so the
@@ -182,7 +182,7 @@ namespace AlroVex.SI.UI.Reports
 
 						if (propertyName == "Island_no")
 						{
-							secondValue = Convert.ToInt32(secondValue) + 1;
+							secondValue = System.Convert.ToInt32(secondValue) + 1;
 						}
 
 						// The Hcm test reads the first object, so the second side shows "2_HCM"

@@ -52,8 +52,8 @@ namespace AlroVex.SI.UI.Reports
                 bool legHasNoContent = true;
 
                 //Find legs at each orientation from each site
-                Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-                Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+                Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+                Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
                 // Orientations 0 to 7 are checked; a leg in only one site is still listed, and its
                 // missing side is compared as null.

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.Exceptions;
 using AlroVex.SI.Data;
-using AlroVex.SI.Model.Lookups;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Settings;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -43,8 +41,8 @@ namespace AlroVex.SI.UI.Reports
             for ( int orientation = 0 ; orientation < 8 ; orientation++ )
             {
                 bool hasApplicableData = true;
-                Leg site1Orient = _site1.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( MultiLegJunction.cOrientOrder ) orientation);
-                Leg site2Orient = _site2.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( MultiLegJunction.cOrientOrder ) orientation);
+                Leg site1Orient = _site1.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( enumSILegOrientations ) orientation);
+                Leg site2Orient = _site2.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( enumSILegOrientations ) orientation);
                 if ( site1Orient == null && site2Orient == null ) continue;
 
                 TableRow RowBetweenLegs = new TableRow();
@@ -62,8 +60,8 @@ namespace AlroVex.SI.UI.Reports
                 // sides, including when its leg is absent, is skipped.
                 for ( int localTurn = 0 ; localTurn < 8 ; localTurn++ )
                 {
-                    var site1Movement = site1Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
-                    var site2Movement = site2Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
+                    var site1Movement = site1Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
+                    var site2Movement = site2Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
                     if ( site1Movement == null && site2Movement == null ) continue;
 
                     if ( _compareUnderlyingModel )
@@ -73,7 +71,7 @@ namespace AlroVex.SI.UI.Reports
                         // may be null for any of them.
                         if ( site1Movement == null ) continue;
                         if ( site2Orient != null )
-                            site2Movement = site2Orient.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
+                            site2Movement = site2Orient.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
                     }
 
                     // Both rows are built for every movement but only reach the table when a
@@ -156,8 +154,8 @@ namespace AlroVex.SI.UI.Reports
             for ( int orientation = 0 ; orientation < 8 ; orientation++ )
             {
                 bool hasApplicableData = true;
-                Leg site1Orient = _site1.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( MultiLegJunction.cOrientOrder ) orientation);
-                Leg site2Orient = _site2.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( MultiLegJunction.cOrientOrder ) orientation);
+                Leg site1Orient = _site1.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( enumSILegOrientations ) orientation);
+                Leg site2Orient = _site2.SortedLegs.FirstOrDefault(( t ) => t.Orientation == ( enumSILegOrientations ) orientation);
                 if ( site1Orient == null && site2Orient == null ) continue;
 
                 TableRow RowBetweenLegs = new TableRow();
@@ -175,8 +173,8 @@ namespace AlroVex.SI.UI.Reports
                 // skipped.
                 for ( int localTurn = 0 ; localTurn < 8 ; localTurn++ )
                 {
-                    var site1Movement = site1Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
-                    var site2Movement = site2Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
+                    var site1Movement = site1Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
+                    var site2Movement = site2Orient?.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
                     if ( site1Movement == null && site2Movement == null ) continue;
 
                     if ( _compareUnderlyingModel )
@@ -185,7 +183,7 @@ namespace AlroVex.SI.UI.Reports
                         // site 2 is skipped. Only site 1's movements drive the listing.
                         if ( site1Movement == null ) continue;
                         if ( site2Orient != null )
-                            site2Movement = site2Orient.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.MvmntType == ( MultiLegJunction.cMovOrder ) localTurn);
+                            site2Movement = site2Orient.SortedExistingMovVehODs.FirstOrDefault(( t ) => t.LocalDestination == ( enumSILocalTurns ) localTurn);
                     }
 
                     // These rows are added to the table only if a property differs. Otherwise they

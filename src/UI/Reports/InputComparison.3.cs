@@ -62,8 +62,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         {
             bool legDiff = false;
 
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
             if (leg1 == null && leg2 == null) continue;
 
@@ -202,8 +202,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         TableRow row = new TableRow();
         string site;
 
-        leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-        leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+        leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+        leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
         if ((leg1 == null) && (leg2 == null))
             return null;

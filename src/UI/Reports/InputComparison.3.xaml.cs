@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -23,7 +24,7 @@ namespace AlroVex.SI.UI.Reports
             // Shared by every leg and lane; it decides the footer text, so it is set whenever any
             // difference row or one-way row is emitted.
             bool legContainsDifferences = false;
-            (FindName("runFreeQueueDistanceUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_free_queue_distance");
+            (FindName("runFreeQueueDistanceUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_free_queue_distance");
             TableRowGroup rowGroupApproachLaneDisciplines = FindName("rowGroupApproachLaneDisciplines") as TableRowGroup;
             // Clears rows from an earlier call so repeated population does not append duplicates.
             rowGroupApproachLaneDisciplines.Rows.Clear();

@@ -5,6 +5,7 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
+using System.Collections.Generic;
 
 namespace AlroVex.SI.UI.Reports
 {

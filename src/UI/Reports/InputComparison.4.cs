@@ -44,7 +44,7 @@ namespace AlroVex.SI.UI.Reports
 
                         // A non-null result marks a one-way approach; its row stands in for the
                         // movement comparison, and it counts as data.
-                        var tableRow = CheckOneWayDirection(fromOrientation, true);
+                        var tableRow = CheckOneWayDirection((int)fromOrientation, true);
 
                         var legRow = new TableRow();
                         var legCell = new TableCell(createLegFromOrientNameTable(leg1 ?? leg2))
@@ -139,7 +139,7 @@ namespace AlroVex.SI.UI.Reports
 
                         if (leg1 is null && leg2 is null) continue;
 
-                        var tableRow = CheckOneWayDirection(orientation, true);
+                        var tableRow = CheckOneWayDirection((int)orientation, true);
 
                         var legRow = new TableRow();
                         var legCell = new TableCell(createLegOrientNameTable(leg1 ?? leg2))

@@ -29,8 +29,8 @@ namespace AlroVex.SI.UI.Reports
             // here, not an error.
             for (int orientation = 0; orientation < 8; orientation++)
             {
-                Leg existingLeg = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-                Leg otherLeg = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+                Leg existingLeg = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+                Leg otherLeg = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
                 // A slot with no leg in either site adds nothing to the report.
                 if (existingLeg == null && otherLeg == null)
@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.Reports
                         isData = true;
                         TableRow row = new TableRow();
                         row.Cells.Add(createHighLightedCell(string.Format("There are differences in the configuration of the approach lanes, exit lanes or strip islands in the {0} leg of the two Sites.",
-                            existingLeg != null ? existingLeg.OrientationName : otherLeg != null ? otherLeg.OrientationName : ""), TextAlignment.Left, Brushes.Blue));
+                            existingLeg != null ? existingLeg.OrientationName : otherLeg != null ? otherLeg.OrientationName : ""), TextAlignment.Left, Brushes.Blue, true));
                         row.Cells[0].ColumnSpan = cols;
                         rowGroup.Rows.Add(row);
                         continue;
@@ -357,7 +357,7 @@ namespace AlroVex.SI.UI.Reports
                     isData = true;
                     TableRow row = new TableRow();
                     row.Cells.Add(createHighLightedCell(string.Format("There are differences in the configuration of the approach lanes, exit lanes or strip islands in the {0} leg of the two Sites.",
-                        existingLeg != null ? existingLeg.OrientationName : otherLeg != null ? otherLeg.OrientationName : ""), TextAlignment.Left, Brushes.Blue));
+                        existingLeg != null ? existingLeg.OrientationName : otherLeg != null ? otherLeg.OrientationName : ""), TextAlignment.Left, Brushes.Blue, true));
                     row.Cells[0].ColumnSpan = cols;
                     rowGroup.Rows.Add(row);
                 }

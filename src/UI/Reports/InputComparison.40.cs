@@ -11,6 +11,8 @@ namespace AlroVex.SI.UI.Reports
     {
         private sealed partial class MovementClassSiteControlFilter
         {
+            public object firstObject;
+
             /// <summary>
             /// firstObject is declared in another part of this class. It must hold a
             /// Movement_vehicle_od_mc; any other type makes the "as" cast yield null, and reading

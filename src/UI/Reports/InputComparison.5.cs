@@ -44,8 +44,8 @@ public partial class InputComparison : BaseSite2FlowDocument
             bool thisLegIsIdentical = true;
 
             // Look for the two legs we're comparing
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => l.Orientation == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(l => (int)l.Orientation == orientation);
 
             // No fun to do?
             if (leg1 == null && leg2 == null) continue;

@@ -34,8 +34,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         for(var orientation1 = 0; orientation1 < 8; orientation1++)
         {
             var removeHeaderRow = true;
-            var legItemSite1 = _site1.SortedLegs.FirstOrDefault(leg1 => leg1.Orientation == orientation1);
-            var legItemSite2 = _site2.SortedLegs.FirstOrDefault(leg2 => leg2.Orientation == orientation1);
+            var legItemSite1 = _site1.SortedLegs.FirstOrDefault(leg1 => (int)leg1.Orientation == orientation1);
+            var legItemSite2 = _site2.SortedLegs.FirstOrDefault(leg2 => (int)leg2.Orientation == orientation1);
 
             // Both empty
             if((legItemSite1 == null) && (legItemSite2 == null))

@@ -274,8 +274,8 @@ namespace AlroVex.SI.UI.Reports
                                 // a Display_id outside that range is never compared.
                                 while (id <= 12)
                                 {
-                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass1 = phaseMovVehSorted1 == null ? null : phaseMovVehSorted1.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.Display_id == id);
-                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass2 = phaseMovVehSorted2_asTemplate == null ? null : phaseMovVehSorted2_asTemplate.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.Display_id == id);
+                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass1 = phaseMovVehSorted1 == null ? null : phaseMovVehSorted1.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.MC_class == id);
+                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass2 = phaseMovVehSorted2_asTemplate == null ? null : phaseMovVehSorted2_asTemplate.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.MC_class == id);
 
                                     Phasemovement_vehicle phaseMovVeh1_currentMC = null;
                                     Phasemovement_vehicle phaseMovVeh2_currentMC = null;
@@ -315,8 +315,8 @@ namespace AlroVex.SI.UI.Reports
                                             // value differs.
                                             movementParametersChanged = false;
 
-                                            Movement_class movementClassSite1 = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
-                                            Movement_class movementClassSite2 = _site2.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
+                                            Movement_class movementClassSite1 = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
+                                            Movement_class movementClassSite2 = _site2.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
 
                                             // A movement class that is included at neither site is
                                             // left out of the report entirely. The pair has
@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.Reports
                                             // included at site 2 still be compared against site 1.
                                             if (_compareUnderlyingModel)
                                             {
-                                                movementClassSite2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
+                                                movementClassSite2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
                                             }
 
                                             TableRow tableRowMVParametersSite1 = new TableRow();
@@ -516,8 +516,8 @@ namespace AlroVex.SI.UI.Reports
 
                                             movementParametersChanged = false;
 
-                                            Movement_class movementClassSite1 = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
-                                            Movement_class movementClassSite2 = _site2.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
+                                            Movement_class movementClassSite1 = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
+                                            Movement_class movementClassSite2 = _site2.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
 
                                             if (movementClassSite1 == null && movementClassSite2 == null)
                                             {
@@ -526,7 +526,7 @@ namespace AlroVex.SI.UI.Reports
 
                                             if (_compareUnderlyingModel)
                                             {
-                                                movementClassSite2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => movementClass.Display_id == id);
+                                                movementClassSite2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => movementClass.MC_class == id);
                                             }
 
                                             TableRow tableRowMVParametersSite1 = new TableRow();

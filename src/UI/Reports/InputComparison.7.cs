@@ -32,8 +32,8 @@ namespace AlroVex.SI.UI.Reports
             for (int iOrient = 0; iOrient < 8; iOrient++)
             {
                 bool legHasNoDifference = true;
-                Leg approachLeg1 = (from leg in _site1.SortedLegs where leg.Orientation == iOrient select leg).FirstOrDefault();
-                Leg approachLeg2 = (from leg in _site2.SortedLegs where leg.Orientation == iOrient select leg).FirstOrDefault();
+                Leg approachLeg1 = (from leg in _site1.SortedLegs where (int)leg.Orientation == iOrient select leg).FirstOrDefault();
+                Leg approachLeg2 = (from leg in _site2.SortedLegs where (int)leg.Orientation == iOrient select leg).FirstOrDefault();
 
                 if ((approachLeg1 == null) && (approachLeg2 == null))
                 {

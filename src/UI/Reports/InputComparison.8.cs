@@ -57,8 +57,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                 legUnchanged = true;
 
                 // Get leg
-                Leg leg = _site1.SortedLegs.FirstOrDefault(x => x.Orientation == i);
-                Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => x.Orientation == i);
+                Leg leg = _site1.SortedLegs.FirstOrDefault(x => (int)x.Orientation == i);
+                Leg leg2 = _site2.SortedLegs.FirstOrDefault(x => (int)x.Orientation == i);
 
                 // Skip if empty
                 if (leg == null && leg2 == null)
@@ -201,8 +201,8 @@ public partial class InputComparison : BaseSite2FlowDocument
 
                         // Short-lane capacity is skipped when no adjustment is applied or the lane
                         // is straight ahead.
-                        if (CreateRowWithProperties(la == null ? null : la.Shortlane_capacity_option == (int)Options.DoNotApplyCapacityAdjustment || la.Lane.Configuration == (int)LaneConfiguration.StraightAhead ? null : la,
-                                                    la2 == null ? null : la2.Shortlane_capacity_option == (int)Options.DoNotApplyCapacityAdjustment || la2.Lane.Configuration == (int)LaneConfiguration.StraightAhead ? null : la2,
+                        if (CreateRowWithProperties(la == null ? null : la.Shortlane_capacity_option == 1 || la.Lane.Configuration == Lane.Lane_configuration.APPR ? null : la,
+                                                    la2 == null ? null : la2.Shortlane_capacity_option == 1 || la2.Lane.Configuration == Lane.Lane_configuration.APPR ? null : la2,
                                                     row, row2, new string[] { "Shortlane_capacity_option" }))
                             laneDiffs = true;
 
@@ -279,12 +279,12 @@ public partial class InputComparison : BaseSite2FlowDocument
                 return null;
 
             // Signals always qualify; roundabouts and sign-controlled sites qualify for give-way
-            // Rounder lanes, Signalled lanes, or give-way Disaggregated lanes whose shared source
-            // is shared.
+            // Rounder lanes (type 1, control type 4), Signalled lanes (type 3), or give-way
+            // Disaggregated lanes (type 2) whose shared source is shared.
             if (site.IsSignals
-                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == (int)LaneType.Rounder && approach.Lane.Control_type == (int)ControlType.GiveWay
-                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == (int)LaneType.Signalled
-                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == (int)LaneType.Disaggregated && sharedSource.IsShared && approach.Lane.Control_type == (int)ControlType.GiveWay)
+                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == 1 && approach.Lane.Control_type == 4
+                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == 3
+                || (site.IsRoundabout || site.IsSignControlled) && approach.Lane.Type == 2 && sharedSource.IsShared && approach.Lane.Control_type == 4)
                 return approach;
 
             return null;

@@ -30,8 +30,8 @@ namespace AlroVex.SI.UI.Reports
 
                 // Check for this leg orientation in each site to obtain instances of legs.
 
-                Leg leg1 = _site1.SortedLegs.FirstOrDefault(leg => leg.Orientation == orientation);
-                Leg leg2 = _site2.SortedLegs.FirstOrDefault(leg => leg.Orientation == orientation);
+                Leg leg1 = _site1.SortedLegs.FirstOrDefault(leg => (int)leg.Orientation == orientation);
+                Leg leg2 = _site2.SortedLegs.FirstOrDefault(leg => (int)leg.Orientation == orientation);
 
                 // If the leg doesn't exist in either site, proceed to the next leg orientation
 

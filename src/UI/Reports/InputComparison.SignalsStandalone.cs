@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.DomainModel;
 using AlroVex.SI.Mapping;
 using System;
 using System.Collections.Generic;
@@ -55,8 +54,8 @@ namespace AlroVex.SI.UI.Reports
                     Leg Leg1, Leg2;
                     // A design may lack a leg at a given orientation. The pair is still shown if
                     // either design has it.
-                    Leg1 = Enumerable.FirstOrDefault(_site1.SortedLegs, (x) => { return x.Orientation == orientation; });
-                    Leg2 = Enumerable.FirstOrDefault(_site2.SortedLegs, (x) => { return x.Orientation == orientation; });
+                    Leg1 = Enumerable.FirstOrDefault(_site1.SortedLegs, (x) => { return (int)x.Orientation == orientation; });
+                    Leg2 = Enumerable.FirstOrDefault(_site2.SortedLegs, (x) => { return (int)x.Orientation == orientation; });
 
                     if (Leg1 != null || Leg2 != null)
                     {
@@ -183,18 +182,18 @@ namespace AlroVex.SI.UI.Reports
                                         // approaches.
                                         filteredApproach1 = LaneApproach1 != null
                                             && (_site1.IsSignals || (_site1.IsRoundabout || _site1.IsSignControlled)
-                                                && (LaneApproach1.Lane.Type == (int)LaneTypes.ApproachLeft && LaneApproach1.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn
-                                                    || LaneApproach1.Lane.Type == (int)LaneTypes.ApproachRight
-                                                    || LaneApproach1.Lane.Type == (int)LaneTypes.ApproachThrough && LaneApproach1.IsShared && LaneApproach1.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn))
+                                                && (LaneApproach1.Lane.Type == 1 && LaneApproach1.Lane.Control_type == 4
+                                                    || LaneApproach1.Lane.Type == 3
+                                                    || LaneApproach1.Lane.Type == 2 && LaneApproach1.IsShared && LaneApproach1.Lane.Control_type == 4))
                                             ? LaneApproach1 : null;
                                         // In underlying-model mode the shared check reads site 1's
                                         // approach, matching the lane identity copied onto Lane2
                                         // above.
                                         filteredApproach2 = LaneApproach2 != null
                                             && (_site2.IsSignals || (_site2.IsRoundabout || _site2.IsSignControlled)
-                                                && (LaneApproach2.Lane.Type == (int)LaneTypes.ApproachLeft && LaneApproach2.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn
-                                                    || LaneApproach2.Lane.Type == (int)LaneTypes.ApproachRight
-                                                    || LaneApproach2.Lane.Type == (int)LaneTypes.ApproachThrough && (_compareUnderlyingModel ? LaneApproach1.IsShared : LaneApproach2.IsShared) && LaneApproach2.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn))
+                                                && (LaneApproach2.Lane.Type == 1 && LaneApproach2.Lane.Control_type == 4
+                                                    || LaneApproach2.Lane.Type == 3
+                                                    || LaneApproach2.Lane.Type == 2 && (_compareUnderlyingModel ? LaneApproach1.IsShared : LaneApproach2.IsShared) && LaneApproach2.Lane.Control_type == 4))
                                             ? LaneApproach2 : null;
                                         if (CreateRowWithProperties(
                                             filteredApproach1,
@@ -285,15 +284,15 @@ namespace AlroVex.SI.UI.Reports
                                         // saturation-flow estimation flag.
                                         filteredApproach1 = LaneApproach1 != null
                                             && (_site1.IsSignals || (_site1.IsRoundabout || _site1.IsSignControlled)
-                                                && (LaneApproach1.Lane.Type == (int)LaneTypes.ApproachLeft && LaneApproach1.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn
-                                                    || LaneApproach1.Lane.Type == (int)LaneTypes.ApproachRight
-                                                    || LaneApproach1.Lane.Type == (int)LaneTypes.ApproachThrough && LaneApproach1.IsShared && LaneApproach1.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn))
+                                                && (LaneApproach1.Lane.Type == 1 && LaneApproach1.Lane.Control_type == 4
+                                                    || LaneApproach1.Lane.Type == 3
+                                                    || LaneApproach1.Lane.Type == 2 && LaneApproach1.IsShared && LaneApproach1.Lane.Control_type == 4))
                                             ? LaneApproach1 : null;
                                         filteredApproach2 = LaneApproach2 != null
                                             && (_site2.IsSignals || (_site2.IsRoundabout || _site2.IsSignControlled)
-                                                && (LaneApproach2.Lane.Type == (int)LaneTypes.ApproachLeft && LaneApproach2.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn
-                                                    || LaneApproach2.Lane.Type == (int)LaneTypes.ApproachRight
-                                                    || LaneApproach2.Lane.Type == (int)LaneTypes.ApproachThrough && (_compareUnderlyingModel ? LaneApproach1.IsShared : LaneApproach2.IsShared) && LaneApproach2.Lane.Control_type == (int)ControlTypes.ForbiddenLeftOrRightTurn))
+                                                && (LaneApproach2.Lane.Type == 1 && LaneApproach2.Lane.Control_type == 4
+                                                    || LaneApproach2.Lane.Type == 3
+                                                    || LaneApproach2.Lane.Type == 2 && (_compareUnderlyingModel ? LaneApproach1.IsShared : LaneApproach2.IsShared) && LaneApproach2.Lane.Control_type == 4))
                                             ? LaneApproach2 : null;
                                         if (CreateRowWithProperties(
                                             filteredApproach1,

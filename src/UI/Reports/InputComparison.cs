@@ -1,4 +1,3 @@
-using AlroVex.SI.DataHelpers;
 using AlroVex.SI.Resources;
 using System;
 using System.Linq;
@@ -69,7 +68,7 @@ namespace AlroVex.SI.UI.Reports
             _valueFalseStr = TryFindResource("boolTextYesNo_false") as String;
             // Every compare option except OverallInputs counts as comparing the underlying model.
             // At present this only suppresses the short/2-segment lane table further down.
-            _compareUnderlyingModel = _compareOption != compareOptions.OverallInputs;
+            _compareUnderlyingModel = _compareOption != (int)enumSIUIDataComparisonSiteCompareOptions.DirectComparePerSite;
 
             // These guards come after the header code above, which already reads Site and Site2. A
             // return here leaves every table unpopulated.

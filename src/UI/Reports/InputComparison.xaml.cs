@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -122,7 +123,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     if (Application.Current.MainWindow is MainWindow mainWindow)
                     {
-                        mainWindow.ApplicationStatus = Enums.ApplicationStatuses.Updating;
+                        mainWindow.ApplicationStatus = (int)enumApplicationStatus.Generating;
                         mainWindow.ApplicationStatusText = TryFindResource("reportInputComparisonGenerating") as string;
                     }
                 }, DispatcherPriority.Render);
@@ -140,7 +141,7 @@ namespace AlroVex.SI.UI.Reports
                     {
                         if (Application.Current.MainWindow is MainWindow mainWindow)
                         {
-                            mainWindow.ApplicationStatus = Enums.ApplicationStatuses.Ready;
+                            mainWindow.ApplicationStatus = (int)enumApplicationStatus.Ready;
                         }
                     }
                 }, DispatcherPriority.Render);

@@ -8,11 +8,11 @@ using System.Windows.Media;
 using SIB =  AlroVex.SI;
 
 //Classes
-using Sequence = SIB.Data.Sequence;
-using Phase = SIB.Data.Phase;
-using Phasemovement_vehicle = SIB.Data.Phasemovement_vehicle;
-using Phasemovement_ped = SIB.Data.Phasemovement_ped;
-using Movement_class = SIB.Data.Movement_class;
+using Sequence = AlroVex.SI.Data.Sequence;
+using Phase = AlroVex.SI.Data.Phase;
+using Phasemovement_vehicle = AlroVex.SI.Data.Phasemovement_vehicle;
+using Phasemovement_ped = AlroVex.SI.Data.Phasemovement_ped;
+using Movement_class = AlroVex.SI.Data.Movement_class;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -233,7 +233,7 @@ namespace AlroVex.SI.UI.Reports
                                 // sites concatenate names in the same order and equal sets give
                                 // equal strings.
                                 IEnumerable<Phasemovement_vehicle> vehicles1 = phase1 != null
-                                    ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                    ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                     : null;
                                 if (vehicles1 != null)
                                 {
@@ -253,7 +253,7 @@ namespace AlroVex.SI.UI.Reports
                                 }
 
                                 IEnumerable<Phasemovement_vehicle> vehicles2 = phase2 != null
-                                    ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                    ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                     : null;
                                 if (vehicles2 != null)
                                 {
@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.Reports
                             // ones are listed, joined by commas. For example, running ids 1 and 3
                             // give "1,3".
                             IEnumerable<Phasemovement_ped> selectedPhasemovement_ped_Seq1 = phase1 != null
-                                ? phase1.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id)
+                                ? phase1.CurrentVersionPhaseMovementPeds.Where(phPed => (int)phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id)
                                 : null;
                             if (selectedPhasemovement_ped_Seq1 != null)
                             {
@@ -361,7 +361,7 @@ namespace AlroVex.SI.UI.Reports
                             }
 
                             IEnumerable<Phasemovement_ped> selectedPhasemovement_ped_Seq2 = phase2 != null
-                                ? phase2.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id)
+                                ? phase2.CurrentVersionPhaseMovementPeds.Where(phPed => (int)phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id)
                                 : null;
                             if (selectedPhasemovement_ped_Seq2 != null)
                             {

@@ -29,13 +29,13 @@ namespace AlroVex.SI.UI.Reports
             if (costParaSetting1 == null && costParaSetting2 == null)
                 return;
 
-            (FindName("runDesiredSpeedUnit") as Run).Text = (AlroVex.SI.Data.Site.Units == 0) ? "km/h" : "mph";
+            (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == 0) ? "km/h" : "mph";
 
-            (FindName("runPumpPriceFuelUnit") as Run).Text = AlroVex.SI.Data.Site.Costunit + "/" + ((AlroVex.SI.Data.Site.Units == 1) ? "Gal" : "L");
-            (FindName("runFuelResourceCostFactorUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_fuel_resource_cost_factor");
-            (FindName("runRunningToFuelCostRatioUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_ratio_running_cost_fuel_cost");
-            (FindName("runVehTimeCostAvgIncomeUnit") as Run).Text = AlroVex.SI.Data.Site.Costunit + "/h";
-            (FindName("runVehTimeCostTimeValueFactorUnit") as Run).Text = AlroVex.SI.Data.Site.GetNumericDataItemsUnitsString("numericdataitem_time_value_factor");
+            (FindName("runPumpPriceFuelUnit") as Run).Text = Site.Costunit + "/" + ((Site.Units == 1) ? "Gal" : "L");
+            (FindName("runFuelResourceCostFactorUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_fuel_resource_cost_factor");
+            (FindName("runRunningToFuelCostRatioUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_ratio_running_cost_fuel_cost");
+            (FindName("runVehTimeCostAvgIncomeUnit") as Run).Text = Site.Costunit + "/h";
+            (FindName("runVehTimeCostTimeValueFactorUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_time_value_factor");
 
             {
                 cs = false;

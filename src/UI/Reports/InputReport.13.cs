@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.Reports
                     // Null when no bin is selected or the bin has no entry for this leg; the
                     // null-conditional lookups below then yield null instead of throwing.
                     SiteVolumeLeg vleg = (SiteVolumeBin?.SortedVolumeLegs.FirstOrDefault(lg => lg.Leg == leg));
-                    IEnumerable<Movement_vehicle_od> movs = Site.SortedPossibleMovement_vehicle_ods.Where(mov => mov.Origin == leg);
+                    IEnumerable<Movement_vehicle_od> movs = Site.SortedPossibleMovement_vehicle_ods.Where(mov => mov.OriginLeg == leg);
 
                     // Legs with no movements starting from them get no heading row at all.
                     if (movs != null && movs.Count() > 0)

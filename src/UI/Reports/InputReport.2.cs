@@ -11,9 +11,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Dialogs;
-using AlroVex.SI.UI.Dialogs.Edit;
-using AlroVex.Licensing.Base.LicensingSystem;
 using Serilog;
 
 namespace AlroVex.SI.UI.Reports

@@ -93,7 +93,7 @@ namespace AlroVex.SI.UI.Reports
                         for (int origin = 0; origin < 8; origin++)
                         {
                             var existingLeg = from l in seq.Site.SortedExistingLegs
-                                              where l.Orientation == origin
+                                              where (int)l.Orientation == origin
                                               select l;
 
                             if (existingLeg.FirstOrDefault() == null)

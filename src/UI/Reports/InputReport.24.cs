@@ -4,11 +4,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Documents;
-using AlroVex.SI.App.Helpers;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Helpers;
-using AlroVex.SI.UI.Utilities;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -58,7 +56,7 @@ namespace AlroVex.SI.UI.Reports
                 r.Cells.Add(createValueCell(mc.LongName_ForDisplay, TextAlignment.Left));
                 // A desired speed is shown only when the method is user defined; otherwise a dash
                 // keeps the column aligned.
-                r.Cells.Add(mc.DesiredSpeedMethod == DesiredSpeedMethod.UserDefined ? createNumericValueCell(mc.DesiredSpeed, "numericdataitem_network_DesiredSpeed") : createValueCell("-", TextAlignment.Center));
+                r.Cells.Add(mc.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ? createNumericValueCell(mc.DesiredSpeed, "numericdataitem_network_DesiredSpeed") : createValueCell("-", TextAlignment.Center));
                 // These three empty cells keep the lower speed efficiency limit under its header
                 // column; removing any of them shifts that value left.
                 r.Cells.Add(createValueCell("", TextAlignment.Center));

@@ -7,7 +7,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using Layout = AlroVex.SI.UI.Controls.Layout;
 
 namespace AlroVex.SI.UI.Reports
 {
@@ -137,32 +136,32 @@ namespace AlroVex.SI.UI.Reports
         /// </summary>
         private bool IsVolumeOfLeg(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsVolumeOfLeg1(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsVolumeOfLeg2(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsVolumeOfLeg3(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsVolumeOfLeg4(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsVolumeOfLeg5(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         /// <summary>
@@ -206,7 +205,7 @@ namespace AlroVex.SI.UI.Reports
 
         private bool IsVolumeOfLeg6(SiteVolumeLeg m, Leg leg)
         {
-            return m.Orientation == leg.Orientation && m.LegGeometry != enumSILegGeometries.None;
+            return m.Orientation == leg.Orientation && m.LegGeometry != (int)enumSILegGeometries.None;
         }
 
         private bool IsExistingMovementFromLeg1(Movement_vehicle_od m, Leg leg)

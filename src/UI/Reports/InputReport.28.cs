@@ -6,6 +6,8 @@ namespace AlroVex.SI.UI.Reports {
 
     public partial class InputReport : BaseSiteFlowDocument {
         private sealed partial class OpposingPedestrianFilter {
+            public Leg opposingColLeg;
+
             /// <summary>
             /// The three tests are joined with &amp;&amp;, so the orientation check runs only after
             /// both flags are true; opposingColLeg must be set before use.

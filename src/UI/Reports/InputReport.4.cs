@@ -28,10 +28,10 @@ namespace AlroVex.SI.UI.Reports
                 rowGrpMove.Rows.Add(row);
 
                 //Movement class id
-                row.Cells.Add(createValueCell(movClass.Name_ForDisplay, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(movClass.Name_ForDisplay, superscript: enumSITableCellSuperscript.Superscript));
 
                 //Movement class display id
-                row.Cells.Add(createValueCell(movClass.Display_id_ForDisplay, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(movClass.Display_id_ForDisplay, superscript: enumSITableCellSuperscript.Superscript));
 
                 // Any model designation other than 1 or 2 falls through the switch and keeps the
                 // not-applicable text.
@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.Reports
                         break;
                 }
 
-                row.Cells.Add(createValueCell(valueStr, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(valueStr, superscript: enumSITableCellSuperscript.Superscript));
 
                 string movTTypeStr;
                 if (movClass.Is_userclass)
@@ -57,7 +57,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     movTTypeStr = TryFindResource("reportInputClassType_Standard") as string;
                 }
-                row.Cells.Add(createValueCell(movTTypeStr, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(movTTypeStr, superscript: enumSITableCellSuperscript.Superscript));
             }
 
             applyRowLeftRightPadding(rowGrpMove);
@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 //Table row with leg
                 TableRow rowLeg = new TableRow();
-                TableCell cellLeg = new TableCell(createLegFromOrientNameTable(leg, false));
+                TableCell cellLeg = new TableCell(createLegFromOrientNameTable(leg));
                 // The leg header spans every column of the table, so the count is read from the
                 // table itself rather than fixed here.
                 cellLeg.ColumnSpan = columnCount;
@@ -96,9 +96,9 @@ namespace AlroVex.SI.UI.Reports
                         // enum value, such as "enumLegOrientation_" followed by the destination; a
                         // missing key yields null text in the cell.
                         string legNameStr = TryFindResource("enumLegOrientation_" + value.Destination.ToString()) as string;
-                        row.Cells.Add(createValueCell(legNameStr, link: enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(value.ODMovName, link: enumSITableCellSuperscript.Superscript));
-                        row.Cells.Add(createValueCell(value.Display_od_id, link: enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(legNameStr, superscript: enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(value.ODMovName, superscript: enumSITableCellSuperscript.Superscript));
+                        row.Cells.Add(createValueCell(value.Display_od_id, superscript: enumSITableCellSuperscript.Superscript));
                         rowGrpMove.Rows.Add(row);
                     }
                 }
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Reports
                 rowGrpMove.Rows.Add(row);
 
                 var legName = TryFindResource("enumLegOrientation_" + leg.Orientation) as string;
-                row.Cells.Add(createValueCell(legName, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(legName, superscript: enumSITableCellSuperscript.Superscript));
 
                 string uTurnValue;
 
@@ -129,14 +129,14 @@ namespace AlroVex.SI.UI.Reports
                 uTurnValue = leg.IsUTurnBeforeIntersectionEnabled ?
                     (leg.Is_uturn_before_intersection ? _valueTrueStr : _valueFalseStr)
                     : "-";
-                row.Cells.Add(createValueCell(uTurnValue, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(uTurnValue, superscript: enumSITableCellSuperscript.Superscript));
 
                 // Same rule as the previous column: "-" when the exclusion setting is disabled for
                 // this leg.
                 uTurnValue = leg.IsExcludeUTurnFromSignalAnalysisEnabled ?
                     (leg.Is_uturn_before_intersection_excluded_from_signal_analysis ? _valueTrueStr : _valueFalseStr)
                     : "-";
-                row.Cells.Add(createValueCell(uTurnValue, link: enumSITableCellSuperscript.Superscript));
+                row.Cells.Add(createValueCell(uTurnValue, superscript: enumSITableCellSuperscript.Superscript));
             }
 
             applyRowLeftRightPadding(rowGrpMove);

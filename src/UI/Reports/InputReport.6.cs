@@ -95,11 +95,11 @@ namespace AlroVex.SI.UI.Reports
 
 				// Ped main crossing
 
-				if (leg.PedMainCrossingType == (int)SiteData.enumPedMainCrossingType.Full)
+				if (leg.PedMainCrossingType == (int)enumSIPedMovMainCrossingTypes.FullCrossing)
 				{
 					row.Cells.Add(createValueCell("Full", TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 				}
-				else if (leg.PedMainCrossingType == (int)SiteData.enumPedMainCrossingType.Staged)
+				else if (leg.PedMainCrossingType == (int)enumSIPedMovMainCrossingTypes.Staged)
 				{
 					// Null checks come before Exists so that a missing stage movement counts as
 					// absent.

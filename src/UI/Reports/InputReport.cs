@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Reports
                         MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
                         if (mainWindow != null)
                         {
-                            mainWindow.ApplicationStatus = enumApplicationStatus.Generating;
+                            mainWindow.ApplicationStatus = (int)enumApplicationStatus.Generating;
                             mainWindow.ApplicationStatusText = TryFindResource("reportInputGenerating") as string;
                         }
                     });
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Reports
                             MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
                             if (mainWindow != null)
                             {
-                                mainWindow.ApplicationStatus = enumApplicationStatus.Ready;
+                                mainWindow.ApplicationStatus = (int)enumApplicationStatus.Ready;
                             }
                         }
                     });

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
-using MIMEVIANativeDV.Modifications;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.CustomAttributes;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Resources;
 

@@ -2,12 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using AlroVex.SI.Common;
-using AlroVex.SI.Conversion;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.SharedData;
-using AlroVex.SI.Logging;
-using AlroVex.SI.Common.ActivityTimer;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports

@@ -32,4 +32,14 @@ namespace AlroVex.SI.UI.Reports
             Fixed = 2
         }
     }
+
+    /// <summary>
+    /// The negotiation radius options of a vehicle movement (Negotiation_radius_option): 2 a
+    /// radius the user gave, 3 a straight path (as the input report shows them).
+    /// </summary>
+    internal static class Negotiation_relation_type
+    {
+        public const int UserDefined = 2;
+        public const int Straight = 3;
+    }
 }

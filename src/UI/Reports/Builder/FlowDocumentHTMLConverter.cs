@@ -470,7 +470,7 @@ namespace AlroVex.SI.UI.Reports.Builder
                 // 25% and 25% of the sum of 4.
                 var widths = columns.Select(c => c.Attribute("Width").Value)
                     .Select(w => w == "*" ? "1" : w.TrimEnd('*'))
-                    .Select(w => Convert.ToDouble(w, CultureInfo.InvariantCulture)).ToArray();
+                    .Select(w => System.Convert.ToDouble(w, CultureInfo.InvariantCulture)).ToArray();
 
                 for (int colWriteRun = 0; colWriteRun < columns.Count(); colWriteRun++)
                 {
