@@ -397,13 +397,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 // missing resource, adds empty text rather than failing.
                 switch (Network.MultiRoutesSummaryOption)
                 {
-                    case (int)NonRealTimeMultiRoutesSummaryOptions.ApproachesAndLanes:
+                    case 2:
                         desc = TryFindResource("routedisplay_subtitle2_approaches") as string;
                         break;
-                    case (int)NonRealTimeMultiRoutesSummaryOptions.Movements:
+                    case 1:
                         desc = TryFindResource("routedisplay_subtitle2_movements") as string;
                         break;
-                    case (int)NonRealTimeMultiRoutesSummaryOptions.Sites:
+                    case 3:
                         desc = TryFindResource("routedisplay_subtitle2_sites") as string;
                         break;
                     default:

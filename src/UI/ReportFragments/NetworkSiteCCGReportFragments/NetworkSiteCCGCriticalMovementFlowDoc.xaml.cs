@@ -85,9 +85,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
             bool footnotesVisible = UserRepTemplateReportFragment != null
                 ? UserRepTemplateReportFragment.FootnotesVisible.Value
                 : UserSettingsManager.StandardReportSettings
-                                     .FirstOrDefault(s => s.ReportID == (int)ReportIDs.NetworkSiteCCG)
+                                     .FirstOrDefault(s => s.ReportID == 113)
                                      .StandardReportFragmentSettings
-                                     .FirstOrDefault(s => s.ReportFragmentID == (int)ReportFragmentIDs.NetworkSiteCCGCriticalMovementFlowDoc)
+                                     .FirstOrDefault(s => s.ReportFragmentID == 11301)
                                      .FootnotesVisible;
 
             // Footnote choice uses the template fragment setting when one is set, otherwise the
