@@ -10,13 +10,22 @@ namespace AlroVex.SI.Data
     public partial class Island : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Island>
     {
         public Island()
-            : this(null)
+            : this((AlroVex.SI.Entities.ProjectDB.Island)null)
         {
         }
 
         public Island(AlroVex.SI.Entities.ProjectDB.Island entity)
             : base(entity)
         {
+        }
+
+        /// <summary>
+        /// A new island with the model's island values.
+        /// </summary>
+        public Island(AlroVex.SI.Resources.Model_island model)
+            : this()
+        {
+            AlroVex.SI.Resources.ObjectReflector.CopySIDataClassToClass(model, this, false);
         }
 
         public int Type { get => Entity.Type; set => Set(Entity.Type, value, v => Entity.Type = v, nameof(Type)); }
@@ -95,6 +104,14 @@ namespace AlroVex.SI.Data
         public Island ConnectedIsland
         {
             get { return IslandConnection1s.Select(c => c.Island2).FirstOrDefault(i => i != null) ?? IslandConnection2s.Select(c => c.Island1).FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// The other legs of the site that have islands, which this island may be connected to.
+        /// </summary>
+        public IEnumerable<Leg> PossibleLegs_ForConnection
+        {
+            get { return Site == null ? Enumerable.Empty<Leg>() : Site.SortedExistingLegs.Where(l => l != Leg && l.Islands.Any()).ToList(); }
         }
 
         /// <summary>

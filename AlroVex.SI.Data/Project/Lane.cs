@@ -238,6 +238,41 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// True for an approach lane that a short lane (or a lane of two segments) of the approach
+        /// overflows into: the lane whose display number is one past the other lane's
+        /// Overflow_merge_lane_num_1.
+        /// </summary>
+        public bool IsOverflowLane
+        {
+            get { return IsApproachLane && Leg != null && IsOverflowLaneOf(Leg.ApproachLanes); }
+        }
+
+        /// <summary>
+        /// True for an exit lane that a short exit lane of the leg overflows into.
+        /// </summary>
+        public bool IsExitOverflowLane
+        {
+            get { return IsExitLane && Leg != null && IsOverflowLaneOf(Leg.ExitLanes); }
+        }
+
+        private bool IsOverflowLaneOf(IEnumerable<Lane> lanes)
+        {
+            return lanes.Any(l => l != this && l.isShortOrSegmented && l.Segment1 != null && l.Segment1.Overflow_merge_lane_num_1 + 1 == Laneno_ForDisplay);
+        }
+
+        /// <summary>
+        /// True for a low angle slip lane whose destination leg has a short exit lane.
+        /// </summary>
+        public bool LowAngleSlipLaneHasExitShortLane
+        {
+            get
+            {
+                enumSILegOrientations? destination = LaneApproach?.LowAngleSlipDestination;
+                return destination != null && Leg?.Site != null && Leg.Site.Legs.Any(l => l.Orientation == destination && l.hasExitShortLane);
+            }
+        }
+
+        /// <summary>
         /// An exit lane that approach traffic uses against the flow (a contraflow bus lane): an exit
         /// lane of the bypass type.
         /// </summary>

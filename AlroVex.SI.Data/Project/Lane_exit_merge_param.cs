@@ -25,9 +25,6 @@ namespace AlroVex.SI.Data
         internal Lane_exit _Lane_exit;
 
         /// <summary>
-        /// The leg whose traffic merges: the leg of the exit lane.
-        /// </summary>
-        /// <summary>
         /// The kind of merge the parameters are for: "Priority" (merge type 1) or "Zipper".
         /// </summary>
         public string MergeParamType
@@ -35,6 +32,9 @@ namespace AlroVex.SI.Data
             get { return Merge_type == 1 ? "Priority" : "Zipper"; }
         }
 
+        /// <summary>
+        /// The leg whose traffic merges: the leg of the exit lane.
+        /// </summary>
         public Leg ApproachLeg
         {
             get { return _Lane_exit?.Lane?.Leg; }

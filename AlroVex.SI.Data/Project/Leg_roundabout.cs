@@ -65,6 +65,25 @@ namespace AlroVex.SI.Data
             return record;
         }
 
+        private HashSet<Leg_rou_hcm> _Leg_rou_hcms;
+
+        /// <summary>
+        /// The parameter records of the HCM models, one for each Hcm_model code (made when missing).
+        /// </summary>
+        public HashSet<Leg_rou_hcm> Leg_rou_hcms
+        {
+            get
+            {
+                foreach (int model in new[] { Hcm2010, Hcm2015, Hcm6, Hcm6Extended1, Hcm6Extended2 })
+                {
+                    var record = Hcm(model);
+                    if (_Leg_rou_hcms != null && !_Leg_rou_hcms.Any(h => h.Entity == record))
+                        _Leg_rou_hcms.Add(new Leg_rou_hcm(record));
+                }
+                return LoadChildren(ref _Leg_rou_hcms, Entity.Leg_rou_hcms, e => new Leg_rou_hcm(e));
+            }
+        }
+
         public int Hcm2010_entry_circ_adj
         {
             get { return Hcm(Hcm2010).Entry_circ_adj; }

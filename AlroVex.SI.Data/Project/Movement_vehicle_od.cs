@@ -379,11 +379,23 @@ namespace AlroVex.SI.Data
             get { return LoadChildren(ref _Opposingmovement_vehicles, Entity.Opposingmovement_vehicles, e => new Opposingmovement_vehicle(e) { _Movement_vehicle_od = this }); }
         }
 
+        public void AddOpposingmovement_vehicle(Opposingmovement_vehicle opposing)
+        {
+            opposing._Movement_vehicle_od = this;
+            AddChild(OpposingMovementVehs, Entity.Opposingmovement_vehicles, opposing, opposing.Entity);
+        }
+
         private HashSet<Opposingmovement_ped> _Opposingmovement_peds;
 
         internal HashSet<Opposingmovement_ped> Opposingmovement_peds
         {
             get { return LoadChildren(ref _Opposingmovement_peds, Entity.Opposingmovement_peds, e => new Opposingmovement_ped(e) { _Movement_vehicle_od = this }); }
+        }
+
+        public void AddOpposingmovement_ped(Opposingmovement_ped opposing)
+        {
+            opposing._Movement_vehicle_od = this;
+            AddChild(Opposingmovement_peds, Entity.Opposingmovement_peds, opposing, opposing.Entity);
         }
 
         public IEnumerable<Opposingmovement_ped> CurrentVersionOpposingMovementPeds

@@ -35,6 +35,14 @@ namespace AlroVex.SI.Data
         public float Minimum_time { get => (float)Entity.Minimum_time; set => Set(Entity.Minimum_time, (int)value, v => Entity.Minimum_time = v, nameof(Minimum_time)); }
         public float Maximum_time { get => (float)Entity.Maximum_time; set => Set(Entity.Maximum_time, (int)value, v => Entity.Maximum_time = v, nameof(Maximum_time)); }
 
+        /// <summary>
+        /// The stored ID of the phase, as the output green periods name their start and end phases.
+        /// </summary>
+        public int Id
+        {
+            get { return Entity.Phase_id; }
+        }
+
         internal Sequence _Sequence;
 
         public Sequence Sequence

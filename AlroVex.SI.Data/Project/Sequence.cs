@@ -19,6 +19,17 @@ namespace AlroVex.SI.Data
         {
         }
 
+        /// <summary>
+        /// A new sequence of the name with the model's sequence defaults.
+        /// </summary>
+        public Sequence(AlroVex.SI.Resources.Model_sequence model, string name)
+            : this()
+        {
+            if (model != null)
+                AlroVex.SI.Resources.ObjectReflector.CopySIDataClassToClass(model, this, false, new string[] { "Sequence_id", "Site_id", "NetworkCCG_id", "Name", "Position" });
+            Name = name;
+        }
+
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
         public bool Is_selected { get => Entity.Is_selected; set => Set(Entity.Is_selected, value, v => Entity.Is_selected = v, nameof(Is_selected)); }

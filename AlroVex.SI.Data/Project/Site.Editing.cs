@@ -322,8 +322,7 @@ namespace AlroVex.SI.Data
                         Opposing = Opposes(other, od),
                         Proportionopposing = 100
                     };
-                    opposing._Movement_vehicle_od = od;
-                    AddChild(od.OpposingMovementVehs, od.Entity.Opposingmovement_vehicles, opposing, opposing.Entity);
+                    od.AddOpposingmovement_vehicle(opposing);
                 }
                 foreach (Movement_ped ped in SortedExistingMovementPeds.Where(p => p.Type != Movement_ped.TypeDiagonal))
                 {
@@ -335,8 +334,7 @@ namespace AlroVex.SI.Data
                         Opposing = ped.Origin == od.Destination && od.LocalDestination != enumSILocalTurns.Through,
                         Proportionopposing = 100
                     };
-                    opposing._Movement_vehicle_od = od;
-                    AddChild(od.Opposingmovement_peds, od.Entity.Opposingmovement_peds, opposing, opposing.Entity);
+                    od.AddOpposingmovement_ped(opposing);
                 }
             }
         }

@@ -62,11 +62,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public Sequence AddNewSequence(bool withPhases)
         {
-            var sequence = new Sequence();
-            object model = Model?.ModelSequence;
-            if (model != null)
-                AlroVex.SI.Resources.ObjectReflector.CopySIDataClassToClass(model, sequence, false, new string[] { "Sequence_id", "Site_id", "NetworkCCG_id", "Name", "Position" });
-            sequence.Name = NextSequenceName();
+            var sequence = new Sequence(Model?.ModelSequence, NextSequenceName());
             sequence.Position = SiteSequences.Count();
             AddSequence(sequence);
             if (withPhases)

@@ -228,7 +228,7 @@ namespace AlroVex.SI.UI.Controls
                             // sorts and draws after every other movement instead of first.
                             if (driveOnLeft && rotationalOffset == 0) rotationalOffset = 8;
 
-                            Movement_vehicle_od_mc movVehODMC = movVehOD.ExistingMovVehODMCs.FirstOrDefault(m => IsSelectedClass(m.MovementClass));
+                            Movement_vehicle_od_mc movVehODMC = movVehOD.ExistingMovVehODMCs.FirstOrDefault(m => IsSelectedClass(m.Movement_class));
                             string text = movVehODMC == null ? "NA" : cHostCanvas.GetInputMovementODMCTextValue(movVehODMC);
 
                             if (IsOnRoute((int)movVehOD.Origin, (int)movVehOD.Destination) && movVehODMC != null)
@@ -351,7 +351,7 @@ namespace AlroVex.SI.UI.Controls
                                         Movement_vehicle_od_mc movVehODMC = downstreamLeg.Leg.SortedExistingMovVehODs
                                             .FirstOrDefault(m => (int)m.Origin == (int)od.Origin && (int)m.Destination == (int)od.Destination)
                                             .CurrentVersionMovementVehicleODMCs.Where(movmc => movmc.Exists)
-                                            .FirstOrDefault(m => IsSelectedClass(m.MovementClass));
+                                            .FirstOrDefault(m => IsSelectedClass(m.Movement_class));
 
                                         if (movVehODMC != null) flow = movVehODMC.Volume;
                                     }

@@ -245,14 +245,14 @@ namespace AlroVex.SI.UI.Reports
             TableRowGroup trg = FindName("rowGroupRoundaboutData") as TableRowGroup;
             trg.Rows.Clear();
 
-            // Orientations 0 to 7 are scanned, so a leg with any other OrientationID is never
+            // Orientations 0 to 7 are scanned, so a leg with any other Orientation is never
             // listed.
             for (int orientation = 0; orientation < 8; orientation++)
             {
                 bool isAvailable = false;
                 Leg l1, l2;
-                l1 = _site1.SortedLegs.FirstOrDefault(x => x.OrientationID == orientation);
-                l2 = _site2.SortedLegs.FirstOrDefault(x => x.OrientationID == orientation);
+                l1 = _site1.SortedLegs.FirstOrDefault(x => (int)x.Orientation == orientation);
+                l2 = _site2.SortedLegs.FirstOrDefault(x => (int)x.Orientation == orientation);
 
                 // When neither site has a leg at this orientation there is nothing to compare.
                 if (l1 == null && l2 == null)

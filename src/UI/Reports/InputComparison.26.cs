@@ -43,8 +43,8 @@ public partial class InputComparison : BaseSite2FlowDocument
             bool legIsEmpty = true;
             // Orientations run from 0 to 7. An orientation with no leg in either site adds no rows
             // at all.
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(givenLeg => givenLeg.Orientation_Zero_To_Seven == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(givenLeg => givenLeg.Orientation_Zero_To_Seven == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(givenLeg => (int)givenLeg.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(givenLeg => (int)givenLeg.Orientation == orientation);
             if (leg1 != null || leg2 != null)
             {
                 TableRow legRow = new();
@@ -162,8 +162,8 @@ public partial class InputComparison : BaseSite2FlowDocument
         while (orientation < 8)
         {
             bool legIsEmpty = true;
-            Leg leg1 = _site1.SortedLegs.FirstOrDefault(givenLeg => givenLeg.Orientation_Zero_To_Seven == orientation);
-            Leg leg2 = _site2.SortedLegs.FirstOrDefault(givenLeg => givenLeg.Orientation_Zero_To_Seven == orientation);
+            Leg leg1 = _site1.SortedLegs.FirstOrDefault(givenLeg => (int)givenLeg.Orientation == orientation);
+            Leg leg2 = _site2.SortedLegs.FirstOrDefault(givenLeg => (int)givenLeg.Orientation == orientation);
             if (leg1 != null || leg2 != null)
             {
                 TableRow legRow = new();

@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Reports
                     {
                         // Within a leg, rows for this class are ordered by destination, and the
                         // order of legs comes from SortedLegs.
-                        IOrderedEnumerable<Movement_vehicle_od_mc> odmovmcs = odmov.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class_ID == mc.ID).OrderBy(o => o.Movement_vehicle_od.Destination);
+                        IOrderedEnumerable<Movement_vehicle_od_mc> odmovmcs = odmov.CurrentVersionMovementVehicleODMCs.Where(o => o.MC_class == mc.ID).OrderBy(o => o.Movement_vehicle_od.Destination);
 
                         // Only a class with at least one entry under this leg marks the leg as
                         // kept.

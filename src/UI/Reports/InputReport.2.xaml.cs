@@ -179,9 +179,9 @@ public partial class InputReport : BaseSiteFlowDocument {
                             // Merge type 1 is printed as a priority merge, and every other value
                             // is printed as a zipper merge.
                             row.Cells.Add(createValueCell((lane.LaneExit.Merge_type == 1) ? TryFindResource("dialogtextGeometryMergeAnalysisPriorityMerge") as string : TryFindResource("dialogtextGeometryMergeAnalysisZipperMerge") as string, TextAlignment.Right, enumSITableCellSuperscript.Superscript));
-                            // Only the merge parameter set with WhichOpposing equal to 1 is
+                            // Only the merge parameter set of the exit's merge type is
                             // reported. Any other sets in the list do not appear in the table.
-                            var laneExitMergeParams = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault((lem) => lem.WhichOpposing == 1);
+                            var laneExitMergeParams = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault((lem) => lem.Merge_type == lane.LaneExit.Merge_type);
                             row.Cells.Add(createNumericValueCell(laneExitMergeParams.Percent_opposing_shortlane, "numericdataitem_percent_opposing_in_short_lane"));
                             row.Cells.Add(createNumericValueCell(laneExitMergeParams.Percent_opposing_mergelane, "numericdataitem_percent_opposing_in_merge_lane"));
                             row.Cells.Add(createNumericValueCell(laneExitMergeParams.Critical_gap, "numericdataitem_exit_lane_critical_gap"));

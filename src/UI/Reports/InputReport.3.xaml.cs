@@ -132,8 +132,7 @@ namespace AlroVex.SI.UI.Reports {
                             case true:
                                 mainRow.Cells.Add(createValueCell(refLane.LaneExit.Merge_type == 1 ? TryFindResource("dialogtextGeometryMergeAnalysisPriorityMerge") as string : TryFindResource("dialogtextGeometryMergeAnalysisZipperMerge") as string, TextAlignment.Right));
 
-                                // The matching parameter set is the one whose ApproachLeg equals
-                                // the lane's first overflow merge lane number.
+                                // The matching parameter set is the one of the exit's merge type.
                                 Lane_exit_merge_param merge_param = refLane.LaneExit.Lane_exit_merge_params.FirstOrDefault(matchesOverflowMergeLane);
 
                                 mainRow.Cells.Add(createNumericValueCell(merge_param.Percent_opposing_shortlane, "numericdataitem_percent_opposing_in_short_lane"));
@@ -171,7 +170,7 @@ namespace AlroVex.SI.UI.Reports {
 
                     // This local function reads the refLane of the current iteration. C# allows it
                     // to be declared after the FirstOrDefault call that uses it.
-                    bool matchesOverflowMergeLane(Lane_exit_merge_param p) { return p.ApproachLeg == refLane.LaneExit.Segment1.Overflow_merge_lane_num_1; }
+                    bool matchesOverflowMergeLane(Lane_exit_merge_param p) { return p.Merge_type == refLane.LaneExit.Merge_type; }
 
                     exitRowGroup.Rows.Add(mainRow);
                 }

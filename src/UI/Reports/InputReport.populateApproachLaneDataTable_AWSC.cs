@@ -154,10 +154,10 @@ namespace AlroVex.SI.UI.Reports {
                                                                                     : TryFindResource("dialogtextGeometryMergeAnalysisZipperMerge") as string,
                                                         TextAlignment.Right, enumSITableCellSuperscript.Superscript));
 
-                    // Only the parameter set flagged for the oversaturated period is reported. If
-                    // no set carries that flag, FirstOrDefault returns null and the reads below
-                    // throw a NullReferenceException.
-                    Lane_exit_merge_param param = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(_ => _.Within_oversaturated_period);
+                    // Only the parameter set of the exit's merge type is reported. If no set is
+                    // of that type, FirstOrDefault returns null and the reads below throw a
+                    // NullReferenceException.
+                    Lane_exit_merge_param param = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(_ => _.Merge_type == lane.LaneExit.Merge_type);
                     rowExit.Cells.Add(createNumericValueCell(param.Percent_opposing_shortlane,
                                                                                 "numericdataitem_percent_opposing_in_short_lane"));
                     rowExit.Cells.Add(createNumericValueCell(param.Percent_opposing_mergelane,

@@ -57,14 +57,14 @@ namespace AlroVex.SI.UI.Windows
                 Site.ModelSetting.Major_road_turn_flow_factor = Site.Model.ModelSiteModelSetting.Major_road_turn_flow_factor;
                 foreach (var siteData in Site.Twoway_signcontrol_adj_major_num_lanes)
                 {
-                    var model = Site.Model.Model_twoway_signcontrol_adj_major_num_lanes.FirstOrDefault(data => data.Extension_per_sec == siteData.ExtensionPerSec);
+                    var model = Site.Model.Model_twoway_signcontrol_adj_major_num_lanes.FirstOrDefault(data => data.Major_num_lane == siteData.Major_num_lane && data.Movement_type == siteData.Movement_type);
                     siteData.Critical_gap_adj = model.Critical_gap_adj;
                     siteData.Followup_headway_adj = model.Followup_headway_adj;
                 }
                 foreach (var siteData in Site.Twoway_signcontrol_adj_geometry_controls)
                 {
                     var model = Site.Model.Model_twoway_signcontrol_adj_geometry_controls.FirstOrDefault(data =>
-                        data.Period == siteData.Period && data.Extension_per_sec == siteData.ExtensionPerSec && data.Movement_type == siteData.Movement_type && data.Geometry_condition == siteData.Geometry_condition && data.Control_condition == siteData.Control_condition);
+                        data.Type == siteData.Type);
                     siteData.Critical_gap_adj = model.Critical_gap_adj;
                     siteData.Followup_headway_adj = model.Followup_headway_adj;
                 }
@@ -76,8 +76,7 @@ namespace AlroVex.SI.UI.Windows
                 {
                     foreach (var siteData in Site.SortedGapacceptance_specific_apps)
                     {
-                        var model = Site.Model.Model_gapacceptance_specific_apps.FirstOrDefault(data => data.Period == siteData.Period &&
-                            data.Sitecontrol_type == Site.Sitecontroltype);
+                        var model = Site.Model.Model_gapacceptance_specific_apps.FirstOrDefault(data => data.Type == siteData.Type);
                         siteData.Critical_gap = model.Critical_gap;
                         siteData.Followup_headway = model.Followup_headway;
                         siteData.Minimum_departures = model.Minimum_departures;

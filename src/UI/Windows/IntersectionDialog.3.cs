@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Windows
 				}
 
 				if (Site.Sitetype == enumSIIntersectionTypes.Interchange && !matchingLeg.IsFreewayAlignedLeg &&
-				    (matchingLeg.RampGeometry != dbLeg.RampGeometry || geometryChanged || legsDeleted || propertiesChanged))
+				    (matchingLeg.LegGeometry != dbLeg.LegGeometry || geometryChanged || legsDeleted || propertiesChanged))
 				{
 					rampsChanged = true;
 				}

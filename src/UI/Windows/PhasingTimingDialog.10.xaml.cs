@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Windows
                             .ApproachLanes
                             .Where(l =>
                             {
-                                return l.Movement_vehicles.Intersects(movementVehOD);
+                                return l.HasDestinationInMovement(movementVehOD);
                             })
                             .Select(l => l.Leg_item)
                             .ToArray();
@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Windows
                             .ApproachLanes
                             .Where(l =>
                             {
-                                return l.Movement_vehicles.Intersects(movementVehOD);
+                                return l.HasDestinationInMovement(movementVehOD);
                             })
                             .Select(l => l.Leg_item)
                             .ToArray();

@@ -61,10 +61,10 @@ namespace AlroVex.SI.UI.Windows
                     if (mvod.Exists && mvod_mc.Exists)
                     {
                         Site.CurrentMC_forVolInput = mvod_mc.Movement_class;
-                        // Only the origin leg's approach lanes whose class is Movement_class.All
-                        // are highlighted, even when a specific class is being edited.
+                        // The origin leg's approach lanes that serve the movement are
+                        // highlighted, even when a specific class is being edited.
                         Site.CurrentLegItems_ForHighlight = mvod.OriginLeg.ApproachLanes
-                            .Where(l => l.Movement_class == Movement_class.All)
+                            .Where(l => l.HasDestinationInMovement(mvod))
                             .Select(l => l.Leg_item).ToArray();
                     }
                     else
@@ -82,7 +82,7 @@ namespace AlroVex.SI.UI.Windows
                         // set to All.
                         Site.CurrentMC_forVolInput = Movement_class.All;
                         Site.CurrentLegItems_ForHighlight = mvod2_L.OriginLeg.ApproachLanes
-                            .Where(l => l.Movement_class == Movement_class.All)
+                            .Where(l => l.HasDestinationInMovement(mvod2_L))
                             .Select(l => l.Leg_item).ToArray();
                     }
                     else

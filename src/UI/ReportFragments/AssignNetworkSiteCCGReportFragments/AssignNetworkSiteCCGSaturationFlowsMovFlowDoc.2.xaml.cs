@@ -91,9 +91,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                         // reaches it, the movement is the last one on the leg and the divider row
                         // is skipped, because the leg header or the pedestrian section closes the
                         // block.
-                        int odTotal = AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.MovVehOD.OD.OriginLeg == outputleg.Leg).Count();
+                        int odTotal = AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.MovVehOD.OriginLeg == outputleg.Leg).Count();
 
-                        foreach (Output_movement_vehicle_od odMovement in AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.MovVehOD.OD.OriginLeg == outputleg.Leg).OrderBy(i => i.LocalDestinationForSorting))
+                        foreach (Output_movement_vehicle_od odMovement in AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.MovVehOD.OriginLeg == outputleg.Leg).OrderBy(i => i.LocalDestinationForSorting))
                         {
                             // Capacity data type 1 gives one row per movement class for each green
                             // period. Any other type gives a single combined row set per movement
@@ -275,11 +275,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                         int movCount = 1;
                         // The total counts only movements that exist, matching the list that the
                         // loop below walks.
-                        int movTotal = AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.Calc_exists && m.MovVehOD.OD.OriginLeg == outputleg.Leg).Count();
+                        int movTotal = AssignSchemeData.Output_movement_vehicle_ods.Where(m => m.Calc_exists && m.MovVehOD.OriginLeg == outputleg.Leg).Count();
 
                         // The existing-movement list is already sorted, so no extra ordering is
                         // applied here, unlike the setting 0 branch.
-                        foreach (Output_movement_vehicle_od odMovement in AssignSchemeData.SortedOutput_movement_vehicle_ods_exists.Where(m => m.MovVehOD.OD.OriginLeg == outputleg.Leg))
+                        foreach (Output_movement_vehicle_od odMovement in AssignSchemeData.SortedOutput_movement_vehicle_ods_exists.Where(m => m.MovVehOD.OriginLeg == outputleg.Leg))
                         {
                             foreach (var mc in odMovement.SortedExistingOutputMovVehODMCs.Where(m => m.Calc_exists))
                             {

@@ -482,7 +482,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                         #region Ped Data
 
-                        foreach (Output_movement_ped outputmov in outputset.SortedOutputMovementPeds.Where(p => p.Movement_ped.Leg == leg))
+                        foreach (Output_movement_ped outputmov in outputset.SortedOutputMovementPeds.Where(p => p.Movement_ped.OriginLeg == leg))
                         {
                             for (int greenPeriod = 1; greenPeriod <= outputmov.Green_periods; greenPeriod++)
                             {

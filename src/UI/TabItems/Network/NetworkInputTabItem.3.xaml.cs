@@ -175,7 +175,7 @@ public partial class NetworkInputTabItem : NetworkBasedTabItem
                         {
                             paragraph = new Paragraph();
                             // loop for vehicle movements sorted by destination
-                            foreach (var phasemovement_vehicle in phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.MovementClass == movementClass).OrderBy(phVeh => phVeh.LocalDestinationForSorting))
+                            foreach (var phasemovement_vehicle in phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class == movementClass).OrderBy(phVeh => phVeh.LocalDestinationForSorting))
                             {
                                 paragraph.Inlines.Add(phasemovement_vehicle.MovementVehOD.ODMovName);
                                 // The superscript numbers 1, 2 and 3 must match the footnote

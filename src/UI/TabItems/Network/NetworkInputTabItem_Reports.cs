@@ -133,10 +133,10 @@ namespace AlroVex.SI.UI.TabItems.Network
                             // Rows are sorted by destination, then by class, so rows of the same
                             // OD movement end up next to each other. The blank-name logic below
                             // depends on that grouping.
-                            var phaseMovVehs = phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.MovementVehOD.Leg_origin.Orientation == (double)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting).ThenBy(phVeh => phVeh.MC_class);
+                            var phaseMovVehs = phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.MovementVehOD.OriginLeg.Orientation == (double)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting).ThenBy(phVeh => phVeh.MC_class);
                             // Only pedestrian movements with neither Starts nor Terminates set are
                             // listed. They are ordered by Display_id.
-                            var phaseMovPeds = phase.CurrentVersionPhaseMovementPeds.Where(phPed => (phPed.MovementPed.Leg_origin.Orientation == (double)origin) && (phPed.MovementPed.Starts == false) && (phPed.Terminates == false)).OrderBy(phPed => phPed.MovementPed.Display_id);
+                            var phaseMovPeds = phase.CurrentVersionPhaseMovementPeds.Where(phPed => (phPed.MovementPed.OriginLeg.Orientation == (double)origin) && (phPed.MovementPed.Starts == false) && (phPed.Terminates == false)).OrderBy(phPed => phPed.MovementPed.Display_id);
 
                             // Orientations with no existing leg at the site get no section, even
                             // if movements reference them.
@@ -195,7 +195,7 @@ namespace AlroVex.SI.UI.TabItems.Network
 
                                 // The class is looked up among the site's included movement
                                 // classes by MC_ID.
-                                Movement_class classN = sequence.Site.IncludedMovementClasses.FirstOrDefault(m => m.MC_ID == phaseMovVeh.MC_class);
+                                Movement_class classN = sequence.Site.IncludedMovementClasses.FirstOrDefault(m => m.MCID == phaseMovVeh.MC_class);
                                 Paragraph paragrapht0 = new Paragraph();
                                 paragrapht0.Inlines.Add(classN.LongName_ForDisplay);
                                 paragrapht0.TextAlignment = TextAlignment.Left;
