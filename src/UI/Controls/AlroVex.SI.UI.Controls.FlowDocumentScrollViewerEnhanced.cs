@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.Controls
                             }
                             else if (networkBasedTab != null && networkBasedTab.Network != null)
                             {
-                                AddInputDialogsContextMenuItems(network, null);
+                                AddInputDialogsSubContextMenuItems(network, null);
                             }
                         }
                     }
@@ -266,7 +266,7 @@ namespace AlroVex.SI.UI.Controls
                                         // adds no input items for option 5.
                                         if (standardReportTabItem.isCCGReport && standardReportTabItem.NetworkSite != null)
                                         {
-                                            AddInputDialogsContextMenuItems(standardReportTabItem.NetworkSite.Network, standardReportTabItem.NetworkSite.NetworkCCG);
+                                            AddInputDialogsSubContextMenuItems(standardReportTabItem.NetworkSite.Network, standardReportTabItem.NetworkSite.NetworkCCG);
                                         }
                                         else if (standardReportTabItem.StandardReportOption == 1)
                                         {
@@ -278,7 +278,7 @@ namespace AlroVex.SI.UI.Controls
                                         }
                                         else if (standardReportTabItem.StandardReportOption == 2)
                                         {
-                                            AddInputDialogsContextMenuItems(standardReportTabItem.Network, null);
+                                            AddInputDialogsSubContextMenuItems(standardReportTabItem.Network, null);
                                         }
                                         else if (standardReportTabItem.StandardReportOption == 3)
                                         {
@@ -286,11 +286,11 @@ namespace AlroVex.SI.UI.Controls
                                         }
                                         else if (standardReportTabItem.StandardReportOption == 4)
                                         {
-                                            AddInputDialogsContextMenuItems(standardReportTabItem.Network, null);
+                                            AddInputDialogsSubContextMenuItems(standardReportTabItem.Network, null);
                                         }
                                         else if (standardReportTabItem.StandardReportOption == 7) // 7 = custom
                                         {
-                                            AddInputDialogsContextMenuItems(standardReportTabItem.Network, null);
+                                            AddInputDialogsSubContextMenuItems(standardReportTabItem.Network, null);
                                         }
                                         break;
                                 }
@@ -387,7 +387,7 @@ namespace AlroVex.SI.UI.Controls
                         // items.
                         if (networkCCGBasedTab != null && networkCCGBasedTab.NetworkCCG != null && networkCCGBasedTab.NetworkCCG.Network != null)
                         {
-                            AddInputDialogsContextMenuItems(networkCCGBasedTab.NetworkCCG.Network, null);
+                            AddInputDialogsSubContextMenuItems(networkCCGBasedTab.NetworkCCG.Network, null);
                         }
                     }
                     else

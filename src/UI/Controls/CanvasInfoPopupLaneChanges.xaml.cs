@@ -23,6 +23,12 @@ namespace AlroVex.SI.UI.Controls
 
         SimpleDisplayLinkCanvas link;
 
+        public CanvasInfoPopupLaneChanges(PopupCreatorCanvas popupCreator, Point pLinkCanvasOffset, SimpleDisplay pHostCanvas)
+            : base(popupCreator, pLinkCanvasOffset, pHostCanvas, popupCreator.popupButton)
+        {
+            InitializeComponent();
+        }
+
         public Label addPopupLaneLabel(
             Canvas canvas,
             int iRotDeg, string content,

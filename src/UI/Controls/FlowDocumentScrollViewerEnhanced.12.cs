@@ -10,7 +10,7 @@ namespace AlroVex.SI.UI.Controls
     {
         public IEnumerable<Table> GetAllTables()
         {
-            return this.FindDescendants<Table>();
+            return GetTables(Document);
         }
 
         /// <summary>

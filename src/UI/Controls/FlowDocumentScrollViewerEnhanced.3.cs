@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.Controls
                                      Header = TryFindResource("menuitem_site_layout_text") as string,
                                      Command = SiteSetupRibbonTab.SiteLayoutSpecialCommand,
                                      CommandParameter = site,
-                                     Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg".LoadSvgImage(),
+                                     Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg"),
                                                         Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                  };
             // Opens the layout for this site. The site is passed as the parameter, so the command
@@ -94,7 +94,7 @@ namespace AlroVex.SI.UI.Controls
                                      Header = TryFindResource("contextMenuSelectOnly") as string,
                                      Command = MainWindow.SiteContextMenusCommand,
                                      CommandParameter = (site, enumSISelectionType.SelectOnly),
-                                     Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg".LoadSvgImage(),
+                                     Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg"),
                                                         Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                  };
             // Lets the tooltip still appear when the command disables the item, so the user can
@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.Controls
                                              Header = TryFindResource("contextMenuAddToSelection") as string,
                                              Command = MainWindow.SiteContextMenusCommand,
                                              CommandParameter = (site, enumSISelectionType.AddToSelection),
-                                             Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg".LoadSvgImage(),
+                                             Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Site Layout 16.svg"),
                                                                 Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                          };
             // Same as Select Only: the tooltip is kept visible while the item is disabled.
@@ -131,7 +131,7 @@ namespace AlroVex.SI.UI.Controls
                                  Header = TryFindResource("menuitem_site_mov_ids_text") as string,
                                  Command = SiteSetupRibbonTab.SiteMovementIDsCommand,
                                  CommandParameter = site,
-                                 Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_MovementIDs 16.svg".LoadSvgImage(),
+                                 Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_MovementIDs 16.svg"),
                                                     Style = TryFindResource("styleMenuItemImage_16px") as Style }
                              };
             ContextMenu.Items.Insert(index++, menuMovIDs);
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Controls
                                         Header = TryFindResource("menuitem_site_phase_sequence_text") as string,
                                         Command = SiteSetupRibbonTab.SitePhaseSequenceCommand,
                                         CommandParameter = site,
-                                        Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Phase Sequence 16.svg".LoadSvgImage(),
+                                        Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE_Phase Sequence 16.svg"),
                                                            Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                     };
             ContextMenu.Items.Insert(index++, menuPHASESequence);
@@ -153,7 +153,7 @@ namespace AlroVex.SI.UI.Controls
                                   {
                                       Header = TryFindResource("command_application_output_pdf_text") as string,
                                       Command = ApplicationMenu.OutputToPDFCommand,
-                                      Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Common/Right Click_PDF 16.svg".LoadSvgImage(),
+                                      Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Common/Right Click_PDF 16.svg"),
                                                          Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                   };
             // No CommandParameter is set here, unlike the other quick actions, so the PDF command
@@ -187,7 +187,7 @@ namespace AlroVex.SI.UI.Controls
                                           FontWeight = FontWeights.Normal,
                                           Command = MainWindow.SiteInputDialogsCommand,
                                           CommandParameter = (enumInputDialogs.IntersectionDialog, site),
-                                          Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Intersection 16.svg".LoadSvgImage(),
+                                          Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Intersection 16.svg"),
                                                              Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                       };
             // Every input-dialog item uses the same command. The tuple of dialog kind and site
@@ -201,7 +201,7 @@ namespace AlroVex.SI.UI.Controls
                                                     FontWeight = FontWeights.Normal,
                                                     Command = MainWindow.SiteInputDialogsCommand,
                                                     CommandParameter = (enumInputDialogs.MovementDefinitionsDialog, site),
-                                                    Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Movement Definitions 16.svg".LoadSvgImage(),
+                                                    Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Movement Definitions 16.svg"),
                                                                        Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                                 };
             menuSeparator.Items.Add(menuMovementDefinitionsDialog);
@@ -213,7 +213,7 @@ namespace AlroVex.SI.UI.Controls
                                          FontWeight = FontWeights.Normal,
                                          Command = MainWindow.SiteInputDialogsCommand,
                                          CommandParameter = (enumInputDialogs.GeometryDialog, site),
-                                         Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Lane Geometry 16.svg".LoadSvgImage(),
+                                         Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Lane Geometry 16.svg"),
                                                             Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                      };
             menuSeparator.Items.Add(menuGeometryDialog);
@@ -225,7 +225,7 @@ namespace AlroVex.SI.UI.Controls
                                               FontWeight = FontWeights.Normal,
                                               Command = MainWindow.SiteInputDialogsCommand,
                                               CommandParameter = (enumInputDialogs.LaneMovementsDialog, site),
-                                              Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Lane Movements 16.svg".LoadSvgImage(),
+                                              Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Lane Movements 16.svg"),
                                                                  Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                           };
             menuSeparator.Items.Add(menuLaneMovementsDialog);
@@ -241,7 +241,7 @@ namespace AlroVex.SI.UI.Controls
                                               FontWeight = FontWeights.Normal,
                                               Command = MainWindow.SiteInputDialogsCommand,
                                               CommandParameter = (enumInputDialogs.RoundaboutsDialog, site),
-                                              Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Roundabout 16.svg".LoadSvgImage(),
+                                              Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Roundabout 16.svg"),
                                                                  Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                           };
                 menuSeparator.Items.Add(menuRoundaboutsData);
@@ -257,7 +257,7 @@ namespace AlroVex.SI.UI.Controls
                                                       FontWeight = FontWeights.Normal,
                                                       Command = MainWindow.SiteInputDialogsCommand,
                                                       CommandParameter = (enumInputDialogs.PedestrianMovementsDialog, site),
-                                                      Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Pedestrians 16.svg".LoadSvgImage(),
+                                                      Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Pedestrians 16.svg"),
                                                                          Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                                   };
                 menuSeparator.Items.Add(menuPedestrianMovementsData);
@@ -275,7 +275,7 @@ namespace AlroVex.SI.UI.Controls
                                         FontWeight = FontWeights.Normal,
                                         Command = MainWindow.SiteInputDialogsCommand,
                                         CommandParameter = (enumInputDialogs.VolumesDialog, site),
-                                        Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Volumes 16.svg".LoadSvgImage(),
+                                        Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Volumes 16.svg"),
                                                            Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                     };
             menuSeparator.Items.Add(menuVolumesDialog);
@@ -287,7 +287,7 @@ namespace AlroVex.SI.UI.Controls
                                               FontWeight = FontWeights.Normal,
                                               Command = MainWindow.SiteInputDialogsCommand,
                                               CommandParameter = (enumInputDialogs.SiteScenariosDialog, site),
-                                              Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Site Scenarios 16.svg".LoadSvgImage(),
+                                              Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Site Scenarios 16.svg"),
                                                                  Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                           };
             menuSeparator.Items.Add(menuSiteScenariosDialog);
@@ -302,7 +302,7 @@ namespace AlroVex.SI.UI.Controls
                                                FontWeight = FontWeights.Normal,
                                                Command = MainWindow.SiteInputDialogsCommand,
                                                CommandParameter = (enumInputDialogs.PrioritiesDialog, site),
-                                               Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Priorities 16.svg".LoadSvgImage(),
+                                               Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Priorities 16.svg"),
                                                                   Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                            };
 
@@ -319,7 +319,7 @@ namespace AlroVex.SI.UI.Controls
                                                 FontWeight = FontWeights.Normal,
                                                 Command = MainWindow.SiteInputDialogsCommand,
                                                 CommandParameter = (enumInputDialogs.GapAcceptanceDialog, site),
-                                                Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Gap Acceptance 16.svg".LoadSvgImage(),
+                                                Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Gap Acceptance 16.svg"),
                                                                    Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                             };
                 menuSeparator.Items.Add(menuGapAcceptanceData);
@@ -332,7 +332,7 @@ namespace AlroVex.SI.UI.Controls
                                                     FontWeight = FontWeights.Normal,
                                                     Command = MainWindow.SiteInputDialogsCommand,
                                                     CommandParameter = (enumInputDialogs.VehicleMovementDataDialog, site),
-                                                    Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Vehicle Movement Data 16.svg".LoadSvgImage(),
+                                                    Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Vehicle Movement Data 16.svg"),
                                                                        Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                                 };
             menuSeparator.Items.Add(menuVehicleMovementDataDialog);
@@ -348,7 +348,7 @@ namespace AlroVex.SI.UI.Controls
                                                   FontWeight = FontWeights.Normal,
                                                   Command = MainWindow.SiteInputDialogsCommand,
                                                   CommandParameter = (enumInputDialogs.PhasingTimingDialog, site),
-                                                  Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Phasing & Timing 16.svg".LoadSvgImage(),
+                                                  Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Phasing & Timing 16.svg"),
                                                                      Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                               };
                 menuSeparator.Items.Add(menuPhasingTimingDialog);
@@ -366,7 +366,7 @@ namespace AlroVex.SI.UI.Controls
                                                      FontWeight = FontWeights.Normal,
                                                      Command = MainWindow.SiteInputDialogsCommand,
                                                      CommandParameter = (enumInputDialogs.DemandAndSensitivityAnalysisDialog, site),
-                                                     Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Site Demand & Sensitivity 16.svg".LoadSvgImage(),
+                                                     Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Site Demand & Sensitivity 16.svg"),
                                                                         Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                                  };
             menuSeparator.Items.Add(menuDemandAndSensitivityDialog);
@@ -378,7 +378,7 @@ namespace AlroVex.SI.UI.Controls
                                                   FontWeight = FontWeights.Normal,
                                                   Command = MainWindow.SiteInputDialogsCommand,
                                                   CommandParameter = (enumInputDialogs.AdvancedModelSettingsDialog, site),
-                                                  Icon = new Image { Source = "pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Parameter Settings 16.svg".LoadSvgImage(),
+                                                  Icon = new Image { Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Input Dialogs/SITE INPUT_Parameter Settings 16.svg"),
                                                                      Style = TryFindResource("styleMenuItemImage_16px") as Style }
                                               };
             // The entry is labelled Site Model Settings but opens AdvancedModelSettingsDialog.

@@ -43,7 +43,7 @@ public class InteractiveOffsetCanvasMainUp : InteractiveOffsetCanvas {
         switch (true) {
             case true when !isMainRoute: button.BorderThickness = new Thickness(1, 1, 1, 0); break;
             case true when this.ReverseRoute is not null: button.BorderThickness = new Thickness(1, 0, 1, 1); break;
-            case true when !routeNwSite.IsRouteSiteODMCContinuous(this.MCClass, null): button.BorderThickness = new Thickness(1); break;
+            case true when !routeNwSite.IsRouteSiteODMCContinuous(this.MCClass): button.BorderThickness = new Thickness(1); break;
             default: button.Style = Application.Current.Resources["InteractiveOffsetsDisabledButton"] as Style; break;
         }
     }
@@ -83,7 +83,7 @@ public class InteractiveOffsetCanvasMainDown : InteractiveOffsetCanvas {
         switch (true) {
             case true when !isMainRoute: button.BorderThickness = new Thickness(1, 0, 1, 1); break;
             case true when this.ReverseRoute is not null: button.BorderThickness = new Thickness(1, 1, 1, 0); break;
-            case true when !routeNwSite.IsRouteSiteODMCContinuous(this.MCClass, null): button.BorderThickness = new Thickness(1); break;
+            case true when !routeNwSite.IsRouteSiteODMCContinuous(this.MCClass): button.BorderThickness = new Thickness(1); break;
             default: button.Style = Application.Current.Resources["InteractiveOffsetsDisabledButton"] as Style; break;
         }
     }

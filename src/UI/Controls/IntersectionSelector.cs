@@ -154,7 +154,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     // Freeway legs are left out of the existing legs. The value is a deferred
                     // query, so it is re-read from Items each time it is enumerated.
-                    ExistingLegs = Items.OfType<Leg>().Where(l => l.LegGeometry != Geometry.Freeway);
+                    ExistingLegs = Items.OfType<Leg>().Where(l => !l.IsFreewayAlignedLeg);
                 }
                 else if (Items.OfType<SiteVolumeLeg>().Any())
                 {

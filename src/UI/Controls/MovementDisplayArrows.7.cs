@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     // This takes the first volume record that matches both the stage and the
                     // pedestrian type.
-                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == enumSIPedMovTypes.Pedestrian);
+                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Pedestrian);
                     contentPresenter = new()
                     {
                         ContentTemplate = PedestrianDataTemplate,
@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.Controls
                 }
                 else
                 {
-                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == enumSIPedMovTypes.Pedestrian);
+                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Pedestrian);
                     if (movPedVol is not null)
                         data = GetPedestrianDataSiteVolumeBin(movPedVol.StageNo, (enumSIPedMovTypes)movPedVol.Type);
                 }

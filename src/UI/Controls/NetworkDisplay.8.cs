@@ -49,8 +49,8 @@ namespace AlroVex.SI.UI.Controls
 					bool isDestination = Routes.Any(r => r.RouteNwSites.Any(rn => IsApproachAtSite(rn, connection.NetworkSite)));
 					// Single throws unless exactly one node exists for the zone. Zone and site
 					// nodes must already be in Children before this runs.
-					NetworkDisplayZoneNode zoneNode = Children.OfType<NetworkDisplayZoneNode>().Where(zn => zn.AssignSchemeZone == connection.AssignSchemeZone).Single();
-					NetworkDisplayNode siteNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == connection.NetworkSite && ndn.NetworkLeg == null).Single();
+					NetworkDisplayZoneNode zoneNode = Children.OfType<NetworkDisplayZoneNode>().Where(zn => zn.SchemeZone == connection.AssignSchemeZone).Single();
+					NetworkDisplayNode siteNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == connection.NetworkSite).Single();
 					double centre_offset = 0;
 					if (siteConnections.Length > 1)
 					{
@@ -94,9 +94,9 @@ namespace AlroVex.SI.UI.Controls
 					var connection = connections[connectionCount];
 					isSpecifiedRoute = false;
 					isRouteEnd = false;
-					NetworkSite originSite = connection.NetworkLeg.NetworkSite;
-					NetworkSite destinationSite = connection.NetworkLeg1.NetworkSite;
-					var parallelConnections = connections.Where(nc => nc.NetworkLeg1.NetworkSite == destinationSite).ToArray();
+					NetworkSite originSite = connection.NetworkLeg1.NetworkSite;
+					NetworkSite destinationSite = connection.NetworkLeg2.NetworkSite;
+					var parallelConnections = connections.Where(nc => nc.NetworkLeg2.NetworkSite == destinationSite).ToArray();
 					bool unlink_exit = true;
 					bool unlink_approach = true;
 					RouteNwSite exitRouteSite = null;
@@ -191,9 +191,9 @@ namespace AlroVex.SI.UI.Controls
 						}
 					}
 
-					// Each site must have exactly one node with no leg. Otherwise Single throws.
-					NetworkDisplayNode originNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == originSite && ndn.NetworkLeg == null).Single();
-					NetworkDisplayNode destinationNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == destinationSite && ndn.NetworkLeg == null).Single();
+					// Each site must have exactly one node. Otherwise Single throws.
+					NetworkDisplayNode originNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == originSite).Single();
+					NetworkDisplayNode destinationNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == destinationSite).Single();
 					double centre_width_diff = 0;
 					if (parallelConnections.Length > 1)
 					{
@@ -363,7 +363,7 @@ namespace AlroVex.SI.UI.Controls
 
 					var arrowColorConverter = new MovementDisplayArrowColorConverter();
 					var speedColorConverter = new SpeedEfficiencyArrowColorConverter();
-					NetworkDisplayNode originNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == networkLeg.NetworkSite && ndn.NetworkLeg == null).Single();
+					NetworkDisplayNode originNode = Children.OfType<NetworkDisplayNode>().Where(ndn => ndn.NetworkSite == networkLeg.NetworkSite).Single();
 					if (AssignScheme != null)
 					{
 						if (AssignScheme.GetNetworkSiteOutputset(networkLeg.NetworkSite) != null)

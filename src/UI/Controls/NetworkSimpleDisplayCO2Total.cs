@@ -1,3 +1,4 @@
+using System;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;

@@ -15,8 +15,6 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         public NetworkSimpleDisplayCostTotal()
         {
-            // Tidy up network control
-            UnlinkApproachesWithSites();
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Controls
                 // Class 0 reads the plain movement output and any other class reads the per-class
                 // MC output. Both go through the colour converter with the "Delay_control_average"
                 // key, so the value shown matches the value behind the arrow colour.
-                if (MCClass == MovementClass.Class_0)
+                if (MCClass == 0)
                 {
                     float movement2Value = (float)arrowColourConverter.Convert(new object[] { movement2Output, "Delay_control_average" },
                                                                                typeof(float), null, CultureInfo.CurrentCulture);
@@ -74,7 +74,7 @@ namespace AlroVex.SI.UI.Controls
             if (!exitLinkControl.NotInRoute && movement1Output != null)
             {
                 // Same rule as the approach link, but it uses movement1 and its MC counterpart.
-                if (MCClass == MovementClass.Class_0)
+                if (MCClass == 0)
                 {
                     float movement1Value = (float)arrowColourConverter.Convert(new object[] { movement1Output, "Delay_control_average" }, 
                                                                                typeof(float), null, CultureInfo.CurrentCulture);
@@ -104,7 +104,7 @@ namespace AlroVex.SI.UI.Controls
 
             if (!approachLinkControl.NotInRoute && movement2Output != null)
             {
-                if (MCClass == MovementClass.Class_0)
+                if (MCClass == 0)
                 {
                     float movement2Value = (float)arrowColourConverter.Convert(new object[] { movement2Output, "Delay_control_average" },
                                                                                typeof(float), null, CultureInfo.CurrentCulture);

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.UI.Classes;
-using static AlroVex.SI.UI.MainWindow;
 using Output_leg = AlroVex.SI.Data.Output_leg;
 using Output_movement_vehicle_od = AlroVex.SI.Data.Output_movement_vehicle_od;
 using NetworkLegConnection = AlroVex.SI.Data.NetworkLegConnection;
@@ -48,7 +47,7 @@ internal class NetworkSimpleDisplaySpeedEfficiency : NetworkDisplay
             {
                 approachLinkControl.Text = "N/A";
             }
-            else if (MCClass == MCClass.None)
+            else if (MCClass == 0)
             {
                 if (Route != null)
                 {
@@ -85,7 +84,7 @@ internal class NetworkSimpleDisplaySpeedEfficiency : NetworkDisplay
             {
                 exitLinkControl.Text = "N/A";
             }
-            else if (MCClass == MCClass.None)
+            else if (MCClass == 0)
             {
                 if (Route != null)
                 {
@@ -125,7 +124,7 @@ internal class NetworkSimpleDisplaySpeedEfficiency : NetworkDisplay
         {
             approachLinkControl.Text = "N/A";
         }
-        else if (MCClass == MCClass.None)
+        else if (MCClass == 0)
         {
             if (Route != null)
             {

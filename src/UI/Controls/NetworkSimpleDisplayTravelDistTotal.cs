@@ -23,7 +23,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 if (movement2Output != null)
                 {
-                    if (MCClass == EnumMCClass.No) // Not MC Scheme
+                    if (MCClass == 0) // Not MC Scheme
                     {
                         // The converter's result is unboxed straight to float, so it must return a
                         // boxed float for this property; any other type throws
@@ -69,7 +69,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 if (movement1Output != null)
                 {
-                    if (MCClass == EnumMCClass.No) // Not MC Scheme
+                    if (MCClass == 0) // Not MC Scheme
                     {
                         exitLinkControl.Text = string.Format("{0:F1}", (float)converter.Convert(new object[] { movement1Output, "Travel_distance_total" }, typeof(float), null, System.Globalization.CultureInfo.CurrentCulture));
                     }
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Controls
 
             // Same choice as for the internal links, so internal and external links agree for the
             // same scheme.
-            if (MCClass == EnumMCClass.No) // Not MC Scheme
+            if (MCClass == 0) // Not MC Scheme
             {
                 approachLinkControl.Text = string.Format("{0:F1}", (float)converter.Convert(new object[] { movement2Output, "Travel_distance_total" }, typeof(float), null, System.Globalization.CultureInfo.CurrentCulture));
             }

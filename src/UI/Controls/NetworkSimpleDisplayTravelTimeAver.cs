@@ -61,7 +61,7 @@ namespace AlroVex.SI.UI.Controls
                     // Only movement2Output is tested for null here; the class branches below read
                     // movementMC2Output and are chosen by its type, so when it is null or of
                     // another type none of them runs and the text is left as it was.
-                    if (MCClass == AlroVex.SI.Data.Output.MovementClass.Vehicle)
+                    if (MCClass == 0)
                     {
                         // The plain vehicle class reads the unsplit movement output under the name
                         // "Travel_time_average"; the converter is asked for a float and the result
@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.Controls
                 // class output of an unexpected type leaves the text unchanged.
                 if (movement1Output != null)
                 {
-                    if (MCClass == AlroVex.SI.Data.Output.MovementClass.Vehicle)
+                    if (MCClass == 0)
                     {
                         float value = (float)converter.Convert(new object[] { movement1Output, "Travel_time_average" }, typeof(float), null, CultureInfo.CurrentCulture);
                         exitLinkControl.Text = string.Format("{0:F1}", value);
@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.Controls
                 // approach link.
                 if (movement2Output != null)
                 {
-                    if (MCClass == AlroVex.SI.Data.Output.MovementClass.Vehicle)
+                    if (MCClass == 0)
                     {
                         float value = (float)converter.Convert(new object[] { movement2Output, "Travel_time_average" }, typeof(float), null, CultureInfo.CurrentCulture);
                         approachLinkControl.Text = string.Format("{0:F1}", value);

@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Controls
         /// Brings a time into the range min..max by whole steps (a cycle): with a 90 s cycle,
         /// -70 becomes 20 and 105 becomes 15.
         /// </summary>
-        public static double MakeInRange(double value, int min, double max, double step)
+        public static double MakeInRange(double value, double min, double max, double step)
         {
             if (step <= 0)
                 return value;

@@ -119,8 +119,8 @@ public class SimpleDisplayNodeCurvedLink : SimpleDisplayLinkCanvas
         deviationAngle = driveOnLeft ? 17 : -17;
         // Ends are moved 17 degrees to the traffic side and wrapped into -180 to 180, so a start
         // leg at 0 driving on the left gives -17.
-        startAngle = (StartOrientation.Angle() - deviationAngle).ToBetween(-180, 180, 360);
-        endAngle = (EndOrientation.Angle() + deviationAngle).ToBetween(-180, 180, 360);
+        startAngle = AngleVectorExtensions.ToBetween(StartOrientation.Angle() - deviationAngle, -180, 180, 360);
+        endAngle = AngleVectorExtensions.ToBetween(EndOrientation.Angle() + deviationAngle, -180, 180, 360);
 
         // Spacing between the node and start of the line component
         start = new AngleVector(startAngle + _dAngle, 25);

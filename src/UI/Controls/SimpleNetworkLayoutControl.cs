@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.Controls
                     if (leg.HasApproachLane)
                     {
                         // Create an approach control
-                        var approachControl = new SimpleNetworkLayoutLinkControl_Smaller(null, leg, isApproach: true, isExit: false, IsDisableNewZoneLinks);
+                        var approachControl = new SimpleNetworkLayoutLinkControl_Smaller(null, leg, isApproachOnly: true, isExitOnly: false, IsDisableNewZoneLinks);
                         approachControl.Measure(new Size(50, 50));
 
                         // Transform for the queue point
@@ -175,7 +175,7 @@ namespace AlroVex.SI.UI.Controls
                     if (leg.HasExitLane)
                     {
                         // Create an exit control
-                        var exitControl = new SimpleNetworkLayoutLinkControl_Smaller(null, leg, isApproach: false, isExit: true, IsDisableNewZoneLinks);
+                        var exitControl = new SimpleNetworkLayoutLinkControl_Smaller(null, leg, isApproachOnly: false, isExitOnly: true, IsDisableNewZoneLinks);
                         exitControl.Measure(new Size(50, 50));
 
                         // Transform for the queue point

@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="data">Leg that this LegLinkPointControl displays.</param>
         /// <param name="isApproachOnly">Whether this LegLinkPointControl is to be used exclusively for Approaches.</param>
         /// <param name="isExitOnly">Whether this LegLinkPointControl is to be used exclusively for Exits.</param>
-        public SimpleNetworkLayoutLinkControl_Smaller(NetworkConfiguration configuration, Leg data, bool isApproachOnly, bool isExitOnly, bool isDisableNewZoneLinks)
+        public SimpleNetworkLayoutLinkControl_Smaller(NetworkConfiguration configuration, Leg data, bool isApproachOnly = false, bool isExitOnly = false, bool isDisableNewZoneLinks = false)
         {
             SetBinding(RotationProperty, new Binding("Rotation") { Source = configuration });
             DragData = data;

@@ -289,7 +289,7 @@ namespace AlroVex.SI.UI.Controls
 
                         // Undefined legs add no corners unless ShowUndefinedLegs is set. The
                         // outline then joins the defined legs on either side directly.
-                        if (leg.LegGeometry != LegGeometry.Undefined)
+                        if (leg.LegGeometry != 0)
                         {
                             while (i < points.Length)
                             {
@@ -318,7 +318,7 @@ namespace AlroVex.SI.UI.Controls
                     {
                         // Same rule as for OutlinedLegs: skip undefined legs unless
                         // ShowUndefinedLegs is set.
-                        if (ShowUndefinedLegs || leg.LegGeometry != LegGeometry.Undefined)
+                        if (ShowUndefinedLegs || leg.LegGeometry != 0)
                         {
                             var rotateTranformLeg = new RotateTransform(leg.Angle, ActualWidth / 2, ActualHeight / 2);
 

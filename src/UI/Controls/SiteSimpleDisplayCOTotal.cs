@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Controls
             switch (MCClass)
             {
                 // All classes use the first leg record. First() throws on an empty collection.
-                case Output_movement_mc_class.ALL_CLASSES:
+                case 0:
                     // Two decimals in the current culture, for example 0.125 becomes "0.13" under
                     // rounding.
                     approachLinkControl.Text = string.Format("{0:F2}",

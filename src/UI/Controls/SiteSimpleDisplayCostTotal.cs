@@ -37,7 +37,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 // For all classes, the first leg record is passed. First() throws if
                 // CurrentVersionOutputLegMCs is empty.
-                case Output_movement_mc_class.ALL_CLASSES:
+                case 0:
                     // F2 formats with two decimals in the current culture, for example 12.345
                     // becomes "12.35".
                     approachLinkControl.Text = string.Format("{0:F2}",

@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Controls
                 return;
 
             // Check if motorcycles
-            if (MCClass != eMCClass.mcNone)
+            if (MCClass != 0)
             {
                 // MC-specific data available
                 approachLinkControl.Text = string.Format("{0:F2}", (float)converter.Convert(new object[]

@@ -38,7 +38,7 @@ namespace AlroVex.SI.UI.Controls
 
             switch (MCClass)
             {
-                case eMCClass.mcNone:
+                case 0:
                     // The mean back-of-queue distance is shown with no decimals, for example 42.6
                     // shows as "43".
                     approachLinkControl.Text = string.Format("{0:F0}", (float)converter.Convert(new object[]

@@ -38,7 +38,7 @@ namespace AlroVex.SI.UI.Controls
 
             switch (MCClass)
             {
-                case eMCClass.mcNone:
+                case 0:
                     // The percentile back-of-queue distance is rounded to whole units, for example
                     // 57.5 shows as "58" under the current culture's rounding.
                     approachLinkControl.Text = string.Format("{0:F0}", (float)converter.Convert(new object[]

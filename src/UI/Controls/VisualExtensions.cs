@@ -11,7 +11,7 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         /// A deep copy of the element, written out as XAML and read back.
         /// </summary>
-        public static T Clone<T>(T element) where T : UIElement
+        public static T Clone<T>(this T element) where T : UIElement
         {
             if (element == null) return null;
             return (T)XamlReader.Parse(XamlWriter.Save(element));

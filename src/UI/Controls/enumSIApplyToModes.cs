@@ -26,6 +26,9 @@ namespace AlroVex.SI.UI.Controls
     public enum enumSIMovementDisplayDataSource
     {
         Input,
-        Output
+        Output,
+        MainInput,
+        SiteLayout,
+        VOD
     }
 }

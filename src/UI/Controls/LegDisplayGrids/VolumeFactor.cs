@@ -6,7 +6,8 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
     public enum VehicleUnits
     {
         veh,
-        pcu
+        pcu,
+        none
     }
 
     public enum VolumeFactor
