@@ -31,6 +31,17 @@ namespace AlroVex.SI.UI.ReportFragments
     }
 
     /// <summary>
+    /// The kinds of SortedMov.Mov_Type: a vehicle movement, a pedestrian movement or a dummy
+    /// phase, in the order the critical movement tables sort them.
+    /// </summary>
+    static class RepMovementType
+    {
+        internal const int Vehicle = 0;
+        internal const int Ped = 1;
+        internal const int Dummy = 2;
+    }
+
+    /// <summary>
     /// Same shape as SortedMov, plus the Site the movement belongs to.
     /// </summary>
     class SortedMovCCG

@@ -178,6 +178,11 @@ namespace AlroVex.SI.Data
             return GetMovementDisplayArrowColorDescription(networkSite.isLOSMethodDelayBased, display);
         }
 
+        public static string GetMovementDisplayArrowColorDescription(Site site, enumSIResourcesMovementDisplays display)
+        {
+            return GetMovementDisplayArrowColorDescription(site.ModelSetting.isLOSMethodDelayBased, display);
+        }
+
         public static string GetLegendNADescription()
         {
             return Text("enumLOS_MovDisplayLegend_0");
@@ -264,6 +269,11 @@ namespace AlroVex.SI.Data
         public static string GetMovementDisplayHCMDelayFormulaUsed(NetworkSite networkSite, enumSIResourcesMovementDisplays display)
         {
             return GetMovementDisplayHCMDelayFormulaUsed(networkSite.Network, display);
+        }
+
+        public static string GetMovementDisplayHCMDelayFormulaUsed(Site site, enumSIResourcesMovementDisplays display)
+        {
+            return DelayDisplays.Contains(display) && site.SiteModelParameter.Is_hcm_delay_formula_applied ? Text("reportDelayFormulaHCM") : string.Empty;
         }
 
         public static string GetMovementDisplayHCMQueueFormulaUsed(Network network, enumSIResourcesMovementDisplays display)

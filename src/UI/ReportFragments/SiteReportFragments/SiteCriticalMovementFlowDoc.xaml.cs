@@ -134,7 +134,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         sMovTimingInfo.DisplayedGreenTime += outputset.CurrentOutputSequence.Cycle_time;
 
                     sMovTimingInfo.Origin = (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Origin;
-                    sMovTimingInfo.LocalDestination = (int)Movement_vehicle_od.CovertODToLocalTurn ( mov.Output_movement_vehicle_od_mc.MovVehOD.Origin, mov.Output_movement_vehicle_od_mc.MovVehOD.Destination );
+                    sMovTimingInfo.LocalDestination = (int)Movement_vehicle_od.CovertODToLocalTurn ( (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Origin, (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Destination );
                     sMovTimingInfo.sOrientation = (int)leg.Orientation;
                     sMovTimingInfo.Path = -1;
                     sMovTimingInfo.iCCGSitePosition = 0;
@@ -151,7 +151,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 var sMovTimingInfoPed = new MovTimingInfo();
                 sMovTimingInfoPed.iMovTimingInfoType = Classes.MovTimingInfoType.IsPedestrianMovement;
-                sMovTimingInfoPed.iPedCrossingType = mov_ped_gps.Output_movement_ped.Type;
+                sMovTimingInfoPed.iPedCrossingType = (int)mov_ped_gps.Output_movement_ped.Type;
 
                 sMovTimingInfoPed.mov = mov_ped_gps;
                 sMovTimingInfoPed.mov_display_id = mov_ped_gps.MovementDisplayID;

@@ -125,7 +125,7 @@ public partial class SiteFuelEmissionsCostTotalFlowDoc : BaseSiteOutputFlowDocum
 
         // Pedestrian Movements
 
-        var outputpeds = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != 4);
+        var outputpeds = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && (int)m.Type != 4);
 
         // Signalised pedestrian rows appear only when a listed pedestrian movement exists, the
         // site has signals and it is not zebra-only. All three conditions must match the

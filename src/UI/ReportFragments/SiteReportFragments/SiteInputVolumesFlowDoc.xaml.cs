@@ -159,7 +159,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             if (movementTable != null && Site.SelectedSiteScenario != null)
             {
                 if (Site.SelectedSiteScenario.VolumeType == enumSISiteScenarioVolumeTypes.Standard)
-                    ReportCommon.PopulateAllMCVolumesTable(movementTable, Site);
+                    ReportCommon.PopulateAllMCVolumesTable(movementTable, Site, null);
                 else
                     ReportCommon.PopulateAllMCVolumesFromVolumeBinTable(movementTable, Site);
             }

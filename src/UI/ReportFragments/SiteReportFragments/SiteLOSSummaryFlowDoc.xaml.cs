@@ -118,7 +118,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             bool showSummary = UserRepTemplateReportFragment != null ? summaryVisible : standardSummaryVisible;
             if (showSummary)
             {
-                if (ReportCommon.PopulateApproachIntTable(tableLOS, Outputset, "Level_of_service", (string)FindResource("movementDisplayLOSShort")))
+                if (ReportCommon.PopulateApproachIntTable(tableLOS, Outputset, "Level_of_service", (string)FindResource("movementDisplayLOSShort"), null))
                     addFootnote(footnotes, "11");
             }
             else

@@ -109,7 +109,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         tablerowgroupMergeAnalysisOutput.Rows.Add(mergeTypeRow);
 
                         TableRow exitShortLaneRow = new TableRow();
-                        exitShortLaneRow.Cells.Add(createValueCell("Exit Short Lane", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
+                        exitShortLaneRow.Cells.Add(createValueCell("Exit Short Lane", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell(lane.Laneno_ForDisplay_Str, superscript: enumSITableCellSuperscript.Superscript));
                         // The short lane length is written with the default ToString, with no
                         // fixed decimal format, unlike the computed values.
@@ -118,8 +118,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         // lane's current merge type. The same lookup is repeated for the merge
                         // lane's percent opposing.
                         exitShortLaneRow.Cells.Add(createValueCell((lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(l => l.Merge_type == lane.LaneExit.Merge_type).Percent_opposing_shortlane).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
-                        exitShortLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_veh_sl).ToString("F0"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
-                        exitShortLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_pcu_sl).ToString("F0"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                        exitShortLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_veh_sl).ToString("F0"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                        exitShortLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_pcu_sl).ToString("F0"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell((data.Critical_gap_sl).ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell((data.Followup_headway_sl).ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell((data.Lane_flow_rate_sl).ToString("F0"), superscript: enumSITableCellSuperscript.Superscript));
@@ -127,8 +127,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         exitShortLaneRow.Cells.Add(createValueCell((data.Deg_satn_sl).ToString("F3"), superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell((data.Min_delay_sl).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
                         exitShortLaneRow.Cells.Add(createValueCell((data.Merge_delay_sl).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
-                        exitShortLaneRow.Cells.Add(createValueCell((data.Queue_maxback_mean_sl).ToString("F1"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
-                        exitShortLaneRow.Cells.Add(createValueCell((data.Queue_dist_maxback_mean_sl).ToString("F1"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                        exitShortLaneRow.Cells.Add(createValueCell((data.Queue_maxback_mean_sl).ToString("F1"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                        exitShortLaneRow.Cells.Add(createValueCell((data.Queue_dist_maxback_mean_sl).ToString("F1"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
                         tablerowgroupMergeAnalysisOutput.Rows.Add(exitShortLaneRow);
 
                         // The merge lane is the exit lane whose Laneno equals the short lane's
@@ -188,7 +188,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         }
                         else
                         {
-                            exitMergeLaneRow.Cells.Add(createValueCell("Merge Lane", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
+                            exitMergeLaneRow.Cells.Add(createValueCell("Merge Lane", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
                             exitMergeLaneRow.Cells.Add(createValueCell(mergeLane.Laneno_ForDisplay_Str, superscript: enumSITableCellSuperscript.Superscript));
 
                             if (mergeLane.isShortOrSegmented)
@@ -206,14 +206,14 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                             // skipped here, the same as in the padded branch above.
                             if (lane.LaneExit.Merge_type == 1)
                             {
-                                TableCell notOpposedCell = createValueCell("Merge Lane is not Opposed", alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript);
+                                TableCell notOpposedCell = createValueCell("Merge Lane is not Opposed", align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript);
                                 notOpposedCell.ColumnSpan = 4;
                                 exitMergeLaneRow.Cells.Add(notOpposedCell);
                             }
                             else
                             {
-                                exitMergeLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_veh_ml).ToString("F0"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
-                                exitMergeLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_pcu_ml).ToString("F0"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                                exitMergeLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_veh_ml).ToString("F0"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                                exitMergeLaneRow.Cells.Add(createValueCell((data.Opposing_flow_rate_pcu_ml).ToString("F0"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
                                 exitMergeLaneRow.Cells.Add(createValueCell((data.Critical_gap_ml).ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
                                 exitMergeLaneRow.Cells.Add(createValueCell((data.Followup_headway_ml).ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
                             }
@@ -223,8 +223,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                             exitMergeLaneRow.Cells.Add(createValueCell((data.Deg_satn_ml).ToString("F3"), superscript: enumSITableCellSuperscript.Superscript));
                             exitMergeLaneRow.Cells.Add(createValueCell((data.Min_delay_ml).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
                             exitMergeLaneRow.Cells.Add(createValueCell((data.Merge_delay_ml).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
-                            exitMergeLaneRow.Cells.Add(createValueCell((data.Queue_maxback_mean_ml).ToString("F1"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
-                            exitMergeLaneRow.Cells.Add(createValueCell((data.Queue_dist_maxback_mean_ml).ToString("F1"), alignment: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                            exitMergeLaneRow.Cells.Add(createValueCell((data.Queue_maxback_mean_ml).ToString("F1"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
+                            exitMergeLaneRow.Cells.Add(createValueCell((data.Queue_dist_maxback_mean_ml).ToString("F1"), align: TextAlignment.Right, superscript: enumSITableCellSuperscript.Superscript));
                         }
 
                         tablerowgroupMergeAnalysisOutput.Rows.Add(exitMergeLaneRow);
@@ -236,9 +236,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         tablerowgroupMergeAnalysisOutput.Rows.Add(analysisNotApplied);
 
                         TableRow mergeLaneNonExistentHead = new TableRow();
-                        mergeLaneNonExistentHead.Cells.Add(createValueCell("Exit Short Lane", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
+                        mergeLaneNonExistentHead.Cells.Add(createValueCell("Exit Short Lane", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
                         mergeLaneNonExistentHead.Cells.Add(createValueCell(lane.Laneno_ForDisplay_Str, superscript: enumSITableCellSuperscript.Superscript));
-                        TableCell shortLaneNotAppliedCell = createValueCell("Merge Analysis not applied.", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript);
+                        TableCell shortLaneNotAppliedCell = createValueCell("Merge Analysis not applied.", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript);
                         // The label and lane number use the first two columns. This cell spans the
                         // rest, so the row width matches the table's column count.
                         shortLaneNotAppliedCell.ColumnSpan = tableMergeAnalysis.Columns.Count - 2;
@@ -261,9 +261,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         }
                         else
                         {
-                            mergeLaneRow.Cells.Add(createValueCell("Merge Lane", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
+                            mergeLaneRow.Cells.Add(createValueCell("Merge Lane", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript));
                             mergeLaneRow.Cells.Add(createValueCell(mergeLane.Laneno_ForDisplay_Str, superscript: enumSITableCellSuperscript.Superscript));
-                            mergeLaneNotAppliedCell = createValueCell("Merge Analysis not applied.", alignment: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript);
+                            mergeLaneNotAppliedCell = createValueCell("Merge Analysis not applied.", align: TextAlignment.Left, superscript: enumSITableCellSuperscript.Superscript);
                         }
 
                         mergeLaneNotAppliedCell.ColumnSpan = tableMergeAnalysis.Columns.Count - 2;

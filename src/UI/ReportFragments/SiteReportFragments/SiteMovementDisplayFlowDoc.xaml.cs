@@ -7,12 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media;
-using static AlroVex.SI.DataModel.GeometricData.Geometry;
-using AlroVex.GUI.Classes;
-using AlroVex.GUI.Setup;
 using AlroVex.SI.Data;
-using AlroVex.SI.DataModel.GeometricData;
-using AlroVex.SI.DataModel.NonGeometricData;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 

@@ -159,15 +159,15 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                     // Type 3 crossings split by stage number. Stage 0 is labelled as the first
                     // stage and stage 1 as the second.
-                    if (movPed.Type == 1)
+                    if ((int)movPed.Type == 1)
                     {
                         row.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeFull"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
-                    else if (movPed.Type == 2)
+                    else if ((int)movPed.Type == 2)
                     {
                         row.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeSlip"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
-                    else if (movPed.Type == 3)
+                    else if ((int)movPed.Type == 3)
                     {
                         if (movPed.Stage_no == 0)
                         {
@@ -178,7 +178,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                             row.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeStage2"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
                     }
-                    else if (movPed.Type == 4)
+                    else if ((int)movPed.Type == 4)
                     {
                         row.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
@@ -193,7 +193,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         // leg's single main crossing volume.
                         if (volumeBin.ExistingVolumeLegs.FirstOrDefault(l => l.Orientation == leg.Orientation).PedMainCrossingVolumeOption == enumSIPedMovMainCrossingVolumeOptions.Never)
                         {
-                            SiteVolumeMovPed binMovPed = volumeBin.ExistingMovPeds.FirstOrDefault(binPed => binPed.Type == movPed.Type && binPed.SiteVolumeLeg.Orientation == leg.Orientation);
+                            SiteVolumeMovPed binMovPed = volumeBin.ExistingMovPeds.FirstOrDefault(binPed => binPed.Type == (int)movPed.Type && binPed.SiteVolumeLeg.Orientation == leg.Orientation);
                             row.Cells.Add(createValueCell(binMovPed.Volume.ToString("F0"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                         }
                         else
@@ -273,15 +273,15 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 TableRow diagonalRow = new TableRow();
                 diagonalRow.Cells.Add(createValueCell(outputMovPedDiagonal.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                if (outputMovPedDiagonal.Type == 1)
+                if ((int)outputMovPedDiagonal.Type == 1)
                 {
                     diagonalRow.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeFull"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                 }
-                else if (outputMovPedDiagonal.Type == 2)
+                else if ((int)outputMovPedDiagonal.Type == 2)
                 {
                     diagonalRow.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeSlip"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                 }
-                else if (outputMovPedDiagonal.Type == 3)
+                else if ((int)outputMovPedDiagonal.Type == 3)
                 {
                     if (outputMovPedDiagonal.Stage_no == 0)
                     {
@@ -292,7 +292,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         diagonalRow.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeStage2"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
                 }
-                else if (outputMovPedDiagonal.Type == 4)
+                else if ((int)outputMovPedDiagonal.Type == 4)
                 {
                     diagonalRow.Cells.Add(createValueCell((string)TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal"), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                 }
@@ -301,7 +301,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     // The scenario volume for the diagonal is matched on crossing type alone,
                     // without a leg orientation.
-                    SiteVolumeMovPed binMovPed = Site.SelectedSiteScenario.SortedSiteScenarioVolumeBins.FirstOrDefault().VolumeBin.ExistingMovPeds.FirstOrDefault(binPed => binPed.Type == outputMovPedDiagonal.Type);
+                    SiteVolumeMovPed binMovPed = Site.SelectedSiteScenario.SortedSiteScenarioVolumeBins.FirstOrDefault().VolumeBin.ExistingMovPeds.FirstOrDefault(binPed => binPed.Type == (int)outputMovPedDiagonal.Type);
                     diagonalRow.Cells.Add(createValueCell(binMovPed.Volume.ToString("F0"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                 }
                 else

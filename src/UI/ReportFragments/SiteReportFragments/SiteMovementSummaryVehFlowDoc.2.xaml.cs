@@ -415,13 +415,13 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     addFootnote(pageFootnoteCodes, levelOfService_footnoteCode);
 
                     vehicledatarow.Cells.Add(createApproachCell(leg.Flow_total_capconstr.ToString("F0"), TextAlignment.Right, true && UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted));
-                    vehicledatarow.Cells.Add(createApproachCell(leg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Right, enumSITableCellSuperscript.Superscript));
+                    vehicledatarow.Cells.Add(createApproachCell(leg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Right));
 
                 }
                 else
                 {
                     vehicledatarow.Cells.Add(createApproachCell(leg.Flow_total_capconstr.ToString("F0"), TextAlignment.Right));
-                    vehicledatarow.Cells.Add(createApproachCell(leg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Right, enumSITableCellSuperscript.Superscript));
+                    vehicledatarow.Cells.Add(createApproachCell(leg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Right));
                 }
 
                 vehicledatarow.Cells.Add(createApproachCell(leg.Deg_satn.ToString("F3")));
@@ -432,11 +432,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 if (Site.ModelSetting.Percentile_queue_option != 2)//if not average queue
                 {
 
-                    vehicledatarow.Cells.Add(createApproachCell(leg.Queue_maxback_percentile.ToString("F1"), System.Windows.TextAlignment.Right, enumSITableCellSuperscript.Superscript));
-                    vehicledatarow.Cells.Add(createApproachCell(leg.Queue_dist_maxback_percentile.ToString("F1"), System.Windows.TextAlignment.Right, enumSITableCellSuperscript.Superscript));
+                    vehicledatarow.Cells.Add(createApproachCell(leg.Queue_maxback_percentile.ToString("F1"), System.Windows.TextAlignment.Right));
+                    vehicledatarow.Cells.Add(createApproachCell(leg.Queue_dist_maxback_percentile.ToString("F1"), System.Windows.TextAlignment.Right));
                 }
-                vehicledatarow.Cells.Add(createApproachCell(leg.Queue_maxback_mean.ToString("F1"), System.Windows.TextAlignment.Right, enumSITableCellSuperscript.Superscript));
-                vehicledatarow.Cells.Add(createApproachCell(leg.Queue_dist_maxback_mean.ToString("F1"), System.Windows.TextAlignment.Right, enumSITableCellSuperscript.Superscript));
+                vehicledatarow.Cells.Add(createApproachCell(leg.Queue_maxback_mean.ToString("F1"), System.Windows.TextAlignment.Right));
+                vehicledatarow.Cells.Add(createApproachCell(leg.Queue_dist_maxback_mean.ToString("F1"), System.Windows.TextAlignment.Right));
 
                 vehicledatarow.Cells.Add(createApproachCell(leg.Proportion_queued.ToString("F2")));
                 vehicledatarow.Cells.Add(createApproachSuperscriptCell(""));

@@ -1,9 +1,7 @@
-using AlroVex.SI.UI.PropertyGridResources;
 using AlroVex.SI.UI.ReportFragments.SiteReportFragments;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static AlroVex.SI.UI.Flowdocument.FlowdocumentText.FlowdocumentTextSite;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {

@@ -361,7 +361,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         {
             // Type 3 is a staged crossing whose Stage_no counts from zero, so 0 maps to stage 1
             // and 1 to stage 2. Any other stage gives null.
-            switch (movPed.Type)
+            switch ((int)movPed.Type)
             {
                 case 1:
                     return "reportPedestrianAnalysisCrossingTypeFull";

@@ -146,19 +146,19 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         tableRow.Cells.Add(createValueCell(block.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                         // Full crossing type
-                        if (block.Type == 1)
+                        if ((int)block.Type == 1)
                         {
                             tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
 
                         // Slip type
-                        else if (block.Type == 2)
+                        else if ((int)block.Type == 2)
                         {
                             tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
 
                         // Staged type
-                        else if (block.Type == 3)
+                        else if ((int)block.Type == 3)
                         {
                             // Only stage numbers 0 and 1 get a label. Any other stage number, or a
                             // Type outside 1 to 4, adds no type cell, and every later value then
@@ -174,7 +174,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         }
 
                         // Diagonal type
-                        else if (block.Type == 4)
+                        else if ((int)block.Type == 4)
                         {
                             tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
@@ -250,19 +250,19 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     tableRow.Cells.Add(createValueCell(movementPed.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                     // Full crossing type
-                    if (movementPed.Type == 1)
+                    if ((int)movementPed.Type == 1)
                     {
                         tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
 
                     // Slip type
-                    else if (movementPed.Type == 2)
+                    else if ((int)movementPed.Type == 2)
                     {
                         tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
 
                     // Staged type
-                    else if (movementPed.Type == 3)
+                    else if ((int)movementPed.Type == 3)
                     {
                         if (movementPed.Stage_no == 0)
                         {
@@ -275,7 +275,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     }
 
                     // Diagonal type
-                    else if (movementPed.Type == 4)
+                    else if ((int)movementPed.Type == 4)
                     {
                         tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }

@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                     // Crossing type cell
 
-                    switch (outputPedMov.Type)
+                    switch ((int)outputPedMov.Type)
                     {
                         // Each row must add exactly one cell per column, in column order. A type
                         // other than 1–4, or a type 3 with a Stage_no other than 0 or 1, adds no
@@ -310,7 +310,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 // Crossing type cell
 
-                switch (diagonal.Type)
+                switch ((int)diagonal.Type)
                 {
                     case 1:
                         movRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Center));

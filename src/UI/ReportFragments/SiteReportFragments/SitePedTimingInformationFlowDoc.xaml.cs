@@ -235,7 +235,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // Crossing type
                 string crossingTypeKey = null;
 
-                switch (outputMovementPed.Type)
+                switch ((int)outputMovementPed.Type)
                 {
                     case 1:
                         crossingTypeKey = "reportPedestrianAnalysisCrossingTypeFull";

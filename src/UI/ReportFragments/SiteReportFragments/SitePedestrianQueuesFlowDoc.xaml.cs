@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     // Type 3 is a staged crossing, and only Stage_no 0 or 1 gets a label. Any
                     // other type or stage adds no description cell, so the figures in that row
                     // slide one column to the left.
-                    switch (m.Type)
+                    switch ((int)m.Type)
                     {
                         case 1:
                             tablerow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 var tablerow = new TableRow();
                 tablerow.Cells.Add(createValueCell(pedsdiagall.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                switch (pedsdiagall.Type)
+                switch ((int)pedsdiagall.Type)
                 {
                     case 1:
                         tablerow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

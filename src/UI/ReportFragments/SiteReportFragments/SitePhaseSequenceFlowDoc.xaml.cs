@@ -10,10 +10,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ViewModels;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.Data;
-using AlroVex.SI.Interfaces;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {
@@ -220,7 +218,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // variable and reference shows the two labels on top of each other. Visibility
                 // follows the phase through the binding, so a change updates the label without a
                 // rebuild.
-                phaseVarLabel.SetBinding(VisibilityProperty, new Binding("Is_variable") { Source = currentPhase, Converter = converter });
+                phaseVarLabel.SetBinding(TextBlock.VisibilityProperty, new Binding("Is_variable") { Source = currentPhase, Converter = converter });
 
                 TextBlock phaseRefLabel = new TextBlock
                 {
@@ -233,7 +231,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     HorizontalAlignment = System.Windows.HorizontalAlignment.Right,
                     Margin = new Thickness(0, 0, 10, 0)
                 };
-                phaseRefLabel.SetBinding(VisibilityProperty, new Binding("IsReferencePhase") { Source = currentPhase, Converter = converter });
+                phaseRefLabel.SetBinding(TextBlock.VisibilityProperty, new Binding("IsReferencePhase") { Source = currentPhase, Converter = converter });
 
                 // The Viewbox scales the phase drawing to fit within 200 by 200, leaving room for
                 // the caption row inside the 211 by 221 border.

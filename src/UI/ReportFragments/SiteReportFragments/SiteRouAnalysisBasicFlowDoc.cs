@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     runCapacityModel.Text = this.TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel0.Text = Site.ModelSetting.stringRouCapacityModel;
-                    if (Site.ModelSetting.Rou_capacity_model == enumCapacityModel.AAMU)
+                    if (Site.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.AAMU)
                     {
                         // The leading line break puts the gap acceptance text on its own line
                         // after the model name. The resource is a format string whose {0} is
@@ -148,7 +148,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     }
                     // AAMU values use their numeric data item formatting. Other models mark each
                     // geometry value with "*" and add that model's footnote further down.
-                    if (Site.ModelSetting.Rou_capacity_model == enumCapacityModel.AAMU)
+                    if (Site.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.AAMU)
                     {
                         row0.Cells.Add(createNumericValueCell(legRou.Island_diameter, "numericdataitem_island_diameter"));
                         row0.Cells.Add(createNumericValueCell(legRou.Circulating_width, "numericdataitem_circulating_width"));
@@ -217,11 +217,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         row0.Cells.Add(createRightSuperscriptCell("*", approachLeg.Average_entry_lane_width.ToString("F2"), TextAlignment.Right));
                         // Only HCM 2010 and HCM 2015 add a footnote for the "*" marks. HCM 2015
                         // picks its text by whether the extended method is applied.
-                        if (Site.ModelSetting.Rou_capacity_model == enumCapacityModel.Hcm2010)
+                        if (Site.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.Hcm2010)
                         {
                             addFootnote(fnDict0, "*");
                         }
-                        else if (Site.ModelSetting.Rou_capacity_model == enumCapacityModel.Hcm2015)
+                        else if (Site.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.Hcm2015)
                         {
                             if (Site.ModelSetting.Is_hcm6_extended_applied)
                             {
@@ -268,7 +268,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     row0.Background = (this.TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush);
                     para0 = new Paragraph(new Run(string.Format("{0}: {1}", this.TryFindResource($"enumLegOrientation_{curr.Orientation.ToString()}"), curr.Leg.Name)) { FontWeight = FontWeights.Bold });
                     para0.Inlines.Add(new LineBreak());
-                    switch (Site.ModelSetting.Rou_capacity_model)
+                    switch ((enumCapacityModel)Site.ModelSetting.Rou_capacity_model)
                     {
                         case enumCapacityModel.AAMU:
                             {

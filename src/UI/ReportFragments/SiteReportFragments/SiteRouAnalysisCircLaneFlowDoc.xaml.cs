@@ -19,6 +19,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 	public partial class SiteRouAnalysisCircLaneFlowDoc : BaseSiteOutputFlowDocument
 	{
 		SortedDictionary<string, string> fnDict1 = new SortedDictionary<string, string>();
+		bool canWriteFootnotes;
 
 		public SiteRouAnalysisCircLaneFlowDoc()
 		{
@@ -290,7 +291,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 				}
 				else
 				{
-					if (UserRepTemplateReportFragment.FootnotesVisible)
+					if (UserRepTemplateReportFragment.FootnotesVisible.Value)
 					{
 						if (Site.Model.Is_UM_US_Model)
 						{

@@ -71,7 +71,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     runRouCapacityModel2.Text = Site.ModelSetting.stringRouCapacityModel;
 
                     // Create footnote for Gap Acceptance model ------------------
-                    if (Site.ModelSetting.Rou_capacity_model == enumRouCapacityModel.EmpiricalModel)
+                    if (Site.ModelSetting.Rou_capacity_model == (int)enumRouCapacityModel.EmpiricalModel)
                     {
                         // The gap-acceptance note opens with a line break so it appears on its own
                         // line after the roundabout model text, and only under the empirical
@@ -133,7 +133,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     // A lane gets a row only when this leg has an opposed movement originating on
                     // its own orientation and the lane is not a bus lane; the test is per leg, so
                     // every non-bus lane of such a leg is listed alike.
-                    if (outputleg.Leg.SortedExistingMovVehODs.Any(m => ((m.Origin == outputleg.Orientation) && m.IsOpposed)) && (olane.Lane.Type != enumLaneType.BUS))
+                    if (outputleg.Leg.SortedExistingMovVehODs.Any(m => ((m.Origin == outputleg.Orientation) && m.IsOpposed)) && (olane.Lane.Type != (int)enumLaneType.BUS))
                     {
                         dataRow = new TableRow();
                         // Lanes are stored zero-based; adding one gives the lane number shown in

@@ -1,6 +1,5 @@
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportTemplates;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -91,7 +90,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // Assumes the standard settings contain a RoundaboutCapacity report with this
             // fragment; if either is absent, FirstOrDefault yields null and the property access
             // throws.
-            bool standardFootnotesVisible = UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == ReportSiteOptions.ReportIDs.RoundaboutCapacity).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == ReportSiteOptions.SiteRoundaboutReportOptions.basic.RoundaboutCirculatingAndPedestrians).FootnotesVisible;
+            bool standardFootnotesVisible = UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 102).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 10204).FootnotesVisible;
             bool templateFootnotesVisible = UserRepTemplateReportFragment?.FootnotesVisible ?? false;
 
             flowDisplay = new SiteDisplay2()

@@ -1,5 +1,4 @@
 using Serilog;
-using AlroVex.SI.Data.Calculations;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
@@ -120,7 +119,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 // Signalised approaches use the HCM wording of the label when the site is an HCM
                 // site. A control value of zero gives an empty cell in either branch.
-                if (xLeg.Leg.Approach_control == (int)EnumApproachControl.Signalised && Site.Hcm)
+                if (xLeg.Leg.Approach_control == 2 && Site.Hcm)
                     tablerow.Cells.Add(createValueCell(xLeg.Leg.Approach_control != 0
                                                         ? TryFindResource("dialogtextIntersectionApproachCtrl_" + xLeg.Leg.Approach_control + "_HCM") as string
                                                         : "",
@@ -135,7 +134,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 // A normal leg geometry is left blank, so only legs with a special geometry show a
                 // label.
-                tablerow.Cells.Add(createValueCell(xLeg.Leg.LegGeometry == (int)EnumLegGeometryForHCM.Normal
+                tablerow.Cells.Add(createValueCell(xLeg.Leg.LegGeometry == 0
                                                    ? ""
                                                    : TryFindResource("dialogtextIntersectionLegGeometry_" + xLeg.Leg.LegGeometry) as string,
                                                    TextAlignment.Left,
@@ -191,9 +190,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             bool footnotesVisible = UserRepTemplateReportFragment != null
                 ? UserRepTemplateReportFragment.FootnotesVisible.Value
                 : UserSettingsManager.StandardReportSettings
-                    .FirstOrDefault(s => s.ReportID == (int)StandardReportID.SignalControl)
+                    .FirstOrDefault(s => s.ReportID == 116)
                     .StandardReportFragmentSettings
-                    .FirstOrDefault(s => s.ReportFragmentID == (int)StandardReportFragmentID.SiteSignControlBasicPara)
+                    .FirstOrDefault(s => s.ReportFragmentID == 11601)
                     .FootnotesVisible;
 
             if (footnotesVisible)

@@ -1,9 +1,9 @@
 using System;
 using System.Windows;
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Internal;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 {
@@ -15,8 +15,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         }
 
         private SiteSimpleDisplay display;
-        public static DependencyProperty MCClassProperty = DependencyProperty.Register(nameof(MCClass), typeof(MovementClass), typeof(SiteSimpleDisplayFlowDoc));
-        public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register(nameof(MovementDisplayInfo), typeof(MovementDisplayInfo), typeof(SiteSimpleDisplayFlowDoc));
+        public static DependencyProperty MCClassProperty = DependencyProperty.Register(nameof(MCClass), typeof(int), typeof(SiteSimpleDisplayFlowDoc));
+        public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register(nameof(MovementDisplayInfo), typeof(Res_movementdisplay), typeof(SiteSimpleDisplayFlowDoc));
         public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register(nameof(ShowArrivalValues), typeof(bool), typeof(SiteSimpleDisplayFlowDoc));
         public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register(nameof(ShowInputValues), typeof(bool), typeof(SiteSimpleDisplayFlowDoc));
         private bool isMovementDisplay;

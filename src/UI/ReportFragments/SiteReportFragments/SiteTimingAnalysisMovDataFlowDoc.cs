@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             }
 
             // signalised ped movements
-            var outputPedGPs = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && !(m.Type == 4)).OrderBy(o => o.Origin).SelectMany(i => i.Output_movement_ped_gps);
+            var outputPedGPs = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && !((int)m.Type == 4)).OrderBy(o => o.Origin).SelectMany(i => i.Output_movement_ped_gps);
 
             // The pedestrian section header is written only when at least one non-diagonal
             // crossing exists. Legs are filtered separately by HasSignalisedPedMov, so a leg may
@@ -537,7 +537,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // A type outside 1 to 4, or a type 3 crossing with a stage number other than 0 or
                 // 1, adds no cell. The row is then one column short and the later cells shift
                 // left.
-                switch (outputMovementPed.Type)
+                switch ((int)outputMovementPed.Type)
                 {
                     case 1:
                         timingMCratesTableRow.Cells.Add(textCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, divider));

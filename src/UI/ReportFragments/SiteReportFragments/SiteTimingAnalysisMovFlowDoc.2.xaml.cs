@@ -2,8 +2,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.MovementDiagram;
-using AlroVex.SI.UI.TSGUtilities;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;
