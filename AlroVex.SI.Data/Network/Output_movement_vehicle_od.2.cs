@@ -23,6 +23,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// True when the calculation gave outputs for the movement: a class of it exists in the
+        /// calculation.
+        /// </summary>
+        public bool Calc_exists
+        {
+            get { return Output_movement_vehicle_od_mcs.Any(m => m.Calc_exists); }
+        }
+
+        /// <summary>
         /// Whether the site's movement this output belongs to is possible and exists.
         /// </summary>
         public bool IsPossibleAndExisting

@@ -129,6 +129,19 @@ namespace AlroVex.SI.Data
             get { return CurrentVersionMovementVehicleODMCs.Where(m => m.Exists && m.Movement_class.Is_included).ToList(); }
         }
 
+        /// <summary>
+        /// The volume of the movement in vehicles: the sum of its classes' volumes in vehicles
+        /// (under every volume data method).
+        /// </summary>
+        public double VolumeTotalForSeparate
+        {
+            get { return ExistingMovVehODMCs.Sum(m => m.VolumeForSeparate); }
+        }
+
+        public double VolumeTotalForTotalVeh => VolumeTotalForSeparate;
+
+        public double VolumeTotalForPercentage => VolumeTotalForSeparate;
+
         public bool HasMovMC
         {
             get { return Movement_vehicle_od_mcs.Any(m => m.Exists && m.Movement_class != null && m.Movement_class.Is_included); }

@@ -698,6 +698,11 @@ namespace AlroVex.SI.UI.Controls
 
         public virtual bool UseButtonIcons => false;
 
+        /// <summary>
+        /// The converter that gives the arrows of this display their colour and thickness.
+        /// </summary>
+        public Classes.MovementDisplayArrowColorConverter MovementArrowColorConverter { get; } = new Classes.MovementDisplayArrowColorConverter();
+
         protected void AddMCTextBlock(int type, FlowDocument flowdoc)
         {
             Run networkSiteName;

@@ -91,7 +91,7 @@ public partial class InputReport: BaseSiteFlowDocument
                         // Looked up by destination only, since this leg's dataset entry already
                         // fixes the origin. The result is null when there is no dataset or no
                         // matching visible entry.
-                        var sviod = sviovleg is null ? null : sviovleg.SortedVisibleVolVehODs.FirstOrDefault(a => a.mov.Destination == mov.Destination);
+                        var sviod = sviovleg is null ? null : sviovleg.SortedVisibleVolVehODs.FirstOrDefault(a => a.Destination == mov.Destination);
                         if (mov.Destination != exitLeg.Orientation)
                         {
                             continue;
@@ -160,10 +160,10 @@ public partial class InputReport: BaseSiteFlowDocument
                         bool written = false;
                         foreach (var mov in leg.SortedExistingMovVehODs)
                         {
-                            var sviod = sviovleg is null ? null : sviovleg.SortedVisibleVolVehODs.FirstOrDefault(a => a.mov.Destination == mov.Destination);
+                            var sviod = sviovleg is null ? null : sviovleg.SortedVisibleVolVehODs.FirstOrDefault(a => a.Destination == mov.Destination);
                             // This keeps only the class entries of this movement class that end at
                             // the current exit leg. Each match adds one cell.
-                            foreach (var mov_mc in mov.CurrentVersionMovementVehicleODMCs.Where(a => a.Movement_class == mc && a.Destination == exitLeg.Orientation))
+                            foreach (var mov_mc in mov.CurrentVersionMovementVehicleODMCs.Where(a => a.Movement_class == mc && a.MovVehOD.Destination == exitLeg.Orientation))
                             {
                                 // The class entry is matched by object identity against the
                                 // dataset's entries, not by value.

@@ -69,15 +69,15 @@ namespace AlroVex.SI.UI.TabItems
                     // The filter upper-cases only the item's category and compares with ordinal
                     // Equals, so currentCategory must already be upper case; for example "Urban"
                     // matches "URBAN" but never "Urban". A null currentCategory matches nothing.
-                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategoryAnnual) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategoryAnnual) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
                 case CategorizationType.LongTerm:
-                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
                 case CategorizationType.Date:
-                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
                 // Any other type, including plain Category, returns the main category, so the
                 // result holds at most that one value.
                 default:
-                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.Category_ForDisplay).Distinct();
+                    return (from i in Sites where i.Category_ForDisplay.ToUpper().Equals(currentCategory) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.Category_ForDisplay).Distinct();
             }
         }
 
@@ -90,13 +90,13 @@ namespace AlroVex.SI.UI.TabItems
             {
                 case CategorizationType.Annual:
                     var currentCategoryNetworkAnnual = currentCategoryNetwork;
-                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetworkAnnual) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetworkAnnual) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryAnnual_ForDisplay).Distinct();
                 case CategorizationType.LongTerm:
-                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryLongTerm_ForDisplay).Distinct();
                 case CategorizationType.Date:
-                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.CategoryDate_ForDisplay).Distinct();
                 default:
-                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i).Select(i => i.Category_ForDisplay).Distinct();
+                    return (from i in Networks where i.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i).Select(i => i.Category_ForDisplay).Distinct();
             }
         }
 
@@ -111,13 +111,13 @@ namespace AlroVex.SI.UI.TabItems
             {
                 case CategorizationType.Annual:
                     var currentCategoryRouteAnnual = currentCategoryNetwork;
-                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryRouteAnnual) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryAnnual_ForDisplay).Distinct();
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryRouteAnnual) where (i.IsIncludedInProjectSummary == true) select i.Network.CategoryAnnual_ForDisplay).Distinct();
                 case CategorizationType.LongTerm:
-                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryLongTerm_ForDisplay).Distinct();
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i.Network.CategoryLongTerm_ForDisplay).Distinct();
                 case CategorizationType.Date:
-                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.CategoryDate_ForDisplay).Distinct();
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i.Network.CategoryDate_ForDisplay).Distinct();
                 default:
-                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IncludeInIntersectionConsiderations == true) select i.Network.Category_ForDisplay).Distinct();
+                    return (from i in Routes where i.Network.Category_ForDisplay.ToUpper().Equals(currentCategoryNetwork) where (i.IsIncludedInProjectSummary == true) select i.Network.Category_ForDisplay).Distinct();
             }
         }
     }

@@ -354,10 +354,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                         // differ, j never reaches n and the last movement still
                                         // gets a divider.
                                         int n = outputset.Output_movement_vehicle_ods
-                                            .Where(m => m.Output_leg.Equals(outputleg)).Count();
+                                            .Where(m => m.Output_leg1.Equals(outputleg)).Count();
 
                                         var orderedMovements = outputset.SortedOutput_movement_vehicle_ods_exists
-                                            .Where(m => m.Output_leg.Equals(outputleg));
+                                            .Where(m => m.Output_leg1.Equals(outputleg));
 
                                         using (var ODMovementEnumerator = orderedMovements.GetEnumerator())
                                             while (ODMovementEnumerator.MoveNext())
