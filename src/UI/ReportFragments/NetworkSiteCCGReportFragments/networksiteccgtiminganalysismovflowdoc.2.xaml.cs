@@ -34,6 +34,38 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             return tableDislayName;
         }
 
+        /// <summary>
+        /// Adds the movement timing information rows of one site of the group under its name.
+        /// </summary>
+        private void populateMovTimingInfoTable(NetworkSite networkSite, SortedDictionary<string, string> fnDict)
+        {
+            Output_sequence outputSequence = networkSite.SiteOutputset?.CurrentOutputSequence;
+            if (outputSequence == null)
+                return;
+
+            TableRow siteRow = new TableRow();
+            TableCell siteCell = createSiteNameCell(networkSite.Site);
+            siteCell.ColumnSpan = NetworkSiteReportFragments.MovementTimingInformationTable.Columns;
+            siteCell.Padding = new Thickness(0, 3, 0, 3);
+            siteRow.Cells.Add(siteCell);
+            tablerowgroupMovTimingInfo.Rows.Add(siteRow);
+
+            if (NetworkSiteReportFragments.MovementTimingInformationTable.AddRows(tablerowgroupMovTimingInfo, networkSite, outputSequence, _formatTimingResults,
+                    value => createValueCell(value, TextAlignment.Center),
+                    text =>
+                    {
+                        TableCell cell = createMessageCell(text);
+                        cell.ColumnSpan = NetworkSiteReportFragments.MovementTimingInformationTable.Columns;
+                        TableRow row = new TableRow { Background = TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush };
+                        row.Cells.Add(cell);
+                        return row;
+                    },
+                    key => addFootnote(fnDict, key)))
+            {
+                _showTORfootnote = true;
+            }
+        }
+
         private void addFootnote(SortedDictionary<string, string> fnDict, string key)
         {
             // Each footnote is listed once: SortedDictionary.Add throws on a duplicate key, so a

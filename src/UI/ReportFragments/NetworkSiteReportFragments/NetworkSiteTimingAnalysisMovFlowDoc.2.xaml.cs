@@ -41,6 +41,31 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             return table;
         }
 
+        /// <summary>
+        /// Rebuilds the movement timing information rows of the site from its output sequence.
+        /// </summary>
+        private void populateMovTimingInfoTable(Output_sequence outputSequence, SortedDictionary<string, string> fnDict)
+        {
+            tablerowgroupMovTimingInfo.Rows.Clear();
+            if (MovementTimingInformationTable.AddRows(tablerowgroupMovTimingInfo, NetworkSite, outputSequence, _formatTimingResults,
+                    value => createValueCell(value, TextAlignment.Center),
+                    createHeadingRow,
+                    key => addFootnote(fnDict, key)))
+            {
+                _showTORfootnote = true;
+            }
+        }
+
+        private TableRow createHeadingRow(string text)
+        {
+            TableCell cell = createMessageCell(text);
+            cell.ColumnSpan = MovementTimingInformationTable.Columns;
+            cell.Padding = new Thickness(0, 3, 0, 3);
+            TableRow row = new TableRow { Background = TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush };
+            row.Cells.Add(cell);
+            return row;
+        }
+
         private void addFootnote(SortedDictionary<string, string> fnDict, string key)
         {
             // Add throws on a duplicate key, so a key already present is skipped and its first
