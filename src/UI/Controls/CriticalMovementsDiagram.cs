@@ -69,7 +69,7 @@ namespace AlroVex.SI.UI.Controls
 			Point sFromPoint;
 			Point sToPoint;
 
-			iTracks = Convert.ToInt32(Math.Ceiling(iTrack / 2d));
+			iTracks = System.Convert.ToInt32(Math.Ceiling(iTrack / 2d));
 
 			pArrowHeadAngle = 5 + iTracks * 15;
 

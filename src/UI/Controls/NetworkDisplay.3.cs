@@ -13,6 +13,36 @@ using AlroVex.SI.Resources;
 namespace AlroVex.SI.UI.Controls {
 	public partial class NetworkDisplay : SimpleDisplay, IDisposable {
 
+		/// <summary>
+		/// The route summary option the last connection lines were drawn with.
+		/// </summary>
+		private int RouteSummaryOptionClass;
+
+		/// <summary>
+		/// A network's own display, not an assignment scheme's.
+		/// </summary>
+		private bool IsNetworkDisplay => !IsAssignDisplay;
+
+		/// <summary>
+		/// The display of the sites of one selected network site's control group.
+		/// </summary>
+		private bool IsSiteDisplay => SelectedNetworkSite != null;
+
+		/// <summary>
+		/// A display whose movement classes can show "NA" (the display's own setting).
+		/// </summary>
+		private bool IsNADisplay => MovementDisplayInfo != null && MovementDisplayInfo.HasNAMovClass;
+
+		/// <summary>
+		/// The movement (origin-destination) view of the display rather than its approach view.
+		/// </summary>
+		private bool IsODDisplay => isMovementDisplay;
+
+		/// <summary>
+		/// A network split by its control groups, so a sub-network is drawn with the routes.
+		/// </summary>
+		private bool IsSplitDisplay => NetworkSitesSubNetwork != null && NetworkSitesSubNetwork.Any();
+
 		private void AddConnectionLines(string colourPropertyName, string textPropertyName, NetworkLegConnection connection, NetworkDisplayNode legControl1,
 			NetworkDisplayNode legControl2, bool approachIsOnRoute, bool exitIsOnRoute, RouteNwSite routeSite1, RouteNwSite routeSite2, double curveAngle,
 			bool bShowLastMovementTailApproach, bool bShowLastMovementTailExit) {
@@ -87,7 +117,7 @@ namespace AlroVex.SI.UI.Controls {
 						break;
 					}
 					else {
-						if (exitLinkControl.NetworkLeg2.Leg.Approach_control == 1) {
+						if (connection.NetworkLeg2.Leg.Approach_control == 1) {
 							exitLinkControl.Text = "NA (TWSC)";
 						}
 						else {
@@ -137,7 +167,7 @@ namespace AlroVex.SI.UI.Controls {
 						}
 					}
 					else {
-						if (exitLinkControl.NetworkLeg2.Leg.Approach_control == 1) {
+						if (connection.NetworkLeg2.Leg.Approach_control == 1) {
 							exitLinkControl.Text = "NA (TWSC)";
 						}
 						else {
@@ -179,7 +209,7 @@ namespace AlroVex.SI.UI.Controls {
 						if (connection.NetworkLeg1.Leg.Approach_control == 1)
 							approachLinkControl.Text = "NA (TWSC)";
 					}
-					else if (exitLinkControl.NetworkLeg2.Leg.Approach_control == 1)
+					else if (connection.NetworkLeg2.Leg.Approach_control == 1)
 						exitLinkControl.Text = "NA (TWSC)";
 					break;
 				case 9:
@@ -344,7 +374,7 @@ namespace AlroVex.SI.UI.Controls {
 				if (connection.NetworkLeg2.ExitConnectedLeg == connection.NetworkLeg1 && exitIsOnRoute && bCondition) {
 
 					movVehOD2Output = (AssignScheme != null)
-					  ? AssignScheme.GetNetworkSiteOutputset(exitLinkControl.NetworkLeg2.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(
+					  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg2.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(
 						o => o.Leg2 == connection.NetworkLeg1.Leg)
 				    : (connection.NetworkLeg2.NetworkSite.SiteOutputset != null)
 						  ? connection.NetworkLeg2.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.SingleOrDefault(
@@ -372,7 +402,7 @@ namespace AlroVex.SI.UI.Controls {
 						// "NoColorCode" leaves the list null, which also skips the
 						// capacity-adjustment check further down.
 						allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
-							? legControl1.Leg.SortedExistingMovVehODs
+							? connection.NetworkLeg1.Leg.SortedExistingMovVehODs
 								.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
 							: null;
 
@@ -385,7 +415,7 @@ namespace AlroVex.SI.UI.Controls {
 								    .Where(o => o.Output_movement_vehicle_od.Leg2 == connection.NetworkLeg1.Leg);
 
 							    approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert(
-								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg2 == connection.NetworkLeg2.Leg), colourPropertyName }
+								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg2.Leg == connection.NetworkLeg2.Leg), colourPropertyName }
 								  ,
 								  typeof(float), null, CultureInfo.CurrentCulture));
 						}
@@ -458,9 +488,8 @@ namespace AlroVex.SI.UI.Controls {
 						// constrained flow of exactly zero.
 						if (IsNetworkDisplay) {
 							bHasUserSpecifiedCapacityAdj =
-							legControl2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin
-							(legControl1.parentDisplay
-								.NetworkDisplayScenario
+							connection.NetworkLeg2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin
+							(Network.SelectedNetworkScenario
 								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
 								.SelectedVolumeBin)
 							.Where(o => (int) o.MultiClassIndex == 0)
@@ -549,7 +578,7 @@ namespace AlroVex.SI.UI.Controls {
 				if (connection.NetworkLeg1.ApproachConnectedLeg == connection.NetworkLeg2 && approachIsOnRoute && !connection.NetworkLeg1.Leg.HasPedMov) {
 
 					movVehOD1Output = (AssignScheme != null)
-					  ? AssignScheme.GetNetworkSiteOutputset(approachLinkControl.NetworkLeg1.NetworkSite).Output_movement_vehicle_ods
+					  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg1.NetworkSite).Output_movement_vehicle_ods
 						 .SingleOrDefault(o => o.Leg1 == connection.NetworkLeg1.Leg)
 				    : (connection.NetworkLeg1.NetworkSite.SiteOutputset != null)
 						  ? connection.NetworkLeg1.NetworkSite.SiteOutputset.Output_movement_vehicle_ods
@@ -575,7 +604,7 @@ namespace AlroVex.SI.UI.Controls {
 					}
 					else {
 						allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
-							? legControl2.Leg.SortedExistingMovVehODs
+							? connection.NetworkLeg2.Leg.SortedExistingMovVehODs
 								.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
 							: null;
 
@@ -588,7 +617,7 @@ namespace AlroVex.SI.UI.Controls {
 							       .Where(o => o.Output_movement_vehicle_od.Leg2 == connection.NetworkLeg1.Leg);
 
 							approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-							  (new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg2 == connection.NetworkLeg1.Leg), colourPropertyName },
+							  (new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg2.Leg == connection.NetworkLeg1.Leg), colourPropertyName },
 							  typeof(float), null, CultureInfo.CurrentCulture));
 						}				
 						else {
@@ -690,7 +719,7 @@ namespace AlroVex.SI.UI.Controls {
 						// The stroke and fill are transparent, so only the "N.A." label can be
 						// seen.
 						dummyArrowNode.Stroke = Brushes.Transparent;
-						dummyArrowNode.Fill = Brushes.Transparent;
+						dummyArrowNode.ArrowLine.Fill = Brushes.Transparent;
 						dummyArrowNode.IsDummyArrow = true;
 						dummyArrowNode.Text = "N.A.";
 						dummyArrowNode.IsTextButton = false;
@@ -724,14 +753,14 @@ namespace AlroVex.SI.UI.Controls {
 			// The exit arrow's colour and thickness are worked out again here for every
 			// connection, whichever leg faces west, so anything set for the exit arrow earlier in
 			// the method can be replaced by this pass.
-			if (exitLinkControl.NetworkLeg2.ExitConnectedLeg == exitLinkControl.NetworkLeg1 && exitIsOnRoute && !exitLinkControl.NetworkLeg2.Leg.HasPedMov) {
+			if (connection.NetworkLeg2.ExitConnectedLeg == connection.NetworkLeg1 && exitIsOnRoute && !connection.NetworkLeg2.Leg.HasPedMov) {
 
 				movVehOD2Output = (AssignScheme != null)
-				  ? AssignScheme.GetNetworkSiteOutputset(exitLinkControl.NetworkLeg2.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(
-					o => o.Leg2 == exitLinkControl.NetworkLeg1.Leg)
+				  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg2.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(
+					o => o.Leg2 == connection.NetworkLeg1.Leg)
 					: (connection.NetworkLeg2.NetworkSite.SiteOutputset != null)
 					  ? connection.NetworkLeg2.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.SingleOrDefault(
-						o => o.Leg2 == exitLinkControl.NetworkLeg1.Leg)
+						o => o.Leg2 == connection.NetworkLeg1.Leg)
 					  : null;
 
 				// This lookup always uses the site's own output set and ignores the assignment
@@ -753,7 +782,7 @@ namespace AlroVex.SI.UI.Controls {
 				}
 				else {
 					allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
-						? exitLinkControl.NetworkLeg2.Leg.SortedExistingMovVehODs
+						? connection.NetworkLeg2.Leg.SortedExistingMovVehODs
 							.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
 						: null;
 
@@ -763,7 +792,7 @@ namespace AlroVex.SI.UI.Controls {
 						// list passes null to the converter.
 						if (allOutputMovVehODMCs == null || allOutputMovVehODMCs.All(o => o.MovVehODMC.Volume == 0))
 						{
-							var volumeBin = exitLinkControl.parentDisplay.NetworkDisplayScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite).SelectedVolumeBin;
+							var volumeBin = Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite).SelectedVolumeBin;
 
 							exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
 							  (new object[] { allOutputMovVehODMCs?.FirstOrDefault()?.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin), colourPropertyName },
@@ -771,7 +800,7 @@ namespace AlroVex.SI.UI.Controls {
 						}
 						else {
 							exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert(
-								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg_mc.Leg == exitLinkControl.NetworkLeg2.Leg),
+								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg_mc.Leg == connection.NetworkLeg2.Leg),
 								  colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 						}
@@ -830,7 +859,7 @@ namespace AlroVex.SI.UI.Controls {
 
 					if (IsNetworkDisplay) {
 						bHasUserSpecifiedCapacityAdj =
-							exitLinkControl.NetworkLeg2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin(exitLinkControl.parentDisplay.NetworkDisplayScenario
+							connection.NetworkLeg2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin(Network.SelectedNetworkScenario
 								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin)
 							.Where(o => (int) o.MultiClassIndex == 0)
 							.Where(o => o.Flow_capconstr == 0F).Any();
@@ -868,7 +897,7 @@ namespace AlroVex.SI.UI.Controls {
 						};
 
 						dummyArrowNode.Stroke = Brushes.Transparent;
-						dummyArrowNode.Fill = Brushes.Transparent;
+						dummyArrowNode.ArrowLine.Fill = Brushes.Transparent;
 						dummyArrowNode.IsDummyArrow = true;
 
 						dummyArrowNode.Text = "N.A.";

@@ -639,5 +639,50 @@ namespace AlroVex.SI.UI.Controls
 			static bool IsExitAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.RouteNwLegs.Any(rl => rl.RouteNwLeg_num == rl.RouteNwSite.ExitLink);
 			static bool IsApproachAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.RouteNwLegs.Any(rl => rl.RouteNwLeg_num == rl.RouteNwSite.ApproachLink);
 		}
+
+		/// <summary>
+		/// A connection is drawn as a link between two site nodes only when it joins two legs and
+		/// the sites of both are shown.
+		/// </summary>
+		private bool IsLinkableNwLegConnection(NetworkLegConnection connection)
+		{
+			if (connection.NetworkLeg1 == null || connection.NetworkLeg2 == null)
+				return false;
+			var visibleSites = FindVisibleNetworkSites();
+			return visibleSites.Contains(connection.NetworkLeg1.NetworkSite) && visibleSites.Contains(connection.NetworkLeg2.NetworkSite);
+		}
+
+		/// <summary>
+		/// Draws the two lines between a zone and the site it is connected to: into the site at the
+		/// connected leg and out of it back to the zone. Parallel connections of one zone and site
+		/// are bowed apart by the centre offset. The line into the site belongs to the routes when
+		/// a route approaches the site there, the line out of it when a route leaves; with
+		/// highlights, the line out takes the colour of the route's output at the site.
+		/// </summary>
+		private void AddConnectionLinesBetweenZoneAndSite(string colourPropertyName, string textPropertyName, AssignSchemeZoneConnection connection,
+			NetworkDisplayZoneNode zoneNode, NetworkDisplayNode siteNode, bool isOrigin, bool isDestination, double centreOffset,
+			bool isSpecifiedRoute, bool isRouteEnd, RouteNwSite routeSite, int routeCount)
+		{
+			enumSILegOrientations legOrientation = connection.NetworkLeg?.Orientation ?? enumSILegOrientations.Left;
+
+			var approachLink = new SimpleDisplayNodeCurvedLink(zoneNode, enumSILegOrientations.Left, siteNode, legOrientation, this, 30 + centreOffset)
+			{
+				NotInRoute = !isDestination
+			};
+			var exitLink = new SimpleDisplayNodeCurvedLink(siteNode, legOrientation, zoneNode, enumSILegOrientations.Left, this, -30 - centreOffset)
+			{
+				NotInRoute = !isOrigin
+			};
+
+			if (HighlightsEnabled() && colourPropertyName != null && colourPropertyName != "NoColorCode" && routeSite != null && AssignScheme != null)
+			{
+				Output_movement_vehicle_od routeOutput = AssignScheme.GetNetworkSiteOutputset(connection.NetworkSite)?.Output_movement_vehicle_ods.SingleOrDefault(od => od.RouteNwSite == routeSite);
+				if (routeOutput != null)
+					exitLink.Stroke = (Brush)MovementArrowColorConverter.Convert(new object[] { routeOutput, colourPropertyName }, typeof(float), null, CultureInfo.CurrentCulture);
+			}
+
+			Children.Add(approachLink);
+			Children.Add(exitLink);
+		}
 	}
 }

@@ -45,12 +45,12 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
                 // Status 2 always marks the label with the superscript character. Status 4 does so
                 // only when a network or network site is selected. Both cases set
                 // bHasUserSpecifiedCapacityAdj.
-                if (Convert.ToInt32(capadjstatus) == 2)
+                if (System.Convert.ToInt32(capadjstatus) == 2)
                 {
                     bHasUserSpecifiedCapacityAdj = true;
                     approachLinkControl.SuperRunText = capadjstatusCharacter;
                 }
-                else if ((Network != null || SelectedNetworkSite != null) && Convert.ToInt32(capadjstatus) == 4)
+                else if ((Network != null || SelectedNetworkSite != null) && System.Convert.ToInt32(capadjstatus) == 4)
                 {
                     bHasUserSpecifiedCapacityAdj = true;
                     approachLinkControl.SuperRunText = capadjstatusCharacter;
@@ -91,7 +91,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
         {
             if (!approachLinkControl.NotInRoute)
             {
-                if (MCClass == (int)MCClasses.AllClasses)
+                if (MCClass == 0)
                 {
                     // This branch casts directly, so movement2Output must be an Output_leg here,
                     // or an InvalidCastException is thrown.
@@ -110,7 +110,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
         {
             if (ShowArrivalValues)
             {
-                if (MCClass == (int)MCClasses.AllClasses)
+                if (MCClass == 0)
                 {
                     // Arrival values come from either leg output or movement output. Anything that
                     // is not an Output_leg must be an Output_movement_vehicle_od, or the cast
@@ -149,9 +149,9 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
             {
                 // A selected volume bin supplies site-specific volumes. Without one, the volumes
                 // stored on the movements are used.
-                VolumeBin volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite).SelectedVolumeBin;
+                SiteVolumeBin volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite).SelectedVolumeBin;
 
-                if (MCClass == (int)MCClasses.AllClasses)
+                if (MCClass == 0)
                 {
                     if (volumeBin != null)
                     {
@@ -189,7 +189,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
             {
                 // With neither arrival nor input values chosen, demand flows (Flow, Flow_total)
                 // are shown rather than capacity-constrained ones.
-                if (MCClass == (int)MCClasses.AllClasses)
+                if (MCClass == 0)
                 {
                     if (movement2Output is Output_leg)
                     {

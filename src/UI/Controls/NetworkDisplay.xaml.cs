@@ -68,7 +68,7 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         public void Dispose()
         {
-            ExportableDisplay.DisplayExporter.RemoveExportDisplayMouseDownHander(this);
+            Graphics.Layout.ExportableDisplay.DisplayExporter.RemoveExportDisplayMouseDownHander(this);
             Network = null;
             Route = null;
             Routes = null;

@@ -136,7 +136,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     // Outline page numbers count from 1, while the paginator counts from 0. For
                     // example, PG_3_LNK_x gives page index 2.
-                    int pageNumber = Convert.ToInt32(targetMatch.Groups[1].Value) - 1;
+                    int pageNumber = System.Convert.ToInt32(targetMatch.Groups[1].Value) - 1;
 
                     // GetPage builds the page synchronously, so its visual tree is available for
                     // the search below.
@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.Controls
                                                                 // therefore run inside this using block while the
                                                                 // stream is still open. Every OutlineEntry needs
                                                                 // OutlineLevel, Description and OutlineTarget.
-                                                                Level = Convert.ToInt32(x.Attributes["OutlineLevel"].Value),
+                                                                Level = System.Convert.ToInt32(x.Attributes["OutlineLevel"].Value),
                                                                 Description = x.Attributes["Description"].Value,
                                                                 Target = x.Attributes["OutlineTarget"].Value
                                                             };
