@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Reports
                         firstData = firstObject.GetType().GetProperty(propertyNameListMasterSplit).GetValue(firstObject, null);
                         // Island_no is shown one-based, so a stored 0 appears as 1 on both sides
                         // before comparing.
-                        if (propertyNameListMasterSplit == "Island_no") firstData = Convert.ToInt32(firstData) + 1;
+                        if (propertyNameListMasterSplit == "Island_no") firstData = System.Convert.ToInt32(firstData) + 1;
                         if ((propertyNameListMasterSplit == "Percentile_queue") && (firstData.ToString() == "50")){
                             firstData = "50 (Average)";
                         }
@@ -161,7 +161,7 @@ namespace AlroVex.SI.UI.Reports
                     if (secondObject.GetType().GetProperty(propertyNameListMasterSplit) != null)
                     {
                         secondData = secondObject.GetType().GetProperty(propertyNameListMasterSplit).GetValue(secondObject, null);
-                        if (propertyNameListMasterSplit == "Island_no") secondData = Convert.ToInt32(secondData) + 1;
+                        if (propertyNameListMasterSplit == "Island_no") secondData = System.Convert.ToInt32(secondData) + 1;
                         if ((propertyNameListMasterSplit == "Percentile_queue") && (secondData.ToString() == "50"))
                         {
                             secondData = "50 (Average)";
@@ -213,8 +213,8 @@ namespace AlroVex.SI.UI.Reports
                     // left aligned; otherwise each network gets its own row, centred.
                     if (tablerow1 == tablerow2)
                     {
-                        tablerow1.Cells.Add(createHighLightedCell(propertyValue1, TextAlignment.Left, Brushes.Red));
-                        tablerow2.Cells.Add(createHighLightedCell(propertyValue2, TextAlignment.Left, Brushes.Blue));
+                        tablerow1.Cells.Add(createHighLightedCell(propertyValue1, TextAlignment.Left, Brushes.Red, true));
+                        tablerow2.Cells.Add(createHighLightedCell(propertyValue2, TextAlignment.Left, Brushes.Blue, true));
                     }
                     else
                     {
@@ -224,8 +224,8 @@ namespace AlroVex.SI.UI.Reports
                             propertyValue1 = "St Loss (Input): " + propertyValue1 + " sec";
                             propertyValue2 = "St Loss (Input): " + propertyValue2 + " sec";
                         }
-                        tablerow1.Cells.Add(createHighLightedCell(propertyValue1, TextAlignment.Center, Brushes.Red));
-                        tablerow2.Cells.Add(createHighLightedCell(propertyValue2, TextAlignment.Center, Brushes.Blue));
+                        tablerow1.Cells.Add(createHighLightedCell(propertyValue1, TextAlignment.Center, Brushes.Red, true));
+                        tablerow2.Cells.Add(createHighLightedCell(propertyValue2, TextAlignment.Center, Brushes.Blue, true));
                     }
                 }
                 else

@@ -1,22 +1,19 @@
 using CommunityToolkit.Mvvm.Input;
 using GongSolutions.Wpf.DragDrop.Utilities;
-using LibraryInterop;
 using Newtonsoft.Json;
 using Serilog;
 using Serilog.Events;
 using EVMEVIK;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Main;
-using AlroVex.SI.UI.Reports.NetworkInput;
-using AlroVex.SI.UI.Reports.ReportsLayout;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media;
-using NetworkControl = AlroVex.SI.UI.Reports.NetworkInput.NetworkControl;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace AlroVex.SI.UI.Reports
 {

@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.Reports
                             AlroVex.SI.Resources.SIResourceManager.GetStringResource($"base_model_name_{network_site.Model.Base_model_id}") : TryFindResource("dialogtextNA") as string,
                             TextAlignment.Left, false));
                         rowSite.Cells.Add(createValueCell(network_site.Driveonleft ? "Left":"Right",TextAlignment.Left,false));
-                        rowSite.Cells.Add(createValueCell(network_site.Units == (int)SI.Resources.enumUnits.Metric ? "Metric" : "US",TextAlignment.Left,false));
+                        rowSite.Cells.Add(createValueCell(network_site.Units == (int)SI.Resources.enumSIUnits.Metric ? "Metric" : "US",TextAlignment.Left,false));
                         // Hours per year come from the site's model settings when local volumes
                         // are selected, otherwise from the volume bin of the selected site
                         // scenario.
@@ -135,7 +135,7 @@ namespace AlroVex.SI.UI.Reports
                             AlroVex.SI.Resources.SIResourceManager.GetStringResource($"base_model_name_{network_site.Model.Base_model_id}") : TryFindResource("dialogtextNA") as string,
                             TextAlignment.Left, false));
                         rowAlt.Cells.Add(createValueCell(network_site.Driveonleft ? "Left":"Right",TextAlignment.Left,false));
-                        rowAlt.Cells.Add(createValueCell(network_site.Units == (int)SI.Resources.enumUnits.Metric ? "Metric" : "US",TextAlignment.Left,false));
+                        rowAlt.Cells.Add(createValueCell(network_site.Units == (int)SI.Resources.enumSIUnits.Metric ? "Metric" : "US",TextAlignment.Left,false));
                         // Same hours-per-year rule as for network 1: model settings with local
                         // volumes, else the selected scenario's volume bin.
                         rowAlt.Cells.Add(createValueCell(network_site.AreLocalVolumesSelected ? network_site.ModelSetting.Hours_per_year.ToString() : network_site.SelectedSiteScenario.SelectedVolumeBin.HoursPerYear.ToString(),TextAlignment.Left,false));

@@ -39,8 +39,16 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         internal static bool AddRows(TableRowGroup rows, NetworkSite networkSite, Output_sequence outputSequence, string format,
             Func<string, TableCell> cell, Func<string, TableRow> heading, Action<string> footnote)
         {
-            Site site = networkSite.Site;
-            Outputset outputset = networkSite.SiteOutputset;
+            return AddRows(rows, networkSite.Site, networkSite.SiteOutputset, outputSequence, format, cell, heading, footnote);
+        }
+
+        /// <summary>
+        /// The rows of a site from the given output set (the timing analysis page of a site on its
+        /// own passes the site's current output set).
+        /// </summary>
+        internal static bool AddRows(TableRowGroup rows, Site site, Outputset outputset, Output_sequence outputSequence, string format,
+            Func<string, TableCell> cell, Func<string, TableRow> heading, Action<string> footnote)
+        {
             bool turnOnRed = false;
             string slip = site.Model.Is_UM_US_Model ? "Bypass" : "Slip";
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments;
 
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
@@ -33,6 +34,29 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       table.RowGroups.Add(rowGroup);
 
       return table;
+    }
+
+    /// <summary>
+    /// Rebuilds the movement timing information rows of the site from its output sequence, as
+    /// the network site page builds its own.
+    /// </summary>
+    private void populateMovTimingInfoTable(Output_sequence outputSequence)
+    {
+      tablerowgroupMovTimingInfo.Rows.Clear();
+      _showTORfootnote = MovementTimingInformationTable.AddRows(tablerowgroupMovTimingInfo, Site, Outputset, outputSequence, _formatTimingResults,
+          value => createValueCell(value, TextAlignment.Center),
+          createHeadingRow,
+          key => addFootnote(fnDict, key));
+    }
+
+    private TableRow createHeadingRow(string text)
+    {
+      TableCell cell = createMessageCell(text);
+      cell.ColumnSpan = MovementTimingInformationTable.Columns;
+      cell.Padding = new Thickness(0, 3, 0, 3);
+      TableRow row = new TableRow { Background = TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush };
+      row.Cells.Add(cell);
+      return row;
     }
 
     private void addFootnote(SortedDictionary<string, string> fnDict, string key)
