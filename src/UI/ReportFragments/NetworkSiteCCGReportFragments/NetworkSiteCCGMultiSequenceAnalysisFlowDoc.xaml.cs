@@ -21,6 +21,17 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         private string _formatTimingResults;
 
+        public NetworkSiteCCGMultiSequenceAnalysisFlowDoc()
+        {
+            // The columns the sequence rows fill (all variable run results but the worst movement
+            // delay and the level of service).
+            columnIDsIncluded = System.Enum.GetValues<enumSIVariableRunIDs>()
+                .Where(id => id != enumSIVariableRunIDs.DelayWorstMov && id != enumSIVariableRunIDs.LOS).ToArray();
+            fnDict = new SortedDictionary<string, string>();
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+            InitializeComponent();
+        }
+
         /// <summary>
         /// SortField is negative until CreateDocumentContent gives it a default. Rebuilding only
         /// when both the old and new values are positive means that first assignment, made during a
@@ -140,10 +151,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         {
                             switch (SortField)
                             {
-                                case (int) enumSIVariableRunIDs.Travel_Speed:
-                                case (int) enumSIVariableRunIDs.Practical_Spare_Capacity:
-                                case (int) enumSIVariableRunIDs.Capacity:
-                                case (int) enumSIVariableRunIDs.Speed_Efficiency:
+                                case (int) enumSIVariableRunIDs.TravelSpeed:
+                                case (int) enumSIVariableRunIDs.PracSpareCap:
+                                case (int) enumSIVariableRunIDs.EffCap:
+                                case (int) enumSIVariableRunIDs.SpeedEfficiency:
                                     SortAscending = false;
                                     break;
                                 default:
@@ -262,8 +273,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     switch (o.VariableRun_id)
                     {
-                        case (int) enumSIVariableRunIDs.Queue_Maxback_Percentile:
-                        case (int) enumSIVariableRunIDs.Queue_Dist_Maxback_Percentile:
+                        case (int) enumSIVariableRunIDs.BackOfQueueVeh:
+                        case (int) enumSIVariableRunIDs.BackOfQueueDist:
                             // With Percentile_queue_option 1, the header is formatted with the
                             // configured percentile value. With option 2, the "_Ave" header is
                             // used instead.
@@ -294,7 +305,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                             break;
 
-                        case (int) enumSIVariableRunIDs.Delay_Average:
+                        case (int) enumSIVariableRunIDs.DelayAvgPersons:
                             // The resource key suffix depends on whether geometric delay is
                             // excluded: "_StL" when it is, "_Ctl" when it is not.
                             string delayHeader = NetworkCCG.Network.Is_geometric_delay_excluded
@@ -325,20 +336,20 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // one, so the unit row keeps the same width as the header row.
                     switch (o.VariableRun_id)
                     {
-                        case (int) enumSIVariableRunIDs.Delay_Average:
-                        case (int) enumSIVariableRunIDs.Travel_Time:
+                        case (int) enumSIVariableRunIDs.DelayAvgPersons:
+                        case (int) enumSIVariableRunIDs.CycleTime:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_Sec") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Queue_Maxback_Percentile:
+                        case (int) enumSIVariableRunIDs.BackOfQueueVeh:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_Veh") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Travel_Speed:
+                        case (int) enumSIVariableRunIDs.TravelSpeed:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 NetworkCCG.Network.Units == 1
                                     ? (TryFindResource("unitstring_Mph") as string)
@@ -346,29 +357,29 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Practical_Spare_Capacity:
+                        case (int) enumSIVariableRunIDs.PracSpareCap:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_Percentage") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Capacity:
-                        case (int) enumSIVariableRunIDs.Vehicles_per_Hour_Capacity_Hourly:
-                        case (int) enumSIVariableRunIDs.Vehicles_per_Veh_Km_hourly:
-                        case (int) enumSIVariableRunIDs.Permees_L:
+                        case (int) enumSIVariableRunIDs.EffCap:
+                        case (int) enumSIVariableRunIDs.DemandFlow:
+                        case (int) enumSIVariableRunIDs.ArrivalFlow:
+                        case (int) enumSIVariableRunIDs.EffectiveStops:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_Veh_H") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Operating_Cost:
+                        case (int) enumSIVariableRunIDs.Cost:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 string.Format(TryFindResource("unitstring_Dollar_H") as string,
                                     NetworkCCG.Network.CostUnit), TextAlignment.Right, o.VariableRun_id,
                                 isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Fuel_Consumption:
+                        case (int) enumSIVariableRunIDs.Fuel:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 NetworkCCG.Network.Units == 1
                                     ? (TryFindResource("unitstring_Gal_H") as string)
@@ -376,16 +387,16 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Carbon_Dioxide:
-                        case (int) enumSIVariableRunIDs.Carbon_Monoxide:
-                        case (int) enumSIVariableRunIDs.Hydrocarbons:
-                        case (int) enumSIVariableRunIDs.Nitrogen_Oxides:
+                        case (int) enumSIVariableRunIDs.CO2:
+                        case (int) enumSIVariableRunIDs.CO:
+                        case (int) enumSIVariableRunIDs.HC:
+                        case (int) enumSIVariableRunIDs.NOx:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_Kg_H") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
                             break;
 
-                        case (int) enumSIVariableRunIDs.Queue_Dist_Maxback_Percentile:
+                        case (int) enumSIVariableRunIDs.BackOfQueueDist:
                             if (NetworkCCG.Network.Units == 1) // Imperial
                             {
                                 rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
@@ -401,7 +412,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                             break;
 
-                        case (int) enumSIVariableRunIDs.Permees_S:
+                        case (int) enumSIVariableRunIDs.TravelDistance:
                             if (NetworkCCG.Network.Units == 1) // Imperial
                             {
                                 rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
@@ -417,8 +428,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                             break;
 
-                        case (int) enumSIVariableRunIDs.Permees_M:
-                        case (int) enumSIVariableRunIDs.Permees_SP:
+                        case (int) enumSIVariableRunIDs.DelayTotal:
+                        case (int) enumSIVariableRunIDs.TravelTime:
                             rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(
                                 TryFindResource("unitstring_VehH_H") as string, TextAlignment.Right,
                                 o.VariableRun_id, isUnit: true));
@@ -577,55 +588,55 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         switch (idios.Current)
                         {
                             // This id adds no cell.
-                            case (int) enumSIVariableRunIDs.DummyOptionsColumn:
+                            case (int) enumSIVariableRunIDs.DelayWorstMov:
                                 break;
 
-                            case (int) enumSIVariableRunIDs.Delay_Average:
+                            case (int) enumSIVariableRunIDs.DelayAvgPersons:
                                 float hourlyVehicleOpCost = seqData.Delay_control_average;
                                 hrlyResultTwo.Cells.Add(createValueCell(hourlyVehicleOpCost.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
 
                                 break;
 
-                            case (int) enumSIVariableRunIDs.Practical_Spare_Capacity:
+                            case (int) enumSIVariableRunIDs.PracSpareCap:
                                 float percSpareCap = seqData.Practical_spare_capacity;
                                 hrlyResultTwo.Cells.Add(createValueCell(percSpareCap.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
 
-                            case (int) enumSIVariableRunIDs.Capacity:
+                            case (int) enumSIVariableRunIDs.EffCap:
                                 float capacity = seqData.Capacity_effective;
                                 hrlyResultTwo.Cells.Add(createValueCell(capacity.ToString("F0"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Deg_Satn:
+                            case (int) enumSIVariableRunIDs.DegSatn:
                                 float degSatn = seqData.Deg_satn;
                                 hrlyResultTwo.Cells.Add(createValueCell(degSatn.ToString("F3"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Queue_Maxback_Percentile:
+                            case (int) enumSIVariableRunIDs.BackOfQueueVeh:
                                 // Piggy back percentile time data onto hourly values
                                 float hrly_queue_percMaxBack = seqData.Queue_maxback_percentile;
                                 hrlyResultTwo.Cells.Add(createValueCell(hrly_queue_percMaxBack.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
 
                                 break;
-                            case (int) enumSIVariableRunIDs.Stop_Rate:
+                            case (int) enumSIVariableRunIDs.StopRate:
                                 float hrly_stopRate = seqData.Stop_rate;
                                 hrlyResultTwo.Cells.Add(createValueCell(hrly_stopRate.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Performance_Index:
+                            case (int) enumSIVariableRunIDs.PerfIndex:
                                 float hrly_perfIndex = seqData.Performance_index;
                                 hrlyResultTwo.Cells.Add(createValueCell(hrly_perfIndex.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Travel_Speed:
+                            case (int) enumSIVariableRunIDs.TravelSpeed:
                                 float hrly_travelSpeed = seqData.Travel_speed;
                                 hrlyResultTwo.Cells.Add(createValueCell(hrly_travelSpeed.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Vehicles_per_Hour_Capacity_Hourly:
+                            case (int) enumSIVariableRunIDs.DemandFlow:
                                 // Flow is taken as degree of saturation times effective capacity.
                                 // For example, 0.85 × 1200 gives 1,020 veh/h, shown with "N0" as
                                 // "1,020".
@@ -633,38 +644,38 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 hrlyResultTwo.Cells.Add(createValueCell(vehicles.ToString("N0"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Operating_Cost:
+                            case (int) enumSIVariableRunIDs.Cost:
                                 float fnlTotOperatingCost = seqData.Operating_cost_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotOperatingCost.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Fuel_Consumption:
+                            case (int) enumSIVariableRunIDs.Fuel:
                                 float fnlTotFuelConsump = seqData.Fuel_consumption_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotFuelConsump.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Carbon_Dioxide:
+                            case (int) enumSIVariableRunIDs.CO2:
                                 float fnlTotCO2 = seqData.Carbon_dioxide_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotCO2.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Carbon_Monoxide:
+                            case (int) enumSIVariableRunIDs.CO:
                                 float fnlTotCO = seqData.Carbon_monoxide_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotCO.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Hydrocarbons:
+                            case (int) enumSIVariableRunIDs.HC:
                                 float fnlTotHC = seqData.Hydrocarbons_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotHC.ToString("F3"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Nitrogen_Oxides:
+                            case (int) enumSIVariableRunIDs.NOx:
                                 float fnlTotNOx = seqData.Nox_total;
                                 hrlyResultTwo.Cells.Add(createValueCell(fnlTotNOx.ToString("F3"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
                             // Travel Time
-                            case (int) enumSIVariableRunIDs.Travel_Time:
+                            case (int) enumSIVariableRunIDs.CycleTime:
 
                                 // This column shows Cycle_time, formatted with
                                 // _formatTimingResults.
@@ -673,23 +684,23 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     hrly_travelTimeResults.ToString(_formatTimingResults),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Queue_Dist_Maxback_Percentile:
+                            case (int) enumSIVariableRunIDs.BackOfQueueDist:
                                 float hrlyResultstwo_percMaxBack = seqData.Queue_dist_maxback_percentile;
                                 hrlyResultTwo.Cells.Add(createValueCell(hrlyResultstwo_percMaxBack.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Vehicles_per_Veh_Km_hourly:
+                            case (int) enumSIVariableRunIDs.ArrivalFlow:
                                 float vehicles_hrlyResultstwo = seqData.Deg_satn * seqData.Capacity_effective;
                                 hrlyResultTwo.Cells.Add(createValueCell(vehicles_hrlyResultstwo.ToString("N0"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Speed_Efficiency:
+                            case (int) enumSIVariableRunIDs.SpeedEfficiency:
                                 float travelSpeedEff_hrlyResultstwo = seqData.SpeedEfficiency;
                                 hrlyResultTwo.Cells.Add(createValueCell(
                                     travelSpeedEff_hrlyResultstwo.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Permees_M:
+                            case (int) enumSIVariableRunIDs.DelayTotal:
                                 // Delay in seconds times flow, divided by 3600. For example, 30 s
                                 // × 1020 / 3600 = 8.5.
                                 float hourlyVehicleTravelMf_hrlyResultstwo = seqData.Delay_control_average *
@@ -699,7 +710,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     hourlyVehicleTravelMf_hrlyResultstwo.ToString("F2"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Permees_L:
+                            case (int) enumSIVariableRunIDs.EffectiveStops:
                                 // Stop rate times flow. For example, 0.6 × 1020 = 612.
                                 float totVehicleTravelHourLf_hrlyResultstwo = seqData.Stop_rate *
                                                                               (seqData.Deg_satn *
@@ -708,7 +719,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     totVehicleTravelHourLf_hrlyResultstwo.ToString("F0"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Permees_S:
+                            case (int) enumSIVariableRunIDs.TravelDistance:
                                 // The first site's average travel distance is divided by 1000,
                                 // then multiplied by flow. For example, 500 / 1000 × 1020 = 510.
                                 float totVehicleTravelHourSf_hrlyResultstwo =
@@ -721,8 +732,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     totVehicleTravelHourSf_hrlyResultstwo.ToString("F1"),
                                     enumSITableCellSuperscript.Superscript));
                                 break;
-                            case (int) enumSIVariableRunIDs.Permees_SP:
-                                // This is the Permees_S value divided by Travel_speed. For
+                            case (int) enumSIVariableRunIDs.TravelTime:
+                                // This is the TravelDistance value divided by Travel_speed. For
                                 // example, 510 / 40 = 12.75. A zero speed gives Infinity or NaN in
                                 // float arithmetic rather than an exception.
                                 float totVehicleTravelHourSPf = NetworkCCG.SortedNetworkSites
@@ -763,49 +774,49 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             switch (perf)
             {
                 case (int) enumPerformanceMeasure.DELAY_AVERAGE:
-                    varRunID = (int) enumSIVariableRunIDs.Delay_Average;
+                    varRunID = (int) enumSIVariableRunIDs.DelayAvgPersons;
                     break;
                 case (int) enumPerformanceMeasure.QUEUE_PERCENTILE:
-                    varRunID = (int) enumSIVariableRunIDs.Queue_Maxback_Percentile;
+                    varRunID = (int) enumSIVariableRunIDs.BackOfQueueVeh;
                     break;
                 case (int) enumPerformanceMeasure.STOP_RATE:
-                    varRunID = (int) enumSIVariableRunIDs.Stop_Rate;
+                    varRunID = (int) enumSIVariableRunIDs.StopRate;
                     break;
                 case (int) enumPerformanceMeasure.PERFORMANCE_INDEX:
-                    varRunID = (int) enumSIVariableRunIDs.Performance_Index;
+                    varRunID = (int) enumSIVariableRunIDs.PerfIndex;
                     break;
                 case (int) enumPerformanceMeasure.DEGREE_OF_SATURATION:
-                    varRunID = (int) enumSIVariableRunIDs.Deg_Satn;
+                    varRunID = (int) enumSIVariableRunIDs.DegSatn;
                     break;
                 case (int) enumPerformanceMeasure.CAPACITY:
-                    varRunID = (int) enumSIVariableRunIDs.Capacity;
+                    varRunID = (int) enumSIVariableRunIDs.EffCap;
                     break;
                 case (int) enumPerformanceMeasure.PRACTICAL_SPARE_CAPACITY:
-                    varRunID = (int) enumSIVariableRunIDs.Practical_Spare_Capacity;
+                    varRunID = (int) enumSIVariableRunIDs.PracSpareCap;
                     break;
                 case (int) enumPerformanceMeasure.OPERATING_COST:
-                    varRunID = (int) enumSIVariableRunIDs.Operating_Cost;
+                    varRunID = (int) enumSIVariableRunIDs.Cost;
                     break;
                 case (int) enumPerformanceMeasure.FUEL_CONSUMPTION:
-                    varRunID = (int) enumSIVariableRunIDs.Fuel_Consumption;
+                    varRunID = (int) enumSIVariableRunIDs.Fuel;
                     break;
                 case (int) enumPerformanceMeasure.CARBON_DIOXIDE:
-                    varRunID = (int) enumSIVariableRunIDs.Carbon_Dioxide;
+                    varRunID = (int) enumSIVariableRunIDs.CO2;
                     break;
                 case (int) enumPerformanceMeasure.HYDROCARBONS:
-                    varRunID = (int) enumSIVariableRunIDs.Hydrocarbons;
+                    varRunID = (int) enumSIVariableRunIDs.HC;
                     break;
                 case (int) enumPerformanceMeasure.CARBON_MONOXIDE:
-                    varRunID = (int) enumSIVariableRunIDs.Carbon_Monoxide;
+                    varRunID = (int) enumSIVariableRunIDs.CO;
                     break;
                 case (int) enumPerformanceMeasure.NITROGEN_OXIDES:
-                    varRunID = (int) enumSIVariableRunIDs.Nitrogen_Oxides;
+                    varRunID = (int) enumSIVariableRunIDs.NOx;
                     break;
                 case (int) enumPerformanceMeasure.SPEED_EFFICIENCY:
-                    varRunID = (int) enumSIVariableRunIDs.Speed_Efficiency;
+                    varRunID = (int) enumSIVariableRunIDs.SpeedEfficiency;
                     break;
                 case (int) enumPerformanceMeasure.TRAVEL_SPEED:
-                    varRunID = (int) enumSIVariableRunIDs.Travel_Speed;
+                    varRunID = (int) enumSIVariableRunIDs.TravelSpeed;
                     break;
             }
 
@@ -882,9 +893,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // The delay equation row is added when the delay column is visible, or when delay is
             // the performance measure, since that column is then shown anyway.
             if (UserSettingsManager.Options_VariableRuns
-                    .FirstOrDefault(i => i.VariableRun_id == (int) enumSIVariableRunIDs.Delay_Average).Visible ||
+                    .FirstOrDefault(i => i.VariableRun_id == (int) enumSIVariableRunIDs.DelayAvgPersons).Visible ||
                 PerfMeasureToVarRunID(NetworkCCG.Network.Performance_measure) ==
-                (int) enumSIVariableRunIDs.Delay_Average)
+                (int) enumSIVariableRunIDs.DelayAvgPersons)
             {
                 ReportCommon.AddRowDelayEquationUsed(NetworkCCG, rowgroupLOSMethodDescrip);
             }

@@ -24,6 +24,17 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         SortedDictionary<string, string> fnDict;
         string _formatTimingResults;
 
+        public NetworkSiteMultiSequenceAnalysisFlowDoc()
+        {
+            // The columns the sequence rows fill (all variable run results but the worst movement
+            // delay and the level of service).
+            columnIDsIncluded = Enum.GetValues<enumSIVariableRunIDs>()
+                .Where(id => id != enumSIVariableRunIDs.DelayWorstMov && id != enumSIVariableRunIDs.LOS).ToArray();
+            fnDict = new SortedDictionary<string, string>();
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+            InitializeComponent();
+        }
+
         protected override void SortFieldPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             // A sort field of zero or less means the sort was not chosen yet;
