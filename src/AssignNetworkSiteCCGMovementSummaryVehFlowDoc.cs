@@ -2,7 +2,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ReportFragments.RepFragBaseClassForSites;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

@@ -8,12 +8,13 @@ namespace AlroVex.SI.Data
     public partial class Network
     {
         /// <summary>
-        /// Where the offset of a signalised site is measured from.
+        /// Where the offset of a signalised site is measured from (the stored OffsetDefinition: the
+        /// reports read 0 as the start of the phase).
         /// </summary>
         public enum enumOffsetDefinition
         {
-            StartOfGreen = 0,
-            StartOfPhase = 1,
+            StartOfPhase = 0,
+            StartOfGreen = 1,
         }
 
         /// <summary>

@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using MIMEVIA;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
-using MIMEVIA.GUIResources.LocalisationResources;
-using AlroVex.SI.Networks;
-using AlroVex.SI.BaseUI.Commands.ReportingCommands;
 
 namespace AlroVex.SI.UI.ReportFragments
 {

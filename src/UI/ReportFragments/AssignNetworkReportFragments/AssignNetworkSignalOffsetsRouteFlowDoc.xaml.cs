@@ -461,15 +461,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                     // different CCG. Inside the same CCG the value from the previous column is
                     // kept and shown again.
                     if (network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase)
-                        relOffsetPhase = (int)Math.Round(output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == mv_odmc_gp.Start_phase).Change_time) - lastPhaseStart;
+                        relOffsetPhase = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == mv_odmc_gp.Start_phase).Change_time) - lastPhaseStart;
                     else
-                        relOffsetPhase = (int)Math.Round(mv_odmc_gp.Displayed_start_time) - lastPhaseStart;
+                        relOffsetPhase = (int)Math.Round((double)mv_odmc_gp.Displayed_start_time) - lastPhaseStart;
                 }
                 // A negative difference means the start point wrapped past the end of the cycle,
                 // so one cycle is added. For example, with a 90 s cycle, a start at 10 s after a
                 // previous start at 70 s gives -60, which becomes 30.
                 if (relOffsetPhase < 0)
-                    relOffsetPhase = (int)Math.Round(output_set.CurrentOutputSequence.Cycle_time) + relOffsetPhase;
+                    relOffsetPhase = (int)Math.Round((double)output_set.CurrentOutputSequence.Cycle_time) + relOffsetPhase;
 
                 // The first route position always shows 0 because it has no upstream site to be
                 // relative to.
@@ -478,11 +478,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 // Rel offset mv
 
                 if (!sameCCGAsPrevious)
-                    relOffsetMov = (int)Math.Round(mv_odmc_gp.Eff_start_time) - lastEffGreenStart;
+                    relOffsetMov = (int)Math.Round((double)mv_odmc_gp.Eff_start_time) - lastEffGreenStart;
                 // Same cycle wrap as the phase offset. For example, an effective start at 5 s
                 // after one at 80 s in a 100 s cycle gives -75, which becomes 25.
                 if (relOffsetMov < 0)
-                    relOffsetMov = (int)Math.Round(output_set.CurrentOutputSequence.Cycle_time) + relOffsetMov;
+                    relOffsetMov = (int)Math.Round((double)output_set.CurrentOutputSequence.Cycle_time) + relOffsetMov;
 
                 // When the previous column shares this site's CCG and was the first route site,
                 // the movement offset is forced to 0.
@@ -540,10 +540,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 // Record this site as the start point for the next one
 
                 if (network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase)
-                    lastPhaseStart = (int)Math.Round(output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == mv_odmc_gp.Start_phase).Change_time);
+                    lastPhaseStart = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == mv_odmc_gp.Start_phase).Change_time);
                 else
-                    lastPhaseStart = (int)Math.Round(mv_odmc_gp.Displayed_start_time);
-                lastEffGreenStart = (int)Math.Round(mv_odmc_gp.Eff_start_time);
+                    lastPhaseStart = (int)Math.Round((double)mv_odmc_gp.Displayed_start_time);
+                lastEffGreenStart = (int)Math.Round((double)mv_odmc_gp.Eff_start_time);
                 currentSite = nwSite;
                 currentRnwSite = rnwSite;
             }

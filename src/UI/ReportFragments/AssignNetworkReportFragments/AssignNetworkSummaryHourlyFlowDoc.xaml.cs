@@ -11,7 +11,6 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
-using static AlroVex.SI.UI.Traffic_Signals___Windows.GlobalSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments {
     /// <summary>

@@ -3,8 +3,6 @@ using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.Graphics;
-using AlroVex.SI.UI.Converters;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

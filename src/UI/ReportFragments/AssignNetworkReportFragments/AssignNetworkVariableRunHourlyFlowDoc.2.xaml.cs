@@ -1,10 +1,7 @@
-using AlroVex.DataContracts;
-using AlroVex.DataContracts.UserSettings;
 using AlroVex.SI.Data;
 using AlroVex.SI.Graphics;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Controls.BaseControls;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System.Linq;

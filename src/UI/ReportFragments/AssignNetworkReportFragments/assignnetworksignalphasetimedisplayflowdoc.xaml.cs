@@ -418,7 +418,7 @@ public partial class AssignNetworkSignalPhaseTimeDisplayFlowDoc : BaseNetworkOut
 		var offsetDefRun = new Run();
 		offsetDefRun.FontWeight = FontWeights.Bold;
 
-		var offsetDefStr = network.OffsetDefinition == OffsetDefinition.StartOfPhase1
+		var offsetDefStr = network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase
 			                   ? TryFindResource ( "reportNetworkSignalOffsetsOffsetDefPhaseStart" ) as string
 			                   : TryFindResource ( "reportNetworkSignalOffsetsOffsetDefGreenStart" ) as string;
 		offsetDefRun.Text = string.Format ( TryFindResource ( "reportNetworkSignalOffsetsOffsetDefinition" ) as string, offsetDefStr );

@@ -7,9 +7,7 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Library;
 using AlroVex.GUIResources;
-using AlroVex.SI.Data.Helpers;
 using AlroVex.SI.UI.ReportFragments.NetworkReportFragments;
 using AlroVex.SI.Mapping;
 

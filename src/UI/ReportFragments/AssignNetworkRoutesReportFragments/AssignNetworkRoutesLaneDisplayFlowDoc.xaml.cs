@@ -5,7 +5,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UI.UserSettings.Reports;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,7 +151,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
 
             _networkLayout = new NetworkLayout(NetworkLayoutStyle.MovementDisplay_BackgroundIncl, false, true, false)
             {
-                Routes = displayRoutes,
+                Routes = displayRoutes.ToList(),
                 ShowRouteArrows = false,
                 Network = Network,
                 ShowRouteAsPartOfNetwork = UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork,

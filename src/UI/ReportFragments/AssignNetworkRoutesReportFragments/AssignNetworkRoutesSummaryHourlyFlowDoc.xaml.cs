@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Common;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

@@ -9,7 +9,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Graphics;
 using AlroVex.SI.UI.Reports;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments

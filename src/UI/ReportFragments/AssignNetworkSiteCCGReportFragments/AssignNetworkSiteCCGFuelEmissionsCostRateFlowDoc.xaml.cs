@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 }
 
                 // Pedestrian movements (signalised, non-diagonal)
-                var outputMovPeds = outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != MovementDataInterface.MovementPedType.DiagonalCrossing);
+                var outputMovPeds = outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != AlroVex.SI.Resources.enumSIMovementPedestrianMovementTypeClassification.Diagonal);
 
                 // Signalised crossing rows appear only at signalised sites that have more than
                 // zebra crossings; otherwise any pedestrian results are left out of this block.

@@ -99,9 +99,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     continue;
 
                 List<Output_leg> sortedOutputLegs = intOutput.SortedOutput_Legs_User_Settings(
-                 options: UserSettingsManager.Options_Interface.LegOrderInReports,
-                 startingLeg: UserSettingsManager.Options_Interface.StartingLegInReports,
-                 pairLegsTogether: UserSettingsManager.Options_Interface.PairLegsTogetherInReports).ToList();
+                 UserSettingsManager.Options_Interface.LegOrderInReports,
+                 UserSettingsManager.Options_Interface.StartingLegInReports,
+                 UserSettingsManager.Options_Interface.PairLegsTogetherInReports).ToList();
 
                 foreach (Output_leg outputLeg in sortedOutputLegs)
                 {

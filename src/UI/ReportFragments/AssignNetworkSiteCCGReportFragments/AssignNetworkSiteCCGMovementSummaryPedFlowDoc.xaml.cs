@@ -145,7 +145,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
 
                         // When the crossing type matches none of these cases, no crossing cell is
                         // added and the rest of the row shifts left.
-                        switch (outputMovPed.Type) {
+                        switch ((int)outputMovPed.Type) {
                             case (int)enumPedestrianCrossingType.Full:
                                 leadingPedRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                                 break;
@@ -216,7 +216,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
                     TableRow row_DiagCrossing = new TableRow();  // For Diagonal Crossing
                     row_DiagCrossing.Cells.Add(createValueCell(outputMovPed_DiagonalCrossing.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                    switch (outputMovPed_DiagonalCrossing.Type) {
+                    switch ((int)outputMovPed_DiagonalCrossing.Type) {
                         case (int)enumPedestrianCrossingType.Full:
                             row_DiagCrossing.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                             break;

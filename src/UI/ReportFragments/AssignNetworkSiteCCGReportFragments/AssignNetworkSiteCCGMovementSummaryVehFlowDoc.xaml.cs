@@ -7,9 +7,6 @@ using System.Windows.Markup;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DataSets;
-using AlroVex.SI.UI.SystemScheme;
-using AlroVex.SI.UI.ViewModels;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 {

@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 			// Without a user template, the footnote switch is read from standard report 126,
 			// fragment 12601. Both lookups must find an entry.
 			bool footnotesVisible = UserRepTemplateReportFragment != null
-				? UserRepTemplateReportFragment.FootnotesVisible
+				? UserRepTemplateReportFragment.FootnotesVisible.Value
 				: AlroVex.SI.UI.Classes.UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 126).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 12601).FootnotesVisible;
 
 			if (footnotesVisible)

@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
          string getCrossingTypeResourceKey(Output_movement_ped movPed)
          {
-            switch (movPed.Type)
+            switch ((int)movPed.Type)
             {
                case 1:
                   return "reportPedestrianAnalysisCrossingTypeFull";

@@ -13,8 +13,6 @@ using Serilog;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
-using AlroVex.Localisation.UI;
-using AlroVex.SignalisedIntersection.Mapping;
 using AlroVex.SI.UI.Classes;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments

@@ -171,7 +171,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                             {
                                 row.Cells.Add(createValueCell(omp.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                                switch (omp.Type)
+                                switch ((int)omp.Type)
                                 {
                                     case PedCrossingTypeFull:
                                         row.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -246,7 +246,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                         // that values line up under the nine columns.
                         displayDiagonalCrossingData.Cells.Add(createValueCell(diagonalPedCrossingData.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                        switch (diagonalPedCrossingData.Type)
+                        switch ((int)diagonalPedCrossingData.Type)
                         {
                             case PedCrossingTypeFull:
                                 displayDiagonalCrossingData.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

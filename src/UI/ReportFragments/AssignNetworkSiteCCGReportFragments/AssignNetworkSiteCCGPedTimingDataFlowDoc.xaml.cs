@@ -171,19 +171,19 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
 						row.Cells.Add( createValueCell( outputPedMov.Movement_ped.Display_id, TextAlignment.Left ) );
 
-						if( outputPedMov.Type == 1 )
+						if( (int)outputPedMov.Type == 1 )
 						{
 							row.Cells.Add( createValueCell(
 								               TryFindResource( "reportPedestrianAnalysisCrossingTypeFull" ) as
 									               string, TextAlignment.Center ) );
 						}
-						else if( outputPedMov.Type == 2 )
+						else if( (int)outputPedMov.Type == 2 )
 						{
 							row.Cells.Add( createValueCell(
 								               TryFindResource( "reportPedestrianAnalysisCrossingTypeSlip" ) as
 									               string, TextAlignment.Center ) );
 						}
-						else if( outputPedMov.Type == 3 )
+						else if( (int)outputPedMov.Type == 3 )
 						{
 							// A staged crossing whose stage number is neither 0 nor 1 adds no type
 							// cell. The other cells in that row then shift one column to the left.
@@ -201,7 +201,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 										               string, TextAlignment.Center ) );
 							}
 						}
-						else if( outputPedMov.Type == 4 )
+						else if( (int)outputPedMov.Type == 4 )
 						{
 							row.Cells.Add( createValueCell(
 								               TryFindResource( "reportPedestrianAnalysisCrossingTypeDiagonal" ) as
@@ -346,17 +346,17 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 						string fnKey = "";
 						row.Cells.Add( createValueCell( outPedMov.Movement_ped.Display_id, TextAlignment.Left ) );
 
-						if( outPedMov.Type == 1 )
+						if( (int)outPedMov.Type == 1 )
 						{
 							row.Cells.Add( createValueCell( TryFindResource( "reportPedestrianAnalysisCrossingTypeFull" ) as
 								                                string, TextAlignment.Center ) );
 						}
-						else if( outPedMov.Type == 2 )
+						else if( (int)outPedMov.Type == 2 )
 						{
 							row.Cells.Add( createValueCell( TryFindResource( "reportPedestrianAnalysisCrossingTypeSlip" ) as
 								                                string, TextAlignment.Center ) );
 						}
-						else if( outPedMov.Type == 3 )
+						else if( (int)outPedMov.Type == 3 )
 						{
 							if( outPedMov.Stage_no == 0 )
 							{
@@ -369,7 +369,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 									                                string, TextAlignment.Center ) );
 							}
 						}
-						else if( outPedMov.Type == 4 )
+						else if( (int)outPedMov.Type == 4 )
 						{
 							row.Cells.Add( createValueCell( TryFindResource( "reportPedestrianAnalysisCrossingTypeDiagonal" ) as
 								                                string, TextAlignment.Center ) );

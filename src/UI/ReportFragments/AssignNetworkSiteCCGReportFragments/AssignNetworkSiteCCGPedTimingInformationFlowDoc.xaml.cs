@@ -291,14 +291,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                 string crossingType = null;
 
-                if (ped.Type == 1) crossingType = "reportPedestrianAnalysisCrossingTypeFull";
-                else if (ped.Type == 2) crossingType = "reportPedestrianAnalysisCrossingTypeSlip";
-                else if (ped.Type == 3)
+                if ((int)ped.Type == 1) crossingType = "reportPedestrianAnalysisCrossingTypeFull";
+                else if ((int)ped.Type == 2) crossingType = "reportPedestrianAnalysisCrossingTypeSlip";
+                else if ((int)ped.Type == 3)
                 {
                     if (ped.Stage_no == 0) crossingType = "reportPedestrianAnalysisCrossingTypeStage1";
                     else if (ped.Stage_no == 1) crossingType = "reportPedestrianAnalysisCrossingTypeStage2";
                 }
-                else if (ped.Type == 4) crossingType = "reportPedestrianAnalysisCrossingTypeDiagonal";
+                else if ((int)ped.Type == 4) crossingType = "reportPedestrianAnalysisCrossingTypeDiagonal";
 
                 if (crossingType != null) tr.Cells.Add(valueCell(TryFindResource(crossingType) as string, TextAlignment.Left));
             }

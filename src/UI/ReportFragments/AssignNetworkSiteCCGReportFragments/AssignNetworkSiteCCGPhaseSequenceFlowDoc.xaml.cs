@@ -412,16 +412,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
             // Each legend cell is rebuilt from a brush resource. If a resource is missing, the
             // cast gives null for that arrow's brush.
-            PopulateLegendCellWithRunningArrow(cellLegendImageNormalMov, (Brush)(TryFindResource("brushPhaseRunning")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageOpposed, (Brush)(TryFindResource("brushPhaseRunningOpposed")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageSlipLaneMovement, (Brush)(TryFindResource("brushMovementVehicleSlip")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageOpposedSlipLane, (Brush)(TryFindResource("brushMovementVehicleSlipOpposed")));
-            PopulateLegendCellWithStoppedArrow(cellLegendImageStoppedMov, (Brush)(TryFindResource("brushPhaseNotRunning")));
-            PopulateLegendCellWithStoppedArrow(cellLegendImageTurnOnRed, (Brush)(TryFindResource("brushPhaseNotRunningTurnOnRed")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageOtherMovRunning, (Brush)(TryFindResource("brushPhaseOtherMCRunning")));
-            PopulateLegendCellWithStoppedArrow(cellLegendImageOtherMovStopped, (Brush)(TryFindResource("brushPhaseNotEnabled")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageNotAllMCRunning, (Brush)(TryFindResource("brushPhaseNotAllRunning")));
-            PopulateLegendCellWithRunningArrow(cellLegendImageContinuousMovement, (Brush)(TryFindResource("brushMovementVehicleContinuous")));
+            PopulateLegendCellWithArrow(cellLegendImageNormalMov, (Brush)(TryFindResource("brushPhaseRunning")), true);
+            PopulateLegendCellWithArrow(cellLegendImageOpposed, (Brush)(TryFindResource("brushPhaseRunningOpposed")), true);
+            PopulateLegendCellWithArrow(cellLegendImageSlipLaneMovement, (Brush)(TryFindResource("brushMovementVehicleSlip")), true);
+            PopulateLegendCellWithArrow(cellLegendImageOpposedSlipLane, (Brush)(TryFindResource("brushMovementVehicleSlipOpposed")), true);
+            PopulateLegendCellWithArrow(cellLegendImageStoppedMov, (Brush)(TryFindResource("brushPhaseNotRunning")), false);
+            PopulateLegendCellWithArrow(cellLegendImageTurnOnRed, (Brush)(TryFindResource("brushPhaseNotRunningTurnOnRed")), false);
+            PopulateLegendCellWithArrow(cellLegendImageOtherMovRunning, (Brush)(TryFindResource("brushPhaseOtherMCRunning")), true);
+            PopulateLegendCellWithArrow(cellLegendImageOtherMovStopped, (Brush)(TryFindResource("brushPhaseNotEnabled")), false);
+            PopulateLegendCellWithArrow(cellLegendImageNotAllMCRunning, (Brush)(TryFindResource("brushPhaseNotAllRunning")), true);
+            PopulateLegendCellWithArrow(cellLegendImageContinuousMovement, (Brush)(TryFindResource("brushMovementVehicleContinuous")), true);
             // The undetected movement sample is a white running arrow. The drop shadow keeps it
             // visible against the white page.
             PopulateLegendCellWithArrow(cellLegendImageUndetectedMov, Brushes.White, true)
@@ -491,6 +491,43 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             item.Inlines.Add(new Run(""));
 
             cell.Blocks.Add(item);
+        }
+
+        private void PopulateLegendCell(TableCell cell, FrameworkElement element)
+        {
+            cell.Blocks.Clear();
+
+            // The border is 2 larger than the element, which fits the padding of 1 on each side.
+            var border = new Border()
+            {
+                Width = element.Width + 2,
+                Height = element.Height + 2,
+                Padding = new Thickness(1),
+                Background = Brushes.Transparent,
+                Child = element
+            };
+
+            var item = new Paragraph(new BitmappableInlineUIContainer(border)
+            {
+                BaselineAlignment = BaselineAlignment.Center,
+                PreferredCopyMaxWidth = border.Width,
+                PreferredCopyMaxHeight = border.Height,
+                PreferredCopyWidth = border.Width,
+                PreferredCopyHeight = border.Height,
+                PreferredCopySourceWidth = border.Width * 2,
+                PreferredCopySourceHeight = border.Height * 2,
+            })
+            {
+                TextAlignment = TextAlignment.Center,
+            };
+
+            item.Inlines.Add(new Run(""));
+            cell.Blocks.Add(item);
+        }
+
+        private Run createRun(string text)
+        {
+            return new Run(text);
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Resources;
-using static AlroVex.SI.UI.Classes.TranslationManager;
 using static AlroVex.SI.UI.Controls.PhaseDisplay;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments

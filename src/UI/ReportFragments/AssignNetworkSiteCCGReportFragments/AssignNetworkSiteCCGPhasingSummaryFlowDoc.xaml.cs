@@ -307,16 +307,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
         /// in the diagrams, running or stopped.
         /// </summary>
         public void populateLegendImages() {
-            PopulateLegendCellWithRunningArrow(cellLegendImageNormalMov, TryFindResource("brushPhaseRunning") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageOpposed, TryFindResource("brushPhaseRunningOpposed") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageSlipLaneMovement, TryFindResource("brushMovementVehicleSlip") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageOpposedSlipLane, TryFindResource("brushMovementVehicleSlipOpposed") as System.Windows.Media.Brush);
-            PopulateLegendCellWithStoppedArrow(cellLegendImageStoppedMov, TryFindResource("brushPhaseNotRunning") as System.Windows.Media.Brush);
-            PopulateLegendCellWithStoppedArrow(cellLegendImageTurnOnRed, TryFindResource("brushPhaseNotRunningTurnOnRed") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageOtherMovRunning, TryFindResource("brushPhaseOtherMCRunning") as System.Windows.Media.Brush);
-            PopulateLegendCellWithStoppedArrow(cellLegendImageOtherMovStopped, TryFindResource("brushPhaseNotEnabled") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageNotAllMCRunning, TryFindResource("brushPhaseNotAllRunning") as System.Windows.Media.Brush);
-            PopulateLegendCellWithRunningArrow(cellLegendImageContinuousMovement, TryFindResource("brushMovementVehicleContinuous") as System.Windows.Media.Brush);
+            PopulateLegendCellWithArrow(cellLegendImageNormalMov, TryFindResource("brushPhaseRunning") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageOpposed, TryFindResource("brushPhaseRunningOpposed") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageSlipLaneMovement, TryFindResource("brushMovementVehicleSlip") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageOpposedSlipLane, TryFindResource("brushMovementVehicleSlipOpposed") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageStoppedMov, TryFindResource("brushPhaseNotRunning") as System.Windows.Media.Brush, false);
+            PopulateLegendCellWithArrow(cellLegendImageTurnOnRed, TryFindResource("brushPhaseNotRunningTurnOnRed") as System.Windows.Media.Brush, false);
+            PopulateLegendCellWithArrow(cellLegendImageOtherMovRunning, TryFindResource("brushPhaseOtherMCRunning") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageOtherMovStopped, TryFindResource("brushPhaseNotEnabled") as System.Windows.Media.Brush, false);
+            PopulateLegendCellWithArrow(cellLegendImageNotAllMCRunning, TryFindResource("brushPhaseNotAllRunning") as System.Windows.Media.Brush, true);
+            PopulateLegendCellWithArrow(cellLegendImageContinuousMovement, TryFindResource("brushMovementVehicleContinuous") as System.Windows.Media.Brush, true);
 
             // Undetected movements are drawn as a white running arrow. The drop shadow keeps the
             // white arrow visible against a light background.
@@ -385,6 +385,38 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
             footnoteParagraph.Inlines.Add(new Run($"REF: Reference Phase"));
             footnoteParagraph.Inlines.Add(new LineBreak());
             footnoteParagraph.Inlines.Add(new Run($"VAR: Variable Phase"));
+        }
+
+        private void PopulateLegendCell(System.Windows.Documents.TableCell cell, FrameworkElement element) {
+            cell.Blocks.Clear();
+            // The border is 2 larger than the element, which fits the padding of 1 on each side.
+            var border = new System.Windows.Controls.Border();
+            border.Width = element.Width + 2d;
+            border.Height = element.Height + 2d;
+            border.Padding = new Thickness(1d);
+            border.Background = System.Windows.Media.Brushes.Transparent;
+            border.Child = element;
+
+            var paragraph = new Paragraph(
+                new AlroVex.SI.UI.Controls.BitmappableInlineUIContainer(border)
+                {
+                    BaselineAlignment = BaselineAlignment.Center,
+                    PreferredCopyMaxWidth = border.Width,
+                    PreferredCopyMaxHeight = border.Height,
+                    PreferredCopyWidth = border.Width,
+                    PreferredCopyHeight = border.Height,
+                    PreferredCopySourceWidth = border.Width * 2,
+                    PreferredCopySourceHeight = border.Height * 2
+                }
+                );
+
+            paragraph.TextAlignment = TextAlignment.Center;
+            paragraph.Inlines.Add(new Run(""));
+            cell.Blocks.Add(paragraph);
+        }
+
+        private Run createRun(string text) {
+            return new Run(text);
         }
     }
 }

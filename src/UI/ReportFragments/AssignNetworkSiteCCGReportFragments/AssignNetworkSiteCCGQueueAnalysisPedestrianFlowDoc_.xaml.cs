@@ -109,17 +109,17 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
                         // Type 1 is full, 2 is slip, 3 is staged and 4 is diagonal. Any other
                         // type, or stage 3 with a Stage_no other than 0 or 1, adds no description
                         // cell, and the later values move one column left.
-                        if (item.Type == 1) {
+                        if ((int)item.Type == 1) {
                             TrLink1.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                        } else if (item.Type == 2) {
+                        } else if ((int)item.Type == 2) {
                             TrLink1.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                        } else if (item.Type == 3) {
+                        } else if ((int)item.Type == 3) {
                             if (item.Stage_no == 0) {
                                 TrLink1.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage1") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                             } else if (item.Stage_no == 1) {
                                 TrLink1.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                             }
-                        } else if (item.Type == 4) {
+                        } else if ((int)item.Type == 4) {
                             TrLink1.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
                         // Demand is shown with no decimals and queues with one, e.g. 12.35 shows
@@ -144,17 +144,17 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
 
                     var trDiagonal = new TableRow();
                     trDiagonal.Cells.Add(createValueCell(coutput_movement_ped.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                    if (coutput_movement_ped.Type == 1) {
+                    if ((int)coutput_movement_ped.Type == 1) {
                         trDiagonal.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                    } else if (coutput_movement_ped.Type == 2) {
+                    } else if ((int)coutput_movement_ped.Type == 2) {
                         trDiagonal.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                    } else if (coutput_movement_ped.Type == 3) {
+                    } else if ((int)coutput_movement_ped.Type == 3) {
                         if (coutput_movement_ped.Stage_no == 0) {
                             trDiagonal.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage1") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         } else if (coutput_movement_ped.Stage_no == 1) {
                             trDiagonal.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         }
-                    } else if (coutput_movement_ped.Type == 4) {
+                    } else if ((int)coutput_movement_ped.Type == 4) {
                         trDiagonal.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }
                     trDiagonal.Cells.Add(createValueCell(coutput_movement_ped.Demand_flow_total.ToString("F0"), enumSITableCellSuperscript.Superscript));

@@ -7,7 +7,6 @@ using System.Windows;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.Txt;
 using AlroVex.SI.UI.Classes;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments

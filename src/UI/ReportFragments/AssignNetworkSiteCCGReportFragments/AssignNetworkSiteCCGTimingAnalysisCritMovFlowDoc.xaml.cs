@@ -9,7 +9,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
     using System.Windows.Documents;
     using System.Windows.Media;
     using AlroVex.SI.Resources;
-    using AlroVex.SI.UI.Views;
     using AlroVex.SI.Mapping;
     using AlroVex.SI.UI.Controls;
     using AlroVex.SI.UI.UserSettings;

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using MIMEVIAGlobal;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using static AlroVex.SI.UI.FlowDocFormatting;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 {
@@ -71,6 +69,40 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     else { fnDict.Add(key, TryFindResource("reportTimingAnalysisFootnote_^") as string); }
                     break;
                 default: fnDict.Add(key, TryFindResource("reportTimingAnalysisFootnote_" + key) as string); break;
+            }
+        }
+
+        /// <summary>
+        /// Adds the movement timing information rows of one site of the group, from the scheme's
+        /// output set, under the site's name.
+        /// </summary>
+        private void populateMovTimingInfoTable(NetworkSite networkSite, SortedDictionary<string, string> fnDict)
+        {
+            Outputset outputset = AssignScheme.GetNetworkSiteOutputset(networkSite);
+            Output_sequence outputSequence = outputset?.CurrentOutputSequence;
+            if (outputSequence == null)
+                return;
+
+            TableRow siteRow = new TableRow();
+            TableCell siteCell = createSiteNameCell(networkSite.Site);
+            siteCell.ColumnSpan = NetworkSiteReportFragments.MovementTimingInformationTable.Columns;
+            siteCell.Padding = new Thickness(0, 3, 0, 3);
+            siteRow.Cells.Add(siteCell);
+            tablerowgroupMovTimingInfo.Rows.Add(siteRow);
+
+            if (NetworkSiteReportFragments.MovementTimingInformationTable.AddRows(tablerowgroupMovTimingInfo, networkSite.Site, outputset, outputSequence, _formatTimingResults,
+                    value => createValueCell(value, TextAlignment.Center),
+                    text =>
+                    {
+                        TableCell cell = createMessageCell(text);
+                        cell.ColumnSpan = NetworkSiteReportFragments.MovementTimingInformationTable.Columns;
+                        TableRow row = new TableRow { Background = TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush };
+                        row.Cells.Add(cell);
+                        return row;
+                    },
+                    key => addFootnote(fnDict, key)))
+            {
+                _showTORfootnote = true;
             }
         }
     }

@@ -8,7 +8,6 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportTemplates;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments

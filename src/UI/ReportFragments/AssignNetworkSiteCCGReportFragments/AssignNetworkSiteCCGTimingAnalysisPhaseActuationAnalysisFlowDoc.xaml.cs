@@ -147,7 +147,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
             Site site = networkSite.Site;
             Outputset outputset = AssignScheme.GetNetworkSiteOutputset(networkSite);
-            OutputSequence sequence = outputset.CurrentOutputSequence;
+            Output_sequence sequence = outputset.CurrentOutputSequence;
             string footnoteNumberString;
             bool tableShowsData = false;
             bool siteHeaderAdded = false;

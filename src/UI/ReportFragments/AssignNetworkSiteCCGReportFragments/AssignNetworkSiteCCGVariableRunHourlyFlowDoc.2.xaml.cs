@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Delegates;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Data;
 using System.Windows.Controls;

@@ -1,7 +1,6 @@
 using AlroVex.SI.UI;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.DataStructures;
 using AlroVex.SI.UI.Reports;
 using AlroVex.SI.UI.UserSettings;
 using System.Linq;

@@ -168,7 +168,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 }
 
                 // Only signalised pedestrian movements   
-                IEnumerable<Output_movement_ped> peds = outputset.CurrentVersionOutputMovementPeds.Where((Output_movement_ped m) => m.Movement_ped.Exists && m.Type != enumSIMovementType.Diagonal);
+                IEnumerable<Output_movement_ped> peds = outputset.CurrentVersionOutputMovementPeds.Where((Output_movement_ped m) => m.Movement_ped.Exists && m.Type != enumSIMovementPedestrianMovementTypeClassification.Diagonal);
 
                 // Create Pedestrian Movements header rows for diagonals and signalised separately   
                 if (peds.Count() != 0 && site.IsSignals && site.HasZebraMovementPedsOnly == false)

@@ -136,10 +136,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                 // The percentile number and the percentage unit string are joined into one string.
                 // For example, a Percentile_queue of 95 gives "95" followed by that unit.
-                runPercentileBackofQueue.Text = networkSite.Network.Percentile_queue + TryFindResource("unitstring_Percentage") as string;
-                runPercentileQueueStartGreen.Text = networkSite.Network.Percentile_queue + TryFindResource("unitstring_Percentage") as string;
-                runPercentileCycleAverageQueue.Text = networkSite.Network.Percentile_queue + TryFindResource("unitstring_Percentage") as string;
-                runPercentileQueueStorageRatio.Text = networkSite.Network.Percentile_queue + TryFindResource("unitstring_Percentage") as string;
+                runPercentileBackofQueue.Text = networkSite.Network.Percentile_queue + (TryFindResource("unitstring_Percentage") as string);
+                runPercentileQueueStartGreen.Text = networkSite.Network.Percentile_queue + (TryFindResource("unitstring_Percentage") as string);
+                runPercentileCycleAverageQueue.Text = networkSite.Network.Percentile_queue + (TryFindResource("unitstring_Percentage") as string);
+                runPercentileQueueStorageRatio.Text = networkSite.Network.Percentile_queue + (TryFindResource("unitstring_Percentage") as string);
 
                 // This text fills cells that do not apply to a lane's configuration.
                 string valueNA = TryFindResource("reportValueNAText") as string;

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using System;
 using System.Collections.Generic;

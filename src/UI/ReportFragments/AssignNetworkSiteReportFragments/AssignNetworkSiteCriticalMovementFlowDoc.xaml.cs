@@ -50,7 +50,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 // Show/hide the report notes
                 bool footnotesVisible = UserRepTemplateReportFragment is not null
-                    ? UserRepTemplateReportFragment.FootnotesVisible
+                    ? UserRepTemplateReportFragment.FootnotesVisible.Value
                     : UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 113).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11301).FootnotesVisible;
 
                 // The report template setting wins. The standard settings for report 113, fragment

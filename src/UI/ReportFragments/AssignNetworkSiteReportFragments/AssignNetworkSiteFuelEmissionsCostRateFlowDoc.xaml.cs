@@ -5,7 +5,6 @@ using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ReportFragments.DataSetReportFragments;
 
 using System.Windows;
 using System.Windows.Documents;
@@ -167,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 // at 178 and 250. The query is deferred, so each Count() and Where re-reads
                 // CurrentVersionOutputMovementPeds.
                 IEnumerable<Output_movement_ped> existingPedMovements = Output.CurrentVersionOutputMovementPeds
-                    .Where(m => m.Movement_ped.Exists && m.Type != 4);
+                    .Where(m => m.Movement_ped.Exists && (int)m.Type != 4);
 
                 #region Signalised ped movements (zebra and diagonal)
 

@@ -157,7 +157,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             }
 
             //Get pedestrian movement data
-            var peds = siteOutput.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != 4);
+            var peds = siteOutput.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && (int)m.Type != 4);
             // The signalised pedestrian block appears only at signalised sites that do not have
             // zebra-only pedestrian movements, and only when at least one movement remains after
             // the filter.

@@ -1,8 +1,6 @@
 using Microsoft.Win32;
-using AlroVex.SI.Reports;
 using AlroVex.SI.Classes;
 using AlroVex.SI.Data;
-using AlroVex.SI.Helpers;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.UserSettings;

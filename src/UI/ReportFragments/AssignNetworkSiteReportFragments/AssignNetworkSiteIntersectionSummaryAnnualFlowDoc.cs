@@ -1,14 +1,12 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.BaseReportFragments;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using TableCell = AlroVex.SI.UI.Controls.TableCell;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {

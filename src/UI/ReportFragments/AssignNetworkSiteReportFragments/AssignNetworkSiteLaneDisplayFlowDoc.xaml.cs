@@ -2,14 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Markup;
 using AlroVex.SI.Graphics.Layout.Site;
-using AlroVex.SI.NetworkLayout.Entities;
-using AlroVex.SI.Core.Entities;
 using AlroVex.SI.Resources;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Utilities;
 using AlroVex.SI.UI.Controls;
 using System.Xml.Serialization;
-using AlroVex.SI.UI.ReportFragments.GeneralReportFragments;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {

@@ -9,9 +9,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Model;
 using AlroVex.SI.UI.Reports;
-using AlroVex.SI.UI.ReportUtilities;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments

@@ -405,9 +405,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             // output phases are used to determine whether the movement should be considered partially green, which affects the colour of the bar segment
             var runningOnOutputPhases = od == null ? new List<Output_phase>() : od.RunningOnOutputPhases;
 
-            // A phase in which the movement does not run is shown as green behind queuing, not as
-            // plain green. Phase greens are reduced modulo the cycle before sorting.
-            var displayedSegments = (from p in phases select new SignalTimingBarSegment(cycleTime, extraTime) { Start = p.Green_start % cycleTime, End = p.Green_end % cycleTime, PhaseTime = p.Displayed_green_time, Type = runningOnOutputPhases.Any(o => o == p) ? SignalTimingBarSegmentType.Green : SignalTimingBarSegmentType.GreenBehindQueuing, Phase = p }).OrderBy(s => s.Start).ToList();
+            // A phase in which the movement does not run is shown as red, not as plain green.
+            // Phase greens are reduced modulo the cycle before sorting.
+            var displayedSegments = (from p in phases select new SignalTimingBarSegment(cycleTime, extraTime) { Start = p.Green_start % cycleTime, End = p.Green_end % cycleTime, PhaseTime = p.Displayed_green_time, Type = runningOnOutputPhases.Any(o => o == p) ? SignalTimingBarSegmentType.Green : SignalTimingBarSegmentType.Red, Phase = p }).OrderBy(s => s.Start).ToList();
 
             // merge successive segments of the same green period
             for (var index = 1; index < displayedSegments.Count; index++)

@@ -1,9 +1,6 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.IO;
-using AlroVex.SI.Processing;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
-using AlroVex.SI.UserSettings;
 using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Resources;

@@ -175,7 +175,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments {
                     // Only types 1 to 4 add a crossing cell, and type 3 adds one only for stage 0
                     // or 1; with any other value the row gets one cell fewer and the values after
                     // it move one column left.
-                    switch(Output_Movement_Ped1.Type) {
+                    switch ((int)Output_Movement_Ped1.Type) {
                         case 1:
                             Trow1.Cells.Add(createValueCell(this.TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                             break;
@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments {
                 TableRow Trow = new TableRow();
                 Trow.Cells.Add(createValueCell(Output_Movement_Ped.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                switch(Output_Movement_Ped.Type) {
+                switch ((int)Output_Movement_Ped.Type) {
                     case 1:
                         Trow.Cells.Add(createValueCell(this.TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         break;

@@ -7,7 +7,6 @@ using System.Windows.Media;
 
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportSections.AssignNetworkSiteReportSections;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {
@@ -21,7 +20,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         {
             Site _site = NetworkSite.Site;
 
-            Scheme assignScheme = AssignScheme;
+            AssignScheme assignScheme = AssignScheme;
 
             Outputset siteOutput = SiteOutput;
 

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;
-using AlroVex.SI.UI.Results;
 using AlroVex.SI.UI.UserSettings;
-using static AlroVex.SI.UI.Reports.MovementLayout;
 using static AlroVex.SI.UI.Reports.ReportCommon;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments

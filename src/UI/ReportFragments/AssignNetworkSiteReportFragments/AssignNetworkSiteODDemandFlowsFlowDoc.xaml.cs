@@ -4,7 +4,6 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using AlroVex.SI.Graphics.Classes;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Reports;

@@ -296,15 +296,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// </summary>
         private string getCrossingTypeResourceKey(Output_movement_ped movPed)
         {
-            if (movPed.Type == 1)
+            if ((int)movPed.Type == 1)
             {
                 return "reportPedestrianAnalysisCrossingTypeFull";
             }
-            if (movPed.Type == 2)
+            if ((int)movPed.Type == 2)
             {
                 return "reportPedestrianAnalysisCrossingTypeSlip";
             }
-            if (movPed.Type == 3)
+            if ((int)movPed.Type == 3)
             {
                 if (movPed.Stage_no == 0)
                 {
@@ -316,7 +316,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 }
                 return null;
             }
-            if (movPed.Type == 4)
+            if ((int)movPed.Type == 4)
             {
                 return "reportPedestrianAnalysisCrossingTypeDiagonal";
             }

@@ -7,18 +7,12 @@ using System.Windows.Documents;
 using System.Windows.Media;
 
 using AlroVex.SI.Data;
-using AlroVex.SI.Data.Utilities;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Scoring;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Classes.Errors;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ErrorReporting;
-using AlroVex.SI.UI.ReportFragments.Classes;
 using AlroVex.SI.Utilities;
 
-using UI.Resources;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {
@@ -92,7 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             runQueueSpace.Text = TryFindResource("unitstring_Ft_Ped") as string;
             switch (NetworkSite.Site.Units)
             {                    
-                case enumUnits.Metric:
+                case (int)enumUnits.Metric:
                     runCrossingDistance.Text = TryFindResource("unitstring_M") as string;
                     runWalkingSpeed.Text = TryFindResource("unitstring_M_S") as string;
                     runApproachTravelDistance.Text = TryFindResource("unitstring_M") as string;
@@ -148,7 +142,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     tableRow.Cells.Add(createValueCell(o.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                     // C:
-                    switch (o.Type)
+                    switch ((int)o.Type)
                     {
                         case 1:
                             tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -221,7 +215,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 tableRow.Cells.Add(createValueCell(outputset.OutputMovementPed_DiagonalCrossing.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                 // C:
-                switch (outputset.OutputMovementPed_DiagonalCrossing.Type)
+                switch ((int)outputset.OutputMovementPed_DiagonalCrossing.Type)
                 {
                     case 1:
                         tableRow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

@@ -5,15 +5,11 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
-using AlroVex.SI.Gaps;
 using AlroVex.SI.Resources;
-using AlroVex.SI.Algorithm;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.GUIResources.Classes;
-using AlroVex.SI.Gaps.Classes;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Gaps;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {
@@ -238,15 +234,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 		{
 			string resourceKey = null;
 
-			if (o.Type == 1)
+			if ((int)o.Type == 1)
 			{
 				resourceKey = "reportPedestrianAnalysisCrossingTypeFull";
 			}
-			else if (o.Type == 2)
+			else if ((int)o.Type == 2)
 			{
 				resourceKey = "reportPedestrianAnalysisCrossingTypeSlip";
 			}
-			else if (o.Type == 3)
+			else if ((int)o.Type == 3)
 			{
 				if (o.Stage_no == 0)
 				{
@@ -257,7 +253,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 					resourceKey = "reportPedestrianAnalysisCrossingTypeStage2";
 				}
 			}
-			else if (o.Type == 4)
+			else if ((int)o.Type == 4)
 			{
 				resourceKey = "reportPedestrianAnalysisCrossingTypeDiagonal";
 			}

@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 bool onlyPedestrianMovements = SiteOutput.Output_movement_vehicle_ods
                                                          .Where(o => o.Origin == outputLeg.Orientation && o.MovVehOD.IsPossibleAndExisting)
                                                          .SelectMany(o => o.SortedExistingOutputMovVehODMCs.Where(m => m.Calc_exists))
-                                                         .All(m => m.Effective_control == enumSIControlType.P);
+                                                         .All(m => m.Effective_control == 4);
 
                 // All() is true on an empty sequence, so a leg with no existing movements is
                 // skipped just like an all-pedestrian leg.
@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 {
                     var outputMovVehODMCs = outputMovVehOD.SortedExistingOutputMovVehODMCs
                                                             .Where(m => m.Calc_exists &&
-                                                                m.Effective_control != enumSIControlType.P);
+                                                                m.Effective_control != 4);
 
                     foreach (var outputMovMC in outputMovVehODMCs)
                     {
@@ -202,7 +202,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 {
                     bool onlyPedestrianClasses = outputMovVehOD.SortedExistingOutputMovVehODMCs
                                                                .Where(m => m.Calc_exists)
-                                                               .All(mov => mov.Effective_control == enumSIControlType.P);
+                                                               .All(mov => mov.Effective_control == 4);
 
                     // Movements whose existing classes are all pedestrian produce no rows,
                     // matching the leg-level skip above.
@@ -213,7 +213,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                     var outputMovVehODMCs = outputMovVehOD.SortedExistingOutputMovVehODMCs
                                                             .Where(m => m.Calc_exists &&
-                                                                m.Effective_control != enumSIControlType.P);
+                                                                m.Effective_control != 4);
 
                     foreach (var outputMovMC in outputMovVehODMCs)
                     {

@@ -64,9 +64,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
         protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            ReportFragment oldUserRepTemplateReportFragment = args.OldValue as ReportFragment;
+            Data.UserReportTemplateReportFragment oldUserRepTemplateReportFragment = args.OldValue as Data.UserReportTemplateReportFragment;
             base.UserReportTemplateReportFragmentPropertyChanged(args);
-            ReportFragment newUserRepTemplateReportFragment = args.NewValue as ReportFragment;
+            Data.UserReportTemplateReportFragment newUserRepTemplateReportFragment = args.NewValue as Data.UserReportTemplateReportFragment;
 
             // The whole document is rebuilt when the report template changes, since it decides
             // whether footnotes and the legend are shown.
@@ -82,9 +82,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
         protected override void SiteOutputOptionPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            SiteOutputOption oldSiteOutputOption = args.OldValue as SiteOutputOption;
+            enumSISiteOutputOptions? oldSiteOutputOption = args.OldValue as enumSISiteOutputOptions?;
             base.SiteOutputOptionPropertyChanged(args);
-            SiteOutputOption newSiteOutputOption = args.NewValue as SiteOutputOption;
+            enumSISiteOutputOptions? newSiteOutputOption = args.NewValue as enumSISiteOutputOptions?;
 
             // Only the paragraph style follows the output option; the content is not rebuilt here.
             paraPhase.Style = GetSiteOutputOptionParaStyle();
@@ -324,7 +324,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 // The bitmap source is taken at twice the panel size, for example 422 by 442 for a
                 // 211 by 221 panel. The copy is still shown at 211 by 221, so it stays sharp.
-                var bitmappablePanel = new BitmappableInlineUIContainer(child: phasedPanel)
+                var bitmappablePanel = new BitmappableInlineUIContainer(phasedPanel)
                 {
                     PreferredCopyMaxWidth = phasedPanel.Width,
                     PreferredCopyMaxHeight = phasedPanel.Height,

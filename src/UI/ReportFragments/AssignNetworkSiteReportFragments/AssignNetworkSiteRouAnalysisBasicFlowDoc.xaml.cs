@@ -8,7 +8,6 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.ReportSpecifications;
 using AlroVex.SI.UI.ReportFragments;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments

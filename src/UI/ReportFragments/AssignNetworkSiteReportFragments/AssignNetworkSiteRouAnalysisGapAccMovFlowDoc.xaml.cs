@@ -1,10 +1,8 @@
 using Newtonsoft.Json.Linq;
 using AlroVex.SI.Data;
-using AlroVex.SI.ReportObjects;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportObjects.RouAnalysis.GapAccMov;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;

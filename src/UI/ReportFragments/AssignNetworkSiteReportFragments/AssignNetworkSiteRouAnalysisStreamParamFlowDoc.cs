@@ -261,8 +261,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         if (valuesApply)
                         {
                             // Circulating Flow
-                            tableRow.Cells.Add(createValueCell((lane_od).Opposing_flow.ToString("F0"), Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell((lane_od).Opposing_flow_pcu.ToString("F0"), Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell((lane_od).Opposing_flow.ToString("F0"), superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell((lane_od).Opposing_flow_pcu.ToString("F0"), superscript: enumSITableCellSuperscript.Superscript));
 
                             // Intra-bunch Headway
                             tableRow.Cells.Add(createRightSuperscriptCell(lane_od.Intrabunch_headway_flag == 1 ? "11" : "  ", (lane_od.Intrabunch_headway).ToString("F2"), TextAlignment.Right));
@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                             if (lane_od.Proportion_bunched_flag != 0)
                                 addFootnote(fnSortedDictionary1, "#");
 
-                            tableRow.Cells.Add(createValueCell(lane_od.Cap_constraint_effect == 0 ? _valueFalseStr : _valueTrueStr, Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell(lane_od.Cap_constraint_effect == 0 ? _valueFalseStr : _valueTrueStr, superscript: enumSITableCellSuperscript.Superscript));
 
                             // Priority Sharing
                             tableRow.Cells.Add(createRightSuperscriptCell(lane_od.Priority_sharing_flag == 1 ? "10" : "  ", lane_od.Priority_sharing_flag == 0 ? _valueFalseStr : _valueTrueStr, TextAlignment.Right));
@@ -283,9 +283,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                             // When OD_factor_flag is 1 the factor is shown as the not-applicable
                             // dash instead of a number.
-                            tableRow.Cells.Add(createValueCell(lane_od.OD_factor_flag == 1 ? _valueNAStr : lane_od.OD_factor.ToString("F3"), Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell(lane_od.OD_factor_flag == 1 ? _valueNAStr : lane_od.OD_factor.ToString("F3"), superscript: enumSITableCellSuperscript.Superscript));
 
-                            tableRow.Cells.Add(createValueCell(lane_od.HVE_for_entry.ToString("F2"), Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell(lane_od.HVE_for_entry.ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
 
                             // Follow-up Headway
                             switch (lane_od.Foll_up_hdwy_flag)
@@ -323,28 +323,28 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                                     break;
                             }
 
-                            tableRow.Cells.Add(createValueCell((lane_od.Critical_spacing).ToString("F1"), Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell((lane_od.Critical_spacing).ToString("F1"), superscript: enumSITableCellSuperscript.Superscript));
                             // Ratio of follow-up headway to critical gap. For example 2.40 / 4.00
                             // gives 0.60. A zero critical gap gives Infinity or NaN under double
                             // division instead of throwing.
-                            tableRow.Cells.Add(createValueCell(((lane_od).Foll_up_hdwy / lane_od.Crit_gap).ToString("F2"), Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell(((lane_od).Foll_up_hdwy / lane_od.Crit_gap).ToString("F2"), superscript: enumSITableCellSuperscript.Superscript));
                         }
                         else
                         {
                             // Exactly eleven blank cells keep the row aligned with the sixteen
                             // table columns: four identity cells plus eleven value cells, where
                             // the value branch adds the same eleven.
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
-                            tableRow.Cells.Add(createValueCell("", Superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
+                            tableRow.Cells.Add(createValueCell("", superscript: enumSITableCellSuperscript.Superscript));
                         }
                         tablerowgroupRouCirExitStreamPara.Rows.Add(tableRow);
                     }

@@ -1,12 +1,9 @@
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ViewModel.AssignNetworkSiteSettingsViewModels;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Controls;
 using System.Windows.Media;
-using AlroVex.SI.UI.ViewModel.NetworkViewModel;
-using AlroVex.SI.UI.Dialogs.Site.SubDialogs;
 using System.Linq;
 using AlroVex.SI.Resources;
 using System.Collections.Generic;
@@ -128,7 +125,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         var tr3 = new TableRow();
 
                         // Lane header 
-                        var physLane = string.Format(TryFindResource("reportLaneSummaryLaneAndNum") as string, Convert.ToString(laneapproachoutput.Laneno + 1));
+                        var physLane = string.Format(TryFindResource("reportLaneSummaryLaneAndNum") as string, System.Convert.ToString(laneapproachoutput.Laneno + 1));
 
                         var lane = laneapproachoutput.Lane;
 

@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Messages;
 using AlroVex.SI.UI.Reports;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
@@ -129,22 +128,22 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 // flags 1 and 2 show the NA text with footnote 5 or 6. Any other flag value adds
                 // no cell, which leaves the row one cell short of the five columns.
                 if (leg.Prop_queued_upstr_signal_flag == 0)
-                    tr.Cells.Add(createRightSuperscriptCell("  ", leg.Prop_queued_upstr_signal.ToString("F3")));
+                    tr.Cells.Add(createRightSuperscriptCell("  ", leg.Prop_queued_upstr_signal.ToString("F3"), TextAlignment.Right));
                 else if (leg.Prop_queued_upstr_signal_flag == 1)
                 {
-                    tr.Cells.Add(createRightSuperscriptCell("5", _valueNAString));
+                    tr.Cells.Add(createRightSuperscriptCell("5", _valueNAString, TextAlignment.Right));
                     addFootnote(footnoteDictionary, "5");
                 }
                 else if (leg.Prop_queued_upstr_signal_flag == 2)
                 {
-                    tr.Cells.Add(createRightSuperscriptCell("6", _valueNAString));
+                    tr.Cells.Add(createRightSuperscriptCell("6", _valueNAString, TextAlignment.Right));
                     addFootnote(footnoteDictionary, "6");
                 }
 
                 // The superscript is the bunching flag itself, so a positive flag of 3 marks the
                 // value with "3" and registers footnote "3". A zero or negative flag gets a blank
                 // superscript and no footnote.
-                tr.Cells.Add(createRightSuperscriptCell((leg.Extra_bunching_flag > 0) ? leg.Extra_bunching_flag.ToString() : "  ", leg.Extra_bunching.ToString("F1")));
+                tr.Cells.Add(createRightSuperscriptCell((leg.Extra_bunching_flag > 0) ? leg.Extra_bunching_flag.ToString() : "  ", leg.Extra_bunching.ToString("F1"), TextAlignment.Right));
                 if (leg.Extra_bunching_flag > 0)
                     addFootnote(footnoteDictionary, leg.Extra_bunching_flag.ToString());
 

@@ -1,6 +1,5 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.UI.Commands;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using System.Collections.Generic;
@@ -65,6 +64,31 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     fnDict.Add(key, TryFindResource($"reportTimingAnalysisFootnote_{key}") as string);
                     break;
             }
+        }
+
+        /// <summary>
+        /// Rebuilds the movement timing information rows of the site from the scheme's output set.
+        /// </summary>
+        private void populateMovTimingInfoTable(Output_sequence outputSequence, SortedDictionary<string, string> fnDict, Outputset outputset)
+        {
+            tablerowgroupMovTimingInfo.Rows.Clear();
+            if (NetworkSiteReportFragments.MovementTimingInformationTable.AddRows(tablerowgroupMovTimingInfo, NetworkSite.Site, outputset, outputSequence, _formatTimingResults,
+                    value => createValueCell(value, System.Windows.TextAlignment.Center),
+                    createHeadingRow,
+                    key => addFootnote(fnDict, key)))
+            {
+                _showTORfootnote = true;
+            }
+        }
+
+        private TableRow createHeadingRow(string text)
+        {
+            TableCell cell = createMessageCell(text);
+            cell.ColumnSpan = NetworkSiteReportFragments.MovementTimingInformationTable.Columns;
+            cell.Padding = new System.Windows.Thickness(0, 3, 0, 3);
+            TableRow row = new TableRow { Background = TryFindResource("outputReportBrushTableRowAlternBackground") as System.Windows.Media.Brush };
+            row.Cells.Add(cell);
+            return row;
         }
     }
 }

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using static AlroVex.SI.Data.UserSettingsFunctions;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 {
@@ -123,7 +122,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// </summary>
         protected override void CreateDocumentContent()
         {
-            Network network = NetworkSite.Site;
+            Network network = NetworkSite.Network;
             Outputset site = SiteOutput;
             if (site == null)
                 return;

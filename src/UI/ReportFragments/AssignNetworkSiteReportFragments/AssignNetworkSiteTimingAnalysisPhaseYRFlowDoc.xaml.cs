@@ -58,7 +58,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 			{
 				return;
 			}
-			int site = NetworkSite.Site;
+			Site site = NetworkSite.Site;
 			Outputset outputSet = SiteOutput;
 			if (outputSet == null)
 			{

@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 				// Approaches with lanes but no continuous lanes are skipped entirely, header row
 				// included, so no empty approach heading appears.
-				if (!approach.SortedOutputApproachLanes.Any(l => l.Control_type == enumLaneControlType.Continuous)) continue;
+				if (!approach.SortedOutputApproachLanes.Any(l => l.Control_type == (int)enumLaneControlType.Continuous)) continue;
 
 				anyContinuousLanes = true;
 
@@ -143,11 +143,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 				// This count must use the same predicate as the skip test inside the loop, or
 				// count never equals it and no row gets the last-lane styling.
-				int continuousLaneCount = approach.SortedOutputApproachLanes.Count(l => l.Control_type == enumLaneControlType.Continuous);
+				int continuousLaneCount = approach.SortedOutputApproachLanes.Count(l => l.Control_type == (int)enumLaneControlType.Continuous);
 
 				foreach (Output_lane output_Lane in approach.SortedOutputApproachLanes)
 				{
-					if (output_Lane.Control_type != enumLaneControlType.Continuous) continue;
+					if (output_Lane.Control_type != (int)enumLaneControlType.Continuous) continue;
 
 					count++;
 
@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 					// example "Lane 2 (A-..)". Normal lanes use Segment0, and any other
 					// configuration uses Segment1. No suffix is added when the relevant ids are
 					// empty.
-					if (lane.Configuration == enumLaneConfiguration.Extended)
+					if (lane.Configuration == (int)enumLaneConfiguration.Extended)
 					{
 						if (!string.IsNullOrEmpty(lane.Segment1.Display_id))
 						{
@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 						else if (!string.IsNullOrEmpty(lane.Segment2.Display_id))
 							laneDesc += " (..-" + lane.Segment2.Display_id + ")";
 					}
-					else if (lane.Configuration == enumLaneConfiguration.Normal)
+					else if (lane.Configuration == (int)enumLaneConfiguration.Normal)
 					{
 						if (!string.IsNullOrEmpty(lane.Segment0.Display_id))
 							laneDesc += " (" + lane.Segment0.Display_id + ")";

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using AlroVex.SI.Data;
-using AlroVex.SI.UI.Pages;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Classes;
 

@@ -1,9 +1,7 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Messages;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.ReportingConsts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -143,7 +141,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                     // The crossing type code picks the label resource. For type 3, Stage_no 0
                     // gives the first-stage label and 1 gives the second-stage label.
-                    switch (m.Type)
+                    switch ((int)m.Type)
                     {
                         
                         case 1:
@@ -200,7 +198,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 TableRow row = new TableRow();
                 row.Cells.Add(createValueCell(signalised_diagonal_crossing.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                switch (signalised_diagonal_crossing.Type)
+                switch ((int)signalised_diagonal_crossing.Type)
                 {
                     case 1:
                         row.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

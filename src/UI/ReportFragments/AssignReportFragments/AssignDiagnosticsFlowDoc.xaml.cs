@@ -1,7 +1,6 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.WpfUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -275,9 +275,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                      NetworkLayout
                            (
                            NetworkLayoutStyle.Assign,
-                           showIconBorders:
                            true,
-                           showMutuallyExclusiveLegsInRed:
                            true,
                            false
                            )
@@ -322,7 +320,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                      new
                            Binding
                            (
-                           nameof(UserOptions.Show_route_movements)
+                           nameof(UserSettingsManager.UserOptions.Show_route_movements)
                            )
                            {
                            Source =
@@ -337,7 +335,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                      new
                            Binding
                            (
-                           nameof(Options.RouteOutput.IsRouteShownAsPartOfNetwork)
+                           nameof(UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork)
                            )
                            {
                            Source =

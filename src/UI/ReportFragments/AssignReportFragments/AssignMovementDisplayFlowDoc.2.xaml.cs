@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using AlroVex.SI.Business;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;

@@ -1,12 +1,8 @@
 namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 {
     using System.Windows;
-    using AlroVex.SI.Intersection.Classes;
     using Classes;
     using Controls;
-    using Data.HelpApplication;
-    using Data.Settings;
-    using MapInfo;
 
     /// <summary>
     /// Flow document displaying traffic state data

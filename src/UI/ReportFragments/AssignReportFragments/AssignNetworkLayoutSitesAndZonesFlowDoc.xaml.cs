@@ -1,4 +1,3 @@
-using AlroVex.SI.Data.Enumerations;
 using AlroVex.SI.UI.Classes;
 using System.Threading;
 using System.Windows;
@@ -128,7 +127,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                     zoneImage.Source = AlroVex.GUIResources.Classes.SvgHelper.GetAssignZoneIcon();
                     zoneCell.Inlines.Add(zoneImage);
                     zoneCell.Inlines.Add(new Run($"{zone.ID}"));
-                    zoneTypeCell.Inlines.Add(zone.Type);
+                    zoneTypeCell.Inlines.Add(zone.Type.ToString());
 
                     row.Cells.Add(new TableCell(zoneCell)
                     {

@@ -2,13 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using AlroVex.SI.Data.Conversion;
-using AlroVex.SI.Data.Results;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Localisation;
-using AlroVex.SI.UI.Localisation.Controls;
-using AlroVex.SI.UI.Localisation.ReportFragments.AssignReportFragments;
-using AlroVex.SI.UI.Reporting;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments;
 

@@ -7,11 +7,8 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ControlStyles;
-using AlroVex.SI.UI.MapInformation;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.ControlStyles.OutputReportStyles;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 {

@@ -5,16 +5,9 @@ using System.Windows;
 using System.Windows.Markup;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.ReportFragments.ReportFragmentGraphicElements;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Data;
-using AlroVex.SI.UserSettings;
-using AlroVex.SI.UI.UserSettings.Classes;
-using AlroVex.SI.UI.Classes.GUIThemes.ThemeColors;
-using AlroVex.SI.Database;
-using static AlroVex.SI.UserSettings.UserSettings;
 using AlroVex.GUIResources;
-using AlroVex.SI.UI.ReportFragments.AssignMinimumPathReportFragment.AssignMinimumPathReportControls;
 
 #endregion
 

@@ -1,13 +1,9 @@
 using System;
 using System.Windows;
 using AlroVex.SI.Data;
-using AlroVex.SI.Graphics.Maps;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Classes;
-using AlroVex.SI.UI.Detail;
-using AlroVex.SI.UI.ReportFragments.StandardReportFragments;
-using AlroVex.SI.DataModel;
 
 namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 {
