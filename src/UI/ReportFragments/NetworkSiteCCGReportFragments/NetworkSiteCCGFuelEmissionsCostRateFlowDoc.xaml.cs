@@ -178,7 +178,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // reported from its own output further down.
                     IEnumerable<Output_movement_ped> peds = outset.CurrentVersionOutputMovementPeds.Where(delegate (Output_movement_ped m)
                     {
-                        return m.Movement_ped.Exists && m.Type != 4;
+                        return m.Movement_ped.Exists && (int)m.Type != 4;
                     });
 
                     // Per-leg pedestrian rows are written only for signalised sites that do not

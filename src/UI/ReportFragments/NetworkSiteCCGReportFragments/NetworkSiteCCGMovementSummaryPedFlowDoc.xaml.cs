@@ -219,7 +219,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                         trCrossing.Cells.Add(createValueCell(outmovped.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                        switch (outmovped.Type)
+                        switch ((int)outmovped.Type)
                         {
                             case (int)enumSIPedestrianAtSignalsMovementType.FULL:
                                 trCrossing.Cells.Add(createValueCell(TryFindResource(@"reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -307,7 +307,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     tableRowCrossingZ.Cells.Add(createValueCell(outmoveddiag.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-                    switch (outmoveddiag.Type)
+                    switch ((int)outmoveddiag.Type)
                     {
                         case (int)enumSIPedestrianAtSignalsMovementType.FULL:
                             tableRowCrossingZ.Cells.Add(createValueCell(TryFindResource(@"reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

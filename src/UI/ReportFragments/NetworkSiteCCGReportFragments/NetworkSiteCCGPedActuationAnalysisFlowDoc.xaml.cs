@@ -158,15 +158,15 @@ public partial class NetworkSiteCCGPedActuationAnalysisFlowDoc
 					.Where(o => leg.SortedPossibleAndExistingMovementPeds_ForSignalised.Contains(o.Movement_ped)))
 				{
 					string crossingTypeKey = null;
-					if (movPed.Type == 1)
+					if ((int)movPed.Type == 1)
 					{
 						crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeFull";
 					}
-					else if (movPed.Type == 2)
+					else if ((int)movPed.Type == 2)
 					{
 						crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeSlip";
 					}
-					else if (movPed.Type == 3)
+					else if ((int)movPed.Type == 3)
 					{
 						if (movPed.Stage_no == 0)
 						{
@@ -177,7 +177,7 @@ public partial class NetworkSiteCCGPedActuationAnalysisFlowDoc
 							crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeStage2";
 						}
 					}
-					else if (movPed.Type == 4)
+					else if ((int)movPed.Type == 4)
 					{
 						crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeDiagonal";
 					}
@@ -307,15 +307,15 @@ public partial class NetworkSiteCCGPedActuationAnalysisFlowDoc
 				tablerowgroupPedestrianActuationAnalysisOutput.Rows.Add(tr);
 
 				string crossingTypeKey = null;
-				if (outputMovPedDiagonal.Type == 1)
+				if ((int)outputMovPedDiagonal.Type == 1)
 				{
 					crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeFull";
 				}
-				else if (outputMovPedDiagonal.Type == 2)
+				else if ((int)outputMovPedDiagonal.Type == 2)
 				{
 					crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeSlip";
 				}
-				else if (outputMovPedDiagonal.Type == 3)
+				else if ((int)outputMovPedDiagonal.Type == 3)
 				{
 					if (outputMovPedDiagonal.Stage_no == 0)
 					{
@@ -326,7 +326,7 @@ public partial class NetworkSiteCCGPedActuationAnalysisFlowDoc
 						crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeStage2";
 					}
 				}
-				else if (outputMovPedDiagonal.Type == 4)
+				else if ((int)outputMovPedDiagonal.Type == 4)
 				{
 					crossingTypeKey = @"reportPedestrianAnalysisCrossingTypeDiagonal";
 				}

@@ -151,13 +151,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 						// Type 3 adds a cell only for Stage_no 0 or 1, and a Type outside 1 to 4
 						// adds none; in those cases the row has one cell fewer and the values
 						// after it shift left by one column.
-						if (o.Type == 1)
+						if ((int)o.Type == 1)
 							trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left,
 								enumSITableCellSuperscript.Superscript));
-						else if (o.Type == 2)
+						else if ((int)o.Type == 2)
 							trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left,
 								enumSITableCellSuperscript.Superscript));
-						else if (o.Type == 3)
+						else if ((int)o.Type == 3)
 						{
 							if (o.Stage_no == 0)
 								trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage1") as string, TextAlignment.Left,
@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 								trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left,
 									enumSITableCellSuperscript.Superscript));
 						}
-						else if (o.Type == 4)
+						else if ((int)o.Type == 4)
 							trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left,
 								enumSITableCellSuperscript.Superscript));
 
@@ -244,13 +244,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 					trPedMov.Cells.Add(createValueCell(movement.Movement_ped.Display_id, TextAlignment.Left,
 						enumSITableCellSuperscript.Superscript));
 
-					if (movement.Type == 1)
+					if ((int)movement.Type == 1)
 						trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left,
 							enumSITableCellSuperscript.Superscript));
-					else if (movement.Type == 2)
+					else if ((int)movement.Type == 2)
 						trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Left,
 							enumSITableCellSuperscript.Superscript));
-					else if (movement.Type == 3)
+					else if ((int)movement.Type == 3)
 					{
 						if (movement.Stage_no == 0)
 							trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage1") as string, TextAlignment.Left,
@@ -259,7 +259,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 							trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left,
 								enumSITableCellSuperscript.Superscript));
 					}
-					else if (movement.Type == 4)
+					else if ((int)movement.Type == 4)
 						trPedMov.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left,
 							enumSITableCellSuperscript.Superscript));
 

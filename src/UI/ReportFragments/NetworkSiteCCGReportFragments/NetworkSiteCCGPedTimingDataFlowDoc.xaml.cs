@@ -143,15 +143,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         // The type values are 1 full, 2 slip, 3 staged and 4 diagonal. Any other
                         // type, or a staged crossing whose stage number is neither 0 nor 1, adds
                         // no cell. The rest of that row then shifts one column left.
-                        if (o.Type == 1)
+                        if ((int)o.Type == 1)
                         {
                             fullMovementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                         }
-                        else if (o.Type == 2)
+                        else if ((int)o.Type == 2)
                         {
                             fullMovementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                         }
-                        else if (o.Type == 3)
+                        else if ((int)o.Type == 3)
                         {
                             // Stage_no is zero-based here, so 0 is labelled stage 1 and 1 is
                             // labelled stage 2.
@@ -164,7 +164,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 fullMovementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                             }
                         }
-                        else if (o.Type == 4)
+                        else if ((int)o.Type == 4)
                         {
                             fullMovementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                         }
@@ -248,15 +248,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     string footnoteSuperscript = "";
 
                     movementrow.Cells.Add(createValueCell(d.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
-                    if (d.Type == 1)
+                    if ((int)d.Type == 1)
                     {
                         movementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                     }
-                    else if (d.Type == 2)
+                    else if ((int)d.Type == 2)
                     {
                         movementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeSlip") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                     }
-                    else if (d.Type == 3)
+                    else if ((int)d.Type == 3)
                     {
                         if (d.Stage_no == 0)
                         {
@@ -267,7 +267,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             movementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                         }
                     }
-                    else if (d.Type == 4)
+                    else if ((int)d.Type == 4)
                     {
                         movementrow.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                     }

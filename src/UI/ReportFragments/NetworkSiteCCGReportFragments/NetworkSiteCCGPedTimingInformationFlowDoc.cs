@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // crossing-type cell.
             string crossingTypeResource(Output_movement_ped ped)
             {
-                switch (ped.Type)
+                switch ((int)ped.Type)
                 {
                     case 1:
                         return "reportPedestrianAnalysisCrossingTypeFull";

@@ -147,7 +147,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
                         // Types 1 to 4 each add one description cell. For type 3, only stage 0 or
                         // 1 gets a label. Any other type or stage adds no cell, so that row has
                         // one cell fewer and its later values move one column to the left.
-                        switch(outputmod.Type) {
+                        switch ((int)outputmod.Type) {
                             case 1:
                                 newrow.Cells.Add(createValueCell(TryFindResource(
                                         "reportPedestrianAnalysisCrossingTypeFull") as
@@ -223,7 +223,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
                         createValueCell(diaomod.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     // This maps types and stages to text the same way as the leg rows, so a change
                     // to either mapping has to be made in both places.
-                    switch(diaomod.Type) {
+                    switch ((int)diaomod.Type) {
                         case 1:
                             newrow.Cells.Add(createValueCell(TryFindResource(
                                     "reportPedestrianAnalysisCrossingTypeFull") as

@@ -125,7 +125,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             // Pedestrian movements
             IEnumerable<Output_movement_ped_gp> pedGps = outputset.CurrentVersionOutputMovementPeds
-                .Where(m => m.Movement_ped.Exists && m.Type != 4)
+                .Where(m => m.Movement_ped.Exists && (int)m.Type != 4)
                 .OrderBy(o => o.Origin)
                 .SelectMany(i => i.Output_movement_ped_gps);
             if (pedGps != null && pedGps.Any())
@@ -420,15 +420,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // Pedestrian types 1 to 4 map to full, slip/bypass, staged and diagonal. For
                     // type 3, only stage numbers 0 and 1 add a cell; any other value, or an
                     // unknown type, leaves the row one cell short.
-                    if (movementPed.Type == 1)
+                    if ((int)movementPed.Type == 1)
                     {
                         row.Cells.Add(textCell(divider, TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left));
                     }
-                    else if (movementPed.Type == 2)
+                    else if ((int)movementPed.Type == 2)
                     {
                         row.Cells.Add(textCell(divider, _valueSlipStr, TextAlignment.Left));
                     }
-                    else if (movementPed.Type == 3)
+                    else if ((int)movementPed.Type == 3)
                     {
                         if (movementPed.Stage_no == 0)
                         {
@@ -439,7 +439,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             row.Cells.Add(textCell(divider, TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left));
                         }
                     }
-                    else if (movementPed.Type == 4)
+                    else if ((int)movementPed.Type == 4)
                     {
                         row.Cells.Add(textCell(divider, TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left));
                     }

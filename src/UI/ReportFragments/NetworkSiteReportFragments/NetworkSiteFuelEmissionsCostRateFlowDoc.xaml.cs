@@ -161,7 +161,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             // the per-leg Where below each re-run the filter over
             // CurrentVersionOutputMovementPeds.
             IEnumerable<Output_movement_ped> outputpedmov = NetSiteOutputModel.CurrentVersionOutputMovementPeds
-                                                                              .Where(m => m.Movement_ped.Exists && m.Type != 4);
+                                                                              .Where(m => m.Movement_ped.Exists && (int)m.Type != 4);
 
             // *************** Ped Movements
             if (outputpedmov.Count() != 0 && NetworkSitebyID.IsSignals && !NetworkSitebyID.HasZebraMovementPedsOnly)

@@ -179,7 +179,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     // A crossing cell is added only for types 1, 2 and 4, and for type 3 when
                     // Stage_no is 0 or 1. The columns after it rely on exactly one cell being
                     // added here.
-                    switch (m.Type)
+                    switch ((int)m.Type)
                     {
                         case 1:
                             rowData.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string));
@@ -263,7 +263,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 rowData.Cells.Add(createValueCell(m1.Movement_ped.Display_id));
 
-                switch (m1.Type)
+                switch ((int)m1.Type)
                 {
                     case 1:
                         rowData.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string));

@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                     // An unlisted type, or type 3 with a stage other than 0 or 1, adds no cell,
                     // which shifts every later value one column left.
-                    switch (omp.Type)
+                    switch ((int)omp.Type)
                     {
                         case 1:
                             tr.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string,
@@ -216,7 +216,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 // Same mapping as the leg rows; the two copies must be kept matching or diagonal
                 // rows will label differently.
-                switch (ompDiagonal.Type)
+                switch ((int)ompDiagonal.Type)
                 {
                     case 1:
                         tr.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string,

@@ -154,7 +154,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
 				row.Cells.Add(createValueCell(output.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
-				switch (output.Type)
+				switch ((int)output.Type)
 				{
 					case 1:
 						row.Cells.Add(createValueCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Center, enumSITableCellSuperscript.Superscript));

@@ -268,18 +268,18 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         {
             // Type 3 maps to a stage key only when Stage_no is 0 or 1. Any other combination
             // returns null.
-            if (outPedMovement.Type == 1)
+            if ((int)outPedMovement.Type == 1)
                 return "reportPedestrianAnalysisCrossingTypeFull";
-            else if (outPedMovement.Type == 2)
+            else if ((int)outPedMovement.Type == 2)
                 return "reportPedestrianAnalysisCrossingTypeSlip";
-            else if (outPedMovement.Type == 3)
+            else if ((int)outPedMovement.Type == 3)
             {
                 if (outPedMovement.Stage_no == 0)
                     return "reportPedestrianAnalysisCrossingTypeStage1";
                 else if (outPedMovement.Stage_no == 1)
                     return "reportPedestrianAnalysisCrossingTypeStage2";
             }
-            else if (outPedMovement.Type == 4)
+            else if ((int)outPedMovement.Type == 4)
                 return "reportPedestrianAnalysisCrossingTypeDiagonal";
 
             return null;

@@ -153,15 +153,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                     // Crossing type codes: 1 full, 2 slip, 3 staged (Stage_no 0 is the first
                     // stage, 1 the second), 4 diagonal.
-                    if (outputMovementPed.Type == 1)
+                    if ((int)outputMovementPed.Type == 1)
                     {
                         pedDataSignalisedRow.Cells.Add(createCell(TryFindResource("reportPedestrianAnalysisCrossingTypeFull") as string, TextAlignment.Left, withDivider));
                     }
-                    else if (outputMovementPed.Type == 2)
+                    else if ((int)outputMovementPed.Type == 2)
                     {
                         pedDataSignalisedRow.Cells.Add(createCell(_valueSlipStr, TextAlignment.Left, withDivider));
                     }
-                    else if (outputMovementPed.Type == 3)
+                    else if ((int)outputMovementPed.Type == 3)
                     {
                         if (outputMovementPed.Stage_no == 0)
                         {
@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                             pedDataSignalisedRow.Cells.Add(createCell(TryFindResource("reportPedestrianAnalysisCrossingTypeStage2") as string, TextAlignment.Left, withDivider));
                         }
                     }
-                    else if (outputMovementPed.Type == 4)
+                    else if ((int)outputMovementPed.Type == 4)
                     {
                         pedDataSignalisedRow.Cells.Add(createCell(TryFindResource("reportPedestrianAnalysisCrossingTypeDiagonal") as string, TextAlignment.Left, withDivider));
                     }
@@ -356,7 +356,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // Diagonal crossings (type 4) are excluded here and listed in their own section below.
             var outputSignalMCMovementPedGPs = siteOutputset.CurrentVersionOutputMovementPeds
-                .Where(m => m.Movement_ped.Exists && m.Type != 4)
+                .Where(m => m.Movement_ped.Exists && (int)m.Type != 4)
                 .OrderBy(o => o.Origin)
                 .SelectMany(i => i.Output_movement_ped_gps);
 
