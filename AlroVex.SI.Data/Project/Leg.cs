@@ -977,5 +977,15 @@ namespace AlroVex.SI.Data
         {
             get { return 0; }
         }
+
+        /// <summary>
+        /// The ID of the site whose exit traffic enters this leg's approach in the network of the
+        /// network site; empty when the leg is not joined to another site there.
+        /// </summary>
+        public string GetUpstreamSiteID(NetworkSite networkSite)
+        {
+            NetworkLeg upstream = networkSite?.NetworkLegs.FirstOrDefault(l => l.Leg == this)?.ApproachConnectedLeg;
+            return upstream?.NetworkSite?.Site?.Intersectionid ?? string.Empty;
+        }
     }
 }

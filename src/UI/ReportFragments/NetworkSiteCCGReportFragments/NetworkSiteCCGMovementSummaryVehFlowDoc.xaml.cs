@@ -279,10 +279,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 
                                 // The count lets the loop tell when it is on the last movement of
                                 // this approach.
-                                int moveCount = outputset.Output_movement_vehicle_ods.Where(i => i.Output_approach_id == outputleg.Output_approach_id).Count();
+                                int moveCount = outputset.Output_movement_vehicle_ods.Where(i => i.Origin == outputleg.Orientation).Count();
                                 iCurrentRow = 0;
                                 using (var outputmove_enum = outputset.Output_movement_vehicle_ods
-                                    .Where(i => i.Output_approach_id == outputleg.Output_approach_id)
+                                    .Where(i => i.Origin == outputleg.Orientation)
                                     .OrderBy(i => i.LocalDestinationForSorting).GetEnumerator())
                                 while (outputmove_enum.MoveNext())
                                 {

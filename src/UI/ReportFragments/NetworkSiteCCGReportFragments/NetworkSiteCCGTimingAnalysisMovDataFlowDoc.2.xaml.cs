@@ -388,7 +388,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // The "+" marker appears only when the phase-transition flag is set on this
                     // movement class's phase movement for the start phase. The end phase is not
                     // checked.
-                    bool phaseTransition = mov_mc_gp_subsequentgreen.Output_movement_vehicle_od_mc.MovVehODMC.GetExistingPhasemovement_vehicles().Any(pm => pm.Phase == FirstStartPhase && pm.Phase_transition_applied);
+                    bool phaseTransition = mov_mc_gp_subsequentgreen.Output_movement_vehicle_od_mc.MovVehODMC.GetExistingPhasemovement_vehicles().Any(pm => pm.Phase == FirstStartPhase && pm.Phase_transition);
                     row.Cells.Add(phaseCell(divider, phaseTransition ? "+" : "", endPhase.Name));
                     if (phaseTransition)
                     {
@@ -462,7 +462,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     addFootnote(fnDict, "＊");
                 }
 
-                bool phaseTransition = mov_ped_gp_subsequentgreen.Output_movement_ped.Movement_ped.GetExistingPhasemovement_peds().Any(pm => pm.Phase == FirstStartPhase && pm.Phase_transition_applied);
+                bool phaseTransition = mov_ped_gp_subsequentgreen.Output_movement_ped.Movement_ped.GetExistingPhasemovement_peds().Any(pm => pm.Phase == FirstStartPhase && pm.Phase_transition);
                 row.Cells.Add(phaseCell(divider, phaseTransition ? "+" : "", endPhase.Name));
                 if (phaseTransition)
                 {

@@ -64,10 +64,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     int odNumber = 1;
                     // This counts the vehicle movements on this leg. It is used to recognise the
                     // last movement, whose rows get no closing divider.
-                    int maximumGreenPeriodNumber = outputs.Output_movement_vehicle_ods.Where(od => od.Output_approach_lane.Output_leg.ID == outputleg.ID).Count();
+                    int maximumGreenPeriodNumber = outputs.Output_movement_vehicle_ods.Where(od => od.Origin == outputleg.Orientation).Count();
                     // Movements are ordered by their local destination, so rows follow the order
                     // of destinations around the site.
-                    foreach (var odmc in outputs.Output_movement_vehicle_ods.Where(od => od.Output_approach_lane.Output_leg.ID == outputleg.ID).
+                    foreach (var odmc in outputs.Output_movement_vehicle_ods.Where(od => od.Origin == outputleg.Orientation).
                         OrderBy(i => i.LocalDestinationForSorting))
                     {
                         // Capacity data type 1 reports each movement class on its own rows. Any
@@ -263,10 +263,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     int odmcNumber = 1;
                     // This counts the vehicle movements on this leg, with the same purpose as in
                     // the setting-0 branch.
-                    int maximumGreenPeriodNumber = outputs.Output_movement_vehicle_ods.Where(od => od.Output_approach_lane.Output_leg.ID == outputleg.ID).Count();
+                    int maximumGreenPeriodNumber = outputs.Output_movement_vehicle_ods.Where(od => od.Origin == outputleg.Orientation).Count();
                     // In this mode only movements that exist are listed, and they come from the
                     // presorted collection.
-                    foreach (var odmc in outputs.SortedOutput_movement_vehicle_ods_exists.Where(od => od.Output_approach_lane.Output_leg.ID == outputleg.ID))
+                    foreach (var odmc in outputs.SortedOutput_movement_vehicle_ods_exists.Where(od => od.Origin == outputleg.Orientation))
                     {
                         foreach (var moveVehODMcI in odmc.SortedExistingOutputMovVehODMCs.Where(m => m.Calc_exists == true))
                         {
@@ -383,7 +383,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     tr.Cells.Add(tc);
                     tablerowgroupVehMovSatFlow.Rows.Add(tr);
 
-                    foreach (var pedMov in outputs.SortedOutputMovementPeds.Where(p => p.Movement_ped.Leg.ID == leg.ID))
+                    foreach (var pedMov in outputs.SortedOutputMovementPeds.Where(p => p.Movement_ped.OriginLeg == leg))
                     {
                         for (int greenPeriod = 1; greenPeriod <= pedMov.Green_periods; greenPeriod++)
                         {

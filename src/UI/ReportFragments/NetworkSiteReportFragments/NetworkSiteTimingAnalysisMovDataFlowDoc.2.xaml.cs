@@ -107,8 +107,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 // Phases are matched by their reference phase. The names are then dereferenced, so
                 // every green period must refer to a phase present in this sequence.
-                Phase firstStartPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.References.Reference_phase == mov_mc_gp_subsequentgreen.Gaf_phase_start);
-                Phase endPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.References.Reference_phase == mov_mc_gp_subsequentgreen.Gaf_phase_end);
+                Phase firstStartPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.Id == mov_mc_gp_subsequentgreen.Start_phase_id);
+                Phase endPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.Id == mov_mc_gp_subsequentgreen.End_phase_id);
 
                 // "＊" flags a critical movement. The footnote is registered only when the marker
                 // is actually used, so the legend lists just the markers that appear.
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 // "+" marks the end phase when the movement has a phase entry for its start phase
                 // with a non-zero conflict group.
-                bool hasPhaseMarker = outputMovement.MovVehODMC.GetExistingPhasemovement_vehicles().Any(pmv => pmv.getPhase.Equals(firstStartPhase) && pmv.Conflict_Group != 0);
+                bool hasPhaseMarker = outputMovement.MovVehODMC.GetExistingPhasemovement_vehicles().Any(pmv => pmv.Phase.Equals(firstStartPhase) && pmv.Phase_transition);
                 tableRow.Cells.Add(createPhaseCell(hasPhaseMarker ? "+" : "", endPhase.Name, withDivider));
                 if (hasPhaseMarker)
                 {
@@ -188,8 +188,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     pedDataSignalisedRow.Cells.Add(createCell(greenPeriod.ToString(), TextAlignment.Left, withDivider));
                 }
 
-                Phase firstStartPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.References.Reference_phase == mov_mc_gp_subsequentgreen.Gaf_phase_start);
-                Phase endPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.References.Reference_phase == mov_mc_gp_subsequentgreen.Gaf_phase_end);
+                Phase firstStartPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.Id == mov_mc_gp_subsequentgreen.Start_phase_id);
+                Phase endPhase = outputSequence.Sequence.Phases.FirstOrDefault(p => p.Id == mov_mc_gp_subsequentgreen.End_phase_id);
 
                 pedDataSignalisedRow.Cells.Add(createPhaseCell(mov_mc_gp_subsequentgreen.Critical_mov ? "＊" : "", firstStartPhase.Name, withDivider));
                 if (mov_mc_gp_subsequentgreen.Critical_mov)
@@ -197,7 +197,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     addFootnote(fnDict, "＊");
                 }
 
-                bool hasPhaseMarker = mov_mc_gp_subsequentgreen.Output_movement_ped.Movement_ped.GetExistingPhasemovement_peds().Any(pmp => pmp.Phase.Equals(firstStartPhase) && pmp.Conflict_Group != 0);
+                bool hasPhaseMarker = mov_mc_gp_subsequentgreen.Output_movement_ped.Movement_ped.GetExistingPhasemovement_peds().Any(pmp => pmp.Phase.Equals(firstStartPhase) && pmp.Phase_transition);
                 pedDataSignalisedRow.Cells.Add(createPhaseCell(hasPhaseMarker ? "+" : "", endPhase.Name, withDivider));
                 if (hasPhaseMarker)
                 {
