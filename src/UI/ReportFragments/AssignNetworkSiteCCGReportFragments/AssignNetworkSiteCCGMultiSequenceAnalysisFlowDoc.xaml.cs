@@ -22,6 +22,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 		private string _formatTimingResults = "F0";
 		#endregion
 
+		public AssignNetworkSiteCCGMultiSequenceAnalysisFlowDoc()
+		{
+			// The columns the sequence rows fill (all variable run results but the worst movement
+			// delay and the level of service).
+			columnIDsIncluded = System.Enum.GetValues<enumSIVariableRunIDs>()
+				.Where(id => id != enumSIVariableRunIDs.DelayWorstMov && id != enumSIVariableRunIDs.LOS).ToArray();
+			_formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+			InitializeComponent();
+		}
+
 		#region Properties affecting sorting
 
 		protected override void SortFieldPropertyChanged(DependencyPropertyChangedEventArgs args)

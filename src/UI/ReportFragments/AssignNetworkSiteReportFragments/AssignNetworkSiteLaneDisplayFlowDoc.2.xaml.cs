@@ -130,8 +130,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // The footnote is added once if any vehicle or pedestrian movement is at level of
             // service F.
-            if (this.SiteOutput.Output_movement_vehicle_ods_exists.Any(m => m.Level_of_service == enumLevelOfService.F)
-                || this.SiteOutput.CurrentVersionOutputMovementPeds.Any(m => m.Level_of_service == enumLevelOfService.F))
+            if (this.SiteOutput.Output_movement_vehicle_ods_exists.Any(m => m.Level_of_service == (int)enumLevelOfService.F)
+                || this.SiteOutput.CurrentVersionOutputMovementPeds.Any(m => m.Level_of_service == (int)enumLevelOfService.F))
             {
                 paragraphFootnote.Inlines.Add(new LineBreak());
                 paragraphFootnote.Inlines.Add(new Run((TryFindResource("reportFootnote_X_ContMov") as string)));

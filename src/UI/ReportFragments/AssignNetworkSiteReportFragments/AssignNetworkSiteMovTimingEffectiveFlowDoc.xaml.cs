@@ -256,9 +256,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         var phases = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(op => op.Phase != null).ToList();
 
-                        // Continuous movements draw their intergreen transparently, but only in
-                        // the displayed timing mode.
-                        transparentIntergreen = controlType == enumSIMovementControlTypes.Continuous || controlType == enumSIMovementControlTypes.ContinuousSlipLane;
+                        // Opposed and permitted movements draw their intergreen transparently, but
+                        // only in the displayed timing mode.
+                        transparentIntergreen = controlType == enumSIMovementControlTypes.Opposed || controlType == enumSIMovementControlTypes.Permitted;
                         displayedSegments = GetDisplayedBarSegments(cycleTime, extraTime, phases, phaseGroup.Key.MovementClass, movement, controlType);
                     }
 

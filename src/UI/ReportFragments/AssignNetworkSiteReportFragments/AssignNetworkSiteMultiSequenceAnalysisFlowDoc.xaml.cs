@@ -22,6 +22,17 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         SortedDictionary<string, string> fnDict;
         string _formatTimingResults;
 
+        public AssignNetworkSiteMultiSequenceAnalysisFlowDoc()
+        {
+            // The columns the sequence rows fill (all variable run results but the worst movement
+            // delay and the level of service).
+            columnIDsIncluded = Enum.GetValues<enumSIVariableRunIDs>()
+                .Where(id => id != enumSIVariableRunIDs.DelayWorstMov && id != enumSIVariableRunIDs.LOS).ToArray();
+            fnDict = new SortedDictionary<string, string>();
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+            InitializeComponent();
+        }
+
         protected override void SortFieldPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             // Rebuilding only happens when both old and new sort fields are positive. The first

@@ -26,6 +26,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 
         private OutputAssignScheme outputset;
 
+        public AssignTripODMCPerformanceFlowDoc()
+        {
+            // The performance measures the table has value columns for.
+            columnIDsIncluded = new[] { 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 20, 21, 22 }
+                .Select(id => (enumSIAssignPerformanceIDs)id).ToArray();
+            InitializeComponent();
+        }
+
         /// <summary>
         /// The rebuild runs synchronously on the UI thread through the dispatcher, because this
         /// event may be raised from another thread and the flow document elements belong to the UI

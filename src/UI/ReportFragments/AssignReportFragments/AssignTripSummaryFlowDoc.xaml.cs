@@ -26,6 +26,17 @@ public partial class AssignTripSummaryFlowDoc : BaseNetworkOutputFlowDocument
 
     private OutputAssignScheme outputset;
 
+    public AssignTripSummaryFlowDoc()
+    {
+        // The performance measures the summary has value columns for.
+        columnIDsIncluded = new[] { 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 19 }
+            .Select(id => (enumSIAssignPerformanceIDs)id).ToArray();
+        outputZoneODPairsDict = new Dictionary<Tuple<OutputAssignOD, OutputAssignOD>, enumSIZonePairConfig>();
+        assignZoneToListOutputAssignODDict = new Dictionary<AssignZone, List<OutputAssignOD>>();
+        orderedOutputAssignODs = new List<object>();
+        InitializeComponent();
+    }
+
     protected override void AssignSchemePropertyChanged(DependencyPropertyChangedEventArgs e)
     {
         // UserSettingsManager events are static, so the handlers are removed for the old scheme

@@ -33,6 +33,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
         /// </summary>
         public AssignTripODMCRoutesPerformanceFlowDoc()
         {
+            // The performance measures the table has value columns for, with the minimum
+            // assignment cost (18) and the duality gap (19) of all classes.
+            columnIDsIncluded = new[] { 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 18, 19 }
+                .Select(id => (enumSIAssignPerformanceIDs)id).ToArray();
+            fnDict = new SortedDictionary<string, string>();
             InitializeComponent();
         }
         protected override void NetworkOutputChanged(object sender, EventArgs e)

@@ -34,13 +34,13 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 		#region Public parameters
 
 		/// <summary>
-		/// These properties are registered with AssignMinimumPathDisplayReportControls as owner, so
-		/// each name may be registered only once for that owner type.
+		/// These properties are registered with this page as owner, so each name may be registered
+		/// only once for it.
 		/// </summary>
-		public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(MovementData), typeof(AssignMinimumPathDisplayReportControls));
-		public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(MCClass), typeof(AssignMinimumPathDisplayReportControls));
-		public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(AssignMinimumPathDisplayReportControls));
-		public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(AssignMinimumPathDisplayReportControls));
+		public static DependencyProperty MovementDisplayInfoProperty = DependencyProperty.Register("MovementDisplayInfo", typeof(AlroVex.SI.Resources.Res_movementdisplay), typeof(AssignODPathDemandDisplayFlowDoc));
+		public static DependencyProperty MCClassProperty = DependencyProperty.Register("MCClass", typeof(int), typeof(AssignODPathDemandDisplayFlowDoc));
+		public static DependencyProperty ShowArrivalValuesProperty = DependencyProperty.Register("ShowArrivalValues", typeof(bool), typeof(AssignODPathDemandDisplayFlowDoc));
+		public static DependencyProperty ShowInputValuesProperty = DependencyProperty.Register("ShowInputValues", typeof(bool), typeof(AssignODPathDemandDisplayFlowDoc));
 
 		#endregion
 
@@ -49,8 +49,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 		/// </summary>
 		public AssignODPathDemandDisplayFlowDoc()
 		{
-			UserSettingsManager = UserSettingsManager.Get(this);
-
 			InitializeComponent();
 		}
 
