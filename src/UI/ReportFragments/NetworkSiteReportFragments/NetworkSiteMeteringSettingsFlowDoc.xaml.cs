@@ -126,8 +126,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (sequence.Output_phases != null && sequence.Output_phases.Count > 1)
             {
                 // Metering blank and red phases
-                var blankPhase = sequence.RoundaboutMeteringBlankPhase;
-                var metPhase = sequence.RoundaboutMeteringRedPhase;
+                var blankPhase = sequence.SortedOutputPhases.FirstOrDefault(p => p.Phase == blankingPhase);
+                var metPhase = sequence.SortedOutputPhases.FirstOrDefault(p => p.Phase == redPhase);
 
                 // Time is the phase time less its yellow and all-red intervals, e.g. 30 - (4 + 2)
                 // = 24. The intervals come from the site's blank and red phases, while the phase
