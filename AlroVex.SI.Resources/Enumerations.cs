@@ -70,20 +70,32 @@ namespace AlroVex.SI.Data
         Right
     }
 
+    /// <summary>
+    /// Whether a licence expires, numbered as the licence clients' expiration mode (ab): 0 time-limited,
+    /// 1 not time-limited.
+    /// </summary>
     public enum enumLicenseExpiryType
     {
+        TimeLimited = 0,
+        NotTimeLimited = 1,
         Licensed,
-        NotTimeLimited,
         TrialLicense
     }
 
+    /// <summary>
+    /// The licence level, numbered as the licence clients' release type (ac) and the
+    /// "enumLicenseLevel_N" texts: 0 free (unlicensed), 1 one PC, 2 floating, 3 enterprise, 4 one PC
+    /// without binding. Levels up to OnePC are checked against this computer.
+    /// </summary>
     public enum enumLicenseLevel
     {
-        Enterprise,
-        Floating,
-        GOLD,
-        OnePC,
-        OnePC_NoBinding
+        Free = 0,
+        OnePC = 1,
+        Floating = 2,
+        Enterprise = 3,
+        OnePC_NoBinding = 4,
+        Special = 5,
+        GOLD
     }
 
     public enum enumLicensingMethod
@@ -429,11 +441,15 @@ namespace AlroVex.SI.Resources
         BUS
     }
 
+    /// <summary>
+    /// Lane types numbered as Lane.Type holds them (0 normal approach lane, 2 slip lane; 1 bypass and
+    /// 3 low-angle slip lane); the leg item categories follow after them.
+    /// </summary>
     public enum enumLaneTypes
     {
-        Approach,
-        Slip,
-        enumLast_lane,
+        Approach = 0,
+        Slip = 2,
+        enumLast_lane = 4,
         enumMax_lane
     }
 
@@ -1403,32 +1419,37 @@ namespace AlroVex.SI.Resources
         UserClass6 = 12
     }
 
+    /// <summary>
+    /// Movement control types, numbered as the outputs' Effective_control holds them: 0 and 1 the
+    /// signal-controlled movements (permitted, opposed), 2 and 3 the slip lane controls (give way,
+    /// stop), 4 no signal control (no timing: green for the whole cycle). The other names are the
+    /// callers' names for the same controls.
+    /// </summary>
     public enum enumSIMovementControlTypes
     {
-        Continuous,
-        Permitted,
-        EXTENSION,
-        GiveWay,
-        Stop,
-        LkGrLtExIntergreen,
-        NotSignalled,
-        Opposed,
-        Running,
-        Signalised,
-        Unsignalised,
-        enumGiveWay,
-        enumNoControl,
-        enumStop,
-        ContinuousSlipLane,
-        Inherited,
+        Permitted = 0,
+        Opposed = 1,
+        GiveWay = 2,
+        Stop = 3,
+        Continuous = 4,
         Protected,
-        SignalisedOpposed,
-        Signalised_Low_Ratio_Fl,
-        SignalizedExceptProtectedFRT,
-        Signals,
-        CONTINUOUS = Continuous,
+        Inherited,
+        EXTENSION = Permitted,
+        Running = Permitted,
+        Signalised = Permitted,
+        Signals = Permitted,
+        SignalisedOpposed = Opposed,
+        Signalised_Low_Ratio_Fl = Opposed,
+        SignalizedExceptProtectedFRT = Opposed,
         GIVE_WAY = GiveWay,
-        STOP = Stop
+        enumGiveWay = GiveWay,
+        STOP = Stop,
+        enumStop = Stop,
+        CONTINUOUS = Continuous,
+        enumNoControl = Continuous,
+        LkGrLtExIntergreen = Continuous,
+        NotSignalled = Continuous,
+        Unsignalised = Continuous
     }
 
     public enum enumSIMovementDisplayColumnOrder
@@ -1694,37 +1715,42 @@ namespace AlroVex.SI.Resources
         selectFractionOfMainCrossingVolume
     }
 
+    /// <summary>
+    /// Pedestrian movement types numbered as Movement_ped.Type holds them: 1 full crossing, 2 slip
+    /// lane crossing, 3 staged crossing (both stages; Stage_no 0 is the first), 4 diagonal crossing.
+    /// The other names are the callers' names for the same types; signalizedStage2 is no stored type.
+    /// </summary>
     public enum enumSIPedMovTypes
     {
-        Diagonal,
-        Pedestrian,
-        signalizedCrossingNextToSlipLane,
-        MainCrossingVolumeMovementFull,
-        PedMovTypeSL,
-        signalizedStage1,
-        DiagonalCrossing,
-        Pedestrian_Crossing_Full,
-        Slip,
-        Total,
-        signalizedCrossing,
-        Bicycle,
-        CrossLegDiagonal,
-        CrossingFull,
-        CrossingStage,
-        MainCrossing,
-        MicroMobility,
-        RunningDiagonal,
-        SlipLane,
-        SlipLaneCrossingSignalised,
-        CrossLegFull,
-        CrossLegSlipLane,
-        Crossing,
-        Full,
-        RunningCrossing,
-        Separated,
-        Staged,
+        Full = 1,
+        SlipLane = 2,
+        Staged = 3,
+        Diagonal = 4,
         signalizedStage2,
-        Slip_Lane = SlipLane
+        Crossing = Full,
+        CrossingFull = Full,
+        CrossLegFull = Full,
+        MainCrossing = Full,
+        MainCrossingVolumeMovementFull = Full,
+        Pedestrian = Full,
+        Pedestrian_Crossing_Full = Full,
+        Separated = Full,
+        signalizedCrossing = Full,
+        Bicycle = SlipLane,
+        CrossLegSlipLane = SlipLane,
+        PedMovTypeSL = SlipLane,
+        signalizedCrossingNextToSlipLane = SlipLane,
+        Slip = SlipLane,
+        SlipLaneCrossingSignalised = SlipLane,
+        Slip_Lane = SlipLane,
+        CrossingStage = Staged,
+        MicroMobility = Staged,
+        RunningCrossing = Staged,
+        signalizedStage1 = Staged,
+        Total = Staged,
+        CrossLegDiagonal = Diagonal,
+        DiagonalCrossing = Diagonal,
+        RunningDiagonal = Diagonal
     }
 
     public enum enumSIPedestrianAtSignalsMovementType

@@ -67,9 +67,9 @@ namespace AlroVex.GUIResources.Classes
             return LoadSvgImage(VectorsUri + "Site Types/SITETYPE_" + name + " 16.svg");
         }
 
-        public static ImageSource GetNetworkTypeIcon(int networkType)
+        public static ImageSource GetNetworkTypeIcon(enumSINetworkTypes networkType)
         {
-            return LoadSvgImage(VectorsUri + (networkType == (int)enumSINetworkTypes.Assign ? "Project Pane/PANE_Assign Network 16.svg" : "Project Pane/PANE_Network 16.svg"));
+            return LoadSvgImage(VectorsUri + (networkType == enumSINetworkTypes.Assign ? "Project Pane/PANE_Assign Network 16.svg" : "Project Pane/PANE_Network 16.svg"));
         }
 
         public static ImageSource GetRouteTypeIcon(enumSIRouteTypes routeType)

@@ -26,7 +26,7 @@ namespace AlroVex.SI.Resources
 
         public static string COMPANYNAME { get; set; }
 
-        public static string LicenseAuthorID { get; set; }
+        public static int LicenseAuthorID { get; set; }
 
         public static string LicenseProductName { get; set; }
 

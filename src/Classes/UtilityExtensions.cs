@@ -24,5 +24,39 @@ namespace AlroVex.SI.Utilities
         {
             return System.Enum.IsDefined(typeof(enumSINetworkTypes), networkType);
         }
+
+        /// <summary>
+        /// True when a network of this many sites can take routes: two sites or more, as the
+        /// network commands count them, or none where an empty network is allowed.
+        /// </summary>
+        public static bool IsInRange(this int siteCount, bool allowEmpty)
+        {
+            return siteCount.Within(2, int.MaxValue, allowEmpty);
+        }
+
+        /// <summary>
+        /// True when routes can be set up and analysed on a network of this type: every type of
+        /// <see cref="enumSINetworkTypes"/>, the assignment networks included.
+        /// </summary>
+        public static bool IsRouteAnalysisSupported(this enumSINetworkTypes networkType)
+        {
+            return System.Enum.IsDefined(typeof(enumSINetworkTypes), networkType);
+        }
+
+        /// <summary>
+        /// True when the value equals the other one.
+        /// </summary>
+        public static bool Eq<T>(this T value, T other)
+        {
+            return System.Collections.Generic.EqualityComparer<T>.Default.Equals(value, other);
+        }
+
+        /// <summary>
+        /// True when the value equals one of the values given.
+        /// </summary>
+        public static bool In<T>(this T value, params T[] values)
+        {
+            return System.Array.IndexOf(values, value) >= 0;
+        }
     }
 }

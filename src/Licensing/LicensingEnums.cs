@@ -12,13 +12,14 @@ namespace AlroVex.SI.Licensing
 
     /// <summary>
     /// The licence level. Free is 0: the level of an unlicensed program and of the "enumLicenseLevel_0"
-    /// text; the values are the index of the "enumLicenseLevel_N" texts.
+    /// text; the values are the index of the "enumLicenseLevel_N" texts and read the level property
+    /// as enumLicenseLevel numbers it.
     /// </summary>
     public enum enumSiLicenseLevel
     {
         Free = 0,
-        Enterprise = 2,
-        Special = 3
+        Enterprise = 3,
+        Special = 5
     }
 }
 

@@ -87,7 +87,7 @@ namespace AlroVex.SI.UI.Controls
 
             switch (DataSourceType)
             {
-                case enumSIMovementDisplayDataSource.SiteLayout:
+                case enumSIMovementDisplayDataSource.Input:
 
                     // SingleOrDefault throws if more than one movement shares the same stage and
                     // crossing type, so that pair must be unique per leg.

@@ -66,14 +66,14 @@ namespace AlroVex.SI.UI.Controls
                     contentPresenter = new()
                     {
                         ContentTemplate = PedestrianDataTemplate,
-                        Content = GetPedestrianDataSource(stageMovement.Stage_no, enumSIPedMovTypes.Pedestrian)
+                        Content = GetPedestrianDataSource(stageMovement.Stage_no, enumSIPedMovTypes.Staged)
                     };
                 }
                 else
                 {
                     // This takes the first volume record that matches both the stage and the
                     // pedestrian type.
-                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Pedestrian);
+                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Staged);
                     contentPresenter = new()
                     {
                         ContentTemplate = PedestrianDataTemplate,
@@ -94,11 +94,11 @@ namespace AlroVex.SI.UI.Controls
                 string data = "";
                 if (SiteVolumeBin is null)
                 {
-                    data = GetPedestrianData(stageMovement.Stage_no, enumSIPedMovTypes.Pedestrian);
+                    data = GetPedestrianData(stageMovement.Stage_no, enumSIPedMovTypes.Staged);
                 }
                 else
                 {
-                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Pedestrian);
+                    SiteVolumeMovPed movPedVol = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(o => o.StageNo == stageMovement.Stage_no && o.Type == (int)enumSIPedMovTypes.Staged);
                     if (movPedVol is not null)
                         data = GetPedestrianDataSiteVolumeBin(movPedVol.StageNo, (enumSIPedMovTypes)movPedVol.Type);
                 }
@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.Controls
             // brush is then resolved per stage.
             if (PedestrianBrush is not null || PedestrianBrushPath is not null)
             {
-                pedestrianArrow.UnselectedBrush = GetPedestrianBrush(pedestrianArrow.Movement.Stage_no, enumSIPedMovTypes.Pedestrian);
+                pedestrianArrow.UnselectedBrush = GetPedestrianBrush(pedestrianArrow.Movement.Stage_no, enumSIPedMovTypes.Staged);
                 pedestrianGrid.Children.Add(pedestrianArrow);
             }
 

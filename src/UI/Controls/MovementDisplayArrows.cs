@@ -307,11 +307,11 @@ namespace AlroVex.SI.UI.Controls
                 _ => null,
             };
 
-            // VOD reads from Leg, so Leg must not be null here. For Output, a null output set
+            // Input reads from Leg, so Leg must not be null here. For Output, a null output set
             // gives null rather than an exception.
             return DataSourceType switch
             {
-                enumSIMovementDisplayDataSource.VOD => Leg.SortedExistingMovVehODs.SingleOrDefault(vod => vod.ODID == origin && vod.MovementID == destination),
+                enumSIMovementDisplayDataSource.Input => Leg.SortedExistingMovVehODs.SingleOrDefault(vod => vod.ODID == origin && vod.MovementID == destination),
                 enumSIMovementDisplayDataSource.Output => os?.Output_movement_vehicle_ods.SingleOrDefault(vod => vod.MovementID == destination),
                 _ => null
             };

@@ -586,7 +586,7 @@ namespace AlroVex.SI.UI.Controls
 
             // Only input mode shows volume figures. Output mode returns null after the same
             // lookups, so every class cell comes out disabled.
-            if (DataSourceType == enumSIMovementDisplayDataSource.MainInput)
+            if (DataSourceType == enumSIMovementDisplayDataSource.Input)
             {
                 return volumeODMC;
             }
@@ -614,7 +614,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 // Input
                 //
-                case enumSIMovementDisplayDataSource.MainInput:
+                case enumSIMovementDisplayDataSource.Input:
                     return movementVehicleODMC;
 
                 // Output
@@ -650,9 +650,9 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         internal object GetDataSourceSiteVolumeLeg_OD (enumSILegOrientations origin, enumSILegOrientations destination)
         {
-            // Volume totals exist only for main input. Other modes give null, which disables the
+            // Volume totals exist only for input. Other modes give null, which disables the
             // totals cells.
-            if (DataSourceType != enumSIMovementDisplayDataSource.MainInput)
+            if (DataSourceType != enumSIMovementDisplayDataSource.Input)
             {
                 return null;
             }
@@ -670,7 +670,7 @@ namespace AlroVex.SI.UI.Controls
             Outputset outputset = null;
             switch (DataSourceType)
             {
-                case enumSIMovementDisplayDataSource.MainInput:
+                case enumSIMovementDisplayDataSource.Input:
                     return Leg.SortedExistingMovVehODs.SingleOrDefault(od => od.Origin == origin && od.Destination == destination);
 
                 case enumSIMovementDisplayDataSource.Output:

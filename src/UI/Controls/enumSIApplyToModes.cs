@@ -26,9 +26,6 @@ namespace AlroVex.SI.UI.Controls
     public enum enumSIMovementDisplayDataSource
     {
         Input,
-        Output,
-        MainInput,
-        SiteLayout,
-        VOD
+        Output
     }
 }

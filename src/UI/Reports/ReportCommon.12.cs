@@ -54,8 +54,8 @@ namespace AlroVex.SI.UI.Reports {
                             res = "Results for Pedestrian " + Application.Current.TryFindResource("enumSIPedMovType_" + site.ResultTarget_DemandSensitivity.Pedmov_type + "_stage_" + site.ResultTarget_DemandSensitivity.Pedmov_stage_no);
                             break;
                         case enumSIPedMovTypes.Crossing:
+                        case enumSIPedMovTypes.SlipLane:
                         case enumSIPedMovTypes.Diagonal:
-                        case enumSIPedMovTypes.RunningDiagonal:
                             res = "Results for Pedestrian " + Application.Current.TryFindResource("enumSIPedMovType_" + site.ResultTarget_DemandSensitivity.Pedmov_type);
                             break;
                         default:

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.UI.Data;
+using AlroVex.SI.Utilities;
 
 namespace AlroVex.SI.UI.Ribbon
 {
@@ -31,13 +32,13 @@ namespace AlroVex.SI.UI.Ribbon
         private void commandAssignOpenUserReport_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // Only networks that have sites, compatible input data, stored output and an
-            // assignment or stochastic assignment type take part in the user report; all other
+            // assignment type take part in the user report; all other
             // selected networks are silently left out.
             IEnumerable<Network> selectedNetworks = MainWindow.NetworkProjectPane.SelectedNetworks.Where(n =>
                 n.NetworkSites.Count > 0
                 && n.IsInputDataCompatible
                 && n.HasNetworkOutput
-                && n.NetworkType.In(NetworkTypes.Assignment, NetworkTypes.StochasticAssignment));
+                && n.NetworkType.In(enumSINetworkTypes.Assign));
 
             IEnumerable<AssignScheme> selectedSchemes = selectedNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme);
             OutputGenerationUserReportCreationOption userReportOption = OutputGenerationUserReportCreationOption.SeparateWorkbooks;

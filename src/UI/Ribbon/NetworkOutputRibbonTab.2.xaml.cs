@@ -8,6 +8,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
+using AlroVex.SI.Utilities;
 
 namespace AlroVex.SI.UI.Ribbon
 {
@@ -175,7 +176,7 @@ namespace AlroVex.SI.UI.Ribbon
                 // non-corridor network or one empty network disables the command for the whole
                 // selection.
                 if (selectedNetworks.Any()
-                    && selectedNetworks.All(n => !n.NetworkSites.Count.Eq(0) && n.NetworkType.Eq(NetworkTypeEnum.Corridor)))
+                    && selectedNetworks.All(n => !n.NetworkSites.Count.Eq(0) && n.NetworkType.Eq(AlroVex.SI.Resources.enumSINetworkTypes.Corridor)))
                 { 
                     // Once the corridor test passes, one network with compatible output data is
                     // enough to enable the command.

@@ -13,6 +13,7 @@ using AlroVex.SI.UI.Windows;
 using UserSettingsManager = AlroVex.SI.UI.Classes.UserSettingsManager;
 using FixedAssignPathsAndRoutesHelper = AlroVex.SI.UI.Classes.FixedAssignPathsAndRoutesHelper;
 using AlroVex.SI.Resources;
+using AlroVex.SI.Utilities;
 
 namespace AlroVex.SI.UI.Ribbon
 {

@@ -327,9 +327,9 @@ namespace AlroVex.SI.UI.Windows
             quickInputDialog.Owner = this;
             quickInputDialog.ShowDialog();
 
-            // Only the all-sites-on-this-computer class option leads to copying; any other choice
-            // closes without effect.
-            if (quickInputDialog.TargetMCOption != enumSIQuickInputMCTargetOptions.TargetMCAllSiteInMyComputer)
+            // Only a choice without a movement class (the setting has none) leads to copying; any
+            // other choice closes without effect.
+            if (quickInputDialog.TargetMCOption != enumSIQuickInputTargetMCOptions.None)
             {
                 return;
             }

@@ -172,30 +172,30 @@ namespace AlroVex.SI.UI.Windows
       {
         // Each scope casts the row to its own interface, so the row type must implement every
         // interface the dialog can offer, or the cast throws InvalidCastException. Changes are
-        // applied only when TargetMCOption is Unconstrained; any other value applies nothing.
+        // applied only when TargetMCOption is None (no class chosen); any other value applies nothing.
         case enumSIQuickInputTargetOptions.CurrentApproachLane:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToCurrentApproachLane)row_current).ApplyToCurrentApproachLane(path);
           }
           break;
 
         case enumSIQuickInputTargetOptions.CurrentLeg:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToLeg)row_current).ApplyToLeg(path);
           }
           break;
 
         case enumSIQuickInputTargetOptions.CurrentSiteAllLegs:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToIntersection)row_current).ApplyToIntersection(path);
           }
           break;
 
         case enumSIQuickInputTargetOptions.AllSitesAllLegs:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToAllSitesAllLegs)row_current).ApplyToAllSitesAllLegs(path);
             // The multi-site scopes also record the source row under its path in the shared static
@@ -206,7 +206,7 @@ namespace AlroVex.SI.UI.Windows
           break;
 
         case enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IAllSitesAllLegsAllNetworks)row_current).ApplyToAllSitesAllLegsAllNetworks(path);
             MasterSiteBasedDialog.list_AllSitesAllLegs[path] = row_current;
@@ -214,7 +214,7 @@ namespace AlroVex.SI.UI.Windows
           break;
 
         case enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToAllNetworkSitesAllLegs)row_current).ApplyToAllNetworkSitesAllLegs(path);
             MasterSiteBasedDialog.list_AllSitesAllLegs[path] = row_current;
@@ -222,7 +222,7 @@ namespace AlroVex.SI.UI.Windows
           break;
 
         case enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder:
-          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOption.Unconstrained)
+          if (quickInputDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
           {
             ((IApplyToAllSitesAllLegsCurrentFolder)row_current).ApplyToAllSitesAllLegsCurrentFolder(path);
             MasterSiteBasedDialog.list_AllSitesAllLegs[path] = row_current;

@@ -41,7 +41,7 @@ namespace AlroVex.SI.UI.Windows
             // Each branch needs both the site scope and the all-movement-classes option; any other
             // combination leaves every value unchanged.
             if (dlg.TargetOption == enumSIQuickInputTargetOptions.CurrentSiteAllLegs &&
-                dlg.TargetMCOption == enumSIQuickInputTargetMovementClassOptions.AllMovementClasses)
+                dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.AllMCs)
             {
                 // The current site is reset without the compatibility filter or the model check
                 // used for the wider scopes.
@@ -54,7 +54,7 @@ namespace AlroVex.SI.UI.Windows
             }
 
             if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegs &&
-                dlg.TargetMCOption == enumSIQuickInputTargetMovementClassOptions.AllMovementClasses)
+                dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.AllMCs)
             {
                 // Sites whose input data is not compatible are never changed.
                 foreach (Site s in Site.Project.AllSites.Where (s => s.IsInputDataCompatible))
@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.Windows
             }
 
             if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks &&
-                dlg.TargetMCOption == enumSIQuickInputTargetMovementClassOptions.AllMovementClasses)
+                dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.AllMCs)
             {
                 // A site can belong to more than one selected network, so Distinct keeps it from
                 // being reset and marked as edited more than once.
@@ -110,7 +110,7 @@ namespace AlroVex.SI.UI.Windows
             }
 
             if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder &&
-                dlg.TargetMCOption == enumSIQuickInputTargetMovementClassOptions.AllMovementClasses)
+                dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.AllMCs)
             {
                 // Only sites in this site's own folder are covered, in the folder's sorted order.
                 foreach (Site s in Site.SiteFolder.SortedSites.Where (s => s.IsInputDataCompatible))
@@ -135,7 +135,7 @@ namespace AlroVex.SI.UI.Windows
             }
 
             if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks &&
-                dlg.TargetMCOption == enumSIQuickInputTargetMovementClassOptions.AllMovementClasses)
+                dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.AllMCs)
             {
                 // Distinct is needed here for the same reason: sites shared between networks would
                 // otherwise be visited once per network.

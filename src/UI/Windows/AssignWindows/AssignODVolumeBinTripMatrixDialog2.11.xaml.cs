@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 case "AttractionGrowthRate":
                     win = new QuickInputDialog
                     {
-                        TargetSetting = enumSIQuickInputTargetSettings.TripMatrixODVolumeGrowthRate,
+                        TargetSetting = 41,
                         AssignVolumeBin = AssignVolumeBin,
                         ParaName_ForDisplay = label == "GenerationGrowthRate" ? "Generation Growth Rate " : "Attraction Growth Rate",
                         Message = message2,
@@ -260,7 +260,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
                     win = new QuickInputDialog
                     {
-                        TargetSetting = enumSIQuickInputTargetSettings.TripMatrixODVolumeGrowthRateOption,
+                        TargetSetting = 41,
                         AssignVolumeBin = AssignVolumeBin,
                         ParaName_ForDisplay = para_ForDisplay,
                         Message = message2,

@@ -158,7 +158,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 case enumSIQuickInputTargetOptions.AllNetworksCurrentFolder:
                     // The folder-wide copy runs only for this TargetMCOption value; any other
                     // value leaves settings and list_AllNetworks unchanged.
-                    if (quickInput.TargetMCOption == enumSIQuickInputTargetMCOptions.TargetPedForCurrentNetwork)
+                    if (quickInput.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                     {
                         ((IAllNetworksCurrentFolderAnalysi)analysisUserSetting).ApplyToAllNetworksCurrentFolderAnalysi("Analysis_option");
                         // Stores the same setting object under the key passed to the apply call.
@@ -167,7 +167,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     break;
                 case enumSIQuickInputTargetOptions.AllNetworks:
                     // Same gate as the folder case, but the copy goes to all networks.
-                    if (quickInput.TargetMCOption == enumSIQuickInputTargetMCOptions.TargetPedForCurrentNetwork)
+                    if (quickInput.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                     {
                         ((IAllNetworksAnalysi)analysisUserSetting).ApplyToAllNetworksAnalysi("Analysis_option");
                         list_AllNetworks["Analysis_option"] = analysisUserSetting;

@@ -643,14 +643,14 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
                if (targetDialog.TargetOption == enumSIQuickInputTargetOptions.CurrentSiteAllLegs)
                {
-                  if (targetDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+                  if (targetDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                   {
                      ((IApplyToSiteVolumeBinAllLegs)s).ApplyToSiteVolumeBinAllLegs(propertyName);
                   }
                }
                else if (targetDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder)
                {
-                  if (targetDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+                  if (targetDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                   {
                      ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)s).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(propertyName);
                      // The copied record is remembered under its property name so the same value
@@ -660,7 +660,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                }
                else if (targetDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegs)
                {
-                  if (targetDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+                  if (targetDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                   {
                      ((IApplyToAllSiteVolumeBinsAllLegs)s).ApplyToAllSiteVolumeBinsAllLegs(propertyName);
                      list_AllSiteBinsAllLegs[propertyName] = s;
@@ -757,14 +757,14 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
             if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.CurrentLeg)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToSiteVolumeBinLeg)svmp).ApplyToSiteVolumeBinLeg(propertyName);
                }
             }
             else if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.CurrentSiteAllLegs)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToSiteVolumeBinAllLegs)svmp).ApplyToSiteVolumeBinAllLegs(propertyName);
                   ((IApplyToSiteVolumeBinAllLegs)svml).ApplyToSiteVolumeBinAllLegs(paraName_ForDisplay);
@@ -772,7 +772,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             }
             else if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svmp).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(propertyName);
                   ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svml).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(paraName_ForDisplay);
@@ -784,7 +784,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             }
             else if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegs)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegs)svmp).ApplyToAllSiteVolumeBinsAllLegs(propertyName);
                   ((IApplyToAllSiteVolumeBinsAllLegs)svml).ApplyToAllSiteVolumeBinsAllLegs(paraName_ForDisplay);
@@ -809,7 +809,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
             if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesCurrentFolder)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svmp).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(propertyName);
                   ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svml).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(paraName_ForDisplay);
@@ -819,7 +819,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             }
             else if (qiDialog.TargetOption == enumSIQuickInputTargetOptions.AllSites)
             {
-               if (qiDialog.TargetMCOption == enumSIQuickInputMCTargetOptions.CurrentRow)
+               if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegs)svmp).ApplyToAllSiteVolumeBinsAllLegs(propertyName);
                   ((IApplyToAllSiteVolumeBinsAllLegs)svml).ApplyToAllSiteVolumeBinsAllLegs(paraName_ForDisplay);
