@@ -37,6 +37,29 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         #endregion Public fields
 
+        #region Constructors
+
+        /// <summary>
+        /// The wizard works on the given project through its own view model, which is also the
+        /// dialog's data context.
+        /// </summary>
+        public AddAssignWizardDialog(Project project)
+            : this(new AddAssignWizardViewModel(project))
+        {
+        }
+
+        private AddAssignWizardDialog(AddAssignWizardViewModel wizardViewModel)
+            : base(wizardViewModel)
+        {
+            _wizardViewModel = wizardViewModel;
+            InitializeComponent();
+            DataContext = _wizardViewModel;
+            _wizardViewModel.ActionTriggered += OnViewModelActionTriggered;
+            PreviewKeyDown += AddAssignWizardDialog_PreviewKeyDown;
+        }
+
+        #endregion Constructors
+
         protected override void OnClosing(CancelEventArgs e)
         {
             // Changes are accepted on every close, including Escape and close paths that skip the

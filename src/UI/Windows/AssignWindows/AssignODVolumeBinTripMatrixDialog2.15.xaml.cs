@@ -36,14 +36,14 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             protected virtual void SendPropertyChanging()
             {
-                if ((plo != null))
-                    plo(this, emptyChangingEventArgs);
+                if ((PropertyChanging != null))
+                    PropertyChanging(this, emptyChangingEventArgs);
             }
 
             protected virtual void SendPropertyChanged(string propertyName)
             {
-                if ((plp != null))
-                    plp(this, new PropertyChangedEventArgs(propertyName));
+                if ((PropertyChanged != null))
+                    PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 

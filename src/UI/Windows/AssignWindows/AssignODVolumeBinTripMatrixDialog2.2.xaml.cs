@@ -18,6 +18,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
     {
         #region Instance properties
 
+        private RelayCommand ple, plf, plg, plh;
+
         public RelayCommand NewODVolumeCommand
         {
             get => ple;

@@ -188,13 +188,13 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             // cell. If nothing matches, FirstOrDefault returns a default pair with
                             // a null Key, and the zoneMCDict lookup below then throws.
                             pair = zoneDataModel.zoneVolumeDict.FirstOrDefault(x =>
-                                Convert.ToInt32(x.Key.Split(',')[0]) == horizontalIndex &&
-                                Convert.ToInt32(x.Key.Split(',')[1]) == verticalIndex);
+                                System.Convert.ToInt32(x.Key.Split(',')[0]) == horizontalIndex &&
+                                System.Convert.ToInt32(x.Key.Split(',')[1]) == verticalIndex);
                             break;
                         default:
                             pair = zoneDataModel.zoneVolumeDict.FirstOrDefault(x =>
-                                Convert.ToInt32(x.Key.Split(',')[1]) == horizontalIndex &&
-                                Convert.ToInt32(x.Key.Split(',')[0]) == verticalIndex);
+                                System.Convert.ToInt32(x.Key.Split(',')[1]) == horizontalIndex &&
+                                System.Convert.ToInt32(x.Key.Split(',')[0]) == verticalIndex);
                             break;
                     }
 
@@ -246,11 +246,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 {
                     case true:
                         zoneDataColumnX = zoneDataModel.zoneVolumeDict.Where(x =>
-                            Convert.ToInt32(x.Key.Split(',')[0]) == horizontalIndex);
+                            System.Convert.ToInt32(x.Key.Split(',')[0]) == horizontalIndex);
                         break;
                     default:
                         zoneDataColumnX = zoneDataModel.zoneVolumeDict.Where(x =>
-                            Convert.ToInt32(x.Key.Split(',')[1]) == horizontalIndex);
+                            System.Convert.ToInt32(x.Key.Split(',')[1]) == horizontalIndex);
                         break;
                 }
 

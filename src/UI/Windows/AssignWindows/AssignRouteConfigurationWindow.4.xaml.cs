@@ -76,7 +76,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
                 // the current zones stay as they are.
                 if (AssignScheme != null && sz.Any())
                 {
-                    var zo = sz.FirstOrDefault(z => z.Number == path.Origin);
+                    var zo = sz.FirstOrDefault(z => z.Number == (int)path.Origin);
                     if (zo != null) ZoneOrigin = zo.Zone;
                 }
             }
@@ -84,7 +84,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
             {
                 if (AssignScheme != null && sz.Any())
                 {
-                    var zd = sz.FirstOrDefault(z => z.Number == path.Destination);
+                    var zd = sz.FirstOrDefault(z => z.Number == (int)path.Destination);
                     if (zd != null) ZoneDestination = zd.Zone;
                 }
             }

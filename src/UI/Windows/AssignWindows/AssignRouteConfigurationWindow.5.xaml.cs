@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             originLinkControl.Brush = Brushes.Green;
          }
 
-         SimpleNetworkLayoutLinkControl_Smaller destinationLinkControl = (SimpleNetworkLayoutLinkControl_Smaller)networkSiteControl[(enumSILegOrientations)destination, isApproach: false];
+         SimpleNetworkLayoutLinkControl_Smaller destinationLinkControl = (SimpleNetworkLayoutLinkControl_Smaller)networkSiteControl[(enumSILegOrientations)destination, approach: false];
 
          if (destinationLinkControl is null)
          {

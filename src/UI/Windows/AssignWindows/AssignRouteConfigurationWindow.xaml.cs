@@ -97,7 +97,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         private void NetworkLink_Selected(object sender, RoutedEventArgs e)
         {
-            NetworkLeg selectedNetworkLeg = ((Controls.NetworkLink)e.Source).SelectedEnd.Leg;
+            Leg selectedLeg = ((Controls.NetworkLink)e.Source).SelectedEnd.Leg;
+            NetworkLeg selectedNetworkLeg = Route.Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).Single(nl => nl.Leg == selectedLeg);
 
             // Finds the leg whose exit feeds the clicked leg. Single throws if no site, or more
             // than one leg in that site, exits into it.
@@ -148,9 +149,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         private void ExternalNetworkLinkPoint_Clicked(object sender, RoutedEventArgs e)
         {
             Controls.SimpleNetworkLayoutLinkControl_Smaller link = (Controls.SimpleNetworkLayoutLinkControl_Smaller)e.Source;
-            NetworkLeg leg = link.DragData;
+            NetworkLeg leg = Route.Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).Single(nl => nl.Leg == link.DragData);
 
-            NetworkSite selectedNetworkSite = Route.Network.NetworkSites.Single(ns => ns.ID == leg.NetworkSiteID);
+            NetworkSite selectedNetworkSite = Route.Network.NetworkSites.Single(ns => ns == leg.NetworkSite);
             NetworkLeg nl = selectedNetworkSite.NetworkLegs.FirstOrDefault(nla => nla.Leg.External_LinkID == leg.Leg.External_LinkID);
 
             HashSet<AssignSchemeZone> schemeZones = AssignScheme?.SchemeZones;
@@ -246,8 +247,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // destination. The movement must also be marked as existing.
                 if (!selectedNetworkLeg.Leg.Site.Movement_vehicle_ods.Single(
                             mvod =>
-                                mvod.Origin == origin &&
-                                mvod.Destination == destination).Exists)
+                                (int)mvod.Origin == origin &&
+                                (int)mvod.Destination == destination).Exists)
                 {
                     return;
                 }
@@ -283,8 +284,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
                 if (!selectedNetworkLeg.Leg.Site.Movement_vehicle_ods.Single(
                             mvod =>
-                                mvod.Origin == origin &&
-                                mvod.Destination == destination).Exists)
+                                (int)mvod.Origin == origin &&
+                                (int)mvod.Destination == destination).Exists)
                 {
                     return;
                 }

@@ -152,10 +152,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                                    // for left-hand driving lets the same turn test below serve
                                    // both driving sides.
                                    double turnAngle = Vector.AngleBetween(start1, exit) * (Configuration.Network.DriveOnLeft ? -1 : 1);
-                                   // A canvas link is matched to its leg connection by Index
-                                   // alone. The result is null when no connection of the selected
-                                   // network has that index.
-                                   var legConnection = legConnections.FirstOrDefault(l => l.Index == link.Index);
+                                   // A canvas link is matched to the leg connection it draws. The
+                                   // result is null when that connection is not one of the
+                                   // selected network.
+                                   var legConnection = legConnections.FirstOrDefault(l => l == link.ConfigurationLink.Connection);
 
                                    if (exit == approach && turnAngle <= 0 && turnAngle > -180)
                                    {

@@ -57,15 +57,15 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // Only other selected sites count here, while every link counts, so a site is
                 // raised above all links but only above the selected sites.
                 var coc = (from c in configurationControl.canvas.Children.OfType<SiteControl>()
-                           where c != ss && c.Selected == true
+                           where c != ss && c.ConfigurationSite.IsSelected == true
                            select c).ToList();
                 var coc2 = (from c in configurationControl.canvas.Children.OfType<NetworkLink>()
                             select c).ToList();
                 var coc3 = (from c in configurationControl.canvas.Children.OfType<NetworkLinkPoint1>()
-                            where c.Selected == true
+                            where c.ConfigurationLink.Leg1.Site == ss.ConfigurationSite.Site
                             select c).ToList();
                 var coc4 = (from c in configurationControl.canvas.Children.OfType<NetworkLinkPoint2>()
-                            where c.Selected == true
+                            where c.ConfigurationLink.Leg2.Site == ss.ConfigurationSite.Site
                             select c).ToList();
 
                 int co = coc.Count > 0 ? (from c in coc select c.ZIndexSiteControl).Max() : 1;
@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 ss.ConfigurationSite.ZIndex = y1 + 1;
                 Panel.SetZIndex(ss, y1 + 1);
 
-                // Selected link end points get the same z-index as the site, so they stay level
+                // The site's link end points get the same z-index as the site, so they stay level
                 // with it instead of falling behind.
                 foreach (NetworkLinkPoint1 p in coc3)
                 {
@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // Only other selected zones count, but every site and link does, so a zone ends up
                 // above all sites and links.
                 var coc = (from c in configurationControl.canvas.Children.OfType<ZoneControl>()
-                           where c != zz && c.Selected == true
+                           where c != zz && c.ConfigurationZone.IsSelected == true
                            select c).ToList();
 
                 var coc2 = (from s in configurationControl.canvas.Children.OfType<SiteControl>() select s).ToList();

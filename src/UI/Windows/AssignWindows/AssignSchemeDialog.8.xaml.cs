@@ -21,7 +21,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         {
 
             // Check the Schemes Displayed
-            if (configurationControl.siteControls != null && configurationControl.siteControls.Count > 0)
+            if (configurationControl.canvas.Children.OfType<SiteControl>().Any())
             {
                 // Move Site to be sent to the back to the back and refresh junctions
 
@@ -31,8 +31,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 if (site == null)
                     return;
 
-                // Read from the canvas children rather than siteControls, so only items actually
-                // on the canvas are reordered.
+                // Read from the canvas children, so only items actually on the canvas are
+                // reordered.
                 var sites = configurationControl.canvas.Children.OfType<SiteControl>()
                     .Where(sc => sc != site)
                     .ToList();
@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         private void commandSendLinkToBack_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
             // Check the Links Displayed
-            if (configurationControl.links != null && configurationControl.links.Count > 0)
+            if (configurationControl.canvas.Children.OfType<NetworkLink>().Any())
             {
                 var link = e.Parameter as NetworkLink;
 
@@ -188,7 +188,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         {
 
             // Check the Zones Displayed
-            if (configurationControl.zoneControls != null && configurationControl.zoneControls.Count > 0)
+            if (configurationControl.canvas.Children.OfType<ZoneControl>().Any())
             {
                 var zone = e.Parameter as ZoneControl;
 
@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         private void commandBringLinkToFront_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
             // Check Whether There Are Schemes or If Multiple Schemes
-            if (configurationControl.links != null && configurationControl.links.Count > 0)
+            if (configurationControl.canvas.Children.OfType<NetworkLink>().Any())
             {
                 var link = e.Parameter as NetworkLink;
 
@@ -262,17 +262,16 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         }
         /// <summary>
-        /// Zones are compared against sites taken from siteControls rather than the canvas children
-        /// used for zones and links.
+        /// Zones are compared against the sites, zones and links on the canvas.
         /// </summary>
         private void commandBringZoneToFront_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
             // Check Whether There Are Schemes or If Multiple Schemes
-            if (configurationControl.zoneControls != null && configurationControl.zoneControls.Count > 0)
+            if (configurationControl.canvas.Children.OfType<ZoneControl>().Any())
             {
                 var zone = e.Parameter as ZoneControl;
 
-                var sites = configurationControl.siteControls.ToList();
+                var sites = configurationControl.canvas.Children.OfType<SiteControl>().ToList();
 
                 var zones = configurationControl.canvas.Children.OfType<ZoneControl>()
                     .Where(z => z != zone)

@@ -202,5 +202,14 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 }
             }
         }
+
+        /// <summary>
+        /// A site scenario belongs to a network scenario when the network scenario already uses a
+        /// site scenario of that ID for its sites (site scenarios across sites match by ID).
+        /// </summary>
+        private static bool IsSiteScenarioOfNetworkScenario(SiteScenario siteScenario, NetworkScenario networkScenario)
+        {
+            return networkScenario.NetworkSiteScenarios.Any(s => s.SiteScenario != null && s.SiteScenario.ID == siteScenario.ID);
+        }
     }
 }

@@ -33,9 +33,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             foreach (var link in links)
             {
-                var connection = connections.FirstOrDefault(c => c.NetworkLegConnectionGuid == link.NetworkLegConnectionGuid);
+                var connection = connections.FirstOrDefault(c => c == link.ConfigurationLink.Connection);
 
-                // Links whose GUID matches no connection in this network are skipped, so a
+                // Links whose connection is not in this network are skipped, so a
                 // passed-in network only takes values for its own connections.
                 if (connection is null) continue;
                 connection.ZIndex = link.ZIndex;
@@ -108,8 +108,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 var links = configurationControl.canvas.Children.OfType<NetworkLink>().ToList();
                 // Only link points of other sites are raised, to the site's new level, so they
                 // stay above it and can still be grabbed. This site's own points keep their level.
-                var linkPoint1Controls = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(p => p.NetworkLegConnection.NetworkLeg.NetworkSiteCode != site.NetworkSiteCode).ToList();
-                var linkPoint2Controls = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(p => p.NetworkLegConnection.NetworkLeg.NetworkSiteCode != site.NetworkSiteCode).ToList();
+                var linkPoint1Controls = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(p => p.ConfigurationLink.Leg1.Site != site.ConfigurationSite.Site).ToList();
+                var linkPoint2Controls = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(p => p.ConfigurationLink.Leg2.Site != site.ConfigurationSite.Site).ToList();
 
                 var maxSiteControlZIndex = sites.Any() ? sites.Max(s => s.ZIndexSiteControl) : 1;
                 var maxLinkZIndex = links.Any() ? links.Max(c => c.ZIndex) : 1;

@@ -65,9 +65,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             if (siteControl != null)
             {
-                // The subnetwork is matched by Equals against the control's configuration, so it
-                // may be null if no entry matches.
-                NetworkConfigurationSubnetwork subnetwork = siteControl.ConfigurationSite.Configuration.Subnetworks.FirstOrDefault(c => c.Equals(siteControl.Configuration));
+                // The subnetwork is the one whose network holds the control's site, so it may be
+                // null if no entry matches.
+                NetworkConfigurationSubnetwork subnetwork = siteControl.ConfigurationSite.Configuration.Subnetworks.FirstOrDefault(c => c.Network.NetworkSites.Any(ns => ns.Site == siteControl.ConfigurationSite.Site));
                 RemoveSubnetworkFromNetwork(subnetwork);
                 refreshSubNetworksList(subnetwork,false);
             }
@@ -199,10 +199,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 network = Network;
             }
 
-            // The second call overwrites optionCoordinated, so only the reference-site/CCG check
-            // decides the branch below.
-            network.InitiateCoordinatedOption(out optionCoordinated);
-            network.CheckReferenceSiteOrCCG(out optionCoordinated);
+            // Either call marks optionCoordinated when it changes the network.
+            network.InitiateCoordinatedOption(ref optionCoordinated);
+            network.CheckReferenceSiteOrCCG(ref optionCoordinated);
 
             if (optionCoordinated)
             {

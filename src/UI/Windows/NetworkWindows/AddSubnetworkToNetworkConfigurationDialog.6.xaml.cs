@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             network ??= Network;
 
             networkSite =
-                network.NetworkSites.FirstOrDefault(n => n.Site == configurationSite.ConfigurationSite.Site);
+                network.NetworkSites.FirstOrDefault(n => n.Site == configurationSite.Site);
 
             // When defaultConfiguration is true, the configuration argument is ignored and the
             // dialog's own Configuration is used.

@@ -102,15 +102,15 @@ public partial class AddSubnetworkToNetworkConfigurationDialog
 			List<NetworkLink> links = configurationControl.canvas
 				.Children.OfType<NetworkLink>().ToList();
 			List<NetworkLinkPoint1> collection1 = configurationControl.canvas
-				.Children.OfType<NetworkLinkPoint1>().Where(c => !Equals(c.site, site)).ToList();
+				.Children.OfType<NetworkLinkPoint1>().Where(c => !Equals(c.ConfigurationLink.Leg1.Site, site.ConfigurationSite.Site)).ToList();
 			List<NetworkLinkPoint2> collection2 = configurationControl.canvas
-				.Children.OfType<NetworkLinkPoint2>().Where(c => !Equals(c.site, site)).ToList();
+				.Children.OfType<NetworkLinkPoint2>().Where(c => !Equals(c.ConfigurationLink.Leg2.Site, site.ConfigurationSite.Site)).ToList();
 			// The link points attached to the site are excluded from the shift and moved down with
 			// it, so they stay on the same layer as their site.
 			List<NetworkLinkPoint1> collection3 = configurationControl.canvas
-				.Children.OfType<NetworkLinkPoint1>().Where(c => Equals(c.site, site)).ToList();
+				.Children.OfType<NetworkLinkPoint1>().Where(c => Equals(c.ConfigurationLink.Leg1.Site, site.ConfigurationSite.Site)).ToList();
 			List<NetworkLinkPoint2> collection4 = configurationControl.canvas
-				.Children.OfType<NetworkLinkPoint2>().Where(c => Equals(c.site, site)).ToList();
+				.Children.OfType<NetworkLinkPoint2>().Where(c => Equals(c.ConfigurationLink.Leg2.Site, site.ConfigurationSite.Site)).ToList();
 
 			int siteZIndex = sites.Count > 0 ? sites.Min(s => s.ZIndexSiteControl) : 1;
 			int linkZIndex = Math.Min(links.Count > 0 ? links.Min(c => c.ZIndex) : 1, siteZIndex);

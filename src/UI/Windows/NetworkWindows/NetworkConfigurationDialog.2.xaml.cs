@@ -87,9 +87,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     // serves both driving sides.
                     var cross = Vector.AngleBetween(a1, b1) * (Configuration.Network.DriveOnLeft ? -1 : 1);
 
-                    // Matches a canvas link to the leg connection whose Leg1 or Leg2 is the link's
-                    // leg; the link keeps its flags when none matches.
-                    var leg = legs.FirstOrDefault(l => (link.Leg == l.Leg1) || (link.Leg == l.Leg2));
+                    // Matches a canvas link to the leg connection it draws; the link keeps its
+                    // flags when none matches.
+                    var leg = legs.FirstOrDefault(l => l == link.ConfigurationLink.Connection);
 
                     if ((b1 == b2) && (cross <= 0) && (cross > -180))
                     {

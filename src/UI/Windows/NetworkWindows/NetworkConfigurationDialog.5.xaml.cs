@@ -61,15 +61,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 List<SiteControl> items = [.. configurationControl.canvas.Children.OfType<SiteControl>()];
 
-                // This matches by model name, not by site name. A site counts if its output model
-                // feeds the link's FromSite or its input model takes the link's ToSite.
-                List<SiteControl> sites = [.. configurationControl.canvas.Children.OfType<SiteControl>().Where(c => (c.ConfigurationSite.Site.IsOutputModel && c.ConfigurationSite.Site.OutputModel.Name == link.FromSite)
-                                                                                                                || (c.ConfigurationSite.Site.IsInputModel && c.ConfigurationSite.Site.InputModel.Name == link.ToSite))];
+                // The sites the link joins.
+                List<SiteControl> sites = [.. configurationControl.canvas.Children.OfType<SiteControl>().Where(c => link.IsConnectedTo(c))];
 
                 // This keeps every link that touches either end of the moved link, whichever
                 // direction it runs.
-                List<NetworkLink> links = [.. configurationControl.canvas.Children.OfType<NetworkLink>().Where(c => (c.FromSite == link.FromSite || c.ToSite == link.FromSite)
-                                                                                                                  || (c.FromSite == link.ToSite || c.ToSite == link.ToSite))];
+                List<NetworkLink> links = [.. configurationControl.canvas.Children.OfType<NetworkLink>().Where(c => sites.Any(s => c.IsConnectedTo(s)))];
 
                 // The new top takes the highest Z among all links and all sites, and each empty
                 // list counts as 1. For example, link maximum 5 and site maximum 7 give max 7, so
@@ -82,11 +79,10 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     s.ZIndexSiteControl = max + 1;
                     s.ConfigurationSite.ZIndex = max + 1;
 
-                    // End points are matched by site name, while the sites above were matched by
-                    // model name.
-                    List<NetworkLinkPoint1> points1 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(points => points.Site == s.ConfigurationSite.Site.Name)];
+                    // End points are matched by the site of their leg.
+                    List<NetworkLinkPoint1> points1 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(points => points.ConfigurationLink.Leg1.Site == s.ConfigurationSite.Site)];
 
-                    List<NetworkLinkPoint2> points2 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(points => points.Site == s.ConfigurationSite.Site.Name)];
+                    List<NetworkLinkPoint2> points2 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(points => points.ConfigurationLink.Leg2.Site == s.ConfigurationSite.Site)];
 
                     foreach (var p1 in points1)
                     {
@@ -131,12 +127,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
                 List<NetworkLink> links = [.. configurationControl.canvas.Children.OfType<NetworkLink>()];
 
-                List<NetworkLinkPoint1> points1 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(points => points.Site == site.ConfigurationSite.Site.Name)];
+                List<NetworkLinkPoint1> points1 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().Where(points => points.ConfigurationLink.Leg1.Site == site.ConfigurationSite.Site)];
 
-                List<NetworkLinkPoint2> points2 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(points => points.Site == site.ConfigurationSite.Site.Name)];
+                List<NetworkLinkPoint2> points2 = [.. configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().Where(points => points.ConfigurationLink.Leg2.Site == site.ConfigurationSite.Site)];
 
-                List<NetworkLink> siteLinks = [.. configurationControl.canvas.Children.OfType<NetworkLink>().Where(l => l.NetworkLinkPoint1.Site == site.ConfigurationSite.Site.Name
-                                                                                                                    || l.NetworkLinkPoint2.Site == site.ConfigurationSite.Site.Name)];
+                List<NetworkLink> siteLinks = [.. configurationControl.canvas.Children.OfType<NetworkLink>().Where(l => l.IsConnectedTo(site))];
 
                 // Only sites already above this one count, but every link counts. With none above
                 // and no links, index is 1 and the site goes to 2.
@@ -161,12 +156,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
                 foreach (var l in siteLinks)
                 {
-                    // Min needs at least one site matching the link's output or input end; with no
-                    // match it throws InvalidOperationException. The link drops to the lowest Z of
+                    // Min needs at least one site the link joins; with no match it throws
+                    // InvalidOperationException. The link drops to the lowest Z of
                     // its end sites so it stays beneath them. The moved site now holds index + 1,
                     // so the other end usually sets the value.
-                    int minimum = configurationControl.canvas.Children.OfType<SiteControl>().Where(s => (s.ConfigurationSite.Site.IsOutputModel && s.ConfigurationSite.Site.OutputModel.Name == l.FromSite)
-                                                                                                      || (s.ConfigurationSite.Site.IsInputModel && s.ConfigurationSite.Site.InputModel.Name == l.ToSite)).Min(s => s.ConfigurationSite.ZIndex);
+                    int minimum = configurationControl.canvas.Children.OfType<SiteControl>().Where(s => l.IsConnectedTo(s)).Min(s => s.ConfigurationSite.ZIndex);
 
                     l.ConfigurationLink.ZIndex = minimum;
                     l.ZIndex = minimum;

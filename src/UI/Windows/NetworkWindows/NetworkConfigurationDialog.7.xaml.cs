@@ -18,8 +18,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 var otherLinks = configurationControl.canvas.Children.OfType<NetworkLink>()
                     .Where(l => l != link).ToList();
                 var linkSites = configurationControl.canvas.Children.OfType<SiteControl>()
-                    .Where(s => s.ConfigurationSite.ID == link.NetworkLinkPoint1.SiteGUID ||
-                                s.ConfigurationSite.ID == link.NetworkLinkPoint2.SiteGUID).ToList();
+                    .Where(s => link.IsConnectedTo(s)).ToList();
                 var allParentChildLinkPoint1 = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>().ToList();
                 var allParentChildLinkPoint2 = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>().ToList();
                 // The lowest index among all other links and sites sets where the chosen item
@@ -89,9 +88,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     site.ZIndexSiteControl = iMin > 1 ? iMin - 1 : 1;
                     site.ConfigurationSite.ZIndex = iMin > 1 ? iMin - 1 : 1;
                     var siteLinkPoint1 = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>()
-                        .Where(p => p.SiteGUID == site.ConfigurationSite.ID).ToList();
+                        .Where(p => p.ConfigurationLink.Leg1.Site == site.ConfigurationSite.Site).ToList();
                     var siteLinkPoint2 = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>()
-                        .Where(p => p.SiteGUID == site.ConfigurationSite.ID).ToList();
+                        .Where(p => p.ConfigurationLink.Leg2.Site == site.ConfigurationSite.Site).ToList();
 
                     foreach (var linkPoint1 in siteLinkPoint1)
                     {
@@ -147,16 +146,15 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     .Where(s => s != site).ToList();
                 var allLinks = configurationControl.canvas.Children.OfType<NetworkLink>().ToList();
                 var siteLinks = configurationControl.canvas.Children.OfType<NetworkLink>()
-                    .Where(l => l.NetworkLinkPoint1.SiteGUID == site.ConfigurationSite.ID ||
-                                l.NetworkLinkPoint2.SiteGUID == site.ConfigurationSite.ID).ToList();
+                    .Where(l => l.IsConnectedTo(site)).ToList();
                 var otherLinkPoint1 = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>()
-                    .Where(p => p.SiteGUID != site.ConfigurationSite.ID).ToList();
+                    .Where(p => p.ConfigurationLink.Leg1.Site != site.ConfigurationSite.Site).ToList();
                 var otherLinkPoint2 = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>()
-                    .Where(p => p.SiteGUID != site.ConfigurationSite.ID).ToList();
+                    .Where(p => p.ConfigurationLink.Leg2.Site != site.ConfigurationSite.Site).ToList();
                 var siteLinkPoint1 = configurationControl.canvas.Children.OfType<NetworkLinkPoint1>()
-                    .Where(p => p.SiteGUID == site.ConfigurationSite.ID).ToList();
+                    .Where(p => p.ConfigurationLink.Leg1.Site == site.ConfigurationSite.Site).ToList();
                 var siteLinkPoint2 = configurationControl.canvas.Children.OfType<NetworkLinkPoint2>()
-                    .Where(p => p.SiteGUID == site.ConfigurationSite.ID).ToList();
+                    .Where(p => p.ConfigurationLink.Leg2.Site == site.ConfigurationSite.Site).ToList();
                 // Here the chosen site is left out of the minimum while all links are counted. So
                 // a site can only go as low as the lowest link or other site.
                 var minSite = otherSites.Count > 0 ? otherSites.Min(s => s.ZIndexSiteControl) : 1;

@@ -24,7 +24,7 @@ public partial class AddAssignSetupVolumeBinPage : AddAssignPage, IWizardPage
     private void numericBoxNumberZones_TextChanged(object sender, TextChangedEventArgs e)
     {
         if ((DataContext as AddAssignSetupVolumeBinPageVM) != null)
-            ((AddAssignSetupVolumeBinPageVM)DataContext).WizardViewModel.CheckNumberZones();
+            ((AddAssignSetupVolumeBinPageVM)DataContext).WizardViewModel.CheckNumberZones(((AddAssignSetupVolumeBinPageVM)DataContext).WizardViewModel.NumberZones);
     }
 
     private void AddAssignPage_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
