@@ -63,12 +63,16 @@ namespace AlroVex.SI.Graphics.Layout.Network
         private Route route;
         private List<Route> routes;
 
-        public NetworkLayout(NetworkLayoutStyle style, bool isEditable = false, bool isInteractive = true, bool isEditMode = false)
+        public NetworkLayout(NetworkLayoutStyle style, bool isEditable = false, bool isInteractive = true, bool isEditMode = false,
+            bool showLaneMarkings = true, bool displayLegDistances = false, bool displayJunctionNames = true)
         {
             LayoutStyle = style;
             IsEditable = isEditable;
             IsInteractive = isInteractive;
             IsEditMode = isEditMode;
+            ShowLaneMarkings = showLaneMarkings;
+            DisplayLegDistances = displayLegDistances;
+            DisplayJunctionNames = displayJunctionNames;
         }
 
         public NetworkLayout(NetworkLayoutStyle style, bool addArrows, bool addControls)
@@ -99,6 +103,18 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public bool IsInteractive { get; }
 
         public bool IsEditMode { get; }
+
+        public bool ShowLaneMarkings { get; }
+
+        /// <summary>
+        /// Whether the approach distances of the legs are shown (this drawing shows none).
+        /// </summary>
+        public bool DisplayLegDistances { get; }
+
+        /// <summary>
+        /// Whether each site is labelled with its name.
+        /// </summary>
+        public bool DisplayJunctionNames { get; }
 
         public bool ShowRouteArrows
         {
@@ -222,7 +238,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
             var siteControls = new Dictionary<Data.Site, FullNetworkLayoutControl>();
             foreach (NetworkSite networkSite in network.SortedNetworkSites)
             {
-                var control = new FullNetworkLayoutControl(networkSite, false, null, IsInteractive, false, null);
+                var control = new FullNetworkLayoutControl(networkSite, false, null, IsInteractive, false, null, ShowLaneMarkings, DisplayJunctionNames);
                 SetLeft(control, networkSite.LayoutX * LayoutUnit);
                 SetTop(control, networkSite.LayoutY * LayoutUnit);
                 Children.Add(control);
@@ -349,13 +365,15 @@ namespace AlroVex.SI.Graphics.Layout.Network
     /// </summary>
     public class FullNetworkLayoutControl : Canvas, IDisposable
     {
-        public FullNetworkLayoutControl(NetworkSite networkSite, bool showHighlights, Outputset outputset, bool isInteractive, bool showMovements, LayoutOptions options)
+        public FullNetworkLayoutControl(NetworkSite networkSite, bool showHighlights, Outputset outputset, bool isInteractive, bool showMovements, LayoutOptions options,
+            bool showLaneMarkings = true, bool showName = true)
         {
             NetworkSite = networkSite;
-            Layout = SiteLayout.Create(networkSite.Site, enumSILayoutDisplayMode.Display, outputset, options: options);
+            Layout = SiteLayout.Create(networkSite.Site, enumSILayoutDisplayMode.Display, outputset, showLaneMarkings: showLaneMarkings, options: options);
             RenderTransform = new TransformGroup();
             Children.Add(Layout);
-            Children.Add(new TextBlock { Text = networkSite.Site.Name, FontWeight = FontWeights.Bold });
+            if (showName)
+                Children.Add(new TextBlock { Text = networkSite.Site.Name, FontWeight = FontWeights.Bold });
         }
 
         public NetworkSite NetworkSite { get; }
