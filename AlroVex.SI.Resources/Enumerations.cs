@@ -2301,6 +2301,10 @@ namespace AlroVex.SI.Resources
         SmallTiles
     }
 
+    /// <summary>
+    /// Site template kinds (Repository_site.Type). The main window's repository lists name the
+    /// blank (sign control), signalled and roundabout templates by their own names.
+    /// </summary>
     public enum enumSITemplateTypes
     {
         SITE_BLANK,
@@ -2308,7 +2312,13 @@ namespace AlroVex.SI.Resources
         ROUNDABOUT,
         SITE_SIGNALLED,
         Site,
-        TURBO
+        TURBO,
+        Merge,
+        Freeway,
+        Pedestrians,
+        SignControl = SITE_BLANK,
+        Signals = SITE_SIGNALLED,
+        Roundabout = ROUNDABOUT
     }
 
     public enum enumSITrafficSignalDataCycleTimeOptions

@@ -233,7 +233,7 @@ namespace AlroVex.SI.UI.TabItems
                 sb.AppendLine("<body class=\"styleDetailedOutputBody\">");
             else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Trial)
                 sb.AppendLine(string.Format("<body class=\"styleDetailedOutputBody\" style=\"background-image: url({0}); background-repeat: no-repeat;\">", TempFilesManager.WatermarkTrialPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
-            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Education)
+            else if ((enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty) == enumSSLicenseCategory.Educational)
                 sb.AppendLine(string.Format("<body class=\"styleDetailedOutputBody\" style=\"background-image: url({0}); background-repeat: no-repeat;\">", TempFilesManager.WatermarkEduPath.Replace(System.IO.Path.DirectorySeparatorChar, '/')));
             else
                 sb.AppendLine("<body class=\"styleDetailedOutputBody\">");

@@ -118,9 +118,9 @@ namespace AlroVex.SI.UI.Windows
 
             if (dlg.ShowDialog() == true)
             {
-                // Any target option other than AllMC or CurrentMC resets no movement class,
+                // Any target option other than AllMCs or CurrentMC resets no movement class,
                 // although the pedestrian reset below can still run.
-                if (dlg.TargetMCOption == enumSITargetMCOptions.AllMC)
+                if (dlg.TargetMCOption == enumSITargetMCOptions.AllMCs)
                 {
                     // Only included movement classes are reset; excluded ones keep their values.
                     foreach (Movement_class mc in Site.IncludedMovementClasses)
@@ -154,7 +154,7 @@ namespace AlroVex.SI.UI.Windows
 
             if (dlg.ShowDialog() == true)
             {
-                if (dlg.TargetMCOption == enumSITargetMCOptions.AllMC)
+                if (dlg.TargetMCOption == enumSITargetMCOptions.AllMCs)
                 {
                     foreach (Movement_class mc in Site.IncludedMovementClasses)
                     {

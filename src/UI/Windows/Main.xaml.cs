@@ -303,7 +303,7 @@ namespace AlroVex.SI.UI.Windows {
         /// Volume bin dialog factory. Ids that are not listed return null.
         /// </summary>
         private MasterVolumeStoreBasedDialog CreateVolumeBinInputDialog(enumVolumeInputDialogs dialog_id) => dialog_id switch {
-            enumVolumeInputDialogs.ODBinDialog => new AssignBinDataDialog(),
+            enumVolumeInputDialogs.AssignBinDialog => new AssignBinDataDialog(),
             enumVolumeInputDialogs.ODVolumesDialog => new AssignODVolumeBinTripMatrixDialog2(),
             _ => null
         };

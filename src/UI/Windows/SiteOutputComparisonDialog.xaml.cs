@@ -829,7 +829,7 @@ public partial class SiteOutputComparisonDialog : GeneralPurposeModelDialog {
         ((enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(
           LicenseManagerSingleton.SILicenseTypeProperty
          )
-        ) == enumSILicenseType.Plus
+        ) == enumSILicenseType.PLUS
       ) {
         ShowLicensingWarningMessage(string.Format(
           Application.Current.TryFindResource("stringLicensingPLUSCheckNumOfSitesNetworkOutputCompareText") as string

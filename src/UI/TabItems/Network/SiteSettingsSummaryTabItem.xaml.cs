@@ -171,7 +171,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                     // from Base_model_id. Other models show the "not applicable" text.
                     row.Cells.Add(createValueCell(Network.Model.Usermodel ? AlroVex.SI.Resources.SIResourceManager.GetStringResource($"base_model_name_{Network.Model.Base_model_id}") : TryFindResource("dialogtextNA") as string));
                     row.Cells.Add(createValueCell(Network.DriveOnLeft ? "Left" : "Right"));
-                    row.Cells.Add(createValueCell(Network.Units == (int)SI.Resources.enumUnits.Metric ? "Metric" : "US"));
+                    row.Cells.Add(createValueCell(Network.Units == (int)SI.Data.enumUnits.Metric ? "Metric" : "US"));
                     row.Cells.Add(createValueCell(Network.CostUnit));
                 }
 
@@ -229,7 +229,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                         row.Cells.Add(createValueCell(s.ModelName));
                         row.Cells.Add(createValueCell(s.Model.Usermodel ? AlroVex.SI.Resources.SIResourceManager.GetStringResource($"base_model_name_{s.Model.Base_model_id}") : TryFindResource("dialogtextNA") as string));
                         row.Cells.Add(createValueCell(s.Driveonleft ? "Left" : "Right"));
-                        row.Cells.Add(createValueCell(s.Units == (int)SI.Resources.enumUnits.Metric ? "Metric" : "US"));
+                        row.Cells.Add(createValueCell(s.Units == (int)SI.Data.enumUnits.Metric ? "Metric" : "US"));
                         // Hours per year come from the site's model setting when local volumes are
                         // selected. Otherwise they come from the selected volume bin of the
                         // selected scenario.
@@ -478,7 +478,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                         row.Cells.Add(createValueCell(site.ModelName));
                         row.Cells.Add(createValueCell(site.Model.Usermodel ? AlroVex.SI.Resources.SIResourceManager.GetStringResource($"base_model_name_{site.Model.Base_model_id}") : TryFindResource("dialogtextNA") as string));
                         row.Cells.Add(createValueCell(site.Driveonleft ? "Left" : "Right"));
-                        row.Cells.Add(createValueCell(site.Units == (int)SI.Resources.enumUnits.Metric ? "Metric" : "US"));
+                        row.Cells.Add(createValueCell(site.Units == (int)SI.Data.enumUnits.Metric ? "Metric" : "US"));
                         row.Cells.Add(createValueCell((site.AreLocalVolumesSelected ? site.ModelSetting.Hours_per_year : site.SelectedSiteScenario.SelectedVolumeBin.HoursPerYear).ToString()));
                         row.Cells.Add(createValueCell(site.Costunit));
                         row.Cells.Add(createValueCell(site.IsRoundabout ? Application.Current.TryFindResource($"enumSIRoundaboutCapacityMethod_{site.ModelSetting.Rou_capacity_model}") as string : "-"));
