@@ -1,4 +1,4 @@
-using AlroVex.SI.Data;
+﻿using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout.Network;
 using System;
 using System.Collections.Generic;
@@ -167,11 +167,15 @@ namespace AlroVex.SI.UI.ReportFragments
         {
             List<MovTimingInfo> critMovTimingInfos = new List<MovTimingInfo>();
 
-            // With no scheme, the group's own output is used. Otherwise the scheme supplies the
-            // group's output.
-            NetworkCCGOutput networkCCGOutput = (scheme == null ? networkCCG.NetworkCCGOutput : scheme.GetNetworkCCGOutput(networkCCG));
+            // The timing paths of the group are those of the output sets of its sites (each path
+            // belongs to one site's output set): with no scheme the sites' own output sets, else
+            // the output sets the scheme gives them. Paths are taken by position, sites in group
+            // order.
+            IEnumerable<Outputset> siteOutputsets = networkCCG.SortedNetworkSites
+                .Select(ns => scheme == null ? ns.SiteOutputset : scheme.GetNetworkSiteOutputset(ns))
+                .Where(o => o != null);
 
-            foreach (Output_ccg_phase_mov_timing_path iPath in networkCCGOutput.Output_ccg_phase_mov_timing_paths.OrderBy(p => p.Position))
+            foreach (Output_phase_mov_timing_path iPath in siteOutputsets.SelectMany(o => o.Output_phase_mov_timing_paths).OrderBy(p => p.Position))
             {
                 int lastToPhase_cache = -1;
 
