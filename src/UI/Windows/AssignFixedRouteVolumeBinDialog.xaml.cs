@@ -26,6 +26,37 @@ namespace AlroVex.SI.UI.Windows
 		private DataView dataGridDataView;
 
 		/// <summary>
+		/// Self-reference set in InitializeComponent.
+		/// </summary>
+		internal AssignFixedRouteVolumeBinDialog dialog;
+		internal CommandBinding commandNewFixedRouteDataset;
+		internal CommandBinding commandDeleteFixedRouteDataset;
+		internal CommandBinding commandCloneFixedRouteDataset;
+		internal CommandBinding commandNewFixedRoute;
+		internal CommandBinding commandDeleteFixedRoute;
+		internal CommandBinding commandCloneFixedRoute;
+		internal CommandBinding commandImportFixedRoutesFromNetwork;
+		internal CommandBinding commandMoveFixedRouteUp;
+		internal CommandBinding commandMoveFixedRouteDown;
+		internal Wpf.Button quickInputButton;
+		internal Wpf.GroupBox groupboxFixedRoutes;
+		internal Wpf.Button buttonNewTable;
+		internal Wpf.Button buttonCloneTable;
+		internal Wpf.Button buttonDeleteTable;
+		internal Wpf.ComboBox comboboxFixedRoutes;
+		internal Wpf.GroupBox groupboxFixedRouteVolumeDatasetEditor;
+		internal ValidatedNumericBox txtbox_PeakFlowFactor;
+		internal ValidatedNumericBox txtbox_UnitTimeForVolumes;
+		internal Wpf.Expander expanderIncludeMCs;
+		internal Wpf.Grid gridFixedRoutes;
+		internal Wpf.Button buttonNewRoute;
+		internal Wpf.Button buttonCloneRoute;
+		internal Wpf.Button buttonDeleteRoute;
+		internal Wpf.Button buttonMoveUpRoute;
+		internal Wpf.Button buttonMoveDownRoute;
+		internal CustomDataGrid2 dataGridFixedRoutes;
+
+		/// <summary>
 		/// Constructor for window item including data grid
 		/// </summary>
 		public AssignFixedRouteVolumeBinDialog()

@@ -1,6 +1,5 @@
 using AlroVex.GUIResources;
 using System.Windows.Input;
-using WPF.Interface;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SI.Resources;
 using AlroVex.SI.Data;
 using AlroVex.SI.Data.LayoutModel.Interfaces;
 

@@ -5,6 +5,8 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Graphics.Layout.Test.Mock;
 using AlroVex.SI.Resources;
+using Leg = AlroVex.SI.Data.Leg;
+using Leg_item = AlroVex.SI.Graphics.Layout.Test.Mock.Leg_item;
 
 namespace AlroVex.SI.UI.Windows
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using AlroVex.SI.Graphics.Layout.Test;
+using Mock = AlroVex.SI.Graphics.Layout.Test.Mock;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Windows

@@ -1,4 +1,3 @@
-using SCMS;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI;
