@@ -160,13 +160,13 @@ AssignNetworkSiteCCGReportFragments
                     // movementCount then marks the last movement printed for the leg, and the
                     // divider rules depend on that.
                     int movementCount =
-                        netOutputSite.Output_movement_vehicle_ods.Where(i => i.MovVehOD.Leg == outputleg.Leg).Count();
+                        netOutputSite.Output_movement_vehicle_ods.Where(i => i.MovVehOD.OriginLeg == outputleg.Leg).Count();
 
                     int movementIndex = 0;
 
                     IEnumerable<Output_movement_vehicle_od> outputMovVehODs =
                         from i in netOutputSite.Output_movement_vehicle_ods
-                        where i.MovVehOD.Leg == outputleg.Leg
+                        where i.MovVehOD.OriginLeg == outputleg.Leg
                         orderby i.LocalDestinationForSorting
                         select i;
 

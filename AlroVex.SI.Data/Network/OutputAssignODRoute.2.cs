@@ -62,17 +62,27 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The network sites of the path in order.
+        /// The path as a route: the network's route of a fixed path; for a path of its own, a
+        /// route kept out of the network whose sites are the path's sites in order.
         /// </summary>
-        public List<NetworkSite> GetRoutePath()
+        public Route GetRoutePath()
         {
             if (Route != null)
-                return Route.SortedRouteNwSites.Select(r => r.NetworkSite).ToList();
+                return Route;
             Network network = OutputAssignOD?.OutputAssignScheme?.AssignScheme?.Network;
+            Route path = new Route { Name = Name, _Network = network };
             if (network == null || string.IsNullOrEmpty(Path))
-                return new List<NetworkSite>();
-            return Path.Split(',').Select(id => network.NetworkSites.FirstOrDefault(s => s.NetworkSite_id.ToString() == id.Trim()))
-                .Where(s => s != null).ToList();
+                return path;
+            int position = 0;
+            foreach (string id in Path.Split(','))
+            {
+                NetworkSite site = network.NetworkSites.FirstOrDefault(s => s.NetworkSite_id.ToString() == id.Trim());
+                if (site == null)
+                    continue;
+                RouteNwSite routeNwSite = new RouteNwSite { Position = position++, _NetworkSite = site };
+                path.AddRouteNwSite(routeNwSite);
+            }
+            return path;
         }
 
         public string RouteID_ForReports

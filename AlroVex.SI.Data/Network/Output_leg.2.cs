@@ -28,6 +28,11 @@ namespace AlroVex.SI.Data
             get { return Leg == null ? 0 : Leg.LegNumber; }
         }
 
+        public string Leg_UUID
+        {
+            get { return Leg?.Leg_UUID; }
+        }
+
         public string LOS
         {
             get { return OutputColours.LevelOfServiceText(Level_of_service); }

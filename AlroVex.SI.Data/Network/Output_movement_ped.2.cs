@@ -74,6 +74,19 @@ namespace AlroVex.SI.Data
             get { return MovementLeg; }
         }
 
+        public string Leg_UUID
+        {
+            get { return MovementLeg?.Leg_UUID; }
+        }
+
+        /// <summary>
+        /// True when outputs were calculated for the movement: the site's pedestrian movement exists.
+        /// </summary>
+        public bool Calc_exists
+        {
+            get { return Movement_ped != null && Movement_ped.Exists; }
+        }
+
         public enumSIPedMovTypes Pedestriantype
         {
             get { return (enumSIPedMovTypes)Entity.Type; }

@@ -170,6 +170,22 @@ namespace AlroVex.SI.Data
             get { return MovVehOD == null ? 0 : MovVehOD.LocalDestinationForSorting; }
         }
 
+        /// <summary>
+        /// The origin leg of the movement for sorting, as the leg's Local_leg_id (its orientation).
+        /// </summary>
+        public int LocalSourceLegForSorting
+        {
+            get { return Entity.Origin; }
+        }
+
+        /// <summary>
+        /// True when the movement is shown in the reports: the site's movement exists.
+        /// </summary>
+        public bool Display_mov
+        {
+            get { return MovVehOD != null && MovVehOD.Exists; }
+        }
+
         public Leg From_Leg
         {
             get { return Leg1; }

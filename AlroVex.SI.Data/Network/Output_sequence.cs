@@ -27,8 +27,12 @@ namespace AlroVex.SI.Data
         public bool IsGreenSplitPriorityApplied { get => Entity.IsGreenSplitPriorityApplied; set => Set(Entity.IsGreenSplitPriorityApplied, value, v => Entity.IsGreenSplitPriorityApplied = v, nameof(IsGreenSplitPriorityApplied)); }
         public int Largeyu_flag { get => Entity.Largeyu_flag; set => Set(Entity.Largeyu_flag, value, v => Entity.Largeyu_flag = v, nameof(Largeyu_flag)); }
         public float Max_green_percent { get => Entity.Max_green_percent; set => Set(Entity.Max_green_percent, value, v => Entity.Max_green_percent = v, nameof(Max_green_percent)); }
-        public int RoundaboutMeteringBlankPhase { get => Entity.RoundaboutMeteringBlankPhase; set => Set(Entity.RoundaboutMeteringBlankPhase, value, v => Entity.RoundaboutMeteringBlankPhase = v, nameof(RoundaboutMeteringBlankPhase)); }
-        public int RoundaboutMeteringRedPhase { get => Entity.RoundaboutMeteringRedPhase; set => Set(Entity.RoundaboutMeteringRedPhase, value, v => Entity.RoundaboutMeteringRedPhase = v, nameof(RoundaboutMeteringRedPhase)); }
+        /// <summary>
+        /// The output phases of a metered roundabout's blank and red signals: the records hold the
+        /// position of each in the sequence.
+        /// </summary>
+        public Output_phase RoundaboutMeteringBlankPhase => Output_phases.FirstOrDefault(p => p.Position == Entity.RoundaboutMeteringBlankPhase);
+        public Output_phase RoundaboutMeteringRedPhase => Output_phases.FirstOrDefault(p => p.Position == Entity.RoundaboutMeteringRedPhase);
         public int Output_sequence_id { get => Entity.Output_sequence_id; set => Set(Entity.Output_sequence_id, value, v => Entity.Output_sequence_id = v, nameof(Output_sequence_id)); }
         public float Adjusted_flow_ratio_total { get => Entity.Adjusted_flow_ratio_total; set => Set(Entity.Adjusted_flow_ratio_total, value, v => Entity.Adjusted_flow_ratio_total = v, nameof(Adjusted_flow_ratio_total)); }
         public int Adjusted_lost_time_total { get => Entity.Adjusted_lost_time_total; set => Set(Entity.Adjusted_lost_time_total, value, v => Entity.Adjusted_lost_time_total = v, nameof(Adjusted_lost_time_total)); }

@@ -116,7 +116,16 @@ namespace AlroVex.SI.Data
         /// </summary>
         public bool IsRouteSiteODMCContinuous(int MCClass)
         {
-            Output_movement_vehicle_od output = NetworkSite?.SiteOutputset?.Output_movement_vehicle_ods
+            return IsRouteSiteODMCContinuous(MCClass, null);
+        }
+
+        /// <summary>
+        /// As IsRouteSiteODMCContinuous(MCClass), by the given outputs of the site (an assignment
+        /// scheme's); null takes the site's latest outputs.
+        /// </summary>
+        public bool IsRouteSiteODMCContinuous(int MCClass, Outputset outputset)
+        {
+            Output_movement_vehicle_od output = (outputset ?? NetworkSite?.SiteOutputset)?.Output_movement_vehicle_ods
                 .FirstOrDefault(o => o.Entity.Origin == Entity.Origin && o.Entity.Destination == Entity.Destination);
             Output_movement_vehicle_od_mc outputMC = output?.Output_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == MCClass);
             return outputMC != null && outputMC.Has_continuous_control;

@@ -687,6 +687,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The id of the leg within its site, as the movement records name their legs (the
+        /// orientation).
+        /// </summary>
+        public int Local_leg_id
+        {
+            get { return (int)Orientation; }
+        }
+
+        /// <summary>
         /// True when the U-turn movement of the leg exists.
         /// </summary>
         public bool HasUTurn

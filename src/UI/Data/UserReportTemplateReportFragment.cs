@@ -39,6 +39,12 @@ namespace AlroVex.SI.UI.Data
 
         private System.Nullable<bool> _HasLegend;
 
+        private string _LOSHeading;
+
+        private string _SummaryHeading;
+
+        private string _DiagnosticsHeading;
+
         private UserReportTemplate _UserReportTemplate;
 
         public event System.ComponentModel.PropertyChangingEventHandler PropertyChanging
@@ -356,6 +362,69 @@ namespace AlroVex.SI.UI.Data
                     this.SendPropertyChanging();
                     this._HasLegend = value;
                     this.SendPropertyChanged("HasLegend");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The heading the template gives the level of service section of a movement display fragment.
+        /// </summary>
+        [DataMember(Order = 11)]
+        public string LOSHeading
+        {
+            get
+            {
+                return this._LOSHeading;
+            }
+            set
+            {
+                if ((this._LOSHeading != value))
+                {
+                    this.SendPropertyChanging();
+                    this._LOSHeading = value;
+                    this.SendPropertyChanged("LOSHeading");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The heading the template gives the summary section of a movement display fragment.
+        /// </summary>
+        [DataMember(Order = 12)]
+        public string SummaryHeading
+        {
+            get
+            {
+                return this._SummaryHeading;
+            }
+            set
+            {
+                if ((this._SummaryHeading != value))
+                {
+                    this.SendPropertyChanging();
+                    this._SummaryHeading = value;
+                    this.SendPropertyChanged("SummaryHeading");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The heading the template gives the diagnostics section of a movement display fragment.
+        /// </summary>
+        [DataMember(Order = 13)]
+        public string DiagnosticsHeading
+        {
+            get
+            {
+                return this._DiagnosticsHeading;
+            }
+            set
+            {
+                if ((this._DiagnosticsHeading != value))
+                {
+                    this.SendPropertyChanging();
+                    this._DiagnosticsHeading = value;
+                    this.SendPropertyChanged("DiagnosticsHeading");
                 }
             }
         }

@@ -285,8 +285,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // With optimum cycle time, the tuple with the largest cycle time is taken.
                     // Otherwise the tuple with the largest analysis variable is taken.
                     var lc_tuple = AssignScheme.NetworkOutput.Cycle_time_option == (int)enumSINACCalculationMode.NACalculationModeOptimumCycleTime ? 
-                        outputSet.Output_graph_tuples.OrderBy(g1 => g1.Cycletime).LastOrDefault() :
-                        outputSet.Output_graph_tuples.OrderBy(g1 => g1.Analysis_variable).LastOrDefault();
+                        outputSet.Output_graph_tuples.OrderBy(g1 => g1.Cycle_time).LastOrDefault() :
+                        outputSet.Output_graph_tuples.OrderBy(g1 => g1.X_value).LastOrDefault();
 
                     // When no delay maximum has been recorded, the flow from the chosen tuple is
                     // used. Otherwise the delay maximum is kept as the range value.

@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                                         // rows 2 and 4 but not row 6.
                                         bool dividerRow = greenPeriod == mc.Green_periods && loopcounter != countvehmovs;
 
-                                        Output_movement_vehicle_od_mc_gp outputGPODMode = mc.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod);
+                                        Output_movement_vehicle_od_mc_gp outputGPODMode = mc.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod);
 
                                         // The id and name appear only on the first green period,
                                         // so the later periods read as continuation rows of the
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                                     bool onlyFirstCellsOutput = false;
                                     bool dividerRow = greenPeriod == outputODMode.Green_periods && loopcounter != countvehmovs;
 
-                                    Output_movement_vehicle_od_mc_gp outputGPODMode = outputODMode.Output_movement_vehicle_od_mc_gps.Where(g => g.Green_period == greenPeriod).FirstOrDefault();
+                                    Output_movement_vehicle_od_mc_gp outputGPODMode = outputODMode.Output_movement_vehicle_od_mc_gps.Where(g => g.Greenperiod == greenPeriod).FirstOrDefault();
 
                                     string odid = greenPeriod == 1 ? od.MovVehOD.Display_od_id.ToString() : "";
                                     string odname = greenPeriod == 1 ? od.MovVehOD.ODMovName : "";
@@ -171,11 +171,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                                     }
 
                                     // total saturation flow and average flow ratio for the green period
-                                    float satnflowtotal = od.CurrentVersionOutputMovementVehicleODMCs.Where(i => i.Calc_exists).Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Satn_flow);
+                                    float satnflowtotal = od.CurrentVersionOutputMovementVehicleODMCs.Where(i => i.Calc_exists).Sum(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Satn_flow);
                                     // Flow ratios are a plain unweighted mean across classes. For
                                     // example, 0.300 and 0.100 give 0.200 whatever the class flows
                                     // are.
-                                    float flowratioaverage = od.CurrentVersionOutputMovementVehicleODMCs.Where(i => i.Calc_exists).Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Green_period == greenPeriod).Flow_ratio);
+                                    float flowratioaverage = od.CurrentVersionOutputMovementVehicleODMCs.Where(i => i.Calc_exists).Average(i => i.Output_movement_vehicle_od_mc_gps.FirstOrDefault(g => g.Greenperiod == greenPeriod).Flow_ratio);
 
                                     if (dividerRow)
                                     {
@@ -248,7 +248,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                                     // per-movement count taken above.
                                     bool dividerRow = outputGreenPeriod == outputODMode.Green_periods && loopcounter != countvehmovs;
 
-                                    Output_movement_vehicle_od_mc_gp outputGPODMode = (outputODMode.Output_movement_vehicle_od_mc_gps.Where(g => g.Green_period == outputGreenPeriod)).FirstOrDefault();
+                                    Output_movement_vehicle_od_mc_gp outputGPODMode = (outputODMode.Output_movement_vehicle_od_mc_gps.Where(g => g.Greenperiod == outputGreenPeriod)).FirstOrDefault();
 
                                     string odid = outputGreenPeriod == 1 ? od.MovVehOD.Display_od_id.ToString() : "";
                                     string odname = outputGreenPeriod == 1 ? od.MovVehOD.ODMovName : "";
@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                             bool dividerRow = outputGreenPeriod == outputped.Green_periods && loopcounter != countpedmovs;
 
-                            Output_movement_ped_gp outputpedgp = outputped.Output_movement_ped_gps.FirstOrDefault(g => g.Green_period == outputGreenPeriod);
+                            Output_movement_ped_gp outputpedgp = outputped.Output_movement_ped_gps.FirstOrDefault(g => g.Greenperiod == outputGreenPeriod);
 
                             string pedid = outputGreenPeriod == 1 ? outputped.Movement_ped.Display_id : "";
                             // Pedestrian rows leave the name column blank and put the short

@@ -241,6 +241,91 @@ namespace AlroVex.SI.Data
                 losMethod == 2 || losMethod == 6 ? Text("reportMovementSummaryLOSFMessage") : null);
         }
 
+        /// <summary>
+        /// The definition note of a measure the network display shows, from the string resource
+        /// "movementDisplayDefinition_" + name.
+        /// </summary>
+        private static string Definition(string name) => Text("movementDisplayDefinition_" + name);
+
+        public static string GetNetworkMovementDisplayTotalIntersectionDelayCostDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("TotalIntersectionDelayCost");
+        }
+
+        public static string GetNetworkMovementDisplayDegreeOfSaturationDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("DegreeOfSaturation");
+        }
+
+        public static string GetNetworkMovementDisplayAverageDelayDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("AverageDelay");
+        }
+
+        public static string GetNetworkMovementDisplayLevelOfServiceAverageDelayDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            // The level of service rates by delay or by degree of saturation, as the method gives.
+            return Lines(Definition(nameof(enumSIResourcesMovementDisplays.LevelOfServiceAverageDelay)),
+                Text("enumSILOSMethods_" + losMethod),
+                Text(isLOSMethodDelayBased ? "reportLOSMethodDescrip_Avg" : "reportLOSMethodDescrip_Worst"));
+        }
+
+        public static string GetNetworkMovementDisplayQueue95Definition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("Queue95");
+        }
+
+        public static string GetNetworkMovementDisplaySafetyDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("Safety");
+        }
+
+        public static string GetNetworkMovementDisplayProbabilityOfTheQueueBlockingDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("ProbabilityOfTheQueueBlocking");
+        }
+
+        public static string GetNetworkMovementDisplayEstimatedAverageUpstreamSpeedDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("EstimatedAverageUpstreamSpeed");
+        }
+
+        public static string GetNetworkMovementDisplayEstimatedExpectedScopeForCrashesDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("EstimatedExpectedScopeForCrashes");
+        }
+
+        public static string GetNetworkMovementDisplayMovementDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("Movement");
+        }
+
+        public static string GetNetworkMovementDisplaySpeedAccelerationDecelerationDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("SpeedAccelerationDeceleration");
+        }
+
+        public static string GetNetworkMovementDisplayKerbTubesDefinition(int losMethod, bool isLOSMethodDelayBased, FrameworkElement networkDisplay, enumSIResourcesMovementDisplays display)
+        {
+            return Definition("KerbTubes");
+        }
+
+        /// <summary>
+        /// The legend note on how the arrows of the movements are labelled.
+        /// </summary>
+        public static string GetLegendMovementDescription()
+        {
+            return Text("movementDisplayLegendMovementDescription");
+        }
+
+        /// <summary>
+        /// The legend note on the red and grey circles of the sites.
+        /// </summary>
+        public static string GetLegendRedGrayDualCircle()
+        {
+            return Text("movementDisplayLegendRedGrayDualCircle");
+        }
+
         public static string GetMovementDisplayLOSComments(Site site, enumSIResourcesMovementDisplays display)
         {
             return GetNetworkMovementDisplayLOSComments(site.ModelSetting.Los_method, site.ModelSetting.isLOSMethodDelayBased, display, IsStopControlled(site));
