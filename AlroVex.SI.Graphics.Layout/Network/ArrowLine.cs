@@ -67,6 +67,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
         /// </summary>
         public Point TextPoint { get; private set; }
 
+        /// <summary>
+        /// The box around the line and its head, in the coordinates of the line's canvas (the
+        /// network displays widen their layout bounds by it).
+        /// </summary>
+        public Rect Bounds => DefiningGeometry.Bounds;
+
         protected Point StartPoint => new Point(X1, Y1);
 
         protected Point EndPoint => new Point(X2, Y2);

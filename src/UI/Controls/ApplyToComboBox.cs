@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Controls
             // The path of the SelectedValue binding on the target combo box is used as the
             // property name passed to every ApplyTo call and as the dictionary key. This assumes
             // the combo box has such a binding.
-            string propertyName = BindingOperations.GetBinding(thisApplyButton.Target, Selector.SelectedValueProperty).Path.Path;
+            string propertyName = BindingOperations.GetBinding(thisApplyButton.Target, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
             object collectionViewCurrentItem;
 
             // When the combo box's DataContext is a collection, the item to apply from is the

@@ -223,9 +223,10 @@ namespace AlroVex.SI.UI.Controls
                             // The old cells are cleared first so that only the found cell stays
                             // selected.
                             dataODMatrix.SelectedCells.Clear();
-                            // Every column header must be a DataItemZoneOD, or this cast throws.
-                            // If no header matches, the cell has a null column.
-                            DataGridCellInfo cell = new(mrow, dataODMatrix.Columns.FirstOrDefault(z => ((DataItemZoneOD)z.Header).ID == selectedZOD.ID));
+                            // The column is the one of the pair's destination zone (each zone
+                            // column holds its zone). If no column matches, the cell has a null
+                            // column.
+                            DataGridCellInfo cell = new(mrow, dataODMatrix.Columns.FirstOrDefault(z => z is TaggedDataGridCheckBoxColumn t && t.DestZone == selectedZOD.DestinationZone));
                             dataODMatrix.SelectedCells.Add(cell);
                             dataODMatrix.CurrentCell = cell;
                             dataODMatrix.Focus();

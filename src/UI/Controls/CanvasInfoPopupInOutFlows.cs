@@ -332,7 +332,7 @@ namespace AlroVex.SI.UI.Controls
                                     if (networkDisplay != null && downstreamScenario != null && downstreamScenario.VolumeType != enumSISiteScenarioVolumeTypes.None)
                                     {
                                         SiteVolumeMovVehOD volumeOD = downstreamScenario.SelectedVolumeBin?.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
-                                        SiteVolumeMovVehODMC volumeODMC = volumeOD?.VolumeMovVehODMCs.FirstOrDefault(m => IsSelectedClass(m.MovementClass));
+                                        SiteVolumeMovVehODMC volumeODMC = volumeOD?.SiteVolumeMovVehODMCs.FirstOrDefault(m => m.MCClass == cHostCanvas.MCClass);
 
                                         // The volume bin takes priority over the movement's own
                                         // volume, but only when a scenario with a volume type is
@@ -342,7 +342,7 @@ namespace AlroVex.SI.UI.Controls
                                     else if (siteDisplay != null && siteScenario != null && siteScenario.VolumeType != enumSISiteScenarioVolumeTypes.None)
                                     {
                                         SiteVolumeMovVehOD volumeOD = siteScenario.SelectedVolumeBin?.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
-                                        SiteVolumeMovVehODMC volumeODMC = volumeOD?.VolumeMovVehODMCs.FirstOrDefault(m => IsSelectedClass(m.MovementClass));
+                                        SiteVolumeMovVehODMC volumeODMC = volumeOD?.SiteVolumeMovVehODMCs.FirstOrDefault(m => m.MCClass == cHostCanvas.MCClass);
 
                                         if (volumeOD != null) flow = volumeODMC.Volume;
                                     }
@@ -816,7 +816,7 @@ namespace AlroVex.SI.UI.Controls
             if (Movementdisplay_id == 29)
             {
                 FormatSiteText(FlowsTitle, "From Site", ant, null, sizeOfText);
-                FormatSiteText(ToSiteTitle, "To Site", subj, link.EndOrientation, sizeOfText);
+                FormatSiteText(ToSiteTitle, "To Site", subj, (SI.Resources.enumSIOrientationShort)link.EndOrientation, sizeOfText);
 
                 // The arrow points out of the link when more flow leaves the upstream site than enters the downstream site
                 double? difference = inFlow.HasValue && outFlow.HasValue ? inFlow.GetValueOrDefault() - outFlow.GetValueOrDefault() : (double?)null;

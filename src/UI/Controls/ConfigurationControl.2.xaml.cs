@@ -58,8 +58,8 @@ namespace AlroVex.SI.UI.Controls
                         // Both end sites must already be on the canvas before their link can be
                         // drawn. If either SiteControl is missing, the link is silently skipped
                         // and nothing is added.
-                        SiteControl? startSite = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.Site == configurationLink.Leg1.NetworkSite.Site);
-                        SiteControl? endSite = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.Site == configurationLink.Leg2.NetworkSite.Site);
+                        SiteControl? startSite = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.ConfigurationSite.Site == configurationLink.Leg1.Site);
+                        SiteControl? endSite = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.ConfigurationSite.Site == configurationLink.Leg2.Site);
 
                         if (startSite == null || endSite == null)
                         {
@@ -113,7 +113,7 @@ namespace AlroVex.SI.UI.Controls
                         // drawn.
                         if (Configuration.Initializing)
                         {
-                            NetworkLegConnection? legConnection = allCnx.FirstOrDefault(cnx => cnx.NetworkLeg1 == newLink.ConfigurationLink.Leg1 && cnx.NetworkLeg2 == newLink.ConfigurationLink.Leg2);
+                            NetworkLegConnection? legConnection = allCnx.FirstOrDefault(cnx => cnx.NetworkLeg1.Leg == newLink.ConfigurationLink.Leg1 && cnx.NetworkLeg2.Leg == newLink.ConfigurationLink.Leg2);
 
                             // When every site still has ZIndex 0, no stacking has been saved yet,
                             // so the link goes to the bottom. If no matching leg connection
@@ -385,7 +385,7 @@ namespace AlroVex.SI.UI.Controls
 
                     if (e.Action == NotifyCollectionChangedAction.Add)
                     {
-                        SiteControl? siteControl = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.Site == zoneConnection.Leg.NetworkSite.Site);
+                        SiteControl? siteControl = canvas.Children.OfType<SiteControl>().FirstOrDefault(control => control.ConfigurationSite.Site == zoneConnection.Leg.Site);
 
                         if (siteControl == null)
                         {

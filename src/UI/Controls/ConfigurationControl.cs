@@ -49,17 +49,17 @@ namespace AlroVex.SI.UI.Controls
         {
             // Refuses a site type that is already present in the configuration, so each site type
             // appears at most once.
-            return !Configuration.Sites.Any(d => d.SiteType == data);
+            return !Configuration.Sites.Any(d => d.Site == data);
         }
 
         public void OnDrop(Site data, Point dropPoint)
         {
             // Checks the count the configuration would have after this drop, so a site that would
             // exceed the licence limit is refused with a warning and nothing is added.
-            if (!LicensingUtilities.IsWithinSiteLimit(Configuration.Sites.Count() + 1, false))
+            if (!ai.IsWithinSiteLimit(Configuration.Sites.Count() + 1, false))
             {
-                string msg = LicensingUtilities.GetSiteLimitReachedMessage();
-                showLicensingWarningMessage(LicensingUtilities.AppendLimitNote(msg));
+                string msg = ai.GetSiteLimitResourceKey();
+                showLicensingWarningMessage(ai.FormatSiteLimitText(msg));
                 return;
             }
 
@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.Controls
         public bool CanDrop(AssignSchemeZone data, Point dropPoint)
         {
             // Refuses a zone type that is already present, so each zone type appears at most once.
-            return !Configuration.Zones.Any(z => z.ZoneType == data);
+            return !Configuration.Zones.Any(z => z.Zone == data);
         }
 
         public void OnDrop(AssignSchemeZone data, Point dropPoint)

@@ -208,7 +208,6 @@ namespace AlroVex.SI.UI.Controls
                     // on the canvas, such as drop adorners or fixed decorations, stays across
                     // configuration changes.
                     if (child is AssignNetworkZoneConnection ||
-                        child is AssignNetworkZone ||
                         child is SiteControl ||
                         child is ZoneControl ||
                         child is NetworkLink ||

@@ -135,14 +135,14 @@ namespace AlroVex.SI.UI.Controls
 			// is a separate polygon.
 			sArrowLine.Fill = Brushes.Transparent;
 
-			if (sMovTimingInfo.iMovTimingInfoType == MovTimingInfoType.Movement)
+			if (sMovTimingInfo.iMovTimingInfoType == MovTimingInfoType.IsCriticalMovement)
 			{
 				if (sMovTimingInfo.Critical)
 					sArrowLine.Stroke = Brushes.Green;
 			}
 			else
 			{
-				if (sMovTimingInfo.iMovTimingInfoType == MovTimingInfoType.Demand_Movement)
+				if (sMovTimingInfo.iMovTimingInfoType == MovTimingInfoType.IsDummyPhase)
 				{
 					sArrowLine.StrokeDashArray = new DoubleCollection() { 1, 2 };
 					sArrowLine.StrokeDashCap = PenLineCap.Round;

@@ -51,7 +51,7 @@ public class InteractiveOffsetCanvasMainUp : InteractiveOffsetCanvas {
     /// <summary>
     /// Reversed so that the last site in sorted order is placed first, at the top.
     /// </summary>
-    public override IEnumerable<RouteNwSite> GetRouteSitesInDrawOrder(Route route) => route.SortedRouteNwSites.ToArray().Reverse();
+    public override IEnumerable<RouteNwSite> GetRouteSitesInDrawOrder(Route route) => Enumerable.Reverse(route.SortedRouteNwSites.ToArray());
 }
 
 

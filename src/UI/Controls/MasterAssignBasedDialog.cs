@@ -138,7 +138,7 @@ namespace AlroVex.SI.UI.Controls
                 // notices are raised.
                 if (mainWindow != null)
                 {
-                    mainWindow.ApplicationStatus = AppState.PROCESSING;
+                    mainWindow.ApplicationStatus = 1;    // Processing
                     mainWindow.ProcessingEngine.ProcessNetwork(mainWindow, AssignScheme.Network);
                 }
             }

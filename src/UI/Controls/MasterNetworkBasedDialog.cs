@@ -184,7 +184,7 @@ public class MasterNetworkBasedDialog : MasterSIProjectDBBasedDialog
             // request does nothing here.
             if (Owner is MainWindow mw)
             {
-                mw.ApplicationStatus = ApplicationStatus.Processing;
+                mw.ApplicationStatus = 1;    // Processing
 
                 // Route output options dialogs set the processing status but never start the
                 // engine themselves.

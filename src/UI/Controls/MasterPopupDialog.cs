@@ -302,7 +302,7 @@ public class MasterPopupDialog : Window {
     base.OnClosed(e);
 
     // The data editing session is ending
-    (Owner.Owner as MainWindow).ApplicationStatus = ApplicationStatus.SessionEnding;
+    (Owner.Owner as MainWindow).ApplicationStatus = 16;    // Session ending (busy), as MasterDialog sets it
 
     // Runs between the two status changes, so the main window reports SessionEnding while changes
     // are submitted and Idle afterwards. Both steps expect Owner.Owner to be the main window, as
@@ -310,7 +310,7 @@ public class MasterPopupDialog : Window {
     DoAcceptChanges();
 
     // The data editing session has completed
-    (Owner.Owner as MainWindow).ApplicationStatus = ApplicationStatus.Idle;
+    (Owner.Owner as MainWindow).ApplicationStatus = 0;    // Idle
   }
 
   /// <summary>

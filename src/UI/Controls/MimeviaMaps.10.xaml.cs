@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Mapping;
+using NetworkGraph = AlroVex.SI.Mapping.NetworkGraph;
 
 
 namespace AlroVex.SI.UI.Controls

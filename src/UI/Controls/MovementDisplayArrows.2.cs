@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.Controls
 
                     // SingleOrDefault throws if more than one movement shares the same stage and
                     // crossing type, so that pair must be unique per leg.
-                    return Leg.SortedPossibleAndExistingMovementPeds.SingleOrDefault(m => m.Stage == stage && m.Pedestriantype == crossingType);
+                    return Leg.SortedPossibleAndExistingMovementPeds.SingleOrDefault(m => m.Stage_no == stage && m.Type == (int)crossingType);
 
                 case enumSIMovementDisplayDataSource.Output:
 

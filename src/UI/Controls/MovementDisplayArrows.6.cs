@@ -90,11 +90,11 @@ public partial class MovementDisplayArrows : Grid
 
             if (SiteVolumeBin != null)
             {
-                // This lookup matches on origin leg, stage and full-crossing type. The
-                // PedestrianDataPath branch below matches on Movement_id instead.
+                // This lookup matches on origin leg, stage and full-crossing type, as the
+                // PedestrianDataPath branch below does (a volume record holds no movement ID).
                 var vols = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(a =>
-                    a.Origin_leg_no == fullCrossingMovement.Origin_leg_no &&
-                    a.Stage_no == fullCrossingMovement.Stage_no &&
+                    a.Origin == fullCrossingMovement.Origin &&
+                    a.StageNo == fullCrossingMovement.Stage_no &&
                     a.Type == (int) SI.Resources.enumSIPedMovTypes
                         .MainCrossingVolumeMovementFull);
 
@@ -145,7 +145,8 @@ public partial class MovementDisplayArrows : Grid
             if (SiteVolumeBin is not null)
             {
                 var vols2 = SiteVolumeBin.CurrentVersionVolumeMovPeds.FirstOrDefault(a =>
-                    a.Movement_id == fullCrossingMovement.Movement_id &&
+                    a.Origin == fullCrossingMovement.Origin &&
+                    a.StageNo == fullCrossingMovement.Stage_no &&
                     a.Type == (int)SI.Resources.enumSIPedMovTypes
                         .MainCrossingVolumeMovementFull);
 

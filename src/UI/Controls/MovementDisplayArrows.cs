@@ -292,8 +292,8 @@ namespace AlroVex.SI.UI.Controls
 
         /// <summary>
         /// Returns the vehicle movement record for one grid cell, or null when the source type has
-        /// no lookup or nothing matches. For VOD, origin is matched against ODID and destination
-        /// against MovementID. For Output, only MovementID is compared with destination.
+        /// no lookup or nothing matches. For VOD, origin and destination are matched against the
+        /// movement's origin and destination legs. For Output, only the destination is compared.
         /// SingleOrDefault throws if more than one record matches.
         /// </summary>
         internal object GetDataSource(int origin, int destination)
@@ -311,8 +311,8 @@ namespace AlroVex.SI.UI.Controls
             // gives null rather than an exception.
             return DataSourceType switch
             {
-                enumSIMovementDisplayDataSource.Input => Leg.SortedExistingMovVehODs.SingleOrDefault(vod => vod.ODID == origin && vod.MovementID == destination),
-                enumSIMovementDisplayDataSource.Output => os?.Output_movement_vehicle_ods.SingleOrDefault(vod => vod.MovementID == destination),
+                enumSIMovementDisplayDataSource.Input => Leg.SortedExistingMovVehODs.SingleOrDefault(vod => vod.Orig_leg == origin && vod.Dest_leg == destination),
+                enumSIMovementDisplayDataSource.Output => os?.Output_movement_vehicle_ods.SingleOrDefault(vod => (int)vod.Destination == destination),
                 _ => null
             };
         }
@@ -323,7 +323,7 @@ namespace AlroVex.SI.UI.Controls
         /// entry matches and throws when two entries share the same stage and crossing type.
         /// </summary>
         internal object GetPedestrianDataSourceSiteVolumeBin(int stage, enumSIPedMovTypes crossingType) => SiteVolumeLeg.SortedPossibleExistingVolPeds
-            .SingleOrDefault(pv => pv.ParentStage == stage && pv.CrossingType == crossingType);
+            .SingleOrDefault(pv => pv.StageNo == stage && pv.Type == (int)crossingType);
 
     }
 }

@@ -487,7 +487,7 @@ namespace AlroVex.SI.UI.Controls
             // Candidate snap targets are connected sites whose joining legs face each other,
             // nearest first, so the first one within tolerance wins and the loop stops.
             var angledt = from t in ConfigurationSite.Configuration.GetConnectedLegs(ConfigurationSite)
-                          where t.Item2.Orientation == t.Item3.OppositeLegOrientation
+                          where t.Item2.Orientation == t.Item3.Orientation.Opposite()
                           orderby (t.Item1.Position - Location).Length
                           select t;
 

@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.Controls
 
                 // Angle is taken around point (150,150) of this control after removing the grab
                 // offset, and written straight to the dragged leg on every move.
-                double angle = (e.GetPosition(this) - dragOffset - new Point(150, 150)).Angle();
+                double angle = (e.GetPosition(this) - dragOffset - new Point(150, 150)).ToAngleVector().Angle;
                 ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
 
             }
