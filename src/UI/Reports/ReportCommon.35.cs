@@ -117,6 +117,33 @@ namespace AlroVex.SI.UI.Reports
                 return;
             }
 
+            // The pedestrian actuation analysis has no network site page of its own: a site of a
+            // common control group gives the group's page once per group, any other site the site
+            // page on the network site's output set.
+            if (fragmentID == 13102)
+            {
+                NetworkCCG pedNetworkCCG = nsite.NetworkCCG;
+                if (pedNetworkCCG != null)
+                {
+                    if (CCGFragments.Any(f => f.Item1 == pedNetworkCCG && f.Item2 == fragmentID))
+                    {
+                        ccgOmitted = true;
+                        return;
+                    }
+                    CCGFragments.Add(Tuple.Create(pedNetworkCCG, fragmentID));
+                    var ccgPedReport = new NetworkSiteCCGPedActuationAnalysisFlowDoc { Network = nsite.Network, NetworkCCG = pedNetworkCCG };
+                    if (isUserReport) ccgPedReport.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+                    CopyAllSectionsToReport(ccgPedReport, ref document);
+                    _objectToDisposeList.Add(ccgPedReport);
+                    return;
+                }
+                var pedReport = new SitePedActuationAnalysisFlowDoc { NetworkSite = nsite };
+                if (isUserReport) pedReport.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+                CopyAllSectionsToReport(pedReport, ref document);
+                _objectToDisposeList.Add(pedReport);
+                return;
+            }
+
             BaseNetworkSiteOutputFlowDocument networkSiteReport = null;
             Func<BaseNetworkCCGFlowDocument> ccgReport = null;
             switch (fragmentID)
@@ -349,6 +376,14 @@ namespace AlroVex.SI.UI.Reports
                         networkSiteReport = new NetworkSiteGraphFlowDoc();
                         ccgReport = () => new NetworkSiteCCGGraphFlowDoc();
                     }
+                    break;
+                case 11901:
+                    networkSiteReport = new NetworkSiteLaneBlockageFlowDoc();
+                    ccgReport = () => new NetworkSiteCCGLaneBlockageFlowDoc();
+                    break;
+                case 12001:
+                    networkSiteReport = new NetworkSiteLaneChangeFlowDoc();
+                    ccgReport = () => new NetworkSiteCCGLaneChangeFlowDoc();
                     break;
                 case 12101:
                     if (site.IsRoundaboutMetered)
