@@ -475,7 +475,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     if (doc.Blocks.Contains(sectionLegend))
                         doc.Blocks.InsertAfter(FindName("sectionLegend") as Block, sectionLegendFootnotes);
                     else
-                        doc.Blocks.InsertAfter(FindName("sectionDiagnosticNotes") as Block, sectionLegendFootnotes);
+                        doc.Blocks.InsertAfter(FindName("sectionContainer") as Block, sectionLegendFootnotes);
                 }
             }
 
