@@ -67,6 +67,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The flow regime of the class (enumMovementClassFlowRegime): the classes of a site all
+        /// move under the intersection regime, the one regime the model has.
+        /// </summary>
+        public int FlowRegime
+        {
+            get { return (int)enumMovementClassFlowRegime.Intersection; }
+        }
+
+        /// <summary>
         /// The wrapper of the site's class record (null when the record is not one of the site's).
         /// </summary>
         internal static Movement_class Find(Site site, AlroVex.SI.Entities.ProjectDB.Movement_class entity)

@@ -30,6 +30,12 @@ namespace AlroVex.SI.Data
         public bool Terminates { get => Entity.Terminates; set => Set(Entity.Terminates, value, v => Entity.Terminates = v, nameof(Terminates)); }
         public bool Undetected { get => Entity.Undetected; set => Set(Entity.Undetected, value, v => Entity.Undetected = v, nameof(Undetected)); }
 
+        /// <summary>
+        /// True when the movement runs in the phase and does not terminate at its end: its green
+        /// carries on through the change to the next phase.
+        /// </summary>
+        public bool Phase_transition => Running && !Terminates;
+
         public enumSILegOrientations Movement_ped_origin
         {
             get { return (enumSILegOrientations)Entity.Movement_ped_origin; }

@@ -35,6 +35,13 @@ namespace AlroVex.SI.Data
         public bool Running { get => Entity.Running; set => Set(Entity.Running, value, v => Entity.Running = v, nameof(Running)); }
         public bool Terminates { get => Entity.Terminates; set => Set(Entity.Terminates, value, v => Entity.Terminates = v, nameof(Terminates)); }
         public bool Undetected { get => Entity.Undetected; set => Set(Entity.Undetected, value, v => Entity.Undetected = v, nameof(Undetected)); }
+
+        /// <summary>
+        /// True when the movement runs in the phase and does not terminate at its end: its green
+        /// carries on through the change to the next phase.
+        /// </summary>
+        public bool Phase_transition => Running && !Terminates;
+
         public bool Is_red_arrow_drop_off_enabled { get => Entity.Is_red_arrow_drop_off_enabled; set => Set(Entity.Is_red_arrow_drop_off_enabled, value, v => Entity.Is_red_arrow_drop_off_enabled = v, nameof(Is_red_arrow_drop_off_enabled)); }
         public float Red_arrow_drop_off { get => (float)Entity.Red_arrow_drop_off; set => Set(Entity.Red_arrow_drop_off, (int)value, v => Entity.Red_arrow_drop_off = v, nameof(Red_arrow_drop_off)); }
         public bool Is_early_cutoff { get => Entity.Is_early_cutoff; set => Set(Entity.Is_early_cutoff, value, v => Entity.Is_early_cutoff = v, nameof(Is_early_cutoff)); }

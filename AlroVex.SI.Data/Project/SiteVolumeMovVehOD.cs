@@ -79,6 +79,19 @@ namespace AlroVex.SI.Data
             Total_volume = ExistingMovVehODMCs.Sum(m => m.Volume);
         }
 
+        /// <summary>
+        /// The volume of the movement in the bin: the sum of its included classes' volumes (under
+        /// every volume data method), as the site's movement gives its own.
+        /// </summary>
+        public double VolumeTotalForSeparate
+        {
+            get { return ExistingMovVehODMCs.Sum(m => m.Volume); }
+        }
+
+        public double VolumeTotalForTotalVeh => VolumeTotalForSeparate;
+
+        public double VolumeTotalForPercentage => VolumeTotalForSeparate;
+
         public SiteVolumeLeg VolumeLeg
         {
             get { return VolumeBin?.VolumeLegs.FirstOrDefault(l => l.Orientation == Origin); }

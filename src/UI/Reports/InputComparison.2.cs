@@ -245,12 +245,12 @@ namespace AlroVex.SI.UI.Reports
 							if (tempMvd.MovVehOD.OriginLeg.IsFreewayAlignedLeg)
 							{
 								secondValue = tempApproachSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Approach_speed_freeway;
+									(o => o.MC_class == tempMvd.MC_class).Approach_speed_freeway;
 							}
 							else
 							{
 								secondValue = tempApproachSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Approach_speed_ramp;
+									(o => o.MC_class == tempMvd.MC_class).Approach_speed_ramp;
 							}
 						}
 						else if (_site2.IsSPUI)
@@ -258,18 +258,18 @@ namespace AlroVex.SI.UI.Reports
 							if (tempMvd.MovVehOD.OriginLeg.IsFreewayAlignedLeg)
 							{
 								secondValue = tempApproachSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Approach_speed_ramp;
+									(o => o.MC_class == tempMvd.MC_class).Approach_speed_ramp;
 							}
 							else
 							{
 								secondValue = tempApproachSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Approach_speed;
+									(o => o.MC_class == tempMvd.MC_class).Approach_speed;
 							}
 						}
 						else
 						{
 							secondValue = tempApproachSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-								(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Approach_speed;
+								(o => o.MC_class == tempMvd.MC_class).Approach_speed;
 						}
 					}
 					else if (propertyName == "Exit_speed" && firstObject is Movement_vehicle_od_mc)
@@ -283,12 +283,12 @@ namespace AlroVex.SI.UI.Reports
 							if (tempMvd.MovVehOD.DestinationLeg.IsFreewayAlignedLeg)
 							{
 								secondValue = tempExitSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Exit_speed_freeway;
+									(o => o.MC_class == tempMvd.MC_class).Exit_speed_freeway;
 							}
 							else
 							{
 								secondValue = tempExitSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Exit_speed_ramp;
+									(o => o.MC_class == tempMvd.MC_class).Exit_speed_ramp;
 							}
 						}
 						else if (_site2.IsSPUI)
@@ -296,18 +296,18 @@ namespace AlroVex.SI.UI.Reports
 							if (tempMvd.MovVehOD.DestinationLeg.IsFreewayAlignedLeg)
 							{
 								secondValue = tempExitSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Exit_speed_ramp;
+									(o => o.MC_class == tempMvd.MC_class).Exit_speed_ramp;
 							}
 							else
 							{
 								secondValue = tempExitSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-									(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Exit_speed;
+									(o => o.MC_class == tempMvd.MC_class).Exit_speed;
 							}
 						}
 						else
 						{
 							secondValue = tempExitSpeed = _site2.Model.Model_movement_classes.FirstOrDefault
-								(o => o.Movement_class == tempMvd.MovVehOD.MovementClass.Movement_class).Exit_speed;
+								(o => o.MC_class == tempMvd.MC_class).Exit_speed;
 						}
 					}
 
@@ -394,7 +394,7 @@ namespace AlroVex.SI.UI.Reports
 								if (_site2.IsSignals)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signaliseds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).End_departures;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).End_departures;
 								}
 							}
 							else if (propertyName == "Exit_flow_effect")
@@ -402,17 +402,17 @@ namespace AlroVex.SI.UI.Reports
 								if (_site2.IsSignals)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signaliseds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Exit_flow_effect;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Exit_flow_effect;
 								}
 								else if (_site2.IsSignControlled)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signcontrolleds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Exit_flow_effect;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Exit_flow_effect;
 								}
 								else if (_site2.IsRoundabout)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_roundabouts.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Exit_flow_effect;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Exit_flow_effect;
 								}
 							}
 							else if (propertyName == "Minimum_departures")
@@ -420,12 +420,12 @@ namespace AlroVex.SI.UI.Reports
 								if (_site2.IsSignControlled)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signcontrolleds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Minimum_departures;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Minimum_departures;
 								}
 								else if (_site2.IsRoundabout)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_roundabouts.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Minimum_departures;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Minimum_departures;
 								}
 							}
 							else if (propertyName == "Percent_opposed_by_nearest")
@@ -433,17 +433,17 @@ namespace AlroVex.SI.UI.Reports
 								if (_site2.IsSignals)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signaliseds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Percent_opposed_by_nearest;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Percent_opposed_by_nearest;
 								}
 								else if (_site2.IsSignControlled)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_signcontrolleds.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Percent_opposed_by_nearest;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Percent_opposed_by_nearest;
 								}
 								else if (_site2.IsRoundabout)
 								{
 									secondValue = _site2.Model.Model_movement_vehicle_od_roundabouts.FirstOrDefault
-									(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Percent_opposed_by_nearest;
+									(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Percent_opposed_by_nearest;
 								}
 							}
 							else if (propertyName == "Opposing_ped_effect_option_signals")
@@ -499,17 +499,17 @@ namespace AlroVex.SI.UI.Reports
 										if (_site2.IsSignals)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_signaliseds.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Critical_gap;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Critical_gap;
 										}
 										else if (_site2.IsSignControlled)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_signcontrolleds.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Critical_gap;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Critical_gap;
 										}
 										else if (_site2.IsRoundabout)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_roundabouts.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Critical_gap;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Critical_gap;
 										}
 									}
 									else if (propertyName == "Followup_headway")
@@ -517,17 +517,17 @@ namespace AlroVex.SI.UI.Reports
 										if (_site2.IsSignals)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_signaliseds.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Followup_headway;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Followup_headway;
 										}
 										else if (_site2.IsSignControlled)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_signcontrolleds.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Followup_headway;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Followup_headway;
 										}
 										else if (_site2.IsRoundabout)
 										{
 											secondValue = _site2.Model.Model_movement_vehicle_od_roundabouts.FirstOrDefault
-												(o => o.Movement_vehicle_od == (firstObject as Movement_vehicle_od)?.Movement_vehicle_od).Followup_headway;
+												(o => o.Local_dest == (firstObject as Movement_vehicle_od)?.LocalDestination).Followup_headway;
 										}
 									}
 								}
@@ -636,32 +636,32 @@ namespace AlroVex.SI.UI.Reports
 									if (propertyName == "Start_loss")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Start_loss;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Start_loss;
 									}
 									else if (propertyName == "End_gain")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).End_gain;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).End_gain;
 									}
 									else if (propertyName == "Is_high_priority")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-										(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Is_high_priority;
+										(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Is_high_priority;
 									}
 									else if (propertyName == "Queue_space")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-										(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Queue_space;
+										(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Queue_space;
 									}
 									else if (propertyName == "Vehicle_length")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-										(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Vehicle_length;
+										(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Vehicle_length;
 									}
 									else if (propertyName == "Occupancy")
 									{
 										secondValue = _site2.Model.Model_movement_classes.FirstOrDefault
-										(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Occupancy;
+										(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Occupancy;
 									}
 									else if (propertyName == "Gap_acceptance_factor")
 									{
@@ -671,17 +671,17 @@ namespace AlroVex.SI.UI.Reports
 										if (_site2.IsSignals)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Gap_acceptance_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Gap_acceptance_factor;
 										}
 										else if (_site2.IsRoundabout)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Gap_acceptance_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Gap_acceptance_factor;
 										}
 										else if (_site2.isTwoWayStop)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Gap_acceptance_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Gap_acceptance_factor;
 										}
 									}
 									else if (propertyName == "Opposing_veh_factor")
@@ -689,17 +689,17 @@ namespace AlroVex.SI.UI.Reports
 										if (_site2.IsSignals)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Opposing_veh_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Opposing_veh_factor;
 										}
 										else if (_site2.IsRoundabout)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Opposing_veh_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Opposing_veh_factor;
 										}
 										else if (_site2.isTwoWayStop)
 										{
 											secondValue = _site2.Model.Model_movement_class_sitecontroltypes.FirstOrDefault
-											(o => o.Movement_class == (firstObject as Movement_vehicle_od_mc)?.MovVehOD.MovementClass.Movement_class).Opposing_veh_factor;
+											(o => o.MC_class == (firstObject as Movement_vehicle_od_mc)?.MC_class).Opposing_veh_factor;
 										}
 									}
 								}

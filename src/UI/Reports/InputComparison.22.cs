@@ -52,12 +52,12 @@ namespace AlroVex.SI.UI.Reports
 			#region loop over all 12 movement classes
 			int movementClassId = 1;
 			while (movementClassId <= 12) {
-				Movement_class movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(o => o.Id == movementClassId);
+				Movement_class movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(o => o.ID == movementClassId);
 				Movement_class movementClass2;
 				if (_compareUnderlyingModel)
-					movementClass2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.Id == movementClassId);
+					movementClass2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.ID == movementClassId);
 				else
-					movementClass2 = _site2.IncludedMovementClasses.FirstOrDefault(o => o.Id == movementClassId);
+					movementClass2 = _site2.IncludedMovementClasses.FirstOrDefault(o => o.ID == movementClassId);
 
 				#region Movement class undefined in both models, do not display
 				if (movementClass1 == null && movementClass2 == null) {
@@ -174,16 +174,16 @@ namespace AlroVex.SI.UI.Reports
 						IEnumerable<SiteVolumeMovVehODMC> siteMovVehODMCs2 = null;
 
 						if (movVehOD1 != null)
-							movVehODMCs1 = movVehOD1.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Id == movementClassId).OrderBy(o => o.Movement_vehicle_od.Destination);
+							movVehODMCs1 = movVehOD1.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.ID == movementClassId).OrderBy(o => o.Movement_vehicle_od.Destination);
 
 						if (movVehOD2 != null)
-							movVehODMCs2 = movVehOD2.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Id == movementClassId).OrderBy(o => o.Movement_vehicle_od.Destination);
+							movVehODMCs2 = movVehOD2.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.ID == movementClassId).OrderBy(o => o.Movement_vehicle_od.Destination);
 
 						if (siteMovVehOD1 != null)
-							siteMovVehODMCs1 = siteMovVehOD1.CurrentVersionVolumeMovVehODMCs.Where(o => o.Movement_class.Id == movementClassId).OrderBy(o => o.VolumeMovVehOD.Destination);
+							siteMovVehODMCs1 = siteMovVehOD1.CurrentVersionVolumeMovVehODMCs.Where(o => o.MCClass == movementClassId).OrderBy(o => o.VolumeMovVehOD.Destination);
 
 						if (siteMovVehOD2 != null)
-							siteMovVehODMCs2 = siteMovVehOD2.CurrentVersionVolumeMovVehODMCs.Where(o => o.Movement_class.Id == movementClassId).OrderBy(o => o.VolumeMovVehOD.Destination);
+							siteMovVehODMCs2 = siteMovVehOD2.CurrentVersionVolumeMovVehODMCs.Where(o => o.MCClass == movementClassId).OrderBy(o => o.VolumeMovVehOD.Destination);
 						#endregion
 
 						// Movement class lists are only null when the matching movement is missing

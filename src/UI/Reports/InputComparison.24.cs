@@ -83,8 +83,8 @@ namespace AlroVex.SI.UI.Reports
 				{
 					bool isDataExist = false;
 
-					Movement_vehicle_od _mvvot1 = opposingColLeg1?.SortedExistingMovVehODs.FirstOrDefault(o => o.TrafMovLocalTurnOrder == localTurn);
-					Movement_vehicle_od _mvvot2 = opposingColLeg2?.SortedExistingMovVehODs.FirstOrDefault((o) => o.TrafMovLocalTurnOrder == localTurn);
+					Movement_vehicle_od _mvvot1 = opposingColLeg1?.SortedExistingMovVehODs.FirstOrDefault(o => (int)o.LocalDestination == localTurn);
+					Movement_vehicle_od _mvvot2 = opposingColLeg2?.SortedExistingMovVehODs.FirstOrDefault((o) => (int)o.LocalDestination == localTurn);
 
 					if (_mvvot1 == null && _mvvot2 == null) continue;
 					// When comparing against the underlying model, turns that exist only at site 2
@@ -118,7 +118,7 @@ namespace AlroVex.SI.UI.Reports
 						{
 							// Opposing vehicle movements heading to this origin, sorted by local
 							// destination and joined with commas.
-							foreach (var per in _mvvot1.OpposingMovementVehs.Where(o => o.OpposingMovementVehOD.MovTo == opporigin).OrderBy(o => o.OpposingMovementVehOD.LocalDestinationForSorting))
+							foreach (var per in _mvvot1.OpposingMovementVehs.Where(o => (int)o.OpposingMovementVehOD.Origin == opporigin).OrderBy(o => o.OpposingMovementVehOD.LocalDestinationForSorting))
 							{
 								if (sb1.Length > 0) sb1.Append(',');
 								sb1.Append(per.OpposingMovementVehOD.ODMovName);
@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.Reports
 
 							// Pedestrian movements are matched on the local turn index and on this
 							// leg's ID. Only entries flagged Opposing are listed.
-							foreach (var per in _mvvot1.CurrentVersionOpposingMovementPeds.Where(o => o.OpposingMovementPed.PedestrianLeg1Location == localTurn && o.OpposingMovementPed.PedestrianLeg2or1.DLid == opposingColLeg1Sub?.ID))
+							foreach (var per in _mvvot1.CurrentVersionOpposingMovementPeds.Where(o => o.OpposingMovementPed.OriginLeg == opposingColLeg1Sub))
 							{
 								if (!per.Opposing) continue;
 								if (sb1.Length > 0) sb1.Append(',');
@@ -141,13 +141,13 @@ namespace AlroVex.SI.UI.Reports
 						StringBuilder sb2 = new StringBuilder();
 						if (opposingColLeg2Sub != null && _mvvot2 != null)
 						{
-							foreach (var per in _mvvot2.OpposingMovementVehs.Where(o => o.OpposingMovementVehOD.MovTo == opporigin).OrderBy(o => o.OpposingMovementVehOD.LocalDestinationForSorting))
+							foreach (var per in _mvvot2.OpposingMovementVehs.Where(o => (int)o.OpposingMovementVehOD.Origin == opporigin).OrderBy(o => o.OpposingMovementVehOD.LocalDestinationForSorting))
 							{
 								if (sb2.Length > 0) sb2.Append(',');
 								sb2.Append(per.OpposingMovementVehOD.ODMovName);
 							}
 
-							foreach (var per in _mvvot2.CurrentVersionOpposingMovementPeds.Where(o => o.OpposingMovementPed.PedestrianLeg1Location == localTurn && o.OpposingMovementPed.PedestrianLeg2or1.DLid == opposingColLeg2Sub?.ID))
+							foreach (var per in _mvvot2.CurrentVersionOpposingMovementPeds.Where(o => o.OpposingMovementPed.OriginLeg == opposingColLeg2Sub))
 							{
 								if (!per.Opposing) continue;
 								if (sb2.Length > 0) sb2.Append(',');

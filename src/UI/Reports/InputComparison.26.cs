@@ -64,12 +64,12 @@ public partial class InputComparison : BaseSite2FlowDocument
                     // Local movement numbers run from 1 to 8, so localTurn 0 looks up movement 1
                     // and localTurn 7 looks up movement 8.
                     Movement_vehicle_od modelLegLocalMovement = leg1?.SortedExistingMovVehODs.
-                                                                  FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                                     .Local_movement_no_1_to_8 ==
+                                                                  FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                                     .LocalDestination + 1 ==
                                                                                                      localTurn + 1);
                     Movement_vehicle_od dataSetLegLocalMovement = leg2?.SortedExistingMovVehODs.
-                                                                   FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                                      .Local_movement_no_1_to_8 ==
+                                                                   FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                                      .LocalDestination + 1 ==
                                                                                                       localTurn + 1);
                     // A movement that exists only in the second site is skipped when comparing
                     // against the underlying model, because the model side must be present.
@@ -80,8 +80,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                         if (_compareUnderlyingModel && leg2 != null)
                         {
                             dataSetLegLocalMovement = leg2.SortedExistingMovVehODs.
-                                                      FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                         .Local_movement_no_1_to_8 ==
+                                                      FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                         .LocalDestination + 1 ==
                                                                                          localTurn + 1);
                         }
 
@@ -181,12 +181,12 @@ public partial class InputComparison : BaseSite2FlowDocument
                     // Only the movements listed for pedestrian zebra crossings are looked up for
                     // each site.
                     Movement_vehicle_od modelLegLocalMovement = leg1?.ExistingMovementVehODs_ForPedZebraCrossing.
-                                                                  FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                                     .Local_movement_no_1_to_8 ==
+                                                                  FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                                     .LocalDestination + 1 ==
                                                                                                      localTurn + 1);
                     Movement_vehicle_od dataSetLegLocalMovement = leg2?.ExistingMovementVehODs_ForPedZebraCrossing.
-                                                                   FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                                      .Local_movement_no_1_to_8 ==
+                                                                   FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                                      .LocalDestination + 1 ==
                                                                                                       localTurn + 1);
                     // As in the roundabout table, a movement found only in the second site is
                     // skipped when comparing against the underlying model.
@@ -196,8 +196,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                         if (_compareUnderlyingModel && leg2 != null)
                         {
                             dataSetLegLocalMovement = leg2.SortedExistingMovVehODs.
-                                                      FirstOrDefault(existingMovVehOD => existingMovVehOD
-                                                                                         .Local_movement_no_1_to_8 ==
+                                                      FirstOrDefault(existingMovVehOD => (int)existingMovVehOD
+                                                                                         .LocalDestination + 1 ==
                                                                                          localTurn + 1);
                         }
 

@@ -178,13 +178,13 @@ namespace AlroVex.SI.UI.Reports
                     bool bOppVehDiff = false;
                     bool bContLaneDiff = false;
 
-                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.id == id);
+                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.ID == id);
                     // In underlying-model mode, site 2 is read from its current-version movement
                     // classes instead of its included ones. This matches the site 2 lookup against
                     // the model that site 1 is compared with.
                     var mc2 = _compareUnderlyingModel
-                        ? _site2.CurrentVersionMovementClasses.FirstOrDefault(y => y.id == id)
-                        : _site2.IncludedMovementClasses.FirstOrDefault(y => y.id == id);
+                        ? _site2.CurrentVersionMovementClasses.FirstOrDefault(y => y.ID == id)
+                        : _site2.IncludedMovementClasses.FirstOrDefault(y => y.ID == id);
 
                     if (mc1 == null && mc2 == null) continue;
                     // When site 1 lacks this movement class in underlying-model mode, the class is

@@ -161,9 +161,9 @@ public partial class InputComparison : BaseSite2FlowDocument
             // The first design reads included classes when the underlying model is compared, and
             // sorted classes otherwise; the second design always reads sorted classes.
             Movement_class f1 = _compareUnderlyingModel
-                ? _site1.IncludedMovementClasses.FirstOrDefault(mc => mc.Movement_Class_ID == i)
-                : _site1.SortedMovementClasses.FirstOrDefault(mc => mc.Movement_Class_ID == i);
-            Movement_class f2 = _site2.SortedMovementClasses.FirstOrDefault(mc => mc.Movement_Class_ID == i);
+                ? _site1.IncludedMovementClasses.FirstOrDefault(mc => mc.ID == i)
+                : _site1.SortedMovementClasses.FirstOrDefault(mc => mc.ID == i);
+            Movement_class f2 = _site2.SortedMovementClasses.FirstOrDefault(mc => mc.ID == i);
 
             if (f1 == null && f2 == null) continue;
 

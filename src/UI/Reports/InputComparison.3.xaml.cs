@@ -49,8 +49,8 @@ namespace AlroVex.SI.UI.Reports
                     bool laneIsEmpty = true; // true until lane movements are added into new rows
                     // Lanes are matched across the two sites by OffsideOrder, which is only looked
                     // up in the range 0 to 19.
-                    SI.Data.Lane lane1 = leg1?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
-                    SI.Data.Lane lane2 = leg2?.SortedApproachLanes.FirstOrDefault(x => x.OffsideOrder == lane);
+                    SI.Data.Lane lane1 = leg1?.SortedApproachLanes.FirstOrDefault(x => x.SortedLaneNumber - 1 == lane);
+                    SI.Data.Lane lane2 = leg2?.SortedApproachLanes.FirstOrDefault(x => x.SortedLaneNumber - 1 == lane);
 
                     if (lane1 == null && lane2 == null)
                         continue;

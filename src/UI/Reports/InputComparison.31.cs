@@ -54,12 +54,12 @@ public partial class InputComparison : BaseSite2FlowDocument
         #region Movement classes
         for (int id = 1; id <= 12; id++)
         {
-            var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(o => o.Classid == id);
+            var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(o => o.ID == id);
             // With _compareUnderlyingModel set, site 2 is read from its current version data
             // rather than its included classes.
             var mc2 = _compareUnderlyingModel
-                ? _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.Classid == id)
-                : _site2.IncludedMovementClasses.FirstOrDefault(o => o.Classid == id);
+                ? _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.ID == id)
+                : _site2.IncludedMovementClasses.FirstOrDefault(o => o.ID == id);
 
             if (mc1 == null && mc2 == null)
                 continue; //next class
@@ -139,11 +139,11 @@ public partial class InputComparison : BaseSite2FlowDocument
                     // movMCs holds only records of class id, so in the mcid loop below only the
                     // pass where mcid equals id can find a record.
                     var movMCs1 = mov1od == null ? null : from m in mov1od.CurrentVersionMovementVehicleODMCs
-                                                          where m.Classid == id
+                                                          where m.MC_class == id
                                                           orderby m.Movement_vehicle_od.Destination
                                                           select m;
                     var movMCs2 = mov2od == null ? null : from m in mov2od.CurrentVersionMovementVehicleODMCs
-                                                          where m.Classid == id
+                                                          where m.MC_class == id
                                                           orderby m.Movement_vehicle_od.Destination
                                                           select m;
 
@@ -155,8 +155,8 @@ public partial class InputComparison : BaseSite2FlowDocument
 
                     for (int mcid = 1; mcid <= 12; mcid++)
                     {
-                        var localMovVehODMC1 = movMCs1 == null ? null : movMCs1.FirstOrDefault(o => o.Classid == mcid);
-                        var localMovVehODMC2 = movMCs2 == null ? null : movMCs2.FirstOrDefault(o => o.Classid == mcid);
+                        var localMovVehODMC1 = movMCs1 == null ? null : movMCs1.FirstOrDefault(o => o.MC_class == mcid);
+                        var localMovVehODMC2 = movMCs2 == null ? null : movMCs2.FirstOrDefault(o => o.MC_class == mcid);
 
                         if (localMovVehODMC1 == null && localMovVehODMC2 == null)
                             continue; //next class

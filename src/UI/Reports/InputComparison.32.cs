@@ -97,8 +97,8 @@ namespace AlroVex.SI.UI.Reports
                     TableRow oneWayRow = CheckOneWayDirection(orientation, true);
                     bool legEmpty = true;
 
-                    var mts1 = _site1.SortedExistingMovVehODs.Where(o => o.CurrentVersionMovement.Orientation == (enumSILegOrientations)orientation);
-                    var mts2 = _site2.SortedExistingMovVehODs.Where(o => o.CurrentVersionMovement.Orientation == (enumSILegOrientations)orientation);
+                    var mts1 = _site1.SortedExistingMovVehODs.Where(o => o.Origin == (enumSILegOrientations)orientation);
+                    var mts2 = _site2.SortedExistingMovVehODs.Where(o => o.Origin == (enumSILegOrientations)orientation);
 
                     if (mts1 == null && mts2 == null)
                         continue;
@@ -128,8 +128,8 @@ namespace AlroVex.SI.UI.Reports
 
                     for (int localTurn = 0; localTurn < 8; localTurn++)
                     {
-                        Movement_vehicle_od mt1 = (mts1 != null) ? mts1.FirstOrDefault(o => (int)o.Movement_unsat.TurnID == localTurn) : null;
-                        Movement_vehicle_od mt2 = (mts2 != null) ? mts2.FirstOrDefault(o => (int)o.Movement_unsat.TurnID == localTurn) : null;
+                        Movement_vehicle_od mt1 = (mts1 != null) ? mts1.FirstOrDefault(o => (int)o.LocalDestination == localTurn) : null;
+                        Movement_vehicle_od mt2 = (mts2 != null) ? mts2.FirstOrDefault(o => (int)o.LocalDestination == localTurn) : null;
 
                         if (mt1 == null && mt2 == null)
                             continue;
@@ -139,9 +139,9 @@ namespace AlroVex.SI.UI.Reports
                         // Only OD classes included in the analysis are compared. They are ordered
                         // by destination before being matched by MCID, which picks the first
                         // match.
-                        IEnumerable<Movement_vehicle_od_mc> mcs1 = (mt1 == null) ? null : mt1.CurrentVersionMovementVehicleODMCs.Where(o => o.CurrentVersionMC.IncludedInAnalysis == true)
+                        IEnumerable<Movement_vehicle_od_mc> mcs1 = (mt1 == null) ? null : mt1.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true)
                             .OrderBy(o => o.Movement_vehicle_od.Destination);
-                        IEnumerable<Movement_vehicle_od_mc> mcs2 = (mt2 == null) ? null : mt2.CurrentVersionMovementVehicleODMCs.Where(o => o.CurrentVersionMC.IncludedInAnalysis == true)
+                        IEnumerable<Movement_vehicle_od_mc> mcs2 = (mt2 == null) ? null : mt2.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true)
                             .OrderBy(o => o.Movement_vehicle_od.Destination);
 
                         for (int mcid = 1; mcid <= 12; mcid++)
@@ -255,7 +255,7 @@ namespace AlroVex.SI.UI.Reports
                                 if (valueStr1 == _valueNAStr || valueStr1 == _valueNone)
                                     valueStr2 = valueStr1;
                                 else
-                                    valueStr2 = _site2.Model.Model_movement_classes.FirstOrDefault(o => o.MCID == movClass2.MCID).Phase_actuation_percent.ToString();
+                                    valueStr2 = _site2.Model.Model_movement_classes.FirstOrDefault(o => o.MC_class == movClass2.MCID).Phase_actuation_percent.ToString();
                             }
 
                             // Identical values are drawn as plain superscript cells, and differing

@@ -50,10 +50,10 @@ namespace AlroVex.SI.UI.Reports
 			//Movement classes
 			for (int id = 1; id <= 12; id++)
 			{
-				var site1IncludedMovementClasses = _site1.IncludedMovementClasses.FirstOrDefault(o => o.Movement_class_index == id);
+				var site1IncludedMovementClasses = _site1.IncludedMovementClasses.FirstOrDefault(o => o.ID == id);
 				var site2IncludedMovementClasses = _compareUnderlyingModel
-					? _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.Movement_class_index == id)
-					: _site2.IncludedMovementClasses.FirstOrDefault(o => o.Movement_class_index == id);
+					? _site2.CurrentVersionMovementClasses.FirstOrDefault(o => o.ID == id)
+					: _site2.IncludedMovementClasses.FirstOrDefault(o => o.ID == id);
 
 				if (site1IncludedMovementClasses == null && site2IncludedMovementClasses == null)
 					continue;
@@ -117,8 +117,8 @@ namespace AlroVex.SI.UI.Reports
 						if (_compareUnderlyingModel && site1VehicleOD == null)
 							continue;
 
-						var site1MovementVehicleODMCs = site1VehicleOD == null ? null : site1VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class_index == id).OrderBy(o => o.Movement_vehicle_od.Destination);
-						var site2MovementVehicleODMCs = site2VehicleOD == null ? null : site2VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class_index == id).OrderBy(o => o.Movement_vehicle_od.Destination);
+						var site1MovementVehicleODMCs = site1VehicleOD == null ? null : site1VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.ID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
+						var site2MovementVehicleODMCs = site2VehicleOD == null ? null : site2VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.ID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
 
 						if (site1MovementVehicleODMCs == null && site2MovementVehicleODMCs == null)
 							continue;
@@ -127,8 +127,8 @@ namespace AlroVex.SI.UI.Reports
 
 						for (int mcid = 1; mcid <= 12; mcid++)
 						{
-							var site1vehODMC = (site1MovementVehicleODMCs == null) ? null : site1MovementVehicleODMCs.FirstOrDefault(o => o.Conflicting_class == mcid);
-							var site2vehODMC = (site2MovementVehicleODMCs == null) ? null : site2MovementVehicleODMCs.FirstOrDefault(o => o.Conflicting_class == mcid);
+							var site1vehODMC = (site1MovementVehicleODMCs == null) ? null : site1MovementVehicleODMCs.FirstOrDefault(o => o.MC_class == mcid);
+							var site2vehODMC = (site2MovementVehicleODMCs == null) ? null : site2MovementVehicleODMCs.FirstOrDefault(o => o.MC_class == mcid);
 
 							if (site1vehODMC == null && site2vehODMC == null)
 								continue;
@@ -198,7 +198,7 @@ namespace AlroVex.SI.UI.Reports
 								if (site1PhaseActuation == _valueNAStr || site1PhaseActuation == _valueNone)
 									site2PhaseActuation = site1PhaseActuation;
 								else
-									site2PhaseActuation = _site2.Model.Model_movement_classes.FirstOrDefault(m => m.Movement_class_index == site2IncludedMovementClasses.Movement_class_index).Phase_actuation_percent.ToString();
+									site2PhaseActuation = _site2.Model.Model_movement_classes.FirstOrDefault(m => m.MC_class == site2IncludedMovementClasses.MC_class).Phase_actuation_percent.ToString();
 							}
 
 							void addValueCells(string value1, string value2)

@@ -163,14 +163,14 @@ namespace AlroVex.SI.UI.Reports
             // stored as "01" or with a different id would never be listed.
             for (id = 1; id <= 12; id++)
             {
-                pc1 = _site1.IncludedMovementClasses.FirstOrDefault(m => m.Type_of_vehicle == id.ToString());
+                pc1 = _site1.IncludedMovementClasses.FirstOrDefault(m => m.ID.ToString() == id.ToString());
                 // In underlying model mode, site 2 is read from CurrentVersionMovementClasses
                 // instead of IncludedMovementClasses, so its row can exist even when site 2 does
                 // not include that class.
                 if (_compareUnderlyingModel)
-                    pc2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(m => m.Type_of_vehicle == id.ToString());
+                    pc2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(m => m.ID.ToString() == id.ToString());
                 else
-                    pc2 = _site2.IncludedMovementClasses.FirstOrDefault(m => m.Type_of_vehicle == id.ToString());
+                    pc2 = _site2.IncludedMovementClasses.FirstOrDefault(m => m.ID.ToString() == id.ToString());
 
                 if (pc1 == null && pc2 == null)
                     continue;

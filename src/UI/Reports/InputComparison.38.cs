@@ -29,10 +29,10 @@ namespace AlroVex.SI.UI.Reports
             // order.
             for (int id = 1; id <= 12; id++)
             {
-                var movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.Id == id);
+                var movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
                 var movementClass2 = _compareUnderlyingModel
-                    ? _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.Id == id)
-                    : _site2.IncludedMovementClasses.FirstOrDefault(i => i.Id == id);
+                    ? _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.ID == id)
+                    : _site2.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
 
                 // A class present on neither side has no rows. When only one side has it, the
                 // comparison still runs with a null on the other side.
@@ -114,10 +114,10 @@ namespace AlroVex.SI.UI.Reports
 
             for (int id = 1; id <= 12; id++)
             {
-                var movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.Id == id);
+                var movementClass1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
                 var movementClass2 = _compareUnderlyingModel
-                    ? _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.Id == id)
-                    : _site2.IncludedMovementClasses.FirstOrDefault(i => i.Id == id);
+                    ? _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.ID == id)
+                    : _site2.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
 
                 if (movementClass1 == null && movementClass2 == null)
                     continue;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Reports
@@ -30,13 +31,13 @@ namespace AlroVex.SI.UI.Reports
 
                 if (table == "rowGroupODMovs")
                 {
-                    for (var fromOrientation = enumLegFlowDirection.Right;
-                         fromOrientation < enumLegFlowDirection.DefinedCount;
+                    for (var fromOrientation = enumSILegOrientations.North;
+                         fromOrientation < enumSILegOrientations.Left;
                          fromOrientation++)
                     {
                         var noDifference = true;
-                        var leg1 = _site1.SortedLegs.FirstOrDefault(i => i.FlowDirection == fromOrientation);
-                        var leg2 = _site2.SortedLegs.FirstOrDefault(i => i.FlowDirection == fromOrientation);
+                        var leg1 = _site1.SortedLegs.FirstOrDefault(i => i.Orientation == fromOrientation);
+                        var leg2 = _site2.SortedLegs.FirstOrDefault(i => i.Orientation == fromOrientation);
 
                         // An approach missing from both sites gets no header at all; one missing
                         // from only one site is still compared against null.
@@ -64,8 +65,8 @@ namespace AlroVex.SI.UI.Reports
                             continue;
                         }
 
-                        var ODMovs1 = _site1.SortedPossibleMovement_vehicle_ods.Where(i => i.FromFlow == fromOrientation);
-                        var ODMovs2 = _site2.SortedPossibleMovement_vehicle_ods.Where(i => i.FromFlow == fromOrientation);
+                        var ODMovs1 = _site1.SortedPossibleMovement_vehicle_ods.Where(i => i.Origin == fromOrientation);
+                        var ODMovs2 = _site2.SortedPossibleMovement_vehicle_ods.Where(i => i.Origin == fromOrientation);
 
                         // Where ensures these queries are never null, so this check never skips;
                         // an approach with no movements ends up removed by the noDifference check.
@@ -75,10 +76,10 @@ namespace AlroVex.SI.UI.Reports
 
                         // Each local turn index is tried in order, so movements come out in turn
                         // order, and a turn found in neither site adds nothing.
-                        while (localTurn < (int) enumLocalTrafficAllMovementDirection.DefinedCount)
+                        while (localTurn < (int) enumSILocalTurns.Arm)
                         {
-                            var odMov1 = ODMovs1?.FirstOrDefault(i => i.Local_turn_all == localTurn);
-                            var odMov2 = ODMovs2?.FirstOrDefault(i => i.Local_turn_all == localTurn);
+                            var odMov1 = ODMovs1?.FirstOrDefault(i => (int)i.LocalDestination == localTurn);
+                            var odMov2 = ODMovs2?.FirstOrDefault(i => (int)i.LocalDestination == localTurn);
 
                             // In underlying-model mode, only movements present in the first site
                             // are listed, which keeps entries that exist only in the second site
@@ -129,13 +130,13 @@ namespace AlroVex.SI.UI.Reports
                 }
                 else // U-Turns
                 {
-                    for (var orientation = enumLegFlowDirection.Right;
-                         orientation < enumLegFlowDirection.DefinedCount;
+                    for (var orientation = enumSILegOrientations.North;
+                         orientation < enumSILegOrientations.Left;
                          orientation++)
                     {
                         var hasDifference = false;
-                        var leg1 = _site1.SortedLegs.FirstOrDefault(i => i.FlowDirection == orientation);
-                        var leg2 = _site2.SortedLegs.FirstOrDefault(i => i.FlowDirection == orientation);
+                        var leg1 = _site1.SortedLegs.FirstOrDefault(i => i.Orientation == orientation);
+                        var leg2 = _site2.SortedLegs.FirstOrDefault(i => i.Orientation == orientation);
 
                         if (leg1 is null && leg2 is null) continue;
 

@@ -262,11 +262,11 @@ namespace AlroVex.SI.UI.Reports
                                             // Classes are matched by Id between the sites. A class
                                             // may be included in only one site, and the other side
                                             // is then null.
-                                            Movement_class existingMovementClass = _site1.IncludedMovementClasses.FirstOrDefault(m => m.Id == id);
-                                            Movement_class otherMovementClass = _site2.IncludedMovementClasses.FirstOrDefault(m => m.Id == id);
+                                            Movement_class existingMovementClass = _site1.IncludedMovementClasses.FirstOrDefault(m => m.ID == id);
+                                            Movement_class otherMovementClass = _site2.IncludedMovementClasses.FirstOrDefault(m => m.ID == id);
 
-                                            Lane_segment_mc existingLaneSegmentMC = existingExitLane.Segment1.SortedIncludedLaneSegmentMCs.Where(s => s.Movement_class.Id == id).FirstOrDefault();
-                                            Lane_segment_mc otherLaneSegmentMC = otherExitLane.Segment1.SortedIncludedLaneSegmentMCs.Where(s => s.Movement_class.Id == id).FirstOrDefault();
+                                            Lane_segment_mc existingLaneSegmentMC = existingExitLane.Segment1.SortedIncludedLaneSegmentMCs.Where(s => s.Movement_class.ID == id).FirstOrDefault();
+                                            Lane_segment_mc otherLaneSegmentMC = otherExitLane.Segment1.SortedIncludedLaneSegmentMCs.Where(s => s.Movement_class.ID == id).FirstOrDefault();
 
                                             if (existingMovementClass == null && otherMovementClass == null)
                                             {

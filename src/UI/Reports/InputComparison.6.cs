@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using static System.Windows.FontWeights;
 using static System.Windows.TextAlignment;
@@ -74,8 +75,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                 // empty at both sites. Lanes after a gap are never compared.
                 for(var position = 0; position < 50; position++)
                 {
-                    var lanesAtSite_Site1 = legItemSite1.SortedLegItems.FirstOrDefault(lane1 => lane1.Orientation == orientation1 && lane1.Position == position);
-                    var lanesAtSite_Site2 = legItemSite2.SortedLegItems.FirstOrDefault(lane2 => lane2.Orientation == orientation1 && lane2.Position == position);
+                    var lanesAtSite_Site1 = legItemSite1.SortedLegItems.FirstOrDefault(lane1 => (int)lane1.Leg.Orientation == orientation1 && lane1.Position == position);
+                    var lanesAtSite_Site2 = legItemSite2.SortedLegItems.FirstOrDefault(lane2 => (int)lane2.Leg.Orientation == orientation1 && lane2.Position == position);
 
                     if((lanesAtSite_Site1 == null) && (lanesAtSite_Site2 == null))
                     {
@@ -121,8 +122,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                     if(lanesAtSite_Site1.ApproachLane != null)
                     {
                         // App Lanes
-                        if((lanesAtSite_Site1.ApproachLane.Configuration != enumLaneConfig.Normal) ||
-                           (lanesAtSite_Site2.ApproachLane.Configuration != enumLaneConfig.Normal))
+                        if((lanesAtSite_Site1.ApproachLane.LaneConfiguration != enumSILaneConfigurations.Normal) ||
+                           (lanesAtSite_Site2.ApproachLane.LaneConfiguration != enumSILaneConfigurations.Normal))
                         {
                             labels = new List<string> { "Laneno_ForDisplay|App. Lane {0}", "Configuration|enumLaneConfig" };
                             if(CreateRowWithProperties(lanesAtSite_Site1.Lane, lanesAtSite_Site2.Lane, firstRow, secondRow, labels.ToArray()))
@@ -134,8 +135,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                             // Segment 1 is passed as null for a Normal lane, so its column is left
                             // blank on that site's row.
                             if(CreateRowWithProperties(
-                                   lanesAtSite_Site1.ApproachLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
-                                   lanesAtSite_Site2.ApproachLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
+                                   lanesAtSite_Site1.ApproachLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
+                                   lanesAtSite_Site2.ApproachLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
                                    firstRow, secondRow, labels.ToArray()))
                             {
                                 showDiffAtPosition = true;
@@ -144,8 +145,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                             // The "Length" label for segment 2 is used only if either site is
                             // two-segment. Otherwise an empty label still keeps the column count
                             // aligned.
-                            if((lanesAtSite_Site1.ApproachLane.Configuration == enumLaneConfig.TwoSegment) ||
-                               (lanesAtSite_Site2.ApproachLane.Configuration == enumLaneConfig.TwoSegment))
+                            if((lanesAtSite_Site1.ApproachLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment) ||
+                               (lanesAtSite_Site2.ApproachLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment))
                             {
                                 labels = new List<string> { "Length" };
                             }
@@ -155,8 +156,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                             }
 
                             if(CreateRowWithProperties(
-                                   lanesAtSite_Site1.ApproachLane.Configuration == enumLaneConfig.TwoSegment ? lanesAtSite_Site1.Lane.Segment2 : null,
-                                   lanesAtSite_Site2.ApproachLane.Configuration == enumLaneConfig.TwoSegment ? lanesAtSite_Site2.Lane.Segment2 : null,
+                                   lanesAtSite_Site1.ApproachLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment ? lanesAtSite_Site1.Lane.Segment2 : null,
+                                   lanesAtSite_Site2.ApproachLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment ? lanesAtSite_Site2.Lane.Segment2 : null,
                                    firstRow, secondRow, labels.ToArray()))
                             {
                                 showDiffAtPosition = true;
@@ -166,8 +167,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                     else
                     {
                         // Exit Lanes
-                        if((lanesAtSite_Site1.ExitLane.Configuration != enumLaneConfig.Normal) ||
-                           (lanesAtSite_Site2.ExitLane.Configuration != enumLaneConfig.Normal))
+                        if((lanesAtSite_Site1.ExitLane.LaneConfiguration != enumSILaneConfigurations.Normal) ||
+                           (lanesAtSite_Site2.ExitLane.LaneConfiguration != enumSILaneConfigurations.Normal))
                         {
                             labels = new List<string> { "Laneno_ForDisplay|Exit Lane {0}", "Configuration|enumLaneConfig" };
                             if(CreateRowWithProperties(lanesAtSite_Site1.Lane, lanesAtSite_Site2.Lane, firstRow, secondRow, labels.ToArray()))
@@ -177,8 +178,8 @@ public partial class InputComparison : BaseSite2FlowDocument
 
                             labels = new List<string> { "Length" };
                             if(CreateRowWithProperties(
-                                   lanesAtSite_Site1.ExitLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
-                                   lanesAtSite_Site2.ExitLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
+                                   lanesAtSite_Site1.ExitLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
+                                   lanesAtSite_Site2.ExitLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
                                    firstRow, secondRow, labels.ToArray()))
                             {
                                 showDiffAtPosition = true;
@@ -187,20 +188,20 @@ public partial class InputComparison : BaseSite2FlowDocument
                             // This extra call only looks at site 1. For a two-segment exit lane it
                             // adds a second segment-1 cell, so exit rows then get one more cell
                             // than approach rows.
-                            if(lanesAtSite_Site1.ExitLane.Configuration == enumLaneConfig.TwoSegment)
+                            if(lanesAtSite_Site1.ExitLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment)
                             {
                                 labels = new List<string> { "" };
                                 if(CreateRowWithProperties(
-                                       lanesAtSite_Site1.ExitLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
-                                       lanesAtSite_Site2.ExitLane.Configuration == enumLaneConfig.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
+                                       lanesAtSite_Site1.ExitLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site1.Lane.Segment1,
+                                       lanesAtSite_Site2.ExitLane.LaneConfiguration == enumSILaneConfigurations.Normal ? null : lanesAtSite_Site2.Lane.Segment1,
                                        firstRow, secondRow, labels.ToArray()))
                                 {
                                     showDiffAtPosition = true;
                                 }
                             }
 
-                            if((lanesAtSite_Site1.ExitLane.Configuration == enumLaneConfig.TwoSegment) ||
-                               (lanesAtSite_Site2.ExitLane.Configuration == enumLaneConfig.TwoSegment))
+                            if((lanesAtSite_Site1.ExitLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment) ||
+                               (lanesAtSite_Site2.ExitLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment))
                             {
                                 labels = new List<string> { "Length" };
                             }
@@ -210,8 +211,8 @@ public partial class InputComparison : BaseSite2FlowDocument
                             }
 
                             if(CreateRowWithProperties(
-                                   lanesAtSite_Site1.ExitLane.Configuration == enumLaneConfig.TwoSegment ? lanesAtSite_Site1.Lane.Segment2 : null,
-                                   lanesAtSite_Site2.ExitLane.Configuration == enumLaneConfig.TwoSegment ? lanesAtSite_Site2.Lane.Segment2 : null,
+                                   lanesAtSite_Site1.ExitLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment ? lanesAtSite_Site1.Lane.Segment2 : null,
+                                   lanesAtSite_Site2.ExitLane.LaneConfiguration == enumSILaneConfigurations.TwoSegment ? lanesAtSite_Site2.Lane.Segment2 : null,
                                    firstRow, secondRow, labels.ToArray()))
                             {
                                 showDiffAtPosition = true;

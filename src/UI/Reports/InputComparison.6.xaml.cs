@@ -1,4 +1,5 @@
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using System.Linq;
 using System.Collections.Generic;
@@ -210,8 +211,8 @@ namespace AlroVex.SI.UI.Reports
                 // index present at only one site is still processed, with the other side null.
                 while (pos < 20)
                 {
-                    Phase phase1 = seq1.SortedPhases.FirstOrDefault(phase => phase.Index == pos);
-                    Phase phase2 = seq2.SortedPhases.FirstOrDefault(phase => phase.Index == pos);
+                    Phase phase1 = seq1.SortedPhases.FirstOrDefault(phase => phase.Position == pos);
+                    Phase phase2 = seq2.SortedPhases.FirstOrDefault(phase => phase.Position == pos);
 
                     if (phase1 != null || phase2 != null)
                     {
@@ -227,7 +228,7 @@ namespace AlroVex.SI.UI.Reports
                         tableRowGroupSite1Site2Rows.Rows.Add(tableRowPhase);
 
                         int origin = 0;
-                        // Leg origins 0 to 7 are tried. Each value is cast to Leg.RealWorldView
+                        // Leg origins 0 to 7 are tried. Each value is cast to enumSILegOrientations
                         // and also used to build the "enumLegOrientation_" resource key for the
                         // leg heading.
                         while (origin < 8)
@@ -237,22 +238,22 @@ namespace AlroVex.SI.UI.Reports
                             // list. Vehicle movements are limited to running ones and ordered by
                             // local destination.
                             IEnumerable<Phasemovement_vehicle> phaseMovVehSorted1 = phase1 != null
-                                ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Running && phVeh.MovementVehOD.MovementVeh.Leg.Origin == (Leg.RealWorldView)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Running && phVeh.MovementVehOD.Origin == (enumSILegOrientations)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                 : null;
 
                             IEnumerable<Phasemovement_vehicle> phaseMovVehSorted2_asTemplate = phase2 != null
-                                ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Running && phVeh.MovementVehOD.MovementVeh.Leg.Origin == (Leg.RealWorldView)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Running && phVeh.MovementVehOD.Origin == (enumSILegOrientations)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                 : null;
 
                             // Pedestrian movements are not filtered on Running here. That check is
                             // made per pair further down, so a crossing that is not running on one
                             // side can still be shown against a running one.
                             IEnumerable<Phasemovement_ped> phasemovPedSorted1 = phase1 != null
-                                ? phase1.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Leg.Origin == (Leg.RealWorldView)origin).OrderBy(phPed => phPed.MovementPed.Display_id)
+                                ? phase1.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Origin == (enumSILegOrientations)origin).OrderBy(phPed => phPed.MovementPed.Display_id)
                                 : null;
 
                             IEnumerable<Phasemovement_ped> phasemovPedSorted2_asTemplate = phase2 != null
-                                ? phase2.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Leg.Origin == (Leg.RealWorldView)origin).OrderBy(phPed => phPed.MovementPed.Display_id)
+                                ? phase2.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed.Origin == (enumSILegOrientations)origin).OrderBy(phPed => phPed.MovementPed.Display_id)
                                 : null;
 
                             // A leg is only examined when site 1 has a leg with this origin and at
@@ -260,7 +261,7 @@ namespace AlroVex.SI.UI.Reports
                             // already filtered on Running. Pedestrian lists were not, so the check
                             // uses Any(Running) for them. A leg that exists only on site 2 is
                             // never compared.
-                            if (seq1.Site.SortedExistingLegs.FirstOrDefault(leg => leg.Origin == (Leg.RealWorldView)origin) != null &&
+                            if (seq1.Site.SortedExistingLegs.FirstOrDefault(leg => leg.Orientation == (enumSILegOrientations)origin) != null &&
                                 ((phaseMovVehSorted1 != null && phaseMovVehSorted1.Any()) ||
                                  (phaseMovVehSorted2_asTemplate != null && phaseMovVehSorted2_asTemplate.Any()) ||
                                  (phasemovPedSorted1 != null && phasemovPedSorted1.Any(s => s.Running)) ||
@@ -274,8 +275,8 @@ namespace AlroVex.SI.UI.Reports
                                 // a Display_id outside that range is never compared.
                                 while (id <= 12)
                                 {
-                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass1 = phaseMovVehSorted1 == null ? null : phaseMovVehSorted1.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.MC_class == id);
-                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass2 = phaseMovVehSorted2_asTemplate == null ? null : phaseMovVehSorted2_asTemplate.Where(phVeh => phVeh.MovementVehOD.MovementVeh.Movement_class.MC_class == id);
+                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass1 = phaseMovVehSorted1 == null ? null : phaseMovVehSorted1.Where(phVeh => phVeh.MC_class == id);
+                                    IEnumerable<Phasemovement_vehicle> phaseMovVehsOfClass2 = phaseMovVehSorted2_asTemplate == null ? null : phaseMovVehSorted2_asTemplate.Where(phVeh => phVeh.MC_class == id);
 
                                     Phasemovement_vehicle phaseMovVeh1_currentMC = null;
                                     Phasemovement_vehicle phaseMovVeh2_currentMC = null;
@@ -297,11 +298,11 @@ namespace AlroVex.SI.UI.Reports
 
                                             existingPhaseMovVehsInComparison.Add(phaseMovVeh);
                                             phaseMovVeh1_currentMC = phaseMovVeh;
-                                            // Movements are paired across the sites by MR_C_OD_ID
+                                            // Movements are paired across the sites by destination
                                             // within the same phase index, leg origin and movement
                                             // class. When there is no partner, site 2 shows the
                                             // not-applicable marker and the row is highlighted.
-                                            phaseMovVeh2_currentMC = phaseMovVehsOfClass2 == null ? null : phaseMovVehsOfClass2.FirstOrDefault(other => other.MovementVehOD.MR_C_OD_ID == phaseMovVeh1_currentMC.MovementVehOD.MR_C_OD_ID);
+                                            phaseMovVeh2_currentMC = phaseMovVehsOfClass2 == null ? null : phaseMovVehsOfClass2.FirstOrDefault(other => other.MovementVehOD.Destination == phaseMovVeh1_currentMC.MovementVehOD.Destination);
 
                                             if (phaseMovVeh2_currentMC != null)
                                             {
@@ -507,7 +508,7 @@ namespace AlroVex.SI.UI.Reports
 
                                             existingPhaseMovVehsInComparison.Add(phaseMovVeh);
                                             phaseMovVeh2_currentMC = phaseMovVeh;
-                                            phaseMovVeh1_currentMC = phaseMovVehsOfClass1 == null ? null : phaseMovVehsOfClass1.FirstOrDefault(other => other.MovementVehOD.MR_C_OD_ID == phaseMovVeh2_currentMC.MovementVehOD.MR_C_OD_ID);
+                                            phaseMovVeh1_currentMC = phaseMovVehsOfClass1 == null ? null : phaseMovVehsOfClass1.FirstOrDefault(other => other.MovementVehOD.Destination == phaseMovVeh2_currentMC.MovementVehOD.Destination);
 
                                             if (phaseMovVeh1_currentMC != null)
                                             {
@@ -616,7 +617,7 @@ namespace AlroVex.SI.UI.Reports
                                                 // This uses the same string comparison as the site 1
                                                 // pass. Here it is site 1 that shows the
                                                 // not-applicable marker when no movement with the
-                                                // same MR_C_OD_ID exists.
+                                                // same destination exists.
                                                 if (valueSite1.CompareTo(valueSite2) != 0)
                                                 {
                                                     movementParametersChanged = true;

@@ -36,16 +36,16 @@ namespace AlroVex.SI.UI.Reports
             for (int i = 1; i <= 12; ++i)
             {
                 // find the movement classes specified by the loop that need to be processed
-                class1 = _site1.IncludedMovementClasses.FirstOrDefault(j => j.Mc == i);
+                class1 = _site1.IncludedMovementClasses.FirstOrDefault(j => j.ID == i);
                 if (_compareUnderlyingModel)
                 {
                       // In model mode, site 2 supplies the current-version classes rather than the
                       // classes that are included.
-                      class2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(j => j.Mc == i);
+                      class2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(j => j.ID == i);
                 }
                 else
                 {
-                    class2 = _site2.IncludedMovementClasses.FirstOrDefault(j=> j.Mc == i);
+                    class2 = _site2.IncludedMovementClasses.FirstOrDefault(j=> j.ID == i);
                 }
 
                 // if both classes are null, skip processing
@@ -131,14 +131,14 @@ namespace AlroVex.SI.UI.Reports
             for (int id = 1; id <= 12; ++id)
             {
                 // find the movement classes specified by the loop that need to be processed
-                class1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.Mc == id);
+                class1 = _site1.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
                 if (_compareUnderlyingModel)
                 {
-                    class2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.Mc == id);
+                    class2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(i => i.ID == id);
                 }
                 else
                 {
-                    class2 = _site2.IncludedMovementClasses.FirstOrDefault(i => i.Mc == id);
+                    class2 = _site2.IncludedMovementClasses.FirstOrDefault(i => i.ID == id);
                 }
 
                 // if both classes are null, skip processing

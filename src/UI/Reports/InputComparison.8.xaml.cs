@@ -34,11 +34,11 @@ namespace AlroVex.SI.UI.Reports
             // that range is never listed.
             for (int id = 1; id <= 12; ++id)
             {
-                Movement_class movementClassInputA = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => int.Parse(movementClass.Id) == id);
+                Movement_class movementClassInputA = _site1.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.ID == id);
                 // In underlying-model mode the second site's current version classes are compared
                 // rather than its included ones; ids are parsed as integers, so a non-numeric Id
                 // throws FormatException.
-                Movement_class movementClassInputB = _compareUnderlyingModel ? _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => int.Parse(movementClass.Id) == id) : _site2.IncludedMovementClasses.FirstOrDefault(movementClass => int.Parse(movementClass.Id) == id);
+                Movement_class movementClassInputB = _compareUnderlyingModel ? _site2.CurrentVersionMovementClasses.FirstOrDefault(movementClass => movementClass.ID == id) : _site2.IncludedMovementClasses.FirstOrDefault(movementClass => movementClass.ID == id);
 
                 if (movementClassInputA == null && movementClassInputB == null)
                     continue;

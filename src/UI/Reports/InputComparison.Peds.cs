@@ -133,13 +133,13 @@ namespace AlroVex.SI.UI.Reports
             for (var orientationCount = 0; orientationCount < 8; orientationCount++)
             {
                 // The first movement of a leg fixes its orientation. Legs without movements are
-                // never matched. Indexes 0 to 7 are cast straight to enumOrientationDegrees.
-                var leg1 = _site1.SortedLegs.FirstOrDefault(leg => leg.SortedMovement.Any() &&
-                             leg.SortedMovement.FirstOrDefault().Orientation ==
-                             (enumOrientationDegrees)orientationCount);
-                var leg2 = _site2.SortedLegs.FirstOrDefault(leg => leg.SortedMovement.Any() &&
-                             leg.SortedMovement.FirstOrDefault().Orientation ==
-                             (enumOrientationDegrees)orientationCount);
+                // never matched. Indexes 0 to 7 are cast straight to enumSILegOrientations.
+                var leg1 = _site1.SortedLegs.FirstOrDefault(leg => leg.SortedExistingMovVehODs.Any() &&
+                             leg.SortedExistingMovVehODs.FirstOrDefault().Origin ==
+                             (enumSILegOrientations)orientationCount);
+                var leg2 = _site2.SortedLegs.FirstOrDefault(leg => leg.SortedExistingMovVehODs.Any() &&
+                             leg.SortedExistingMovVehODs.FirstOrDefault().Origin ==
+                             (enumSILegOrientations)orientationCount);
 
                 // An orientation that neither site uses is skipped before a header is made.
                 if (leg1 == null && leg2 == null)
@@ -166,24 +166,24 @@ namespace AlroVex.SI.UI.Reports
 
                     // This is false when there is no bin or the bin holds no volume for this leg.
                     // With a bin, the volume then compares as null.
-                    var hasVolume1 = siteVolumeBin1 != null && siteVolumeBin1.SortedExistingVolumeLegs.Any(volumeLeg => volumeLeg.Leg == leg1);
-                    var hasVolume2 = siteVolumeBin2 != null && siteVolumeBin2.SortedExistingVolumeLegs.Any(volumeLeg => volumeLeg.Leg == leg2);
+                    var hasVolume1 = siteVolumeBin1 != null && siteVolumeBin1.SortedExistingVolumeLegs.Any(volumeLeg => volumeLeg.Orientation == leg1?.Orientation);
+                    var hasVolume2 = siteVolumeBin2 != null && siteVolumeBin2.SortedExistingVolumeLegs.Any(volumeLeg => volumeLeg.Orientation == leg2?.Orientation);
 
                     SiteVolumeMovPed siteMovPed1 = null;
                     if (siteMovTypeLegMovs1 != null && siteVolumeBin1 != null)
                     {
                         // For type 3, only the stage-1 record is taken on this pass.
                         siteMovPed1 = siteMovTypeLegMovs1.Type == 3
-                            ? siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Movement == siteMovTypeLegMovs1 && m.StageNo == 1)
-                            : siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Movement == siteMovTypeLegMovs1);
+                            ? siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs1.Type && m.Origin == siteMovTypeLegMovs1.Origin && m.StageNo == 1)
+                            : siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs1.Type && m.Origin == siteMovTypeLegMovs1.Origin);
                     }
 
                     SiteVolumeMovPed siteMovPed2 = null;
                     if (siteMovTypeLegMovs2 != null && siteVolumeBin2 != null)
                     {
                         siteMovPed2 = siteMovTypeLegMovs2.Type == 3
-                            ? siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Movement == siteMovTypeLegMovs2 && m.StageNo == 1)
-                            : siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Movement == siteMovTypeLegMovs2);
+                            ? siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs2.Type && m.Origin == siteMovTypeLegMovs2.Origin && m.StageNo == 1)
+                            : siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs2.Type && m.Origin == siteMovTypeLegMovs2.Origin);
                     }
 
                     // The type is skipped when neither site has a movement of it on this leg.

@@ -179,8 +179,8 @@ namespace AlroVex.SI.UI.Reports
                     // that range never appears in the report.
                     for (int pos = 0; pos < 20; pos++)
                     {
-                        Phase phase1 = seq1.SortedPhases.FirstOrDefault(ph => ph.Index == pos);
-                        Phase phase2 = seq2.SortedPhases.FirstOrDefault(ph => ph.Index == pos);
+                        Phase phase1 = seq1.SortedPhases.FirstOrDefault(ph => ph.Position == pos);
+                        Phase phase2 = seq2.SortedPhases.FirstOrDefault(ph => ph.Position == pos);
                         // A phase missing in one sequence is still compared, with that side shown
                         // as not applicable in every cell.
                         if (phase1 == null && phase2 == null) continue;
@@ -203,15 +203,15 @@ namespace AlroVex.SI.UI.Reports
                             // Reset for each class so a difference in one class does not make the
                             // following classes appear.
                             diffFormat = false;
-                            Movement_class mc = _site1.IncludedMovementClasses.FirstOrDefault(mc0 => mc0.Id == id);
-                            Movement_class mc2 = _site2.IncludedMovementClasses.FirstOrDefault(mc0 => mc0.Id == id);
+                            Movement_class mc = _site1.IncludedMovementClasses.FirstOrDefault(mc0 => mc0.ID == id);
+                            Movement_class mc2 = _site2.IncludedMovementClasses.FirstOrDefault(mc0 => mc0.ID == id);
                             if (mc == null && mc2 == null) continue;
 
                             // The site 2 class is then looked up again in its current version
                             // list, which may find a class outside the included list or none at
                             // all.
                             if (_compareUnderlyingModel)
-                                mc2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(mc0 => mc0.Id == id);
+                                mc2 = _site2.CurrentVersionMovementClasses.FirstOrDefault(mc0 => mc0.ID == id);
 
                             var trSite1 = new TableRow();
                             var trSite2 = new TableRow();
@@ -233,7 +233,7 @@ namespace AlroVex.SI.UI.Reports
                                 // sites concatenate names in the same order and equal sets give
                                 // equal strings.
                                 IEnumerable<Phasemovement_vehicle> vehicles1 = phase1 != null
-                                    ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                    ? phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.ID == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                     : null;
                                 if (vehicles1 != null)
                                 {
@@ -253,7 +253,7 @@ namespace AlroVex.SI.UI.Reports
                                 }
 
                                 IEnumerable<Phasemovement_vehicle> vehicles2 = phase2 != null
-                                    ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Id == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
+                                    ? phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.ID == id && (int)phVeh.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting)
                                     : null;
                                 if (vehicles2 != null)
                                 {

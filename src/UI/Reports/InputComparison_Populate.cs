@@ -49,11 +49,11 @@ namespace AlroVex.SI.UI.Reports
                 // outside that range never appears in this table.
                 for (int id = 1; id <= 12; ++id)
                 {
-                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.MC_ID == id);
+                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.ID == id);
 
                     //  We in general shouldn't look at underlying movmements, but if a checkbox is ticked,
                     //  exceptions can look at underlying movements.
-                    var mc2 = (_compareUnderlyingModel ? _site2.CurrentVersionMovementClasses : _site2.IncludedMovementClasses).FirstOrDefault(x => x.MC_ID == id);
+                    var mc2 = (_compareUnderlyingModel ? _site2.CurrentVersionMovementClasses : _site2.IncludedMovementClasses).FirstOrDefault(x => x.ID == id);
 
                     // A class missing from site 1 is still listed when site 2 has it, but only
                     // when comparing included classes; in underlying mode such a class is skipped.
@@ -113,11 +113,11 @@ namespace AlroVex.SI.UI.Reports
 
                 for (int id = 1; id <= 12; ++id)
                 {
-                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.MC_ID == id);
+                    var mc1 = _site1.IncludedMovementClasses.FirstOrDefault(x => x.ID == id);
 
                     //  We in general shouldn't look at underlying movmements, but if a checkbox is ticked,
                     //  exceptions can look at underlying movements.
-                    var mc2 = (_compareUnderlyingModel ? _site2.CurrentVersionMovementClasses : _site2.IncludedMovementClasses).FirstOrDefault(x => x.MC_ID == id);
+                    var mc2 = (_compareUnderlyingModel ? _site2.CurrentVersionMovementClasses : _site2.IncludedMovementClasses).FirstOrDefault(x => x.ID == id);
 
                     if (mc1 == null && (mc2 == null || _compareUnderlyingModel))
                         continue;

@@ -165,9 +165,9 @@ public partial class InputReport: BaseSiteFlowDocument
                             // the current exit leg. Each match adds one cell.
                             foreach (var mov_mc in mov.CurrentVersionMovementVehicleODMCs.Where(a => a.Movement_class == mc && a.MovVehOD.Destination == exitLeg.Orientation))
                             {
-                                // The class entry is matched by object identity against the
-                                // dataset's entries, not by value.
-                                var sviodmc = sviod is null ? null : sviod.CurrentVersionVolumeMovVehODMCs.FirstOrDefault(a => a.mov_mc == mov_mc);
+                                // The class entry is matched by its class number among the
+                                // dataset's entries of this movement.
+                                var sviodmc = sviod is null ? null : sviod.CurrentVersionVolumeMovVehODMCs.FirstOrDefault(a => a.MCClass == mov_mc.MC_class);
                                 written = true;
                                 if (SiteVolumeBin is null)
                                 {
@@ -195,15 +195,15 @@ public partial class InputReport: BaseSiteFlowDocument
                                 }
                                 else if (SiteVolumeBin.VolumeDataMethod == enumSIVolumeDataMethods.Volume)
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.VolumeForSeparate).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                                 else if (SiteVolumeBin.VolumeDataMethod == enumSIVolumeDataMethods.Percentage)
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.VolumeForPercentage).ToString("F3"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F3"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                                 else
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.VolumeForTotalVeh).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                             }
                         }

@@ -48,7 +48,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // Null when no bin is selected or the bin has no entry for this leg; the
                     // null-conditional lookups below then yield null instead of throwing.
-                    SiteVolumeLeg vleg = (SiteVolumeBin?.SortedVolumeLegs.FirstOrDefault(lg => lg.Leg == leg));
+                    SiteVolumeLeg vleg = (SiteVolumeBin?.SortedVolumeLegs.FirstOrDefault(lg => lg.Orientation == leg.Orientation));
                     IEnumerable<Movement_vehicle_od> movs = Site.SortedPossibleMovement_vehicle_ods.Where(mov => mov.OriginLeg == leg);
 
                     // Legs with no movements starting from them get no heading row at all.
@@ -69,7 +69,7 @@ namespace AlroVex.SI.UI.Reports
 
                         foreach (var mov in movs)
                         {
-                            SiteVolumeMovVehOD svmov = vleg?.SortedVisibleVolVehODs.FirstOrDefault(v => v.Movement_vehicle_od.ID == mov.ID);
+                            SiteVolumeMovVehOD svmov = vleg?.SortedVisibleVolVehODs.FirstOrDefault(v => v.Destination == mov.Destination);
 
                             // Destinations are ordered by the destination orientation so that rows
                             // within a leg come out in a fixed order.
@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.Reports
                             {
                                 // Stays null when the bin holds no matching entry for this
                                 // movement class, which sends the row to the all N/A branch below.
-                                SiteVolumeMovVehODMC svmovMC = svmov?.CurrentVersionVolumeMovVehODMCs.FirstOrDefault(v => v.Movement_vehicle_od_mc.ID == movMC.ID);
+                                SiteVolumeMovVehODMC svmovMC = svmov?.CurrentVersionVolumeMovVehODMCs.FirstOrDefault(v => v.MCClass == movMC.MC_class);
 
                                 row = new TableRow();
                                 row.Cells.Add(createValueCell(TryFindResource("enumLegOrientation_" + movMC.Movement_vehicle_od.Destination.ToString()) as string, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

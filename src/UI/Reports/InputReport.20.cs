@@ -246,14 +246,14 @@ namespace AlroVex.SI.UI.Reports
 
                     // begin destination columns
                     int cellOriginPed = 0;
-                    // Pedestrian columns use the same 0 to 7 leg order, but the crossing type is
-                    // one-based, so leg column 0 matches Crossing_type 1.
+                    // Pedestrian columns use the same 0 to 7 leg order: leg column 0 matches the
+                    // crossings whose origin is orientation 0.
                     while (cellOriginPed < 8) //foreach enum#2
                     {
                         Paragraph paragraphMovementCell = new Paragraph();
                         foreach (
                             Phasemovement_ped pcPM
-                                in phase.CurrentVersionPhaseMovementPeds.Where(i => i.MovementPed.Crossing_type == cellOriginPed + 1)
+                                in phase.CurrentVersionPhaseMovementPeds.Where(i => (int)i.MovementPed.Origin == cellOriginPed)
                                 .OrderBy(phPed => phPed.MovementPed.Display_id)
                             )
                         {

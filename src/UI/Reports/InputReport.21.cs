@@ -111,7 +111,7 @@ namespace AlroVex.SI.UI.Reports
                             // listed by display id. Non-running ones are dropped later, in the
                             // loop.
                             IEnumerable<Phasemovement_ped> pedPhaseMovs = from s in phase.CurrentVersionPhaseMovementPeds
-                                                                          where s.MovementPed.Leg.Orientation == origin
+                                                                          where (int)s.MovementPed.Origin == origin
                                                                           orderby s.MovementPed.Display_id
                                                                           select s;
 

@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.Reports
                     {
                         // FirstOrDefault returns null when no lane segment matches this movement
                         // class, and the lines below read lseg without a check.
-                        var lseg = exitLane.Segment1.SortedLaneSegmentMCs.Where(ss => ss.Movement_class_ID_neighbouring == mc.ID).FirstOrDefault();
+                        var lseg = exitLane.Segment1.SortedLaneSegmentMCs.Where(ss => ss.MC_class == mc.ID).FirstOrDefault();
 
                         var row1 = new TableRow();
 

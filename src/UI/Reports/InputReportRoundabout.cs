@@ -132,9 +132,9 @@ namespace AlroVex.SI.UI.Reports
                         if (lane.LaneExit.Is_merge_applied)
                         {
                             rowApproachLaneData.Cells.Add(createValueCell(lane.LaneExit.Merge_type == 1 ? TryFindResource("dialogtextGeometryMergeAnalysisPriorityMerge") as string : TryFindResource("dialogtextGeometryMergeAnalysisZipperMerge") as string, TextAlignment.Right, enumSITableCellSuperscript.Superscript));
-                            // Merge parameters are matched on the one-based number, so the lookup
-                            // uses laneInSegment rather than the stored zero-based value.
-                            var eventLaneParam = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(l => l.Number == laneInSegment);
+                            // The merge parameters read are those of the merge type the exit lane
+                            // applies.
+                            var eventLaneParam = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(l => l.Merge_type == lane.LaneExit.Merge_type);
 
                             rowApproachLaneData.Cells.Add(createNumericValueCell(eventLaneParam.Percent_opposing_shortlane, "numericdataitem_percent_opposing_in_short_lane"));
                             rowApproachLaneData.Cells.Add(createNumericValueCell(eventLaneParam.Percent_opposing_mergelane, "numericdataitem_percent_opposing_in_merge_lane"));

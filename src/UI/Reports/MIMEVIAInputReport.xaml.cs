@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Reports
                             // are listed, ordered by destination so rows within a movement come
                             // out in a stable order.
                             IEnumerable<Movement_vehicle_od_mc> movementEntities = movement.CurrentVersionMovementVehicleODMCs
-                                                                                        .Where(t => t.Movement_movementclass.FlowRegime == ((int)enumMovementClassFlowRegime.Intersection))
+                                                                                        .Where(t => t.Movement_class.FlowRegime == ((int)enumMovementClassFlowRegime.Intersection))
                                                                                         .OrderBy(o => o.Movement_vehicle_od.Destination);
 
                             if (Enumerable.Count(movementEntities) > 0)

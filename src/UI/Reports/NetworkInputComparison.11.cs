@@ -114,11 +114,10 @@ namespace AlroVex.SI.UI.Reports
                             _rmc.MC_class == current_mc).UseAssignRouteVolumeFactor))
                         continue;
 
-                    // The label comes from the first assign profile segment of the first network,
-                    // or of the second when the first has none; it does not depend on the current
-                    // class.
-                    Movement_class mov1 = _Network1.SortedNetworkSites.SelectMany(_sn => _sn.SortedAssignProfileSegments).Distinct().FirstOrDefault()
-                        ?? _Network2.SortedNetworkSites.SelectMany(_sn => _sn.SortedAssignProfileSegments).Distinct().FirstOrDefault();
+                    // The label is the current class as the first network's sites hold it, or the
+                    // second's when the first has none.
+                    Movement_class mov1 = _Network1.SortedNetworkSites.SelectMany(_sn => _sn.Site.Movement_classes.Where(m => m.MC_class == current_mc)).Distinct().FirstOrDefault()
+                        ?? _Network2.SortedNetworkSites.SelectMany(_sn => _sn.Site.Movement_classes.Where(m => m.MC_class == current_mc)).Distinct().FirstOrDefault();
 
                     trows = new TableRow();
                     trows.Cells.Add(createValueCell(String.Format("Mov Class: {0}", mov1.Name_ForDisplay),

@@ -106,26 +106,26 @@ namespace AlroVex.SI.UI.Reports
             for (int i = 1; i <= 12; i++)
             {
                 row = new TableRow();
-                if (n1MCs.Any(mc => mc.Movement_Class_ID == i) && n2MCs.Any(mc => mc.Movement_Class_ID == i))
+                if (n1MCs.Any(mc => mc.MC_class == i) && n2MCs.Any(mc => mc.MC_class == i))
                 {
                     // A class is passed only when its DesiredSpeedMethod is UserInput; otherwise
                     // null is passed. For example, if class 3 is UserInput in network 1 but not in
                     // network 2, the helper compares an object with null rather than two speed
                     // values.
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n1MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n1MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
-                            n2MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n2MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n2MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
+                            n1MCs.Any(mc => mc.MC_class == i) ?
+                                (n1MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n1MCs.First(mc => mc.MC_class == i) : null) : null,
+                            n2MCs.Any(mc => mc.MC_class == i) ?
+                                (n2MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n2MCs.First(mc => mc.MC_class == i) : null) : null,
                             row, row, "DesiredSpeed"))
                     {
                         hasDesiredSpeedDifferences = true;
                         break;
                     }
                 }
-                else if (n1MCs.Any(mc => mc.Movement_Class_ID == i) || n2MCs.Any(mc => mc.Movement_Class_ID == i))
+                else if (n1MCs.Any(mc => mc.MC_class == i) || n2MCs.Any(mc => mc.MC_class == i))
                 {
                     hasDesiredSpeedDifferences = true;
                     break;
@@ -136,18 +136,18 @@ namespace AlroVex.SI.UI.Reports
             for (int i = 1; i <= 12; i++)
             {
                 row = new TableRow();
-                if (n1MCs.Any(mc => mc.Movement_Class_ID == i) && n2MCs.Any(mc => mc.Movement_Class_ID == i))
+                if (n1MCs.Any(mc => mc.MC_class == i) && n2MCs.Any(mc => mc.MC_class == i))
                 {
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.First(mc => mc.Movement_Class_ID == i),
-                            n2MCs.First(mc => mc.Movement_Class_ID == i),
+                            n1MCs.First(mc => mc.MC_class == i),
+                            n2MCs.First(mc => mc.MC_class == i),
                             row, row, "LowerLimitOfSpeedEfficiency"))
                     {
                         hasLowerLimitSpeedDifferences = true;
                         break;
                     }
                 }
-                else if (n1MCs.Any(mc => mc.Movement_Class_ID == i) || n2MCs.Any(mc => mc.Movement_Class_ID == i))
+                else if (n1MCs.Any(mc => mc.MC_class == i) || n2MCs.Any(mc => mc.MC_class == i))
                 {
                     hasLowerLimitSpeedDifferences = true;
                     break;
@@ -220,16 +220,16 @@ namespace AlroVex.SI.UI.Reports
                     // The label comes from the first matching movement class across network 1's
                     // sorted sites. Network 2 is used only when network 1 has no class with this
                     // ID. If neither network has it, no row is built for that ID.
-                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
-                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
                     }
-                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
-                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
@@ -254,12 +254,12 @@ namespace AlroVex.SI.UI.Reports
                     // and to return true when they differ. The row is kept only if at least one of
                     // the two quantities differs.
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n1MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n1MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
-                            n2MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n2MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n2MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
+                            n1MCs.Any(mc => mc.MC_class == i) ?
+                                (n1MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n1MCs.First(mc => mc.MC_class == i) : null) : null,
+                            n2MCs.Any(mc => mc.MC_class == i) ?
+                                (n2MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n2MCs.First(mc => mc.MC_class == i) : null) : null,
                             row, row, "DesiredSpeed"))
                     {
                         rowHasData = true;
@@ -267,8 +267,8 @@ namespace AlroVex.SI.UI.Reports
                     }
 
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.Any(mc => mc.Movement_Class_ID == i) ? n1MCs.First(mc => mc.Movement_Class_ID == i) : null,
-                            n2MCs.Any(mc => mc.Movement_Class_ID == i) ? n2MCs.First(mc => mc.Movement_Class_ID == i) : null,
+                            n1MCs.Any(mc => mc.MC_class == i) ? n1MCs.First(mc => mc.MC_class == i) : null,
+                            n2MCs.Any(mc => mc.MC_class == i) ? n2MCs.First(mc => mc.MC_class == i) : null,
                             row, row, "LowerLimitOfSpeedEfficiency"))
                     {
                         rowHasData = true;
@@ -342,18 +342,18 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // The row is created only inside the two label branches. A class ID that is
                     // absent from both networks reaches the continue with no new row made.
-                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
                         row = new TableRow();
-                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
                     }
-                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
                         row = new TableRow();
-                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
@@ -364,12 +364,12 @@ namespace AlroVex.SI.UI.Reports
                     }
 
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n1MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n1MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
-                            n2MCs.Any(mc => mc.Movement_Class_ID == i) ?
-                                (n2MCs.First(mc => mc.Movement_Class_ID == i).DesiredSpeedMethod == enumSIDesiredSpeedMethod.UserInput ?
-                                n2MCs.First(mc => mc.Movement_Class_ID == i) : null) : null,
+                            n1MCs.Any(mc => mc.MC_class == i) ?
+                                (n1MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n1MCs.First(mc => mc.MC_class == i) : null) : null,
+                            n2MCs.Any(mc => mc.MC_class == i) ?
+                                (n2MCs.First(mc => mc.MC_class == i).DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput ?
+                                n2MCs.First(mc => mc.MC_class == i) : null) : null,
                             row, row, "DesiredSpeed"))
                     {
                         rowHasData = true;
@@ -418,16 +418,16 @@ namespace AlroVex.SI.UI.Reports
                 for (int i = 1; i <= 12; i++)
                 {
                     row = new TableRow();
-                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    if (_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
-                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network1.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
                     }
-                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().Any())
+                    else if (_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().Any())
                     {
-                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Movement_Classes.Where(m => m.Movement_Class_ID == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
+                        cell = createValueCell(_Network2.SortedNetworkSites.SelectMany(s => s.Site.Movement_classes.Where(m => m.MC_class == i)).Distinct().First().LongName_ForDisplay, TextAlignment.Left, enumSITableCellSuperscript.Superscript);
                         cell.Padding = new Thickness(10, 0, 0, 0);
                         cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                         row.Cells.Add(cell);
@@ -440,8 +440,8 @@ namespace AlroVex.SI.UI.Reports
                     // A class missing from one network is passed as null, so the helper compares
                     // against nothing for that side.
                     if (CreateNetworkDataRowWithProperties(
-                            n1MCs.Any(mc => mc.Movement_Class_ID == i) ? n1MCs.First(mc => mc.Movement_Class_ID == i) : null,
-                            n2MCs.Any(mc => mc.Movement_Class_ID == i) ? n2MCs.First(mc => mc.Movement_Class_ID == i) : null,
+                            n1MCs.Any(mc => mc.MC_class == i) ? n1MCs.First(mc => mc.MC_class == i) : null,
+                            n2MCs.Any(mc => mc.MC_class == i) ? n2MCs.First(mc => mc.MC_class == i) : null,
                             row, row, "LowerLimitOfSpeedEfficiency"))
                     {
                         rowHasData = true;

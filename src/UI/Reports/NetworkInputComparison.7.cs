@@ -230,8 +230,8 @@ namespace AlroVex.SI.UI.Reports
                         Phase seq1Phase;
                         Phase seq2Phase;
 
-                        seq1Phase = seq1.SortedPhases.FirstOrDefault(p => p.Phase_number == pos);
-                        seq2Phase = seq2.SortedPhases.FirstOrDefault(p => p.Phase_number == pos);
+                        seq1Phase = seq1.SortedPhases.FirstOrDefault(p => p.Position == pos);
+                        seq2Phase = seq2.SortedPhases.FirstOrDefault(p => p.Position == pos);
 
                         if (seq1Phase == null && seq2Phase == null)
                             continue;
@@ -254,8 +254,8 @@ namespace AlroVex.SI.UI.Reports
                             var phaseVehicles2 = seq2Phase?.CurrentVersionPhaseMovementVehicles.Where(p => (int)p.MovementVehOD.Origin == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting);
                             // Both pedestrian filters use seq1.Name. Since seq2 was found by name,
                             // this equals seq2.Name.
-                            var phasePeds = seq1Phase?.CurrentVersionPhaseMovementPeds.Where(ped => ped.Sequence.Name == seq1.Name && (int)ped.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
-                            var phasePeds2 = seq2Phase?.CurrentVersionPhaseMovementPeds.Where(ped => ped.Sequence.Name == seq1.Name && (int)ped.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
+                            var phasePeds = seq1Phase?.CurrentVersionPhaseMovementPeds.Where(ped => ped.Phase.Sequence.Name == seq1.Name && (int)ped.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
+                            var phasePeds2 = seq2Phase?.CurrentVersionPhaseMovementPeds.Where(ped => ped.Phase.Sequence.Name == seq1.Name && (int)ped.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
 
                             // Leg existence is checked on the first network's site only. An origin
                             // with a leg only in the second network is skipped.
@@ -278,15 +278,15 @@ namespace AlroVex.SI.UI.Reports
                             // the second pass skips it and the pair is not listed twice.
                             var seqPhaseVehicles = new List<Phasemovement_vehicle>();
 
-                            // Movement ids 1 to 12 are matched against the integer value of
-                            // MovementVehOD.Movement.
+                            // Movement ids 1 to 12 are matched against the movement class numbers of
+                            // the phase movements.
                             for (int movementId = 1; movementId <= 12; movementId++)
                             {
                                 Phasemovement_vehicle selectedPhaseMovVeh1_currentMC = null;
                                 Phasemovement_vehicle selectedPhaseMovVeh2_currentMC = null;
 
-                                var movementVehicles1 = phaseVehicles?.Where(p => (int)p.MovementVehOD.Movement == movementId);
-                                var movementVehicles2 = phaseVehicles2?.Where(p => (int)p.MovementVehOD.Movement == movementId);
+                                var movementVehicles1 = phaseVehicles?.Where(p => p.MC_class == movementId);
+                                var movementVehicles2 = phaseVehicles2?.Where(p => p.MC_class == movementId);
 
                                 //for all vehicle movements of the first network
                                 if (movementVehicles1 != null)
@@ -314,8 +314,8 @@ namespace AlroVex.SI.UI.Reports
                                         TableRow firstRow, secondRow;
                                         Movement_class moveClass1, currentModelMoveClass;
 
-                                        moveClass1 = nsite1.IncludedMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
-                                        currentModelMoveClass = nsite2.IncludedMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
+                                        moveClass1 = nsite1.IncludedMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
+                                        currentModelMoveClass = nsite2.IncludedMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
 
                                         // The vehicle has already been recorded in
                                         // seqPhaseVehicles at this point. Skipping it here also
@@ -328,7 +328,7 @@ namespace AlroVex.SI.UI.Reports
                                         // of the included ones. The skip test above still uses the
                                         // included classes.
                                         if (_compareUnderlyingModel == true)
-                                            currentModelMoveClass = nsite2.CurrentVersionMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
+                                            currentModelMoveClass = nsite2.CurrentVersionMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
 
                                         firstRow = new TableRow();
                                         secondRow = new TableRow();
@@ -630,14 +630,14 @@ namespace AlroVex.SI.UI.Reports
                                         TableRow firstRow, secondRow;
                                         Movement_class moveClass1, currentModelMoveClass;
 
-                                        moveClass1 = nsite1.IncludedMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
-                                        currentModelMoveClass = nsite2.IncludedMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
+                                        moveClass1 = nsite1.IncludedMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
+                                        currentModelMoveClass = nsite2.IncludedMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
 
                                         if (moveClass1 == null && currentModelMoveClass == null)
                                             continue;
 
                                         if (_compareUnderlyingModel == true)
-                                            currentModelMoveClass = nsite2.CurrentVersionMovementClasses.FirstOrDefault(mc => (int)mc.Movement == movementId);
+                                            currentModelMoveClass = nsite2.CurrentVersionMovementClasses.FirstOrDefault(mc => mc.MC_class == movementId);
 
                                         firstRow = new TableRow();
                                         secondRow = new TableRow();

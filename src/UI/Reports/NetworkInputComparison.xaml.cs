@@ -63,8 +63,8 @@ namespace AlroVex.SI.UI.Reports
                 // Groups are paired by the site number of their first sorted site, not by group
                 // ID. A network-2 group with no sites is skipped by the null check, but a
                 // network-1 group with no sites would throw on the right-hand
-                // FirstOrDefault().Site_No.
-                NetworkCCG ccg2 = _Network2.SortedNetworkCCGs.Where(ccgs2 => ccgs2.SortedNetworkSites.FirstOrDefault() != null && ccgs2.SortedNetworkSites.FirstOrDefault().Site_No == ccg1.SortedNetworkSites.FirstOrDefault().Site_No).FirstOrDefault();
+                // FirstOrDefault().Site.Site_no.
+                NetworkCCG ccg2 = _Network2.SortedNetworkCCGs.Where(ccgs2 => ccgs2.SortedNetworkSites.FirstOrDefault() != null && ccgs2.SortedNetworkSites.FirstOrDefault().Site.Site_no == ccg1.SortedNetworkSites.FirstOrDefault().Site.Site_no).FirstOrDefault();
                 
                 if (ccg2 == null)
                 {
@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.Reports
                 
                 foreach (NetworkSite nSite1 in ccg1.SortedNetworkSites)
                 {
-                    NetworkSite nSite2 = ccg2.SortedNetworkSites.Where(s => s.Site_No == nSite1.Site_No).FirstOrDefault();
+                    NetworkSite nSite2 = ccg2.SortedNetworkSites.Where(s => s.Site.Site_no == nSite1.Site.Site_no).FirstOrDefault();
                     
                     bool siteSequenceMatched = false;
                     // Reset per site, but a sequence that finds a difference leaves it true for
@@ -96,9 +96,9 @@ namespace AlroVex.SI.UI.Reports
                     // with none produce no table output at all.
                     foreach (Sequence seq in nSite1.SortedSequences.Where(s => s.Is_selected == true))
                     {
-                        // Matching uses only Sequence_No, and the sequence in network 2 does not
+                        // Matching uses only the sequence position, and the sequence in network 2 does not
                         // have to be selected.
-                        if (nSite2.SortedSequences.Any(s => s.Sequence_No == seq.Sequence_No))
+                        if (nSite2.SortedSequences.Any(s => s.Position == seq.Position))
                         {
                             sequenceMatched = true;
                             siteSequenceMatched = true;
@@ -114,13 +114,13 @@ namespace AlroVex.SI.UI.Reports
                     // sequences in network 1 are never reported.
                     foreach (Sequence sequence1 in nSite1.SortedSequences.Where(s => s.Is_selected == true))
                     {
-                        if (!nSite2.SortedSequences.Any(s => s.Sequence_No == sequence1.Sequence_No))
+                        if (!nSite2.SortedSequences.Any(s => s.Position == sequence1.Position))
                         {
                             continue;
                         }
                         
                         // Cannot be null here because the Any check above guarantees a match.
-                        Sequence sequence2 = nSite2.SortedSequences.FirstOrDefault(s => s.Sequence_No == sequence1.Sequence_No);
+                        Sequence sequence2 = nSite2.SortedSequences.FirstOrDefault(s => s.Position == sequence1.Position);
                         
                         TableRowGroup rowGroupBody = new TableRowGroup();
                         TableRowGroup captionRowGroupHeader1 = new TableRowGroup();
@@ -200,8 +200,8 @@ namespace AlroVex.SI.UI.Reports
                         // is never compared.
                         for (int pos = 0; pos < 20; pos++)
                         {
-                            Phase phase1 = sequence1.SortedPhases.FirstOrDefault(p => p.Phase_No == pos);
-                            Phase phase2 = sequence2.SortedPhases.FirstOrDefault(p => p.Phase_No == pos);
+                            Phase phase1 = sequence1.SortedPhases.FirstOrDefault(p => p.Position == pos);
+                            Phase phase2 = sequence2.SortedPhases.FirstOrDefault(p => p.Position == pos);
                             
                             // A phase present in only one network is still compared; the missing
                             // side shows the not-applicable text in every cell.
@@ -237,8 +237,8 @@ namespace AlroVex.SI.UI.Reports
                             {
                                 isDifferent = false;
                                 
-                                Movement_class mc1 = nSite1.Site.IncludedMovementClasses.FirstOrDefault(imc => imc.Movement_classCode == movementClassId);
-                                Movement_class mc2 = nSite2.Site.IncludedMovementClasses.FirstOrDefault(imc => imc.Movement_classCode == movementClassId);
+                                Movement_class mc1 = nSite1.Site.IncludedMovementClasses.FirstOrDefault(imc => imc.MC_class == movementClassId);
+                                Movement_class mc2 = nSite2.Site.IncludedMovementClasses.FirstOrDefault(imc => imc.MC_class == movementClassId);
                                 
                                 if (mc1 == null && mc2 == null)
                                 {
@@ -272,7 +272,7 @@ namespace AlroVex.SI.UI.Reports
                                     // string does not depend on collection order. For example, two
                                     // movements named "L" and "T" give "LT" on both sides,
                                     // whichever was stored first.
-                                    IOrderedEnumerable<Phasemovement_vehicle> phVehs = phase1 == null ? null : phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Movement_classCode == movementClassId && phVeh.LocalOriginForSorting == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting);
+                                    IOrderedEnumerable<Phasemovement_vehicle> phVehs = phase1 == null ? null : phase1.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.MC_class == movementClassId && phVeh.LocalOriginForSorting == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting);
                                     
                                     if (phVehs != null)
                                     {
@@ -296,7 +296,7 @@ namespace AlroVex.SI.UI.Reports
                                         valuePhInputVehNetwork1 = _valueNAStr;
                                     }
                                     
-                                    IOrderedEnumerable<Phasemovement_vehicle> phse = phase2 == null ? null : phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.Movement_classCode == movementClassId && phVeh.LocalOriginForSorting == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting);
+                                    IOrderedEnumerable<Phasemovement_vehicle> phse = phase2 == null ? null : phase2.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class.MC_class == movementClassId && phVeh.LocalOriginForSorting == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting);
                                     
                                     if (phse != null)
                                     {
@@ -393,7 +393,7 @@ namespace AlroVex.SI.UI.Reports
                                 
                                 // Pedestrian movements without a MovementPed are dropped before
                                 // ordering, so the Display_id sort cannot dereference null.
-                                IOrderedEnumerable<Phasemovement_ped> phPeds1 = phase1 == null ? null : phase1.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed != null && phPed.MovementPed.LocalLeg == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
+                                IOrderedEnumerable<Phasemovement_ped> phPeds1 = phase1 == null ? null : phase1.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed != null && (int)phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
                                 
                                 if (phPeds1 != null)
                                 {
@@ -428,7 +428,7 @@ namespace AlroVex.SI.UI.Reports
                                     valuePhInputPedNetwork1 = _valueNAStr;
                                 }
                                 
-                                IOrderedEnumerable<Phasemovement_ped> phPeds2 = phase2 == null ? null : phase2.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed != null && phPed.MovementPed.LocalLeg == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
+                                IOrderedEnumerable<Phasemovement_ped> phPeds2 = phase2 == null ? null : phase2.CurrentVersionPhaseMovementPeds.Where(phPed => phPed.MovementPed != null && (int)phPed.MovementPed.Origin == origin).OrderBy(phPed => phPed.MovementPed.Display_id);
                                 
                                 if (phPeds2 != null)
                                 {

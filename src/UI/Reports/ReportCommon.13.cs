@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Reports
 
             //  Find selected Routes
             IEnumerable<Route> selectedFixedRoutes = scheme.OutputAssignScheme.OutputAssignODs
-                .FirstOrDefault(od => od.Origin == origin.Zone.ID && od.Destination == destination.Zone.ID)
+                .FirstOrDefault(od => od.Origin_Zone_Number == origin.Number && od.Destination_Zone_Number == destination.Number)
                 .OutputAssignODRoutes
                 .Where(r => r.Route != null)
                 .Select(r => r.Route);

@@ -107,11 +107,9 @@ namespace AlroVex.SI.UI.Reports
         if (route.CurrentVersionRouteMCs.FirstOrDefault(x => x.MCClass == MCClass).UseAssignRouteVolumeFactor == false)
           continue;
 
-        // A route is matched to the first sorted zone pair whose fixed-route assignment holds
-        // exactly one class entry, and that entry points at this route's ID. Pairs carrying two or
-        // more entries are never matched here, so a route shared by several entries gets no row
-        // from them.
-        AssignTripMatrixZoneOD zoneOD = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs.Count == 1 && x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs[0].NetworkRouteID == route.ID);
+        // A route is matched to the first sorted zone pair running from the route's origin zone
+        // to its destination zone.
+        AssignTripMatrixZoneOD zoneOD = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.OriginZone?.ID == route.OriginSchemeZone?.Zone?.ID && x.DestinationZone?.ID == route.DestinationSchemeZone?.Zone?.ID);
 
         // When no zone pair matched, zoneOD is null and the null-conditional leaves ODMC null as
         // well, so that case also takes the zero-demand branch below.
@@ -202,7 +200,7 @@ namespace AlroVex.SI.UI.Reports
         // Origin and destination are found again with the same predicate as zoneOD above, so both
         // lookups return the same zone pair. Any change to the match rule has to be made in all
         // three places.
-        Paragraph paraOrigin1 = new Paragraph(new Run() { Text = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs.Count == 1 && x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs[0].NetworkRouteID == route.ID).OriginZone.ID });
+        Paragraph paraOrigin1 = new Paragraph(new Run() { Text = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.OriginZone?.ID == route.OriginSchemeZone?.Zone?.ID && x.DestinationZone?.ID == route.DestinationSchemeZone?.Zone?.ID).OriginZone.ID });
         paraOrigin1.TextAlignment = TextAlignment.Center;
         paraOrigin1.Style = Application.Current.TryFindResource("styleBlockRowHeader") as Style;
         TableCell cellOrigin1 = new TableCell(paraOrigin1);
@@ -210,7 +208,7 @@ namespace AlroVex.SI.UI.Reports
         cell1.Add(cellOrigin1);
 
         var cell2 = rowOD.Cells;
-        Paragraph paraDestination2 = new Paragraph(new Run() { Text = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs.Count == 1 && x.DTRouteAssignZoneOD.DTRouteAssignZoneODMCs[0].NetworkRouteID == route.ID).DestinationZone.ID });
+        Paragraph paraDestination2 = new Paragraph(new Run() { Text = network.AssignScheme.SelectedSchemeDemandScenario.FirstSchemeVolumeSet.VolumeSet.TripMatrix.SortedZoneODs.FirstOrDefault(x => x.OriginZone?.ID == route.OriginSchemeZone?.Zone?.ID && x.DestinationZone?.ID == route.DestinationSchemeZone?.Zone?.ID).DestinationZone.ID });
         paraDestination2.TextAlignment = TextAlignment.Center;
         paraDestination2.Style = Application.Current.TryFindResource("styleBlockRowHeader") as Style;
         TableCell cellDestination2 = new TableCell(paraDestination2);

@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // Takes the first OD pair whose origin and destination zone IDs match the route.
                 // Any later duplicates are ignored.
-                var odmcvolume = odPairs.Where(k => k.OriginZone.ID == assignRoute.OriginZoneID && k.DestinationZone.ID == assignRoute.DestinationZoneID).FirstOrDefault();
+                var odmcvolume = odPairs.Where(k => k.OriginZone.ID == assignRoute.OriginSchemeZone?.Zone?.ID && k.DestinationZone.ID == assignRoute.DestinationSchemeZone?.Zone?.ID).FirstOrDefault();
                 // Routes that carry none of the selected classes add no rows at all.
                 if (assignRoute.CurrentVersionRouteMCs.Any(s => MCClasses.Contains(s.MC_class)))
                 {
@@ -138,7 +138,7 @@ namespace AlroVex.SI.UI.Reports
                     {
                         // Only the first OD entry for this class is used. A class with no entry
                         // adds no row and no class cells.
-                        var od = odmcvolume.SortedMatrixZoneODMCs.FirstOrDefault(s => s.MC == routemc.MC_class);
+                        var od = odmcvolume.SortedMatrixZoneODMCs.FirstOrDefault(s => s.MCClass == routemc.MC_class);
                         if (od == null)
                             continue;
                         // AssignRouteVolumeFactor is a percentage of the class's OD volume. For

@@ -59,7 +59,7 @@ internal static partial class ReportCommon
       ro0.Cells.Add(createSpanHeaderCell("Approaches", 1, outputset.SortedOutput_legs.Count(i => !i.Leg.IsOneWayExit)));
     else
       ro0.Cells.Add(createSpanHeaderCell(string.Format(TryFindStringResource("reportLaneSummaryApproachMC"),
-          site.IncludedMovementClassesWithAllMC.FirstOrDefault(i => i.Basic_MC == mc).Name_ForDisplay), 1,
+          site.IncludedMovementClassesWithAllMC.FirstOrDefault(i => i.MC_class == mc).Name_ForDisplay), 1,
         outputset.SortedOutput_legs.Count(i => !i.Leg.IsOneWayExit)));
 
     if (title.Equals(TryFindStringResource("movementDisplayLOSShort")))
@@ -153,7 +153,7 @@ internal static partial class ReportCommon
         continue;
       }
 
-      var currOutMC = o.CurrentVersionOutputLegMCs.FirstOrDefault(l => l.Basic_MC == mc);
+      var currOutMC = o.CurrentVersionOutputLegMCs.FirstOrDefault(l => l.MC_class == mc);
 
       // Per-class results use different property names for these measures. Any property not listed
       // here is looked up by its given name, so propertyName keeps its last mapping across legs
@@ -269,9 +269,9 @@ internal static partial class ReportCommon
     else
     {
       ro0.Cells.Add(createSpanIntersectionHeaderCell(string.Format(TryFindStringResource("reportLaneSummaryIntersectionMC"),
-        site.IncludedMovementClassesWithAllMC.FirstOrDefault(i => i.Basic_MC == mc).Name_ForDisplay), 2, 1));
+        site.IncludedMovementClassesWithAllMC.FirstOrDefault(i => i.MC_class == mc).Name_ForDisplay), 2, 1));
 
-      var currSiteMC = outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(i => i.Basic_MC == mc);
+      var currSiteMC = outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(i => i.MC_class == mc);
       pi = typeof(Output_site_vehicle_mc).GetProperty(property);
       value = pi.GetValue(currSiteMC);
 

@@ -76,12 +76,12 @@ namespace AlroVex.SI.UI.Reports
                 // the cell reads "NA".
                 IEnumerable<Output_movement_vehicle_od_mc> movODs = cy.Outputset.Output_movement_vehicle_ods_exists.
                     SelectMany(o => o.ExistingOutputMovVehODMCs).
-                    Where(m => m.ModCondR == mc && legMovODs.Contains(m.MovVehODMC.Movement_vehicle_od));
+                    Where(m => m.MC_class == mc && legMovODs.Contains(m.MovVehODMC.Movement_vehicle_od));
 
                 if (movODs != null && movODs.Count() > 0)
                 {
                     Output_leg_mc outputLeg =
-                            cy.CurrentVersionOutputLegMCs.FirstOrDefault(l => mc == 0 ? l.Is_LOS_highlighted : l.ModCondR == mc);
+                            cy.CurrentVersionOutputLegMCs.FirstOrDefault(l => mc == 0 ? l.Is_LOS_highlighted : l.MC_class == mc);
 
                     if (outputLeg.Level_of_service == 0 &&
                         outputLeg.Output_leg.Leg.Site.Sitecontroltype == enumSISiteControlTypes.combined_sign &&
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Reports
             else
             {
                 Output_site_vehicle_mc outputSiteVehicle =
-                    outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(o => o.ModCondR == mc);
+                    outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(o => o.MC_class == mc);
 
                 // Gathers movements from every existing leg, one-way exits included, so the site
                 // cell covers all movements.
@@ -151,7 +151,7 @@ namespace AlroVex.SI.UI.Reports
 
                 IEnumerable<Output_movement_vehicle_od_mc> movODs = outputSiteVehicle.Output_site_vehicle.Outputset.Output_movement_vehicle_ods_exists.
                     SelectMany(o => o.ExistingOutputMovVehODMCs).
-                    Where(m => m.ModCondR == mc && siteMovODs.Contains(m.MovVehODMC.Movement_vehicle_od));
+                    Where(m => m.MC_class == mc && siteMovODs.Contains(m.MovVehODMC.Movement_vehicle_od));
 
                 if (movODs != null && movODs.Count() > 0)
                 {
@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.Reports
                     else
                     {
                         // A missing record for this condition gives grade 0.
-                        row.Cells.Add(createLOSValueCell(((enumSILOS_Site)(outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(o => o.ModCondR == mc)?.Level_of_service ?? 0)).ToString(), "", false));
+                        row.Cells.Add(createLOSValueCell(((enumSILOS_Site)(outputset.OutputSiteVehicle.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(o => o.MC_class == mc)?.Level_of_service ?? 0)).ToString(), "", false));
                     }
                 }
                 else

@@ -54,12 +54,12 @@ internal static partial class ReportCommon
             foreach (Movement_vehicle_od_mc movODMC in movOD.ExistingMovVehODMCs)
             {
                 // Matrix cells with no volume entry in this bin add nothing to the total.
-                SiteVolumeMovVehOD ovod = _odvolumes.FirstOrDefault(vb => vb.VolumeBinOD == movOD);
+                SiteVolumeMovVehOD ovod = _odvolumes.FirstOrDefault(vb => vb.Origin == movOD.Origin && vb.Destination == movOD.Destination);
                 if (ovod == null)
                     continue;
 
                 var Q1_Q2_EachMC = from odmc in ovod.CurrentVersionVolumeMovVehODMCs
-                                   where odmc.VolumeBinODMC == movODMC
+                                   where odmc.MCClass == movODMC.MC_class
                                    select odmc;
 
                 SiteVolumeMovVehODMC volumeOfEachMC = Q1_Q2_EachMC.FirstOrDefault();
@@ -86,12 +86,12 @@ internal static partial class ReportCommon
                 // Display_id_Position lining up with Movement_vehicle_class.
                 foreach (Movement_vehicle_od_mc movODMC in movOD.ExistingMovVehODMCs.Where(_mc => _mc.Movement_vehicle_class == mc.Display_id_Position)) // Specified MC
                 {
-                    SiteVolumeMovVehOD ovod = _odvolumes.FirstOrDefault(vb => vb.VolumeBinOD == movOD);
+                    SiteVolumeMovVehOD ovod = _odvolumes.FirstOrDefault(vb => vb.Origin == movOD.Origin && vb.Destination == movOD.Destination);
                     if (ovod == null)
                         continue;
 
                     var Q1_Q2_EachMC = from odmc in ovod.CurrentVersionVolumeMovVehODMCs
-                                       where odmc.VolumeBinODMC == movODMC
+                                       where odmc.MCClass == movODMC.MC_class
                                        select odmc;
 
                     SiteVolumeMovVehODMC volumeOfEachMC = Q1_Q2_EachMC.FirstOrDefault();
@@ -112,13 +112,13 @@ internal static partial class ReportCommon
 
             // Get all movement_vehicle_od where od.origlegId == leg.id  (ignore od.type)
 
-            IEnumerable<Movement_vehicle_od> ods = site.SortedExistingMovVehODs.Where(od => od.Fromleg == leg.Id);
+            IEnumerable<Movement_vehicle_od> ods = site.SortedExistingMovVehODs.Where(od => od.Origin == leg.Orientation);
 
             // Get all SiteVolumeMovVehOD whose VolumeBinOD starts at this leg
 
             IEnumerable<SiteVolumeMovVehOD> odvolumes = _odvolumes.Where(vb =>
                 {
-                    return vb.VolumeBinOD.Fromleg == leg.Id;
+                    return vb.Origin == leg.Orientation;
                 });
 
             // Total 
@@ -142,7 +142,7 @@ internal static partial class ReportCommon
                 {
                     // odmcs is re-evaluated for every candidate, which costs a full scan of the
                     // leg's matrix cells per volume entry.
-                    return odmcs.Contains(odmc.VolumeBinODMC);
+                    return odmcs.Any(m => m.RetrieveSiteVolumeMovVehODMCFromVolumeBin(odmc.VolumeMovVehOD.VolumeBin) == odmc);
                 }));
 
                 // A dash marks a class with no matrix cell from this leg, as opposed to a cell

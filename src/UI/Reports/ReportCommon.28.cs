@@ -83,7 +83,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 foreach (var mc in site.IncludedMovementClasses)
                 {
-                    var odmcs = outputMovVehODs.SelectMany(m => m.ExistingOutputMovVehODMCs).Where(m => m.Movement_Class_Id == mc.Movement_class_id);
+                    var odmcs = outputMovVehODs.SelectMany(m => m.ExistingOutputMovVehODMCs).Where(m => m.MC_class == mc.MC_class);
                     var text1 = forDemandFlows ? odmcs.Sum(odmc => odmc.Flow) : odmcs.Sum(odmc => odmc.Flow_capconstr);
                     // Cells are indexed by the row's own cell count, so the totals row must add
                     // exactly one cell per included class in the same order as the header loop.
@@ -94,7 +94,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 foreach (var mc in site.IncludedMovementClasses)
                 {
-                    var odmcs = movVehODs.SelectMany(m => m.ExistingMovVehODMCs).Where(m => m.Movement_Class_Id == mc.Movement_class_id);
+                    var odmcs = movVehODs.SelectMany(m => m.ExistingMovVehODMCs).Where(m => m.MC_class == mc.MC_class);
                     var text1 = volumeBin != null
                         ? odmcs.Select(m => volumeBin.GetSiteVolumeMovVehODMC(m)).Sum(odmc => odmc.Volume)
                         : odmcs.Sum(odmc => odmc.Volume);
@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Reports
 
                     foreach (var mc in site.IncludedMovementClasses)
                         {
-                        var outputODMCsWithLegMC = outputODMCsWithLeg.SelectMany(m => m.ExistingOutputMovVehODMCs).Where(m => m.Movement_Class_Id == mc.Movement_class_id);  // Output by Movement Class
+                        var outputODMCsWithLegMC = outputODMCsWithLeg.SelectMany(m => m.ExistingOutputMovVehODMCs).Where(m => m.MC_class == mc.MC_class);  // Output by Movement Class
 
                         // A dash marks a class with no movements from this leg, as distinct from
                         // movements that sum to zero.
@@ -163,7 +163,7 @@ namespace AlroVex.SI.UI.Reports
 
                     foreach (var mc in site.IncludedMovementClasses)
                     {
-                        var odmcsWithMC = movVehODsWithLeg.SelectMany(m => m.ExistingMovVehODMCs).Where(m => m.Movement_Class_Id == mc.Movement_class_id);
+                        var odmcsWithMC = movVehODsWithLeg.SelectMany(m => m.ExistingMovVehODMCs).Where(m => m.MC_class == mc.MC_class);
                         if (odmcsWithMC.Any() == true)
                         {
                             var text1 = volumeBin != null

@@ -29,7 +29,7 @@ namespace AlroVex.SI.UI.Reports
             // SingleOrDefault throws if more than one included movement class has the number
             // mClass. It gives null if none matches, and that null is then passed on to the phase
             // and movement ID fragments.
-            SI.Data.Movement_class movementClass = site.IncludedMovementClassesWithAllMC.SingleOrDefault(item => item.MovementClass == mClass);
+            SI.Data.Movement_class movementClass = site.IncludedMovementClassesWithAllMC.SingleOrDefault(item => item.MC_class == mClass);
             // Integer division drops the last two digits, for example 12905 / 100 = 129. Later
             // branches compare this value, not the full ID.
             int moduleId = fragmentID / 100;

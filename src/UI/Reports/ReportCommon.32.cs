@@ -115,7 +115,7 @@ namespace AlroVex.SI.UI.Reports
                 // first such option in SortedOptions_MovementInputs order if several share those
                 // digits.
                 int fragmentMovDisplayID = fragmentID % 100;
-                AlroVex.SI.UI.UserSettings.Options_MovementDisplay options_MovementDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.SortedOptions_MovementInputs.FirstOrDefault(opt => opt.Movementdisplay % 100 == fragmentMovDisplayID);
+                AlroVex.SI.UI.UserSettings.Options_MovementDisplay options_MovementDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.SortedOptions_MovementInputs.FirstOrDefault(opt => opt.MovementDisplay_id % 100 == fragmentMovDisplayID);
                 // No matching option means nothing is written, not even the user-report title.
                 if (options_MovementDisplay != null)
                 {
@@ -209,7 +209,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // SingleOrDefault throws if two approach display options end in the same two
                 // digits as fragmentID. No match ends the call with nothing added.
-                Options_ApproachDisplay options_ApproachDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(opt => opt.ApproachDisplay % 100 == fragmentID % 100);
+                Options_ApproachDisplay options_ApproachDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(opt => opt.ApproachDisplay_id % 100 == fragmentID % 100);
                 if (options_ApproachDisplay == null)
                 {
                     return;
@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // As with approach displays, two lane options sharing the last two digits make
                 // SingleOrDefault throw, and no match adds nothing.
-                Options_LaneDisplay options_LaneDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_LaneDisplays.SingleOrDefault(opt => opt.LaneDisplay % 100 == fragmentID % 100);
+                Options_LaneDisplay options_LaneDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_LaneDisplays.SingleOrDefault(opt => opt.LaneDisplay_id % 100 == fragmentID % 100);
                 if (options_LaneDisplay == null)
                 {
                     return;
@@ -526,7 +526,7 @@ namespace AlroVex.SI.UI.Reports
                 // Unlike the movement-input branch, this looks in Options_MovementDisplays.
                 // Returning on no match happens before the title, so a user report gets no heading
                 // for it.
-                AlroVex.SI.UI.UserSettings.Options_MovementDisplay options_MovementDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_MovementDisplays.FirstOrDefault(opt => opt.Movementdisplay % 100 == fragmentMovDisplayID);
+                AlroVex.SI.UI.UserSettings.Options_MovementDisplay options_MovementDisplay = AlroVex.SI.UI.Classes.UserSettingsManager.Options_MovementDisplays.FirstOrDefault(opt => opt.MovementDisplay_id % 100 == fragmentMovDisplayID);
                 if (options_MovementDisplay == null)
                 {
                     return;

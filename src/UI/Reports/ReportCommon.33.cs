@@ -121,7 +121,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // Only the last two digits select the lane display, so 20407 looks up lane display
                 // 7. If none matches, the section is skipped.
-                Options_LaneDisplay ld = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.ResLaneDisplay.Lanedisplay_id == fragmentID % 100);
+                Options_LaneDisplay ld = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.ResMovDisplay.Lanedisplay_id == fragmentID % 100);
 
                 if (ld == null)
                 {

@@ -159,7 +159,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // Lane displays are keyed by the user settings Id: 30501 gives -1000 + 30501 -
                 // 20200 = 9301, and 30502 gives 9302.
-                var laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.Id == -1000 + fragmentID - 20200);
+                var laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == -1000 + fragmentID - 20200);
 
                 if (laneDisplay == null) { return; }
 
@@ -310,7 +310,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // Movement displays from user settings are keyed by Id: 30901 gives -1000 + 30901
                 // - 30800 = -899, and 30902 gives -898.
-                var movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.Id == -1000 + fragmentID - 30800);
+                var movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == -1000 + fragmentID - 30800);
 
                 if (movementDisplay == null) { return; }
 

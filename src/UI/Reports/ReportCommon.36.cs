@@ -3,6 +3,7 @@ using AlroVex.SI.Graphics.Layout.Network;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Data;
+using AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments;
 using AlroVex.SI.UI.ReportFragments.AssignReportFragments;
 using AlroVex.SI.UI.UserSettings;
 using System;
@@ -275,7 +276,7 @@ namespace AlroVex.SI.UI.Reports
                             int fragmentMovDisplayID = fragmentID % 100;
                             // A missing display ends the method quietly, so a deleted display
                             // produces no heading and no content.
-                            Options_MovementDisplay movementDisplayOptions = UserSettingsManager.Options_MovementDisplays.FirstOrDefault(d => d.ID == fragmentMovDisplayID);
+                            Options_MovementDisplay movementDisplayOptions = UserSettingsManager.Options_MovementDisplays.FirstOrDefault(d => d.MovementDisplay_id == fragmentMovDisplayID);
                             if (movementDisplayOptions == null)
                                 return;
 
@@ -302,7 +303,7 @@ namespace AlroVex.SI.UI.Reports
                         {
                             // SingleOrDefault throws if two approach displays share an ID, whereas
                             // the movement-display lookup above takes the first match.
-                            Options_ApproachDisplay approachDisplayOptions = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(d => d.ID == fragmentID % 100);
+                            Options_ApproachDisplay approachDisplayOptions = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(d => d.ApproachDisplay_id == fragmentID % 100);
                             if (approachDisplayOptions == null)
                                 return;
 
@@ -327,7 +328,7 @@ namespace AlroVex.SI.UI.Reports
                         {
                             // As with approach displays, SingleOrDefault here requires lane
                             // display IDs to be unique.
-                            Options_LaneDisplay laneDisplayOptions = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(d => d.ID == fragmentID % 100);
+                            Options_LaneDisplay laneDisplayOptions = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(d => d.LaneDisplay_id == fragmentID % 100);
                             if (laneDisplayOptions == null)
                                 return;
 
@@ -335,7 +336,7 @@ namespace AlroVex.SI.UI.Reports
                             if (isUserReport)
                                 document.Blocks.InsertBefore(document.Blocks.LastBlock, AddNetworkReportFragmentName(laneDisplayOptions.Name, laneDisplayFragmentName));
 
-                            AssignLaneDisplayFlowDoc fragmentOne = new AssignLaneDisplayFlowDoc();
+                            AssignNetworkLaneDisplayFlowDoc fragmentOne = new AssignNetworkLaneDisplayFlowDoc();
                             fragmentOne.MovementDisplayInfo = laneDisplayOptions.ResMovDisplay;
                             fragmentOne.Network = assignScheme.Network;
                             fragmentOne.AssignScheme = assignScheme;
@@ -352,7 +353,7 @@ namespace AlroVex.SI.UI.Reports
                             // The last two digits of a 411xx ID pick the OD trip display options.
                             // An entry with that ID is expected to exist, because its performance
                             // ID is read straight away.
-                            Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ID == fragmentID % 100);
+                            Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ODPerformance_id == fragmentID % 100);
                             int tripPerformanceID = displayOptions.ODPerformance_id;
                             using (AssignODPathsFlowDoc odPathsFragment = new AssignODPathsFlowDoc())
                             {
@@ -375,7 +376,7 @@ namespace AlroVex.SI.UI.Reports
                         {
                             // 412xx IDs use the same OD trip display options list as 411xx. Only
                             // the heading text and the content built from it differ.
-                            Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ID == fragmentID % 100);
+                            Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ODPerformance_id == fragmentID % 100);
                             int tripPerformanceID = displayOptions.ODPerformance_id;
                             using (AssignFixedRouteFlowsFlowDoc fragmentOne = new AssignFixedRouteFlowsFlowDoc())
                             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using static AlroVex.SI.UI.Reports.Common_methods;
 
 using AlroVex.SI.Data;
 

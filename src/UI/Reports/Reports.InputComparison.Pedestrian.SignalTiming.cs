@@ -211,8 +211,8 @@ namespace AlroVex.SI.UI.Reports
                 legWithoutDiff = true;
 
                 #region Conflict Leg Matching
-                site1Leg = _site1.SortedLegs.FirstOrDefault<Leg>(leg => (int)leg.Orient == (int)Math.Pow(2, orientation));
-                site2Leg = _site2.SortedLegs.FirstOrDefault<Leg>(leg => (int)leg.Orient == (int)Math.Pow(2, orientation));
+                site1Leg = _site1.SortedLegs.FirstOrDefault<Leg>(leg => (int)leg.Orientation == orientation);
+                site2Leg = _site2.SortedLegs.FirstOrDefault<Leg>(leg => (int)leg.Orientation == orientation);
                 // Skipped only when neither site has this leg. A leg present on one site only is
                 // still compared against null, which shows as not applicable.
                 if (site1Leg == null && site2Leg == null)

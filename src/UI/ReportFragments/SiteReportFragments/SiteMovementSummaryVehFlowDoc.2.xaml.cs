@@ -234,14 +234,14 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                 // Determine the number of OD's in the site
 
-                odCount = Outputset.Output_movement_vehicle_ods.Where(od => od.Site_number == Site.Site_no && od.Key.ComponentType == (int)enumMovementAnalysisType.MovementOD).Count();
+                odCount = Outputset.Output_movement_vehicle_ods.Where(od => od.IsPossibleAndExisting).Count();
                 // The count and the counter are updated but never read in this method.
                 cnt = 0; // This counter is used to determine the last row
 
 
                 // Only movement-level records for this site and this leg are taken, sorted by
                 // destination so that the rows appear in a fixed order.
-                foreach (Output_movement_vehicle_od odrow in Outputset.Output_movement_vehicle_ods.Where(od => od.Site_number == Site.Site_no && od.Leg == leg.Leg_number && od.Key.ComponentType == (int)enumMovementAnalysisType.MovementOD).OrderBy(i => i.LocalDestinationForSorting))
+                foreach (Output_movement_vehicle_od odrow in Outputset.Output_movement_vehicle_ods.Where(od => od.Origin == leg.Orientation && od.IsPossibleAndExisting).OrderBy(i => i.LocalDestinationForSorting))
                 {
                     TableRow vehicledatarow = new TableRow();
                     vehicledatarow.Background = TryFindResource("outputReportBrushTableRowAlternBackground") as Brush;
@@ -258,7 +258,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                     // A movement counts as capacity constrained when its flows differ by 0.1 or
                     // more, or when any of its bus, waterbus, tram, taxi or ride-share classes,
-                    // matched by MC_class or base class, is flagged as constrained.
+                    // matched by MC_class or base class, has output flows differing by as much.
                     if (Math.Abs(odrow.Flow_total - odrow.Flow_total_capconstr) >= 0.1)
                     {
                         isCapConstraintedSiteOrApproach = true;
@@ -272,7 +272,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                                                                                 m.Movement_class.Base_class == (int)enumMovementClass.Taxi ||
                                                                                 m.Movement_class.Base_class == (int)enumMovementClass.RideShare ||
                                                                                 m.MC_class == (int)enumMovementClass.RideShare ||
-                                                                                m.MC_class == (int)enumMovementClass.Taxi) && m.Capacity_constrained == true))
+                                                                                m.MC_class == (int)enumMovementClass.Taxi) && odrow.ExistingOutputMovVehODMCs.Any(o => o.MC_class == m.MC_class && Math.Abs(o.Flow - o.Flow_capconstr) >= 0.1)))
                     {
                         isCapConstraintedSiteOrApproach = true;
                     }
@@ -363,7 +363,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                         // A movement with zero volume shows a dash for its stop rate, while the
                         // queued proportion is still printed.
-                        if (odrow.MovVehOD.Volume != 0)
+                        if (odrow.MovVehOD.Total_volume != 0)
                         {
                             vehicledatarow.Cells.Add(createValueCell(odrow.Proportion_queued.ToString("F2"), enumSITableCellSuperscript.Superscript));
                             vehicledatarow.Cells.Add(createValueCell(odrow.Stop_rate.ToString("F2"), enumSITableCellSuperscript.Superscript));

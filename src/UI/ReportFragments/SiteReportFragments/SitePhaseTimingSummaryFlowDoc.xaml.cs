@@ -181,7 +181,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     // A displayed green time of exactly zero prints "***" instead of a number and
                     // sets the flag that brings in the special footnote section.
-                    case 0.0f:
+                    case 0:
                         headerRowGreenTime.Cells.Add(createSpecialValueCell("***"));
                         _showFootnoteX = true;
                         break;

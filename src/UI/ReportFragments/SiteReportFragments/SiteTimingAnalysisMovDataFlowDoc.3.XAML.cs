@@ -1,5 +1,4 @@
 using AlroVex.SI.Data;
-using AlroVex.SI.Reports.SiteReports.SiteReportFragments;
 using System;
 using System.Linq;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Documents;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.Utilities;
 using Text = AlroVex.SI.Resources.Strings.Text;
 
 namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments;
