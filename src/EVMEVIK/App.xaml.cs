@@ -72,10 +72,31 @@ namespace EVMEVIK
 
             CommandLineParser parser = new CommandLineParser();
             parser.ParseOptions(e.Args);
+            ProjectViaCommandline = parser.ParserResults.ProjectToOpen ?? string.Empty;
+
+            // The main window opens before the splash closes, so the application never has no
+            // window open; without a main window there is nothing to run.
+            bool opened = false;
+            OpenMainWindow(parser.ParserResults, ref opened);
 
             splash.Close();
-            Shutdown();
+            if (!opened)
+            {
+                Shutdown();
+            }
         }
+
+        /// <summary>
+        /// The project named on the command line (the last plain argument); empty when none was
+        /// given. The main window opens it once it is loaded.
+        /// </summary>
+        public string ProjectViaCommandline { get; private set; } = string.Empty;
+
+        /// <summary>
+        /// Opens the main window and, for a batch run (-p with -s, -n, -a or -assigns), hands the
+        /// command line to CommandLineHandler; sets opened when the window was opened.
+        /// </summary>
+        partial void OpenMainWindow(ParserResults results, ref bool opened);
 
         /// <summary>
         /// Reads the product licence with the product's key and validates it: signature, product,

@@ -207,7 +207,7 @@ namespace AlroVex.SI.Convert.SIP
 
                 // The completion event is raised on every path, including failures, so callers
                 // always receive an end signal.
-                SipConversionCompleteEventArgs e = new SipConversionCompleteEventArgs();
+                SipConversionCompleteEventArgs e = new SipConversionCompleteEventArgs { IsSipFile = true };
                 bool segmentSitesWereCreated = completedSuccessfully;
                 if (segmentSitesWereCreated) {
                     e.Message = SIResourceManager.GetStringResource("stringSipConversionOfSegmentSites");

@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Classes
                     StandardReportTabItem tabItem = tab as StandardReportTabItem;
                     // Only columns saved for report 411 and marked selected are taken, sorted by
                     // class number.
-                    IEnumerable<int> selectedMCColumns = (from MC_col in UserSettings.UserSettingsManager.Options_StandardReportMCs where (MC_col.ReportID == 411 && MC_col.IsSelected) select MC_col.MC_class).OrderBy(x => x);
+                    IEnumerable<int> selectedMCColumns = (from MC_col in UserSettingsManager.Options_StandardReportMCs where (MC_col.ReportID == 411 && MC_col.IsSelected) select MC_col.MC_class).OrderBy(x => x);
                     List<int> sortedMCClasses = tabItem.AssignScheme.VolumeBin.SortedIncludedVolumeMCs.Select(m => m.MCClass).ToList();
 
                     // Class 0 is put first so it can pass the intersection below; a selected
@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.Classes
                     StandardReportTabItem tabItem = tab as StandardReportTabItem;
                     // Only columns saved for report 406 and marked selected are taken, sorted by
                     // class number.
-                    IEnumerable<int> selectedMCColumns = (from MC_col in UserSettings.UserSettingsManager.Options_StandardReportMCs where (MC_col.ReportID == 406 && MC_col.IsSelected) select MC_col.MC_class).OrderBy(x => x);
+                    IEnumerable<int> selectedMCColumns = (from MC_col in UserSettingsManager.Options_StandardReportMCs where (MC_col.ReportID == 406 && MC_col.IsSelected) select MC_col.MC_class).OrderBy(x => x);
                     List<int> sortedMCClasses = tabItem.AssignScheme.VolumeBin.SortedIncludedVolumeMCs.Select(m => m.MCClass).ToList();
 
                     sortedMCClasses.Insert(0, 0);

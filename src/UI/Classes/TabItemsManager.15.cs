@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         private bool ObjectEquals<T>(T t, Site site1, Site site2, int compareOption) where T : InputComparisonTabItem
         {
-            return t.Site == site1 && t.Site2 == site2 && t.CompareOption == compareOption;
+            return t.Site == site1 && t.Site2 == site2 && t.report.CompareOption == compareOption;
         }
     }
 }

@@ -288,6 +288,26 @@ namespace AlroVex.SI.UI.Classes
             Tabmanager.RemoveTab(item);
         }
 
+        /// <summary>
+        /// A comparison tab matches two sites with the same number of legs when it compares the
+        /// same two sites, in either order.
+        /// </summary>
+        private static bool SameNumberOfLegsAndOtherSitesMatchAllowingReverseOrder<T>(T tab, Site site1, Site site2) where T : InputComparisonTabItem
+        {
+            return site1.Legs.Count == site2.Legs.Count &&
+                   ((tab.Site == site1 && tab.Site2 == site2) || (tab.Site == site2 && tab.Site2 == site1));
+        }
+
+        /// <summary>
+        /// A comparison tab matches two networks with the same number of sites when it compares the
+        /// same two networks, in either order.
+        /// </summary>
+        private static bool SameNumberOfSitesAndOtherNetworksMatchAllowingReverseOrder(TwoNetworkBasedTabItem tab, Network network1, Network network2)
+        {
+            return network1.NetworkSites.Count == network2.NetworkSites.Count &&
+                   ((tab.Network == network1 && tab.Network2 == network2) || (tab.Network == network2 && tab.Network2 == network1));
+        }
+
         #endregion
     }
 }

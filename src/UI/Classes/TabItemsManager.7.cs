@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
@@ -34,9 +35,9 @@ namespace AlroVex.SI.UI.Classes
             {
                 tabManager.RemoveTabs<SiteBasedTabItem>(t => t.Site == site);
                 // A two-site tab closes if either of its sites is the one being removed.
-                tabManager.RemoveTabs<TwoSiteBasedTabItem>(t => t.Site == site || t.SecondarySite == site);
+                tabManager.RemoveTabs<TwoSiteBasedTabItem>(t => t.Site == site || t.Site2 == site);
                 tabManager.RemoveTabs<StandardReportTabItem>(t => t.Site == site);
-                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Site == site);
+                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Sites != null && t.Sites.Contains(site));
             }
         }
 
@@ -57,9 +58,9 @@ namespace AlroVex.SI.UI.Classes
         {
             foreach (var tabManager in (Application.Current.MainWindow as MainWindow)!.TabControlManager.AllTabManagers)
             { 
-                tabManager.RemoveTabs<InputReportTabItem>(t => t.InputDataset == site);
+                tabManager.RemoveTabs<InputReportTabItem>(t => t.Site == site);
                 // A comparison closes when either of its two input datasets matches the site.
-                tabManager.RemoveTabs<InputComparisonTabItem>(t => t.InputDataset1 == site || t.InputDataset2 == site);
+                tabManager.RemoveTabs<InputComparisonTabItem>(t => t.Site == site || t.Site2 == site);
             }
         }
 
@@ -69,11 +70,11 @@ namespace AlroVex.SI.UI.Classes
         {
             foreach (var tabManager in (Application.Current.MainWindow as MainWindow)!.TabControlManager.AllTabManagers)
             {
-                tabManager.RemoveTabs<OutputsetBasedTabItem>(t => t.Outputset.Parameters.Site == site);
+                tabManager.RemoveTabs<OutputsetBasedTabItem>(t => t.Outputset.Site == site);
                 // A tab comparing two outputsets closes when either outputset's parameters point
                 // at the site.
-                tabManager.RemoveTabs<TwoOutputsetBasedTabItem>(t => t.PrimaryOutputset.Parameters.Site == site || t.SecondaryOutputset.Parameters.Site == site);
-                tabManager.RemoveTabs<StandardReportTabItem>(t => t.Outputset.Parameters.Site == site);
+                tabManager.RemoveTabs<TwoOutputsetBasedTabItem>(t => t.Outputset.Site == site || t.Outputset2.Site == site);
+                tabManager.RemoveTabs<StandardReportTabItem>(t => t.Site == site);
             }
         }
 
@@ -84,9 +85,9 @@ namespace AlroVex.SI.UI.Classes
             foreach (var tabManager in (Application.Current.MainWindow as MainWindow)!.TabControlManager.AllTabManagers)
             {
                 tabManager.RemoveTabs<NetworkBasedTabItem>(t => t.Network == network);
-                tabManager.RemoveTabs<TwoNetworkBasedTabItem>(t => t.Network == network || t.CompareNetwork == network);
-                tabManager.RemoveTabs<StandardReportTabItem>(t => t.Outputset.Parameters.Network == network);
-                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Outputset.Parameters.Network == network);
+                tabManager.RemoveTabs<TwoNetworkBasedTabItem>(t => t.Network == network || t.Network2 == network);
+                tabManager.RemoveTabs<StandardReportTabItem>(t => t.Network == network);
+                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Networks != null && t.Networks.Contains(network));
             }
 
             // Route and site tabs are closed only after the network's own tabs, and each call

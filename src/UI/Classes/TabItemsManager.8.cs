@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 tabManager.RemoveTabs<NetworkOutputBasedTabItem>(t => t.Network == network);
                 // A two-network tab closes when either of its networks is removed.
-                tabManager.RemoveTabs<TwoNetworkOutputBasedTabItem>(t => t.Network1 == network || t.Network2 == network);
+                tabManager.RemoveTabs<TwoNetworkOutputBasedTabItem>(t => t.Network == network || t.Network2 == network);
 
                 tabManager.RemoveTabs<StandardReportTabItem>(t => t.Network == network);
 
@@ -58,7 +58,7 @@ namespace AlroVex.SI.UI.Classes
             foreach (var tabManager in ((MainWindow)Application.Current.MainWindow).TabControlManager.AllTabManagers)
             {
                 tabManager.RemoveTabs<NetworkSiteOutputBasedTabItem>(t => t.NetworkSite == nsite);
-                tabManager.RemoveTabs<NetworkLegConnectionBasedTabItem>(t => t.NetworkLeg == nsite);
+                tabManager.RemoveTabs<NetworkLegConnectionBasedTabItem>(t => t.NetworkSite1 == nsite || t.NetworkSite2 == nsite);
                 tabManager.RemoveTabs<StandardReportTabItem>(t => t.NetworkSite == nsite);
                 // A project summary spanning several sites is closed if any one of them is the
                 // removed site.
@@ -99,12 +99,12 @@ namespace AlroVex.SI.UI.Classes
                 tabManager.RemoveTabs<NetworkBasedTabItem>(t => t.Network?.Routes?.Contains(route) ?? false);
 
                 tabManager.RemoveTabs<RouteBasedTabItem>(t => t.Route == route);
-                tabManager.RemoveTabs<TwoRouteOutputBasedTabItem>(t => t.Route1 == route || t.Route2 == route);
+                tabManager.RemoveTabs<TwoRouteOutputBasedTabItem>(t => t.Route == route || t.Route2 == route);
 
                 tabManager.RemoveTabs<StandardReportTabItem>(t => t.Network?.Routes?.Contains(route) ?? false);
                 // Every project summary tab checked here must have a Network with a Routes list,
                 // because this predicate has no null checks.
-                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Network.Routes.Contains(route));
+                tabManager.RemoveTabs<ProjectSummaryTabItem>(t => t.Routes.Contains(route));
             }
         }
 

@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.Classes
             // are kept in line, not only the active one.
             foreach (TabManager tabManager in (System.Windows.Application.Current.MainWindow as MainWindow).TabControlManager.AllTabManagers)
             {
-                tabManager.RemoveTabs<NetworkCCGBasedTabItem>(t => t.CCG == ccg);
+                tabManager.RemoveTabs<NetworkCCGBasedTabItem>(t => t.NetworkCCG == ccg);
                 // Also drops CCG reports whose site no longer belongs to any CCG group, so reports
                 // for sites detached by this removal close too; it keys on a null NetworkCCG, not
                 // on the removed ccg.
@@ -40,7 +40,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 // Only report and network input tabs whose Network is the given instance are
                 // touched; tabs of other networks keep their current content.
-                foreach (TabItemBase tabItem in tabManager.AllTabItems.Where(t => t is (StandardReportTabItem or NetworkInputTabItem) && (t as ProjectTabItemBase).Network == network))
+                foreach (TabItemBase tabItem in tabManager.AllTabItems.Where(t => t is (StandardReportTabItem or NetworkInputTabItem) && ((t as StandardReportTabItem)?.Network ?? (t as NetworkInputTabItem)?.Network) == network))
                 {
                     var standardTab = tabItem as StandardReportTabItem;
 

@@ -170,7 +170,7 @@ namespace AlroVex.SI.UI.Classes
         /// <typeparam name="T"> A type of TabItem, LegBasedTabItem.</typeparam>
         /// <param name="leg">The specific Leg.</param>
         /// <returns>The created or shown Tab.</returns>
-        public T ShowOrCreate<T>(Leg leg) where T : LegBasedTabItem
+        public T ShowOrCreate<T>(Leg leg) where T : LegBasedTabItem, new()
         {
             T tab;
             // The loop body always ends in a break, so it runs exactly once.
@@ -198,7 +198,7 @@ namespace AlroVex.SI.UI.Classes
         /// <typeparam name="T">A type of TabItem, SiteBasedTabItem.</typeparam>
         /// <param name="site">The specific Site.</param>
         public T ShowOrCreate<T>(Site site, TabGroup tabGroup = null)
-            where T : SiteBasedTabItem
+            where T : SiteBasedTabItem, new()
         {
             // Reuses an open tab of the same type for this site regardless of the tab group it is
             // in. The group only applies when a new tab is created.
@@ -248,7 +248,7 @@ namespace AlroVex.SI.UI.Classes
         /// <typeparam name="T">A type of TabItem, NetworkBasedTabItem.</typeparam>
         /// <param name="network">The specific Network.</param>
         public T ShowOrCreate<T>(Network network, TabGroup tabGroup = null)
-            where T : NetworkBasedTabItem
+            where T : NetworkBasedTabItem, new()
         {
             T tab = Tabmanager.TryGetTabs<T>(_ => _.Network == network).SingleOrDefault();
             if (tab != null)
@@ -268,7 +268,7 @@ namespace AlroVex.SI.UI.Classes
         }
 
         public T ShowOrCreate<T>(Network network, bool isAssignNetwork, TabGroup tabGroup = null)
-        where T : NetworkInputTabItem
+        where T : NetworkInputTabItem, new()
         {
 
 
@@ -299,7 +299,7 @@ namespace AlroVex.SI.UI.Classes
         /// <typeparam name="T">A type of TabItem, NetworkSiteOutputBasedTabItem.</typeparam>
         /// <param name="networkSite">The specific NetworkSite.</param>
         public T ShowOrCreate<T>(NetworkSite networkSite, TabGroup tabGroup = null)
-            where T : NetworkSiteOutputBasedTabItem
+            where T : NetworkSiteOutputBasedTabItem, new()
         {
             T tab = Tabmanager.TryGetTabs<T>(_ => _.NetworkSite == networkSite).SingleOrDefault();
             if (tab != null)
@@ -318,7 +318,7 @@ namespace AlroVex.SI.UI.Classes
             return tab;
         }
 
-        public T ShowOrCreate<T>(NetworkSite networkSite, Route route) where T : NetworkSiteOutputBasedTabItem
+        public T ShowOrCreate<T>(NetworkSite networkSite, Route route) where T : NetworkSiteOutputBasedTabItem, new()
         {
             var tab = Tabmanager
                 .TryGetTabs<T>(_ => _.NetworkSite == networkSite && (_ as NetworkBasedTabItem)?.Route == route).SingleOrDefault();
@@ -339,7 +339,7 @@ namespace AlroVex.SI.UI.Classes
         /// duplicate tabs for the same network site. A later ShowOrCreate for it would then throw
         /// on SingleOrDefault.
         /// </summary>
-        public T Create<T>(NetworkSite networkSite) where T : NetworkSiteOutputBasedTabItem
+        public T Create<T>(NetworkSite networkSite) where T : NetworkSiteOutputBasedTabItem, new()
         {
             var tab = new T { NetworkSite = networkSite };
             Add(tab);
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.Classes
         /// <param name="leg1">The first specific NetworkLeg.</param>
         /// <param name="leg2">The second specific NetworkLeg.</param>
         /// <returns>The created or shown Tab.</returns>
-        public T ShowOrCreate<T>(NetworkLeg leg1, NetworkLeg leg2) where T : NetworkLegConnectionBasedTabItem
+        public T ShowOrCreate<T>(NetworkLeg leg1, NetworkLeg leg2) where T : NetworkLegConnectionBasedTabItem, new()
         {
             T tab;
             while (true)
@@ -379,7 +379,7 @@ namespace AlroVex.SI.UI.Classes
         /// <typeparam name="T">The type of tab which should be instantiated.</typeparam>
         /// <param name="site">The site to which it should correspond.</param>
         /// <returns>The newly instantiated tab.</returns>
-        public T Create<T>(Site site) where T : SiteBasedTabItem
+        public T Create<T>(Site site) where T : SiteBasedTabItem, new()
         {
             // Always creates a new tab, even when one for this site is already open. A later
             // ShowOrCreate for the same site and type would then find two and throw.

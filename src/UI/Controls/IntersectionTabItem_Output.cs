@@ -28,6 +28,11 @@ namespace AlroVex.SI.UI.Controls
             set { SetValue(RouteProperty, value); }
         }
 
+        /// <summary>
+        /// Whether this tab shows a route other than this one.
+        /// </summary>
+        public bool ContainsDifferentRoute(Route route) => Route != null && Route != route;
+
         public static readonly DependencyProperty NetworkProperty = DependencyProperty.Register("Network", typeof(Network), typeof(RouteBasedTabItem), new UIPropertyMetadata(null, ((s, e) => (s as RouteBasedTabItem).NetworkPropertyChanged(e))));
         public static readonly DependencyProperty RouteProperty = DependencyProperty.Register("Route", typeof(Route), typeof(RouteBasedTabItem), new UIPropertyMetadata(null, ((s, e) => (s as RouteBasedTabItem).RoutePropertyChanged(e))));
 

@@ -46,6 +46,11 @@ namespace AlroVex.SI.UI.Controls
             set { SetValue(SiteProperty, value); }
         }
 
+        /// <summary>
+        /// Whether this tab compares this network site with this site.
+        /// </summary>
+        public bool NetworkSitesMatch(NetworkSite networkSite, Site site) => NetworkSite == networkSite && Site == site;
+
         public bool? IsNetworkSiteFirst
         {
             get { return (bool?)GetValue(IsNetworkSiteFirstProperty); }

@@ -27,6 +27,11 @@ namespace AlroVex.SI.UI.Controls
             set => SetValue(NetworkSite2Property, value);
         }
 
+        /// <summary>
+        /// Whether this tab compares these two network sites, in this order.
+        /// </summary>
+        public bool NetworkSitesMatch(NetworkSite networkSite1, NetworkSite networkSite2) => NetworkSite == networkSite1 && NetworkSite2 == networkSite2;
+
         #region Overridden property-changed files
 
         protected virtual void NetworkSitePropertyChanged(DependencyPropertyChangedEventArgs args)

@@ -45,6 +45,11 @@ namespace AlroVex.SI.UI.Controls
             set => SetValue(Route2Property, value);
         }
 
+        /// <summary>
+        /// Whether this tab compares these two routes, in this order.
+        /// </summary>
+        public bool RoutesMatch(Route route1, Route route2) => Route == route1 && Route2 == route2;
+
 
         #endregion
 

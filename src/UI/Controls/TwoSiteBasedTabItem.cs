@@ -31,6 +31,11 @@ namespace AlroVex.SI.UI.Controls
             set => SetValue(Site2Property, value);
         }
 
+        /// <summary>
+        /// Whether this tab compares these two sites, in this order.
+        /// </summary>
+        public bool SitesMatch(Site site1, Site site2) => Site == site1 && Site2 == site2;
+
         public override void Dispose()
         {
             base.Dispose();

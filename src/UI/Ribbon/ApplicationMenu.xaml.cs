@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.Ribbon
             // The help topic comes from the HelpString value on this menu. For example,
             // "SiteSetup" opens "SiteSetup.html" inside the help file named by the resource. When
             // the value is null or empty, nothing is shown.
-            string node = GetValue(UI.Classes.HelpProvider.HelpStringProperty) as string;
+            string node = GetValue(UI.Controls.HelpProvider.HelpStringProperty) as string;
 
             if (!string.IsNullOrEmpty(node))
             {

@@ -4,6 +4,7 @@ namespace AlroVex.SI.UI.Ribbon
     using Graphics.Layout;
     using Licensing;
     using Resources;
+    using global::AlroVex.SI.Resources;
     using UI.Classes;
     using UI.Controls;
     using UI.UserSettings;

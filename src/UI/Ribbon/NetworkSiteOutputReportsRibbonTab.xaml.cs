@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.Ribbon
                            MainWindow.NetworkProjectPane.SelectedNetworks.FirstOrDefault() is Network network && 
                            network.IsOutputDataCompatible && 
                            network.HasNetworkOutput && 
-                           NetworkSupport.IsSiteCountSupported(network.NetworkSites.Count, false) && 
+                           ai.IsWithinSiteLimit(network.NetworkSites.Count, false) && 
                            MainWindow.NetworkProjectPane.SelectedNetworkSites.Any(ns => (ns.Site?.IsInputDataCompatible ?? false) && ns.SiteOutputset != null);
             ribbonButtonOpenNetworkSiteUserReport.IsEnabled = e.CanExecute;
 
@@ -248,7 +248,7 @@ namespace AlroVex.SI.UI.Ribbon
                            MainWindow.NetworkProjectPane.SelectedNetworks.Count() == 1 && 
                            MainWindow.NetworkProjectPane.SelectedNetworks.FirstOrDefault() is Network network &&
                            network.IsOutputDataCompatible && 
-                           NetworkSupport.IsSiteCountSupported(network.NetworkSites.Count, false) &&
+                           ai.IsWithinSiteLimit(network.NetworkSites.Count, false) &&
                            MainWindow.NetworkProjectPane.SelectedNetworkSites.Any(ns => ns.Site?.IsOutputDataCompatible ?? false);
         }
 
@@ -264,8 +264,8 @@ namespace AlroVex.SI.UI.Ribbon
             // output-compatible. A site whose Network is null is skipped, not passed on.
             var networkSites = MainWindow.NetworkProjectPane.SelectedNetworkSites.Where(ns => ns.Network != null &&
                                                                                                    ns.Network.IsOutputDataCompatible && 
-                                                                                                   NetworkSupport.IsSiteCountSupported(ns.Network.NetworkSites.Count, false) && 
-                                                                                                   NetworkSupport.IsNetworkTypeSupported(ns.Network.NetworkType) &&
+                                                                                                   ai.IsWithinSiteLimit(ns.Network.NetworkSites.Count, false) && 
+                                                                                                   ai.IsAssignFeatureAvailable(ns.Network.NetworkType) &&
                                                                                                    (ns.Site?.IsOutputDataCompatible ?? false));
 
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;

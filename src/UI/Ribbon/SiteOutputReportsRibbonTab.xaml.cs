@@ -168,7 +168,7 @@ namespace AlroVex.SI.UI.Ribbon {
             // sites. If even one template is per-site, mixed output versions are allowed through.
             // The first selected site's most recent output set is the reference that all others
             // must match.
-            if (selectedTemplates.All(t => t.UserReportCreationOption == UserReportCreationOptions.Create_one_report_for_all_sites))
+            if (selectedTemplates.All(t => t.UserReportCreationOption == 0))
             {
                 if (!SelectedSites.All(s => s.Outputset_Mostrecent.GeneratedByVersion == SelectedSites[0].Outputset_Mostrecent.GeneratedByVersion))
                 {
@@ -198,9 +198,9 @@ namespace AlroVex.SI.UI.Ribbon {
                     // A single selected site always takes the per-site branch, even for a template
                     // set to one report for all sites. The combined overload is used only when
                     // there are two or more sites.
-                    if (SelectedSites.Count > 1 && td.UserReportCreationOption == UserReportCreationOptions.Create_one_report_for_all_sites)
+                    if (SelectedSites.Count > 1 && td.UserReportCreationOption == 0)
                     {
-                        UserReportTabItem tabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(td, 1, Project, MovementClasses.All, true, activeTabGroup);
+                        UserReportTabItem tabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(td, 1, Project, -3, true, activeTabGroup);
 
                         // Sites must be assigned before UpdateHeader and CreateReport, because the
                         // header and report content are built from this list.
@@ -213,7 +213,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     {
                         foreach (Site s in SelectedSites)
                         {
-                            UserReportTabItem tabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(td, 1, s, Project, MovementClasses.All, activeTabGroup);
+                            UserReportTabItem tabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(td, 1, s, Project, -3, activeTabGroup);
 
                             // A one-element array keeps each per-site tab limited to its own site,
                             // even when several sites are selected.

@@ -9,56 +9,11 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using AlroVex.SI.Data;
-using AlroVex.SI.Files;
-using AlroVex.SI.Files.Import_Export;
-using AlroVex.SI.Files.Printing;
-using AlroVex.SI.Files.Reporting;
-using AlroVex.SI.Files.Results;
-using AlroVex.SI.Files.Settings;
-using AlroVex.SI.Files.Settings.Export;
-using AlroVex.SI.Files.Settings.Import;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
-using AlroVex.SI.UI.EditWindows;
-using AlroVex.SI.UI.Preview;
-using AlroVex.SI.UI.Results;
 using AlroVex.SI.UI.Windows.AssignWindows;
-using AlroVex.SI.UI.Windows.MAC;
 using AlroVex.SI.UI.Windows.NetworkWindows;
-using AlroVex.SI.Util;
-using AlroVex.SI.Util.Editors;
-using AlroVex.SI.Util.Extensions;
-using AlroVex.SI.Util.Graphics;
-using AlroVex.SI.Util.Graphics.Base;
-using AlroVex.SI.Util.Graphics.ColorModes;
-using AlroVex.SI.Util.IO;
-using AlroVex.SI.Util.Reporting.CodeBlockHandlers;
-using AlroVex.SI.Util.Results.Base;
-using AlroVex.SI.Util.Results.Generation;
-using AlroVex.SI.Util.SiteLocation;
-using AlroVex.SI.Util.UserData.Licensing;
-using AlroVex.SI.Util.UserData.Statistics;
-using AlroVex.SI.Util.UserData.WhatsNew;
-using AlroVex.SI.Util.WPF.Extensions;
-using AlroVex.SI.Util.WPF.Printing;
-using CompatibilityParameters = AlroVex.SI.UI.Controls.CompatibilityParameters;
-using ContainerStatus = AlroVex.SI.Util.IO.ContainerStatus;
-using CutAndPasteOptions = AlroVex.SI.UI.Windows.AssignWindows.CutAndPasteOptions;
-using DragDropWindow = AlroVex.SI.UI.Controls.DragDropListBoxWindow;
-using DropFilesWindow = AlroVex.SI.UI.Controls.DropFilesWindow;
-using FifoResults = AlroVex.SI.Util.Results.Generation.FifoResults;
-using ID = AlroVex.SI.Files.Import_Export.ID;
-using Imports = AlroVex.SI.Files.Import_Export.Imports;
-using LaneDataFifo = AlroVex.SI.Util.Results.LaneDataFifo;
-using LaneDataPhasing = AlroVex.SI.Util.Results.LaneDataPhasing;
-using LaneDataResults = AlroVex.SI.Util.Results.Generation.LaneDataResults;
-using MovementDataParameters = AlroVex.SI.Util.Results.MovementDataParameters;
-using NetworkFileSelector = AlroVex.SI.UI.Controls.NetworkFileSelector;
-using ProfileSelector = AlroVex.SI.UI.Controls.ProfileSelector;
-using UpgradeConverter = AlroVex.SI.UI.Controls.UpgradeConverter;
-using UsageMessages = AlroVex.SI.Util.UserData.UsageMessages;
-using VolumeSelector = AlroVex.SI.UI.Controls.VolumeSelector;
 
 namespace AlroVex.SI.UI.Windows {
     public partial class MainWindow {
@@ -149,7 +104,7 @@ namespace AlroVex.SI.UI.Windows {
             }
 
             // enable commands based on CheckLicence() method, input compatibility and site count
-            e.CanExecute = network != null && CheckLicence() && network.IsInputDataCompatible && LicenceLimits.IsSiteCountAllowed(network.NetworkSites.Count, true);
+            e.CanExecute = network != null && CheckLicence() && network.IsInputDataCompatible && ai.IsWithinSiteLimit(network.NetworkSites.Count, true);
         }
 
         /// <summary>
@@ -198,7 +153,7 @@ namespace AlroVex.SI.UI.Windows {
             }
 
             // enable commands based on CheckLicence() method, input compatibility and site count
-            e.CanExecute = route != null && route.Network != null && CheckLicence() && route.Network.IsInputDataCompatible && LicenceLimits.IsSiteCountAllowed(route.Network.NetworkSites.Count, true);
+            e.CanExecute = route != null && route.Network != null && CheckLicence() && route.Network.IsInputDataCompatible && ai.IsWithinSiteLimit(route.Network.NetworkSites.Count, true);
         }
 
         /// <summary>

@@ -51,6 +51,7 @@ namespace AlroVex.SI.UI.Windows
             _ActiveRibbonTabGroupTab = new Dictionary<enumRibbonTabGroups, BaseSIRibbonTab>();
 
             InitializeComponent();
+            SourceInitialized += FixMaximize_RibbonWindow_SourceInitialized;
 
             // This runs after InitializeComponent because the tab controls it prepares are defined
             // in the markup.

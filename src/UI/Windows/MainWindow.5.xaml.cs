@@ -35,26 +35,26 @@ namespace AlroVex.SI.UI.Windows
                     // Tabs are matched by reference against the renamed Site. Only the selected
                     // tab manager is searched here, so site tabs held by other managers keep their
                     // old header.
-                    foreach (SiteBasedTabItem siteBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<SiteBasedTabItem>(i => i.activenetworkandsite.Site == (e.eventdata2 as Site))) {
+                    foreach (SiteBasedTabItem siteBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<SiteBasedTabItem>(i => i.Site == (e.eventdata2 as Site))) {
                         siteBasedTabItem.UpdateHeader();
                     }
 
-                    foreach (TwoSiteBasedTabItem siteBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<TwoSiteBasedTabItem>(i => i.activenetworkandsite.Site == (e.eventdata2 as Site))) {
+                    foreach (TwoSiteBasedTabItem siteBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<TwoSiteBasedTabItem>(i => i.Site == (e.eventdata2 as Site))) {
                         siteBasedTabItem.UpdateHeader();
                     }
 
-                    foreach (NetworkSiteOutputBasedTabItem outputTabItem in TabControlManager.SelectedTabManager.TryGetTabs<NetworkSiteOutputBasedTabItem>(i => i.activenetworkandsite.Site == (e.eventdata2 as Site))) {
+                    foreach (NetworkSiteOutputBasedTabItem outputTabItem in TabControlManager.SelectedTabManager.TryGetTabs<NetworkSiteOutputBasedTabItem>(i => i.NetworkSite.Site == (e.eventdata2 as Site))) {
                         outputTabItem.UpdateHeader();
                     }
 
-                    foreach (NetworkLegConnectionBasedTabItem legConnectionTabItem in TabControlManager.SelectedTabManager.TryGetTabs<NetworkLegConnectionBasedTabItem>(i => i.activenetworkandsite.Site == (e.eventdata2 as Site))) {
+                    foreach (NetworkLegConnectionBasedTabItem legConnectionTabItem in TabControlManager.SelectedTabManager.TryGetTabs<NetworkLegConnectionBasedTabItem>(i => i.NetworkSite1.Site == (e.eventdata2 as Site))) {
                         legConnectionTabItem.UpdateHeader();
                     }
 
                     // Custom and scenario report tabs are refreshed in every tab manager, whatever
                     // site was renamed, because a report header may name any site. The j filter
                     // narrows StandardReportTabItem to those subtypes.
-                    foreach (StandardReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<StandardReportTabItem>(j => j is CustomReportTabItem))) {
+                    foreach (UserReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<UserReportTabItem>(j => true))) {
                         reportTabItem.UpdateHeader();
                     }
 
@@ -65,17 +65,17 @@ namespace AlroVex.SI.UI.Windows
                 case enumSIProjectEventType.NetworkNameChange:
                     // Network tabs are matched by reference against the renamed Network, in the
                     // selected tab manager only.
-                    foreach (NetworkBasedTabItem networkTab in TabControlManager.SelectedTabManager.TryGetTabs<NetworkBasedTabItem>(i => i.network == (e.eventdata2 as Network))) {
+                    foreach (NetworkBasedTabItem networkTab in TabControlManager.SelectedTabManager.TryGetTabs<NetworkBasedTabItem>(i => i.Network == (e.eventdata2 as Network))) {
                         networkTab.UpdateHeader();
                     }
 
-                    foreach (TwoNetworkBasedTabItem networkTab in TabControlManager.SelectedTabManager.TryGetTabs<TwoNetworkBasedTabItem>(i => i.network == (e.eventdata2 as Network))) {
+                    foreach (TwoNetworkBasedTabItem networkTab in TabControlManager.SelectedTabManager.TryGetTabs<TwoNetworkBasedTabItem>(i => i.Network == (e.eventdata2 as Network))) {
                         networkTab.UpdateHeader();
                     }
 
                     // As for a site rename, custom and scenario reports in all managers get new
                     // headers.
-                    foreach (StandardReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<StandardReportTabItem>(j => j is CustomReportTabItem))) {
+                    foreach (UserReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<UserReportTabItem>(j => true))) {
                         reportTabItem.UpdateHeader();
                     }
 
@@ -86,15 +86,15 @@ namespace AlroVex.SI.UI.Windows
                 case enumSIProjectEventType.RouteNameChange:
                     // Route tabs are matched through activerouteandnetwork.Route. Only custom
                     // reports are refreshed for a route rename, not scenario reports.
-                    foreach (RouteBasedTabItem routeBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<RouteBasedTabItem>(i => i.activerouteandnetwork.Route == (e.eventdata2 as Route))) {
+                    foreach (RouteBasedTabItem routeBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<RouteBasedTabItem>(i => i.Route == (e.eventdata2 as Route))) {
                         routeBasedTabItem.UpdateHeader();
                     }
 
-                    foreach (TwoRouteBasedTabItem routeBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<TwoRouteBasedTabItem>(i => i.activerouteandnetwork.Route == (e.eventdata2 as Route))) {
+                    foreach (TwoRouteBasedTabItem routeBasedTabItem in TabControlManager.SelectedTabManager.TryGetTabs<TwoRouteBasedTabItem>(i => i.Route == (e.eventdata2 as Route))) {
                         routeBasedTabItem.UpdateHeader();
                     }
 
-                    foreach (StandardReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<StandardReportTabItem>(j => j is CustomReportTabItem))) {
+                    foreach (UserReportTabItem reportTabItem in TabControlManager.AllTabManagers.SelectMany(i => i.TryGetTabs<UserReportTabItem>(j => true))) {
                         reportTabItem.UpdateHeader();
                     }
                     break;

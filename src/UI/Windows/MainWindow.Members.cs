@@ -14,25 +14,5 @@ namespace AlroVex.SI.UI.Windows
             ApplicationStatusText = title;
             MessageBox.Show(this, message, title, MessageBoxButton.OK, MessageBoxImage.Information);
         }
-
-        /// <summary>
-        /// Asks a yes/no question that the user may choose not to be asked again; showMsg returns
-        /// that choice.
-        /// </summary>
-        private GeneralPurposeModelDialog.DlgResults showConfirmMessage(string msg, out bool showMsg)
-        {
-            var dialog = new DoNotShowAgainMsgDialog(Application.Current.TryFindResource(msg) as string)
-            {
-                Owner = this,
-                ShowCancelButton = false,
-                ShowApplyButton = false,
-                ShowOKButton = false,
-                ShowYesButton = true,
-                ShowNoButton = true
-            };
-            _ = dialog.ShowDialog();
-            showMsg = dialog.ShowConfirmationMsg;
-            return dialog.ButtonClicked;
-        }
     }
 }
