@@ -24,6 +24,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
         /// The top left corner of the whole drawn network, in layout coordinates.
         /// </summary>
         Point NetworkMinimumLocation { set; }
+
+        /// <summary>
+        /// The link control of the leg of the given orientation that takes its approach (true)
+        /// or its exit (false); null when the control has none.
+        /// </summary>
+        INetworkLayoutLinkControl this[AlroVex.SI.Resources.enumSILegOrientations orientation, bool approach] { get; }
     }
 
     /// <summary>

@@ -154,6 +154,11 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
         public NetworkSite SelectedNetworkSite { get; set; }
 
+        /// <summary>
+        /// Whether the selected parts are highlighted (this drawing highlights none).
+        /// </summary>
+        public bool ShowHighlights { get; set; }
+
         public bool IsAssignDisplay { get; set; }
 
         public enumAssignVolumeTypes AssignVolumeType { get; set; }
@@ -363,7 +368,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
     /// <summary>
     /// The stand-in drawing of one site in a network drawing.
     /// </summary>
-    public class FullNetworkLayoutControl : Canvas, IDisposable
+    public class FullNetworkLayoutControl : Canvas, IDisposable, INetworkLayoutControl
     {
         public FullNetworkLayoutControl(NetworkSite networkSite, bool showHighlights, Outputset outputset, bool isInteractive, bool showMovements, LayoutOptions options,
             bool showLaneMarkings = true, bool showName = true)
@@ -376,9 +381,25 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 Children.Add(new TextBlock { Text = networkSite.Site.Name, FontWeight = FontWeights.Bold });
         }
 
-        public NetworkSite NetworkSite { get; }
+        public NetworkSite NetworkSite { get; set; }
 
         public SiteLayout Layout { get; }
+
+        /// <summary>
+        /// The stand-in drawing stands with its top left corner at the site's layout position.
+        /// </summary>
+        public Point Origin => new Point(0, 0);
+
+        double INetworkLayoutControl.Width => double.IsNaN(Width) ? 0 : Width;
+
+        double INetworkLayoutControl.Height => double.IsNaN(Height) ? 0 : Height;
+
+        public Point NetworkMinimumLocation { get; set; }
+
+        /// <summary>
+        /// The stand-in drawing has no link controls on its legs.
+        /// </summary>
+        public INetworkLayoutLinkControl this[enumSILegOrientations orientation, bool approach] => null;
 
         public void Dispose()
         {

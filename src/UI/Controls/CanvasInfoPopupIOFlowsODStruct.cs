@@ -6,7 +6,7 @@ namespace AlroVex.SI.UI.Controls
     /// Popup entry for one origin-destination flow; both constructors default textColour to black
     /// when null, so it is never null after construction.
     /// </summary>
-    class CanvasInfoPopupIOFlowsODStruct
+    partial class CanvasInfoPopupIOFlowsODStruct
     {
         public string value;
         public bool isODMCInputVolumesZero;
