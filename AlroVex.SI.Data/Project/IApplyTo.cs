@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace AlroVex.SI.Data
 {
     // The "apply to" scopes of an input value: the input windows' apply-to buttons, check boxes,
@@ -45,6 +47,15 @@ namespace AlroVex.SI.Data
     /// </summary>
     public interface IAllSequencesAllSites
     {
+        void ApplyToAllSequencesAllSites(string parameterName);
+    }
+
+    /// <summary>
+    /// A movement timing record whose value can go to the same movement in all sequences of its site.
+    /// </summary>
+    public interface IAllMovementsAllSequences
+    {
+        void AllMovementsAllSequences(string parameterName);
     }
 
     public interface IAllSites
@@ -325,5 +336,118 @@ namespace AlroVex.SI.Data
     public interface ISiteAllMCs
     {
         void ApplyToSiteAllMCs(string parameterName);
+    }
+
+    // The network and route scopes; the route scopes that reach other networks give back the
+    // networks they changed.
+
+    public interface IAllNetworks
+    {
+        void ApplyToAllNetworks(string parameterName);
+    }
+
+    public interface IAllNetworksAllMCs
+    {
+        void ApplyToAllNetworksAllMCs(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutes
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutes(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutesAllMCs
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutesAllMCs(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutesCurrentFolder
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutesCurrentFolder(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutesCurrentFolderAllMCs
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutesCurrentFolderAllMCs(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutesCurrentFolderCurrentMC
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutesCurrentFolderCurrentMC(string parameterName);
+    }
+
+    public interface IAllNetworksAllRoutesCurrentMC
+    {
+        IEnumerable<Network> ApplyToAllNetworksAllRoutesCurrentMC(string parameterName);
+    }
+
+    public interface IAllNetworksAnalysi
+    {
+        void ApplyToAllNetworksAnalysi(string parameterName);
+    }
+
+    public interface IAllNetworksCurrentFolder
+    {
+        void ApplyToAllNetworksCurrentFolder(string parameterName);
+    }
+
+    public interface IAllNetworksCurrentFolderAllMCs
+    {
+        void ApplyToAllNetworksCurrentFolderAllMCs(string parameterName);
+    }
+
+    public interface IAllNetworksCurrentFolderAnalysi
+    {
+        void ApplyToAllNetworksCurrentFolderAnalysi(string parameterName);
+    }
+
+    public interface IAllNetworksCurrentFolderCurrentMC
+    {
+        void ApplyToAllNetworksCurrentFolderCurrentMC(string parameterName);
+    }
+
+    public interface IAllNetworksCurrentMC
+    {
+        void ApplyToAllNetworksCurrentMC(string parameterName);
+    }
+
+    public interface IAllRoutes
+    {
+        void ApplyToAllRoutes(string parameterName);
+    }
+
+    public interface IAllRoutesAllMCs
+    {
+        void ApplyToAllRoutesAllMCs(string parameterName);
+    }
+
+    public interface IAllRoutesCurrentMC
+    {
+        void ApplyToAllRoutesCurrentMC(string parameterName);
+    }
+
+    public interface IAllSelectedNetworksAllRoutes
+    {
+        IEnumerable<Network> ApplyToAllSelectedNetworksAllRoutes(string parameterName);
+    }
+
+    public interface IAllSelectedNetworksAllRoutesAllMCs
+    {
+        IEnumerable<Network> ApplyToAllSelectedNetworksAllRoutesAllMCs(string parameterName);
+    }
+
+    public interface IAllSelectedNetworksAllRoutesCurrentMC
+    {
+        IEnumerable<Network> ApplyToAllSelectedNetworksAllRoutesCurrentMC(string parameterName);
+    }
+
+    public interface IAllSiteVolumeBinsAllFolders
+    {
+        void ApplyToAllSiteVolumeBinsAllFolders(string parameterName);
+    }
+
+    public interface IAllSiteVolumeBinsCurrentFolder
+    {
+        void ApplyToAllSitevolumeBinsCurrentFolder(string parameterName);
     }
 }

@@ -90,49 +90,49 @@ namespace AlroVex.SI.Data
             set { Set(Hcm(Hcm2010).Entry_circ_adj, value, v => Hcm(Hcm2010).Entry_circ_adj = v, nameof(Hcm2010_entry_circ_adj)); }
         }
 
-        public float Hcm2010_model_calib_factor => Hcm(Hcm2010).Model_calib_factor;
-        public float Hcm2010_singlelane_param_a => Hcm(Hcm2010).Single_circ_single_entry_param_a;
-        public float Hcm2010_singlelane_param_b => Hcm(Hcm2010).Single_circ_single_entry_param_b;
-        public float Hcm2010_multilane_dominant_param_a => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_a;
-        public float Hcm2010_multilane_dominant_param_b => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_b;
-        public float Hcm2010_multilane_subdominant_param_a => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_a;
-        public float Hcm2010_multilane_subdominant_param_b => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_b;
+        public float Hcm2010_model_calib_factor { get => Hcm(Hcm2010).Model_calib_factor; set => Set(Hcm(Hcm2010).Model_calib_factor, value, v => Hcm(Hcm2010).Model_calib_factor = v, nameof(Hcm2010_model_calib_factor)); }
+        public float Hcm2010_singlelane_param_a { get => Hcm(Hcm2010).Single_circ_single_entry_param_a; set => Set(Hcm(Hcm2010).Single_circ_single_entry_param_a, value, v => Hcm(Hcm2010).Single_circ_single_entry_param_a = v, nameof(Hcm2010_singlelane_param_a)); }
+        public float Hcm2010_singlelane_param_b { get => Hcm(Hcm2010).Single_circ_single_entry_param_b; set => Set(Hcm(Hcm2010).Single_circ_single_entry_param_b, value, v => Hcm(Hcm2010).Single_circ_single_entry_param_b = v, nameof(Hcm2010_singlelane_param_b)); }
+        public float Hcm2010_multilane_dominant_param_a { get => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_a; set => Set(Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_a, value, v => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_a = v, nameof(Hcm2010_multilane_dominant_param_a)); }
+        public float Hcm2010_multilane_dominant_param_b { get => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_b; set => Set(Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_b, value, v => Hcm(Hcm2010).Multi_circ_multi_entry_dominant_param_b = v, nameof(Hcm2010_multilane_dominant_param_b)); }
+        public float Hcm2010_multilane_subdominant_param_a { get => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_a; set => Set(Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_a, value, v => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_a = v, nameof(Hcm2010_multilane_subdominant_param_a)); }
+        public float Hcm2010_multilane_subdominant_param_b { get => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_b; set => Set(Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_b, value, v => Hcm(Hcm2010).Multi_circ_multi_entry_subdominant_param_b = v, nameof(Hcm2010_multilane_subdominant_param_b)); }
 
-        public int Hcm2015_entry_circ_adj => Hcm(Hcm2015).Entry_circ_adj;
-        public float Hcm2015_model_calib_factor => Hcm(Hcm2015).Model_calib_factor;
-        public float Hcm2015_single_circ_single_entry_param_a => Hcm(Hcm2015).Single_circ_single_entry_param_a;
-        public float Hcm2015_single_circ_single_entry_param_b => Hcm(Hcm2015).Single_circ_single_entry_param_b;
-        public float Hcm2015_single_circ_multi_entry_param_a => Hcm(Hcm2015).Single_circ_multi_entry_param_a;
-        public float Hcm2015_single_circ_multi_entry_param_b => Hcm(Hcm2015).Single_circ_multi_entry_param_b;
-        public float Hcm2015_multi_circ_single_entry_param_a => Hcm(Hcm2015).Multi_circ_single_entry_param_a;
-        public float Hcm2015_multi_circ_single_entry_param_b => Hcm(Hcm2015).Multi_circ_single_entry_param_b;
-        public float Hcm2015_multi_circ_multi_entry_dominant_param_a => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_a;
-        public float Hcm2015_multi_circ_multi_entry_dominant_param_b => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_b;
-        public float Hcm2015_multi_circ_multi_entry_subdominant_param_a => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_a;
-        public float Hcm2015_multi_circ_multi_entry_subdominant_param_b => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_b;
+        public int Hcm2015_entry_circ_adj { get => Hcm(Hcm2015).Entry_circ_adj; set => Set(Hcm(Hcm2015).Entry_circ_adj, value, v => Hcm(Hcm2015).Entry_circ_adj = v, nameof(Hcm2015_entry_circ_adj)); }
+        public float Hcm2015_model_calib_factor { get => Hcm(Hcm2015).Model_calib_factor; set => Set(Hcm(Hcm2015).Model_calib_factor, value, v => Hcm(Hcm2015).Model_calib_factor = v, nameof(Hcm2015_model_calib_factor)); }
+        public float Hcm2015_single_circ_single_entry_param_a { get => Hcm(Hcm2015).Single_circ_single_entry_param_a; set => Set(Hcm(Hcm2015).Single_circ_single_entry_param_a, value, v => Hcm(Hcm2015).Single_circ_single_entry_param_a = v, nameof(Hcm2015_single_circ_single_entry_param_a)); }
+        public float Hcm2015_single_circ_single_entry_param_b { get => Hcm(Hcm2015).Single_circ_single_entry_param_b; set => Set(Hcm(Hcm2015).Single_circ_single_entry_param_b, value, v => Hcm(Hcm2015).Single_circ_single_entry_param_b = v, nameof(Hcm2015_single_circ_single_entry_param_b)); }
+        public float Hcm2015_single_circ_multi_entry_param_a { get => Hcm(Hcm2015).Single_circ_multi_entry_param_a; set => Set(Hcm(Hcm2015).Single_circ_multi_entry_param_a, value, v => Hcm(Hcm2015).Single_circ_multi_entry_param_a = v, nameof(Hcm2015_single_circ_multi_entry_param_a)); }
+        public float Hcm2015_single_circ_multi_entry_param_b { get => Hcm(Hcm2015).Single_circ_multi_entry_param_b; set => Set(Hcm(Hcm2015).Single_circ_multi_entry_param_b, value, v => Hcm(Hcm2015).Single_circ_multi_entry_param_b = v, nameof(Hcm2015_single_circ_multi_entry_param_b)); }
+        public float Hcm2015_multi_circ_single_entry_param_a { get => Hcm(Hcm2015).Multi_circ_single_entry_param_a; set => Set(Hcm(Hcm2015).Multi_circ_single_entry_param_a, value, v => Hcm(Hcm2015).Multi_circ_single_entry_param_a = v, nameof(Hcm2015_multi_circ_single_entry_param_a)); }
+        public float Hcm2015_multi_circ_single_entry_param_b { get => Hcm(Hcm2015).Multi_circ_single_entry_param_b; set => Set(Hcm(Hcm2015).Multi_circ_single_entry_param_b, value, v => Hcm(Hcm2015).Multi_circ_single_entry_param_b = v, nameof(Hcm2015_multi_circ_single_entry_param_b)); }
+        public float Hcm2015_multi_circ_multi_entry_dominant_param_a { get => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_a; set => Set(Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_a, value, v => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_a = v, nameof(Hcm2015_multi_circ_multi_entry_dominant_param_a)); }
+        public float Hcm2015_multi_circ_multi_entry_dominant_param_b { get => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_b; set => Set(Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_b, value, v => Hcm(Hcm2015).Multi_circ_multi_entry_dominant_param_b = v, nameof(Hcm2015_multi_circ_multi_entry_dominant_param_b)); }
+        public float Hcm2015_multi_circ_multi_entry_subdominant_param_a { get => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_a; set => Set(Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_a, value, v => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_a = v, nameof(Hcm2015_multi_circ_multi_entry_subdominant_param_a)); }
+        public float Hcm2015_multi_circ_multi_entry_subdominant_param_b { get => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_b; set => Set(Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_b, value, v => Hcm(Hcm2015).Multi_circ_multi_entry_subdominant_param_b = v, nameof(Hcm2015_multi_circ_multi_entry_subdominant_param_b)); }
 
-        public int Hcm6x_entry_circ_adj => Hcm(Hcm6).Entry_circ_adj;
-        public float Hcm6x_model_calib_factor => Hcm(Hcm6).Model_calib_factor;
-        public float Hcm6x_single_circ_single_entry_param_a => Hcm(Hcm6).Single_circ_single_entry_param_a;
-        public float Hcm6x_single_circ_single_entry_param_b => Hcm(Hcm6).Single_circ_single_entry_param_b;
-        public float Hcm6x_single_circ_slip_entry_param_a => Hcm(Hcm6).Single_circ_multi_entry_param_a;
-        public float Hcm6x_single_circ_slip_entry_param_b => Hcm(Hcm6).Single_circ_multi_entry_param_b;
-        public float Hcm6x_multi_circ_single_entry_param_a => Hcm(Hcm6).Multi_circ_single_entry_param_a;
-        public float Hcm6x_multi_circ_single_entry_param_b => Hcm(Hcm6).Multi_circ_single_entry_param_b;
-        public float Hcm6x_multi_circ_two_entry_dominant_param_a => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_a;
-        public float Hcm6x_multi_circ_two_entry_dominant_param_b => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_b;
-        public float Hcm6x_multi_circ_two_entry_subdominant_param_a => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_a;
-        public float Hcm6x_multi_circ_two_entry_subdominant_param_b => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_b;
-        public float Hcm6x_multi_circ_slip_entry_param_a => Hcm(Hcm6Extended1).Single_circ_single_entry_param_a;
-        public float Hcm6x_multi_circ_slip_entry_param_b => Hcm(Hcm6Extended1).Single_circ_single_entry_param_b;
-        public float Hcm6x_multi_circ_three_entry_dominant_param_a => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_a;
-        public float Hcm6x_multi_circ_three_entry_dominant_param_b => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_b;
-        public float Hcm6x_multi_circ_three_entry_subdominant_param_a => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_a;
-        public float Hcm6x_multi_circ_three_entry_subdominant_param_b => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_b;
-        public float Hcm6x_single_circ_multi_entry_dominant_param_a => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_a;
-        public float Hcm6x_single_circ_multi_entry_dominant_param_b => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_b;
-        public float Hcm6x_single_circ_multi_entry_subdominant_param_a => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_a;
-        public float Hcm6x_single_circ_multi_entry_subdominant_param_b => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_b;
+        public int Hcm6x_entry_circ_adj { get => Hcm(Hcm6).Entry_circ_adj; set => Set(Hcm(Hcm6).Entry_circ_adj, value, v => Hcm(Hcm6).Entry_circ_adj = v, nameof(Hcm6x_entry_circ_adj)); }
+        public float Hcm6x_model_calib_factor { get => Hcm(Hcm6).Model_calib_factor; set => Set(Hcm(Hcm6).Model_calib_factor, value, v => Hcm(Hcm6).Model_calib_factor = v, nameof(Hcm6x_model_calib_factor)); }
+        public float Hcm6x_single_circ_single_entry_param_a { get => Hcm(Hcm6).Single_circ_single_entry_param_a; set => Set(Hcm(Hcm6).Single_circ_single_entry_param_a, value, v => Hcm(Hcm6).Single_circ_single_entry_param_a = v, nameof(Hcm6x_single_circ_single_entry_param_a)); }
+        public float Hcm6x_single_circ_single_entry_param_b { get => Hcm(Hcm6).Single_circ_single_entry_param_b; set => Set(Hcm(Hcm6).Single_circ_single_entry_param_b, value, v => Hcm(Hcm6).Single_circ_single_entry_param_b = v, nameof(Hcm6x_single_circ_single_entry_param_b)); }
+        public float Hcm6x_single_circ_slip_entry_param_a { get => Hcm(Hcm6).Single_circ_multi_entry_param_a; set => Set(Hcm(Hcm6).Single_circ_multi_entry_param_a, value, v => Hcm(Hcm6).Single_circ_multi_entry_param_a = v, nameof(Hcm6x_single_circ_slip_entry_param_a)); }
+        public float Hcm6x_single_circ_slip_entry_param_b { get => Hcm(Hcm6).Single_circ_multi_entry_param_b; set => Set(Hcm(Hcm6).Single_circ_multi_entry_param_b, value, v => Hcm(Hcm6).Single_circ_multi_entry_param_b = v, nameof(Hcm6x_single_circ_slip_entry_param_b)); }
+        public float Hcm6x_multi_circ_single_entry_param_a { get => Hcm(Hcm6).Multi_circ_single_entry_param_a; set => Set(Hcm(Hcm6).Multi_circ_single_entry_param_a, value, v => Hcm(Hcm6).Multi_circ_single_entry_param_a = v, nameof(Hcm6x_multi_circ_single_entry_param_a)); }
+        public float Hcm6x_multi_circ_single_entry_param_b { get => Hcm(Hcm6).Multi_circ_single_entry_param_b; set => Set(Hcm(Hcm6).Multi_circ_single_entry_param_b, value, v => Hcm(Hcm6).Multi_circ_single_entry_param_b = v, nameof(Hcm6x_multi_circ_single_entry_param_b)); }
+        public float Hcm6x_multi_circ_two_entry_dominant_param_a { get => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_a; set => Set(Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_a, value, v => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_a = v, nameof(Hcm6x_multi_circ_two_entry_dominant_param_a)); }
+        public float Hcm6x_multi_circ_two_entry_dominant_param_b { get => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_b; set => Set(Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_b, value, v => Hcm(Hcm6).Multi_circ_multi_entry_dominant_param_b = v, nameof(Hcm6x_multi_circ_two_entry_dominant_param_b)); }
+        public float Hcm6x_multi_circ_two_entry_subdominant_param_a { get => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_a; set => Set(Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_a, value, v => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_a = v, nameof(Hcm6x_multi_circ_two_entry_subdominant_param_a)); }
+        public float Hcm6x_multi_circ_two_entry_subdominant_param_b { get => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_b; set => Set(Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_b, value, v => Hcm(Hcm6).Multi_circ_multi_entry_subdominant_param_b = v, nameof(Hcm6x_multi_circ_two_entry_subdominant_param_b)); }
+        public float Hcm6x_multi_circ_slip_entry_param_a { get => Hcm(Hcm6Extended1).Single_circ_single_entry_param_a; set => Set(Hcm(Hcm6Extended1).Single_circ_single_entry_param_a, value, v => Hcm(Hcm6Extended1).Single_circ_single_entry_param_a = v, nameof(Hcm6x_multi_circ_slip_entry_param_a)); }
+        public float Hcm6x_multi_circ_slip_entry_param_b { get => Hcm(Hcm6Extended1).Single_circ_single_entry_param_b; set => Set(Hcm(Hcm6Extended1).Single_circ_single_entry_param_b, value, v => Hcm(Hcm6Extended1).Single_circ_single_entry_param_b = v, nameof(Hcm6x_multi_circ_slip_entry_param_b)); }
+        public float Hcm6x_multi_circ_three_entry_dominant_param_a { get => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_a; set => Set(Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_a, value, v => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_a = v, nameof(Hcm6x_multi_circ_three_entry_dominant_param_a)); }
+        public float Hcm6x_multi_circ_three_entry_dominant_param_b { get => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_b; set => Set(Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_b, value, v => Hcm(Hcm6Extended1).Multi_circ_multi_entry_dominant_param_b = v, nameof(Hcm6x_multi_circ_three_entry_dominant_param_b)); }
+        public float Hcm6x_multi_circ_three_entry_subdominant_param_a { get => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_a; set => Set(Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_a, value, v => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_a = v, nameof(Hcm6x_multi_circ_three_entry_subdominant_param_a)); }
+        public float Hcm6x_multi_circ_three_entry_subdominant_param_b { get => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_b; set => Set(Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_b, value, v => Hcm(Hcm6Extended1).Multi_circ_multi_entry_subdominant_param_b = v, nameof(Hcm6x_multi_circ_three_entry_subdominant_param_b)); }
+        public float Hcm6x_single_circ_multi_entry_dominant_param_a { get => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_a; set => Set(Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_a, value, v => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_a = v, nameof(Hcm6x_single_circ_multi_entry_dominant_param_a)); }
+        public float Hcm6x_single_circ_multi_entry_dominant_param_b { get => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_b; set => Set(Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_b, value, v => Hcm(Hcm6Extended2).Multi_circ_multi_entry_dominant_param_b = v, nameof(Hcm6x_single_circ_multi_entry_dominant_param_b)); }
+        public float Hcm6x_single_circ_multi_entry_subdominant_param_a { get => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_a; set => Set(Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_a, value, v => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_a = v, nameof(Hcm6x_single_circ_multi_entry_subdominant_param_a)); }
+        public float Hcm6x_single_circ_multi_entry_subdominant_param_b { get => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_b; set => Set(Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_b, value, v => Hcm(Hcm6Extended2).Multi_circ_multi_entry_subdominant_param_b = v, nameof(Hcm6x_single_circ_multi_entry_subdominant_param_b)); }
 
         #endregion
         public float App_half_width { get => Entity.App_half_width; set => Set(Entity.App_half_width, value, v => Entity.App_half_width = v, nameof(App_half_width)); }

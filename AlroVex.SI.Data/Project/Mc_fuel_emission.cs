@@ -6,7 +6,9 @@ namespace AlroVex.SI.Data
     /// <summary>
     /// The fuel consumption or emission rate model of a movement class for one emission class.
     /// </summary>
-    public partial class Mc_fuel_emission : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Mc_fuel_emission>
+    public partial class Mc_fuel_emission : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Mc_fuel_emission>,
+        ISiteAllMCs, IAllSitesCurrentMC, IAllSitesAllMCs, IAllSitesCurrentFolderCurrentMC, IAllSitesCurrentFolderAllMCs,
+        IAllSitesAllSelectedNetworksCurrentMC, IAllSitesAllSelectedNetworksAllMCs, IAllSitesAllNetworksCurrentMC, IAllSitesAllNetworksAllMCs
     {
         public Mc_fuel_emission()
             : this(null)

@@ -211,6 +211,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The included user classes (U1 to U6).
+        /// </summary>
+        public IEnumerable<Movement_class> IncludedUserMovementClasses
+        {
+            get { return IncludedMovementClasses.Where(m => m.Is_userclass).ToList(); }
+        }
+
+        /// <summary>
         /// The included classes, led by the class that stands for all of them.
         /// </summary>
         public IEnumerable<Movement_class> IncludedMovementClassesWithAllMC
@@ -461,6 +469,45 @@ namespace AlroVex.SI.Data
                         double total = shares.Sum(s => s.Flow_proportion);
                         if (!resetAll && used && Math.Abs(total - 1) < 0.001)
                             continue;
+                        foreach (Lane_movement_mc share in shares)
+                            share.Flow_proportion = used && shares.Count > 0 ? 1f / shares.Count : 0f;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Spreads the flow again over the exit lanes for the origin-destination movements an edit
+        /// changed: every included movement class of an affected movement, or only the affected
+        /// classes given for it, gets equal shares over the exit lanes of its destination (missing
+        /// lane movements are made).
+        /// </summary>
+        public void ResetLaneMovementFlowProportions(IEnumerable<EffectedOD> effectedODs, IEnumerable<EffectedODMC> effectedODMCs)
+        {
+            List<Movement_class> classes = IncludedMovementClasses.Where(m => !m.IsAllClass).ToList();
+            List<EffectedOD> ods = (effectedODs ?? Enumerable.Empty<EffectedOD>()).ToList();
+            List<EffectedODMC> odMCs = (effectedODMCs ?? Enumerable.Empty<EffectedODMC>()).ToList();
+            foreach (Lane lane in Legs.SelectMany(l => l.ApproachLanes).ToList())
+            {
+                enumSILegOrientations origin = lane.Leg.Orientation;
+                foreach (Lane_approach_movement movement in lane.LaneApproach.Lane_approach_movements.Where(m => m.IsPossible).ToList())
+                {
+                    Leg destination = movement.DestinationLeg;
+                    if (destination == null)
+                        continue;
+                    List<Movement_class> odClasses = ods.Any(od => od.Origin == origin && od.Destination == destination.Orientation)
+                        ? classes
+                        : classes.Where(mc => odMCs.Any(od => od.Origin == origin && od.Destination == destination.Orientation && od.MC_class == mc.MC_class)).ToList();
+                    if (odClasses.Count == 0)
+                        continue;
+                    List<Lane> exits = destination.SortedExitLanes.ToList();
+                    foreach (Lane exit in exits.Where(e => !lane.Lane_movements_as_SourceLane.Any(m => m.DestinationLane == e)))
+                        lane.AddLane_movement(new Lane_movement { DestinationLane = exit, Lane_blockage_calib_factor = 1 });
+                    List<Lane_movement> laneMovements = lane.Lane_movements_as_SourceLane.Where(m => exits.Contains(m.DestinationLane)).ToList();
+                    foreach (Movement_class mc in odClasses)
+                    {
+                        bool used = movement.Lane_approach_movement_mcs.Any(m => m.Movement_class == mc && m.Exists);
+                        List<Lane_movement_mc> shares = laneMovements.Select(m => m.Lane_movement_mcs.FirstOrDefault(s => s.Movement_class == mc) ?? AddShare(m, mc)).ToList();
                         foreach (Lane_movement_mc share in shares)
                             share.Flow_proportion = used && shares.Count > 0 ? 1f / shares.Count : 0f;
                     }

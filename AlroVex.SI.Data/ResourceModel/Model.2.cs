@@ -132,7 +132,16 @@ namespace AlroVex.SI.Resources
                 SendPropertyChanging();
                 _CurrentMCClass = value;
                 SendPropertyChanged(nameof(CurrentMCClass));
+                SendPropertyChanged(nameof(ModelCurrentMC));
             }
+        }
+
+        /// <summary>
+        /// The model movement class of CurrentMCClass, the one the model defaults dialog shows.
+        /// </summary>
+        public Model_movement_class ModelCurrentMC
+        {
+            get { return Model_movement_classes.FirstOrDefault(m => m.MC_class == CurrentMCClass); }
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Data;
 using static AlroVex.SI.UI.Controls.MasterSiteBasedDialog;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows;
 

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows
 {
@@ -99,20 +100,20 @@ namespace AlroVex.SI.UI.Windows
             {
                 // Only when the stored origin/destination pair no longer exists among the site's
                 // movements; a valid pair is left as it is.
-                if (!SortedExistingMovVehODs.Any(m => m.Origin == analysis.Vehmov_origin && m.Destination == analysis.Vehmov_dest))
+                if (!SortedExistingMovVehODs.Any(m => (int)m.Origin == analysis.Vehmov_origin && (int)m.Destination == analysis.Vehmov_dest))
                 {
                     // Prefer keeping the user's origin and only move the destination to the first
                     // movement from that origin.
-                    Movement_vehicle_od x = SortedExistingMovVehODs.FirstOrDefault(m => m.Origin == analysis.Vehmov_origin);
+                    Movement_vehicle_od x = SortedExistingMovVehODs.FirstOrDefault(m => (int)m.Origin == analysis.Vehmov_origin);
                     if (x == null)
                     {
                         // No vehicle movement starts at the selected origin, so fall back to the
                         // first movement in the sorted list and take its origin as well as its
                         // destination.
                         x = SortedExistingMovVehODs.First();
-                        analysis.Vehmov_origin = x.Origin;
+                        analysis.Vehmov_origin = (int)x.Origin;
                     }
-                    analysis.Vehmov_dest = x.Destination;
+                    analysis.Vehmov_dest = (int)x.Destination;
                 }
             }
 
@@ -135,7 +136,7 @@ namespace AlroVex.SI.UI.Windows
             #endregion
 
             // Input errors stop validation before any setting is pushed to other sites.
-            if (this.HasInputError())
+            if (this.HasInputError(this))
             {
                 return false;
             }
@@ -236,8 +237,8 @@ namespace AlroVex.SI.UI.Windows
 
                 List<Movement_class> dataSource = null;
 
-                Movement_vehicle_od movement_vehicle_od = Site.SortedExistingMovVehODs.FirstOrDefault(o => o.Origin == Site.ResultTarget_DemandSensitivity.Vehmov_origin
-                   && o.Destination == Site.ResultTarget_DemandSensitivity.Vehmov_dest);
+                Movement_vehicle_od movement_vehicle_od = Site.SortedExistingMovVehODs.FirstOrDefault(o => (int)o.Origin == Site.ResultTarget_DemandSensitivity.Vehmov_origin
+                   && (int)o.Destination == Site.ResultTarget_DemandSensitivity.Vehmov_dest);
 
                 if (movement_vehicle_od == null)
                 {

@@ -13,6 +13,7 @@ using AlroVex.SI.Graphics.Layout.Site;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows.SlidePanels.Site;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows;
 

@@ -18,7 +18,7 @@ public partial class GeometryDialog : MasterSiteBasedDialog
           {
               // Appends to the current highlight rather than replacing it, so the current leg item
               // stays highlighted alongside the connected one.
-              Site.CurrentLegItems_ForHighlight = Site.CurrentLegItems_ForHighlight.Concat(new[]{connectedIsland.Leg_item});
+              Site.CurrentLegItems_ForHighlight = Site.CurrentLegItems_ForHighlight.Concat(new[]{connectedIsland.Leg_item}).ToArray();
           }
       }
   }

@@ -7,6 +7,7 @@ using System.Windows.Data;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows
 {

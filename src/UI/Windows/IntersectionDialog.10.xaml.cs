@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using AlroVex.SI.Data;
 using AlroVex.SI.Data.LayoutModel.Interfaces;
+using AlroVex.SI.UI.Controls;
 
 namespace AlroVex.SI.UI.Windows
 {
@@ -31,9 +32,9 @@ namespace AlroVex.SI.UI.Windows
         dialog.ShowDialog();
 
         switch (dialog.ButtonClicked) {
-          // The regenerated IDs are applied only when ButtonClicked is None; any other result
+          // The regenerated IDs are applied only when ButtonClicked is YES (OK); any other result
           // leaves them unapplied.
-          case MessageBoxResult.None:
+          case GeneralPurposeModelDialog.DlgResults.YES:
             Site.Project.ChangeUniqueIDs(dialog.AllIDs);
             break;
         }

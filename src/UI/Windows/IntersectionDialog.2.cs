@@ -164,8 +164,8 @@ namespace AlroVex.SI.UI.Windows
                     // If the stored origin orientation is no longer among the legs with OD
                     // movements as origin, the first such leg is used instead. With no such legs,
                     // the target is left unchanged.
-                    if (originLegs.Any() && !originLegs.Any(l => l.Orientation == resultTarget.Vehmov_origin))
-                        resultTarget.Vehmov_origin = originLegs.FirstOrDefault().Orientation;
+                    if (originLegs.Any() && !originLegs.Any(l => (int)l.Orientation == resultTarget.Vehmov_origin))
+                        resultTarget.Vehmov_origin = (int)originLegs.FirstOrDefault().Orientation;
 
                     bool hasRunningPedsOnLeg = Site.HasRunningPedsOnLeg;
                     bool hasRunningPedDiagonal = Site.HasRunningPedDiagonal;

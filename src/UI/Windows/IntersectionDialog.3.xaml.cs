@@ -7,6 +7,7 @@ using AlroVex.SI.Graphics.Layout.Test.Mock;
 using AlroVex.SI.Resources;
 using Leg = AlroVex.SI.Data.Leg;
 using Leg_item = AlroVex.SI.Graphics.Layout.Test.Mock.Leg_item;
+using Lane_approach = AlroVex.SI.Graphics.Layout.Test.Mock.Lane_approach;
 
 namespace AlroVex.SI.UI.Windows
 {

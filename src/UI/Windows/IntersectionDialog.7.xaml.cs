@@ -11,6 +11,7 @@ using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
+using Selector = System.Windows.Controls.Primitives.Selector;
 namespace AlroVex.SI.UI.Windows;
 
 public partial class IntersectionDialog : MasterSiteBasedDialog

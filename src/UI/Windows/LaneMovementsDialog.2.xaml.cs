@@ -18,9 +18,9 @@ namespace AlroVex.SI.UI.Windows
             if (lane == null) return;
             // With All selected, a movement is highlighted if any of its classes carries flow.
             if (Site.CurrentMC == Movement_class.All)
-                Site.CurrentLaneMovements_ForHighlight = lane.Lane_movements_as_SourceLane.Where(lm => lm.Exists && lm.ExistingLaneMovMCs.Any(lm_mc => lm_mc.Flow_proportion > 0));
+                Site.CurrentLaneMovements_ForHighlight = lane.Lane_movements_as_SourceLane.Where(lm => lm.Exists && lm.ExistingLaneMovMCs.Any(lm_mc => lm_mc.Flow_proportion > 0)).ToArray();
             else
-                Site.CurrentLaneMovements_ForHighlight = lane.Lane_movements_as_SourceLane.Where(lm => lm.Exists && lm.ExistingLaneMovMCs.Any(lm_mc => lm_mc.Movement_class == Site.CurrentMC && lm_mc.Flow_proportion > 0));
+                Site.CurrentLaneMovements_ForHighlight = lane.Lane_movements_as_SourceLane.Where(lm => lm.Exists && lm.ExistingLaneMovMCs.Any(lm_mc => lm_mc.Movement_class == Site.CurrentMC && lm_mc.Flow_proportion > 0)).ToArray();
         }
 
         private void tableCell_KeyDown(object sender, KeyEventArgs e)

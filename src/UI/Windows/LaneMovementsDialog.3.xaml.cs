@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Collections;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 
 namespace AlroVex.SI.UI.Windows

@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.Windows
                 QuickInputDialog dlg = new QuickInputDialog
                 {
                     Site = Site,
-                    TargetSetting = enumSIProcessVariableIndex.Flow_proportion,
+                    TargetSetting = (int)enumSIProcessVariableIndex.Flow_proportion,
                     ParaName_ForDisplay = "Lane Movement Flow Proportions",
                     Message = "Reset all values to Defaults"
                 };

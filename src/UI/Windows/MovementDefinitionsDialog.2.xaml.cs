@@ -173,9 +173,9 @@ namespace AlroVex.SI.UI.Windows
                 var resultTarget = Site.ResultTarget_DemandSensitivity;
                 if ((resultTarget != null)
                     && legsWithODMovsAsOriginForCalcs.Any()
-                    && !legsWithODMovsAsOriginForCalcs.Any(leg => leg.Orientation == resultTarget.Vehmov_origin))
+                    && !legsWithODMovsAsOriginForCalcs.Any(leg => (int)leg.Orientation == resultTarget.Vehmov_origin))
                 {
-                    resultTarget.Vehmov_origin = legsWithODMovsAsOriginForCalcs.FirstOrDefault().Orientation;
+                    resultTarget.Vehmov_origin = (int)legsWithODMovsAsOriginForCalcs.FirstOrDefault().Orientation;
                 }
             }
 

@@ -14,6 +14,7 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using System.Windows.Automation.Peers;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 namespace AlroVex.SI.UI.Windows
 {
@@ -36,14 +37,14 @@ namespace AlroVex.SI.UI.Windows
             // class value not listed here changes nothing.
             switch (mc.MC_class)
             {
-                case (int)MC_class.Cars: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_LV, status); break;
-                case (int)MC_class.LGV: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_HV, status); break;
-                case (int)MC_class.Buses: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_B, status); break;
-                case (int)MC_class.Cycles: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_C, status); break;
-                case (int)MC_class.Trams: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_TR, status); break;
-                case (int)MC_class.Taxis: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_T, status); break;
-                case (int)MC_class.User_defined_vehicle1: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_U1, status); break;
-                case (int)MC_class.User_defined_vehicle2: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_U2, status); break;
+                case (int)enumSIMovementClasses.LightVehicles: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_LV, status); break;
+                case (int)enumSIMovementClasses.HeavyVehicles: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_HV, status); break;
+                case (int)enumSIMovementClasses.Buses: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_B, status); break;
+                case (int)enumSIMovementClasses.Bicycles: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_C, status); break;
+                case (int)enumSIMovementClasses.Trams: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_TR, status); break;
+                case (int)enumSIMovementClasses.LargeTrucks: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_T, status); break;
+                case (int)enumSIMovementClasses.UserClass1: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_U1, status); break;
+                case (int)enumSIMovementClasses.UserClass2: ToggleMov_byMCs((selectorLeg.SelectedItem as Leg).SortedPossibleMovVehODs_U2, status); break;
             }
         }
 

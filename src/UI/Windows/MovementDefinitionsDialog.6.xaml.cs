@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.Windows
             QuickInputDialog quickInputDialog = new QuickInputDialog
             {
                 Site = Site,
-                TargetSetting = enumSISiteQuickInputMethodSetting.VehicleMovementIDs,
+                TargetSetting = (int)enumSISiteQuickInputMethodSetting.VehicleMovementIDs,
                 ParaName_ForDisplay = "Approach Movement IDs",
                 Message = "Apply defaults to all movements for the following selection",
                 Note = "All Vehicle Movement IDs will be changed according to the default system.",

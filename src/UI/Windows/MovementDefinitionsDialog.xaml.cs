@@ -100,14 +100,14 @@ public partial class MovementDefinitionsDialog
         foreach (Movement_vehicle_od mvod in Site.PossibleMovementVehicleODs)
         {
             // Origin and Destination index an 8 by 8 table, so leg numbers must lie in 0..7.
-            _oldMovVehODExists[mvod.Origin, mvod.Destination] = mvod.Exists;
+            _oldMovVehODExists[(int)mvod.Origin, (int)mvod.Destination] = mvod.Exists;
 
             if (mvod.Origin == mvod.Destination)
             {
                 // A U-turn counts as "before intersection" in the snapshot only if its
                 // origin-equals-destination movement exists; a non-existing U-turn stores false
                 // even when the leg flag is set.
-                _oldLegIsUTurnBeforeIntersections[mvod.Origin] = mvod.Exists && mvod.OriginLeg.Is_uturn_before_intersection;
+                _oldLegIsUTurnBeforeIntersections[(int)mvod.Origin] = mvod.Exists && mvod.OriginLeg.Is_uturn_before_intersection;
             }
         }
 
@@ -234,11 +234,11 @@ public partial class MovementDefinitionsDialog
             switch (mvod.Exists)
             {
                 case true
-                    when _oldMovVehODExists[mvod.Origin, mvod.Destination] == mvod.Exists:
+                    when _oldMovVehODExists[(int)mvod.Origin, (int)mvod.Destination] == mvod.Exists:
                     continue;
             }
 
-            switch (_oldMovVehODExists[mvod.Origin, mvod.Destination])
+            switch (_oldMovVehODExists[(int)mvod.Origin, (int)mvod.Destination])
             {
                 // change means removing
                 // take effected OD consider only removing

@@ -15,6 +15,7 @@ namespace AlroVex.SI.UI.Windows
     using AlroVex.SI.Resources;
     using AlroVex.SI.UI.Classes;
     using AlroVex.SI.UI.Controls;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 
     #endregion

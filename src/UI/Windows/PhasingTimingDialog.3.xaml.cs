@@ -9,7 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.Graphics;
-using static AlroVex.SI.UI.Classes.UserSettingsManager;
+using UserSettingsManager = AlroVex.SI.UI.Classes.UserSettingsManager;
 using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Windows

@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
 
-        public static readonly DependencyProperty TargetSettingProperty = DependencyProperty.Register("TargetSetting", typeof(int), typeof(QuickInputDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty TargetSettingProperty = DependencyProperty.Register("TargetSetting", typeof(int), typeof(QuickInputDialog), new UIPropertyMetadata(0));
         public int TargetSetting
         {
             get { return (int)(GetValue(TargetSettingProperty)); }

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Controls;
+using Selector = System.Windows.Controls.Primitives.Selector;
 
 
 namespace AlroVex.SI.UI.Windows
