@@ -30,6 +30,7 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public static Options_Interface Options_Interface => _context == null ? throw new InvalidOperationException("UserSettingsManager.Initialise() must be called before accessing Options_Interface.") : _context.Options_Interface ?? throw new InvalidOperationException("Options_Interface not initialised.");
         public static Options_RouteOutput Options_RouteOutput => _context.Options_RouteOutput;
+        public static Options_Report Options_Report => _context.Options_Report;
         public static IEnumerable<Options_OutputGraph> SortedOptions_OutputGraphs => _context.Options_OutputGraphs.OrderBy(i => i.Position);
         public static IEnumerable<Options_OutputPDFNaming> Options_OutputPDFNaming => _context.Options_OutputPDFNaming;
 

@@ -158,6 +158,15 @@ namespace AlroVex.SI.UI.Controls
         }
 
         /// <summary>
+        /// The text a display of the measure shows on a movement's arrow, as the site display of
+        /// the measure gives it.
+        /// </summary>
+        public static System.Func<AlroVex.SI.Data.Output_movement_vehicle_od, string> CreateQueryFunction(enumSIResourcesMovementDisplays displayType)
+        {
+            return CreateSiteSimpleDisplay(displayType).GetMovementTextValue;
+        }
+
+        /// <summary>
         /// This is the network counterpart of the site factory. It covers the same result measures
         /// and adds the Input* measures, which the site factory sends to its base display.
         /// BlockageProb and CapacityReduction have site displays but fall through to the base

@@ -55,6 +55,11 @@ namespace AlroVex.SI.UI.UserSettings
                 UserSettingModelElement.Add(Options_RouteOutputElement);
             }
             {
+                var Options_ReportElement = new XElement("Options_Report");
+                ExportDataToXML(Options_Report, Options_ReportElement);
+                UserSettingModelElement.Add(Options_ReportElement);
+            }
+            {
                 var Options_VolumeDisplayElement = new XElement("Options_VolumeDisplay");
                 ExportDataToXML(Options_VolumeDisplay, Options_VolumeDisplayElement);
                 UserSettingModelElement.Add(Options_VolumeDisplayElement); 

@@ -96,6 +96,9 @@ namespace AlroVex.SI.UI.UserSettings
                             case "Options_RouteOutput":
                                 ImportDataFromXML(element, Options_RouteOutput);
                                 break;
+                            case "Options_Report":
+                                ImportDataFromXML(element, Options_Report);
+                                break;
                             case "Options_OutputPDFNaming":
                                 foreach (var Options_OutputPDFNaming in element.Elements().Where(e => e.Name.LocalName.Equals("Options_OutputPDFNaming")))
                                 {

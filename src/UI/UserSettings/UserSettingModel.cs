@@ -21,6 +21,7 @@ namespace AlroVex.SI.UI.UserSettings
         private Options_Interface _Options_Interface;
 
         private Options_RouteOutput _Options_RouteOutput;
+        private Options_Report _Options_Report;
         private Options_VolumeDisplay _Options_VolumeDisplay;
         private Options_DesireLinesDisplay _Options_DesireLinesDisplay;
 
@@ -77,6 +78,7 @@ namespace AlroVex.SI.UI.UserSettings
             _Options_SignalTimingOutput = new();
             _Options_Interface = new();
             _Options_RouteOutput = new();
+            _Options_Report = new();
             _Options_VolumeDisplay = new();
 
             // Collection expressions on a HashSet-typed field create new empty HashSet instances.
@@ -163,6 +165,13 @@ namespace AlroVex.SI.UI.UserSettings
         {
             get { return _Options_RouteOutput; }
             set { _Options_RouteOutput = value; }
+        }
+
+        [DataMember]
+        public Options_Report Options_Report
+        {
+            get { return _Options_Report; }
+            set { _Options_Report = value; }
         }
 
         [DataMember]

@@ -377,7 +377,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 }
             }
             
-            bool legendFootnoteUsingNonAssignSource = UserSettingsManager.Options_Report.ShowFootnotesInDiagramsAsEndnotes == false && PresentationController.ResultsManager.AssignOutputData.FootnotesFromNonMovementDiagrams.Any();
+            bool legendFootnoteUsingNonAssignSource = UserSettingsManager.Options_Report.ShowFootnotesInDiagramsAsEndnotes == false && display.fnDict.Any();
             // Footnotes appear in the diagram only when legend and footnotes are included and
             // footnotes are not shown as endnotes. Queue displays also need footnotes from
             // non-movement diagrams.

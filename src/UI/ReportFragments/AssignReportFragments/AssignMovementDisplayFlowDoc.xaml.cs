@@ -27,6 +27,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 
         private bool isMovementDisplay = false;
 
+        // The text each movement's arrow of the display shows.
+        private System.Func<AlroVex.SI.Data.Output_movement_vehicle_od, string> query;
+
         #endregion
 
     #region Constructor
@@ -102,6 +105,45 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 // Cleared in finally so a failed dispose still leaves no reference to the old
                 // display, and a repeated call does nothing.
                 display = null;
+            }
+        }
+
+        /// <summary>
+        /// The diagnostic notes may stand in the column at the right of the diagram, beside the
+        /// legend, unless a user report template hides the legend.
+        /// </summary>
+        private bool AllowDiagnosticColumnToBeShownAtTheRight()
+        {
+            return UserRepTemplateReportFragment == null || UserRepTemplateReportFragment.LegendVisible != false;
+        }
+
+        /// <summary>
+        /// The movement class notes above the diagram show unless a user report template hides
+        /// the summary.
+        /// </summary>
+        private void EnableSummaryTables()
+        {
+            bool summaryVisible = UserRepTemplateReportFragment == null || UserRepTemplateReportFragment.SummaryVisible != false;
+            sectionMCInfo.IsVisible = summaryVisible;
+            sectionNAMCInfo.IsVisible = summaryVisible;
+        }
+
+        /// <summary>
+        /// The footnotes of the diagram, one row each; cleared first so that a refresh rebuilds them.
+        /// </summary>
+        private void populateFootnotes()
+        {
+            tablerowgroupFootNote.Rows.Clear();
+
+            foreach (var fn in display.fnDict)
+            {
+                var row = new System.Windows.Documents.TableRow();
+                row.Cells.Add(createFootNoteNumCell(fn.Key));
+                var paragraph = new System.Windows.Documents.Paragraph(new System.Windows.Documents.Run(fn.Value));
+                paragraph.TextAlignment = TextAlignment.Left;
+                paragraph.Foreground = TryFindResource("outputReportBrushTextFootNoteForeground") as System.Windows.Media.Brush;
+                row.Cells.Add(new System.Windows.Documents.TableCell(paragraph));
+                tablerowgroupFootNote.Rows.Add(row);
             }
         }
 

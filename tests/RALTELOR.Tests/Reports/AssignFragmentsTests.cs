@@ -1,0 +1,49 @@
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// What the assignment report fragments read of the scheme outputs: the paths the OD path
+    /// display draws.
+    /// </summary>
+    public partial class NetworkTests
+    {
+        [Fact]
+        public void TheODPathDisplayDrawsAnAssignedPathOfItsOwnThroughItsSitesInOrder()
+        {
+            Network network = BuildCorridor();
+            NetworkSite first = network.NetworkSites.Single(s => s.Site.Name == "First St");
+            NetworkSite second = network.NetworkSites.Single(s => s.Site.Name == "Second St");
+            first.NetworkSite_id = 7;
+            second.NetworkSite_id = 9;
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignVolumeSet volumeSet = bin.SortedVolumeSets.Single();
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            Cell(volumeSet.TripMatrix, zones[0], zones[1]).Volume = 300;
+            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
+            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
+            scheme.PopulateSchemeZones();
+            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, volumeSet).Analyse = true;
+            Route route = network.Routes.Single();
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            new NetworkEngine().Process(network);
+            OutputAssignOD od = scheme.OutputAssignScheme.OutputAssignODs.Single();
+
+            // A path of its own (the site IDs it passes, back from the second site to the first)
+            // is drawn as a route through those sites that the network does not keep.
+            OutputAssignODRoute assigned = new OutputAssignODRoute { Name = "Assigned", Path = "9, 7" };
+            assigned.OutputAssignOD = od;
+            Route path = assigned.GetRoutePath();
+            Assert.Equal(new[] { second, first }, path.SortedRouteNwSites.Select(r => r.NetworkSite));
+            Assert.Same(route, network.Routes.Single());
+
+            // A fixed path is the network's route itself.
+            Assert.Same(route, od.OutputAssignODRoutes.Single(r => r.Route != null).GetRoutePath());
+        }
+    }
+}
