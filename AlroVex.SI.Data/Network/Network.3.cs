@@ -409,7 +409,7 @@ namespace AlroVex.SI.Data
             return scenario;
         }
 
-        public NetworkScenario CloneNetworkScenario(NetworkScenario source, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption, string separator, int index)
+        public NetworkScenario CloneNetworkScenario(NetworkScenario source, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption, enumSINewItemPlacementOptions placementOption, enumSIIDSeparatorOptions separatorOption)
         {
             NetworkScenario scenario = new NetworkScenario();
             scenario.Position = Scenarios.Count;

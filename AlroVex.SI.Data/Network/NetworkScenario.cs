@@ -21,7 +21,7 @@ namespace AlroVex.SI.Data
         public string ID { get => Entity.ID; set => Set(Entity.ID, value, v => Entity.ID = v, nameof(ID)); }
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public int Position { get => Entity.Position; set => Set(Entity.Position, value, v => Entity.Position = v, nameof(Position)); }
-        public enumVolumeType VolumeType { get => (enumVolumeType)Entity.VolumeType; set => Set(Entity.VolumeType, (int)value, v => Entity.VolumeType = v, nameof(VolumeType)); }
+        public enumSINetworkScenarioVolumeTypes VolumeType { get => (enumSINetworkScenarioVolumeTypes)Entity.VolumeType; set => Set(Entity.VolumeType, (int)value, v => Entity.VolumeType = v, nameof(VolumeType)); }
         public int NetworkScenario_id { get => Entity.NetworkScenario_id; set => Set(Entity.NetworkScenario_id, value, v => Entity.NetworkScenario_id = v, nameof(NetworkScenario_id)); }
         public int Network_id { get => Entity.Network_id; set => Set(Entity.Network_id, value, v => Entity.Network_id = v, nameof(Network_id)); }
 

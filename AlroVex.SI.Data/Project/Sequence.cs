@@ -185,6 +185,22 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// A new phase with the defaults of the given model phase, inserted at the position.
+        /// </summary>
+        public Phase AddEmptyPhaseTo(int position, AlroVex.SI.Resources.Model_phase modelPhase)
+        {
+            var phase = AddEmptyPhaseTo(position);
+            if (modelPhase != null)
+                AlroVex.SI.Resources.ObjectReflector.CopySIDataClassToClass(modelPhase, phase, false, new string[] { "Phase_id", "Sequence_id", "Name", "Position", "IsReferencePhase" });
+            return phase;
+        }
+
+        public Phase AddEmptyPhase(AlroVex.SI.Resources.Model_phase modelPhase)
+        {
+            return AddEmptyPhaseTo(Phases.Count, modelPhase);
+        }
+
+        /// <summary>
         /// A copy of the phase (with its movements) inserted at the position.
         /// </summary>
         public Phase ClonePhaseTo(int position, Phase phase)

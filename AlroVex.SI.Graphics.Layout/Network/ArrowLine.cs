@@ -20,6 +20,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public static readonly DependencyProperty EndAngleProperty = Register(nameof(EndAngle), double.NaN);
         public static readonly DependencyProperty HeadWidthProperty = Register(nameof(HeadWidth), 8.0);
         public static readonly DependencyProperty HeadHeightProperty = Register(nameof(HeadHeight), 4.0);
+        public static readonly DependencyProperty StraightLengthProperty = Register(nameof(StraightLength), 0.0);
 
         public static readonly DependencyProperty FillHeadProperty = DependencyProperty.Register(nameof(FillHead), typeof(bool), typeof(ArrowLine),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
@@ -56,6 +57,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public double HeadHeight { get { return (double)GetValue(HeadHeightProperty); } set { SetValue(HeadHeightProperty, value); } }
 
         public bool FillHead { get { return (bool)GetValue(FillHeadProperty); } set { SetValue(FillHeadProperty, value); } }
+
+        /// <summary>
+        /// How far a curved line runs along its start and end angles before it bends; 0 bends over
+        /// a third of its length.
+        /// </summary>
+        public double StraightLength { get { return (double)GetValue(StraightLengthProperty); } set { SetValue(StraightLengthProperty, value); } }
 
         /// <summary>
         /// How far before the end of the line TextPoint lies; 0 puts it half way.
@@ -104,8 +111,9 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
             if (curved)
             {
-                control1 = start + (Vector)new AngleVector(StartAngle, length / 3.0);
-                control2 = end - (Vector)new AngleVector(EndAngle, length / 3.0);
+                double arm = StraightLength > 0 ? StraightLength : length / 3.0;
+                control1 = start + (Vector)new AngleVector(StartAngle, arm);
+                control2 = end - (Vector)new AngleVector(EndAngle, arm);
                 arrival = (Vector)new AngleVector(EndAngle, 1.0);
             }
             else

@@ -52,6 +52,12 @@ public class AssignConfigurationNetworkListItem : DependencyObject
         private set;
     }
 
+    /// <summary>
+    /// Whether the entry's toggle button can be used (the scheme dialog sets it for the networks
+    /// it offers before one is chosen).
+    /// </summary>
+    public bool IsToggleButtonEnabled { get; set; }
+
     public bool IsInAssignNetwork
     {
         get

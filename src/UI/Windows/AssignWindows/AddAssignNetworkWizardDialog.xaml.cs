@@ -418,7 +418,7 @@ public partial class AddAssignNetworkWizardDialog : MasterAssignBasedDialog
                 AssignSchemeZoneConnection connection = new()
                 {
                     SchemeZone = zone,
-                    Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                    Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                     ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                     ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                     NetworkLeg = Configuration.Network.NetworkSites
@@ -576,7 +576,7 @@ public partial class AddAssignNetworkWizardDialog : MasterAssignBasedDialog
                 AssignScheme.SchemeFolder.DeleteAssignSchemes(new List<AssignScheme> { AssignScheme });
 
             OriginalModifyNetwork.NetworkType = enumSINetworkTypes.Basic;
-            OriginalAssignScheme.Network = OriginalModifyNetwork;
+            OriginalAssignScheme.SchemeFolder.Network = OriginalModifyNetwork;
         }
 
         base.DoRejectChanges();

@@ -520,7 +520,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             changeDialog.IconVisibility = Visibility.Collapsed;
             changeDialog.ShowDialog();
 
-            if (changeDialog.ButtonClicked == ChangeDuplicateIDsDialog.ButtonType.UpdateAll)
+            if (changeDialog.ButtonClicked == Controls.GeneralPurposeModelDialog.DlgResults.YES)
             {
                 // Renaming happens only when Update All is chosen. Closing the dialog any other
                 // way leaves the IDs unchanged.

@@ -66,7 +66,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     volume = value;
 
                     if (zoneMC != null)
-                        zoneMC.Volume = value;
+                        zoneMC.Volume = (float)value;
 
                     SendPropertyChanged("Volume");
                 }

@@ -136,7 +136,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                         AssignTripMatrixZoneODMC odmc = new AssignTripMatrixZoneODMC()
                         {
                             MCClass = movementClass,
-                            Volume = 0d,
+                            Volume = 0f,
                             MatrixZoneOD = zoneOD
                         };
                     }

@@ -703,7 +703,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             string name = Project.GetNewUniqueName(ODSelection.Name, AssignVolumeBin.ODSelections.Select(od => od.Name));
             newOD.Name = name;
             newOD.Position = AssignVolumeBin.ODSelections.IsNullOrEmpty() ? 0 : AssignVolumeBin.ODSelections.Max(od => od.Position) + 1;
-            newOD.ODSelectionType = enumSIAssignZoneODSelectionType.UserDefined;
+            newOD.ODSelectionType = (int)enumSIAssignZoneODSelectionType.UserDefined;
 
             AssignVolumeBin.AddODSelection([newOD]);
             ODSelection = newOD;

@@ -94,7 +94,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     this.SendPropertyChanging();
                     this.volume = value;
                     if (zoneMC != null)
-                        zoneMC.Volume = value;
+                        zoneMC.Volume = (float)value;
                     this.SendPropertyChanged("Volume");
                 }
             }
@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     this.SendPropertyChanging();
                     this.routeVolume = value;
                     if (zoneMC != null)
-                        zoneMC.RouteVolume = value;
+                        zoneMC.RouteVolume = (float)value;
                     this.SendPropertyChanged("RouteVolume");
                 }
             }

@@ -78,7 +78,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
         // call continues from it.
         destination = (int)selectedNetworkLeg.ApproachConnectedLeg.Orientation;
         Movement_vehicle_od mvod = selectedNetworkLeg.ApproachConnectedLeg.Leg.Site.Movement_vehicle_ods
-            .SingleOrDefault(vod => vod.Movement.StreamNo == origin && vod.Approach.FromLeg == destination);
+            .SingleOrDefault(vod => (int)vod.Origin == origin && (int)vod.Destination == destination);
 
         // Add the site to the route unless its OD lane is marked as not existing
         if (mvod == null || mvod.Exists)

@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             }
 
             // Remove route nw sites whose RouteConfigurationListItem has been deleted
-            List<RouteNwSite> deletedRNSs = Route.RouteNwSites.Where(rns => !RouteSites.Any(rcli => rcli.Index == rns.Position)).ToList();
+            List<RouteNwSite> deletedRNSs = Route.RouteNwSites.Where(rns => !RouteSites.Any(rcli => rcli.Position == rns.Position)).ToList();
             // Deletion runs before the update pass, so the later match by Position only sees sites
             // that still have a dialog row.
             Route.RemoveRouteNwSites(deletedRNSs);

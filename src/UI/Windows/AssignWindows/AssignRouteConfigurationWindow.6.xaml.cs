@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 {
                     foreach(var linkControl in siteControl.Children.OfType<SimpleNetworkLayoutLinkControl_Smaller>())
                     {
-                        var networkLeg = siteControl.NetworkSite.NetworkLegs.Single(nl => nl.ExitNumber.Equals(linkControl.LinkExitNo));
+                        var networkLeg = siteControl.NetworkSite.NetworkLegs.Single(nl => nl.Leg == linkControl.Leg);
                         // A leg qualifies when at least one of its destination legs at this site
                         // has an exit connection onward. Single throws if a destination leg is
                         // missing from the site's legs.

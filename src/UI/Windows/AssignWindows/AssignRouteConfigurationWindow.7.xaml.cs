@@ -13,7 +13,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 {
     public partial class AssignRouteConfigurationWindow
     {
-        private static readonly Brush routeBrush = new SolidColorBrush(Color.FromRgb(0, 128, 0));
+        static AssignRouteConfigurationWindow()
+        {
+            routeBrush = new SolidColorBrush(Color.FromRgb(0, 128, 0));
+        }
 
         /// <summary>
         /// Adds the arrow shapes of a route site and of its link to the next site; they are named

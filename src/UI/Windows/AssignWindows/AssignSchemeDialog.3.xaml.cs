@@ -57,7 +57,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             AssignSchemeZoneConnection newZoneConnection = new AssignSchemeZoneConnection
                             {
                                 SchemeZone = zone,
-                                Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                                Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                                 ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                                 ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                                 NetworkLeg = Configuration.Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).FirstOrDefault(nl => nl.NetworkSite.NetworkSiteID == zoneConnectionToAdd.NetworkLeg.NetworkSite.NetworkSiteID && nl.NetworkLegID == zoneConnectionToAdd.NetworkLeg.NetworkLegID)
@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             AssignSchemeZoneConnection zoneConnectionToAddTo = new AssignSchemeZoneConnection
                             {
                                 SchemeZone = zone,
-                                Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                                Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                                 ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                                 ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                                 NetworkLeg = Configuration.Network.NetworkSites.FirstOrDefault(ns => ns.NetworkSiteID == zoneConnectionToAdd.NetworkLeg.NetworkSite.NetworkSiteID).NetworkLegs.FirstOrDefault(nl => nl.NetworkLegID == zoneConnectionToAdd.NetworkLeg.NetworkLegID),
@@ -183,7 +183,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// </summary>
         private GeneralPurposeModelDialog.DlgResults showConfirmMessage(string msg, out bool showMsg)
         {
-            DoNotShowAgainMsgDialog dialog = new DoNotShowAgainMsgDialog(App.Current.TryFindResource(msg) as string)
+            DoNotShowAgainMsgDialog dialog = new DoNotShowAgainMsgDialog(System.Windows.Application.Current.TryFindResource(msg) as string)
             {
                 Owner = this,
                 ShowCancelButton = false,

@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // model networks are left out of the list. Once a network is selected, model networks
             // are always hidden except the selected one, so the current choice stays visible even
             // if it is a model network.
-            bool model = SIResourceManager.GetModel(UserOptions.Model_signature).ModelNetwork;
+            bool model = SIResourceManager.GetModel(UserOptions.Model_signature).ModelNetwork != null;
 
             // All three branches order by folder position first, then by the network's own
             // position inside its folder. This keeps the list matching the project's folder tree,
@@ -286,20 +286,20 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     true => Project.AllNetworks
                         .Where(s => !s.IsModelNetwork)
                         .OrderBy(s => s.NetworkFolder.Position).ThenBy(s => s.Position)
-                        .Select(s => new AssignConfigurationNetworkListItem(s)
+                        .Select(s => new AssignConfigurationNetworkListItem(Configuration, s)
                         {
                             IsToggleButtonEnabled = true,
                         })
                         .ToArray(),
                     false => Project.AllNetworks
                         .OrderBy(s => s.NetworkFolder.Position).ThenBy(s => s.Position)
-                        .Select(s => new AssignConfigurationNetworkListItem(s))
+                        .Select(s => new AssignConfigurationNetworkListItem(Configuration, s))
                         .ToArray(),
                 },
                 _ => Project.AllNetworks
                     .Where(s => !s.IsModelNetwork || s == SelectedNetwork)
                     .OrderBy(s => s.NetworkFolder.Position).ThenBy(s => s.Position)
-                    .Select(s => new AssignConfigurationNetworkListItem(s))
+                    .Select(s => new AssignConfigurationNetworkListItem(Configuration, s))
                     .ToArray(),
             }; 
         }

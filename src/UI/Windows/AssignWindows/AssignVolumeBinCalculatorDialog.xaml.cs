@@ -309,15 +309,15 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             // over a unit time of 60 into a unit time of 15 gives 30. Rounding
                             // happens per source set before adding, so a combined total can differ
                             // from rounding the final sum.
-                            thisODMC.Volume += Math.Round((ownODMC.Volume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
-                            thisODMC.RouteVolume += Math.Round((ownODMC.RouteVolume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
+                            thisODMC.Volume += (float)Math.Round((ownODMC.Volume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
+                            thisODMC.RouteVolume += (float)Math.Round((ownODMC.RouteVolume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
                         }
                         else
                         {
                             // Without round-off the converted volume is added unrounded.
                             // RouteVolume below is rounded in both branches.
                             thisODMC.Volume += (ownODMC.Volume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes;
-                            thisODMC.RouteVolume += Math.Round((ownODMC.RouteVolume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
+                            thisODMC.RouteVolume += (float)Math.Round((ownODMC.RouteVolume / volSet.UnitTimeForVolumes) * newVolumeSet.UnitTimeForVolumes);
                         }
                     }
                 }

@@ -231,7 +231,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         {
             // Every scheme gets its own new list holding the same selected route IDs.
             foreach (AssignScheme scheme in AssignSchemes)
-                scheme.AssignFixedPathIDsSelectedForFixedPathsReport = FixedPaths.Where(r => r.IsSelected).Select(r => r.RouteID).ToList();
+                scheme.AssignFixedPathIDsSelectedForFixedPathsReport = string.Join(",", FixedPaths.Where(r => r.IsSelected).Select(r => r.RouteID));
         }
 
         private void RefreshMovementClassesSelection()

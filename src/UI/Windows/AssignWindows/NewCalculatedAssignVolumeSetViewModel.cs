@@ -190,8 +190,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             // Each contribution is rounded on its own before it is added, so the
                             // total is a sum of rounded values. Volumes are rescaled by time unit:
                             // 120 per 60 min moved to a 15 min unit gives 120 / 60 * 15 = 30.
-                            calculatedMovementODMC!.Volume += Math.Round(zoneODMC.Volume / selectedSet.UnitTimeForVolumes * assignVolumeSetCalculated.UnitTimeForVolumes);
-                            calculatedMovementODMC.RouteVolume += Math.Round(zoneODMC.RouteVolume / selectedSet.UnitTimeForVolumes * assignVolumeSetCalculated.UnitTimeForVolumes);
+                            calculatedMovementODMC!.Volume += (float)Math.Round(zoneODMC.Volume / selectedSet.UnitTimeForVolumes * assignVolumeSetCalculated.UnitTimeForVolumes);
+                            calculatedMovementODMC.RouteVolume += (float)Math.Round(zoneODMC.RouteVolume / selectedSet.UnitTimeForVolumes * assignVolumeSetCalculated.UnitTimeForVolumes);
                             continue;
                         }
                         calculatedMovementODMC!.Volume += zoneODMC.Volume / selectedSet.UnitTimeForVolumes * assignVolumeSetCalculated.UnitTimeForVolumes;

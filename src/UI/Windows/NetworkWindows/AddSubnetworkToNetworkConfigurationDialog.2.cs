@@ -57,7 +57,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 if (sitesByMcc.Select(s => s.Base_class).Distinct().Count() > 1)
                 {
-                    ShowWarningMessage(string.Format(SIResourceManager.GetStringResource("stringFormatDifferentUCBaseClassWarning"), sitesByMcc.FirstOrDefault().Description_ForDisplay));
+                    ShowWarningMessage(string.Format(SIResourceManager.GetStringResource("stringFormatDifferentUCBaseClassWarning"), sitesByMcc.FirstOrDefault().LongName_ForDisplay));
                 }
             }
 

@@ -155,7 +155,7 @@ public partial class AddSubnetworkToNetworkConfigurationDialog : MasterNetworkBa
                 SubNetworkListItems = Network.Project.AllNetworks.Where(o =>
                     o.IsInputDataCompatible && o.DriveOnLeft == Network.DriveOnLeft && o.Units == Network.Units &&
                     o.NetworkSites.Count > 0 && o.SortedNetworkSites.First().Site.SiteFolder ==
-                    Configuration.SiteFolder && !Network.NetworkSites.Any(s => s.Layout.Configurations.Contains(Configuration))).OrderBy(n => n.Position).Select(n => new NetworkConfigurationSubnetworkListItem(Configuration, n)).ToArray();
+                    Configuration.SiteFolder && !o.NetworkSites.Any(s => Configuration.Sites.Any(cs => cs.Site == s.Site))).OrderBy(n => n.Position).Select(n => new NetworkConfigurationSubnetworkListItem(Configuration, n)).ToArray();
                 // This handler comes off again only when Network becomes null, using the old
                 // value; a direct swap from one network to another leaves it attached to the old
                 // one.

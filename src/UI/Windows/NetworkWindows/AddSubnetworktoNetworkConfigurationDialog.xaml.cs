@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 				double angle = Vector.AngleBetween(a, e) * (Configuration.Network.DriveOnLeft ? -1 : 1);
 				// legConnections is a deferred LINQ query, so it is enumerated again for every
 				// link.
-				var linkItem = legConnections.FirstOrDefault(l => l.MidLeg.ID == link.DataContext as int?);
+				var linkItem = legConnections.FirstOrDefault(l => l == link.ConfigurationLink.Connection);
 
 				if(e != d || angle > 0 || angle <= -180)
 				{

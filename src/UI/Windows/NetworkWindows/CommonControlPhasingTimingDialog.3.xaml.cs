@@ -126,7 +126,7 @@ public partial class CommonControlPhasingTimingDialog
             .Select(mc => mc.MC_class)
             .Distinct()
             .OrderBy(c => c)
-            .Select(c => new p<string, int>(Application.Current.TryFindResource("mc_name_" + c) as string, c));
+            .Select(c => new Tuple<string, int>(Application.Current.TryFindResource("mc_name_" + c) as string, c));
 
         IncludedMCClasses = CurrentControlGroupSites.SelectMany(ns => ns.Site.IncludedMovementClassesWithAllMC).Select(mc => mc.MC_class).Distinct();
 

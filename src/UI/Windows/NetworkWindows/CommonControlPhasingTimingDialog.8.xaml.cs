@@ -12,7 +12,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
     /// <summary>
     /// Interaction logic for CommonControlPhasingTimingDialog.xaml
     /// </summary>
-    public partial class CommonControlPhasingTimingDialog : MasterNetworkBasedDialog, IComponentConnector, IStyleConnector, INotifyPropertyChanged
+    public partial class CommonControlPhasingTimingDialog : MasterNetworkBasedDialog, IComponentConnector, INotifyPropertyChanged
     {
         private void ClonePhaseRightExecuted(object sender, ExecutedRoutedEventArgs e)
         {

@@ -192,7 +192,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
 				// A single non-local scenario among the selected networks brings up one warning
 				// for the whole batch.
-				bool displayWarning = networksToImport.Any(n => n.SelectedNetworkScenario.VolumeType != enumVolumeType.Local);
+				bool displayWarning = networksToImport.Any(n => n.SelectedNetworkScenario.VolumeType != enumSINetworkScenarioVolumeTypes.Custom);
 				if (displayWarning && 
 				    MessageBox.Show(this, 
 					    TryFindResource("msgboxtextImportNetworkWarningScenarioOtherThanLocal") as string, 
@@ -206,7 +206,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 				enumImportOptions options = radioCurrentFolder.IsChecked == true
 					? enumImportOptions.CurrentFolder
 					: radioNewFolders.IsChecked == true ? enumImportOptions.NewFolders : enumImportOptions.CurrentFolder;
-                ((MainWindow)Application.Current.MainWindow).ApplicationStatus = ApplicationStatus.Importing;
+                ((MainWindow)Application.Current.MainWindow).ApplicationStatus = (int)enumApplicationStatus.Importing;
 				_networkImporter.ImportNetworksInBackground((networksToImport, options));
 			}
 			catch (Exception ex)

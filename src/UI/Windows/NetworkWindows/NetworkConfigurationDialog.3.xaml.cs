@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 {
                     ShowWarningMessage(string.Format(
                         SIResourceManager.GetStringResource("stringFormatDifferentUCBaseClassWarning"),
-                        g.FirstOrDefault().Description_ForDisplay));
+                        g.FirstOrDefault().LongName_ForDisplay));
                 }
             }
 

@@ -88,7 +88,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                             schemeZone.ZoneConnections.Add(new AssignSchemeZoneConnection
                             {
                                 SchemeZone = schemeZone,
-                                Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                                Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                                 ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                                 ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                                 NetworkLeg = networkLeg

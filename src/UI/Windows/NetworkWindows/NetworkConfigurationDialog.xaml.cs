@@ -42,7 +42,7 @@ public partial class NetworkConfigurationDialog : MasterNetworkBasedDialog
 
     public static DependencyProperty IsAssignNetworkProperty = DependencyProperty.Register("IsAssignNetwork", typeof(bool), typeof(NetworkConfigurationDialog), new PropertyMetadata(false));
 
-    public static DependencyProperty AssignSchemeProperty = DependencyProperty.Register("AssignScheme", typeof(AssignScheme), typeof(NetworkConfigurationDialog), new PropertyMetadata(AssignScheme.StaticFW, new PropertyChangedCallback(AssignSchemePropertyChanged)));
+    public static DependencyProperty AssignSchemeProperty = DependencyProperty.Register("AssignScheme", typeof(AssignScheme), typeof(NetworkConfigurationDialog), new PropertyMetadata(null, new PropertyChangedCallback(AssignSchemePropertyChanged)));
 
     public bool IsAssignNetwork
     {

@@ -127,7 +127,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             ChangeIDDialog.IconVisibility = Visibility.Collapsed;
             ChangeIDDialog.ShowDialog();
 
-            if (ChangeIDDialog.ButtonClicked == ChangeDialog.ChangeDuplicateIDsDialogButtons.AllIDsButton)
+            if (ChangeIDDialog.ButtonClicked == GeneralPurposeModelDialog.DlgResults.YES)
             {
                 // The IDs from the dialog are applied only when its all-IDs button was used; any
                 // other close keeps the generated IDs.

@@ -42,6 +42,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         #region Commands
 
+        // The commands the window's command bindings name (the piece NetworkDataWindow.4 that
+        // declared them is written against another data model and stays out of the build).
+        public static readonly RoutedCommand AddCategoryCommand = new RoutedCommand("AddCategoryCommand", typeof(NetworkDataWindow));
+
+        public static readonly RoutedCommand ResetDefaultMeasure = new RoutedCommand("ResetDefaultMeasure", typeof(NetworkDataWindow));
+
         /// <summary>
         /// Copies the five convergence limits from the model-level network back onto this network
         /// and marks the dialog edited, so accepting also clears multi-route output.

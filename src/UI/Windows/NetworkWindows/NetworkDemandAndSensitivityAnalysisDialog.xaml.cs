@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             if (Network != null)
             {
-                AnalysisSetting n = Network.AnalysisData;
+                Analysis n = Network.AnalysisData;
                 // A newly assigned network starts as unedited, so loading it does not count as a
                 // user change.
                 DialogEdited = false;

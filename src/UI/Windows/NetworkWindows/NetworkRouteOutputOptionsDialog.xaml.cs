@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 case "MultiRoutesSummaryOption":
                     {
-                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = QuickInputDialog.TargetOptions.NETWORK_MULTIROUTES_OPTIONS, ParaName_ForDisplay = "Network Summary (by Routes)", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
+                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = 14, ParaName_ForDisplay = "Network Summary (by Routes)", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
                         dialog.ShowDialog ();
                         if (dialog.TargetOption == enumSIQuickInputTargetOptions.AllNetworks)
                         {
@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     }
                 case "MultiRoutesDisplayOption":
                     {
-                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = QuickInputDialog.TargetOptions.NETWORK_MULTIROUTES_OPTIONS, ParaName_ForDisplay = "Network Displays (by Routes)", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
+                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = 14, ParaName_ForDisplay = "Network Displays (by Routes)", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
                         dialog.ShowDialog ();
                         if (dialog.TargetOption == enumSIQuickInputTargetOptions.AllNetworks)
                         {
@@ -238,7 +238,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     }
                 case "MultiRoutesDisplayMCClass":
                     {
-                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = QuickInputDialog.TargetOptions.NETWORK_MULTIROUTES_OPTIONS, ParaName_ForDisplay = "Network Displays (by Routes) - Movements", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
+                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = 14, ParaName_ForDisplay = "Network Displays (by Routes) - Movements", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
                         dialog.ShowDialog ();
                         if (dialog.TargetOption == enumSIQuickInputTargetOptions.AllNetworks)
                         {
@@ -250,7 +250,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     }
                 case "MultiRoutesSummaryMCClass":
                     {
-                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = QuickInputDialog.TargetOptions.NETWORK_MULTIROUTES_OPTIONS, ParaName_ForDisplay = "Network Summary (by Routes) - Movements", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
+                        QuickInputDialog dialog = new QuickInputDialog () {TargetSetting = 14, ParaName_ForDisplay = "Network Summary (by Routes) - Movements", Message = TryFindResource ("dialogtextQuickInput_ApplyCurrentSettingTo") as string, Owner = this};
                         dialog.ShowDialog ();
                         if (dialog.TargetOption == enumSIQuickInputTargetOptions.AllNetworks)
                         {

@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 // recalculation starts.
                 if (main != null)
                 {
-                    main.ApplicationStatus = ProcessStatus.kProcessing;
+                    main.ApplicationStatus = 1;    // Processing
                     main.ProcessingEngine.ProcessNetwork(main, Route.Network);
                 }
             }

@@ -255,7 +255,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                         // Only approach lanes whose Key matches the movement's Map key are
                         // highlighted, so a movement served by two lanes lights both.
                         SiteInternal.CurrentLegItems_ForHighlight = mvod.OriginLeg.ApproachLanes
-                                                                                    .Where(l => l.Key == mvod.Map.Key)
+                                                                                    .Where(l => l.HasDestinationInMovement(mvod))
                                                                                     .Select(l => l.Leg_item)
                                                                                     .ToArray();
                     }
@@ -277,7 +277,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                         SiteInternal.CurrentMC_forVolInput = Movement_class.All;
 
                         SiteInternal.CurrentLegItems_ForHighlight = mvod1.OriginLeg.ApproachLanes
-                                                                                    .Where(l => l.Key == mvod1.Map.Key)
+                                                                                    .Where(l => l.HasDestinationInMovement(mvod1))
                                                                                     .Select(l => l.Leg_item)
                                                                                     .ToArray();
                     }

@@ -344,7 +344,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
                     AssignSchemeZoneConnection zoneConnection = new AssignSchemeZoneConnection()
                     {
                         SchemeZone = c,
-                        Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                        Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                         ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                         ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                         NetworkLeg = Configuration.Network.NetworkSites.FirstOrDefault(s => s.Site.Legs.Any(l => l == zoneConnectionToAdd.Leg)).NetworkLegs.FirstOrDefault(n => n.Leg == zoneConnectionToAdd.Leg),
@@ -356,7 +356,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
                     AssignSchemeZoneConnection zoneConnection = new AssignSchemeZoneConnection()
                     {
                         SchemeZone = c,
-                        Angle = zoneConnectionToAdd.ActualZoneConnectionAngle,
+                        Angle = (float)zoneConnectionToAdd.ActualZoneConnectionAngle,
                         ApproachCoordinates = zoneConnectionToAdd.ApproachCoordinates,
                         ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                         NetworkLeg = Configuration.Network.NetworkSites.FirstOrDefault(s => s.Site.Legs.Any(l => l == zoneConnectionToAdd.Leg)).NetworkLegs.FirstOrDefault(n => n.Leg == zoneConnectionToAdd.Leg),

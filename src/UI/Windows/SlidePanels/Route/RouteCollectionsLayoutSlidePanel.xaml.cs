@@ -77,9 +77,9 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
                 {
                     // The network is taken from the first route, so every route in the list is
                     // drawn against that one network.
-                    this.Layout = new NetworkLayout(NetworkLayoutStyle.FullLayout, showDetailedGeometry: true, showPriorityNode: true, includeBackground: false)
+                    this.Layout = new NetworkLayout(NetworkLayoutStyle.FullLayout)
                     {
-                        Routes = RouteList,
+                        Routes = RouteList.ToList(),
                         ShowRouteArrows = true,
                         ShowRouteAsPartOfNetwork = true,
                         Network = RouteList.FirstOrDefault().Network,

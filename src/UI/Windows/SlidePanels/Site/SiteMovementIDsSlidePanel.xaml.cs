@@ -167,7 +167,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site
                     Site.CurrentLegForPed = mped.OriginLeg;
                     SelectedMovement = mped;
                 }
-                else if (tb.DataContext is Site)
+                else if (tb.DataContext is AlroVex.SI.Data.Site)
                 {
                     // A text box bound to the Site itself is the diagonal crossing input, which
                     // belongs to no leg. The crossing is selected in place of a leg movement.
