@@ -113,20 +113,26 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A copy of the scenario (with its links to volume bins) after the scenarios.
+        /// A copy of the scenario (with its links to volume bins), after the scenario when the
+        /// placement follows the template, else after the scenarios.
         /// </summary>
-        public SiteScenario CloneSiteScenario(SiteScenario scenario, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption)
+        public SiteScenario CloneSiteScenario(SiteScenario scenario, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption, enumSINewItemPlacementOptions placementOption)
         {
+            List<SiteScenario> sorted = SortedSiteScenarios.ToList();
             var clone = new SiteScenario(RecordCloner.Clone(scenario.Entity))
             {
                 Name = Project.GetCopyName(scenario.Name, Scenarios.Select(s => s.Name), System.Math.Max(1, (int)namingSuffixOption)),
-                ID = Project.GetCopyID(scenario.ID, Scenarios.Select(s => s.ID), System.Math.Max(1, (int)idSuffixOption), separatorOption),
+                ID = Project.GetCopyID(scenario.ID, Scenarios.Select(s => s.ID), System.Math.Max(1, (int)idSuffixOption), enumSIIDSeparatorOptions.None),
                 Position = Scenarios.Count,
                 Analyse = false
             };
             if (clone.VolumeType == enumSISiteScenarioVolumeTypes.ConnectedFromLocalVolumes)
                 clone.VolumeType = enumSISiteScenarioVolumeTypes.NominatedLocations;
             AddScenario(clone);
+            sorted.Insert(placementOption == enumSINewItemPlacementOptions.FollowClonedTemplate && sorted.Contains(scenario) ? sorted.IndexOf(scenario) + 1 : sorted.Count, clone);
+            int position = 0;
+            foreach (SiteScenario item in sorted)
+                item.Position = position++;
             NotifySortedSiteScenariosChanged();
             return clone;
         }
