@@ -130,6 +130,20 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The class outputs of this movement in the site's most recent output set (its existing
+        /// classes, by class); none without outputs.
+        /// </summary>
+        public IEnumerable<Output_movement_vehicle_od_mc> SortedExistingOutputMovVehODMCs
+        {
+            get
+            {
+                return Site?.Outputset_Mostrecent?.Output_movement_vehicle_ods
+                    .FirstOrDefault(o => o.Origin == Origin && o.Destination == Destination)?
+                    .SortedExistingOutputMovVehODMCs ?? Enumerable.Empty<Output_movement_vehicle_od_mc>();
+            }
+        }
+
+        /// <summary>
         /// The volume of the movement in vehicles: the sum of its classes' volumes in vehicles
         /// (under every volume data method).
         /// </summary>

@@ -43,6 +43,20 @@ namespace AlroVex.SI.UI.Controls {
 		/// </summary>
 		private bool IsSplitDisplay => NetworkSitesSubNetwork != null && NetworkSitesSubNetwork.Any();
 
+		/// <summary>
+		/// The class outputs of the site's movements (most recent output set) that the volume bin
+		/// holds a volume record for; all of them without a bin.
+		/// </summary>
+		private static IEnumerable<Output_movement_vehicle_od_mc> RetrieveSiteMovVehODMCsFromVolumeBin(Site site, SiteVolumeBin volumeBin)
+		{
+			if (site?.Outputset_Mostrecent == null)
+				return Enumerable.Empty<Output_movement_vehicle_od_mc>();
+
+			return site.Outputset_Mostrecent.Output_movement_vehicle_ods_exists
+				.SelectMany(o => o.ExistingOutputMovVehODMCs)
+				.Where(o => volumeBin == null || o.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin) != null);
+		}
+
 		private void AddConnectionLines(string colourPropertyName, string textPropertyName, NetworkLegConnection connection, NetworkDisplayNode legControl1,
 			NetworkDisplayNode legControl2, bool approachIsOnRoute, bool exitIsOnRoute, RouteNwSite routeSite1, RouteNwSite routeSite2, double curveAngle,
 			bool bShowLastMovementTailApproach, bool bShowLastMovementTailExit) {
@@ -104,10 +118,10 @@ namespace AlroVex.SI.UI.Controls {
 
 								allOutputMovVehODMCs = leg1Output.Outputset.Output_movement_vehicle_ods_exists
 									.SelectMany(o => o.ExistingOutputMovVehODMCs)
-									.Where(o => o.Output_movement_vehicle_od.Output_leg_mc.Movement_tag == ((Output_leg_mc) movementODMCOutput).Movement_tag);
+									.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
 
 								approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { ((Output_leg_mc) movementODMCOutput).Output_movement_vehicle_od_mc, colourPropertyName },
+								  (new object[] { (Output_movement_vehicle_od_mc) movementODMCOutput, colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -128,10 +142,10 @@ namespace AlroVex.SI.UI.Controls {
 
 								allOutputMovVehODMCs = leg2Output.Outputset.Output_movement_vehicle_ods_exists
 									.SelectMany(o => o.ExistingOutputMovVehODMCs)
-									.Where(o => o.Output_movement_vehicle_od.Output_leg_mc.Movement_tag == ((Output_leg_mc) movementODMCOutput).Movement_tag);
+									.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
 
 								exitLinkControl.Stroke = (Brush)(exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { ((Output_leg_mc) movementODMCOutput).Output_movement_vehicle_od_mc, colourPropertyName },
+								  (new object[] { (Output_movement_vehicle_od_mc) movementODMCOutput, colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -153,7 +167,7 @@ namespace AlroVex.SI.UI.Controls {
 
 								// The site control type is shown as the label; an undefined type,
 								// or no matching movement, shows "-".
-								Output_movement_vehicle_od movementOutput = leg1Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Movement_tag == movVehOD1Output.Movement_tag);
+								Output_movement_vehicle_od movementOutput = leg1Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD1Output.Origin && o.Destination == movVehOD1Output.Destination);
 
 								approachLinkControl.Text = (movementOutput == null)
 								  ? "-"
@@ -176,7 +190,7 @@ namespace AlroVex.SI.UI.Controls {
 									? connection.NetworkLeg2.NetworkSite.SiteOutputset.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg2.Leg)
 									: null;
 
-								Output_movement_vehicle_od movementOutput = leg2Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Movement_tag == movVehOD2Output.Movement_tag);
+								Output_movement_vehicle_od movementOutput = leg2Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD2Output.Origin && o.Destination == movVehOD2Output.Destination);
 
 								exitLinkControl.Text = (movementOutput == null)
 								  ? "-"
@@ -231,7 +245,7 @@ namespace AlroVex.SI.UI.Controls {
 					if (connection.NetworkLeg1.Leg.Orientation == enumSILegOrientations.West) {
 						allOutputMovVehODMCs = leg1Output.Outputset.Output_movement_vehicle_ods_exists
 							.SelectMany(o => o.ExistingOutputMovVehODMCs)
-							.Where(o => o.Output_movement_vehicle_od.Output_leg_mc.Movement_tag == ((Output_leg_mc) movementODMCOutput).Movement_tag);
+							.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
 
 						// A movement whose classes all have zero volume is labelled "NA" on the NA
 						// display or "0" on the OD display, and is a text button either way.
@@ -247,7 +261,7 @@ namespace AlroVex.SI.UI.Controls {
 					else {
 						allOutputMovVehODMCs = leg2Output.Outputset.Output_movement_vehicle_ods_exists
 							.SelectMany(o => o.ExistingOutputMovVehODMCs)
-							.Where(o => o.Output_movement_vehicle_od.Output_leg_mc.Movement_tag == ((Output_leg_mc)movementODMCOutput).Movement_tag);
+							.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
 
 						if (allOutputMovVehODMCs.All(o => o.MovVehODMC.Volume == 0)) {
 							if (IsNADisplay)
@@ -488,11 +502,9 @@ namespace AlroVex.SI.UI.Controls {
 						// constrained flow of exactly zero.
 						if (IsNetworkDisplay) {
 							bHasUserSpecifiedCapacityAdj =
-							connection.NetworkLeg2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin
-							(Network.SelectedNetworkScenario
+							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
 								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
 								.SelectedVolumeBin)
-							.Where(o => (int) o.MultiClassIndex == 0)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 						}
 						else { 
@@ -800,7 +812,7 @@ namespace AlroVex.SI.UI.Controls {
 						}
 						else {
 							exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert(
-								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Output_leg_mc.Leg == connection.NetworkLeg2.Leg),
+								  new object[] { allOutputMovVehODMCs.FirstOrDefault(o => o.Output_movement_vehicle_od.Origin_leg == connection.NetworkLeg2.Leg),
 								  colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 						}
@@ -859,9 +871,8 @@ namespace AlroVex.SI.UI.Controls {
 
 					if (IsNetworkDisplay) {
 						bHasUserSpecifiedCapacityAdj =
-							connection.NetworkLeg2.Leg.Site.RetrieveSiteMovVehODMCsFromVolumeBin(Network.SelectedNetworkScenario
+							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
 								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin)
-							.Where(o => (int) o.MultiClassIndex == 0)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 					}
 					else {

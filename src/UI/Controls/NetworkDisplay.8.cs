@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Controls
 					object movementODMCOutput = null;
 					if (movement2Output != null)
 					{
-						movementODMCOutput = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.FirstOrDefault(mc => mc.MovVehCatType == 1);
+						movementODMCOutput = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.FirstOrDefault(mc => mc.MC_class == 1);
 					}
 
 					// Display id 30 and input-data views keep the leg-level output. Otherwise the
@@ -266,15 +266,15 @@ namespace AlroVex.SI.UI.Controls
 							{
 								if (AssignScheme != null)
 								{
-									movement2Output = AssignScheme.GetNetworkSiteOutputset(networkLeg.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(od => od.RouteNwSite == routeSiteAsOrigin);
+									movement2Output = AssignScheme.GetNetworkSiteOutputset(networkLeg.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(od => od.Origin == routeSiteAsOrigin.Origin && od.Destination == routeSiteAsOrigin.Destination);
 								}
 								else
 								{
-									movement2Output = networkLeg.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.SingleOrDefault(od => od.RouteNwSite == routeSiteAsOrigin);
+									movement2Output = networkLeg.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.SingleOrDefault(od => od.Origin == routeSiteAsOrigin.Origin && od.Destination == routeSiteAsOrigin.Destination);
 								}
 								if (movement2Output != null)
 								{
-									movementODMCOutput = ((Output_movement_vehicle_od)movement2Output).ExistingOutputMovVehODMCs.FirstOrDefault(mc => mc.MovVehCatType == 1);
+									movementODMCOutput = ((Output_movement_vehicle_od)movement2Output).ExistingOutputMovVehODMCs.FirstOrDefault(mc => mc.MC_class == 1);
 								}
 							}
 							// Approaches are marked as in the route only under summary option 1,
@@ -311,11 +311,11 @@ namespace AlroVex.SI.UI.Controls
 								int mcClass = MCClass == 0 ? 1 : MCClass;
 								// The result holds the OD outputs of every chosen route at this
 								// site, and is narrowed below when a single output applies.
-								var mcOutputs = ((Output_leg)movement2Output).Outputset.Output_movement_vehicle_ods_exists.Where(od => Routes.Any(r => r.RouteNwSites.Contains(od.RouteNwSite))).SelectMany(o => o.Output_movement_vehicle_od_mcs).Where(mc => mc.MovVehCatType == mcClass);
+								var mcOutputs = ((Output_leg)movement2Output).Outputset.Output_movement_vehicle_ods_exists.Where(od => Routes.Any(r => r.RouteNwSites.Any(rn => IsAtSite(rn, networkLeg.NetworkSite) && rn.Origin == od.Origin && rn.Destination == od.Destination))).SelectMany(o => o.Output_movement_vehicle_od_mcs).Where(mc => mc.MC_class == mcClass);
 								movementODMCOutput = mcOutputs;
 								if (Routes.Count() == 1)
 								{
-									movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.RouteNwSite == routeNwSite);
+									movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.Origin == routeNwSite.Origin && mc.Output_movement_vehicle_od.Destination == routeNwSite.Destination);
 									movement2Output = ((Output_movement_vehicle_od_mc)movementODMCOutput).Output_movement_vehicle_od;
 								}
 								else
@@ -332,7 +332,7 @@ namespace AlroVex.SI.UI.Controls
 									// keeps its default stroke, text and button.
 									if (localDestinations.All(l => l == localDestinations.First()))
 									{
-										movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.RouteNwSite == routeNwSite);
+										movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.Origin == routeNwSite.Origin && mc.Output_movement_vehicle_od.Destination == routeNwSite.Destination);
 										movement2Output = ((Output_movement_vehicle_od_mc)movementODMCOutput).Output_movement_vehicle_od;
 									}
 									else
@@ -633,11 +633,10 @@ namespace AlroVex.SI.UI.Controls
 			}//End of FindVisibleNetworkSite
 
 			// Route entries are matched to sites by id, not by reference. An exit or approach
-			// match also needs one of the entry's legs to carry that entry's exit or approach link
-			// number.
+			// match also needs the entry's exit or approach leg to be one of the site's legs.
 			static bool IsAtSite(RouteNwSite rn, NetworkSite site) => rn.Network_siteid == site.Network_siteid;
-			static bool IsExitAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.RouteNwLegs.Any(rl => rl.RouteNwLeg_num == rl.RouteNwSite.ExitLink);
-			static bool IsApproachAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.RouteNwLegs.Any(rl => rl.RouteNwLeg_num == rl.RouteNwSite.ApproachLink);
+			static bool IsExitAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.Exit != null;
+			static bool IsApproachAtSite(RouteNwSite rn, NetworkSite site) => IsAtSite(rn, site) && rn.Approach != null;
 		}
 
 		/// <summary>
@@ -676,7 +675,7 @@ namespace AlroVex.SI.UI.Controls
 
 			if (HighlightsEnabled() && colourPropertyName != null && colourPropertyName != "NoColorCode" && routeSite != null && AssignScheme != null)
 			{
-				Output_movement_vehicle_od routeOutput = AssignScheme.GetNetworkSiteOutputset(connection.NetworkSite)?.Output_movement_vehicle_ods.SingleOrDefault(od => od.RouteNwSite == routeSite);
+				Output_movement_vehicle_od routeOutput = AssignScheme.GetNetworkSiteOutputset(connection.NetworkSite)?.Output_movement_vehicle_ods.SingleOrDefault(od => od.Origin == routeSite.Origin && od.Destination == routeSite.Destination);
 				if (routeOutput != null)
 					exitLink.Stroke = (Brush)MovementArrowColorConverter.Convert(new object[] { routeOutput, colourPropertyName }, typeof(float), null, CultureInfo.CurrentCulture);
 			}

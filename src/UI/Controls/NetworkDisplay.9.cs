@@ -158,7 +158,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
                         // Every existing movement needs a matching site volume entry. A missing
                         // one yields null, and Sum then fails on it.
                         approachLinkControl.Text =
-                            $"{networkLeg.Leg.SortedExistingMovVehODs.Select(mov => volumeBin.SiteVolume.SiteVolumeMovVehODs.FirstOrDefault(o => o.Movement_vehicle_od_id == mov.CurrentVersionID)).Sum(mv => mv.Total_volume):F0}";
+                            $"{networkLeg.Leg.SortedExistingMovVehODs.Select(mov => volumeBin.GetSiteVolumeMovVehOD(mov)).Sum(mv => mv.Total_volume):F0}";
                     }
                     else
                     {
@@ -175,7 +175,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
                     approachLinkControl.Text =
                         $"{outputVehicalVehODs
                             .Where(mov => mov.Exists)
-                            .Select(mov => volumeBin.SiteVolume.SiteVolumeMovVehODMCs.FirstOrDefault(o => o.Movement_vehicle_od_mc_id == mov.CurrentVersionID)).Sum(mov => mov.Volume):F0}";
+                            .Select(mov => volumeBin.GetSiteVolumeMovVehODMC(mov)).Sum(mov => mov.Volume):F0}";
                 }
                 else
                 {
