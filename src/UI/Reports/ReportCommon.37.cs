@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments;
+using AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments;
+using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.Data;
 using TextAlignment = System.Windows.TextAlignment;
@@ -37,9 +42,431 @@ internal static partial class ReportCommon
 		InsertAssignNetworkSiteFragment(fragmentID, nsite, scheme, ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, mClass, isRouteSite, isUserReport);
 	}
 
+	/// <summary>
+	/// Adds the report section numbered fragmentID for one network site to the end of the document
+	/// with the outputs of the assignment scheme, as InsertNetworkSiteFragment does with the
+	/// site's own outputs: the input pages are the network site's; every other page is the
+	/// scheme's page of the fragment, or, for a site of a common control group, the group's page
+	/// once per group (a later site of the group sets ccgOmitted). An unrecognised number, or one
+	/// whose site condition fails, adds nothing.
+	/// </summary>
 	public static void InsertAssignNetworkSiteFragment(int fragmentID, NetworkSite nsite, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList,
 		ref List<Tuple<NetworkCCG, int>> CCGFragments, ref bool ccgOmitted, int mClass = 0, bool isRouteSite = false, bool isUserReport = false, UserReportTemplateReportFragment? userReportTemplateReportFragment = null)
 	{
+		Site site = nsite.Site;
+
+		// Input fragments: the pages of the network site's input, whatever the scheme.
+		switch (fragmentID)
+		{
+			case 10101:
+			case 10203:
+			case 12301:
+			case 12401:
+				InsertNetworkSiteFragment(fragmentID, nsite, ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, mClass, isRouteSite, isUserReport, userReportTemplateReportFragment);
+				return;
+		}
+
+		// Every fragment below reads the scheme's outputs of the site.
+		Outputset outputset = scheme?.GetNetworkSiteOutputset(nsite);
+		if (outputset == null)
+			return;
+
+		int moduleId = fragmentID / 100;
+		if (moduleId == 106)
+		{
+			Options_LaneDisplay laneDisplay = UserSettingsManager.Options_LaneDisplays.FirstOrDefault(o => o.ResMovDisplay.Lanedisplay_id == fragmentID % 100);
+			if (laneDisplay == null)
+				return;
+			if (isUserReport)
+				document.Blocks.InsertBefore(document.Blocks.LastBlock, AddSiteReportFragmentName(laneDisplay.Name, new Paragraph()));
+			InsertAssignNetworkSiteOrCCGFragment(fragmentID, nsite, scheme, new AssignNetworkSiteLaneDisplayFlowDoc { MovementDisplayInfo = laneDisplay.ResMovDisplay }, null,
+				ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, isUserReport ? userReportTemplateReportFragment : null);
+			return;
+		}
+		if (moduleId == 105)
+		{
+			Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays.FirstOrDefault(o => o.ResMovDisplay.Movementdisplay_id == fragmentID % 100);
+			if (movementDisplay == null)
+				return;
+			if (isUserReport)
+				document.Blocks.InsertBefore(document.Blocks.LastBlock, AddSiteReportFragmentName(movementDisplay.Name, new Paragraph()));
+			InsertAssignNetworkSiteOrCCGFragment(fragmentID, nsite, scheme, new AssignNetworkSiteMovementDisplayFlowDoc { MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass }, null,
+				ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, isUserReport ? userReportTemplateReportFragment : null);
+			return;
+		}
+
+		Movement_class movementClass = site.IncludedMovementClassesWithAllMC.SingleOrDefault(item => item.MC_class == mClass);
+		if (fragmentID == 12501)
+		{
+			InsertAssignNetworkSiteOrCCGFragment(fragmentID, nsite, scheme, new AssignNetworkSiteDiagnosticsFlowDoc(), null,
+				ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, isUserReport ? userReportTemplateReportFragment : null);
+			return;
+		}
+		if (fragmentID == 13102)
+		{
+			InsertAssignNetworkSiteOrCCGFragment(fragmentID, nsite, scheme, new AssignNetworkSitePedActuationAnalysisFlowDoc(), () => new AssignNetworkSiteCCGPedActuationAnalysisFlowDoc(),
+				ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted, isUserReport ? userReportTemplateReportFragment : null);
+			return;
+		}
+
+		BaseNetworkSiteOutputFlowDocument networkSiteReport = null;
+		Func<BaseNetworkCCGFlowDocument> ccgReport = null;
+		switch (fragmentID)
+		{
+			case 10701:
+				networkSiteReport = new AssignNetworkSiteIntersectionSummaryHourlyFlowDoc();
+				break;
+			case 10702:
+				networkSiteReport = new AssignNetworkSiteIntersectionSummaryAnnualFlowDoc();
+				break;
+			case 10301:
+				networkSiteReport = new AssignNetworkSiteMovementSummaryVehFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGMovementSummaryVehFlowDoc();
+				break;
+			case 10302:
+				if (site.IsSignals && site.HasRunningMovementPeds)
+				{
+					networkSiteReport = new AssignNetworkSiteMovementSummaryPedFlowDoc { StandardReportID = 103 };
+					ccgReport = () => new AssignNetworkSiteCCGMovementSummaryPedFlowDoc { StandardReportID = 103 };
+				}
+				break;
+			case 10801:
+				networkSiteReport = new AssignNetworkSiteLaneSummaryFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneSummaryFlowDoc();
+				break;
+			case 10802:
+				networkSiteReport = new AssignNetworkSiteLaneSummaryMergeAnalysisFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneSummaryMergeAnalysisFlowDoc();
+				break;
+			case 10803:
+				networkSiteReport = new AssignNetworkSiteLaneSummaryVariableDemandAnalysisFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneSummaryVariableDemandAnalysisFlowDoc();
+				break;
+			case 10901:
+				networkSiteReport = new AssignNetworkSiteLaneFlowsFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneFlowsFlowDoc();
+				break;
+			case 11001:
+				networkSiteReport = new AssignNetworkSiteLOSSummaryFlowDoc();
+				break;
+			case 10201:
+				networkSiteReport = new AssignNetworkSiteODDemandFlowsFlowDoc();
+				break;
+			case 10202:
+				networkSiteReport = new AssignNetworkSiteApproachExitFlowsFlowDoc();
+				break;
+			case 10204:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouCircFlowsFlowDoc();
+				}
+				break;
+			case 10205:
+				networkSiteReport = new AssignNetworkSiteODArrivalFlowsFlowDoc();
+				break;
+			case 10401:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSitePhaseTimingSummaryFlowDoc { MovementClass = movementClass };
+					ccgReport = () => new AssignNetworkSiteCCGPhaseTimingSummaryFlowDoc();
+				}
+				break;
+			case 10402:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSitePhasingSummaryFlowDoc { MovementClass = movementClass };
+					ccgReport = () => new AssignNetworkSiteCCGPhasingSummaryFlowDoc();
+				}
+				break;
+			case 11101:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteTimingAnalysisMovFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGTimingAnalysisMovFlowDoc();
+				}
+				break;
+			case 11102:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSitePhaseActuationAnalysisFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGTimingAnalysisPhaseActuationAnalysisFlowDoc();
+				}
+				break;
+			case 11103:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteTimingAnalysisCritMovFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGTimingAnalysisCritMovFlowDoc();
+				}
+				break;
+			case 11104:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteTimingAnalysisPhaseInfoFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGTimingAnalysisPhaseInfoFlowDoc();
+				}
+				break;
+			case 11105:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteTimingAnalysisPhaseYRFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGTimingAnalysisPhaseYRFlowDoc();
+				}
+				break;
+			case 11201:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteMovTimingFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGMovTimingFlowDoc();
+				}
+				break;
+			case 11202:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteMovTimingEffectiveFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGMovTimingEffectiveFlowDoc();
+				}
+				break;
+			case 11203:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteMovTimingPedestrianFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGMovTimingPedestrianFlowDoc();
+				}
+				break;
+			case 11301:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteCriticalMovementFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGCriticalMovementFlowDoc();
+				}
+				break;
+			case 11302:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteCriticalMovementDiagramFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGCriticalMovementDiagramFlowDoc();
+				}
+				break;
+			case 11401:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteSaturationFlowsLaneFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGSaturationFlowsLaneFlowDoc();
+				}
+				break;
+			case 11402:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteSaturationFlowsPCUEquivFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGSaturationFlowsPCUEquivFlowDoc();
+				}
+				break;
+			case 11403:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteSaturationFlowsMovFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGSaturationFlowsMovFlowDoc();
+				}
+				break;
+			case 11501:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteSignalCoordinationMovFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGSignalCoordinationMovFlowDoc();
+				}
+				break;
+			case 11502:
+				if (site.IsSignals)
+				{
+					networkSiteReport = new AssignNetworkSiteSignalCoordinationLaneFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGSignalCoordinationLaneFlowDoc();
+				}
+				break;
+			case 11601:
+				if (site.IsSignControlled)
+				{
+					networkSiteReport = new AssignNetworkSiteSignControlBasicFlowDoc();
+				}
+				break;
+			case 11602:
+				if (site.IsSignControlled)
+				{
+					networkSiteReport = new AssignNetworkSiteSignControlGapParaFlowDoc();
+				}
+				break;
+			case 11603:
+				networkSiteReport = new AssignNetworkSiteSignControlGapCycLaneFlowDoc();
+				break;
+			case 11604:
+				if (site.IsSignControlled)
+				{
+					networkSiteReport = new AssignNetworkSiteSignControlGapCycMovFlowDoc();
+				}
+				break;
+			case 11702:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouAnalysisStreamParamFlowDoc();
+				}
+				break;
+			case 11703:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouAnalysisCircLaneFlowDoc();
+				}
+				break;
+			case 11704:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouAnalysisGapAccLaneFlowDoc();
+				}
+				break;
+			case 11705:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouAnalysisGapAccMovFlowDoc();
+				}
+				break;
+			case 11801:
+				if (outputset.Analysis_method_flag == 0)
+				{
+					networkSiteReport = new AssignNetworkSiteGraphFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGGraphFlowDoc();
+				}
+				break;
+			case 11901:
+				networkSiteReport = new AssignNetworkSiteLaneBlockageFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneBlockageFlowDoc();
+				break;
+			case 12001:
+				networkSiteReport = new AssignNetworkSiteLaneChangeFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGLaneChangeFlowDoc();
+				break;
+			case 12101:
+				if (site.IsRoundaboutMetered)
+				{
+					networkSiteReport = new AssignNetworkSiteMeteringSettingsFlowDoc();
+				}
+				break;
+			case 12102:
+				if (site.IsRoundaboutMetered)
+				{
+					networkSiteReport = new AssignNetworkSiteMeteredApproachFlowDoc();
+				}
+				break;
+			case 12201:
+				if (outputset.Analysis_method_flag == 0)
+				{
+					networkSiteReport = new AssignNetworkSiteVariableRunHourlyFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGVariableRunHourlyFlowDoc();
+				}
+				break;
+			case 12202:
+				if (outputset.Analysis_method_flag == 0)
+				{
+					networkSiteReport = new AssignNetworkSiteVariableRunAnnualFlowDoc();
+					ccgReport = () => new AssignNetworkSiteCCGVariableRunAnnualFlowDoc();
+				}
+				break;
+			case 12601:
+				networkSiteReport = new AssignNetworkSiteMultiSequenceAnalysisFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGMultiSequenceAnalysisFlowDoc();
+				break;
+			case 12701:
+				networkSiteReport = new AssignNetworkSiteQueueAnalysisDistanceFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGQueueAnalysisDistanceFlowDoc();
+				break;
+			case 12702:
+				networkSiteReport = new AssignNetworkSiteQueueAnalysisVehiclesFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGQueueAnalysisVehiclesFlowDoc();
+				break;
+			case 12703:
+				networkSiteReport = new AssignNetworkSiteUninterruptedFlowStatsFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGUninterruptedFlowStatsFlowDoc();
+				break;
+			case 12704:
+				networkSiteReport = new AssignNetworkSiteQueueAnalysisPedestrianFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGQueueAnalysisPedestrianFlowDoc();
+				break;
+			case 13101:
+				networkSiteReport = new AssignNetworkSitePedTimingInformationFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGPedTimingInformationFlowDoc();
+				break;
+			case 13103:
+				networkSiteReport = new AssignNetworkSiteMovementSummaryPedFlowDoc { StandardReportID = 131 };
+				ccgReport = () => new AssignNetworkSiteCCGMovementSummaryPedFlowDoc { StandardReportID = 131 };
+				break;
+			case 13105:
+				networkSiteReport = new AssignNetworkSitePedMovementDataFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGPedMovementDataFlowDoc();
+				break;
+			case 13106:
+				networkSiteReport = new AssignNetworkSitePedUnsignalisedCrossingFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGPedUnsignalisedCrossingFlowDoc();
+				break;
+			case 13107:
+				networkSiteReport = new AssignNetworkSitePedestrianRoundaboutEffectsFlowDoc();
+				break;
+			case 13108:
+				networkSiteReport = new AssignNetworkSitePedestrianRoundaboutExitEffectsFlowDoc();
+				break;
+			case 13201:
+				networkSiteReport = new AssignNetworkSiteFuelEmissionsCostTotalFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGFuelEmissionsCostTotalFlowDoc();
+				break;
+			case 13202:
+				networkSiteReport = new AssignNetworkSiteFuelEmissionsCostAnnualFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGFuelEmissionsCostAnnualFlowDoc();
+				break;
+			case 13203:
+				networkSiteReport = new AssignNetworkSiteFuelEmissionsCostRateFlowDoc();
+				ccgReport = () => new AssignNetworkSiteCCGFuelEmissionsCostRateFlowDoc();
+				break;
+		}
+
+		if (networkSiteReport == null)
+			return;
+
+		InsertAssignNetworkSiteOrCCGFragment(fragmentID, nsite, scheme, networkSiteReport, ccgReport, ref document, ref _objectToDisposeList, ref CCGFragments, ref ccgOmitted,
+			isUserReport ? userReportTemplateReportFragment : null);
+	}
+
+	/// <summary>
+	/// As InsertNetworkSiteOrCCGFragment, with the outputs of the assignment scheme.
+	/// </summary>
+	private static void InsertAssignNetworkSiteOrCCGFragment(int fragmentID, NetworkSite nsite, AssignScheme scheme, BaseNetworkSiteOutputFlowDocument networkSiteReport,
+		Func<BaseNetworkCCGFlowDocument> ccgReport, ref FlowDocument document, ref List<object> _objectToDisposeList,
+		ref List<Tuple<NetworkCCG, int>> CCGFragments, ref bool ccgOmitted, UserReportTemplateReportFragment userReportTemplateReportFragment)
+	{
+		NetworkCCG networkCCG = nsite.NetworkCCG;
+		if (networkCCG != null && ccgReport != null)
+		{
+			networkSiteReport.Dispose();
+			if (CCGFragments.Any(f => f.Item1 == networkCCG && f.Item2 == fragmentID))
+			{
+				ccgOmitted = true;
+				return;
+			}
+			CCGFragments.Add(Tuple.Create(networkCCG, fragmentID));
+
+			BaseNetworkCCGFlowDocument report = ccgReport();
+			report.Network = nsite.Network;
+			report.NetworkCCG = networkCCG;
+			report.AssignScheme = scheme;
+			if (userReportTemplateReportFragment != null)
+				report.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+			CopyAllSectionsToReport(report, ref document);
+			_objectToDisposeList.Add(report);
+			return;
+		}
+
+		networkSiteReport.NetworkSite = nsite;
+		networkSiteReport.AssignScheme = scheme;
+		if (userReportTemplateReportFragment != null)
+			networkSiteReport.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+		CopyAllSectionsToReport(networkSiteReport, ref document);
+		_objectToDisposeList.Add(networkSiteReport);
 	}
 
 	public static void AddExportDisplayContextMenu(FrameworkElement control)
