@@ -286,6 +286,11 @@ namespace AlroVex.SI.Data
             get { return SortedSites.Where(s => s.IsInputDataCompatible).ToList(); }
         }
 
+        public IEnumerable<Site> SortedOutputCompatibleSites
+        {
+            get { return SortedSites.Where(s => s.IsOutputDataCompatible).ToList(); }
+        }
+
         public bool HasSites
         {
             get { return SiteFolders.Any(f => f.Sites.Any()); }

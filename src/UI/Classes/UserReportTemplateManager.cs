@@ -406,7 +406,7 @@ namespace AlroVex.SI.UI.Classes
         /// Reads the templates into the instance: the JSON file by default, or the older file at
         /// the path given.
         /// </summary>
-        private static void ReadInstanceDataFromFile(string filePath = null)
+        internal static void ReadInstanceDataFromFile(string filePath = null)
         {
             Instance.DataContainer = filePath == null ? ReadDataFromXFile(UserReportTemplateFilePath) : ReadDataFromFile(filePath);
         }

@@ -59,7 +59,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
         }
 
         // grid cell: use the record behind the cell
-        if (currentsetting is LegDisplayGrids.CellDataItemSource cell)
+        if (currentsetting is Controls.LegDisplayGrids.CellDataItemSource cell)
         {
             currentsetting = cell.Source;
 
