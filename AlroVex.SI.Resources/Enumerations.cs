@@ -508,9 +508,12 @@ namespace AlroVex.SI.Resources
         Intersection
     }
 
+    /// <summary>
+    /// Pedestrian movement types numbered as Movement_ped.Type (4 diagonal).
+    /// </summary>
     public enum enumMovementPedType
     {
-        Diagonal
+        Diagonal = 4
     }
 
     public enum enumOrientationDegrees
@@ -1181,10 +1184,14 @@ namespace AlroVex.SI.Resources
         aRd
     }
 
+    /// <summary>
+    /// Coordination types of a movement class as the input pages read them: 1 coordinated by
+    /// arrival type, 2 coordinated by the percentage arriving during green.
+    /// </summary>
     public enum enumSILegCoordinationType
     {
-        Coordinated,
-        CoordinatedArrivalPercentage
+        Coordinated = 1,
+        CoordinatedArrivalPercentage = 2
     }
 
     public enum enumSILegGeometries
@@ -2436,9 +2443,13 @@ namespace AlroVex.SI.Resources
         NetworkSpecification
     }
 
+    /// <summary>
+    /// Cycle time options of an output sequence as the timing pages test them: 3 a cycle time
+    /// given by other means (the footnote worded for it).
+    /// </summary>
     public enum enumSignalTimingOptions
     {
-        OTHER
+        OTHER = 3
     }
 
     public enum enumStandardReport

@@ -19,8 +19,8 @@ namespace AlroVex.SI.UI.Reports
         {
             // Both sites must qualify, so a design where only one site has non-full lanes returns
             // false; a site with no legs, or legs with no lanes, makes the result false.
-            return _site1.Legs.Any(l => l.ApproachLanes.Any(i => i.Configuration != (int)enumSIConfig.Full) || l.ExitLanes.Any(i => i.Configuration != (int)enumSIConfig.Full))
-                && _site2.Legs.Any(l => l.ApproachLanes.Any(i => i.Configuration != (int)enumSIConfig.Full) || l.ExitLanes.Any(i => i.Configuration != (int)enumSIConfig.Full));
+            return _site1.Legs.Any(l => l.ApproachLanes.Any(i => i.isShortOrSegmented) || l.ExitLanes.Any(i => i.isShortOrSegmented))
+                && _site2.Legs.Any(l => l.ApproachLanes.Any(i => i.isShortOrSegmented) || l.ExitLanes.Any(i => i.isShortOrSegmented));
         }
 
         /// <summary>
