@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.TabItems
 			sb.AppendLine("<title>" + TabName + "</title>");
 			sb.AppendLine("</head>");
 
-			var licenseManager = (DependencyObject)LicenseManager.Instance;
+			var licenseManager = (DependencyObject)LicenseManagerSingleton.Instance;
 			// The watermark is drawn only when the watermark option is 0. Category 0 uses the
 			// trial image and category 2 uses the edu image. Backslashes become forward slashes so
 			// the local path works inside the CSS url().

@@ -1,5 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.UserSettings;
 using System.ComponentModel;
 using System.Linq;
@@ -24,7 +26,7 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem
         switch (ProjectSummaryOption)
         {
             // Other summary options ignore site updates, leaving the view as it was.
-            case ProjectSummaryOptions.singlesite:
+            case (int)enumSIProjectSummaryOptions.Sites_Summary:
                 {
                     // A sender of any other type changes nothing, so the viewer and the message
                     // keep their current state.
@@ -61,7 +63,7 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
         switch (ProjectSummaryOption)
         {
-            case ProjectSummaryOptions.networkresults:
+            case (int)enumSIProjectSummaryOptions.Networks_Summary:
                 {
                     if (sender is SI.Data.Network network)
                     {
@@ -93,7 +95,7 @@ public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
         switch (ProjectSummaryOption)
         {
-            case ProjectSummaryOptions.networkallsites:
+            case (int)enumSIProjectSummaryOptions.Network_Sites_Summary:
                 {
                     if (sender is NetworkSite ns)
                     {

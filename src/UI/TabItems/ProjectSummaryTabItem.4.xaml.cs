@@ -284,7 +284,7 @@ namespace AlroVex.SI.UI.TabItems {
             // entry. Values of zero or below are the identity columns and skip this check.
             // FirstOrDefault yields null when no option has this value, so an unknown positive
             // value reaches the Visible read without a match.
-            if (variableRunValue > 0 && !UserSettingsManager.Options_VariableRuns.FirstOrDefault(v => v.Value == variableRunValue).Visible) {
+            if (variableRunValue > 0 && !UserSettingsManager.Options_VariableRuns.FirstOrDefault(v => v.VariableRun_id == variableRunValue).Visible) {
                 if (useAnnualValues) {
                     sortingSettings["NetworkSiteAnnual"].isAscending = true;
                 } else {
@@ -385,7 +385,7 @@ namespace AlroVex.SI.UI.TabItems {
             // choice as sites have.
             float period_per_hour = useAnnualValues ? sortingRoute.Network.HoursPerYear : 1f;
 
-            if (variableRunValue > 0 && !UserSettingsManager.Options_VariableRuns.FirstOrDefault(v => v.Value == variableRunValue).Visible) {
+            if (variableRunValue > 0 && !UserSettingsManager.Options_VariableRuns.FirstOrDefault(v => v.VariableRun_id == variableRunValue).Visible) {
                 if (useAnnualValues) {
                     sortingSettings["RouteAnnual"].isAscending = true;
                 } else {

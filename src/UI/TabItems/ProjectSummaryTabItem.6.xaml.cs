@@ -16,13 +16,13 @@ namespace AlroVex.SI.UI.TabItems
         private partial class CellSortInfo
         {
             /// <summary>
-            /// Reads and writes rgd directly with no conversion, so a null assigned here comes back
-            /// unchanged.
+            /// Reads and writes sortingMode directly with no conversion, so a null assigned here comes
+            /// back unchanged.
             /// </summary>
             public string sortingName
             {
-                get { return rgd; }
-                set { rgd = value; }
+                get { return sortingMode; }
+                set { sortingMode = value; }
             }
         }
 

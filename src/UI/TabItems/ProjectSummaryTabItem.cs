@@ -32,7 +32,7 @@ namespace AlroVex.SI.UI.TabItems
             // A positive run value whose variable-run option is hidden falls back to report order:
             // the sort is forced ascending on Position so a hidden column never drives the order.
             if (variableRunValue > 0)
-                if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(o => o.Value == variableRunValue).Visible == false)
+                if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(o => o.VariableRun_id == variableRunValue).Visible == false)
                 {
                     // The annual and per-hour tables keep separate sort settings, so the reset
                     // must target the key matching useAnnualValues.
@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.TabItems
                     flowFactor = sortingSite.SelectedSiteScenario.SelectedVolumeBin.HoursPerYear;
             }
             if (variableRunValue > 0)
-                if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(o => o.Value == variableRunValue).Visible == false)
+                if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(o => o.VariableRun_id == variableRunValue).Visible == false)
                 {
                     if (useAnnualValues == false)
                         sortingSettings["Site"].isAscending = true;

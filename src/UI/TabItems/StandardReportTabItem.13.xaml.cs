@@ -182,9 +182,9 @@ namespace AlroVex.SI.UI.TabItems
                         // fragments of one report use the settings current while it is built.
                         ReportCommon.InsertAssignVolumeStoreFragment(
                             fragment.ReportFragmentID, AssignVolumeSet, ref document, ref _objectToDisposeList, MultipleMCCLassesTableForReport, false,
-                            TripMatrixType: TripMatrixType,
-                            AssignByRoutes: UserSettingsManager.Options_AssignBinODVolumes.IsSelected_AssignRoutes,
-                            AssignByFixedRoutes: UserSettingsManager.Options_AssignBinODVolumes.IsSelected_FixedRoutes);
+                            tripMatrixType: TripMatrixType,
+                            ShowAssignTrips: UserSettingsManager.Options_AssignBinODVolumes.IsSelected_AssignRoutes,
+                            ShowFixedTrips: UserSettingsManager.Options_AssignBinODVolumes.IsSelected_FixedRoutes);
                     }
                 }
                 finally

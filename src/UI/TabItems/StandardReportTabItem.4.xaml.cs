@@ -97,7 +97,7 @@ namespace AlroVex.SI.UI.TabItems
 
         private void RoutePropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            if (args.OldValue is Route)
+            if (args.OldValue is SI.Data.Route)
             {
                 UserSettingsManager.StandardReportSettings_Changed -= StandardReport_FragmentListChanged;
                 // Routes have no report-specific case, so FragmentList alone decides between

@@ -51,7 +51,7 @@ namespace AlroVex.SI.UI.TabItems
                 //
                 Paragraph paragUnprocessedTitle = new Paragraph() { Margin = new Thickness(0) };
 
-                document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkInfo(assignScheme.Network, paragUnprocessedTitle, showTitle: true, isMultipleRouteSets: false, isBriefRoutesOnly: false));
+                document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkInfo(assignScheme.Network, paragUnprocessedTitle, isRoute: true, alignRight: false, includeIcon: false));
 
                 Paragraph paragUnprocessedBreak = new Paragraph()
                 { Margin = new Thickness(0) };
@@ -84,16 +84,16 @@ namespace AlroVex.SI.UI.TabItems
                         // Only classes configured for this category and also included in the
                         // network are repeated. If none match, the fragment is skipped entirely.
                         IEnumerable<int> mcClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc =>
-                                        Equals(mc.Section, fragmentCategoryID)).Select(mc => mc.MC_class).Intersect(assignScheme.Network.IncludedMCClassesWithAllMC);
+                                        Equals(mc.ReportID, fragmentCategoryID)).Select(mc => mc.MC_class).Intersect(assignScheme.Network.IncludedMCClassesWithAllMC);
 
                         foreach (int mcClass in mcClasses)
                         {
-                            ReportCommon.InsertAssignNetworkByRoutesFragment(fragment.ReportFragmentID, assignScheme.Network, assignScheme, ref document, ref _objectToDisposeList, mcClass: mcClass, isSuggestedReport: true, reportItem: fragment);
+                            ReportCommon.InsertAssignNetworkByRoutesFragment(fragment.ReportFragmentID, assignScheme.Network, assignScheme, ref document, ref _objectToDisposeList, mClass: mcClass, isUserReport: true, userReportTemplateReportFragment: fragment);
                         }
                     }
                     else
                     {
-                        ReportCommon.InsertAssignNetworkByRoutesFragment(fragment.ReportFragmentID, assignScheme.Network, assignScheme, ref document, ref _objectToDisposeList, isSuggestedReport: true, reportItem: fragment);
+                        ReportCommon.InsertAssignNetworkByRoutesFragment(fragment.ReportFragmentID, assignScheme.Network, assignScheme, ref document, ref _objectToDisposeList, isUserReport: true, userReportTemplateReportFragment: fragment);
                     }
 
                     // Waits at ContextIdle priority so the UI can render and stay responsive

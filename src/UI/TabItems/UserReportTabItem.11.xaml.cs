@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.TabItems
                         var hasMvt = f.HasOutputByMovementClass;
                         if (hasMvt == true)
                         {
-                            var movementClasses = Classes.UserSettingsManager.Options_StandardReportMCs.Where(x => x.MC_OD_OR_TURNS == AlroVex.SI.Constants.enumMC_TYPE.OD);
+                            var movementClasses = Classes.UserSettingsManager.Options_StandardReportMCs.Where(x => x.IsSelected);
                             // Intersect keeps the order of the standard report OD classes and
                             // drops duplicates. Classes not included in the route are skipped, so
                             // a fragment can produce no output at all.

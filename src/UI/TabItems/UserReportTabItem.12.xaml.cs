@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.TabItems
 
                         if (hasOutputByMC ?? false)
                         {
-                            var userMCs = from mc in UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.IncludeInStandardReport) select mc.MC_class;
+                            var userMCs = from mc in UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.IsSelected) select mc.MC_class;
                             var NetworkMC = from m in currentNetworkSite.Site.IncludedMovementClassesWithAllMC select m.MC_class;
 
                             // Only classes both enabled for the standard report and included at

@@ -130,7 +130,7 @@ namespace AlroVex.SI.UI.TabItems
                             // Only classes that are both switched on in the options and present on
                             // the route get a fragment, one per class. When the two sets don't
                             // overlap, nothing is added for this fragment.
-                            foreach (int mcClass in (from mc in UserSettingsManager.Options_StandardReportMCs where mc.Include select mc.MC_class).Intersect(route.IncludedMCClassesWithAllMC))
+                            foreach (int mcClass in (from mc in UserSettingsManager.Options_StandardReportMCs where mc.IsSelected select mc.MC_class).Intersect(route.IncludedMCClassesWithAllMC))
                             {
                                 ReportCommon.InsertRouteFragment(fragment.ReportFragmentID, route, ref document, ref _objectToDisposeList, mcClass, true, fragment);
                             }

@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.TabItems
 					{
 						// One fragment per required movement class
 						var movementClassIds = UserSettingsManager.Options_StandardReportMCs
-				.Where(mc => mc.IsRequiredMovementClass(fragmentCategoryID)).Select(mc => mc.MC_class).Intersect(
+				.Where(mc => mc.ReportID == fragmentCategoryID && mc.IsSelected).Select(mc => mc.MC_class).Intersect(
 					site.Site.IncludedMovementClassesWithAllMC.Select(m => m.MC_class));
 
 						foreach (var movementClassID in movementClassIds)

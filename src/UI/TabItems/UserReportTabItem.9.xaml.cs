@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.TabItems
                         // Networks belonging to different movement classes
 
                         var class_MCs1 = UserSettingsManager.Options_StandardReportMCs
-                            .Where(mc => mc.Class).Select(mc => mc.MC_class);
+                            .Where(mc => mc.IsSelected).Select(mc => mc.MC_class);
                         var excludedClass_MCs1 = scheme.Network.IncludedMCClassesWithAllMC;
 
                         // Only classes both enabled in the standard report options and included in

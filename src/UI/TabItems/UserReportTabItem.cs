@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Microsoft.Extensions.Logging;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 
@@ -34,7 +35,7 @@ namespace AlroVex.SI.UI.TabItems
 
             if (mainWindow != null)
             {
-                mainWindow.ApplicationStatus = ApplicationStatus.GeneratingReport;
+                mainWindow.ApplicationStatus = (int)enumApplicationStatus.Generating;
                 mainWindow.ApplicationStatusText = TryFindResource("reportUserGenerating") as string;
             }
 
@@ -126,7 +127,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 // Runs even when building the report throws, so the wait cursor and the generating
                 // status never stay on; the status text set earlier is left as it was.
-                if (mainWindow != null) mainWindow.ApplicationStatus = ApplicationStatus.Idle;
+                if (mainWindow != null) mainWindow.ApplicationStatus = (int)enumApplicationStatus.Ready;
                 Mouse.OverrideCursor = null;                
             }
         }

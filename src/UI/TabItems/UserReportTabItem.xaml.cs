@@ -192,7 +192,8 @@ namespace AlroVex.SI.UI.TabItems
         #endregion
         /// <summary>
         /// The input and output change handlers below forward the original sender with null event
-        /// args, so every target *_Modified method has to accept a null args value. None of them
+        /// args, so every target handler (the selection and output handlers of the site, network,
+        /// scheme, network site and route) has to accept a null args value. None of them
         /// checks the report option; the target decides what to do with the change.
         /// </summary>
         private void UserReport_SiteInputChanged(object sender, EventArgs e)
@@ -201,7 +202,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 // Invoke is synchronous, so the raising thread waits until the report has taken
                 // the change on the UI thread.
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputSite_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Site_Selected(sender, null)));
             }
             catch (Exception)
             { }
@@ -211,7 +212,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputSite_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Site_Outputsets_Changed(sender, null)));
             }
             catch (Exception)
             { }
@@ -221,7 +222,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputNetwork_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Network_Selected(sender, null)));
             }
             catch (Exception)
             { }
@@ -231,7 +232,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetwork_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Network_NetworkOutput_Changed(sender, null)));
             }
             catch (Exception)
             { }
@@ -241,7 +242,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputScheme_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Scheme_Selected(sender, null)));
             }
             catch (Exception)
             { }
@@ -251,7 +252,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputScheme_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Scheme_Routes_Changed(sender, null)));
             }
             catch (Exception)
             { }
@@ -261,7 +262,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetworkMultiRoutes_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Network_NetworkMultiRoutesOutput_Changed(sender, null)));
             }
             catch (Exception)
             { }
@@ -271,7 +272,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputNetworkSite_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => NetworkSite_SiteOutputset_Changed(sender, null)));
             }
             catch (Exception)
             { }
@@ -281,7 +282,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => InputRoute_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Route_Selected(sender, null)));
             }
             catch (Exception)
             { }
@@ -291,7 +292,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => OutputRoute_Modified(sender, null)));
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => Route_RouteOutput_Changed(sender, null)));
             }
             catch (Exception)
             { }

@@ -114,7 +114,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             foreach (Network_mc network_mc in Network.IncludedNetworkMCs)
             {
                 // Vehicle Class
-                var movementClasses = Network.SortedNetworkSites.SelectMany(tbw => tbw.ModelSettingsforNetworks.Where(n => n.AdjNetworkModelSetID == Network.AdjNetworkModelSetID)).Select(n => n.Movement_class).Distinct();
+                var movementClasses = Network.SortedNetworkSites.SelectMany(tbw => tbw.Site.IncludedMovementClasses).Distinct();
                 TableRow defaultsRow = new TableRow();
                 // First() throws when no site has a model setting for this network's set. Every
                 // row also shows the first distinct class, not the class of network_mc.

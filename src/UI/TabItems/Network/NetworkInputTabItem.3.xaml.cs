@@ -225,9 +225,9 @@ public partial class NetworkInputTabItem : NetworkBasedTabItem
                     for (int pedOrigin = 0; pedOrigin < 8; pedOrigin++)
                     {
                         paragraphPed = new Paragraph();
-                        // Pedestrian movements go through filter_CurrentVersionPhaseMovementPeds
-                        // and are ordered by Display_id.
-                        foreach (var phasemovement_ped in phase.CurrentVersionPhaseMovementPeds.Where(this.filter_CurrentVersionPhaseMovementPeds).OrderBy(phPed => phPed.MovementPed.Display_id))
+                        // Pedestrian movements of this origin, but the diagonal crossing (type 4),
+                        // which gets its own row below, ordered by Display_id.
+                        foreach (var phasemovement_ped in phase.CurrentVersionPhaseMovementPeds.Where(phPed => (int)phPed.Movement_ped_origin == pedOrigin && phPed.Movement_ped_type != 4).OrderBy(phPed => phPed.MovementPed.Display_id))
                         {
                             // Only running pedestrian movements are listed. Non-running ones
                             // neither appear nor set footnote flags.

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.TabItems.Network
 {
@@ -133,14 +134,14 @@ namespace AlroVex.SI.UI.TabItems.Network
                             // Rows are sorted by destination, then by class, so rows of the same
                             // OD movement end up next to each other. The blank-name logic below
                             // depends on that grouping.
-                            var phaseMovVehs = phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.MovementVehOD.OriginLeg.Orientation == (double)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting).ThenBy(phVeh => phVeh.MC_class);
-                            // Only pedestrian movements with neither Starts nor Terminates set are
-                            // listed. They are ordered by Display_id.
-                            var phaseMovPeds = phase.CurrentVersionPhaseMovementPeds.Where(phPed => (phPed.MovementPed.OriginLeg.Orientation == (double)origin) && (phPed.MovementPed.Starts == false) && (phPed.Terminates == false)).OrderBy(phPed => phPed.MovementPed.Display_id);
+                            var phaseMovVehs = phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.MovementVehOD.OriginLeg.Orientation == (enumSILegOrientations)origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting).ThenBy(phVeh => phVeh.MC_class);
+                            // Only pedestrian movements without Terminates set are listed (the data
+                            // model keeps no Starts mark). They are ordered by Display_id.
+                            var phaseMovPeds = phase.CurrentVersionPhaseMovementPeds.Where(phPed => (phPed.MovementPed.OriginLeg.Orientation == (enumSILegOrientations)origin) && (phPed.Terminates == false)).OrderBy(phPed => phPed.MovementPed.Display_id);
 
                             // Orientations with no existing leg at the site get no section, even
                             // if movements reference them.
-                            if (sequence.Site.SortedExistingLegs.FirstOrDefault(s => s.Orientation == (double)origin) == null)
+                            if (sequence.Site.SortedExistingLegs.FirstOrDefault(s => s.Orientation == (enumSILegOrientations)origin) == null)
                                 continue;
 
                             // A leg section is written only if it has at least one vehicle

@@ -277,12 +277,6 @@ public partial class NetworkOutputComparisonTabItem : TwoNetworkOutputBasedTabIt
     #region Public Methods
 
     /// <summary>
-    /// Initializes this tab item with the specified reports.
-    /// </summary>
-    /// <param name="page">The report pages to initialize this tab with.</param>
-    public override void Initialize(ReportPages page) => base.InitializeCore(ReportType.NetworkOutputComparison, page);
-
-    /// <summary>
     /// Builds the report layout of this tab item.
     /// </summary>
     public void InitializeComponent()

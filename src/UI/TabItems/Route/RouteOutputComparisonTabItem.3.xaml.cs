@@ -416,7 +416,7 @@ namespace AlroVex.SI.UI.TabItems.Route
 
         #endregion
 
-        protected override void DataPropertyChanged(DependencyPropertyChangedEventArgs args)
+        protected void DataPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             // Response to DataProperty has changed: no response required
         }
