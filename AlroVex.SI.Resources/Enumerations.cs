@@ -368,14 +368,21 @@ namespace AlroVex.SI.Resources
         Processing
     }
 
+    /// <summary>
+    /// The main window's application status (MainWindow.ApplicationStatus): 0 idle, 128 busy with
+    /// the window still enabled (processing runs in the background), any other value busy with the
+    /// window disabled.
+    /// </summary>
     public enum enumApplicationStatus
     {
-        Importing,
-        Ready,
+        Ready = 0,
+        Importing = 1,
         Busy,
         Working,
         ConvertOldProjects,
-        Generating
+        Generating,
+        Licensing,
+        Processing = 128
     }
 
     public enum enumBaseSubcategories

@@ -289,13 +289,14 @@ namespace AlroVex.SI.Data
             get { return ODSelections.OrderBy(s => s.IsDefaultAllZonesOD ? 0 : 1).ThenBy(s => s.Position).ToList(); }
         }
 
-        public void CreateDefaultAllODsSelection()
+        public AssignZoneODSelection CreateDefaultAllODsSelection()
         {
             if (AllZoneODSelection != null)
-                return;
+                return AllZoneODSelection;
             AssignZoneODSelection selection = new AssignZoneODSelection { Name = "All O-D pairs", IsDefaultAllZonesOD = true, Position = 0 };
             selection.VolumeBin = this;
             SelectAllODs(selection);
+            return selection;
         }
 
         /// <summary>

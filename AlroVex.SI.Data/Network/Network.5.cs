@@ -191,6 +191,11 @@ namespace AlroVex.SI.Data
         /// Copies the routes into this network, named and placed by the user's options; returns
         /// the copies.
         /// </summary>
+        public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
+        {
+            return CloneRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, Project.SeparatorText(separatorOption));
+        }
+
         public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, string idSeparator)
         {
             List<Route> clones = new List<Route>();

@@ -101,7 +101,7 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The characters between an ID and its suffix.
         /// </summary>
-        private static string SeparatorText(enumSIIDSeparatorOptions separatorOption)
+        internal static string SeparatorText(enumSIIDSeparatorOptions separatorOption)
         {
             switch (separatorOption)
             {
@@ -454,7 +454,7 @@ namespace AlroVex.SI.Data
             folder.NotifySortedVolumeBinsChanged();
         }
 
-        public void CloneSiteVolumeBinFolders(List<SiteVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption)
+        public void CloneSiteVolumeBinFolders(List<SiteVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)
         {
             foreach (SiteVolumeBinFolder folder in folders.OrderBy(f => f.Position).ToList())
             {
@@ -533,13 +533,13 @@ namespace AlroVex.SI.Data
             }
         }
 
-        public void CloneAssignVolumeBinFolders(List<AssignVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption)
+        public void CloneAssignVolumeBinFolders(List<AssignVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)
         {
             foreach (AssignVolumeBinFolder folder in folders.OrderBy(f => f.Position).ToList())
             {
                 AssignVolumeBinFolder newFolder = AddNewAssignVolumeBinFolder(GetCopyName(folder.Name, AssignVolumeBinFolders.Select(f => f.Name), Math.Max(1, (int)namingSuffixOption)));
                 foreach (AssignVolumeBin bin in folder.SortedVolumeBins.ToList())
-                    newFolder.CloneVolumeBin(bin, namingSuffixOption, idSuffixOption, enumSINewItemPlacementOptions.EndOfList, separatorOption, false);
+                    newFolder.CloneVolumeBin(bin, namingSuffixOption, idSuffixOption, newItemPlacementOption, separatorOption, false);
             }
         }
 

@@ -132,9 +132,9 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// Deletes the bins; scenarios that used them go back to the local volumes of their site.
         /// </summary>
-        public void DeleteVolumeBins(List<SiteVolumeBin> bins)
+        public void DeleteVolumeBins(IEnumerable<SiteVolumeBin> bins)
         {
-            foreach (SiteVolumeBin bin in bins)
+            foreach (SiteVolumeBin bin in bins.ToList())
             {
                 foreach (SiteScenario scenario in bin.LinkedSiteScenarios.ToList())
                     scenario.UnlinkVolumeBin(bin);

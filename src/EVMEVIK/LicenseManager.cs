@@ -12,7 +12,6 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.UI.Windows;
 
-using EVMEVIK.Enums;
 using EVMEVIK;
 
 
@@ -79,7 +78,7 @@ using EVMEVIK;
 
                 if (mainWindow != null)
                 {
-                    mainWindow.ApplicationStatus = ProcessStatus.Licensing;
+                    mainWindow.ApplicationStatus = (int)enumApplicationStatus.Licensing;
                     mainWindow.ApplicationStatusText = Application.Current.TryFindResource("stringLicensingFloatingAcquiringLicense") as string;
                 }
 
@@ -165,7 +164,7 @@ using EVMEVIK;
                 // early return for network errors.
                 if (mainWindow != null)
                 {
-                    mainWindow.ApplicationStatus = ProcessStatus.Idle;
+                    mainWindow.ApplicationStatus = (int)enumApplicationStatus.Ready;
                 
                     Mouse.OverrideCursor = null;
                 

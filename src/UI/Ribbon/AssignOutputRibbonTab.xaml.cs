@@ -41,7 +41,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // This runs before InitializeComponent, so command bindings are reloaded before the
             // tab's XAML is loaded.
-            App.ReloadCommandBindingsIfLanguageChanges();
+            EVMEVIK.App.ReloadCommandBindingsIfLanguageChanges();
             InitializeComponent();
 
             CreateCommandBindings();

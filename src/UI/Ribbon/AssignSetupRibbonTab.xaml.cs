@@ -188,7 +188,7 @@ namespace AlroVex.SI.UI.Ribbon
                 // Every selected network is passed, including ones that are not of assign type,
                 // and n.AssignScheme is passed as is, even when null.
                 TabItemsManager.OpenReports(() =>
-                    NetworkProjectPane.SelectedNetworks.ForEach(n => TabItemsManager.GenerateDesireLinesReport(n.AssignScheme, selectedMovementClasses, 7)));
+                    MainWindow.NetworkProjectPane.SelectedNetworks.ForEach(n => TabItemsManager.GenerateDesireLinesReport(n.AssignScheme, selectedMovementClasses, 7)));
                 return;
             }
 

@@ -211,12 +211,12 @@ namespace AlroVex.SI.UI.Ribbon
             // selection does nothing and leaves the application status as it was.
             if (selectedNetworks.Count == 1)
             {
-                MainWindow.ApplicationStatus = enumAppStatus.Processing;
+                MainWindow.ApplicationStatus = (int)enumApplicationStatus.Processing;
                 MainWindow.ProcessingEngine.ProcessNetwork(MainWindow, selectedNetworks[0]);
             }
             else if (selectedNetworks.Count > 1)
             {
-                MainWindow.ApplicationStatus = enumAppStatus.Processing;
+                MainWindow.ApplicationStatus = (int)enumApplicationStatus.Processing;
                 MainWindow.ProcessingEngine.ProcessAllNetworks(MainWindow, selectedNetworks);
             }
         }

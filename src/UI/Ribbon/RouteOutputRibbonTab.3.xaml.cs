@@ -4,6 +4,7 @@ using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
 using AlroVex.SI.UI.UserSettings;
+using AlroVex.SI.Utilities;
 
 using System;
 using System.Collections.Generic;
@@ -116,7 +117,7 @@ namespace AlroVex.SI.UI.Ribbon
 
                 // Every distinct network must have sites and be a route network type; a network
                 // without sites fails the check.
-                if (selectedRoutes.Any() && selectedRoutes.Select(r => r.Network).Distinct().All(n => RouteOutputChecks.HasSites(n.NetworkSites.Count, false) ? RouteOutputChecks.IsRouteNetworkType(n.NetworkType) : false))
+                if (selectedRoutes.Any() && selectedRoutes.Select(r => r.Network).Distinct().All(n => n.NetworkSites.Count.Within(2, int.MaxValue, false) ? n.NetworkType.NotVehicle() : false))
                 {
                     var compatibleRoutes = selectedRoutes.Where(r => r.Network.IsInputDataCompatible);
 

@@ -319,7 +319,7 @@ namespace AlroVex.SI.UI.Ribbon
             // abandoned New leaves no empty route behind; a route that already has sites is kept.
             if (result.GetValueOrDefault() == false && route != null && route.RouteNwSites.Count == 0)
             {
-                MainWindow.NetworkProjectPane.SelectedNetworkForRouteAnalysis.DeleteRoutes(new Route[] { route }, refreshSelection: true);
+                MainWindow.NetworkProjectPane.SelectedNetworkForRouteAnalysis.DeleteRoutes(new Route[] { route }, true, true);
                 return;
             }
 
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.Ribbon
             var route = MainWindow.NetworkProjectPane.SelectedRoutes.FirstOrDefault();
             if (result.GetValueOrDefault() == false && route != null && route.RouteNwSites.Count == 0)
             {
-                MainWindow.NetworkProjectPane.SelectedNetworkForRouteAnalysis.DeleteRoutes(new Route[] { route }, refreshSelection: true);
+                MainWindow.NetworkProjectPane.SelectedNetworkForRouteAnalysis.DeleteRoutes(new Route[] { route }, true, true);
                 return;
             }
 

@@ -63,7 +63,7 @@ namespace AlroVex.SI.UI.Ribbon
       SelectTemplateDialog selectTemplateDialog = new SelectTemplateDialog(templateType)
       {
         CurrentFolder = MainWindow.siteProjectPane.CurrentFolder,
-        Owner = App.Current.MainWindow,
+        Owner = Application.Current.MainWindow,
       };
 
       bool? result = selectTemplateDialog.ShowDialog();

@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.Ribbon
                 return false;
             }
 
-            return LicenseHelper.IsAssignLicensed();
+            return (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsAssignFeatureEnabledProperty);
         }
 
         private void commandCreateVolumeBin_CanExecute(object sender, CanExecuteRoutedEventArgs e)
