@@ -10,7 +10,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public string Name { get; set; }
         public string Title { get; set; }
         public int Position { get; set; }
-        public int Type { get; set; }
+        public string Type { get; set; }
         public bool CanGenerateDesireLines { get; set; }
         public bool CanAttractDesireLines { get; set; }
         public virtual AssignVolumeBin VolumeBin { get; set; }

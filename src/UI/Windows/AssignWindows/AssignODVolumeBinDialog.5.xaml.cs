@@ -107,8 +107,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             }
             string id = newMatrixName + ++count;
 
-            string id_option = UserSettingsManager.UserOptions.ID_suffix_option;
-            string id_option2 = UserSettingsManager.UserOptions.ID_separator_option;
+            var id_option = UserSettingsManager.UserOptions.ID_suffix_option;
+            var id_option2 = UserSettingsManager.UserOptions.ID_separator_option;
             
 
             AssignTripMatrix tm = new AssignTripMatrix() { };

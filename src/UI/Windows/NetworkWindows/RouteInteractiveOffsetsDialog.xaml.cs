@@ -77,6 +77,34 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         }
 
         /// <summary>
+        /// Labels the movement the route takes through each site beside the site's timing bar: the
+        /// main route's (with the site name) on its own canvas, the reverse route's on the other,
+        /// at the bar of the same site moved by the reverse route offset.
+        /// </summary>
+        private void AddMovementLabels(AlroVex.SI.Data.Route route, bool isMainRoute)
+        {
+            Canvas labels = isMainRoute ? mainRouteLabels : reverseRouteLabels;
+            labels.Children.Clear();
+
+            var mainSites = System.Linq.Enumerable.ToList(ioCanvas.GetRouteSitesInDrawOrder(ioCanvas.Route));
+
+            foreach (AlroVex.SI.Data.RouteNwSite routeSite in ioCanvas.GetRouteSitesInDrawOrder(route))
+            {
+                int index = mainSites.FindIndex(s => s.NetworkSite == routeSite.NetworkSite);
+                if (index < 0 || index >= ioCanvas.MainBarYPositions.Count)
+                    continue;
+
+                TextBlock label = new TextBlock
+                {
+                    FontSize = 12,
+                    Text = isMainRoute ? routeSite.NetworkSite.Site.Name + " - " + routeSite.TurnName : routeSite.TurnName
+                };
+                Canvas.SetTop(label, ioCanvas.MainBarYPositions[index] + (isMainRoute ? 0 : InteractiveOffsetCanvas.REVERSE_ROUTE_OFFSET));
+                labels.Children.Add(label);
+            }
+        }
+
+        /// <summary>
         /// Used to add a legend to the legend canvas
         /// </summary>
         private void AddLegend()
