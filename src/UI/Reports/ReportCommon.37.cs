@@ -8,6 +8,10 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments;
+using AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments;
+using AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments;
 using AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments;
 using AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments;
 using AlroVex.SI.UI.UserSettings;
@@ -19,16 +23,317 @@ namespace AlroVex.SI.UI.Reports;
 
 internal static partial class ReportCommon
 {
+	/// <summary>
+	/// Adds the network report page numbered fragmentID (the numbers of InsertNetworkFragment)
+	/// with the outputs of the assignment scheme: the input pages (layout, sites, movement
+	/// inputs) are the network's; the result pages are the scheme's, when the scheme has
+	/// network outputs. An unknown number adds nothing.
+	/// </summary>
 	public static void InsertAssignNetworkFragment(int fragmentID, Network network, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList, int mClass = 0, bool isUserReport = false, UserReportTemplateReportFragment? userReportTemplateReportFragment = null)
 	{
+		int category = fragmentID / 100;
+		if (fragmentID == 20101 || fragmentID == 20102 || category == 216)
+		{
+			InsertNetworkFragment(fragmentID, network, ref document, ref _objectToDisposeList, mClass, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+		if (fragmentID == 21201)
+		{
+			AddAssignNetworkFragment(new AssignNetworkApproachDistancesFlowDoc { MovementDisplayInfo = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == 30) },
+				"Network Approach Distances", network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+		if (fragmentID == 21501)
+		{
+			AddAssignNetworkFragment(new AssignNetworkDiagnosticsFlowDoc(), "Network Diagnostics", network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+
+		// Every page below reads the scheme's network outputs.
+		NetworkOutput output = scheme?.NetworkOutput;
+		if (output == null)
+			return;
+
+		switch (category)
+		{
+			case 202:
+				if (fragmentID == 20201)
+					AddAssignNetworkFragment(new AssignNetworkSummaryHourlyFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 20202)
+					AddAssignNetworkFragment(new AssignNetworkSummaryAnnualFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 203:
+				{
+					Options_ApproachDisplay approachDisplay = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(opt => opt.ApproachDisplay_id % 100 == fragmentID % 100);
+					if (approachDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkDisplayFlowDoc { IsMovementDisplay = false, MovementDisplayInfo = approachDisplay.ResMovDisplay, MCClass = mClass },
+						approachDisplay.Name, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 204:
+				{
+					Options_LaneDisplay laneDisplay = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(opt => opt.LaneDisplay_id % 100 == fragmentID % 100);
+					if (laneDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkLaneDisplayFlowDoc { MovementDisplayInfo = laneDisplay.ResMovDisplay },
+						laneDisplay.Name, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 205:
+			case 206:
+			case 207:
+			case 208:
+			case 217:
+				{
+					// These pages show one fixed display: arrival (01), demand (02) or input (05)
+					// values for the flow displays 33 and 29.
+					int displayId = category switch { 205 => 31, 206 => 33, 207 => 34, 208 => 29, _ => 51 };
+					Res_movementdisplay movementDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == displayId);
+					if (movementDisplay == null)
+						return;
+					bool showArrivalValues = (category == 207 || category == 208) && fragmentID % 100 == 1;
+					bool showInputValues = category == 207 && fragmentID % 100 == 5;
+					string titleSuffix = category != 207 && category != 208 ? "" : showArrivalValues ? " - Arrival" : showInputValues ? " - Input" : " - Demand";
+					AddAssignNetworkFragment(new AssignNetworkDisplayFlowDoc { MovementDisplayInfo = movementDisplay, ShowArrivalValues = showArrivalValues, ShowInputValues = showInputValues, MCClass = mClass },
+						movementDisplay.Name_Approach + titleSuffix, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 209:
+				if (fragmentID == 20901)
+					AddAssignNetworkFragment(new AssignNetworkSignalOffsetsFlowDoc(), "Site Signal Offsets", network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 20902)
+					AddAssignNetworkFragment(new AssignNetworkSignalOffsetsRouteFlowDoc(), "Route Signal Offsets", network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 210:
+				if (fragmentID == 21001 && output.Analysis_method_flag == 0)
+					AddAssignNetworkFragment(new AssignNetworkGraphFlowDoc(), "Network Graphs", network, scheme, ref document, ref _objectToDisposeList, isUserReport, null);
+				return;
+			case 211:
+				if (output.Analysis_method_flag != 0)
+					return;
+				if (fragmentID == 21101)
+					AddAssignNetworkFragment(new AssignNetworkVariableRunHourlyFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 21102)
+					AddAssignNetworkFragment(new AssignNetworkVariableRunAnnualFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 213:
+				{
+					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays.FirstOrDefault(opt => opt.MovementDisplay_id % 100 == fragmentID % 100);
+					if (movementDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkDisplayFlowDoc { IsMovementDisplay = true, MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass },
+						movementDisplay.Name, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 214:
+				if (fragmentID == 21401)
+					AddAssignNetworkFragment(new AssignNetworkSignalPhaseTimeDisplayFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+		}
 	}
 
+	/// <summary>
+	/// Copies a page of the scheme's network outputs into the document, after its title in a user
+	/// report (when it has one), with the user report's template fragment.
+	/// </summary>
+	private static void AddAssignNetworkFragment(BaseNetworkFlowDocument fragment, string title, Network network, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList,
+		bool isUserReport, UserReportTemplateReportFragment? userReportTemplateReportFragment)
+	{
+		if (isUserReport && title != null)
+			document.Blocks.InsertBefore(document.Blocks.LastBlock, AddNetworkReportFragmentName(title, new Paragraph()));
+		fragment.Network = network;
+		fragment.AssignScheme = scheme;
+		if (isUserReport && userReportTemplateReportFragment != null)
+			fragment.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+		CopyAllSectionsToReport(fragment, ref document);
+		_objectToDisposeList.Add(fragment);
+	}
+
+	/// <summary>
+	/// Adds the network-by-routes report page numbered fragmentID (the numbers of
+	/// InsertNetworkByRoutesFragment) with the outputs of the assignment scheme: the layout pages
+	/// are the network's; the summaries and displays are the scheme's, when the scheme has network
+	/// outputs. An unknown number adds nothing.
+	/// </summary>
 	public static void InsertAssignNetworkByRoutesFragment(int fragmentID, Network network, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList, int mClass = 0, bool isUserReport = false, UserReportTemplateReportFragment? userReportTemplateReportFragment = null)
 	{
+		int category = fragmentID / 100;
+		if (category == 201)
+		{
+			InsertNetworkByRoutesFragment(fragmentID, network, ref document, ref _objectToDisposeList, mClass, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+		if (scheme?.NetworkOutput == null)
+			return;
+
+		switch (category)
+		{
+			case 202:
+				if (fragmentID == 20201)
+					AddAssignNetworkFragment(new AssignNetworkRoutesSummaryHourlyFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 20202)
+					AddAssignNetworkFragment(new AssignNetworkRoutesSummaryAnnualFlowDoc(), null, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 203:
+				{
+					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == fragmentID - 10);
+					if (approachDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkRoutesDisplayFlowDoc { MovementDisplayInfo = approachDisplay },
+						approachDisplay.Name_Approach, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 204:
+				{
+					Options_LaneDisplay laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.ResMovDisplay.Lanedisplay_id == fragmentID % 100);
+					if (laneDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkRoutesLaneDisplayFlowDoc { MovementDisplayInfo = laneDisplay.ResMovDisplay },
+						laneDisplay.Name, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 205:
+			case 206:
+			case 207:
+			case 208:
+			case 217:
+				{
+					// One fixed display each: arrival (01), demand (02) or input (05) values for the
+					// flow displays 34 and 29.
+					int displayId = category switch { 205 => 31, 206 => 33, 207 => 34, 208 => 29, _ => 51 };
+					Res_movementdisplay movementDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == displayId);
+					if (movementDisplay == null)
+						return;
+					bool showArrivalValues = (category == 207 || category == 208) && fragmentID % 100 == 1;
+					bool showInputValues = category == 207 && fragmentID % 100 == 5;
+					AddAssignNetworkFragment(new AssignNetworkRoutesDisplayFlowDoc { MovementDisplayInfo = movementDisplay, ShowArrivalValues = showArrivalValues, ShowInputValues = showInputValues, MCClass = mClass },
+						movementDisplay.Name_Approach, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 213:
+				{
+					int fragmentMovDisplayID = fragmentID % 100;
+					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays
+						.FirstOrDefault(o => (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID && fragmentMovDisplayID < 30) || (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID + 1 && fragmentMovDisplayID >= 30));
+					if (movementDisplay == null)
+						return;
+					AddAssignNetworkFragment(new AssignNetworkRoutesDisplayFlowDoc { IsMovementDisplay = true, MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass },
+						movementDisplay.Name, network, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+		}
 	}
 
+	/// <summary>
+	/// Adds the route report page numbered fragmentID (the numbers of InsertRouteFragment) with
+	/// the outputs of the assignment scheme, when the scheme has network outputs: the route's
+	/// layout, summaries, travel performance, displays and time-distance diagram. An unknown
+	/// number adds nothing.
+	/// </summary>
 	public static void InsertAssignRouteFragment(int fragmentID, Route route, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList, int mClass = 0, bool isUserReport = false, UserReportTemplateReportFragment? userReportTemplateReportFragment = null)
 	{
+		if (fragmentID == 30101)
+		{
+			AddAssignRouteFragment(new AssignRouteLayoutFlowDoc(), "Route Layout", route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+		if (fragmentID == 30102)
+		{
+			AddAssignRouteFragment(new AssignRouteLayoutSitesFlowDoc(), "Sites in Route", route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+			return;
+		}
+		if (scheme?.NetworkOutput == null)
+			return;
+
+		int category = fragmentID / 100;
+		switch (category)
+		{
+			case 302:
+				if (fragmentID == 30201)
+					AddAssignRouteFragment(new AssignRouteSummaryHourlyFlowDoc(), null, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 30202)
+					AddAssignRouteFragment(new AssignRouteSummaryAnnualFlowDoc(), null, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 303:
+				if (fragmentID == 30301)
+					AddAssignRouteFragment(new AssignRouteTravelPerformanceFlowDoc(), null, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				else if (fragmentID == 30302)
+					AddAssignRouteFragment(new AssignRouteTravelMovementPerformanceFlowDoc(), null, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+				return;
+			case 304:
+				{
+					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == 31 + fragmentID - 30301);
+					if (approachDisplay == null)
+						return;
+					AddAssignRouteFragment(new AssignRouteDisplayFlowDoc { MovementDisplayInfo = approachDisplay },
+						approachDisplay.Name_Approach, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 305:
+				{
+					Options_LaneDisplay laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == -1000 + fragmentID - 20200);
+					if (laneDisplay == null)
+						return;
+					AddAssignRouteFragment(new AssignRouteLaneDisplayFlowDoc { MovementDisplayInfo = laneDisplay.ResMovDisplay },
+						laneDisplay.Name, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 306:
+				{
+					// The diagram is of a class that runs along the whole route: the class asked for
+					// when it does, else the first that does.
+					int mc = route.MCClasses_ExistInAllPath.Contains(mClass) ? mClass : route.MCClasses_ExistInAllPath.FirstOrDefault();
+					string mcName = Application.Current.TryFindResource("mc_name_" + mc.ToString()) as string;
+					AddAssignRouteFragment(new AssignRouteTimeDistanceDiagramFlowDoc { MCClass = mc },
+						"Time-Distance Diagram (" + mcName + ")", route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 307:
+			case 308:
+			case 310:
+			case 311:
+			case 312:
+				{
+					// One fixed display each: arrival (01), demand (02) or input (05) values for the
+					// flow displays 34 and 29; the movement performance display (312) of all classes.
+					int displayId = category switch { 307 => 34, 308 => 29, 310 => 31, 311 => 33, _ => 51 };
+					Res_movementdisplay movementDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == displayId);
+					if (movementDisplay == null)
+						return;
+					bool showArrivalValues = (category == 307 || category == 308) && fragmentID % 100 == 1;
+					bool showInputValues = category == 307 && fragmentID % 100 == 5;
+					AddAssignRouteFragment(new AssignRouteDisplayFlowDoc { MovementDisplayInfo = movementDisplay, ShowArrivalValues = showArrivalValues, ShowInputValues = showInputValues, MCClass = category == 312 ? 0 : mClass },
+						movementDisplay.Name_Approach, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+			case 309:
+				{
+					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == -1000 + fragmentID - 30800);
+					if (movementDisplay == null)
+						return;
+					AddAssignRouteFragment(new AssignRouteDisplayFlowDoc { IsMovementDisplay = true, MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass },
+						movementDisplay.Name_Approach, route, scheme, ref document, ref _objectToDisposeList, isUserReport, userReportTemplateReportFragment);
+					return;
+				}
+		}
+	}
+
+	/// <summary>
+	/// Copies a page of the scheme's route outputs into the document, after its title in a user
+	/// report (when it has one), with the user report's template fragment.
+	/// </summary>
+	private static void AddAssignRouteFragment(BaseRouteFlowDocument fragment, string title, Route route, AssignScheme scheme, ref FlowDocument document, ref List<object> _objectToDisposeList,
+		bool isUserReport, UserReportTemplateReportFragment? userReportTemplateReportFragment)
+	{
+		if (isUserReport && title != null)
+			document.Blocks.InsertBefore(document.Blocks.LastBlock, AddRouteReportFragmentName(title, new Paragraph()));
+		fragment.Route = route;
+		fragment.AssignScheme = scheme;
+		if (isUserReport && userReportTemplateReportFragment != null)
+			fragment.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+		CopyAllSectionsToReport(fragment, ref document);
+		_objectToDisposeList.Add(fragment);
 	}
 
 	/// <summary>
