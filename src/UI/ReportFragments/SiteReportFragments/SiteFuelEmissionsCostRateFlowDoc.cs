@@ -131,7 +131,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // Diagonal crossings are excluded here because they get their own section below; this
             // query is deferred, so each Count() and the per-leg Where re-run it against the
             // current output set.
-            var signalised = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != (int) enumMovementPedType.Diagonal);
+            var signalised = Outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != enumSIMovementPedestrianMovementTypeClassification.Diagonal);
 
             // The signalised pedestrian section is shown only for signalised sites that are not
             // zebra-only and that have at least one non-diagonal existing pedestrian movement; all
