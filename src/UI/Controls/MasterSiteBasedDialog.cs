@@ -44,7 +44,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
 
-        public static readonly DependencyProperty IsQuickInputEnabledProperty = DependencyProperty.Register("IsQuickInputEnabled", typeof(bool), typeof(MasterSiteBasedDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty IsQuickInputEnabledProperty = DependencyProperty.Register("IsQuickInputEnabled", typeof(bool), typeof(MasterSiteBasedDialog), new UIPropertyMetadata(false));
         public bool IsQuickInputEnabled
         {
             get { return (bool)GetValue(IsQuickInputEnabledProperty); }
@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
 
-        public static readonly DependencyProperty IsResetToDefaultsEnabledProperty = DependencyProperty.Register("IsResetToDefaultsEnabled", typeof(bool), typeof(MasterSiteBasedDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty IsResetToDefaultsEnabledProperty = DependencyProperty.Register("IsResetToDefaultsEnabled", typeof(bool), typeof(MasterSiteBasedDialog), new UIPropertyMetadata(false));
         public bool IsResetToDefaultsEnabled
         {
             get { return (bool)GetValue(IsResetToDefaultsEnabledProperty); }

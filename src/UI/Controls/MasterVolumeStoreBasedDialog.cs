@@ -25,10 +25,10 @@ namespace AlroVex.SI.UI.Controls
 #pragma warning restore
         }
 
-        public static readonly DependencyProperty IsQuickInputEnabledProperty = DependencyProperty.Register("IsQuickInputEnabled", typeof(bool), typeof(MasterVolumeStoreBasedDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty IsQuickInputEnabledProperty = DependencyProperty.Register("IsQuickInputEnabled", typeof(bool), typeof(MasterVolumeStoreBasedDialog), new UIPropertyMetadata(false));
         public bool IsQuickInputEnabled { get { return (bool)GetValue(IsQuickInputEnabledProperty); } set { SetValue(IsQuickInputEnabledProperty, value); } }
 
-        public static readonly DependencyProperty IsResetToDefaultsEnabledProperty = DependencyProperty.Register("IsResetToDefaultsEnabled", typeof(bool), typeof(MasterVolumeStoreBasedDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty IsResetToDefaultsEnabledProperty = DependencyProperty.Register("IsResetToDefaultsEnabled", typeof(bool), typeof(MasterVolumeStoreBasedDialog), new UIPropertyMetadata(false));
         public bool IsResetToDefaultsEnabled { get { return (bool)GetValue(IsResetToDefaultsEnabledProperty); } set { SetValue(IsResetToDefaultsEnabledProperty, value); } }
 
         /// <summary>

@@ -549,8 +549,8 @@ namespace AlroVex.SI.UI.Windows
 													&& n.HasNetworkOutput
 														&& n.DriveOnLeft == drivingOnLeft
 															&& n.Units == units
-																&& LicenseChecker.IsLicensed(n.NetworkSites.Count, false)
-																	&& LicenseChecker.IsLicensed(n.NetworkType));
+																&& ai.IsWithinSiteLimit(n.NetworkSites.Count, false)
+																	&& ai.IsAssignFeatureAvailable(n.NetworkType));
 
 				List<string> networkCategoriesForDisplay = allLicNetworkCategories.Select(i => i.Category_ForDisplay.ToUpper()).Distinct().ToList();
 
@@ -603,7 +603,7 @@ namespace AlroVex.SI.UI.Windows
 				}
 
 				// networks restricted by the licence
-				if (Project.AllNetworks.Any(i => !LicenseChecker.IsLicensed(i.NetworkSites.Count, false)))
+				if (Project.AllNetworks.Any(i => !ai.IsWithinSiteLimit(i.NetworkSites.Count, false)))
 				{
 					if (str0.Length > 0) str0.AppendLine();
 					str0.Append(TryFindResource("project_summary_dialogtext_networks_lic_restricted_not_appear") as string);

@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
 
-        public static readonly DependencyProperty DefaultSettingModeProperty = DependencyProperty.Register("DefaultSettingMode", typeof(enumSIQuickInputDefaultSettingModes), typeof(QuickInputDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty DefaultSettingModeProperty = DependencyProperty.Register("DefaultSettingMode", typeof(enumSIQuickInputDefaultSettingModes), typeof(QuickInputDialog), new UIPropertyMetadata(default(enumSIQuickInputDefaultSettingModes)));
         public enumSIQuickInputDefaultSettingModes DefaultSettingMode
         {
             get { return (enumSIQuickInputDefaultSettingModes)GetValue(DefaultSettingModeProperty); }
@@ -132,7 +132,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
 
-        public static readonly DependencyProperty DetectedSettingModeProperty = DependencyProperty.Register("DetectedSettingMode", typeof(enumSIQuickInputDetectedSettingModes), typeof(QuickInputDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty DetectedSettingModeProperty = DependencyProperty.Register("DetectedSettingMode", typeof(enumSIQuickInputDetectedSettingModes), typeof(QuickInputDialog), new UIPropertyMetadata(default(enumSIQuickInputDetectedSettingModes)));
         public enumSIQuickInputDetectedSettingModes DetectedSettingMode
         {
             get { return (enumSIQuickInputDetectedSettingModes)GetValue(DetectedSettingModeProperty); }
@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
 
-        public static readonly DependencyProperty GradeOptionProperty = DependencyProperty.Register("GradeOption", typeof(enumSIQuickInputGradeOptions), typeof(QuickInputDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty GradeOptionProperty = DependencyProperty.Register("GradeOption", typeof(enumSIQuickInputGradeOptions), typeof(QuickInputDialog), new UIPropertyMetadata(default(enumSIQuickInputGradeOptions)));
         public enumSIQuickInputGradeOptions GradeOption
         {
             get { return (enumSIQuickInputGradeOptions)GetValue(GradeOptionProperty); }
@@ -180,7 +180,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
 
-        public static readonly DependencyProperty ODGrowthRateOptionProperty = DependencyProperty.Register("ODGrowthRateOption", typeof(enumSIQuickInputODGrowthRateSettingOptions), typeof(QuickInputDialog), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ODGrowthRateOptionProperty = DependencyProperty.Register("ODGrowthRateOption", typeof(enumSIQuickInputODGrowthRateSettingOptions), typeof(QuickInputDialog), new UIPropertyMetadata(default(enumSIQuickInputODGrowthRateSettingOptions)));
         public enumSIQuickInputODGrowthRateSettingOptions ODGrowthRateOption
         {
             get { return (enumSIQuickInputODGrowthRateSettingOptions)GetValue(ODGrowthRateOptionProperty); }
