@@ -13,6 +13,11 @@ namespace AlroVex.SI.UI.Controls
     /// </summary>
     public class LegItemSelector : SelectorBase
     {
+        /// <summary>
+        /// The lane of the selected leg item; null while no lane item is selected.
+        /// </summary>
+        public Lane Lane => (SelectedItem as Leg_item)?.Lane;
+
 
         #region Public properties and fields ==================================================================
 

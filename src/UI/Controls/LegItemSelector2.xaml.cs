@@ -14,6 +14,11 @@ namespace AlroVex.SI.UI.Controls
     public class LegItemSelector2 : SelectorBase
     {
         /// <summary>
+        /// The lane of the selected leg item; null while no lane item is selected.
+        /// </summary>
+        public Lane Lane => (SelectedItem as Leg_item)?.Lane;
+
+        /// <summary>
         /// HorizontalScrollBarShifted, IsShowingCurrentMCDisciplineOnly,
         /// LaneDisciplineComboboxSelectedItem and IsGeometryEditable have no change callback, so
         /// setting them does not call InvalidateVisual here.

@@ -566,6 +566,18 @@ public class TabGroup : Grid
         mode == TabGroupMode.Single ? this : LastFocusedGroup;
 
     /// <summary>
+    /// The tab shown by the group (in a split group, by its last focused part); setting it shows
+    /// that tab in the part that holds it.
+    /// </summary>
+    public TabItemBase SelectedTabItem
+    {
+        get =>
+            LastFocusedLeaf?.TabControl?.SelectedItem as TabItemBase;
+        set =>
+            Activate(value);
+    }
+
+    /// <summary>
     /// Follows the last-focused chain down to a leaf. A group whose LastFocusedGroup is itself
     /// marks the end.
     /// </summary>
