@@ -321,11 +321,15 @@ namespace AlroVex.SI.Data
         DataGridFixedRoute
     }
 
+    /// <summary>
+    /// User report template types, numbered as UserReportTemplate.TemplateType holds them (1 site,
+    /// 2 network, 3 route).
+    /// </summary>
     public enum enumSIUserReportTemplateTypes
     {
-        NetworkUserReportTemplate,
-        RouteUserReportTemplate,
-        SiteUserReportTemplate
+        SiteUserReportTemplate = 1,
+        NetworkUserReportTemplate = 2,
+        RouteUserReportTemplate = 3
     }
 
     public enum enumSignalCoordination

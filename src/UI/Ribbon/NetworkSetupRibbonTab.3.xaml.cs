@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // The status is set before the engine call so the application shows it is processing
             // while the networks run.
-            MainWindow.ApplicationStatus = StatusApplication.Processing;
+            MainWindow.ApplicationStatus = (int)enumApplicationStatus.Processing;
             MainWindow.ProcessingEngine.ProcessAllNetworks(MainWindow, networksToProcess);
         }
 

@@ -163,7 +163,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 // A warning appears only if some selected network's scenario uses a non-default
                 // volume type. Any answer other than Yes cancels the export.
-                if (networks.Any(n => n.SelectedNetworkScenario.VolumeType != default(enumVolumeInputType)) &&
+                if (networks.Any(n => n.SelectedNetworkScenario.VolumeType != default(enumSINetworkScenarioVolumeTypes)) &&
                     MessageBox.Show(MainWindow, TryFindResource("msgboxtextExportNetworkWarningScenarioOtherThanLocal") as string, TryFindResource("msgboxtextExportNetworkWarningCaption") as string, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
                 {
                     return;
@@ -326,7 +326,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // Both flags are false, so the command is enabled only under the conditions
             // CheckNetworkInputCanExecute applies for that combination.
-            e.CanExecute = CheckNetworkInputCanExecute(canExecuteIfNoNetworkSelected: false, canExecuteIfNetworkSelected: false);
+            e.CanExecute = CheckNetworkInputCanExecute(false, false);
         }
         #endregion
     }

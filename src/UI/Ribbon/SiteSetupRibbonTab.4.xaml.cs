@@ -67,8 +67,8 @@ namespace AlroVex.SI.UI.Ribbon
                 //Display input report
                 foreach (var site in selectedSites)
                     TabItemsManager.ShowOrCreate
-                        <InputReportsTabItem>
-                    (0, 0, 0, site, Project,activeTabGroup);
+                        <InputReportTabItem>
+                    (site, activeTabGroup);
             });
         }
         private void commandSiteInputReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)

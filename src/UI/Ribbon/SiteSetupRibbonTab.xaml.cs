@@ -184,7 +184,7 @@ namespace AlroVex.SI.UI.Ribbon
 
                 if (site != null && site.IsInputDataCompatible)
                 {
-                    MainWindow.ApplicationStatus = (int)enumApplicationStatus.Processing;
+                    MainWindow.ApplicationStatus = (int)AlroVex.SI.Resources.enumApplicationStatus.Processing;
                     MainWindow.ProcessingEngine.ProcessSite(MainWindow, site);
                 }
                 return;
@@ -196,7 +196,7 @@ namespace AlroVex.SI.UI.Ribbon
             // An empty selection does nothing, and the application status is left unchanged.
             if (selSites.Any())
             {
-                MainWindow.ApplicationStatus = (int)enumApplicationStatus.Processing;
+                MainWindow.ApplicationStatus = (int)AlroVex.SI.Resources.enumApplicationStatus.Processing;
 
                 // More than one site selected
                 if (selSites.Skip(1).Any())
@@ -239,7 +239,7 @@ namespace AlroVex.SI.UI.Ribbon
                 // This reads the main window through Application.Current rather than the
                 // MainWindow member, so it works from any window the command is routed to.
                 var win = (Windows.MainWindow) Application.Current.MainWindow;
-                win.ApplicationStatus = (int)enumApplicationStatus.Processing;
+                win.ApplicationStatus = (int)AlroVex.SI.Resources.enumApplicationStatus.Processing;
                 // Only sites with compatible input are processed, in the project's sorted order.
                 // CanExecute checks AllSites and this uses SortedSites, so both lists use the same
                 // filter.

@@ -108,7 +108,7 @@ namespace AlroVex.SI.UI.Ribbon
 				{
 					Owner = this.MainWindow,
 					Project = this.Project,
-					TemplateType = DefineUserReportTemplateDialog.UserReportTemplateType.SiteOutput
+					TemplateType = (int)enumSIUserReportTemplateTypes.SiteUserReportTemplate
 				};
 
 				defineUserReportTemplateDialog.ShowDialog();
@@ -121,7 +121,7 @@ namespace AlroVex.SI.UI.Ribbon
 				{
 					Owner = this.MainWindow,
 					Project = this.Project,
-					TemplateType = DefineUserReportTemplateDialog.UserReportTemplateType.NetworkOutput
+					TemplateType = (int)enumSIUserReportTemplateTypes.NetworkUserReportTemplate
 				};
 
 				defineUserReportTemplateDialog.ShowDialog();
@@ -134,7 +134,7 @@ namespace AlroVex.SI.UI.Ribbon
 				{
 					Owner = this.MainWindow,
 					Project = this.Project,
-					TemplateType = DefineUserReportTemplateDialog.UserReportTemplateType.RouteOutput
+					TemplateType = (int)enumSIUserReportTemplateTypes.RouteUserReportTemplate
 				};
 
 				defineUserReportTemplateDialog.ShowDialog();
@@ -537,7 +537,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // New IDs are applied only when the user pressed Ok. Any other way of closing the
             // dialog leaves the project unchanged.
-            if (dialog.ButtonClicked == ChangeDuplicateIDsDialog.ClickedButton.Ok)
+            if (dialog.ButtonClicked == GeneralPurposeModelDialog.DlgResults.YES)
             {
                 // AllIDs is read from the dialog after it has closed, so it reflects whatever the
                 // user edited.
