@@ -7,16 +7,16 @@ using Xunit;
 namespace RALTELOR.Tests.NetworkWindows
 {
     /// <summary>
-    /// The quick input of the network and route data windows: the setting of the focused control
-    /// goes to the networks (or routes, or classes) of the scope chosen in the quick input dialog,
-    /// through the "apply to" scope the bound record implements.
+    /// The quick input of the network, route and site volume bin windows: the setting of the
+    /// focused control goes to the networks (routes, volume bins, classes) of the scope chosen in
+    /// the quick input dialog, through the "apply to" scope the bound record implements.
     /// </summary>
-    public class NetworkQuickInputTests : IDisposable
+    public class QuickInputTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-qi-" + Guid.NewGuid().ToString("N"));
         private readonly SIProjectDB _db;
 
-        public NetworkQuickInputTests()
+        public QuickInputTests()
         {
             Directory.CreateDirectory(_folder);
             string file = Path.Combine(_folder, "working.sip");
@@ -54,6 +54,28 @@ namespace RALTELOR.Tests.NetworkWindows
             ((IAllNetworks)networks[0]).ApplyToAllNetworks(nameof(Network.Category));
 
             Assert.Equal("Arterial", networks[2].Category);
+        }
+
+        [Fact]
+        public void AVolumeBinSettingGoesToTheBinsOfItsFolderOrOfEveryFolder()
+        {
+            Project project = _db.CurrentProject;
+            SiteVolumeBinFolder first = project.AddNewSiteVolumeBinFolder("First");
+            SiteVolumeBinFolder second = project.AddNewSiteVolumeBinFolder("Second");
+            first.AddNewVolumeBin(null);
+            first.AddNewVolumeBin(null);
+            second.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = first.SortedVolumeBins.Concat(second.SortedVolumeBins).ToArray();
+
+            bins[0].UnitTimeForVolumes = 15;
+            ((IAllSiteVolumeBinsCurrentFolder)bins[0]).ApplyToAllSitevolumeBinsCurrentFolder(nameof(SiteVolumeBin.UnitTimeForVolumes));
+
+            Assert.Equal(15, bins[1].UnitTimeForVolumes);
+            Assert.NotEqual(15, bins[2].UnitTimeForVolumes);
+
+            ((IAllSiteVolumeBinsAllFolders)bins[0]).ApplyToAllSiteVolumeBinsAllFolders(nameof(SiteVolumeBin.UnitTimeForVolumes));
+
+            Assert.Equal(15, bins[2].UnitTimeForVolumes);
         }
     }
 }
