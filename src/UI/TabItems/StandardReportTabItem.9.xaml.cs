@@ -258,7 +258,7 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 // Forward link reports show no separate display subtitle paragraph. The subtitle
                 // text is still set, and the empty check at the end depends on it.
-                paraDisplaySubtitle.Visibility = Visibility.Collapsed;
+                tcReportTitle.Blocks.Remove(paraDisplaySubtitle);
 
                 var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
@@ -283,7 +283,7 @@ namespace AlroVex.SI.UI.TabItems
                 container = new { displayID = fragmentID % 100 };
                 // Reverse link reports hide the subtitle paragraph in the same way as forward
                 // links.
-                paraDisplaySubtitle.Visibility = Visibility.Collapsed;
+                tcReportTitle.Blocks.Remove(paraDisplaySubtitle);
 
                 var displayApproach = UserSettingsManager.Options_ApproachDisplays.SingleOrDefault(o => o.ApproachDisplay_id == container.displayID);
 
@@ -346,7 +346,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 var container = new { displayID = 0 };
                 container = new { displayID = fragmentID % 100 };
-                paraDisplaySubtitle.Visibility = Visibility.Collapsed;
+                tcReportTitle.Blocks.Remove(paraDisplaySubtitle);
 
                 var displayMovementClass = UserSettingsManager.Options_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == container.displayID);
 
@@ -375,8 +375,8 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else
                 {
-                    paraMovementClassSubtitle.Visibility = Visibility.Collapsed;
-                    paraDisplayMovementClassSpacer.Visibility = Visibility.Collapsed;
+                    tcReportTitle.Blocks.Remove(paraMovementClassSubtitle);
+                    tcReportTitleRight.Blocks.Remove(paraDisplayMovementClassSpacer);
                 }
             }
 
@@ -948,7 +948,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 // This branch uses no approach display messages, so they are cleared to stop those
                 // from an earlier fragment staying on the page.
-                paraDisplaySubtitle.Visibility = Visibility.Collapsed;
+                tcReportTitle.Blocks.Remove(paraDisplaySubtitle);
                 STApproachDisplayMessages.Children.Clear();
 
                 var container = new { displayID = 0 };
@@ -1114,7 +1114,7 @@ namespace AlroVex.SI.UI.TabItems
                     runMovementClassSubtitle.Text = "Results for " + displayMovementClass.Name.ToUpper();
                 }
 
-                var displaySubtitle = NetworkSite.GetTriptableFormattedSubtitle(displayMovementClass);
+                var displaySubtitle = NetworkSite.GetTriptableFormattedSubtitle(displayMovementClass.ODPerformance_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
 
@@ -1130,8 +1130,8 @@ namespace AlroVex.SI.UI.TabItems
                 // route formatters, not from a display object.
                 if(StandardReportOption == 7)
                 {
-                    paraMovementClassSubtitle.Visibility = Visibility.Collapsed;
-                    paraDisplayMovementClassSpacer.Visibility = Visibility.Collapsed;
+                    tcReportTitle.Blocks.Remove(paraMovementClassSubtitle);
+                    tcReportTitleRight.Blocks.Remove(paraDisplayMovementClassSpacer);
 
                     if (Network.MultiRoutesSummaryOption == MultiRouteSummaryOptions.SummaryOfAllRoutes)
                     {
@@ -1153,8 +1153,8 @@ namespace AlroVex.SI.UI.TabItems
                     var displayMovementClass = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == container.displayID);
                     var UseMovementFlowNoClassTitles = container.displayID == 1;
 
-                    paraMovementClassSubtitle.Visibility = Visibility.Collapsed;
-                    paraDisplayMovementClassSpacer.Visibility = Visibility.Collapsed;
+                    tcReportTitle.Blocks.Remove(paraMovementClassSubtitle);
+                    tcReportTitleRight.Blocks.Remove(paraDisplayMovementClassSpacer);
 
                     if (UseMovementFlowNoClassTitles == false) // Default
                     {
@@ -1199,7 +1199,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 
 
-                string displaySubtitle = NetworkSite.GetTriptableFormattedSubtitle(displayTrip);
+                string displaySubtitle = NetworkSite.GetTriptableFormattedSubtitle(displayTrip.ODPerformance_id);
 
                 runDisplaySubtitle.Text = displaySubtitle;
             }
@@ -1381,7 +1381,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else
                 {
-                    Output_Sequence = AssignScheme.GetNetworkSiteOutputset(NetworkCCG.SortedNetworkSites.First()).CurrentOutputSequence;
+                    Output_Sequence = AssignScheme.GetNetworkSiteOutputset(NetworkSite.NetworkCCG.SortedNetworkSites.First()).CurrentOutputSequence;
                     // Only cycle time options 0, 1 and 4 set a subtitle. Any other option leaves
                     // the subtitle text as it was.
                     switch (Output_Sequence.Sequence.Cycle_time_option)
@@ -1412,7 +1412,7 @@ namespace AlroVex.SI.UI.TabItems
 
                     if (ODSequence == 4)
                     {
-                        if (NetworkCCG.GetOptimalCycleTime(NetworkCCG.GetNetworkSite(NetworkCCG.Site))) runMovementClassSubtitle.Text = (TryFindResource("ODPerformance_subtitle_" + container.displayID) as string) + " (ASSIGN TRIPS)";
+                        if (NetworkSite.NetworkCCG.GetOptimalCycleTime(NetworkSite.NetworkCCG.GetNetworkSite(NetworkSite.NetworkCCG.Site))) runMovementClassSubtitle.Text = (TryFindResource("ODPerformance_subtitle_" + container.displayID) as string) + " (ASSIGN TRIPS)";
                         // Option 4 overwrites the subtitle chosen above with the "5a" format.
                         runDisplaySubtitle.Text = String.Format((TryFindResource("ODPerformance_subtitle_" + "5a") as string), TryFindResource("ODPerformance_subtitle_optimal_cycle"), "(ASSIGN TRIPS)");
                     }
