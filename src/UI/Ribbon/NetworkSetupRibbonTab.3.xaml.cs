@@ -196,6 +196,24 @@ namespace AlroVex.SI.UI.Ribbon
             e.CanExecute = CheckLicence() && Project != null && network.IsInputDataCompatible && network.NetworkSites.Count > 0 && StandAloneModeEnabledCanExecute(true, network.NetworkType);
         }
 
+        /// <summary>
+        /// Opens the layout report of the network, or of each network selected for input: the
+        /// assignment layout (402) of an assignment network's scheme, else the network layout
+        /// (201), in the active tab group.
+        /// </summary>
+        private void LayoutNetwork(AlroVex.SI.Data.Network network = null)
+        {
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            IEnumerable<AlroVex.SI.Data.Network> networks = network != null ? new[] { network } : GetSelectedNetworksForInput();
+            foreach (var n in networks)
+            {
+                if (n.NetworkType == enumSINetworkTypes.ASSIGN_NETWORK && n.AssignScheme != null)
+                    TabItemsManager.ShowOrCreate<TabItems.StandardReportTabItem>(7, 402, n.AssignScheme, Project, 0, -3, activeTabGroup);
+                else
+                    TabItemsManager.ShowOrCreate<TabItems.StandardReportTabItem>(2, 201, n, Project, 0, -3, activeTabGroup);
+            }
+        }
+
         #endregion Layout Of Network Command
 
         #region New Network Command
