@@ -1210,13 +1210,17 @@ namespace AlroVex.SI.Resources
         None
     }
 
+    /// <summary>
+    /// A leg's geometry as Leg.LegGeometry holds it (as enumEditLegGeometry numbers it): 1 a
+    /// normal two-way leg, 2 a merge leg (approach lanes only), 3 an off-ramp (exit lanes only).
+    /// </summary>
     public enum enumSILegGeometry
     {
-        normalLeg,
-        mergeLeg,
-        offRamp,
-        OneWayExit,
-        TwoWay
+        normalLeg = 1,
+        mergeLeg = 2,
+        offRamp = 3,
+        OneWayExit = 3,
+        TwoWay = 1
     }
 
     public enum enumSILegItemDisplayTypes

@@ -51,9 +51,19 @@ namespace AlroVex.SI.Data
 
         internal Site _Site;
 
+        /// <summary>
+        /// The site of the leg; setting it moves the leg to that site, null takes it off its site.
+        /// </summary>
         public Site Site
         {
             get { return _Site; }
+            set
+            {
+                if (value == _Site)
+                    return;
+                _Site?.DetachLeg(this);
+                value?.AddLeg(this);
+            }
         }
 
         /// <summary>

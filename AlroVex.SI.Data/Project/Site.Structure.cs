@@ -22,6 +22,15 @@ namespace AlroVex.SI.Data
             AddChild(Legs, Entity.Legs, leg, leg.Entity);
         }
 
+        /// <summary>
+        /// Takes the leg off the site, leaving its lanes and the site's movements as they are.
+        /// </summary>
+        internal void DetachLeg(Leg leg)
+        {
+            RemoveChild(Legs, Entity.Legs, leg, leg.Entity);
+            leg._Site = null;
+        }
+
         public IEnumerable<Leg> SortedLegs
         {
             get { return Legs.OrderBy(l => l.Orientation).ToList(); }

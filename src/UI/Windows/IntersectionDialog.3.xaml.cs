@@ -36,9 +36,9 @@ namespace AlroVex.SI.UI.Windows
                 SiteInternal.Legs.Where(l =>
                         new[]
                         {
-                            enumSILegGeometry.TwoWay,
-                            enumSILegGeometry.OneWayExit
-                        }.Contains((enumSILegGeometry)l.LegGeometry))
+                            enumEditLegGeometry.EditTwoWayLeg,
+                            enumEditLegGeometry.EditOneWayExitLeg
+                        }.Contains((enumEditLegGeometry)l.LegGeometry))
                     .Select(l => l.Orientation)
                     .OrderBy(d => d)
                     .ToArray()

@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Windows {
             // so a click with nothing selected, or with a non-Leg item, changes nothing.
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
-                l.LegGeometry = AlroVex.SI.Data.LegType.NoLeg;
+                l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditNoLeg;
             }
         }
         
@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.Windows {
         private void SelectorLeg_OneWayApproach_Clicked(object sender, System.Windows.RoutedEventArgs e) {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
-                l.LegGeometry = AlroVex.SI.Data.LegType.FirstLeg;
+                l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditOneWayApproachLeg;
             }
         }
         
@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.Windows {
         private void SelectorLeg_OneWayExit_Clicked(object sender, System.Windows.RoutedEventArgs e) {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
-                l.LegGeometry = AlroVex.SI.Data.LegType.SecondLeg;
+                l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditOneWayExitLeg;
             }
         }
         
@@ -110,7 +110,7 @@ namespace AlroVex.SI.UI.Windows {
         private void SelectorLeg_TwoWayLeg_Clicked(object sender, System.Windows.RoutedEventArgs e) {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
-                l.LegGeometry = AlroVex.SI.Data.LegType.SingleLeg;
+                l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditTwoWayLeg;
             }
         }
         

@@ -153,6 +153,15 @@ namespace AlroVex.SI.UI.Windows
         }
 
         /// <summary>
+        /// The dialog edits the legs of a copy of the site (not in the project), so Cancel leaves
+        /// the site as it was.
+        /// </summary>
+        void InitiateInternalSite()
+        {
+            SiteInternal = Site.Clone();
+        }
+
+        /// <summary>
         /// Rebuilds the layout from active legs only (LegGeometry not 0). Any exception leaves
         /// LayoutSite as it was.
         /// </summary>
