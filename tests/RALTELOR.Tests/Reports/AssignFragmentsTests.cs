@@ -46,4 +46,24 @@ namespace RALTELOR.Tests.DataModel
             Assert.Same(route, od.OutputAssignODRoutes.Single(r => r.Route != null).GetRoutePath());
         }
     }
+
+    /// <summary>
+    /// The metering settings page of a metered roundabout of a scheme: the blank and red signal
+    /// phases of its output sequence.
+    /// </summary>
+    public class AssignMeteringSettingsTests
+    {
+        [Fact]
+        public void TheMeteringSettingsPageReadsTheBlankAndRedPhasesAtThePositionsTheOutputsGive()
+        {
+            Output_sequence sequence = new Output_sequence(new AlroVex.SI.Entities.ProjectDB.Output_sequence { RoundaboutMeteringBlankPhase = 1, RoundaboutMeteringRedPhase = 0 });
+            Output_phase first = new Output_phase { Position = 0, Phase_time = 30 };
+            Output_phase second = new Output_phase { Position = 1, Phase_time = 50 };
+            first.Output_sequence = sequence;
+            second.Output_sequence = sequence;
+
+            Assert.Same(second, sequence.RoundaboutMeteringBlankPhase);
+            Assert.Same(first, sequence.RoundaboutMeteringRedPhase);
+        }
+    }
 }
