@@ -154,7 +154,7 @@ namespace AlroVex.SI.Data
                     Entity.Analyses.Add(record);
                 }
                 if (_AnalysisData == null || _AnalysisData.Entity != record)
-                    _AnalysisData = new Analysis(record);
+                    _AnalysisData = new Analysis(record) { _Network = this };
                 return _AnalysisData;
             }
         }

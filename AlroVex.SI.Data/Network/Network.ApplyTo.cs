@@ -29,6 +29,24 @@ namespace AlroVex.SI.Data
         }
     }
 
+    public partial class Analysis : IAllNetworksAnalysi, IAllNetworksCurrentFolderAnalysi
+    {
+        /// <summary>
+        /// The network whose analysis settings these are (none for a site's).
+        /// </summary>
+        internal Network _Network;
+
+        public void ApplyToAllNetworksAnalysi(string parameterName)
+        {
+            ParameterCopier.Apply(this, parameterName, (_Network?.ScopeNetworks(false) ?? Enumerable.Empty<Network>()).Select(n => n.AnalysisData));
+        }
+
+        public void ApplyToAllNetworksCurrentFolderAnalysi(string parameterName)
+        {
+            ParameterCopier.Apply(this, parameterName, (_Network?.ScopeNetworks(true) ?? Enumerable.Empty<Network>()).Select(n => n.AnalysisData));
+        }
+    }
+
     public partial class Network_mc : IAllNetworksCurrentMC, IAllNetworksAllMCs, IAllNetworksCurrentFolderCurrentMC, IAllNetworksCurrentFolderAllMCs
     {
         private IEnumerable<object> ScopeClasses(bool currentFolder, bool allClasses)
