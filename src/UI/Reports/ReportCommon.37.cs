@@ -609,6 +609,12 @@ internal static partial class ReportCommon
 					networkSiteReport = new AssignNetworkSiteSignControlGapCycMovFlowDoc();
 				}
 				break;
+			case 11701:
+				if (site.IsRoundabout)
+				{
+					networkSiteReport = new AssignNetworkSiteRouAnalysisBasicFlowDoc();
+				}
+				break;
 			case 11702:
 				if (site.IsRoundabout)
 				{
