@@ -1260,12 +1260,12 @@ namespace AlroVex.SI.UI.TabItems
                 else if (Route.RouteSummaryOption == 3)
                 {
 
-                    runDisplaySubtitle.Text = String.Format(TryFindResource("ODPerformance_subtitle_" + container.displayID) as string, TryFindResource("ODPerformance_subtitle_weighted_routes"), "(" + Route.PathDistance + " " + Network.DistanceUnit + ")");
+                    runDisplaySubtitle.Text = String.Format(TryFindResource("ODPerformance_subtitle_" + container.displayID) as string, TryFindResource("ODPerformance_subtitle_weighted_routes"), "(" + Route.PathDistance + " " + Network.stringDistanceUnitWord + ")");
 
                 }
                 else 
                 {
-                    runDisplaySubtitle.Text = String.Format(TryFindResource("ODPerformance_subtitle_network_weighted") as string, "(" + Network.PathDistance + " " + Network.DistanceUnit + ")");
+                    runDisplaySubtitle.Text = String.Format(TryFindResource("ODPerformance_subtitle_network_weighted") as string, "(" + Network.PathDistance + " " + Network.stringDistanceUnitWord + ")");
                 }
 
             }
