@@ -604,5 +604,33 @@ namespace AlroVex.SI.UI.Windows
                 IEnumerable<LegTurn<enumSILegOrientations, enumSILocalTurns>> source) =>
                 source.Select(d => d.Destination).ToArray();
         }
+
+        /// <summary>
+        /// A leg traffic can leave by, with the turn it is from the approach leg. Two are equal when
+        /// both parts are, so the turn groups can be united without repeats.
+        /// </summary>
+        private sealed record LegTurn<TDestination, TLocalDestination>(TDestination Destination, TLocalDestination LocalDestination);
+
+        /// <summary>
+        /// The approach leg whose default lanes are being made, and the turns from it: left turns
+        /// are L1 to L3, right turns R1 to R3, and the U-turn goes with the turns across the
+        /// opposing traffic (right where traffic drives on the left, else left).
+        /// </summary>
+        private sealed class ApproachTurnContext
+        {
+            public Leg dialogLeg;
+            public IntersectionDialog dialog;
+
+            public LegTurn<enumSILegOrientations, enumSILocalTurns> ToLegTurn(enumSILegOrientations destination) =>
+                new(destination, (enumSILocalTurns)Movement_vehicle_od.CovertODToLocalTurn((int)dialogLeg.Orientation, (int)destination));
+
+            public bool IsLeftTurn(LegTurn<enumSILegOrientations, enumSILocalTurns> turn) =>
+                turn.LocalDestination is enumSILocalTurns.L1 or enumSILocalTurns.L2 or enumSILocalTurns.L3
+                || (turn.LocalDestination == enumSILocalTurns.U_Turn && !dialog.Site.Driveonleft);
+
+            public bool IsRightTurn(LegTurn<enumSILegOrientations, enumSILocalTurns> turn) =>
+                turn.LocalDestination is enumSILocalTurns.R1 or enumSILocalTurns.R2 or enumSILocalTurns.R3
+                || (turn.LocalDestination == enumSILocalTurns.U_Turn && dialog.Site.Driveonleft);
+        }
     }
 }
