@@ -347,6 +347,52 @@ namespace AlroVex.SI.Data
             return lane;
         }
 
+        /// <summary>
+        /// A lane of the leg made from the model's lane (grade, curved lane type) as the old project
+        /// conversion makes it, leg by leg: an approach lane (the approach given, else the model's,
+        /// with a movement to each orientation a leg of the site can have, the legs not made yet
+        /// among them) or an exit lane (the model's exit data), numbered laneno. This model keeps one width a lane: the width given; the midblock width is not kept.
+        /// </summary>
+        public Lane(Model_lane modelLane, float width, float midblockWidth, Lane_approach approach, bool isApproachLane, int laneno, Leg leg)
+            : this()
+        {
+            Width = width;
+            Configuration = Lane_configuration.APPR;
+            Type = TypeNormal;
+            Laneno = laneno;
+            if (modelLane != null)
+            {
+                Grade = modelLane.Grade;
+                Entity.Curved_lane_type = modelLane.Curved_lane_type;
+            }
+            for (int number = 0; number <= 2; number++)
+                AddLane_segment(new Lane_segment { Segment_no = number, Length = number == 0 ? 500 : 0 });
+            Model model = modelLane?.Model ?? leg?.Site?.Model;
+            if (!isApproachLane)
+            {
+                AddLane_exit(Lane_exit.FromModel(model));
+                return;
+            }
+            approach ??= Lane_approach.FromModel(model);
+            AddLane_approach(approach);
+            for (var destination = enumSILegOrientations.North; destination <= enumSILegOrientations.NorthWest; destination++)
+            {
+                if (approach.Lane_approach_movements.Any(m => m.Destination == destination))
+                    continue;
+                var movement = new Lane_approach_movement { Destination = destination };
+                approach.AddLane_approach_movement(movement);
+                foreach (Movement_class mc in leg?.Site?.Movement_classes ?? Enumerable.Empty<Movement_class>())
+                    movement.AddLane_approach_movement_mc(new Lane_approach_movement_mc { Movement_class = mc, Exists = false });
+            }
+        }
+
+        /// <summary>
+        /// Whether the overflow and merge data of the lane's exit are set from the lane's other
+        /// values as they change; the old project conversion switches it off while it copies a
+        /// lane's own values in.
+        /// </summary>
+        public bool IsAutoSetOverflowMergeDataEnabled { get; set; } = true;
+
         internal static Lane NewApproachLane(float width, Model model)
         {
             Lane lane = NewLane(width, Lane_configuration.APPR);

@@ -102,8 +102,9 @@ internal partial class SIP9Importer
                 foreach (DataV9.Movement_vehicle_od_mc oldMovVehODMC in oldMvtVehOD.Movement_vehicle_od_mcs.Where(m => m.Movement_class.Is_included))
                 {
                     // Single requires exactly one per-class entry in the new OD for each included
-                    // movement class.
-                    var newMovVehODMC = newMvtVehOD.CurrentVersionMovementVehicleODMCs.Single(x => x.Movement_class_id == oldMovVehODMC.Movement_class_id);
+                    // movement class, matched by class as the lane movements are (the new
+                    // project's record IDs are its own).
+                    var newMovVehODMC = newMvtVehOD.CurrentVersionMovementVehicleODMCs.Single(x => x.Movement_class.MC_class == oldMovVehODMC.Movement_class.MC_class);
                     ObjectReflector.CopySIDataClassToClass(oldMovVehODMC, newMovVehODMC, false, [ "Movement_vehicle_od_mc_id", "Movement_vehicle_od_id", "Movement_class_id", "Is_late_release", "Late_release", "Is_early_cutoff", "Early_cutoff" ]);
                 }
 
