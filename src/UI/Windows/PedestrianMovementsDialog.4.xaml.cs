@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.Windows
     using AlroVex.SI.Resources;
     using AlroVex.SI.UI.Classes;
     using AlroVex.SI.UI.Controls;
-using Selector = System.Windows.Controls.Primitives.Selector;
+    using Selector = System.Windows.Controls.Primitives.Selector;
 
 
     #endregion
@@ -32,17 +32,17 @@ using Selector = System.Windows.Controls.Primitives.Selector;
                 // On a one-way approach with only slip lanes, every main crossing type is cleared.
                 if (leg.IsOneWayApproach && leg.AllLanesAreSlip)
                 {
-                    if (leg.PedMainCrossingType != MainCrossingTypes.None)
+                    if (leg.PedMainCrossingType != (int)enumSIPedMovMainCrossingTypes.None)
                     {
-                        leg.PedMainCrossingType = MainCrossingTypes.None;
+                        leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.None;
                         // The dialog is marked edited only when a value actually changes, so an
                         // unchanged site does not count as edited.
                         DialogEdited = true;
                     }
                 }
-                else if (leg.IsTwoWay && leg.AllLanesAreSlip && leg.PedMainCrossingType == MainCrossingTypes.Parallel)
+                else if (leg.IsTwoWay && leg.AllLanesAreSlip && leg.PedMainCrossingType == (int)enumSIPedMovMainCrossingTypes.FullCrossing)
                 {
-                    leg.PedMainCrossingType = MainCrossingTypes.None;
+                    leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.None;
                     DialogEdited = true;
                 }
             }

@@ -10,7 +10,7 @@ namespace AlroVex.SI.UI.Windows
     using Extension;
     using Windows.SlidePanels.Site;
     using Data;
-using Selector = System.Windows.Controls.Primitives.Selector;
+    using Selector = System.Windows.Controls.Primitives.Selector;
 
     public partial class VolumesDialog
     {
