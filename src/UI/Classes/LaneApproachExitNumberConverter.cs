@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.UI.Classes
 {
@@ -19,7 +20,7 @@ namespace AlroVex.SI.UI.Classes
                 // Laneno is zero-based, so lane 0 displays as 1.
                 int lNumber = l.Laneno + 1;
 
-                var l_orient = l.Leg.Orientation;
+                var l_orient = (enumSILegOrientations?)l.Leg.Orientation;
 
                 switch (l_orient)
                 {

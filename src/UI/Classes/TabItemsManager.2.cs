@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The match includes the Site, so the same template for two sites gives two tabs. At
             // most one tab may match, or SingleOrDefault throws.
-            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.Site == Site && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
+            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.Sites?.SequenceEqual(new[] { Site }) == true && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
 
             if (tab is null)
             {
@@ -186,7 +186,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The match includes the Network, so the same template for two networks gives two
             // tabs. At most one tab may match, or SingleOrDefault throws.
-            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.Network == Network && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
+            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.Networks?.SequenceEqual(new[] { Network }) == true && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
 
             if (tab is null)
             {
@@ -231,7 +231,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The match includes the Route, so the same template for two routes gives two tabs. At
             // most one tab may match, or SingleOrDefault throws.
-            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template &&item.Route == Route && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
+            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template &&item.Routes?.SequenceEqual(new[] { Route }) == true && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
 
             if (tab is null)
             {
@@ -276,7 +276,7 @@ namespace AlroVex.SI.UI.Classes
         {
             // The match includes the NetworkSite pair, so each pair gets its own tab. At most one
             // tab may match, or SingleOrDefault throws.
-            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.NetworkSite == NetworkSite && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
+            var tab = Tabmanager.TryGetTabs<T>(item => item.SelectedTemplate == template && item.NetworkSites?.SequenceEqual(new[] { NetworkSite }) == true && item.Project == project && item.UserReportOption == userReportOption && item.MovementClass == movClass).SingleOrDefault();
 
             if (tab is null)
             {
