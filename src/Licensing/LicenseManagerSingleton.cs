@@ -69,32 +69,32 @@ using AlroVex.SI.Licensing;
                     return;
                 }
 
-                licenseLevel storedLevel = (licenseLevel)Instance.GetValue(LicenseManagerSingleton.LicenseLevelProperty);
+                ac storedLevel = (ac)Instance.GetValue(LicenseManagerSingleton.LicenseLevelProperty);
                 enumSILicenseType storedLicenseType = (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty);
 
-                if (storedLevel == licenseLevel.None)
+                if (storedLevel == ac.a)
                 {
                     return;
                 }
 
                 // With no current level, the stored level and type are adopted as they are, and no
                 // restart is needed.
-                if (GetLicenseLevel() == licenseLevel.None)
+                if (ValidationMode == ac.a)
                 {
-                    SetLicenseLevel(storedLevel);
-                    SetSILicenseType(storedLicenseType);
+                    ValidationMode = storedLevel;
+                    StoredLicenseType = storedLicenseType;
                     return;
                 }
 
-                if (GetSILicenseType() != storedLicenseType)
+                if (StoredLicenseType != storedLicenseType)
                 {
-                    SetSILicenseType(storedLicenseType);
+                    StoredLicenseType = storedLicenseType;
 
                     // The invitation token check is skipped only when both the current and the
                     // stored levels are Full.
-                    if (GetLicenseLevel() != licenseLevel.Full || storedLevel != licenseLevel.Full)
+                    if (ValidationMode != ac.d || storedLevel != ac.d)
                     {
-                        await VerifyInvitationTokenAvailability(false);
+                        await ConfirmLicenseTypeChange(false);
                     }
 
                     // Shutdown runs whenever the stored type differs from the current one, even
@@ -104,7 +104,7 @@ using AlroVex.SI.Licensing;
 
                 // Reached when both levels are set and the types match; the stored level then
                 // overwrites the current one.
-                SetLicenseLevel(storedLevel);
+                ValidationMode = storedLevel;
             }
             catch
             {
