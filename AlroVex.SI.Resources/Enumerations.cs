@@ -2448,9 +2448,13 @@ namespace AlroVex.SI.Resources
         Realistic
     }
 
+    /// <summary>
+    /// The network's signal offset option (Network.SignalOffsetOption): 0 the program calculates
+    /// the offsets from the reference phase and the routes.
+    /// </summary>
     public enum enumSignalOffsetCalculationOption
     {
-        SignalOffsetReferenceAndRoutes
+        SignalOffsetReferenceAndRoutes = 0
     }
 
     public enum enumSignalOffsetOption

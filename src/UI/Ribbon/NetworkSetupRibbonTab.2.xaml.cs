@@ -38,7 +38,7 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     fixedRoutesCant.Add(route);
                 }
-                else if (route.Network.HasNetworkOutput && route.IsIncludedInSignalOffsetCal && route.Network.SignalOffsetOption == DataEntryOption.Calculate)
+                else if (route.Network.HasNetworkOutput && route.IsIncludedInSignalOffsetCal && route.Network.SignalOffsetOption == (int)enumSignalOffsetCalculationOption.SignalOffsetReferenceAndRoutes)
                 {
                     routesCant.Add(route);
                 }

@@ -196,7 +196,7 @@ namespace AlroVex.SI.UI.Ribbon
                 // A route feeding the signal offset calculation cannot be removed while its
                 // network has output and the offset option uses reference and routes, since
                 // deleting it would leave the stored offsets without their route.
-                if (r.Network.HasNetworkOutput && r.IsIncludedInSignalOffsetCal && r.Network.SignalOffsetOption == enumSignalOffsetCalculationOption.SignalOffsetReferenceAndRoutes)
+                if (r.Network.HasNetworkOutput && r.IsIncludedInSignalOffsetCal && r.Network.SignalOffsetOption == (int)enumSignalOffsetCalculationOption.SignalOffsetReferenceAndRoutes)
                     cantBeDeleted.Add(r);
                 else
                     canBeDeleted.Add(r);
