@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlroVex.SI.Licensing;
+using Tenduke.Client.LocalAgent;
 
 /// <summary>
 /// The members of the licence manager that its callers use and no piece holds.
@@ -14,6 +15,45 @@ internal partial class ai
     /// fails.
     /// </summary>
     private static string ffa = string.Empty;
+
+    /// <summary>
+    /// The local agent that holds a fixed licence, while one is started.
+    /// </summary>
+    private static LocalLicensingAgent localAgent;
+
+    private static readonly LocalAgentOptions fixedAgentOptions = new LocalAgentOptions();
+
+    /// <summary>
+    /// Stops and lets go of the local agent, when one was started.
+    /// </summary>
+    private static void StopLocalAgent()
+    {
+        if (localAgent != null)
+        {
+            localAgent.LicenseStateChanged -= new EventHandler(LocalAgentLicenseStateChanged);
+            localAgent.Stop();
+            localAgent.Dispose();
+            localAgent = null;
+        }
+    }
+
+    /// <summary>
+    /// A change of the agent's licence state refreshes the licence state of the program.
+    /// </summary>
+    private static void RegisterAgentEvents()
+    {
+        localAgent.LicenseStateChanged += new EventHandler(LocalAgentLicenseStateChanged);
+    }
+
+    private static void LocalAgentLicenseStateChanged(object sender, EventArgs e)
+    {
+        RefreshLicensingStatus();
+    }
+
+    private static Task ConnectLocalAgentAsync()
+    {
+        return localAgent.ConnectAsync();
+    }
 
     /// <summary>
     /// The licensing part of the main window's start: reads the licensing settings, takes the

@@ -4,6 +4,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using AlroVex.SI.Licensing;
+using Tenduke.Client.LocalAgent;
 
     internal partial class ai
     {
@@ -31,13 +32,13 @@ using AlroVex.SI.Licensing;
                     // Stop the agent again so a partly started or unconnected agent is not left
                     // running after the error.
                     StopLocalAgent();
-                    ShowLicensingError(string.Format("{0}{1}{2}", SIResourceManager.GetStringResource("stringLicensingFixedLicenseError"), Environment.NewLine, ex.Message));
+                    ReportError(string.Format("{0}{1}{2}", SIResourceManager.GetStringResource("stringLicensingFixedLicenseError"), Environment.NewLine, ex.Message));
                 }
             }
             finally
             {
                 // Runs on success and on failure, so the licensing state is refreshed either way.
-                UpdateLicensingState(null);
+                RefreshLicensingStatus();
             }
         }
 
