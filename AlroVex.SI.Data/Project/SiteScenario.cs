@@ -45,6 +45,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// A copy of the scenario (with its links to volume bins), not in any site.
+        /// </summary>
+        public SiteScenario Clone()
+        {
+            return new SiteScenario(RecordCloner.Clone(Entity));
+        }
+
+        /// <summary>
         /// True for the scenario of the site's own volumes.
         /// </summary>
         public bool IsLocal
