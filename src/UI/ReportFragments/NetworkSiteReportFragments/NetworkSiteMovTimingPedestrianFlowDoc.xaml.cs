@@ -117,7 +117,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 return;
 
             ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, 
-                false, showFlashingRedClearanceLegendIcons: true, showFlashingGreenClearanceLegendIcons: true);        
+                false, true, true);        
         }
 
         private void PopulateTimingTable(IOrderedEnumerable<IGrouping<OriginStage, Output_movement_ped_gp>> pedestrianPhases)
