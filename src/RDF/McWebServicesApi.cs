@@ -4,6 +4,8 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
 using AlroVex.SI.Licensing;
 using Tenduke.Client;
 using Tenduke.Client.DefaultBrowser;
@@ -24,7 +26,7 @@ using Tenduke.Client.DefaultBrowser.Config;
 
                 // Authorize can return without authorizing, so this check stops the licence tree
                 // from being requested without credentials.
-                if (!GetBaseClient().IsAuthorized()) {
+                if (!LicenseState.IsAuthorized()) {
                     throw new Exception("Could not authorize with the licensing service.");
                 }
 
@@ -69,7 +71,7 @@ using Tenduke.Client.DefaultBrowser.Config;
                         OwnerType = string.IsNullOrWhiteSpace(ownerType) ? "User" : ownerType.Trim(),
                         EntitlementId = entitlementId ?? string.Empty,
                         LicenseId = licenseId ?? string.Empty,
-                        ExpirationDateUtc = GetLicenseExpiration(node),
+                        ExpirationDateUtc = g(node),
                         SeatsTotal = seatsTotal,
                         SeatsTaken = seatsTaken
                     });
@@ -86,7 +88,7 @@ using Tenduke.Client.DefaultBrowser.Config;
 
                     // Nodes with no usable key or no owner ids add nothing to the organisation
                     // map.
-                    var key = BuildLicensedItemOwnerKey(node);
+                    var key = k(node);
                     if (string.IsNullOrWhiteSpace(key)) {
                         continue;
                     }
@@ -107,7 +109,7 @@ using Tenduke.Client.DefaultBrowser.Config;
                 }
 
                 foreach (var option in results) {
-                    var key = BuildLicenseKey(option.EntitlementId, option.LicenseId);
+                    var key = c(option.EntitlementId, option.LicenseId);
                     if (string.IsNullOrWhiteSpace(key)) {
                         continue;
                     }
@@ -145,5 +147,130 @@ using Tenduke.Client.DefaultBrowser.Config;
                     .ThenBy(option => option.OwnerName, StringComparer.OrdinalIgnoreCase)
                     .ToList();
 
+            }
+
+            /// <summary>
+            /// Signs in when the session holds no authorization: the stored authorization is
+            /// loaded first and, failing that, the sign-in dialog is shown. The user may close it
+            /// without signing in.
+            /// </summary>
+            private void Authorize() {
+                if (LicenseState.IsAuthorized()) {
+                    return;
+                }
+
+                Activate();
+                if (!LicenseState.IsAuthorized()) {
+                    b();
+                    if (LicenseState.IsAuthorized()) {
+                        GenerateUsername();
+                    }
+                }
+            }
+
+            /// <summary>
+            /// The licences available to the signed-in user, as the licensing service lists them
+            /// (the licence array of its reply); null when the reply holds none.
+            /// </summary>
+            private async Task<JArray> GetMyLicenseTreeAsync() {
+                string content = await HttpRequest(new Uri(ServiceUrl9), HttpMethod.Get);
+                if (string.IsNullOrWhiteSpace(content)) {
+                    return null;
+                }
+
+                return FindLicenseArray(JToken.Parse(content));
+            }
+
+            /// <summary>
+            /// A floating licence is one whose seats are counted: it gives a seat total or holds
+            /// seat count credits.
+            /// </summary>
+            private static bool IsFloatingLicense(JToken node) {
+                if (node == null || node.Type != JTokenType.Object) {
+                    return false;
+                }
+
+                if (node["seatsTotal"] != null && node["seatsTotal"].Type != JTokenType.Null) {
+                    return true;
+                }
+
+                JArray seatCredits = node["seatCountCredits"] as JArray;
+                return seatCredits != null && seatCredits.Count > 0;
+            }
+
+            /// <summary>
+            /// The ids of the organisations that own the licence; a licence owned by a user gives
+            /// none.
+            /// </summary>
+            private static List<string> GetExistingOwnerId(JToken node) {
+                var ids = new List<string>();
+                JToken owner = node?["owner"];
+                if (owner == null || owner.Type != JTokenType.Object) {
+                    return ids;
+                }
+
+                string ownerId = (string)owner["id"];
+                string ownerType = (string)owner["objectType"];
+                if (!string.IsNullOrWhiteSpace(ownerId) && !string.Equals(ownerType, "User", StringComparison.OrdinalIgnoreCase)) {
+                    ids.Add(ownerId.Trim());
+                }
+
+                return ids;
+            }
+
+            /// <summary>
+            /// The names and descriptions of the organisations, as the identity provider holds
+            /// them. An organisation that cannot be read adds nothing.
+            /// </summary>
+            private List<string> DescribeOrganizations(IEnumerable<string> organizationIds) {
+                var descriptions = new List<string>();
+                foreach (var organizationId in organizationIds) {
+                    try {
+                        // Run off the calling thread, so waiting here cannot block the
+                        // continuation of the request on the user-interface thread.
+                        string content = Task.Run(() => HttpRequest(new Uri(string.Format("{0}/{1}", OrganizationsRestEndPoint, Uri.EscapeDataString(organizationId))), HttpMethod.Get)).GetAwaiter().GetResult();
+                        JObject organization = JObject.Parse(content);
+                        foreach (var field in new[] { "name", "description" }) {
+                            string text = (string)organization[field];
+                            if (!string.IsNullOrWhiteSpace(text)) {
+                                descriptions.Add(text.Trim());
+                            }
+                        }
+                    } catch (Exception) {
+                    }
+                }
+
+                return descriptions;
+            }
+        }
+
+        /// <summary>
+        /// The licence type that the organisations linked to a licence name: PLUS or NETWORK when
+        /// their descriptions name one of them and no other, else none.
+        /// </summary>
+        internal sealed class OrganizationLicenseProfile {
+            private readonly enumSILicenseType? licenseType;
+
+            private OrganizationLicenseProfile(enumSILicenseType? licenseType) {
+                this.licenseType = licenseType;
+            }
+
+            internal static OrganizationLicenseProfile Create(IEnumerable<string> organizationDescriptions) {
+                bool namesPlus = false;
+                bool namesNetwork = false;
+                foreach (var description in organizationDescriptions) {
+                    namesPlus |= description.IndexOf("PLUS", StringComparison.OrdinalIgnoreCase) >= 0;
+                    namesNetwork |= description.IndexOf("NETWORK", StringComparison.OrdinalIgnoreCase) >= 0;
+                }
+
+                if (namesPlus == namesNetwork) {
+                    return new OrganizationLicenseProfile(null);
+                }
+
+                return new OrganizationLicenseProfile(namesPlus ? enumSILicenseType.PLUS : enumSILicenseType.NETWORK);
+            }
+
+            internal enumSILicenseType? GetLicenseType() {
+                return licenseType;
             }
         }
