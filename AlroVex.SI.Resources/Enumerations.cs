@@ -229,9 +229,16 @@ namespace AlroVex.SI.Data
 
     }
 
+    /// <summary>
+    /// What a movement class cell of a fixed route table shows: the flow scale, the volume, the
+    /// growth rate or the movement class number.
+    /// </summary>
     public enum enumSIFixedRouteMCDisplayContent
     {
-        FlowScale
+        FlowScale,
+        Volume,
+        GrowthRate,
+        MCNumber
     }
 
     public enum enumSINetworkConvergenceMethods

@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Windows
                         // rate do nothing here.
                         switch (dtr.ContentType)
                         {
-                            case DataItemRouteMC.ContentTypes.Volume:
+                            case enumSIFixedRouteMCDisplayContent.Volume:
                                 calculateTotalVolumesForRoute(dtr);
                                 break;
                             default:

@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Windows
                     {
                         // A movement class number in a row whose label is "Total" is disabled
                         // rather than edited directly.
-                        if (mc_label.Content == "Total" && itemRouteMC.ContentType == DataItemRouteMC.ContentTypes.MCNumber)
+                        if (mc_label.Content == "Total" && itemRouteMC.ContentType == AlroVex.SI.Data.enumSIFixedRouteMCDisplayContent.MCNumber)
                         {
                             itemRouteMC.IsEnabled = false;
                             break;

@@ -48,6 +48,11 @@ namespace AlroVex.SI.UI.Windows
                 Content = "";
             }
 
+            // The handlers of the two change events, kept in fields so the accessors below can
+            // swap them atomically.
+            private PropertyChangingEventHandler fsn;
+            private PropertyChangedEventHandler fso;
+
             public event PropertyChangingEventHandler PropertyChanging
             {
                 add

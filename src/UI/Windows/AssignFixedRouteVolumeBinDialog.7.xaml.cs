@@ -49,6 +49,11 @@ namespace AlroVex.SI.UI.Windows
                 Content = "";
             }
 
+            // The handlers of the two change events, kept in fields so the accessors below can
+            // swap them atomically.
+            private PropertyChangingEventHandler fsr;
+            private PropertyChangedEventHandler fss;
+
             public event PropertyChangingEventHandler PropertyChanging
             {
                 add
