@@ -1,3 +1,4 @@
+using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
 using AlroVex.SI.UI.TabItems;
@@ -15,9 +16,9 @@ namespace AlroVex.SI.UI.Ribbon
   {
     private void ExportOD_Click(object sender, RoutedEventArgs e)
     {
-      var selectedMovementClasses = MainWindow.NetworkProjectPane.SelectedMovementClasses;
+      var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == 412 && mc.IsSelected).Select(mc => mc.MC_class);
 
-      var displays = MainWindow.ApplicationOptions.Options_AssignODTripDisplay;
+      var displays = UserSettingsManager.SortedOptions_AssignODTripDisplay_visible.Where(d => d.IsSelected);
 
       Action export = () =>
       {

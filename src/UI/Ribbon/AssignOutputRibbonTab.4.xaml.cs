@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.UI.TabItems;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -43,7 +46,7 @@ namespace AlroVex.SI.UI.Ribbon
             // Lazy queries: the selected flags are read again each time Any or ToList runs, so the
             // report gets the state as of opening.
             var displays = UserSettingsManager.SortedOptions_AssignODTripDisplay_visible.Where(s => s.IsSelected);
-            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == Report.Assign_TripOrRouteFlows_PCEs && mc.IsSelected).Select(mc => mc.MC_class);
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == 411 && mc.IsSelected).Select(mc => mc.MC_class);
             // With no vehicle class or no display picked, nothing is opened; the options dropdown
             // is shown instead so the user can pick them.
             if (selectedMovementClasses.Any() && displays.Any())
@@ -53,7 +56,7 @@ namespace AlroVex.SI.UI.Ribbon
                     // Only networks with an output assignment scheme and at least one route
                     // included in reports are passed; the null check on AssignScheme must come
                     // before HasOutputAssignScheme.
-                    TabItemsManager.ODPathsOutputReports
+                    ODPathsOutputReports
                     (MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme && n.SortedRoutes.Any(r => r.IsIncludedInAssignReports)),
                         selectedMovementClasses.ToList(),
                         displays.ToList());
@@ -62,6 +65,41 @@ namespace AlroVex.SI.UI.Ribbon
             else
             {
                 On_ODPathsDisplayDropDownOpen(ribbonButtonAssignTripRouteFlows, null);
+            }
+        }
+
+        /// <summary>
+        /// Opens one OD paths report (411) per network, selected movement class carried by the
+        /// network's scheme, and display.
+        /// </summary>
+        private void ODPathsOutputReports(IEnumerable<Network> networks, List<int> selectedMovementClasses, List<Options_AssignODTripDisplay> displays)
+        {
+            OpenAssignODDisplayReports(411, networks, selectedMovementClasses, displays);
+        }
+
+        /// <summary>
+        /// Opens one fixed route flows report (412) per network, selected movement class carried by
+        /// the network's scheme, and display.
+        /// </summary>
+        private void FixedRouteFlowOutputReports(IEnumerable<Network> networks, List<int> selectedMovementClasses, List<Options_AssignODTripDisplay> displays)
+        {
+            OpenAssignODDisplayReports(412, networks, selectedMovementClasses, displays);
+        }
+
+        private void OpenAssignODDisplayReports(int reportID, IEnumerable<Network> networks, List<int> selectedMovementClasses, List<Options_AssignODTripDisplay> displays)
+        {
+            foreach (var network in networks)
+            {
+                var scheme = network.AssignScheme;
+                var mcsInScheme = scheme.VolumeBin.SortedIncludedVolumeMCs.Select(m => m.MCClass).Distinct().Intersect(network.IncludedMCClasses).ToList();
+
+                foreach (var mc in selectedMovementClasses.Where(mc => mcsInScheme.Contains(mc)))
+                {
+                    foreach (var display in displays)
+                    {
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(9, reportID, scheme, Project, reportID * 100 + display.ODPerformance_id, mc, null);
+                    }
+                }
             }
         }
 
@@ -97,7 +135,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             var selectedMovementClasses =
                 UserSettingsManager.Options_StandardReportMCs
-                .Where(mc => mc.IsSelected && mc.ReportID == Report.Assign_FixedRouteFlows_PCEs  && mc.MC_class != 0)
+                .Where(mc => mc.IsSelected && mc.ReportID == 412  && mc.MC_class != 0)
                 .Select(mc => mc.MC_class);
 
             var networkMovementClasses = networks.SelectMany(n => n.IncludedMCClasses).Distinct().ToList();
@@ -116,7 +154,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 TabItemsManager.OpenReports(() =>
                 {
-                    TabItemsManager.FixedRouteFlowOutputReports(networks, selectedMovementClasses.ToList(), displays.ToList());
+                    FixedRouteFlowOutputReports(networks, selectedMovementClasses.ToList(), displays.ToList());
                 });
             }
             else

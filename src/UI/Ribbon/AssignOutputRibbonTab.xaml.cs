@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.UI.Classes;
+using AlroVex.SI.Utilities;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Resources;
 using AlroVex.SI.UI.Windows;
@@ -86,6 +87,11 @@ namespace AlroVex.SI.UI.Ribbon
             // is a valid Assignment network, and at least one of them has assignment scheme
             // output. An empty selection fails the Any check, so allowEmpty has no effect here.
             return (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty) && Project != null && Project.HasNetworks && networks.Any(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.All(n => ValidNetworkSelected(n)) && networks.All(n => n.NetworkType == enumSINetworkTypes.Assignment) && networks.Where(n => n.NetworkType == enumSINetworkTypes.Assignment).Any(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme);
+        }
+
+        private bool ValidNetworkSelected(Network network)
+        {
+            return network.IsOutputDataCompatible && network.NetworkSites.Count.Within(2, int.MaxValue, false);
         }
 
         private bool CheckSelectedNetworkHasFixedRouteOutput(bool allowEmpty = false)

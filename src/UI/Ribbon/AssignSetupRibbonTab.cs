@@ -10,6 +10,7 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Extension;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
+using AlroVex.SI.Utilities;
 using AlroVex.SI.UI.Windows.AssignWindows;
 
 namespace AlroVex.SI.UI.Ribbon
@@ -65,6 +66,11 @@ namespace AlroVex.SI.UI.Ribbon
             }
             else
                 e.CanExecute = CheckAssignNetworkCanExecute(false, false, null);
+        }
+
+        private static bool CheckLayoutNetworkType(enumSINetworkTypes networkType)
+        {
+            return networkType.NotVehicle();
         }
 
         private void commandAssignNetworkOutputs_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -188,7 +188,10 @@ namespace AlroVex.SI.UI.Ribbon
                 // Every selected network is passed, including ones that are not of assign type,
                 // and n.AssignScheme is passed as is, even when null.
                 TabItemsManager.OpenReports(() =>
-                    MainWindow.NetworkProjectPane.SelectedNetworks.ForEach(n => TabItemsManager.GenerateDesireLinesReport(n.AssignScheme, selectedMovementClasses, 7)));
+                {
+                    foreach (var n in MainWindow.NetworkProjectPane.SelectedNetworks)
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 403, n.AssignScheme, Project, selectedMovementClasses);
+                });
                 return;
             }
 
@@ -210,7 +213,7 @@ namespace AlroVex.SI.UI.Ribbon
                         if (currentAssignScheme != null)
                             TabItemsManager.OpenReports(() =>
                                                         {
-                                                            TabItemsManager.GenerateDesireLinesReport(currentAssignScheme, selectedMovementClasses, 7);
+                                                            TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 403, currentAssignScheme, Project, selectedMovementClasses);
                                                         });
                     };
                     break;
@@ -223,7 +226,7 @@ namespace AlroVex.SI.UI.Ribbon
                         var assignScheme = e.Parameter as AssignScheme;
                         TabItemsManager.OpenReports(() =>
                         {
-                            TabItemsManager.GenerateDesireLinesReport(assignScheme, selectedMovementClasses, 7);
+                            TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 403, assignScheme, Project, selectedMovementClasses);
                         });
                     }
 

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Linq;
 using AlroVex.SI.UI.Extension;
+using AlroVex.SI.UI.TabItems;
 
 
 namespace AlroVex.SI.UI.Ribbon
@@ -271,7 +272,7 @@ namespace AlroVex.SI.UI.Ribbon
                     {
                         // The callback restores the tab group that was captured before the reports
                         // opened.
-                        TabItemsManager.OpenReports(() => { TabItemsManager.Tabmanager.ActiveTabGroup = activeTabGroup; });
+                        TabItemsManager.OpenReports(() => { foreach (var site in GetSelectedSitesForInput(s => s.IsInputDataCompatible)) TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 101, site, Project, 0, -3, activeTabGroup); });
                     }
                 }
                 catch (Exception)
@@ -288,7 +289,7 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     try
                     {
-                        TabItemsManager.OpenReports();
+                        TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 101, site, Project, 0, -3, activeTabGroup));
                     }
                     catch (Exception)
                     {
@@ -305,7 +306,7 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     if (CheckAndConfirmNetworkSiteFolderSelection())
                     {
-                        TabItemsManager.OpenReports(() => { TabItemsManager.Tabmanager.ActiveTabGroup = activeTabGroup; });
+                        TabItemsManager.OpenReports(() => { foreach (var nSite in selNSites) TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 101, nSite, Project, 0, -3, activeTabGroup); });
                     }
                 }
                 catch (Exception)
