@@ -144,6 +144,15 @@ internal partial class ai
     }
 
     /// <summary>
+    /// A licence could not be had: the licence state is reset and the error shown.
+    /// </summary>
+    private static void CleanUp(string errorMessage)
+    {
+        Reset();
+        ReportError(errorMessage);
+    }
+
+    /// <summary>
     /// Takes a floating licence for the item: the current session is released, an offline
     /// session for the item is made with the lease length (count, in days), the seat is checked
     /// out and the session's licence is kept offline.

@@ -23,22 +23,22 @@ using EVMEVIK;
         {
             List<OrganizationGroupInvitation> ogis = new List<OrganizationGroupInvitation>();
 
-            SILicenseManager? lm = null;
+            DefaultBrowserFloatingLicense? lm = null;
 
             try
             {
-                lm = new SILicenseManager(ConsumptionModel.Seat, enumSILicenseType.NETWORK, true, null, null, null, null, null);
+                lm = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null);
 
-                lm.OrganisationGroupInvitationsUpdated += DisplayFloatingLicenceInvitations;
-                lm.LicensingStatusChanged += OnLicensingStatusChanged;
+                lm.LicenseNotice += b;
+                lm.LicenseAlert += a;
 
                 // Users who are not floating users get an empty list without fetching.
-                if (!lm.CheckIfIsFloatingUser())
+                if (!lm.Activate())
                 {
                     return ogis;
                 }
 
-                ogis = await lm.FetchOrganizationGroupInvitationsAsync();
+                ogis = await lm.GetUserInvitations();
             }
             catch (Exception)
             { }
@@ -48,7 +48,7 @@ using EVMEVIK;
                 // disposed only when it was created.
                 if (lm != null)
                 {
-                    lm.OrganisationGroupInvitationsUpdated -= DisplayFloatingLicenceInvitations;
+                    lm.LicenseNotice -= b;
 
                     try
                     {
@@ -59,7 +59,7 @@ using EVMEVIK;
                     catch
                     { }
 
-                    lm.LicensingStatusChanged -= OnLicensingStatusChanged;
+                    lm.LicenseAlert -= a;
                 }
             }
 
@@ -84,11 +84,11 @@ using EVMEVIK;
 
                 // Any engine already held is released before a new licence is selected and
                 // acquired.
-                ReleaseLicenserEngine();
+                a();
 
                 // The stored consumption model picks the acquisition path below: Metered uses the
                 // synchronous call, every other model awaits the asynchronous one.
-                ConsumptionModel consumptionModel = (ConsumptionModel)Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
+                enumFloatingConsumptionMethod consumptionModel = (enumFloatingConsumptionMethod)Instance.GetValue(LicenseManagerSingleton.FloatingConsumptionMethodProperty);
 
                 // Missing stored values become empty strings, so the selection dialog always
                 // receives non-null arguments.
@@ -107,34 +107,34 @@ using EVMEVIK;
                 // Item name, owner name and owner type are both set on the singleton and saved, so
                 // the choice is remembered; entitlement and licence ids are only set for this
                 // session.
-                SaveFloatingLicensedItemName(floatingSelOption.LicensedItemName ?? string.Empty);
+                SetFloatingLicensedItemName(floatingSelOption.LicensedItemName ?? string.Empty);
                 Instance.SetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty, floatingSelOption.OwnerName ?? string.Empty);
-                SaveFloatingLicensedOwnerName(floatingSelOption.OwnerName ?? string.Empty);
+                SetFloatingLicensedOwnerName(floatingSelOption.OwnerName ?? string.Empty);
                 Instance.SetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty, floatingSelOption.OwnerType ?? string.Empty);
-                SaveFloatingLicensedOwnerType(floatingSelOption.OwnerType ?? string.Empty);
+                SetFloatingLicensedOwnerType(floatingSelOption.OwnerType ?? string.Empty);
                 Instance.SetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty, floatingSelOption.EntitlementId ?? string.Empty);
                 Instance.SetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty, floatingSelOption.LicenseId ?? string.Empty);
 
 
                 // Request acquisition of a floating license
 
-                if (consumptionModel == ConsumptionModel.Metered)
+                if (consumptionModel == enumFloatingConsumptionMethod.Offline)
                 {
-                    AcquireFloatingLicense(floatingSelOption.LicenseType, floatingSelOption.LicensedItemName, floatingSelOption.OwnerName, floatingSelOption.OwnerType, floatingSelOption.EntitlementId, floatingSelOption.LicenseId);
+                    b(floatingSelOption.LicenseType, floatingSelOption.LicensedItemName, floatingSelOption.OwnerName, floatingSelOption.OwnerType, floatingSelOption.EntitlementId, floatingSelOption.LicenseId);
                 }
                 else
                 {
-                    await AcquireFloatingLicenseAsync(floatingSelOption.LicenseType, floatingSelOption.LicensedItemName, floatingSelOption.OwnerName, floatingSelOption.OwnerType, floatingSelOption.EntitlementId, floatingSelOption.LicenseId);
+                    await c(floatingSelOption.LicenseType, floatingSelOption.LicensedItemName, floatingSelOption.OwnerName, floatingSelOption.OwnerType, floatingSelOption.EntitlementId, floatingSelOption.LicenseId);
                 }
 
-                PrepareLicensedSession();
-                await CompleteLicenseActivationAsync();
+                RefreshLicensingStatus();
+                await GetLicenseUpdate();
             }
             catch (Exception ex)
             {
                 // Acquisition halted
 
-                ReleaseLicenserEngine();
+                a();
 
                 // Network failures arrive wrapped in an AggregateException; a plain exception
                 // skips the network check and goes straight to the generic report.
@@ -144,7 +144,7 @@ using EVMEVIK;
                 {
                     // Process network errors separately
 
-                    if (ae.InnerExceptions.Any(ie => ie.IsNetworkException()))
+                    if (ae.InnerExceptions.Any(ie => qa.ffb.a(ie)))
                     {
                         // A network failure only shows a warning and returns, so CleanUp is not
                         // called for it.
@@ -168,58 +168,8 @@ using EVMEVIK;
                 
                     Mouse.OverrideCursor = null;
                 
-                    HideLicensingStatus(mainWindow);
+                    a(mainWindow);
                 }
-            }
-        }
-
-
-        // Custom licensing file
-
-        public static async Task SetCustomLicenseFile()
-        {
-            try
-            {
-                ReleaseLicenserEngine();
-
-                string? customLicenseFile = Instance.GetValue(LicenseManagerSingleton.CustomLicenseFileProperty) as string;
-
-                // With no custom file configured the method returns after the engine has already
-                // been released, leaving no engine in place.
-                if (string.IsNullOrEmpty(customLicenseFile))
-                    return;
-
-                // A path to a file that does not exist is reported through the same error path as
-                // other failures.
-                if (!new FileInfo(customLicenseFile).Exists)
-                    throw new Exception(SIResourceManager.GetStringResource("stringLicensingExceptionInvalidPath"));
-
-                m_si = new SILicenserEngine(AppVersionInfo.GetVersion(), 6016, ServiceEndpoints.GetHost(), ServiceEndpoints.GetSubscriptionServiceUrl(), customLicenseFile, true);
-
-                // A custom file must give a licensing source other than DISCONNECTED or TENDUKE;
-                // either of those is rejected with the same message.
-                if (enumLicensingSource.DISCONNECTED == m_si.GetLicensingSource())
-                    throw new Exception(SIResourceManager.GetStringResource("stringLicensingCustomLicOnePCOrFloatingNotAllowed"));
-
-                if (enumLicensingSource.TENDUKE == m_si.GetLicensingSource())
-                    throw new Exception(SIResourceManager.GetStringResource("stringLicensingCustomLicOnePCOrFloatingNotAllowed"));
-
-                PrepareLicensedSession();
-                await CompleteLicenseActivationAsync();
-            }
-            catch (Exception ex)
-            {
-                // Whatever engine was created from the rejected file is released before the error
-                // is reported.
-                ReleaseLicenserEngine();
-
-                string exceptionMessage = string.Format("{0}{1}{2}", SIResourceManager.GetStringResource("stringLicensingCustomLicError"), Environment.NewLine, ex.Message);
-                CleanUp(exceptionMessage);
-            }
-            finally
-            {
-                // Called with null here, unlike the floating path, which passes the main window.
-                HideLicensingStatus(null);
             }
         }
     }
