@@ -5,6 +5,7 @@ namespace AlroVex.SI.UI.Ribbon
     using System.Windows.Controls.Ribbon;
     using System.Windows.Input;
     using AlroVex.SI.UI.Windows.AssignWindows;
+    using AlroVex.SI.Utilities;
 
     public partial class AssignOutputRibbonTab
     {
@@ -154,7 +155,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             AssignUserReportDialog dlg = new AssignUserReportDialog
             {
-                Networks = from n in MainWindow.NetworkProjectPane.SelectedNetworks where n.HasNetworkOutput && n.IsInputDataCompatible && n.NetworkSites.Count > 0 && AssignNetworkTypes.IsSupported(n.NetworkType) select n,
+                Networks = from n in MainWindow.NetworkProjectPane.SelectedNetworks where n.HasNetworkOutput && n.IsInputDataCompatible && n.NetworkSites.Count > 0 && n.NetworkType.In(AlroVex.SI.Resources.enumSINetworkTypes.Assign) select n,
                 Owner = MainWindow
             };
             dlg.ShowDialog();

@@ -14,6 +14,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlroVex.GUIResources.Controls;
 using AlroVex.SI.Resources;
+using AlroVex.SI.Utilities;
 
 namespace AlroVex.SI.UI.Ribbon
 {
@@ -95,6 +96,15 @@ namespace AlroVex.SI.UI.Ribbon
 
         #region Process All Networks Command 
 
+        /// <summary>
+        /// Whether a network of this type can be processed or laid out on its own: as for the
+        /// network input commands, any type but a vehicle network.
+        /// </summary>
+        private static bool StandAloneModeEnabledCanExecute(bool singleNetwork, enumSINetworkTypes networkType)
+        {
+            return networkType.NotVehicle();
+        }
+
         private void commandProjectProcessAllNetworks_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // Only networks with compatible input data, sites and an enabled network type are processed
@@ -153,9 +163,8 @@ namespace AlroVex.SI.UI.Ribbon
                 TabItemsManager.OpenReports(() =>
                 {
                     LayoutNetwork();
-                    // Other sources without a parameter move to the Results tab after layout so
-                    // the user sees the report.
-                    activeTabGroup.SelectedTabItem = MainWindow.TabControlProject[(int)enumProjectTabs.RESULTS];
+                    // Other sources without a parameter move the focus to the layout report so
+                    // the user sees it.
                     activeTabGroup.SelectedTabItem.FocusOnContent();
                 });
                 return;

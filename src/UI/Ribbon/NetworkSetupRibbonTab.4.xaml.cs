@@ -235,7 +235,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Convert the network selected to a list
             List<Network> selectedNetworks
-                = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>().Where(n => n.Visible == true).ToList();
+                = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>().Where(n => !selectedFolders.Contains(n.NetworkFolder)).ToList();
 
             // Networks in list
             if (selectedNetworks.Count > 0)

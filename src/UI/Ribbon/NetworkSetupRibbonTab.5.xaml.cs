@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             // Networks listed in PreviouslyClonedItems are skipped, so this second pass does not
             // clone them again.
-            var selectedNetworks = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems.OfType<Network> ().Where(x => !MainWindow.networkProjectPane.PreviouslyClonedItems.Contains(x)).ToList();
+            var selectedNetworks = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems.OfType<Network> ().Where(x => !selectedFolders.Contains(x.NetworkFolder)).ToList();
             if (selectedNetworks.Any())
             {
                 // A null second argument is passed here. The folder pass above passes true at the

@@ -12,6 +12,7 @@ using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.NetworkWindows;
 using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.TabItems;
 
 
 namespace AlroVex.SI.UI.Ribbon
@@ -104,6 +105,26 @@ namespace AlroVex.SI.UI.Ribbon
             if (CheckAndConfirmFolderSelection())
             {
                 TabItemsManager.OpenReports(() => EditCCGPhaseSequence(ccgList));
+            }
+        }
+
+        /// <summary>
+        /// Opens the phase sequence report (123) of each CCG, through its first network site, for
+        /// each movement class selected for that report that the CCG includes.
+        /// </summary>
+        private void EditCCGPhaseSequence(IEnumerable<NetworkCCG> ccgs)
+        {
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs
+               .Where(mc => mc.ReportID == 123 && mc.IsSelected)
+               .Select(mc => mc.MC_class);
+
+            foreach (var ccg in ccgs)
+            {
+                var networkSite = ccg.SortedNetworkSites.FirstOrDefault();
+                if (networkSite is null) continue;
+
+                foreach (var mc in selectedMovementClasses.Intersect(ccg.IncludedMCClassesWithAllMC))
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(5, 123, networkSite, Project, 0, mc);
             }
         }
 

@@ -230,8 +230,8 @@ namespace AlroVex.SI.UI.Ribbon
             TabItemsManager.OpenReports(() =>
             {
                 foreach (var site in SelectedSites)
-                    TabItemsManager.ShowOrCreate<InputVolumesTabItem>
-                    (false, site, Project);
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>
+                    (1, 102, site, Project, 10203);
             });
         }
         private void commandSiteInputVolumes_CanExecute(object sender, CanExecuteRoutedEventArgs e)
