@@ -18,10 +18,10 @@ internal partial class ai
 	{
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SILicenseTypeProperty, (object)st_oLicenseFileHandler.RequestedLicenseType);
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseCategoryProperty, (object)st_oLicenseFileHandler.LicenseCategory);
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseExpiryTypeProperty, (object)st_oLicenseFileHandler.LicenseContext);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseExpiryTypeProperty, (object)(enumLicenseExpiryType)st_oLicenseFileHandler.LicenseContext);
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.ExpirationTimeProperty, (object)st_oLicenseFileHandler.ao());
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseWatermarkOptionProperty, (object)st_oLicenseFileHandler.WatermarkOption);
-		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseLevelProperty, (object)st_oLicenseFileHandler.LicenseOptions);
+		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseLevelProperty, (object)(enumLicenseLevel)st_oLicenseFileHandler.LicenseOptions);
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.LicenseIDProperty, (object)st_oLicenseFileHandler.an());
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.CustomerIDProperty, (object)st_oLicenseFileHandler.am());
 		((DependencyObject)Instance).SetValue(AlroVex.SI.Licensing.LicenseManagerSingleton.SoloLicenseIDProperty, (object)0);

@@ -82,7 +82,7 @@ using AlroVex.SI.Licensing;
                 Instance.SetValue(LicenseExpiryTypeProperty, enumLicenseExpiryType.TrialLicense);
                 Instance.SetValue(LicenseWatermarkOptionProperty, enumSSLicenseWatermarkOption.Showing);
                 Instance.SetValue(LicenseCategoryProperty, enumSSLicenseCategory.Trial);
-                Instance.SetValue(LicenseLevelProperty, enumSiLicenseLevel.Free);
+                Instance.SetValue(LicenseLevelProperty, enumLicenseLevel.Free);
                 Instance.SetValue(LicenseTypeTextProperty, Application.Current.TryFindResource("enumLicenseLevel_0") as string);
 
                 st_nLicSeats = 0;

@@ -45,9 +45,9 @@ using Task = System.Threading.Tasks.Task;
 
                 Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, st_oKeyLicenseClient.GetReleaseType());
+                Instance.SetValue(LicenseLevelProperty, (enumLicenseLevel)st_oKeyLicenseClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, st_oKeyLicenseClient.GetExpirationMode());
+                Instance.SetValue(LicenseExpiryTypeProperty, (enumLicenseExpiryType)st_oKeyLicenseClient.GetExpirationMode());
 
                 Instance.SetValue(LicenseWatermarkOptionProperty, st_oKeyLicenseClient.GetWatermarkOption());
 
@@ -89,9 +89,9 @@ using Task = System.Threading.Tasks.Task;
 
                 Instance.SetValue(IsTrialProperty, st_oSubscriptionClient.IsTrial());
 
-                Instance.SetValue(LicenseLevelProperty, st_oSubscriptionClient.GetReleaseType());
+                Instance.SetValue(LicenseLevelProperty, (enumLicenseLevel)st_oSubscriptionClient.GetReleaseType());
 
-                Instance.SetValue(LicenseExpiryTypeProperty, st_oSubscriptionClient.GetExpirationMode());
+                Instance.SetValue(LicenseExpiryTypeProperty, (enumLicenseExpiryType)st_oSubscriptionClient.GetExpirationMode());
 
                 Instance.SetValue(LicenseWatermarkOptionProperty, st_oSubscriptionClient.GetWatermarkOption());
 
