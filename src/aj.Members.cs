@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -102,6 +103,16 @@ internal abstract partial class aj : IDisposable
     /// selects one, so it stays unset.
     /// </summary>
     private (string Id, string Name) SelectedOrganization { get; set; }
+
+    /// <summary>
+    /// A request to the licensing service signed with the session's access token (see
+    /// ApplyRequestSettings); null while no token is held. The caller's name says which call
+    /// made it.
+    /// </summary>
+    private HttpRequestMessage CreateRequest(string url, HttpMethod method, string callerName)
+    {
+        return ApplyRequestSettings(url, method);
+    }
 
     /// <summary>
     /// The request body for the identity provider: the given JSON (single or double quoted) as

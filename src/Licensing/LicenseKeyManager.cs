@@ -18,7 +18,7 @@ internal abstract partial class aj : IDisposable {
 
         try {
             using HttpRequestMessage request = CreateRequest(
-              $"{fsbaseUri}/api/idp/v1/organization-group-invitations/{organizationGroupInvitationId}", HttpMethod.Get, "GetInvitationByIdAsync");
+              $"{ServiceUrl4}/api/idp/v1/organization-group-invitations/{organizationGroupInvitationId}", HttpMethod.Get, "GetInvitationByIdAsync");
 
             // CreateRequest can yield no request; the lookup then ends with no result before any
             // call is made.
@@ -26,7 +26,7 @@ internal abstract partial class aj : IDisposable {
                 return null;
             }
 
-            using HttpResponseMessage response = await ownedGetHttpClientInstance.SendAsync(request);
+            using HttpResponseMessage response = await SharedHttpClient.SendAsync(request);
 
             if (response.IsSuccessStatusCode) {
                 string responseBody = await response.Content.ReadAsStringAsync();
@@ -34,7 +34,7 @@ internal abstract partial class aj : IDisposable {
                 JObject responseObject = JsonConvert.DeserializeObject<JObject>(responseBody);
 
                 if (responseObject != null) {
-                    invitation = ToOrganizationGroupInvitation(responseObject);
+                    invitation = ParseOrganizationGroupInvitation(responseObject);
                 } else {
                     invitation = null;
                 }
@@ -59,9 +59,9 @@ internal abstract partial class aj : IDisposable {
 
         try {
             using HttpRequestMessage request = CreateRequest(
-              $"{fsbaseUri}/api/idp/v1/organization-group-invitations/mine", HttpMethod.Get, "GetMyInvitationsAsync");
+              $"{ServiceUrl4}/api/idp/v1/organization-group-invitations/mine", HttpMethod.Get, "GetMyInvitationsAsync");
 
-            using HttpResponseMessage response = await ownedGetHttpClientInstance.SendAsync(request);
+            using HttpResponseMessage response = await SharedHttpClient.SendAsync(request);
 
             if (response.IsSuccessStatusCode) {
                 string responseBody = await response.Content.ReadAsStringAsync();
@@ -77,7 +77,7 @@ internal abstract partial class aj : IDisposable {
 
                     // Entries are mapped in the order the reply lists them.
                     foreach (JToken invitation in invitationsArray) {
-                        invitations.Add(ToOrganizationGroupInvitation(invitation));
+                        invitations.Add(ParseOrganizationGroupInvitation(invitation));
                     }
                 } else {
                     return null;
