@@ -18,20 +18,12 @@ public partial class SiteSetupRibbonTab : BaseSIRibbonTab
     void commandSiteMoveTo_CanExecute(object sender, CanExecuteRoutedEventArgs e)
     {
         var selectedSites = MainWindow.siteProjectPane.treeviewSiteList.SelectedItems.OfType<Site>();
-        // A network is compatible when its analysis years include the analysis year of each
-        // selected site's current network.
-        var allNetworks = Project.AllNetworks.Where(n => selectedSites.All(s => n.AnalysisYears.Contains(s.ParentNetwork.AnalysisYear)));
 
+        // As for networks, any selected site can be moved to another site folder.
         if (selectedSites.Any())
         {
-            // Enabled only if no compatible network already holds every selected site. If all
-            // selected sites share one compatible network, the move stays disabled. An empty
-            // network list leaves it enabled.
-            if (allNetworks.All(n => selectedSites.Any(s => s.ParentNetwork != n)))
-            {
-                e.CanExecute = true;
-                return;
-            }
+            e.CanExecute = true;
+            return;
         }
         e.CanExecute = false;
     }
