@@ -16,7 +16,7 @@ internal abstract partial class aj : IDisposable {
     }
 
     protected async Task<JObject> GetDocumentAsync(string requestUri) {
-        var json = await this.SendAsync(new Uri(requestUri), HttpMethod.Get);
+        var json = await this.HttpRequest(new Uri(requestUri), HttpMethod.Get);
         // Null if the JSON is not an object, such as an array.
         return JsonConvert.DeserializeObject(json) as JObject;
     }

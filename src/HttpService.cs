@@ -15,7 +15,7 @@ abstract partial class aj : IDisposable
 
 		try
 		{
-			string url = $"{URL}/api/idp/v1/organization-group-invitations/decline";
+			string url = $"{ServiceUrl4}/api/idp/v1/organization-group-invitations/decline";
 
 			request = new HttpRequestMessage
 			{
@@ -27,7 +27,7 @@ abstract partial class aj : IDisposable
 			// "token" field.
 			request.Content = new FormUrlEncodedContent( new[] { new KeyValuePair<string, string>("token", token) });
 
-			response = await clientHandler.SendAsync(request);
+			response = await SharedHttpClient.SendAsync(request);
 
 			if (!response.IsSuccessStatusCode)
 			{
@@ -63,7 +63,7 @@ abstract partial class aj : IDisposable
 		{
 			try
 			{
-				string url = $"{URL}/graph/Organization[@id='{invitation.OrganizationId}']";
+				string url = $"{ServiceUrl4}/graph/Organization[@id='{invitation.OrganizationId}']";
 
 				JToken response = await SendAndParseAsync(url, "Organization");
 
@@ -93,13 +93,13 @@ abstract partial class aj : IDisposable
 		try
 		{
 			if (string.IsNullOrEmpty(invitationId)) return null;
-			string url = $"{URL}/api/idp/v1/organization-group-invitations/{invitationId}/create-token";
+			string url = $"{ServiceUrl4}/api/idp/v1/organization-group-invitations/{invitationId}/create-token";
 
-			// A null request from CreateHttpRequest skips sending and falls through to return
+			// A null request from CreateRequest skips sending and falls through to return
 			// null.
-			if ((request = CreateHttpRequest(url, HttpMethod.Post, nameof(CreateInvitationTokenAsync))) is not null)
+			if ((request = CreateRequest(url, HttpMethod.Post, nameof(CreateInvitationTokenAsync))) is not null)
 			{
-				response = await clientHandler.SendAsync(request);
+				response = await SharedHttpClient.SendAsync(request);
 
 				if (response.IsSuccessStatusCode)
 				{
@@ -132,5 +132,15 @@ abstract partial class aj : IDisposable
 		}
 
 		return null;
+	}
+
+	/// <summary>
+	/// Reads a document of the licensing service and gives the object of the named type it holds;
+	/// null when the reply is not a JSON object or holds no such object.
+	/// </summary>
+	private async Task<JToken> SendAndParseAsync(string url, string objectName)
+	{
+		JObject document = await GetDocumentAsync(url);
+		return document?[objectName];
 	}
 }
