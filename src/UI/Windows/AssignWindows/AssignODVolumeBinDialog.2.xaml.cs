@@ -135,13 +135,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 				{
 					if (!tuple.Item1)
 					{
-						Tuple<bool, string> tuple2 = tuple;
-						string text = GetTextResource("PasteDataOverflowWarning");
-						object obj = tuple2.Item2;
-						double m = 0.0;
-						int zoneMatrixCalibrateMaximum = MasterVolumeStore.CalibratorVolumeLimits.ZoneMatrixCalibrateMaximum;
-						bool flag = false;
-						ShowMessageWarning(string.Format(text, obj, m, zoneMatrixCalibrateMaximum, flag), null);
+						// The paste gives its own warning (size mismatch or bad volume format).
+						MessageBox.Show(tuple.Item2, TryFindResource("msgboxtextAssignODVolumesDataWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
 					}
 				});
 			}

@@ -68,6 +68,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             public int ZoneMaxRowNumber = new int();
             public int TableGroupNumber = new int();
             public int ZoneMaxColumnNumber = new int();
+            /// <summary>
+            /// The width of a zone column of the square matrix grids (as the grids set it).
+            /// </summary>
+            public static readonly double DataGridZonesColumnWidth = 50;
             private bool isEnabled = new bool();
             public string rowHeaderName;
             private static readonly PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);

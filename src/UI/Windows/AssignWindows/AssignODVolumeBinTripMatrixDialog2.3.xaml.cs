@@ -145,15 +145,14 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// </summary>
         private void CopyAndPasteTripMatrixToClipboard(string sourceGrid = "TripMatrix")
         {
-            // The route type selects which matrix cells are copied, whatever the source grid.
+            // The cells of the movement class the grids show are copied, whatever the source grid.
             var zones = SelectedODVolume.VolumeBin.SortedZones.ToList();
-            var routeType = (string)comboboxAssignRouteType.SelectedValue;
             var sb = new StringBuilder();
 
             // This query is deferred, so it runs again on every pass of the zone loops below.
             IEnumerable<AssignTripMatrixZoneODMC> matrixZoneODMCs = SelectedODVolume.TripMatrix.MatrixZoneODs
                 .SelectMany(m => m.CurrentVersionMatrixZoneODMCs)
-                .Where(c => c.MatrixCellType_Display == routeType);
+                .Where(c => c.MCClass == SelectedMovementClass.MCClass);
 
             // Any source name other than "TripMatrix" reads its layout from the route-type combo
             // instead.
@@ -168,12 +167,12 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     if (sourceGrid == "RouteVolumeGrowthRate") {
                         // A zone with no matching cells still produces an empty line, so the line
                         // count always equals the zone count.
-                        var values = matrixZoneODMCs.Where(m => m.Column == zone.Label).ToArray();
+                        var values = matrixZoneODMCs.Where(m => m.Column == zone.Position).ToArray();
                         sb.AppendLine(string.Join("\t", values.Select(m => m.RouteVolumeGrowthRate)));
                     }
                     else {
-                        var values = matrixZoneODMCs.Where(m => m.Column == zone.Label).ToArray();
-                        sb.AppendLine(string.Join("\t", values.Select(m => m.MatrixValue)));
+                        var values = matrixZoneODMCs.Where(m => m.Column == zone.Position).ToArray();
+                        sb.AppendLine(string.Join("\t", values.Select(m => sourceGrid == "TripMatrix" ? m.Volume : m.RouteVolume)));
                     }
                 }
             }
@@ -182,16 +181,16 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // Here the cells are grouped by Row rather than Column.
                 foreach (var zone in zones)
                 {
-                    var values = matrixZoneODMCs.Where(m => m.Row == zone.Label).ToArray();
-                    sb.AppendLine(string.Join("\n", values.Select(m => m.MatrixValue)));
+                    var values = matrixZoneODMCs.Where(m => m.Row == zone.Position).ToArray();
+                    sb.AppendLine(string.Join("\n", values.Select(m => sourceGrid == "TripMatrix" ? m.Volume : m.RouteVolume)));
                 }
             }
 
             else if (matrixType == "2") {
                 foreach (var zone in zones)
                 {
-                    var values = matrixZoneODMCs.Where(m => m.Row == zone.Label).ToArray();
-                    sb.AppendLine(string.Join("\n", values.Select(m => m.MatrixValue)));
+                    var values = matrixZoneODMCs.Where(m => m.Row == zone.Position).ToArray();
+                    sb.AppendLine(string.Join("\n", values.Select(m => sourceGrid == "TripMatrix" ? m.Volume : m.RouteVolume)));
                 }
             }
 

@@ -88,18 +88,13 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                         {
                             if (tupleMatrixRoutesGR.Item1)
                             {
-                                DataItemZone dataItemZone;
                                 if (_changedRowGroups != null)
                                     {
                                         foreach (int tableGroupNumber in _changedRowGroups)
                                         {
-                                            // Zones are stored in blocks of ZoneMaxColumnNumber +
-                                            // 1 items, one block per group, so this picks the
-                                            // first zone of the group. For example, with
-                                            // ZoneMaxColumnNumber 4, group 2 maps to index 10.
-                                            dataItemZone = t_Routed_ODVolumesZones[tableGroupNumber * (DataItemZone.ZoneMaxColumnNumber + 1)];
-
-                                            calculateColumnTripMatrixTotalForOriginOrDestinationGroup(dataItemZone.TableGroupNumber, false);
+                                            // The zones of a group carry the group's number, so
+                                            // the group is recalculated by that number.
+                                            calculateColumnTripMatrixTotalForOriginOrDestinationGroup(tableGroupNumber, false);
                                         }
                                     }
 
@@ -143,16 +138,16 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             _changedRows.Clear();
                             _changedCols.Clear();
 
-                            calculateColumnTripMatrixTotalForOriginOrDestinationGroup(0, true);
-                            calculateRowTripMatrixTotalForOriginAndDestination(0);
-                            DataItemZone dataItemZone;
+                            // The first group and the first row (groups and rows are numbered
+                            // from 1 by the totals methods): its origin and destination totals.
+                            calculateColumnTripMatrixTotalForOriginOrDestinationGroup(1, true);
+                            calculateTotalGenerationForEachOriginZoneData(1);
+                            calculateTotalAttractionForEachDestinationZoneData(1);
                             if (_changedRowGroups != null)
                             {
                                 foreach (int tableGroupNumber in _changedRowGroups)
                                 {
-                                    dataItemZone = t_Routed_ODVolumesZones[tableGroupNumber * (DataItemZone.ZoneMaxColumnNumber + 1)];
-
-                                    calculateColumnTripMatrixTotalForOriginOrDestinationGroup(dataItemZone.TableGroupNumber, false);
+                                    calculateColumnTripMatrixTotalForOriginOrDestinationGroup(tableGroupNumber, false);
                                 }
                             }
 
@@ -166,13 +161,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                             { recalcTotalsForCols = false; }
                             // Desincronizes after calling the clipboard method.  Calls binding in the datagrids
 
-                            DataItemZone dataItemZone;
                             if (_changedRowGroups != null)
                             {
                                 foreach (int tableGroupNumber in _changedRowGroups) {
-                                    dataItemZone = t_Routed_ODVolumesZones [tableGroupNumber * (DataItemZone.ZoneMaxColumnNumber + 1)];
-
-                                    calculateColumnTripMatrixTotalForOriginOrDestinationGroup(dataItemZone.TableGroupNumber, false);
+                                    calculateColumnTripMatrixTotalForOriginOrDestinationGroup(tableGroupNumber, false);
                                 }
                             }
 

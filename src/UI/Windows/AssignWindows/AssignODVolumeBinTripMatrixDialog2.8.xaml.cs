@@ -29,11 +29,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // not be larger than Zones.Count or zones[row] throws.
             for (int row = 0; row < AssignVolumeBin.ZonesCount; row++)
             {
-                // Counts only cells whose destination is both an assign zone and a generated zone.
-                // For example, an origin with cells of 10, 20 and 5 where only the first two
-                // qualify adds 30 to the total.
+                // Counts only cells whose destination is an assign zone (a zone of the scheme's
+                // network). For example, an origin with cells of 10, 20 and 5 where only the first
+                // two qualify adds 30 to the total.
                 var mZoneODMCList = SelectedODVolume.TripMatrix.MatrixZoneODs.SelectMany(m => m.CurrentVersionMatrixZoneODMCs).Where(
-                 z => z.MatrixZoneOD.OriginZone.Position == zones[row].Position && z.IsDestinationAssignZone && z.IsDestinationGeneratedZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
+                 z => z.MatrixZoneOD.OriginZone.Position == zones[row].Position && z.IsDestinationAssignZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
                 var volume = mZoneODMCList.Sum(z => z.Volume);
                 var rVolume = mZoneODMCList.Sum(z => z.RouteVolume);
 

@@ -66,7 +66,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             // Each zone contributes only the entries whose movement class matches the selected
             // class, giving one row per zone for that class.
-            listbox_TripFactors.ItemsSource = SelectedODVolume.TripMatrix.SortedMatrixZones.SelectMany(m => m.SortedMatrixZoneMCs).Where(s => s.AssignMC.MCClass == mc);
+            listbox_TripFactors.ItemsSource = SelectedODVolume.TripMatrix.SortedMatrixZones.SelectMany(m => m.SortedMatrixZoneMCs).Where(s => s.MCClass == mc);
         }
 
         private void UpdateGrowthFields()

@@ -152,7 +152,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             NetworkLeg leg = Route.Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).Single(nl => nl.Leg == link.DragData);
 
             NetworkSite selectedNetworkSite = Route.Network.NetworkSites.Single(ns => ns == leg.NetworkSite);
-            NetworkLeg nl = selectedNetworkSite.NetworkLegs.FirstOrDefault(nla => nla.Leg.External_LinkID == leg.Leg.External_LinkID);
+            NetworkLeg nl = selectedNetworkSite.NetworkLegs.FirstOrDefault(nla => nla.Leg.Orientation == leg.Leg.Orientation);
 
             HashSet<AssignSchemeZone> schemeZones = AssignScheme?.SchemeZones;
 
@@ -174,14 +174,15 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             // If we have here multiple legs with the same
             // external link ID in them, we cannot just take
-            // the first one found.
+            // the first one found. (The legs of a site are told apart by orientation: the leg
+            // of this site on the clicked link, when it leads on to a connected leg.)
             NetworkLeg selectedNetworkLeg = selectedNetworkSite.NetworkLegs.Single(
                                      l =>
                                          l.ExitConnectedLeg != null
-                                         && l.ExitConnectedLeg.Leg.External_LinkID
+                                         && l.Leg.Orientation
                                          == selectedNetworkSite.NetworkLegs.Single(nla
-                                            => nla.Leg.External_LinkID == leg.Leg.External_LinkID)
-                                                   .Leg.External_LinkID);
+                                            => nla.Leg.Orientation == leg.Leg.Orientation)
+                                                   .Leg.Orientation);
 
             // A start leg is already chosen. Clicking the same leg again clears it instead of
             // extending the route.
