@@ -457,6 +457,11 @@ namespace AlroVex.SI.Licensing
         }
 
         /// <summary>
+        /// A persistent invitation has no end of validity.
+        /// </summary>
+        public bool IsPersistent => !this.ValidUntil.HasValue;
+
+        /// <summary>
         /// Gets whether invitation is in pending state (no state yet, created or delivery requested)
         /// </summary>
         public bool IsPending

@@ -22,16 +22,16 @@ using System.Windows.Controls.Primitives;
 
             try
             {
-                string userEmail = GetCurrentUserEmail();
+                string userEmail = DetailText;
 
                 if (string.IsNullOrEmpty(userEmail))
                 {
                     return invitationList;
                 }
 
-                string invitationsURL = string.Format("{0}/api/idp/v1/users/{1}/organization-group-invitations", LicenseServerBaseUrl, userEmail);
+                string invitationsURL = string.Format("{0}/api/idp/v1/users/{1}/organization-group-invitations", ServiceUrl4, userEmail);
 
-                using (HttpRequestMessage request = CreateRequestMessage(invitationsURL, HttpMethod.Get, "GetPendingInvitationsAsync"))
+                using (HttpRequestMessage request = CreateRequest(invitationsURL, HttpMethod.Get, "GetPendingInvitationsAsync"))
                 {
                     if (request == null)
                     {
@@ -67,11 +67,11 @@ using System.Windows.Controls.Primitives;
                                     continue;
                                 }
 
-                                AlroVex.SI.Licensing.OrganizationGroupInvitation invitation = ConvertJObjectToStdOrgGroupInvitation(returnObj);
+                                AlroVex.SI.Licensing.OrganizationGroupInvitation invitation = ParseOrganizationGroupInvitation(returnObj);
 
                                 // Awaited one invitation at a time, so each lookup adds to the
                                 // total wait in list order.
-                                await PopulateInvitationOrganizationAsync(invitation, "GetPendingInvitationsAsync");
+                                await AddOrganizationName(invitation);
 
                                 invitationList.Add(invitation);
                             }
@@ -103,7 +103,7 @@ using System.Windows.Controls.Primitives;
             // Get JSON-based information for the invitations
             HashSet<string> invitationURLs = new HashSet<string>
             {
-                PendingInvitationsUrl
+                InvitationsRestEndPoint
             };
 
             Newtonsoft.Json.Linq.JToken licenseResponse;
@@ -123,11 +123,11 @@ using System.Windows.Controls.Primitives;
                 {
                     System.Uri uri = new System.Uri(invitations);
 
-                    string responseContent = await this.GetResponseStringAsync(uri, HttpMethod.Get);
+                    string responseContent = await this.HttpRequest(uri, HttpMethod.Get);
 
                     licenseResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JToken>(responseContent);
 
-                    returnResult = ConvertReturnObjToStdFormat(licenseResponse);
+                    returnResult = FindLicenseArray(licenseResponse);
 
                     if (returnResult != null && returnResult.Count > 0)
                     {

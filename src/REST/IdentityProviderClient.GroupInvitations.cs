@@ -26,17 +26,17 @@ using System.Threading.Tasks;
             try
             {
 
-                string userid = GetCurrentUserIdAsync();
+                string userid = ExtraText;
 
                 // With no current user id no request is made and the empty list is returned.
                 if (!string.IsNullOrEmpty(userid))
                 {
 
-                    string endpoint = string.Format("{0}/api/idp/v1/users/{1}/organization-group-invitations", ServerAddress, userid);
+                    string endpoint = string.Format("{0}/api/idp/v1/users/{1}/organization-group-invitations", ServiceUrl4, userid);
 
                     HttpRequestMessage request = CreateRequest(endpoint, HttpMethod.Get, "GetAllInvitationsAsync");
 
-                    using (HttpResponseMessage response = await HttpClient.SendAsync(request))
+                    using (HttpResponseMessage response = await SharedHttpClient.SendAsync(request))
                     {
                         if (response.IsSuccessStatusCode)
                         {
@@ -61,7 +61,7 @@ using System.Threading.Tasks;
                                     // Each kept invitation costs one more request, made one after
                                     // another, so a long list means many sequential round trips; a
                                     // null result just skips that entry.
-                                    invitation = await GetOrganizationGroupInvitationAsync(id);
+                                    invitation = await GetInvitation(id);
                                 }
 
                                 if (invitation != null)
@@ -75,8 +75,8 @@ using System.Threading.Tasks;
                     // Invitations with a trigger time come first, newest first; those with no
                     // InvitationTriggered value sort after all dated ones instead of mixing in.
                     result = result
-                        .OrderByDescending(x => x.InvitationTriggered != null)
-                        .ThenByDescending(x => x.InvitationTriggered)
+                        .OrderByDescending(x => x.ValidFrom != null)
+                        .ThenByDescending(x => x.ValidFrom)
                         .ToList();
                 }
             }
@@ -99,11 +99,11 @@ using System.Threading.Tasks;
 
             try
             {
-                string endpoint = string.Format("{0}/api/store/v2/packages?minimumQuantity={1}", ServerAddress, minQuantity);
+                string endpoint = string.Format("{0}/api/store/v2/packages?minimumQuantity={1}", ServiceUrl4, minQuantity);
 
-                var request = await CreateRequestAsync(endpoint, HttpMethod.Get, "GetAvailablePackagesAsync");
+                var request = CreateRequest(endpoint, HttpMethod.Get, "GetAvailablePackagesAsync");
 
-                using (var response = await HttpClient.SendAsync(request))
+                using (var response = await SharedHttpClient.SendAsync(request))
                 {
                     if (response.IsSuccessStatusCode)
                     {
@@ -134,5 +134,23 @@ using System.Threading.Tasks;
             return result;
         }
 
+        /// <summary>
+        /// A package of the licensing service's store as a licensed item option: its name, display
+        /// name and the seats it offers.
+        /// </summary>
+        private static FloatingLicensedItemOption DeserializePackage(JToken package)
+        {
+            string name = (string)package["name"];
+            string displayName = (string)package["displayName"];
+            int quantity = package["quantity"] != null && package["quantity"].Type != JTokenType.Null ? (int)package["quantity"] : 0;
 
+            return new FloatingLicensedItemOption()
+            {
+                LicensedItemName = name ?? string.Empty,
+                LicensedItemDisplayName = string.IsNullOrWhiteSpace(displayName) ? (name ?? string.Empty) : displayName,
+                LicenseId = (string)package["id"] ?? string.Empty,
+                SeatsTotal = quantity,
+                MatchedSeatTotal = quantity
+            };
+        }
     }
