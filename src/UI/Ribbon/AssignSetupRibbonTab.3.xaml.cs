@@ -9,6 +9,7 @@ using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Windows.AssignWindows;
 using AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -35,7 +36,7 @@ namespace AlroVex.SI.UI.Ribbon
                 var standardReportOption = 7;
                 TabItemsManager.OpenReports(() =>
                 {
-                    OpenDefaultMimevia5Tab(standardReportOption, null, selectedMovementClasses);
+                    OpenFixedPathsReports(standardReportOption, null, selectedMovementClasses);
                 });
             }
             else if (e.Parameter == null)
@@ -43,7 +44,7 @@ namespace AlroVex.SI.UI.Ribbon
                 var standardReportOption = 7;
                 TabItemsManager.OpenReports(() =>
                 {
-                    OpenDefaultMimevia5Tab(standardReportOption, null, selectedMovementClasses);
+                    OpenFixedPathsReports(standardReportOption, null, selectedMovementClasses);
                 });
             }
             else if (e.Parameter.Equals("-1"))
@@ -72,16 +73,30 @@ namespace AlroVex.SI.UI.Ribbon
 
                 TabItemsManager.OpenReports(() =>
                 {
-                    OpenDefaultStandardTab(standardReportOption, selectedAssignScheme, selectedMovementClasses);
+                    OpenFixedPathsReports(standardReportOption, selectedAssignScheme, selectedMovementClasses);
                 });
             }
             else if (e.Parameter is AssignScheme assignScheme)
             {
                 TabItemsManager.OpenReports(() =>
                 {
-                    OpenReportWithDefaultOptions(7, assignScheme, null);
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 410, assignScheme, Project, 0, -3, null);
                 });
             }
+        }
+
+        /// <summary>
+        /// Opens the fixed paths report (410) of the given scheme, or with no scheme of each
+        /// selected assign network's scheme, for the chosen movement classes.
+        /// </summary>
+        private void OpenFixedPathsReports(int standardReportOption, AssignScheme assignScheme, IEnumerable<int> selectedMovementClasses)
+        {
+            var schemes = assignScheme != null
+                ? new[] { assignScheme }
+                : MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme);
+
+            foreach (var scheme in schemes)
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 410, scheme, Project, selectedMovementClasses);
         }
 
         /// <summary>

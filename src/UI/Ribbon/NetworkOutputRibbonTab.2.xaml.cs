@@ -35,8 +35,8 @@ namespace AlroVex.SI.UI.Ribbon
 
             // The active tab group is read before the folder confirmation, and the lambda uses
             // this captured value.
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
             // With no display type ticked, the drop-down is opened so one can be chosen, and no
             // report is produced.
@@ -90,8 +90,8 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection())
                 return;
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
             TabItemsManager.OpenReports(() => Project.ShowOutput_NetworkSignalPhaseTimings
             (
@@ -114,8 +114,8 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection())
                 return;
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
             TabItemsManager.OpenReports(() => Project.ShowOutput_NetworkSignalOffsets
             (
@@ -138,8 +138,8 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection())
                 return;
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
             TabItemsManager.OpenReports(() => Project.ShowOutput_OutputForNetwork_Diagnostics
             (
@@ -200,13 +200,13 @@ namespace AlroVex.SI.UI.Ribbon
             // so the networks that enable the button are the ones graphed.
             IEnumerable<Network> selectedNetworks = GetSelectedNetworksForOutput(n => n.NetworkOutput.Analysis_method_flag == 0);
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput_OutputForNetwork_Graphs
+            TabItemsManager.OpenReports(() => ShowTabOutputNetworkReports
             (
-                networks: selectedNetworks,
-                activeTabGroup: activeTabGroup
+                selectedNetworks,
+                activeTabGroup
             ));
         }
 
@@ -240,14 +240,13 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection())
                 return;
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput
+            TabItemsManager.OpenReports(() => ShowTabOutputVariableStandardNetworkReports
             (
-                selectedNetworks: networks,
-                variableRun: true,
-                activeTabGroup: activeTabGroup
+                networks,
+                activeTabGroup
             ));
         }
 
@@ -290,13 +289,13 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection())
                 return;
 
-            TabItemsManager tabmanager = TabItemsManager.Tabmanager;
-            TabItemGroup activeTabGroup = tabmanager.ActiveTabGroup;
+            TabManager tabmanager = TabItemsManager.Tabmanager;
+            TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput_OutputForNetworkApproachDisplay
+            TabItemsManager.OpenReports(() => ShowTabOutputApproachReports
             (
-                displays: displays,
-                activeTabGroup: activeTabGroup
+                displays,
+                activeTabGroup
             ));
         }
 

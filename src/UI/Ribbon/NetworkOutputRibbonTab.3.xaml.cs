@@ -35,7 +35,7 @@ namespace AlroVex.SI.UI.Ribbon
 				var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 				TabItemsManager.OpenReports(() =>
 				{
-					MIMEVIAProcessor.RunNetworkStandardReport(activeTabGroup, displays);
+					ShowTabOutputLaneReports(displays, activeTabGroup);
 				});
 			}
 		}
@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.Ribbon
 					var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 					TabItemsManager.OpenReports(() =>
 					{
-						MIMEVIAProcessor.RunNetworkStandardReport(activeTabGroup, displays, SelectedNetworks, selectedMovementClasses);
+						ShowTabOutputMovementClassReports(SelectedNetworks, selectedMovementClasses, displays, activeTabGroup);
 					});
 				}
 			}

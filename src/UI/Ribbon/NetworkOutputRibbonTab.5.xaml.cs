@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
+using AlroVex.SI.UI.Windows.NetworkWindows;
+using System.Windows.Controls.Ribbon;
 
 namespace AlroVex.SI.UI.Ribbon;
 
@@ -89,6 +92,169 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
       foreach (var d in displays)
         foreach (var mc in selectedMovementClasses)
           TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 202, n, Project, 0, d.MovementDisplay_id, activeTabGroup);
+  }
+  #endregion
+
+  #region Drop-down options dialogs
+
+  /// <summary>
+  /// Opening the drop-down opens the summary display types dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkSummaryDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkSummaryDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkSummary_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the approach displays dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkApproachDisplayDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkApproachDisplaysDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkApproachDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the movement displays dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkMovementDisplayDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkMovementDisplaysDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkMovementDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the lane displays dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkLaneDisplayDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkLaneDisplaysDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkLaneDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the lane utilisation displays dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkLaneUtilisationDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkLaneUtilisationDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkLaneUtilisationDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the movement flows dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkMovementFlowsDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkMovementFlowsDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkFlowsDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the lane flows dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkLaneFlowsDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkLaneFlowsDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkApproachLaneFlows_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the midblock flows dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkMidblockFlowsDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkMidblockFlowsDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkMidblockFlowsDisplay_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the lane changes dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkLaneChangesDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkLaneChangesDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandNetworkLaneChanges_Executed(sender, null);
+    }
+  }
+
+  /// <summary>
+  /// Opening the drop-down opens the user report templates dialog of the networks selected for output; on OK the
+  /// reports are opened with the options chosen.
+  /// </summary>
+  private void On_NetworkUserReportDropDownOpen(object sender, EventArgs e)
+  {
+    (sender as RibbonSplitButton).IsDropDownOpen = false;
+
+    var dlg = new NetworkUserReportDialog { Networks = GetSelectedNetworksForOutput(), Owner = MainWindow };
+
+    if (dlg.ShowDialog() == true)
+    {
+      commandApplicationOpenNetworkUserReport_Executed(sender, null);
+    }
   }
   #endregion
 }
