@@ -164,15 +164,15 @@ namespace AlroVex.SI.UI.Windows
 
             try
             {
-                var licenseInfo = SILicManager.LicenseInfo;
+                var licenseInfo = ai.e();
 
-                if (licenseInfo != null && licenseInfo.IsOnline)
+                if (licenseInfo != null && licenseInfo.ai())
                 {
                     msg = TryFindResource("dialogtextLicenseFloatingUserSignOutWarning_Online") as string;
 
                     // An active subscription replaces the online warning text with the offline
                     // one.
-                    if (licenseInfo.ProductStatus == TendukeDLL.ProductStatuses.SUBSCRIPTION_ACTIVE)
+                    if (licenseInfo.LicenseRecord == AlroVex.SI.Resources.enumFloatingConsumptionMethod.Offline)
                     {
                         msg = TryFindResource("dialogtextLicenseFloatingUserSignOutWarning_Offline") as string;
                     }
