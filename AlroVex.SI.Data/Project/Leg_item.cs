@@ -23,9 +23,15 @@ namespace AlroVex.SI.Data
 
         internal Leg _Leg;
 
+        /// <summary>
+        /// Setting it links or unlinks the item from its leg only (the leg's item list is not
+        /// changed): the geometry dialog unsets it on the items it takes off before it restores
+        /// the legs' initial item lists.
+        /// </summary>
         public Leg Leg
         {
             get { return _Leg; }
+            set { _Leg = value; }
         }
 
         private HashSet<Lane> _Lanes;
@@ -126,6 +132,28 @@ namespace AlroVex.SI.Data
         public Leg_item RightAdjacentLaneLegItem
         {
             get { return Leg?.SortedLegItems.FirstOrDefault(i => i.Position > Position && i.Lane != null); }
+        }
+
+        /// <summary>
+        /// The place of the item among the lane items of its leg: enumLast_lane for the last lane
+        /// as the lanes are listed (the lowest position when driving on the left, where the exit
+        /// lane at position 0 is shown last; the highest otherwise), enumMax_lane for the lane at
+        /// the highest position when that is another item; null for an island or any other lane.
+        /// </summary>
+        public enumLaneTypes? LaneCategory
+        {
+            get
+            {
+                if (Leg == null || Lane == null)
+                    return null;
+                var laneItems = Leg.SortedLegItems.Where(i => i.Lane != null).ToList();
+                var lastLane = Leg.Site != null && Leg.Site.Driveonleft ? laneItems.First() : laneItems.Last();
+                if (lastLane == this)
+                    return enumLaneTypes.enumLast_lane;
+                if (laneItems.Last() == this)
+                    return enumLaneTypes.enumMax_lane;
+                return null;
+            }
         }
 
         /// <summary>

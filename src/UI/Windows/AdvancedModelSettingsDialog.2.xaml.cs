@@ -94,10 +94,10 @@ namespace AlroVex.SI.UI.Windows
 						|| (t.Routes != null && t.Routes.SelectMany(r => r.RouteNwSites).Select(s => s.NetworkSite.Site).Contains(Site))));
 
 					foreach (var report in standardReports)
-						Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => report.RefreshReport()));
+						Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => report.CreateReport()));
 
 					foreach (var report in userReports)
-						Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => report.RefreshReport()));
+						Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => report.CreateReport()));
 				}
             }
 

@@ -125,7 +125,7 @@ namespace AlroVex.SI.UI.Windows
                     return;
                 }
 
-                if (item.Island.Type == IslandType.PedestrianIsland)
+                if (item.Island.Type == (int)enumSIIslandTypes.Strip)
                 {
                     e.CanExecute = !(item.Island.Is_rou_splitter || item.Island.Is_for_freeway);
                 }
