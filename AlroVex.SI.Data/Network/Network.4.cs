@@ -212,6 +212,14 @@ namespace AlroVex.SI.Data
             get { return SIResourceManager.GetStringResource(IsMetric ? "unitstring_M" : "unitstring_Ft"); }
         }
 
+        /// <summary>
+        /// The word of the unit the travel times are given in (seconds in every unit system).
+        /// </summary>
+        public string TimeUnitDisplay
+        {
+            get { return SIResourceManager.GetStringResource("unitstring_Sec"); }
+        }
+
         public string stringSpeedUnit
         {
             get { return SIResourceManager.GetStringResource(IsMetric ? "unitstring_Km_H" : "unitstring_Mph"); }

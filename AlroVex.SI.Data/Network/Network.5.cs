@@ -100,6 +100,26 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The totals of a trip along the paths of the network's routes, weighted over the routes
+        /// by the last processing of the network by routes (0 when it has none): the average
+        /// distance, travel time and stops per vehicle.
+        /// </summary>
+        public float PathDistance
+        {
+            get { return (float)Math.Round(NetworkMultiRoutesOutput?.OutputRouteMovementBasedVehicle?.TravelDistanceAverage ?? 0f, 1); }
+        }
+
+        public float PathTravelTime
+        {
+            get { return (float)Math.Round(NetworkMultiRoutesOutput?.OutputRouteMovementBasedVehicle?.TravelTimeAverage ?? 0f, 1); }
+        }
+
+        public float PathStops
+        {
+            get { return (float)Math.Round(NetworkMultiRoutesOutput?.OutputRouteMovementBasedVehicle?.RouteStopRate ?? 0f, 2); }
+        }
+
+        /// <summary>
         /// Removes the output of the network and of its sites (with includeRoutes, the outputs of
         /// its routes and by routes too). The outputs of its schemes stay.
         /// </summary>

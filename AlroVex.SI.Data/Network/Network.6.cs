@@ -154,11 +154,13 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The title of a route display by its number: for all classes (summary option 0) or for
-        /// the one class chosen.
+        /// the one class chosen; for the network (by routes) it begins with "Network", as the lane
+        /// title of the network by routes does.
         /// </summary>
-        public string GetRouteDisplayTitle(int summaryOption, int displayNumber)
+        public string GetRouteDisplayTitle(int summaryOption, int displayNumber, bool isNetwork = false)
         {
-            return DisplayTitle("stringMovementDisplayTitle_", displayNumber) + (summaryOption == 1 ? " (one class)" : string.Empty);
+            string title = DisplayTitle("stringMovementDisplayTitle_", displayNumber) + (summaryOption == 1 ? " (one class)" : string.Empty);
+            return isNetwork ? "Network " + title : title;
         }
 
         public string GetRouteLaneDisplayTitle(int summaryOption, int displayNumber)

@@ -127,12 +127,20 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The green periods of all classes of the movement.
+        /// </summary>
+        public IEnumerable<Output_movement_vehicle_od_mc_gp> Output_movement_vehicle_od_mc_gps
+        {
+            get { return Output_movement_vehicle_od_mcs.SelectMany(m => m.Output_movement_vehicle_od_mc_gps).ToList(); }
+        }
+
+        /// <summary>
         /// The phases in which the movement has green (from the start to the end phase of each of
         /// its green periods).
         /// </summary>
         public List<Output_phase> RunningOnOutputPhases
         {
-            get { return OutputMovement.RunningPhases(Outputset, Output_movement_vehicle_od_mcs.SelectMany(m => m.Output_movement_vehicle_od_mc_gps)); }
+            get { return OutputMovement.RunningPhases(Outputset, Output_movement_vehicle_od_mc_gps); }
         }
 
         public string LOS

@@ -392,6 +392,25 @@ namespace AlroVex.SI.Data
             get { return RouteOutput != null; }
         }
 
+        /// <summary>
+        /// The totals of a trip along the route's path, from its last processing (0 when it has
+        /// none): the average distance, travel time and stops per vehicle.
+        /// </summary>
+        public float PathDistance
+        {
+            get { return (float)Math.Round(RouteOutput?.OutputRouteMovementBasedVehicle?.TravelDistanceAverage ?? 0f, 1); }
+        }
+
+        public float PathTravelTime
+        {
+            get { return (float)Math.Round(RouteOutput?.OutputRouteMovementBasedVehicle?.TravelTimeAverage ?? 0f, 1); }
+        }
+
+        public float PathStops
+        {
+            get { return (float)Math.Round(RouteOutput?.OutputRouteMovementBasedVehicle?.RouteStopRate ?? 0f, 2); }
+        }
+
         public void RemoveOutput()
         {
             NetworkOutput output = RouteOutput;

@@ -136,7 +136,7 @@ namespace AlroVex.SI.UI.TabItems
                 // CCG wording.
                 if (Site.Outputset_Mostrecent.CurrentOutputSequence == null)
                 {
-                    if (Site.AnalysisData.Analysis_method == AnalysisMethod.Dsratb)
+                    if (Site.Outputset_Mostrecent.Analysis_method == (int)enumSINARAnalysisMethod.DegreeOfSaturation)
                     {
                         runReportTitle.Text = String.Format((TryFindResource("reportStandardUppercaseTitle" + "_" + ReportID) as string).ToUpper(), TryFindResource("dialogtextDemandAndSensitivityAnalysis"));
                     }
@@ -728,7 +728,7 @@ namespace AlroVex.SI.UI.TabItems
                 // mode uses the title for the network by routes.
                 if (Network.MultiRoutesSummaryOption == MultiRouteSummaryOptions.SummaryOfAllRoutes)
                 {
-                    runReportTitle.Text = Network.GetRouteLaneDisplayTitle(Network.RouteSummaryOption, displayMovementClass.LaneDisplay_id).ToUpper();
+                    runReportTitle.Text = Network.GetRouteLaneDisplayTitle(Network.MultiRoutesSummaryOption, displayMovementClass.LaneDisplay_id).ToUpper();
                 }
                 else
                 {
@@ -1135,7 +1135,7 @@ namespace AlroVex.SI.UI.TabItems
 
                     if (Network.MultiRoutesSummaryOption == MultiRouteSummaryOptions.SummaryOfAllRoutes)
                     {
-                        runReportTitle.Text = Network.GetRouteDisplayTitle(Network.RouteSummaryOption, container.displayID).ToUpper();
+                        runReportTitle.Text = Network.GetRouteDisplayTitle(Network.MultiRoutesSummaryOption, container.displayID).ToUpper();
                         string displaySubtitle = NetworkSite.GetMovementDisplayFormattedSubtitle(container.displayID);
                         runDisplaySubtitle.Text = displaySubtitle;
                     }

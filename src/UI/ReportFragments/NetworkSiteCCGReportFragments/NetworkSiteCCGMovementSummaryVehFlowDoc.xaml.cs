@@ -351,7 +351,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                             t.Cells.Add(createValueCell(outputmovement.Movement_class.Display_id_Primary, TextAlignment.Center));
                                         
                                         t.Cells.Add(createValueCell(outputmovement.LOS_Area_with_unit_str, TextAlignment.Right, (AlroVex.SI.UI.Classes.UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted && outputmovement.Is_LOS_highlighted)));
-                                        t.Cells.Add(createValueCell(outputmovement.LOS_Str, TextAlignment.Center, (AlroVex.SI.UI.Classes.UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted && outputmovement.Is_LOS_highlighted)));
+                                        t.Cells.Add(createValueCell(outputmovement.LOS, TextAlignment.Center, (AlroVex.SI.UI.Classes.UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted && outputmovement.Is_LOS_highlighted)));
                                         string sup3 = "";
                                         if (outputmovement.Output_movement_vehicle_od_mc_gps.Any(g => g.Critical_mov))
                                             sup3 = Properties.Resources.reportCritMov_CriticalMovObservation;
@@ -400,7 +400,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                         t.Cells.Add(createValueCell(outputmovement.Travel_speed.ToString("F1"), TextAlignment.Center));
                                         t.Cells.Add(createValueCell(outputmovement.Movement_class.Display_id_Primary, TextAlignment.Center));
                                         t.Cells.Add(createValueCell(outputmovement.LOS_Area_with_unit_str, TextAlignment.Right));
-                                        t.Cells.Add(createValueCell(outputmovement.LOS_Str, TextAlignment.Center));
+                                        t.Cells.Add(createValueCell(outputmovement.LOS, TextAlignment.Center));
                                         string sup3 = "";
                                         if (outputmovement.Output_movement_vehicle_od_mc_gps.Any(g=> g.Critical_mov))
                                             sup3= Properties.Resources.reportCritMov_CriticalMovObservation;
