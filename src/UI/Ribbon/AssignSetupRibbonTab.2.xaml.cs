@@ -76,8 +76,8 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     // One report per assign scheme of the selected networks; ShowOrCreate is
                     // handed the scheme, so a scheme already open is shown and not duplicated.
-                    foreach (var assignScheme in MainWindow.SiteProjectPane.AssignSchemes(MainWindow.NetworkProjectPane.SelectedAssignNetworks))
-                        TabItemsManager.ShowOrCreate<TripMatrixReportTabItem>(assignScheme, true);
+                    foreach (var assignScheme in MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme))
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 413, assignScheme, Project, selectedMovementClasses);
                 });
             }
         }
@@ -142,8 +142,8 @@ namespace AlroVex.SI.UI.Ribbon
 
                 TabItemsManager.OpenReports(() =>
                 {
-                    foreach (var scheme in MainWindow.SiteProjectPane.AssignSchemes(MainWindow.NetworkProjectPane.SelectedAssignNetworks))
-                        TabItemsManager.ShowOrCreate<GATripDisplayTabItem>(scheme, true);
+                    foreach (var scheme in MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme))
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 404, scheme, Project, selectedMovementClasses);
                 });
 
                 return;
@@ -155,35 +155,21 @@ namespace AlroVex.SI.UI.Ribbon
 
                 TabItemsManager.OpenReports(() =>
                 {
-                    foreach (var scheme in MainWindow.SiteProjectPane.AssignSchemes(MainWindow.NetworkProjectPane.SelectedAssignNetworks))
-                        TabItemsManager.ShowOrCreate<GATripDisplayTabItem>(scheme, true);
+                    foreach (var scheme in MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme))
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 404, scheme, Project, selectedMovementClasses);
                 });
 
                 return;
             }
 
-            // A scheme parameter opens only the matching display; matching is by ID, so a
-            // different instance with the same ID still matches.
+            // A scheme parameter opens the display of that scheme only.
             if (e.Parameter is AssignScheme assignScheme && assignScheme is not null)
             {
                 var standardReportOption = 7;
 
                 TabItemsManager.OpenReports(() =>
                 {
-                    foreach (var site in MainWindow.SiteProjectPane.Sites.Where(s => s.Selected))
-                    {
-                        foreach (var network in site.Networks.Where(n => n.Selected))
-                        {
-                            // Each selected network is assumed to have a scheme, since ID is read
-                            // without a null check. The break stops at the first match within a
-                            // site, but later sites may still match and call ShowOrCreate again.
-                            if (network.AssignScheme.ID == assignScheme.ID)
-                            {
-                                TabItemsManager.ShowOrCreate<GATripDisplayTabItem>(network.AssignScheme, true);
-                                break;
-                            }
-                        }
-                    }
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 404, assignScheme, Project, selectedMovementClasses);
                 });
 
                 return;
@@ -210,7 +196,7 @@ namespace AlroVex.SI.UI.Ribbon
                 {
                     TabItemsManager.OpenReports(() =>
                     {
-                        TabItemsManager.ShowOrCreate<GATripDisplayTabItem>(parentScheme);
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(standardReportOption, 404, parentScheme, Project, selectedMovementClasses);
                     });
                 }
 

@@ -203,6 +203,15 @@ namespace AlroVex.SI.UI.Ribbon
             }
         }
 
+        /// <summary>
+        /// Whether the model chosen in the user options is one of the models held, so that the
+        /// wizard can read its network settings.
+        /// </summary>
+        private bool HasValidModel()
+        {
+            return SIResourceManager.GetModel(Classes.UserSettingsManager.UserOptions.Model_signature) != null;
+        }
+
         private void commandAssignSchemeNew_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             // The command is enabled only with a valid model and at least one assign network whose

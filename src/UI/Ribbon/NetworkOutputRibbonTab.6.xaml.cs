@@ -16,14 +16,14 @@ namespace AlroVex.SI.UI.Ribbon
 		/// </summary>
 		private void NetworkOutputDisplayStandardReport_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			var SelectedNetworks = MiscHelpers.SingleSelectedNetwork(RootItemsManager, NetworkItemsManager);
+			var SelectedNetworks = GetSelectedNetworksForOutput();
 			if (SelectedNetworks == null) return;
 
 			var selectedMovementClasses = this.SelectedMovementClasses(MainWindow);
 
-			var displays = UserSettingsManager.SortedMovementDisplayOptions.Where(s => s.IsSelected);
+			var displays = UserSettingsManager.SortedOptions_MovementDisplays_visible.Where(s => s.IsSelected_Network);
 
-			var activeTabGroup = TabGroup;
+			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 
 			foreach (var Network in SelectedNetworks)
 			{
@@ -61,7 +61,7 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void NetworkOutputDisplayUnabridgedReport_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			var SelectedNetworks = MiscHelpers.SingleSelectedNetwork(RootItemsManager, NetworkItemsManager);
+			var SelectedNetworks = GetSelectedNetworksForOutput();
 			if (SelectedNetworks == null) return;
 
 			var selectedMovementClasses = this.SelectedMovementClasses(MainWindow);
@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.Ribbon
 			// option 2.
 			var selectedDisplayTypes = UserSettingsManager.SortedNetworkMovementDisplayTypeOptions.Where(s => s.IsSelected && s.Option != 4);
 
-			var activeTabGroup = TabGroup;
+			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 
 			foreach (var Network in SelectedNetworks)
 			{
@@ -91,14 +91,14 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void NetworkOutputDisplaySimpleStandardReport_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			var SelectedNetworks = MiscHelpers.SingleSelectedNetwork(RootItemsManager, NetworkItemsManager);
+			var SelectedNetworks = GetSelectedNetworksForOutput();
 			if (SelectedNetworks == null) return;
 
 			var selectedMovementClasses = this.SelectedMovementClasses(MainWindow);
 
 			var selectedDisplayTypes = UserSettingsManager.SortedNetworkMovementDisplayTypeOptions.Where(s => s.IsSelected);
 
-			var activeTabGroup = TabGroup;
+			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 
 			foreach (var Network in SelectedNetworks)
 			{
@@ -118,14 +118,14 @@ namespace AlroVex.SI.UI.Ribbon
 
 		private void NetworkOutputDisplayRetrofitAssessment_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			var SelectedNetworks = MiscHelpers.SingleSelectedNetwork(RootItemsManager, NetworkItemsManager);
+			var SelectedNetworks = GetSelectedNetworksForOutput();
 			if (SelectedNetworks == null) return;
 
 			var selectedMovementClasses = this.SelectedMovementClasses(MainWindow);
 
 			var selectedDisplayTypes = UserSettingsManager.SortedNetworkMovementDisplayTypeOptions.Where(s => s.IsSelected);
 
-			var activeTabGroup = TabGroup;
+			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 
 			foreach (var Network in SelectedNetworks)
 			{
@@ -140,6 +140,14 @@ namespace AlroVex.SI.UI.Ribbon
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The movement classes selected for the network movement display report (213).
+		/// </summary>
+		private System.Collections.Generic.IEnumerable<int> SelectedMovementClasses(MainWindow mainWindow)
+		{
+			return UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == 213 && mc.IsSelected).Select(mc => mc.MC_class);
 		}
 	}
 }
