@@ -14,13 +14,12 @@ namespace EVMEVIK
         }
 
         /// <summary>
-        /// Whether a network of this many sites is within the licence's site limit; with
-        /// requireLicence the program must also be licensed.
+        /// Whether a network of this many sites is within the licence's site limit, as the licence
+        /// manager checks it (ai.IsWithinSiteLimit); with allowNone a network of no sites passes.
         /// </summary>
-        internal static bool TestNumberOfSites(int numberOfSites, bool requireLicence)
+        internal static bool TestNumberOfSites(int numberOfSites, bool allowNone)
         {
-            int maxSites = MaxPLUSNetworkSites();
-            return (!requireLicence || LicenseManagerSingleton.Instance.IsLicensed) && (maxSites <= 0 || numberOfSites <= maxSites);
+            return ai.IsWithinSiteLimit(numberOfSites, allowNone);
         }
 
         /// <summary>
