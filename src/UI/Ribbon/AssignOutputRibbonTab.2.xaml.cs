@@ -106,17 +106,13 @@ namespace AlroVex.SI.UI.Ribbon
                 // skipped without a message.
                 foreach (var network in MainWindow.NetworkProjectPane.SelectedAssignNetworks.Where(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme))
                 {
-                    var tripMatrixZoneODs = network.AssignScheme.SelectedSchemeDemandScenario.SchemeVolumeSets.FirstOrDefault().VolumeSet.TripMatrix.MatrixZoneODs;
-                    // Keeps only output rows whose zone is the origin of at least one trip matrix
-                    // pair with a positive volume.
-                    var selectedOutputAssignODs = network.AssignScheme.OutputAssignScheme.OutputAssignODs.Where(n => tripMatrixZoneODs.ToList().Where(ods => ods.Value > 0).Select(o => o.OD_Pair.Origin.OriginalZoneNumber).Contains(n.Zone.OriginalZoneNumber)).ToList(); //to remove unused origins/destinations from the OD table
                     var selectedODs = network.AssignScheme.VolumeBin.SortedODSelectionsWithAllZones.Where(ods => ods.IsSelected).ToList();
 
                     // Opens or reuses one trip report tab for each OD pair selected in the volume
                     // bin, so n selected pairs give n tabs per network.
                     foreach (var odSelection in selectedODs)
                     {
-                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(OutputTab.Assign, OutputReport.TripMatrix, network.AssignScheme, odSelection, Project, 0, -3, null);
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 405, network.AssignScheme, odSelection, Project, 0, -3, null);
                     }
                 }
             });

@@ -145,31 +145,27 @@ namespace AlroVex.SI.UI.Ribbon
                     ///
                     /// Report for all vehicles
                     /// 
-                    ShowApproachReports(n, 310, "All");
+                    ShowApproachReports(n.AssignScheme, 407, 0);
 
                     ///
                     /// Check if user wants reports for vehicle classes
                     /// 
-                    IEnumerable<int> selectedVC = UserSettingsManager.Options_6_VehicleClassOptions
-                        .Where(vc => vc.IsSelected)
-                        .Select(vc => vc.VC_code);
+                    IEnumerable<int> selectedVC = UserSettingsManager.Options_StandardReportMCs
+                        .Where(mc => mc.ReportID == 407 && mc.IsSelected && mc.MC_class != 0)
+                        .Select(mc => mc.MC_class);
 
-                    // The report ID 310 must stay the same for the "All" report and the per-class
+                    // The report ID 407 must stay the same for the "All" report and the per-class
                     // reports, so they belong to the same report type.
-                    List<int> availableVC = n.AssignScheme.VehicleTypes.Define().Select(t => t.VehicleClass).ToList();
+                    List<int> availableVC = n.AssignScheme.VolumeBin.SortedIncludedVolumeMCs.Select(m => m.MCClass).Distinct().ToList();
 
-                    // Only vehicle classes that the user selected and the scheme defines get a
+                    // Only classes that the user selected and the scheme holds get a
                     // report. The loop below walks the selection, so reports open in the user's
                     // order.
                     List<int> intersect = availableVC.Intersect(selectedVC).ToList();
 
                     foreach (int v in selectedVC.Where(t => intersect.Contains(t)))
                     {
-                        // v comes from the defined vehicle types, so the lookup is expected to
-                        // find a class whose name labels the report.
-                        VehicleClass vClass = VehicleClass.Find(n, v);
-
-                        ShowApproachReports(n, 310, vClass.Name);
+                        ShowApproachReports(n.AssignScheme, 407, v);
                     }
                 }
                 #endregion
@@ -224,28 +220,24 @@ namespace AlroVex.SI.UI.Ribbon
                     ///
                     /// Report for all vehicles
                     /// 
-                    ShowLaneReports(scheme, 316, "All");
+                    ShowLaneReports(scheme, 408, 0);
 
                     ///
                     /// Check if user wants reports for vehicle classes
                     /// 
-                    IEnumerable<int> selectedVC = UserSettingsManager.Options_6_VehicleClassOptions
-                        .Where(vc => vc.IsSelected)
-                        .Select(vc => vc.VC_code);
+                    IEnumerable<int> selectedVC = UserSettingsManager.Options_StandardReportMCs
+                        .Where(mc => mc.ReportID == 408 && mc.IsSelected && mc.MC_class != 0)
+                        .Select(mc => mc.MC_class);
 
-                    // The vehicle classes come from the scheme's own vehicle types. A class that
-                    // is selected but not defined in this scheme gets no report.
-                    List<int> availableVC = scheme.VehicleTypes.Define().Select(t => t.VehicleClass).ToList();
+                    // The classes come from the scheme's volume bin. A class that is selected but
+                    // not held in this scheme gets no report.
+                    List<int> availableVC = scheme.VolumeBin.SortedIncludedVolumeMCs.Select(m => m.MCClass).Distinct().ToList();
 
                     List<int> intersect = availableVC.Intersect(selectedVC).ToList();
 
                     foreach (int v in selectedVC.Where(t => intersect.Contains(t)))
                     {
-                        // The lookup uses the scheme's network, so names resolve against the
-                        // network that owns this scheme.
-                        VehicleClass vClass = VehicleClass.Find(scheme.Network, v);
-
-                        ShowLaneReports(scheme, 316, vClass.Name);
+                        ShowLaneReports(scheme, 408, v);
                     }
                 }
                 #endregion
@@ -308,11 +300,6 @@ namespace AlroVex.SI.UI.Ribbon
                 {
 
                     ///
-                    /// Report for all movements
-                    /// 
-                    ShowMovementReports(scheme, 409, 01, "All");
-
-                    ///
                     /// Check if user wants reports for movement classes
                     /// 
 
@@ -335,10 +322,8 @@ namespace AlroVex.SI.UI.Ribbon
 
                     foreach (int code in intersectAvailableMCClasses)
                     {
-                        MovementClass mc = MovementClass.Find(scheme.Network, code);
-
                         //Display for each movement in movement classes
-                        ShowMovementReports(scheme, 409, mc.Name);
+                        ShowMovementReports(scheme, 409, code, intersectAvailableMCClasses, displays);
                     }
                 }
                 #endregion
@@ -347,6 +332,53 @@ namespace AlroVex.SI.UI.Ribbon
               );
 
         }
+        /// <summary>
+        /// Opens the approach display report (407) of the scheme for one movement class (0 for all),
+        /// one tab per approach display chosen for assignment (report option 40700 plus the display
+        /// id).
+        /// </summary>
+        private void ShowApproachReports(AssignScheme scheme, int reportID, int movementClass)
+        {
+            foreach (var display in UserSettingsManager.SortedOptions_ApproachDisplays_visible.Where(s => s.IsSelected_Assign))
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, reportID, scheme, Project, reportID * 100 + display.ApproachDisplay_id, movementClass, null);
+        }
+
+        /// <summary>
+        /// Opens the lane display report (408) of the scheme for one movement class (0 for all), one
+        /// tab per lane display chosen for assignment (report option 40800 plus the display id).
+        /// </summary>
+        private void ShowLaneReports(AssignScheme scheme, int reportID, int movementClass)
+        {
+            foreach (var display in UserSettingsManager.SortedOptions_LaneDisplays_visible.Where(s => s.IsSelected_Assign))
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, reportID, scheme, Project, reportID * 100 + display.LaneDisplay_id, movementClass, null);
+        }
+
+        /// <summary>
+        /// Opens the movement display report (409) of the scheme for one movement class, one tab
+        /// per display (report option 40900 plus the display id) and per selected O-D selection of
+        /// the volume bin, or for all zones when none is selected.
+        /// </summary>
+        private void ShowMovementReports(AssignScheme scheme, int reportID, int movementClass, List<int> movementClasses, IEnumerable<Options_MovementDisplay> displays)
+        {
+            var volumeBin = scheme.VolumeBin;
+            if (!volumeBin.SortedODSelectionsWithAllZones.Any(od => od.IsSelected))
+            {
+                if (volumeBin.AllZoneODSelection == null)
+                {
+                    volumeBin.CreateDefaultAllODsSelection();
+                }
+
+                foreach (var display in displays)
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, reportID, scheme, volumeBin.AllZoneODSelection, movementClasses, Project, reportID * 100 + display.MovementDisplay_id, movementClass, null);
+            }
+            else
+            {
+                foreach (AssignZoneODSelection selection in volumeBin.SortedODSelectionsWithAllZones.Where(od => od.IsSelected))
+                    foreach (var display in displays)
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, reportID, scheme, selection, movementClasses, Project, reportID * 100 + display.MovementDisplay_id, movementClass, null);
+            }
+        }
+
         private void commandAssignMovementDisplays_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             #region Enablers
