@@ -144,17 +144,13 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The possible movements of the lane for the movement class selected in the site's
-        /// dialogs (all classes when none or "All" is selected).
+        /// The possible movements of the lane that the movement class selected in the site's
+        /// dialogs uses (as SortedPossibleLaneApproachMovements_AllMC gives those of any included
+        /// class); the lane movements dialog lists their flow proportions.
         /// </summary>
-        public IEnumerable<Lane_approach_movement_mc> SortedPossibleLaneApproachMovements_CurrentMC
+        public IEnumerable<Lane_approach_movement> SortedPossibleLaneApproachMovements_CurrentMC
         {
-            get
-            {
-                Movement_class current = Lane?.Leg?.Site?.CurrentMC;
-                return SortedPossibleLaneApproachMovements.SelectMany(m => m.CurrentVersionLaneApproachMovementMCs)
-                    .Where(mc => current == null || current.IsAllClass || mc.Movement_class == current).ToList();
-            }
+            get { return SortedPossibleLaneApproachMovements.Where(m => m.HasCurrentMCMov).ToList(); }
         }
 
         /// <summary>

@@ -104,6 +104,11 @@ namespace AlroVex.SI.UI.Classes
 
         public Movement_vehicle_od MovementVehOD { get; private set; }
 
+        /// <summary>
+        /// The aggregate stands for the phase movements of all movement classes of its movement.
+        /// </summary>
+        public Movement_class Movement_class => Movement_class.All;
+
         public Leg OriginLeg { get; private set; }
 
         private IEnumerable<Phasemovement_vehicle> PhaseMovements

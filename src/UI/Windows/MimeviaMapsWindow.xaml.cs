@@ -72,7 +72,7 @@ namespace AlroVex.SI.UI.Windows
         private void mapView_PreviewSite(object sender, RoutedEventArgs e)
         {
 
-            string siteData = ((Mapping.MapViewRoutedEventArgs)e).SiteData;;
+            object siteData = ((Mapping.MapViewRoutedEventArgs)e).SiteData;;
 
             if (siteData != null && MainWindow.Project != null)
             {
@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Windows
                 // The map control fills this table while it builds the site, and the dialog then
                 // gets the same table as its orientation mapping.
                 Dictionary<double, int> om = new Dictionary<double, int>();
-                int modelSignature = UserSettingsManager.UserOptions.Model_signature;
+                string modelSignature = UserSettingsManager.UserOptions.Model_signature;
 
                 Site s = MimeviaMapsControl.CreateSite(siteData, SIResourceManager.GetModel(modelSignature), null, om);
 

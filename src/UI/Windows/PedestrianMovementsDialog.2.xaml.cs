@@ -107,19 +107,19 @@ namespace AlroVex.SI.UI.Windows
         {
             foreach (Phase ph in phases)
             {
-                Phasemovement_ped data2 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.FULL);
+                Phasemovement_ped data2 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Straight);
                 if (data2 is null)
                 {
                     continue;
                 }
-                Phasemovement_ped dataSpare = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.SPARE);
+                Phasemovement_ped dataSpare = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Left && p.Movement_ped_stage_no == 0);
                 if (dataSpare is not null)
                 {
                     dataSpare.Running = data2.Running;
                     dataSpare.Terminates = data2.Terminates;
                     dataSpare.Undetected = data2.Undetected;
                 }
-                Phasemovement_ped data1 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.SHORT);
+                Phasemovement_ped data1 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Left && p.Movement_ped_stage_no == 1);
                 if (data1 is null)
                 {
                     continue;
@@ -139,9 +139,9 @@ namespace AlroVex.SI.UI.Windows
         {
             foreach (Phase ph in phases)
             {
-                Phasemovement_ped data1 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.FULL);
-                Phasemovement_ped dataSpare = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.SPARE);
-                Phasemovement_ped data2 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Origin == origin && p.Target == (int)enumSIPedMovMainCrossingTypes.SHORT);
+                Phasemovement_ped data1 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Straight);
+                Phasemovement_ped dataSpare = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Left && p.Movement_ped_stage_no == 0);
+                Phasemovement_ped data2 = ph.CurrentVersionPhaseMovementPeds.FirstOrDefault(p => p.Movement_ped_origin == origin && p.Movement_ped_type == (int)enumSIMovementType.Left && p.Movement_ped_stage_no == 1);
                 if (data1 is null)
                 {
                     continue;

@@ -106,12 +106,12 @@ namespace AlroVex.SI.UI.Windows
 
             // Each scope is applied only when the pretimed movement-control option is also chosen.
             // Any other combination, or closing the dialog, changes nothing.
-            if (dlg.TargetOption == enumSIQuickInputTargetOptions.CurrentSiteAllLegs && dlg.TargetMCOption == MovementControlRadioButtonNames.MC_Pretimed)
+            if (dlg.TargetOption == enumSIQuickInputTargetOptions.CurrentSiteAllLegs && dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
             {
                 ((IApplyToIntersection)_DataObject_).ApplyToIntersection(_Path_);
             }
 
-            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder && dlg.TargetMCOption == MovementControlRadioButtonNames.MC_Pretimed)
+            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder && dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
             {
                 ((IApplyToAllSitesAllLegsCurrentFolder)_DataObject_).ApplyToAllSitesAllLegsCurrentFolder(_Path_);
                 // The wider scopes also record the source object under its path in
@@ -119,19 +119,19 @@ namespace AlroVex.SI.UI.Windows
                 list_AllSitesAllLegs[_Path_] = _DataObject_;
             }
 
-            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegs && dlg.TargetMCOption == MovementControlRadioButtonNames.MC_Pretimed)
+            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegs && dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
             {
                 ((IApplyToAllSitesAllLegs)_DataObject_).ApplyToAllSitesAllLegs(_Path_);
                 list_AllSitesAllLegs[_Path_] = _DataObject_;
             }
 
-            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks && dlg.TargetMCOption == MovementControlRadioButtonNames.MC_Pretimed)
+            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks && dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
             {
                 ((IApplyToAllNetworkSitesAllLegs)_DataObject_).ApplyToAllNetworkSitesAllLegs(_Path_);
                 list_AllSitesAllLegs[_Path_] = _DataObject_;
             }
 
-            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks && dlg.TargetMCOption == MovementControlRadioButtonNames.MC_Pretimed)
+            if (dlg.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks && dlg.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
             {
                 ((IAllSitesAllLegsAllNetworks)_DataObject_).ApplyToAllSitesAllLegsAllNetworks(_Path_);
                 list_AllSitesAllLegs[_Path_] = _DataObject_;

@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Windows
                     return false;
                 }
 
-                if (Site.MovementPedDiagonalCrossing.Is_high_priority && Site.MovementPedDiagonalCrossing.Actuation_option != ActuationOption.UseExistingSettings)
+                if (Site.MovementPedDiagonalCrossing.Is_high_priority && Site.MovementPedDiagonalCrossing.Actuation_option != 1) // 1: the existing actuation settings (shown N/A, 0 none, 2 a percentage)
                 {
                     showErrorMessageMovData(string.Format(Application.Current.TryFindResource("msgboxtextPedMovDataHighPriorityPhaseActuationError") as string, Site.MovementPedDiagonalCrossing.Display_id));
                     return false;
@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.Windows
                         return false;
                     }
 
-                    if (pedM.Is_high_priority && pedM.Actuation_option != ActuationOption.UseExistingSettings)
+                    if (pedM.Is_high_priority && pedM.Actuation_option != 1) // 1: the existing actuation settings (shown N/A, 0 none, 2 a percentage)
                     {
                         showErrorMessageMovData(string.Format(Application.Current.TryFindResource("msgboxtextPedMovDataHighPriorityPhaseActuationError") as string, pedM.Display_id));
                         return false;
@@ -136,7 +136,7 @@ namespace AlroVex.SI.UI.Windows
                         // When clearance 2 is entered manually and clearance 1 is user-set, their
                         // sum must reach the minimum clearance time. Example: values 3 + 4 = 7
                         // pass a minimum of 7, but 3 + 3 = 6 fail.
-                        if (pedM.Clearance2_time_option != Settable_u.CalculationOptions.EnteredManually)
+                        if (pedM.Clearance2_time_option != 0) // 0: entered manually (1 yellow time, 2 intergreen time)
                             continue;
                         if (!pedM.Clearance1_time_user)
                             continue;

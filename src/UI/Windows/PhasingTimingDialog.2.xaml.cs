@@ -225,7 +225,7 @@ namespace AlroVex.SI.UI.Windows
                             {
                                 foreach (Phasemovement_ped spm in
                                     p.CurrentVersionPhaseMovementPeds.Where(pv =>
-                                        (pv.Phasemovement_ped == phasemov.Phasemovement_ped) &&
+                                        (pv.Phase?.Name == phasemov.Phase?.Name) && // the phase of the same name, as Phasemovement_veh gives it for vehicles
                                         (pv.PhaseMovement_Ped_Code == phasemov.PhaseMovement_Ped_Code)))
                                 {
                                     spm.Undetected = phasemov.Undetected;

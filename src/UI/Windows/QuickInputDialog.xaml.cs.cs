@@ -20,6 +20,15 @@ namespace AlroVex.SI.UI.Windows
         public static Dictionary<string, object> list_AllSitesAllLanes = new Dictionary<string, object>();
         public static Dictionary<string, object> list_AllSites = new Dictionary<string, object>();
 
+        /// <summary>
+        /// Target setting numbers under the names their callers give them: the pedestrian movement
+        /// ID reset is the reset option, 1 (as the geometry dialog's reset passes it).
+        /// </summary>
+        public static class enumTargetSetting
+        {
+            public const int PedMovIDDisplayId = 1;
+        }
+
         #region Constructor
 
         public QuickInputDialog()

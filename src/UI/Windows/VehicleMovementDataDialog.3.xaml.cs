@@ -22,15 +22,11 @@ namespace AlroVex.SI.UI.Windows
         {
             if (senderElement.DataContext is Movement_vehicle_od vod)
             {
-                // For an existing movement, highlight the origin-leg approach lanes whose user
-                // classes reach this movement's class through their MG and independent movement
-                // classes. A movement that does not exist clears the highlight instead.
+                // For an existing movement, highlight the origin-leg approach lanes that carry
+                // it. A movement that does not exist clears the highlight instead.
                 if (vod.Exists)
                     Site.CurrentLegItems_ForHighlight = vod.OriginLeg.ApproachLanes
-                        .Where(l => l.LaneUserClasses.Any(
-                        luc => luc.MGMovementClasses.Any(
-                            mg => mg.IndependentMovementClasses.Any(
-                                im => im.Movement_class == vod.Movement_class))))
+                        .Where(l => l.HasDestinationInMovement(vod))
                         .Select(l => l.Leg_item).ToArray();
                 else
                     Site.CurrentLegItems_ForHighlight = null;
@@ -48,11 +44,12 @@ namespace AlroVex.SI.UI.Windows
                 if (mvod.Exists && mvod_mc_selected.Exists)
                 {
                     Site.CurrentMC_forVolInput = mvod_mc_selected.Movement_class;
-                    // Unlike the whole-movement case, lanes match here directly on the lane user
-                    // class's movement class.
+                    // Unlike the whole-movement case, lanes match here on the class using the
+                    // lane for this movement.
                     Site.CurrentLegItems_ForHighlight = mvod.OriginLeg.ApproachLanes
-                        .Where(l => l.LaneUserClasses.Any(
-                        luc => luc.Movement_class == mvod_mc_selected.Movement_class))
+                        .Where(l => l.LaneApproach.Lane_approach_movements.Any(
+                        la => la.MovementVehOD == mvod && la.Lane_approach_movement_mcs.Any(
+                            m => m.Exists && m.Movement_class == mvod_mc_selected.Movement_class)))
                         .Select(l => l.Leg_item).ToArray();
                 }
                 else

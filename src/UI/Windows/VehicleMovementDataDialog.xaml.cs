@@ -139,7 +139,7 @@ namespace AlroVex.SI.UI.Windows
 
                             // Validate the Phase Actuation if the High Priority setting is on
                             if (movVehODMC.Is_high_priority &&
-                                movVehODMC.Phase_actuation_option != Phase_actuation.Actuated)
+                                movVehODMC.Phase_actuation_option != (int)AlroVex.SI.Resources.enumSICyclePhaseActuationOption.Program)
                             {
                                 showErrorMessage(string.Format(Application.Current.TryFindResource("msgboxtextVehMovDataHighPriorityPhaseActuationError") as string, leg.OrientationName.ToUpper(), movVehOD.ODMovName, movVehODMC.Movement_class.Display_id_ForDisplay));
                                 return false;
