@@ -41,13 +41,13 @@ namespace AlroVex.SI.UI.Ribbon
                 && n.NetworkType.In(enumSINetworkTypes.Assign));
 
             IEnumerable<AssignScheme> selectedSchemes = selectedNetworks.Where(n => n.AssignScheme != null).Select(n => n.AssignScheme);
-            OutputGenerationUserReportCreationOption userReportOption = OutputGenerationUserReportCreationOption.SeparateWorkbooks;
+            int userReportOption = 1;
 
             // If every selected template writes its workbooks together, all networks must share
             // one output version. All is true on an empty template selection, so mismatched
             // versions are reported even before any template is chosen.
-            if (UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Where(t => t.IsSelected).All(t => t.UserReportCreationOption == OutputGenerationUserReportCreationOption.WorkbooksTogether)
-                && !selectedNetworks.All(n => n.AssignScheme.UserReportType == selectedNetworks.Select(a => a.AssignScheme.UserReportType).FirstOrDefault()))
+            if (UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Where(t => t.IsSelected).All(t => t.UserReportCreationOption == 0)
+                && !selectedNetworks.All(n => n.NetworkOutput.GeneratedByVersion == selectedNetworks.Select(a => a.NetworkOutput.GeneratedByVersion).FirstOrDefault()))
             {
                 showErrorMessage(TryFindResource("reportInconsistentOutputVersionsMessage") as string);
                 return;
@@ -68,7 +68,37 @@ namespace AlroVex.SI.UI.Ribbon
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
             // Report creation runs inside OpenReports; the creation option passed here is always
             // SeparateWorkbooks.
-            TabItemsManager.OpenReports(() => createMultipleAssignReports(userReportOption: userReportOption));
+            TabItemsManager.OpenReports(() => createMultipleAssignReports(selectedSchemes, activeTabGroup, userReportOption: userReportOption));
+        }
+
+        /// <summary>
+        /// Opens the assign scheme user reports (option 7) of the chosen network templates: one tab
+        /// for all schemes when the template asks for one report (creation option 0), the option
+        /// passed is 0 and more than one scheme is selected, else one tab per scheme.
+        /// </summary>
+        private void createMultipleAssignReports(IEnumerable<AssignScheme> schemes, TabGroup activeTabGroup, int userReportOption)
+        {
+            var selectedSchemes = schemes.ToList();
+            foreach (var template in UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Where(t => t.IsSelected).ToList())
+            {
+                if (selectedSchemes.Count > 1 && userReportOption == 0 && template.UserReportCreationOption == 0)
+                {
+                    var reportTabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(template, 7, Project, -3, true, activeTabGroup);
+                    reportTabItem.AssignSchemes = selectedSchemes;
+                    reportTabItem.UpdateHeader();
+                    reportTabItem.CreateReport();
+                }
+                else
+                {
+                    foreach (var scheme in selectedSchemes)
+                    {
+                        var reportTabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(template, 7, scheme.Network, Project, -3, activeTabGroup);
+                        reportTabItem.AssignSchemes = new[] { scheme };
+                        reportTabItem.UpdateHeader();
+                        reportTabItem.CreateReport();
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -80,7 +110,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             Network selectedNetwork = null;
             // No network is passed, so the summary tab is opened for the project as a whole.
-            TabItemsManager.ShowOrCreate<StandardReportTabItem>(OutputTab.Assign, OutputReport.Summary, selectedNetwork, Project, 0, 0, null);
+            TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 415, selectedNetwork, Project, 0, 0, null);
         }
 
         /// <summary>
