@@ -7,6 +7,7 @@ using System.Windows.Media;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.Utilities;
 
@@ -30,7 +31,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             IEnumerable<Network> selectedNetworks = GetSelectedNetworksForOutput();
 
-            IEnumerable<int> selectedNetworkMCs = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == ReportIDEnum.Network.ToInt() && mc.IsSelected).Select(mc => mc.MC_class);
+            IEnumerable<int> selectedNetworkMCs = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == 202 && mc.IsSelected).Select(mc => mc.MC_class);
             IEnumerable<Options_StandardReport> selectedOptions = UserSettingsManager.SortedNetworkSummaryDisplayTypeOptions.Where(s => s.IsSelected);
 
             // The active tab group is read before the folder confirmation, and the lambda uses
@@ -52,13 +53,25 @@ namespace AlroVex.SI.UI.Ribbon
 
             // selectedOptions is a deferred LINQ query, so the IsSelected flags are read when
             // ShowOutput enumerates it, not when this handler started.
-            TabItemsManager.OpenReports(() => Project.ShowOutput
+            TabItemsManager.OpenReports(() => ShowTabOutputSummaryReports
             (
-                selectedNetworks: selectedNetworks,
-                selectedOptions: selectedOptions,
-                reportForOutput: false,
-                activeTabGroup: activeTabGroup
+                selectedNetworks,
+                selectedOptions,
+                selectedNetworkMCs,
+                activeTabGroup
             ));
+        }
+
+        /// <summary>
+        /// Opens the summary report (202) of each network for each chosen summary display type
+        /// (option 4 as 4, any other as 2) and each chosen movement class the network includes.
+        /// </summary>
+        private void ShowTabOutputSummaryReports(IEnumerable<Network> selectedNetworks, IEnumerable<Options_StandardReport> selectedOptions, IEnumerable<int> selectedMovementClasses, TabGroup activeTabGroup)
+        {
+            foreach (var network in selectedNetworks)
+                foreach (var option in selectedOptions)
+                    foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(option.Option == 4 ? 4 : 2, 202, network, Project, 0, mc, activeTabGroup);
         }
 
         /// <summary>
@@ -254,7 +267,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // Enabled when a selected network has a site with Analysis_method_flag 3 or 4. A null
             // Site fails both comparisons.
-            e.CanExecute = CheckNetworkOutputCanExecute(n => n.NetworkSites.Any(s => s.Site?.Analysis_method_flag == 3 || s.Site?.Analysis_method_flag == 4));
+            e.CanExecute = CheckNetworkOutputCanExecute(n => n.NetworkSites.Any(s => s.Site?.Outputset_Mostrecent?.Analysis_method_flag == 3 || s.Site?.Outputset_Mostrecent?.Analysis_method_flag == 4));
 
             ribbonButtonNetworkGraphs.IsEnabled = e.CanExecute;
 

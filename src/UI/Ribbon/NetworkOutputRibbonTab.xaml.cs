@@ -7,8 +7,10 @@ using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
 using AlroVex.SI.UI.Data;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
+using AlroVex.SI.Utilities;
 using static AlroVex.SI.UI.Classes.UserSettingsManager;
 
 namespace AlroVex.SI.UI.Ribbon;
@@ -103,6 +105,24 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
         || UserOptions.Show_all_output_reports_opening_message == false
         || PromptFolderSelectedConfirmationMessage();
 
+    /// <summary>
+    /// Opens the user report of the network for each chosen network template and display type:
+    /// display type option 4 gives the network user report of option 4, any other option 2.
+    /// </summary>
+    private void OpenNetworkUserReport(TabGroup activeTabGroup, Options_UserReport[] displayTypes, int[] movementClasses, Network network)
+    {
+        foreach (var template in UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection.Where(t => t.IsSelected).ToList())
+        {
+            foreach (var displayType in displayTypes)
+            {
+                var reportTabItem = TabItemsManager.ShowOrCreate<UserReportTabItem>(template, displayType.Option == 4 ? 4 : 2, network, Project, -3, activeTabGroup);
+                reportTabItem.Networks = new[] { network };
+                reportTabItem.UpdateHeader();
+                reportTabItem.CreateReport();
+            }
+        }
+    }
+
     private void commandApplicationOpenNetworkUserReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
     {
         // At least one selected network must have compatible input and output, but every selected
@@ -114,7 +134,7 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
                                                && selectedNetworks.Any(n => n.IsInputDataCompatible
                                                                             && n.HasNetworkOutput)
                                                && selectedNetworks.All(n => n.NetworkSites.Count > 0
-                                                                            && NetworkTypeHelper.IsSupportedNetworkType(n.NetworkType));
+                                                                            && n.NetworkType.NotVehicle());
 
         e.CanExecute = isCanExecute;
         // The ribbon button's enabled state is kept in step with the command's result.
@@ -132,7 +152,7 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
             MainWindow.NetworkProjectPane.SelectedNetworks.Where(n =>
                 n.HasNetworkOutput &&
                 n.NetworkSites.Count > 0 &&
-                NetworkTypeHelper.IsSupportedNetworkType(n.NetworkType) &&
+                n.NetworkType.NotVehicle() &&
                 n.IsInputDataCompatible);
 
         // With no display type ticked, open the drop-down so the user can choose one instead of
@@ -148,11 +168,11 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
         var onlyIncludedTemplates =
             UserReportTemplateManager.Instance.DataContainer.NetworkUserReportTemplateObservableCollection
                 .Where(t => t.IsSelected)
-                .All(t => t.UserReportCreationOption == UserReportOptions.UserReportCreationEditorType.Include);
+                .All(t => t.UserReportCreationOption == 0);
 
         // A version mismatch blocks opening only when some selected template is not of the Include
         // type.
-        if (!onlyIncludedTemplates && !selectedNetworks.All(n => n.HasSameOutputVersionAsApplication))
+        if (!onlyIncludedTemplates && !selectedNetworks.All(n => n.NetworkOutput.GeneratedByVersion == selectedNetworks.First().NetworkOutput.GeneratedByVersion))
         {
             showErrorMessage(TryFindResource("reportInconsistentOutputVersionsMessage") as string);
             return;
@@ -171,14 +191,14 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
             // types, read at the time the callback runs.
             Options_UserReport[] selectedReportDisplayTypes = selectedDisplayTypes.ToArray();
 
-            // Reports open only if at least one selected display type has an ID below 200 or above
-            // 300. If every selected ID lies within 200 to 300, nothing opens at all.
-            if (selectedReportDisplayTypes.Any(d => (int)d.ID < 200 || (int)d.ID > 300))
+            // Reports open only if at least one selected display type has an option below 200 or above
+            // 300. If every selected option lies within 200 to 300, nothing opens at all.
+            if (selectedReportDisplayTypes.Any(d => d.Option < 200 || d.Option > 300))
                 foreach (var network in selectedNetworks)
                     if (network.HasNetworkOutput)
                         OpenNetworkUserReport(activeTabGroup,
                             selectedReportDisplayTypes,
-                            MCBasedProcess.GetIncludedMCClassesWithAllMC(network.MC_Class).ToArray(),
+                            network.IncludedMCClassesWithAllMC.ToArray(),
                             network);
         });
     }

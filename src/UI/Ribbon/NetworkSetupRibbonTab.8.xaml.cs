@@ -3,7 +3,10 @@ using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Controls;
+using System.Collections.Generic;
 using System.Linq;
+using AlroVex.SI.UI.TabItems;
+using AlroVex.SI.UI.TabItems.Network;
 
 namespace AlroVex.SI.UI.Ribbon
 {
@@ -47,7 +50,7 @@ namespace AlroVex.SI.UI.Ribbon
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
             // The active tab group is read now, before OpenReports runs the callback, so the
             // report goes to the group active when the command ran.
-            TabItemsManager.OpenReports(() => { new Report_NetworkSettingsSummary(activeTabGroup); });
+            TabItemsManager.OpenReports(() => { foreach (var network in GetSelectedNetworksForInput(true)) TabItemsManager.ShowOrCreate<SiteSettingsSummaryTabItem>(network, activeTabGroup); });
         }
 
         private void commandNetworkSettingsSummary_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
@@ -62,7 +65,7 @@ namespace AlroVex.SI.UI.Ribbon
                 return;
             }
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
-            TabItemsManager.OpenReports(() => { new Report_NetworkInputsSummary(activeTabGroup); });
+            TabItemsManager.OpenReports(() => { foreach (var network in GetSelectedNetworksForInput()) TabItemsManager.ShowOrCreate<NetworkInputTabItem>(network, activeTabGroup); });
         }
 
         private void commandNetworkInputSummary_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
@@ -131,7 +134,27 @@ namespace AlroVex.SI.UI.Ribbon
             }
 
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
-            TabItemsManager.OpenReports(() => { new Report_MovementInputsSummary(activeTabGroup, selectedNetworks, displays, selectedMovementClasses); });
+            TabItemsManager.OpenReports(() => { OpenMovementInputsReports(activeTabGroup, selectedNetworks, displays, selectedMovementClasses); });
+        }
+
+        /// <summary>
+        /// Opens the movement inputs report (216) of each network, one tab per display (report
+        /// option 21600 plus the display id): displays 39, 40, 41 and 50 once for all classes,
+        /// the others once per chosen movement class the network includes.
+        /// </summary>
+        private void OpenMovementInputsReports(TabGroup activeTabGroup, IEnumerable<Network> networks, IEnumerable<Options_MovementDisplay> displays, IEnumerable<int> selectedMovementClasses)
+        {
+            foreach (var network in networks)
+            {
+                IEnumerable<int> intersect = selectedMovementClasses.Intersect(network.IncludedMCClasses);
+
+                foreach (var d in displays.Where(d => d.MovementDisplay_id == 39 || d.MovementDisplay_id == 40 || d.MovementDisplay_id == 41 || d.MovementDisplay_id == 50))
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 216, network, Project, 21600 + d.MovementDisplay_id, 0, activeTabGroup);
+
+                foreach (int mcClass in intersect)
+                    foreach (var d in displays.Where(d => d.MovementDisplay_id != 39 && d.MovementDisplay_id != 40 && d.MovementDisplay_id != 41 && d.MovementDisplay_id != 50))
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 216, network, Project, 21600 + d.MovementDisplay_id, mcClass, activeTabGroup);
+            }
         }
 
         private void commandNetworkMovementInputs_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)

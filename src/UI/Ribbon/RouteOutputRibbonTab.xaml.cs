@@ -10,6 +10,9 @@ namespace AlroVex.SI.UI.Ribbon
     using AlroVex.SI.Resources;
     using AlroVex.SI.UI.Windows;
     using System.Collections.Generic;
+    using AlroVex.SI.UI.Controls;
+    using AlroVex.SI.UI.TabItems;
+    using AlroVex.SI.UI.UserSettings;
 
     public partial class RouteOutputRibbonTab : Controls.BaseSIRibbonTab
     {
@@ -74,7 +77,7 @@ namespace AlroVex.SI.UI.Ribbon
             // current when the command ran.
             if (!CheckAndConfirmFolderSelection()) return;
 
-            TabItemsManager.OpenReports(() => TabItemsManager.RouteSummaryReportTab(SelectedRoutes));
+            TabItemsManager.OpenReports(() => RouteSummaryReportTab(SelectedRoutes));
         }
 
         private void commandRouteSummary_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -92,7 +95,7 @@ namespace AlroVex.SI.UI.Ribbon
 
             if (!CheckAndConfirmFolderSelection()) return;
 
-            TabItemsManager.OpenReports(() => TabItemsManager.RoutePerformanceReportTab(SelectedRoutes));
+            TabItemsManager.OpenReports(() => RoutePerformanceReportTab(SelectedRoutes));
         }
 
         private void commandRoutePerformance_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -127,7 +130,7 @@ namespace AlroVex.SI.UI.Ribbon
             if (CheckAndConfirmFolderSelection())
             {
                 var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
-                TabItemsManager.OpenReports(() => TabItemsManager.RouteTimeDistanceResponseReportTab(TimeDistanceCurveType.LaneResponse, SelectedRoutes, selectedMovementClasses.ToList()));
+                TabItemsManager.OpenReports(() => RouteTimeDistanceResponseReportTab(SelectedRoutes, selectedMovementClasses.ToList(), activeTabGroup));
             }
  
         }
@@ -171,7 +174,7 @@ namespace AlroVex.SI.UI.Ribbon
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
             // selectedDisplays is copied with ToList before the report opens, so later changes to
             // the options do not change the report that was built.
-            TabItemsManager.OpenReports(() => TabItemsManager.RouteApproachReportTab(SelectedRoutes, selectedDisplays.ToList()));
+            TabItemsManager.OpenReports(() => RouteApproachReportTab(SelectedRoutes, selectedDisplays.ToList(), activeTabGroup));
         }
 
         private void commandRouteApproachDisplay_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -198,7 +201,7 @@ namespace AlroVex.SI.UI.Ribbon
             if (!CheckAndConfirmFolderSelection()) return;
 
             var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
-            TabItemsManager.OpenReports(() => TabItemsManager.RouteLaneReportTab(SelectedRoutes, selectedDisplays.ToList()));
+            TabItemsManager.OpenReports(() => RouteLaneReportTab(SelectedRoutes, selectedDisplays.ToList(), activeTabGroup));
         }
 
         private void commandRouteLaneDisplay_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -207,6 +210,65 @@ namespace AlroVex.SI.UI.Ribbon
             ribbonButtonRouteLaneDisplays.IsEnabled = e.CanExecute;
             ribbonButtonRouteLaneDisplays.Foreground = e.CanExecute ? Brushes.Black : Brushes.Gray;
         }
+
+        #region Report tabs
+
+        /// <summary>
+        /// Opens the route summary report (302) of each route for each movement class chosen for it
+        /// that the route includes.
+        /// </summary>
+        private void RouteSummaryReportTab(IEnumerable<Route> routes)
+        {
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            foreach (var route in routes)
+                foreach (var mc in SelectedMovementClassIndices().Intersect(route.IncludedMCClassesWithAllMC))
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 302, route, Project, 0, mc, activeTabGroup);
+        }
+
+        /// <summary>
+        /// Opens the route travel performance report (303) of each route.
+        /// </summary>
+        private void RoutePerformanceReportTab(IEnumerable<Route> routes)
+        {
+            var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+            foreach (var route in routes)
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 303, route, Project, 30300, -3, activeTabGroup);
+        }
+
+        /// <summary>
+        /// Opens the time-distance diagram (306) of each route for each chosen movement class that
+        /// exists in all of the route's path.
+        /// </summary>
+        private void RouteTimeDistanceResponseReportTab(IEnumerable<Route> routes, List<int> movementClasses, TabGroup activeTabGroup)
+        {
+            foreach (var route in routes)
+                foreach (var mc in movementClasses.Intersect(route.MCClasses_ExistInAllPath))
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 306, route, Project, 30600, mc, activeTabGroup);
+        }
+
+        /// <summary>
+        /// Opens the route approach display report (301) of each route for each chosen display
+        /// (report option 30100 plus the display id).
+        /// </summary>
+        private void RouteApproachReportTab(IEnumerable<Route> routes, List<Options_ApproachDisplay> displays, TabGroup activeTabGroup)
+        {
+            foreach (var route in routes)
+                foreach (var display in displays)
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 301, route, Project, 30100 + display.ApproachDisplay_id, 0, activeTabGroup);
+        }
+
+        /// <summary>
+        /// Opens the route lane display report (305) of each route for each chosen display (report
+        /// option 30500 plus the display id).
+        /// </summary>
+        private void RouteLaneReportTab(IEnumerable<Route> routes, List<Options_LaneDisplay> displays, TabGroup activeTabGroup)
+        {
+            foreach (var route in routes)
+                foreach (var display in displays)
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 305, route, Project, 30500 + display.LaneDisplay_id, -3, activeTabGroup);
+        }
+
+        #endregion
 
         #endregion
 
