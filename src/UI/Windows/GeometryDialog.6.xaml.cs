@@ -124,6 +124,14 @@ namespace AlroVex.SI.UI.Windows
             base.QuickInputTarget_LostFocus(sender, e);
         }
 
+        /// <summary>
+        /// Applies the value of the last focused input (the lane data, site quick input as the lane movements give it) to the scope chosen.
+        /// </summary>
+        private void QuickInputButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowQuickInputForPreviousFocusedControl(22);
+        }
+
         private void QuickInputButton_GotFocus(object sender, RoutedEventArgs e)
         {
             // Quick input is enabled only when the last focused field sits on the same tab as this

@@ -111,6 +111,14 @@ namespace AlroVex.SI.UI.Windows
             movementIDsSlidePanel.SelectedMovement = null;
         }
 
+        /// <summary>
+        /// Applies the value of the last focused input (the pedestrian movement data, site quick input) to the scope chosen.
+        /// </summary>
+        private void QuickInputButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowQuickInputForPreviousFocusedControl(24);
+        }
+
         private void QuickInputButton_GotFocus(object sender, RoutedEventArgs e)
         {
             // Quick input is enabled only when the last focused field is on the same tab as this

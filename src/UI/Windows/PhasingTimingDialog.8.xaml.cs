@@ -81,6 +81,14 @@ public partial class PhasingTimingDialog : MasterSiteBasedDialog
         base.QuickInputTarget_LostFocus( sender, e );
     }
 
+    /// <summary>
+    /// Applies the value of the last focused input (the sequence and timing options, site quick input as the phase editor gives it) to the scope chosen.
+    /// </summary>
+    private void QuickInputButton_Click( object sender, RoutedEventArgs e )
+    {
+        ShowQuickInputForPreviousFocusedControl(13);
+    }
+
     private void QuickInputButton_GotFocus( object sender, RoutedEventArgs e )
     {
         // PreviousFocusedControl may not have been assigned before reaching this code,

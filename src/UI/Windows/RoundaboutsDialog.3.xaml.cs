@@ -13,6 +13,14 @@ namespace AlroVex.SI.UI.Windows
     public partial class RoundaboutsDialog : MasterSiteBasedDialog
     {
 
+        /// <summary>
+        /// Applies the value of the last focused input (the roundabout model settings, site quick input as the advanced model settings give it) to the scope chosen.
+        /// </summary>
+        private void QuickInputButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowQuickInputForPreviousFocusedControl(24);
+        }
+
         private void QuickInputButton_GotFocus(object sender, RoutedEventArgs e)
         {
             // Quick input turns on only when the control focused just before this button sits in

@@ -159,7 +159,7 @@ public class TabItemsGroupDescription : GroupDescription
             // below then throws.
             var header = tabItemBase.Header as TabHeaderViewModel;
             // A tab over a single data item is grouped by that item's id and name.
-            if (header.MultiDataItemTab == MultiDataItemReportType.None)
+            if (header.MultiDataItemTab == MultiDataItemReportType.Normal)
             {
                 return new TabGroupItem(header.DataItem1ID, header.DataItem1Name, header.Icon);
             }

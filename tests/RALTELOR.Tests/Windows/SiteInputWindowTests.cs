@@ -72,5 +72,21 @@ namespace RALTELOR.Tests.Windows
             Assert.NotEqual(first.ID, next.ID);
             Assert.False(next.Analyse);
         }
+
+        [Fact]
+        public void TheLaneMovementsDialogListsOnlyTheMovementsTheCurrentClassUses()
+        {
+            Site site = AddSite();
+            Movement_class lightVehicles = site.Movement_classes.First(m => m.MC_class == 1);
+            site.CurrentMC = lightVehicles;
+            Lane_approach approach = site.Legs.SelectMany(l => l.ApproachLanes).Select(l => l.LaneApproach)
+                .First(a => a.SortedPossibleLaneApproachMovements_CurrentMC.Count() > 1);
+            var listed = approach.SortedPossibleLaneApproachMovements_CurrentMC.ToList();
+
+            listed[0].Lane_approach_movement_mcs.Single(m => m.Movement_class == lightVehicles).Exists = false;
+
+            Assert.Equal(listed.Skip(1), approach.SortedPossibleLaneApproachMovements_CurrentMC);
+            Assert.Contains(listed[0], approach.SortedPossibleLaneApproachMovements);
+        }
     }
 }
