@@ -200,6 +200,188 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             PreviousFocusedControl = null;
         }
 
+        /// <summary>
+        /// Applies the setting of the last focused control to the scope chosen in the quick input
+        /// dialog: a sequence setting to the sequences, a phase setting to the phases and a
+        /// control group setting to the control groups of the current group, of the network, of
+        /// the networks in its folder or of all networks.
+        /// </summary>
+        private void QuickInputButton_Click( object sender , RoutedEventArgs e )
+        {
+            // Nothing has had focus yet, so there is no setting to apply.
+            if( PreviousFocusedControl == null || SelectedControlGroup == null )
+                return;
+
+            // The object behind the focused control; inside a list this is the current item
+            object current_item = PreviousFocusedControl.DataContext is System.Collections.IEnumerable
+                ? CollectionViewSource.GetDefaultView( PreviousFocusedControl.DataContext ).CurrentItem
+                : PreviousFocusedControl.DataContext;
+
+            // Determine which property the last focused control is bound to
+
+            Binding binding = null;
+
+            if( PreviousFocusedControl is System.Windows.Controls.Primitives.ToggleButton )
+                binding = BindingOperations.GetBinding( PreviousFocusedControl , System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty );
+            else if( PreviousFocusedControl is ComboBox )
+                binding = BindingOperations.GetBinding( PreviousFocusedControl , System.Windows.Controls.Primitives.Selector.SelectedValueProperty );
+            else if( PreviousFocusedControl is TextBox )
+                binding = BindingOperations.GetBinding( PreviousFocusedControl , TextBox.TextProperty );
+
+            if( binding == null || current_item == null )
+                return;
+
+            // A path through the dialog (e.g. SelectedSequence.Cycle_time_option) names the
+            // property of the record it ends on.
+            string[] steps = binding.Path.Path.Split( '.' );
+
+            for( int i = 0; i < steps.Length - 1 && current_item != null; i++ )
+                current_item = current_item.GetType().GetProperty( steps[ i ] )?.GetValue( current_item );
+
+            string property_path = steps[ steps.Length - 1 ];
+
+            QuickInputDialog qConf = new QuickInputDialog
+            {
+                NetworkCCG = SelectedControlGroup,
+                TargetSetting = 14,
+                ParaName_ForDisplay = property_path,
+                Message = TryFindResource( "dialogtextQuickInput_ApplyCurrentSettingTo" ) as string,
+                Owner = this
+            };
+
+            qConf.ShowDialog();
+
+            // The networks whose control groups a wider scope reaches; the networks other than
+            // this one are marked as edited, as the network timing quick input does.
+            IEnumerable<Network> TargetNetworks( bool currentFolderOnly )
+            {
+                IEnumerable<Network> networks = currentFolderOnly ? Network.NetworkFolder.SortedNetworks : Network.Project.AllNetworks;
+
+                return networks.Where( n => n == Network || n.IsInputDataCompatible ).ToList();
+            }
+
+            void MarkAsEdited( IEnumerable<Network> networks )
+            {
+                foreach( Network n in networks.Where( n => n != Network ) )
+                    n.Project.MarkObjectAsEdited( n );
+
+                DialogEdited = true;
+            }
+
+            if( current_item is SingleControllerSequence sequence )
+            {
+                // The site sequences of the current sequence all hold the same value, so the
+                // first one gives it.
+                System.Reflection.PropertyInfo pi = typeof( Sequence ).GetProperty( property_path );
+                if( pi == null || !pi.CanWrite || !sequence.SiteSequences.Any() )
+                    return;
+
+                object value = pi.GetValue( sequence.SiteSequences.Values.First() );
+
+                void CopyToSequences( IEnumerable<NetworkCCG> ccgs )
+                {
+                    foreach( Sequence s in ccgs.SelectMany( c => c.Sequences ).ToList() )
+                        pi.SetValue( s , value );
+                }
+
+                switch( qConf.TargetSequenceOption )
+                {
+                    case enumSIQuickInputTargetSequenceOptions.AllSequencesCurrentCCG:
+                        sequence.ApplyToAllCCGSequencesCurrentCCG( property_path );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetSequenceOptions.AllSequencesAllCCGs:
+                        CopyToSequences( Network.SortedNetworkCCGs );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetSequenceOptions.AllSequencesAllCCGSAllNetworksCurrentFolder:
+                    case enumSIQuickInputTargetSequenceOptions.AllSequencesAllCCGSAllNetworks:
+                        IEnumerable<Network> networks = TargetNetworks( qConf.TargetSequenceOption == enumSIQuickInputTargetSequenceOptions.AllSequencesAllCCGSAllNetworksCurrentFolder );
+                        CopyToSequences( networks.SelectMany( n => n.SortedNetworkCCGs ) );
+                        MarkAsEdited( networks );
+                        break;
+                }
+
+                // The sequences shown here take the value they now hold again, so their views show
+                // it.
+                System.Reflection.PropertyInfo shown = typeof( SingleControllerSequence ).GetProperty( property_path );
+                if( shown != null && shown.CanWrite )
+                    foreach( SingleControllerSequence s in Sequences )
+                        shown.SetValue( s , shown.GetValue( s ) );
+            }
+            else if( current_item is SingleControllerPhase phase )
+            {
+                System.Reflection.PropertyInfo pi = typeof( Phase ).GetProperty( property_path );
+                if( pi == null || !pi.CanWrite || !phase.SitePhases.Any() )
+                    return;
+
+                object value = pi.GetValue( phase.SitePhases.Values.First() );
+
+                void CopyToPhases( IEnumerable<Sequence> sequences )
+                {
+                    foreach( Phase p in sequences.SelectMany( s => s.Phases ).ToList() )
+                        pi.SetValue( p , value );
+                }
+
+                switch( qConf.TargetPhaseOption )
+                {
+                    case enumSIQuickInputTargetPhaseOptions.AllPhasesCurrentCCGSequence:
+                        CopyToPhases( SelectedSequence.SiteSequences.Values );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetPhaseOptions.AllPhasesAllCCGSequences:
+                        CopyToPhases( SelectedControlGroup.Sequences );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetPhaseOptions.AllCCGsAllPhasesAllSequences:
+                        CopyToPhases( Network.SortedNetworkCCGs.SelectMany( c => c.Sequences ) );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetPhaseOptions.AllCCGsAllNetworksAllPhasesAllSequencesCurrentFolder:
+                    case enumSIQuickInputTargetPhaseOptions.AllCCGsAllNetworksAllPhasesAllSequences:
+                        IEnumerable<Network> networks = TargetNetworks( qConf.TargetPhaseOption == enumSIQuickInputTargetPhaseOptions.AllCCGsAllNetworksAllPhasesAllSequencesCurrentFolder );
+                        CopyToPhases( networks.SelectMany( n => n.SortedNetworkCCGs ).SelectMany( c => c.Sequences ) );
+                        MarkAsEdited( networks );
+                        break;
+                }
+
+                System.Reflection.PropertyInfo shown = typeof( SingleControllerPhase ).GetProperty( property_path );
+                if( shown != null && shown.CanWrite )
+                    foreach( SingleControllerPhase p in Phases )
+                        shown.SetValue( p , shown.GetValue( p ) );
+            }
+            else if( current_item is NetworkCCG ccg )
+            {
+                System.Reflection.PropertyInfo pi = typeof( NetworkCCG ).GetProperty( property_path );
+                if( pi == null || !pi.CanWrite )
+                    return;
+
+                object value = pi.GetValue( ccg );
+
+                switch( qConf.TargetOption )
+                {
+                    case enumSIQuickInputTargetOptions.AllCCGs:
+                        foreach( NetworkCCG c in Network.SortedNetworkCCGs.Where( c => c != ccg ) )
+                            pi.SetValue( c , value );
+                        DialogEdited = true;
+                        break;
+
+                    case enumSIQuickInputTargetOptions.AllCCGsAllNetworksCurrentFolder:
+                    case enumSIQuickInputTargetOptions.AllCCGsAllNetworks:
+                        IEnumerable<Network> networks = TargetNetworks( qConf.TargetOption == enumSIQuickInputTargetOptions.AllCCGsAllNetworksCurrentFolder );
+                        foreach( NetworkCCG c in networks.SelectMany( n => n.SortedNetworkCCGs ).Where( c => c != ccg ).ToList() )
+                            pi.SetValue( c , value );
+                        MarkAsEdited( networks );
+                        break;
+                }
+            }
+        }
+
         protected override void PreviousFocusedControlPropertyChanged( DependencyPropertyChangedEventArgs args )
         {
             base.PreviousFocusedControlPropertyChanged( args );
