@@ -106,9 +106,10 @@ namespace AlroVex.SI.UI.Ribbon
             TabManager tabmanager = TabItemsManager.Tabmanager;
             TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput_NetworkSignalPhaseTimings
+            TabItemsManager.OpenReports(() => ShowTabOutputSignalReports
             (
-                activeTabGroup: activeTabGroup
+                214,
+                activeTabGroup
             ));
         }
 
@@ -120,6 +121,16 @@ namespace AlroVex.SI.UI.Ribbon
         }
         #endregion
 
+        /// <summary>
+        /// Opens a signal report (214 phase timings, 209 signal offsets) of each network selected
+        /// for output that has a signalled site.
+        /// </summary>
+        private void ShowTabOutputSignalReports(int reportID, TabGroup activeTabGroup)
+        {
+            foreach (var network in GetSelectedNetworksForOutput(n => n.NetworkSites.Any(s => s.Site?.IsSignals ?? false)))
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, reportID, network, Project, 0, -3, activeTabGroup);
+        }
+
         #region Signal offsets
         private void commandNetworkSignalOffsets_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -130,9 +141,10 @@ namespace AlroVex.SI.UI.Ribbon
             TabManager tabmanager = TabItemsManager.Tabmanager;
             TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput_NetworkSignalOffsets
+            TabItemsManager.OpenReports(() => ShowTabOutputSignalReports
             (
-                activeTabGroup: activeTabGroup
+                209,
+                activeTabGroup
             ));
         }
 
@@ -154,9 +166,9 @@ namespace AlroVex.SI.UI.Ribbon
             TabManager tabmanager = TabItemsManager.Tabmanager;
             TabGroup activeTabGroup = tabmanager.ActiveTabGroup;
 
-            TabItemsManager.OpenReports(() => Project.ShowOutput_OutputForNetwork_Diagnostics
+            TabItemsManager.OpenReports(() => ShowTabOutputAggregateReport
             (
-                activeTabGroup: activeTabGroup
+                activeTabGroup
             ));
         }
 

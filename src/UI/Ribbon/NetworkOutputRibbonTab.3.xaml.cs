@@ -1,6 +1,7 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Collections.Generic;
@@ -150,7 +151,10 @@ namespace AlroVex.SI.UI.Ribbon
 				{
 					// The selected display types are passed here and the displays are not. The
 					// displays only gate whether the report runs.
-					MIMEVIAProcessor.RunNetworkStandardReport(activeTabGroup, selectedDisplayTypes, SelectedNetworks, selectedMovementClasses);
+					foreach (var network in SelectedNetworks)
+						foreach (var displayType in selectedDisplayTypes)
+							foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+								TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 208, network, Project, 20800 + displayType.Option, mc, activeTabGroup);
 				});
 			}
 		}

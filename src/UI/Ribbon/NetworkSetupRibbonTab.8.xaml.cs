@@ -88,7 +88,7 @@ namespace AlroVex.SI.UI.Ribbon
                 return;
             }
 
-            TabItemsManager.OpenReports(() => { new Report_MovementSummary(networks); });
+            TabItemsManager.OpenReports(() => { foreach (var network in networks) TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 212, network, Project, 0, -3); });
 
         }
 
