@@ -6,6 +6,8 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Classes;
+using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 
 namespace AlroVex.SI.UI.Ribbon
@@ -25,7 +27,7 @@ namespace AlroVex.SI.UI.Ribbon
             IEnumerable<int> selectedIntersectionMovements = null;
             // The selection is deferred, so it is evaluated against the current settings when the
             // condition below runs.
-            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == (int)ReportId.NLC) && mc.IsSelected).Select(mc => mc.MC_class);
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == 205) && mc.IsSelected).Select(mc => mc.MC_class);
 
             // Use the union of all the options
             selectedIntersectionMovements = SelectedNetworks
@@ -52,17 +54,10 @@ namespace AlroVex.SI.UI.Ribbon
                         foreach (var displayType in selectedDisplayTypes)
                         {
                             // The display type list can hold entries for other reports, so only
-                            // entries whose ReportId is NLC are run.
-                            if (displayType.ReportId != (int)ReportId.NLC) continue;
+                            // entries of the lane changes report (205) are run.
+                            if (displayType.ReportID != 205) continue;
 
-                            // The builder template depends on the project's external flow
-                            // connection type: "MC" selects NLCBuilder5, and any other name
-                            // selects NLCBuilder.
-                            var newTemplate = ((ProjectData)DataManager.Data).TransportNetworkData.ExternalFlowConnectionTypeName == "MC"
-                                              ? "NLCBuilder5"
-                                              : "NLCBuilder";
-
-                            subReportManager.SetAndRunReportTemplate(displayType, newTemplate, network.Id);
+                            ShowTabOutputDisplayTypeReport(displayType, network, selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC), activeTabGroup);
                         }
                     }
                 });
@@ -93,7 +88,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             var SelectedNetworks = GetSelectedNetworksForOutput();
 
-            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == (int)ReportId.NAF) && mc.IsSelected).Select(mc => mc.MC_class);
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == 205) && mc.IsSelected).Select(mc => mc.MC_class);
             var selectedDisplayTypes = UserSettingsManager.SortedNetworkLaneFlowsDisplayTypeOptions.Where(s => s.IsSelected);
             IEnumerable<int> selectedIntersectionMovements = null;
 
@@ -117,12 +112,10 @@ namespace AlroVex.SI.UI.Ribbon
                     {
                         foreach (var displayType in selectedDisplayTypes)
                         {
-                            // Only NAF display types count. The report is run from the fixed
-                            // RP007.NAF template, not from the display type itself, so each
-                            // network runs it once per matching entry.
-                            if (displayType.ReportId != (int)ReportId.NAF) continue;
+                            // Only display types of the lane flows report (205) count.
+                            if (displayType.ReportID != 205) continue;
 
-                            subReportManager.SetAndRunReportTemplate(RP007.NAF, network.Id);
+                            ShowTabOutputDisplayTypeReport(displayType, network, selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC), activeTabGroup);
                         }
                     }
                 });
@@ -168,8 +161,8 @@ namespace AlroVex.SI.UI.Ribbon
 
                         foreach (var displayType in selectedDisplayTypes)
                         {
-                            // Every picked display type is run here without a ReportId filter.
-                            subReportManager.SetAndRunReportTemplate(displayType, network.Id);
+                            // Every picked display type is run here without a ReportID filter.
+                            ShowTabOutputDisplayTypeReport(displayType, network, new[] { -3 }, activeTabGroup);
                         }
                     }
                 });
@@ -200,7 +193,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             var SelectedNetworks = GetSelectedNetworksForOutput();
 
-            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == (int)ReportId.NMF) && mc.IsSelected).Select(mc => mc.MC_class);
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == 207) && mc.IsSelected).Select(mc => mc.MC_class);
             var selectedDisplayTypes = UserSettingsManager.SortedNetworkMovementFlowDisplayTypeOptions.Where(s => s.IsSelected);
             var selectedOptions = UserSettingsManager.SortedNetworkMovementFlowDisplayOptions.Where(s => s.IsSelected);
             IEnumerable<int> selectedIntersectionMovements = null;
@@ -229,10 +222,10 @@ namespace AlroVex.SI.UI.Ribbon
                     {
                         foreach (var displayType in selectedDisplayTypes)
                         {
-                            // Display types whose ReportId is not NMF are skipped.
-                            if (displayType.ReportId != (int)ReportId.NMF) continue;
+                            // Display types not of the movement flows report (207) are skipped.
+                            if (displayType.ReportID != 207) continue;
 
-                            subReportManager.SetAndRunReportTemplate(displayType, network.Id);
+                            ShowTabOutputDisplayTypeReport(displayType, network, selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC), activeTabGroup);
                         }
                     }
                 });
@@ -269,6 +262,17 @@ namespace AlroVex.SI.UI.Ribbon
         #endregion
 
         #region OpenDropDownEvents
+
+        /// <summary>
+        /// Opens the report of a network display type (its report ID, option 4 as 4 and any other
+        /// as 2, report option the report ID times 100 plus the display type option) for each
+        /// movement class given.
+        /// </summary>
+        private void ShowTabOutputDisplayTypeReport(Options_StandardReport displayType, Network network, IEnumerable<int> movementClasses, TabGroup activeTabGroup)
+        {
+            foreach (var mc in movementClasses)
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(displayType.Option == 4 ? 4 : 2, displayType.ReportID, network, Project, displayType.ReportID * 100 + displayType.Option, mc, activeTabGroup);
+        }
 
         private void On_NetworkLayoutDropDownOpen(object sender, EventArgs e)
         {

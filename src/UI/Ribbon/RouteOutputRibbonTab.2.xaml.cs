@@ -8,6 +8,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Graphics.Layout;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using AlroVex.SI.UI.Windows;
 using AlroVex.SI.UI.Classes;
@@ -64,15 +65,13 @@ namespace AlroVex.SI.UI.Ribbon
                 if (CheckAndConfirmFolderSelection())
                 {
                     var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
-                    // Output is produced inside the callback given to OpenReports, so GUISupport
-                    // is initialised just before each run.
+                    // The reports are opened inside the callback given to OpenReports.
                     TabItemsManager.OpenReports(() =>
                     {
-                        //Produce output
-                        GUISupport.Init();
-                        // The output folder is read at run time, after the folder check has
-                        // passed.
-                        TabItemsManager.routeOutputGUI.doRouteFlowsOutputEvents(selectedRoutes, GlobalSettingsManager.setOutputFolder());
+                        foreach (var route in selectedRoutes)
+                            foreach (var option in selectedOptions)
+                                foreach (var mc in selectedMovementClasses.Intersect(includedMCClasses))
+                                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 307, route, Project, 30700 + option.Option, mc, activeTabGroup);
                     });
                 }
             }
@@ -161,9 +160,9 @@ namespace AlroVex.SI.UI.Ribbon
                     TabItemsManager.OpenReports(() =>
                     {
                         //Produce output
-                        GUISupport.Init();
-                        TabItemsManager.routeOutputGUI.doRouteLaneFlowsOutputEvents(selectedItems,
-                            GlobalSettingsManager.setOutputFolder());
+                        foreach (var route in selectedItems)
+                            foreach (var mc in selectedMovementClasses.Intersect(includedMCClasses))
+                                TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 311, route, Project, 0, mc, activeTabGroup);
                     });
                 }
             }

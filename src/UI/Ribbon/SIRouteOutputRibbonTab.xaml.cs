@@ -4,6 +4,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.Controls;
+using AlroVex.SI.UI.TabItems;
 using AlroVex.SI.UI.UserSettings;
 using System;
 using System.Windows;
@@ -79,7 +80,10 @@ namespace AlroVex.SI.UI.Ribbon
 			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 			TabItemsManager.OpenReports(() =>
 			{
-				MovementDisplayOutputs.WriteOutputs_MovementSummaries_DataFiles(SelectedRoutes, selectedGeometry.IsChecked, selectedMovementClasses, selectedDisplays, finalDestination, activeTabGroup);
+				foreach (var route in SelectedRoutes)
+					foreach (var display in selectedDisplays)
+						foreach (var mc in selectedMovementClasses.Intersect(route.IncludedMCClassesWithAllMC))
+							TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 309, route, Project, 30900 + display.MovementDisplay_id, mc, activeTabGroup);
 			});
 		}
 
@@ -128,8 +132,10 @@ namespace AlroVex.SI.UI.Ribbon
 			var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 			TabItemsManager.OpenReports(() =>
 			{
-				MovementDisplayOutputs.WriteOutputs_MovementSummaries_TABDataFiles(SelectedRoutes, finalDestination, UserSettingsManager.SortedRouteMidblockFlowDisplayOptions.Where(s => s.IsSelected == true).Select(o => o.iD),
-					MovementsFlowsDataType.DataGrid, selectedMovementClasses, activeTabGroup);
+				foreach (var route in SelectedRoutes)
+					foreach (var option in SelectedMidblockFlowsOutputs)
+						foreach (var mc in selectedMovementClasses.Intersect(route.IncludedMCClassesWithAllMC))
+							TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 308, route, Project, 30800 + option.Option, mc, activeTabGroup);
 			});
 		}
 
