@@ -78,24 +78,11 @@ namespace AlroVex.SI.UI.Windows
             // positions set here are overwritten by the numbering loop below.
             if (copy_approach & copy_exit)
             {
+                // Each stored item maps to its layout item as the approach and exit copies map
+                // them (GetLayoutLegItem).
                 site_leg_items = site_leg!.Leg_items
                     .OrderBy(li => li.Position)
-                    .Select(
-                        li => new SILAYOUT.Test.Mock.Leg_item(
-                            stroke: null,
-                            strokeThickness: 1.1,
-                            lanedisciplines: li.DisciplineList,
-                            lane: (li.Lane == null)
-                                ? null
-                                : new SILAYOUT.Test.Mock.Lane(
-                                    width: li.Lane.Width,
-                                    offset: li.Lane.Offset,
-                                    laneno: li.Lane.IsApproachLane ? 1 : 2,
-                                    drawlinemarking: li.Lane.DrawLineMarking,
-                                    arrows: li.Lane.NumberOfArrows,
-                                    islocked: li.Lane.IsLocked,
-                                    lockpos: li.Lane.LockPosition),
-                            position: li.Position + 1.5f))
+                    .Select(li => GetLayoutLegItem(li))
                     .ToList();
             }
             else
