@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.TabItems
         /// variable run shown in the general list, in the order of their positions, and its rows
         /// in the order of the table's sort setting; then the fixed footnotes.
         /// </summary>
-        private void CreateReport()
+        internal void CreateReport()
         {
             RemoveAllTables();
             if (Project == null)
