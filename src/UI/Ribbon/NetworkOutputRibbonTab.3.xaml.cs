@@ -106,7 +106,10 @@ namespace AlroVex.SI.UI.Ribbon
 					var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 					TabItemsManager.OpenReports(() =>
 					{
-						ShowTabOutputMovementClassReports(SelectedNetworks, selectedMovementClasses, displays, activeTabGroup);
+						foreach (var network in SelectedNetworks)
+							foreach (var display in displays)
+								foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+									TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 213, network, Project, 21300 + display.MovementDisplay_id, mc, activeTabGroup);
 					});
 				}
 			}
