@@ -266,24 +266,28 @@ namespace AlroVex.SI.UI.Windows
             {
                 switch (userReport.UserReportOption)
                 {
-                    // Junction reports are treated as network reports, so unchecking network
-                    // reports also hides them.
-                    case UserReportOptions.Junction:
+                    // Network-by-routes reports are treated as network reports, so unchecking
+                    // network reports also hides them.
+                    case UserReportType.NetworkReport:
+                    case UserReportType.NetworkByRoutesReport:
 
                         return ShowNetworkReports;
 
-                    case UserReportOptions.Link:
-                    case UserReportOptions.Leg:
+                    case UserReportType.RouteReport:
 
                         return ShowRouteReports;
 
-                    case UserReportOptions.Site:
-                    case UserReportOptions.SiteLocations:
+                    case UserReportType.SiteReport:
+                    case UserReportType.NetworkSiteReport:
+                    case UserReportType.RouteSiteReport:
 
                         return ShowSiteReports;
 
-                    case UserReportOptions.Lane:
-                    case UserReportOptions.MovementsMatrix:
+                    case UserReportType.AssignSchemeReport:
+                    case UserReportType.AssignNetworkReport:
+                    case UserReportType.AssignNetworkByRoutesReport:
+                    case UserReportType.AssignNetworkSiteReport:
+                    case UserReportType.AssignRouteReport:
 
                         return ShowAssignReports;
                 }
@@ -296,29 +300,29 @@ namespace AlroVex.SI.UI.Windows
                     // Each standard report option belongs to exactly one category checkbox; a new
                     // option added to the enum is shown regardless of the checkboxes until it is
                     // listed here.
-                    case StandardReportOptions.NetworkCapacityIndeces:
-                    case StandardReportOptions.NetworkPerformanceRecordForDemandFlowsAndCongestion:
-                    case StandardReportOptions.NetworkPerformanceResultsForSelectedTimePeriod:
-                    case StandardReportOptions.NetworkPerformanceResultsSummary:
+                    case StandardReportType.Network:
+                    case StandardReportType.NetworkByRoutes:
 
                         return ShowNetworkReports;
 
-                    case StandardReportOptions.SummaryResults:
-                    case StandardReportOptions.SummaryResultsNetworkFormat:
-                    case StandardReportOptions.InitialvehicleQueues:
-                    case StandardReportOptions.InitialVehicleQueuesNetworkFormat:
-                    case StandardReportOptions.InitialVehicleQueueSummary:
-                    case StandardReportOptions.QueueAnalysis:
-                    case StandardReportOptions.PerformanceAnalysisSummary:
-                    case StandardReportOptions.AllInputData:
+                    case StandardReportType.Route:
+
+                        return ShowRouteReports;
+
+                    case StandardReportType.Site:
+                    case StandardReportType.NetworkSite:
+                    case StandardReportType.SiteVolumeBin:
+                    case StandardReportType.NetworkSite_All:
+                    case StandardReportType.NetworkSite_Movements:
 
                         return ShowSiteReports;
 
-                    case StandardReportOptions.MovementResults:
-                    case StandardReportOptions.MovementResultsNetworkFormat:
-                    case StandardReportOptions.ConsolidatedMovementResultsNetworkFormat:
-                    case StandardReportOptions.MovementCapacityIndeces:
-                    case StandardReportOptions.MovementMeasuresForAverageVehicleTrace:
+                    case StandardReportType.AssignScheme:
+                    case StandardReportType.AssignNetwork:
+                    case StandardReportType.VolumeBin:
+                    case StandardReportType.AssignNetworkByRoutes:
+                    case StandardReportType.AssignNetworkSites:
+                    case StandardReportType.AssignVolumeBin:
 
                         return ShowAssignReports;
                 }
@@ -360,7 +364,7 @@ namespace AlroVex.SI.UI.Windows
                 // tab can match even when its title does not contain the term.
                 switch (tab)
                 {
-                    case SiteTabItem siteTab:
+                    case SiteBasedTabItem siteTab:
 
                         {
                             Site site = siteTab.Site;
@@ -374,7 +378,31 @@ namespace AlroVex.SI.UI.Windows
                             return false;
                         }
 
-                    case NetworkTabItem networkTab:
+                    case NetworkSiteOutputBasedTabItem networkSiteTab:
+
+                        {
+                            NetworkSite networkSite = networkSiteTab.NetworkSite;
+                            // A network site matches on the underlying site's intersection ID but
+                            // on its own name within the network, not on the site's name.
+                            Site site = networkSiteTab.NetworkSite.Site;
+                            Network network = networkSite.Network;
+
+                            if (CheckStringContains(site.Intersectionid, searchTerm))
+                                return true;
+
+                            if (CheckStringContains(networkSite.Name, searchTerm))
+                                return true;
+
+                            if (CheckStringContains(network.NetworkID, searchTerm))
+                                return true;
+
+                            if (CheckStringContains(network.Name, searchTerm))
+                                return true;
+
+                            return false;
+                        }
+
+                    case NetworkBasedTabItem networkTab:
 
                         {
                             Network network = networkTab.Network;
@@ -388,7 +416,7 @@ namespace AlroVex.SI.UI.Windows
                             return false;
                         }
 
-                    case RouteTabItem routeTab:
+                    case RouteBasedTabItem routeTab:
 
                         {
                             Route route = routeTab.Route;
@@ -417,30 +445,6 @@ namespace AlroVex.SI.UI.Windows
 
                         {
                             Network network = standardReportTab.Network;
-
-                            if (CheckStringContains(network.NetworkID, searchTerm))
-                                return true;
-
-                            if (CheckStringContains(network.Name, searchTerm))
-                                return true;
-
-                            return false;
-                        }
-
-                    case NetworkSiteTabItem networkSiteTab:
-
-                        {
-                            NetworkSite networkSite = networkSiteTab.NetworkSite;
-                            // A network site matches on the underlying site's intersection ID but
-                            // on its own name within the network, not on the site's name.
-                            Site site = networkSiteTab.NetworkSite.Site;
-                            Network network = networkSite.Network;
-
-                            if (CheckStringContains(site.Intersectionid, searchTerm))
-                                return true;
-
-                            if (CheckStringContains(networkSite.Name, searchTerm))
-                                return true;
 
                             if (CheckStringContains(network.NetworkID, searchTerm))
                                 return true;

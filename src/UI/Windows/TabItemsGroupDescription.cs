@@ -142,10 +142,10 @@ public class TabItemsGroupDescription : GroupDescription
                     return new TabGroupItem("", "Site User Reports", SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Site Ribbon/SITE REPORTS_Site User Report 16.svg"));
                     // This case uses the same empty id and name as SiteReport, so both kinds share
                     // one "Site User Reports" group even though the icons differ.
-                    case UserReportType.SiteOutput:
+                    case UserReportType.NetworkSiteReport:
                     return new TabGroupItem("", "Site User Reports", SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Network Site Ribbon/NETWORK SITE REPORTS_User Report 16.svg"));
                     // Network reports and network outputs share one header.
-                    case UserReportType.NetworkReport: case UserReportType.NetworkOutput:
+                    case UserReportType.NetworkReport: case UserReportType.NetworkByRoutesReport:
                     return new TabGroupItem("", "Network User Reports", SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Network Ribbon/NETWORK OUTPUT_User Report 16.svg"));
                 case UserReportType.RouteReport:
                     return new TabGroupItem("", "Route User Reports", SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Route Ribbon/ROUTE OUTPUT_User Report 16.svg"));
