@@ -148,6 +148,53 @@ namespace AlroVex.SI.Data
             get { return OutputColours.LevelOfServiceText(Level_of_service); }
         }
 
+        /// <summary>
+        /// The site's class of the movement's first (primary) class output.
+        /// </summary>
+        public Movement_class Movement_class
+        {
+            get { return CurrentVersionOutputMovementVehicleODMCs.FirstOrDefault()?.MovementClass; }
+        }
+
+        /// <summary>
+        /// The measure the level of service is taken from, with its unit: the average control
+        /// delay in seconds where the network's (or site's) LOS method is delay based, else the
+        /// degree of saturation (no unit).
+        /// </summary>
+        public string LOS_Area_with_unit_str
+        {
+            get
+            {
+                Network network = Outputset?.Network;
+                bool delayBased = network != null ? network.isLOSMethodDelayBased : (Outputset?.Site?.ModelSetting?.isLOSMethodDelayBased ?? true);
+                if (!delayBased)
+                    return Deg_satn.ToString("F3");
+                return string.Format("{0} {1}", Delay_control_average.ToString("F1"), SIResourceManager.GetStringResource("unitstring_Sec"));
+            }
+        }
+
+        /// <summary>
+        /// The downstream links of the movement: the approach lanes, at the next network site, of
+        /// the leg connected to the leg the movement leaves by, in lane order. None where the exit
+        /// leg is not connected to another site.
+        /// </summary>
+        public IEnumerable<OutputMovementVehicleLink> SortedMovementVehicleLinks
+        {
+            get
+            {
+                Site site = Outputset?.Site;
+                NetworkSite networkSite = Outputset?.Network?.NetworkSites.FirstOrDefault(s => s.Site == site);
+                NetworkLeg exitLeg = networkSite?.NetworkLegs.FirstOrDefault(l => (int)l.Orientation == Entity.Destination);
+                if (exitLeg == null)
+                    return Enumerable.Empty<OutputMovementVehicleLink>();
+                return exitLeg.ConnectedLegs
+                    .Select(l => l.NetworkSite?.SiteOutputset?.Output_legs.FirstOrDefault(o => o.Entity.Orientation == (int)l.Orientation))
+                    .Where(o => o != null)
+                    .SelectMany(o => o.SortedOutputApproachLanes)
+                    .Select(l => new OutputMovementVehicleLink(l)).ToList();
+            }
+        }
+
         public bool Is_LOS_highlighted
         {
             get { return Outputset.IsWorseThanTarget(Outputset, Level_of_service); }
@@ -260,6 +307,50 @@ namespace AlroVex.SI.Data
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// A downstream link (approach lane of the next site) of a movement.
+    /// </summary>
+    public class OutputMovementVehicleLink
+    {
+        public OutputMovementVehicleLink(Output_lane outputLane)
+        {
+            Output_lane = outputLane;
+        }
+
+        public Output_lane Output_lane { get; }
+
+        /// <summary>
+        /// The link's queue storage for the movement's vehicles.
+        /// </summary>
+        public OutputMovementVehicleLinkVeh GetLinkVeh(Movement_vehicle_od movVehOD)
+        {
+            return new OutputMovementVehicleLinkVeh(Output_lane);
+        }
+    }
+
+    /// <summary>
+    /// The queue storage of a link for a movement's vehicles.
+    /// </summary>
+    public class OutputMovementVehicleLinkVeh
+    {
+        private readonly Output_lane _outputLane;
+
+        public OutputMovementVehicleLinkVeh(Output_lane outputLane)
+        {
+            _outputLane = outputLane;
+        }
+
+        /// <summary>
+        /// The spare queue storage space of the lane: its queue storage space less its percentile
+        /// back-of-queue distance (the two the queue storage ratio is taken from), in the
+        /// distance unit of the outputs. Negative when the queue overflows the storage.
+        /// </summary>
+        public float Spare_space_remaining
+        {
+            get { return _outputLane.Queue_space - _outputLane.Queue_dist_maxback_percentile; }
+        }
     }
 
     /// <summary>

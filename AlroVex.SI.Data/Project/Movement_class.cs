@@ -117,6 +117,14 @@ namespace AlroVex.SI.Data
             get { return Resource(Entity.Display_id_resourcekey, Display_id); }
         }
 
+        /// <summary>
+        /// The class's display id as shown for the primary class of a movement.
+        /// </summary>
+        public string Display_id_Primary
+        {
+            get { return Display_id; }
+        }
+
         public string LongName_ForDisplay
         {
             get { return string.Format("{0} ({1})", Name_ForDisplay, Display_id_ForDisplay); }
