@@ -76,6 +76,24 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// True when the route passes the site at the given rank entering by the origin leg and
+        /// leaving by the destination leg.
+        /// </summary>
+        public bool GetIsPartOfAnyRouteForLegODRoute(enumSILegOrientations origin, enumSILegOrientations destination, int rank, Site site)
+        {
+            return RouteNwSites.Any(r => r.Rank == rank && r.site == site && r.Origin == origin && r.Destination == destination);
+        }
+
+        /// <summary>
+        /// True when the remainder of the route, from the given rank on, passes the site entering
+        /// by the origin leg and leaving by the destination leg.
+        /// </summary>
+        public bool GetIsPartOfAnyRouteForLegODRemainderRoute(enumSILegOrientations origin, enumSILegOrientations destination, int rank, Site site)
+        {
+            return RouteNwSites.Any(r => r.Rank >= rank && r.site == site && r.Origin == origin && r.Destination == destination);
+        }
+
+        /// <summary>
         /// The common control groups the route passes, in the order it meets them.
         /// </summary>
         public IEnumerable<NetworkCCG> SortedCCG_Distinct

@@ -628,6 +628,14 @@ namespace AlroVex.SI.UI.Controls
                 dialog.DoHelp();
         }
 
+        /// <summary>
+        /// Nothing to do here: the dialogs' texts come from the string resource dictionaries
+        /// (DynamicResource), which follow the chosen language themselves.
+        /// </summary>
+        protected void TranslateControls()
+        {
+        }
+
         protected virtual void DoHelp()
         {
             var helpString = GetValue(HelpProvider.HelpStringProperty) as string;

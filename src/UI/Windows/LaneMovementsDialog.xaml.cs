@@ -13,8 +13,8 @@ namespace AlroVex.SI.UI.Windows
     public partial class LaneMovementsDialog : UI.Controls.MasterSiteBasedDialog
     {
         public LaneMovementsDialog()
+            : base() // the master site dialog's initialisation (MasterDialog, MasterSIProjectDBBasedDialog constructors)
         {
-            InitializeMSDialog();
 
             // The wait cursor stays set until SitePropertyChanged clears it, even when the site is
             // null.

@@ -175,11 +175,11 @@ public partial class MovementDefinitionsDialog
             {
                 // check is movement is part of any route
                 bool checkInclMovRemaineder = effectedODs.Any
-                    (od => RouteDB.GetIsPartOfAnyRouteForLegODRoute(od.Origin,
-                               od.Destination, route.ID,
+                    (od => route.GetIsPartOfAnyRouteForLegODRoute(od.Origin,
+                               od.Destination,
                                rSite.Rank, Site)
-                        && RouteDB.GetIsPartOfAnyRouteForLegODRemainderRoute(od.Origin,
-                            od.Destination, route.ID,
+                        && route.GetIsPartOfAnyRouteForLegODRemainderRoute(od.Origin,
+                            od.Destination,
                             rSite.Rank, Site));
 
                 // A removed OD only affects this route when it is part of both the route and its

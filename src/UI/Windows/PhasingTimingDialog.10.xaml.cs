@@ -12,6 +12,12 @@ namespace AlroVex.SI.UI.Windows
     public partial class PhasingTimingDialog : Controls.MasterSiteBasedDialog
     {
         /// <summary>
+        /// The layout presentation the dialog shows; the movement IDs slide panel follows the
+        /// advanced-tab selection in the modes listed in UpdateAdvancedLayoutHighlighting.
+        /// </summary>
+        internal EditLayoutPresentationMode PresentationMode { get; set; }
+
+        /// <summary>
         /// Picks the layout highlight for the selected advanced-tab movement. Each handled
         /// selection type returns early, so only one branch applies, and anything unhandled falls
         /// through to the clearing call at the end.
@@ -300,5 +306,15 @@ namespace AlroVex.SI.UI.Windows
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Layout presentation modes of the phasing and timing dialog.
+    /// </summary>
+    public enum EditLayoutPresentationMode
+    {
+        VOLUMES,
+        PROGRESSION,
+        DSATTING
     }
 }
