@@ -46,5 +46,25 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { "Sequence 1", "Sequence 2" }, GroupNames(ccg, first));
             Assert.Equal(new[] { 0, 1 }, second.SortedSequences.Where(s => s.NetworkCCG == ccg).Select(s => s.Position).OrderBy(p => p));
         }
+
+        [Fact]
+        public void TheGroupMovementSummaryGivesEachMovementItsClassLOSMeasureAndDownstreamSpareSpace()
+        {
+            Network network = BuildCorridor();
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+            NetworkSite first = network.NetworkSites.Single(ns => ns.Site.Name == "First St");
+            NetworkSite second = network.NetworkSites.Single(ns => ns.Site.Name == "Second St");
+            Output_leg secondWest = second.SiteOutputset.Output_legs.Single(l => l.Orientation == AlroVex.SI.Resources.enumSILegOrientations.West);
+            new Output_lane { Laneno = 1, Queue_space = 120f, Queue_dist_maxback_percentile = 45f }.Output_leg = secondWest;
+            new Output_lane { Laneno = 2, Queue_space = 80f, Queue_dist_maxback_percentile = 90f }.Output_leg = secondWest;
+
+            Output_movement_vehicle_od through = first.SiteOutputset.Output_movement_vehicle_ods.Single();
+            Assert.Equal(1, through.Movement_class.MC_class);
+            Assert.StartsWith(through.Delay_control_average.ToString("F1"), through.LOS_Area_with_unit_str);
+            // The movement leaves by the east leg into the second site's west approach: 75 m
+            // spare on one lane, 10 m over on the other.
+            Assert.Equal(65f, through.SortedMovementVehicleLinks.Sum(l => l.GetLinkVeh(through.MovVehOD).Spare_space_remaining), 3);
+            Assert.Empty(second.SiteOutputset.Output_movement_vehicle_ods.Single().SortedMovementVehicleLinks);
+        }
     }
 }
