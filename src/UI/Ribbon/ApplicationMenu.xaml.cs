@@ -537,7 +537,8 @@ namespace AlroVex.SI.UI.Ribbon
             bool isLicensed = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
             bool isTimeLimited = (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTimeLimitedProperty);
 
-            var license = (LicenseLevel)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseLevelProperty);
+            var license = (enumLicenseLevel)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseLevelProperty);
+            var licenseType = (enumSILicenseType)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty);
             var cat = (AlroVex.Licensing.enumSSLicenseCategory)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicenseCategoryProperty);
 
             // A licensed, registered, non-trial copy adds no status line. A trial copy adds the
@@ -561,10 +562,10 @@ namespace AlroVex.SI.UI.Ribbon
 
             // The maximum-users line is written only for non-network licences that are
             // Professional, Plus or MultiUser.
-            if (license != LicenseLevel.Network &&
+            if (license != enumLicenseLevel.Floating &&
                 (cat == AlroVex.Licensing.enumSSLicenseCategory.Professional ||
-                 license == LicenseLevel.Plus ||
-                 license == LicenseLevel.MultiUser))
+                 licenseType == enumSILicenseType.PLUS ||
+                 license == enumLicenseLevel.Enterprise))
             {
                 sb.AppendLine(string.Format(Application.Current.TryFindResource("stringAboutLicenseMaxNumUsersStringFormat") as string, LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.MaxLicSeatsProperty)));
             }

@@ -82,8 +82,10 @@ namespace AlroVex.SI.UI.Ribbon
 						int option = 2;
 
 						// Every selected display type passes the same arguments, so repeated calls
-						// are left to ShowOrCreate to show the existing tab.
-						var SelectedTab = TabItemsManager.ShowOrCreate<StandardReportTabItem>(option, FormIds.Network_Output, Network, Project, 0, selectedMovementClass, activeTabGroup);
+						// are left to ShowOrCreate to show the existing tab. The network output
+						// report is the network summary (202), whose pages (20201, 20202) the
+						// report fragment list files under "Network Output".
+						var SelectedTab = TabItemsManager.ShowOrCreate<StandardReportTabItem>(option, 202, Network, Project, 0, selectedMovementClass, activeTabGroup);
 					}
 				}
 			}

@@ -101,11 +101,13 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 if (CheckAndConfirmFolderSelection())
                 {
+                    var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
+
+                    // The lane utilisation report (312) of each route, for all classes (-3).
                     TabItemsManager.OpenReports(() =>
                     {
-                        //Produce output
-                        GUISupport.Init();
-                        TabItemsManager.routeOutputGUI.doRouteLaneUtilisationOutputEvents(selectedItems, GlobalSettingsManager.setOutputFolder());
+                        foreach (var route in selectedItems)
+                            TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 312, route, Project, 0, -3, activeTabGroup);
                     });
                 }
             }

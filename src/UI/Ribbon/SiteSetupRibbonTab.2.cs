@@ -210,12 +210,14 @@ namespace AlroVex.SI.UI.Ribbon
                             var isMajorRoadsApproaching = selectedSites.Any(t =>
                             {
                                 {
-                                    // A missing leg counts as flare mode 0 through the
+                                    // The flare of a leg is its roundabout flare length (read
+                                    // without adding roundabout data to the leg). A missing leg
+                                    // counts as flare 0 through the
                                     // null-conditional and null-coalescing operators, so a site
                                     // lacking either leg counts as not approaching.
                                     var leg1 = t.Legs.FirstOrDefault((Leg i) => ((int)i.Orientation == (int)selectedMajorRoadOrientation.GetValueOrDefault()));
                                     var leg2 = t.Legs.FirstOrDefault((Leg i) => ((int)i.Orientation == (int)selectedMajorRoadOrientation.GetValueOrDefault() + 4 % 8));
-                                    return (leg1?.Flaremode ?? 0) != 0 && (leg2?.Flaremode ?? 0) != 0;
+                                    return (leg1?.Leg_roundabouts.FirstOrDefault()?.Flare_length ?? 0) != 0 && (leg2?.Leg_roundabouts.FirstOrDefault()?.Flare_length ?? 0) != 0;
                                 }
                             });
 
