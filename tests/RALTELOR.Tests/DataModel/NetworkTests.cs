@@ -113,6 +113,19 @@ namespace RALTELOR.Tests.DataModel
             }
         }
 
+        [Fact]
+        public void ARemovedLegMovementOfASiteIsFoundOnTheRouteThatMakesItAtThatRank()
+        {
+            Network network = BuildCorridor();
+            Route route = network.Routes.Single();
+            Site second = SiteNamed("Second St");
+
+            Assert.True(route.GetIsPartOfAnyRouteForLegODRoute(enumSILegOrientations.West, enumSILegOrientations.East, 1, second)
+                && route.GetIsPartOfAnyRouteForLegODRemainderRoute(enumSILegOrientations.West, enumSILegOrientations.East, 1, second));
+            Assert.False(route.GetIsPartOfAnyRouteForLegODRoute(enumSILegOrientations.East, enumSILegOrientations.West, 1, second));
+            Assert.False(route.GetIsPartOfAnyRouteForLegODRoute(enumSILegOrientations.West, enumSILegOrientations.East, 0, second));
+        }
+
         [Theory]
         [InlineData(false, false, true)]
         [InlineData(true, false, false)]
