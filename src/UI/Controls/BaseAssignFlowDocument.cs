@@ -12,6 +12,11 @@ namespace AlroVex.SI.UI.Controls
     /// </summary>
     public abstract class BaseAssignFlowDocument : BaseFlowDocument, IDisposable
     {
+        /// <summary>
+        /// Whether the page shows balloon tips on its display, as the page's XAML sets it.
+        /// </summary>
+        public bool ShowBalloon { get; set; } = true;
+
         #region Constructor
 
         static BaseAssignFlowDocument()

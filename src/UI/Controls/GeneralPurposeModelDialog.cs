@@ -22,6 +22,16 @@ namespace AlroVex.SI.UI.Controls
             YES, NO, CANCEL
         }
 
+        #region Commands
+
+        /// <summary>
+        /// The OK and Cancel commands the dialogs' buttons and command bindings name.
+        /// </summary>
+        public static readonly RoutedCommand OkCommand = new RoutedCommand("Ok", typeof(GeneralPurposeModelDialog));
+        public static readonly RoutedCommand CancelCommand = new RoutedCommand("Cancel", typeof(GeneralPurposeModelDialog));
+
+        #endregion
+
         #region Dependency Properties
 
         /// <summary>

@@ -17,6 +17,25 @@ namespace AlroVex.SI.UI.Controls
 {
     public class ValidatedNumericBox : ValidatedTextBox
     {
+        /// <summary>
+        /// The number in the box: setting it writes its text, and a number typed into the box sets it.
+        /// </summary>
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(ValidatedNumericBox),
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (o, a) => { var box = (ValidatedNumericBox)o; if (!double.TryParse(box.Text, out double shown) || shown != (double)a.NewValue) box.Text = a.NewValue.ToString(); }));
+
+        public double Value
+        {
+            get { return (double)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        protected override void OnTextChanged(TextChangedEventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (double.TryParse(Text, out double value) && value != Value)
+                Value = value;
+        }
+
         public static readonly DependencyProperty NumericDataItemNameProperty = DependencyProperty.Register("NumericDataItemName", typeof(string), typeof(ValidatedNumericBox), new UIPropertyMetadata(string.Empty, NumericDataItemNamePropertyChanged));
         public static readonly DependencyProperty SiteProperty = DependencyProperty.Register("Site", typeof(Site), typeof(ValidatedNumericBox), new UIPropertyMetadata(null, SitePropertyChanged));
         public static readonly DependencyProperty BaseModelIDProperty = DependencyProperty.Register("BaseModelID", typeof(int?), typeof(ValidatedNumericBox), new UIPropertyMetadata((o, a) => { (o as ValidatedNumericBox).BaseModelIDPropertyChanged(a); }));
