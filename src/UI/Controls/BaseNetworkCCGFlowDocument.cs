@@ -13,6 +13,11 @@ namespace AlroVex.SI.UI.Controls
     /// </summary>
     public abstract class BaseNetworkCCGFlowDocument : BaseNetworkFlowDocument
     {
+        /// <summary>
+        /// Whether the page is one of the assignment scheme editor's pages, as the page's XAML sets it.
+        /// </summary>
+        public bool AppliesToSchemeEditor { get; set; }
+
         public static DependencyProperty NetworkCCGProperty = DependencyProperty.Register("NetworkCCG", typeof(NetworkCCG), typeof(BaseNetworkCCGFlowDocument), new PropertyMetadata((s, e) => ((BaseNetworkCCGFlowDocument)s).NetworkCCGPropertyChanged(e)));
 
         public NetworkCCG NetworkCCG
