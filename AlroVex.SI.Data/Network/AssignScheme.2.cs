@@ -330,15 +330,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The network output of the scheme's last processing, which holds the timing outputs of
-        /// the common control group.
-        /// </summary>
-        public NetworkOutput GetNetworkCCGOutput(NetworkCCG networkCCG)
-        {
-            return networkCCG == null ? null : NetworkOutput;
-        }
-
-        /// <summary>
         /// The assignment outputs of the scheme (trips between zones and their paths).
         /// </summary>
         public OutputAssignScheme OutputAssignScheme

@@ -247,14 +247,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The timing outputs of the group from the last processing of its network.
-        /// </summary>
-        public NetworkOutput NetworkCCGOutput
-        {
-            get { return Network?.NetworkOutput; }
-        }
-
-        /// <summary>
         /// Takes the group settings of the model.
         /// </summary>
         public void SetDefaultValuesFromModel(Model model)

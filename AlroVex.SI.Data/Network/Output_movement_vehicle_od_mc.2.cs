@@ -182,13 +182,5 @@ namespace AlroVex.SI.Data
         {
             get { return MovementClass; }
         }
-
-        /// <summary>
-        /// The ID of the site's movement class these outputs are for (0 when the site has none of that class).
-        /// </summary>
-        public int Movement_Class_Id
-        {
-            get { return MovementClass == null ? 0 : MovementClass.Movement_class_id; }
-        }
     }
 }

@@ -20,16 +20,6 @@ namespace AlroVex.SI.Data
             get { return OutputPhaseIds.PhaseId(Output_movement_vehicle_od_mc?.Output_movement_vehicle_od?.Outputset, End_phase); }
         }
 
-        public int Gaf_phase_start
-        {
-            get { return Start_phase; }
-        }
-
-        public int Gaf_phase_end
-        {
-            get { return End_phase; }
-        }
-
         /// <summary>
         /// The ID of the movement as the displays show it.
         /// </summary>

@@ -165,14 +165,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The lane discipline of the item: the movements its approach lane serves.
-        /// </summary>
-        public IEnumerable<Lane_approach_movement> DisciplineList
-        {
-            get { return ApproachLane?.LaneApproach?.SortedExistingLaneApproachMovements ?? Enumerable.Empty<Lane_approach_movement>(); }
-        }
-
-        /// <summary>
         /// How the item is drawn in the lane selector: slip lanes by side, exclusive or shared, with
         /// or without a hatched separator; the strip island beside a slip lane; any other item plain.
         /// </summary>

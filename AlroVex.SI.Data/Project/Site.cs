@@ -267,11 +267,6 @@ namespace AlroVex.SI.Data
             ChangesRejected?.Invoke(this, EventArgs.Empty);
         }
 
-        public void NotifyQuickInputChangesSubmitted()
-        {
-            QuickInputChangesSubmitted?.Invoke(this, EventArgs.Empty);
-        }
-
         public void NotifyNameChanged()
         {
             NameChanged?.Invoke(this, EventArgs.Empty);

@@ -139,11 +139,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_MC_accel_param> _Model_MC_accel_params;
 
-        public void AddModel_MC_accel_param(Model_MC_accel_param obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_MC_decel_param records, made on first read.
         /// </summary>
@@ -161,11 +156,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_MC_decel_param> _Model_MC_decel_params;
-
-        public void AddModel_MC_decel_param(Model_MC_decel_param obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_MC_fuel_emission records, made on first read.
@@ -185,11 +175,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_MC_fuel_emission> _Model_MC_fuel_emissions;
 
-        public void AddModel_MC_fuel_emission(Model_MC_fuel_emission obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_MC_merge_param_sitecontroltype records, made on first read.
         /// </summary>
@@ -207,11 +192,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_MC_merge_param_sitecontroltype> _Model_MC_merge_param_sitecontroltypes;
-
-        public void AddModel_MC_merge_param_sitecontroltype(Model_MC_merge_param_sitecontroltype obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_NetworkCCG records, made on first read.
@@ -231,11 +211,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_NetworkCCG> _Model_NetworkCCGs;
 
-        public void AddModel_NetworkCCG(Model_NetworkCCG obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_NetworkResultTarget records, made on first read.
         /// </summary>
@@ -253,11 +228,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_NetworkResultTarget> _Model_NetworkResultTargets;
-
-        public void AddModel_NetworkResultTarget(Model_NetworkResultTarget obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_NetworkSite records, made on first read.
@@ -277,11 +247,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_NetworkSite> _Model_NetworkSites;
 
-        public void AddModel_NetworkSite(Model_NetworkSite obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_Network_mc records, made on first read.
         /// </summary>
@@ -299,11 +264,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_Network_mc> _Model_Network_mcs;
-
-        public void AddModel_Network_mc(Model_Network_mc obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_Network records, made on first read.
@@ -323,11 +283,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_Network> _Model_Networks;
 
-        public void AddModel_Network(Model_Network obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_Route_mc records, made on first read.
         /// </summary>
@@ -345,11 +300,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_Route_mc> _Model_Route_mcs;
-
-        public void AddModel_Route_mc(Model_Route_mc obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_Route records, made on first read.
@@ -369,11 +319,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_Route> _Model_Routes;
 
-        public void AddModel_Route(Model_Route obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_analysis records, made on first read.
         /// </summary>
@@ -391,11 +336,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_analysis> _Model_analyses;
-
-        public void AddModel_analysis(Model_analysis obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_designlife records, made on first read.
@@ -415,11 +355,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_designlife> _Model_designlifes;
 
-        public void AddModel_designlife(Model_designlife obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_flowscale records, made on first read.
         /// </summary>
@@ -437,11 +372,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_flowscale> _Model_flowscales;
-
-        public void AddModel_flowscale(Model_flowscale obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_gapacceptance_specific_app records, made on first read.
@@ -461,11 +391,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_gapacceptance_specific_app> _Model_gapacceptance_specific_apps;
 
-        public void AddModel_gapacceptance_specific_app(Model_gapacceptance_specific_app obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_island records, made on first read.
         /// </summary>
@@ -483,11 +408,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_island> _Model_islands;
-
-        public void AddModel_island(Model_island obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_lane_approach records, made on first read.
@@ -507,11 +427,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_lane_approach> _Model_lane_approaches;
 
-        public void AddModel_lane_approach(Model_lane_approach obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_lane_exit_merge_param records, made on first read.
         /// </summary>
@@ -529,11 +444,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_lane_exit_merge_param> _Model_lane_exit_merge_params;
-
-        public void AddModel_lane_exit_merge_param(Model_lane_exit_merge_param obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_lane_exit records, made on first read.
@@ -553,11 +463,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_lane_exit> _Model_lane_exits;
 
-        public void AddModel_lane_exit(Model_lane_exit obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_lane_segment records, made on first read.
         /// </summary>
@@ -575,11 +480,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_lane_segment> _Model_lane_segments;
-
-        public void AddModel_lane_segment(Model_lane_segment obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_lane records, made on first read.
@@ -599,11 +499,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_lane> _Model_lanes;
 
-        public void AddModel_lane(Model_lane obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_leg_label records, made on first read.
         /// </summary>
@@ -621,11 +516,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_leg_label> _Model_leg_labels;
-
-        public void AddModel_leg_label(Model_leg_label obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_leg_rou_hcm records, made on first read.
@@ -645,11 +535,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_leg_rou_hcm> _Model_leg_rou_hcms;
 
-        public void AddModel_leg_rou_hcm(Model_leg_rou_hcm obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_leg_roundabout records, made on first read.
         /// </summary>
@@ -667,11 +552,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_leg_roundabout> _Model_leg_roundabouts;
-
-        public void AddModel_leg_roundabout(Model_leg_roundabout obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_leg records, made on first read.
@@ -691,11 +571,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_leg> _Model_legs;
 
-        public void AddModel_leg(Model_leg obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_movement_class_sitecontroltype records, made on first read.
         /// </summary>
@@ -713,11 +588,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_movement_class_sitecontroltype> _Model_movement_class_sitecontroltypes;
-
-        public void AddModel_movement_class_sitecontroltype(Model_movement_class_sitecontroltype obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_movement_class records, made on first read.
@@ -737,11 +607,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_movement_class> _Model_movement_classes;
 
-        public void AddModel_movement_class(Model_movement_class obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_movement_ped records, made on first read.
         /// </summary>
@@ -759,11 +624,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_movement_ped> _Model_movement_peds;
-
-        public void AddModel_movement_ped(Model_movement_ped obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od_awsc records, made on first read.
@@ -783,11 +643,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_movement_vehicle_od_awsc> _Model_movement_vehicle_od_awscs;
 
-        public void AddModel_movement_vehicle_od_awsc(Model_movement_vehicle_od_awsc obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od_mc records, made on first read.
         /// </summary>
@@ -805,11 +660,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_movement_vehicle_od_mc> _Model_movement_vehicle_od_mcs;
-
-        public void AddModel_movement_vehicle_od_mc(Model_movement_vehicle_od_mc obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od_roundabout records, made on first read.
@@ -829,11 +679,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_movement_vehicle_od_roundabout> _Model_movement_vehicle_od_roundabouts;
 
-        public void AddModel_movement_vehicle_od_roundabout(Model_movement_vehicle_od_roundabout obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od_signalised records, made on first read.
         /// </summary>
@@ -851,11 +696,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_movement_vehicle_od_signalised> _Model_movement_vehicle_od_signaliseds;
-
-        public void AddModel_movement_vehicle_od_signalised(Model_movement_vehicle_od_signalised obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od_signcontrolled records, made on first read.
@@ -875,11 +715,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_movement_vehicle_od_signcontrolled> _Model_movement_vehicle_od_signcontrolleds;
 
-        public void AddModel_movement_vehicle_od_signcontrolled(Model_movement_vehicle_od_signcontrolled obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_movement_vehicle_od records, made on first read.
         /// </summary>
@@ -897,11 +732,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_movement_vehicle_od> _Model_movement_vehicle_ods;
-
-        public void AddModel_movement_vehicle_od(Model_movement_vehicle_od obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_phasemovement_vehicle records, made on first read.
@@ -921,11 +751,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_phasemovement_vehicle> _Model_phasemovement_vehicles;
 
-        public void AddModel_phasemovement_vehicle(Model_phasemovement_vehicle obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_phase records, made on first read.
         /// </summary>
@@ -943,11 +768,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_phase> _Model_phases;
-
-        public void AddModel_phase(Model_phase obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_sequence records, made on first read.
@@ -967,11 +787,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_sequence> _Model_sequences;
 
-        public void AddModel_sequence(Model_sequence obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_result_target records, made on first read.
         /// </summary>
@@ -989,11 +804,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_result_target> _Model_result_targets;
-
-        public void AddModel_result_target(Model_result_target obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_sensitivity_group records, made on first read.
@@ -1013,11 +823,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_sensitivity_group> _Model_sensitivity_groups;
 
-        public void AddModel_sensitivity_group(Model_sensitivity_group obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_site_bytype records, made on first read.
         /// </summary>
@@ -1035,11 +840,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_site_bytype> _Model_site_bytypes;
-
-        public void AddModel_site_bytype(Model_site_bytype obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_site_modelsetting records, made on first read.
@@ -1059,11 +859,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_site_modelsetting> _Model_site_modelsettings;
 
-        public void AddModel_site_modelsetting(Model_site_modelsetting obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_sitemodelparameter_awsc records, made on first read.
         /// </summary>
@@ -1081,11 +876,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_sitemodelparameter_awsc> _Model_sitemodelparameter_awscs;
-
-        public void AddModel_sitemodelparameter_awsc(Model_sitemodelparameter_awsc obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_sitemodelparameter_roundabout records, made on first read.
@@ -1105,11 +895,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_sitemodelparameter_roundabout> _Model_sitemodelparameter_roundabouts;
 
-        public void AddModel_sitemodelparameter_roundabout(Model_sitemodelparameter_roundabout obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_sitemodelparameter_signalised records, made on first read.
         /// </summary>
@@ -1127,11 +912,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_sitemodelparameter_signalised> _Model_sitemodelparameter_signaliseds;
-
-        public void AddModel_sitemodelparameter_signalised(Model_sitemodelparameter_signalised obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_sitemodelparameter_signcontrolled records, made on first read.
@@ -1151,11 +931,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_sitemodelparameter_signcontrolled> _Model_sitemodelparameter_signcontrolleds;
 
-        public void AddModel_sitemodelparameter_signcontrolled(Model_sitemodelparameter_signcontrolled obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_sitemodelparameter records, made on first read.
         /// </summary>
@@ -1173,11 +948,6 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_sitemodelparameter> _Model_sitemodelparameters;
-
-        public void AddModel_sitemodelparameter(Model_sitemodelparameter obj)
-        {
-            obj.Model = this;
-        }
 
         /// <summary>
         /// Wrappers of the stored Model_site records, made on first read.
@@ -1197,11 +967,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_site> _Model_sites;
 
-        public void AddModel_site(Model_site obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_twoway_signcontrol_adj_geometry_control records, made on first read.
         /// </summary>
@@ -1220,11 +985,6 @@ namespace AlroVex.SI.Resources
         }
         private HashSet<Model_twoway_signcontrol_adj_geometry_control> _Model_twoway_signcontrol_adj_geometry_controls;
 
-        public void AddModel_twoway_signcontrol_adj_geometry_control(Model_twoway_signcontrol_adj_geometry_control obj)
-        {
-            obj.Model = this;
-        }
-
         /// <summary>
         /// Wrappers of the stored Model_twoway_signcontrol_adj_major_num_lane records, made on first read.
         /// </summary>
@@ -1242,10 +1002,5 @@ namespace AlroVex.SI.Resources
             }
         }
         private HashSet<Model_twoway_signcontrol_adj_major_num_lane> _Model_twoway_signcontrol_adj_major_num_lanes;
-
-        public void AddModel_twoway_signcontrol_adj_major_num_lane(Model_twoway_signcontrol_adj_major_num_lane obj)
-        {
-            obj.Model = this;
-        }
     }
 }

@@ -55,11 +55,6 @@ namespace Tenduke.Client.LocalAgent
         /// </summary>
         public event EventHandler LicenseStateChanged;
 
-        public bool IsConnected
-        {
-            get { return false; }
-        }
-
         public void Start()
         {
             throw new InvalidOperationException("The local licensing agent is not installed.");
