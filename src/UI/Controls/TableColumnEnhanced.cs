@@ -14,6 +14,13 @@ namespace AlroVex.SI.UI.Controls {
         public static readonly DependencyProperty PreferredWidthProperty;
 
         public static readonly DependencyProperty PreferredFixedWidthProperty;
+
+        /// <summary>
+        /// The weight the column's highlighted values take (the comparison tables set the larger
+        /// of two values in it); bold unless set.
+        /// </summary>
+        public static readonly DependencyProperty FontWeightProperty =
+            DependencyProperty.Register("FontWeight", typeof(FontWeight), typeof(TableColumnEnhanced), new UIPropertyMetadata(FontWeights.Bold));
         
         static TableColumnEnhanced(){
 			// The callback runs only when the value changes, so leaving PreferredWidth at its Auto
@@ -49,6 +56,11 @@ namespace AlroVex.SI.UI.Controls {
         public GridLength PreferredFixedWidth {
             get { return (GridLength)GetValue(PreferredFixedWidthProperty); }
             set { SetValue(PreferredFixedWidthProperty,value); }
+        }
+
+        public FontWeight FontWeight {
+            get { return (FontWeight)GetValue(FontWeightProperty); }
+            set { SetValue(FontWeightProperty,value); }
         }
     
     }
