@@ -2,14 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
 using Xunit;
 
 namespace RALTELOR.Tests.NetworkWindows
 {
     /// <summary>
-    /// The quick input of the network, route and site volume bin windows: the setting of the
-    /// focused control goes to the networks (routes, volume bins, classes) of the scope chosen in
-    /// the quick input dialog, through the "apply to" scope the bound record implements.
+    /// The quick input of the network, route, site volume bin and site input windows: the setting
+    /// of the focused control goes to the networks (routes, volume bins, classes, sites, legs) of
+    /// the scope chosen in the quick input dialog, through the "apply to" scope the bound record
+    /// implements.
     /// </summary>
     public class QuickInputTests : IDisposable
     {
@@ -76,6 +78,34 @@ namespace RALTELOR.Tests.NetworkWindows
             ((IAllSiteVolumeBinsAllFolders)bins[0]).ApplyToAllSiteVolumeBinsAllFolders(nameof(SiteVolumeBin.UnitTimeForVolumes));
 
             Assert.Equal(15, bins[2].UnitTimeForVolumes);
+        }
+
+        [Fact]
+        public void ALaneBlockageFactorGoesToTheLaneMovementsOfItsSiteOrOfTheSitesOfItsFolder()
+        {
+            Project project = _db.CurrentProject;
+            SiteFolder first = project.AddNewSiteFolder("First");
+            SiteFolder second = project.AddNewSiteFolder("Second");
+            project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, first, 4);
+            project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, first, 4);
+            project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, second, 4);
+            Site[] sites = first.SortedSites.Concat(second.SortedSites).ToArray();
+            Lane_movement[][] laneMovements = sites
+                .Select(s => s.Legs.SelectMany(l => l.ApproachLanes).SelectMany(l => l.Lane_movements_as_SourceLane).ToArray()).ToArray();
+            Lane_movement source = laneMovements[0][0];
+
+            // The lane movements dialog's quick input: current site, all legs.
+            source.Lane_blockage_calib_factor = 0.5f;
+            ((IApplyToIntersection)source).ApplyToIntersection(nameof(Lane_movement.Lane_blockage_calib_factor));
+
+            Assert.True(laneMovements[0].Length > 1);
+            Assert.All(laneMovements[0], m => Assert.Equal(0.5f, m.Lane_blockage_calib_factor));
+            Assert.DoesNotContain(laneMovements[1], m => m.Lane_blockage_calib_factor == 0.5f);
+
+            ((IApplyToAllSitesAllLegsCurrentFolder)source).ApplyToAllSitesAllLegsCurrentFolder(nameof(Lane_movement.Lane_blockage_calib_factor));
+
+            Assert.All(laneMovements[1], m => Assert.Equal(0.5f, m.Lane_blockage_calib_factor));
+            Assert.DoesNotContain(laneMovements[2], m => m.Lane_blockage_calib_factor == 0.5f);
         }
     }
 }
