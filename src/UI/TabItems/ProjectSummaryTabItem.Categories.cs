@@ -14,9 +14,13 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace AlroVex.SI.UI.TabItems
 {
-    // The category helpers of ProjectSummaryTabItem.12.xaml.cs: private methods nothing calls, over
-    // annual, long-term and date categories of sites and networks that the data model does not
-    // hold (a site and a network keep one category). Kept out of the build.
+    // The category helpers of ProjectSummaryTabItem.12.xaml.cs (they stood there after
+    // SummaryCheckingOption_Changed): private methods nothing calls, each reading an annual, a
+    // long-term and a date category of sites and networks (CategoryAnnual_ForDisplay,
+    // CategoryLongTerm_ForDisplay, CategoryDate_ForDisplay). A site and a network keep one category:
+    // the project file has one Category column for each (the one the SIP9 importer reads), and
+    // nothing in the program sets, shows or stores the other three, so there is nothing they could
+    // be worked out from. Kept out of the build, with the CategorizationType they take.
     public partial class ProjectSummaryTabItem : ProjectBasedTabItem
     {
         /// <summary>
