@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using AlroVex.Licensing;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI;
 using Xunit;
 
 namespace RALTELOR.Tests.Resources
@@ -68,6 +71,46 @@ namespace RALTELOR.Tests.Resources
                 foreach (Match m in Regex.Matches(File.ReadAllText(file), @"\b(?:TryFindResource|FindResource|GetStringResource)\s*\(\s*""([^""]+)""\s*\)"))
                     if (!defined.Contains(m.Groups[1].Value) && !local.Contains(m.Groups[1].Value)) missing.Add(m.Groups[1].Value);
             }
+
+            Assert.True(missing.Count == 0, "not defined: " + string.Join(", ", missing.Take(50)));
+        }
+
+        /// <summary>
+        /// Keys the program builds at run time from a prefix and the number of an enum member
+        /// (a cast to int, as its callers write them): every member the callers can reach has one.
+        /// </summary>
+        [Fact]
+        public void EveryKeyBuiltFromAnEnumMemberIsDefined()
+        {
+            HashSet<string> defined = ApplicationKeys(RepoRoot());
+            var families = new (string Prefix, Type Enum, string Suffix, int[] NotBuilt)[]
+            {
+                ("dialogtextAMSComboLOSTarget_", typeof(enumSILOS), "", []),
+                ("dialogtextAMSComboPerfMeasure_", typeof(AlroVex.SI.Data.enumPerformanceMeasure), "", []),
+                ("reportOptimumCycleTimeObjective_", typeof(AlroVex.SI.Data.enumPerformanceMeasure), "", []),
+                ("dialogtextGeometryFillStyle_", typeof(enumSIFillStyles), "", []),
+                ("dialogtextGeometryLaneCtrl_", typeof(enumSILaneControlTypes), "", []),
+                ("dialogtextGeometrySlipLaneCtrl_", typeof(enumSILaneControlTypes), "", []),
+                ("dialogtextGeometryLaneType_", typeof(enumSILaneTypes), "", []),
+                ("dialogtextIntersectionApproachCtrl_", typeof(enumSIApproachControl), "", [0]),
+                ("dialogtextIntersectionLegGeometry_", typeof(enumEditLegGeometry), "", [0]),
+                ("dialogtextIntersectionSignalControl_", typeof(enumSISignalAnalysisMethods), "", []),
+                ("enumTextSignalControlType_", typeof(enumSISignalAnalysisMethods), "", []),
+                ("dialogtextNetworkTimingOffsetDefinition_", typeof(AlroVex.SI.Data.Network.enumOffsetDefinition), "", []),
+                ("enumLicenseCategory_", typeof(enumSSLicenseCategory), "", []),
+                ("enumSILicenseType_", typeof(AlroVex.SI.Licensing.enumSILicenseType), "", []),
+                ("enumLicenseLevel_", typeof(AlroVex.SI.Licensing.enumSiLicenseLevel), "", []),
+                ("enumMainCrossingOptionPeds_", typeof(enumSIPedMovMainCrossingVolumeOptions), "", []),
+                ("enumSIRoundaboutCapacityMethod_", typeof(enumCapacityModel), "", []),
+                ("dialogtextAMSRoundaboutCapacityMethod_", typeof(enumCapacityModel), "", []),
+                ("reportSiteMultiSequenceHeader_", typeof(enumSIVariableRunIDs), "", [2]),
+                ("brush_graph_", typeof(enumSIUserSettingsGraphSeriesProperites), "", []),
+            };
+
+            var missing = families
+                .SelectMany(f => Enum.GetValues(f.Enum).Cast<object>().Select(Convert.ToInt32).Distinct()
+                    .Where(v => !f.NotBuilt.Contains(v)).Select(v => f.Prefix + v + f.Suffix))
+                .Where(k => !defined.Contains(k)).ToList();
 
             Assert.True(missing.Count == 0, "not defined: " + string.Join(", ", missing.Take(50)));
         }
