@@ -49,6 +49,8 @@ namespace AlroVex.SI.Data
                 SendPropertyChanging();
                 _Project = value;
                 Entity.Project = value?.Entity;
+                foreach (AlroVex.SI.Entities.ProjectDB.Analysis analysis in Entity.Analyses)
+                    analysis.Project = value?.Entity;
                 SendPropertyChanged(nameof(Project));
             }
         }
@@ -209,10 +211,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Takes the network settings of the network's model.
+        /// Takes the network settings of the network's model; the network gets its analysis and
+        /// the result target of its demand and sensitivity analysis (analysis level 1).
         /// </summary>
         public void SetDefaultValuesFromModel()
         {
+            _ = AnalysisData;
+            if (NetworkResultTarget_DemandSensitivity == null)
+                new NetworkResultTarget { Analysis_level = 1 }.Network = this;
             Model_Network modelNetwork = Model?.ModelNetwork;
             if (modelNetwork == null)
                 return;

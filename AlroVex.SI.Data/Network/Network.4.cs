@@ -150,7 +150,7 @@ namespace AlroVex.SI.Data
                 AlroVex.SI.Entities.ProjectDB.Analysis record = Entity.Analyses.FirstOrDefault();
                 if (record == null)
                 {
-                    record = new AlroVex.SI.Entities.ProjectDB.Analysis();
+                    record = new AlroVex.SI.Entities.ProjectDB.Analysis { Project = Project?.Entity };
                     Entity.Analyses.Add(record);
                 }
                 if (_AnalysisData == null || _AnalysisData.Entity != record)

@@ -41,7 +41,7 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Takes the model's defaults for a site of the given type: the site settings, model
-        /// settings and parameters, and the movement classes.
+        /// settings and parameters, the movement classes and the gap acceptance data.
         /// </summary>
         public void SetDefaultValuesFromModel(enumSIIntersectionTypes sitetype)
         {
@@ -58,6 +58,46 @@ namespace AlroVex.SI.Data
                     ObjectReflector.CopySIDataClassToClass(model.ModelSiteParameter, SiteModelParameter, false, new string[] { "Sitemodelparameter_id", "Site_id" });
             }
             CreateMovementClassesFromModel(model);
+            CreateGapAcceptanceDataFromModel(model);
+            // The site's analysis and the result target of its demand and sensitivity analysis
+            // are made with the site.
+            _ = AnalysisData;
+            _ = ResultTarget_DemandSensitivity;
+        }
+
+        /// <summary>
+        /// The gap acceptance data of each type the model holds (the specific applications and the
+        /// two-way sign control adjustments) with the model's values, keeping rows the site
+        /// already has.
+        /// </summary>
+        private void CreateGapAcceptanceDataFromModel(Model model)
+        {
+            if (model == null)
+                return;
+            foreach (Model_gapacceptance_specific_app modelData in model.Model_gapacceptance_specific_apps.OrderBy(m => m.Type))
+            {
+                if (Gapacceptance_specific_apps.Any(g => g.Type == modelData.Type))
+                    continue;
+                var data = new Gapacceptance_specific_app();
+                ObjectReflector.CopySIDataClassToClass(modelData, data, false, new string[] { "Model_gapacceptance_specific_app_id", "Model_id" });
+                AddChild(Gapacceptance_specific_apps, Entity.Gapacceptance_specific_apps, data, data.Entity);
+            }
+            foreach (Model_twoway_signcontrol_adj_geometry_control modelData in model.Model_twoway_signcontrol_adj_geometry_controls.OrderBy(m => m.Type))
+            {
+                if (Twoway_signcontrol_adj_geometry_controls.Any(t => t.Type == modelData.Type))
+                    continue;
+                var data = new Twoway_signcontrol_adj_geometry_control();
+                ObjectReflector.CopySIDataClassToClass(modelData, data, false, new string[] { "Model_twoway_signcontrol_adj_geometry_control_id", "Model_id" });
+                AddChild(Twoway_signcontrol_adj_geometry_controls, Entity.Twoway_signcontrol_adj_geometry_controls, data, data.Entity);
+            }
+            foreach (Model_twoway_signcontrol_adj_major_num_lane modelData in model.Model_twoway_signcontrol_adj_major_num_lanes.OrderBy(m => m.Movement_type).ThenBy(m => m.Major_num_lane))
+            {
+                if (Twoway_signcontrol_adj_major_num_lanes.Any(t => t.Movement_type == modelData.Movement_type && t.Major_num_lane == modelData.Major_num_lane))
+                    continue;
+                var data = new Twoway_signcontrol_adj_major_num_lane();
+                ObjectReflector.CopySIDataClassToClass(modelData, data, false, new string[] { "Model_twoway_signcontrol_adj_major_num_lane_id", "Model_id" });
+                AddChild(Twoway_signcontrol_adj_major_num_lanes, Entity.Twoway_signcontrol_adj_major_num_lanes, data, data.Entity);
+            }
         }
 
         /// <summary>
@@ -164,7 +204,7 @@ namespace AlroVex.SI.Data
                 var record = Entity.Result_targets.FirstOrDefault();
                 if (record == null)
                 {
-                    record = new AlroVex.SI.Entities.ProjectDB.Result_target();
+                    record = new AlroVex.SI.Entities.ProjectDB.Result_target { Analysis_level = 1 };
                     Entity.Result_targets.Add(record);
                 }
                 if (_ResultTarget == null || _ResultTarget.Entity != record)

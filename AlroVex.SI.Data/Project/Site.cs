@@ -84,6 +84,8 @@ namespace AlroVex.SI.Data
             Entity.Project = project.Entity;
             if (!project.Entity.Sites.Contains(Entity))
                 project.Entity.Sites.Add(Entity);
+            foreach (AlroVex.SI.Entities.ProjectDB.Analysis analysis in Entity.Analyses)
+                analysis.Project = project.Entity;
         }
 
         internal void DetachFromProject(Project project)

@@ -136,9 +136,9 @@ namespace AlroVex.SI.Convert.SIP
 
                 foreach (var oldLegConn in networkLegs)
                 {
-                    // New legs are matched by the old NetworkLeg_id, so leg ids are expected to
-                    // carry over when the site is created.
-                    SI.Data.NetworkLeg newLeg1 = newNetworkSiteSite1.NetworkLegs.FirstOrDefault(l => l.NetworkLeg_id == oldLegConn.NetworkLeg1.NetworkLeg_id);
+                    // New legs are matched by the orientation of the old leg (the new file's
+                    // record IDs are its own).
+                    SI.Data.NetworkLeg newLeg1 = newNetworkSiteSite1.NetworkLegs.FirstOrDefault(l => (int)l.Orientation == oldLegConn.NetworkLeg1.Leg.Orientation);
 
                     if (newLeg1 == null)    // i.e. Leg 1 is not included in map.
                         continue;
@@ -147,7 +147,7 @@ namespace AlroVex.SI.Convert.SIP
                     // own NetworkSite_id; this relies on the first loop having mapped every site
                     // of the network.
                     SI.Data.NetworkSite newNetworkSiteSite2 = newNetworkSitesDictOldIdIndex[oldLegConn.NetworkLeg2.NetworkSite.NetworkSite_id];
-                    SI.Data.NetworkLeg newLeg2 = newNetworkSiteSite2.NetworkLegs.FirstOrDefault(l => l.NetworkLeg_id == oldLegConn.NetworkLeg2.NetworkLeg_id);
+                    SI.Data.NetworkLeg newLeg2 = newNetworkSiteSite2.NetworkLegs.FirstOrDefault(l => (int)l.Orientation == oldLegConn.NetworkLeg2.Leg.Orientation);
 
                     if (newLeg2 == null)    // i.e. Leg 2 is not included in map.
                         continue;

@@ -26,8 +26,8 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 
             if (Entity != null && Entity.NetworkSites.Any())
             {
-                // Get convenience entities which match current entities
-                foreach (ProjectDB.NetworkSite childEntity in Entity.NetworkSites.Where(e => currentEntities.Any(o => e == o)).ToList())
+                // Get convenience entities not wrapped yet
+                foreach (ProjectDB.NetworkSite childEntity in Entity.NetworkSites.Where(e => !currentEntities.Any(o => e == o)).ToList())
                 {
                     // Convenience entities is converted into in memory object. 
 
