@@ -107,11 +107,16 @@ namespace AlroVex.SI.Data
     public partial class Movement_ped : IApplyToLeg, IApplyToIntersection, IApplyToAllSitesAllLegs, IApplyToAllSitesAllLegsCurrentFolder, IApplyToAllNetworkSitesAllLegs, IAllSitesAllLegsAllNetworks
     {
         /// <summary>
-        /// The crossings of the same kind (and stage) of the sites of the scope.
+        /// The crossings of the same kind (and stage) of the sites of the scope. The movement ID
+        /// is not copied: the pedestrian movements dialog resets the IDs of every crossing of the
+        /// scope to the default (none given, so the crossing is named by its kind).
         /// </summary>
         private void ApplyToSameKindOf(string parameterName, Site.SiteScope? scope)
         {
-            Site?.ApplyToSites(this, parameterName, scope, s => s.Movement_peds.Where(m => m.Type == Type && m.Stage_no == Stage_no));
+            if (parameterName == nameof(Display_id))
+                Site?.ApplyToSites(new Movement_ped(), parameterName, scope, s => s.Movement_peds);
+            else
+                Site?.ApplyToSites(this, parameterName, scope, s => s.Movement_peds.Where(m => m.Type == Type && m.Stage_no == Stage_no));
         }
 
         public void ApplyToLeg(string parameterName) => Site?.ApplyToSites(this, parameterName, null, s => OriginLeg?.SortedPedMovs ?? Enumerable.Empty<Movement_ped>());
