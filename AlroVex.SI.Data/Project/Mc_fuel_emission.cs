@@ -58,23 +58,18 @@ namespace AlroVex.SI.Data
                 .Select(mc => (object)mc.Mc_fuel_emissions.FirstOrDefault(e => e.Emission_class == Emission_class));
         }
 
-        private IEnumerable<Site> Scope(Site.SiteScope scope)
-        {
-            return Site?.ScopeSites(scope) ?? Enumerable.Empty<Site>();
-        }
-
         public void ApplyToSiteAllMCs(string parameterName)
         {
-            ParameterCopier.Apply(this, parameterName, Targets(Site == null ? Enumerable.Empty<Site>() : new[] { Site }, true));
+            Site?.ApplyToSites(this, parameterName, null, s => Targets(new[] { s }, true));
         }
 
-        public void ApplyToAllSitesCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.All), false));
-        public void ApplyToAllSitesAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.All), true));
-        public void ApplyToAllSitesCurrentFolderCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.CurrentFolder), false));
-        public void ApplyToAllSitesCurrentFolderAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.CurrentFolder), true));
-        public void ApplyToAllSitesAllSelectedNetworksCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllSelectedNetworks), false));
-        public void ApplyToAllSitesAllSelectedNetworksAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllSelectedNetworks), true));
-        public void ApplyToAllSitesAllNetworksCurrentMC(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllNetworks), false));
-        public void ApplyToAllSitesAllNetworksAllMCs(string parameterName) => ParameterCopier.Apply(this, parameterName, Targets(Scope(Site.SiteScope.AllNetworks), true));
+        public void ApplyToAllSitesCurrentMC(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.All, s => Targets(new[] { s }, false));
+        public void ApplyToAllSitesAllMCs(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.All, s => Targets(new[] { s }, true));
+        public void ApplyToAllSitesCurrentFolderCurrentMC(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.CurrentFolder, s => Targets(new[] { s }, false));
+        public void ApplyToAllSitesCurrentFolderAllMCs(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.CurrentFolder, s => Targets(new[] { s }, true));
+        public void ApplyToAllSitesAllSelectedNetworksCurrentMC(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllSelectedNetworks, s => Targets(new[] { s }, false));
+        public void ApplyToAllSitesAllSelectedNetworksAllMCs(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllSelectedNetworks, s => Targets(new[] { s }, true));
+        public void ApplyToAllSitesAllNetworksCurrentMC(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllNetworks, s => Targets(new[] { s }, false));
+        public void ApplyToAllSitesAllNetworksAllMCs(string parameterName) => Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllNetworks, s => Targets(new[] { s }, true));
     }
 }

@@ -236,22 +236,22 @@ namespace AlroVex.SI.Data
 
         public void ApplyToAllSitesCurrentMC(string parameterName)
         {
-            ParameterCopier.Apply(this, parameterName, SameClassIn(Site?.ScopeSites(Site.SiteScope.All) ?? Enumerable.Empty<Site>()));
+            Site?.ApplyToSites(this, parameterName, Site.SiteScope.All, s => SameClassIn(new[] { s }));
         }
 
         public void ApplyToAllSitesCurrentFolderCurrentMC(string parameterName)
         {
-            ParameterCopier.Apply(this, parameterName, SameClassIn(Site?.ScopeSites(Site.SiteScope.CurrentFolder) ?? Enumerable.Empty<Site>()));
+            Site?.ApplyToSites(this, parameterName, Site.SiteScope.CurrentFolder, s => SameClassIn(new[] { s }));
         }
 
         public void ApplyToAllSitesAllSelectedNetworksCurrentMC(string parameterName)
         {
-            ParameterCopier.Apply(this, parameterName, SameClassIn(Site?.ScopeSites(Site.SiteScope.AllSelectedNetworks) ?? Enumerable.Empty<Site>()));
+            Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllSelectedNetworks, s => SameClassIn(new[] { s }));
         }
 
         public void ApplyToAllSitesAllNetworksCurrentMC(string parameterName)
         {
-            ParameterCopier.Apply(this, parameterName, SameClassIn(Site?.ScopeSites(Site.SiteScope.AllNetworks) ?? Enumerable.Empty<Site>()));
+            Site?.ApplyToSites(this, parameterName, Site.SiteScope.AllNetworks, s => SameClassIn(new[] { s }));
         }
 
         #endregion
