@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using AlroVex.SI.Convert.ResModel;
+using AlroVex.SI.Convert.SIP;
+using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using Xunit;
 using ModelV9 = AlroVex.SI.Convert.ResModel.ModelV9;
@@ -52,6 +55,124 @@ namespace RALTELOR.Tests.Database
             Assert.Equal(baseModel.Base_model_id, converted.Base_model_id);
             Assert.Equal(30, converted.ModelSite.Peakflowperiod);
             Assert.Equal(baseModel.ModelSite.Driveonleft, converted.ModelSite.Driveonleft);
+        }
+
+        /// <summary>
+        /// Writes an old project: signalised four-leg sites of the standard model, each with a
+        /// sequence of two phases and 400 light vehicles going south to north, and, with two sites
+        /// or more, a network of them, the east leg of each joined to the west leg of the next
+        /// and a route running east through them. The old program kept a lane movement from each
+        /// approach lane to every exit lane; sites listed in incompleteLaneMovements keep only
+        /// those the data model makes.
+        /// </summary>
+        private string WriteOldProject(string[] siteNames, params string[] incompleteLaneMovements)
+        {
+            string file = Path.Combine(_folder, "old.sip");
+            using (SIProjectDB db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip")))
+            {
+                db.CreateSIProject("Old project");
+                Project project = db.CurrentProject;
+                var sites = new List<Site>();
+                foreach (string name in siteNames)
+                {
+                    project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, project.SortedSiteFolders.First(), 4);
+                    Site site = project.AllSites.Single(s => !sites.Contains(s));
+                    site.Name = name;
+                    site.AddNewSequence(true);
+                    Movement_vehicle_od southToNorth = site.Movement_vehicle_ods.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
+                    southToNorth.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 400;
+                    if (!incompleteLaneMovements.Contains(name))
+                    {
+                        foreach (Lane lane in site.Legs.SelectMany(l => l.ApproachLanes))
+                            foreach (Lane exit in site.Legs.SelectMany(l => l.ExitLanes).Where(e => !lane.Lane_movements_as_SourceLane.Any(m => m.DestinationLane == e)))
+                                lane.AddLane_movement(new Lane_movement { DestinationLane = exit });
+                    }
+                    sites.Add(site);
+                }
+                if (sites.Count > 1)
+                {
+                    project.AddNewNetwork(SIResourceManager.StandardRightModel, null);
+                    Network network = project.AllNetworks.Single();
+                    network.Name = "Corridor";
+                    List<NetworkSite> networkSites = sites.Select(s => new NetworkSite(s, null)).ToList();
+                    networkSites.ForEach(network.AddNetworkSite);
+                    var route = new Route { Name = "Eastbound", RouteID = "R1" };
+                    network.AddRoute(route);
+                    for (int i = 0; i < networkSites.Count; i++)
+                    {
+                        if (i > 0)
+                            new NetworkLegConnection { NetworkLeg1 = networkSites[i - 1].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.East), NetworkLeg2 = networkSites[i].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.West) };
+                        route.AddRouteNwSite(new RouteNwSite { NetworkSite = networkSites[i], Origin = enumSILegOrientations.West, Destination = enumSILegOrientations.East, Position = i });
+                    }
+                }
+                db.Save(file);
+            }
+            return file;
+        }
+
+        /// <summary>
+        /// Converts the old project file with the program's importer; the errors it reports.
+        /// </summary>
+        private (string converted, List<string> errors) ConvertOldProject(string oldFile)
+        {
+            var importer = new SIPImporter { SourceFilename = oldFile, ConvertedFilename = Path.Combine(_folder, "converted.sip") };
+            var errors = new List<string>();
+            importer.ConversionError += (sender, e) => errors.Add(e.Error.Message);
+            importer.StartConversionV9();
+            return (importer.ConvertedFilename, errors);
+        }
+
+        [Fact]
+        public void AnOldProjectsSiteConvertsWithItsLegsLanesMovementsAndPhases()
+        {
+            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "Main St" }));
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Site site = db.CurrentProject.AllSites.Single();
+                Assert.Equal("Main St", site.Name);
+                Assert.Equal(new[] { enumSILegOrientations.South, enumSILegOrientations.East, enumSILegOrientations.North, enumSILegOrientations.West }.OrderBy(o => o), site.SortedLegs.Select(l => l.Orientation));
+                Assert.All(site.Legs, l => Assert.Equal((1, 1), (l.NumApproachLanes, l.NumExitLanes)));
+                Movement_vehicle_od southToNorth = site.Movement_vehicle_ods.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
+                Assert.Equal(400, southToNorth.Movement_vehicle_od_mcs.Single(m => m.MC_class == 1).Volume);
+                Lane southApproach = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South).ApproachLanes.Single();
+                Assert.Equal(4, southApproach.Lane_movements_as_SourceLane.Count);
+                Assert.Equal(2, site.SiteSequences.Single().Phases.Count);
+                Assert.Equal(1, site.Gapacceptance_specific_apps.Single().Type);
+            }
+        }
+
+        [Fact]
+        public void AnOldNetworkConvertsWithItsSitesLegConnectionsAndRoute()
+        {
+            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }));
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Network network = db.CurrentProject.AllNetworks.Single();
+                Assert.Equal("Corridor", network.Name);
+                NetworkSite first = network.NetworkSites.Single(ns => ns.Site.Name == "First St");
+                NetworkLeg joined = first.NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.East).ConnectedLegs.Single();
+                Assert.Equal(("Second St", enumSILegOrientations.West), (joined.NetworkSite.Site.Name, joined.Orientation));
+                Assert.Equal(new[] { "First St", "Second St" }, network.Routes.Single().SortedRouteNwSites.Select(r => r.NetworkSite.Site.Name));
+            }
+        }
+
+        [Fact]
+        public void ASiteThatFailsToConvertIsReportedAndLeftOutWithTheNetworksThatHoldIt()
+        {
+            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }, "Second St"));
+
+            Assert.Equal(2, errors.Count);
+            Assert.StartsWith("Fail to convert Site \"Second St\"", errors[0]);
+            Assert.Contains("Site \"Second St\" has not been converted.", errors[1]);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Assert.Equal("First St", db.CurrentProject.AllSites.Single().Name);
+                Assert.Empty(db.CurrentProject.AllNetworks);
+            }
         }
     }
 }
