@@ -104,6 +104,7 @@ namespace AlroVex.SI.Data
         public int Los_target { get => Entity.Los_target; set => Set(Entity.Los_target, value, v => Entity.Los_target = v, nameof(Los_target)); }
         public float Major_road_turn_flow_factor { get => Entity.Major_road_turn_flow_factor; set => Set(Entity.Major_road_turn_flow_factor, value, v => Entity.Major_road_turn_flow_factor = v, nameof(Major_road_turn_flow_factor)); }
         public float Midblock_eff_det_zone_len { get => Entity.Midblock_eff_det_zone_len; set => Set(Entity.Midblock_eff_det_zone_len, value, v => Entity.Midblock_eff_det_zone_len = v, nameof(Midblock_eff_det_zone_len)); }
+        public int Ped_los_method { get => Entity.Ped_los_method; set => Set(Entity.Ped_los_method, value, v => Entity.Ped_los_method = v, nameof(Ped_los_method)); }
         public int Ped_los_target { get => Entity.Ped_los_target; set => Set(Entity.Ped_los_target, value, v => Entity.Ped_los_target = v, nameof(Ped_los_target)); }
         public int Performance_measure { get => Entity.Performance_measure; set => Set(Entity.Performance_measure, value, v => Entity.Performance_measure = v, nameof(Performance_measure)); }
         public int Reduct_opposing_flow_rate_level { get => Entity.Reduct_opposing_flow_rate_level; set => Set(Entity.Reduct_opposing_flow_rate_level, value, v => Entity.Reduct_opposing_flow_rate_level = v, nameof(Reduct_opposing_flow_rate_level)); }
