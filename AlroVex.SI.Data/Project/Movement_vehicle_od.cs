@@ -56,6 +56,8 @@ namespace AlroVex.SI.Data
         public bool Exists { get => Entity.Exists; set => Set(Entity.Exists, value, v => Entity.Exists = v, nameof(Exists)); }
         public double Total_volume { get => Entity.Total_volume; set => Set(Entity.Total_volume, value, v => Entity.Total_volume = v, nameof(Total_volume)); }
         public string Display_od_id { get => Entity.Display_od_id; set => Set(Entity.Display_od_id, value, v => Entity.Display_od_id = v, nameof(Display_od_id)); }
+        // The LTR movement ID the movement definitions window edits (its stored column).
+        public string DisplayLTRId_forUI { get => Entity.Display_ltr_id; set => Set(Entity.Display_ltr_id, value, v => Entity.Display_ltr_id = v, nameof(DisplayLTRId_forUI)); }
         public bool Is_TWSC_adj_applied { get => Entity.Is_TWSC_adj_applied; set => Set(Entity.Is_TWSC_adj_applied, value, v => Entity.Is_TWSC_adj_applied = v, nameof(Is_TWSC_adj_applied)); }
         public float Critical_gap { get => Entity.Critical_gap; set => Set(Entity.Critical_gap, value, v => Entity.Critical_gap = v, nameof(Critical_gap)); }
         public float Followup_headway { get => Entity.Followup_headway; set => Set(Entity.Followup_headway, value, v => Entity.Followup_headway = v, nameof(Followup_headway)); }
