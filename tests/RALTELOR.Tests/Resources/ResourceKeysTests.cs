@@ -104,6 +104,7 @@ namespace RALTELOR.Tests.Resources
                 ("enumSIRoundaboutCapacityMethod_", typeof(enumCapacityModel), "", []),
                 ("dialogtextAMSRoundaboutCapacityMethod_", typeof(enumCapacityModel), "", []),
                 ("reportSiteMultiSequenceHeader_", typeof(enumSIVariableRunIDs), "", [2]),
+                ("table_name_", typeof(enumSIVariableRunIDs), "", []),
                 ("brush_graph_", typeof(enumSIUserSettingsGraphSeriesProperites), "", []),
             };
 
