@@ -34,8 +34,6 @@ namespace AlroVex.SI.Data
         public event EventHandler ChangesSubmitted;
         public event EventHandler AssignSchemeLayoutChanged;
         public event EventHandler OutputAssignSchemeChanged;
-        public event EventHandler AssignSchemeDemandScenariosChanged;
-        public event EventHandler SelectedSchemeDemandScenarioChanged;
 
         public bool IsModified { get; set; }
 
@@ -264,13 +262,11 @@ namespace AlroVex.SI.Data
         public void NotifyAssignSchemeDemandScenariosChanged()
         {
             SendPropertyChanged(nameof(SortedSchemeDemandScenarios));
-            AssignSchemeDemandScenariosChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void NotifySelectedSchemeDemandScenarioChanged()
         {
             SendPropertyChanged(nameof(SelectedSchemeDemandScenario));
-            SelectedSchemeDemandScenarioChanged?.Invoke(this, EventArgs.Empty);
         }
 
         #endregion

@@ -32,7 +32,6 @@ namespace AlroVex.SI.Data
         public event EventHandler NetworkOutputChanged;
         public event EventHandler NetworkMultiRoutesOutputChanged;
         public event EventHandler NetworkOutputSignalOffsetDataChanged;
-        public event EventHandler AssignSchemeChanged;
 
         #region Project, model and identity
 
@@ -331,17 +330,11 @@ namespace AlroVex.SI.Data
             ChangesRejected?.Invoke(this, EventArgs.Empty);
         }
 
-        public void NotifyNameChanged()
-        {
-            NameChanged?.Invoke(this, EventArgs.Empty);
-        }
-
         public void NotifyAssignSchemeChanged()
         {
             _AssignSchemeFolders = null;
             SendPropertyChanged(nameof(AssignScheme));
             SendPropertyChanged(nameof(AssignSchemeFolders));
-            AssignSchemeChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void NotifySortedNetworkCCGsChanged()

@@ -14,8 +14,6 @@ namespace AlroVex.SI.Data
         public event EventHandler ChangesSubmitted;
         public event EventHandler ChangesRejected;
         public event EventHandler NameChanged;
-        public event EventHandler NetworkCCGIDChanged;
-        public event EventHandler SelectedSequenceVariablePhaseChanged;
 
         public IEnumerable<NetworkSite> SortedNetworkSites
         {
@@ -266,12 +264,6 @@ namespace AlroVex.SI.Data
         public void NotifyNetworkCCGIDChanged()
         {
             SendPropertyChanged(nameof(LongName_ForDisplay));
-            NetworkCCGIDChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void NotifyChangesSubmitted()
-        {
-            ChangesSubmitted?.Invoke(this, EventArgs.Empty);
         }
 
         public void NotifyChangesRejected()
@@ -282,7 +274,6 @@ namespace AlroVex.SI.Data
         public void NotifyNetworkCCGSelectedSequenceVariablePhaseChanged()
         {
             SendPropertyChanged(nameof(SelectedSequenceForEditing));
-            SelectedSequenceVariablePhaseChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

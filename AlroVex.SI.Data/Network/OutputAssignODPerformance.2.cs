@@ -9,16 +9,6 @@ namespace AlroVex.SI.Data
         {
             get { return OutputAssignODPerformanceMCs.OrderBy(m => m.MC_class).ToList(); }
         }
-
-        /// <summary>
-        /// The value of the performance column (by its O-D performance ID) for sorting.
-        /// </summary>
-        public object GetFieldByAssignODPerformanceIDUsingOutputSet(int performanceId)
-        {
-            return OutputAssignPerformance.Field(performanceId, Flow_total, Flow_total_assigned, Flow_total_fixed, Deg_satn, Travel_speed,
-                Travel_distance_average, Travel_time_average, Delay_control_average, Delay_stopline_average, Operating_cost_average,
-                Fuel_consumption_average, Carbon_dioxide_average, Hydrocarbons_average, Carbon_monoxide_average, Nox_average);
-        }
     }
 
     /// <summary>

@@ -31,13 +31,5 @@ namespace AlroVex.SI.Data
         {
             get { return Merge_type == 1 ? "Priority" : "Zipper"; }
         }
-
-        /// <summary>
-        /// The leg whose traffic merges: the leg of the exit lane.
-        /// </summary>
-        public Leg ApproachLeg
-        {
-            get { return _Lane_exit?.Lane?.Leg; }
-        }
     }
 }

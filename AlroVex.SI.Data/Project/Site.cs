@@ -269,11 +269,6 @@ namespace AlroVex.SI.Data
             ChangesRejected?.Invoke(this, EventArgs.Empty);
         }
 
-        public void NotifyNameChanged()
-        {
-            NameChanged?.Invoke(this, EventArgs.Empty);
-        }
-
         public void InvalidateSiteGeometry()
         {
             GeometryChanged?.Invoke(this, EventArgs.Empty);

@@ -133,8 +133,6 @@ namespace Tenduke.Client.UserInfo
     /// </summary>
     public class UserInfoData
     {
-        public string Subject { get; set; }
-
         public string Name { get; set; }
 
         public string Email { get; set; }
