@@ -72,7 +72,12 @@ namespace AlroVex.SI.Data
                 {
                     _NetworkSites = new HashSet<NetworkSite>();
                     foreach (AlroVex.SI.Entities.ProjectDB.NetworkSite childEntity in Entity.NetworkSites.ToList())
-                        _NetworkSites.Add(new NetworkSite(childEntity) { _NetworkCCG = this });
+                    {
+                        // The network's own wrapper of the site, where the network has it.
+                        NetworkSite networkSite = Network?.NetworkSites.FirstOrDefault(ns => ns.Entity == childEntity) ?? new NetworkSite(childEntity);
+                        networkSite._NetworkCCG = this;
+                        _NetworkSites.Add(networkSite);
+                    }
                 }
                 return _NetworkSites;
             }

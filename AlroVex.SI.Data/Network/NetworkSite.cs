@@ -71,7 +71,7 @@ namespace AlroVex.SI.Data
 
         public NetworkCCG NetworkCCG
         {
-            get => _NetworkCCG;
+            get => _NetworkCCG ??= Entity.NetworkCCG == null ? null : Network?.NetworkCCGs.FirstOrDefault(c => c.Entity == Entity.NetworkCCG);
             set
             {
                 if (_NetworkCCG == value)

@@ -94,6 +94,9 @@ namespace AlroVex.SI.Data
             {
                 leg.UpdateLegGeometry();
                 CreateMovementsForLeg(leg);
+                // A leg of a roundabout holds its roundabout data, with the model's defaults.
+                if (IsRoundabout)
+                    ObjectReflector.CopySIDataClassToClass(leg.NumApproachLanes > 1 ? Model?.ModelLegRoundabout_TwoLanes : Model?.ModelLegRoundabout_OneLane, leg.LegRoundabout, false, new string[] { "Model_leg_roundabout_id", "Model_id", "Leg_roundabout_id", "Leg_id" });
             }
             foreach (Lane lane in Legs.SelectMany(l => l.ApproachLanes))
             {
