@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using AlroVex.SI.UI.Classes;
 using AlroVex.SI.UI.UserSettings;
+using AlroVex.Tools;
 using Xunit;
 
 namespace RALTELOR.Tests.Database
@@ -13,6 +18,55 @@ namespace RALTELOR.Tests.Database
 
             // The defaults name no model: the first start picks the standard model.
             Assert.Null(defaults.Model_signature);
+        }
+
+        [Fact]
+        public void TheShippedStandardReportDefaultsHoldThePagesOfEachReportTheRibbonOpens()
+        {
+            // Read as UserSettingsManager reads the embedded defaults: each row copied by column
+            // name onto a new setting, each page row tied to its report by StandardReportSetting_ID.
+            List<StandardReportSetting> reports = ReadDefaults("StandardReportSetting.csv").Select(record =>
+            {
+                var report = new StandardReportSetting();
+                record.CopyToMIMEVIAData(report);
+                return report;
+            }).ToList();
+            // Position and Visible are left out: their setters tell the report settings of the
+            // running program that the page breaks may have moved.
+            List<(int ReportSettingID, StandardReportFragmentSetting Fragment, bool Visible)> fragments = ReadDefaults("StandardReportFragmentSetting.csv").Select(record =>
+            {
+                var fragment = new StandardReportFragmentSetting();
+                record.CopyToMIMEVIAData(fragment, new[] { "Position", "Visible" });
+                return (Convert.ToInt32(record.GetField("StandardReportSetting_ID")), fragment, bool.Parse(record.GetField("Visible")));
+            }).ToList();
+
+            Assert.Equal(reports.Count, reports.Select(r => r.ReportID).Distinct().Count());
+            // The import ties each page to its report with First: an unknown report stops the start.
+            Assert.All(fragments, f => Assert.Contains(reports, r => r.ReportID == f.ReportSettingID && r.ReportID == f.Fragment.ReportID));
+
+            // Each site output report of the ribbon, and the network, route and scheme summaries,
+            // shows the visible pages of its own row (the tab builds its page list from them).
+            IEnumerable<int> opened = Enum.GetValues<Standard_Output_Reports>().Select(r => (int)r).Concat(new[] { 202, 302, 403 });
+            Assert.All(opened, id =>
+            {
+                Assert.Contains(reports, r => r.ReportID == id);
+                Assert.Contains(fragments, f => f.ReportSettingID == id && f.Visible && f.Fragment.ReportFragmentID / 100 == id);
+            });
+
+            // A network site of a common control group gets the group's page where the report has one.
+            Assert.True(reports.Single(r => r.ReportID == (int)Standard_Output_Reports.Movement_Summary).CCGCompatible);
+            Assert.False(reports.Single(r => r.ReportID == 102).CCGCompatible);
+        }
+
+        private static IEnumerable<CsvRecord> ReadDefaults(string fileName)
+        {
+            using Stream stream = typeof(UserSettingsManager).Assembly.GetManifestResourceStream("AlroVex.SI.UI.UserSettings.CsvFiles." + fileName);
+            var reader = new CsvReader(new StreamReader(stream));
+            reader.ReadHeaderLine();
+            var records = new List<CsvRecord>();
+            for (CsvRecord record = reader.ReadRecordLine(); record != null; record = reader.ReadRecordLine())
+                records.Add(record);
+            return records;
         }
     }
 }
