@@ -9,6 +9,7 @@ using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using Xunit;
 using ModelV9 = AlroVex.SI.Convert.ResModel.ModelV9;
+using Records = AlroVex.SI.Entities.ProjectDB;
 using ResourceRecords = AlroVex.SI.Entities.ResourcesDB;
 
 namespace RALTELOR.Tests.Database
@@ -60,8 +61,8 @@ namespace RALTELOR.Tests.Database
         /// <summary>
         /// Writes an old project: signalised four-leg sites of the standard model, each with a
         /// sequence of two phases and 400 light vehicles going south to north, and, with two sites
-        /// or more, a network of them, the east leg of each joined to the west leg of the next
-        /// and a route running east through them. The old program kept a lane movement from each
+        /// or more, a network of them, the east leg of each joined to the west leg of the next,
+        /// a route running east through them and a common control group of them all. The old program kept a lane movement from each
         /// approach lane to every exit lane; sites listed in incompleteLaneMovements keep only
         /// those the data model makes.
         /// </summary>
@@ -104,6 +105,9 @@ namespace RALTELOR.Tests.Database
                             new NetworkLegConnection { NetworkLeg1 = networkSites[i - 1].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.East), NetworkLeg2 = networkSites[i].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.West) };
                         route.AddRouteNwSite(new RouteNwSite { NetworkSite = networkSites[i], Origin = enumSILegOrientations.West, Destination = enumSILegOrientations.East, Position = i });
                     }
+                    NetworkCCG ccg = network.AddNetworkCCG();
+                    networkSites.ForEach(ns => ns.NetworkCCG = ccg);
+                    ccg.AddDefaultSequence();
                 }
                 db.Save(file);
             }
@@ -111,21 +115,24 @@ namespace RALTELOR.Tests.Database
         }
 
         /// <summary>
-        /// Converts the old project file with the program's importer; the errors it reports.
+        /// Converts the old project file with the program's importer; the errors it reports and
+        /// the message of its completion.
         /// </summary>
-        private (string converted, List<string> errors) ConvertOldProject(string oldFile)
+        private (string converted, List<string> errors, string message) ConvertOldProject(string oldFile)
         {
             var importer = new SIPImporter { SourceFilename = oldFile, ConvertedFilename = Path.Combine(_folder, "converted.sip") };
             var errors = new List<string>();
+            string message = null;
             importer.ConversionError += (sender, e) => errors.Add(e.Error.Message);
+            importer.ConversionComplete += (sender, e) => message = e.Message;
             importer.StartConversionV9();
-            return (importer.ConvertedFilename, errors);
+            return (importer.ConvertedFilename, errors, message);
         }
 
         [Fact]
         public void AnOldProjectsSiteConvertsWithItsLegsLanesMovementsAndPhases()
         {
-            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "Main St" }));
+            var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "Main St" }));
 
             Assert.Empty(errors);
             using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
@@ -146,7 +153,7 @@ namespace RALTELOR.Tests.Database
         [Fact]
         public void AnOldNetworkConvertsWithItsSitesLegConnectionsAndRoute()
         {
-            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }));
+            var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }));
 
             Assert.Empty(errors);
             using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
@@ -157,13 +164,40 @@ namespace RALTELOR.Tests.Database
                 NetworkLeg joined = first.NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.East).ConnectedLegs.Single();
                 Assert.Equal(("Second St", enumSILegOrientations.West), (joined.NetworkSite.Site.Name, joined.Orientation));
                 Assert.Equal(new[] { "First St", "Second St" }, network.Routes.Single().SortedRouteNwSites.Select(r => r.NetworkSite.Site.Name));
+                NetworkCCG ccg = network.NetworkCCGs.Single();
+                Assert.Equal(new[] { "First St", "Second St" }, ccg.NetworkSites.Select(ns => ns.Site.Name).OrderBy(n => n));
+                Assert.Contains(first.Site.Sequences, s => s.NetworkCCG == ccg);
+            }
+        }
+
+        [Fact]
+        public void AnOldSegmentSiteIsSetAsideWithTheNetworksThatHoldItAndTheCompletionSaysSo()
+        {
+            string oldFile = WriteOldProject(new[] { "First St", "Second St" });
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(oldFile, true))
+            {
+                // The old program kept a segment as a give-way site marked in its second spare number.
+                Records.Site segment = db.Set<Records.Site>().Local.Single(s => s.Name == "Second St");
+                segment.Sitetype = (int)enumSIIntersectionTypes.GivewayYield;
+                segment.Spare_int_2 = 1;
+                db.Save(oldFile);
+            }
+
+            var (converted, errors, message) = ConvertOldProject(oldFile);
+
+            Assert.Empty(errors);
+            Assert.Equal("SIP conversion of segment sites", message);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Assert.Equal("First St", db.CurrentProject.AllSites.Single().Name);
+                Assert.Empty(db.CurrentProject.AllNetworks);
             }
         }
 
         [Fact]
         public void ASiteThatFailsToConvertIsReportedAndLeftOutWithTheNetworksThatHoldIt()
         {
-            var (converted, errors) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }, "Second St"));
+            var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }, "Second St"));
 
             Assert.Equal(2, errors.Count);
             Assert.StartsWith("Fail to convert Site \"Second St\"", errors[0]);
