@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Runtime.Serialization;
 using AlroVex.SI.Convert.ResModel;
@@ -167,6 +168,46 @@ namespace RALTELOR.Tests.Database
                 NetworkCCG ccg = network.NetworkCCGs.Single();
                 Assert.Equal(new[] { "First St", "Second St" }, ccg.NetworkSites.Select(ns => ns.Site.Name).OrderBy(n => n));
                 Assert.Contains(first.Site.Sequences, s => s.NetworkCCG == ccg);
+            }
+        }
+
+        [Fact]
+        public void ASiteOfAnOldUserModelConvertsWithTheModelTakenIntoTheProject()
+        {
+            Model baseModel = SIResourceManager.StandardRightModel;
+            string modelFile = Path.Combine(_folder, "base.srm");
+            SIResourceManager.WriteModelToFile(baseModel, modelFile);
+            var stream = new MemoryStream();
+            using (var db = new SIResourcesDB(modelFile))
+            using (var deflate = new DeflateStream(stream, CompressionMode.Compress, true))
+            {
+                // The old project kept its user model as the old model file, deflated.
+                ResourceRecords.Model record = db.Set<ResourceRecords.Model>().Local.Single();
+                record.Signature = "old-user-model";
+                record.Name = "Old model";
+                record.Base_model_id = baseModel.Model_id;
+                new DataContractSerializer(typeof(ModelV9.Model)).WriteObject(deflate, new ModelV9.Model(record));
+            }
+            string oldFile = WriteOldProject(new[] { "Main St" });
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(oldFile, true))
+            {
+                Records.Project project = db.Set<Records.Project>().Local.Single();
+                project.Repository_model_customs.Add(new Records.Repository_model_custom { Modelsignature = "old-user-model", Displayname = "Old model", Model_stream = stream.ToArray(), Project = project });
+                Records.Site site = db.Set<Records.Site>().Local.Single();
+                site.Modelsignature = "old-user-model";
+                site.Isusermodel = true;
+                db.Save(oldFile);
+            }
+
+            var (converted, errors, _) = ConvertOldProject(oldFile);
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Site site = db.CurrentProject.AllSites.Single();
+                Assert.Equal("old-user-model", site.Modelsignature);
+                Assert.Equal("Old model", site.Model.Name);
+                Assert.Equal("old-user-model", db.CurrentProject.Repository_model_customs.Single().Modelsignature);
             }
         }
 
