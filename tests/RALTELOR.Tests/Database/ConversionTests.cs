@@ -60,12 +60,12 @@ namespace RALTELOR.Tests.Database
         }
 
         /// <summary>
-        /// Writes an old project: signalised four-leg sites of the standard model, each with a
-        /// sequence of two phases and 400 light vehicles going south to north, and, with two sites
-        /// or more, a network of them, the east leg of each joined to the west leg of the next,
-        /// a route running east through them and a common control group of them all. The old program kept a lane movement from each
-        /// approach lane to every exit lane; sites listed in incompleteLaneMovements keep only
-        /// those the data model makes.
+        /// Writes an old project: signalised four-leg sites of the standard model, each with 400
+        /// light vehicles going south to north and a sequence of two phases, the first running
+        /// them, and, with two sites or more, a network of them, the east leg of each joined to
+        /// the west leg of the next, a route running east through them and a common control group
+        /// of them all. The old program kept a lane movement from each approach lane to every exit
+        /// lane; sites listed in incompleteLaneMovements keep only those the data model makes.
         /// </summary>
         private string WriteOldProject(string[] siteNames, params string[] incompleteLaneMovements)
         {
@@ -80,7 +80,8 @@ namespace RALTELOR.Tests.Database
                     project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, project.SortedSiteFolders.First(), 4);
                     Site site = project.AllSites.Single(s => !sites.Contains(s));
                     site.Name = name;
-                    site.AddNewSequence(true);
+                    Phase firstPhase = site.AddNewSequence(true).SortedPhases.First();
+                    firstPhase.CurrentVersionPhaseMovementVehicles.Single(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1).Running = true;
                     Movement_vehicle_od southToNorth = site.Movement_vehicle_ods.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
                     southToNorth.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 400;
                     if (!incompleteLaneMovements.Contains(name))
@@ -146,7 +147,9 @@ namespace RALTELOR.Tests.Database
                 Assert.Equal(400, southToNorth.Movement_vehicle_od_mcs.Single(m => m.MC_class == 1).Volume);
                 Lane southApproach = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South).ApproachLanes.Single();
                 Assert.Equal(4, southApproach.Lane_movements_as_SourceLane.Count);
+                Phase firstPhase = site.SiteSequences.Single().SortedPhases.First();
                 Assert.Equal(2, site.SiteSequences.Single().Phases.Count);
+                Assert.Equal(new[] { (enumSILegOrientations.South, enumSILegOrientations.North) }, firstPhase.CurrentVersionPhaseMovementVehicles.Where(m => m.MC_class == 1 && m.Running).Select(m => (m.Movement_vehicle_origin, m.Movement_vehicle_destination)));
                 Assert.Equal(1, site.Gapacceptance_specific_apps.Single().Type);
             }
         }
