@@ -118,7 +118,6 @@ namespace AlroVex.SI.Mapping.Features
 
         private readonly Map _map;
         private readonly List<Site> _sites;
-        private readonly MimeviaMapView _mapView;
         private StackPanel _visual;
         private StackPanel _iconShelf;
         private TextBlock _names;
@@ -129,7 +128,6 @@ namespace AlroVex.SI.Mapping.Features
         {
             _map = map;
             _sites = sites;
-            _mapView = mapView;
             _iconShelfVisibility = mapView.ShowSiteIconsLayer ? Visibility.Visible : Visibility.Hidden;
             _siteNameVisibility = mapView.ShowSiteNamesLayer ? Visibility.Visible : Visibility.Collapsed;
         }

@@ -37,11 +37,6 @@ namespace AlroVex.SI.Data
             get { return Leg == null ? default(enumSILegOrientations) : Leg.Orientation; }
         }
 
-        public int NetworkSiteID
-        {
-            get { return NetworkSite == null ? 0 : NetworkSite.ID; }
-        }
-
         /// <summary>
         /// The connections of which this leg is the first leg.
         /// </summary>

@@ -55,11 +55,6 @@ namespace AlroVex.SI.Data
             }
         }
 
-        private Site Site
-        {
-            get { return _Sequence?.Site; }
-        }
-
         private HashSet<Phasemovement_vehicle> _Phasemovement_vehicles;
 
         internal HashSet<Phasemovement_vehicle> Phasemovement_vehicles

@@ -44,7 +44,6 @@ namespace AlroVex.SI.Graphics.Layout.Drawing
             new PropertyMetadata(null, (d, e) => ((ShapeBuilder)d).OnStrokeChanged((Brush)e.NewValue)));
 
         private readonly PathFigure fillFigure;
-        private LineStyle lineStyle;
         private PathFigure lineFigure;
         private Point currentPoint;
         private double currentAngle;
@@ -116,7 +115,6 @@ namespace AlroVex.SI.Graphics.Layout.Drawing
         /// </summary>
         public void StartNewLineStyle(LineStyle style, string name)
         {
-            lineStyle = style;
             lineFigure = null;
             if (style.Stroke != null && Stroke == null)
                 Stroke = style.Stroke;
