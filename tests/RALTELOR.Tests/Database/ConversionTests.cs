@@ -61,8 +61,8 @@ namespace RALTELOR.Tests.Database
 
         /// <summary>
         /// Writes an old project: signalised four-leg sites of the standard model, each with 400
-        /// light vehicles going south to north and a sequence of two phases, the first running
-        /// them, and, with two sites or more, a network of them, the east leg of each joined to
+        /// light vehicles going south to north, a critical gap of 7.5 s and a sequence of two
+        /// phases, the first running them, and, with two sites or more, a network of them, the east leg of each joined to
         /// the west leg of the next, a route running east through them and a common control group
         /// of them all. The old program kept a lane movement from each approach lane to every exit
         /// lane; sites listed in incompleteLaneMovements keep only those the data model makes.
@@ -80,6 +80,7 @@ namespace RALTELOR.Tests.Database
                     project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, project.SortedSiteFolders.First(), 4);
                     Site site = project.AllSites.Single(s => !sites.Contains(s));
                     site.Name = name;
+                    site.Gapacceptance_specific_apps.Single().Critical_gap = 7.5f;
                     Phase firstPhase = site.AddNewSequence(true).SortedPhases.First();
                     firstPhase.CurrentVersionPhaseMovementVehicles.Single(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1).Running = true;
                     Movement_vehicle_od southToNorth = site.Movement_vehicle_ods.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
@@ -120,14 +121,14 @@ namespace RALTELOR.Tests.Database
         /// Converts the old project file with the program's importer; the errors it reports and
         /// the message of its completion.
         /// </summary>
-        private (string converted, List<string> errors, string message) ConvertOldProject(string oldFile)
+        private (string converted, List<string> errors, string message) ConvertOldProject(string oldFile, bool keepNewDefaults = false)
         {
             var importer = new SIPImporter { SourceFilename = oldFile, ConvertedFilename = Path.Combine(_folder, "converted.sip") };
             var errors = new List<string>();
             string message = null;
             importer.ConversionError += (sender, e) => errors.Add(e.Error.Message);
             importer.ConversionComplete += (sender, e) => message = e.Message;
-            importer.StartConversionV9();
+            importer.StartConversionV9(keepNewDefaults);
             return (importer.ConvertedFilename, errors, message);
         }
 
@@ -150,7 +151,20 @@ namespace RALTELOR.Tests.Database
                 Phase firstPhase = site.SiteSequences.Single().SortedPhases.First();
                 Assert.Equal(2, site.SiteSequences.Single().Phases.Count);
                 Assert.Equal(new[] { (enumSILegOrientations.South, enumSILegOrientations.North) }, firstPhase.CurrentVersionPhaseMovementVehicles.Where(m => m.MC_class == 1 && m.Running).Select(m => (m.Movement_vehicle_origin, m.Movement_vehicle_destination)));
-                Assert.Equal(1, site.Gapacceptance_specific_apps.Single().Type);
+                Assert.Equal((1, 7.5f), (site.Gapacceptance_specific_apps.Single().Type, site.Gapacceptance_specific_apps.Single().Critical_gap));
+            }
+        }
+
+        [Fact]
+        public void KeepingTheNewDefaultsLeavesTheOldGapAcceptanceDataOut()
+        {
+            var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "Main St" }), true);
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                Gapacceptance_specific_app data = db.CurrentProject.AllSites.Single().Gapacceptance_specific_apps.Single();
+                Assert.Equal(SIResourceManager.StandardRightModel.Model_gapacceptance_specific_apps.Single(m => m.Type == 1).Critical_gap, data.Critical_gap);
             }
         }
 
