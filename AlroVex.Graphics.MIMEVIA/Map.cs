@@ -42,16 +42,6 @@ namespace AlroVex.SI.Mapping
         public event FilterProgressChangedEventHandler ProgressChanged;
 
         /// <summary>
-        /// Road types from the most important down.
-        /// </summary>
-        public List<string> HighwayTypes { get; } = new List<string>
-        {
-            "motorway", "trunk", "primary", "secondary", "tertiary", "unclassified", "residential",
-            "motorway_link", "trunk_link", "primary_link", "secondary_link", "tertiary_link",
-            "living_street", "service",
-        };
-
-        /// <summary>
         /// The projection the map's data is in.
         /// </summary>
         public Projection DataProjection => Projection.Geographic;

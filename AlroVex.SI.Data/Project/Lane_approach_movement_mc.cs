@@ -38,13 +38,5 @@ namespace AlroVex.SI.Data
         {
             get { return Movement_class?.MC_class ?? 0; }
         }
-
-        /// <summary>
-        /// The class record of the vehicle movement this lane movement belongs to.
-        /// </summary>
-        public Movement_vehicle_od_mc MovementVehODMC
-        {
-            get { return Lane_approach_movement?.MovementVehOD?.Movement_vehicle_od_mcs.FirstOrDefault(m => m.Movement_class == Movement_class); }
-        }
     }
 }

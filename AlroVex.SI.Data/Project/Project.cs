@@ -127,14 +127,6 @@ namespace AlroVex.SI.Data
             Modified_version = version;
         }
 
-        /// <summary>
-        /// The name and description of the project in one line, as exports label it.
-        /// </summary>
-        public string BriefDescription
-        {
-            get { return string.IsNullOrWhiteSpace(Entity.Description) ? Name : string.Format("{0} - {1}", Name, Entity.Description); }
-        }
-
         #region Children
 
         private HashSet<SiteFolder> _SiteFolders;

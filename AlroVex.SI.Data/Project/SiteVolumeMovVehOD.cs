@@ -44,14 +44,6 @@ namespace AlroVex.SI.Data
             AddChild(SiteVolumeMovVehODMCs, Entity.SiteVolumeMovVehODMCs, mc, mc.Entity);
         }
 
-        /// <summary>
-        /// The movement itself, as the reports ask for the movement holding the class records.
-        /// </summary>
-        public SiteVolumeMovVehOD OverallData
-        {
-            get { return this; }
-        }
-
         public IEnumerable<SiteVolumeMovVehODMC> SortedMovVehODMCs
         {
             get { return SiteVolumeMovVehODMCs.OrderBy(m => m.MCClass).ToList(); }
@@ -105,11 +97,6 @@ namespace AlroVex.SI.Data
         public int OriginLegNumber
         {
             get { return VolumeLeg?.LegNo ?? 0; }
-        }
-
-        public int DestinationLegNumber
-        {
-            get { return DestinationLeg?.LegNo ?? 0; }
         }
 
         /// <summary>
