@@ -40,7 +40,7 @@ namespace AlroVex.SI.UI.Reports
 
 				// The analysis method belongs to the site, not the sequence, so every selected
 				// sequence repeats the same value.
-				rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("reportInputSequenceSignalAnalysisMethod") as string, margin, TryFindResource(("dialogtextIntersectionSignalControl_" + Site.Signal_analysis_method).ToString()) as string, ""));
+				rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("reportInputSequenceSignalAnalysisMethod") as string, margin, TryFindResource(("dialogtextIntersectionSignalControl_" + (int)Site.Signal_analysis_method).ToString()) as string, ""));
 
                 // The label key is built from the option's value. An option with no matching
                 // resource gets a null value cell instead of an error.
