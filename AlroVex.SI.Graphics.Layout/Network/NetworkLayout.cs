@@ -66,12 +66,9 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public NetworkLayout(NetworkLayoutStyle style, bool isEditable = false, bool isInteractive = true, bool isEditMode = false,
             bool showLaneMarkings = true, bool displayLegDistances = false, bool displayJunctionNames = true)
         {
-            LayoutStyle = style;
             IsEditable = isEditable;
             IsInteractive = isInteractive;
-            IsEditMode = isEditMode;
             ShowLaneMarkings = showLaneMarkings;
-            DisplayLegDistances = displayLegDistances;
             DisplayJunctionNames = displayJunctionNames;
         }
 
@@ -96,20 +93,11 @@ namespace AlroVex.SI.Graphics.Layout.Network
         /// </summary>
         public event EventHandler<RouteAddedEventArgs> RouteAdded;
 
-        public NetworkLayoutStyle LayoutStyle { get; }
-
         public bool IsEditable { get; }
 
         public bool IsInteractive { get; }
 
-        public bool IsEditMode { get; }
-
         public bool ShowLaneMarkings { get; }
-
-        /// <summary>
-        /// Whether the approach distances of the legs are shown (this drawing shows none).
-        /// </summary>
-        public bool DisplayLegDistances { get; }
 
         /// <summary>
         /// Whether each site is labelled with its name.

@@ -77,9 +77,6 @@ namespace Itinero
     {
         public Router(RouterDb db)
         {
-            Db = db;
         }
-
-        public RouterDb Db { get; }
     }
 }
