@@ -17,3 +17,6 @@ using System.Windows;
 [assembly: NeutralResourcesLanguage(AssemblyResources.Locale_English)]
 
 #endregion
+
+// The default looks of the program's own controls stand in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
