@@ -29,7 +29,7 @@ namespace RALTELOR.Tests.Database
             Directory.Delete(_folder, true);
         }
 
-        [Fact]
+        [WindowsFact]
         public void AnOldModelFileBecomesAUserModelOnItsBaseModel()
         {
             Model baseModel = SIResourceManager.StandardRightModel;
@@ -188,7 +188,7 @@ namespace RALTELOR.Tests.Database
             }
         }
 
-        [Fact]
+        [WindowsFact]
         public void ASiteOfAnOldUserModelConvertsWithTheModelTakenIntoTheProject()
         {
             Model baseModel = SIResourceManager.StandardRightModel;
