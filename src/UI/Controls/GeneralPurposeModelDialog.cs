@@ -25,10 +25,11 @@ namespace AlroVex.SI.UI.Controls
         #region Commands
 
         /// <summary>
-        /// The OK and Cancel commands the dialogs' buttons and command bindings name.
+        /// The OK and Cancel commands under the names the licence dialogs' command bindings use:
+        /// the dialog's own OK and Cancel, which its buttons send.
         /// </summary>
-        public static readonly RoutedCommand OkCommand = new RoutedCommand("Ok", typeof(GeneralPurposeModelDialog));
-        public static readonly RoutedCommand CancelCommand = new RoutedCommand("Cancel", typeof(GeneralPurposeModelDialog));
+        public static RoutedUICommand OkCommand => OkDialogCommand;
+        public static RoutedUICommand CancelCommand => CancelDialogCommand;
 
         #endregion
 
