@@ -95,6 +95,8 @@ namespace AlroVex.SI.Data
         internal void AddSIDiagnostic(SIDiagnostic diagnostic)
         {
             diagnostic._Site = this;
+            // The stored message belongs to the site's project as well as to the site.
+            diagnostic.Entity.Project = Entity.Project;
             AddChild(SIDiagnostics, Entity.SIDiagnostics, diagnostic, diagnostic.Entity);
         }
 

@@ -194,5 +194,19 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
             Assert.Null(site.Outputset_Mostrecent);
         }
+
+        [Fact]
+        public void ARunWithAnErrorIsSavedWithItsMessage()
+        {
+            Site site = AddSite();
+            site.Name = "Refused";
+            site.SortedExistingMovVehODs.First().ExistingMovVehODMCs.First().Volume = -1;
+            site.Process();
+
+            SaveAndReopen();
+
+            SIDiagnostic message = Project.AllSites.Single(s => s.Name == "Refused").SortedSIDiagnostics.Single();
+            Assert.Equal(3, message.Message_type); // an error
+        }
     }
 }
