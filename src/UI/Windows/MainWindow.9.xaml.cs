@@ -151,7 +151,7 @@ namespace AlroVex.SI.UI.Windows
                             _isNewProject = true;
                             ProjectFileName = TryFindResource("stringProjectNotSaved") as string;
 
-                            SIProjectDB db = SIProjectDB.OpenSIProjectDB(e.filename, true);
+                            SIProjectDB db = SIProjectDB.CreateAndOpenSIProjectDB(e.filename);
 
                             db.CreateSIProject(_newProjectName);
 
