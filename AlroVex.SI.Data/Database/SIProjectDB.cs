@@ -199,19 +199,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Saves the project into filename and returns a database opened on a new working copy of
-        /// it, so the caller goes on with the saved project as freshly opened.
-        /// </summary>
-        public SIProjectDB CloneTo(string filename)
-        {
-            Save(filename);
-            string workingCopy = Path.GetTempFileName();
-            File.Copy(filename, workingCopy, true);
-            File.SetAttributes(workingCopy, FileAttributes.Archive);
-            return OpenSIProjectDB(workingCopy, false);
-        }
-
-        /// <summary>
         /// Writes the saved state of the database to filename through SQLite's backup, so the copy
         /// is whole even while the working file is open.
         /// </summary>

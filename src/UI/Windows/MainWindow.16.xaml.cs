@@ -258,49 +258,9 @@ namespace AlroVex.SI.UI.Windows
         // ReSharper disable once InconsistentNaming
         public async Task<bool> ProjectSave(string filename)
         {
-            try
-            {
-                //Show progress window
-                ProgressWindow pw = new()
-                {
-                    Title = TryFindResource("progressWindowTitle") as string,
-                    Text = TryFindResource("savingProjectMsg") as string,
-                    Owner = this
-                };
-                pw.Show();
-
-                //Put ProjectSave function in a task thread
-                await Task.Run(() =>
-                {
-                    // This runs on a worker thread and reassigns ProjectContext there. CloneTo
-                    // writes the project to the new file and the window continues with the
-                    // returned context. When ProjectContext is null, it stays null.
-                    ProjectContext = ProjectContext?.CloneTo(filename);
-                    
-                    // The IsNewCreated flags are cleared only after CloneTo has succeeded. If the
-                    // clone throws, the flags set at import stay true and _isNewProject is not
-                    // cleared.
-                    Project.IsNewCreated = false;
-                    foreach (Site site in Project.AllSites)
-                        site.IsNewCreated = false;
-                    foreach (Network network in Project.AllNetworks)
-                        network.IsNewCreated = false;
-
-                    _isNewProject = false;
-                    // The file name is updated last, so a failed save leaves the previous name and
-                    // the new-project state in place.
-                    ProjectFileName = filename;
-                });
-
-                //Close progress window
-                pw.Close();
-                return true;
-            }
-            catch (Exception e)
-            {
-                showErrorMessage(e.Message);
-            }
-            return false;
+            // ProjectSaveAsync reads and sets the window's properties on this thread and writes
+            // the file on a worker thread.
+            return await ProjectSaveAsync(filename);
         }
 
         /// <summary>
