@@ -98,11 +98,9 @@ public partial class MainWindow : Window
         // An empty string means no project was given on the command line.
         if ((Application.Current as App).ProjectViaCommandline != string.Empty)
         {
-            _openedFileName = (Application.Current as App).ProjectViaCommandline;
-            var outputFilePath = TempFilesManager.AllocateTransitoryTempFile();
-            // The project is opened in the background engine, with a fresh temporary file as the
-            // output path.
-            _backgroundEngine.DoBackgroundOpenProject(_openedFileName, outputFilePath);
+            // Opened as Open does: a project file in the background engine, with a fresh temporary
+            // file as the output path, and an old project through its conversion.
+            ProjectOpen((Application.Current as App).ProjectViaCommandline);
         }
         else if (await ProjectSavePrompt()) ProjectNew();
 

@@ -237,36 +237,42 @@ public partial class MainWindow
             return;
         }
 
+        // A recent files row passes the path of its file; otherwise the file is chosen here.
+        string fileName = e.Parameter as string;
+
         OpenFileDialog openFileDlg = new()
         {
             Multiselect = false,
             Filter = TryFindResource("stringProjectFileDialogFilter") as string
         };
 
-        var dialogResult = openFileDlg.ShowDialog();
+        var dialogResult = string.IsNullOrEmpty(fileName) ? openFileDlg.ShowDialog() : true;
 
         if (!dialogResult.GetValueOrDefault())
         {
             return;
         }
 
-        // The extension is compared ignoring case against the resource value. Any other extension
-        // throws NotSupportedException.
-        if (Path.GetExtension(openFileDlg.FileName).Equals(TryFindResource("stringProjectFileExtension") as string, StringComparison.OrdinalIgnoreCase))
+        if (string.IsNullOrEmpty(fileName))
+            fileName = openFileDlg.FileName;
+
+        // The extension is compared ignoring case against the resource value. Any other file is
+        // handed to ProjectOpen, which converts an old project and opens the result.
+        if (Path.GetExtension(fileName).Equals(TryFindResource("stringProjectFileExtension") as string, StringComparison.OrdinalIgnoreCase))
         {
             try
             {
-                FileInfo fileInfoPF = new(openFileDlg.FileName);
+                FileInfo fileInfoPF = new(fileName);
 
                 // Read-only files are refused with a warning before the project is opened.
                 if (fileInfoPF.IsReadOnly)
                 {
-                    MessageBox.Show(string.Format(TryFindResource("msgboxtextReadonlyProject") as string, openFileDlg.FileName), TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show(string.Format(TryFindResource("msgboxtextReadonlyProject") as string, fileName), TryFindResource("msgboxtextWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     return;
                 }
 
-                ProjectOpen(openFileDlg.FileName);
+                ProjectOpen(fileName);
             }
             catch (Exception)
             {
@@ -275,7 +281,7 @@ public partial class MainWindow
         }
         else
         {
-            throw new NotSupportedException();
+            ProjectOpen(fileName);
         }
     }
 
