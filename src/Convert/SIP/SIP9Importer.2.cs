@@ -18,6 +18,8 @@ namespace AlroVex.SI.Convert.SIP
         {
 
             bool completedSuccessfully = false;
+            // Set by every failure reported below, so the completion tells a failed conversion.
+            bool errorMet = false;
 
             try {
                 try {
@@ -105,6 +107,7 @@ namespace AlroVex.SI.Convert.SIP
                                                 newSipProject.DeleteSite(newSite);
                                             } catch { }
                                             Exception exp = new Exception(string.Format("Fail to convert Site \"{0}\"{1}{1}{2}", oldSite.Name, Environment.NewLine, ex.Message));
+                                            errorMet = true;
                                             _importer.OnConversionError(new System.ComponentModel.AsyncCompletedEventArgs(exp, false, null));
                                         }
                                     } else {
@@ -150,6 +153,7 @@ namespace AlroVex.SI.Convert.SIP
                                                 _importer.DeleteNetworkOnError(_newDB, newNetwork);
                                             } catch { }
                                             Exception exp = new Exception(string.Format("Fail to convert Network \"{0}\"{1}{1}{2}", oldNetwork.Name, Environment.NewLine, ex.Message));
+                                            errorMet = true;
                                             _importer.OnConversionError(new System.ComponentModel.AsyncCompletedEventArgs(exp, false, null));
                                         }
                                     }
@@ -179,6 +183,7 @@ namespace AlroVex.SI.Convert.SIP
                         _newDB.Save(null);
                     }
                     catch { }
+                    errorMet = true;
                     _importer.OnConversionError(new System.ComponentModel.AsyncCompletedEventArgs(ex, false, null));
                 }
             } finally {
@@ -198,6 +203,7 @@ namespace AlroVex.SI.Convert.SIP
                         // errors, so a partial conversion is kept.
                         File.Copy(_tempTargetFilename, _importer.ConvertedFilename, true);
                     } catch (Exception ex) {
+                        errorMet = true;
                         _importer.OnConversionError(new System.ComponentModel.AsyncCompletedEventArgs(ex, false, null));
                     }
                     try {
@@ -207,7 +213,7 @@ namespace AlroVex.SI.Convert.SIP
 
                 // The completion event is raised on every path, including failures, so callers
                 // always receive an end signal.
-                SipConversionCompleteEventArgs e = new SipConversionCompleteEventArgs { IsSipFile = true };
+                SipConversionCompleteEventArgs e = new SipConversionCompleteEventArgs { IsSipFile = true, Error = errorMet };
                 bool segmentSitesWereCreated = completedSuccessfully;
                 if (segmentSitesWereCreated) {
                     e.Message = SIResourceManager.GetStringResource("stringSipConversionOfSegmentSites");

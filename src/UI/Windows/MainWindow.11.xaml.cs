@@ -200,13 +200,15 @@ namespace AlroVex.SI.UI.Windows
                     if (e.CalibratedCapacitiesTransferred)
                         infoMessage += "See the Processing tab to process this site file."+"\r";
 
-                    // The report goes to the quick-access alert area rather than a modal box, and
-                    // it is titled as a success even when the file was not a SIP file or an error
-                    // was flagged.
-                    this.addQATAlertMessage("Conversion Successful", infoMessage);
+                    // The report goes to the quick-access alert area rather than a modal box; a
+                    // flagged error is titled as the error box of the conversion is.
+                    this.addQATAlertMessage(e.Error ? "Conversion Error" : "Conversion Successful", infoMessage);
 
                     // Revised 2020-09-23... Soon after the conversion show change sites tab
-                    sipConversionProgress(sender, e);
+                    // A conversion that failed early leaves no project to open: that is reported
+                    // here, on the window's thread, rather than thrown back at the converter.
+                    try { sipConversionProgress(sender, e); }
+                    catch (Exception error) { showErrorMessage(error.Message); ApplicationStatus = 0; /* Application Ready */ }
                 }));
         }
 

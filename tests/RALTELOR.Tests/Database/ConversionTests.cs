@@ -118,6 +118,11 @@ namespace RALTELOR.Tests.Database
         }
 
         /// <summary>
+        /// Whether the completion of the last conversion said an error was met.
+        /// </summary>
+        private bool _completedWithError;
+
+        /// <summary>
         /// Converts the old project file with the program's importer; the errors it reports and
         /// the message of its completion.
         /// </summary>
@@ -127,7 +132,7 @@ namespace RALTELOR.Tests.Database
             var errors = new List<string>();
             string message = null;
             importer.ConversionError += (sender, e) => errors.Add(e.Error.Message);
-            importer.ConversionComplete += (sender, e) => message = e.Message;
+            importer.ConversionComplete += (sender, e) => (message, _completedWithError) = (e.Message, e.Error);
             importer.StartConversionV9(keepNewDefaults);
             return (importer.ConvertedFilename, errors, message);
         }
@@ -138,6 +143,7 @@ namespace RALTELOR.Tests.Database
             var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "Main St" }));
 
             Assert.Empty(errors);
+            Assert.False(_completedWithError);
             using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
             {
                 Site site = db.CurrentProject.AllSites.Single();
@@ -258,6 +264,8 @@ namespace RALTELOR.Tests.Database
             var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "First St", "Second St" }, "Second St"));
 
             Assert.Equal(2, errors.Count);
+            // The completion tells the failure, so the window does not report a success.
+            Assert.True(_completedWithError);
             Assert.StartsWith("Fail to convert Site \"Second St\"", errors[0]);
             Assert.Contains("Site \"Second St\" has not been converted.", errors[1]);
             using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
