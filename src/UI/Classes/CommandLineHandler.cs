@@ -196,13 +196,14 @@ namespace AlroVex.SI.UI.Classes
 
         private bool CheckCanProcessSites()
         {
-            // Anything other than a true licence value, including null, counts as unlicensed.
-            return Application.Current.MainWindow.GetValue(LicenseManagerSingleton.IsLicensedProperty) as bool? == true;
+            // Anything other than a true licence value, including null, counts as unlicensed. The
+            // licence manager holds the flag and is read on the application's thread.
+            return Application.Current.Dispatcher.Invoke(() => LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty)) as bool? == true;
         }
 
         private bool CheckCanProcessNetworks()
         {
-            if (Application.Current.MainWindow.GetValue(LicenseManagerSingleton.IsLicensedProperty) as bool? == true)
+            if (Application.Current.Dispatcher.Invoke(() => LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty)) as bool? == true)
             {
                 // Every network must have at least one site and be of type "TRANSYT", compared
                 // ignoring case; one failing network blocks all, and a project with no networks
