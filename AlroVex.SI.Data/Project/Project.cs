@@ -24,6 +24,11 @@ namespace AlroVex.SI.Data
         public string Name { get => Entity.Name; set => Set(Entity.Name, value, v => Entity.Name = v, nameof(Name)); }
         public string Modified_version { get => Entity.Modified_version; set => Set(Entity.Modified_version, value, v => Entity.Modified_version = v, nameof(Modified_version)); }
         public string Min_version_required { get => Entity.Min_version_required; set => Set(Entity.Min_version_required, value, v => Entity.Min_version_required = v, nameof(Min_version_required)); }
+        public string Description { get => Entity.Description; set => Set(Entity.Description, value, v => Entity.Description = v, nameof(Description)); }
+        public string Created_by => Entity.Created_by;
+        public string Created_date_string => Entity.Created_date_string;
+        public string Modified_by => Entity.Modified_by;
+        public string Modified_date_string => Entity.Modified_date_string;
 
         /// <summary>
         /// The database the project was read from.
