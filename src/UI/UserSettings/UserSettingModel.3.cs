@@ -91,7 +91,13 @@ namespace AlroVex.SI.UI.UserSettings
             }             
             {
                 var Options_AssignODTripDisplaysElement = new XElement("Options_AssignODTripDisplays");
-                ExportDataToXML(Options_AssignODTripDisplay, Options_AssignODTripDisplaysElement);
+                // Each trip display is written as its own element, as the import reads them.
+                foreach (var o in Options_AssignODTripDisplay.OrderBy(o => o.Position))
+                {
+                    var Options_AssignODTripDisplayElement = new XElement("Options_AssignODTripDisplay");
+                    ExportDataToXML(o, Options_AssignODTripDisplayElement);
+                    Options_AssignODTripDisplaysElement.Add(Options_AssignODTripDisplayElement);
+                }
                 UserSettingModelElement.Add(Options_AssignODTripDisplaysElement);
             }          
             {

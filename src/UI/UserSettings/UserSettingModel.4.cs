@@ -476,6 +476,14 @@ namespace AlroVex.SI.UI.UserSettings
                                             {
                                                 Options_AssignDisplayRouteOptionsToSet.IsSelected_Movement = isSelected;
                                             }
+                                            if (TryReadBooleanFromXML(Options_AssignDisplayRouteOption.Elements(), "IsSelected_Flow", out isSelected))
+                                            {
+                                                Options_AssignDisplayRouteOptionsToSet.IsSelected_Flow = isSelected;
+                                            }
+                                            if (TryReadBooleanFromXML(Options_AssignDisplayRouteOption.Elements(), "IsSelected_Demand", out isSelected))
+                                            {
+                                                Options_AssignDisplayRouteOptionsToSet.IsSelected_Demand = isSelected;
+                                            }
                                         }
                                     }
                                 }
@@ -638,8 +646,20 @@ namespace AlroVex.SI.UI.UserSettings
                             case "Options_DesireLinesDisplay":
                                 ImportDataFromXML(element, Options_DesireLinesDisplay);
                                 break;
-                            case "Options_AssignODTripDisplay":
-                                ImportDataFromXML(element, Options_AssignODTripDisplay);
+                            case "Options_AssignODTripDisplays":
+                                // Each trip display is matched on ODPerformance_id.
+                                foreach (var Options_AssignODTripDisplayElement in element.Elements().Where(e => e.Name.LocalName.Equals("Options_AssignODTripDisplay")))
+                                {
+                                    int oDPerformanceID;
+                                    if (TryReadInt32FromXML(Options_AssignODTripDisplayElement.Elements(), "ODPerformance_id", out oDPerformanceID))
+                                    {
+                                        var tripDisplayItemToSet = Options_AssignODTripDisplay.FirstOrDefault(x => x.ODPerformance_id == oDPerformanceID);
+                                        if (tripDisplayItemToSet != null)
+                                        {
+                                            ImportDataFromXML(Options_AssignODTripDisplayElement, tripDisplayItemToSet);
+                                        }
+                                    }
+                                }
                                 break;
                             case "Options_OutputGraphs":
                                 foreach (var Options_OutputGraph in element.Elements().Where(e => e.Name.LocalName.Equals("Options_OutputGraph")))
