@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(SIResourceManager.GetStringResource("stringRegKeySI")))
                 {
-                    string userModelSignature = key.GetValue(SIResourceManager.GetStringResource("stringRegKeySIUserModelSignature")) as string;    // Note that this value might be empty (not null)
+                    string userModelSignature = key?.GetValue(SIResourceManager.GetStringResource("stringRegKeySIUserModelSignature")) as string;    // Note that this value might be empty (not null)
 
                     if (!String.IsNullOrEmpty(userModelSignature))
                     {
@@ -39,7 +39,7 @@ namespace AlroVex.SI.UI.Classes
 
                     if (model == null)
                     {
-                        string interfaceSignature = key.GetValue(SIResourceManager.GetStringResource("stringRegKeySIModelSignature")) as string;
+                        string interfaceSignature = key?.GetValue(SIResourceManager.GetStringResource("stringRegKeySIModelSignature")) as string;
 
                         model = !String.IsNullOrEmpty(interfaceSignature) ? SIResourceManager.GetModel(interfaceSignature) : null;
 
@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Classes
             }
             catch (Exception ex)
             {
-                // Any failure, including a missing registry key, is rethrown with only the inner
+                // Any failure is rethrown with only the inner
                 // message, so the original exception type and stack trace are lost.
                 throw new Exception(String.Format("Model Signature initiation failed.{0}{1}",
                                                   Environment.NewLine,
