@@ -62,7 +62,7 @@ namespace AlroVex.SI.Resources
 
         /// <summary>
         /// Writes the standard models into a resource database that holds no model, and a movement
-        /// display for each display the program knows into one that holds none.
+        /// display for each display the program knows that the database does not hold yet.
         /// </summary>
         internal static void AddStandardModels(SIResourcesDB db)
         {
@@ -72,9 +72,10 @@ namespace AlroVex.SI.Resources
                     db.AddModel(new Model(StandardModel(data)));
             }
             var displays = db.Set<R.Res_movementdisplay>();
-            if (!displays.Local.Any())
+            var stored = new HashSet<int>(displays.Local.Select(d => d.Movementdisplay_id));
+            foreach (enumSIResourcesMovementDisplays display in System.Enum.GetValues(typeof(enumSIResourcesMovementDisplays)).Cast<enumSIResourcesMovementDisplays>().Distinct())
             {
-                foreach (enumSIResourcesMovementDisplays display in System.Enum.GetValues(typeof(enumSIResourcesMovementDisplays)).Cast<enumSIResourcesMovementDisplays>().Distinct())
+                if (stored.Add((int)display))
                 {
                     string name = display.ToString();
                     displays.Add(new R.Res_movementdisplay { Movementdisplay_id = (int)display, Lanedisplay_id = (int)display, Name = name, Resource_name = "movementdisplay_" + name.ToLowerInvariant() });
