@@ -14,8 +14,8 @@ using Microsoft.Extensions.Hosting;
 namespace EVMEVIK
 {
     /// <summary>
-    /// The application: shows the splash window, runs the licence check and opens the main window
-    /// with the command line.
+    /// The application: shows the splash window, reads the licence, initialises what the main
+    /// window reads and opens the main window with the command line.
     /// </summary>
     public partial class App : Application
     {
@@ -59,16 +59,15 @@ namespace EVMEVIK
                 .Build();
             splash.Stage = SplashWindowProgressStages.ResourcesLoaded;
 
-            // The program goes on only with a valid licence for this product on this computer.
-            if (!CheckLicence())
-            {
-                splash.Close();
-                string reason = ProductLicence != null ? ProductLicence.LastError.ErrorString : new LicenseError(9200).ErrorString;
-                MessageBox.Show(string.Format("{0}{1}{2}", TryFindResource("stringLicensingStatusUnlicensed") as string, Environment.NewLine, reason),
-                    TryFindResource("STRING_APPLICATION_NAME") as string, MessageBoxButton.OK, MessageBoxImage.Error);
-                Shutdown();
-                return;
-            }
+            // The main window opens whatever the licence: its start-up licensing takes the
+            // licence read here, and each job that needs a licence checks it (IsLicensed).
+            ReadProductLicence();
+
+            // What the main window reads as it is made and loaded: the user settings, the
+            // temporary files and the user report templates.
+            UserSettingsManager.Initialise();
+            TempFilesManager.InitialiseTempFiles();
+            UserReportTemplateManager.Initialise();
 
             CommandLineParser parser = new CommandLineParser();
             parser.ParseOptions(e.Args);
@@ -99,25 +98,38 @@ namespace EVMEVIK
         partial void OpenMainWindow(ParserResults results, ref bool opened);
 
         /// <summary>
-        /// Reads the product licence with the product's key and validates it: signature, product,
-        /// this computer's identifiers where the licence is bound to it, and its period. The key
-        /// envelope and its key come from the application settings LicenseEnvelope and
-        /// LicenseEnvelopeKey, as issued with the licensing library; a missing or unverifiable key
-        /// fails the check.
+        /// Reads the product licence with the product's key. The key envelope and its key come
+        /// from the application settings LicenseEnvelope and LicenseEnvelopeKey, as issued with the
+        /// licensing library; with a missing or unverifiable key the licence holds its error, and
+        /// the licence state that the main window's start-up licensing sets from it is unlicensed.
         /// </summary>
-        private static bool CheckLicence()
+        private static void ReadProductLicence()
         {
             try
             {
                 AuthorEncryptionKey key = new AuthorEncryptionKey(ConfigurationManager.AppSettings["LicenseEnvelopeKey"] ?? string.Empty, ConfigurationManager.AppSettings["LicenseEnvelope"] ?? string.Empty);
                 List<SystemIdentifierAlgorithm> algorithms = new List<SystemIdentifierAlgorithm> { new ComputerNameIdentifierAlgorithm() };
                 ProductLicence = new a0(key, ProductId, LicenceFilePath, algorithms, true, null, true);
-                return ProductLicence.LastError.ErrorNumber == 0 && ProductLicence.ValidateLicense();
             }
             catch (Exception)
             {
-                return false;
+                ProductLicence = null;
             }
+        }
+
+        /// <summary>
+        /// The program ends when the main window closes: the user settings and report templates
+        /// are saved and the temporary files deleted, unless another copy of the program still
+        /// uses them.
+        /// </summary>
+        protected override void OnExit(ExitEventArgs e)
+        {
+            bool isAnotherInstanceRunning = SIApp.IsAnotherInstanceRunning();
+            UserReportTemplateManager.Cleanup(isAnotherInstanceRunning);
+            TempFilesManager.CleanupTempFiles(isAnotherInstanceRunning);
+            UserSettingsManager.Cleanup(isAnotherInstanceRunning);
+
+            base.OnExit(e);
         }
 
         /// <summary>
