@@ -330,6 +330,9 @@ namespace AlroVex.SI.UI.Controls
 			SelectedSites = new ObservableCollection<object>();
 			SelectedNetworks = new ObservableCollection<object>();
 
+			// Each map control has its own view (its canvas and layers), which Initialise sets up.
+			MimeviaMapView = new AlroVex.SI.Mapping.MimeviaMapView();
+
 			InitializeComponent();
 
 			// The context menu needs the named elements that InitializeComponent creates, so it
