@@ -54,7 +54,8 @@ namespace AlroVex.SI.UI.Windows
             SourceInitialized += FixMaximize_RibbonWindow_SourceInitialized;
 
             // This runs after InitializeComponent because the tab controls it prepares are defined
-            // in the markup.
+            // in the markup. It reads the window it is in, so that is given first.
+            TabControlManager.MainWindow = this;
             TabControlManager.InitialiseTabControls();
 
             // Handlers are attached here, before any operation can start, so that no start or
