@@ -17,11 +17,11 @@ namespace AlroVex.SI.UI.Ribbon;
 
 public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
 {
-    public static RoutedCommand ApplicationOpenNetworkUserReportCommand;
+    public static RoutedCommand ApplicationOpenNetworkUserReportCommand = new RoutedCommand("OpenNetworkUserReport", typeof(NetworkOutputRibbonTab));
     public static readonly RoutedUICommand NetworkSummaryCommand = new();
     public static readonly RoutedUICommand NetworkDiagnosticsCommand = new();
     public static readonly RoutedUICommand NetworkGraphsCommand = new();
-    public static RoutedCommand NetworkVariableRunCommand;
+    public static RoutedCommand NetworkVariableRunCommand = new RoutedCommand("NetworkVariableRun", typeof(NetworkOutputRibbonTab));
     public static readonly RoutedUICommand NetworkSignalPhaseTimingsCommand = new();
     public static readonly RoutedUICommand NetworkSignalOffsetsCommand = new();
     public static readonly RoutedUICommand NetworkApproachDisplayCommand = new();
