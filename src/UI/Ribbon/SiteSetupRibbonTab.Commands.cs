@@ -57,8 +57,8 @@ namespace AlroVex.SI.UI.Ribbon
 
     private void commandApplicationSelectTemplate_Executed(object target, ExecutedRoutedEventArgs e)
     {
-      // With no parameter the dialog opens for site templates.
-      enumSITemplateTypes templateType = e.Parameter == null ? enumSITemplateTypes.Site : (enumSITemplateTypes)e.Parameter;
+      // With no parameter the dialog opens on the first template type it lists, its own default.
+      enumSITemplateTypes templateType = e.Parameter == null ? enumSITemplateTypes.SITE_BLANK : (enumSITemplateTypes)e.Parameter;
 
       SelectTemplateDialog selectTemplateDialog = new SelectTemplateDialog(templateType)
       {
