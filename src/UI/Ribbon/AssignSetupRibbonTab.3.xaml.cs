@@ -217,6 +217,7 @@ namespace AlroVex.SI.UI.Ribbon
             // The command is enabled only with a valid model and at least one assign network whose
             // input data is compatible.
             e.CanExecute = HasValidModel()
+                && Project != null
                 && Project.AllNetworks.Any(n =>
                     n.NetworkType == enumSINetworkTypes.NETWORKTYPE_ASSIGN
                     && n.IsInputDataCompatible

@@ -831,7 +831,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // Collapse All is enabled only while at least one folder is expanded; Expand All is
             // the mirror.
-            e.CanExecute = Project.SortedAssignVolumeBinFolders.Any(f => f.IsExpanded);
+            e.CanExecute = Project != null && Project.SortedAssignVolumeBinFolders.Any(f => f.IsExpanded);
         }
 
         private void commandCollapseAll_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -848,7 +848,7 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandExpandAll_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Project.SortedAssignVolumeBinFolders.Any(f => !f.IsExpanded);
+            e.CanExecute = Project != null && Project.SortedAssignVolumeBinFolders.Any(f => !f.IsExpanded);
         }
 
         private void commandExpandAll_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -614,9 +614,9 @@ namespace AlroVex.SI.UI.Ribbon
         }
 
         /// <summary>
-        /// Project is read here without a null check.
+        /// Disabled while there is no project (between closing one project and opening the next).
         /// </summary>
-        private void commandCollapseAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Project.SortedSiteVolumeBinFolders.Any(f => f.IsExpanded);
+        private void commandCollapseAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Project != null && Project.SortedSiteVolumeBinFolders.Any(f => f.IsExpanded);
 
         private void commandCollapseAll_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -628,7 +628,7 @@ namespace AlroVex.SI.UI.Ribbon
             Keyboard.Focus(MainWindow.volumeStoreProjectPane.treeviewSiteVolumeBinList);
         }
 
-        private void commandExpandAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Project.SortedSiteVolumeBinFolders.Any(f => !f.IsExpanded);
+        private void commandExpandAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Project != null && Project.SortedSiteVolumeBinFolders.Any(f => !f.IsExpanded);
 
         private void commandExpandAll_Executed(object sender, ExecutedRoutedEventArgs e)
         {
