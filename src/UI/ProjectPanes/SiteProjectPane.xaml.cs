@@ -91,6 +91,9 @@ namespace AlroVex.SI.UI.ProjectPanes
         public static RoutedCommand CollapseAllCommand = new RoutedCommand("CollapseAll", typeof(SiteProjectPane));
         public static RoutedCommand ExpandAllCommand   = new RoutedCommand("ExpandAll", typeof(SiteProjectPane));
 
+        // The site tree, for bindings that reach it through MainWindow.SiteProjectPane.
+        public TreeViewMultiSelection TreeviewSiteList => treeviewSiteList;
+
         #region SelectedSites
 
         //SelectedSite is the list of all sites selected in the TreeView
