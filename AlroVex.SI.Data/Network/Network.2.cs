@@ -332,7 +332,6 @@ namespace AlroVex.SI.Data
 
         public void NotifyAssignSchemeChanged()
         {
-            _AssignSchemeFolders = null;
             SendPropertyChanged(nameof(AssignScheme));
             SendPropertyChanged(nameof(AssignSchemeFolders));
         }

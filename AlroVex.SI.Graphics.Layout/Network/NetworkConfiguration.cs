@@ -151,9 +151,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
         /// <summary>
         /// Fills the configuration from the network: its sites where they were laid out, the
-        /// links of its leg connections, and, for an assignment network, the scheme's zones
-        /// (or the zones given) with their connections.
+        /// links of its leg connections, and the zones given or else the scheme's zones placed in
+        /// the network with their connections (the scheme dialogs load them for a network that is
+        /// not yet an assignment network too).
         /// </summary>
+        /// <param name="isAssignNetwork">Whether the network is already an assignment network;
+        /// the zones load either way.</param>
         public void Load(IEnumerable<AssignConfigurationZone> zones, bool isAssignNetwork = false)
         {
             Initializing = true;
@@ -185,10 +188,10 @@ namespace AlroVex.SI.Graphics.Layout.Network
                     Zones.Add(zone);
                 }
             }
-            else if (isAssignNetwork && AssignScheme != null)
+            else if (AssignScheme != null)
             {
                 Empty(Zones);
-                foreach (AssignSchemeZone schemeZone in AssignScheme.SortedSchemeZones)
+                foreach (AssignSchemeZone schemeZone in AssignScheme.SortedSchemeZones.Where(z => z.IsInAssignNetwork))
                     AddZoneAndConnectionsForSelectedAssignODVolumeBin(schemeZone);
             }
 

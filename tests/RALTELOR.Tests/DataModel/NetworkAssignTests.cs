@@ -74,5 +74,30 @@ namespace RALTELOR.Tests.DataModel
                 Assert.Equal(300f, west.Flow_total, 3);
             }
         }
+
+        [Fact]
+        public void TheWizardsCopyOfTheNetworkIsProcessedThroughTheSchemeItsCreatorHolds()
+        {
+            // The wizard's steps: the copy becomes an assignment network with a scheme in a new
+            // folder (the project pane reads the copy's scheme as soon as it is set), its zones are
+            // connected, and at the finish the demand scenario is added through the wizard's scheme.
+            Network copy = BuildCorridor().Clone();
+            copy.NetworkType = enumSINetworkTypes.Assign;
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
+            scheme.PopulateSchemeZones();
+            scheme.SchemeFolder = copy.AddNewAssignSchemeFolder();
+            Assert.Same(scheme, copy.AssignScheme);
+            Route route = copy.Routes.Single();
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 300;
+            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.InitialDemand, enumSIIDSuffixOptions.Enabled, bin.SortedVolumeSets.Single()).Analyse = true;
+
+            new NetworkEngine().Process(copy);
+
+            Assert.Equal(300f, copy.AssignScheme.OutputAssignScheme.OutputAssignODs.Single().OutputAssignODPerformance.Flow_total);
+        }
     }
 }
