@@ -1650,7 +1650,8 @@ namespace AlroVex.SI.Resources
         Assignment = Assign,
         ASSIGN_NETWORK = Assign,
         NETWORK_ASSIGNMENT = Assign,
-        NETWORKTYPE_ASSIGN = Assign
+        // The networks New Assign Scheme makes an assignment network from (its wizard copies one).
+        NETWORKTYPE_ASSIGN = Basic
     }
 
     public enum enumSINetworkUserSettingsUnitsOptions

@@ -147,7 +147,7 @@ namespace AlroVex.SI.UI.Ribbon
                 }
                 else
                 {
-                    // A network passed as the parameter is used only if it is an assign network
+                    // A network passed as the parameter is used only if it is a basic network
                     // and matches the model's driving side. Otherwise the first matching network
                     // in the project is used.
                     var parameterNetwork = e.Parameter as Network;
@@ -214,8 +214,8 @@ namespace AlroVex.SI.UI.Ribbon
 
         private void commandAssignSchemeNew_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // The command is enabled only with a valid model and at least one assign network whose
-            // input data is compatible.
+            // The command is enabled only with a valid model and at least one basic network whose
+            // input data is compatible (the wizard makes an assign network from a copy of it).
             e.CanExecute = HasValidModel()
                 && Project.AllNetworks.Any(n =>
                     n.NetworkType == enumSINetworkTypes.NETWORKTYPE_ASSIGN

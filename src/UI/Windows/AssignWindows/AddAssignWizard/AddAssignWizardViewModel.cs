@@ -272,6 +272,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
         {
             SelectedClonedNetwork.Name = AssignNetworkName;
             SelectedClonedNetwork.NetworkID = AssignNetworkID;
+            SelectedClonedNetwork.NetworkType = enumSINetworkTypes.Assign;
             Configuration.SaveChanges();
             SaveZoneConnections();
 
