@@ -17,5 +17,7 @@ public partial class AddAssignSelectNetworkPage : IWizardPage
     {
         ((AddAssignSelectNetworkPageVM)DataContext).WizardViewModel.ActionTriggered -= ViewModel_ActionTriggered;
         ((AddAssignSelectNetworkPageVM)DataContext).WizardViewModel.ActionTriggered += ViewModel_ActionTriggered;
+        // The list shows the network the wizard was opened with as chosen.
+        ((AddAssignSelectNetworkPageVM)DataContext).SelectedNetwork ??= ((AddAssignSelectNetworkPageVM)DataContext).WizardViewModel.SelectedNetwork;
     }
 }
