@@ -184,6 +184,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // The shared ZIndexHelper is set to 5000 for every instance. Because it is
             // process-wide state, other users of the helper see this value too.
             ZIndexHelper.Instance.ZIndex = 5000;
+
+            // The drags of sites within the dialog tell its drop container when they start and end.
+            AddHandler(DragSource<Site>.DragStartedEvent, new RoutedEventHandler(DragSource_DragStarted));
+            AddHandler(DragSource<Site>.DragEndedEvent, new RoutedEventHandler(DragSource_DragEnded));
         }
 
         #endregion
