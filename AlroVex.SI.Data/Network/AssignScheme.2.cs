@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using AlroVex.SI.Resources;
@@ -187,9 +188,13 @@ namespace AlroVex.SI.Data
 
         #region Demand scenarios
 
+        /// <summary>
+        /// The demand scenarios in their order, in a collection the demand dialog's grid reorders
+        /// when a scenario is dropped on it.
+        /// </summary>
         public IEnumerable<AssignSchemeDemandScenario> SortedSchemeDemandScenarios
         {
-            get { return SchemeDemandScenarios.OrderBy(s => s.Position).ToList(); }
+            get { return new ObservableCollection<AssignSchemeDemandScenario>(SchemeDemandScenarios.OrderBy(s => s.Position)); }
         }
 
         /// <summary>
