@@ -28,9 +28,11 @@ namespace AlroVex.SI.UI.TreeItems.VolumeStoreItems {
 		
 		public void CreateChildTreeItems() {
 
-			// Only the site bin data and vehicle volumes entries are added under this node.
+			// The site bin data, movement definitions, vehicle volumes and pedestrian entries.
 			Items.Add(new TreeItemSiteBinDataDialog());
+			Items.Add(new TreeItemVehicleMovementDefinitionDialog());
 			Items.Add(new TreeItemVehicleVolumesDialog());
+			Items.Add(new TreeItemPedestrianMovementsDialog());
 
 			int position = 0;
 			Control item;

@@ -41,8 +41,8 @@ namespace AlroVex.SI.UI.TreeItems.VolumeStoreItems {
 	}
 
 	/// <summary>
-	/// Tree entry for pedestrian movements of a site volume bin; neither input node shown here adds
-	/// it as a child.
+	/// Tree entry for pedestrian movements of a site volume bin, a child of
+	/// TreeItemSiteVolumeStoreInput.
 	/// </summary>
 	internal class TreeItemPedestrianMovementsDialog : TreeItemVolumeStoreBase, ITreeItemDialogBase {
 

@@ -6,8 +6,8 @@ using AlroVex.SI.UI.Windows.SiteVolumeStoreWindows;
 
 namespace AlroVex.SI.UI.TreeItems.VolumeStoreItems {
 	/// <summary>
-	/// Tree entry for vehicle movement definitions of a site volume bin; neither input node shown
-	/// here adds it as a child.
+	/// Tree entry for vehicle movement definitions of a site volume bin, a child of
+	/// TreeItemSiteVolumeStoreInput.
 	/// </summary>
 	internal class TreeItemVehicleMovementDefinitionDialog : TreeItemVolumeStoreBase, ITreeItemDialogBase {
 
