@@ -1,6 +1,7 @@
 using AlroVex.SI.Data;
 using AlroVex.SI.UI.Extension;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -74,28 +75,28 @@ namespace AlroVex.SI.UI.Windows
 			if (Site is null)
 				return;
 
-			// If the site belongs to a project, refresh the volume bin list...
+			// If the site belongs to a project, list its volume bins and refresh the tree...
 			if (Site.Project is not null)
+			{
+				SourceVolumes = Site.Project.SortedSiteVolumeBins;
+				noBinsMessgTxtBlock.Visibility = SourceVolumes.Any() ? Visibility.Collapsed : Visibility.Visible;
 				treeviewSiteVolumeBinList.Refresh();
+			}
 		}
 
 		/// <summary>
 		/// Event handler for Click on the OK button.
 		/// 
-		/// The volume bins of the selected scenario are cleared first.
-		/// If a volume bin item (of type SiteVolumeBin) is selected in the treeview,
-		/// it is linked to the selected scenario and the dialog closes with a positive result.
+		/// If a volume bin item (of type SiteVolumeBin) is selected in the treeview, the links
+		/// of the selected scenario are removed, the bin is linked to it and the dialog closes
+		/// with a positive result.
 		/// 
-		/// Otherwise, the dialog closes with a negative result.
+		/// Otherwise, the dialog closes with a negative result and the links stay.
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
 		private void commandOk_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			// Clearing happens before the selection check, so an OK with no volume bin selected
-			// (or a group node selected) still removes every existing link from the selected
-			// scenario.
-			Site.SelectedSiteScenario.ScenarioVolumeBins.Clear();
 			if (treeviewSiteVolumeBinList.SelectedItem is not SiteVolumeBin siteVolumeBin)
 			{
 				// Setting DialogResult already closes a modal dialog; Close is still called so the
@@ -105,8 +106,11 @@ namespace AlroVex.SI.UI.Windows
 				return;
 			}
 
-			// Only one volume bin is linked per OK; the earlier Clear means the scenario ends up
-			// with exactly this one link.
+			// Only one volume bin is linked per OK: the scenario's links are taken off it (and out
+			// of the project) first, so it ends up with exactly this one link.
+			foreach (SiteScenarioVolumeBin link in Site.SelectedSiteScenario.ScenarioVolumeBins.ToList())
+				link.Scenario = null;
+			Site.SelectedSiteScenario.ScenarioVolumeBins.Clear();
 			Site.SelectedSiteScenario.AddNewSiteScenarioVolumeBin(siteVolumeBin);
 			DialogResult = true;
 			Close();

@@ -194,5 +194,31 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
             Assert.Null(site.Outputset_Mostrecent);
         }
+
+        [Fact]
+        public void AVolumeBinLinkedToAScenarioTakesThePlaceOfItsLinksAndIsUnlinkedWhenDeleted()
+        {
+            Site site = AddSite();
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(null);
+            folder.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = folder.SortedVolumeBins.ToArray();
+            SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
+            scenario.AddNewSiteScenarioVolumeBin(bins[0]);
+
+            // The link dialog's OK: the scenario's links come off it, then the chosen bin is linked.
+            foreach (SiteScenarioVolumeBin link in scenario.ScenarioVolumeBins.ToList())
+                link.Scenario = null;
+            scenario.AddNewSiteScenarioVolumeBin(bins[1]);
+            SaveAndReopen();
+            scenario = Project.AllSites.Single().Scenarios.Single(s => s.VolumeType == enumSISiteScenarioVolumeTypes.Bin);
+            Assert.Equal(new[] { bins[1].ID }, scenario.ScenarioVolumeBins.Select(l => l.VolumeBin.ID));
+
+            folder = Project.SortedSiteVolumeBinFolders.Single(f => f.Name == "Counts");
+            folder.DeleteVolumeBins(folder.SortedVolumeBins.Where(b => b.ID == bins[1].ID).ToList());
+            SaveAndReopen();
+            Assert.Empty(Project.AllSites.Single().Scenarios.Single(s => s.VolumeType == enumSISiteScenarioVolumeTypes.Bin).ScenarioVolumeBins);
+            Assert.Single(Project.SortedSiteVolumeBins);
+        }
     }
 }
