@@ -67,8 +67,13 @@ namespace AlroVex.SI.UI.TreeItems.NetworkItems
             Items.Add(treeItemSingleControllerPhasingTiming = new TreeItemSingleControllerPhasingTiming());
             Items.Add(new TreeItemNetworkTimingDialog());
             Items.Add(treeItemNetworkDemandAndSensitivityAnalysisDialog = new TreeItemNetworkDemandAndSensitivityAnalysisDialog());
+            Items.Add(new TreeItemAssignNetworkDialog());
             Items.Add(new TreeItemAssignDataDialog());
             Items.Add(new TreeItemAssignScenariosDialog()); 
+            Items.Add(new TreeItemZonesDialog());
+            Items.Add(new TreeItemUserRoutesDialog());
+            Items.Add(new TreeItemGATripsDialog());
+            Items.Add(new TreeItemReferenceVolumeDialog());
 
             //set normal font-weight for all child items
             for (int i = 0; i < Items.Count; i++)

@@ -31,6 +31,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
     /// </summary>
     private void dialog_Loaded(object sender, WPF.RoutedEventArgs e)
     {
+        // Opened from the network's input tree, the dialog is given the scheme alone.
+        SelectedNetwork ??= AssignScheme?.Network;
+        Project ??= SelectedNetwork?.Project;
+
         Configuration = new NetworkConfiguration(AssignScheme, (ObservableCollection<AssignConfigurationZone>)null, (Network)null);
         Configuration.IsMergeNetworksMode = true;
 
