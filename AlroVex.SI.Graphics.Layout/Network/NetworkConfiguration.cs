@@ -360,6 +360,14 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 link.Connection = connection;
             }
 
+            // The scheme's zones keep where they were placed (Load puts them back there).
+            foreach (AssignConfigurationZone zone in Zones)
+            {
+                zone.Zone.LayoutX = (float)zone.Position.X;
+                zone.Zone.LayoutY = (float)zone.Position.Y;
+                zone.Zone.ZIndex = zone.ZIndex;
+            }
+
             Empty(Subnetworks);
         }
 
