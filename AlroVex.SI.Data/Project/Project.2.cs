@@ -255,6 +255,8 @@ namespace AlroVex.SI.Data
         public void MoveSiteFolder(SiteFolder folder, bool moveDown)
         {
             MoveInList(SortedSiteFolders.ToList(), folder, moveDown);
+            SendPropertyChanged(nameof(SortedSiteFolders));
+            RaiseProjectEvent(enumSIProjectEventType.SiteFolderMove, folder.Name, folder.Position, folder);
         }
 
         /// <summary>
@@ -360,7 +362,10 @@ namespace AlroVex.SI.Data
         public void MoveSite(Site site, bool moveDown)
         {
             if (site.SiteFolder != null)
+            {
                 MoveInList(site.SiteFolder.SortedSites.ToList(), site, moveDown);
+                site.SiteFolder.NotifySortedSitesChanged();
+            }
         }
 
         public void MoveSitesToFolder(IEnumerable<Site> sites, SiteFolder folder)
@@ -373,7 +378,10 @@ namespace AlroVex.SI.Data
                 oldFolder?.RemoveSite(site);
                 PlaceSite(site, folder, null);
                 if (oldFolder != null)
+                {
                     RenumberPositions(oldFolder.SortedSites);
+                    oldFolder.NotifySortedSitesChanged();
+                }
             }
         }
 
@@ -528,8 +536,15 @@ namespace AlroVex.SI.Data
         {
             foreach (AssignVolumeBin bin in bins.ToList())
             {
-                if (bin.VolumeBinFolder != folder)
-                    folder.AddVolumeBin(bin);
+                AssignVolumeBinFolder oldFolder = bin.VolumeBinFolder;
+                if (oldFolder == folder)
+                    continue;
+                folder.AddVolumeBin(bin);
+                if (oldFolder != null)
+                {
+                    RenumberPositions(oldFolder.SortedVolumeBins);
+                    oldFolder.NotifySortedVolumeBinsChanged();
+                }
             }
         }
 
@@ -574,6 +589,8 @@ namespace AlroVex.SI.Data
         public void MoveNetworkFolder(NetworkFolder folder, bool moveDown)
         {
             MoveInList(SortedNetworkFolders.ToList(), folder, moveDown);
+            SendPropertyChanged(nameof(SortedNetworkFolders));
+            RaiseProjectEvent(enumSIProjectEventType.NetworkFolderMove, folder.Name, folder.Position, folder);
         }
 
         public void AddNewNetwork(Model model, NetworkFolder folder)
@@ -767,7 +784,10 @@ namespace AlroVex.SI.Data
         public void MoveNetwork(Network network, bool moveDown)
         {
             if (network.NetworkFolder != null)
+            {
                 MoveInList(network.NetworkFolder.SortedNetworks.ToList(), network, moveDown);
+                network.NetworkFolder.NotifySortedNetworksChanged();
+            }
         }
 
         public void MoveNetworksToFolder(IEnumerable<Network> networks, NetworkFolder folder)
@@ -779,7 +799,10 @@ namespace AlroVex.SI.Data
                 NetworkFolder oldFolder = network.NetworkFolder;
                 PlaceNetwork(network, folder, null);
                 if (oldFolder != null)
+                {
                     RenumberPositions(oldFolder.SortedNetworks);
+                    oldFolder.NotifySortedNetworksChanged();
+                }
             }
         }
 
@@ -839,13 +862,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Swaps the item with its neighbour below (or above) in the sorted list; nothing happens
-        /// at either end.
+        /// Swaps the item with its neighbour above (or below) in the sorted list; nothing happens
+        /// at either end. The flag the move methods take as moveDown lowers the position: the
+        /// Move Up commands pass true, the Move Down commands false.
         /// </summary>
-        private static void MoveInList<T>(List<T> sorted, T item, bool moveDown)
+        private static void MoveInList<T>(List<T> sorted, T item, bool moveUp)
         {
             int index = sorted.IndexOf(item);
-            int other = moveDown ? index + 1 : index - 1;
+            int other = moveUp ? index - 1 : index + 1;
             if (index < 0 || other < 0 || other >= sorted.Count)
                 return;
             sorted[index] = sorted[other];
