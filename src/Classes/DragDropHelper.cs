@@ -1,9 +1,11 @@
+using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
+using AlroVex.SI.Data;
 
 namespace AlroVex.SI.Classes
 {
@@ -13,7 +15,8 @@ namespace AlroVex.SI.Classes
     /// The dragged item is shown with the source's drag template, the item under the mouse is
     /// highlighted, and on the drop the item is moved in the items source (or the items when the
     /// control has no source), before the item under the mouse or after it when the mouse is on its
-    /// lower or right half.
+    /// lower or right half. In a tree (a project pane) the item is moved through the project's own
+    /// moves instead.
     /// </summary>
     public static class DragDropHelper
     {
@@ -84,14 +87,14 @@ namespace AlroVex.SI.Classes
         private static void DragSource_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             var itemsControl = (ItemsControl)sender;
-            FrameworkElement container = ItemsControl.ContainerFromElement(itemsControl, e.OriginalSource as DependencyObject) as FrameworkElement;
+            FrameworkElement container = ContainerFromElement(itemsControl, e.OriginalSource as DependencyObject);
 
             sourceItemsControl = null;
             draggedData = null;
             if (container == null) return;
 
             sourceItemsControl = itemsControl;
-            draggedData = itemsControl.ItemContainerGenerator.ItemFromContainer(container);
+            draggedData = ItemsControl.ItemsControlFromItemContainer(container).ItemContainerGenerator.ItemFromContainer(container);
             if (draggedData == DependencyProperty.UnsetValue) draggedData = container;
             initialMousePosition = e.GetPosition(itemsControl);
         }
@@ -149,7 +152,7 @@ namespace AlroVex.SI.Classes
                 }
                 draggedAdorner.SetPosition(e.GetPosition(target));
 
-                UIElement over = ItemsControl.ContainerFromElement(target, e.OriginalSource as DependencyObject) as UIElement;
+                UIElement over = ContainerFromElement(target, e.OriginalSource as DependencyObject);
                 if (selectionAdorner?.AdornedElement != over)
                 {
                     selectionAdorner?.Detach();
@@ -174,13 +177,16 @@ namespace AlroVex.SI.Classes
             object data = e.Data.GetData(dragFormat);
             RemoveAdorners();
 
-            IList targetItems = GetItems(target);
+            FrameworkElement over = ContainerFromElement(target, e.OriginalSource as DependencyObject);
+            ItemsControl owner = over == null ? target : ItemsControl.ItemsControlFromItemContainer(over);
+            IList targetItems = GetItems(owner);
             if (data == null || targetItems == null) return;
 
             int insertIndex = targetItems.Count;
-            if (ItemsControl.ContainerFromElement(target, e.OriginalSource as DependencyObject) is FrameworkElement over)
+            object overItem = null;
+            if (over != null)
             {
-                object overItem = target.ItemContainerGenerator.ItemFromContainer(over);
+                overItem = owner.ItemContainerGenerator.ItemFromContainer(over);
                 if (overItem == DependencyProperty.UnsetValue) overItem = over;
                 int overIndex = targetItems.IndexOf(overItem);
                 if (overIndex >= 0)
@@ -191,6 +197,13 @@ namespace AlroVex.SI.Classes
                         : position.Y > over.ActualHeight / 2;
                     insertIndex = afterItem ? overIndex + 1 : overIndex;
                 }
+            }
+
+            if (target is TreeView)
+            {
+                MoveInProject(data, owner is TreeViewItem ? owner.DataContext : null, overItem, targetItems, insertIndex);
+                e.Handled = true;
+                return;
             }
 
             IList sourceItems = sourceItemsControl == null ? null : GetItems(sourceItemsControl);
@@ -212,6 +225,71 @@ namespace AlroVex.SI.Classes
         }
 
         #endregion
+
+        /// <summary>
+        /// The container of the item under the mouse: in a tree, that of the innermost item (a site
+        /// rather than its folder).
+        /// </summary>
+        private static FrameworkElement ContainerFromElement(ItemsControl itemsControl, DependencyObject element)
+        {
+            var container = ItemsControl.ContainerFromElement(itemsControl, element) as FrameworkElement;
+            while (container is ItemsControl items && ItemsControl.ContainerFromElement(items, element) is FrameworkElement inner)
+                container = inner;
+            return container;
+        }
+
+        /// <summary>
+        /// A drop in a project pane: a site, network or volume bin goes into the folder it is dropped
+        /// in (the folder under the mouse, or that of the items around it) with the project's Move To,
+        /// then up or down to its place among them; a folder dropped among the folders goes up or
+        /// down to its place. The list is the one the items were shown from before the move.
+        /// </summary>
+        private static void MoveInProject(object data, object parent, object overItem, IList items, int insertIndex)
+        {
+            object folder = parent ?? overItem;
+            Action<bool> move;
+            switch (data)
+            {
+                case Site site when folder is SiteFolder siteFolder:
+                    siteFolder.Project.MoveSitesToFolder(new[] { site }, siteFolder);
+                    move = up => siteFolder.Project.MoveSite(site, up);
+                    break;
+                case Network network when folder is NetworkFolder networkFolder:
+                    networkFolder.Project.MoveNetworksToFolder(new[] { network }, networkFolder);
+                    move = up => networkFolder.Project.MoveNetwork(network, up);
+                    break;
+                case SiteVolumeBin bin when folder is SiteVolumeBinFolder binFolder:
+                    binFolder.Project.MoveSiteVolumeBinsToFolder(new[] { bin }, binFolder);
+                    move = up => { if (up) binFolder.MoveVolumeBinUp(bin); else binFolder.MoveVolumeBinDown(bin); };
+                    break;
+                case AssignVolumeBin bin when folder is AssignVolumeBinFolder binFolder:
+                    binFolder.Project.MoveAssignVolumeBinsToFolder(new[] { bin }, binFolder);
+                    move = up => { if (up) binFolder.MoveVolumeBinUp(bin); else binFolder.MoveVolumeBinDown(bin); };
+                    break;
+                case SiteFolder siteFolder when parent == null:
+                    move = up => siteFolder.Project.MoveSiteFolder(siteFolder, up);
+                    break;
+                case NetworkFolder networkFolder when parent == null:
+                    move = up => networkFolder.Project.MoveNetworkFolder(networkFolder, up);
+                    break;
+                case SiteVolumeBinFolder binFolder when parent == null:
+                    move = up => binFolder.Project.MoveSiteVolumeBinFolder(binFolder, up);
+                    break;
+                case AssignVolumeBinFolder binFolder when parent == null:
+                    move = up => binFolder.Project.MoveAssignVolumeBinFolder(binFolder, up);
+                    break;
+                default:
+                    return;
+            }
+
+            // Dropped on a folder's own row, an item goes to the end of that folder.
+            int index = items.IndexOf(data);
+            if (parent == null && index < 0) return;
+            int at = index >= 0 ? index : items.Count;
+            int to = index >= 0 && index < insertIndex ? insertIndex - 1 : insertIndex;
+            for (; at > to; at--) move(true);
+            for (; at < to; at++) move(false);
+        }
 
         /// <summary>
         /// The list the items of the control come from: its items source when that is a list that
