@@ -346,6 +346,7 @@ namespace AlroVex.SI.Data
         public void NotifySortedNetworkScenariosChanged()
         {
             SendPropertyChanged(nameof(SortedNetworkScenarios));
+            SendPropertyChanged(nameof(SortedCustomNetworkScenariosCollection));
             SendPropertyChanged(nameof(SelectedNetworkScenario));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using AlroVex.SI.Resources;
 
@@ -383,11 +384,11 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The scenarios the user made (all but the first, which stands for the network's own
-        /// input).
+        /// input), as the network scenario window lists them and reorders them in place.
         /// </summary>
-        public IEnumerable<NetworkScenario> SortedCustomNetworkScenariosCollection
+        public ObservableCollection<NetworkScenario> SortedCustomNetworkScenariosCollection
         {
-            get { return SortedNetworkScenarios.Where(s => s.Position > 0).ToList(); }
+            get { return new ObservableCollection<NetworkScenario>(SortedNetworkScenarios.Where(s => s.Position > 0)); }
         }
 
         public NetworkScenario SelectedNetworkScenario

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using AlroVex.SI.Resources;
 
@@ -40,9 +41,13 @@ namespace AlroVex.SI.Data
             get { return SortedSiteScenarios.Where(s => !s.IsLocal).ToList(); }
         }
 
-        public List<SiteScenario> SortedCustomSiteScenariosCollection
+        /// <summary>
+        /// The custom scenarios as the site scenarios window lists them, which it reorders in
+        /// place (by drag and by Move Up and Move Down) before it renumbers them.
+        /// </summary>
+        public ObservableCollection<SiteScenario> SortedCustomSiteScenariosCollection
         {
-            get { return SortedCustomSiteScenarios.ToList(); }
+            get { return new ObservableCollection<SiteScenario>(SortedCustomSiteScenarios); }
         }
 
         /// <summary>
@@ -73,6 +78,7 @@ namespace AlroVex.SI.Data
         {
             SendPropertyChanged(nameof(SortedSiteScenarios));
             SendPropertyChanged(nameof(SortedCustomSiteScenarios));
+            SendPropertyChanged(nameof(SortedCustomSiteScenariosCollection));
         }
 
         /// <summary>

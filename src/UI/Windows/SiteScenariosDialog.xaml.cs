@@ -503,6 +503,7 @@ namespace AlroVex.SI.UI.Windows
 			// The sorted views are rebuilt from Position, so they must be notified after
 			// renumbering or the grid keeps the old order.
 			Site.NotifySortedSiteScenariosChanged();
+			DialogEdited = true;
 		}
 
 		private void dialog_Loaded(object sender, RoutedEventArgs e)

@@ -274,6 +274,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 collection[i].Position = i + 1;
             // Views bound to the sorted scenario list only refresh after this notification.
             Network.NotifySortedNetworkScenariosChanged();
+            DialogEdited = true;
         }
         #endregion
 
