@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlroVex.SI.Licensing;
+using com.garravan.Client.Licensing;
 using Tenduke.Client.LocalAgent;
 
 /// <summary>
@@ -73,6 +74,15 @@ internal partial class ai
         {
             await st_oLicenseFileHandler.RefreshLicenseStateAsync();
         }
+    }
+
+    /// <summary>
+    /// The product licence that activation, deactivation and the licence file work on. Without
+    /// one the start could read no licence, and that is the error.
+    /// </summary>
+    private static a0 ProductLicenceClient()
+    {
+        return st_oSubscriptionClient ?? throw new Exception(new LicenseError(9200).ErrorString);
     }
 
     /// <summary>

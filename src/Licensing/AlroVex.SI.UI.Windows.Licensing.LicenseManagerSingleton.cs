@@ -25,7 +25,7 @@ using AlroVex.SI.Licensing;
 
         private static readonly string sAppFolder = System.IO.Path.Combine("RALTELOR", "RALTELOR.lic");
         private static LicenseManagerSingleton sInstance = new LicenseManagerSingleton();
-        private static a0 st_oSubscriptionClient;
+        private static a0 subscriptionClient;
         private static a0 st_oKeyLicenseClient;
         private static DefaultBrowserFloatingLicense st_oLicenseFileHandler;
 
@@ -39,6 +39,17 @@ using AlroVex.SI.Licensing;
 
         private static string st_szLicenseString;
         private static string st_szLicenseKey;
+
+        /// <summary>
+        /// The product licence of fixed and custom licensing: the licence the start read
+        /// (EVMEVIK.App.ProductLicence). A reset drops it and the next use takes it again; null
+        /// only when the start could read none.
+        /// </summary>
+        private static a0 st_oSubscriptionClient
+        {
+            get { return subscriptionClient ?? (subscriptionClient = EVMEVIK.App.ProductLicence); }
+            set { subscriptionClient = value; }
+        }
 
         #endregion
 
@@ -118,16 +129,18 @@ using AlroVex.SI.Licensing;
             {
                 // Only Subscription, Keys and License run a check. Any other method leaves
                 // bIsLicensed false but still reads the stored level, category and type below.
+                // Floating (Keys) reads the floating session, fixed (License) and custom
+                // (Subscription) the product licence; with none held it is unlicensed.
                 enumSiLicensingMethod eMethod = (enumSiLicensingMethod)Instance.GetValue(LicensingMethodProperty);
 
                 switch (eMethod)
                 {
-                    case enumSiLicensingMethod.Subscription:
                     case enumSiLicensingMethod.Keys:
-                        bIsLicensed = d();
+                        bIsLicensed = st_oLicenseFileHandler != null && d();
                         break;
+                    case enumSiLicensingMethod.Subscription:
                     case enumSiLicensingMethod.License:
-                        bIsLicensed = LoadSILicense();
+                        bIsLicensed = st_oSubscriptionClient != null && LoadSILicense();
                         break;
                     default:
                         break;

@@ -17,7 +17,7 @@ using AlroVex.SI.UI.Windows;
 			string cs;
 			try
 			{
-				if (st_oSubscriptionClient.DeactivateOnline(proxy))
+				if (ProductLicenceClient().DeactivateOnline(proxy))
 				{
 					return;
 				}
@@ -51,7 +51,7 @@ using AlroVex.SI.UI.Windows;
 			string cs;
 			try
 			{
-				st_oSubscriptionClient.ResetSessionCode();
+				ProductLicenceClient().ResetSessionCode();
 				string ct = st_oSubscriptionClient.GetDeactivateInstallationRequest();
 				// The deactivation request is read before p() runs, so the caller gets the request
 				// built for the reset session.

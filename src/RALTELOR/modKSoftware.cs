@@ -271,7 +271,7 @@ using Microsoft.Win32;
 
         internal static void ActivateInstallation(int licenseId, string password, string installationName = "", System.Net.WebProxy proxy = null)
         {
-            ffa = st_oSubscriptionClient.InstallationName;
+            ffa = ProductLicenceClient().InstallationName;
             try
             {
                 // The licence is checked online first, so a wrong password, wrong product or a
@@ -399,7 +399,7 @@ using Microsoft.Win32;
 
         internal static string GetActivationRequest(int licenseId, string password, string installationName = "")
         {
-            ffa = st_oSubscriptionClient.InstallationName;
+            ffa = ProductLicenceClient().InstallationName;
             // The previous installation name is saved in ffa so ProcessActivationResponse can
             // restore it if the response is rejected; this only works if ProcessActivationResponse
             // is called after this method.

@@ -26,7 +26,7 @@ using Task = System.Threading.Tasks.Task;
         /// </summary>
         /// <returns>True if successful</returns>
         private static bool LoadSILicense() {
-            // Loads licence details from the Network source or from the other source into the
+            // Loads licence details from the hardware key or from the product licence into the
             // shared settings, and returns whether that source reports a valid licence.
             enumLicensingMethod licensingMethod;
 
@@ -40,8 +40,9 @@ using Task = System.Threading.Tasks.Task;
 
             licensingMethod = (enumLicensingMethod)Instance.GetValue(LicensingMethodProperty);
 
-            // Any method other than Network takes the second branch.
-            if (licensingMethod == enumLicensingMethod.Fixed) {
+            // Only the hardware key (HASP) reads the key licence; any other method takes the
+            // second branch, the product licence.
+            if (licensingMethod == enumLicensingMethod.HASP) {
 
                 Instance.SetValue(IsTrialProperty, st_oKeyLicenseClient.IsTrial());
 
@@ -120,7 +121,7 @@ using Task = System.Threading.Tasks.Task;
 
                 Instance.SetValue(IsRegisteredProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
-                // Only this branch sets Is1PCActivated, so in Network mode it keeps whatever value
+                // Only this branch sets Is1PCActivated, so in HASP mode it keeps whatever value
                 // it had before.
                 Instance.SetValue(Is1PCActivatedProperty, st_oSubscriptionClient.GetReleaseType() != default);
 
@@ -132,7 +133,7 @@ using Task = System.Threading.Tasks.Task;
             }
 
             // Validity is read from the same source that filled the settings above.
-            returnValue = licensingMethod == enumLicensingMethod.Fixed ? st_oKeyLicenseClient.ValidateLicense() : st_oSubscriptionClient.ValidateLicense();
+            returnValue = licensingMethod == enumLicensingMethod.HASP ? st_oKeyLicenseClient.ValidateLicense() : st_oSubscriptionClient.ValidateLicense();
 
             // A valid licence returns at once and shows no message.
             if (returnValue)
@@ -142,7 +143,7 @@ using Task = System.Threading.Tasks.Task;
 
                 string lastErrorText = string.Empty;
 
-                int errorNumber = licensingMethod == enumLicensingMethod.Fixed
+                int errorNumber = licensingMethod == enumLicensingMethod.HASP
                     ? st_oKeyLicenseClient.LastError.ErrorNumber
                     : st_oSubscriptionClient.LastError.ErrorNumber;
 
