@@ -288,6 +288,11 @@ namespace AlroVex.SI.Licensing
                         await ai.ReadHaspLicenseAsync();
                         break;
 
+                    // Fixed licensing is held by the licensing service's local agent.
+                    case enumLicensingMethod.Fixed:
+                        await ai.StartFixedLicensing();
+                        break;
+
                     case enumLicensingMethod.FLOATING:
                         bool hasSeat = false;
                         // If authorization data is already stored, an existing licensed item name

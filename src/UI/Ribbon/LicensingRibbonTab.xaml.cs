@@ -415,9 +415,9 @@ namespace AlroVex.SI.UI.Ribbon
         /// </remarks>
         private void commandApplicationSetCustomLicenseFile_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // The "Custom" choice corresponds to enumLicensingMethod.External, and this command is
-            // enabled only in that mode.
-            e.CanExecute = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicensingMethodProperty) == enumLicensingMethod.External;
+            // The "Custom" choice is the SOLO method, the one under which a custom licence file is
+            // read (CustomLicenseFileChanged), and this command is enabled only in that mode.
+            e.CanExecute = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicensingMethodProperty) == enumLicensingMethod.SOLO;
 
         }
 
@@ -435,7 +435,12 @@ namespace AlroVex.SI.UI.Ribbon
         /// </remarks>
         private void radioButtonLicMethod_Checked(object sender, RoutedEventArgs e)
         {
+            // The choice becomes the licensing method: the manager saves it and reads the licence
+            // of that method (LicensingMethodChanged). Custom is the SOLO method.
+            enumLicensingMethod licensingMethod = sender == radioButtonLicMethodFixed ? enumLicensingMethod.Fixed
+                : sender == radioButtonLicMethodFloating ? enumLicensingMethod.FLOATING : enumLicensingMethod.SOLO;
 
+            LicenseManagerSingleton.Instance.SetValue(LicenseManagerSingleton.LicensingMethodProperty, (int)licensingMethod);
         }
 
         /// <summary>
