@@ -497,17 +497,17 @@ internal partial class ProductLicense : WritableLicense
 		// false.
 		if (!ProcessActivateInstallationLicenseFileResponse(activationResponse, ref licenseContent))
 		{
-			throw LastError.ErrorException;
+			throw LastError.ErrorException ?? new System.Exception(LastError.ErrorString);
 		}
 		if (!Load(licenseContent))
 		{
-			throw LastError.ErrorException;
+			throw LastError.ErrorException ?? new System.Exception(LastError.ErrorString);
 		}
 		OnLicenseLoaded();
 		WriteAliases(out var _, out var _);
 		if (!WriteLicenseFile(GetLicenseFilePath()))
 		{
-			throw LastError.ErrorException;
+			throw LastError.ErrorException ?? new System.Exception(LastError.ErrorString);
 		}
 		// The session code is reset only after the licence file has been written successfully.
 		ResetSessionCode();

@@ -24,7 +24,7 @@ using AlroVex.SI.UI.Windows;
 
 				if (st_oSubscriptionClient.LastError.ErrorNumber != 9102)
 				{
-					throw st_oSubscriptionClient.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException ?? new Exception(st_oSubscriptionClient.LastError.ErrorString);
 				}
 
 				// Error 9102 is the only code mapped to a localized web-service message; any other

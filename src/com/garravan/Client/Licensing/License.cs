@@ -558,7 +558,7 @@ namespace com.garravan.Client.Licensing
         /// <summary>
         /// The ActivateInstallationLicenseFile request for activation by hand (the user takes it
         /// to the manual request page): the same request ActivateInstallationLicenseFile sends.
-        /// An empty string when the request cannot be made; LastError tells why.
+        /// When the request cannot be made, LastError tells why and is thrown.
         /// </summary>
         public string GetActivationInstallationLicenseFileRequest(int licenseId, string password)
         {
@@ -591,7 +591,10 @@ namespace com.garravan.Client.Licensing
         {
             string request = call.GenerateEncryptedRequest();
             if (string.IsNullOrEmpty(request))
+            {
                 this.lastError = call.LastError;
+                throw this.lastError.ErrorException ?? new Exception(this.lastError.ErrorString);
+            }
             return request;
         }
 
