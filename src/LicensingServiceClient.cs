@@ -40,6 +40,8 @@ internal abstract partial class aj : IDisposable
 		ServiceUrl2 = "INTERSECTION - PLUS";
 		ServiceUrl3 = "INTERSECTION - NETWORK";
 		ServiceUrl4 = "https://licensing.example";
+		// The application setting "LicenseServer" moves this service with the licence server's.
+		ServiceUrl4 = LicenseServerSettings.OnServer(ServiceUrl4).TrimEnd('/');
 		ServiceUrl5 = "YOUR_CLIENT_ID";
 		// Endpoint addresses are built from the base address, so changing it moves them all.
 		ServiceUrl6 = string.Format("{0}/user/oauth20/authz", ServiceUrl4);

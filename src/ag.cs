@@ -26,6 +26,11 @@ class LicenseServerSettings
     internal static string PostRegDataUrl = "https://secure.licensing.example/solo/postings/postregdata.asp";
 
     /// <summary>
+    /// The server UseServer points the services at; null while they keep the shipped URLs.
+    /// </summary>
+    private static System.Uri server;
+
+    /// <summary>
     /// The application setting "LicenseServer" (for example http://127.0.0.1:5080) sends every
     /// service request to that server instead of the one above; without it the URLs stay as they
     /// are.
@@ -45,7 +50,7 @@ class LicenseServerSettings
     /// </summary>
     internal static void UseServer(string serverUrl)
     {
-        System.Uri server = new System.Uri(serverUrl);
+        server = new System.Uri(serverUrl);
         ManualRequestUrl = OnServer(server, ManualRequestUrl);
         ActivationServiceUrl = OnServer(server, ActivationServiceUrl);
         LicenseFileServiceUrl = OnServer(server, LicenseFileServiceUrl);
@@ -62,6 +67,15 @@ class LicenseServerSettings
     {
         System.Uri original = new System.Uri(url);
         return new System.Uri(server, original.PathAndQuery).ToString();
+    }
+
+    /// <summary>
+    /// Another licensing service's URL (the sign-in and floating licence service's) on the server
+    /// UseServer set; unchanged when none is set.
+    /// </summary>
+    internal static string OnServer(string url)
+    {
+        return server == null ? url : OnServer(server, url);
     }
 
     internal LicenseServerSettings()

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using AlroVex.SI.Licensing;
 using AlroVex.SI.Resources;
@@ -8,10 +10,18 @@ namespace RALTELOR.Tests.Licensing
 {
     /// <summary>
     /// The floating licence session as the seat dialog uses it, with the licensing service's client
-    /// that is never signed in.
+    /// that is never signed in, and the sign-in service on the refusing licence server.
     /// </summary>
+    [Collection("Licensing")]
     public class FloatingSessionTests
     {
+        private readonly LicensingFixture fixture;
+
+        public FloatingSessionTests(LicensingFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
         /// <summary>
         /// A session with no stored authorization whose sign-in the user closes without signing in.
         /// </summary>
@@ -19,8 +29,8 @@ namespace RALTELOR.Tests.Licensing
         {
             internal int SignInsOffered;
 
-            internal UnsignedSession()
-                : base(false, enumFloatingConsumptionMethod.Offline, enumSILicenseType.NETWORK, false)
+            internal UnsignedSession(bool loadSignerKey = false)
+                : base(false, enumFloatingConsumptionMethod.Offline, enumSILicenseType.NETWORK, loadSignerKey)
             {
             }
 
@@ -53,6 +63,18 @@ namespace RALTELOR.Tests.Licensing
                 Assert.Equal("Could not authorize with the licensing service.", error.Message);
                 Assert.Equal(1, session.SignInsOffered);
             }
+        }
+
+        [Fact]
+        public void SigningInAsksTheServerTheSettingNamesForTheSigningKeyAndStopsAtItsRefusal()
+        {
+            int refused = fixture.Server.Refused;
+
+            AggregateException error = Assert.Throws<AggregateException>(() => new UnsignedSession(true));
+
+            HttpRequestException refusal = Assert.IsType<HttpRequestException>(error.InnerException);
+            Assert.Equal(HttpStatusCode.Forbidden, refusal.StatusCode);
+            Assert.True(fixture.Server.Refused > refused);
         }
     }
 }
