@@ -196,7 +196,17 @@ using AlroVex.SI.UI.Windows;
 
 		internal static async Task<List<FloatingLicensedItemOption>> g()
 		{
-			return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
+			if (st_oLicenseFileHandler != null)
+			{
+				return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
+			}
+
+			// With no session held (the seat dialog, or a seat just released) the list is read
+			// through a session made for it, signed in as b() signs in.
+			using (DefaultBrowserFloatingLicense session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null))
+			{
+				return await session.GetFloatingLicensedItemOptionsAsync();
+			}
 		}
 
 		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
