@@ -126,17 +126,25 @@ internal partial class ai
 
     /// <summary>
     /// Takes a seat of the licensed item chosen in the seat dialog (acquireFloatingLicense, one
-    /// seat) and refreshes the licence state.
+    /// seat) and refreshes the licence state; a seat the licensing service refuses resets the
+    /// licence and shows why.
     /// </summary>
     internal static async Task RegisterSessionLicense()
     {
-        await c(
-            (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty));
+        try
+        {
+            await c(
+                (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty));
+        }
+        catch (Exception ex)
+        {
+            CleanUp(string.Format("{0}{1}{2}", AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingFloatingLicenseError"), Environment.NewLine, ex.Message));
+        }
         RefreshLicensingStatus();
     }
 

@@ -64,6 +64,12 @@ namespace AlroVex.SI.UI.Windows
 							{
 								try
 								{
+									// A sign-in that ended in an error (the service refused it)
+									// shows why before the dialog closes.
+									if (t.IsFaulted)
+									{
+										MessageBox.Show(this, t.Exception.GetBaseException().Message, TryFindResource("msgboxtextErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Error);
+									}
 									DialogResult = false;
 								}
 								catch (Exception ex)

@@ -58,14 +58,14 @@ using System.Net.Http.Headers;
                 await n();
             }
 
+            // No decision at all (the user is not signed in) counts as a licence not granted.
             ax licenseData = LicenseItems.LastOrDefault();
-            if (licenseData == null) return;
 
-            if (!licenseData.b())
+            if (licenseData == null || !licenseData.b())
             {
                 // The error code key is built from the first itemCodes entry, so that entry must match
                 // the key naming used by the license data.
-                object errorValue = licenseData.a()[string.Format("{0}_errorCode", itemCodes[0])];
+                object errorValue = licenseData?.a()[string.Format("{0}_errorCode", itemCodes[0])];
                 string errorCode = errorValue != null ? (string)errorValue : null;
                 string licenseStateMessage;
                 // Only licenseQuotaExceeded, compared case-insensitively, gets the no-seat
