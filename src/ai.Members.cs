@@ -96,18 +96,27 @@ internal partial class ai
 
     /// <summary>
     /// Reads the product licence again, from the custom licence file when one is set, and
-    /// refreshes the licence state from it.
+    /// refreshes the licence state from it. A custom licence file that cannot be read is refused
+    /// with the reason, as the licence manager's custom-file licenser did.
     /// </summary>
     internal static Task ReadLicenseAsync()
     {
-        if (st_oSubscriptionClient != null)
+        string customLicenseFile = Instance.GetValue(LicenseManagerSingleton.CustomLicenseFileProperty) as string;
+        try
         {
-            string customLicenseFile = Instance.GetValue(LicenseManagerSingleton.CustomLicenseFileProperty) as string;
             if (!string.IsNullOrEmpty(customLicenseFile))
             {
-                st_oSubscriptionClient.SetLicenseFilePath(customLicenseFile);
+                ProductLicenceClient().SetLicenseFilePath(customLicenseFile);
             }
-            st_oSubscriptionClient.Reload();
+            if (st_oSubscriptionClient != null && !st_oSubscriptionClient.Reload() && !string.IsNullOrEmpty(customLicenseFile))
+            {
+                throw new Exception(st_oSubscriptionClient.LastError.ErrorString);
+            }
+        }
+        catch (Exception ex)
+        {
+            CleanUp(string.Format("{0}{1}{2}", AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingCustomLicError"), Environment.NewLine, ex.Message));
+            return Task.CompletedTask;
         }
         RefreshLicensingStatus();
         return Task.CompletedTask;
