@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlroVex.SI.Licensing;
+using com.garravan.Client.Licensing;
 using Tenduke.Client.LocalAgent;
 
 /// <summary>
@@ -76,6 +77,15 @@ internal partial class ai
     }
 
     /// <summary>
+    /// The product licence that activation, deactivation and the licence file work on. Without
+    /// one the start could read no licence, and that is the error.
+    /// </summary>
+    private static a0 ProductLicenceClient()
+    {
+        return st_oSubscriptionClient ?? throw new Exception(new LicenseError(9200).ErrorString);
+    }
+
+    /// <summary>
     /// Gives back the seats the floating session holds (the session releases them when it is
     /// disposed), off the user-interface thread.
     /// </summary>
@@ -86,18 +96,27 @@ internal partial class ai
 
     /// <summary>
     /// Reads the product licence again, from the custom licence file when one is set, and
-    /// refreshes the licence state from it.
+    /// refreshes the licence state from it. A custom licence file that cannot be read is refused
+    /// with the reason, as the licence manager's custom-file licenser did.
     /// </summary>
     internal static Task ReadLicenseAsync()
     {
-        if (st_oSubscriptionClient != null)
+        string customLicenseFile = Instance.GetValue(LicenseManagerSingleton.CustomLicenseFileProperty) as string;
+        try
         {
-            string customLicenseFile = Instance.GetValue(LicenseManagerSingleton.CustomLicenseFileProperty) as string;
             if (!string.IsNullOrEmpty(customLicenseFile))
             {
-                st_oSubscriptionClient.SetLicenseFilePath(customLicenseFile);
+                ProductLicenceClient().SetLicenseFilePath(customLicenseFile);
             }
-            st_oSubscriptionClient.Reload();
+            if (st_oSubscriptionClient != null && !st_oSubscriptionClient.Reload() && !string.IsNullOrEmpty(customLicenseFile))
+            {
+                throw new Exception(st_oSubscriptionClient.LastError.ErrorString);
+            }
+        }
+        catch (Exception ex)
+        {
+            CleanUp(string.Format("{0}{1}{2}", AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingCustomLicError"), Environment.NewLine, ex.Message));
+            return Task.CompletedTask;
         }
         RefreshLicensingStatus();
         return Task.CompletedTask;
@@ -116,17 +135,25 @@ internal partial class ai
 
     /// <summary>
     /// Takes a seat of the licensed item chosen in the seat dialog (acquireFloatingLicense, one
-    /// seat) and refreshes the licence state.
+    /// seat) and refreshes the licence state; a seat the licensing service refuses resets the
+    /// licence and shows why.
     /// </summary>
     internal static async Task RegisterSessionLicense()
     {
-        await c(
-            (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty),
-            (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty));
+        try
+        {
+            await c(
+                (enumSILicenseType)Instance.GetValue(LicenseManagerSingleton.FloatingLicenseTypeProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedItemNameProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerNameProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingLicensedOwnerTypeProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedEntitlementIdProperty),
+                (string)Instance.GetValue(LicenseManagerSingleton.FloatingSelectedLicenseIdProperty));
+        }
+        catch (Exception ex)
+        {
+            CleanUp(string.Format("{0}{1}{2}", AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringLicensingFloatingLicenseError"), Environment.NewLine, ex.Message));
+        }
         RefreshLicensingStatus();
     }
 

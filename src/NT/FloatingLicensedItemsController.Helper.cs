@@ -17,14 +17,14 @@ using AlroVex.SI.UI.Windows;
 			string cs;
 			try
 			{
-				if (st_oSubscriptionClient.DeactivateOnline(proxy))
+				if (ProductLicenceClient().DeactivateOnline(proxy))
 				{
 					return;
 				}
 
 				if (st_oSubscriptionClient.LastError.ErrorNumber != 9102)
 				{
-					throw st_oSubscriptionClient.LastError.ErrorException;
+					throw st_oSubscriptionClient.LastError.ErrorException ?? new Exception(st_oSubscriptionClient.LastError.ErrorString);
 				}
 
 				// Error 9102 is the only code mapped to a localized web-service message; any other
@@ -51,7 +51,7 @@ using AlroVex.SI.UI.Windows;
 			string cs;
 			try
 			{
-				st_oSubscriptionClient.ResetSessionCode();
+				ProductLicenceClient().ResetSessionCode();
 				string ct = st_oSubscriptionClient.GetDeactivateInstallationRequest();
 				// The deactivation request is read before p() runs, so the caller gets the request
 				// built for the reset session.
@@ -196,7 +196,17 @@ using AlroVex.SI.UI.Windows;
 
 		internal static async Task<List<FloatingLicensedItemOption>> g()
 		{
-			return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
+			if (st_oLicenseFileHandler != null)
+			{
+				return await st_oLicenseFileHandler.GetFloatingLicensedItemOptionsAsync();
+			}
+
+			// With no session held (the seat dialog, or a seat just released) the list is read
+			// through a session made for it, signed in as b() signs in.
+			using (DefaultBrowserFloatingLicense session = new DefaultBrowserFloatingLicense(enumFloatingConsumptionMethod.SeatsInConsumption, enumSILicenseType.NETWORK, true, null, null, null, null, null))
+			{
+				return await session.GetFloatingLicensedItemOptionsAsync();
+			}
 		}
 
 		internal static async Task<FloatingLicensedItemOption> a(string itemName, string option1 = null, string option2 = null, string option3 = null, string option4 = null)
