@@ -359,6 +359,8 @@ namespace AlroVex.SI.UI.ProjectPanes
                     SendPropertyChanged(nameof(SelectedSites));
                     SendPropertyChanged(nameof(SelectedSiteFolders));
                     UpdateSelectedSitesDataCompatible();
+                    // The input tree below the list opens the input dialogs of the site picked last.
+                    treeitemSiteInput.Site = treeviewSiteList.SelectedItems.LastOrDefault() as Site;
                     break;
                 default:
                     break;
