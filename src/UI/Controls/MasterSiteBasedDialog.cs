@@ -117,94 +117,34 @@ namespace AlroVex.SI.UI.Controls
         }
         /// <summary>
         /// The quick input of the site input windows that have no list of their own: the value of
-        /// the last focused input control (the property its binding path names, on the record
-        /// behind it: the current item when it is bound through a list) goes to the scope chosen in
-        /// the quick input dialog, through the apply-to interface the record implements for that
-        /// scope, as the lane movements and network windows' quick input do. The multi-site scopes
-        /// also record the source under its path, as theirs do.
+        /// the last focused input control (the property its binding resolves to, on the record
+        /// behind it) goes to the scope chosen in the quick input dialog, which offers the scopes
+        /// that record implements (QuickInputScopes), as the lane movements and network windows'
+        /// quick input do.
         /// </summary>
         protected void ShowQuickInputForPreviousFocusedControl(int targetSetting)
         {
-            if (PreviousFocusedControl == null)
+            DependencyProperty property = PreviousFocusedControl is System.Windows.Controls.Primitives.ToggleButton ? System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty
+                : PreviousFocusedControl is ComboBox ? System.Windows.Controls.Primitives.Selector.SelectedValueProperty
+                : PreviousFocusedControl is TextBox ? TextBox.TextProperty : null;
+            System.Windows.Data.BindingExpression binding = property == null ? null : System.Windows.Data.BindingOperations.GetBindingExpression(PreviousFocusedControl, property);
+            object record = binding?.ResolvedSource;
+            string path = binding?.ResolvedSourcePropertyName;
+
+            if (record == null || path == null || !QuickInputScopes.OfferedBy(record).Any())
                 return;
-
-            object record = PreviousFocusedControl.DataContext is System.Collections.IEnumerable
-                ? System.Windows.Data.CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem
-                : PreviousFocusedControl.DataContext;
-
-            System.Windows.Data.Binding binding = null;
-            if (PreviousFocusedControl is System.Windows.Controls.Primitives.ToggleButton)
-                binding = System.Windows.Data.BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty);
-            else if (PreviousFocusedControl is ComboBox)
-                binding = System.Windows.Data.BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty);
-            else if (PreviousFocusedControl is TextBox)
-                binding = System.Windows.Data.BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty);
-
-            if (record == null || binding == null)
-                return;
-
-            string path = binding.Path.Path;
 
             QuickInputDialog quickInputDialog = new QuickInputDialog()
             {
                 Site = Site,
+                Record = record,
                 TargetSetting = targetSetting,
                 ParaName_ForDisplay = path,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentValueTo") as string,
                 Owner = this
             };
-            quickInputDialog.ShowDialog();
-
-            if (quickInputDialog.TargetMCOption != enumSIQuickInputTargetMCOptions.None)
-                return;
-
-            switch (quickInputDialog.TargetOption)
-            {
-                case enumSIQuickInputTargetOptions.AllSitesCurrentFolder:
-                    ((IAllSitesCurrentFolder)record).ApplyToAllSitesCurrentFolder(path);
-                    list_AllSites[path] = record;
-                    break;
-                case enumSIQuickInputTargetOptions.AllSites:
-                    ((IAllSites)record).ApplyToAllSites(path);
-                    list_AllSites[path] = record;
-                    break;
-                case enumSIQuickInputTargetOptions.CurrentApproachLane:
-                    ((IApplyToCurrentApproachLane)record).ApplyToCurrentApproachLane(path);
-                    break;
-                case enumSIQuickInputTargetOptions.CurrentLeg:
-                    ((IApplyToLeg)record).ApplyToLeg(path);
-                    break;
-                case enumSIQuickInputTargetOptions.CurrentSiteAllLegs:
-                    ((IApplyToIntersection)record).ApplyToIntersection(path);
-                    break;
-                case enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder:
-                    ((IApplyToAllSitesAllLegsCurrentFolder)record).ApplyToAllSitesAllLegsCurrentFolder(path);
-                    list_AllSitesAllLegs[path] = record;
-                    break;
-                case enumSIQuickInputTargetOptions.AllSitesAllLegs:
-                    ((IApplyToAllSitesAllLegs)record).ApplyToAllSitesAllLegs(path);
-                    list_AllSitesAllLegs[path] = record;
-                    break;
-                case enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks:
-                    ((IApplyToAllNetworkSitesAllLegs)record).ApplyToAllNetworkSitesAllLegs(path);
-                    list_AllSitesAllLegs[path] = record;
-                    break;
-                case enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks:
-                    ((IAllSitesAllLegsAllNetworks)record).ApplyToAllSitesAllLegsAllNetworks(path);
-                    list_AllSitesAllLegs[path] = record;
-                    break;
-            }
-
-            switch (quickInputDialog.TargetSequenceOption)
-            {
-                case enumSIQuickInputTargetSequenceOptions.AllSequencesCurrentSite:
-                    ((IApplyToSequence)record).ApplyToSequence(path);
-                    break;
-                case enumSIQuickInputTargetSequenceOptions.AllSequencesAllSites:
-                    ((IAllSequencesAllSites)record).ApplyToAllSequencesAllSites(path);
-                    list_AllSites[path] = record;
-                    break;
-            }
+            if (quickInputDialog.ShowDialog() == true)
+                QuickInputScopes.Apply(record, path, quickInputDialog.TargetOption, quickInputDialog.TargetMCOption, quickInputDialog.TargetSequenceOption);
         }
 
         protected virtual void ResetToDefaultsTarget_GotFocus(object sender, RoutedEventArgs e)

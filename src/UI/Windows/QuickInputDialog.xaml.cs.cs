@@ -221,6 +221,12 @@ namespace AlroVex.SI.UI.Windows
             set { this.SetValue(AreNetworkSitesAvailableProperty, value); }
         }
 
+        /// <summary>
+        /// The record behind the control whose value the quick input gives on; when set, the
+        /// dialog offers only the scopes it implements (QuickInputScopes).
+        /// </summary>
+        public object Record { get; set; }
+
         public static readonly DependencyProperty HasOwnerProperty = DependencyProperty.Register("HasOwner", typeof(bool), typeof(QuickInputDialog), new UIPropertyMetadata(false));
         public bool HasOwner
         {
@@ -478,6 +484,9 @@ namespace AlroVex.SI.UI.Windows
 					break;
 			}
 
+			if (Record != null)
+				ShowOnlyScopesOf(Record);
+
 			// IsNetworkSiteSelected is written only when the site is used in a network. Otherwise
 			// it keeps its previous value, which defaults to false.
 			if (Site != null && Site.IsUsedInNetwork)
@@ -497,6 +506,43 @@ namespace AlroVex.SI.UI.Windows
 			}
 		}
 
+
+        /// <summary>
+        /// Shows only the choices of the scopes the record implements (an apply-to option shown
+        /// when it takes it with or without a class option, a class option when some apply-to
+        /// option takes it) and the groups left with a choice; a record that takes no scope
+        /// without a class option starts on the current class.
+        /// </summary>
+        private void ShowOnlyScopesOf(object record)
+        {
+            List<QuickInputScopes.Scope> offered = QuickInputScopes.OfferedBy(record).ToList();
+            var shown = new HashSet<RadioButton>();
+            foreach (var (radio, target) in new[] {
+                (radioCurrentSite, enumSIQuickInputTargetOptions.CurrentSite), (radioAllSitesCurrentFolder, enumSIQuickInputTargetOptions.AllSitesCurrentFolder),
+                (radioAllSites, enumSIQuickInputTargetOptions.AllSites), (radioCurrentApproachLane, enumSIQuickInputTargetOptions.CurrentApproachLane),
+                (radioCurrentLeg, enumSIQuickInputTargetOptions.CurrentLeg), (radioSite, enumSIQuickInputTargetOptions.CurrentSiteAllLegs),
+                (radioAllSitesAllLegsCurrentFolder, enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder), (radioAllSitesAllLegs, enumSIQuickInputTargetOptions.AllSitesAllLegs),
+                (radioAllSitesAllSelectedNetworks, enumSIQuickInputTargetOptions.AllSitesAllSelectedNetworks), (radioAllSitesAllLegsAllSelectedNetworks, enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks),
+                (radioAllSitesAllNetworks, enumSIQuickInputTargetOptions.AllSitesAllNetworks), (radioAllSitesAllLegsAllNetworks, enumSIQuickInputTargetOptions.AllSitesAllLegsAllNetworks) })
+                if (offered.Any(s => s.Target == target))
+                    shown.Add(radio);
+            foreach (var (radio, mc) in new[] { (radioCurrentMC, enumSIQuickInputTargetMCOptions.CurrentMC), (radioAllMCs, enumSIQuickInputTargetMCOptions.AllMCs) })
+                if (offered.Any(s => s.MC == mc))
+                    shown.Add(radio);
+            foreach (var (radio, sequence) in new[] { (radioAllSequencesCurrentSite, enumSIQuickInputTargetSequenceOptions.AllSequencesCurrentSite), (radioAllSequencesAllSites, enumSIQuickInputTargetSequenceOptions.AllSequencesAllSites) })
+                if (offered.Any(s => s.Sequence == sequence))
+                    shown.Add(radio);
+
+            foreach (Panel panel in panelScopes.Children.OfType<GroupBox>().Select(g => (Panel)g.Content).Append(StackPanel_MC_selection))
+                foreach (RadioButton radio in panel.Children.OfType<RadioButton>())
+                    radio.Visibility = shown.Contains(radio) ? Visibility.Visible : Visibility.Collapsed;
+            foreach (GroupBox group in panelScopes.Children.OfType<GroupBox>())
+                group.Visibility = ((Panel)group.Content).Children.OfType<RadioButton>().Any(shown.Contains) ? Visibility.Visible : Visibility.Collapsed;
+            Checkbox_PFF_For_Peds.Visibility = Visibility.Collapsed;
+
+            if (!offered.Any(s => s.MC == enumSIQuickInputTargetMCOptions.None) && shown.Contains(radioCurrentMC))
+                radioCurrentMC.IsChecked = true;
+        }
 
         #endregion
     }

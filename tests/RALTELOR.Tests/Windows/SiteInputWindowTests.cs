@@ -3,14 +3,16 @@ using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Windows;
 using Xunit;
 
 namespace RALTELOR.Tests.Windows
 {
     /// <summary>
     /// The data rules the site input windows rest on: the flow of the movements a geometry,
-    /// intersection or movement definition edit changed is spread over the exit lanes again, and
-    /// the site scenarios window places a cloned scenario by the placement option.
+    /// intersection or movement definition edit changed is spread over the exit lanes again, the
+    /// site scenarios window places a cloned scenario by the placement option, and the quick input
+    /// offers and applies only the scopes the record behind the control implements.
     /// </summary>
     public class SiteInputWindowTests : IDisposable
     {
@@ -87,6 +89,38 @@ namespace RALTELOR.Tests.Windows
 
             Assert.Equal(listed.Skip(1), approach.SortedPossibleLaneApproachMovements_CurrentMC);
             Assert.Contains(listed[0], approach.SortedPossibleLaneApproachMovements);
+        }
+
+        [Fact]
+        public void TheQuickInputOffersAndAppliesOnlyTheScopesTheRecordTakes()
+        {
+            Site site = AddSite();
+            Leg south = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            Lane lane = south.ApproachLanes.First();
+            var offered = QuickInputScopes.OfferedBy(lane).ToList();
+
+            Assert.Contains(offered, s => s.Target == enumSIQuickInputTargetOptions.CurrentLeg);
+            Assert.DoesNotContain(offered, s => s.Target == enumSIQuickInputTargetOptions.CurrentApproachLane
+                || s.MC != enumSIQuickInputTargetMCOptions.None || s.Sequence != enumSIQuickInputTargetSequenceOptions.None);
+
+            // A scope the lane does not take changes nothing (where it was cast to it before).
+            lane.Width = 4.2f;
+            Assert.False(QuickInputScopes.Apply(lane, nameof(Lane.Width), enumSIQuickInputTargetOptions.CurrentApproachLane,
+                enumSIQuickInputTargetMCOptions.None, enumSIQuickInputTargetSequenceOptions.None));
+            Assert.DoesNotContain(site.Legs.SelectMany(l => l.ApproachLanes), l => l != lane && l.Width == 4.2f);
+
+            Assert.True(QuickInputScopes.Apply(lane, nameof(Lane.Width), enumSIQuickInputTargetOptions.CurrentSiteAllLegs,
+                enumSIQuickInputTargetMCOptions.None, enumSIQuickInputTargetSequenceOptions.None));
+            Assert.All(site.Legs.SelectMany(l => l.ApproachLanes), l => Assert.Equal(4.2f, l.Width));
+
+            // A class record takes a class scope: the same class of every movement of the site.
+            Movement_vehicle_od_mc light = site.Movement_vehicle_ods.First(m => m.Exists).CurrentVersionMovementVehicleODMCs.First(m => m.MC_class == 1);
+            light.Peak_flow_factor = 0.8f;
+            Assert.True(QuickInputScopes.Apply(light, nameof(Movement_vehicle_od_mc.Peak_flow_factor), enumSIQuickInputTargetOptions.CurrentSiteAllLegs,
+                enumSIQuickInputTargetMCOptions.CurrentMC, enumSIQuickInputTargetSequenceOptions.None));
+            var classes = site.Movement_vehicle_ods.SelectMany(m => m.CurrentVersionMovementVehicleODMCs).ToList();
+            Assert.All(classes.Where(m => m.MC_class == 1), m => Assert.Equal(0.8f, m.Peak_flow_factor));
+            Assert.Contains(classes, m => m.MC_class != 1 && m.Peak_flow_factor != 0.8f);
         }
     }
 }
