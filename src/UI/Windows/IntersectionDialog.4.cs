@@ -64,6 +64,8 @@ namespace AlroVex.SI.UI.Windows {
         /// textboxSiteName_TextChanged
         /// </summary>
         private void textboxSiteName_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e) {
+            // A new name is an edit: OK and Apply copy the box to the site's name.
+            DialogEdited = true;
         }
         
         /// <summary>
