@@ -52,6 +52,8 @@ namespace AlroVex.SI.UI.Windows
         {
             foreach (var mov_mc in SortedPossibleMovVehODs)
                 mov_mc.Exists = selected;
+            // Switching the movements in code is an edit the bindings do not report.
+            DialogEdited = true;
         }
 
         /// <summary>
@@ -77,6 +79,8 @@ namespace AlroVex.SI.UI.Windows
         {
             foreach (var mov_mc in movOD.CurrentVersionMovementVehicleODMCs)
                 mov_mc.Exists = selected;
+            // Switching the movements in code is an edit the bindings do not report.
+            DialogEdited = true;
         }
 
         private void mcBaseClassCombobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
