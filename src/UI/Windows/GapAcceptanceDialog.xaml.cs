@@ -122,6 +122,17 @@ namespace AlroVex.SI.UI.Windows
                 // The first included movement class is selected by default. It is null when the
                 // site includes none.
                 Site.CurrentMC = Site.IncludedMovementClasses.FirstOrDefault();
+
+                // Only the critical gap list of the site's control type shows (the one F2 focuses).
+                ListBox shown = Site.Sitecontroltype switch
+                {
+                    enumSISiteControlTypes.Roundabout => listbox_CriticalGap_Rou,
+                    enumSISiteControlTypes.Signalized => listbox_CriticalGap_Signals,
+                    enumSISiteControlTypes.TwoWay => listbox_CriticalGap_SignControl,
+                    _ => Site.IsSegment ? listbox_CriticalGap_Segment : null
+                };
+                foreach (ListBox list in new[] { listbox_CriticalGap_Rou, listbox_CriticalGap_Signals, listbox_CriticalGap_SignControl, listbox_CriticalGap_Segment })
+                    list.Visibility = list == shown ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
