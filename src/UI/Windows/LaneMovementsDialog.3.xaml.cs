@@ -158,6 +158,7 @@ namespace AlroVex.SI.UI.Windows
       QuickInputDialog quickInputDialog = new QuickInputDialog()
       {
         Site = base.Site,
+        Record = row_current,
         TargetSetting = 22,
         ParaName_ForDisplay = "Lane Blockage Calibration Factor",
         Message = TryFindResource("dialogtextQuickInput_ApplyCurrentValueToAllLaneMovements") as string,
