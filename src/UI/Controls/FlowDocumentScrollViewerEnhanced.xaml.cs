@@ -25,11 +25,27 @@ namespace AlroVex.SI.UI.Controls
         private double oldMinPageWidth;
 
         public Size PrintPageReservedMargin { get; set; } = new Size(0, 600);
+
+        static FlowDocumentScrollViewerEnhanced()
+        {
+            SelectTableCommand = new RoutedCommand("SelectTable", typeof(FlowDocumentScrollViewerEnhanced));
+            OpenPopupsCommand = new RoutedCommand("OpenPopups", typeof(FlowDocumentScrollViewerEnhanced));
+            ClosePopupsCommand = new RoutedCommand("ClosePopups", typeof(FlowDocumentScrollViewerEnhanced));
+            AssignVolumeBinSetupCommand = new RoutedCommand("AssignVolumeBinSetup", typeof(FlowDocumentScrollViewerEnhanced));
+            AssignODVolumesCommand = new RoutedCommand("AssignODVolumes", typeof(FlowDocumentScrollViewerEnhanced));
+            // The border of the base viewer's template that holds its zoom bar.
+            zoombarBorderTemplateName = "PART_ToolBarHost";
+        }
+
         public FlowDocumentScrollViewerEnhanced()
         {
             // A fresh context is set here, so the Unloaded cleanup stays inactive until some other
             // code sets DataContext to null.
             DataContext = new TabDocumentVM();
+            // The default menu (Copy and Select All) that Loaded copies into the report menu.
+            ContextMenu = new ContextMenu();
+            ContextMenu.Items.Add(new MenuItem { Command = ApplicationCommands.Copy });
+            ContextMenu.Items.Add(new MenuItem { Command = ApplicationCommands.SelectAll });
             var binding1 = new CommandBinding(ApplicationCommands.Copy, CopyExecuted, CanCopyExecute);
             CommandBindings.Add(binding1);
             var binding2 = new CommandBinding(SelectTableCommand, commandSelectTable_Executed, commandSelectTable_CanExecute);
