@@ -94,6 +94,32 @@ namespace AlroVex.SI.UI.TabItems
 
         #region Constructors
 
+        /// <summary>
+        /// Registers the dependency properties, as the standard report tab registers its own.
+        /// UserReportOption defaults to -1 and MovementClass to -3, as there.
+        /// </summary>
+        static UserReportTabItem()
+        {
+            UserReportOptionProperty = DependencyProperty.Register("UserReportOption", typeof(int), typeof(UserReportTabItem),
+                new UIPropertyMetadata(-1, (s, e) => ((UserReportTabItem)s).UserReportOptionPropertyChanged(e)));
+            IsAllInOneProperty = DependencyProperty.Register("IsAllInOne", typeof(bool), typeof(UserReportTabItem),
+                new UIPropertyMetadata(false, (s, e) => ((UserReportTabItem)s).IsAllInOnePropertyChanged(e)));
+            SelectedTemplateProperty = DependencyProperty.Register("SelectedTemplate", typeof(UserReportTemplate), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).SelectedTemplatePropertyChanged(e)));
+            MovementClassProperty = DependencyProperty.Register("MovementClass", typeof(int), typeof(UserReportTabItem),
+                new UIPropertyMetadata(-3, (s, e) => ((UserReportTabItem)s).MovementClassPropertyChanged(e)));
+            SitesProperty = DependencyProperty.Register("Sites", typeof(IEnumerable<Site>), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).SitesPropertyChanged(e)));
+            NetworksProperty = DependencyProperty.Register("Networks", typeof(IEnumerable<SI.Data.Network>), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).NetworksPropertyChanged(e)));
+            RoutesProperty = DependencyProperty.Register("Routes", typeof(IEnumerable<SI.Data.Route>), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).RoutesPropertyChanged(e)));
+            NetworkSitesProperty = DependencyProperty.Register("NetworkSites", typeof(IEnumerable<NetworkSite>), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).NetworkSitesPropertyChanged(e)));
+            AssignSchemesProperty = DependencyProperty.Register("AssignSchemes", typeof(IEnumerable<AssignScheme>), typeof(UserReportTabItem),
+                new UIPropertyMetadata(null, (s, e) => ((UserReportTabItem)s).AssignSchemesPropertyChanged(e)));
+        }
+
         public UserReportTabItem()
         {
             // The list is created before InitializeComponent, so anything that registers objects
