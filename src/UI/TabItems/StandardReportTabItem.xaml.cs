@@ -46,7 +46,7 @@ namespace AlroVex.SI.UI.TabItems {
       // Non-fragment report variables
       private List<object> _objectToDisposeList = new();
       private List<List<SimpleDisplayLinkPopupInfo>> sPopupStates;
-      private List<bool> _firstRun;
+      private List<bool> _firstRun = new();
 
       /// <summary>
       /// These lists overlap: 115, 117, 126 and 127 appear here and in ShowMovementClassSubtitle
