@@ -945,6 +945,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         
         public SiteMultiSequenceAnalysis()
         {
+            // The columns the sequence rows fill (all variable run results but the worst movement
+            // delay, the arrival flow and the level of service).
+            columnIDsIncluded = Enum.GetValues<enumSIVariableRunIDs>()
+                .Where(id => id != enumSIVariableRunIDs.DelayWorstMov && id != enumSIVariableRunIDs.ArrivalFlow && id != enumSIVariableRunIDs.LOS).ToArray();
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             InitializeComponent();
         }
 
