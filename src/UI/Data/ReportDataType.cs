@@ -3,9 +3,10 @@ using AlroVex.SI.Resources;
 namespace AlroVex.SI.UI.Data
 {
     /// <summary>
-    /// The kinds of data a report fragment shows (ReportFragmentDataItem.ReportDataType): the
-    /// output and input kinds of enumSIReportDataType, a report page, or a table exported as a CSV
-    /// matrix.
+    /// The kinds of data a report fragment shows (ReportFragmentDataItem.ReportDataType), the
+    /// kinds of enumSIReportDataType that the reports test. The fragment catalogue names them by
+    /// their form: a report page (layouts, inputs, diagnostics) shows input, and a table matrix
+    /// (summaries, displays) shows output.
     /// </summary>
     public static class ReportDataType
     {
@@ -15,8 +16,8 @@ namespace AlroVex.SI.UI.Data
 
         public const int Input = (int)enumSIReportDataType.Input;
 
-        public const int Report = 3;
+        public const int Report = Input;
 
-        public const int CSVMatrix = 4;
+        public const int CSVMatrix = Output;
     }
 }
