@@ -248,6 +248,7 @@ namespace AlroVex.SI.Data
         public void AddRoute(Route route)
         {
             route.Network = this;
+            SendPropertyChanged(nameof(SortedRoutes));
             NotifySortedSignalOffsetRoutesChanged();
         }
 
@@ -337,7 +338,9 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void DeleteRoutes(IEnumerable<Route> routes, bool removeOutput, bool notify)
         {
-            foreach (Route route in routes.ToList())
+            List<Route> deleted = routes.ToList();
+            int oldPosition = SortedRoutes.ToList().FindIndex(deleted.Contains);
+            foreach (Route route in deleted)
             {
                 if (removeOutput)
                     route.RemoveOutput();
@@ -348,11 +351,13 @@ namespace AlroVex.SI.Data
             int position = 0;
             foreach (Route route in SortedRoutes)
                 route.Position = position++;
+            SendPropertyChanged(nameof(SortedRoutes));
             if (notify)
             {
                 NotifySortedSignalOffsetRoutesChanged();
                 NotifyHasSignalOffsetRoutesChanged();
                 NotifyHasValidSignalOffsetRoutesChanged();
+                Project?.RaiseProjectEvent(enumSIProjectEventType.RouteDelete, deleted.FirstOrDefault()?.Name, oldPosition, this);
             }
         }
 

@@ -213,7 +213,10 @@ namespace AlroVex.SI.Data
         /// </summary>
         public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
-            return CloneRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, Project.SeparatorText(separatorOption));
+            List<Route> clones = CloneRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, Project.SeparatorText(separatorOption));
+            foreach (Route clone in clones)
+                Project.RaiseProjectEvent(enumSIProjectEventType.RouteCopy, clone.Name, clone.Position, clone);
+            return clones;
         }
 
         public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, string idSeparator)

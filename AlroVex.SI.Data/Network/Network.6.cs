@@ -22,6 +22,7 @@ namespace AlroVex.SI.Data
             route.SignalOffsetPriority = Routes.Count;
             route.InitialiseCreatedModifiedInfo();
             AddRoute(route);
+            Project.RaiseProjectEvent(enumSIProjectEventType.RouteAdd, route.Name, route.Position, route);
             return route;
         }
 
@@ -30,7 +31,10 @@ namespace AlroVex.SI.Data
         /// </summary>
         public List<Route> ReverseRoutes(List<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, object idSeparatorOption)
         {
-            return routes.Select(r => r.CloneReverse()).ToList();
+            List<Route> reversed = routes.Select(r => r.CloneReverse()).ToList();
+            foreach (Route route in reversed)
+                Project.RaiseProjectEvent(enumSIProjectEventType.RouteReverse, route.Name, route.Position, route);
+            return reversed;
         }
 
         public string MinViableVersionL2
