@@ -1,8 +1,9 @@
 // Stand-in for the network analysis engine: it does not run the program's network model. It
 // writes the outputs of a network (each site's movements, legs and totals, and the network
-// totals), of a route, of a network by its routes and of an assignment scheme, worked out by the
-// plain site model of StandInSiteModel from the volumes of the network's own input (or, for a
-// scheme, from the trips it assigns to the network's routes).
+// totals of all vehicles, of each class, of persons at one person a vehicle and of pedestrians
+// crossing at 1.2 m/s), of its routes, of a network by its routes and of an assignment scheme,
+// worked out by the plain site model of StandInSiteModel from the volumes of the network's own
+// input (or, for a scheme, from the trips it assigns to the network's routes).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,6 +29,11 @@ namespace AlroVex.SI.SIDNET
                 network.RemoveOutput(false, false);
                 Dictionary<NetworkSite, Outputset> outputsets = WriteSiteOutputs(network, null, StandInSiteModel.InputFlows);
                 WriteNetworkOutput(network, null, null, false, outputsets);
+                foreach (Route route in network.SortedRoutes)
+                {
+                    route.RemoveOutput();
+                    WriteRouteOutput(route, null, outputsets);
+                }
                 AssignScheme scheme = network.AssignScheme;
                 if (scheme != null && scheme.VolumeBin != null)
                     new StandInAssignment(this, network, scheme).Run();
@@ -172,7 +178,76 @@ namespace AlroVex.SI.SIDNET
             vehicle.TravelSpeed = vehicle.TravelTimeTotal > 0 ? vehicle.TravelDistanceTotal / vehicle.TravelTimeTotal : 0;
             vehicle.LevelOfService = StandInSiteModel.LevelOfService(vehicle.DelayControlAverage);
             vehicle.NetworkOutput = output;
+
+            // Each class gets its share of the movements it travels on, by its part of their flow.
+            List<Output_movement_vehicle_od_mc> classMovements = outputsets.Values
+                .SelectMany(o => o.Output_movement_vehicle_ods).SelectMany(m => m.Output_movement_vehicle_od_mcs).ToList();
+            foreach (int mcClass in (route?.IncludedMCClassesWithAllMC ?? network.IncludedMCClassesWithAllMC).Where(c => c != 0))
+            {
+                List<Output_movement_vehicle_od_mc> ofClass = classMovements.Where(m => m.MC_class == mcClass && m.Flow > 0).ToList();
+                float classFlow = ofClass.Sum(m => m.Flow);
+                float classDelay = ofClass.Sum(m => m.Output_movement_vehicle_od.Delay_control_total_veh * Share(m));
+                Output_network_vehicle_mc vehicleMC = new Output_network_vehicle_mc
+                {
+                    MC_class = mcClass,
+                    DemandFlowTotal = classFlow,
+                    ArrivalFlowTotal = classFlow,
+                    DelayControlTotal = classDelay,
+                    DelayControlAverage = classFlow > 0 ? classDelay * 3600f / classFlow : 0,
+                    DegreeSaturation = ofClass.Any() ? ofClass.Max(m => m.Deg_satn) : 0,
+                    TravelDistanceTotal = ofClass.Sum(m => m.Output_movement_vehicle_od.Travel_distance_total * Share(m)),
+                    TravelTimeTotal = ofClass.Sum(m => m.Output_movement_vehicle_od.Travel_time_total * Share(m)),
+                    FuelConsumptionTotal = ofClass.Sum(m => m.Output_movement_vehicle_od.Fuel_consumption_total * Share(m)),
+                    CarbonDioxideTotal = ofClass.Sum(m => m.Output_movement_vehicle_od.Carbon_dioxide_total * Share(m)),
+                };
+                vehicleMC.TravelSpeed = vehicleMC.TravelTimeTotal > 0 ? vehicleMC.TravelDistanceTotal / vehicleMC.TravelTimeTotal : 0;
+                vehicleMC.LevelOfService = StandInSiteModel.LevelOfService(vehicleMC.DelayControlAverage);
+                vehicleMC.Output_network_vehicle = vehicle;
+            }
+
+            new Output_network_person
+            {
+                DemandFlowTotal = vehicle.DemandFlowTotal,
+                ArrivalFlowTotal = vehicle.ArrivalFlowTotal,
+                DelayControlTotal = vehicle.DelayControlTotal,
+                DelayControlAverage = vehicle.DelayControlAverage,
+                TravelDistanceTotal = vehicle.TravelDistanceTotal,
+                TravelTimeTotal = vehicle.TravelTimeTotal,
+                TravelSpeed = vehicle.TravelSpeed,
+            }.NetworkOutput = output;
+
+            // Pedestrians cross their leg at walking speed, waiting half a cycle at signals.
+            float pedestrians = 0, pedestrianDelay = 0, pedestrianDistance = 0;
+            foreach (NetworkSite networkSite in outputsets.Keys.Where(ns => ns.Site != null))
+            {
+                foreach (Movement_ped crossing in networkSite.Site.SortedExistingMovementPeds)
+                {
+                    pedestrians += crossing.Volume;
+                    pedestrianDistance += crossing.Volume * crossing.Crossing_distance / 1000f;
+                    if (networkSite.Site.IsSignals)
+                        pedestrianDelay += crossing.Volume * network.NetworkCycleTime / 2f / 3600f;
+                }
+            }
+            Output_network_pedestrian pedestrian = new Output_network_pedestrian
+            {
+                DemandFlowTotal = pedestrians,
+                ArrivalFlowTotal = pedestrians,
+                DelayControlTotal = pedestrianDelay,
+                DelayControlAverage = pedestrians > 0 ? pedestrianDelay * 3600f / pedestrians : 0,
+                TravelDistanceTotal = pedestrianDistance,
+            };
+            pedestrian.TravelTimeTotal = pedestrian.TravelDistanceTotal / (WalkingSpeed * 3.6f) + pedestrianDelay;
+            pedestrian.TravelSpeed = pedestrian.TravelTimeTotal > 0 ? pedestrian.TravelDistanceTotal / pedestrian.TravelTimeTotal : 0;
+            pedestrian.NetworkOutput = output;
             return output;
+        }
+
+        private const float WalkingSpeed = 1.2f;
+
+        private static float Share(Output_movement_vehicle_od_mc movementClass)
+        {
+            float flow = movementClass.Output_movement_vehicle_od.Flow_total;
+            return flow > 0 ? movementClass.Flow / flow : 0;
         }
 
         /// <summary>
@@ -182,7 +257,7 @@ namespace AlroVex.SI.SIDNET
         {
             NetworkOutput output = WriteNetworkOutput(route.Network, route, scheme, false,
                 outputsets.Where(p => route.SortedNwSites_Distinct.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value));
-            float distance = 0, time = 0, delay = 0, stops = 0;
+            List<Output_movement_vehicle_od> movements = new List<Output_movement_vehicle_od>();
             foreach (RouteNwSite routeSite in route.SortedRouteNwSites)
             {
                 Outputset outputset;
@@ -190,13 +265,11 @@ namespace AlroVex.SI.SIDNET
                     continue;
                 Output_movement_vehicle_od movement = outputset.Output_movement_vehicle_ods
                     .FirstOrDefault(o => o.Entity.Origin == (int)routeSite.Origin && o.Entity.Destination == (int)routeSite.Destination);
-                if (movement == null)
-                    continue;
-                distance += movement.Travel_distance_average;
-                time += movement.Travel_time_average;
-                delay += movement.Delay_control_average;
-                stops += movement.Stop_rate;
+                if (movement != null)
+                    movements.Add(movement);
             }
+            float distance = movements.Sum(m => m.Travel_distance_average), time = movements.Sum(m => m.Travel_time_average);
+            float delay = movements.Sum(m => m.Delay_control_average), stops = movements.Sum(m => m.Stop_rate);
             Output_route_movement_based_vehicle travel = new Output_route_movement_based_vehicle
             {
                 TravelDistanceAverage = distance,
@@ -207,6 +280,28 @@ namespace AlroVex.SI.SIDNET
                 LevelOfService = StandInSiteModel.LevelOfService(delay),
             };
             travel.NetworkOutput = output;
+
+            // A class travels the movements of the route it has a flow on, entering with its flow
+            // at the first of them.
+            foreach (int mcClass in route.IncludedMCClassesWithAllMC.Where(c => c != 0))
+            {
+                List<Output_movement_vehicle_od> ofClass = movements
+                    .Where(m => m.Output_movement_vehicle_od_mcs.Any(c => c.MC_class == mcClass && c.Flow > 0)).ToList();
+                float classFlow = ofClass.FirstOrDefault()?.Output_movement_vehicle_od_mcs.First(c => c.MC_class == mcClass).Flow ?? 0;
+                Output_route_movement_based_vehicle_mc travelMC = new Output_route_movement_based_vehicle_mc
+                {
+                    MC_class = mcClass,
+                    TravelDistanceAverage = ofClass.Sum(m => m.Travel_distance_average),
+                    TravelTimeAverage = ofClass.Sum(m => m.Travel_time_average),
+                    TravelDelayAverage = ofClass.Sum(m => m.Delay_control_average),
+                    RouteStopRate = ofClass.Sum(m => m.Stop_rate),
+                };
+                travelMC.TravelDistanceTotal = classFlow * travelMC.TravelDistanceAverage / 1000f;
+                travelMC.TravelTimeTotal = classFlow * travelMC.TravelTimeAverage / 3600f;
+                travelMC.TravelSpeed = travelMC.TravelTimeAverage > 0 ? travelMC.TravelDistanceAverage / travelMC.TravelTimeAverage * 3.6f : 0;
+                travelMC.LevelOfService = StandInSiteModel.LevelOfService(travelMC.TravelDelayAverage);
+                travelMC.Output_route_movement_based_vehicle = travel;
+            }
             return output;
         }
     }

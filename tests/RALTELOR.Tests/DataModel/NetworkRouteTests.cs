@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
 using Xunit;
 
 namespace RALTELOR.Tests.DataModel
 {
     /// <summary>
-    /// Routes made and deleted as the route commands do.
+    /// Routes made and deleted as the route commands do, and the outputs of a processed network
+    /// that its summaries and its routes' reports read.
     /// </summary>
     public partial class NetworkTests
     {
@@ -30,6 +32,29 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(0, events.Last().eventdata1);
             Assert.Same(network, events.Last().eventdata2);
             Assert.Same(added, network.SortedRoutes.ElementAt(0));
+        }
+
+        [Fact]
+        public void ProcessingWritesTheClassAndPersonTotalsAndTheTravelOfEachRoute()
+        {
+            Network network = BuildCorridor();
+
+            new NetworkEngine().Process(network);
+
+            Output_network_vehicle vehicles = network.NetworkOutput.OutputNetworkVehicle;
+            Output_network_vehicle_mc cars = Assert.Single(vehicles.CurrentVersionOutputNetworkVehicleMCs);
+            Assert.Equal(1, cars.MC_class);
+            Assert.Equal(vehicles.DemandFlowTotal, cars.DemandFlowTotal, 3);
+            Assert.Equal(vehicles.TravelTimeTotal, cars.TravelTimeTotal, 3);
+            Assert.Equal(vehicles.DelayControlAverage, cars.DelayControlAverage, 3);
+            Assert.Equal(vehicles.TravelDistanceTotal, network.NetworkOutput.OutputNetworkPerson.TravelDistanceTotal, 3);
+
+            Route route = network.Routes.Single();
+            Output_route_movement_based_vehicle travel = route.RouteOutput.OutputRouteMovementBasedVehicle;
+            Output_route_movement_based_vehicle_mc carTravel = Assert.Single(travel.CurrentVersionOutputRouteMovementBasedVehicleMCs);
+            Assert.Equal(travel.TravelTimeAverage, carTravel.TravelTimeAverage, 3);
+            // Cars enter the route with the 600 veh/h of the first site's through movement.
+            Assert.Equal(600f * travel.TravelTimeAverage / 3600f, carTravel.TravelTimeTotal, 3);
         }
     }
 }
