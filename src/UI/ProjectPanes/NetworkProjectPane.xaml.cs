@@ -519,8 +519,16 @@ namespace AlroVex.SI.UI.ProjectPanes
             }
         }
 
+        /// <summary>
+        /// Selects the network after (or before) the one selected, in the order of the list.
+        /// </summary>
         public void ChangeSelectedNetworkInList(bool toNext)
         {
+            if (Project is null) return;
+            List<Network> networks = Project.SortedNetworks.ToList();
+            int index = networks.IndexOf(SelectedNetworks.LastOrDefault()) + (toNext ? 1 : -1);
+            if (index >= 0 && index < networks.Count)
+                TreeviewNetworkList.SetSelectedItem(networks[index]);
         }
 
         #region Commands
@@ -803,6 +811,11 @@ namespace AlroVex.SI.UI.ProjectPanes
             UpdateSelectedNetworksDataCompatible();
             UpdateSelectedRoutesDataCompatible();
             SubscribeToSelectedRouteSiteListChanged();
+
+            // The input items open the dialogs of the network selected (or of the selected
+            // route's network) and of the route selected.
+            TreeItemNetworkInput.Network = SelectedNetworkForRouteAnalysis;
+            TreeItemRouteInput.Route = TreeviewNetworkList.SelectedItemEnhanced as Route;
         }
 
         private void SubscribeToSelectedRouteSiteListChanged()
