@@ -144,6 +144,46 @@ namespace AlroVex.SI.UI.Reports
                 return;
             }
 
+            // The site displays (roundabout basic parameters, lane flows, movement flows, approach
+            // displays, lane utilisation) have no network site page: the site page shows the
+            // network site's output, as the site report builds it for a site.
+            BaseSiteOutputFlowDocument siteDisplay = null;
+            string siteDisplayName = null;
+            if (fragmentID == 11701)
+            {
+                if (site.IsRoundabout)
+                    siteDisplay = new SiteRouAnalysisBasicFlowDoc();
+            }
+            else if (fragmentID == 12801 || fragmentID == 13301 || moduleId == 129 || moduleId == 130)
+            {
+                int displayID = fragmentID == 12801 ? 33 : fragmentID == 13301 ? 51 : moduleId == 129 ? 34 : fragmentID % 100;
+                Res_movementdisplay resources = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == displayID);
+                if (resources == null)
+                    return;
+                siteDisplayName = moduleId == 129 ? (fragmentID == 12901 ? "Movement Flows - Arrival" : fragmentID == 12905 ? "Movement Flows - Input" : "Movement Flows - Demand")
+                    : moduleId == 130 ? resources.Name : resources.Name_Approach;
+                siteDisplay = new SiteSimpleDisplayFlowDoc
+                {
+                    MovementDisplayInfo = resources,
+                    ShowArrivalValues = fragmentID == 12901,
+                    ShowInputValues = fragmentID == 12905,
+                    MCClass = fragmentID == 13301 ? 0 : mClass,
+                };
+            }
+            if (siteDisplay != null)
+            {
+                if (isUserReport)
+                {
+                    if (siteDisplayName != null)
+                        document.Blocks.InsertBefore(document.Blocks.LastBlock, AddSiteReportFragmentName(siteDisplayName, new Paragraph()));
+                    siteDisplay.UserRepTemplateReportFragment = userReportTemplateReportFragment;
+                }
+                siteDisplay.NetworkSite = nsite;
+                CopyAllSectionsToReport(siteDisplay, ref document);
+                _objectToDisposeList.Add(siteDisplay);
+                return;
+            }
+
             BaseNetworkSiteOutputFlowDocument networkSiteReport = null;
             Func<BaseNetworkCCGFlowDocument> ccgReport = null;
             switch (fragmentID)
