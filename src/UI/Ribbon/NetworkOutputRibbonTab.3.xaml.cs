@@ -152,12 +152,12 @@ namespace AlroVex.SI.UI.Ribbon
 				var activeTabGroup = TabItemsManager.Tabmanager.ActiveTabGroup;
 				TabItemsManager.OpenReports(() =>
 				{
-					// The selected display types are passed here and the displays are not. The
-					// displays only gate whether the report runs.
+					// Each display chosen (the demand flows) opens its page in each display type.
 					foreach (var network in SelectedNetworks)
 						foreach (var displayType in selectedDisplayTypes)
-							foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
-								TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 208, network, Project, 20800 + displayType.Option, mc, activeTabGroup);
+							foreach (var display in displays)
+								foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+									TabItemsManager.ShowOrCreate<StandardReportTabItem>(displayType.Option == 4 ? 4 : 2, 208, network, Project, 20800 + display.Option, mc, activeTabGroup);
 				});
 			}
 		}

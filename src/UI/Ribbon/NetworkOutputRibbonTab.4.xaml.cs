@@ -88,7 +88,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             var SelectedNetworks = GetSelectedNetworksForOutput();
 
-            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == 205) && mc.IsSelected).Select(mc => mc.MC_class);
+            var selectedMovementClasses = UserSettingsManager.Options_StandardReportMCs.Where(mc => (mc.ReportID == 206) && mc.IsSelected).Select(mc => mc.MC_class);
             var selectedDisplayTypes = UserSettingsManager.SortedNetworkLaneFlowsDisplayTypeOptions.Where(s => s.IsSelected);
             IEnumerable<int> selectedIntersectionMovements = null;
 
@@ -112,10 +112,12 @@ namespace AlroVex.SI.UI.Ribbon
                     {
                         foreach (var displayType in selectedDisplayTypes)
                         {
-                            // Only display types of the lane flows report (205) count.
+                            // The lane flows share the display types of the lane changes (205)
+                            // and open their own report, 206.
                             if (displayType.ReportID != 205) continue;
 
-                            ShowTabOutputDisplayTypeReport(displayType, network, selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC), activeTabGroup);
+                            foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+                                TabItemsManager.ShowOrCreate<StandardReportTabItem>(displayType.Option == 4 ? 4 : 2, 206, network, Project, 0, mc, activeTabGroup);
                         }
                     }
                 });
@@ -225,7 +227,10 @@ namespace AlroVex.SI.UI.Ribbon
                             // Display types not of the movement flows report (207) are skipped.
                             if (displayType.ReportID != 207) continue;
 
-                            ShowTabOutputDisplayTypeReport(displayType, network, selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC), activeTabGroup);
+                            // Each flow option (arrival, demand, input) is a page of its own.
+                            foreach (var option in selectedOptions)
+                                foreach (var mc in selectedMovementClasses.Intersect(network.IncludedMCClassesWithAllMC))
+                                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(displayType.Option == 4 ? 4 : 2, 207, network, Project, 20700 + option.Option, mc, activeTabGroup);
                         }
                     }
                 });
