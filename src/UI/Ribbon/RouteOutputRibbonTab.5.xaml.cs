@@ -37,7 +37,7 @@ namespace AlroVex.SI.UI.Ribbon
                 if (route.RouteSummaryOption != 3)
                 {
                     foreach (var mc in includedMovementClasses)
-                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 304, route, Project, 30400, mc, activeTabGroup);
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 304, route, Project, 0, mc, activeTabGroup);
                 }
             }
 
@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.Ribbon
                 if (route.RouteSummaryOption != 2)
                 {
                     foreach (var mc in includedMovementClasses)
-                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 305, route, Project, 30500, mc, activeTabGroup);
+                        TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 305, route, Project, 0, mc, activeTabGroup);
                 }
             }
 
@@ -85,9 +85,8 @@ namespace AlroVex.SI.UI.Ribbon
                     includedMovementClasses = route.IncludedMCClassesWithAllMC_OutputOptionApproach;
                 else if (route.RouteSummaryOption == 3)
                     includedMovementClasses = route.IncludedMCClassesWithAllMC_OutputOptionSite;
-                // Sub-options 0, 1 and 3 give report ids 30700, 30701 and 30703; 2 is left out of
-                // this list.
-                var selectedOptions = new[] { new Options_StandardReport { Option = 0 }, new Options_StandardReport { Option = 1 }, new Options_StandardReport { Option = 3 } };
+                // The pages of the route flows: arrival (30701), demand (30702) and input (30705).
+                var selectedOptions = new[] { new Options_StandardReport { Option = 1 }, new Options_StandardReport { Option = 2 }, new Options_StandardReport { Option = 5 } };
                 // Intersect yields distinct values in the order of selectedMovementClasses, so a
                 // class selected twice opens one tab, and the tab order follows the user's
                 // selection rather than the route's list.

@@ -247,14 +247,14 @@ namespace AlroVex.SI.UI.Ribbon
         }
 
         /// <summary>
-        /// Opens the route approach display report (301) of each route for each chosen display
-        /// (report option 30100 plus the display id).
+        /// Opens the route approach display report (304) of each route for each chosen display
+        /// (report option 30400 plus the display id).
         /// </summary>
         private void RouteApproachReportTab(IEnumerable<Route> routes, List<Options_ApproachDisplay> displays, TabGroup activeTabGroup)
         {
             foreach (var route in routes)
                 foreach (var display in displays)
-                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 301, route, Project, 30100 + display.ApproachDisplay_id, 0, activeTabGroup);
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(3, 304, route, Project, 30400 + display.ApproachDisplay_id, 0, activeTabGroup);
         }
 
         /// <summary>
