@@ -21,9 +21,10 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
   private void ShowTabOutputAggregateReport(TabGroup activeTabGroup)
   {
 
-    // Only type 3 networks with output-compatible data and at least one site qualify; a network
-    // with an AssignScheme opens the scheme report instead of the network one.
-    foreach (var n in MainWindow.NetworkProjectPane.SelectedNetworks.Where((AlroVex.SI.Data.Network n) => n.IsOutputDataCompatible && n.NetworkSites.Count > 0 && (int)n.NetworkType == 3))
+    // Only corridor networks (as the command's CanExecute asks) with output-compatible data and
+    // at least one site qualify; a network with an AssignScheme opens the scheme report instead of
+    // the network one.
+    foreach (var n in MainWindow.NetworkProjectPane.SelectedNetworks.Where((AlroVex.SI.Data.Network n) => n.IsOutputDataCompatible && n.NetworkSites.Count > 0 && n.NetworkType == AlroVex.SI.Resources.enumSINetworkTypes.Corridor))
       if (n.AssignScheme is not null) TabItemsManager.ShowOrCreate<StandardReportTabItem>(7, 415, n.AssignScheme, Project, 0, -3, activeTabGroup);
       else TabItemsManager.ShowOrCreate<StandardReportTabItem>(2, 215, n, Project, 0, -3, activeTabGroup);
 
