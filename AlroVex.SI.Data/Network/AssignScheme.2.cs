@@ -250,7 +250,7 @@ namespace AlroVex.SI.Data
 
         public void MoveSchemeDemandScenario(AssignSchemeDemandScenario scenario, bool down)
         {
-            AlroVex.SI.Data.Network.MoveInOrder(SortedSchemeDemandScenarios.ToList(), scenario, down, s => s.Position, (s, p) => s.Position = p);
+            AlroVex.SI.Data.Network.MoveInOrder(SortedSchemeDemandScenarios.ToList(), scenario, !down, s => s.Position, (s, p) => s.Position = p);
             NotifyAssignSchemeDemandScenariosChanged();
         }
 

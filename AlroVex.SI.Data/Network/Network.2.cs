@@ -15,7 +15,6 @@ namespace AlroVex.SI.Data
         private Project _Project;
         private Model _Model;
         private HashSet<AssignSchemeFolder> _AssignSchemeFolders;
-        private HashSet<NetworkScenario> _Scenarios;
         private readonly Dictionary<AlroVex.SI.Entities.ProjectDB.NetworkLegConnection, NetworkLegConnection> _legConnections =
             new Dictionary<AlroVex.SI.Entities.ProjectDB.NetworkLegConnection, NetworkLegConnection>();
 

@@ -69,10 +69,13 @@ namespace AlroVex.SI.Data
 
         public void MoveNetworkCCG(NetworkCCG networkCCG, bool down)
         {
-            MoveInOrder(SortedNetworkCCGs.ToList(), networkCCG, down, c => c.Position, (c, p) => c.Position = p);
+            MoveInOrder(SortedNetworkCCGs.ToList(), networkCCG, !down, c => c.Position, (c, p) => c.Position = p);
             NotifySortedNetworkCCGsChanged();
         }
 
+        // MoveInOrder moves toward the end for true. The move methods of routes, control groups,
+        // offset priorities and demand scenarios take the flag their Move Up commands pass as true
+        // (Move Down passes false), as the project's moves do, so they hand it on negated.
         internal static void MoveInOrder<T>(List<T> items, T item, bool down, Func<T, int> position, Action<T, int> setPosition)
         {
             int index = items.IndexOf(item);
@@ -288,7 +291,7 @@ namespace AlroVex.SI.Data
 
         public void MoveRouteSignalOffsetPriority(Route route, bool down)
         {
-            MoveInOrder(SortedSignalOffsetRoutes.ToList(), route, down, r => r.SignalOffsetPriority, (r, p) => r.SignalOffsetPriority = p);
+            MoveInOrder(SortedSignalOffsetRoutes.ToList(), route, !down, r => r.SignalOffsetPriority, (r, p) => r.SignalOffsetPriority = p);
             NotifySortedSignalOffsetRoutesChanged();
         }
 
@@ -366,14 +369,12 @@ namespace AlroVex.SI.Data
 
         #region Scenarios
 
+        /// <summary>
+        /// The network's scenarios: the set a scenario joins when its Network is set.
+        /// </summary>
         public HashSet<NetworkScenario> Scenarios
         {
-            get
-            {
-                if (_Scenarios == null)
-                    _Scenarios = new HashSet<NetworkScenario>(Entity.NetworkScenarios.ToList().Select(e => new NetworkScenario(e) { _Network = this }));
-                return _Scenarios;
-            }
+            get { return NetworkScenarios; }
         }
 
         public void AddScenario(NetworkScenario scenario)
@@ -412,6 +413,7 @@ namespace AlroVex.SI.Data
             scenario.Name = string.IsNullOrEmpty(name) ? scenario.ID : name;
             foreach (NetworkSite networkSite in NetworkSites)
                 scenario.AddNetworkSiteScenario(new NetworkSiteScenario { NetworkSite = networkSite, SiteScenario = networkSite.Site?.SelectedSiteScenario });
+            AddScenario(scenario);
             return scenario;
         }
 

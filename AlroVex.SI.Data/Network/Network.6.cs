@@ -130,7 +130,7 @@ namespace AlroVex.SI.Data
 
         public void MoveRoute(Route route, bool moveDown)
         {
-            MoveInOrder(SortedRoutes.ToList(), route, moveDown, r => r.Position, (r, p) => r.Position = p);
+            MoveInOrder(SortedRoutes.ToList(), route, !moveDown, r => r.Position, (r, p) => r.Position = p);
             SendPropertyChanged(nameof(SortedRoutes));
         }
 

@@ -35,6 +35,22 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void MoveUpTakesTrueAsTheRouteCommandsPassItAndANewScenarioJoinsTheNetwork()
+        {
+            Network network = BuildCorridor();
+            Route first = network.SortedRoutes.Single();
+            Route second = network.AddNewRoute(enumSIRouteTypes.G);
+
+            network.MoveRoute(second, true);
+            Assert.Equal(new[] { second, first }, network.SortedRoutes);
+            network.MoveRoute(second, moveDown: false);
+            Assert.Equal(new[] { first, second }, network.SortedRoutes);
+
+            NetworkScenario scenario = network.CreateNetworkScenario(null, enumSIIDSuffixOptions.Increment);
+            Assert.Contains(scenario, network.SortedNetworkScenarios);
+        }
+
+        [Fact]
         public void ProcessingWritesTheClassAndPersonTotalsAndTheTravelOfEachRoute()
         {
             Network network = BuildCorridor();
