@@ -11,6 +11,7 @@ using AlroVex.SI.Mapping.TrieSearch;
 using OsmSharp;
 using OsmSharp.Complete;
 using OsmSharp.Streams;
+using OsmSharp.Tags;
 
 namespace AlroVex.SI.Mapping
 {
@@ -125,6 +126,8 @@ namespace AlroVex.SI.Mapping
                     }
                     else if (geo is CompleteWay way && way.Nodes != null && way.Nodes.Length > 1)
                     {
+                        // An untagged way gets an empty tag list, as the map view reads every way's tags.
+                        way.Tags ??= new TagsCollection();
                         ways[way.Id] = way;
                     }
                     if (++read % ProgressInterval == 0)

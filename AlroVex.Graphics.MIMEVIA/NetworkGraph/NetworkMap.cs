@@ -39,9 +39,9 @@ namespace AlroVex.SI.Mapping.NetworkGraph
         public List<NetworkNode> Nodes { get; }
 
         /// <summary>
-        /// The road's name tag, or null.
+        /// The road's name tag, or an empty name for an unnamed road.
         /// </summary>
-        public string Name => Way.Tags != null && Way.Tags.ContainsKey("name") ? Way.Tags["name"] : null;
+        public string Name => Way.Tags != null && Way.Tags.ContainsKey("name") ? Way.Tags["name"] : string.Empty;
 
         /// <summary>
         /// The other links that meet this one at one of its nodes.
@@ -51,7 +51,7 @@ namespace AlroVex.SI.Mapping.NetworkGraph
             return Nodes.SelectMany(n => n.Links).Where(l => l != this).Distinct();
         }
 
-        public override string ToString() => "Way " + Way.Id + (Name == null ? "" : " " + Name);
+        public override string ToString() => "Way " + Way.Id + (Name.Length == 0 ? "" : " " + Name);
     }
 
     /// <summary>

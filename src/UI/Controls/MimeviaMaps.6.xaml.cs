@@ -94,10 +94,11 @@ namespace AlroVex.SI.UI.Controls
             // we arrive back at the first node.
             while (fromNode.Node.Id != nextNode.Node.Id)
             {
-                // Take the first link at the node reached that is not already in the chain. This
+                // Take the first roundabout link at the node reached that is not already in the
+                // chain (the roads that meet the roundabout there are not part of it). This
                 // includes the link just walked along, so the walk never turns back on itself.
                 Mapping.NetworkGraph.NetworkLink? currentLink = nextNode.Links
-                        .FirstOrDefault(l => !virtualLinks.Contains(l));
+                        .FirstOrDefault(l => !virtualLinks.Contains(l) && l.Way.IsRoundabout());
 
                 // the chain does not close
                 if (currentLink is null)

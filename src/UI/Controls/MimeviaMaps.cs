@@ -228,6 +228,9 @@ namespace AlroVex.SI.UI.Controls
                     }
                 }
 
+                // The picked node is the junction the region is round, so it is one of its nodes.
+                regionNodes.Add(networkNode);
+
                 // Only an accepted region marks its nodes and the picked node as traversed.
                 regionNodes.ForEach(n => traversedNodes.Add(n.Node));
                 traversedNodes.Add(closestNode);
