@@ -19,7 +19,7 @@ namespace AlroVex.SI.Mapping.Layout
         {
             var ringNodes = new HashSet<long>(roundaboutWays.SelectMany(w => w.Nodes).Where(n => n?.Id != null).Select(n => n.Id.Value));
             var ringWays = new HashSet<long>(roundaboutWays.Select(w => w.Id));
-            var approaches = new List<(Node From, Node To, string Name)>();
+            var approaches = new List<(Node From, Node To, string Name, bool In, bool Out)>();
             foreach (CompleteWay way in map.Ways.Values.Where(w => !ringWays.Contains(w.Id) && w.Tags != null && w.Tags.ContainsKey("highway")))
             {
                 for (int i = 0; i < way.Nodes.Length; i++)
@@ -30,7 +30,10 @@ namespace AlroVex.SI.Mapping.Layout
                     foreach (int j in new[] { i - 1, i + 1 })
                     {
                         if (j >= 0 && j < way.Nodes.Length && way.Nodes[j]?.Id != null && !ringNodes.Contains(way.Nodes[j].Id.Value))
-                            approaches.Add((way.Nodes[i], way.Nodes[j], SiteFromMap.NameOf(way)));
+                        {
+                            var (enters, leaves) = SiteFromMap.Directions(way, i, j);
+                            approaches.Add((way.Nodes[i], way.Nodes[j], SiteFromMap.NameOf(way), enters, leaves));
+                        }
                     }
                 }
             }
@@ -47,7 +50,7 @@ namespace AlroVex.SI.Mapping.Layout
         public static Site CreateAtGrade(Map map, List<NetworkNode> selectedNodes, Model siteModel, int siteIncrement, int? forceSiteType, Dictionary<double, int> moveLeg)
         {
             var region = new HashSet<NetworkNode>(selectedNodes);
-            var approaches = new List<(Node From, Node To, string Name)>();
+            var approaches = new List<(Node From, Node To, string Name, bool In, bool Out)>();
             foreach (NetworkNode node in selectedNodes)
             {
                 foreach (NetworkLink link in node.Links.Where(l => l.Way.Tags != null && l.Way.Tags.ContainsKey("highway")))
@@ -56,7 +59,10 @@ namespace AlroVex.SI.Mapping.Layout
                     foreach (int j in new[] { i - 1, i + 1 })
                     {
                         if (j >= 0 && j < link.Nodes.Count && !region.Contains(link.Nodes[j]))
-                            approaches.Add((node.Node, link.Nodes[j].Node, link.Name));
+                        {
+                            var (enters, leaves) = SiteFromMap.Directions(link.Way, i, j);
+                            approaches.Add((node.Node, link.Nodes[j].Node, link.Name, enters, leaves));
+                        }
                     }
                 }
             }
@@ -87,22 +93,37 @@ namespace AlroVex.SI.Mapping.Layout
         internal static bool HasTag(Node node, string key, string value) => node.Tags != null && node.Tags.TryGetValue(key, out string v) && v == value;
 
         /// <summary>
+        /// Whether traffic on the way may come into the junction from its node to (In) and leave it
+        /// from its node from towards to (Out), by the way's one-way direction.
+        /// </summary>
+        internal static (bool In, bool Out) Directions(CompleteWay way, int from, int to)
+        {
+            int direction = way.OnewayDirection();
+            bool along = to > from;
+            return (direction == 0 || (direction > 0) != along, direction == 0 || (direction > 0) == along);
+        }
+
+        /// <summary>
         /// The site at the centre of the nodes with a leg for each road leaving it, each at the
         /// orientation (N = 0, then clockwise in eighths) nearest its heading, or the one moveLeg
-        /// holds for that heading; new headings are added to moveLeg.
+        /// holds for that heading; new headings are added to moveLeg. A leg has approach lanes where
+        /// its roads bring traffic in, exit lanes where they take it out.
         /// </summary>
-        internal static Site Create(Map map, List<Node> centreNodes, List<(Node From, Node To, string Name)> approaches, enumSIIntersectionTypes siteType, Model model, int siteIncrement, Dictionary<double, int> moveLeg)
+        internal static Site Create(Map map, List<Node> centreNodes, List<(Node From, Node To, string Name, bool In, bool Out)> approaches, enumSIIntersectionTypes siteType, Model model, int siteIncrement, Dictionary<double, int> moveLeg)
         {
             List<Node> located = centreNodes.Where(n => n?.Latitude != null && n.Longitude != null).ToList();
             var centre = new Coordinate(located.Average(n => n.Longitude.Value), located.Average(n => n.Latitude.Value), map.DataProjection);
 
-            // One heading per road leaving the junction, near ones merged.
-            var legs = new List<(double Heading, string Name)>();
+            // One heading per road leaving the junction, near ones merged into one leg.
+            var legs = new List<(double Heading, string Name, bool In, bool Out)>();
             foreach (var approach in approaches.Where(a => a.To.Latitude != null && a.To.Longitude != null))
             {
                 double heading = Math.Round(Heading(centre, new Coordinate(approach.To.Longitude.Value, approach.To.Latitude.Value, map.DataProjection)), 1);
-                if (!legs.Any(l => AngleBetween(l.Heading, heading) < SameLegAngle))
-                    legs.Add((heading, approach.Name));
+                int same = legs.FindIndex(l => AngleBetween(l.Heading, heading) < SameLegAngle);
+                if (same < 0)
+                    legs.Add((heading, approach.Name, approach.In, approach.Out));
+                else
+                    legs[same] = (legs[same].Heading, string.IsNullOrEmpty(legs[same].Name) ? approach.Name : legs[same].Name, legs[same].In || approach.In, legs[same].Out || approach.Out);
             }
             legs = legs.OrderBy(l => l.Heading).Take(8).ToList();
 
@@ -124,16 +145,16 @@ namespace AlroVex.SI.Mapping.Layout
                     moveLeg[leg.Heading] = orientation;
             }
 
-            var site = new Site(siteType, model, null, legs.Count);
+            var site = new Site(siteType, model, legs.Select(l => ((enumSILegOrientations)orientations[l.Heading], (int)(l.In && l.Out ? enumEditLegGeometry.EditTwoWayLeg : l.In ? enumEditLegGeometry.EditOneWayApproachLeg : enumEditLegGeometry.EditOneWayExitLeg))).ToList());
             site.Name = string.Join(" / ", legs.Select(l => l.Name).Where(n => !string.IsNullOrEmpty(n)).Distinct());
             site.Intersectionid = (siteIncrement + 1) + " (From Map)";
             site.MapCoordinate = new MapCoordinate { Longitude = centre.X, Latitude = centre.Y };
-            List<Leg> siteLegs = site.SortedLegs.ToList();
-            for (int i = 0; i < siteLegs.Count && i < legs.Count; i++)
+            foreach (var leg in legs)
             {
-                siteLegs[i].Orientation = (enumSILegOrientations)orientations[legs[i].Heading];
-                siteLegs[i].LayoutAngle = legs[i].Heading;
-                siteLegs[i].Name = legs[i].Name;
+                Leg siteLeg = site.Legs.First(l => (int)l.Orientation == orientations[leg.Heading]);
+                siteLeg.LayoutAngle = leg.Heading;
+                if (!string.IsNullOrEmpty(leg.Name))
+                    siteLeg.Name = leg.Name;
             }
             return site;
         }

@@ -22,5 +22,25 @@ namespace AlroVex.SI.Mapping
         {
             return way.Tags != null && way.Tags.TryGetValue("highway", out string highway) && highway.EndsWith("_link");
         }
+
+        /// <summary>
+        /// 1 for a road driven only along its nodes, -1 only against them, 0 both ways: its oneway
+        /// tag, else one-way for a roundabout or a motorway.
+        /// </summary>
+        public static int OnewayDirection(this CompleteWay way)
+        {
+            if (way.Tags == null)
+                return 0;
+            if (way.Tags.TryGetValue("oneway", out string oneway))
+            {
+                if (oneway == "yes" || oneway == "true" || oneway == "1")
+                    return 1;
+                if (oneway == "-1" || oneway == "reverse")
+                    return -1;
+                if (oneway == "no")
+                    return 0;
+            }
+            return way.IsRoundabout() || (way.Tags.TryGetValue("highway", out string highway) && highway == "motorway") ? 1 : 0;
+        }
     }
 }

@@ -30,6 +30,21 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// A new site of the type with the model's defaults and the given legs: each at its
+        /// orientation with lanes by its geometry (enumEditLegGeometry), the movements between them,
+        /// and the default scenario.
+        /// </summary>
+        public Site(enumSIIntersectionTypes sitetype, Model model, List<(enumSILegOrientations orientation, int geometry)> legs)
+            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+        {
+            Model = model;
+            SetDefaultValuesFromModel(sitetype);
+            InitialiseCreatedModifiedInfo();
+            BuildLegs(legs);
+            CreateDefaultScenario();
+        }
+
+        /// <summary>
         /// A site made to show and edit a volume bin in the volume dialogs: the bin's legs (one lane
         /// each way where the bin's leg geometry has them), movements and volumes. With
         /// keepBinMovements the movements exist as the bin has them, else every possible movement

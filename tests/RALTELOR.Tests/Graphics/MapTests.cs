@@ -1,8 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AlroVex.SI.Data;
 using AlroVex.SI.Mapping;
 using AlroVex.SI.Mapping.Geo;
+using AlroVex.SI.Mapping.Layout;
 using AlroVex.SI.Mapping.NetworkGraph;
+using AlroVex.SI.Resources;
 using OsmSharp.Complete;
 using OsmSharp.Streams;
 using Xunit;
@@ -79,6 +84,86 @@ namespace RALTELOR.Tests.Graphics
             {
                 File.Delete(path);
             }
+        }
+
+        /// <summary>
+        /// The road graph of a hand-written map file.
+        /// </summary>
+        private static NetworkMap ReadGraph(string osm)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".osm");
+            File.WriteAllText(path, osm);
+            try
+            {
+                var graph = new NetworkMap(new Map(null));
+                using (FileStream stream = File.OpenRead(path))
+                {
+                    foreach (CompleteWay way in new XmlOsmStreamSource(stream).ToComplete().OfType<CompleteWay>())
+                        graph.AddWay(way);
+                }
+                return graph;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void SiteFromAJunctionHasALegForEachRoadWithLanesTheWayTrafficRuns()
+        {
+            // Junction 1 at the lights: High Street north and south, Mill Lane east (one-way out of
+            // the junction), Church Road north-east and an unnamed road west; each road's first node
+            // lies within 30 m, as the junction's region takes them.
+            NetworkMap graph = ReadGraph("""
+                <?xml version="1.0" encoding="UTF-8"?>
+                <osm version="0.6">
+                  <node id="1" lat="51.5000" lon="-0.1000" version="1"><tag k="highway" v="traffic_signals"/></node>
+                  <node id="2" lat="51.5002" lon="-0.1000" version="1"/>
+                  <node id="3" lat="51.5010" lon="-0.1000" version="1"/>
+                  <node id="4" lat="51.4998" lon="-0.1000" version="1"/>
+                  <node id="5" lat="51.4990" lon="-0.1000" version="1"/>
+                  <node id="6" lat="51.5000" lon="-0.0997" version="1"/>
+                  <node id="7" lat="51.5000" lon="-0.0990" version="1"/>
+                  <node id="8" lat="51.50015" lon="-0.09975" version="1"/>
+                  <node id="9" lat="51.5010" lon="-0.0985" version="1"/>
+                  <node id="10" lat="51.5000" lon="-0.1003" version="1"/>
+                  <node id="11" lat="51.5000" lon="-0.1010" version="1"/>
+                  <way id="20" version="1"><nd ref="5"/><nd ref="4"/><nd ref="1"/><nd ref="2"/><nd ref="3"/><tag k="highway" v="primary"/><tag k="name" v="High Street"/></way>
+                  <way id="21" version="1"><nd ref="1"/><nd ref="6"/><nd ref="7"/><tag k="highway" v="residential"/><tag k="name" v="Mill Lane"/><tag k="oneway" v="yes"/></way>
+                  <way id="22" version="1"><nd ref="1"/><nd ref="8"/><nd ref="9"/><tag k="highway" v="residential"/><tag k="name" v="Church Road"/></way>
+                  <way id="23" version="1"><nd ref="11"/><nd ref="10"/><nd ref="1"/><tag k="highway" v="service"/></way>
+                </osm>
+                """);
+            Assert.Equal(string.Empty, graph.Links[23].Name);
+            List<NetworkNode> region = new long[] { 1, 2, 4, 6, 8, 10 }.Select(id => graph.Nodes[id]).ToList();
+            var moved = new Dictionary<double, int>();
+
+            Site site = AtGrade.CreateAtGrade(graph.Map, region, null, 0, null, moved);
+
+            Assert.Equal(enumSIIntersectionTypes.Signalised, site.Sitetype);
+            Assert.Equal("1 (From Map)", site.Intersectionid);
+            Assert.Equal(51.5, site.MapCoordinate.Latitude, 3);
+            Assert.Equal(-0.1, site.MapCoordinate.Longitude, 3);
+            Assert.Equal(new[] { enumSILegOrientations.North, enumSILegOrientations.NorthEast, enumSILegOrientations.East, enumSILegOrientations.South, enumSILegOrientations.West },
+                site.SortedLegs.Select(l => l.Orientation));
+            Assert.Equal(new[] { "High Street", "Church Road", "Mill Lane", "High Street", "West" },
+                site.SortedLegs.Select(l => l.Name));
+            Leg east = site.Legs.Single(l => l.Orientation == enumSILegOrientations.East);
+            Assert.True(east.IsOneWayExit);
+            Assert.All(site.Legs.Where(l => l != east), l => Assert.True(l.IsTwoWay));
+
+            // A movement from each leg with approach lanes to each other leg, none from the exit.
+            var expected = site.Legs.Where(l => l != east).SelectMany(o => site.Legs.Where(d => d != o).Select(d => (o.Orientation, d.Orientation)));
+            Assert.Equal(expected.OrderBy(m => m), site.SortedExistingMovVehODs.Select(m => (m.Origin, m.Destination)).OrderBy(m => m));
+
+            // A leg moved to a free orientation in the preview is made there again.
+            double millLane = moved.Single(m => m.Value == (int)enumSILegOrientations.East).Key;
+            moved[millLane] = (int)enumSILegOrientations.SouthEast;
+            Site again = AtGrade.CreateAtGrade(graph.Map, region, null, 0, (int)enumSIIntersectionTypes.GivewayYield, moved);
+            Assert.Equal(enumSIIntersectionTypes.GivewayYield, again.Sitetype);
+            Assert.True(again.Legs.Single(l => l.Orientation == enumSILegOrientations.SouthEast).IsOneWayExit);
+            Assert.DoesNotContain(again.Legs, l => l.Orientation == enumSILegOrientations.East);
         }
     }
 }
