@@ -91,10 +91,14 @@ namespace AlroVex.SI.Data
 
         #region Map points
 
-        private MapCoordinate GetPoint(AlroVex.SI.Entities.ProjectDB.MapCoordinate entity, ref MapCoordinate point)
+        /// <summary>
+        /// A point of the leg; a leg without it gets an empty point (not defined) the first time it
+        /// is asked for.
+        /// </summary>
+        private static MapCoordinate GetPoint(AlroVex.SI.Entities.ProjectDB.MapCoordinate entity, ref MapCoordinate point)
         {
             if (point == null || point.Entity != entity)
-                point = entity == null ? null : new MapCoordinate(entity);
+                point = new MapCoordinate(entity);
             return point;
         }
 
@@ -102,25 +106,25 @@ namespace AlroVex.SI.Data
 
         public MapCoordinate Approach_start_point
         {
-            get { return GetPoint(Entity.Approach_start_point, ref _Approach_start_point); }
+            get { return GetPoint(Entity.Approach_start_point ??= new AlroVex.SI.Entities.ProjectDB.MapCoordinate(), ref _Approach_start_point); }
             set { Set(Entity.Approach_start_point, value?.Entity, v => { Entity.Approach_start_point = v; _Approach_start_point = value; }, nameof(Approach_start_point)); }
         }
 
         public MapCoordinate Approach_end_point
         {
-            get { return GetPoint(Entity.Approach_end_point, ref _Approach_end_point); }
+            get { return GetPoint(Entity.Approach_end_point ??= new AlroVex.SI.Entities.ProjectDB.MapCoordinate(), ref _Approach_end_point); }
             set { Set(Entity.Approach_end_point, value?.Entity, v => { Entity.Approach_end_point = v; _Approach_end_point = value; }, nameof(Approach_end_point)); }
         }
 
         public MapCoordinate Exit_start_point
         {
-            get { return GetPoint(Entity.Exit_start_point, ref _Exit_start_point); }
+            get { return GetPoint(Entity.Exit_start_point ??= new AlroVex.SI.Entities.ProjectDB.MapCoordinate(), ref _Exit_start_point); }
             set { Set(Entity.Exit_start_point, value?.Entity, v => { Entity.Exit_start_point = v; _Exit_start_point = value; }, nameof(Exit_start_point)); }
         }
 
         public MapCoordinate Exit_end_point
         {
-            get { return GetPoint(Entity.Exit_end_point, ref _Exit_end_point); }
+            get { return GetPoint(Entity.Exit_end_point ??= new AlroVex.SI.Entities.ProjectDB.MapCoordinate(), ref _Exit_end_point); }
             set { Set(Entity.Exit_end_point, value?.Entity, v => { Entity.Exit_end_point = v; _Exit_end_point = value; }, nameof(Exit_end_point)); }
         }
 

@@ -156,12 +156,17 @@ namespace AlroVex.SI.Data
 
         private MapCoordinate _MapCoordinate;
 
+        /// <summary>
+        /// The site's location; a site without one gets an empty location (not defined) the first
+        /// time it is asked for.
+        /// </summary>
         public MapCoordinate MapCoordinate
         {
             get
             {
+                Entity.MapCoordinate ??= new AlroVex.SI.Entities.ProjectDB.MapCoordinate();
                 if (_MapCoordinate == null || _MapCoordinate.Entity != Entity.MapCoordinate)
-                    _MapCoordinate = Entity.MapCoordinate == null ? null : new MapCoordinate(Entity.MapCoordinate);
+                    _MapCoordinate = new MapCoordinate(Entity.MapCoordinate);
                 return _MapCoordinate;
             }
             set
