@@ -16,6 +16,21 @@ namespace AlroVex.SI.Data
         }
 
         public string Map_file_path { get => Entity.Map_file_path; set => Set(Entity.Map_file_path, value, v => Entity.Map_file_path = v, nameof(Map_file_path)); }
+
+        /// <summary>
+        /// The map file's full path: a path stored relative to the project's file is taken from
+        /// that file's folder, whatever the working folder.
+        /// </summary>
+        public string Map_file_full_path
+        {
+            get
+            {
+                string projectFile = Project?.OriginalProjectFileFullPath;
+                if (string.IsNullOrWhiteSpace(Map_file_path) || string.IsNullOrWhiteSpace(projectFile) || System.IO.Path.IsPathFullyQualified(Map_file_path))
+                    return Map_file_path;
+                return System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(projectFile), Map_file_path));
+            }
+        }
         /// <summary>
         /// The project of the map; setting it puts the map among the project's maps.
         /// </summary>

@@ -110,10 +110,10 @@ public partial class MimeviaMaps
         if (siMap == null)
             return false;
 
-        if (string.IsNullOrWhiteSpace(siMap.Map_file_path))
+        if (string.IsNullOrWhiteSpace(siMap.Map_file_full_path))
             return false;
 
-        if (!File.Exists(siMap.Map_file_path))
+        if (!File.Exists(siMap.Map_file_full_path))
             return false;
 
         // An earlier map is unloaded before the new load is marked in progress, so the old map is
@@ -178,7 +178,7 @@ public partial class MimeviaMaps
             centre = Map.ViewTransform(_preloadedMap.Pan_centre_point.ToMimeviaMapsCoordinate(Map.DataProjection));
 
         // Load the page
-        Map.Load(_preloadedMap.Map_file_path, centre, _preloadedMap.Zoom_level);
+        Map.Load(_preloadedMap.Map_file_full_path, centre, _preloadedMap.Zoom_level);
         // Clearing the request here means a later UserControl_Loaded or LoadMap call does not load
         // the same file twice. A second call returns false.
         _preloadedMap = null;

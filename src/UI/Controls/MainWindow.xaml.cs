@@ -169,16 +169,17 @@ namespace AlroVex.SI.UI.Controls
                 SIMap siMap = Project.CurrentSIMap ?? new SIMap { Project = Project };
 
                 string currentPath = Project.CurrentSIMap.Map_file_path;
-                // The path is rewritten when it is unset, differs from the loaded file, or is
-                // still absolute, so an absolute path left from an earlier save is converted to a
-                // relative one on the next load.
-                if (currentPath is null || !currentPath.Equals(filePath) || Path.IsPathFullyQualified(currentPath))
+                // When the project has a file location, the map path is stored relative to the
+                // project's folder; a project that has never been saved keeps the full path.
+                string storedPath = string.IsNullOrWhiteSpace(Project.OriginalProjectFileFullPath)
+                    ? filePath
+                    : Path.GetRelativePath(Path.GetDirectoryName(Project.OriginalProjectFileFullPath), filePath);
+                // The path is rewritten when it is unset or names another file, or is still
+                // absolute where it can be relative, so an absolute path left from an earlier save
+                // is converted to a relative one on the next load.
+                if (currentPath is null || !currentPath.Equals(storedPath))
                 {
-                    // When the project has a file location, the map path is stored relative to the
-                    // project's folder; a project that has never been saved keeps the full path.
-                    siMap.Map_file_path = string.IsNullOrWhiteSpace(Project.OriginalProjectFileFullPath)
-                        ? filePath
-                        : Path.GetRelativePath(Path.GetDirectoryName(Project.OriginalProjectFileFullPath), filePath);
+                    siMap.Map_file_path = storedPath;
                     Project.SIProjectDB.IsModified = true;
                 }
             }
@@ -223,8 +224,8 @@ namespace AlroVex.SI.UI.Controls
             IsMapLoaded = true;
             IsMapLoading = false;
 
-            // Routing data is built from the same file after the map is shown, reading it as OSM
-            // XML for car routing.
+            // Routing data is built from the same file after the map is shown, read as the map
+            // was (.pbf or OSM XML) for car routing.
             RouterDb routerDb = new(5000f);
              
             // The stream is released in finally even if parsing throws, so the map file is not
@@ -232,8 +233,10 @@ namespace AlroVex.SI.UI.Controls
             FileStream fileStream = new FileInfo(filePath).OpenRead();
             try
             {
-                XmlOsmStreamSource xmlOsmStreamSource = new(fileStream);
-                routerDb.LoadOsmData(xmlOsmStreamSource, Vehicle.Car);
+                OsmStreamSource osmStreamSource = filePath.EndsWith(".pbf", StringComparison.OrdinalIgnoreCase)
+                    ? new PBFOsmStreamSource(fileStream)
+                    : new XmlOsmStreamSource(fileStream);
+                routerDb.LoadOsmData(osmStreamSource, Vehicle.Car);
             }
             finally
             {

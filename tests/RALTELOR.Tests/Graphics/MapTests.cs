@@ -165,5 +165,40 @@ namespace RALTELOR.Tests.Graphics
             Assert.True(again.Legs.Single(l => l.Orientation == enumSILegOrientations.SouthEast).IsOneWayExit);
             Assert.DoesNotContain(again.Legs, l => l.Orientation == enumSILegOrientations.East);
         }
+
+        [Fact]
+        public void AProjectKeepsItsSiteLocationsAndFindsItsMapBesideItsFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "raltelor-map-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            SIProjectDB db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(folder, "working.sip"));
+            try
+            {
+                db.CreateSIProject("Town centre");
+                db.CurrentProject.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, null, 3);
+                Site site = db.CurrentProject.AllSites.Single();
+                // A new site and its legs have locations, not given yet, for the map and the
+                // coordinates dialog to fill.
+                Assert.False(site.MapCoordinate.IsDefined);
+                Assert.All(site.Legs, l => Assert.False(l.Approach_end_point.IsDefined));
+                site.MapCoordinate.Latitude = 51.5;
+                site.MapCoordinate.Longitude = -0.1;
+                db.CurrentProject.CurrentSIMap.Map_file_path = Path.Combine("maps", "town.osm");
+                db.SaveChanges();
+                string file = db.DatabaseFileName;
+                db.Dispose();
+
+                // Reopened from another folder, named as the main window names the project's file.
+                db = SIProjectDB.OpenSIProjectDB(file);
+                db.CurrentProject.OriginalProjectFileFullPath = Path.Combine(folder, "copy", "Town centre.sip");
+                Assert.True(db.CurrentProject.AllSites.Single().MapCoordinate.HasLatLonValues);
+                Assert.Equal(Path.Combine(folder, "copy", "maps", "town.osm"), db.CurrentProject.CurrentSIMap.Map_file_full_path);
+            }
+            finally
+            {
+                db.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
