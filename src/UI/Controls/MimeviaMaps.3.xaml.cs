@@ -117,13 +117,19 @@ namespace AlroVex.SI.UI.Controls
         #endregion
 
         /// <summary>
-        /// Events that change the schema, flowsheet, node names, network assignment or outputs can
-        /// change what a site icon shows, so they all force an icon refresh.
+        /// Events that add, delete or rename sites, or change the schema, flowsheet, node names,
+        /// network assignment or outputs can change what a site icon shows, so they all force an
+        /// icon refresh.
         /// </summary>
         internal void Project_ProjectEvent(object sender, ProjectEventArgs e)
         {
             switch (e.eventtype)
             {
+                case AlroVex.SI.Resources.enumSIProjectEventType.SiteAdd:
+                case AlroVex.SI.Resources.enumSIProjectEventType.SiteCopy:
+                case AlroVex.SI.Resources.enumSIProjectEventType.SiteConvert:
+                case AlroVex.SI.Resources.enumSIProjectEventType.SiteDelete:
+                case AlroVex.SI.Resources.enumSIProjectEventType.SiteNameChange:
                 case AlroVex.SI.Resources.enumSIProjectEventType.schemaChanged:
                 case AlroVex.SI.Resources.enumSIProjectEventType.projectRenamed:
                 case AlroVex.SI.Resources.enumSIProjectEventType.flowsheetWasChanged:

@@ -28,7 +28,7 @@ namespace AlroVex.SI.UI.Controls
         /// the canvas is left empty rather than stale. ensureVisual is passed to EnsureVisual for
         /// each new marker.
         /// </summary>
-        private void UpdateSiteIcons(bool ensureVisual = true)
+        internal void UpdateSiteIcons(bool ensureVisual = true)
         {
             // Remove existing site icons, site-groups and network connections
 

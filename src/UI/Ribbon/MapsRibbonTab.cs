@@ -201,6 +201,7 @@ namespace AlroVex.SI.UI.Ribbon
             // CanExecute has made sure a single network is selected, so the result is dereferenced
             // directly; a call that skips CanExecute would fail on null.
             SingleNetworkSelected().ShowNetworkOnMap();
+            MainWindow.MimeviaMapsWindow.MimeviaMapsControl.UpdateSiteIcons();
         }
 
         private void ShowSites(object sender, ExecutedRoutedEventArgs e)
@@ -211,6 +212,8 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 site.ShowSiteOnMap();
             }
+            // The map draws the sites it shows again.
+            MainWindow.MimeviaMapsWindow.MimeviaMapsControl.UpdateSiteIcons();
         }
 
         private void ZoomToNetwork(object sender, ExecutedRoutedEventArgs e)
@@ -245,6 +248,20 @@ namespace AlroVex.SI.UI.Ribbon
         {
             Site site = SingleSiteSelected();
             AlroVex.SI.UI.Controls.MimeviaMaps.SetCoordinatesCommand.Execute(site);
+        }
+
+        /// <summary>
+        /// The map control's file commands are made by the map control, after this tab is built,
+        /// so they are read when the button is clicked.
+        /// </summary>
+        private void LoadMapFile_Click(object sender, RoutedEventArgs e)
+        {
+            AlroVex.SI.UI.Controls.MimeviaMaps.LoadMapFileCommand.Execute(null);
+        }
+
+        private void CloseMapFile_Click(object sender, RoutedEventArgs e)
+        {
+            AlroVex.SI.UI.Controls.MimeviaMaps.CloseMapFileCommand.Execute(null);
         }
 
         #endregion
