@@ -162,6 +162,8 @@ namespace AlroVex.SI.UI.Windows
 
         private void mapView_PreviewSite(object sender, RoutedEventArgs e)
         {
+            // Previewed and added as from the map window, with the site this map makes.
+            MimeviaMapsWindow.mapView_PreviewSite(sender, e);
         }
 
         private void Expander_Loaded(object sender, RoutedEventArgs e)

@@ -67,11 +67,12 @@ namespace AlroVex.SI.UI.Windows
 
         /// <summary>
         /// Nothing happens unless the event carries site data and a project is open, because the
-        /// preview result can only be added to a project.
+        /// preview result can only be added to a project. The map that raised the event (this
+        /// window's or the main window's) makes the site.
         /// </summary>
-        private void mapView_PreviewSite(object sender, RoutedEventArgs e)
+        internal void mapView_PreviewSite(object sender, RoutedEventArgs e)
         {
-
+            MimeviaMaps map = (MimeviaMaps)sender;
             object siteData = ((Mapping.MapViewRoutedEventArgs)e).SiteData;;
 
             if (siteData != null && MainWindow.Project != null)
@@ -82,16 +83,16 @@ namespace AlroVex.SI.UI.Windows
                 Dictionary<double, int> om = new Dictionary<double, int>();
                 string modelSignature = UserSettingsManager.UserOptions.Model_signature;
 
-                Site s = MimeviaMapsControl.CreateSite(siteData, SIResourceManager.GetModel(modelSignature), null, om);
+                Site s = map.CreateSite(siteData, SIResourceManager.GetModel(modelSignature), null, om);
 
 
                 var f = new MapSnipPreviewDialog()
                 {
                     Site = s,
                     Tag = siteData,
-                    Mapview = MimeviaMapsControl,
+                    Mapview = map,
                     OrientationMapping = om,
-                    Owner = this,
+                    Owner = GetWindow(map),
                     ProjectContext = MainWindow.ProjectContext
                 };
 
