@@ -150,12 +150,17 @@ namespace AlroVex.SI.UI.Windows
 				dlg = new QuickInputDialog()
 				{
 					Site = this.Site,
+					Record = mc,
 					TargetSetting = 24,
 					ParaName_ForDisplay = displayParaName,
 					Message = displayMessage
 				};
 
 				dlg.Owner = this;
+				// The class's setting goes to the same class of other sites: the all classes
+				// choice, and the current site it alone goes with, are not offered.
+				dlg.radioAllMCs.Visibility = Visibility.Collapsed;
+				dlg.radioCurrentSite.Visibility = Visibility.Collapsed;
 				dlg.ShowDialog();
 
 				// Only the four combinations paired with CurrentMC are handled; any other choice,

@@ -511,7 +511,7 @@ namespace AlroVex.SI.UI.Windows
         /// Shows only the choices of the scopes the record implements (an apply-to option shown
         /// when it takes it with or without a class option, a class option when some apply-to
         /// option takes it) and the groups left with a choice; a record that takes no scope
-        /// without a class option starts on the current class.
+        /// without a class option starts on the current class. A choice the caller hid stays hidden.
         /// </summary>
         private void ShowOnlyScopesOf(object record)
         {
@@ -535,12 +535,13 @@ namespace AlroVex.SI.UI.Windows
 
             foreach (Panel panel in panelScopes.Children.OfType<GroupBox>().Select(g => (Panel)g.Content).Append(StackPanel_MC_selection))
                 foreach (RadioButton radio in panel.Children.OfType<RadioButton>())
-                    radio.Visibility = shown.Contains(radio) ? Visibility.Visible : Visibility.Collapsed;
+                    if (!shown.Contains(radio))
+                        radio.Visibility = Visibility.Collapsed;
             foreach (GroupBox group in panelScopes.Children.OfType<GroupBox>())
-                group.Visibility = ((Panel)group.Content).Children.OfType<RadioButton>().Any(shown.Contains) ? Visibility.Visible : Visibility.Collapsed;
+                group.Visibility = ((Panel)group.Content).Children.OfType<RadioButton>().Any(r => r.Visibility == Visibility.Visible) ? Visibility.Visible : Visibility.Collapsed;
             Checkbox_PFF_For_Peds.Visibility = Visibility.Collapsed;
 
-            if (!offered.Any(s => s.MC == enumSIQuickInputTargetMCOptions.None) && shown.Contains(radioCurrentMC))
+            if (!offered.Any(s => s.MC == enumSIQuickInputTargetMCOptions.None) && radioCurrentMC.Visibility == Visibility.Visible)
                 radioCurrentMC.IsChecked = true;
         }
 
