@@ -255,6 +255,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                 var dialog_pedsetting = new QuickInputDialog
                 {
                     Site = Site,
+                    Record = _pedcrossing,
                     TargetSetting = 27,
                     ParaName_ForDisplay = _displayname,
                     Message = TryFindResource("dialogtextQuickInput_ApplyCurrentValueToAllCrossings") as string,
@@ -295,6 +296,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                         break;
 
                     case enumSIQuickInputTargetOptions.AllNetworkSitesAllLegs:
+                    case enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks:
                         ((IApplyToAllNetworkSitesAllLegs)_pedcrossing).ApplyToAllNetworkSitesAllLegs(cellnode);
                         ((IApplyToAllNetworkSitesAllLegs)_pedoppositeleg).ApplyToAllNetworkSitesAllLegs(_oppolegname);
                         list_AllSitesAllLegs[cellnode] = _pedcrossing;
@@ -314,6 +316,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                 var dialog_pedfullcrossing = new QuickInputDialog
                 {
                     Site = Site,
+                    Record = _pedcrossing,
                     TargetSetting = 28,
                     ParaName_ForDisplay = _displayname,
                     Message = TryFindResource("dialogtextQuickInput_ApplyCurrentValueToAllCrossings") as string,
@@ -387,6 +390,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                     var dialog_volumedata = new QuickInputDialog
                     {
                         Site = Site,
+                        Record = currentsetting,
                         TargetSetting = 24,
                         ParaName_ForDisplay = "Volume Data Settings",
                         Message = "Apply current settings to",
