@@ -61,6 +61,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = TryFindResource("dialogtextAMSLOSMethod") as string,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -75,6 +76,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = TryFindResource("dialogtextAMSLOSTarget") as string,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -89,6 +91,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = TryFindResource("dialogtextPedLOSMethod") as string,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -103,6 +106,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = TryFindResource("dialogtextPedLOSTarget") as string,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -117,6 +121,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "Performance Measure",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -131,6 +136,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = TryFindResource("dialogtextAMSQueueInOutput") as string,
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -173,6 +179,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "Include Short Lanes in determining Queue Storage Ratio",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -279,6 +286,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "Exclude Geometric Delay",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -293,6 +301,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "HCM  Delay Formula",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -324,6 +333,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "HCM Queue Formula",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -368,6 +378,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = "Cost Unit",
                 Message = TryFindResource("dialogtextQuickInput_ApplyCurrentSettingTo") as string
@@ -493,6 +504,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 25,
                 ParaName_ForDisplay = displayParaName,
                 Message = message
@@ -520,6 +532,7 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
             QuickInputDialog quickInputDialog = new()
             {
                 Site = Site,
+                Record = paraOwner,
                 TargetSetting = 24,
                 ParaName_ForDisplay = displayParaName,
                 Message = message
