@@ -323,8 +323,8 @@ namespace AlroVex.SI.UI.Windows
             }
 
             // The dialog's Site is passed on, so the quick input dialog works out its targets from
-            // the site now being edited.
-            QuickInputDialog quickInputDialog = new QuickInputDialog() { Site = Site, TargetSetting = 24, ParaName_ForDisplay = "Site Demand & Sensitivity", Message = "Apply current settings to" };
+            // the site now being edited; it offers the site scopes the analysis data takes.
+            QuickInputDialog quickInputDialog = new QuickInputDialog() { Site = Site, Record = target, TargetSetting = 24, ParaName_ForDisplay = "Site Demand & Sensitivity", Message = "Apply current settings to" };
             quickInputDialog.Owner = this;
             quickInputDialog.ShowDialog();
 

@@ -67,6 +67,10 @@ namespace AlroVex.SI.UI.Windows
             Of<IAllSitesAllNetworks>(enumSIQuickInputTargetOptions.AllSitesAllNetworks, NoMC, (r, p) => r.ApplyToAllSitesAllNetworks(p)),
             Of<IAllSitesAllNetworksCurrentMC>(enumSIQuickInputTargetOptions.AllSitesAllNetworks, CurrentMC, (r, p) => r.ApplyToAllSitesAllNetworksCurrentMC(p)),
             Of<IAllSitesAllNetworksAllMCs>(enumSIQuickInputTargetOptions.AllSitesAllNetworks, AllMCs, (r, p) => r.ApplyToAllSitesAllNetworksAllMCs(p)),
+            Of<IAllSitesCurrentFolderAnalysis>(enumSIQuickInputTargetOptions.AllSitesCurrentFolder, NoMC, (r, p) => r.ApplyToAllSitesCurrentFolderAnalysis(p)),
+            Of<IAllSitesAnalysi>(enumSIQuickInputTargetOptions.AllSites, NoMC, (r, p) => r.ApplyToAllSitesAnalysi(p)),
+            Of<IAllSitesAllSelectedNetworksAnalysis>(enumSIQuickInputTargetOptions.AllSitesAllSelectedNetworks, NoMC, (r, p) => r.ApplyToAllSitesAllSelectedNetworksAnalysis(p)),
+            Of<IAllSitesAllNetworksAnalysis>(enumSIQuickInputTargetOptions.AllSitesAllNetworks, NoMC, (r, p) => r.ApplyToAllSitesAllNetworksAnalysis(p)),
             Of<IApplyToSequence>(enumSIQuickInputTargetSequenceOptions.AllSequencesCurrentSite, (r, p) => r.ApplyToSequence(p)),
             Of<IAllSequencesAllSites>(enumSIQuickInputTargetSequenceOptions.AllSequencesAllSites, (r, p) => r.ApplyToAllSequencesAllSites(p)),
         };
