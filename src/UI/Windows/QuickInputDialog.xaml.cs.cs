@@ -539,7 +539,6 @@ namespace AlroVex.SI.UI.Windows
                         radio.Visibility = Visibility.Collapsed;
             foreach (GroupBox group in panelScopes.Children.OfType<GroupBox>())
                 group.Visibility = ((Panel)group.Content).Children.OfType<RadioButton>().Any(r => r.Visibility == Visibility.Visible) ? Visibility.Visible : Visibility.Collapsed;
-            Checkbox_PFF_For_Peds.Visibility = Visibility.Collapsed;
 
             if (!offered.Any(s => s.MC == enumSIQuickInputTargetMCOptions.None) && radioCurrentMC.Visibility == Visibility.Visible)
                 radioCurrentMC.IsChecked = true;
