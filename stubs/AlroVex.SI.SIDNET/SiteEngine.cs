@@ -6,7 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Data;
+using AlroVex.SI.Data.SIDRUN;
 using AlroVex.SI.DataEngines;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.SIDNET
 {
@@ -14,10 +16,16 @@ namespace AlroVex.SI.SIDNET
     {
         /// <summary>
         /// Adds the site's new output set (the one Outputset_Mostrecent then gives) and writes the
-        /// outputs into it; a site none of whose movements has a volume gets a warning message.
+        /// outputs into it; a site none of whose movements has a volume gets a warning message. A
+        /// signalised site with no phase sequence is refused with an error.
         /// </summary>
         public void Process(Site site)
         {
+            // The site on its own is a network site of no network: it has no connected legs.
+            NetworkSite alone = new NetworkSite { Site = site };
+            if (site.IsSignals && StandInSiteModel.SequenceInUse(alone) == null)
+                throw new ESIDRUNProcessingCompletion(enumSIResourcesSIDRUNCompletionClass.ERROR, string.Format("Site {0}: the signals have no phase sequence.", site.Name));
+
             Outputset outputset = new Outputset
             {
                 GeneratedByVersion = NetworkEngine.Version,
@@ -26,8 +34,6 @@ namespace AlroVex.SI.SIDNET
             };
             site.AddOutputset(outputset);
 
-            // The site on its own is a network site of no network: it has no connected legs.
-            NetworkSite alone = new NetworkSite { Site = site };
             if (!StandInSiteModel.Write(alone, outputset, Flows(site)))
                 site.AddSIDiagnostic(new SIDiagnostic { Message_type = SIDiagnostic.TypeWarning, Message_source = SIDiagnostic.SourceProcessing, Message = string.Format("Site {0}: no movement has a volume.", site.Name) });
         }

@@ -3,7 +3,9 @@
 // 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
-// sum their movements.
+// sum their movements. At signals the sequence in use gets its cycle (the user-given cycle time,
+// the sum of the user-given phase times, else 90 s) shared equally among its phases, each phase
+// starting with its intergreen (its yellow and all-red times).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +21,7 @@ namespace AlroVex.SI.SIDNET
         private const float FreeSpeed = 50f / 3.6f;
         private const float FuelPerKm = 0.1f;
         private const float Co2PerLitre = 2.3f;
+        private const int DefaultCycleTime = 90;
 
         /// <summary>
         /// The volume of each class of each existing movement of the site, from its input.
@@ -150,7 +153,72 @@ namespace AlroVex.SI.SIDNET
             };
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Outputset = outputset;
+            if (signals)
+                WriteSequence(networkSite, outputset);
             return total > 0;
+        }
+
+        /// <summary>
+        /// The sequence the signals of the network site run: the selected one of its sequences
+        /// (those of its common control group, or the site's own), else the first; null when none.
+        /// </summary>
+        internal static Sequence SequenceInUse(NetworkSite networkSite)
+        {
+            List<Sequence> sequences = networkSite.Site.SortedSequences.Where(s => s.NetworkCCG == networkSite.NetworkCCG).ToList();
+            return sequences.FirstOrDefault(s => s.Is_selected) ?? sequences.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Writes the output sequence of the sequence in use and an output phase for each of its
+        /// phases (by position, as the outputs find their sequence and phases).
+        /// </summary>
+        private static void WriteSequence(NetworkSite networkSite, Outputset outputset)
+        {
+            Sequence sequence = SequenceInUse(networkSite);
+            if (sequence == null)
+                return;
+            List<Phase> phases = sequence.SortedPhases.ToList();
+            bool phaseTimesGiven = sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) > 0;
+            int cycle = sequence.Cycle_time_option == 2 ? (int)sequence.Usergiven_cycle_time : phaseTimesGiven ? phases.Sum(p => (int)p.Phase_time) : 0;
+            if (cycle <= 0)
+                cycle = DefaultCycleTime;
+
+            Output_sequence outputSequence = new Output_sequence
+            {
+                Position = networkSite.Site.SortedSequences.ToList().IndexOf(sequence),
+                Cycle_time = cycle,
+                Cycle_time_option = sequence.Cycle_time_option,
+                Cycle_time_practical = cycle,
+                Cycle_time_minimum = cycle,
+                Cycle_time_maximum = cycle,
+            };
+            outputSequence.Outputset = outputset;
+
+            int start = 0;
+            for (int i = 0; i < phases.Count; i++)
+            {
+                int time = phaseTimesGiven ? (int)phases[i].Phase_time : cycle / phases.Count + (i < cycle % phases.Count ? 1 : 0);
+                int intergreen = (int)(phases[i].Yellow_time + phases[i].All_red_time);
+                Phase next = phases[(i + 1) % phases.Count];
+                Output_phase outputPhase = new Output_phase
+                {
+                    Position = i,
+                    IsReferencePhase = phases[i].IsReferencePhase,
+                    Change_time = start,
+                    Start_intergreen = intergreen,
+                    Yellow_time = (int)phases[i].Yellow_time,
+                    All_red_time = (int)phases[i].All_red_time,
+                    Green_start = start + intergreen,
+                    Green_end = start + time,
+                    Displayed_green_time = Math.Max(0, time - intergreen),
+                    Terminating_intergreen = (int)(next.Yellow_time + next.All_red_time),
+                    Phase_time = time,
+                    Phase_split_percent = 100f * time / cycle,
+                    Phase_frequency = 100f,
+                };
+                outputPhase.Output_sequence = outputSequence;
+                start += time;
+            }
         }
 
         private static void Fill(Output_movement_vehicle_od output, float flow, float capacity, float distance, float baseDelay)

@@ -35,13 +35,14 @@ namespace RALTELOR.Tests.DataModel
         private Project Project => _db.CurrentProject;
 
         /// <summary>
-        /// A new signalised four-leg site of the project, with 400 light vehicles (per hour) on each
-        /// movement from the south leg.
+        /// A new signalised four-leg site of the project, with a sequence of two phases and 400 light
+        /// vehicles (per hour) on each movement from the south leg.
         /// </summary>
         private Site AddSite()
         {
             Project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, Project.SortedSiteFolders.First(), 4);
             Site site = Project.AllSites.Last();
+            site.AddNewSequence(true);
             site.Unittimeforvolumes = 60;
             site.Peakflowperiod = 60;
             foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South))
@@ -179,6 +180,40 @@ namespace RALTELOR.Tests.DataModel
             // 400 vehicles in the 60 minute unit time with no peak flow factor: 400 veh/h.
             Assert.Equal(400f, through.Flow_total, 1);
             Assert.Equal(1200f, outputset.Output_site_vehicles.Single().Flow_total, 1);
+        }
+
+        [Fact]
+        public void ProcessingASignalisedSiteWritesTheSequenceItsReportsRead()
+        {
+            Site site = AddSite();
+            Sequence sequence = site.AddNewSequence(true);
+            sequence.AddEmptyPhase();
+            sequence.Is_selected = true;
+            sequence.Cycle_time_option = 2;
+            sequence.Usergiven_cycle_time = 100;
+            foreach (Phase phase in sequence.Phases)
+            {
+                phase.Yellow_time = 4;
+                phase.All_red_time = 2;
+            }
+
+            site.Process();
+
+            // The report headers read the cycle time and the sequence's phases, the phasing pages
+            // each output phase's phase and times.
+            Output_sequence output = site.Outputset_Mostrecent.CurrentOutputSequence;
+            Assert.Same(sequence, output.Sequence);
+            Assert.Equal(100, output.Cycle_time);
+            Assert.Equal(sequence.SortedPhases, output.SortedOutputPhases.Select(p => p.Phase));
+            Assert.Equal(100, output.Output_phases.Sum(p => p.Phase_time));
+            Assert.All(output.Output_phases, p => Assert.Equal(p.Phase_time - 6, p.Displayed_green_time));
+
+            // Signals with no sequence to run are refused.
+            site.DeleteSequences(site.SiteSequences.ToList());
+            AsyncCompletedEventArgs completion = null;
+            site.SIDRUNSiteProcessingComplete += (s, e) => completion = e;
+            site.Process();
+            Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
         }
 
         [Fact]
