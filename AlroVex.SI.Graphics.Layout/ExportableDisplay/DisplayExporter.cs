@@ -20,10 +20,16 @@ namespace AlroVex.SI.Graphics.Layout.ExportableDisplay
     /// </summary>
     public static class DisplayExporter
     {
+        /// <summary>
+        /// The command a middle click on a display sends, with the display as its parameter (the
+        /// main window's export displays command).
+        /// </summary>
+        public static RoutedCommand ExportDisplaysCommand { get; set; }
+
         private static readonly MouseButtonEventHandler ExportOnMouseDown = (s, e) =>
         {
-            if (e.ChangedButton == MouseButton.Middle && s is FrameworkElement element)
-                ExportDisplay(element, element.Name);
+            if (e.ChangedButton == MouseButton.Middle && s is IExportableDisplay && ExportDisplaysCommand != null)
+                ExportDisplaysCommand.Execute(s, (IInputElement)s);
         };
 
         /// <summary>
@@ -55,6 +61,14 @@ namespace AlroVex.SI.Graphics.Layout.ExportableDisplay
             encoder.Frames.Add(BitmapFrame.Create(bitmap));
             using (FileStream stream = File.Create(dialog.FileName))
                 encoder.Save(stream);
+        }
+
+        /// <summary>
+        /// Lets a middle click on the display export it.
+        /// </summary>
+        public static void AddExportDisplayMouseDownHander(UIElement element)
+        {
+            element.AddHandler(UIElement.MouseDownEvent, ExportOnMouseDown);
         }
 
         /// <summary>

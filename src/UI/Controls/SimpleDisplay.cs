@@ -46,6 +46,7 @@ namespace AlroVex.SI.UI.Controls
         {
             fnDict = new SortedDictionary<string, string>();
             FirstRun = true;
+            DisplayExporter.AddExportDisplayMouseDownHander(this);
         }
 
         protected void Clear()

@@ -332,7 +332,7 @@ namespace AlroVex.SI.UI.Windows
                 new RoutedCommand("MIMEVIAMaps_Show", typeof(MainWindow));
 
 
-        public static RoutedCommand ExportDisplaysCommand =
+        public static RoutedCommand ExportDisplaysCommand = Graphics.Layout.ExportableDisplay.DisplayExporter.ExportDisplaysCommand =
                 new RoutedCommand("ExportDisplays", typeof(MainWindow));
 
         public static RoutedCommand SiteExportDATFileCommand =
