@@ -42,6 +42,8 @@ namespace AlroVex.SI.UI.Controls
             // A fresh context is set here, so the Unloaded cleanup stays inactive until some other
             // code sets DataContext to null.
             DataContext = new TabDocumentVM();
+            // The toolbar host shows the zoom slider that OnApplyTemplate puts in it.
+            IsToolBarVisible = true;
             // The default menu (Copy and Select All) that Loaded copies into the report menu.
             ContextMenu = new ContextMenu();
             ContextMenu.Items.Add(new MenuItem { Command = ApplicationCommands.Copy });
