@@ -3,7 +3,7 @@
 // 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
-// sum their movements. At signals the sequence in use gets its cycle (the user-given cycle time,
+// sum their movements (the site's persons by the occupancy of the movements). At signals the sequence in use gets its cycle (the user-given cycle time,
 // the sum of the user-given phase times, else 90 s) shared equally among its phases, each phase
 // starting with its intergreen (its yellow and all-red times).
 using System;
@@ -153,6 +153,22 @@ namespace AlroVex.SI.SIDNET
             };
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Outputset = outputset;
+
+            // Persons are the vehicles times their occupancy; pedestrians are not modelled (their
+            // site record holds no figures).
+            float persons = (float)flows.Sum(f => f.Value.Values.Sum() * f.Key.Occupancy);
+            float occupancy = total > 0 ? persons / total : 0;
+            Output_site_person person = new Output_site_person
+            {
+                Demand_flow_total = persons,
+                Arrival_flow_total = persons,
+                Delay_control_average = siteOutput.Delay_control_average,
+                Delay_control_total = siteOutput.Delay_control_total * occupancy,
+                Travel_distance_total = siteOutput.Travel_distance_total * occupancy,
+                Travel_time_total = siteOutput.Travel_time_total * occupancy,
+            };
+            person.Outputset = outputset;
+            new Output_site_pedestrian().Outputset = outputset;
             if (signals)
                 WriteSequence(networkSite, outputset);
             return total > 0;
