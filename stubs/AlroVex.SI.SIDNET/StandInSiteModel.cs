@@ -3,9 +3,10 @@
 // 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
-// sum their movements (the site's persons by the occupancy of the movements). At signals the sequence in use gets its cycle (the user-given cycle time,
-// the sum of the user-given phase times, else 90 s) shared equally among its phases, each phase
-// starting with its intergreen (its yellow and all-red times).
+// sum their movements (the site's persons by the occupancy of the movements). At signals the
+// sequence in use gets its cycle (the user-given cycle time, the sum of the user-given phase
+// times, else 90 s) shared equally among its phases, each starting with its intergreen (its
+// yellow and all-red times).
 using System;
 using System.Collections.Generic;
 using System.Linq;
