@@ -115,5 +115,20 @@ namespace RALTELOR.Tests.Resources
 
             Assert.True(missing.Count == 0, "not defined: " + string.Join(", ", missing.Take(50)));
         }
+
+        /// <summary>
+        /// The graph pages chart each graph's data field (the totals 22 to 25 with their _ped,
+        /// _person or _veh ending) from the graph rows of the site and network outputs.
+        /// </summary>
+        [Fact]
+        public void EveryGraphDataFieldIsAColumnOfTheGraphRows()
+        {
+            foreach (int graph in Enum.GetValues(typeof(enumSIUserSettingsGraphSeriesProperites)))
+            {
+                string field = Strings.GetString("graph_datafieldname_" + graph) + (graph >= 22 ? "_veh" : "");
+                Assert.True(typeof(AlroVex.SI.Data.Output_graph_tuple).GetProperty(field) != null, field);
+                Assert.True(typeof(AlroVex.SI.Data.Output_network_graph_tuple).GetProperty(field) != null, field);
+            }
+        }
     }
 }
