@@ -259,6 +259,15 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// Removes the project's maps with their stored records.
+        /// </summary>
+        public void RemoveSIMaps()
+        {
+            foreach (SIMap map in SIMaps.ToList())
+                RemoveChild(SIMaps, Entity.SIMaps, map, map.Entity);
+        }
+
         #endregion
 
         #region Lists

@@ -117,7 +117,7 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         private void CloseMapFile()
         {
-            Project.SIMaps.Clear();
+            Project.RemoveSIMaps();
             Project.SIProjectDB.IsModified = true;
             UnloadMap();
         }

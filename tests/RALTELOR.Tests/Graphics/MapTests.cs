@@ -193,6 +193,14 @@ namespace RALTELOR.Tests.Graphics
                 db.CurrentProject.OriginalProjectFileFullPath = Path.Combine(folder, "copy", "Town centre.sip");
                 Assert.True(db.CurrentProject.AllSites.Single().MapCoordinate.HasLatLonValues);
                 Assert.Equal(Path.Combine(folder, "copy", "maps", "town.osm"), db.CurrentProject.CurrentSIMap.Map_file_full_path);
+
+                // The map closed and another opened, the project reopened has the other map only.
+                db.CurrentProject.RemoveSIMaps();
+                db.CurrentProject.CurrentSIMap.Map_file_path = "other.osm";
+                db.SaveChanges();
+                db.Dispose();
+                db = SIProjectDB.OpenSIProjectDB(file);
+                Assert.Equal("other.osm", db.CurrentProject.SIMaps.Single().Map_file_path);
             }
             finally
             {
