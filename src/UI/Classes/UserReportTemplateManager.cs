@@ -87,21 +87,26 @@ namespace AlroVex.SI.UI.Classes
                     {
                         if (key == null)
                         {
-                            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(SIResourceManager.GetStringResource("stringRegKeySI"));
-                            // Re-enters this getter after creating the missing key; the new key
-                            // has no folder value, so the second pass takes the
-                            // warning-and-default branch. If key creation fails silently and
-                            // OpenSubKey keeps returning null, this recursion does not terminate.
-                            return UserReportTemplateFolderPath;
+                            try
+                            {
+                                Microsoft.Win32.Registry.LocalMachine.CreateSubKey(SIResourceManager.GetStringResource("stringRegKeySI"));
+                                // Re-enters this getter after creating the missing key; the new key
+                                // has no folder value, so the second pass takes the
+                                // warning-and-default branch. If key creation fails silently and
+                                // OpenSubKey keeps returning null, this recursion does not terminate.
+                                return UserReportTemplateFolderPath;
+                            }
+                            // A user who may not write the machine's keys gets the default folder below.
+                            catch (Exception) { }
                         }
-                        else
+                        // The folder named under the key, else the default folder.
                         {
                             try
                             {
                                 // The registry value must be a string; a non-string value throws
                                 // InvalidCastException, which is handled the same as a missing or
                                 // empty value.
-                                _userReportTemplateFolderPath = (string)key.GetValue(SIResourceManager.GetStringResource("stringRegKeySIResourceDatabaseFolder"));
+                                _userReportTemplateFolderPath = (string)key?.GetValue(SIResourceManager.GetStringResource("stringRegKeySIResourceDatabaseFolder"));
                                 if (String.IsNullOrEmpty(_userReportTemplateFolderPath))
                                     throw new Exception("Database folder path is null or empty.");
                             }
@@ -112,6 +117,8 @@ namespace AlroVex.SI.UI.Classes
                                 // The fallback is cached like a registry value, so the warning is
                                 // shown at most once per process unless the field is cleared.
                                 _userReportTemplateFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), USERREPORTTEMPLATES_SUBFOLDER);
+                                // The templates file is written there at exit.
+                                Directory.CreateDirectory(_userReportTemplateFolderPath);
                             }
                         }
                     }

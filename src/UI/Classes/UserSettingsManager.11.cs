@@ -263,16 +263,21 @@ namespace AlroVex.SI.UI.Classes
                         // A missing key is created, and the getter then runs again to read it.
                         if (key == null)
                         {
-                            // Create the MIMEVIA Intersection registry key as a subkey of HKLM
-                            Registry.LocalMachine.CreateSubKey(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringRegKeySI"));
-                            // On that second pass the new key holds no folder value, so the read
-                            // below fails and the default folder is used.
-                            return UserSettingFolderPath;
+                            try
+                            {
+                                // Create the MIMEVIA Intersection registry key as a subkey of HKLM
+                                Registry.LocalMachine.CreateSubKey(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringRegKeySI"));
+                                // On that second pass the new key holds no folder value, so the read
+                                // below fails and the default folder is used.
+                                return UserSettingFolderPath;
+                            }
+                            // A user who may not write the machine's keys gets the default folder below.
+                            catch (Exception) { }
                         }
 
                         try
                         {
-                            _userSettingFolderPath = (string)key.GetValue(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringRegKeySIResourceDatabaseFolder"));
+                            _userSettingFolderPath = (string)key?.GetValue(AlroVex.SI.Resources.SIResourceManager.GetStringResource("stringRegKeySIResourceDatabaseFolder"));
                             // An absent or empty value is turned into an exception so it takes the
                             // same fallback path as a failed read.
                             if (string.IsNullOrEmpty(_userSettingFolderPath)) throw new Exception("Database folder path is null or empty.");
@@ -285,6 +290,8 @@ namespace AlroVex.SI.UI.Classes
 
                             // Use the default local settings directory
                             _userSettingFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), FILE_SUBFOLDER);
+                            // The settings file is written there at exit.
+                            Directory.CreateDirectory(_userSettingFolderPath);
                         }
                     }
                 }
