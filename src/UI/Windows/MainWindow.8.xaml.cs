@@ -243,7 +243,7 @@ public partial class MainWindow
         OpenFileDialog openFileDlg = new()
         {
             Multiselect = false,
-            Filter = TryFindResource("stringProjectFileDialogFilter") as string
+            Filter = TryFindResource("stringOpenFileDialogFilter") as string
         };
 
         var dialogResult = string.IsNullOrEmpty(fileName) ? openFileDlg.ShowDialog() : true;
