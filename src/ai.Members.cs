@@ -60,7 +60,7 @@ internal partial class ai
     /// The licensing part of the main window's start: reads the licensing settings, takes the
     /// product licence the start read and checked (EVMEVIK.App.ProductLicence) and fills the
     /// licence state from it. Unless the web licence check is skipped, a stored floating licence
-    /// is restored as well.
+    /// is restored as well. Unlicensed, the main window's licensing tab is selected.
     /// </summary>
     internal static async Task StartupAsync(bool skipWebLicenseCheck)
     {
@@ -74,6 +74,7 @@ internal partial class ai
         {
             await st_oLicenseFileHandler.RefreshLicenseStateAsync();
         }
+        a(System.Windows.Application.Current.MainWindow as AlroVex.SI.UI.Windows.MainWindow);
     }
 
     /// <summary>
