@@ -13,7 +13,8 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// A new site of the type with the model's defaults: the given number of legs (four, or
         /// three without the west leg), each with one approach lane serving the other legs and one
-        /// exit lane, the vehicle and pedestrian movements, and the default scenario.
+        /// exit lane, the vehicle and pedestrian movements, the sequence of signals and the default
+        /// scenario.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -26,13 +27,14 @@ namespace AlroVex.SI.Data
                 count = 2;
             IEnumerable<enumSILegOrientations> orientations = count == 2 ? new[] { enumSILegOrientations.South, enumSILegOrientations.North } : FourLegs.Take(System.Math.Max(1, System.Math.Min(count, 4)));
             BuildLegs(orientations.Select(o => (o, (int)enumEditLegGeometry.EditTwoWayLeg)).ToList());
+            CreateSequenceFromModel();
             CreateDefaultScenario();
         }
 
         /// <summary>
         /// A new site of the type with the model's defaults and the given legs: each at its
         /// orientation with lanes by its geometry (enumEditLegGeometry), the movements between them,
-        /// and the default scenario.
+        /// the sequence of signals and the default scenario.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, List<(enumSILegOrientations orientation, int geometry)> legs)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -41,6 +43,7 @@ namespace AlroVex.SI.Data
             SetDefaultValuesFromModel(sitetype);
             InitialiseCreatedModifiedInfo();
             BuildLegs(legs);
+            CreateSequenceFromModel();
             CreateDefaultScenario();
         }
 
@@ -151,7 +154,7 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// A site of another type made from this one: the new type's defaults, the legs (turned so
         /// the first leg takes the given road orientation), lanes by leg geometry, the movement
-        /// classes and the volumes.
+        /// classes and the volumes, and the sequence of signals.
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
@@ -186,6 +189,7 @@ namespace AlroVex.SI.Data
                 }
                 od.CalculateTotalVolume();
             }
+            converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();
             return converted;
         }

@@ -101,6 +101,17 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The sequence a new signalised site runs: the model's sequence defaults with two phases
+        /// of its phase defaults (as the phasing dialog's new sequence), selected. Made once the
+        /// site has its movements, which each phase holds.
+        /// </summary>
+        private void CreateSequenceFromModel()
+        {
+            if (IsSignals)
+                AddNewSequence(true).Is_selected = true;
+        }
+
+        /// <summary>
         /// One movement class for each class of the model (the light and heavy vehicle classes
         /// when there is no model), keeping classes the site already has.
         /// </summary>

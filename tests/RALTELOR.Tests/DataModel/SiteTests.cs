@@ -35,14 +35,13 @@ namespace RALTELOR.Tests.DataModel
         private Project Project => _db.CurrentProject;
 
         /// <summary>
-        /// A new signalised four-leg site of the project, with a sequence of two phases and 400 light
-        /// vehicles (per hour) on each movement from the south leg.
+        /// A new signalised four-leg site of the project, made as the site tab's New makes it (with
+        /// the standard model), with 400 light vehicles (per hour) on each movement from the south leg.
         /// </summary>
         private Site AddSite()
         {
-            Project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, Project.SortedSiteFolders.First(), 4);
+            Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Site site = Project.AllSites.Last();
-            site.AddNewSequence(true);
             site.Unittimeforvolumes = 60;
             site.Peakflowperiod = 60;
             foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South))
@@ -183,12 +182,16 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
-        public void ProcessingASignalisedSiteWritesTheSequenceItsReportsRead()
+        public void ANewSignalisedSiteRunsItsSequenceAndProcessingWritesWhatItsReportsRead()
         {
             Site site = AddSite();
-            Sequence sequence = site.AddNewSequence(true);
-            sequence.AddEmptyPhase();
-            sequence.Is_selected = true;
+            // The site is made with its model's sequence: two phases, each holding every movement,
+            // the sequence the phasing dialog opens on and the one the site runs.
+            Sequence sequence = site.SiteSequences.Single();
+            Assert.Same(sequence, site.SelectedSequenceForEditing);
+            Assert.True(sequence.Is_selected);
+            Assert.Equal(2, sequence.Phases.Count);
+            Assert.All(sequence.Phases, p => Assert.Equal(site.SortedExistingMovVehODs.Count(), p.SortedAllExistingPhasemovementVehicles_CurrentMC.Select(m => m.MovementVehOD).Distinct().Count()));
             sequence.Cycle_time_option = 2;
             sequence.Usergiven_cycle_time = 100;
             foreach (Phase phase in sequence.Phases)

@@ -81,7 +81,7 @@ namespace RALTELOR.Tests.Database
                     Site site = project.AllSites.Single(s => !sites.Contains(s));
                     site.Name = name;
                     site.Gapacceptance_specific_apps.Single().Critical_gap = 7.5f;
-                    Phase firstPhase = site.AddNewSequence(true).SortedPhases.First();
+                    Phase firstPhase = site.SiteSequences.Single().SortedPhases.First();
                     firstPhase.CurrentVersionPhaseMovementVehicles.Single(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1).Running = true;
                     Movement_vehicle_od southToNorth = site.Movement_vehicle_ods.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
                     southToNorth.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 400;

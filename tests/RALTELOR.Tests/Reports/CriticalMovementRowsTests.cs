@@ -39,7 +39,7 @@ namespace RALTELOR.Tests.Reports
             Project project = _db.CurrentProject;
             project.AddNewSite(enumSIIntersectionTypes.Signalised, null, null, project.SortedSiteFolders.First(), 4);
             Site site = project.AllSites.Last();
-            Sequence sequence = site.SortedSequences.FirstOrDefault() ?? site.AddNewSequence(true);
+            Sequence sequence = site.SiteSequences.Single();
             while (sequence.Phases.Count < 4)
                 sequence.AddEmptyPhase();
 

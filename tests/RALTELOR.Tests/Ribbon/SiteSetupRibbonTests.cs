@@ -59,6 +59,9 @@ namespace RALTELOR.Tests.Ribbon
                 Assert.Equal(siteType, site.Sitetype);
                 Assert.Same(folder, site.SiteFolder);
                 Assert.NotEmpty(site.Legs);
+                // Signals start with a sequence that has phases, which the phasing dialog opens on.
+                if (site.IsSignals)
+                    Assert.NotEmpty(site.SelectedSequenceForEditing.Phases);
             }
             Assert.Equal(items.Count, project.AllSites.Count());
         }
