@@ -365,6 +365,7 @@ namespace AlroVex.SI.Data
             {
                 MoveInList(site.SiteFolder.SortedSites.ToList(), site, moveDown);
                 site.SiteFolder.NotifySortedSitesChanged();
+                RaiseProjectEvent(enumSIProjectEventType.SiteFolderMove, site.SiteFolder.Name, site.Position, site.SiteFolder);
             }
         }
 
@@ -383,6 +384,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedSitesChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.SiteFolderMove, folder?.Name, folder?.Position, folder);
         }
 
         /// <summary>
@@ -787,6 +789,7 @@ namespace AlroVex.SI.Data
             {
                 MoveInList(network.NetworkFolder.SortedNetworks.ToList(), network, moveDown);
                 network.NetworkFolder.NotifySortedNetworksChanged();
+                RaiseProjectEvent(enumSIProjectEventType.NetworkFolderMove, network.NetworkFolder.Name, network.Position, network.NetworkFolder);
             }
         }
 
@@ -804,6 +807,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedNetworksChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.NetworkFolderMove, folder?.Name, folder?.Position, folder);
         }
 
         private void PlaceNetwork(Network network, NetworkFolder folder, Network after)

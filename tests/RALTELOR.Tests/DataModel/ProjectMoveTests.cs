@@ -30,12 +30,13 @@ namespace RALTELOR.Tests.DataModel
             notices.Clear();
             // The Move Up commands and the drop pass true to move up.
             project.MoveSite(SiteNamed("First St"), true);
+            // The main window saves on the folder move event a site move raises.
+            Assert.Contains(enumSIProjectEventType.SiteFolderMove.ToString(), notices);
             project.MoveSiteFolder(other, true);
 
             Assert.Equal(new[] { "First St", "Second St" }, other.SortedSites.Select(s => s.Name));
             Assert.Equal(new[] { other, first }, project.SortedSiteFolders);
             Assert.Contains("other SortedSites", notices);
-            Assert.Contains(enumSIProjectEventType.SiteFolderMove.ToString(), notices);
 
             string projectFile = Path.Combine(_folder, "project.sip");
             _db.Save(projectFile);
