@@ -74,6 +74,19 @@ namespace AlroVex.SI.UI.ProjectPanes
             DragDropHelper.SetIsDragSource(TreeViewAssignVolumeBinList, true);
             DragDropHelper.SetIsDropTarget(TreeViewAssignVolumeBinList, true);
             DragDropHelper.SetDragDropTemplate(TreeViewAssignVolumeBinList, (DataTemplate)this.FindResource("datatemplateAssignVolumeBin"));
+
+            Classes.UserSettingsManager.IsAssignVolumeModeChanged += (sender, e) => ShowVolumeBinsOfMode();
+        }
+
+        /// <summary>
+        /// Shows the site or the assignment bins and their input items, as the assign volume mode
+        /// (the volume store tab chosen) says, the bins whose dialogs the input items open.
+        /// </summary>
+        private void ShowVolumeBinsOfMode()
+        {
+            bool assignMode = Classes.UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode;
+            treeviewSiteVolumeBinList.Visibility = treeviewSiteVolumeBinInput.Visibility = assignMode ? Visibility.Collapsed : Visibility.Visible;
+            treeviewAssignVolumeBinList.Visibility = treeviewAssignVolumeBinInput.Visibility = assignMode ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void CreateCommandBindings()
@@ -416,6 +429,7 @@ namespace AlroVex.SI.UI.ProjectPanes
             // Property changes may be subject to binding changes that cannot be resolved on load.
             treeviewSiteVolumeBinList.PropertyChanged += TreeViewSiteVolumeBinList_PropertyChanged;
             treeviewAssignVolumeBinList.PropertyChanged += TreeviewAssignVolumeBinList_PropertyChanged;
+            ShowVolumeBinsOfMode();
         }
 
         private void TreeViewSiteVolumeBinList_PropertyChanged(object sender, PropertyChangedEventArgs e)
