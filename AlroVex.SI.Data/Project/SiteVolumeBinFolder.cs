@@ -107,6 +107,7 @@ namespace AlroVex.SI.Data
             bin.ID = Project.GetNewUniqueName(string.Empty, ProjectBins.Select(b => b.ID));
             AddVolumeBin(bin);
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinAdd, bin.Name, bin.Position, bin);
         }
 
         /// <summary>
@@ -126,6 +127,7 @@ namespace AlroVex.SI.Data
             foreach (SiteVolumeBin bin in sorted)
                 bin.Position = position++;
             clone.UpdateModifiedInfo();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinCopy, clone.Name, clone.Position, clone);
             return clone;
         }
 

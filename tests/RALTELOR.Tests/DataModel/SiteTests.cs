@@ -214,9 +214,14 @@ namespace RALTELOR.Tests.DataModel
         {
             Site site = AddSite();
             SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            var added = new List<object>();
+            Project.ProjectEvent += (s, e) => { if (e.eventtype == enumSIProjectEventType.VolumeBinAdd) added.Add(e.eventdata2); };
             folder.AddNewVolumeBin(null);
             folder.AddNewVolumeBin(null);
             SiteVolumeBin[] bins = folder.SortedVolumeBins.ToArray();
+            // The main window saves each new bin on its event (unsaved, both kept the number 0 the
+            // site scenarios window keys the bins by).
+            Assert.Equal(bins, added);
             SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
             scenario.AddNewSiteScenarioVolumeBin(bins[0]);
 
