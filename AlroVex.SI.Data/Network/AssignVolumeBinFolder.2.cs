@@ -114,12 +114,14 @@ namespace AlroVex.SI.Data
         {
             Network.MoveInOrder(SortedVolumeBins.ToList(), bin, true, b => b.Position, (b, p) => b.Position = p);
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, bin.Name, bin.Position, bin);
         }
 
         public void MoveVolumeBinUp(AssignVolumeBin bin)
         {
             Network.MoveInOrder(SortedVolumeBins.ToList(), bin, false, b => b.Position, (b, p) => b.Position = p);
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, bin.Name, bin.Position, bin);
         }
     }
 }

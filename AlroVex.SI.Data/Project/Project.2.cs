@@ -462,6 +462,7 @@ namespace AlroVex.SI.Data
                 oldFolder?.NotifySortedVolumeBinsChanged();
             }
             folder.NotifySortedVolumeBinsChanged();
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder.Name, folder.Position, folder);
         }
 
         public void CloneSiteVolumeBinFolders(List<SiteVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)
@@ -548,6 +549,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedVolumeBinsChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder?.Name, folder?.Position, folder);
         }
 
         public void CloneAssignVolumeBinFolders(List<AssignVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)

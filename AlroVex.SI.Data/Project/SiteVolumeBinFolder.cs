@@ -77,6 +77,7 @@ namespace AlroVex.SI.Data
             for (int position = 0; position < sorted.Count; position++)
                 sorted[position].Position = position;
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, bin.Name, bin.Position, bin);
         }
 
         internal void AddVolumeBin(SiteVolumeBin bin)

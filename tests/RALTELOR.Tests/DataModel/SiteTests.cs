@@ -215,13 +215,14 @@ namespace RALTELOR.Tests.DataModel
             Site site = AddSite();
             SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
             var added = new List<object>();
-            Project.ProjectEvent += (s, e) => { if (e.eventtype == enumSIProjectEventType.VolumeBinAdd) added.Add(e.eventdata2); };
+            Project.ProjectEvent += (s, e) => { if (e.eventtype is enumSIProjectEventType.VolumeBinAdd or enumSIProjectEventType.VolumeBinDataChange) added.Add(e.eventdata2); };
             folder.AddNewVolumeBin(null);
             folder.AddNewVolumeBin(null);
             SiteVolumeBin[] bins = folder.SortedVolumeBins.ToArray();
-            // The main window saves each new bin on its event (unsaved, both kept the number 0 the
-            // site scenarios window keys the bins by).
-            Assert.Equal(bins, added);
+            folder.MoveVolumeBinDown(bins[0]);
+            // The main window saves each new bin and a moved bin on their events (unsaved, both new
+            // bins kept the number 0 the site scenarios window keys the bins by).
+            Assert.Equal(new[] { bins[0], bins[1], bins[0] }, added);
             SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
             scenario.AddNewSiteScenarioVolumeBin(bins[0]);
 
