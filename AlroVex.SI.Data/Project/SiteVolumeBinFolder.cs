@@ -137,6 +137,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void DeleteVolumeBins(IEnumerable<SiteVolumeBin> bins)
         {
+            int oldPosition = SortedVolumeBins.ToList().IndexOf(bins.FirstOrDefault());
             foreach (SiteVolumeBin bin in bins.ToList())
             {
                 foreach (SiteScenario scenario in bin.LinkedSiteScenarios.ToList())
@@ -144,6 +145,7 @@ namespace AlroVex.SI.Data
                 RemoveVolumeBin(bin);
             }
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDelete, Name, oldPosition, this);
         }
 
         public void NotifySortedVolumeBinsChanged()

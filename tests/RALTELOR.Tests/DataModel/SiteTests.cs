@@ -235,7 +235,10 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { bins[1].ID }, scenario.ScenarioVolumeBins.Select(l => l.VolumeBin.ID));
 
             folder = Project.SortedSiteVolumeBinFolders.Single(f => f.Name == "Counts");
+            object deletedFrom = null;
+            Project.ProjectEvent += (s, e) => { if (e.eventtype == enumSIProjectEventType.VolumeBinDelete) deletedFrom = e.eventdata2; };
             folder.DeleteVolumeBins(folder.SortedVolumeBins.Where(b => b.ID == bins[1].ID).ToList());
+            Assert.Same(folder, deletedFrom);
             SaveAndReopen();
             Assert.Empty(Project.AllSites.Single().Scenarios.Single(s => s.VolumeType == enumSISiteScenarioVolumeTypes.Bin).ScenarioVolumeBins);
             Assert.Single(Project.SortedSiteVolumeBins);
