@@ -365,6 +365,7 @@ namespace AlroVex.SI.Data
             {
                 MoveInList(site.SiteFolder.SortedSites.ToList(), site, moveDown);
                 site.SiteFolder.NotifySortedSitesChanged();
+                RaiseProjectEvent(enumSIProjectEventType.SiteFolderMove, site.SiteFolder.Name, site.Position, site.SiteFolder);
             }
         }
 
@@ -383,6 +384,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedSitesChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.SiteFolderMove, folder?.Name, folder?.Position, folder);
         }
 
         /// <summary>
@@ -460,6 +462,7 @@ namespace AlroVex.SI.Data
                 oldFolder?.NotifySortedVolumeBinsChanged();
             }
             folder.NotifySortedVolumeBinsChanged();
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder.Name, folder.Position, folder);
         }
 
         public void CloneSiteVolumeBinFolders(List<SiteVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)
@@ -546,6 +549,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedVolumeBinsChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder?.Name, folder?.Position, folder);
         }
 
         public void CloneAssignVolumeBinFolders(List<AssignVolumeBinFolder> folders, enumSINamingSuffixOptions namingSuffixOption, enumSINewItemPlacementOptions newItemPlacementOption, enumSIIDSuffixOptions idSuffixOption, enumSIIDSeparatorOptions separatorOption = enumSIIDSeparatorOptions.None)
@@ -787,6 +791,7 @@ namespace AlroVex.SI.Data
             {
                 MoveInList(network.NetworkFolder.SortedNetworks.ToList(), network, moveDown);
                 network.NetworkFolder.NotifySortedNetworksChanged();
+                RaiseProjectEvent(enumSIProjectEventType.NetworkFolderMove, network.NetworkFolder.Name, network.Position, network.NetworkFolder);
             }
         }
 
@@ -804,6 +809,7 @@ namespace AlroVex.SI.Data
                     oldFolder.NotifySortedNetworksChanged();
                 }
             }
+            RaiseProjectEvent(enumSIProjectEventType.NetworkFolderMove, folder?.Name, folder?.Position, folder);
         }
 
         private void PlaceNetwork(Network network, NetworkFolder folder, Network after)

@@ -77,6 +77,7 @@ namespace AlroVex.SI.Data
             for (int position = 0; position < sorted.Count; position++)
                 sorted[position].Position = position;
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, bin.Name, bin.Position, bin);
         }
 
         internal void AddVolumeBin(SiteVolumeBin bin)
@@ -107,6 +108,7 @@ namespace AlroVex.SI.Data
             bin.ID = Project.GetNewUniqueName(string.Empty, ProjectBins.Select(b => b.ID));
             AddVolumeBin(bin);
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinAdd, bin.Name, bin.Position, bin);
         }
 
         /// <summary>
@@ -126,6 +128,7 @@ namespace AlroVex.SI.Data
             foreach (SiteVolumeBin bin in sorted)
                 bin.Position = position++;
             clone.UpdateModifiedInfo();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinCopy, clone.Name, clone.Position, clone);
             return clone;
         }
 
@@ -134,6 +137,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void DeleteVolumeBins(IEnumerable<SiteVolumeBin> bins)
         {
+            int oldPosition = SortedVolumeBins.ToList().IndexOf(bins.FirstOrDefault());
             foreach (SiteVolumeBin bin in bins.ToList())
             {
                 foreach (SiteScenario scenario in bin.LinkedSiteScenarios.ToList())
@@ -141,6 +145,7 @@ namespace AlroVex.SI.Data
                 RemoveVolumeBin(bin);
             }
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDelete, Name, oldPosition, this);
         }
 
         public void NotifySortedVolumeBinsChanged()

@@ -252,9 +252,15 @@ namespace RALTELOR.Tests.DataModel
         {
             Site site = AddSite();
             SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            var added = new List<object>();
+            Project.ProjectEvent += (s, e) => { if (e.eventtype is enumSIProjectEventType.VolumeBinAdd or enumSIProjectEventType.VolumeBinDataChange) added.Add(e.eventdata2); };
             folder.AddNewVolumeBin(null);
             folder.AddNewVolumeBin(null);
             SiteVolumeBin[] bins = folder.SortedVolumeBins.ToArray();
+            folder.MoveVolumeBinDown(bins[0]);
+            // The main window saves each new bin and a moved bin on their events (unsaved, both new
+            // bins kept the number 0 the site scenarios window keys the bins by).
+            Assert.Equal(new[] { bins[0], bins[1], bins[0] }, added);
             SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
             scenario.AddNewSiteScenarioVolumeBin(bins[0]);
 
@@ -267,7 +273,10 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { bins[1].ID }, scenario.ScenarioVolumeBins.Select(l => l.VolumeBin.ID));
 
             folder = Project.SortedSiteVolumeBinFolders.Single(f => f.Name == "Counts");
+            object deletedFrom = null;
+            Project.ProjectEvent += (s, e) => { if (e.eventtype == enumSIProjectEventType.VolumeBinDelete) deletedFrom = e.eventdata2; };
             folder.DeleteVolumeBins(folder.SortedVolumeBins.Where(b => b.ID == bins[1].ID).ToList());
+            Assert.Same(folder, deletedFrom);
             SaveAndReopen();
             Assert.Empty(Project.AllSites.Single().Scenarios.Single(s => s.VolumeType == enumSISiteScenarioVolumeTypes.Bin).ScenarioVolumeBins);
             Assert.Single(Project.SortedSiteVolumeBins);
