@@ -1821,7 +1821,6 @@ namespace AlroVex.SI.Resources
         SiteDataChange,
         SiteDelete,
         SiteFolderAdd,
-        AddNewNetwork,
         AssignSchemeAdd,
         AssignSchemeCopy,
         AssignSchemeDelete,
@@ -1889,7 +1888,9 @@ namespace AlroVex.SI.Resources
         projectRenamed,
         saDataWasReset,
         schemaChanged,
-        sensitivityMetricsWasUpdated
+        sensitivityMetricsWasUpdated,
+        // The assignment wizard announces the network it makes under this name.
+        AddNewNetwork = NetworkCreate
     }
 
     public enum enumSIProjectSummaryOptions
@@ -2297,24 +2298,27 @@ namespace AlroVex.SI.Resources
 
     public enum enumSISiteScenarioVolumeTypes
     {
+        // The scenario of the site's own volumes, linked to no volume bin: the default value, and
+        // the code names it in each of these ways.
         None,
-        Standard,
-        NominatedLocations,
-        Bin,
-        LocalVolumes,
-        Volume,
-        ConnectedFromLocalVolumes,
-        Local,
-        NoODM,
-        EntrySimple,
+        Standard = None,
+        LocalVolumes = None,
+        Volume = None,
+        ConnectedFromLocalVolumes = None,
+        Local = None,
+        NoODM = None,
+        // A scenario whose volumes come from a linked volume bin, under each of its names.
+        NominatedLocations = 2,
+        Bin = NominatedLocations,
+        ProjectVolumeBins = NominatedLocations,
+        VolumeBins = NominatedLocations,
+        EntrySimple = 9,
         EvenlySplitToPeak,
         HourlyProfile,
         Maximum,
         VirtualTopology,
         CellVolumesInPCUs,
-        Intervals,
-        ProjectVolumeBins,
-        VolumeBins
+        Intervals
     }
 
     public enum enumSIStandardReport
