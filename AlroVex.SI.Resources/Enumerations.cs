@@ -307,7 +307,9 @@ namespace AlroVex.SI.Data
         Unknown,
         Select,
         AddToSelection,
-        SelectOnly
+        // The Select Only items of the report and layout menus: the selection handlers select
+        // the item alone on Select.
+        SelectOnly = Select
     }
 
     public enum enumSISiteQuickInputMethodSetting
