@@ -58,6 +58,16 @@ namespace RALTELOR.Tests.Database
             Assert.False(reports.Single(r => r.ReportID == 102).CCGCompatible);
         }
 
+        [Theory]
+        [InlineData("Options_ApproachDisplay.csv")]
+        [InlineData("Options_LaneDisplay.csv")]
+        public void TheShippedDefaultsShowADisplayOfEachList(string fileName)
+        {
+            // The output tabs offer the visible displays only (their buttons stay disabled with
+            // none), and the display options never leave a list with none visible.
+            Assert.Contains(ReadDefaults(fileName), record => bool.Parse(record.GetField("Visible")));
+        }
+
         private static IEnumerable<CsvRecord> ReadDefaults(string fileName)
         {
             using Stream stream = typeof(UserSettingsManager).Assembly.GetManifestResourceStream("AlroVex.SI.UI.UserSettings.CsvFiles." + fileName);
