@@ -61,6 +61,7 @@ namespace RALTELOR.Tests.Database
         [Theory]
         [InlineData("Options_ApproachDisplay.csv")]
         [InlineData("Options_LaneDisplay.csv")]
+        [InlineData("Options_AssignODTripDisplay.csv")]
         public void TheShippedDefaultsShowADisplayOfEachList(string fileName)
         {
             // The output tabs offer the visible displays only (their buttons stay disabled with
