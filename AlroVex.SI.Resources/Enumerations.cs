@@ -1649,6 +1649,8 @@ namespace AlroVex.SI.Resources
         Simple = Basic,
         Normal = Basic,
         NETWORK = Basic,
+        // The networks a command-line batch processes.
+        TRANSYT = Basic,
         Assignment = Assign,
         ASSIGN_NETWORK = Assign,
         NETWORK_ASSIGNMENT = Assign,

@@ -12,11 +12,17 @@ namespace EVMEVIK
             opened = true;
 
             // A batch run reprocesses the listed projects and shuts the application down when
-            // they are done.
+            // they are done. Its licence check reads the licence state the main window's start-up
+            // licensing sets, so the main window starts it once that has run.
             if (results.ProjectList.Count > 0 && (results.ProcessSites || results.ProcessNetworks || results.ProcessASSIGNs))
             {
-                new CommandLineHandler(results).Run();
+                CommandLineBatch = new CommandLineHandler(results);
             }
         }
+
+        /// <summary>
+        /// The batch run the command line asks for; null when it asks for none.
+        /// </summary>
+        internal CommandLineHandler CommandLineBatch { get; private set; }
     }
 }

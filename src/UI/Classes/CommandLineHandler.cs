@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows;
 using AlroVex.SI.Data;
 using AlroVex.SI.Licensing;
+using AlroVex.SI.Resources;
 using AlroVex.SI.SIDNET;
 
 namespace AlroVex.SI.UI.Classes
@@ -205,10 +206,9 @@ namespace AlroVex.SI.UI.Classes
         {
             if (Application.Current.Dispatcher.Invoke(() => LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty)) as bool? == true)
             {
-                // Every network must have at least one site and be of type "TRANSYT", compared
-                // ignoring case; one failing network blocks all, and a project with no networks
-                // passes.
-                return projectContext.CurrentProject.AllNetworks.All(n => n.NetworkSites.Count > 0 && StringComparer.InvariantCultureIgnoreCase.Equals(n.NetworkType, "TRANSYT"));
+                // Every network must have at least one site and be of type TRANSYT (a plain
+                // network); one failing network blocks all, and a project with no networks passes.
+                return projectContext.CurrentProject.AllNetworks.All(n => n.NetworkSites.Count > 0 && n.NetworkType == enumSINetworkTypes.TRANSYT);
             }
             return false;
         }

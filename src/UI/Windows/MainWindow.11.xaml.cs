@@ -247,6 +247,9 @@ namespace AlroVex.SI.UI.Windows
             // Asynchronous startup (follow-up Web Licensing check, if triggered at the startup):
             await ai.StartupAsync(!SIAppSettings.CheckWebLicenseAutomatically);
 
+            // A batch run of the command line starts now that the licence state is set.
+            (Application.Current as EVMEVIK.App).CommandLineBatch?.Run();
+
             // ... follow-up Web Licensing check (for INTEGRATIONV11):
             this.ribbonTabLicensing?.Refresh();
 

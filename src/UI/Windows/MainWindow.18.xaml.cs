@@ -95,14 +95,32 @@ public partial class MainWindow : Window
     {
         CheckForUpdates(true);
 
+        string commandLineProject = (Application.Current as App).ProjectViaCommandline;
+        bool opened = false;
+
         // An empty string means no project was given on the command line.
-        if ((Application.Current as App).ProjectViaCommandline != string.Empty)
+        if (commandLineProject != string.Empty)
         {
-            // Opened as Open does: a project file in the background engine, with a fresh temporary
-            // file as the output path, and an old project through its conversion.
-            ProjectOpen((Application.Current as App).ProjectViaCommandline);
+            try
+            {
+                // Only a project or an old project that is there can be opened; any other file
+                // gets the open error, and the window starts with a new project as with none given.
+                string extension = Path.GetExtension(commandLineProject);
+                if (!File.Exists(commandLineProject)) throw new FileNotFoundException(null, commandLineProject);
+                if (!extension.Equals(TryFindResource("stringProjectFileExtension") as string, StringComparison.OrdinalIgnoreCase) &&
+                    !extension.Equals(TryFindResource("stringSIP9FileExtension") as string, StringComparison.OrdinalIgnoreCase)) throw new FileFormatException();
+
+                // Opened as Open does: a project file in the background engine, with a fresh temporary
+                // file as the output path, and an old project through its conversion.
+                ProjectOpen(commandLineProject);
+                opened = true;
+            }
+            catch (Exception openError)
+            {
+                showErrorMessage(string.Format(TryFindResource("stringOpeningProjectFailedMsgFormat") as string, commandLineProject, openError.Message));
+            }
         }
-        else if (await ProjectSavePrompt()) ProjectNew();
+        if (!opened && await ProjectSavePrompt()) ProjectNew();
 
         // Restore saved window position and size is possible
         if (UserSettingsManager.UserWindowPlacement != null && !UserSettingsManager.UserWindowPlacement.Window_Placement_XML.IsNullOrEmpty())
