@@ -61,7 +61,8 @@ namespace AlroVex.SI.Resources
         };
 
         /// <summary>
-        /// Writes the standard models into a resource database that holds no model, and a movement
+        /// Writes into a resource database that holds no model the standard models and a user model
+        /// made from each (the models the Manage tab's model commands work on); and a movement
         /// display for each display the program knows that the database does not hold yet.
         /// </summary>
         internal static void AddStandardModels(SIResourcesDB db)
@@ -69,7 +70,15 @@ namespace AlroVex.SI.Resources
             if (!db.Models.Any())
             {
                 foreach (var data in StandardModelData)
+                {
                     db.AddModel(new Model(StandardModel(data)));
+                    R.Model userModel = StandardModel(data);
+                    userModel.Model_id = userModel.Position = data.Id + StandardModelData.Length;
+                    userModel.Signature = "SI-USER-MODEL-" + data.Id;
+                    userModel.Name = "User " + data.Name;
+                    userModel.Usermodel = true;
+                    db.AddModel(new Model(userModel));
+                }
             }
             var displays = db.Set<R.Res_movementdisplay>();
             var stored = new HashSet<int>(displays.Local.Select(d => d.Movementdisplay_id));

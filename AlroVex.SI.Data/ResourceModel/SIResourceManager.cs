@@ -178,8 +178,8 @@ namespace AlroVex.SI.Resources
         }
 
         /// <summary>
-        /// Gives the target model the values and records of the source model; the target keeps its
-        /// id in the database.
+        /// Gives the target model the values and records of the source model and saves the resource
+        /// database; the target keeps its id in the database.
         /// </summary>
         public static void ReplaceModel(Model target, Model source)
         {
@@ -205,6 +205,7 @@ namespace AlroVex.SI.Resources
                 }
             }
             target.Reload();
+            Context.SaveChanges();
         }
 
         /// <summary>
