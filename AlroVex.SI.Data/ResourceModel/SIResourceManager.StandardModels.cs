@@ -61,9 +61,20 @@ namespace AlroVex.SI.Resources
         };
 
         /// <summary>
-        /// Writes into a resource database that holds no model the standard models and a user model
-        /// made from each (the models the Manage tab's model commands work on); and a movement
-        /// display for each display the program knows that the database does not hold yet.
+        /// The system templates: the template project file shipped in the resource database folder,
+        /// its site (a sign-controlled site of the first standard model) and its network of that site.
+        /// </summary>
+        private const string TemplateFileName = "Templates.sip";
+
+        private const string TemplateSiteName = "Two-Way Stop";
+
+        private const string TemplateNetworkName = "Two-Way Stop Network";
+
+        /// <summary>
+        /// Writes into a resource database that holds no model the standard models, a user model
+        /// made from each (the models the Manage tab's model commands work on) and the system
+        /// templates; and a movement display for each display the program knows that the database
+        /// does not hold yet.
         /// </summary>
         internal static void AddStandardModels(SIResourcesDB db)
         {
@@ -79,6 +90,11 @@ namespace AlroVex.SI.Resources
                     userModel.Usermodel = true;
                     db.AddModel(new Model(userModel));
                 }
+                string signature = db.Models.First().Signature;
+                db.Add(new R.Repository_site { Name = TemplateSiteName, Title = TemplateSiteName, Type = (int)enumSITemplateTypes.SITE_BLANK, Model_signature = signature, File_path = TemplateFileName });
+                var network = new R.Repository_network { Name = TemplateNetworkName, Title = TemplateNetworkName, ModelSignature = signature, File_path = TemplateFileName };
+                network.Repository_network_networkgroups.Add(new R.Repository_network_networkgroup { Networkgroup_id = (int)enumSINetworkTemplateGroups.MimeviaMainNetworksTemplates });
+                db.Add(network);
             }
             var displays = db.Set<R.Res_movementdisplay>();
             var stored = new HashSet<int>(displays.Local.Select(d => d.Movementdisplay_id));

@@ -153,5 +153,29 @@ namespace RALTELOR.Tests.Database
             Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 2 && m.Is_included);
             Assert.Contains(model.SortedModelMovementClasses, m => m.MC_class == 1 && m.Is_included);
         }
+
+        [Fact]
+        public void TheResourceDatabaseHoldsAUserModelOfEachStandardModelAndTemplatesWhoseFileHoldsTheirSiteAndNetwork()
+        {
+            // The Manage tab's model commands work on user models: one is made from each standard model.
+            var standard = SIResourceManager.Models.Where(m => !m.Usermodel).ToList();
+            Assert.Equal(standard.Select(m => m.Model_id), SIResourceManager.Models.Where(m => m.Usermodel).Select(m => m.Base_model_id));
+
+            // The template dialogs list, for the model of the first start, the templates of their
+            // default type and group, and import by name the site and network of the file the
+            // template names in the resource folder.
+            string signature = standard.First().Signature;
+            Repository_site site = SIResourceManager.RepositorySites.Single(t => t.Type == (int)enumSITemplateTypes.SITE_BLANK && t.Model_signature == signature);
+            Repository_network network = SIResourceManager.RepositoryNetworks.Single(t => t.Repository_network_networkgroups.Any(g => g.Networkgroup_id == (int)enumSINetworkTemplateGroups.MimeviaMainNetworksTemplates) && t.ModelSignature == signature);
+            Assert.Equal(site.File_path, network.File_path);
+            string file = FilePath("template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, site.File_path), file);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(file, false))
+            {
+                Site templateSite = db.CurrentProject.AllSites.Single(s => s.Name == site.Name);
+                Assert.Equal(signature, templateSite.Model.Signature);
+                Assert.Contains(db.CurrentProject.AllNetworks.Single(n => n.Name == network.Name).SortedNetworkSites, ns => ns.Site == templateSite);
+            }
+        }
     }
 }
