@@ -16,8 +16,8 @@ namespace AlroVex.SI.UI.Classes
 
         /// <summary>
         /// Picks the model in this order: a non-empty user model signature from the registry, then
-        /// the standard (interface) signature, then the first non-user model. The lane options are
-        /// reset whenever the user model could not be used.
+        /// the standard (interface) signature, then the saved model of the user settings, then the
+        /// first non-user model. The lane options are reset whenever the user model could not be used.
         /// </summary>
         private static void InitiateModelSignature()
         {
@@ -42,6 +42,13 @@ namespace AlroVex.SI.UI.Classes
                         string interfaceSignature = key?.GetValue(SIResourceManager.GetStringResource("stringRegKeySIModelSignature")) as string;
 
                         model = !String.IsNullOrEmpty(interfaceSignature) ? SIResourceManager.GetModel(interfaceSignature) : null;
+
+                        // Where the registry names no model (no installer's key), the model of
+                        // the saved user settings is kept while it still exists.
+                        if (model == null)
+                        {
+                            model = SIResourceManager.GetModel(UserOptions.Model_signature);
+                        }
 
                         if (model == null)
                         {
