@@ -410,18 +410,19 @@ using Microsoft.Win32;
 
         internal static void ProcessActivationResponse(string response)
         {
+            a0 client = ProductLicenceClient();
             try
             {
                 // If the response is rejected, the client's exception is thrown and the previous
                 // installation name is restored in the catch.
-                if (!st_oSubscriptionClient.ActivateManually(response))
+                if (!client.ActivateManually(response))
                 {
-                    throw st_oSubscriptionClient.LastError.ErrorException;
+                    throw client.LastError.ErrorException;
                 }
             }
             catch (Exception)
             {
-                st_oSubscriptionClient.InstallationName = ffa;
+                client.InstallationName = ffa;
                 throw;
             }
             finally
