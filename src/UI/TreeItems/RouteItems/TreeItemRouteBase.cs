@@ -22,7 +22,8 @@ namespace AlroVex.SI.UI.TreeItems.RouteItems
         }
 
         /// <summary>
-        /// The default is null, which keeps the item collapsed until a route is assigned.
+        /// The default is null; visibility follows only a change of route, so the network pane starts
+        /// its route input item collapsed.
         /// </summary>
         public static readonly DependencyProperty RouteProperty =
             DependencyProperty.Register("Route", typeof(Route),
