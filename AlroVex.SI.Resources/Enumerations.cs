@@ -2399,9 +2399,9 @@ namespace AlroVex.SI.Resources
 
     public enum enumSIUIDataComparisonSiteCompareOptions
     {
+        DirectComparePerSite,
         CompareWithCoreModelDefaults,
-        CompareWithExternalModelDefaults,
-        DirectComparePerSite
+        CompareWithExternalModelDefaults
     }
 
     public enum enumSIUIProcessingModes

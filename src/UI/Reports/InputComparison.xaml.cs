@@ -21,9 +21,21 @@ namespace AlroVex.SI.UI.Reports
         private string _valueTrueStr;
         private string _valueFalseStr;
 
-        private List<string> NAList;
+        // In the model comparisons CreateRowWithProperties shows these inputs as n/a where site A
+        // lacks them and as the model's default where the defaults site does (NAList), and passes
+        // IgnoredList's through unchanged.
+        private List<string> NAList = new List<string> { "Length", "Free_queue", "Is_uturn_before_intersection",
+            "Is_uturn_before_intersection_excluded_from_signal_analysis", "Is_hcm6_extended_applied", "Rou_fhwa_2000_urban_compact_applied",
+            "Is_satn_flow_estimation_applied", "Is_sliplane_excluded_from_signal_analysis", "Is_sliplane_included_in_entry_lane_count",
+            "Approach_speed", "Exit_speed", "End_departures", "Exit_flow_effect", "Minimum_departures", "Percent_opposed_by_nearest",
+            "Opposing_ped_effect_option_signals", "Opposing_ped_effect_start_loss", "Opposing_ped_effect_option", "Merge_type",
+            "Percent_opposing_shortlane", "Percent_opposing_mergelane", "Zebra_ped_minimum_departures", "Critical_gap", "Followup_headway",
+            "Queue_space", "Vehicle_length", "Is_walk_time_extended", "Is_high_priority", "Minimum_walk_time", "Minimum_clearance_time",
+            "Walking_speed", "Opposing_ped_factor", "Occupancy", "Crossing_speed", "Early_cutoff", "Late_release", "Start_loss", "End_gain",
+            "Gap_acceptance_factor", "Opposing_veh_factor", "Approach_distance", "Exit_distance", "Saturation_flow_rate",
+            "Volume", "Peak_flow_factor", "Flow_scale", "Growth_rate" };
         private List<string> ProgramList;
-        private List<string> IgnoredList;
+        private List<string> IgnoredList = new List<string> { "Slip_control_type" };
 
         private Site _site1;
         private Site _site2;

@@ -110,9 +110,9 @@ namespace AlroVex.SI.UI.Windows
             if (null != Project && Project.AllSites.Any() && e.OldValue is null)
             {
                 radioBtnProjectACurrentProject.IsEnabled = true;
-                ProjectASourceOptions = 0;
+                ProjectASourceOptions = (int)enumSIUIDataComparisonProjectSourceOptions.CurrentProject;
                 radioBtnProjectBCurrentProject.IsEnabled = true;
-                ProjectBSourceOptions = 0;
+                ProjectBSourceOptions = (int)enumSIUIDataComparisonProjectSourceOptions.CurrentProject;
             }
         }
 
@@ -390,8 +390,10 @@ namespace AlroVex.SI.UI.Windows
 
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
-            // SiteB is cleared first, so a defaults site left over from another mode is not
-            // carried into the new one.
+            // Each compare radio's Tag is its option (enumSIUIDataComparisonSiteCompareOptions, in
+            // the radios' order). SiteB is cleared first, so a defaults site left over from another
+            // mode is not carried into the new one.
+            CompareOption = System.Convert.ToInt32(((FrameworkElement)sender).Tag);
             SiteB = null;
             RefreshSelection();
         }

@@ -69,6 +69,22 @@ namespace RALTELOR.Tests.Database
             Assert.Contains(ReadDefaults(fileName), record => bool.Parse(record.GetField("Visible")));
         }
 
+        [Fact]
+        public void EachVisibleMovementDisplayOfTheShippedDefaultsHasItsReportPage()
+        {
+            // The output displays open page 10500 + ID of the movement displays report (the site
+            // and network site ribbons, which list every group but 5); the movement inputs of
+            // group 5 open page 21600 + ID of the network movement inputs report. A missing page
+            // leaves the tab with no page to show.
+            List<int> pages = ReadDefaults("StandardReportFragmentSetting.csv").Where(r => bool.Parse(r.GetField("Visible")))
+                .Select(r => Convert.ToInt32(r.GetField("ReportFragmentID"))).ToList();
+            Assert.All(ReadDefaults("Options_MovementDisplay.csv").Where(r => bool.Parse(r.GetField("Visible"))), r =>
+            {
+                int id = Convert.ToInt32(r.GetField("MovementDisplay_id"));
+                Assert.Contains((r.GetField("MovementDisplayGroup_id") == "5" ? 21600 : 10500) + id, pages);
+            });
+        }
+
         private static IEnumerable<CsvRecord> ReadDefaults(string fileName)
         {
             using Stream stream = typeof(UserSettingsManager).Assembly.GetManifestResourceStream("AlroVex.SI.UI.UserSettings.CsvFiles." + fileName);
