@@ -896,7 +896,7 @@ namespace AlroVex.SI.Resources
         FreewayLaneDrop = 11,
         FreewayLaneAdd = 12,
         SINGLELANEROUNDABOUT = 13,
-        AWSC = 14,
+        AWSC = AllWayStop, // the all-way stop, as the site tab's Convert names it
         DoubleRoundabout = 15,
         R2X2 = 16,
         TurboDoubleRoundabout = 17,
@@ -906,7 +906,7 @@ namespace AlroVex.SI.Resources
         MultipleRoundabouts = 21,
         MultipleRoundaboutsWithOC = 22,
         SingleRoundabout = 23,
-        Unsignalised = 24,
+        Unsignalised = GivewayYield, // the give-way / yield site (major road), as Convert names it
         CR2L = 25,
         CircularIntersection = 26,
         MCUD = 27,
@@ -926,7 +926,7 @@ namespace AlroVex.SI.Resources
         TWSC4L = 41,
         T_Intersection = 42,
         TwoWaySign = 43,
-        Uncontrolled = 44,
+        Uncontrolled = TwoWayStop, // the two-way stop site (major road), as Convert names it
         AUS = 45,
         BusConnectorOnly = 46,
         CR4L = 47,
@@ -938,7 +938,7 @@ namespace AlroVex.SI.Resources
         DoubleTrumpet = 53,
         FlaredApproach = 54,
         GSD = 55,
-        Giratory = 56,
+        Giratory = MeteredRoundabout, // the roundabout with metering signals, as Convert names it
         GiveWay = 57,
         GiveWaySign = 58,
         Give_Way_control = 59,
@@ -984,7 +984,7 @@ namespace AlroVex.SI.Resources
         TDI = 99,
         TUDI = 100,
         TWSC = 101,
-        Traffic_signals = 102,
+        Traffic_signals = Signalised, // the signalised site, as Convert names it
         TurboRoundabout = 103,
         TurboRoundaboutIntersection = 104,
         TwoWayGive = 105,

@@ -338,7 +338,7 @@ namespace AlroVex.SI.Data
                 converted.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
                 converted.IsNewCreated = true;
                 PlaceSite(converted, site.SiteFolder, newItemPlacementOption == 0 ? site : null);
-                RaiseProjectEvent(enumSIProjectEventType.SiteConvert, converted.Name, converted.Position, converted);
+                RaiseProjectEvent(enumSIProjectEventType.SiteConvert, converted.Name, (int)newType, converted);
             }
         }
 

@@ -249,7 +249,7 @@ namespace AlroVex.SI.UI.Ribbon
                             break;
                         }
 
-                    // Target types with no rule never enable the command.
+                    // The other target types follow the Convert handler's rules (below).
                     default:
                         break;
                 }
@@ -259,7 +259,8 @@ namespace AlroVex.SI.UI.Ribbon
                 }
             }
 
-            e.CanExecute = flag;
+            // A type the Convert handler converts is enabled when it would convert a selected site.
+            e.CanExecute = flag || SitesToConvert(siteType, selectedMajorRoadOrientation).Any();
         }
 
         private void commandProjectImportFromProject_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -29,6 +29,47 @@ namespace AlroVex.SI.UI.Ribbon
             if (parameters.Length > 1)
                 majorOrientation = (enumSIRoadOrientation)parameters[1];
 
+            List<Site> sites = SitesToConvert(newIntType, majorOrientation);
+            // Nothing qualified, so no conversion runs and no message is shown.
+            if (sites.Any() == false)
+                return;
+
+            try
+            {
+                if (newIntType == enumSIIntersectionTypes.AWSC)
+                {
+                    // check the intersections
+                    foreach (var site in sites)
+                    {
+                        // Every leg is compared to the first sorted leg. An odd difference in
+                        // orientation means a diagonal leg, e.g. 0 and 3, while 0, 2, 4 and 6
+                        // pass.
+                        var legs = site.SortedLegs.ToList();
+
+                        for (int i = 1; i < legs.Count; i++)
+                            if ((legs[i].Orientation - legs[0].Orientation) % 2 != 0)
+                                throw new Exception(Application.Current.TryFindResource("msgboxtextAWSCDiagonalLegNotAllowed") as string);
+
+                        // All-way stop needs 3 or 4 legs. One failing site throws and stops the
+                        // whole batch before any site is converted.
+                        if (site.Legs.Count < 3 || site.Legs.Count > 4)
+                            throw new Exception(Application.Current.TryFindResource("msgboxtextAWSCWrongLegsCount") as string);
+                    }
+                }
+
+                // The naming, placement and ID options from user settings decide how the converted
+                // sites are named and placed.
+                Project.ConvertSites(sites, newIntType, majorOrientation, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option);
+            }
+            catch (Exception ex) { ((MainWindow)Application.Current.MainWindow).showErrorMessage(ex.Message); }
+        }
+
+        /// <summary>
+        /// The selected sites the Convert command converts to the given type (its CanExecute
+        /// enables the type when there is one).
+        /// </summary>
+        private List<Site> SitesToConvert(enumSIIntersectionTypes newIntType, enumSIRoadOrientation? majorOrientation)
+        {
             List<Site> sites = new List<Site>();
             // SPUI, segment and freeway sites are never offered for conversion.
             foreach (var site in GetSelectedSitesForInput(s => !(s.IsSPUI || s.IsSegment) && !s.IsFreeway).ToList())
@@ -101,38 +142,7 @@ namespace AlroVex.SI.UI.Ribbon
                     }
                 }
             }
-            // Nothing qualified, so no conversion runs and no message is shown.
-            if (sites.Any() == false)
-                return;
-
-            try
-            {
-                if (newIntType == enumSIIntersectionTypes.AWSC)
-                {
-                    // check the intersections
-                    foreach (var site in sites)
-                    {
-                        // Every leg is compared to the first sorted leg. An odd difference in
-                        // orientation means a diagonal leg, e.g. 0 and 3, while 0, 2, 4 and 6
-                        // pass.
-                        var legs = site.SortedLegs.ToList();
-
-                        for (int i = 1; i < legs.Count; i++)
-                            if ((legs[i].Orientation - legs[0].Orientation) % 2 != 0)
-                                throw new Exception(Application.Current.TryFindResource("msgboxtextAWSCDiagonalLegNotAllowed") as string);
-
-                        // All-way stop needs 3 or 4 legs. One failing site throws and stops the
-                        // whole batch before any site is converted.
-                        if (site.Legs.Count < 3 || site.Legs.Count > 4)
-                            throw new Exception(Application.Current.TryFindResource("msgboxtextAWSCWrongLegsCount") as string);
-                    }
-                }
-
-                // The naming, placement and ID options from user settings decide how the converted
-                // sites are named and placed.
-                Project.ConvertSites(sites, newIntType, majorOrientation, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option);
-            }
-            catch (Exception ex) { ((MainWindow)Application.Current.MainWindow).showErrorMessage(ex.Message); }
+            return sites;
         }
     }
 }
