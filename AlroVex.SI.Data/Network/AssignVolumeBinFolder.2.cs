@@ -50,6 +50,7 @@ namespace AlroVex.SI.Data
             bin.InitialiseCreatedModifiedInfo();
             bin.VolumeBinFolder = this;
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinAdd, bin.Name, bin.Position, bin);
             return bin;
         }
 
@@ -76,7 +77,10 @@ namespace AlroVex.SI.Data
             }
             clone.VolumeBinFolder = this;
             if (notify)
+            {
                 NotifySortedVolumeBinsChanged();
+                _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinCopy, clone.Name, clone.Position, clone);
+            }
             return clone;
         }
 
@@ -85,6 +89,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void DeleteVolumeBins(List<AssignVolumeBin> bins)
         {
+            int oldPosition = SortedVolumeBins.ToList().IndexOf(bins.FirstOrDefault());
             foreach (AssignVolumeBin bin in bins)
             {
                 foreach (AssignScheme scheme in bin.LinkedAssignSchemes.ToList())
@@ -95,6 +100,7 @@ namespace AlroVex.SI.Data
             foreach (AssignVolumeBin bin in SortedVolumeBins)
                 bin.Position = position++;
             NotifySortedVolumeBinsChanged();
+            _Project?.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDelete, Name, oldPosition, this);
         }
 
         public void NotifySortedVolumeBinsChanged()

@@ -431,23 +431,27 @@ namespace AlroVex.SI.Data
             Entity.SiteVolumeBinFolders.Add(folder.Entity);
             SiteVolumeBinFolders.Add(folder);
             NotifySortedSiteVolumeBinFoldersChanged();
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinFolderAdd, folder, folder.Position, folder);
             return folder;
         }
 
         public void DeleteSiteVolumeBinFolder(SiteVolumeBinFolder folder)
         {
+            int oldPosition = SortedSiteVolumeBinFolders.ToList().IndexOf(folder);
             folder.DeleteVolumeBins(folder.VolumeBins.ToList());
             SiteVolumeBinFolders.Remove(folder);
             Entity.SiteVolumeBinFolders.Remove(folder.Entity);
             folder.Entity.Project = null;
             RenumberPositions(SortedSiteVolumeBinFolders);
             NotifySortedSiteVolumeBinFoldersChanged();
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinFolderDelete, folder.Name, oldPosition, folder);
         }
 
         public void MoveSiteVolumeBinFolder(SiteVolumeBinFolder folder, bool moveDown)
         {
             MoveInList(SortedSiteVolumeBinFolders.ToList(), folder, moveDown);
             NotifySortedSiteVolumeBinFoldersChanged();
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder.Name, folder.Position, folder);
         }
 
         public void MoveSiteVolumeBinsToFolder(IEnumerable<SiteVolumeBin> bins, SiteVolumeBinFolder folder)
@@ -517,22 +521,26 @@ namespace AlroVex.SI.Data
             Entity.AssignVolumeBinFolders.Add(folder.Entity);
             AssignVolumeBinFolders.Add(folder);
             SendPropertyChanged(nameof(SortedAssignVolumeBinFolders));
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinFolderAdd, folder, folder.Position, folder);
             return folder;
         }
 
         public void DeleteAssignVolumeBinFolder(AssignVolumeBinFolder folder)
         {
+            int oldPosition = SortedAssignVolumeBinFolders.ToList().IndexOf(folder);
             folder.DeleteVolumeBins(folder.VolumeBins.ToList());
             AssignVolumeBinFolders.Remove(folder);
             Entity.AssignVolumeBinFolders.Remove(folder.Entity);
             RenumberPositions(SortedAssignVolumeBinFolders);
             SendPropertyChanged(nameof(SortedAssignVolumeBinFolders));
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinFolderDelete, folder.Name, oldPosition, folder);
         }
 
         public void MoveAssignVolumeBinFolder(AssignVolumeBinFolder folder, bool moveDown)
         {
             MoveInList(SortedAssignVolumeBinFolders.ToList(), folder, moveDown);
             SendPropertyChanged(nameof(SortedAssignVolumeBinFolders));
+            RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, folder.Name, folder.Position, folder);
         }
 
         public void MoveAssignVolumeBinsToFolder(IEnumerable<AssignVolumeBin> bins, AssignVolumeBinFolder folder)
@@ -558,7 +566,7 @@ namespace AlroVex.SI.Data
             {
                 AssignVolumeBinFolder newFolder = AddNewAssignVolumeBinFolder(GetCopyName(folder.Name, AssignVolumeBinFolders.Select(f => f.Name), Math.Max(1, (int)namingSuffixOption)));
                 foreach (AssignVolumeBin bin in folder.SortedVolumeBins.ToList())
-                    newFolder.CloneVolumeBin(bin, namingSuffixOption, idSuffixOption, newItemPlacementOption, separatorOption, false);
+                    newFolder.CloneVolumeBin(bin, namingSuffixOption, idSuffixOption, newItemPlacementOption, separatorOption, true);
             }
         }
 

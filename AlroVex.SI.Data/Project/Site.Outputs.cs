@@ -103,7 +103,11 @@ namespace AlroVex.SI.Data
         internal void ClearSIDiagnostics()
         {
             foreach (SIDiagnostic diagnostic in SIDiagnostics.ToList())
+            {
                 RemoveChild(SIDiagnostics, Entity.SIDiagnostics, diagnostic, diagnostic.Entity);
+                // Off the project too, or the stored message stays there with no site.
+                diagnostic.Entity.Project = null;
+            }
         }
 
         /// <summary>

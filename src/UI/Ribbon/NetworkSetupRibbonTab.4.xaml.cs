@@ -230,7 +230,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 // Folders are cloned before networks, using the user's naming, placement and ID
                 // suffix options.
-                Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, false, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, false);
+                Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, false, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
 
             // Convert the network selected to a list
@@ -240,7 +240,7 @@ namespace AlroVex.SI.UI.Ribbon
             // Networks in list
             if (selectedNetworks.Count > 0)
             {
-                Project.CloneNetworks(selectedNetworks ,null, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, false);
+                Project.CloneNetworks(selectedNetworks ,null, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
         }
 

@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.Ribbon
             // this.
             if (selectedFolders.Count > 0)
             {
-                Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, true, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, false);
+                Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, true, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
 
             // Networks listed in PreviouslyClonedItems are skipped, so this second pass does not
@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 // A null second argument is passed here. The folder pass above passes true at the
                 // matching point.
-                Project.CloneNetworksWithSites(selectedNetworks, null, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, false);
+                Project.CloneNetworksWithSites(selectedNetworks, null, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
         }
 

@@ -681,7 +681,7 @@ namespace AlroVex.SI.UI.Ribbon
                     (enumSIIDSuffixOptions)UserSettingsManager.UserOptions.ID_suffix_option,
                     (enumSINewItemPlacementOptions)UserSettingsManager.UserOptions.New_item_placement_option,
                     UserSettingsManager.UserOptions.ID_separator_option,
-                    false);
+                    true);
             }
         }
 

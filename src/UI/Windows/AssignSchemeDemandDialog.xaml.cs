@@ -148,6 +148,7 @@ namespace AlroVex.SI.UI.Windows {
             }
 
             AssignScheme.NotifyAssignSchemeDemandScenariosChanged();
+            DialogEdited = true;
         }
 
         #endregion Master list drag and drop support
@@ -410,6 +411,7 @@ namespace AlroVex.SI.UI.Windows {
 
         private void commandMoveUpAssignScenario_Executed(object sender, ExecutedRoutedEventArgs e) {
             AssignScheme.MoveSchemeDemandScenario(SelectedAssignSchemeDemandScenario, true);
+            DialogEdited = true;
         }
 
         private void commandMoveUpAssignScenario_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
@@ -443,6 +445,7 @@ namespace AlroVex.SI.UI.Windows {
 
         private void commandMoveDownAssignScenario_Executed(object sender, ExecutedRoutedEventArgs e) {
             AssignScheme.MoveSchemeDemandScenario(SelectedAssignSchemeDemandScenario, false);
+            DialogEdited = true;
         }
 
         private void commandMoveDownAssignScenario_CanExecute(object sender, CanExecuteRoutedEventArgs e) {

@@ -372,8 +372,9 @@ namespace AlroVex.SI.UI.Windows
                         }
                         break;
                     case enumSIProjectEventType.VolumeBinFolderDelete:
-                        // This case submits no changes, and it selects in the volume store pane's
-                        // lists rather than the main bin trees.
+                        // This case selects in the volume store pane's lists rather than the main
+                        // bin trees.
+                        SubmitDataChanges(null);
                         ApplicationStatus = 0;
                         int? oldVolumeBinFolderPos = e.eventdata1 as int?;
                         if (UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode) {

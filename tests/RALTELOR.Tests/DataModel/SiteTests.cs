@@ -248,6 +248,45 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ClonesAndVolumeStoreChangesAreSavedOnTheirEventsAndARunLeavesOnlyItsMessages()
+        {
+            // The main window saves the project on each event these raise; nothing else saves here.
+            var raised = new List<enumSIProjectEventType>();
+            Project.ProjectEvent += (s, e) => { raised.Add(e.eventtype); _db.SaveChanges(); };
+            Project.AddNewNetwork(null, null);
+            // The ribbon's Clone.
+            Project.CloneNetworks(Project.AllNetworks.ToList(), null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            AssignVolumeBinFolder zones = Project.AddNewAssignVolumeBinFolder("Zones");
+            AssignVolumeBin group = zones.AddNewVolumeBin(null);
+            zones.CloneVolumeBin(group, enumSINamingSuffixOptions.Default, enumSIIDSuffixOptions.Increment, enumSINewItemPlacementOptions.End, enumSIIDSeparatorOptions.None, true);
+            zones.DeleteVolumeBins(new List<AssignVolumeBin> { group });
+            Project.AddNewSiteVolumeBinFolder("Counts");
+            Project.MoveSiteVolumeBinFolder(Project.AddNewSiteVolumeBinFolder("Surveys"), true);
+            Project.DeleteSiteVolumeBinFolder(Project.AddNewSiteVolumeBinFolder("Old"));
+            Assert.Equal(new[] { enumSIProjectEventType.NetworkCopy, enumSIProjectEventType.VolumeBinFolderAdd, enumSIProjectEventType.VolumeBinAdd, enumSIProjectEventType.VolumeBinCopy,
+                enumSIProjectEventType.VolumeBinDelete, enumSIProjectEventType.VolumeBinFolderAdd, enumSIProjectEventType.VolumeBinFolderAdd, enumSIProjectEventType.VolumeBinDataChange,
+                enumSIProjectEventType.VolumeBinFolderAdd, enumSIProjectEventType.VolumeBinDelete, enumSIProjectEventType.VolumeBinFolderDelete }, raised.SkipWhile(t => t != enumSIProjectEventType.NetworkCopy));
+
+            string file = _db.DatabaseFileName;
+            _db.Dispose();
+            _db = SIProjectDB.OpenSIProjectDB(file);
+            Assert.Equal(2, Project.AllNetworks.Count());
+            AssignVolumeBinFolder reopenedZones = Project.SortedAssignVolumeBinFolders.Single();
+            Assert.NotEqual(group.Name, reopenedZones.VolumeBins.Single().Name);
+            Assert.Equal(new[] { "Surveys", "Counts" }, Project.SortedSiteVolumeBinFolders.Select(f => f.Name));
+
+            // Two runs of a site, each saved: the first warns of no volumes, the second is refused.
+            Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Process();
+            _db.SaveChanges();
+            site.SortedExistingMovVehODs.First().ExistingMovVehODMCs.First().Volume = -1;
+            site.Process();
+            SaveAndReopen();
+            Assert.Equal(3, _db.Set<AlroVex.SI.Entities.ProjectDB.SIDiagnostic>().Single().Message_type);
+        }
+
+        [Fact]
         public void AVolumeBinLinkedToAScenarioTakesThePlaceOfItsLinksAndIsUnlinkedWhenDeleted()
         {
             Site site = AddSite();
