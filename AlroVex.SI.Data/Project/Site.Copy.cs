@@ -72,8 +72,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A site of the same type and legs as the source site with the given model's defaults (to
-        /// compare the site with a model's defaults).
+        /// A site of the same type and legs as the source site with the given model's defaults, the
+        /// sequence of signals and the default scenario (to compare the site with a model's defaults).
         /// </summary>
         public Site(string name, enumSIIntersectionTypes sitetype, Model model, Site source)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -86,6 +86,8 @@ namespace AlroVex.SI.Data
             BuildLegs(source.SortedLegs.Select(l => (l.Orientation, l.LegGeometry)).ToList());
             foreach (Movement_vehicle_od od in Movement_vehicle_ods)
                 od.Exists = source.Movement_vehicle_ods.Any(m => m.Origin == od.Origin && m.Destination == od.Destination && m.Exists);
+            CreateSequenceFromModel();
+            CreateDefaultScenario();
         }
 
         /// <summary>

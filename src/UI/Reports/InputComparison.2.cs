@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.Reports
 						// Value 2 is replaced by "2_HCM" when the owning site has Hcm set, so the
 						// shown text depends on that flag as well as on the stored code. Sites,
 						// legs and lanes reach the flag through their parent chain.
-						if (propertyName == "Sitetype" && firstValue.ToString() == "2" &&
+						if (propertyName == "Sitetype" && System.Convert.ToInt32(firstValue) == 2 &&
 						    firstObject is Site && ((Site)firstObject).Hcm)
 						{
 							firstValue = "2_HCM";
@@ -187,7 +187,7 @@ namespace AlroVex.SI.UI.Reports
 
 						// The Hcm test reads the first object, so the second side shows "2_HCM"
 						// only when the first object's site has Hcm set.
-						if (propertyName == "Sitetype" && secondValue.ToString() == "2" &&
+						if (propertyName == "Sitetype" && System.Convert.ToInt32(secondValue) == 2 &&
 						    firstObject is Site && ((Site)firstObject).Hcm)
 						{
 							secondValue = "2_HCM";

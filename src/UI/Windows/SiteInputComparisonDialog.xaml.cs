@@ -110,9 +110,9 @@ namespace AlroVex.SI.UI.Windows
             if (null != Project && Project.AllSites.Any() && e.OldValue is null)
             {
                 radioBtnProjectACurrentProject.IsEnabled = true;
-                ProjectASourceOptions = (int)enumSIUIDataComparisonProjectSourceOptions.CurrentProject;
+                ProjectASourceOptions = 0;
                 radioBtnProjectBCurrentProject.IsEnabled = true;
-                ProjectBSourceOptions = (int)enumSIUIDataComparisonProjectSourceOptions.CurrentProject;
+                ProjectBSourceOptions = 0;
             }
         }
 

@@ -2,9 +2,9 @@ namespace AlroVex.SI.UI.Windows
 {
     public enum enumSIUIDataComparisonProjectSourceOptions
     {
-        OtherProject,
-        CurrentProject,
-        ThisProject
+        CurrentProject = 0,
+        OtherProject = 1,
+        ThisProject = CurrentProject
     }
 
     public enum enumSIUIDataComparisonSelectFromOptions

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.UI.Classes;
+using Xunit;
+
+namespace RALTELOR.Tests.Reports
+{
+    /// <summary>
+    /// The data side of the Site Input Comparison with the model defaults (the report itself is a
+    /// WPF flow document): the defaults site the dialog makes for the core and the external model
+    /// has the scenario and sequence the report reads, and a value site A changed compares as
+    /// different from the defaults.
+    /// </summary>
+    public class SiteInputComparisonDefaultsTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-inputcomparison-" + Guid.NewGuid().ToString("N"));
+        private readonly SIProjectDB _db;
+
+        public SiteInputComparisonDefaultsTests()
+        {
+            Directory.CreateDirectory(_folder);
+            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
+            _db.CreateSIProject("Town centre");
+        }
+
+        public void Dispose()
+        {
+            _db.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void ASiteComparesWithItsCoreAndExternalModelDefaults()
+        {
+            Project project = _db.CurrentProject;
+            project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.Models.First(m => m.Usermodel), null, project.SortedSiteFolders.First(), 4);
+            Site siteA = project.AllSites.Last();
+            Lane_approach approachA = siteA.Legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedApproachLanes.First().LaneApproach;
+            approachA.Basic_saturation_flow += 150;
+
+            // The dialog's core model (a user model's base model) and external model (the site's).
+            Model core = SIResourceManager.Models.FirstOrDefault(i => i.Base_model_id == siteA.Model.Base_model_id);
+            foreach (Model model in new[] { core, siteA.Model })
+            {
+                var defaults = new Site("Defaults - " + model.DisplayName, siteA.Sitetype, model, siteA);
+                if (!defaults.IsMovControlDataInitiated)
+                    defaults.ResetMovControlData();
+
+                Assert.Equal(enumSISiteScenarioVolumeTypes.Standard, defaults.SelectedSiteScenario.VolumeType);
+                Assert.Contains(defaults.SortedSequences, s => s.Is_selected && siteA.SortedSequences.Any(a => a.Name == s.Name));
+                Lane_approach approachB = defaults.Legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedApproachLanes.First().LaneApproach;
+                Assert.False(new ValueComparer("Basic_saturation_flow", approachA.Basic_saturation_flow, approachB.Basic_saturation_flow, "{0}").IsEquals);
+                Assert.True(new ValueComparer("Capacity_adjustment", approachA.Capacity_adjustment, approachB.Capacity_adjustment, "{0}").IsEquals);
+            }
+            Assert.NotSame(core, siteA.Model);
+        }
+    }
+}
