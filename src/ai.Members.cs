@@ -60,7 +60,8 @@ internal partial class ai
     /// The licensing part of the main window's start: reads the licensing settings, takes the
     /// product licence the start read and checked (EVMEVIK.App.ProductLicence) and fills the
     /// licence state from it. Unless the web licence check is skipped, a stored floating licence
-    /// is restored as well. Unlicensed, the main window's licensing tab is selected.
+    /// is restored as well. Unlicensed, the main window's licensing tab is selected. The start
+    /// ends when the licensing method's own work has ended.
     /// </summary>
     internal static async Task StartupAsync(bool skipWebLicenseCheck)
     {
@@ -75,6 +76,9 @@ internal partial class ai
             await st_oLicenseFileHandler.RefreshLicenseStateAsync();
         }
         a(System.Windows.Application.Current.MainWindow as AlroVex.SI.UI.Windows.MainWindow);
+        // The licensing method set above takes its licence (floating seat, licence file) after
+        // a pause; the start ends when it has.
+        await LicenseManagerSingleton.LicensingMethodWork;
     }
 
     /// <summary>

@@ -52,8 +52,14 @@ namespace AlroVex.SI.Data
         {
             if (includeSite)
             {
+                SIProjectDB db = Project?.SIProjectDB;
                 foreach (Outputset outputset in Outputsets.Where(o => o.Network_id == null && o.Entity.DBNetwork == null).ToList())
+                {
                     RemoveChild(Outputsets, Entity.Outputsets, outputset, outputset.Entity);
+                    // Deleted as a network's are, or the set and its output rows stay with no site.
+                    if (db != null && db.Entry(outputset.Entity).State != Microsoft.EntityFrameworkCore.EntityState.Detached)
+                        db.Remove(outputset.Entity);
+                }
             }
             if (includeNetworks)
             {

@@ -266,11 +266,22 @@ namespace AlroVex.SI.Licensing
         }
 
         /// <summary>
+        /// The work of the last licensing method set (its licence read and dialogs); the start
+        /// awaits it so the command-line batch reads the licence that method takes.
+        /// </summary>
+        internal static Task LicensingMethodWork = Task.CompletedTask;
+
+        /// <summary>
         /// This is an async void callback, so WPF's property set returns at the first await. The
-        /// licence read and the dialogs run afterwards on the dispatcher, and exceptions from them
-        /// are not seen by whoever set LicensingMethod.
+        /// licence read and the dialogs run afterwards on the dispatcher, kept in
+        /// LicensingMethodWork; exceptions from them are not seen by whoever set LicensingMethod.
         /// </summary>
         private static async void LicensingMethodChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
+        {
+            await (LicensingMethodWork = LicensingMethodChangedAsync(e));
+        }
+
+        private static async Task LicensingMethodChangedAsync(DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue != e.OldValue)
             {

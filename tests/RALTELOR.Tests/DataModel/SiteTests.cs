@@ -248,7 +248,7 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
-        public void ClonesAndVolumeStoreChangesAreSavedOnTheirEventsAndARunLeavesOnlyItsMessages()
+        public void ClonesAndVolumeStoreChangesAreSavedOnTheirEventsAndARunLeavesOnlyItsMessagesAndOutputs()
         {
             // The main window saves the project on each event these raise; nothing else saves here.
             var raised = new List<enumSIProjectEventType>();
@@ -275,12 +275,20 @@ namespace RALTELOR.Tests.DataModel
             Assert.NotEqual(group.Name, reopenedZones.VolumeBins.Single().Name);
             Assert.Equal(new[] { "Surveys", "Counts" }, Project.SortedSiteVolumeBinFolders.Select(f => f.Name));
 
-            // Two runs of a site, each saved: the first warns of no volumes, the second is refused.
+            // Runs of a site as the batch runs them, each saved: two warn of no volumes, the last is refused.
             Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Site site = Project.AllSites.Single();
+            site.RemoveOutputset(false, false, true);
             site.Process();
             _db.SaveChanges();
+            site.RemoveOutputset(false, false, true);
+            site.Process();
+            SaveAndReopen();
+            int outputset = _db.Set<AlroVex.SI.Entities.ProjectDB.Outputset>().Single().Outputset_id;
+            Assert.All(_db.Set<AlroVex.SI.Entities.ProjectDB.Output_movement_vehicle_od>(), r => Assert.Equal(outputset, r.Outputset_id));
+            site = Project.AllSites.Single();
             site.SortedExistingMovVehODs.First().ExistingMovVehODMCs.First().Volume = -1;
+            site.RemoveOutputset(false, false, true);
             site.Process();
             SaveAndReopen();
             Assert.Equal(3, _db.Set<AlroVex.SI.Entities.ProjectDB.SIDiagnostic>().Single().Message_type);
