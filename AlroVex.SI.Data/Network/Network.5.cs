@@ -183,13 +183,15 @@ namespace AlroVex.SI.Data
         #region Cloning
 
         /// <summary>
-        /// A copy of the network with the same sites (no outputs), put in the same folder.
+        /// A copy of the network with the same sites (no outputs), of the same project but in no
+        /// folder until it is placed. With includeAssignSchemes, the network's schemes are copied
+        /// too.
         /// </summary>
-        public Network Clone()
+        public Network Clone(bool includeAssignSchemes = false)
         {
-            Network clone = new Network(RecordCopier.CloneNetwork(Entity, null, false, null));
+            Network clone = new Network(RecordCopier.CloneNetwork(Entity, null, includeAssignSchemes, null));
             clone.NetworkID = Project.GetNewUniqueName(NetworkID, Project == null ? Enumerable.Empty<string>() : Project.AllNetworks.Select(n => n.NetworkID));
-            NetworkFolder?.AddNetwork(clone);
+            clone.Project = Project;
             return clone;
         }
 

@@ -641,7 +641,7 @@ namespace AlroVex.SI.Data
             foreach (Network network in networks.OrderBy(n => n.NetworkFolderPosition).ThenBy(n => n.Position).ToList())
             {
                 RaiseProjectEvent(enumSIProjectEventType.NetworkCopyStart, network.Name, null, null);
-                Network clone = network.Clone();
+                Network clone = network.Clone(true);
                 NameNetworkCopy(clone, network, namingSuffixOption, idSuffixOption, separatorOption);
                 NetworkFolder folder = targetFolder ?? network.NetworkFolder;
                 PlaceNetwork(clone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
@@ -651,8 +651,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Copies each network together with copies of its sites, which go into a new site folder
-        /// named after the network.
+        /// Copies each network (with its assign schemes) together with copies of its sites, which go
+        /// into a new site folder named after the network.
         /// </summary>
         public void CloneNetworksWithSites(List<Network> networks, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
         {
@@ -660,7 +660,7 @@ namespace AlroVex.SI.Data
                 CloneNetworkWithSites(network, targetFolder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, notify);
         }
 
-        public Network CloneNetworkWithSites(Network network, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
+        public Network CloneNetworkWithSites(Network network, NetworkFolder targetFolder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify, bool includeAssignSchemes = true)
         {
             RaiseProjectEvent(enumSIProjectEventType.NetworkCopyStart, network.Name, null, null);
             var siteMap = new Dictionary<Site, Site>();
@@ -677,7 +677,7 @@ namespace AlroVex.SI.Data
                     siteMap.Add(site, clone);
                 }
             }
-            Network networkClone = network.CloneWithSites(siteMap, false, false, false, null);
+            Network networkClone = network.CloneWithSites(siteMap, false, includeAssignSchemes, false, null);
             NameNetworkCopy(networkClone, network, namingSuffixOption, idSuffixOption, separatorOption);
             NetworkFolder folder = targetFolder ?? network.NetworkFolder;
             PlaceNetwork(networkClone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
@@ -839,7 +839,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public Network ExportAssignNetworkFlows(Network network, AssignScheme assignScheme, NetworkFolder folder, int namingSuffixOption, int newItemPlacementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
-            Network exported = CloneNetworkWithSites(network, folder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, false);
+            Network exported = CloneNetworkWithSites(network, folder, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption, false, false);
             exported.TakeAssignFlowsFrom(network, assignScheme);
             RaiseProjectEvent(enumSIProjectEventType.NetworkCopy, exported.Name, exported.Position, exported);
             return exported;

@@ -913,11 +913,10 @@ namespace AlroVex.SI.UI.ProjectPanes
             base.ProjectPropertyChanged(e);
 
             //Clear all selected items:
-            TreeviewNetworkList.SelectedItems.Clear();
-            // Clearing SelectedItems directly raises no notification. Both notifications are sent
-            // by hand so that bindings and the PropertyChanged handler see the empty selection.
-            TreeviewNetworkList.NotifySelectedItemsChanged();
-            TreeviewNetworkList.NotifySelectedItemEnhancedChanged();
+            // DeselectAll clears the item picked last too (the route input item reads it) and sends
+            // both notifications, so that bindings and the PropertyChanged handler see the empty
+            // selection.
+            TreeviewNetworkList.DeselectAll();
         }
     }
 }

@@ -163,13 +163,25 @@ namespace AlroVex.SI.UI.Ribbon
             ((AddAssignWizardViewModel)window.DataContext).SelectedNetwork = 
                 selectedNetwork ?? Project.AllNetworks.FirstOrDefault(n => n.DriveOnLeft == modelNetwork.DriveOnLeft);
 
+            var zoneGroupsBefore = Project.AssignVolumeBinFolders.SelectMany(f => f.VolumeBins).ToList();
             window.Owner = MainWindow;
             window.ShowDialog();
             // Only an accepted wizard goes on to the created message; cancel or close returns
-            // here.
+            // here. The wizard's copy of the network is put in a folder only on Finish; on cancel
+            // its scheme is unlinked from the zone group and the zone groups the wizard made are
+            // deleted, so neither the copy nor they are kept.
             var dialogResult = window.DialogResult;
             if (dialogResult != true)
             {
+                var wizard = (AddAssignWizardViewModel)window.DataContext;
+                if (wizard.SelectedAssignScheme != null)
+                    wizard.SelectedAssignScheme.VolumeBin = null;
+                foreach (AssignVolumeBinFolder binFolder in Project.AssignVolumeBinFolders.ToList())
+                {
+                    List<AssignVolumeBin> wizardZoneGroups = binFolder.VolumeBins.Except(zoneGroupsBefore).ToList();
+                    if (wizardZoneGroups.Any())
+                        binFolder.DeleteVolumeBins(wizardZoneGroups);
+                }
                 return;
             }
 

@@ -197,13 +197,13 @@ namespace AlroVex.SI.UI.Ribbon
             IEnumerable<Network> networksToClone = MainWindow.NetworkProjectPane.TreeviewNetworkList
                 .SelectedItems
                 .OfType<Network>()
-                .Where(n => n.NetworkType == enumSINetworkTypes.NETWORK_ASSIGNMENT);
+                .Where(n => n.NetworkType == enumSINetworkTypes.NETWORK_ASSIGNMENT).ToList();
 
             // Only folders whose every network is an assignment network count; a folder with no
             // networks passes too, since All is true on an empty list.
             var selectedFolders = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems
                 .OfType<NetworkFolder>()
-                .Where(f => f.Networks.All(n => n.NetworkType == enumSINetworkTypes.NETWORK_ASSIGNMENT));
+                .Where(f => f.Networks.All(n => n.NetworkType == enumSINetworkTypes.NETWORK_ASSIGNMENT)).ToList();
 
             // Each qualifying folder is cloned whole through CloneNetworkFolder, with its own set
             // of user naming, placement and ID options.
@@ -219,8 +219,7 @@ namespace AlroVex.SI.UI.Ribbon
             List<Network> Networks = new List<Network>();
 
             // Networks inside a folder cloned above are skipped so the same network is not cloned
-            // twice. selectedFolders is a deferred query, so it is evaluated again for each
-            // network.
+            // twice. Both lists were read before the folder pass, whose copies the window selects.
             foreach (Network network in networksToClone.Where(n => !selectedFolders.Contains(n.NetworkFolder)))
             {
                 Networks.Add(network);

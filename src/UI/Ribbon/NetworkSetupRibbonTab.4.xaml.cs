@@ -225,6 +225,11 @@ namespace AlroVex.SI.UI.Ribbon
             List<NetworkFolder> selectedFolders
                 = MainWindow.TreeViewNetworks.SelectedItems.OfType<NetworkFolder>().ToList();
 
+            // Convert the network selected to a list (before the folder pass, whose copies the
+            // window selects as they are made)
+            List<Network> selectedNetworks
+                = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>().Where(n => !selectedFolders.Contains(n.NetworkFolder)).ToList();
+
             // Folders in list
             if (selectedFolders.Count > 0)
             {
@@ -232,10 +237,6 @@ namespace AlroVex.SI.UI.Ribbon
                 // suffix options.
                 Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, false, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
-
-            // Convert the network selected to a list
-            List<Network> selectedNetworks
-                = MainWindow.TreeViewNetworks.SelectedItems.OfType<Network>().Where(n => !selectedFolders.Contains(n.NetworkFolder)).ToList();
 
             // Networks in list
             if (selectedNetworks.Count > 0)

@@ -66,6 +66,10 @@ namespace AlroVex.SI.UI.Ribbon
         {
             var selectedFolders = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems.OfType<NetworkFolder>().ToList();
 
+            // Networks in a selected folder are skipped, so the second pass does not clone them
+            // again; the selection is read before the folder pass, whose copies the window selects.
+            var selectedNetworks = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems.OfType<Network> ().Where(x => !selectedFolders.Contains(x.NetworkFolder)).ToList();
+
             // Selected folders are cloned first. Networks are handled in a separate pass after
             // this.
             if (selectedFolders.Count > 0)
@@ -73,9 +77,6 @@ namespace AlroVex.SI.UI.Ribbon
                 Project.CloneNetworkFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, true, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option, true);
             }
 
-            // Networks listed in PreviouslyClonedItems are skipped, so this second pass does not
-            // clone them again.
-            var selectedNetworks = MainWindow.NetworkProjectPane.TreeviewNetworkList.SelectedItems.OfType<Network> ().Where(x => !selectedFolders.Contains(x.NetworkFolder)).ToList();
             if (selectedNetworks.Any())
             {
                 // A null second argument is passed here. The folder pass above passes true at the

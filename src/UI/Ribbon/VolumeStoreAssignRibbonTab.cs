@@ -149,6 +149,9 @@ namespace AlroVex.SI.UI.Ribbon
             modelSchema.UpdateTripMatrixZones();
             // Only the volume set follows the user's ID suffix option.
             modelSchema.AddNewVolumeSetWithIDOption((enumSIIDSuffixOptions)UserSettingsManager.UserOptions.ID_suffix_option);
+            // The add event above saved the zone group alone; this one saves its zones, trip
+            // matrix zones and volume set.
+            Project.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, modelSchema.Name, modelSchema.Position, modelSchema);
         }
 
         private void commandMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)

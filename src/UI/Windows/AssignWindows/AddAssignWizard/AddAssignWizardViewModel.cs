@@ -125,6 +125,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
             {
                 Configuration.DeleteZone(schemeZones.Zone);
             }
+            SelectedAssignScheme.VolumeBin = null;
             
             NewVolumeBin = null;
             SelectedVolumeBin = null;

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// The assign wizard's copy of a network when the wizard is cancelled, a folder of assignment
+    /// networks cloned as the network tab's Clone and Clone With Sites clone it, and a zone group
+    /// made as the volume store's New makes it, each saved as the main window saves on the
+    /// project's events, then reopened.
+    /// </summary>
+    public partial class NetworkTests
+    {
+        [Fact]
+        public void ClonesOfAssignmentNetworksKeepTheirSchemeAndACancelledWizardLeavesNoCopy()
+        {
+            Project project = _db.CurrentProject;
+            // The main window saves the project on the events; nothing else saves here.
+            project.ProjectEvent += (s, e) => _db.SaveChanges();
+            Network network = BuildCorridor();
+            AssignVolumeBin bin = ZoneGroup(project);
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 300;
+
+            // The wizard copies the network it is given and makes a zone group and a scheme on it;
+            // its Cancel unlinks the scheme and deletes the zone groups it made.
+            Network wizardCopy = network.Clone();
+            AssignVolumeBin wizardBin = bin.VolumeBinFolder.AddNewVolumeBin(null);
+            wizardBin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.Enabled);
+            AssignScheme wizardScheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = wizardBin };
+            wizardScheme.PopulateSchemeZones();
+            wizardScheme.SchemeFolder = wizardCopy.AddNewAssignSchemeFolder();
+            Assert.Equal(new[] { network }, project.AllNetworks);
+            wizardScheme.VolumeBin = null;
+            wizardBin.VolumeBinFolder.DeleteVolumeBins(new List<AssignVolumeBin> { wizardBin });
+
+            // The network becomes an assignment network; cloned once, its folder holds two.
+            network.NetworkType = enumSINetworkTypes.Assign;
+            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
+            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
+            scheme.PopulateSchemeZones();
+            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, bin.SortedVolumeSets.Single()).Analyse = true;
+            Route route = network.Routes.Single();
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            NetworkFolder folder = network.NetworkFolder;
+            project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 1, false, 1, enumSIIDSeparatorOptions.None, true);
+            project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 1, true, 1, enumSIIDSeparatorOptions.None, true);
+
+            // The volume store's New: the zone group, then its zones and volume set, then the event
+            // the window saves them on; a later dialog's Cancel undoes only what is not saved.
+            AssignVolumeBin newBin = bin.VolumeBinFolder.AddNewVolumeBin(null);
+            for (int i = 0; i < 2; i++)
+                newBin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.IDNumeric);
+            newBin.UpdateTripMatrixZones();
+            newBin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
+            project.RaiseProjectEvent(enumSIProjectEventType.VolumeBinDataChange, newBin.Name, newBin.Position, newBin);
+            _db.BeginEdit();
+            _db.CancelEdit();
+
+            string file = Path.Combine(_folder, "reopened.sip");
+            Assert.True(SIProjectDB.BackupSIProjectDB(file, _db));
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(file))
+            {
+                Project reopenedProject = reopened.CurrentProject;
+                Assert.Equal(new[] { 2, 2, 2 }, reopenedProject.SortedNetworkFolders.Select(f => f.Networks.Count));
+                foreach (Network copy in reopenedProject.AllNetworks)
+                {
+                    Assert.Equal(2, copy.AssignScheme.SchemeZones.Sum(z => z.ZoneConnections.Count));
+                    new NetworkEngine().Process(copy);
+                    Assert.Equal(300f, copy.AssignScheme.OutputAssignScheme.OutputAssignODs.Single().OutputAssignODPerformance.Flow_total);
+                }
+                AssignVolumeBin[] bins = reopenedProject.AssignVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).ToArray();
+                Assert.Equal(new[] { bin.Name, newBin.Name }, bins.Select(b => b.Name));
+                Assert.Equal(2, bins[1].Zones.Count);
+                Assert.Single(bins[1].VolumeSets);
+            }
+        }
+    }
+}
