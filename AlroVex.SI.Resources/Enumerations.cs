@@ -911,7 +911,7 @@ namespace AlroVex.SI.Resources
         CircularIntersection = 26,
         MCUD = 27,
         TCT = 28,
-        TwoWayGiveWay = 29,
+        TwoWayGiveWay = GivewayYield, // the give-way site, as the after-conversion message names it
         CFI = 30,
         CUSTOM = 31,
         Interchange = 32,

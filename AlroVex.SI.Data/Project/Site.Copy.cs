@@ -152,9 +152,11 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A site of another type made from this one: the new type's defaults, the legs (turned so
-        /// the first leg takes the given road orientation), lanes by leg geometry, the movement
-        /// classes and the volumes, and the sequence of signals.
+        /// A site of another type made from this one: the new type's defaults, the legs, lanes by
+        /// leg geometry, the movement classes and the volumes, and the sequence of signals. A
+        /// give-way or two-way stop site has the legs of the major road (the given road orientation
+        /// and its opposite, north-south without one, as the Convert command takes it) uncontrolled
+        /// and the other legs give-way or stop.
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
@@ -188,6 +190,12 @@ namespace AlroVex.SI.Data
                     }
                 }
                 od.CalculateTotalVolume();
+            }
+            if (converted.isGivewayYield || converted.isTwoWayStop)
+            {
+                int major = (int)orientation.GetValueOrDefault();
+                foreach (Leg leg in converted.Legs)
+                    leg.Approach_control = (int)(leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4) ? enumSIApproachControl.Uncontrolled : converted.isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
             }
             converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();

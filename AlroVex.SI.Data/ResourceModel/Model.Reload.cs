@@ -7,7 +7,7 @@ namespace AlroVex.SI.Resources
     {
         /// <summary>
         /// Drops the wrappers of the child records, so they are made again from the stored records
-        /// on their next read.
+        /// on their next read, and tells the views of the model to read it again.
         /// </summary>
         internal void Reload()
         {
@@ -18,6 +18,7 @@ namespace AlroVex.SI.Resources
             }
             _Createddate = null;
             _Lastmodifieddate = null;
+            SendPropertyChanged(string.Empty);
         }
     }
 }

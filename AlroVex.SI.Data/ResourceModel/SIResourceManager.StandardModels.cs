@@ -94,6 +94,7 @@ namespace AlroVex.SI.Resources
                 db.Add(new R.Repository_site { Name = TemplateSiteName, Title = TemplateSiteName, Type = (int)enumSITemplateTypes.SITE_BLANK, Model_signature = signature, File_path = TemplateFileName });
                 var network = new R.Repository_network { Name = TemplateNetworkName, Title = TemplateNetworkName, ModelSignature = signature, File_path = TemplateFileName };
                 network.Repository_network_networkgroups.Add(new R.Repository_network_networkgroup { Networkgroup_id = (int)enumSINetworkTemplateGroups.MimeviaMainNetworksTemplates });
+                network.Repository_network_networkgroups.Add(new R.Repository_network_networkgroup { Networkgroup_id = (int)enumSINetworkTemplateGroups.All_Templates });
                 db.Add(network);
             }
             var displays = db.Set<R.Res_movementdisplay>();

@@ -179,7 +179,7 @@ namespace AlroVex.SI.Resources
 
         /// <summary>
         /// Gives the target model the values and records of the source model and saves the resource
-        /// database; the target keeps its id in the database.
+        /// database; the target keeps its id, its place and whether it is a user model.
         /// </summary>
         public static void ReplaceModel(Model target, Model source)
         {
@@ -187,7 +187,7 @@ namespace AlroVex.SI.Resources
             var record = target.Entity;
             foreach (PropertyInfo property in RecordProperties(record.GetType()))
             {
-                if (property.Name == "Model_id")
+                if (property.Name == "Model_id" || property.Name == "Position" || property.Name == "Usermodel")
                     continue;
                 if (IsCollection(property))
                 {

@@ -192,18 +192,19 @@ namespace AlroVex.SI.UI.Windows
                 Mouse.OverrideCursor = Cursors.Wait;
 
                 string selectedModelSignature = dlg.GetSelectedModelSignature();
-                // Cloning keeps the stock model itself unchanged. The copy becomes the live model
-                // under the name the user gave.
+                // Cloning keeps the stock model itself unchanged. The copy's values and records go
+                // into the stored user model, which keeps its name and takes a signature of its own;
+                // the dialog goes on editing the stored model.
                 Model cloneResetModel = SIResourceManager.CloneModel(SIResourceManager.Models.FirstOrDefault(i => i.Signature == selectedModelSignature), false);
 
                 cloneResetModel.Name = Model.Name;
+                cloneResetModel.RenewSignature();
 
                 SIResourceManager.ReplaceModel(Model, cloneResetModel);
 
-                Model = cloneResetModel;
                 // The user options follow the new model's signature, because the replaced model's
                 // signature is no longer valid.
-                UserOptions.Model_signature = cloneResetModel.Signature;
+                UserOptions.Model_signature = Model.Signature;
 
                 Model.CurrentMCClass = 1;
                 _backupModel = Model.Clone();
