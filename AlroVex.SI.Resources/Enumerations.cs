@@ -638,16 +638,22 @@ namespace AlroVex.SI.Resources
         railway
     }
 
+    /// <summary>
+    /// A leg's approach control (Leg.Approach_control), numbered as the reports and site drawings
+    /// read it: 0 none, 1 major road (continuous), 2 give-way (yield under HCM), 3 stop, 4 freeway,
+    /// 5 on-ramp (merge), 6 off-ramp, 7 signals (a metered roundabout leg). The drawings give 2, 5
+    /// and 6 a give-way line, 3 and 7 a stop line and other numbers (Roundabout) the site's own.
+    /// </summary>
     public enum enumSIApproachControl
     {
-        GiveWay,
-        Stop,
-        Continuous,
-        Merge,
-        Roundabout,
-        Signals,
-        Uncontrolled,
-        Yield
+        Uncontrolled = 1,
+        GiveWay = 2,
+        Stop = 3,
+        Merge = 5,
+        Yield = 6,
+        Signals = 7,
+        Roundabout = 8,
+        Continuous = Uncontrolled
     }
 
     public enum enumSIAssignParamMethod
@@ -1373,7 +1379,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumSILegStyleOfControl
     {
-        GiveWay
+        GiveWay = 2 // the give-way approach control (enumSIApproachControl.GiveWay)
     }
 
     /// <summary>
