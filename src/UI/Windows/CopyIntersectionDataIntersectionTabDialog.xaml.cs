@@ -18,6 +18,12 @@ namespace AlroVex.SI.UI.Windows
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The site whose legs take the copied leg data: the Intersection dialog's working copy of
+        /// the site, whose legs its OK applies to the site (with the lanes of a changed geometry).
+        /// </summary>
+        public Site LegsSite { get; set; }
+
         protected override void SourceProjectPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.SourceProjectPropertyChanged(e);
@@ -33,21 +39,23 @@ namespace AlroVex.SI.UI.Windows
         private void CopySiteData(Site sourceSite)
         {
             Site.Name = sourceSite.Name;
-            Site.Site_id = sourceSite.Site_id;
             Site.Category = sourceSite.Category;
             Site.Title = sourceSite.Title;
         }
 
         private void CopyLocationData(Site sourceSite)
         {
-            Site.MapCoordinate = sourceSite.MapCoordinate;
+            // The location's values: each site owns its location record.
+            Site.MapCoordinate.Longitude = sourceSite.MapCoordinate.Longitude;
+            Site.MapCoordinate.Latitude = sourceSite.MapCoordinate.Latitude;
+            Site.MapCoordinate.CoordinateInputData = sourceSite.MapCoordinate.CoordinateInputData;
         }
 
         private void CopyApproachGeometry(Site sourceSite)
         {
             // Legs are paired by Orientation, not by list position. A current leg with no matching
             // source leg keeps its own values, and source legs with no counterpart are ignored.
-            foreach (Leg leg in Site.SortedExistingLegs)
+            foreach (Leg leg in LegsSite.SortedExistingLegs)
             {
                 // If several source legs share an orientation, only the first in sorted order is
                 // used.
@@ -70,7 +78,7 @@ namespace AlroVex.SI.UI.Windows
 
         private void CopyApproachData(Site sourceSite)
         {
-            foreach (Leg leg in Site.SortedExistingLegs)
+            foreach (Leg leg in LegsSite.SortedExistingLegs)
             {
                 // Uses the same orientation pairing as CopyApproachGeometry, so both copies change
                 // the same legs.

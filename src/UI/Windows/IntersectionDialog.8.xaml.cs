@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Windows
 
             // One tab is matched by its control's Name, the other by a literal name. Any other tab
             // leaves dialog null, so the button does nothing.
-            if (tab == tabitemIntersection.Name) dialog = new CopyIntersectionDataIntersectionTabDialog();
+            if (tab == tabitemIntersection.Name) dialog = new CopyIntersectionDataIntersectionTabDialog { LegsSite = SiteInternal };
             else if (tab == "tabitemLocationData") dialog = new CopyIntersectionDataLocationTabDialog();
 
             //If no dialog applies to the selected tab, return
@@ -44,6 +44,10 @@ namespace AlroVex.SI.UI.Windows
 
             //If result canceled, return
             if (dialogResult != true) return;
+
+            // OK takes the name from its box and the legs from the working copy, which the copy filled.
+            textboxSiteName.Text = Site.Name;
+            CreateLayoutSite();
 
             //Update values for the existing movements
             foreach (var leg in Site.SortedLegs)
