@@ -156,9 +156,10 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// A site of another type made from this one: the new type's defaults, the legs, lanes by
         /// leg geometry, the movement classes and the volumes, and the sequence of signals. A
-        /// give-way or two-way stop site has the legs of the major road (the given road orientation
-        /// and its opposite, north-south without one, as the Convert command takes it) uncontrolled
-        /// and the other legs give-way or stop.
+        /// give-way or two-way stop site has the legs of the major road uncontrolled and the other
+        /// legs give-way or stop: the major road of a give-way or two-way stop site converted (its
+        /// uncontrolled legs), else the given road orientation and its opposite, north-south
+        /// without one, as the Convert command takes it.
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
@@ -196,8 +197,9 @@ namespace AlroVex.SI.Data
             if (converted.isGivewayYield || converted.isTwoWayStop)
             {
                 int major = (int)orientation.GetValueOrDefault();
+                bool ownMajorRoad = (isGivewayYield || isTwoWayStop) && Legs.Any(l => l.Approach_control == (int)enumSIApproachControl.Uncontrolled);
                 foreach (Leg leg in converted.Legs)
-                    leg.Approach_control = (int)(leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4) ? enumSIApproachControl.Uncontrolled : converted.isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
+                    leg.Approach_control = (int)((ownMajorRoad ? Legs.Any(l => l.Orientation == leg.Orientation && l.Approach_control == (int)enumSIApproachControl.Uncontrolled) : leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4)) ? enumSIApproachControl.Uncontrolled : converted.isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
             }
             converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();

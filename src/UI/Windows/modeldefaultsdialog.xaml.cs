@@ -52,20 +52,6 @@ namespace AlroVex.SI.UI.Windows
 
         private void dialog_SourceUpdated(object sender, DataTransferEventArgs e) => DialogEdited = true;
 
-        private Model _backupModel = null;
-
-        /// <summary>
-        /// Snapshots the model the first time the window is activated with a model, and again after
-        /// Accept or Reject clears the backup. RejectChanges later restores from this snapshot.
-        /// </summary>
-        protected override void OnActivated(EventArgs e)
-        {
-            base.OnActivated(e);
-            
-            if (_backupModel == null && Model != null)
-                _backupModel = Model.Clone();
-        }
-
         private void commandOk_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             if (DoValidateChanges())
@@ -78,9 +64,8 @@ namespace AlroVex.SI.UI.Windows
         }
 
         /// <summary>
-        /// Apply copies the related-turn values, saves, and takes a new backup, while leaving the
-        /// dialog open. The edited flag is cleared even when validation fails, which disables Apply
-        /// until the next edit.
+        /// Apply copies the related-turn values and saves, while leaving the dialog open. The edited
+        /// flag is cleared even when validation fails, which disables Apply until the next edit.
         /// </summary>
         private void commandApply_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -90,9 +75,6 @@ namespace AlroVex.SI.UI.Windows
                 setPracDegreeOfSaturation();
                 AcceptChanges();
                 Model.NotifyDisplayNameChanged();
-                // AcceptChanges nulls the backup, so it is retaken here. A later Cancel can then
-                // restore to the applied state.
-                _backupModel = Model.Clone();
             }
 
             DialogEdited = false;
@@ -100,9 +82,6 @@ namespace AlroVex.SI.UI.Windows
 
         private void commandCancel_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            if (sender is ModelDefaultsDialog dlg)
-                dlg.DialogResult = false;
-
             Close();
         }
 
@@ -121,9 +100,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
         /// <summary>
-        /// Saves only when something was edited. In every case it drops the backup and clears the
-        /// edited flag. With the backup gone, the next activation takes a fresh snapshot of the
-        /// accepted state.
+        /// Saves only when something was edited, and clears the edited flag.
         /// </summary>
         private void AcceptChanges()
         {
@@ -141,25 +118,18 @@ namespace AlroVex.SI.UI.Windows
                 UserOptions.Model_signature = Model.Signature;
             }
 
-            _backupModel = null;
             DialogEdited = false;
         }
 
         /// <summary>
-        /// Copies the snapshot taken at activation (or at the last Apply or reset) back into the
-        /// model, then discards pending context changes. It relies on _backupModel being set, which
-        /// OnActivated only does once Model is non-null.
+        /// Discards the unsaved changes of the resource database, so the model has its stored values
+        /// again (those it was opened with, or of the last Apply or reset).
         /// </summary>
         private void RejectChanges()
         {
             if (DialogEdited)
-            {
-                ObjectReflector.CopySIDataClassToClassWithCollections(_backupModel, Model, false, null);
-
                 SIResourceManager.Context.RejectChanges();
-            }
 
-            _backupModel = null;
             DialogEdited = false;
         }
 
@@ -207,7 +177,6 @@ namespace AlroVex.SI.UI.Windows
                 UserOptions.Model_signature = Model.Signature;
 
                 Model.CurrentMCClass = 1;
-                _backupModel = Model.Clone();
                 DialogEdited = false;
             }
             finally
@@ -684,6 +653,7 @@ namespace AlroVex.SI.UI.Windows
             DoNotShowAgainMsgDialog showConfirmMsgDlg;
             showConfirmMsgDlg = new DoNotShowAgainMsgDialog(Application.Current.TryFindResource(msg) as string);
             showConfirmMsgDlg.Owner = this;
+            showConfirmMsgDlg.ShowOKButton = false;
             showConfirmMsgDlg.checkboxDoNotShowAgain.Visibility = System.Windows.Visibility.Hidden;
             showConfirmMsgDlg.ShowDialog();
             showMsg = showConfirmMsgDlg.ShowConfirmationMsg;
