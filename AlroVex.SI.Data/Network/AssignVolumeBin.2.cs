@@ -346,16 +346,22 @@ namespace AlroVex.SI.Data
         #region Schemes, versions and notifications
 
         /// <summary>
-        /// The assignment schemes whose demand comes from this group.
+        /// The assignment schemes whose demand comes from this group: those of the project's
+        /// networks linked to it, so the schemes of network copies (linked by their records) are
+        /// among them and each is the one its network holds, with its network.
         /// </summary>
         public IEnumerable<AssignScheme> LinkedAssignSchemes
         {
-            get { return AssignSchemes.ToList(); }
+            get
+            {
+                return VolumeBinFolder?.Project?.AllNetworks.SelectMany(n => n.AssignSchemeFolders).SelectMany(f => f.AssignSchemes)
+                    .Where(s => s.VolumeBin == this).ToList() ?? AssignSchemes.ToList();
+            }
         }
 
         public IEnumerable<AssignScheme> SortedLinkedAssignSchemes
         {
-            get { return AssignSchemes.OrderBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase).ToList(); }
+            get { return LinkedAssignSchemes.OrderBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase).ToList(); }
         }
 
         public Version MinViableVersionL2_Version

@@ -168,14 +168,11 @@ namespace AlroVex.SI.UI.Ribbon
             window.ShowDialog();
             // Only an accepted wizard goes on to the created message; cancel or close returns
             // here. The wizard's copy of the network is put in a folder only on Finish; on cancel
-            // its scheme is unlinked from the zone group and the zone groups the wizard made are
-            // deleted, so neither the copy nor they are kept.
+            // the wizard unlinks its scheme from the zone group as it closes and the zone groups
+            // it made are deleted here, so neither the copy nor they are kept.
             var dialogResult = window.DialogResult;
             if (dialogResult != true)
             {
-                var wizard = (AddAssignWizardViewModel)window.DataContext;
-                if (wizard.SelectedAssignScheme != null)
-                    wizard.SelectedAssignScheme.VolumeBin = null;
                 foreach (AssignVolumeBinFolder binFolder in Project.AssignVolumeBinFolders.ToList())
                 {
                     List<AssignVolumeBin> wizardZoneGroups = binFolder.VolumeBins.Except(zoneGroupsBefore).ToList();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.SIDNET;
@@ -10,9 +11,9 @@ namespace RALTELOR.Tests.DataModel
 {
     /// <summary>
     /// The assign wizard's copy of a network when the wizard is cancelled, a folder of assignment
-    /// networks cloned as the network tab's Clone and Clone With Sites clone it, and a zone group
-    /// made as the volume store's New makes it, each saved as the main window saves on the
-    /// project's events, then reopened.
+    /// networks cloned as the network tab's Clone and Clone With Sites clone it, with the zone
+    /// group of their schemes, and a zone group made as the volume store's New makes it, each
+    /// saved as the main window saves on the project's events, then reopened.
     /// </summary>
     public partial class NetworkTests
     {
@@ -27,17 +28,25 @@ namespace RALTELOR.Tests.DataModel
             AssignZone[] zones = bin.SortedZones.ToArray();
             Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 300;
 
-            // The wizard copies the network it is given and makes a zone group and a scheme on it;
-            // its Cancel unlinks the scheme and deletes the zone groups it made.
-            Network wizardCopy = network.Clone();
-            AssignVolumeBin wizardBin = bin.VolumeBinFolder.AddNewVolumeBin(null);
-            wizardBin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.Enabled);
-            AssignScheme wizardScheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = wizardBin };
-            wizardScheme.PopulateSchemeZones();
-            wizardScheme.SchemeFolder = wizardCopy.AddNewAssignSchemeFolder();
-            Assert.Equal(new[] { network }, project.AllNetworks);
-            wizardScheme.VolumeBin = null;
-            wizardBin.VolumeBinFolder.DeleteVolumeBins(new List<AssignVolumeBin> { wizardBin });
+            // The wizard copies the network it is given; its page 3 links a scheme on the copy to a
+            // zone group it makes or to one there is (page 4 changes nothing more). Its Cancel there
+            // unlinks the scheme as the wizard closes, then the close's check of the project detects
+            // changes and the Assign tab deletes the zone groups the wizard made.
+            foreach (bool newZoneGroup in new[] { true, false })
+            {
+                Network wizardCopy = network.Clone();
+                AssignVolumeBin wizardBin = newZoneGroup ? bin.VolumeBinFolder.AddNewVolumeBin(null) : bin;
+                if (newZoneGroup)
+                    wizardBin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.Enabled);
+                AssignScheme wizardScheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = wizardBin };
+                wizardScheme.PopulateSchemeZones();
+                wizardScheme.SchemeFolder = wizardCopy.AddNewAssignSchemeFolder();
+                Assert.Equal(new[] { network }, project.AllNetworks);
+                wizardScheme.VolumeBin = null;
+                _db.CheckNewMCAndPedData(true, false, new StringBuilder());
+                if (newZoneGroup)
+                    wizardBin.VolumeBinFolder.DeleteVolumeBins(new List<AssignVolumeBin> { wizardBin });
+            }
 
             // The network becomes an assignment network; cloned once, its folder holds two.
             network.NetworkType = enumSINetworkTypes.Assign;
@@ -52,6 +61,10 @@ namespace RALTELOR.Tests.DataModel
             NetworkFolder folder = network.NetworkFolder;
             project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 1, false, 1, enumSIIDSeparatorOptions.None, true);
             project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 1, true, 1, enumSIIDSeparatorOptions.None, true);
+            // The zone group lists the copies' schemes, and a zone deleted from it leaves each.
+            Assert.All(project.AllNetworks, n => Assert.Contains(n.AssignScheme, bin.LinkedAssignSchemes));
+            bin.DeleteZones(new List<AssignZone> { zones[2] });
+            Assert.All(project.AllNetworks, n => Assert.Equal(2, n.AssignScheme.SchemeZones.Count));
 
             // The volume store's New: the zone group, then its zones and volume set, then the event
             // the window saves them on; a later dialog's Cancel undoes only what is not saved.
@@ -72,12 +85,14 @@ namespace RALTELOR.Tests.DataModel
                 Assert.Equal(new[] { 2, 2, 2 }, reopenedProject.SortedNetworkFolders.Select(f => f.Networks.Count));
                 foreach (Network copy in reopenedProject.AllNetworks)
                 {
+                    Assert.Equal(2, copy.AssignScheme.SchemeZones.Count);
                     Assert.Equal(2, copy.AssignScheme.SchemeZones.Sum(z => z.ZoneConnections.Count));
                     new NetworkEngine().Process(copy);
                     Assert.Equal(300f, copy.AssignScheme.OutputAssignScheme.OutputAssignODs.Single().OutputAssignODPerformance.Flow_total);
                 }
                 AssignVolumeBin[] bins = reopenedProject.AssignVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).ToArray();
                 Assert.Equal(new[] { bin.Name, newBin.Name }, bins.Select(b => b.Name));
+                Assert.All(reopenedProject.AllNetworks, n => Assert.Contains(n.AssignScheme, bins[0].LinkedAssignSchemes));
                 Assert.Equal(2, bins[1].Zones.Count);
                 Assert.Single(bins[1].VolumeSets);
             }

@@ -69,6 +69,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // to this dialog.
             if (_wizardViewModel != null) _wizardViewModel.ActionTriggered -= OnViewModelActionTriggered;
             base.OnClosing(e);
+            // A cancelled wizard unlinks its scheme from the zone group before OnClosed's check of
+            // the project detects changes: still linked, the scheme would bring its folder and the
+            // copy of the network into the project, and the next save would write them.
+            if (!e.Cancel && DialogResult != true && _wizardViewModel?.SelectedAssignScheme != null)
+                _wizardViewModel.SelectedAssignScheme.VolumeBin = null;
         }
 
         private void OnViewModelActionTriggered(object sender, EventArgs e)
