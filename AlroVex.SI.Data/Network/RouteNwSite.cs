@@ -31,7 +31,7 @@ namespace AlroVex.SI.Data
 
         public Route Route
         {
-            get => _Route;
+            get => _Route ??= Entity.Route == null ? null : _NetworkSite?.Network?.Routes.FirstOrDefault(r => r.Entity == Entity.Route);
             set
             {
                 if (_Route == value)

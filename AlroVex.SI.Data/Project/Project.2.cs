@@ -696,6 +696,9 @@ namespace AlroVex.SI.Data
             NameNetworkCopy(clone, network, namingSuffixOption, idSuffixOption, enumSIIDSeparatorOptions.underscore);
             NetworkFolder folder = targetFolder ?? network.NetworkFolder;
             PlaceNetwork(clone, folder, newItemPlacementOption == 0 && folder == network.NetworkFolder ? network : null);
+            // Tracked before a sub-network is cut from it, so its sites know their routes and the
+            // sites and routes taken off go with it, as from a saved network.
+            SIProjectDB?.ChangeTracker.DetectChanges();
             return clone;
         }
 

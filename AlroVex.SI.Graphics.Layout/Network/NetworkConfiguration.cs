@@ -323,13 +323,13 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 networkSite.LayoutY = (float)configurationSite.Position.Y;
             }
 
-            // Stored connections with no link left are removed; links with no stored connection
-            // become new ones.
+            // Stored connections with no link left, or to a site taken off, are removed; links
+            // with no stored connection become new ones.
             foreach (NetworkLeg networkLeg in Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).ToList())
             {
                 foreach (NetworkLegConnection connection in networkLeg.NetworkLegConnection1s.Where(c => c != null).ToList())
                 {
-                    if (!Links.Any(l => Joins(l, connection)))
+                    if (!Links.Any(l => Joins(l, connection)) || !Sites.Any(s => s.Site == connection.NetworkLeg2?.Leg?.Site))
                     {
                         connection.NetworkLeg1 = null;
                         connection.NetworkLeg2 = null;

@@ -182,9 +182,7 @@ namespace AlroVex.SI.UI.Controls
 
             // Runs before any value is set, so both properties read false and the row starts
             // dimmed with DragDropEffects.None; the default event args are never read.
-            // UpdateIsSelectedProperty leaves early because IsInNetwork is false only if the
-            // ancestor lookup succeeds, so this depends on IsInNetwork being false here never
-            // reaching the dialog lookup.
+            // UpdateIsSelectedProperty finds no dialog yet and binds nothing.
             OnIsInNetworkChanged(default(DependencyPropertyChangedEventArgs));
             OnIsAllowedInConfigurationChanged(default(DependencyPropertyChangedEventArgs));
 
@@ -331,9 +329,9 @@ namespace AlroVex.SI.UI.Controls
             if (IsInNetwork)
                 return;
 
-            // Reached only while the item is not in the network; this call has no null check, so
-            // the item must already sit inside the dialog when DragData or IsInNetwork changes.
-            var listItem2 = this.FindAncestor<AddSubnetworkToNetworkConfigurationDialog>().SubNetworkListItems.FirstOrDefault(z => z.Subnetwork == DragData);
+            // Reached only while the item is not in the network; outside the dialog (as while it
+            // is built) there is no list entry to bind to.
+            var listItem2 = this.FindAncestor<AddSubnetworkToNetworkConfigurationDialog>()?.SubNetworkListItems?.FirstOrDefault(z => z.Subnetwork == DragData);
             if (listItem2 == null) return;
 
             // One-way, so ticking the checkbox never writes back into the dialog's list entry; a

@@ -54,12 +54,15 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             var grid = (Grid)this.Template.FindName("rootGrid", this);
             grid.ColumnDefinitions[0].Width = new GridLength(1, GridUnitType.Star);
             grid.ColumnDefinitions[1].Width = new GridLength(5, GridUnitType.Pixel);
-            Configuration.Load(null);
 
+            // Set before the load, so the layout gives the network's sites and links this
+            // dialog's own menus, whose commands the dialog binds.
             if (configurationControl is not null)
             {
                 configurationControl.IsNetworkSelectionMode = true;
             }
+            Configuration.Load(null);
+
             if (Configuration.IsMergeNetworksMode)
             {
                 configurationControl.refreshSelection();

@@ -150,12 +150,13 @@ public partial class AddSubnetworkToNetworkConfigurationDialog : MasterNetworkBa
                 Configuration.IsMergeNetworksMode = true;
 
                 // Only networks that share this network's drive side, units and first-site folder,
-                // are input-data compatible, have at least one site, and whose sites don't already
-                // use this configuration are offered, ordered by Position.
+                // are input-data compatible, have at least one site, and use none of this network's
+                // sites (the configuration is loaded only when the dialog is, so its sites are read
+                // from the network) are offered, ordered by Position.
                 SubNetworkListItems = Network.Project.AllNetworks.Where(o =>
                     o.IsInputDataCompatible && o.DriveOnLeft == Network.DriveOnLeft && o.Units == Network.Units &&
                     o.NetworkSites.Count > 0 && o.SortedNetworkSites.First().Site.SiteFolder ==
-                    Configuration.SiteFolder && !o.NetworkSites.Any(s => Configuration.Sites.Any(cs => cs.Site == s.Site))).OrderBy(n => n.Position).Select(n => new NetworkConfigurationSubnetworkListItem(Configuration, n)).ToArray();
+                    Configuration.SiteFolder && !o.NetworkSites.Any(s => Network.NetworkSites.Any(ns => ns.Site == s.Site))).OrderBy(n => n.Position).Select(n => new NetworkConfigurationSubnetworkListItem(Configuration, n)).ToArray();
                 // This handler comes off again only when Network becomes null, using the old
                 // value; a direct swap from one network to another leaves it attached to the old
                 // one.
