@@ -289,7 +289,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
         /// <summary>
         /// Writes the configuration into the network: drops the queued routes and coordination
         /// groups and the sites taken off, adds the sites put on (with the sites of merged
-        /// networks), stores the layout positions, and makes the leg connections match the
+        /// networks), stores the layout positions and stacking, and makes the leg connections match the
         /// links.
         /// </summary>
         public void SaveChanges()
@@ -321,6 +321,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
                 networkSite.LayoutX = (float)configurationSite.Position.X;
                 networkSite.LayoutY = (float)configurationSite.Position.Y;
+                networkSite.ZIndex = configurationSite.ZIndex;
             }
 
             // Stored connections with no link left, or to a site taken off, are removed; links
@@ -415,7 +416,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
         private void AddSite(NetworkSite networkSite)
         {
-            Sites.Add(new NetworkConfigurationSite(this, networkSite.Site, false) { Position = new Point(networkSite.LayoutX, networkSite.LayoutY) });
+            Sites.Add(new NetworkConfigurationSite(this, networkSite.Site, false) { Position = new Point(networkSite.LayoutX, networkSite.LayoutY), ZIndex = networkSite.ZIndex });
         }
 
         private void AddLink(NetworkLegConnection connection)

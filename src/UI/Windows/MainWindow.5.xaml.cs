@@ -439,6 +439,7 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.SiteDataChange:
                     case enumSIProjectEventType.NetworkNameChange:
                     case enumSIProjectEventType.NetworkDataChange:
+                    case enumSIProjectEventType.NetworkDeleted:
                     case enumSIProjectEventType.RouteNameChange:
                     case enumSIProjectEventType.RouteDataChange:
                     case enumSIProjectEventType.SiteFolderAdd:

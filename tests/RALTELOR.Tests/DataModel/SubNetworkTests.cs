@@ -20,8 +20,8 @@ namespace RALTELOR.Tests.DataModel
         public void ASubNetworkOfTheSelectedSitesLeavesTheRoutesOfTheOthersAndIsInTheReopenedFile(bool withSites)
         {
             Project project = _db.CurrentProject;
-            // The main window saves on the events but NetworkDeleted; the file's save does the rest.
-            project.ProjectEvent += (s, e) => { if (e.eventtype != enumSIProjectEventType.NetworkDeleted) _db.SaveChanges(); };
+            // The main window saves the project on the events; nothing else saves here.
+            project.ProjectEvent += (s, e) => _db.SaveChanges();
             Network network = BuildCorridor();
             Site first = SiteNamed("First St");
 
@@ -43,7 +43,7 @@ namespace RALTELOR.Tests.DataModel
             }
 
             string file = Path.Combine(_folder, "reopened.sip");
-            _db.Save(file);
+            Assert.True(SIProjectDB.BackupSIProjectDB(file, _db));
             using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(file))
             {
                 Network[] networks = reopened.CurrentProject.AllNetworks.OrderBy(n => n.Position).ToArray();

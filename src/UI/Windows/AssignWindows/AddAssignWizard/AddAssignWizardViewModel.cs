@@ -508,6 +508,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
 
             if (SelectedClonedNetwork != null)
             {
+                // The window saves on the delete: the old copy's scheme is unlinked from the zone
+                // group first, so the save does not take the copy in through it.
+                if (SelectedAssignScheme != null)
+                    SelectedAssignScheme.VolumeBin = null;
                 ProjectContext.DeleteNetwork(SelectedClonedNetwork, enumSIProjectEventType.NetworkDeleted);
             }
 
