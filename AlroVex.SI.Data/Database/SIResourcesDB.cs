@@ -77,7 +77,8 @@ namespace AlroVex.SI.Resources
 
         /// <summary>
         /// Undoes the unsaved changes: changed values go back to their saved ones, removed records
-        /// come back and added records are dropped.
+        /// come back and added records are dropped. The model list is kept: the models box, the
+        /// model commands and new sites go on reading the same models.
         /// </summary>
         public void RejectChanges()
         {
@@ -98,7 +99,6 @@ namespace AlroVex.SI.Resources
                         break;
                 }
             }
-            _models = null;
         }
 
         /// <summary>

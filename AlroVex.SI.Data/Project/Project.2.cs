@@ -261,10 +261,12 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// A new site of the given type with the model's defaults, added at the end of the folder
-        /// (the first folder when none is given).
+        /// (the first folder when none is given); a user model is kept with the project.
         /// </summary>
         public void AddNewSite(enumSIIntersectionTypes siteType, Model model, enumSIRoadOrientation? orientation, SiteFolder folder, int? numLegs)
         {
+            if (model != null && model.Usermodel)
+                AddUserModel(model);
             folder = folder ?? SortedSiteFolders.FirstOrDefault() ?? AddNewSiteFolder();
             string name = GetNewUniqueName("Site", AllSites.Select(s => s.Name));
             RaiseProjectEvent(enumSIProjectEventType.SiteAddStart, name, null, null);

@@ -119,22 +119,22 @@ namespace AlroVex.SI.UI.Classes
     /// <summary>
     /// The standard report settings
     /// </summary>
-    private static ObservableCollection<StandardReportSetting> _StandardReportSettings = new ObservableCollection<StandardReportSetting>();
+    private static ObservableCollection<StandardReportSetting> _StandardReportSettings = null;
 
     /// <summary>
     /// The standard report output options collection
     /// </summary>
-    private static ObservableCollection<Options_StandardReport> _Options_StandardReports = new ObservableCollection<Options_StandardReport>();
+    private static ObservableCollection<Options_StandardReport> _Options_StandardReports = null;
 
     /// <summary>
     /// The multi-city report output options collection
     /// </summary>
-    private static ObservableCollection<Options_StandardReportMC> _Options_StandardReportMCs = new ObservableCollection<Options_StandardReportMC>();
+    private static ObservableCollection<Options_StandardReportMC> _Options_StandardReportMCs = null;
 
     /// <summary>
     /// The user-defined report output options collection of multi-city report
     /// </summary>
-    private static ObservableCollection<Options_UserReportMC> _Options_UserReportMCs = new ObservableCollection<Options_UserReportMC>();
+    private static ObservableCollection<Options_UserReportMC> _Options_UserReportMCs = null;
 
     /// <summary>
     /// Suggested categories start empty and have no length cap here, unlike the recent-project
