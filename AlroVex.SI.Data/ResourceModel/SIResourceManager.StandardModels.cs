@@ -49,6 +49,15 @@ namespace AlroVex.SI.Resources
 
         private const int HoursPerYear = 8760;
 
+        /// <summary>
+        /// The downstream short lane model's minimum downstream distance and full lane utilisation
+        /// distance by units: in metres, and in feet for US customary units. The advanced model
+        /// settings take a full lane utilisation distance above the minimum only.
+        /// </summary>
+        private static readonly float[] DownstreamMinDistance = { 60f, 200f };
+
+        private static readonly float[] DownstreamFullUtilDistance = { 300f, 1000f };
+
         private static readonly enumSISiteControlTypes[] ModelControlTypes =
         {
             enumSISiteControlTypes.Signalised, enumSISiteControlTypes.Roundabout, enumSISiteControlTypes.SignControlled, enumSISiteControlTypes.AWSC
@@ -128,7 +137,7 @@ namespace AlroVex.SI.Resources
             for (int siteType = (int)enumSIIntersectionTypes.Signalised; siteType <= (int)enumSIIntersectionTypes.FreewayLaneAdd; siteType++)
                 model.Model_site_bytypes.Add(new R.Model_site_bytype { Sitetype = siteType, Sitecontroltype = (int)SiteControlType((enumSIIntersectionTypes)siteType) });
             model.Model_site_modelsettings.Add(new R.Model_site_modelsetting { Hours_per_year = HoursPerYear });
-            model.Model_sitemodelparameters.Add(new R.Model_sitemodelparameter());
+            model.Model_sitemodelparameters.Add(new R.Model_sitemodelparameter { Down_SL_Min_Len = DownstreamMinDistance[data.Units], Down_SL_Full_Util = DownstreamFullUtilDistance[data.Units] });
             model.Model_sitemodelparameter_awscs.Add(new R.Model_sitemodelparameter_awsc());
             model.Model_sitemodelparameter_roundabouts.Add(new R.Model_sitemodelparameter_roundabout());
             model.Model_sitemodelparameter_signaliseds.Add(new R.Model_sitemodelparameter_signalised());

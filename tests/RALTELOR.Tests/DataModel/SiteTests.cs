@@ -83,6 +83,27 @@ namespace RALTELOR.Tests.DataModel
             Assert.All(reopenedLaneMovements, m => Assert.True(m.DestinationLane.IsExitLane));
         }
 
+        [Fact]
+        public void NewSitesAndTheTemplateSiteHaveAFullLaneUtilisationDistanceAboveTheMinimum()
+        {
+            // The advanced model settings' OK refuses a full lane utilisation distance not above the
+            // minimum downstream distance: a site made with New of each standard model, and the
+            // shipped template's site as the template dialog adds it, have one above.
+            foreach (Model model in SIResourceManager.Models.Where(m => !m.Usermodel))
+                Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, model, null, Project.SortedSiteFolders.First(), 4);
+            string template = Path.Combine(_folder, "template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
+            {
+                Site site = db.CurrentProject.AllSites.Single();
+                Project.AddExternalSite(site.Clone(null), site.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
+            }
+            SaveAndReopen();
+
+            Assert.Equal(7, Project.AllSites.Count());
+            Assert.Empty(Project.AllSites.Where(s => s.SiteModelParameter.Down_SL_Full_Util <= s.SiteModelParameter.Down_SL_Min_Len).Select(s => s.Name));
+        }
+
         [Theory]
         [InlineData("", new string[0], "1")]
         [InlineData("Site", new[] { "Site" }, "Site1")]
