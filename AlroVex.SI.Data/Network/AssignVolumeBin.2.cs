@@ -14,6 +14,26 @@ namespace AlroVex.SI.Data
     {
         public event EventHandler ChangesSubmitted;
 
+        /// <summary>
+        /// For each zone or volume set that DeleteZones or DeleteVolumeSetTemp took out, the steps
+        /// that put back what went with it (its rows, columns and cells of the trip matrices and its
+        /// O-D selection items, or its places in the schemes' demand); AddZones and AddVolumeSets
+        /// take them when a dialog's Cancel adds the zone or set again, so its data is as it was.
+        /// </summary>
+        private readonly Dictionary<object, Action> _putBackSteps = new Dictionary<object, Action>();
+
+        private void TakenOut(object owner, Action putBack)
+        {
+            _putBackSteps.TryGetValue(owner, out Action steps);
+            _putBackSteps[owner] = steps + putBack;
+        }
+
+        private void PutBack(object owner)
+        {
+            if (_putBackSteps.Remove(owner, out Action steps))
+                steps();
+        }
+
         #region Movement classes
 
         /// <summary>
@@ -92,6 +112,7 @@ namespace AlroVex.SI.Data
             {
                 zone.Position = Zones.Count;
                 zone.VolumeBin = this;
+                PutBack(zone);
             }
             UpdateTripMatrixZones();
             NotifyZonesCountUpdated();
@@ -128,16 +149,25 @@ namespace AlroVex.SI.Data
                 {
                     AssignTripMatrix matrix = volumeSet.TripMatrix;
                     foreach (AssignTripMatrixZoneOD od in matrix.MatrixZoneODs.Where(o => o.OriginZone == zone || o.DestinationZone == zone).ToList())
+                    {
                         matrix.DeleteZoneOD(od);
+                        TakenOut(zone, () => od.TripMatrix = matrix);
+                    }
                     foreach (AssignTripMatrixZone matrixZone in matrix.MatrixZones.Where(z => z.Zone == zone).ToList())
+                    {
                         matrix.DeleteMatrixZone(matrixZone);
+                        TakenOut(zone, () => matrixZone.TripMatrix = matrix);
+                    }
                 }
                 foreach (AssignScheme scheme in LinkedAssignSchemes)
                     foreach (AssignSchemeZone schemeZone in scheme.SchemeZones.Where(z => z.Zone == zone).ToList())
                         schemeZone.AssignScheme = null;
                 foreach (AssignZoneODSelection selection in ODSelections)
                     foreach (AssignZoneODSelectionItem item in selection.AssignZoneODSelectionItems.Where(i => i.OriginZone == zone || i.DestinationZone == zone).ToList())
+                    {
                         item.AssignZoneODSelection = null;
+                        TakenOut(zone, () => item.AssignZoneODSelection = selection);
+                    }
                 zone.VolumeBin = null;
             }
             int position = 0;
@@ -214,6 +244,7 @@ namespace AlroVex.SI.Data
             {
                 volumeSet.Position = VolumeSets.Count;
                 volumeSet.VolumeBin = this;
+                PutBack(volumeSet);
                 volumeSet.TripMatrix.UpdateZones(SortedZones.ToList(), SortedVolumeMCs.Select(m => m.MCClass).ToList());
             }
             NotifyVolumeSetsCountUpdated();
@@ -257,7 +288,10 @@ namespace AlroVex.SI.Data
             foreach (AssignScheme scheme in LinkedAssignSchemes)
                 foreach (AssignSchemeDemandScenario scenario in scheme.SchemeDemandScenarios)
                     foreach (AssignSchemeVolumeSet schemeVolumeSet in scenario.SchemeVolumeSets.Where(s => s.VolumeSet == volumeSet).ToList())
+                    {
                         schemeVolumeSet.DemandScenario = null;
+                        TakenOut(volumeSet, () => schemeVolumeSet.DemandScenario = scenario);
+                    }
             volumeSet.VolumeBin = null;
         }
 

@@ -598,12 +598,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 AssignVolumeBin.VolumeSets.TrimExcess();
                 AssignVolumeBin.AddVolumeSets(_initialAssignVolumeSets);
 
-                // All current zones are deleted through the bin and then the snapshot zones are
-                // re-added, which restores both membership and order.
-                AssignVolumeBin.DeleteZones(AssignVolumeBin.Zones.ToList());
-                AssignVolumeBin.Zones.Clear();
-                AssignVolumeBin.Zones.TrimExcess();
-                AssignVolumeBin.AddZones(_initialAssignZones);
+                // Only the zones added in the dialog are deleted, and only the snapshot zones
+                // deleted in it are added again (with what their delete took out); the edit
+                // session's cancel then puts back the zones' order.
+                AssignVolumeBin.DeleteZones(AssignVolumeBin.Zones.Except(_initialAssignZones).ToList());
+                AssignVolumeBin.AddZones(_initialAssignZones.Except(AssignVolumeBin.Zones).ToList());
             }
 
             // The bin's own lists are restored before the base class rejects any remaining
