@@ -41,6 +41,8 @@ namespace AlroVex.SI.Data
                 {
                     _Route.Entity.RouteNwSites.Remove(Entity);
                     _Route.RouteNwSites.Remove(this);
+                    if (value == null)
+                        NetworkSite?.RouteNwSites.RemoveWhere(r => r.Entity == Entity);
                 }
                 _Route = value;
                 Entity.Route = value?.Entity;

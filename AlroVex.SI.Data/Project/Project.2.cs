@@ -249,6 +249,7 @@ namespace AlroVex.SI.Data
             Entity.SiteFolders.Remove(folder.Entity);
             folder.Entity.Project = null;
             RenumberPositions(SortedSiteFolders);
+            SendPropertyChanged(nameof(SortedSiteFolders));
             RaiseProjectEvent(enumSIProjectEventType.SiteFolderDelete, folder.Name, oldPosition, folder);
         }
 
@@ -595,6 +596,7 @@ namespace AlroVex.SI.Data
             NetworkFolders.Remove(folder);
             Entity.NetworkFolders.Remove(folder.Entity);
             RenumberPositions(SortedNetworkFolders);
+            SendPropertyChanged(nameof(SortedNetworkFolders));
             RaiseProjectEvent(enumSIProjectEventType.NetworkFolderDelete, folder.Name, oldPosition, folder);
         }
 
@@ -712,6 +714,9 @@ namespace AlroVex.SI.Data
             clone.Name = GetNewUniqueName(subnetwork.Name, AllNetworks.Select(n => n.Name));
             clone.NetworkID = GetNewUniqueName(subnetwork.NetworkID, AllNetworks.Select(n => n.NetworkID));
             PlaceNetwork(clone, subnetwork.NetworkFolder, subnetwork);
+            // Tracked once placed, so its coordination groups list their network sites and go
+            // with them into the network it is merged into.
+            SIProjectDB?.ChangeTracker.DetectChanges();
             return clone;
         }
 
@@ -771,6 +776,7 @@ namespace AlroVex.SI.Data
             RemoveNetwork(network);
             if (folder != null)
                 RenumberPositions(folder.SortedNetworks);
+            folder?.NotifySortedNetworksChanged();
             RaiseProjectEvent(eventType, network.Name, oldPosition, folder);
         }
 

@@ -156,6 +156,7 @@ namespace AlroVex.SI.Data
             // Sites that came with the folder belong to this project too.
             foreach (Site site in folder.Sites)
                 site.AttachToProject(this);
+            SendPropertyChanged(nameof(SortedSiteFolders));
         }
 
         private HashSet<NetworkFolder> _NetworkFolders;
@@ -180,6 +181,7 @@ namespace AlroVex.SI.Data
             if (!Entity.NetworkFolders.Contains(folder.Entity))
                 Entity.NetworkFolders.Add(folder.Entity);
             NetworkFolders.Add(folder);
+            SendPropertyChanged(nameof(SortedNetworkFolders));
         }
 
         private HashSet<SiteVolumeBinFolder> _SiteVolumeBinFolders;

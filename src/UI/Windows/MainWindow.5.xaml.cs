@@ -191,6 +191,7 @@ namespace AlroVex.SI.UI.Windows
                         ApplicationOperationProgressPercentage = progress;
                         break;
                     case enumSIProjectEventType.NetworkDelete:
+                    case enumSIProjectEventType.NetworkRemoved:
                         SubmitDataChanges(null);
                         ApplicationStatus = 0;
                         int? oldNetPos = e.eventdata1 as int?;
