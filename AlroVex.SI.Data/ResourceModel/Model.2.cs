@@ -145,14 +145,6 @@ namespace AlroVex.SI.Resources
         }
 
         /// <summary>
-        /// A copy of the model and all its records, not part of the resource database.
-        /// </summary>
-        public Model Clone()
-        {
-            return SIResourceManager.CloneModel(this, false);
-        }
-
-        /// <summary>
         /// True for the US models (the HCM models), whose sites use US terms (a bypass for a slip
         /// lane).
         /// </summary>
