@@ -54,14 +54,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The software setup (model) the network was made with, found by its signature.
+        /// The software setup (model) the network was made with: a built-in model by its
+        /// signature, or else the user model kept with the project.
         /// </summary>
         public Model Model
         {
             get
             {
                 if (_Model == null || _Model.Signature != ModelSignature)
-                    _Model = SIResourceManager.GetModel(ModelSignature);
+                    _Model = SIResourceManager.GetModel(ModelSignature) ?? Project?.Repository_model_customs.FirstOrDefault(r => r.Modelsignature == ModelSignature)?.Model;
                 return _Model;
             }
             set

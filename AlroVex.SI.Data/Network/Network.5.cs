@@ -190,6 +190,7 @@ namespace AlroVex.SI.Data
         public Network Clone(bool includeAssignSchemes = false)
         {
             Network clone = new Network(RecordCopier.CloneNetwork(Entity, null, includeAssignSchemes, null));
+            CloneGroupSequences(clone, null);
             clone.NetworkID = Project.GetNewUniqueName(NetworkID, Project == null ? Enumerable.Empty<string>() : Project.AllNetworks.Select(n => n.NetworkID));
             clone.Project = Project;
             return clone;
@@ -204,9 +205,34 @@ namespace AlroVex.SI.Data
             Dictionary<AlroVex.SI.Entities.ProjectDB.Site, AlroVex.SI.Entities.ProjectDB.Site> recordMap =
                 siteMap.ToDictionary(p => p.Key.Entity, p => p.Value.Entity);
             Network clone = new Network(RecordCopier.CloneNetwork(Entity, recordMap, includeAssignScheme, volumeBin?.Entity));
+            CloneGroupSequences(clone, siteMap);
             if (!keepIDs && Project != null)
                 clone.NetworkID = Project.GetNewUniqueName(NetworkID, Project.AllNetworks.Select(n => n.NetworkID));
             return clone;
+        }
+
+        /// <summary>
+        /// Gives the copy's common control groups the sequences their sites have for the groups
+        /// copied: a site's copy (siteMap) holds copies of them, which join the group's copy; a
+        /// site the copy shares gets copies of them for it.
+        /// </summary>
+        private void CloneGroupSequences(Network clone, Dictionary<Site, Site> siteMap)
+        {
+            foreach (NetworkSite networkSite in NetworkSites.Where(ns => ns.NetworkCCG != null && ns.Site != null).ToList())
+            {
+                Site site = siteMap == null ? networkSite.Site : siteMap.First(p => p.Key.Entity == networkSite.Site.Entity).Value;
+                NetworkCCG ccg = clone.NetworkSites.First(ns => ns.Entity.Site == site.Entity).NetworkCCG;
+                foreach (Sequence sequence in site.SortedSequences.Where(s => s.Entity.NetworkCCG == networkSite.NetworkCCG.Entity))
+                {
+                    Sequence groupSequence = sequence;
+                    if (site == networkSite.Site)
+                    {
+                        groupSequence = new Sequence(RecordCloner.Clone(sequence.Entity, new[] { nameof(sequence.Entity.NetworkCCG) }));
+                        site.AddSequence(groupSequence);
+                    }
+                    groupSequence.NetworkCCG = ccg;
+                }
+            }
         }
 
         /// <summary>

@@ -322,6 +322,7 @@ namespace AlroVex.SI.Data
                     List<SiteFolder> sorted = SortedSiteFolders.Where(f => f != newFolder).ToList();
                     sorted.Insert(sorted.IndexOf(folder) + 1, newFolder);
                     RenumberPositions(sorted);
+                    SendPropertyChanged(nameof(SortedSiteFolders));
                 }
                 CloneSites(folder.SortedSites.ToList(), newFolder, namingSuffixOption, 1, idSuffixOption, separatorOption);
             }
@@ -405,7 +406,7 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Keeps the user model of a site with the project, once per model signature.
+        /// Keeps the user model of a site or network with the project, once per model signature.
         /// </summary>
         public void AddUserModel(Model model)
         {
@@ -611,6 +612,8 @@ namespace AlroVex.SI.Data
 
         public void AddNewNetwork(Model model, NetworkFolder folder)
         {
+            if (model != null && model.Usermodel)
+                AddUserModel(model);
             folder = folder ?? SortedNetworkFolders.FirstOrDefault() ?? AddNewNetworkFolder();
             string name = GetNewUniqueName("Network", AllNetworks.Select(n => n.Name));
             RaiseProjectEvent(enumSIProjectEventType.NetworkCreateStart, name, null, null);

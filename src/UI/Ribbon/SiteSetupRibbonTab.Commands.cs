@@ -77,12 +77,14 @@ namespace AlroVex.SI.UI.Ribbon
     {
       List<SiteFolder> selectedFolders = MainWindow.TreeViewSites.SelectedItems.OfType<SiteFolder>().ToList();
 
+      // Folders and sites are cloned separately, so a site selected together with its folder is
+      // cloned by both calls. The sites are read before the folder pass, whose copies the window
+      // selects as they are made.
+      List<Site> s = MainWindow.TreeViewSites.SelectedItems.OfType<Site>().Where(d => d != null).ToList();
+
       if (selectedFolders.Count > 0)
         Project.CloneSiteFolders(selectedFolders, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option);
 
-      // Folders and sites are cloned separately, so a site selected together with its folder is
-      // cloned by both calls.
-      List<Site> s = MainWindow.TreeViewSites.SelectedItems.OfType<Site>().Where(d => d != null).ToList();
       if (s.Count > 0)
         Project.CloneSites(s, null, UserSettingsManager.UserOptions.Naming_suffix_option, UserSettingsManager.UserOptions.New_item_placement_option, UserSettingsManager.UserOptions.ID_suffix_option, UserSettingsManager.UserOptions.ID_separator_option);
     }

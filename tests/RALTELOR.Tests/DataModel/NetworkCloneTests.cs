@@ -12,8 +12,10 @@ namespace RALTELOR.Tests.DataModel
     /// <summary>
     /// The assign wizard's copy of a network when the wizard is cancelled, a folder of assignment
     /// networks cloned as the network tab's Clone and Clone With Sites clone it, with the zone
-    /// group of their schemes, and a zone group made as the volume store's New makes it, each
-    /// saved as the main window saves on the project's events, then reopened.
+    /// group of their schemes, and a zone group made as the volume store's New makes it; a network
+    /// made with New Network on a user model, copies of a network with a coordination group and a
+    /// site folder cloned after its source; each saved as the main window saves on the project's
+    /// events, then reopened.
     /// </summary>
     public partial class NetworkTests
     {
@@ -95,6 +97,87 @@ namespace RALTELOR.Tests.DataModel
                 Assert.All(reopenedProject.AllNetworks, n => Assert.Contains(n.AssignScheme, bins[0].LinkedAssignSchemes));
                 Assert.Equal(2, bins[1].Zones.Count);
                 Assert.Single(bins[1].VolumeSets);
+            }
+        }
+
+        [Fact]
+        public void ANewNetworkKeepsItsUserModelCopiesKeepTheirGroupSequencesAndAFolderCloneShowsAfterItsSource()
+        {
+            Project project = _db.CurrentProject;
+            // The main window saves the project on the events; nothing else saves here.
+            project.ProjectEvent += (s, e) => _db.SaveChanges();
+            Model user = SIResourceManager.Models.First(m => m.Usermodel && m.Base_model_id == SIResourceManager.StandardRightModel.Model_id);
+            Model original = SIResourceManager.CloneModel(user, false);
+            try
+            {
+                // New Network on the user model, then Model Defaults' OK, which gives it a new signature.
+                project.AddNewNetwork(SIResourceManager.GetModel(user.Signature), null);
+                Network made = project.AllNetworks.Single();
+                user.ModelSite.Costunit = "EUR";
+                user.RenewSignature();
+                user.UpdateModifiedInfo();
+                SIResourceManager.Context.SaveChanges();
+                Assert.Same(user, made.Model);
+
+                // The corridor's coordination group with two sequences at each site, then Clone,
+                // Clone With Sites, Sub-Network (of both sites) and Merged Network (its placed copy's
+                // group, sites and route moved into Main, the copy deleted).
+                Network corridor = BuildCorridor();
+                NetworkCCG ccg = corridor.AddNetworkCCG();
+                foreach (NetworkSite networkSite in corridor.NetworkSites)
+                    networkSite.NetworkCCG = ccg;
+                ccg.AddDefaultSequence();
+                ccg.AddDefaultSequence();
+                _db.SaveChanges();
+                project.CloneNetworks(new List<Network> { corridor }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+                project.CloneNetworkWithSites(corridor, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+                project.NotifySubNetworkAdded(project.CreateNewNetworkFromSelectedSites(corridor, null, 2, 1, 1));
+                Network main = new Network { Name = "Main", NetworkID = "Main" };
+                project.NetworkFolders.First().AddNetwork(main);
+                Network merge = project.MergeClonedSubnetworkIntoOriginalNetwork(corridor);
+                foreach (NetworkCCG networkCCG in merge.NetworkCCGs.ToList())
+                    networkCCG.Network = main;
+                foreach (NetworkSite networkSite in merge.NetworkSites.ToList())
+                    networkSite.Network = main;
+                foreach (Route route in merge.Routes.ToList())
+                    route.Network = main;
+                _db.SaveChanges();
+                project.DeleteNetwork(merge, enumSIProjectEventType.NetworkDeleted);
+                Assert.All(project.AllNetworks.Where(n => n != made), n => Assert.Equal(4, n.SortedNetworkCCGs.Single().Sequences.Count()));
+
+                // Clone of a site folder of three sites placed after its source, as the shipped
+                // option places it: the pane reads the folders on their notice.
+                SiteFolder folder = project.SortedSiteFolders.First();
+                project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, folder, 4);
+                List<SiteFolder> shown = null;
+                project.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Project.SortedSiteFolders)) shown = project.SortedSiteFolders.ToList(); };
+                project.CloneSiteFolders(new List<SiteFolder> { folder }, 1, 0, 1, enumSIIDSeparatorOptions.None);
+                Assert.Equal(new[] { folder.Name, "Site Folder1", "Corridor" }, shown.Select(f => f.Name));
+                Assert.Equal(new[] { 3, 3, 2 }, shown.Select(f => f.Sites.Count));
+
+                string file = Path.Combine(_folder, "reopened.sip");
+                Assert.True(SIProjectDB.BackupSIProjectDB(file, _db));
+                using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(file))
+                {
+                    Project reopenedProject = reopened.CurrentProject;
+                    Assert.Equal(user.Name, reopenedProject.AllNetworks.Single(n => n.Name == made.Name).Model.Name);
+                    Network[] grouped = reopenedProject.AllNetworks.Where(n => n.Name != made.Name).ToArray();
+                    Assert.Equal(5, grouped.Length);
+                    foreach (Network copy in grouped)
+                    {
+                        NetworkCCG group = copy.SortedNetworkCCGs.Single();
+                        Assert.Equal(4, group.Sequences.Count());
+                        Assert.All(copy.NetworkSites, ns => Assert.Equal(new[] { "Sequence 1", "Sequence 2" }, GroupNames(group, ns.Site)));
+                        new NetworkEngine().Process(copy);
+                        Assert.All(copy.NetworkSites, ns => Assert.Single(ns.SiteOutputset.Output_sequences));
+                    }
+                    Assert.Equal(shown.Select(f => f.Name), reopenedProject.SortedSiteFolders.Select(f => f.Name));
+                    Assert.Equal(3, reopenedProject.SortedSiteFolders.ElementAt(1).Sites.Count);
+                }
+            }
+            finally
+            {
+                SIResourceManager.ReplaceModel(user, original);
             }
         }
     }
