@@ -158,9 +158,13 @@ namespace AlroVex.SI.Data
         NetworkRouteOutputOptionsDialog
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 11104 the timing
+    /// analysis phase information.
+    /// </summary>
     public enum enumNetworkSiteReportFragmentId
     {
-        TimingAnalysisPhaseInfo
+        TimingAnalysisPhaseInfo = 11104
     }
 
     public enum enumPeddemandOrigin_Destination
@@ -346,9 +350,12 @@ namespace AlroVex.SI.Data
         MSignal
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 111 the timing analysis.
+    /// </summary>
     public enum enumStandardReportNames
     {
-        SignalTiming
+        SignalTiming = 111
     }
 
     public enum enumUnits
@@ -502,10 +509,14 @@ namespace AlroVex.SI.Resources
         SensitivityAnalysis
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings and their movement classes number them
+    /// (ReportID): 103 the movement summary, 114 the saturation flows.
+    /// </summary>
     public enum enumMIMEVIAStandardReports
     {
-        SiteMovementSummaryVehFlow,
-        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowInputSummary
+        SiteMovementSummaryVehFlow = 103,
+        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowInputSummary = 114
     }
 
     public enum enumMinorLaneType
@@ -541,9 +552,13 @@ namespace AlroVex.SI.Resources
 
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 11401 the
+    /// saturation flows of the lanes.
+    /// </summary>
     public enum enumOutputReportFragments
     {
-        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowsFootnotes
+        AssignNetworkSiteCCGSaturationFlowRatesLaneFlowsFootnotes = 11401
     }
 
     public enum enumPedOrientations
@@ -564,19 +579,30 @@ namespace AlroVex.SI.Resources
         RESULTS
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 11106 the
+    /// timing analysis movement data.
+    /// </summary>
     public enum enumReportFragmentType
     {
-        TIMING_FOOTNOTE_MOVEMENT
+        TIMING_FOOTNOTE_MOVEMENT = 11106
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 10301 the
+    /// vehicle movement performance of the movement summary.
+    /// </summary>
     public enum enumReportFragments
     {
-        CCG_MovementSummaryVehicleFlow
+        CCG_MovementSummaryVehicleFlow = 10301
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 111 the timing analysis.
+    /// </summary>
     public enum enumReportType
     {
-        TIMING_ANALYSIS
+        TIMING_ANALYSIS = 111
     }
 
     public enum enumRouCapacityModel
@@ -721,9 +747,13 @@ namespace AlroVex.SI.Resources
         Off
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 108 the lane summary,
+    /// which holds the variable demand analysis.
+    /// </summary>
     public enum enumSICrossSectionReportType
     {
-        VariableDemandAnalysis
+        VariableDemandAnalysis = 108
     }
 
     public enum enumSICyclePhaseActuationOption
@@ -1704,9 +1734,13 @@ namespace AlroVex.SI.Resources
         NW = 7
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 117 the roundabout
+    /// analysis.
+    /// </summary>
     public enum enumSIOutputPrintReport
     {
-        SiteRoundaboutCirculatingAndExitingFlowSummaryReport
+        SiteRoundaboutCirculatingAndExitingFlowSummaryReport = 117
     }
 
     public enum enumSIOverflowDirections
@@ -1911,26 +1945,42 @@ namespace AlroVex.SI.Resources
         Sites_Summary
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 10803 the
+    /// variable demand analysis, 11702 the roundabout entry and circulating/exiting streams.
+    /// </summary>
     public enum enumSIReportFragment
     {
-        NetworkSiteLaneSummaryVariableDemandAnalysisFlowDoc,
-        SiteRoundaboutCirculatingAndExitingFlowSummaryReport02
+        NetworkSiteLaneSummaryVariableDemandAnalysisFlowDoc = 10803,
+        SiteRoundaboutCirculatingAndExitingFlowSummaryReport02 = 11702
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 11105 the
+    /// timing analysis phase data (yellow and all-red times).
+    /// </summary>
     public enum enumSIReportFragments
     {
-        PhaseTimes_YAR
+        PhaseTimes_YAR = 11105
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings and their movement classes number them
+    /// (ReportID): 103 the movement summary.
+    /// </summary>
     public enum enumSIReportTemplates
     {
-        CCG_NetworkSiteMovementSummaryVehicles
+        CCG_NetworkSiteMovementSummaryVehicles = 103
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 116 the sign control
+    /// analysis, 111 the timing analysis.
+    /// </summary>
     public enum enumSIReports
     {
-        AssignNetworkSiteSignControlAnalysis,
-        PhaseTimes
+        AssignNetworkSiteSignControlAnalysis = 116,
+        PhaseTimes = 111
     }
 
     /// <summary>
@@ -2331,9 +2381,12 @@ namespace AlroVex.SI.Resources
         Intervals
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 127 the queue analysis.
+    /// </summary>
     public enum enumSIStandardReport
     {
-        UninterruptedFlowStats
+        UninterruptedFlowStats = 127
     }
 
     public enum enumSITemplateDisplayMode
@@ -2493,26 +2546,42 @@ namespace AlroVex.SI.Resources
         OTHER = 3
     }
 
+    /// <summary>
+    /// Standard report IDs as the report settings number them (ReportID): 110 the LOS summary,
+    /// 115 the signal coordination.
+    /// </summary>
     public enum enumStandardReport
     {
-        LevelOfServiceSummaryReport,
-        NetworkSiteSignalCoordAssignReport
+        LevelOfServiceSummaryReport = 110,
+        NetworkSiteSignalCoordAssignReport = 115
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 11502 the
+    /// signal coordination of the lanes.
+    /// </summary>
     public enum enumStandardReportFragment
     {
-        NetworkSiteSignalCoordinationLaneFlowOption
+        NetworkSiteSignalCoordinationLaneFlowOption = 11502
     }
 
+    /// <summary>
+    /// Report fragment IDs as the report settings number them (ReportFragmentID): 10301 the
+    /// vehicle movement performance of the movement summary.
+    /// </summary>
     public enum enumStandardReportFragmentIDs
     {
-        SiteMovementSummaryVehFlowDoc
+        SiteMovementSummaryVehFlowDoc = 10301
     }
 
+    /// <summary>
+    /// Report fragments; UninterruptedFlowStatsDetails numbered as the report settings number it
+    /// (ReportFragmentID): 12703 the continuous lane performance of the queue analysis.
+    /// </summary>
     public enum enumStandardReportFragments
     {
         AssignNetworkCCGFootnote,
-        UninterruptedFlowStatsDetails
+        UninterruptedFlowStatsDetails = 12703
     }
 
     public enum enumStandardReportOptions
