@@ -623,14 +623,20 @@ namespace AlroVex.SI.Resources
         ReportProportionalSumPerSite
     }
 
+    /// <summary>
+    /// Slip lane control types as Lane_approach.Slip_control_type holds them: 4 priority merge.
+    /// </summary>
     public enum enumSASlipControlType
     {
-        PriorityMerge
+        PriorityMerge = 4
     }
 
+    /// <summary>
+    /// Analysis methods of an output set (Analysis_method): 0 standard, 1 sensitivity analysis.
+    /// </summary>
     public enum enumSIAnalysisMethod
     {
-        SensitivityAnalysis
+        SensitivityAnalysis = 1
     }
 
     public enum enumSIAnalysisOptions
@@ -1213,11 +1219,15 @@ namespace AlroVex.SI.Resources
         PriorityByTrafficControlDevice
     }
 
+    /// <summary>
+    /// Lane output types of a roundabout entry lane as the outputs hold them (Lane_output_type): 1
+    /// one lane, 3 unclassifiable, 5 one extended lane.
+    /// </summary>
     public enum enumSILaneOutputTypes
     {
-        OneExtendedLane,
-        OneLane,
-        Unclassifiable
+        OneExtendedLane = 5,
+        OneLane = 1,
+        Unclassifiable = 3
     }
 
     public enum enumSILaneSlipControlType
@@ -2589,9 +2599,13 @@ namespace AlroVex.SI.Resources
         NotDefined
     }
 
+    /// <summary>
+    /// Sensitivity parameters as the analysis selects them (SelectedSensitivityParameter): 1 the
+    /// demand flow scale.
+    /// </summary>
     public enum enumTreeCollectionDataItem
     {
-        Sensitivity_Demand_flow_scale
+        Sensitivity_Demand_flow_scale = 1
     }
 
     public enum enumUnitsMode
