@@ -131,6 +131,13 @@ namespace AlroVex.SI.Data
                     mc.Mc_merge_params.Add(merge);
                     mc.Entity.Mc_merge_params.Add(merge.Entity);
                 }
+                foreach (Model_MC_fuel_emission modelFuel in model.Model_MC_fuel_emissions.Where(m => m.MC_class == modelClass.MC_class))
+                {
+                    var fuel = new Mc_fuel_emission { _Movement_class = mc };
+                    ObjectReflector.CopySIDataClassToClass(modelFuel, fuel, false, new string[] { "Model_MC_fuel_emission_id", "Model_id", "MC_class" });
+                    mc.Mc_fuel_emissions.Add(fuel);
+                    mc.Entity.Mc_fuel_emissions.Add(fuel.Entity);
+                }
                 AddMovement_class(mc);
             }
             if (!Movement_classes.Any())

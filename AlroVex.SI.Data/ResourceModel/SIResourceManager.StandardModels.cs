@@ -197,6 +197,9 @@ namespace AlroVex.SI.Resources
                 }
                 foreach (enumSILocalTurns turn in ModelLocalTurns)
                     model.Model_movement_vehicle_od_mcs.Add(new R.Model_movement_vehicle_od_mc { MC_class = mc, Local_dest = (int)turn });
+                // The fuel consumption and emission rates of the class (1 fuel, 2 CO, 3 HC, 4 NOx).
+                for (int emissionClass = 1; emissionClass <= 4; emissionClass++)
+                    model.Model_MC_fuel_emissions.Add(new R.Model_MC_fuel_emission { MC_class = mc, Emission_class = emissionClass });
                 model.Model_Network_mcs.Add(new R.Model_Network_mc { MC_class = mc });
                 model.Model_Route_mcs.Add(new R.Model_Route_mc { MC_class = mc });
             }

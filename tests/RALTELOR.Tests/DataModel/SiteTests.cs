@@ -104,6 +104,41 @@ namespace RALTELOR.Tests.DataModel
             Assert.Empty(Project.AllSites.Where(s => s.SiteModelParameter.Down_SL_Full_Util <= s.SiteModelParameter.Down_SL_Min_Len).Select(s => s.Name));
         }
 
+        [Fact]
+        public void TheFuelAndEmissionsTabEditsTheRatesTheInputReportReads()
+        {
+            // A site made with New and the shipped template's site, as the template dialog adds it:
+            // the Fuel and Emissions tab's boxes edit the current class's mass and the rates of its
+            // rows, which the input report reads back by emission class.
+            Site site = AddSite();
+            string template = Path.Combine(_folder, "template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
+            {
+                Site templateSite = db.CurrentProject.AllSites.Single();
+                Project.AddExternalSite(templateSite.Clone(null), templateSite.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
+            }
+            foreach (Site s in Project.AllSites)
+            {
+                s.CurrentMC = s.IncludedMovementClasses.First();
+                s.CurrentMC.Mass = 1400;
+                Mc_fuel_emission co = s.CurrentMC.SortedMCFuelEmissions.Single(e => e.Emission_class == 2);
+                co.Idle = 0.5f;
+                co.Beta2 = 0.02f;
+            }
+            SaveAndReopen();
+
+            Assert.Equal(2, Project.AllSites.Count());
+            foreach (Site s in Project.AllSites)
+            {
+                Movement_class mc = s.IncludedMovementClasses.First();
+                Assert.Equal(new[] { 1, 2, 3, 4 }, mc.SortedMCFuelEmissions.Select(e => e.Emission_class));
+                Assert.Equal(1400, mc.Mass);
+                Mc_fuel_emission co = mc.SortedMCFuelEmissions.Where(i => i.Emission_class == 2).Single();
+                Assert.Equal((0.5f, 0.02f), (co.Idle, co.Beta2));
+            }
+        }
+
         [Theory]
         [InlineData("", new string[0], "1")]
         [InlineData("Site", new[] { "Site" }, "Site1")]
