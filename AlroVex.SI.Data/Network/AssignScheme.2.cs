@@ -206,7 +206,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A new demand scenario at the end, assigning the volume set given.
+        /// A new demand scenario at the end, assigning the volume set given; its first scheme volume
+        /// set has no volume set when none is given (a group with no set).
         /// </summary>
         public AssignSchemeDemandScenario AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes volumeType, enumSIIDSuffixOptions idSuffixOption, AssignVolumeSet volumeSet)
         {
@@ -215,11 +216,8 @@ namespace AlroVex.SI.Data
             scenario.ID = Project.GetNewUniqueName((SchemeDemandScenarios.Count + 1).ToString(CultureInfo.InvariantCulture), SchemeDemandScenarios.Select(s => s.ID));
             scenario.Name = Project.GetNewUniqueName("Demand " + scenario.ID, SchemeDemandScenarios.Select(s => s.Name));
             scenario.AssignScheme = this;
-            if (volumeSet != null)
-            {
-                AssignSchemeVolumeSet schemeVolumeSet = new AssignSchemeVolumeSet { VolumeSet = volumeSet };
-                schemeVolumeSet.DemandScenario = scenario;
-            }
+            AssignSchemeVolumeSet schemeVolumeSet = new AssignSchemeVolumeSet { VolumeSet = volumeSet };
+            schemeVolumeSet.DemandScenario = scenario;
             NotifyAssignSchemeDemandScenariosChanged();
             return scenario;
         }

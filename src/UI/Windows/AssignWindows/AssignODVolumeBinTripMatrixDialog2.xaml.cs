@@ -151,6 +151,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         private void NewODVolumeExecuted()
         {
             AssignVolumeSet avset = this.AssignVolumeBin.AddNewVolumeSetWithIDOption((enumSIIDSuffixOptions)UserSettingsManager.UserOptions.ID_suffix_option);
+            this.AssignVolumeBin.NotifyVolumeSetsUpdated();
             this.SelectedODVolume = avset;
             ValidatedIDBox.AssignODVolumesCollection.Add(avset.ID);
             this.DialogEdited_Minor = true;
@@ -176,6 +177,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     enumSIIDSuffixOptions.From_Name_Copy_of__2,
                     enumSINewItemPlacementOptions.At_end_of_list,
                     enumSIIDSeparatorOptions.Dot_);
+                this.AssignVolumeBin.NotifyVolumeSetsUpdated();
                 this.SelectedODVolume = avset;
             }
             this.DialogEdited_Minor = true;
@@ -204,6 +206,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 if (dialogResult.GetValueOrDefault())
                 {
                     DialogEdited_Minor = true;
+                    this.AssignVolumeBin.NotifyVolumeSetsUpdated();
 
                     // Passing null rebuilds every matrix, factor and route table, because the
                     // derived set may change values in any of them.
@@ -269,6 +272,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // so a new set may reuse it; NewODVolumeExecuted adds IDs to the same collection.
                 ValidatedIDBox.AssignODVolumesCollection.Remove(SelectedODVolume.ID);
                 AssignVolumeBin.DeleteVolumeSetTemp(SelectedODVolume);
+                AssignVolumeBin.NotifyVolumeSetsUpdated();
                 // After deletion the selection moves to the last set in sorted order, or to null
                 // when the bin is now empty, which disables delete again.
                 SelectedODVolume = this.AssignVolumeBin.SortedVolumeSetsCollection.LastOrDefault();
