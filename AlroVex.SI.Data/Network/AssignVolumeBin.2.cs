@@ -224,11 +224,12 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A new O-D volume set at the end, with an empty trip matrix over the group's zones.
+        /// A new O-D volume set at the end, with an empty trip matrix over the group's zones and the
+        /// unit time, peak flow period and hours per year of a new site volume bin.
         /// </summary>
         public AssignVolumeSet AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions idSuffixOption)
         {
-            AssignVolumeSet volumeSet = new AssignVolumeSet();
+            AssignVolumeSet volumeSet = new AssignVolumeSet { UnitTimeForVolumes = 60, PeakFlowPeriod = 15, HoursPerYear = 8760 };
             volumeSet.Position = VolumeSets.Count;
             volumeSet.ID = Project.GetNewUniqueName((VolumeSets.Count + 1).ToString(CultureInfo.InvariantCulture), VolumeSets.Select(v => v.ID));
             volumeSet.Name = Project.GetNewUniqueName("O-D Volumes " + volumeSet.ID, VolumeSets.Select(v => v.Name));
