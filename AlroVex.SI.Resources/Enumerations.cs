@@ -869,12 +869,16 @@ namespace AlroVex.SI.Resources
         Solid
     }
 
+    /// <summary>
+    /// Emission classes of a movement class's fuel and emission records (Emission_class), as the
+    /// input report and input comparison read them: 1 fuel, 2 CO, 3 HC, 4 NOx.
+    /// </summary>
     public enum enumSIFuelEmissionClasses
     {
-        subscriptCO,
-        subscriptFC,
-        subscriptHC,
-        subscriptNOx
+        subscriptCO = 2,
+        subscriptFC = 1,
+        subscriptHC = 3,
+        subscriptNOx = 4
     }
 
     public enum enumSIIDSeparatorOptions
