@@ -27,13 +27,7 @@ namespace RALTELOR.Tests.DataModel
             AssignVolumeSet first = bin.SortedVolumeSets.Single();
             Cell(first.TripMatrix, bin.SortedZones.ElementAt(0), bin.SortedZones.ElementAt(1)).Volume = 450;
             AssignVolumeSet second = bin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
-            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
-            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
-            scheme.PopulateSchemeZones();
-            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, first).Analyse = true;
-            Route route = network.Routes.Single();
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            LinkScheme(network, bin, first);
             project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
             AssignVolumeBin empty = ZoneGroup(project);
             empty.DeleteVolumeSetTemp(empty.SortedVolumeSets.Single());

@@ -47,13 +47,7 @@ namespace RALTELOR.Tests.DataModel
             AssignVolumeBin bin = ZoneGroup(project);
             AssignZone[] zones = bin.SortedZones.ToArray();
             Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 450;
-            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
-            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
-            scheme.PopulateSchemeZones();
-            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, bin.SortedVolumeSets.Single()).Analyse = true;
-            Route route = network.Routes.Single();
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            LinkScheme(network, bin, bin.SortedVolumeSets.Single());
             project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
             AssignVolumeBin unlinked = ZoneGroup(project);
             Cell(unlinked.SortedVolumeSets.Single().TripMatrix, unlinked.SortedZones.First(), unlinked.SortedZones.Last()).Volume = 120;

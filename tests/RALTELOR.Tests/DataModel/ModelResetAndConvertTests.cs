@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
@@ -13,24 +12,8 @@ namespace RALTELOR.Tests.DataModel
     /// The model defaults' Reset to Default Model and discard of an edit, and the site tab's Convert
     /// to a give-way or two-way stop site, run on the data as their handlers run it.
     /// </summary>
-    public class ModelResetAndConvertTests : IDisposable
+    public partial class SiteTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-reset-" + Guid.NewGuid().ToString("N"));
-        private readonly SIProjectDB _db;
-
-        public ModelResetAndConvertTests()
-        {
-            Directory.CreateDirectory(_folder);
-            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
-            _db.CreateSIProject("Reset");
-        }
-
-        public void Dispose()
-        {
-            _db.Dispose();
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public void AResetUserModelStaysAUserModelAndAConvertedSiteHasItsMajorRoad()
         {

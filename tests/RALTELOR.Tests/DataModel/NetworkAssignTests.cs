@@ -22,6 +22,23 @@ namespace RALTELOR.Tests.DataModel
             return bin;
         }
 
+        /// <summary>
+        /// A scheme of the network on the zone group, its demand from the volume set, with the
+        /// group's first zone at the approach of the route's first site and its second at the exit
+        /// of the route's last site.
+        /// </summary>
+        private static AssignScheme LinkScheme(Network network, AssignVolumeBin bin, AssignVolumeSet volumeSet)
+        {
+            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
+            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
+            scheme.PopulateSchemeZones();
+            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, volumeSet).Analyse = true;
+            Route route = network.Routes.Single();
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
+            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            return scheme;
+        }
+
         private static AssignTripMatrixZoneODMC Cell(AssignTripMatrix matrix, AssignZone origin, AssignZone destination)
         {
             return matrix.MatrixZoneODs.Single(o => o.OriginZone == origin && o.DestinationZone == destination).CurrentVersionMatrixZoneODMCs.Single();
@@ -55,13 +72,7 @@ namespace RALTELOR.Tests.DataModel
             AssignZone[] zones = bin.SortedZones.ToArray();
             Cell(volumeSet.TripMatrix, zones[0], zones[1]).Volume = 300;
 
-            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
-            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
-            scheme.PopulateSchemeZones();
-            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, volumeSet).Analyse = true;
-            Route route = network.Routes.Single();
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            AssignScheme scheme = LinkScheme(network, bin, volumeSet);
 
             new NetworkEngine().Process(network);
 

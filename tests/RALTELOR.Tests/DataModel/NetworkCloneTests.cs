@@ -52,13 +52,7 @@ namespace RALTELOR.Tests.DataModel
 
             // The network becomes an assignment network; cloned once, its folder holds two.
             network.NetworkType = enumSINetworkTypes.Assign;
-            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
-            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
-            scheme.PopulateSchemeZones();
-            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, bin.SortedVolumeSets.Single()).Analyse = true;
-            Route route = network.Routes.Single();
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
+            LinkScheme(network, bin, bin.SortedVolumeSets.Single());
             project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
             NetworkFolder folder = network.NetworkFolder;
             project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 1, false, 1, enumSIIDSeparatorOptions.None, true);

@@ -14,7 +14,7 @@ namespace RALTELOR.Tests.DataModel
     /// Sites of a project: a four-leg site built through the data model, saved and reopened; the
     /// rules of IDs, movements and volumes; processing a site.
     /// </summary>
-    public class SiteTests : IDisposable
+    public partial class SiteTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-site-" + Guid.NewGuid().ToString("N"));
         private SIProjectDB _db;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,27 +11,8 @@ namespace RALTELOR.Tests.DataModel
     /// A user model through the Manage tab's models box, Model Defaults, Import Model and Reset to
     /// Default Model, and a site made with New on it, run on the data as their handlers run it.
     /// </summary>
-    public class UserModelTests : IDisposable
+    public partial class SiteTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-usermodel-" + Guid.NewGuid().ToString("N"));
-        private readonly string _file;
-        private SIProjectDB _db;
-
-        public UserModelTests()
-        {
-            Directory.CreateDirectory(_folder);
-            _file = Path.Combine(_folder, "working.sip");
-            _db = SIProjectDB.CreateAndOpenSIProjectDB(_file);
-            _db.CreateSIProject("User model");
-            _db.CurrentProject.ProjectEvent += (s, e) => _db.SaveChanges();
-        }
-
-        public void Dispose()
-        {
-            _db.Dispose();
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public void ANewSiteKeepsItsUserModelAndTheModelCommandsAfterADiscardChangeTheListedModel()
         {
@@ -41,6 +21,8 @@ namespace RALTELOR.Tests.DataModel
             Model standard = SIResourceManager.StandardRightModel;
             Model user = modelsBox.First(m => m.Usermodel && m.Base_model_id == standard.Model_id);
             Model original = SIResourceManager.CloneModel(user, false);
+            // The main window saves the project on the events.
+            _db.CurrentProject.ProjectEvent += (s, e) => _db.SaveChanges();
             try
             {
                 // New on the user model, then Model Defaults' OK (a new signature), saved and reopened:
@@ -50,8 +32,7 @@ namespace RALTELOR.Tests.DataModel
                 Site site = project.AllSites.Last();
                 ModelDefaultsOK(user, "EUR");
                 Assert.NotNull(site.Model);
-                _db.Dispose();
-                _db = SIProjectDB.OpenSIProjectDB(_file);
+                SaveAndReopen();
                 site = _db.CurrentProject.AllSites.Single();
                 Assert.Equal(user.Name, site.Model.Name);
                 Model core = SIResourceManager.Context.Models.FirstOrDefault(i => i.Base_model_id == site.Model.Base_model_id);

@@ -1,12 +1,10 @@
-using System;
-using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.UI.Classes;
 using Xunit;
 
-namespace RALTELOR.Tests.Reports
+namespace RALTELOR.Tests.DataModel
 {
     /// <summary>
     /// The data side of the Site Input Comparison with the model defaults (the report itself is a
@@ -14,24 +12,8 @@ namespace RALTELOR.Tests.Reports
     /// has the scenario and sequence the report reads, and a value site A changed compares as
     /// different from the defaults.
     /// </summary>
-    public class SiteInputComparisonDefaultsTests : IDisposable
+    public partial class SiteTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "raltelor-inputcomparison-" + Guid.NewGuid().ToString("N"));
-        private readonly SIProjectDB _db;
-
-        public SiteInputComparisonDefaultsTests()
-        {
-            Directory.CreateDirectory(_folder);
-            _db = SIProjectDB.CreateAndOpenSIProjectDB(Path.Combine(_folder, "working.sip"));
-            _db.CreateSIProject("Town centre");
-        }
-
-        public void Dispose()
-        {
-            _db.Dispose();
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public void ASiteComparesWithItsCoreAndExternalModelDefaults()
         {
