@@ -186,6 +186,8 @@ namespace AlroVex.SI.Resources
                     Is_included = mc <= 2,
                     Is_included_editable = mc != 1,
                     Pc_equivalent = mc == 1 ? 1f : 0f,
+                    Is_fuel_consumption_included = true,
+                    Is_emissions_included = true,
                     Position_in_separate_volumesummary = mc,
                     Position_in_total_volumesummary = mc,
                 });

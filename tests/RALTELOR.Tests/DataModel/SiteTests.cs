@@ -107,10 +107,13 @@ namespace RALTELOR.Tests.DataModel
         [Fact]
         public void TheFuelAndEmissionsTabEditsTheRatesTheInputReportReads()
         {
-            // A site made with New and the shipped template's site, as the template dialog adds it:
-            // the Fuel and Emissions tab's boxes edit the current class's mass and the rates of its
-            // rows, which the input report reads back by emission class.
-            Site site = AddSite();
+            // A site made with New on each of the models and the shipped template's site, as the
+            // template dialog adds it: the Fuel and Emissions tab's boxes edit the current class's
+            // mass, CO2 to fuel ratio and the rates of its rows, which the input report reads back
+            // by emission class and, as Site Input Comparison, prints only for a class that
+            // includes fuel consumption and emissions.
+            foreach (Model model in SIResourceManager.Models)
+                Project.AddNewSite(enumSIIntersectionTypes.Signalised, model, null, Project.SortedSiteFolders.First(), 4);
             string template = Path.Combine(_folder, "template.sip");
             File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
             using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
@@ -122,18 +125,20 @@ namespace RALTELOR.Tests.DataModel
             {
                 s.CurrentMC = s.IncludedMovementClasses.First();
                 s.CurrentMC.Mass = 1400;
+                s.CurrentMC.Co2_to_fuel_ratio = 2.5f;
                 Mc_fuel_emission co = s.CurrentMC.SortedMCFuelEmissions.Single(e => e.Emission_class == 2);
                 co.Idle = 0.5f;
                 co.Beta2 = 0.02f;
             }
             SaveAndReopen();
 
-            Assert.Equal(2, Project.AllSites.Count());
+            Assert.Equal(13, Project.AllSites.Count());
             foreach (Site s in Project.AllSites)
             {
                 Movement_class mc = s.IncludedMovementClasses.First();
                 Assert.Equal(new[] { 1, 2, 3, 4 }, mc.SortedMCFuelEmissions.Select(e => e.Emission_class));
-                Assert.Equal(1400, mc.Mass);
+                Assert.Equal((1400f, 2.5f), (mc.Mass, mc.Co2_to_fuel_ratio));
+                Assert.All(s.Movement_classes, c => Assert.True(c.Is_fuel_consumption_included && c.Is_emissions_included, s.Model?.Name + " " + c.Name));
                 Mc_fuel_emission co = mc.SortedMCFuelEmissions.Where(i => i.Emission_class == 2).Single();
                 Assert.Equal((0.5f, 0.02f), (co.Idle, co.Beta2));
             }
