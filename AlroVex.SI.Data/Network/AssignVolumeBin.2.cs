@@ -224,13 +224,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A new O-D volume set at the end, with an empty trip matrix over the group's zones and the
-        /// unit time, peak flow period and hours per year of a new site volume bin.
+        /// A new O-D volume set after the last one (a Delete in the window leaves the others'
+        /// positions), with an empty trip matrix over the group's zones and the unit time, peak flow
+        /// period and hours per year of a new site volume bin.
         /// </summary>
         public AssignVolumeSet AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions idSuffixOption)
         {
             AssignVolumeSet volumeSet = new AssignVolumeSet { UnitTimeForVolumes = 60, PeakFlowPeriod = 15, HoursPerYear = 8760 };
-            volumeSet.Position = VolumeSets.Count;
+            volumeSet.Position = VolumeSets.Any() ? VolumeSets.Max(v => v.Position) + 1 : 0;
             volumeSet.ID = Project.GetNewUniqueName((VolumeSets.Count + 1).ToString(CultureInfo.InvariantCulture), VolumeSets.Select(v => v.ID));
             volumeSet.Name = Project.GetNewUniqueName("O-D Volumes " + volumeSet.ID, VolumeSets.Select(v => v.Name));
             volumeSet.VolumeBin = this;
@@ -252,7 +253,7 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// A copy of the volume set with its trip matrix.
+        /// A copy of the volume set with its trip matrix, after the last set.
         /// </summary>
         public AssignVolumeSet CloneVolumeSet(AssignVolumeSet source, enumSINamingSuffixOptions namingSuffixOption, enumSIIDSuffixOptions idSuffixOption,
             enumSINewItemPlacementOptions placementOption, object idSeparatorOption)
@@ -260,7 +261,7 @@ namespace AlroVex.SI.Data
             AssignVolumeSet volumeSet = new AssignVolumeSet(RecordCopier.CloneVolumeSet(source.Entity, z => z));
             volumeSet.Name = Project.GetNewUniqueName(source.Name, VolumeSets.Select(v => v.Name));
             volumeSet.ID = Project.GetNewUniqueName(source.ID, VolumeSets.Select(v => v.ID));
-            volumeSet.Position = VolumeSets.Count;
+            volumeSet.Position = VolumeSets.Any() ? VolumeSets.Max(v => v.Position) + 1 : 0;
             volumeSet.VolumeBin = this;
             NotifyVolumeSetsCountUpdated();
             return volumeSet;

@@ -44,17 +44,19 @@ namespace RALTELOR.Tests.DataModel
             bool FirstOfADemand(AssignVolumeSet set) => project.AllNetworks.SelectMany(n => n.AssignSchemeFolders).SelectMany(f => f.AssignSchemes)
                 .SelectMany(a => a.SchemeDemandScenarios).Any(a => a.FirstSchemeVolumeSet.VolumeSet == set);
 
-            // New, Clone of the first set and Delete of the second, as the handlers call them, then
-            // Cancel (the window's reject steps and the edit session's cancel); then again with OK.
+            // New, Delete of the second set, Clone of the first and New (each new set after every
+            // other one), as the handlers call them, then Cancel (the window's reject steps and the
+            // edit session's cancel); then again with OK.
             foreach (bool ok in new[] { false, true })
             {
                 List<AssignVolumeSet> initialSets = bin.VolumeSets.ToList();
                 _db.BeginEdit();
                 bin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
-                bin.CloneVolumeSet(first, enumSINamingSuffixOptions.Copy_of_, enumSIIDSuffixOptions.From_Name_Copy_of__2, enumSINewItemPlacementOptions.At_end_of_list, enumSIIDSeparatorOptions.Dot_);
                 Assert.True(FirstOfADemand(first));
                 Assert.False(FirstOfADemand(second));
                 bin.DeleteVolumeSetTemp(second);
+                bin.CloneVolumeSet(first, enumSINamingSuffixOptions.Copy_of_, enumSIIDSuffixOptions.From_Name_Copy_of__2, enumSINewItemPlacementOptions.At_end_of_list, enumSIIDSeparatorOptions.Dot_);
+                bin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
                 if (ok)
                 {
                     _db.SaveChanges();
@@ -71,7 +73,7 @@ namespace RALTELOR.Tests.DataModel
             }
 
             string kept = AssignState(project);
-            Assert.Contains(" 1@0=0,450,0,0,0,0,0,0,0 3@2=0,0,0,0,0,0,0,0,0 4@3=0,450,0,0,0,0,0,0,0 O-D", kept);
+            Assert.Contains(" 1@0=0,450,0,0,0,0,0,0,0 3@2=0,0,0,0,0,0,0,0,0 2@3=0,450,0,0,0,0,0,0,0 4@4=0,0,0,0,0,0,0,0,0 O-D", kept);
             Assert.Contains("flow 450", kept);
             string file = Path.Combine(_folder, "project.sip");
             _db.Save(file);
