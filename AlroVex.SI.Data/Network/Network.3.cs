@@ -50,14 +50,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Removes the common control group; its sites stay in the network, in no group.
+        /// Removes the common control group; its sites stay in the network, in no group, with
+        /// their own sequences (NetworkCCG.DeleteNetworkSite).
         /// </summary>
         public void DeleteNetworkCCG(NetworkCCG networkCCG)
         {
             if (networkCCG == null)
                 return;
             foreach (NetworkSite networkSite in networkCCG.NetworkSites.ToList())
-                networkSite.NetworkCCG = null;
+                networkCCG.DeleteNetworkSite(networkSite);
             if (_CurrentNetworkCCG == networkCCG)
                 _CurrentNetworkCCG = null;
             networkCCG.Network = null;

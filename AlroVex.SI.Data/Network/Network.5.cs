@@ -214,7 +214,8 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// Gives the copy's common control groups the sequences their sites have for the groups
         /// copied: a site's copy (siteMap) holds copies of them, which join the group's copy; a
-        /// site the copy shares gets copies of them for it.
+        /// site the copy shares gets copies of them for it, which leave it when the copy is
+        /// deleted (Project.DeleteNetwork).
         /// </summary>
         private void CloneGroupSequences(Network clone, Dictionary<Site, Site> siteMap)
         {
@@ -233,6 +234,10 @@ namespace AlroVex.SI.Data
                     groupSequence.NetworkCCG = ccg;
                 }
             }
+            // A site's copy keeps no copy of another network's group sequences (it would take
+            // them as its own).
+            foreach (Site copy in siteMap == null ? Enumerable.Empty<Site>() : siteMap.Values)
+                copy.DeleteSequences(copy.Sequences.Where(s => s.Entity.NetworkCCG != null && s.Entity.NetworkCCG.Network != clone.Entity).ToList());
         }
 
         /// <summary>

@@ -26,7 +26,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Takes the site out of the group, with the sequences it had for the group.
+        /// Takes the site out of the group, with the sequences it had for the group (see
+        /// DeleteSequencesTemporary).
         /// </summary>
         public void DeleteNetworkSite(NetworkSite networkSite)
         {
@@ -227,7 +228,7 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Takes the sequences out of the group (they stay with their sites).
+        /// Takes the sequences out of the group (see DeleteSequencesTemporary).
         /// </summary>
         public void DeleteSequences(IEnumerable<Sequence> sequences)
         {
@@ -235,11 +236,19 @@ namespace AlroVex.SI.Data
             NotifyNetworkCCGSelectedSequenceVariablePhaseChanged();
         }
 
+        /// <summary>
+        /// Takes the group's sequences off their sites, which keep their own sequences; a site with
+        /// none of its own keeps them as its own, so that it has a sequence to run. A sequence taken
+        /// off goes back by setting its site again (as Define CCGs' Cancel does).
+        /// </summary>
         public void DeleteSequencesTemporary(IEnumerable<Sequence> sequences)
         {
-            foreach (Sequence sequence in sequences.ToList())
+            List<Sequence> group = sequences.Where(s => s.NetworkCCG == this).ToList();
+            foreach (Sequence sequence in group)
             {
-                if (sequence.NetworkCCG == this)
+                if (sequence.Site != null && sequence.Site.SiteSequences.Except(group).Any())
+                    sequence.Site = null;
+                else
                     sequence.NetworkCCG = null;
             }
         }
@@ -293,15 +302,19 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Gives the site the group's sequences (a default one when the group has none yet).
+        /// Gives the site a sequence of the group: a copy of the site's own selected sequence (else
+        /// its first), which stays the site's own.
         /// </summary>
         public void AddSequencesToNetworkSite(NetworkSite networkSite)
         {
             if (networkSite?.Site == null || GroupSequences(networkSite.Site).Any())
                 return;
-            Sequence sequence = networkSite.Site.SortedSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SortedSequences.FirstOrDefault();
-            if (sequence != null)
-                sequence.NetworkCCG = this;
+            Sequence sequence = networkSite.Site.SiteSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SiteSequences.FirstOrDefault();
+            if (sequence == null)
+                return;
+            Sequence copy = new Sequence(RecordCloner.Clone(sequence.Entity, new[] { nameof(sequence.Entity.NetworkCCG) }));
+            networkSite.Site.AddSequence(copy);
+            copy.NetworkCCG = this;
         }
 
         /// <summary>

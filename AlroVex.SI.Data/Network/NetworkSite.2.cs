@@ -141,9 +141,13 @@ namespace AlroVex.SI.Data
             get { return Network != null && Network.isLOSMethodDelayBased; }
         }
 
+        /// <summary>
+        /// The sequences the site runs in the network: those of its common control group when it
+        /// is in one, else the site's own.
+        /// </summary>
         public IEnumerable<Sequence> Sequences
         {
-            get { return Site == null ? Enumerable.Empty<Sequence>() : Site.Sequences; }
+            get { return Site == null ? Enumerable.Empty<Sequence>() : Site.Sequences.Where(s => s.NetworkCCG == NetworkCCG).ToList(); }
         }
 
         /// <summary>
@@ -160,7 +164,7 @@ namespace AlroVex.SI.Data
 
         public IEnumerable<Sequence> SortedSequences
         {
-            get { return Site == null ? Enumerable.Empty<Sequence>() : Site.SortedSequences; }
+            get { return Site == null ? Enumerable.Empty<Sequence>() : Site.SortedSequences.Where(s => s.NetworkCCG == NetworkCCG).ToList(); }
         }
 
         public IEnumerable<SIDiagnostic> SortedSIDiagnostics

@@ -6,7 +6,9 @@ namespace AlroVex.SI.Data
     public partial class Output_sequence
     {
         /// <summary>
-        /// The sequence of the site whose outputs these are.
+        /// The sequence of the site whose outputs these are, among the sequences it ran: its
+        /// network site's (its group's, or the site's own), which copies of the network do not
+        /// change, else the site's own.
         /// </summary>
         public Sequence Sequence
         {
@@ -14,8 +16,9 @@ namespace AlroVex.SI.Data
             {
                 if (Outputset?.Site == null)
                     return null;
-                return Outputset.Site.Sequences.FirstOrDefault(s => s.Entity.Sequence_id == Sequence_id)
-                    ?? Outputset.Site.SortedSequences.ElementAtOrDefault(Position);
+                IEnumerable<Sequence> sequences = Outputset.Network?.NetworkSites.FirstOrDefault(ns => ns.Site == Outputset.Site)?.SortedSequences ?? Outputset.Site.SiteSequences;
+                return sequences.FirstOrDefault(s => s.Entity.Sequence_id == Sequence_id)
+                    ?? sequences.ElementAtOrDefault(Position);
             }
         }
 

@@ -754,6 +754,13 @@ namespace AlroVex.SI.Data
         public void CloneNetworkFolder(NetworkFolder folder, int namingSuffixOption, int newItemPlacementOption, bool withSites, int idSuffixOption, enumSIIDSeparatorOptions separatorOption, bool notify)
         {
             NetworkFolder newFolder = AddNewNetworkFolder(GetCopyName(folder.Name, NetworkFolders.Select(f => f.Name), Math.Max(1, namingSuffixOption)));
+            if (newItemPlacementOption == 0)
+            {
+                List<NetworkFolder> sorted = SortedNetworkFolders.Where(f => f != newFolder).ToList();
+                sorted.Insert(sorted.IndexOf(folder) + 1, newFolder);
+                RenumberPositions(sorted);
+                SendPropertyChanged(nameof(SortedNetworkFolders));
+            }
             if (withSites)
                 CloneNetworksWithSites(folder.SortedNetworks.ToList(), newFolder, namingSuffixOption, 1, idSuffixOption, separatorOption, notify);
             else
@@ -778,6 +785,9 @@ namespace AlroVex.SI.Data
         {
             NetworkFolder folder = network.NetworkFolder;
             int oldPosition = folder == null ? -1 : folder.SortedNetworks.ToList().IndexOf(network);
+            // Its groups' sequences leave the sites it shares (Network.CloneGroupSequences).
+            foreach (Sequence sequence in network.NetworkSites.Where(ns => ns.NetworkCCG != null).SelectMany(ns => ns.Sequences).ToList())
+                sequence.Site = null;
             RemoveNetwork(network);
             if (folder != null)
                 RenumberPositions(folder.SortedNetworks);

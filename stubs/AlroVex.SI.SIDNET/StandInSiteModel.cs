@@ -187,7 +187,8 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// Writes the output sequence of the sequence in use and an output phase for each of its
-        /// phases (by position, as the outputs find their sequence and phases).
+        /// phases (by position among the network site's sequences and the sequence's phases, as
+        /// the outputs find their sequence and phases).
         /// </summary>
         private static void WriteSequence(NetworkSite networkSite, Outputset outputset)
         {
@@ -202,7 +203,7 @@ namespace AlroVex.SI.SIDNET
 
             Output_sequence outputSequence = new Output_sequence
             {
-                Position = networkSite.Site.SortedSequences.ToList().IndexOf(sequence),
+                Position = networkSite.SortedSequences.ToList().IndexOf(sequence),
                 Cycle_time = cycle,
                 Cycle_time_option = sequence.Cycle_time_option,
                 Cycle_time_practical = cycle,

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,8 +15,10 @@ namespace RALTELOR.Tests.DataModel
     /// networks cloned as the network tab's Clone and Clone With Sites clone it, with the zone
     /// group of their schemes, and a zone group made as the volume store's New makes it; a network
     /// made with New Network on a user model, copies of a network with a coordination group and a
-    /// site folder cloned after its source; each saved as the main window saves on the project's
-    /// events, then reopened.
+    /// site folder cloned after its source; the sequences a grouped network's sites run through its
+    /// copies, their deletes, Define CCGs and a sub-network that cuts the group, and a network folder
+    /// cloned after its source; each saved as the main window saves on the project's events, then
+    /// reopened.
     /// </summary>
     public partial class NetworkTests
     {
@@ -173,6 +176,139 @@ namespace RALTELOR.Tests.DataModel
             {
                 SIResourceManager.ReplaceModel(user, original);
             }
+        }
+
+        [Fact]
+        public void ANetworkSiteRunsItsGroupsSequencesAndCopiesLeaveTheSitesOwnOnesAsTheyWere()
+        {
+            Project project = _db.CurrentProject;
+            // The main window saves the project on the events; nothing else saves here.
+            project.ProjectEvent += (s, e) => _db.SaveChanges();
+            Network corridor = BuildCorridor();
+            Site first = SiteNamed("First St");
+            Site second = SiteNamed("Second St");
+            // The first site has its own selected sequence, as New gives it; the second has none.
+            // The group has two sequences at each site, the second selected at 75 s.
+            first.AddNewSequence(true).Is_selected = true;
+            NetworkCCG ccg = corridor.AddNetworkCCG();
+            foreach (NetworkSite networkSite in corridor.NetworkSites)
+                networkSite.NetworkCCG = ccg;
+            ccg.AddDefaultSequence();
+            foreach (Sequence sequence in ccg.AddDefaultSequence().Values)
+            {
+                sequence.Is_selected = true;
+                sequence.Cycle_time_option = 2;
+                sequence.Usergiven_cycle_time = 75;
+            }
+            _db.SaveChanges();
+            new NetworkEngine().Process(corridor);
+            Func<Site, string> own = site => string.Join(",", site.SiteSequences.Select(s => s.Name + (s.Is_selected ? "*" : "")));
+            string[] owned = { "Sequence 1*", "" };
+            Assert.Equal(owned, new[] { first, second }.Select(own));
+
+            // Clone, Clone With Sites, the assign wizard's copies (made before its edit session
+            // begins, deleted as another network is picked and as the wizard is cancelled) and
+            // Sub-Network with sites' intermediate copy.
+            project.CloneNetworks(new List<Network> { corridor }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            Network clone = project.AllNetworks.Single(n => n != corridor);
+            Network withSites = project.CloneNetworkWithSites(corridor, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            for (int i = 0; i < 2; i++)
+            {
+                Network wizardCopy = corridor.Clone();
+                _db.BeginEdit();
+                project.DeleteNetwork(wizardCopy, enumSIProjectEventType.NetworkDeleted);
+            }
+            Network sub = project.CreateNewNetworkFromSelectedSites(corridor, null, 2, 1, 1);
+            Network subWithSites = project.CloneNetworkWithSites(sub, null, 1, 0, 1, default(enumSIIDSeparatorOptions), false);
+            project.NotifySubNetworkAdded(subWithSites);
+            project.DeleteNetwork(sub, enumSIProjectEventType.NetworkDeleted);
+
+            // Each group's phasing dialog lists its two sequences once; in the clone's, All is
+            // unticked and Sequence 1 ticked; the corridor's outputs still name its selected one.
+            foreach (Network network in new[] { corridor, clone, withSites, subWithSites })
+                Assert.All(network.NetworkSites, ns => Assert.Equal(new[] { "Sequence 1", "Sequence 2" }, ns.SortedSequences.Select(s => s.Name)));
+            foreach (NetworkSite networkSite in clone.NetworkSites)
+            {
+                foreach (Sequence sequence in networkSite.SortedSequences)
+                    sequence.Is_selected = sequence == networkSite.SortedSequences.First();
+            }
+            Assert.All(corridor.NetworkSites, ns => Assert.Same(ns.SortedSequences.Last(), ns.SiteOutputset.CurrentOutputSequence.Sequence));
+            Assert.Equal(owned, new[] { first, second }.Select(own));
+            Assert.Equal(owned, withSites.SortedNetworkSites.Select(ns => own(ns.Site)));
+            project.DeleteNetwork(clone, enumSIProjectEventType.NetworkRemoved);
+            Assert.Equal(owned, new[] { first, second }.Select(own));
+
+            // Define CCGs on the corridor: Delete CCG, then Cancel (the dialog's reject steps and
+            // the edit session's cancel) puts back the group with its sequences.
+            _db.BeginEdit();
+            Dictionary<NetworkSite, List<Sequence>> kept = corridor.NetworkSites.ToDictionary(ns => ns, ns => ns.Sequences.ToList());
+            corridor.DeleteNetworkCCG(ccg);
+            corridor.AddNetworkCCG(ccg);
+            foreach (KeyValuePair<NetworkSite, List<Sequence>> pair in kept)
+            {
+                ccg.AddNetworkSite(pair.Key);
+                foreach (Sequence sequence in pair.Value)
+                {
+                    sequence.NetworkCCG = ccg;
+                    sequence.Site = pair.Key.Site;
+                }
+            }
+            _db.CancelEdit();
+            Assert.Equal(owned, new[] { first, second }.Select(own));
+
+            // A sub-network of the second site cuts the group: the layout's save deletes the group
+            // and the route, drops the connection and takes the first site off. The second site,
+            // with no sequence of its own, keeps the group's.
+            Network cut = project.CreateNewNetworkFromSelectedSites(corridor, null, 2, 1, 1);
+            NetworkSite cutOff = cut.NetworkSites.Single(ns => ns.Site == first);
+            cut.DeleteRoutes(cutOff.RouteNwSites.Select(rs => rs.Route).Distinct().ToList(), true, true);
+            cut.DeleteNetworkCCG(cutOff.NetworkCCG);
+            NetworkLegConnection connection = cut.NetworkSites.SelectMany(ns => ns.NetworkLegs).SelectMany(l => l.NetworkLegConnection1s).Single();
+            connection.NetworkLeg1 = null;
+            connection.NetworkLeg2 = null;
+            cutOff.Network = null;
+            project.NotifySubNetworkAdded(cut);
+            Assert.Equal(new[] { "Sequence 1*", "Sequence 1,Sequence 2*" }, new[] { first, second }.Select(own));
+            new NetworkEngine().Process(corridor);
+            new NetworkEngine().Process(cut);
+
+            // The networks' folder cloned after its source, as the shipped option places it.
+            NetworkFolder folder = corridor.NetworkFolder;
+            project.AddNewNetworkFolder("Second");
+            project.CloneNetworkFolders(new List<NetworkFolder> { folder }, 1, 0, false, 1, enumSIIDSeparatorOptions.None, true);
+            string[] folders = project.SortedNetworkFolders.Select(f => f.Name).ToArray();
+            Assert.Equal(new[] { folder.Name, folder.Name + "1", "Second" }, folders);
+
+            string file = Path.Combine(_folder, "reopened.sip");
+            Assert.True(SIProjectDB.BackupSIProjectDB(file, _db));
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(file))
+            {
+                Project reopenedProject = reopened.CurrentProject;
+                Assert.Equal(new[] { "Sequence 1*", "Sequence 1,Sequence 2*" }, new[] { "First St", "Second St" }.Select(n => own(reopenedProject.AllSites.Single(s => s.Name == n))));
+                Network reopenedCorridor = reopenedProject.AllNetworks.Single(n => n.Name == corridor.Name);
+                Network reopenedCut = reopenedProject.AllNetworks.Single(n => n.Name == cut.Name);
+                foreach (NetworkSite networkSite in reopenedCorridor.NetworkSites.Concat(reopenedCut.NetworkSites))
+                {
+                    Output_sequence output = networkSite.SiteOutputset.CurrentOutputSequence;
+                    Assert.Same(networkSite.SortedSequences.Last(), output.Sequence);
+                    Assert.Equal("Sequence 2", output.Sequence.Name);
+                    Assert.Equal(75, output.Cycle_time);
+                }
+                Assert.Equal(owned, reopenedProject.AllNetworks.Single(n => n.Name == withSites.Name).SortedNetworkSites.Select(ns => own(ns.Site)));
+                Assert.Equal(folders, reopenedProject.SortedNetworkFolders.Select(f => f.Name));
+            }
+
+            // A new site put in the corridor and in its group by Define CCGs' OK keeps its own
+            // sequence and runs a copy of it in the group.
+            List<Site> sites = project.AllSites.ToList();
+            project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, null, 4);
+            Site third = project.AllSites.Except(sites).Single();
+            NetworkSite added = new NetworkSite(third, null);
+            corridor.AddNetworkSite(added);
+            added.NetworkCCG = ccg;
+            ccg.AddSequencesToNetworkSite(added);
+            Assert.Equal("Sequence 1*", own(third));
+            Assert.Equal(new[] { "Sequence 1" }, added.SortedSequences.Select(s => s.Name));
         }
     }
 }

@@ -74,6 +74,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // copy of the network into the project, and the next save would write them.
             if (!e.Cancel && DialogResult != true && _wizardViewModel?.SelectedAssignScheme != null)
                 _wizardViewModel.SelectedAssignScheme.VolumeBin = null;
+            // The copy is deleted as when another network is picked: its coordination group
+            // sequences on the sites it shares would bring it into the project too.
+            if (!e.Cancel && DialogResult != true && _wizardViewModel?.SelectedClonedNetwork != null)
+                _wizardViewModel.ProjectContext.DeleteNetwork(_wizardViewModel.SelectedClonedNetwork, enumSIProjectEventType.NetworkDeleted);
         }
 
         private void OnViewModelActionTriggered(object sender, EventArgs e)
