@@ -303,6 +303,8 @@ namespace AlroVex.SI.Data
             {
                 RaiseProjectEvent(enumSIProjectEventType.SiteCopyStart, site.Name, null, null);
                 Site clone = site.Clone(bins);
+                // The copy is in no network: it keeps no copy of the sequences of the site's groups.
+                clone.DeleteSequences(clone.Sequences.Where(s => s.Entity.NetworkCCG != null).ToList());
                 clone.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
                 clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
                 clone.IsNewCreated = true;
@@ -785,9 +787,6 @@ namespace AlroVex.SI.Data
         {
             NetworkFolder folder = network.NetworkFolder;
             int oldPosition = folder == null ? -1 : folder.SortedNetworks.ToList().IndexOf(network);
-            // Its groups' sequences leave the sites it shares (Network.CloneGroupSequences).
-            foreach (Sequence sequence in network.NetworkSites.Where(ns => ns.NetworkCCG != null).SelectMany(ns => ns.Sequences).ToList())
-                sequence.Site = null;
             RemoveNetwork(network);
             if (folder != null)
                 RenumberPositions(folder.SortedNetworks);
@@ -808,6 +807,9 @@ namespace AlroVex.SI.Data
 
         private void RemoveNetwork(Network network)
         {
+            // Its groups' sequences leave the sites it shares (Network.CloneGroupSequences).
+            foreach (Sequence sequence in network.NetworkSites.Where(ns => ns.NetworkCCG != null).SelectMany(ns => ns.Sequences).ToList())
+                sequence.Site = null;
             NetworkFolder folder = network.NetworkFolder;
             if (folder != null)
             {

@@ -212,6 +212,9 @@ namespace RALTELOR.Tests.DataModel
             project.CloneNetworks(new List<Network> { corridor }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
             Network clone = project.AllNetworks.Single(n => n != corridor);
             Network withSites = project.CloneNetworkWithSites(corridor, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            List<Site> before = project.AllSites.ToList();
+            project.CloneSites(new List<Site> { first }, null, 1, 1, 1, enumSIIDSeparatorOptions.None);
+            Site firstCopy = project.AllSites.Except(before).Single();
             for (int i = 0; i < 2; i++)
             {
                 Network wizardCopy = corridor.Clone();
@@ -235,6 +238,7 @@ namespace RALTELOR.Tests.DataModel
             Assert.All(corridor.NetworkSites, ns => Assert.Same(ns.SortedSequences.Last(), ns.SiteOutputset.CurrentOutputSequence.Sequence));
             Assert.Equal(owned, new[] { first, second }.Select(own));
             Assert.Equal(owned, withSites.SortedNetworkSites.Select(ns => own(ns.Site)));
+            Assert.Equal(owned[0], own(firstCopy));
             project.DeleteNetwork(clone, enumSIProjectEventType.NetworkRemoved);
             Assert.Equal(owned, new[] { first, second }.Select(own));
 
