@@ -80,8 +80,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         var q = seq.Phases.Where(x => x.Sequence == seq);
                         foreach (Phase phase in q)
                             phase.Sequence = null;
-                        // CurrentPhase is dereferenced here, so a restored sequence must have a
-                        // current phase.
+                        // CurrentPhase is dereferenced here; the cancel snapshot gave each
+                        // restored sequence its first phase as current.
                         seq.CurrentPhase.Sequence = null;
                         seq.CurrentPhase = null;
                         seq.Phases.Clear();

@@ -25,9 +25,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 _initialSequenceLists.Add(ns.Site, new List<(NetworkCCG, Sequence)>());
                 // ToList copies the sequences so the snapshot keeps the original order and members
-                // after later edits to the site.
+                // after later edits to the site. Each gets its first phase as current, as the site's
+                // phasing dialog does on open, since Cancel dereferences it.
                 foreach (var s in ns.Site.Sequences.ToList())
                 {
+                    s.CurrentPhase = s.SortedPhases.FirstOrDefault();
                     _initialSequenceLists[ns.Site].Add((s.NetworkCCG, s));
                 }
             }
