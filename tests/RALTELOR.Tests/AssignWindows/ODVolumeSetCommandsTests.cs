@@ -20,15 +20,10 @@ namespace RALTELOR.Tests.DataModel
             // A zone group of two sets, 450 trips from zone 1 to zone 2 in the first, linked to the
             // scheme of a network; the network's clone is linked, as the scheme dialog's OK links
             // it, to a group whose only set was deleted.
-            Network network = BuildCorridor();
-            network.NetworkType = enumSINetworkTypes.Assign;
             Project project = _db.CurrentProject;
-            AssignVolumeBin bin = ZoneGroup(project);
+            AssignVolumeBin bin = LinkedCorridorAndItsClone(out Network network);
             AssignVolumeSet first = bin.SortedVolumeSets.Single();
-            Cell(first.TripMatrix, bin.SortedZones.ElementAt(0), bin.SortedZones.ElementAt(1)).Volume = 450;
             AssignVolumeSet second = bin.AddNewVolumeSetWithIDOption(enumSIIDSuffixOptions.Increment);
-            LinkScheme(network, bin, first);
-            project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
             AssignVolumeBin empty = ZoneGroup(project);
             empty.DeleteVolumeSetTemp(empty.SortedVolumeSets.Single());
             AssignScheme linked = project.AllNetworks.Single(n => n != network).AssignScheme;

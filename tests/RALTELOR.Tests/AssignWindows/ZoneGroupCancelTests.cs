@@ -36,19 +36,29 @@ namespace RALTELOR.Tests.DataModel
             return string.Join(" | ", bins.Concat(schemes));
         }
 
+        /// <summary>
+        /// A zone group with 450 trips from zone 1 to zone 2 in its set, linked to the scheme of
+        /// the corridor as an assignment network; the network is then cloned with its scheme.
+        /// </summary>
+        private AssignVolumeBin LinkedCorridorAndItsClone(out Network network)
+        {
+            network = BuildCorridor();
+            network.NetworkType = enumSINetworkTypes.Assign;
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignVolumeSet first = bin.SortedVolumeSets.Single();
+            Cell(first.TripMatrix, bin.SortedZones.ElementAt(0), bin.SortedZones.ElementAt(1)).Volume = 450;
+            LinkScheme(network, bin, first);
+            _db.CurrentProject.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            return bin;
+        }
+
         [Fact]
         public void CancelledZoneGroupAndODVolumesDialogsLeaveTheGroupsAndTheirSchemesAsTheyOpened()
         {
             // A zone group of three zones with 450 trips from zone 1 to zone 2, linked to the
             // schemes of a network and of its clone; a second group no scheme is linked to.
-            Network network = BuildCorridor();
-            network.NetworkType = enumSINetworkTypes.Assign;
             Project project = _db.CurrentProject;
-            AssignVolumeBin bin = ZoneGroup(project);
-            AssignZone[] zones = bin.SortedZones.ToArray();
-            Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 450;
-            LinkScheme(network, bin, bin.SortedVolumeSets.Single());
-            project.CloneNetworks(new List<Network> { network }, null, 1, 1, 1, enumSIIDSeparatorOptions.None, true);
+            AssignVolumeBin bin = LinkedCorridorAndItsClone(out Network network);
             AssignVolumeBin unlinked = ZoneGroup(project);
             Cell(unlinked.SortedVolumeSets.Single().TripMatrix, unlinked.SortedZones.First(), unlinked.SortedZones.Last()).Volume = 120;
             unlinked.CreateDefaultAllODsSelection();

@@ -52,6 +52,23 @@ namespace RALTELOR.Tests.DataModel
             return site;
         }
 
+        /// <summary>
+        /// A site of the type made with New on each of the models, and the shipped template's site
+        /// as the template dialog adds it.
+        /// </summary>
+        private void AddSitesAndTheTemplateSite(enumSIIntersectionTypes type, IEnumerable<Model> models)
+        {
+            foreach (Model model in models)
+                Project.AddNewSite(type, model, null, Project.SortedSiteFolders.First(), 4);
+            string template = Path.Combine(_folder, "template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
+            {
+                Site site = db.CurrentProject.AllSites.Single();
+                Project.AddExternalSite(site.Clone(null), site.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
+            }
+        }
+
         private void SaveAndReopen()
         {
             _db.SaveChanges();
@@ -89,15 +106,7 @@ namespace RALTELOR.Tests.DataModel
             // The advanced model settings' OK refuses a full lane utilisation distance not above the
             // minimum downstream distance: a site made with New of each standard model, and the
             // shipped template's site as the template dialog adds it, have one above.
-            foreach (Model model in SIResourceManager.Models.Where(m => !m.Usermodel))
-                Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, model, null, Project.SortedSiteFolders.First(), 4);
-            string template = Path.Combine(_folder, "template.sip");
-            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
-            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
-            {
-                Site site = db.CurrentProject.AllSites.Single();
-                Project.AddExternalSite(site.Clone(null), site.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
-            }
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.Models.Where(m => !m.Usermodel));
             SaveAndReopen();
 
             Assert.Equal(7, Project.AllSites.Count());
@@ -112,15 +121,7 @@ namespace RALTELOR.Tests.DataModel
             // mass, CO2 to fuel ratio and the rates of its rows, which the input report reads back
             // by emission class and, as Site Input Comparison, prints only for a class that
             // includes fuel consumption and emissions.
-            foreach (Model model in SIResourceManager.Models)
-                Project.AddNewSite(enumSIIntersectionTypes.Signalised, model, null, Project.SortedSiteFolders.First(), 4);
-            string template = Path.Combine(_folder, "template.sip");
-            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
-            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
-            {
-                Site templateSite = db.CurrentProject.AllSites.Single();
-                Project.AddExternalSite(templateSite.Clone(null), templateSite.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
-            }
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.Signalised, SIResourceManager.Models);
             foreach (Site s in Project.AllSites)
             {
                 s.CurrentMC = s.IncludedMovementClasses.First();

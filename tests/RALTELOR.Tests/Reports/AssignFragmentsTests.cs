@@ -24,13 +24,8 @@ namespace RALTELOR.Tests.DataModel
             AssignVolumeSet volumeSet = bin.SortedVolumeSets.Single();
             AssignZone[] zones = bin.SortedZones.ToArray();
             Cell(volumeSet.TripMatrix, zones[0], zones[1]).Volume = 300;
-            AssignScheme scheme = new AssignScheme("Scheme 1", "1", "New Scheme") { VolumeBin = bin };
-            scheme.SchemeFolder = network.AddNewAssignSchemeFolder();
-            scheme.PopulateSchemeZones();
-            scheme.AddNewSchemeDemandScenario(enumSIAssignScenarioVolumeTypes.Default, enumSIIDSuffixOptions.Increment, volumeSet).Analyse = true;
+            AssignScheme scheme = LinkScheme(network, bin, volumeSet);
             Route route = network.Routes.Single();
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.First().Approach }.SchemeZone = scheme.SortedSchemeZones.ElementAt(0);
-            new AssignSchemeZoneConnection { NetworkLeg = route.SortedRouteNwSites.Last().Exit }.SchemeZone = scheme.SortedSchemeZones.ElementAt(1);
             new NetworkEngine().Process(network);
             OutputAssignOD od = scheme.OutputAssignScheme.OutputAssignODs.Single();
 
