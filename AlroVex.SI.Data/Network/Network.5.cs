@@ -223,7 +223,7 @@ namespace AlroVex.SI.Data
             {
                 Site site = siteMap == null ? networkSite.Site : siteMap.First(p => p.Key.Entity == networkSite.Site.Entity).Value;
                 NetworkCCG ccg = clone.NetworkSites.First(ns => ns.Entity.Site == site.Entity).NetworkCCG;
-                foreach (Sequence sequence in site.SortedSequences.Where(s => s.Entity.NetworkCCG == networkSite.NetworkCCG.Entity))
+                foreach (Sequence sequence in site.Sequences.Where(s => s.Entity.NetworkCCG == networkSite.NetworkCCG.Entity).ToList())
                 {
                     Sequence groupSequence = sequence;
                     if (site == networkSite.Site)

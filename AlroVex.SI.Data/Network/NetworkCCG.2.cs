@@ -136,7 +136,7 @@ namespace AlroVex.SI.Data
         {
             if (site == null)
                 return Enumerable.Empty<Sequence>();
-            return site.SortedSequences.Where(s => s.NetworkCCG == this);
+            return site.Sequences.Where(s => s.NetworkCCG == this).OrderBy(s => s.Position).ToList();
         }
 
         /// <summary>
@@ -216,14 +216,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Checks that each signalised site of the group has a sequence for the group; with
-        /// addMissing, gives those without one a default.
+        /// Gives each signalised site of the group the group's sequences it lacks (see
+        /// AddSequencesToNetworkSite), so that the phasing dialog finds them at every site; a group
+        /// with no sequences yet gets them only with addMissing.
         /// </summary>
         public void CheckAllSiteSequenceAndPhase(bool addMissing)
         {
-            if (!addMissing)
+            if (!addMissing && !Sequences.Any())
                 return;
-            foreach (NetworkSite networkSite in NetworkSites.Where(ns => ns.IsSignalised && ns.Site != null && !GroupSequences(ns.Site).Any()).ToList())
+            foreach (NetworkSite networkSite in NetworkSites.Where(ns => ns.IsSignalised && ns.Site != null).ToList())
                 AddSequencesToNetworkSite(networkSite);
         }
 
@@ -302,19 +303,39 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Gives the site a sequence of the group: a copy of the site's own selected sequence (else
-        /// its first), which stays the site's own.
+        /// Gives the site the group's sequences it lacks, as the site holding the most of them has
+        /// them: each a copy of the site's own selected sequence (else its first), which stays the
+        /// site's own, with the group sequence's settings and its phases' names and times, the
+        /// phases added or dropped to as many. A group with no sequences yet gets the one copy.
         /// </summary>
         public void AddSequencesToNetworkSite(NetworkSite networkSite)
         {
-            if (networkSite?.Site == null || GroupSequences(networkSite.Site).Any())
-                return;
-            Sequence sequence = networkSite.Site.SiteSequences.FirstOrDefault(s => s.Is_selected) ?? networkSite.Site.SiteSequences.FirstOrDefault();
+            Site site = networkSite?.Site;
+            Sequence sequence = site?.SiteSequences.FirstOrDefault(s => s.Is_selected) ?? site?.SiteSequences.FirstOrDefault();
             if (sequence == null)
                 return;
-            Sequence copy = new Sequence(RecordCloner.Clone(sequence.Entity, new[] { nameof(sequence.Entity.NetworkCCG) }));
-            networkSite.Site.AddSequence(copy);
-            copy.NetworkCCG = this;
+            List<Sequence> held = GroupSequences(site).ToList();
+            List<Sequence> group = NetworkSites.Select(ns => GroupSequences(ns.Site).ToList()).OrderByDescending(g => g.Count).FirstOrDefault() ?? held;
+            Sequence AddCopy()
+            {
+                Sequence copy = new Sequence(RecordCloner.Clone(sequence.Entity, new[] { nameof(sequence.Entity.NetworkCCG) }));
+                site.AddSequence(copy);
+                copy.NetworkCCG = this;
+                return copy;
+            }
+            if (!group.Any())
+                AddCopy();
+            foreach (Sequence source in group.Where(g => !held.Any(h => h.Position == g.Position)))
+            {
+                Sequence copy = AddCopy();
+                ObjectReflector.CopySIDataClassToClass(source, copy, false);
+                List<Phase> phases = source.SortedPhases.ToList();
+                while (copy.Phases.Count < phases.Count)
+                    copy.AddEmptyPhase();
+                copy.DeletePhases(copy.SortedPhases.Skip(phases.Count).ToList());
+                foreach (var pair in phases.Zip(copy.SortedPhases, (phase, copied) => (phase, copied)))
+                    ObjectReflector.CopySIDataClassToClass(pair.phase, pair.copied, false);
+            }
         }
 
         /// <summary>

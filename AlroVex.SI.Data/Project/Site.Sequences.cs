@@ -31,17 +31,21 @@ namespace AlroVex.SI.Data
                 _SelectedSequenceForEditing = null;
         }
 
+        /// <summary>
+        /// The sequences of the site itself by position, as its own dialog, reports and
+        /// comparisons list them (a network site's SortedSequences give its group's).
+        /// </summary>
         public IEnumerable<Sequence> SortedSequences
         {
-            get { return Sequences.OrderBy(s => s.Position).ToList(); }
+            get { return SiteSequences; }
         }
 
         /// <summary>
-        /// The sequences of the site itself (not of a common control group).
+        /// The sequences of the site itself (not of a common control group), by position.
         /// </summary>
         public IEnumerable<Sequence> SiteSequences
         {
-            get { return SortedSequences.Where(s => s.NetworkCCG == null).ToList(); }
+            get { return Sequences.Where(s => s.NetworkCCG == null).OrderBy(s => s.Position).ToList(); }
         }
 
         private void RenumberSequences(IEnumerable<Sequence> sequences)

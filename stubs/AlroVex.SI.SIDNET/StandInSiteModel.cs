@@ -181,7 +181,7 @@ namespace AlroVex.SI.SIDNET
         /// </summary>
         internal static Sequence SequenceInUse(NetworkSite networkSite)
         {
-            List<Sequence> sequences = networkSite.Site.SortedSequences.Where(s => s.NetworkCCG == networkSite.NetworkCCG).ToList();
+            List<Sequence> sequences = networkSite.SortedSequences.ToList();
             return sequences.FirstOrDefault(s => s.Is_selected) ?? sequences.FirstOrDefault();
         }
 

@@ -13,7 +13,7 @@ namespace RALTELOR.Tests.DataModel
     {
         private static List<string> GroupNames(NetworkCCG ccg, Site site)
         {
-            return site.SortedSequences.Where(s => s.NetworkCCG == ccg).OrderBy(s => s.Position).Select(s => s.Name).ToList();
+            return site.Sequences.Where(s => s.NetworkCCG == ccg).OrderBy(s => s.Position).Select(s => s.Name).ToList();
         }
 
         [Fact]
@@ -44,7 +44,7 @@ namespace RALTELOR.Tests.DataModel
             Assert.Same(copies[first], removed[first]);
             Assert.Same(copies[second], removed[second]);
             Assert.Equal(new[] { "Sequence 1", "Sequence 2" }, GroupNames(ccg, first));
-            Assert.Equal(new[] { 0, 1 }, second.SortedSequences.Where(s => s.NetworkCCG == ccg).Select(s => s.Position).OrderBy(p => p));
+            Assert.Equal(new[] { 0, 1 }, second.Sequences.Where(s => s.NetworkCCG == ccg).Select(s => s.Position).OrderBy(p => p));
         }
 
         [Fact]

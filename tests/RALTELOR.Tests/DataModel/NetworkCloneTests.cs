@@ -187,19 +187,7 @@ namespace RALTELOR.Tests.DataModel
             Network corridor = BuildCorridor();
             Site first = SiteNamed("First St");
             Site second = SiteNamed("Second St");
-            // The first site has its own selected sequence, as New gives it; the second has none.
-            // The group has two sequences at each site, the second selected at 75 s.
-            first.AddNewSequence(true).Is_selected = true;
-            NetworkCCG ccg = corridor.AddNetworkCCG();
-            foreach (NetworkSite networkSite in corridor.NetworkSites)
-                networkSite.NetworkCCG = ccg;
-            ccg.AddDefaultSequence();
-            foreach (Sequence sequence in ccg.AddDefaultSequence().Values)
-            {
-                sequence.Is_selected = true;
-                sequence.Cycle_time_option = 2;
-                sequence.Usergiven_cycle_time = 75;
-            }
+            NetworkCCG ccg = GroupTheCorridor(corridor);
             _db.SaveChanges();
             new NetworkEngine().Process(corridor);
             Func<Site, string> own = site => string.Join(",", site.SiteSequences.Select(s => s.Name + (s.Is_selected ? "*" : "")));
@@ -301,18 +289,83 @@ namespace RALTELOR.Tests.DataModel
                 Assert.Equal(owned, reopenedProject.AllNetworks.Single(n => n.Name == withSites.Name).SortedNetworkSites.Select(ns => own(ns.Site)));
                 Assert.Equal(folders, reopenedProject.SortedNetworkFolders.Select(f => f.Name));
             }
+        }
 
-            // A new site put in the corridor and in its group by Define CCGs' OK keeps its own
-            // sequence and runs a copy of it in the group.
+        /// <summary>
+        /// Gives the first site of the corridor its own selected sequence, as New gives it (the
+        /// second has none), and puts both in a group with two sequences at each site, the second
+        /// selected at 75 s.
+        /// </summary>
+        private NetworkCCG GroupTheCorridor(Network corridor)
+        {
+            SiteNamed("First St").AddNewSequence(true).Is_selected = true;
+            NetworkCCG ccg = corridor.AddNetworkCCG();
+            foreach (NetworkSite networkSite in corridor.NetworkSites)
+                networkSite.NetworkCCG = ccg;
+            ccg.AddDefaultSequence();
+            foreach (Sequence sequence in ccg.AddDefaultSequence().Values)
+            {
+                sequence.Is_selected = true;
+                sequence.Cycle_time_option = 2;
+                sequence.Usergiven_cycle_time = 75;
+            }
+            return ccg;
+        }
+
+        [Fact]
+        public void ASitePutInAGroupRunsTheGroupsSequencesAndItsOwnViewsListOnlyItsOwn()
+        {
+            Project project = _db.CurrentProject;
+            Network corridor = BuildCorridor();
+            Site first = SiteNamed("First St");
+            NetworkCCG ccg = GroupTheCorridor(corridor);
+
+            // A new site, with its own selected sequence, put in the corridor and in its group by
+            // Define CCGs' OK; the group's phasing dialog checks the group as it opens.
             List<Site> sites = project.AllSites.ToList();
             project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardRightModel, null, null, 4);
             Site third = project.AllSites.Except(sites).Single();
+            Sequence thirdOwn = third.SortedSequences.Single(s => s.Is_selected);
             NetworkSite added = new NetworkSite(third, null);
             corridor.AddNetworkSite(added);
             added.NetworkCCG = ccg;
             ccg.AddSequencesToNetworkSite(added);
-            Assert.Equal("Sequence 1*", own(third));
-            Assert.Equal(new[] { "Sequence 1" }, added.SortedSequences.Select(s => s.Name));
+            ccg.CheckAllSiteSequenceAndPhase(false);
+
+            // The dialog pairs the sites' sequences and phases by position and reads each as one.
+            NetworkSite[] group = ccg.SortedNetworkSites.ToArray();
+            Func<Sequence, string> shown = s => $"{s.Name} {s.Is_selected} {s.Cycle_time_option} {s.Usergiven_cycle_time} {s.PhaseNamesString}";
+            Assert.Equal(new[] { "Sequence 1", "Sequence 2" }, added.SortedSequences.Select(s => s.Name));
+            Assert.All(group, ns => Assert.Equal(group[0].SortedSequences.Select(shown), ns.SortedSequences.Select(shown)));
+            Assert.Equal(new[] { thirdOwn }, third.SortedSequences);
+
+            // The first site's own dialog, report and comparisons list its own sequence alone;
+            // Select All unticks it, and the group runs on.
+            Assert.Equal(new[] { "Sequence 1" }, first.SortedSequences.Select(s => s.Name));
+            foreach (Sequence sequence in first.SortedSequences)
+                sequence.Is_selected = false;
+            new NetworkEngine().Process(corridor);
+            third.Process();
+            Assert.Same(thirdOwn, third.Outputset_Mostrecent.CurrentOutputSequence.Sequence);
+
+            _db.SaveChanges();
+            string file = Path.Combine(_folder, "grouped.sip");
+            Assert.True(SIProjectDB.BackupSIProjectDB(file, _db));
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(file))
+            {
+                Network reopenedCorridor = reopened.CurrentProject.AllNetworks.Single(n => n.Name == corridor.Name);
+                foreach (Network network in new[] { corridor, reopenedCorridor })
+                {
+                    Assert.Equal(3, network.NetworkSites.Count());
+                    foreach (NetworkSite networkSite in network.NetworkSites)
+                    {
+                        Output_sequence output = networkSite.SiteOutputset.CurrentOutputSequence;
+                        Assert.Same(networkSite.SortedSequences.Last(), output.Sequence);
+                        Assert.Equal("Sequence 2", output.Sequence.Name);
+                        Assert.Equal(75, output.Cycle_time);
+                    }
+                }
+            }
         }
     }
 }
