@@ -164,7 +164,7 @@ namespace AlroVex.SI.Data
 
         public IEnumerable<Sequence> SortedSequences
         {
-            get { return Site == null ? Enumerable.Empty<Sequence>() : Site.Sequences.Where(s => s.NetworkCCG == NetworkCCG).OrderBy(s => s.Position).ToList(); }
+            get { return Sequences.OrderBy(s => s.Position).ToList(); }
         }
 
         public IEnumerable<SIDiagnostic> SortedSIDiagnostics
