@@ -15,7 +15,7 @@ namespace RALTELOR.Tests.Resources
     {
         private static readonly XNamespace Xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
 
-        private static string RepoRoot()
+        internal static string RepoRoot()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "RALTELOR.sln"))) dir = dir.Parent;

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using RALTELOR.Tests.Resources;
+using Xunit;
+
+namespace RALTELOR.Tests.Windows
+{
+    /// <summary>
+    /// An edit dialog is marked edited by the SourceUpdated of its bindings
+    /// (MasterSIProjectDBBasedDialog), which WPF raises only for bindings that set
+    /// NotifyOnSourceUpdated; its OK submits and its Cancel undoes only an edited dialog.
+    /// </summary>
+    public partial class EditDialogBindingTests
+    {
+        /// <summary>
+        /// The bindings of the view (a path under src/) to each of the given source paths, in
+        /// markup or element form, that do not notify of their source updates. Each path must be
+        /// bound in the view.
+        /// </summary>
+        private static IEnumerable<string> SilentBindings(string view, params string[] paths)
+        {
+            XDocument xaml = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view));
+            var bindings = xaml.Descendants().SelectMany(e => e.Attributes()).Select(a => a.Value)
+                .Select(v => (match: Regex.Match(v, @"^\{Binding\s+(?:Path=)?([^,\s}]+)"), notifies: v.Contains("NotifyOnSourceUpdated=True")))
+                .Where(b => b.match.Success).Select(b => (path: b.match.Groups[1].Value, b.notifies))
+                .Concat(xaml.Descendants().Where(e => e.Name.LocalName == "Binding" && e.Attribute("Path") != null)
+                    .Select(e => (path: e.Attribute("Path").Value, notifies: (string)e.Attribute("NotifyOnSourceUpdated") == "True")))
+                .ToList();
+            foreach (string path in paths)
+                Assert.True(bindings.Any(b => b.path == path), view + " binds no " + path);
+            return bindings.Where(b => paths.Contains(b.path) && !b.notifies).Select(b => b.path).ToList();
+        }
+    }
+}
