@@ -25,6 +25,7 @@ namespace AlroVex.SI.Data
         public int AssignVolumeBin_id { get => Entity.AssignVolumeBin_id; set => Set(Entity.AssignVolumeBin_id, value, v => Entity.AssignVolumeBin_id = v, nameof(AssignVolumeBin_id)); }
         public int VolumeBinFolder_id { get => Entity.VolumeBinFolder_id; set => Set(Entity.VolumeBinFolder_id, value, v => Entity.VolumeBinFolder_id = v, nameof(VolumeBinFolder_id)); }
         public string Title { get => Entity.Title; set => Set(Entity.Title, value, v => Entity.Title = v, nameof(Title)); }
+        public string Description { get => Entity.Description; set => Set(Entity.Description, value, v => Entity.Description = v, nameof(Description)); }
         public int Units { get => Entity.Units; set => Set(Entity.Units, value, v => Entity.Units = v, nameof(Units)); }
         public string Created_date_string { get => Entity.Created_date_string; set => Set(Entity.Created_date_string, value, v => Entity.Created_date_string = v, nameof(Created_date_string)); }
         public string Created_version { get => Entity.Created_version; set => Set(Entity.Created_version, value, v => Entity.Created_version = v, nameof(Created_version)); }

@@ -9,6 +9,7 @@ namespace AlroVex.SI.Entities.ProjectDB
         public string ID { get; set; }
         public string Name { get; set; }
         public string Title { get; set; }
+        public string Description { get; set; }
         public int Position { get; set; }
         public int BinType { get; set; }
         public int Units { get; set; }

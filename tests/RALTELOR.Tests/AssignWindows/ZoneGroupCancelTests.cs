@@ -17,12 +17,14 @@ namespace RALTELOR.Tests.DataModel
     public partial class NetworkTests
     {
         /// <summary>
-        /// The zone groups (zones, volume sets, trips) and the networks' schemes (zones with their
-        /// connections, demand, and the flow of a processing) of the project.
+        /// The zone groups (ID, description, classes included, zones, volume sets, trips) and the
+        /// networks' schemes (zones with their connections, demand, and the flow of a processing)
+        /// of the project.
         /// </summary>
         private static string AssignState(Project project)
         {
-            IEnumerable<string> bins = project.AssignVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).Select(b => string.Join(" ",
+            IEnumerable<string> bins = project.AssignVolumeBinFolders.SelectMany(f => f.SortedVolumeBins).Select(b => b.ID + " '" + b.Description + "' "
+                + string.Join(",", b.SortedVolumeMCs.Where(m => m.IsIncluded).Select(m => m.MCClass)) + " " + string.Join(" ",
                 b.SortedZones.Select(z => z.ID + "@" + z.Position).Concat(b.SortedVolumeSets.Select(v => v.ID + "@" + v.Position + "="
                     + string.Join(",", v.TripMatrix.SortedZoneODs.Select(od => od.CurrentVersionMatrixZoneODMCs.Sum(m => m.Volume)))))
                 .Append("O-D pairs " + b.ODSelections.Sum(s => s.AssignZoneODSelectionItems.Count))));
@@ -55,10 +57,12 @@ namespace RALTELOR.Tests.DataModel
         [Fact]
         public void CancelledZoneGroupAndODVolumesDialogsLeaveTheGroupsAndTheirSchemesAsTheyOpened()
         {
-            // A zone group of three zones with 450 trips from zone 1 to zone 2, linked to the
-            // schemes of a network and of its clone; a second group no scheme is linked to.
+            // A zone group of three zones with 450 trips from zone 1 to zone 2, with a
+            // description, linked to the schemes of a network and of its clone; a second group no
+            // scheme is linked to.
             Project project = _db.CurrentProject;
             AssignVolumeBin bin = LinkedCorridorAndItsClone(out Network network);
+            bin.Description = "Morning peak";
             AssignVolumeBin unlinked = ZoneGroup(project);
             Cell(unlinked.SortedVolumeSets.Single().TripMatrix, unlinked.SortedZones.First(), unlinked.SortedZones.Last()).Volume = 120;
             unlinked.CreateDefaultAllODsSelection();
@@ -91,9 +95,11 @@ namespace RALTELOR.Tests.DataModel
                 _db.SaveChanges();
             }
 
-            // The zone group dialog with no edit, with a zone added, and with a zone deleted (from
-            // the group no scheme is linked to: with schemes linked, it deletes only zones it added).
+            // The zone group dialog with no edit, with its class, a zone ID, its ID and description
+            // changed, with a zone added, and with a zone deleted (from the group no scheme is
+            // linked to: with schemes linked, it deletes only zones it added).
             Cancel(bin, true, null);
+            Cancel(bin, true, () => { bin.SortedVolumeMCs.Single().IsIncluded = false; bin.SortedZones.First().ID = "Z"; bin.ID = "Z9"; bin.Description = "Evening peak"; });
             Cancel(bin, true, () => bin.AddNewZoneWithIDOption(enumSIIDSuffixOptions.ParentheticalIncrement));
             Cancel(unlinked, true, () => unlinked.DeleteZones(new List<AssignZone> { unlinked.SortedZones.First() }));
             // The O-D volumes dialog with the volume set of the schemes' demand deleted.

@@ -695,6 +695,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     _isSchemeMovementClassesModified = true;
                     break;
                 }
+                j++;
             }
             // The flag is cleared when no difference is found, so toggling a class back to its
             // original state counts as unmodified.

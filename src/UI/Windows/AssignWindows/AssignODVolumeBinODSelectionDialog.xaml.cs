@@ -782,6 +782,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     AssignVolumeBin.MoveODSelectionUp(lstViewODPresets.SelectedItem as AssignZoneODSelection);
                     break;
             }
+
+            DialogEdited = true;
         }
 
         private void commandODSelectionItemMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -803,6 +805,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 case null:
                     return;
             }
+
+            DialogEdited = true;
         }
         #endregion
         #endregion
