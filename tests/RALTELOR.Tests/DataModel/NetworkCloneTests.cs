@@ -366,6 +366,13 @@ namespace RALTELOR.Tests.DataModel
                     }
                 }
             }
+
+            // Its combo set to no group, then Define CCGs' OK: the site keeps its own sequence
+            // alone, and the group its other sites.
+            added.NetworkCCG = null;
+            ccg.DeleteSequences(third.Sequences.Where(s => s.NetworkCCG == ccg));
+            Assert.Equal(new[] { thirdOwn }, third.Sequences);
+            Assert.Equal(2, ccg.SortedNetworkSites.Count());
         }
     }
 }
