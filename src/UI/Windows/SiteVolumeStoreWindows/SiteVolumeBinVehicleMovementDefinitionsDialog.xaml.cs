@@ -118,9 +118,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
         }
         protected override void DoAcceptChanges()
         {
-            if (DialogEdited)
-            {
-            }
+            base.DoAcceptChanges();
         }
         #endregion Overrides
 
@@ -316,14 +314,17 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                     var vehods = leg.SortedPossibleVolVehODs;
 
                     foreach (var leg1 in SiteVolumeBin.ExistingVolumeLegs)
-                        vehods.FirstOrDefault(m => m.Destination == leg1.Orientation).Exists = true;
+                        foreach (var vehod in vehods.Where(m => m.Destination == leg1.Orientation))
+                            vehod.Exists = true;
+
+                    DialogEdited = true;
                 }
             }
         }
 
         /// <summary>
         /// Unlike the checked handler, this runs for code-driven changes too once loaded, clearing
-        /// every visible movement from this leg.
+        /// every visible movement from this leg; only a user's untick marks the dialog edited.
         /// </summary>
         private void chkBoxApproach_UnChecked(object sender, RoutedEventArgs e)
         {
@@ -337,6 +338,9 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
                     foreach (var leg1 in vehods)
                         leg1.Exists = false;
+
+                    if (!_manuallyClicked)
+                        DialogEdited = true;
                 }
             }
         }
