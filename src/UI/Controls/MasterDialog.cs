@@ -491,7 +491,11 @@ namespace AlroVex.SI.UI.Controls
                     return;
                 }
 
+                // The edits are taken back here, so the close neither offers to save them nor
+                // takes them back again.
                 dialog.DoRejectChanges();
+                dialog.DialogEdited = false;
+                dialog.DialogEdited_Minor = false;
                 dialog.Close();
             }
         }
@@ -679,11 +683,14 @@ namespace AlroVex.SI.UI.Controls
                     if (buttonPressed == GeneralPurposeModelDialog.DlgResults.YES)
                     {
                         // Yes with invalid data keeps the dialog open rather than discarding the
-                        // edits.
-                        if (DoValidateChanges())
+                        // edits. A non-modal dialog has no DialogResult, so Yes accepts the changes
+                        // directly, as its OK does; OnClosed then finds no edits left to reject.
+                        if (!DoValidateChanges())
+                            e.Cancel = true;
+                        else if (ComponentDispatcher.IsThreadModal)
                             DialogResult = true;
                         else
-                            e.Cancel = true;
+                            DoAcceptChanges();
                     }
                     else if (buttonPressed == GeneralPurposeModelDialog.DlgResults.CANCEL)
                     {
