@@ -87,7 +87,7 @@ namespace AlroVex.SI.UI.Ribbon
                 ShowProcessButton = false,
                 Owner = MainWindow,
                 Project = Project,
-                ODSelection = lastNetwork.AssignScheme.VolumeBin.SortedODSelections.FirstOrDefault() ?? lastNetwork.AssignScheme.VolumeBin.AllZoneODSelection ?? lastNetwork.AssignScheme.VolumeBin.CreateDefaultAllODsSelection(),
+                ODSelection = lastNetwork.AssignScheme.VolumeBin.SortedODSelectionsWithAllZones.FirstOrDefault() ?? lastNetwork.AssignScheme.VolumeBin.AllZoneODSelection ?? lastNetwork.AssignScheme.VolumeBin.CreateDefaultAllODsSelection(),
                 SelectedMovementClass = null,
                 SelectedNetwork = lastNetwork
             };

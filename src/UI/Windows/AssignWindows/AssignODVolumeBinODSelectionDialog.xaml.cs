@@ -334,7 +334,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // returns null and then VolumeSet is read.
             VolumeSet = SelectedNetwork.AssignScheme.SelectedSchemeDemandScenario.SchemeVolumeSets.FirstOrDefault().VolumeSet;
 
-            ODSelection = AssignVolumeBin?.SortedODSelections?.FirstOrDefault();
+            ODSelection = AssignVolumeBin?.SortedODSelectionsWithAllZones?.FirstOrDefault();
             InitialiseODSelectionBackup();
 
             if (selectorControl.Network != SelectedNetwork)
