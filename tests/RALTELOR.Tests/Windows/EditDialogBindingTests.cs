@@ -13,7 +13,7 @@ namespace RALTELOR.Tests.Windows
     /// (MasterSIProjectDBBasedDialog), which WPF raises only for bindings that set
     /// NotifyOnSourceUpdated; its OK submits and its Cancel undoes only an edited dialog.
     /// </summary>
-    public partial class EditDialogBindingTests
+    public class EditDialogBindingTests
     {
         /// <summary>
         /// The bindings of the view (a path under src/) to each of the given source paths, in
@@ -32,6 +32,40 @@ namespace RALTELOR.Tests.Windows
             foreach (string path in paths)
                 Assert.True(bindings.Any(b => b.path == path), view + " binds no " + path);
             return bindings.Where(b => paths.Contains(b.path) && !b.notifies).Select(b => b.path).ToList();
+        }
+
+        /// <summary>
+        /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID
+        /// and speed settings, and Set Coordinates' five boxes.
+        /// </summary>
+        [Fact]
+        public void NetworkRouteAndMapDialogEditsMarkTheirDialogsEdited()
+        {
+            Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/defineccgsdialog.xaml", "NetworkCCG", "NetworkCCGID"));
+            Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml",
+                "SelectedControlGroup.Is_multi_sequence_enabled"));
+            Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/RouteDataWindow.xaml",
+                "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency"));
+            Assert.Empty(SilentBindings("UI/Windows/SetCoordinatesDialog.xaml",
+                "Site.MapCoordinate.CoordinateInputData",
+                "SelectedSplitSiteLeg.Leg.Approach_start_point.CoordinateInputData",
+                "SelectedSplitSiteLeg.Leg.Approach_end_point.CoordinateInputData",
+                "SelectedSplitSiteLeg.Leg.Exit_start_point.CoordinateInputData",
+                "SelectedSplitSiteLeg.Leg.Exit_end_point.CoordinateInputData"));
+        }
+
+        /// <summary>
+        /// Site Volume Bin Data's movements, classes and bin, Vehicle Movement Definitions'
+        /// movements, and Assign Bin Data's classes, zones and bin.
+        /// </summary>
+        [Fact]
+        public void VolumeStoreDialogEditsMarkTheirDialogsEdited()
+        {
+            Assert.Empty(SilentBindings("UI/Windows/SiteVolumeStoreWindows/SITEVOLUMEBINDATADIALOG.xaml",
+                "Exists", "IsIncluded", "Name", "SiteVolumeBin.ID", "SiteVolumeBin.Name", "SiteVolumeBin.Title", "SiteVolumeBin.Description"));
+            Assert.Empty(SilentBindings("UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVehicleMovementDefinitionsDialog.xaml", "Exists"));
+            Assert.Empty(SilentBindings("UI/Windows/AssignWindows/AssignBinDataDialog.xaml",
+                "IsIncluded", "ID", "AssignVolumeBin.ID", "AssignVolumeBin.Description"));
         }
     }
 }
