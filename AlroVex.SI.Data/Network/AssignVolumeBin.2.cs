@@ -444,11 +444,6 @@ namespace AlroVex.SI.Data
 
         #endregion
 
-        public IEnumerable<AssignZoneODSelection> SortedODSelections
-        {
-            get { return ODSelections.Where(s => !s.IsDefaultAllZonesOD).OrderBy(s => s.Position).ToList(); }
-        }
-
         public string MinViableVersionL2
         {
             get { return MinViableVersionL2_Version.ToString(); }
