@@ -216,7 +216,7 @@ namespace AlroVex.SI.Resources
             model.Model_Networks.Add(new R.Model_Network { DriveOnLeft = data.DriveOnLeft, Units = data.Units, CostUnit = costUnit, Peakflowperiod = PeakFlowPeriod, HoursPerYear = HoursPerYear });
             model.Model_NetworkCCGs.Add(new R.Model_NetworkCCG());
             model.Model_NetworkSites.Add(new R.Model_NetworkSite());
-            model.Model_Routes.Add(new R.Model_Route());
+            model.Model_Routes.Add(new R.Model_Route { RouteSummaryOption = 1 });
             model.Model_analyses.Add(new R.Model_analysis());
             model.Model_designlifes.Add(new R.Model_designlife());
             model.Model_flowscales.Add(new R.Model_flowscale());

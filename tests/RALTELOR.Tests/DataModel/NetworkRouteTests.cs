@@ -3,6 +3,7 @@ using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.SIDNET;
+using AlroVex.SI.UI.Windows.NetworkWindows;
 using Xunit;
 
 namespace RALTELOR.Tests.DataModel
@@ -32,6 +33,22 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(0, events.Last().eventdata1);
             Assert.Same(network, events.Last().eventdata2);
             Assert.Same(added, network.SortedRoutes.ElementAt(0));
+        }
+
+        [Fact]
+        public void ARouteMadeByNewAndItsCloneAndReverseHoldASummaryOptionThatRouteDataReads()
+        {
+            Network network = BuildCorridor();
+            // As Network > New, the network is made with a standard model.
+            network.Model = SIResourceManager.StandardLeftModel;
+
+            Route added = network.AddNewRoute(enumSIRouteTypes.G);
+            Route clone = network.CloneRoutes(new[] { added }, 1, 1, 1, enumSIIDSeparatorOptions.None).Single();
+            Route reverse = network.ReverseRoutes(new List<Route> { added }, 1, 1, 1, null).Single();
+
+            // Route Data's OK reads the route's classes by summary option 1, 2 or 3 only.
+            foreach (Route route in new[] { added, clone, reverse })
+                Assert.Equal(SummaryOption.RouteMovementOnly, route.RouteSummaryOption);
         }
 
         [Fact]
