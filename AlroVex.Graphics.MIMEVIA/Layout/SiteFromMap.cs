@@ -148,7 +148,7 @@ namespace AlroVex.SI.Mapping.Layout
             var site = new Site(siteType, model, legs.Select(l => ((enumSILegOrientations)orientations[l.Heading], (int)(l.In && l.Out ? enumEditLegGeometry.EditTwoWayLeg : l.In ? enumEditLegGeometry.EditOneWayApproachLeg : enumEditLegGeometry.EditOneWayExitLeg))).ToList());
             site.Name = string.Join(" / ", legs.Select(l => l.Name).Where(n => !string.IsNullOrEmpty(n)).Distinct());
             site.Intersectionid = (siteIncrement + 1) + " (From Map)";
-            site.MapCoordinate = new MapCoordinate { Longitude = centre.X, Latitude = centre.Y };
+            site.MapCoordinate = new MapCoordinate { Longitude = centre.X, Latitude = centre.Y, CoordinateInputData = FormattableString.Invariant($"{centre.Y}, {centre.X}") };
             foreach (var leg in legs)
             {
                 Leg siteLeg = site.Legs.First(l => (int)l.Orientation == orientations[leg.Heading]);

@@ -145,6 +145,9 @@ namespace RALTELOR.Tests.Graphics
             Assert.Equal("1 (From Map)", site.Intersectionid);
             Assert.Equal(51.5, site.MapCoordinate.Latitude, 3);
             Assert.Equal(-0.1, site.MapCoordinate.Longitude, 3);
+            // Set Coordinates shows the site's text, and reads it back as it is on leaving the box.
+            var typed = AlroVex.SI.UI.Classes.CoordinateHelper.ParseCoordinateString(site.MapCoordinate.CoordinateInputData, false);
+            Assert.Equal((site.MapCoordinate.Latitude, site.MapCoordinate.Longitude), (typed.Latitude, typed.Longitude));
             Assert.Equal(new[] { enumSILegOrientations.North, enumSILegOrientations.NorthEast, enumSILegOrientations.East, enumSILegOrientations.South, enumSILegOrientations.West },
                 site.SortedLegs.Select(l => l.Orientation));
             Assert.Equal(new[] { "High Street", "Church Road", "Mill Lane", "High Street", "West" },
