@@ -85,7 +85,7 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// Removes the outputs of the scheme's processing.
         /// </summary>
-        internal void RemoveSchemeOutputs(AssignScheme scheme)
+        public void RemoveSchemeOutputs(AssignScheme scheme)
         {
             foreach (NetworkOutput networkOutput in NetworkOutputs.Where(o => o.Entity.AssignScheme == scheme.Entity).ToList())
                 RemoveNetworkOutput(networkOutput);

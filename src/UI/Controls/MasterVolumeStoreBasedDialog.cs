@@ -152,9 +152,13 @@ namespace AlroVex.SI.UI.Controls
                 if (AssignVolumeBin != null)
                 {
                     // Walks every assignment scheme of every network; a network whose schemes use
-                    // this set more than once has its output removed once per such scheme.
+                    // this set more than once has its output removed once per such scheme, and
+                    // each such scheme loses its own outputs.
                     foreach (var sa in AssignVolumeBin.VolumeBinFolder.Project.SortedNetworks.SelectMany(n => n.AssignSchemeFolders).SelectMany(n => n.AssignSchemes).Where(a => a.VolumeBin == AssignVolumeBin && a.Network.IsOutputDataCompatible))
+                    {
                         sa.Network.RemoveOutput(true, true);
+                        sa.Network.RemoveSchemeOutputs(sa);
+                    }
                 }
             }
 
@@ -179,7 +183,10 @@ namespace AlroVex.SI.UI.Controls
                     AssignVolumeBin.NotifyChangesSubmitted(true);
 
                     foreach (var sc in AssignVolumeBin.VolumeBinFolder.Project.SortedNetworks.SelectMany(n => n.AssignSchemeFolders).SelectMany(n => n.AssignSchemes).Where(a => a.VolumeBin == AssignVolumeBin))
+                    {
+                        sc.NotifyOutputAssignSchemeChanged();
                         sc.NotifyChangesSubmitted(false);
+                    }
                 }
             }
         }

@@ -87,6 +87,28 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void AClassChangeInTheZoneGroupDialogRemovesTheOutputsOfEachSchemeOnTheGroup()
+        {
+            // The schemes of a network and of its clone on the zone group, each processed.
+            AssignVolumeBin bin = LinkedCorridorAndItsClone(out _);
+            AssignScheme[] schemes = _db.CurrentProject.SortedNetworks.SelectMany(n => n.AssignSchemeFolders).SelectMany(f => f.AssignSchemes).Where(a => a.VolumeBin == bin).ToArray();
+            foreach (AssignScheme scheme in schemes)
+                new NetworkEngine().Process(scheme.Network);
+            Assert.Equal(2, schemes.Count(s => s.HasOutputAssignScheme && s.HasNetworkOutput));
+
+            // The group's class unticked, then OK: the dialog's accept (MasterVolumeStoreBasedDialog).
+            bin.SortedVolumeMCs.Single().IsIncluded = false;
+            foreach (var sa in schemes.Where(a => a.Network.IsOutputDataCompatible))
+            {
+                sa.Network.RemoveOutput(true, true);
+                sa.Network.RemoveSchemeOutputs(sa);
+            }
+
+            Assert.All(schemes, s => Assert.False(s.HasOutputAssignScheme || s.HasNetworkOutput || s.Network.HasNetworkOutput
+                || s.Network.NetworkSites.Any(ns => s.GetNetworkSiteOutputset(ns) != null)));
+        }
+
+        [Fact]
         public void TheWizardsCopyOfTheNetworkIsProcessedThroughTheSchemeItsCreatorHolds()
         {
             // The wizard's steps: the copy becomes an assignment network with a scheme in a new
