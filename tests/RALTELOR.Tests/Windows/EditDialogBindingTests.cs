@@ -55,6 +55,17 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// The scenario grids: a custom network scenario's name, and a demand scenario's ID and
+        /// Analyse.
+        /// </summary>
+        [Fact]
+        public void ScenarioGridEditsMarkTheirDialogsEdited()
+        {
+            Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/NetworkScenarioDialog.xaml", "Name"));
+            Assert.Empty(SilentBindings("UI/Windows/AssignSchemeDemandDialog.xaml", "ID", "Analyse"));
+        }
+
+        /// <summary>
         /// Site Volume Bin Data's movements, classes and bin, Vehicle Movement Definitions'
         /// movements, and Assign Bin Data's classes, zones and bin.
         /// </summary>
