@@ -373,6 +373,8 @@ namespace RALTELOR.Tests.DataModel
             ccg.DeleteSequences(third.Sequences.Where(s => s.NetworkCCG == ccg));
             Assert.Equal(new[] { thirdOwn }, third.Sequences);
             Assert.Equal(2, ccg.SortedNetworkSites.Count());
+            new NetworkEngine().Process(corridor);
+            Assert.Same(thirdOwn, added.SiteOutputset.CurrentOutputSequence.Sequence);
         }
     }
 }
