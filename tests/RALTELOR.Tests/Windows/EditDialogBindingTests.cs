@@ -35,6 +35,16 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// The bindings of the view's editable DataGrid text columns.
+        /// </summary>
+        private static List<string> EditableTextCells(string view)
+        {
+            return XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants()
+                .Where(e => e.Name.LocalName == "DataGridTextColumn" && (string)e.Attribute("IsReadOnly") != "True")
+                .Select(e => (string)e.Attribute("Binding")).ToList();
+        }
+
+        /// <summary>
         /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID
         /// and speed settings, and Set Coordinates' five boxes.
         /// </summary>
@@ -55,14 +65,23 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
-        /// The scenario grids: a custom network scenario's name, and a demand scenario's ID and
-        /// Analyse.
+        /// The scenario grids: a custom network scenario's name, a demand scenario's ID and
+        /// Analyse, and a site scenario's Analyse and custom scenario's ID. Each text cell writes on
+        /// each key press: left to the row commit, its edit goes through the row's binding group,
+        /// which does not notify.
         /// </summary>
         [Fact]
         public void ScenarioGridEditsMarkTheirDialogsEdited()
         {
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/NetworkScenarioDialog.xaml", "Name"));
             Assert.Empty(SilentBindings("UI/Windows/AssignSchemeDemandDialog.xaml", "ID", "Analyse"));
+            Assert.Empty(SilentBindings("UI/Windows/SiteScenariosDialog.xaml", "Analyse"));
+            foreach (string view in new[] { "UI/Windows/NetworkWindows/NetworkScenarioDialog.xaml", "UI/Windows/AssignSchemeDemandDialog.xaml", "UI/Windows/SiteScenariosDialog.xaml" })
+            {
+                string cell = Assert.Single(EditableTextCells(view));
+                Assert.Contains("NotifyOnSourceUpdated=True", cell);
+                Assert.Contains("UpdateSourceTrigger=PropertyChanged", cell);
+            }
         }
 
         /// <summary>
