@@ -45,8 +45,8 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
-        /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID
-        /// and speed settings, and Set Coordinates' five boxes.
+        /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID,
+        /// speed settings and display options, and Set Coordinates' five boxes.
         /// </summary>
         [Fact]
         public void NetworkRouteAndMapDialogEditsMarkTheirDialogsEdited()
@@ -55,7 +55,8 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml",
                 "SelectedControlGroup.Is_multi_sequence_enabled"));
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/RouteDataWindow.xaml",
-                "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency"));
+                "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency",
+                "Is_time_distance_reverse_included", "ShowSecondaryPlatoons", "Time_distance_direction"));
             Assert.Empty(SilentBindings("UI/Windows/SetCoordinatesDialog.xaml",
                 "Site.MapCoordinate.CoordinateInputData",
                 "SelectedSplitSiteLeg.Leg.Approach_start_point.CoordinateInputData",
