@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using AlroVex.SI.Resources;
 using RALTELOR.Tests.Resources;
 using Xunit;
 
@@ -83,6 +85,21 @@ namespace RALTELOR.Tests.Windows
                 Assert.Contains("NotifyOnSourceUpdated=True", cell);
                 Assert.Contains("UpdateSourceTrigger=PropertyChanged", cell);
             }
+        }
+
+        /// <summary>
+        /// Project Summary's OK and the summary it opens read the summary type from the user
+        /// settings: its radios write it there, one enumSIProjectSummaryOptions value each.
+        /// </summary>
+        [Fact]
+        public void ProjectSummaryChoicesAreTheUserSettingsItsOKReads()
+        {
+            const string settings = "Source={x:Static classes:UserSettingsManager.Options_ProjectSummary}";
+            List<XElement> controls = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI/Windows/ProjectSummaryDialog.xaml")).Descendants().ToList();
+            List<string> radios = controls.Where(e => e.Name.LocalName == "RadioButton").Select(e => (string)e.Attribute("IsChecked") ?? "").ToList();
+            Assert.All(radios, b => Assert.StartsWith("{Binding Summary_Input_Type, " + settings + ", Converter={StaticResource EnumToBooleanConverter}", b));
+            Assert.Equal(Enum.GetNames<enumSIProjectSummaryOptions>().Select(o => "ConverterParameter={x:Static resources:enumSIProjectSummaryOptions." + o + "}}").Order(),
+                radios.Select(b => b.Substring(b.IndexOf("ConverterParameter="))).Order());
         }
 
         /// <summary>
