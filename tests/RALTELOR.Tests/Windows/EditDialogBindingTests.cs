@@ -88,8 +88,9 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
-        /// Project Summary's OK and the summary it opens read the summary type from the user
-        /// settings: its radios write it there, one enumSIProjectSummaryOptions value each.
+        /// Project Summary's OK and the summary it opens read the summary type and the hourly and
+        /// annual options from the user settings: its radios write the type there, one
+        /// enumSIProjectSummaryOptions value each, and its check boxes the options.
         /// </summary>
         [Fact]
         public void ProjectSummaryChoicesAreTheUserSettingsItsOKReads()
@@ -100,6 +101,9 @@ namespace RALTELOR.Tests.Windows
             Assert.All(radios, b => Assert.StartsWith("{Binding Summary_Input_Type, " + settings + ", Converter={StaticResource EnumToBooleanConverter}", b));
             Assert.Equal(Enum.GetNames<enumSIProjectSummaryOptions>().Select(o => "ConverterParameter={x:Static resources:enumSIProjectSummaryOptions." + o + "}}").Order(),
                 radios.Select(b => b.Substring(b.IndexOf("ConverterParameter="))).Order());
+            Assert.Equal(new[] { "Include_Hourly_Values", "Include_Annual_Values", "Include_Annual_Category_Values" }.Select(o => "{Binding " + o + ", " + settings + "}"),
+                controls.Where(e => e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value.StartsWith("checkBox_Include")))
+                    .Select(e => (string)e.Attribute("IsChecked")));
         }
 
         /// <summary>
