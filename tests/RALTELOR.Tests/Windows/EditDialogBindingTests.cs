@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using AlroVex.SI.Resources;
 using RALTELOR.Tests.Resources;
 using Xunit;
 
@@ -35,8 +37,18 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
-        /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID
-        /// and speed settings, and Set Coordinates' five boxes.
+        /// The bindings of the view's editable DataGrid text columns.
+        /// </summary>
+        private static List<string> EditableTextCells(string view)
+        {
+            return XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants()
+                .Where(e => e.Name.LocalName == "DataGridTextColumn" && (string)e.Attribute("IsReadOnly") != "True")
+                .Select(e => (string)e.Attribute("Binding")).ToList();
+        }
+
+        /// <summary>
+        /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID,
+        /// speed settings and display options, and Set Coordinates' five boxes.
         /// </summary>
         [Fact]
         public void NetworkRouteAndMapDialogEditsMarkTheirDialogsEdited()
@@ -45,7 +57,8 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml",
                 "SelectedControlGroup.Is_multi_sequence_enabled"));
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/RouteDataWindow.xaml",
-                "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency"));
+                "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency",
+                "Is_time_distance_reverse_included", "ShowSecondaryPlatoons", "Time_distance_direction"));
             Assert.Empty(SilentBindings("UI/Windows/SetCoordinatesDialog.xaml",
                 "Site.MapCoordinate.CoordinateInputData",
                 "SelectedSplitSiteLeg.Leg.Approach_start_point.CoordinateInputData",
@@ -55,14 +68,42 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
-        /// The scenario grids: a custom network scenario's name, and a demand scenario's ID and
-        /// Analyse.
+        /// The scenario grids: a custom network scenario's name, a demand scenario's ID and
+        /// Analyse, and a site scenario's Analyse and custom scenario's ID. Each text cell writes on
+        /// each key press: left to the row commit, its edit goes through the row's binding group,
+        /// which does not notify.
         /// </summary>
         [Fact]
         public void ScenarioGridEditsMarkTheirDialogsEdited()
         {
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/NetworkScenarioDialog.xaml", "Name"));
             Assert.Empty(SilentBindings("UI/Windows/AssignSchemeDemandDialog.xaml", "ID", "Analyse"));
+            Assert.Empty(SilentBindings("UI/Windows/SiteScenariosDialog.xaml", "Analyse"));
+            foreach (string view in new[] { "UI/Windows/NetworkWindows/NetworkScenarioDialog.xaml", "UI/Windows/AssignSchemeDemandDialog.xaml", "UI/Windows/SiteScenariosDialog.xaml" })
+            {
+                string cell = Assert.Single(EditableTextCells(view));
+                Assert.Contains("NotifyOnSourceUpdated=True", cell);
+                Assert.Contains("UpdateSourceTrigger=PropertyChanged", cell);
+            }
+        }
+
+        /// <summary>
+        /// Project Summary's OK and the summary it opens read the summary type and the hourly and
+        /// annual options from the user settings: its radios write the type there, one
+        /// enumSIProjectSummaryOptions value each, and its check boxes the options.
+        /// </summary>
+        [Fact]
+        public void ProjectSummaryChoicesAreTheUserSettingsItsOKReads()
+        {
+            const string settings = "Source={x:Static classes:UserSettingsManager.Options_ProjectSummary}";
+            List<XElement> controls = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI/Windows/ProjectSummaryDialog.xaml")).Descendants().ToList();
+            List<string> radios = controls.Where(e => e.Name.LocalName == "RadioButton").Select(e => (string)e.Attribute("IsChecked") ?? "").ToList();
+            Assert.All(radios, b => Assert.StartsWith("{Binding Summary_Input_Type, " + settings + ", Converter={StaticResource EnumToBooleanConverter}", b));
+            Assert.Equal(Enum.GetNames<enumSIProjectSummaryOptions>().Select(o => "ConverterParameter={x:Static resources:enumSIProjectSummaryOptions." + o + "}}").Order(),
+                radios.Select(b => b.Substring(b.IndexOf("ConverterParameter="))).Order());
+            Assert.Equal(new[] { "Include_Hourly_Values", "Include_Annual_Values", "Include_Annual_Category_Values" }.Select(o => "{Binding " + o + ", " + settings + "}"),
+                controls.Where(e => e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value.StartsWith("checkBox_Include")))
+                    .Select(e => (string)e.Attribute("IsChecked")));
         }
 
         /// <summary>
