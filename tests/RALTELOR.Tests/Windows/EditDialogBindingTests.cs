@@ -78,5 +78,29 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/AssignWindows/AssignBinDataDialog.xaml",
                 "IsIncluded", "ID", "AssignVolumeBin.ID", "AssignVolumeBin.Description"));
         }
+
+        /// <summary>
+        /// Assign Data: the method radios (each writes the method its name says), the minimum
+        /// demand option, the gap tolerance of the UE and SUE methods, and the trip factor grid's
+        /// use and factor cells (the factor box the key handler looks up, written as typed).
+        /// </summary>
+        [Fact]
+        public void AssignDataEditsMarkTheirDialogEdited()
+        {
+            const string view = "UI/Windows/AssignmentParametersWindow.xaml";
+            Assert.Empty(SilentBindings(view, "AssignmentMethod", "IsMinimumSiteMovementDemandApplied", "UEGapTolerance", "SUEGapTolerance",
+                "UseAssignRouteVolumeFactor", "AssignRouteVolumeFactor"));
+            XElement[] elements = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToArray();
+            string Attribute(string name, string attribute) =>
+                (string)elements.Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == name).Attribute(attribute);
+            foreach (string method in new[] { "StochasticUserEquilibrium", "UserEquilibrium", "Incremental" })
+            {
+                Assert.True(System.Enum.IsDefined(typeof(AlroVex.SI.Resources.enumSIAssignParamMethod), method));
+                Assert.Contains("ConverterParameter={x:Static resources:enumSIAssignParamMethod." + method + "}", Attribute("radioButton" + method, "IsChecked"));
+            }
+            Assert.Equal("False", Attribute("TripFactorGrid", "AutoGenerateColumns"));
+            Assert.StartsWith("{Binding AssignRouteVolumeFactor,", Attribute("txtBoxVolumeFactor", "Text"));
+            Assert.Contains("UpdateSourceTrigger=PropertyChanged", Attribute("txtBoxVolumeFactor", "Text"));
+        }
     }
 }
