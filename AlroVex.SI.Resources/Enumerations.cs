@@ -691,18 +691,19 @@ namespace AlroVex.SI.Resources
     public enum enumSIAssignParamMethod
     {
         Incremental,
-        DynamicSUE,
-        DynamicUE,
-        pathBased,
-        stochastic,
-        traditional,
-        Deterministic_User_Optimum,
-        Incremental_with_Lane_Blocking,
-        Proportional_with_Lane_Blocking,
-        StochasticUserEquilibrium,
-        Stochastic_User_Optimum,
         UserEquilibrium,
-        incremental = Incremental
+        StochasticUserEquilibrium,
+        AllOrNothing,
+        incremental = Incremental,
+        Incremental_with_Lane_Blocking = Incremental,
+        DynamicUE = UserEquilibrium,
+        traditional = UserEquilibrium,
+        Deterministic_User_Optimum = UserEquilibrium,
+        DynamicSUE = StochasticUserEquilibrium,
+        stochastic = StochasticUserEquilibrium,
+        Stochastic_User_Optimum = StochasticUserEquilibrium,
+        pathBased = AllOrNothing,
+        Proportional_with_Lane_Blocking = AllOrNothing
     }
 
     public enum enumSIAssignScenarioVolumeTypes

@@ -93,7 +93,7 @@ namespace RALTELOR.Tests.Windows
             XElement[] elements = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToArray();
             string Attribute(string name, string attribute) =>
                 (string)elements.Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == name).Attribute(attribute);
-            foreach (string method in new[] { "StochasticUserEquilibrium", "UserEquilibrium", "Incremental" })
+            foreach (string method in new[] { "StochasticUserEquilibrium", "UserEquilibrium", "Incremental", "AllOrNothing" })
             {
                 Assert.True(System.Enum.IsDefined(typeof(AlroVex.SI.Resources.enumSIAssignParamMethod), method));
                 Assert.Contains("ConverterParameter={x:Static resources:enumSIAssignParamMethod." + method + "}", Attribute("radioButton" + method, "IsChecked"));
