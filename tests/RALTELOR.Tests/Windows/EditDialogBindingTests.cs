@@ -78,5 +78,32 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/AssignWindows/AssignBinDataDialog.xaml",
                 "IsIncluded", "ID", "AssignVolumeBin.ID", "AssignVolumeBin.Description"));
         }
+
+        /// <summary>
+        /// Common Control Phasing and Timing: the group's analysis method, the sequence's cycle
+        /// time options, the phase data and the selected movement's advanced options. The phase
+        /// data lists show the phases, and each control that feeds the quick input is bound on the
+        /// property its refreshQuickInputButton reads.
+        /// </summary>
+        [Fact]
+        public void CommonControlPhasingTimingEditsMarkTheirDialogEdited()
+        {
+            const string view = "UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml";
+            Assert.Empty(SilentBindings(view, "Signal_analysis_method", "Cycle_time_option",
+                "Practical_min_cycle_time_user", "Practical_min_cycle_time", "Optimum_cycle_time_lower_user", "Optimum_cycle_time_lower",
+                "Is_variable", "IsReferencePhase", "Phase_time", "Phase_frequency", "Yellow_time", "All_red_time",
+                "Is_early_cutoff", "Early_cutoff_forDialog", "Early_cutoff", "Is_late_start", "Late_start_forDialog", "Late_start",
+                "Is_red_arrow_drop_off_enabled", "Undetected"));
+            XElement[] elements = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToArray();
+            foreach (string list in new[] { "PhaseHeader", "VariablePhase", "ReferencePhase", "PhaseTime", "PhaseFrequency", "YellowTime", "RedTime" })
+                Assert.NotNull(elements.Single(e => e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value == "listbox_" + list)).Attribute("ItemsSource"));
+            XElement[] targets = elements.Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus").ToArray();
+            Assert.All(targets, e => Assert.StartsWith("{Binding ", (string)e.Attribute(e.Name.LocalName switch
+            {
+                "RadioButton" or "CheckBox" => "IsChecked",
+                "ComboBox" => "SelectedValue",
+                _ => "Text",
+            }) ?? e.Name.LocalName + " unbound"));
+        }
     }
 }
