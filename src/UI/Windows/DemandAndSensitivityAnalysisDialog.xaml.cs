@@ -57,6 +57,7 @@ namespace AlroVex.SI.UI.Windows
             Result_target analysis = Site.ResultTarget_DemandSensitivity;
 
             CheckResultForMovVehOD();
+            CheckResultForPedMov();
 
             bool hasPedsOnLeg = Site.HasRunningPedsOnLeg;
             bool hasPedsDiagonal = Site.HasRunningPedDiagonal;
@@ -120,6 +121,24 @@ namespace AlroVex.SI.UI.Windows
             // Runs even when the pair was unchanged, so the class list always matches the movement
             // that is now selected.
             Update_MovementClassList_For_VehMov();
+        }
+
+        /// <summary>
+        /// The reports name the pedestrian movement by its origin, type and stage, and the dialog
+        /// picks only the origin leg: a stored movement that is not on that leg gives way to the
+        /// leg's first one (or, with no movement there, to the site's first), as above.
+        /// </summary>
+        private void CheckResultForPedMov()
+        {
+            Result_target analysis = Site.ResultTarget_DemandSensitivity;
+            List<Movement_ped> legPeds = Site.SortedLegsWithPedMovs.SelectMany(l => l.SortedExistingMovementPeds).ToList();
+            if (legPeds.Any() && !legPeds.Contains(Site.AnalysisData.SelectedResultPedMov))
+            {
+                Movement_ped x = legPeds.FirstOrDefault(m => (int)m.Origin == analysis.Pedmov_origin) ?? legPeds.First();
+                analysis.Pedmov_origin = (int)x.Origin;
+                analysis.Pedmov_type = x.Type;
+                analysis.Pedmov_stage_no = x.Stage_no;
+            }
         }
 
         #endregion SitePropertyChanged to UI
@@ -272,6 +291,14 @@ namespace AlroVex.SI.UI.Windows
             if (e.RemovedItems.Count > 0 && Site != null)
             {
                 Update_MovementClassList_For_VehMov();
+            }
+        }
+
+        private void OriginCbobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.RemovedItems.Count > 0 && Site != null)
+            {
+                CheckResultForPedMov();
             }
         }
 

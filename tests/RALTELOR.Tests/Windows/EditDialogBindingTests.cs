@@ -78,5 +78,21 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/AssignWindows/AssignBinDataDialog.xaml",
                 "IsIncluded", "ID", "AssignVolumeBin.ID", "AssignVolumeBin.Description"));
         }
+
+        /// <summary>
+        /// Site Demand &amp; Sensitivity's result target: what the result is for, the lane and its
+        /// approach, the vehicle movement and its class, the pedestrian movement and the approach;
+        /// each of its combos has items (the class list's come from the code-behind).
+        /// </summary>
+        [Fact]
+        public void DemandAndSensitivityTargetEditsMarkTheirDialogEdited()
+        {
+            const string view = "UI/Windows/DemandAndSensitivityAnalysisDialog.xaml";
+            Assert.Empty(SilentBindings(view, "Option", "Lane_origin", "Laneno", "Vehmov_origin", "Vehmov_dest", "MC_class",
+                "Pedmov_option", "Pedmov_origin", "Leg_origin"));
+            XDocument xaml = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view));
+            Assert.All(xaml.Descendants().Where(e => e.Name.LocalName == "ComboBox" && e.Attributes().All(a => a.Value != "MC_ForVehMov_Cbobox")),
+                c => Assert.True(c.Attribute("ItemsSource") != null || c.HasElements, c.ToString()));
+        }
     }
 }
