@@ -661,13 +661,13 @@ namespace AlroVex.SI.Resources
 
     public enum enumSIAnalysisResultOptions
     {
-        busway,
-        exclusiveturns,
-        lane,
-        leg,
-        movement,
-        pedestrian,
-        railway
+        busway = 1,
+        exclusiveturns = 2,
+        railway = 3,
+        lane = 4,
+        movement = 5,
+        pedestrian = 6,
+        leg = 7
     }
 
     /// <summary>
