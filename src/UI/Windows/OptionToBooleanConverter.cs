@@ -21,8 +21,9 @@ public class OptionToBooleanConverter : IValueConverter {
   public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {
 
     // Only a radio button that becomes checked writes its option back. Unchecking returns
-    // DoNothing, so the other button in the group keeps the value it set.
-    if (value is bool b && b && parameter != null) return System.Convert.ToInt32(parameter, culture);
+    // DoNothing, so the other button in the group keeps the value it set. An enum option is
+    // written back as its enum value, since the binding does not turn a number into an enum.
+    if (value is bool b && b && parameter != null) return targetType.IsEnum ? Enum.ToObject(targetType, System.Convert.ToInt32(parameter, culture)) : System.Convert.ToInt32(parameter, culture);
 
     return Binding.DoNothing;
 

@@ -78,5 +78,35 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/AssignWindows/AssignBinDataDialog.xaml",
                 "IsIncluded", "ID", "AssignVolumeBin.ID", "AssignVolumeBin.Description"));
         }
+
+        /// <summary>
+        /// A site volume set's Volumes: the class columns edit the current leg's class volumes as
+        /// the site's own Volumes dialog's do. Its Pedestrian Volumes: the crossings' volume and
+        /// factors, the main crossing option and the slip lane crossing; each control that gives
+        /// the quick input its target is bound on the property the quick input reads.
+        /// </summary>
+        [Fact]
+        public void VolumeSetVolumesEditsMarkTheirDialogsEdited()
+        {
+            const string volumes = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml", peds = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinPedestrianMovementsDialog.xaml";
+            Assert.Empty(SilentBindings(volumes, "Volume"));
+            Assert.Empty(SilentBindings(peds, "Volume", "PeakFlowFactor", "FlowScale", "GrowthRate", "PedMainCrossingVolumeOption", "SiteVolumeBin.CurrentLegForPed.MovementPedSlipLane.Exists"));
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            XElement[] Lists(string view) => XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants()
+                .Where(e => e.Name.LocalName == "ListBox" && ((string)e.Attribute(x + "Name") ?? "").StartsWith("listbox_")).ToArray();
+            foreach (XElement site in Lists("UI/Windows/VolumesDialog.xaml").Where(e => e.Attribute("Tag") != null || (string)e.Attribute(x + "Name") == "listbox_MC"))
+            {
+                XElement set = Lists(volumes).Single(e => (string)e.Attribute(x + "Name") == (string)site.Attribute(x + "Name"));
+                foreach (string attribute in new[] { "Tag", "ItemTemplate", "DisplayMemberPath" })
+                    Assert.Equal((string)site.Attribute(attribute), (string)set.Attribute(attribute));
+                Assert.Equal(((string)site.Attribute("ItemsSource")).Replace("Site.", "SiteInternal."), (string)set.Attribute("ItemsSource"));
+            }
+            Assert.All(Lists(peds), l => Assert.Contains("SiteVolumeBin.CurrentLegForPed.", (string)l.Attribute("ItemsSource")));
+            Assert.Equal(new[] { "Overall", "Separate" }, XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", peds)).Descendants().Where(e => e.Name.LocalName == "RadioButton")
+                .Select(e => Regex.Match((string)e.Attribute("IsChecked") ?? "", @"enumSIPedMovMainCrossingVolumeOptions\.(\w+)").Groups[1].Value));
+            var read = new Dictionary<string, string> { ["ValidatedNumericBox"] = "Text", ["TextBox"] = "Text", ["RadioButton"] = "IsChecked", ["CheckBox"] = "IsChecked", ["ComboBox"] = "SelectedValue" };
+            Assert.All(XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", peds)).Descendants().Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus"),
+                e => Assert.StartsWith("{Binding ", (string)e.Attribute(read[e.Name.LocalName])));
+        }
     }
 }
