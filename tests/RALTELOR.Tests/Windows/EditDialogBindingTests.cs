@@ -37,18 +37,38 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// The elements of the view (a path under src/).
+        /// </summary>
+        private static List<XElement> Elements(string view)
+        {
+            return XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToList();
+        }
+
+        /// <summary>
+        /// The controls of the view that give the quick input its target on focus with no binding
+        /// on the property its refreshQuickInputButton reads, which then throws.
+        /// </summary>
+        private static IEnumerable<string> UnboundQuickInputTargets(string view)
+        {
+            return Elements(view).Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus")
+                .Where(e => !((string)e.Attribute(e.Name.LocalName switch { "RadioButton" or "CheckBox" => "IsChecked", "ComboBox" => "SelectedValue", _ => "Text" }) ?? "").StartsWith("{Binding "))
+                .Select(e => e.ToString()).ToList();
+        }
+
+        /// <summary>
         /// The bindings of the view's editable DataGrid text columns.
         /// </summary>
         private static List<string> EditableTextCells(string view)
         {
-            return XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants()
+            return Elements(view)
                 .Where(e => e.Name.LocalName == "DataGridTextColumn" && (string)e.Attribute("IsReadOnly") != "True")
                 .Select(e => (string)e.Attribute("Binding")).ToList();
         }
 
         /// <summary>
         /// Define CCGs' site group and group ID, the group's Use multiple sequences, Route Data's ID,
-        /// speed settings and display options, and Set Coordinates' five boxes.
+        /// speed settings and display options (each bound where its quick input reads it), and Set
+        /// Coordinates' five boxes.
         /// </summary>
         [Fact]
         public void NetworkRouteAndMapDialogEditsMarkTheirDialogsEdited()
@@ -59,6 +79,7 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings("UI/Windows/NetworkWindows/RouteDataWindow.xaml",
                 "RouteID", "DesiredSpeedMethod", "DesiredSpeed", "LowerLimitOfSpeedEfficiency",
                 "Is_time_distance_reverse_included", "ShowSecondaryPlatoons", "Time_distance_direction"));
+            Assert.Empty(UnboundQuickInputTargets("UI/Windows/NetworkWindows/RouteDataWindow.xaml"));
             Assert.Empty(SilentBindings("UI/Windows/SetCoordinatesDialog.xaml",
                 "Site.MapCoordinate.CoordinateInputData",
                 "SelectedSplitSiteLeg.Leg.Approach_start_point.CoordinateInputData",
@@ -96,7 +117,7 @@ namespace RALTELOR.Tests.Windows
         public void ProjectSummaryChoicesAreTheUserSettingsItsOKReads()
         {
             const string settings = "Source={x:Static classes:UserSettingsManager.Options_ProjectSummary}";
-            List<XElement> controls = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI/Windows/ProjectSummaryDialog.xaml")).Descendants().ToList();
+            List<XElement> controls = Elements("UI/Windows/ProjectSummaryDialog.xaml");
             List<string> radios = controls.Where(e => e.Name.LocalName == "RadioButton").Select(e => (string)e.Attribute("IsChecked") ?? "").ToList();
             Assert.All(radios, b => Assert.StartsWith("{Binding Summary_Input_Type, " + settings + ", Converter={StaticResource EnumToBooleanConverter}", b));
             Assert.Equal(Enum.GetNames<enumSIProjectSummaryOptions>().Select(o => "ConverterParameter={x:Static resources:enumSIProjectSummaryOptions." + o + "}}").Order(),
@@ -131,7 +152,7 @@ namespace RALTELOR.Tests.Windows
             const string view = "UI/Windows/AssignmentParametersWindow.xaml";
             Assert.Empty(SilentBindings(view, "AssignmentMethod", "IsMinimumSiteMovementDemandApplied", "UEGapTolerance", "SUEGapTolerance",
                 "UseAssignRouteVolumeFactor", "AssignRouteVolumeFactor"));
-            XElement[] elements = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToArray();
+            List<XElement> elements = Elements(view);
             string Attribute(string name, string attribute) =>
                 (string)elements.Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == name).Attribute(attribute);
             foreach (string method in new[] { "StochasticUserEquilibrium", "UserEquilibrium", "Incremental", "AllOrNothing" })
@@ -159,16 +180,10 @@ namespace RALTELOR.Tests.Windows
                 "Is_variable", "IsReferencePhase", "Phase_time", "Phase_frequency", "Yellow_time", "All_red_time",
                 "Is_early_cutoff", "Early_cutoff_forDialog", "Early_cutoff", "Is_late_start", "Late_start_forDialog", "Late_start",
                 "Is_red_arrow_drop_off_enabled", "Undetected"));
-            XElement[] elements = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants().ToArray();
+            List<XElement> elements = Elements(view);
             foreach (string list in new[] { "PhaseHeader", "VariablePhase", "ReferencePhase", "PhaseTime", "PhaseFrequency", "YellowTime", "RedTime" })
                 Assert.NotNull(elements.Single(e => e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value == "listbox_" + list)).Attribute("ItemsSource"));
-            XElement[] targets = elements.Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus").ToArray();
-            Assert.All(targets, e => Assert.StartsWith("{Binding ", (string)e.Attribute(e.Name.LocalName switch
-            {
-                "RadioButton" or "CheckBox" => "IsChecked",
-                "ComboBox" => "SelectedValue",
-                _ => "Text",
-            }) ?? e.Name.LocalName + " unbound"));
+            Assert.Empty(UnboundQuickInputTargets(view));
         }
 
         /// <summary>
@@ -182,8 +197,7 @@ namespace RALTELOR.Tests.Windows
             const string view = "UI/Windows/DemandAndSensitivityAnalysisDialog.xaml";
             Assert.Empty(SilentBindings(view, "Option", "Lane_origin", "Laneno", "Vehmov_origin", "Vehmov_dest", "MC_class",
                 "Pedmov_option", "Pedmov_origin", "Leg_origin"));
-            XDocument xaml = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view));
-            Assert.All(xaml.Descendants().Where(e => e.Name.LocalName == "ComboBox" && e.Attributes().All(a => a.Value != "MC_ForVehMov_Cbobox")),
+            Assert.All(Elements(view).Where(e => e.Name.LocalName == "ComboBox" && e.Attributes().All(a => a.Value != "MC_ForVehMov_Cbobox")),
                 c => Assert.True(c.Attribute("ItemsSource") != null || c.HasElements, c.ToString()));
         }
 
@@ -200,7 +214,7 @@ namespace RALTELOR.Tests.Windows
             Assert.Empty(SilentBindings(volumes, "Volume"));
             Assert.Empty(SilentBindings(peds, "Volume", "PeakFlowFactor", "FlowScale", "GrowthRate", "PedMainCrossingVolumeOption", "SiteVolumeBin.CurrentLegForPed.MovementPedSlipLane.Exists"));
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
-            XElement[] Lists(string view) => XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", view)).Descendants()
+            XElement[] Lists(string view) => Elements(view)
                 .Where(e => e.Name.LocalName == "ListBox" && ((string)e.Attribute(x + "Name") ?? "").StartsWith("listbox_")).ToArray();
             foreach (XElement site in Lists("UI/Windows/VolumesDialog.xaml").Where(e => e.Attribute("Tag") != null || (string)e.Attribute(x + "Name") == "listbox_MC"))
             {
@@ -210,11 +224,9 @@ namespace RALTELOR.Tests.Windows
                 Assert.Equal(((string)site.Attribute("ItemsSource")).Replace("Site.", "SiteInternal."), (string)set.Attribute("ItemsSource"));
             }
             Assert.All(Lists(peds), l => Assert.Contains("SiteVolumeBin.CurrentLegForPed.", (string)l.Attribute("ItemsSource")));
-            Assert.Equal(new[] { "Overall", "Separate" }, XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", peds)).Descendants().Where(e => e.Name.LocalName == "RadioButton")
+            Assert.Equal(new[] { "Overall", "Separate" }, Elements(peds).Where(e => e.Name.LocalName == "RadioButton")
                 .Select(e => Regex.Match((string)e.Attribute("IsChecked") ?? "", @"enumSIPedMovMainCrossingVolumeOptions\.(\w+)").Groups[1].Value));
-            var read = new Dictionary<string, string> { ["ValidatedNumericBox"] = "Text", ["TextBox"] = "Text", ["RadioButton"] = "IsChecked", ["CheckBox"] = "IsChecked", ["ComboBox"] = "SelectedValue" };
-            Assert.All(XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", peds)).Descendants().Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus"),
-                e => Assert.StartsWith("{Binding ", (string)e.Attribute(read[e.Name.LocalName])));
+            Assert.Empty(UnboundQuickInputTargets(peds));
         }
     }
 }
