@@ -1,7 +1,8 @@
 // Stand-in for the site analysis engine: it does not run the program's site model. It writes a new
 // output set of the site (movements, legs and site totals by the plain model of StandInSiteModel)
-// from the site's own input: the volume of each movement class, turned into an hourly flow rate by
-// the unit time for volumes, the peak flow factor and the flow scale.
+// from the volumes of the analysed scenario: those of its volume set when it has one (matched by
+// origin, destination and class), else the site's own. The volume of each movement class is turned
+// into an hourly flow rate by the unit time for volumes, the peak flow factor and the flow scale.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,20 +41,27 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// The hourly flow rate of each class of each existing movement: volume x 60 / unit time
-        /// x 100 / peak flow factor x flow scale / 100.
+        /// x 100 / peak flow factor x flow scale / 100. With a volume set the volume, factors and
+        /// unit time are the set's (a class volume in vehicles, or in per cent of the movement's
+        /// total where the set holds percentages; none for a class the set lacks).
         /// </summary>
         private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
         {
-            double perHour = 60.0 / Math.Max(1, site.Unittimeforvolumes);
+            SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
+            bool vehicles = bin == null || bin.VolumeDataMethod == enumSIVolumeDataMethods.Volume || bin.VolumeDataMethod == enumSIVolumeDataMethods.ValuesInVehicleUnits;
+            double perHour = 60.0 / Math.Max(1, bin?.UnitTimeForVolumes ?? site.Unittimeforvolumes);
             return site.SortedExistingMovVehODs.ToDictionary(
                 m => m,
                 m => m.ExistingMovVehODMCs
                     .GroupBy(mc => mc.MC_class)
                     .ToDictionary(g => g.Key, g => g.Sum(mc =>
                     {
-                        double peak = mc.Peak_flow_factor > 0 ? mc.Peak_flow_factor / 100.0 : 1.0;
-                        double scale = mc.Flow_scale > 0 ? mc.Flow_scale / 100.0 : 1.0;
-                        return mc.VolumeForSeparate * perHour / peak * scale;
+                        SiteVolumeMovVehODMC set = mc.RetrieveSiteVolumeMovVehODMCFromVolumeBin(bin);
+                        double volume = bin == null ? mc.VolumeForSeparate : set == null ? 0 : vehicles ? set.Volume : set.VolumeMovVehOD.Total_volume * set.Volume / 100.0;
+                        float peakFactor = set?.PeakFlowFactor ?? mc.Peak_flow_factor, flowScale = set?.FlowScale ?? mc.Flow_scale;
+                        double peak = peakFactor > 0 ? peakFactor / 100.0 : 1.0;
+                        double scale = flowScale > 0 ? flowScale / 100.0 : 1.0;
+                        return volume * perHour / peak * scale;
                     })));
         }
     }

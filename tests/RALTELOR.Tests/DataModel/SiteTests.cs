@@ -244,6 +244,36 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ASiteAnalysedWithAVolumeSetProcessesWithTheSetsClassVolumes()
+        {
+            // A set in vehicle units over 30 minutes, with class volumes typed on two legs; the
+            // site's own 400 veh/h from the south are left out.
+            Site site = AddSite();
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(null);
+            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
+            bin.VolumeDataMethod = enumSIVolumeDataMethods.ValuesInVehicleUnits;
+            bin.UnitTimeForVolumes = 30;
+            SiteVolumeMovVehODMC Class(enumSILegOrientations origin, enumSILegOrientations destination, int mc) =>
+                bin.VolumeMovVehODs.Single(m => m.Origin == origin && m.Destination == destination).SiteVolumeMovVehODMCs.Single(m => m.MCClass == mc);
+            Class(enumSILegOrientations.South, enumSILegOrientations.North, 1).Volume = 300;
+            Class(enumSILegOrientations.East, enumSILegOrientations.West, 2).Volume = 50;
+            SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
+            scenario.AddNewSiteScenarioVolumeBin(bin);
+            foreach (SiteScenario s in site.Scenarios)
+                s.Analyse = s == scenario;
+
+            site.Process();
+
+            Outputset outputset = site.Outputset_Mostrecent;
+            Output_movement_vehicle_od Flow(enumSILegOrientations origin, enumSILegOrientations destination) =>
+                outputset.Output_movement_vehicle_ods.Single(o => o.Origin == origin && o.Destination == destination);
+            Assert.Equal(600f, Flow(enumSILegOrientations.South, enumSILegOrientations.North).Flow_total, 1);
+            Assert.Equal(100f, Flow(enumSILegOrientations.East, enumSILegOrientations.West).Flow_total, 1);
+            Assert.Equal(700f, outputset.Output_site_vehicles.Single().Flow_total, 1);
+        }
+
+        [Fact]
         public void ANewSignalisedSiteRunsItsSequenceAndProcessingWritesWhatItsReportsRead()
         {
             Site site = AddSite();
