@@ -262,7 +262,7 @@ public partial class AssignmentParametersWindow : MasterAssignBasedDialog
 		{
 			AssignRouteMCs = new ObservableCollection<Route_mc>(from rmc in (from r in AssignScheme.Network.Routes
 						where r.OriginSchemeZone != null && r.DestinationSchemeZone != null
-						select r).SelectMany((Route rs) => rs.Route_mcs)
+						select r).SelectMany((Route rs) => rs.CurrentVersionRouteMCs)
 					.Where(delegate(Route_mc rmc)
 					{
 						// Rows whose class is not a current-version class are always excluded,
@@ -280,7 +280,7 @@ public partial class AssignmentParametersWindow : MasterAssignBasedDialog
 		{
 			AssignRouteMCs = new ObservableCollection<Route_mc>(from rmc in (from r in AssignScheme.Network.Routes
 						where r.OriginSchemeZone != null && r.DestinationSchemeZone != null
-						select r).SelectMany((Route rs) => rs.Route_mcs)
+						select r).SelectMany((Route rs) => rs.CurrentVersionRouteMCs)
 					.Where(delegate(Route_mc rmc)
 					{
 						if (SIProjectDB.IsCurrentVersionMC(rmc.MC_class))
