@@ -187,6 +187,45 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// Common Control Phasing and Timing's Timing Options: each box of the site dialog's tab,
+        /// under its name and binding, so the practical and optimum upper bounds, the maximum green
+        /// percentages and the user-given cycle time its OK checks and the engine reads can be
+        /// given; and the rounding and lane blockage check boxes.
+        /// </summary>
+        [Fact]
+        public void CommonControlTimingOptionsHaveTheSiteDialogsBoxes()
+        {
+            const string view = "UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml";
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            List<XElement> site = Elements("UI/Windows/PhasingTimingDialog.xaml")
+                .Single(e => (string)e.Attribute(x + "Name") == "tabitemTimingOptions").Descendants()
+                .Where(e => e.Name.LocalName == "ValidatedNumericBox").ToList();
+            List<XElement> group = Elements(view);
+            Assert.Equal(10, site.Count);
+            foreach (XElement box in site)
+                Assert.Equal((string)box.Attribute("Text"), (string)group.Single(e => (string)e.Attribute(x + "Name") == (string)box.Attribute(x + "Name")).Attribute("Text"));
+            Assert.Empty(SilentBindings(view, "Practical_cycle_rounding_applied", "Lane_blockage_effect_option"));
+        }
+
+        /// <summary>
+        /// The dummy phase rows of both phasing dialogs list the phases, as the yellow time row
+        /// does, and edit each phase's dummy and its minimum and maximum green (Program or User).
+        /// </summary>
+        [Fact]
+        public void DummyPhaseRowsEditEachPhasesDummy()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            foreach (string view in new[] { "UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml", "UI/Windows/PhasingTimingDialog.xaml" })
+            {
+                Assert.Empty(SilentBindings(view, "Has_dummy", "Dummy_minimum_green_time_user", "Dummy_minimum_green_time",
+                    "Dummy_maximum_green_time_user", "Dummy_maximum_green_time"));
+                List<XElement> elements = Elements(view);
+                string Phases(string list) => (string)elements.Single(e => (string)e.Attribute(x + "Name") == "listbox_" + list).Attribute("ItemsSource");
+                Assert.All(new[] { "DummyExists", "DummyMinGreen", "DummyMaxGreen" }, l => Assert.Equal(Phases("YellowTime"), Phases(l)));
+            }
+        }
+
+        /// <summary>
         /// Site Demand &amp; Sensitivity's result target: what the result is for, the lane and its
         /// approach, the vehicle movement and its class, the pedestrian movement and the approach;
         /// each of its combos has items (the class list's come from the code-behind).
