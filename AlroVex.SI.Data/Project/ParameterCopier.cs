@@ -12,10 +12,18 @@ namespace AlroVex.SI.Data
     {
         /// <summary>
         /// Gives each target the source's value of the named property (targets without a writable
-        /// property of that name are skipped).
+        /// property of that name are skipped). A path (as "MovementPedSlipLane.Exists") is followed
+        /// from the source and from each target.
         /// </summary>
         public static void Apply(object source, string propertyName, IEnumerable<object> targets)
         {
+            int dot = propertyName.IndexOf('.');
+            if (dot > 0)
+            {
+                object Step(object o) => o?.GetType().GetProperty(propertyName.Remove(dot), BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
+                Apply(Step(source), propertyName.Substring(dot + 1), targets.Select(Step));
+                return;
+            }
             PropertyInfo sourceProperty = source?.GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
             if (sourceProperty == null)
                 return;

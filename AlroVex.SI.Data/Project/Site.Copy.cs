@@ -49,7 +49,7 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// A site made to show and edit a volume bin in the volume dialogs: the bin's legs (one lane
-        /// each way where the bin's leg geometry has them), movements and volumes. With
+        /// each way where the bin's leg geometry has them), included classes, movements and volumes. With
         /// keepBinMovements the movements exist as the bin has them, else every possible movement
         /// exists.
         /// </summary>
@@ -60,6 +60,8 @@ namespace AlroVex.SI.Data
             SetDefaultValuesFromModel(sitetype);
             Driveonleft = volumeBin.DriveOnLeft;
             Units = volumeBin.Units;
+            foreach (Movement_class mc in Movement_classes)
+                mc.Is_included = volumeBin.VolumeMCs.Any(m => m.MCClass == mc.MC_class && m.IsIncluded);
             BuildLegs(volumeBin.SortedVolumeLegs.Select(l => (l.Orientation, l.LegGeometry)).ToList());
             foreach (Leg leg in Legs)
                 leg.Name = volumeBin.VolumeLegs.FirstOrDefault(l => l.Orientation == leg.Orientation)?.Name ?? leg.Name;

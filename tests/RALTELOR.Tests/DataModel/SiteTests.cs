@@ -420,5 +420,48 @@ namespace RALTELOR.Tests.DataModel
             Assert.Empty(Project.AllSites.Single().Scenarios.Single(s => s.VolumeType == enumSISiteScenarioVolumeTypes.Bin).ScenarioVolumeBins);
             Assert.Single(Project.SortedSiteVolumeBins);
         }
+
+        /// <summary>
+        /// The site a set's Volumes dialog edits the set through has the set's classes: with Bus
+        /// included in the set and Heavy Vehicles left out, each movement's existing class records
+        /// (those whose volumes and factors the dialog copies) are the set's included ones.
+        /// </summary>
+        [Fact]
+        public void AVolumeSetsDialogSiteHasTheSetsIncludedClasses()
+        {
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(SIResourceManager.StandardLeftModel);
+            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
+            bin.VolumeMCs.Single(m => m.MCClass == 3).IsIncluded = true;
+            bin.VolumeMCs.Single(m => m.MCClass == 2).IsIncluded = false;
+            var site = new Site(0, SIResourceManager.StandardLeftModel, bin, false);
+            Assert.NotEmpty(site.SortedExistingMovVehODs);
+            Assert.All(site.SortedExistingMovVehODs, od => Assert.Equal(new[] { 1, 3 }, od.ExistingMovVehODMCs.Select(m => m.MC_class)));
+            Assert.All(site.SortedExistingMovVehODs, od => Assert.Equal(new[] { 1, 3 }, bin.GetSiteVolumeMovVehOD(od).ExistingMovVehODMCs.Select(m => m.MCClass)));
+        }
+
+        /// <summary>
+        /// Quick Input on a set's slip lane crossing check box (its record the current leg, its
+        /// path MovementPedSlipLane.Exists) gives the leg's slip lane crossing to every leg of the
+        /// set, of the sets of its folder, or of all sets.
+        /// </summary>
+        [Fact]
+        public void SlipLaneQuickInputGivesTheCrossingToTheLegsOfItsScope()
+        {
+            SiteVolumeBinFolder counts = Project.AddNewSiteVolumeBinFolder("Counts"), surveys = Project.AddNewSiteVolumeBinFolder("Surveys");
+            counts.AddNewVolumeBin(null);
+            counts.AddNewVolumeBin(null);
+            surveys.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = counts.SortedVolumeBins.Concat(surveys.SortedVolumeBins).ToArray();
+            SiteVolumeLeg leg = bins[0].CurrentLeg;
+            leg.MovementPedSlipLane.Exists = true;
+            bool[] Slips() => bins.Select(b => b.VolumeLegs.All(l => l.MovementPedSlipLane.Exists)).ToArray();
+            leg.ApplyToSiteVolumeBinAllLegs("MovementPedSlipLane.Exists");
+            Assert.Equal(new[] { true, false, false }, Slips());
+            leg.ApplyToAllSiteVolumeBinsAllLegsCurrentFolder("MovementPedSlipLane.Exists");
+            Assert.Equal(new[] { true, true, false }, Slips());
+            leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
+            Assert.Equal(new[] { true, true, true }, Slips());
+        }
     }
 }

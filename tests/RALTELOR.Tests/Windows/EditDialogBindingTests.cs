@@ -212,7 +212,7 @@ namespace RALTELOR.Tests.Windows
         {
             const string volumes = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml", peds = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinPedestrianMovementsDialog.xaml";
             Assert.Empty(SilentBindings(volumes, "Volume"));
-            Assert.Empty(SilentBindings(peds, "Volume", "PeakFlowFactor", "FlowScale", "GrowthRate", "PedMainCrossingVolumeOption", "SiteVolumeBin.CurrentLegForPed.MovementPedSlipLane.Exists"));
+            Assert.Empty(SilentBindings(peds, "Volume", "PeakFlowFactor", "FlowScale", "GrowthRate", "PedMainCrossingVolumeOption", "MovementPedSlipLane.Exists"));
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             XElement[] Lists(string view) => Elements(view)
                 .Where(e => e.Name.LocalName == "ListBox" && ((string)e.Attribute(x + "Name") ?? "").StartsWith("listbox_")).ToArray();
@@ -227,6 +227,36 @@ namespace RALTELOR.Tests.Windows
             Assert.Equal(new[] { "Overall", "Separate" }, Elements(peds).Where(e => e.Name.LocalName == "RadioButton")
                 .Select(e => Regex.Match((string)e.Attribute("IsChecked") ?? "", @"enumSIPedMovMainCrossingVolumeOptions\.(\w+)").Groups[1].Value));
             Assert.Empty(UnboundQuickInputTargets(peds));
+            // The slip lane check box's record, which its quick input gives to the scope, is the current leg.
+            Assert.Equal("{Binding SiteVolumeBin.CurrentLegForPed, ElementName=dialog}", (string)Elements(peds).Single(e => (string)e.Attribute(x + "Name") == "checkBoxShowSlip").Attribute("DataContext"));
+        }
+
+        /// <summary>
+        /// A site volume set's Volume Factors show their rows as the site's own Volumes dialog
+        /// does: a movement's factor over its classes (all classes) read only, a class record's
+        /// (one class) to edit.
+        /// </summary>
+        [Fact]
+        public void VolumeSetFactorsShowTheirRowsAsTheSitesVolumesDialog()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            IEnumerable<string> Templates(string view) => Elements(view).Single(e => (string)e.Attribute(x + "Name") == "listbox_VolumeFactors_PeakFlow").Descendants()
+                .Select(e => e.Name.LocalName + string.Concat(e.Attributes().Select(a => " " + a)));
+            Assert.Equal(Templates("UI/Windows/VolumesDialog.xaml"), Templates("UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml"));
+        }
+
+        /// <summary>
+        /// Site Volume Bin Data's Leg Geometry has the four choices of the site's Intersection
+        /// dialog, bound the same way, and the assign bin calculator lists a list the project has.
+        /// </summary>
+        [Fact]
+        public void VolumeStoreChoiceListsHaveTheirItems()
+        {
+            IEnumerable<string> LegGeometry(string view) => Elements(view).Single(e => e.Name.LocalName == "ComboBox" && e.Attributes().Any(a => a.Value.Contains("SelectedItem.LegGeometry")))
+                .DescendantsAndSelf().Select(e => string.Concat(e.Attributes().Where(a => a.Value.StartsWith("{Binding SelectedItem.LegGeometry") || e.Name.LocalName == "ComboBoxItem").Select(a => " " + a)));
+            Assert.Equal(LegGeometry("UI/Windows/IntersectionDialog.xaml"), LegGeometry("UI/Windows/SiteVolumeStoreWindows/SITEVOLUMEBINDATADIALOG.xaml"));
+            string bins = Regex.Match((string)Elements("UI/Windows/AssignWindows/AssignVolumeBinCalculatorDialog.xaml").Single(e => e.Attributes().Any(a => a.Value == "comboboxAssignBin")).Attribute("ItemsSource"), @"^\{Binding Project\.(\w+), ElementName=dialog\}$").Groups[1].Value;
+            Assert.Equal(typeof(IEnumerable<AlroVex.SI.Data.AssignVolumeBin>), typeof(AlroVex.SI.Data.Project).GetProperty(bins)?.PropertyType);
         }
     }
 }

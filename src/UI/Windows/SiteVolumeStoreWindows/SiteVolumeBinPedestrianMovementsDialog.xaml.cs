@@ -618,7 +618,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                break;
 
             case "PedMainCrossingVolumeOption":
-            case "SiteVolumeBin.CurrentLegForPed.MovementPedSlipLane.Exists":
+            case "MovementPedSlipLane.Exists":
                // Both settings use the same target setting and apply the bound record as is. Only
                // the display name and message differ.
                if (propertyName == "PedMainCrossingVolumeOption")
