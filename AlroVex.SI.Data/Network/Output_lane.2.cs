@@ -96,7 +96,7 @@ namespace AlroVex.SI.Data
         {
             if (Prob_blockage <= 0)
                 return "-";
-            List<string> lanes = DownstreamLanes(networkSite).Where(l => l.Lane_block_adj > 0).Select(l => l.Laneno.ToString()).ToList();
+            List<string> lanes = DownstreamLanes(networkSite).Where(l => l.Lane_block_adj > 0).Select(l => (l.Laneno + 1).ToString()).ToList();
             return lanes.Any() ? string.Join(", ", lanes) : "-";
         }
 

@@ -163,6 +163,15 @@ namespace AlroVex.SI.Data
             get { return Leg == null ? Enumerable.Empty<Lane>() : Leg.SortedApproachLanes.Where(l => l.Leg_item.Position > Leg_item.Position).ToList(); }
         }
 
+        /// <summary>
+        /// The other lanes on the lane's side of the leg (approach lanes of an approach lane, exit
+        /// lanes of an exit lane): the lanes its short segment can overflow or merge into.
+        /// </summary>
+        public IEnumerable<Lane> MergeLanes
+        {
+            get { return Leg == null ? Enumerable.Empty<Lane>() : (IsApproachLane ? Leg.SortedApproachLanes : Leg.SortedExitLanes).Where(l => l != this).ToList(); }
+        }
+
         public Lane_approach LaneApproach
         {
             get { return Lane_approaches.FirstOrDefault(); }
@@ -309,7 +318,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public int Laneno_ForDisplay
         {
-            get { return Laneno; }
+            get { return Laneno + 1; }
         }
 
         public string Laneno_ForDisplay_Str
@@ -319,7 +328,7 @@ namespace AlroVex.SI.Data
 
         public int LaneNumber
         {
-            get { return Laneno; }
+            get { return Laneno + 1; }
         }
 
         /// <summary>
@@ -330,7 +339,7 @@ namespace AlroVex.SI.Data
             get
             {
                 if (Leg == null)
-                    return Laneno;
+                    return Laneno + 1;
                 return (IsApproachLane ? Leg.SortedApproachLanes : Leg.SortedExitLanes).ToList().IndexOf(this) + 1;
             }
         }

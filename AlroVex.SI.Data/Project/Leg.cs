@@ -430,12 +430,12 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Numbers the approach lanes and the exit lanes each from 1, and the islands from 0, in the
-        /// order of their items.
+        /// Numbers the approach lanes, the exit lanes and the islands each from 0, in the order of
+        /// their items.
         /// </summary>
         internal void RenumberLanes()
         {
-            int approach = 1, exit = 1, island = 0;
+            int approach = 0, exit = 0, island = 0;
             foreach (Leg_item item in SortedLegItems)
             {
                 if (item.ApproachLane != null)

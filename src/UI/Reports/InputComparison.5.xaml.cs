@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.Reports
 
                     // The exit lane loop runs up to the largest exit lane count of any reachable
                     // destination leg across both sites. For example, destinations with 2 and 3
-                    // exit lanes give exit lanes 1 to 3.
+                    // exit lanes give exit lanes 0 to 2.
                     if (approach1 != null)
                         foreach (var lam in approach1.SortedPossibleLaneApproachMovements_AllMC)
                             if (lam.DestinationLeg.NumExitLanes > numExitLanes)
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Reports
                     laneRow.Cells.Add(laneCell);
                     row.Rows.Add(laneRow);
 
-                    for (int exitLaneNumber = 1; exitLaneNumber < numExitLanes + 1; exitLaneNumber++)
+                    for (int exitLaneNumber = 0; exitLaneNumber < numExitLanes; exitLaneNumber++)
                     {
                         bool isDifferent = false;
                         TableRow row1 = new TableRow();

@@ -97,7 +97,7 @@ public partial class InputComparison : BaseSite2FlowDocument
                 lanectrl = 0;
 
                 // Iterate through approach lanes
-                for (int j = 1; j < 21; j++)
+                for (int j = 0; j < 20; j++)
                 {
                     // Get lane
                     lane = leg?.SortedApproachLanes.FirstOrDefault(x => x.Laneno == j);

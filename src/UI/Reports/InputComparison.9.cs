@@ -60,7 +60,7 @@ namespace AlroVex.SI.UI.Reports
                 int savedControlType = 0;
                 int savedConfiguration = 1;
 
-                // Exit lanes are matched by Laneno 1 to 20; higher numbers are never
+                // Exit lanes are matched by Laneno 0 to 19; higher numbers are never
                 // compared.
                 for (int lanenum = 0; lanenum < 20; lanenum++)
                 {
@@ -69,10 +69,10 @@ namespace AlroVex.SI.UI.Reports
 
                     // Find the exit lane on each leg with this Exit lane number.
 
-                    Lane lane1 = leg1?.SortedExitLanes.FirstOrDefault(lane => lane.Laneno == lanenum + 1);
+                    Lane lane1 = leg1?.SortedExitLanes.FirstOrDefault(lane => lane.Laneno == lanenum);
                     Lane lane2 = _compareUnderlyingModel
                         ? leg2?.SortedExitLanes.FirstOrDefault()
-                        : leg2?.SortedExitLanes.FirstOrDefault(lane => lane.Laneno == lanenum + 1);
+                        : leg2?.SortedExitLanes.FirstOrDefault(lane => lane.Laneno == lanenum);
 
                     if (lane1 == null && lane2 == null) continue;
 

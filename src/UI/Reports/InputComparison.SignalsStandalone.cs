@@ -83,8 +83,8 @@ namespace AlroVex.SI.UI.Reports
                             laneno1 = 0; lanetype1 = 0; controltype1 = 0;
 
                             int lanenum = 0;
-                            // Up to twenty lane slots per leg. Laneno is 1-based, so slot 0
-                            // matches Laneno 1.
+                            // Up to twenty lane slots per leg. Laneno counts from 0, as the
+                            // slots do.
                             while (lanenum < 20)
                             {
                                 Lane Lane1, Lane2;
@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.Reports
                                 //////--- INITIALISE SITE 1 LANE ------------------
                                 //////-------------------------------------------
 
-                                Lane1 = Leg1 == null ? null : Enumerable.FirstOrDefault(Leg1.SortedApproachLanes, (x) => { return lanenum == (x.Laneno - 1); });
+                                Lane1 = Leg1 == null ? null : Enumerable.FirstOrDefault(Leg1.SortedApproachLanes, (x) => { return lanenum == x.Laneno; });
 
                                 //////-------------------------------------------
                                 //////--- INITIALISE SITE 2 LANE ------------------
@@ -109,7 +109,7 @@ namespace AlroVex.SI.UI.Reports
                                 }
                                 else
                                 {
-                                    Lane2 = Leg2 == null ? null : Enumerable.FirstOrDefault(Leg2.SortedApproachLanes, (x) => { return lanenum == (x.Laneno - 1); });
+                                    Lane2 = Leg2 == null ? null : Enumerable.FirstOrDefault(Leg2.SortedApproachLanes, (x) => { return lanenum == x.Laneno; });
                                 }
 
                                 // In underlying-model mode Lane2 is the same lane on every pass,

@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.Reports
                         Lane_movement laneMovement = null;
                         if (approach.SortedPossibleLaneApproachMovements_AllMC.Any(m => m.DestinationLeg == destLeg))
                         {
-                            Lane destLane = destLeg.ExitLanes.FirstOrDefault(l => l.Laneno == exitLaneNumber);
+                            Lane destLane = destLeg.ExitLanes.FirstOrDefault(l => l.Laneno_ForDisplay == exitLaneNumber);
                             laneMovement = destLane != null
                                 ? lane.Lane_movements_as_SourceLane.FirstOrDefault(m => m.DestinationLane == destLane)
                                 : null;

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Data.SIDRUN;
 using AlroVex.SI.Resources;
+using RALTELOR.Tests.Resources;
 using Xunit;
 
 namespace RALTELOR.Tests.DataModel
@@ -111,6 +114,59 @@ namespace RALTELOR.Tests.DataModel
 
             Assert.Equal(7, Project.AllSites.Count());
             Assert.Empty(Project.AllSites.Where(s => s.SiteModelParameter.Down_SL_Full_Util <= s.SiteModelParameter.Down_SL_Min_Len).Select(s => s.Name));
+        }
+
+        [Fact]
+        public void NewTemplateAndGeometryEditedSitesNumberTheirLanesFromZero()
+        {
+            // The reports and the input comparison look lanes up from 0 and print Laneno + 1; the
+            // dialogs show Laneno_ForDisplay. A site made with New, the shipped template's site, and
+            // the New site with lanes added and removed as the Geometry dialog does, saved and reopened.
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.Signalised, new[] { SIResourceManager.StandardLeftModel });
+            Leg south = Project.AllSites.First().Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            south.InsertCloneLane(south.SortedApproachLanes.First(), 0);
+            south.AddApproachLane(0);
+            south.AddExitLane(south.Leg_items.Count);
+            south.DeleteLegItemTemporary(south.SortedApproachLanes.Last().Leg_item);
+            SaveAndReopen();
+
+            Assert.All(Project.AllSites.SelectMany(s => s.Legs), leg =>
+            {
+                Assert.Equal(Enumerable.Range(0, leg.NumApproachLanes).Select(n => (n, n + 1)), leg.SortedApproachLanes.Select(l => (l.Laneno, l.Laneno_ForDisplay)));
+                Assert.Equal(Enumerable.Range(0, leg.NumExitLanes).Select(n => (n, n + 1)), leg.SortedExitLanes.Select(l => (l.Laneno, l.Laneno_ForDisplay)));
+            });
+            south = Project.AllSites.First().Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            Assert.Equal((2, 2), (south.NumApproachLanes, south.NumExitLanes));
+        }
+
+        [Fact]
+        public void AShortExitLaneKeepsTheMergeLaneItsGeometryComboPicks()
+        {
+            // The Lane Configuration tab's two merge lane combos (items, text and value read from
+            // the view) pick exit lane 2 for a short exit lane; saved and reopened, the input report
+            // prints the merge lane number + 1, and the merge analysis names the exit lane of that
+            // Laneno.
+            Leg south = AddSite().Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            south.AddExitLane(south.Leg_items.Count);
+            Lane shortLane = south.SortedExitLanes.First();
+            shortLane.Configuration = Lane.Lane_configuration.SHORT;
+            List<XElement> combos = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI", "Windows", "GeometryDialog.xaml")).Descendants()
+                .Where(e => ((string)e.Attribute("SelectedValue") ?? "").StartsWith("{Binding Segment1.Overflow_merge_lane_num_1,")).ToList();
+            Assert.Equal(2, combos.Count);
+            foreach (XElement combo in combos)
+            {
+                object Read(object item, string attribute) => item.GetType().GetProperty(Regex.Match((string)combo.Attribute(attribute) ?? "", @"^(?:\{Binding )?(\w+)").Groups[1].Value)?.GetValue(item);
+                Lane picked = ((IEnumerable<Lane>)Read(shortLane, "ItemsSource")).Single(l => (int)Read(l, "DisplayMemberPath") == 2);
+                shortLane.Segment1.Overflow_merge_lane_num_1 = (int)Read(picked, "SelectedValuePath");
+            }
+            SaveAndReopen();
+
+            Leg reopened = Project.AllSites.Single().Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            Lane reopenedShort = reopened.SortedExitLanes.Single(l => l.IsShortLane);
+            Assert.Equal(2, reopenedShort.Segment1.Overflow_merge_lane_num_1 + 1);
+            Lane mergeLane = reopened.SortedExitLanes.Single(e => e.Laneno == reopenedShort.Segment1.Overflow_merge_lane_num_1);
+            Assert.Equal("2", mergeLane.Laneno_ForDisplay_Str);
+            Assert.True(mergeLane.IsExitOverflowLane);
         }
 
         [Fact]
