@@ -2504,17 +2504,18 @@ namespace AlroVex.SI.Resources
     public enum enumSIVolumeDataMethods
     {
         Volume,
-        Percent,
         Percentage,
-        MovementClassAsPercentage,
-        PERCENTAGES,
-        ProportionOfTotal,
-        VolumeDataAsPercent,
-        vmPCU,
-        ByApproachLane,
-        Units,
-        ValuesInVehicleUnits,
-        Percentages = PERCENTAGES
+        TotalVeh,
+        ByApproachLane = Volume,
+        Units = Volume,
+        ValuesInVehicleUnits = Volume,
+        Percent = Percentage,
+        MovementClassAsPercentage = Percentage,
+        PERCENTAGES = Percentage,
+        ProportionOfTotal = Percentage,
+        VolumeDataAsPercent = Percentage,
+        vmPCU = Percentage,
+        Percentages = Percentage
     }
 
     public enum enumSequenceCycleTimeOption

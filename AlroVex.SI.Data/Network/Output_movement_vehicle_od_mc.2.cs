@@ -53,6 +53,22 @@ namespace AlroVex.SI.Data
             return MovVehODMC?.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin);
         }
 
+        /// <summary>
+        /// The share (%) of the movement's demand flow that this class makes.
+        /// </summary>
+        public float Flow_percent
+        {
+            get { return Output_movement_vehicle_od == null || Output_movement_vehicle_od.Flow_total == 0 ? 0 : 100f * Flow / Output_movement_vehicle_od.Flow_total; }
+        }
+
+        /// <summary>
+        /// The share (%) of the movement's arrival (capacity-constrained) flow that this class makes.
+        /// </summary>
+        public float Flow_capconstr_percent
+        {
+            get { return Output_movement_vehicle_od == null || Output_movement_vehicle_od.Flow_total_capconstr == 0 ? 0 : 100f * Flow_capconstr / Output_movement_vehicle_od.Flow_total_capconstr; }
+        }
+
         public enumSILocalTurns LocalDestination
         {
             get { return Output_movement_vehicle_od == null ? enumSILocalTurns.NotDefined : Output_movement_vehicle_od.LocalDestination; }

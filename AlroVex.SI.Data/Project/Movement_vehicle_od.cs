@@ -185,7 +185,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// 0 when the volume input of the movement is valid; 1 when the total is below zero, 2 when
-        /// class percentages do not add up to 100, 3 when a class volume is negative.
+        /// class percentages do not add up to 100 (class volumes to the total under the total and
+        /// vehicles method), 3 when a class volume is negative.
         /// </summary>
         public int VolumeInputErrorCode
         {
@@ -198,7 +199,7 @@ namespace AlroVex.SI.Data
                 {
                     if (Total_volume < 0)
                         return 1;
-                    if (Total_volume > 0 && Math.Abs(classes.Sum(m => m.Volume) - 100.0) > 0.01)
+                    if (Total_volume > 0 && Math.Abs(classes.Sum(m => m.Volume) - (Site.Volume_data_method == enumSIVolumeDataMethods.Percentage ? 100.0 : Total_volume)) > 0.01)
                         return 2;
                 }
                 return 0;

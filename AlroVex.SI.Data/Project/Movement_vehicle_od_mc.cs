@@ -150,7 +150,7 @@ namespace AlroVex.SI.Data
             get
             {
                 Site site = Movement_vehicle_od?.Site;
-                if (site == null || site.Volume_data_method == default(enumSIVolumeDataMethods))
+                if (site == null || site.Volume_data_method != enumSIVolumeDataMethods.Percentage)
                     return Volume;
                 return Movement_vehicle_od.Total_volume * Volume / 100.0;
             }
@@ -158,7 +158,20 @@ namespace AlroVex.SI.Data
 
         public double VolumeForTotalVeh => VolumeForSeparate;
 
-        public double VolumeForPercentage => VolumeForSeparate;
+        /// <summary>
+        /// The class's share (%) of the movement's total: the percentage entered under the
+        /// percentage method, else the class's volume over the movement's.
+        /// </summary>
+        public double VolumeForPercentage
+        {
+            get
+            {
+                if (Movement_vehicle_od?.Site?.Volume_data_method == enumSIVolumeDataMethods.Percentage)
+                    return Volume;
+                double total = Movement_vehicle_od?.VolumeTotalForSeparate ?? 0;
+                return total == 0 ? 0 : 100.0 * Volume / total;
+            }
+        }
 
         /// <summary>
         /// The class record of the same movement and class in the volume bin.

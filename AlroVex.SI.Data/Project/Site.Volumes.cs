@@ -166,8 +166,9 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Gives the site the volumes and volume factors of the bin: each movement class volume of
-        /// each movement with the same origin and destination, the pedestrian volumes, and the
-        /// bin's unit time, peak flow period and volume method.
+        /// each movement with the same origin and destination (with the bin's movement total where
+        /// the bin gives totals), the pedestrian volumes, and the bin's unit time, peak flow period
+        /// and volume method.
         /// </summary>
         public static void UpdateInternalSiteVolumesAndFactorsFromVolumeBin(Site site, SiteVolumeBin bin)
         {
@@ -191,7 +192,10 @@ namespace AlroVex.SI.Data
                         mc.Occupancy = binMC.Occupancy;
                     }
                 }
-                od.CalculateTotalVolume();
+                if (bin.VolumeDataMethod == default(enumSIVolumeDataMethods))
+                    od.CalculateTotalVolume();
+                else
+                    od.Total_volume = binOD?.Total_volume ?? 0;
             }
             foreach (Movement_ped ped in site.Movement_peds)
             {

@@ -82,7 +82,10 @@ namespace AlroVex.SI.Data
 
         public double VolumeTotalForTotalVeh => VolumeTotalForSeparate;
 
-        public double VolumeTotalForPercentage => VolumeTotalForSeparate;
+        /// <summary>
+        /// The movement's total, which its class percentages share under the percentage method.
+        /// </summary>
+        public double VolumeTotalForPercentage => Total_volume;
 
         public SiteVolumeLeg VolumeLeg
         {

@@ -48,7 +48,7 @@ namespace AlroVex.SI.SIDNET
         private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
         {
             SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
-            bool vehicles = bin == null || bin.VolumeDataMethod == enumSIVolumeDataMethods.Volume || bin.VolumeDataMethod == enumSIVolumeDataMethods.ValuesInVehicleUnits;
+            bool vehicles = bin == null || bin.VolumeDataMethod != enumSIVolumeDataMethods.Percentage;
             double perHour = 60.0 / Math.Max(1, bin?.UnitTimeForVolumes ?? site.Unittimeforvolumes);
             return site.SortedExistingMovVehODs.ToDictionary(
                 m => m,

@@ -146,8 +146,9 @@ public partial class InputReport: BaseSiteFlowDocument
                 foreach (var mc in Site.IncludedMovementClasses)
                 {
                     row = new TableRow();
-                    // The unit suffix in the label follows the site's data method in every case.
-                    if (Site.Volume_data_method == enumSIVolumeDataMethods.Percentage)
+                    // The unit suffix in the label follows the data method the figures below are
+                    // given by: the volume dataset's when there is one, else the site's.
+                    if ((SiteVolumeBin?.VolumeDataMethod ?? Site.Volume_data_method) == enumSIVolumeDataMethods.Percentage)
                     {
                         row.Cells.Add(createValueCell(mc.Display_id_ForDisplay + " (%)", TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     }

@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Reports
             }
             else
             {
-                textToAdd = site.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs).Sum(odmc => odmc.Volume).ToString("F0");
+                textToAdd = site.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs).Sum(odmc => odmc.VolumeForSeparate).ToString("F0");
             }
             totalRow.Cells.Add(createValueCell(textToAdd, table, table.Columns[1]));
 
@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Reports
                 // Populate total volumes per movement class.
                 foreach (var movementClass in site.IncludedMovementClasses)
                 {
-                    textToAdd = site.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs).Where(odmc => odmc.Movement_class == movementClass).Sum(odmc => odmc.Volume).ToString("F0");
+                    textToAdd = site.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs).Where(odmc => odmc.Movement_class == movementClass).Sum(odmc => odmc.VolumeForSeparate).ToString("F0");
                     totalRow.Cells.Add(createValueCell(textToAdd, table, table.Columns[totalRow.Cells.Count]));
                 }
             }
@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.Reports
 
                         if (odmcs.Any())
                         {
-                            textToAdd = odmcs.Sum(odmc => odmc.Volume).ToString("F0");
+                            textToAdd = odmcs.Sum(odmc => odmc.VolumeForSeparate).ToString("F0");
                             legRow.Cells.Add(createValueCell(textToAdd, table, table.Columns[legRow.Cells.Count]));
                         }
                         else

@@ -273,6 +273,51 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(700f, outputset.Output_site_vehicles.Single().Flow_total, 1);
         }
 
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Percentage, 93.75, 6.25)]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh, 300, 20)]
+        public void ASiteAndAVolumeSetInEachTotalFormPassTheVolumesCheckAndProcessWithTheirVehicles(enumSIVolumeDataMethods method, double lightVehicles, double heavyVehicles)
+        {
+            // Each movement of the site and of the set: a total of 320 with 300 light and 20 heavy
+            // vehicles, the classes given in the form's figures.
+            Site site = AddSite();
+            site.Volume_data_method = method;
+            foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
+            {
+                od.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = lightVehicles;
+                od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).Volume = heavyVehicles;
+                od.Total_volume = 320;
+            }
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(null);
+            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
+            bin.VolumeDataMethod = method;
+            foreach (SiteVolumeMovVehOD od in bin.VolumeMovVehODs)
+            {
+                od.SiteVolumeMovVehODMCs.Single(m => m.MCClass == 1).Volume = lightVehicles;
+                od.SiteVolumeMovVehODMCs.Single(m => m.MCClass == 2).Volume = heavyVehicles;
+                od.Total_volume = 320;
+            }
+
+            // The site's Volumes dialog checks the site, the set's the site it makes of the set;
+            // the input report gives the heavy vehicles' share.
+            foreach (Site checkedSite in new[] { site, new Site(0, site.Model, bin, false) })
+                Assert.All(checkedSite.SortedExistingMovVehODs, od =>
+                {
+                    Assert.Equal(0, od.VolumeInputErrorCode);
+                    Assert.Equal(320, od.VolumeTotalForSeparate, 3);
+                    Assert.Equal(6.25, od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).VolumeForPercentage, 3);
+                });
+
+            site.Process();
+            Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal(320f, o.Flow_total, 1));
+            site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment).AddNewSiteScenarioVolumeBin(bin);
+            foreach (SiteScenario scenario in site.Scenarios)
+                scenario.Analyse = scenario.VolumeType == enumSISiteScenarioVolumeTypes.Bin;
+            site.Process();
+            Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal(320f, o.Flow_total, 1));
+        }
+
         [Fact]
         public void ANewSignalisedSiteRunsItsSequenceAndProcessingWritesWhatItsReportsRead()
         {

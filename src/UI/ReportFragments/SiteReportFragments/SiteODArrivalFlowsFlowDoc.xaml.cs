@@ -81,8 +81,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // With a site present and display set to follow entry, the site's own volume data
                 // method decides; otherwise the global display method does.
                 return (Site == null || !UserSettingsManager.Options_VolumeDisplay.IsVolDisplayMethodSameAsVolEntryMethod) ?
-                    (UserSettingsManager.Options_VolumeDisplay.Volume_display_method == AlroVex.SI.Resources.enumSIVolumeDataMethods.Volume) :
-                    (Site.Volume_data_method == AlroVex.SI.Resources.enumSIVolumeDataMethods.Volume);
+                    (UserSettingsManager.Options_VolumeDisplay.Volume_display_method == AlroVex.SI.Resources.enumSIVolumeDataMethods.Percentage) :
+                    (Site.Volume_data_method == AlroVex.SI.Resources.enumSIVolumeDataMethods.Percentage);
             }
         }
 
