@@ -1,4 +1,5 @@
 using System.Linq;
+using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.Data
 {
@@ -39,11 +40,29 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Sets the volume from the separate (vehicle) volume the calculator works out.
+        /// The class's volume in vehicles: its percentage of the movement's total under the
+        /// percentage method, else its volume. Sets the volume from the separate (vehicle) volume
+        /// the calculator works out.
         /// </summary>
-        public int VolumeForSeparate
+        public double VolumeForSeparate
         {
+            get { return VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Percentage ? VolumeMovVehOD.Total_volume * Volume / 100.0 : Volume; }
             set { Volume = value; }
+        }
+
+        /// <summary>
+        /// The class's share (%) of the movement's total: the percentage entered under the
+        /// percentage method, else the class's volume over the movement's.
+        /// </summary>
+        public double VolumeForPercentage
+        {
+            get
+            {
+                if (VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Percentage)
+                    return Volume;
+                double total = VolumeMovVehOD?.VolumeTotalForSeparate ?? 0;
+                return total == 0 ? 0 : 100.0 * Volume / total;
+            }
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ internal static partial class ReportCommon
                                    select odmc;
 
                 SiteVolumeMovVehODMC volumeOfEachMC = Q1_Q2_EachMC.FirstOrDefault();
-                _total += ((volumeOfEachMC != null) ? volumeOfEachMC.Volume : 0.0);
+                _total += ((volumeOfEachMC != null) ? volumeOfEachMC.VolumeForSeparate : 0.0);
             }
         }
         _text = _total.ToString("F0");
@@ -95,7 +95,7 @@ internal static partial class ReportCommon
                                        select odmc;
 
                     SiteVolumeMovVehODMC volumeOfEachMC = Q1_Q2_EachMC.FirstOrDefault();
-                    _total += ((volumeOfEachMC != null) ? volumeOfEachMC.Volume : 0.0);
+                    _total += ((volumeOfEachMC != null) ? volumeOfEachMC.VolumeForSeparate : 0.0);
                 }
             }
             _text = _total.ToString("F0");
@@ -155,7 +155,7 @@ internal static partial class ReportCommon
 
                 double mcTotal = odmcvolumes.Sum(odmc =>
                 {
-                    return odmc.Volume;
+                    return odmc.VolumeForSeparate;
                 });
 
                 row.Cells.Add(createValueCell(mcTotal.ToString("F0"), table, table.Columns[row.Cells.Count]));  // Values for this leg's ODs

@@ -37,7 +37,7 @@ namespace AlroVex.SI.UI.Reports
 
 			foreach (SiteVolumeMovVehODMC odmc in bin.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs))
 			{
-				total += odmc.Volume;
+				total += odmc.VolumeForSeparate;
 			}
 			// F0 rounds to whole vehicles, so a sum of 12.6 shows as "13".
 			totalStr = total.ToString("F0");
@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.Reports
 				total = 0;
 				foreach (SiteVolumeMovVehODMC odmc in bin.SortedExistingMovVehODs.SelectMany(od => od.ExistingMovVehODMCs).Where(odmc => odmc.MovementClassName == mc.Name))
 				{
-					total += odmc.Volume;
+					total += odmc.VolumeForSeparate;
 				}
 
 				totalStr = total.ToString("F0");
@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.Reports
 					// shows 0 in that case instead.
 					if (odmcsForMC.Any())
 					{
-						total = odmcsForMC.Sum(odmc => odmc.Volume);
+						total = odmcsForMC.Sum(odmc => odmc.VolumeForSeparate);
 						row.Cells.Add(ReportCommon.createValueCell(total.ToString("F0"), table, table.Columns[row.Cells.Count]));
 					}
 					else

@@ -364,6 +364,8 @@ namespace RALTELOR.Tests.DataModel
                     Assert.Equal(320, od.VolumeTotalForSeparate, 3);
                     Assert.Equal(6.25, od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).VolumeForPercentage, 3);
                 });
+            // The set's volume tables and Volumes displays read its classes in vehicles and as shares.
+            Assert.All(bin.SortedExistingMovVehODs, od => Assert.Equal((320, 6.25), (od.ExistingMovVehODMCs.Sum(m => m.VolumeForSeparate), od.ExistingMovVehODMCs.Single(m => m.MCClass == 2).VolumeForPercentage)));
 
             site.Process();
             Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal(320f, o.Flow_total, 1));
