@@ -410,9 +410,13 @@ namespace AlroVex.SI.Resources
         Assign = 13
     }
 
+    /// <summary>
+    /// Cycle time options of an output sequence as the timing pages test them: 3 user-given phase
+    /// times (the footnote worded for it).
+    /// </summary>
     public enum enumCCGCalculationMethod
     {
-        MaxGreenPhaseGMinPriority
+        MaxGreenPhaseGMinPriority = 3
     }
 
     public enum enumCapacityModel
@@ -422,9 +426,13 @@ namespace AlroVex.SI.Resources
         Hcm2015
     }
 
+    /// <summary>
+    /// Cycle time options of an output sequence as the phase timing pages test them: 3 user-given
+    /// phase times (the phase time and frequency are printed).
+    /// </summary>
     public enum enumCycleTimeOption
     {
-        CycleTimeIsOutput_LostTimeIsInput
+        CycleTimeIsOutput_LostTimeIsInput = 3
     }
 
     public enum enumDistanceUnits
@@ -769,44 +777,52 @@ namespace AlroVex.SI.Resources
         Program
     }
 
+    /// <summary>
+    /// Cycle time options of a sequence, a metered roundabout and a network (Cycle_time_option),
+    /// numbered as the phasing, metering and network timing dialogs number them: 0 practical,
+    /// 1 optimum, 2 user-given (network) cycle time, 3 user-given phase times, 4 optimum maximum
+    /// green settings. The other names are the readers' names for the same options, each grouped
+    /// by what its case means there (the plain option text for 0, 2 and 3, the optimum text with its
+    /// objective for 1 and 4, the maximum green line for 4).
+    /// </summary>
     public enum enumSICycleTimeOptions
     {
-        Practical,
-        MANUAL_CYCLE_TIME,
-        MAX_GREEN,
-        NEW_CYCLE_TIMES,
-        OPTIMUM_CYCLE_TIME,
-        Optimum,
-        USER_CYCLE_TIME,
-        NotOptimised,
-        OptimalCycleTime,
-        ApproachOptimum,
-        MaxMinGreenTimes,
-        OptimumMaxGreen,
-        Optimum_with_Split_Constraints,
-        Australian_Guide_to_Traffic_Management,
-        BUILDOPTIMUMCYCLETIME,
-        CALCULATED,
-        CCGTimingData,
-        COMPUTECYCLETIME,
-        MinGMRCT,
-        NOMINIMUMCYCLETIME,
-        SPECIFIED_FOR_NETWORK,
-        SPECIFIED_FOR_PHASES,
-        SPECIFIED_FOR_SITE,
-        SiteOptimum,
-        StageOffsetGiven,
-        TDMPLAN,
-        USERFIXED,
-        USERRANGE,
-        USERSPECIFIEDCYCLETIME,
-        US_HCM_2010,
-        US_HCM_Queue_Storage,
-        User,
-        UserChosen,
+        Practical = 0,
+        Optimum = 1,
+        User = 2,
+        CCGTimingData = 3,
+        OptimumMaxGreen = 4,
+        MANUAL_CYCLE_TIME = Practical,
+        NotOptimised = Practical,
+        USERRANGE = Practical,
+        US_HCM_2010 = Practical,
+        NOMINIMUMCYCLETIME = Practical,
+        SPECIFIED_FOR_NETWORK = Practical,
+        OPTIMUM_CYCLE_TIME = Optimum,
+        OptimalCycleTime = Optimum,
+        SiteOptimum = Optimum,
+        COMPUTECYCLETIME = Optimum,
+        CALCULATED = Optimum,
         OPTIMUM = Optimum,
-        PRACTICAL = Practical,
-        UserCycleTime = USER_CYCLE_TIME
+        NEW_CYCLE_TIMES = User,
+        StageOffsetGiven = User,
+        UserChosen = User,
+        USERFIXED = User,
+        US_HCM_Queue_Storage = User,
+        USERSPECIFIEDCYCLETIME = User,
+        SPECIFIED_FOR_SITE = User,
+        USER_CYCLE_TIME = CCGTimingData,
+        UserCycleTime = CCGTimingData,
+        MinGMRCT = CCGTimingData,
+        TDMPLAN = CCGTimingData,
+        Australian_Guide_to_Traffic_Management = CCGTimingData,
+        BUILDOPTIMUMCYCLETIME = CCGTimingData,
+        SPECIFIED_FOR_PHASES = CCGTimingData,
+        MAX_GREEN = OptimumMaxGreen,
+        MaxMinGreenTimes = OptimumMaxGreen,
+        ApproachOptimum = OptimumMaxGreen,
+        Optimum_with_Split_Constraints = OptimumMaxGreen,
+        PRACTICAL = OptimumMaxGreen
     }
 
     public enum enumSIDataItemDataType
@@ -1626,10 +1642,14 @@ namespace AlroVex.SI.Resources
         ShowOnlyMaximumFlowRoute
     }
 
+    /// <summary>
+    /// Cycle time options as the network graph pages test them (Cycle_time_option): 1 optimum cycle
+    /// time, 4 optimum maximum green settings.
+    /// </summary>
     public enum enumSINACCalculationMode
     {
-        NACalculationModeOptimumCycleTime,
-        NACalculationModeOptimumMaximumGreenSettings
+        NACalculationModeOptimumCycleTime = 1,
+        NACalculationModeOptimumMaximumGreenSettings = 4
     }
 
     public enum enumSINARAnalysisMethod
@@ -2433,10 +2453,14 @@ namespace AlroVex.SI.Resources
         Roundabout = ROUNDABOUT
     }
 
+    /// <summary>
+    /// Cycle time options as the network graph pages test them (Cycle_time_option): 1 optimum cycle
+    /// time, 4 optimum maximum green settings.
+    /// </summary>
     public enum enumSITrafficSignalDataCycleTimeOptions
     {
-        OptimiseCyclingTimes,
-        OptimiseMaximumGreen
+        OptimiseCyclingTimes = 1,
+        OptimiseMaximumGreen = 4
     }
 
     public enum enumSITripMatrixDialogTypes
@@ -2517,12 +2541,17 @@ namespace AlroVex.SI.Resources
         Percentages = PERCENTAGES
     }
 
+    /// <summary>
+    /// Cycle time options of a sequence as the phasing dialogs number them (Cycle_time_option):
+    /// 0 practical, 1 optimum, 2 user-given cycle time, 4 optimum maximum green settings
+    /// (3, user-given phase times, has no name here).
+    /// </summary>
     public enum enumSequenceCycleTimeOption
     {
-        CalculateIntervalOptimum,
-        CalculateMinimum,
-        FixedTime,
-        UserGiven
+        FixedTime = 0,
+        CalculateIntervalOptimum = 1,
+        UserGiven = 2,
+        CalculateMinimum = 4
     }
 
     public enum enumSiLicensingMethod

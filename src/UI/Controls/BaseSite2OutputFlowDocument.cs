@@ -265,9 +265,8 @@ namespace AlroVex.SI.UI.Controls
                 cycleTimeOption = Outputset.CurrentOutputSequence.Cycle_time_option;
                 cycleTimeOptionType = ((enumSICycleTimeOptions)cycleTimeOption);
 
-                // The option name is looked up by the option's integer value. Only HCM, queue
-                // storage, guide and optimum options produce text; all others return an empty
-                // string.
+                // The option name is looked up by the option's integer value. Each of the five
+                // options produces text; any other value returns an empty string.
                 string optionName = TryFindResource("dialogtextSequenceDataCycleTimeOption_" + cycleTimeOption.ToString())?.ToString();
 
                 switch (cycleTimeOptionType)

@@ -156,8 +156,9 @@ namespace AlroVex.SI.UI.Reports
                     break;
                 case enumSICycleTimeOptions.PRACTICAL:
                 case enumSICycleTimeOptions.OPTIMUM:
-                    // Practical and optimum options also name the optimisation objective, chosen
-                    // by the site's performance measure setting.
+                    // The optimum options (optimum cycle time and optimum maximum green settings)
+                    // also name the optimisation objective, chosen by the site's performance
+                    // measure setting.
                     ccgCycleTimeHtmlText = string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionOptimumStr") as string, "Site " + Application.Current.TryFindResource("dialogtextSequenceDataCycleTimeOption_" + opt_cycleTime), Application.Current.TryFindResource("reportOptimumCycleTimeObjective_" + site.ModelSetting.Performance_measure));
                     break;
                 default:

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Data.SIDRUN;
 using AlroVex.SI.Resources;
@@ -309,6 +311,42 @@ namespace RALTELOR.Tests.DataModel
             site.SIDRUNSiteProcessingComplete += (s, e) => completion = e;
             site.Process();
             Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
+        }
+
+        /// <summary>
+        /// Each cycle time option of the phasing dialog, processed, is the option of its output,
+        /// printed under the radio's name. Network Input shows the rows of the practical, optimum,
+        /// user-given and optimum maximum green options under those numbers; the output headers and
+        /// graphs word 1 and 4 with the objective (4 with its maximum green line), the others plainly,
+        /// and the timing pages mark the user-given phase times (3).
+        /// </summary>
+        [Fact]
+        public void EachCycleTimeOptionOfThePhasingDialogIsProcessedAndNamedAsItsRadio()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            Dictionary<string, int> radios = XDocument.Load(Path.Combine(Resources.ResourceKeysTests.RepoRoot(), "src", "UI/Windows/PhasingTimingDialog.xaml")).Descendants()
+                .Where(e => ((string)e.Attribute(x + "Name") ?? "").StartsWith("radioBtnCycleTimeOption"))
+                .ToDictionary(e => ((string)e.Attribute("Content")).ToLowerInvariant(), e => int.Parse(Regex.Match((string)e.Attribute("IsChecked"), @"ConverterParameter=(\d+)").Groups[1].Value));
+            Site site = AddSite();
+            foreach ((string name, int option) in radios)
+            {
+                site.SiteSequences.Single().Cycle_time_option = option;
+                site.Process();
+                Assert.Equal(name, Strings.GetString("dialogtextSequenceDataCycleTimeOption_" + site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time_option).ToLowerInvariant());
+            }
+
+            int practical = radios["practical cycle time"], optimum = radios["optimum cycle time"], maxGreen = radios["optimum maximum green settings"];
+            Assert.Equal(new[] { practical, optimum, radios["user-given cycle time"], maxGreen },
+                new[] { enumSequenceCycleTimeOption.FixedTime, enumSequenceCycleTimeOption.CalculateIntervalOptimum, enumSequenceCycleTimeOption.UserGiven, enumSequenceCycleTimeOption.CalculateMinimum }.Select(o => (int)o));
+            string[] optimumNames = { "Optimum", "OPTIMUM", "OPTIMUM_CYCLE_TIME", "OptimalCycleTime", "SiteOptimum", "COMPUTECYCLETIME", "CALCULATED", "PRACTICAL",
+                "OptimumMaxGreen", "MAX_GREEN", "MaxMinGreenTimes", "ApproachOptimum", "Optimum_with_Split_Constraints" };
+            Assert.All(Enum.GetNames<enumSICycleTimeOptions>(), n => Assert.Equal(optimumNames.Contains(n), (int)Enum.Parse<enumSICycleTimeOptions>(n) is var o && (o == optimum || o == maxGreen)));
+            Assert.All(new Enum[] { enumSICycleTimeOptions.MAX_GREEN, enumSICycleTimeOptions.MaxMinGreenTimes, enumSICycleTimeOptions.ApproachOptimum, enumSICycleTimeOptions.Optimum_with_Split_Constraints,
+                enumSINACCalculationMode.NACalculationModeOptimumMaximumGreenSettings, enumSITrafficSignalDataCycleTimeOptions.OptimiseMaximumGreen }, o => Assert.Equal(maxGreen, Convert.ToInt32(o)));
+            Assert.Equal(optimum, (int)enumSINACCalculationMode.NACalculationModeOptimumCycleTime);
+            Assert.Equal(optimum, (int)enumSITrafficSignalDataCycleTimeOptions.OptimiseCyclingTimes);
+            Assert.Equal(radios["user-given phase times"], (int)enumCCGCalculationMethod.MaxGreenPhaseGMinPriority);
+            Assert.Equal(radios["user-given phase times"], (int)enumCycleTimeOption.CycleTimeIsOutput_LostTimeIsInput);
         }
 
         [Fact]

@@ -82,8 +82,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             string paraTimingMethodTextValue_CycleSetting;
 
-            // Only option value 3 reports phase times as user specified. Every other value,
-            // including all three SPECIFIED cases above, reports them as set by the program.
+            // Only option value 3 (SPECIFIED_FOR_PHASES) reports phase times as user specified.
+            // Every other value reports them as set by the program.
             if (sequence.Cycle_time_option == 3)
             {
                 paraTimingMethodTextValue_CycleSetting = TryFindResource("reportPhasingSummaryPhaseTimeSpecByUser") as string;
