@@ -509,12 +509,16 @@ namespace AlroVex.SI.Resources
         MCClassAll
     }
 
+    /// <summary>
+    /// The analysis an output was processed with (Analysis_method), numbered as the site's or
+    /// network's analysis option it follows: 0 standard, 1 sensitivity, 2 design life, 3 flow scale.
+    /// </summary>
     public enum enumMIMEVIAAnalysisMethod
     {
-        Standard,
-        DesignLifeAnalysis,
-        FlowScaleAnalysis,
-        SensitivityAnalysis
+        Standard = 0,
+        SensitivityAnalysis = 1,
+        DesignLifeAnalysis = 2,
+        FlowScaleAnalysis = 3
     }
 
     /// <summary>
@@ -647,23 +651,28 @@ namespace AlroVex.SI.Resources
         SensitivityAnalysis = 1
     }
 
+    /// <summary>
+    /// Demand and sensitivity analysis options (Analysis_option), numbered as the Demand and
+    /// Sensitivity dialog and old files number them: 0 none, 1 sensitivity, 2 design life, 3 flow
+    /// scale. The other names are the readers' names for the same options.
+    /// </summary>
     public enum enumSIAnalysisOptions
     {
-        None,
-        NoAnalysis,
-        FlowScale,
-        Sensitivity,
-        DesignLife,
-        DesignLifeAnalysis,
-        SensitivityAnalysis,
-        Cycle_time,
-        FlowScaleAnalysis,
-        TimetoFailure,
-        ADJUST_FLOWS,
+        None = 0,
+        Sensitivity = 1,
+        DesignLife = 2,
+        FlowScale = 3,
+        NoAnalysis = None,
+        SensitivityAnalysis = Sensitivity,
+        Cycle_time = Sensitivity,
+        ADJUST_FLOWS = Sensitivity,
+        DesignLifeAnalysis = DesignLife,
+        TimetoFailure = DesignLife,
         Design_life = DesignLife,
-        Flow_scale = FlowScale,
-        FlowscaleAnalysis = FlowScaleAnalysis,
         DESIGN_LIFE = DesignLife,
+        FlowScaleAnalysis = FlowScale,
+        Flow_scale = FlowScale,
+        FlowscaleAnalysis = FlowScale,
         FLOW_SCALE = FlowScale
     }
 
@@ -1652,12 +1661,16 @@ namespace AlroVex.SI.Resources
         NACalculationModeOptimumMaximumGreenSettings = 4
     }
 
+    /// <summary>
+    /// The analysis an output was processed with (Analysis_method), numbered as the analysis option
+    /// it follows: 0 standard (degree of saturation), 1 sensitivity, 2 design life, 3 flow scale.
+    /// </summary>
     public enum enumSINARAnalysisMethod
     {
-        DegreeOfSaturation,
-        DesignLife,
-        FlowScale,
-        Sensitivity
+        DegreeOfSaturation = 0,
+        Sensitivity = 1,
+        DesignLife = 2,
+        FlowScale = 3
     }
 
     public enum enumSINamingSuffixOptions

@@ -187,6 +187,31 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// Site Demand &amp; Sensitivity's analysis: each item's number is the option the input
+        /// report, the output headers and the graphs name for its section (as the output records the
+        /// analysis it ran), printed under the item's own name.
+        /// </summary>
+        [Fact]
+        public void EachDemandAndSensitivityAnalysisIsReadAsTheDialogNumbersIt()
+        {
+            Dictionary<string, int> items = Elements("UI/Windows/DemandAndSensitivityAnalysisDialog.xaml")
+                .First(e => ((string)e.Attribute("SelectedValue") ?? "").StartsWith("{Binding Analysis_option,")).Elements()
+                .ToDictionary(i => (string)i.Attribute("Content"), i => (int)i.Descendants().Single(t => t.Name.LocalName == "Int32"));
+            Assert.All(items, i => Assert.Equal(i.Key, Strings.GetString("dialogtextDemandAndSensitivityAnalysisMethod_" + i.Value)));
+            var readers = new Dictionary<string, Enum[]>
+            {
+                ["No analysis"] = [enumSIAnalysisOptions.None, enumSIAnalysisOptions.NoAnalysis, enumMIMEVIAAnalysisMethod.Standard, enumSINARAnalysisMethod.DegreeOfSaturation],
+                ["Sensitivity analysis"] = [enumSIAnalysisOptions.Sensitivity, enumSIAnalysisOptions.SensitivityAnalysis, enumSIAnalysisOptions.Cycle_time, enumSIAnalysisOptions.ADJUST_FLOWS,
+                    enumMIMEVIAAnalysisMethod.SensitivityAnalysis, enumSINARAnalysisMethod.Sensitivity],
+                ["Design life analysis"] = [enumSIAnalysisOptions.DesignLife, enumSIAnalysisOptions.DesignLifeAnalysis, enumSIAnalysisOptions.Design_life, enumSIAnalysisOptions.TimetoFailure,
+                    enumMIMEVIAAnalysisMethod.DesignLifeAnalysis, enumSINARAnalysisMethod.DesignLife],
+                ["Flow scale analysis"] = [enumSIAnalysisOptions.FlowScale, enumSIAnalysisOptions.FlowScaleAnalysis, enumSIAnalysisOptions.Flow_scale, enumSIAnalysisOptions.FLOW_SCALE,
+                    enumMIMEVIAAnalysisMethod.FlowScaleAnalysis, enumSINARAnalysisMethod.FlowScale],
+            };
+            Assert.All(readers, r => Assert.All(r.Value, o => Assert.Equal(items[r.Key], Convert.ToInt32(o))));
+        }
+
+        /// <summary>
         /// Site Demand &amp; Sensitivity's result target: what the result is for, the lane and its
         /// approach, the vehicle movement and its class, the pedestrian movement and the approach;
         /// each of its combos has items (the class list's come from the code-behind).
