@@ -2332,46 +2332,61 @@ namespace AlroVex.SI.Resources
         AssignG
     }
 
+    /// <summary>
+    /// Signal analysis methods of a site or a common control group (Signal_analysis_method), as the
+    /// phasing dialogs and old files number them: 0 fixed-time, 1 actuated. The readers test one of
+    /// the two against the other under the other names: the fixed-time names head a site fixed-time
+    /// or pretimed and print EQ for its non-actuated movements, the actuated names head it actuated.
+    /// </summary>
     public enum enumSISignalAnalysisMethods
     {
-        None,
-        Actuated,
-        ISOLATEDSITE,
-        Isolated,
-        Conventional_isolated,
-        Cycle_Stage_Based_Analysis_Methodology,
-        EQ,
-        Egan,
-        Equilibrium,
-        Metering,
-        SiteSpecifiedPhases,
-        dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes,
-        All_Red,
-        ControlParameters,
-        Equisaturation,
-        FixedTime,
-        Pedal_Cycles,
-        PermittedMovementsMethod,
-        RBT,
-        SIGCALC,
-        SIGPAR20,
-        Timed,
-        ISOLATED = Isolated
+        FixedTime = 0,
+        Actuated = 1,
+        None = FixedTime,
+        Timed = FixedTime,
+        EQ = FixedTime,
+        Egan = FixedTime,
+        Equilibrium = FixedTime,
+        Equisaturation = FixedTime,
+        SIGPAR20 = FixedTime,
+        Cycle_Stage_Based_Analysis_Methodology = FixedTime,
+        ISOLATEDSITE = Actuated,
+        Isolated = Actuated,
+        ISOLATED = Actuated,
+        Conventional_isolated = Actuated,
+        Metering = Actuated,
+        SiteSpecifiedPhases = Actuated,
+        dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes = Actuated,
+        All_Red = Actuated,
+        ControlParameters = Actuated,
+        Pedal_Cycles = Actuated,
+        PermittedMovementsMethod = Actuated,
+        RBT = Actuated,
+        SIGCALC = Actuated
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalControlType
     {
-        Pretimed
+        Pretimed = 1
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalUnitTypes
     {
-        PENNI
+        PENNI = 1
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalUnitsType
     {
-        PRETIMED
+        PRETIMED = 1
     }
 
     public enum enumSISiteControlTypes

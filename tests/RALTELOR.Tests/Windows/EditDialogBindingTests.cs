@@ -212,6 +212,27 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// Both phasing dialogs list the two signal analysis methods, fixed-time and actuated, each
+        /// named by its number; the names the report headers test for an actuated site are the
+        /// actuated method, the others fixed-time, which they head pretimed for US customary units.
+        /// </summary>
+        [Fact]
+        public void BothPhasingDialogsListTheMethodsTheHeadersTellApart()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            foreach (string view in new[] { "UI/Windows/PhasingTimingDialog.xaml", "UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml" })
+                Assert.Equal(new[] { ("dialogtextIntersectionSignalControl_" + (int)enumSISignalAnalysisMethods.FixedTime, "FixedTime"), ("dialogtextIntersectionSignalControl_" + (int)enumSISignalAnalysisMethods.Actuated, "Actuated") },
+                    Elements(view).Single(e => (string)e.Attribute(x + "Name") == "comboboxSignalAnalysisMethod").Elements()
+                        .Select(i => (Regex.Match((string)i.Attribute("Content"), @"Resource (\w+)").Groups[1].Value, Regex.Match((string)i.Attribute("Tag"), @"\.(\w+)\}").Groups[1].Value)));
+            string[] actuated = { "Actuated", "Metering", "ISOLATEDSITE", "Isolated", "ISOLATED", "Conventional_isolated", "RBT", "ControlParameters", "SiteSpecifiedPhases",
+                "Pedal_Cycles", "PermittedMovementsMethod", "All_Red", "SIGCALC", "dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes" };
+            Assert.All(Enum.GetNames<enumSISignalAnalysisMethods>(), n => Assert.Equal(actuated.Contains(n) ? enumSISignalAnalysisMethods.Actuated : enumSISignalAnalysisMethods.FixedTime, Enum.Parse<enumSISignalAnalysisMethods>(n)));
+            Assert.Equal(new[] { "Fixed time", "Actuated", "Fixed time", "Actuated" },
+                new[] { "dialogtextIntersectionSignalControl_0", "dialogtextIntersectionSignalControl_1", "enumTextSignalControlType_0", "enumTextSignalControlType_1" }.Select(Strings.GetString));
+            Assert.All(new Enum[] { enumSISignalControlType.Pretimed, enumSISignalUnitsType.PRETIMED, enumSISignalUnitTypes.PENNI }, u => Assert.Equal((int)enumSIUnits.US, Convert.ToInt32(u)));
+        }
+
+        /// <summary>
         /// Site Demand &amp; Sensitivity's result target: what the result is for, the lane and its
         /// approach, the vehicle movement and its class, the pedestrian movement and the approach;
         /// each of its combos has items (the class list's come from the code-behind).
