@@ -1633,11 +1633,15 @@ namespace AlroVex.SI.Resources
         Staged
     }
 
+    /// <summary>
+    /// Pedestrian movement types of a phase movement (Movement_ped_type, the movement's Type):
+    /// 1 the full crossing, 3 the staged crossing (its stages by stage number), 4 diagonal.
+    /// </summary>
     public enum enumSIMovementType
     {
-        Left,
-        Straight,
-        Diagonal
+        Left = 3,
+        Straight = 1,
+        Diagonal = 4
     }
 
     public enum enumSIMovement_ped_type
@@ -1804,18 +1808,23 @@ namespace AlroVex.SI.Resources
         Signal
     }
 
+    /// <summary>
+    /// Main crossing of a leg (PedMainCrossingType), as the leg and the old file's leg give it and
+    /// the pedestrian dialog picks it: 0 none, 1 full crossing, 2 staged crossing (the SPARE and
+    /// SHORT stages together). The other names are the readers' names for the same types.
+    /// </summary>
     public enum enumSIPedMovMainCrossingTypes
     {
-        None,
-        FULL,
-        FullCrossing,
-        SPARE,
-        ZebraCrossing,
-        FullCrossingPlusTypeChange,
-        SHORT,
-        Stage,
-        Staged,
-        Full = FULL
+        None = 0,
+        FullCrossing = 1,
+        Staged = 2,
+        FULL = FullCrossing,
+        Full = FullCrossing,
+        ZebraCrossing = FullCrossing,
+        SPARE = Staged,
+        SHORT = Staged,
+        Stage = Staged,
+        FullCrossingPlusTypeChange = Staged
     }
 
     public enum enumSIPedMovMainCrossingVolumeOptions

@@ -349,6 +349,23 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(radios["user-given phase times"], (int)enumCycleTimeOption.CycleTimeIsOutput_LostTimeIsInput);
         }
 
+        /// <summary>
+        /// A leg given a full main crossing, and a roundabout leg given a staged one (its approach
+        /// and exit crossings), as the pedestrian dialog's radios give them, are saved and read back
+        /// as the crossing the movement displays draw.
+        /// </summary>
+        [Fact]
+        public void AFullAndAStagedMainCrossingAreReadBackAsTheCrossingsTheDisplaysDraw()
+        {
+            AddSite().Legs.First().PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
+            Project.AddNewSite(enumSIIntersectionTypes.Roundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.AllSites.Last().Legs.First().PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.Staged;
+            SaveAndReopen();
+
+            Assert.Equal(new[] { (int)enumSIPedMovMainCrossingTypes.Full, (int)enumSIPedMovMainCrossingTypes.Stage },
+                Project.AllSites.Select(s => s.Legs.First().PedMainCrossingType));
+        }
+
         [Fact]
         public void ProcessingRefusesASiteWithANegativeVolume()
         {
