@@ -1686,16 +1686,21 @@ namespace AlroVex.SI.Resources
         ParentheticalIncrement
     }
 
+    /// <summary>
+    /// Result targets of a network's demand and sensitivity analysis (NetworkResultTarget.Option), as
+    /// old files hold them and the variable run pages read them: 1 vehicles, 2 pedestrians, 3
+    /// persons. Demand and Sensitivity name no target.
+    /// </summary>
     public enum enumSINetworkAnalysisResultOptions
     {
-        Pedestrian,
-        Pedestrians,
-        Person,
-        Persons,
-        Vehicles,
-        Vehicle,
+        Vehicles = 1,
+        Pedestrians = 2,
+        Persons = 3,
         Demand,
-        Sensitivity
+        Sensitivity,
+        Vehicle = Vehicles,
+        Pedestrian = Pedestrians,
+        Person = Persons
     }
 
     public enum enumSINetworkFlowsDisplayType
@@ -1827,23 +1832,29 @@ namespace AlroVex.SI.Resources
         FullCrossingPlusTypeChange = Staged
     }
 
+    /// <summary>
+    /// How a leg gives its main crossing volume (PedMainCrossingVolumeOption), as the volume set's
+    /// pedestrian dialog picks it and old files are converted: 0 overall (one volume for the main
+    /// crossing, the leg's own), 1 separate (each crossing movement and stage its own volume). The
+    /// other names are the readers' names for the same options.
+    /// </summary>
     public enum enumSIPedMovMainCrossingVolumeOptions
     {
-        Exclude,
-        Never,
-        SingleMainCrossing,
-        SingleStage,
-        IncludedInTotals,
-        Road1,
-        Road2,
-        Same,
-        Use_from_sidewalk_movement,
-        Always,
-        Overall,
-        PedMainCrossingVolumeOption2016,
-        Separate,
-        ShowCombinedDemandVolume,
-        selectFractionOfMainCrossingVolume
+        Overall = 0,
+        Separate = 1,
+        Exclude = Overall,
+        SingleMainCrossing = Overall,
+        SingleStage = Overall,
+        Same = Overall,
+        Always = Overall,
+        Use_from_sidewalk_movement = Overall,
+        PedMainCrossingVolumeOption2016 = Overall,
+        ShowCombinedDemandVolume = Overall,
+        selectFractionOfMainCrossingVolume = Overall,
+        Road1 = Overall,
+        Never = Separate,
+        IncludedInTotals = Separate,
+        Road2 = Separate
     }
 
     /// <summary>

@@ -274,5 +274,21 @@ namespace RALTELOR.Tests.Windows
                 .Select(e => Regex.Match((string)e.Attribute("IsChecked") ?? "", @"enumSIPedMovMainCrossingVolumeOptions\.(\w+)").Groups[1].Value));
             Assert.Empty(UnboundQuickInputTargets(peds));
         }
+
+        /// <summary>
+        /// The volume set's main crossing volume options: Overall writes the default under which
+        /// the displays, reports and comparisons take the leg's main crossing volume, Separate the
+        /// option under which they take each crossing's and stage's own volume; each is printed
+        /// under its name.
+        /// </summary>
+        [Fact]
+        public void TheMainCrossingVolumeOptionsAreTheTwoTheReadersTellApart()
+        {
+            string[] separate = { "Separate", "Never", "IncludedInTotals", "Road2" };
+            Assert.Equal(default, enumSIPedMovMainCrossingVolumeOptions.Overall);
+            Assert.All(Enum.GetNames<enumSIPedMovMainCrossingVolumeOptions>(), n => Assert.Equal(separate.Contains(n) ? enumSIPedMovMainCrossingVolumeOptions.Separate : enumSIPedMovMainCrossingVolumeOptions.Overall,
+                Enum.Parse<enumSIPedMovMainCrossingVolumeOptions>(n)));
+            Assert.Equal(new[] { "Overall", "Separate" }, new[] { enumSIPedMovMainCrossingVolumeOptions.Overall, enumSIPedMovMainCrossingVolumeOptions.Separate }.Select(o => Strings.GetString("enumMainCrossingOptionPeds_" + (int)o)));
+        }
     }
 }
