@@ -410,9 +410,13 @@ namespace AlroVex.SI.Resources
         Assign = 13
     }
 
+    /// <summary>
+    /// Cycle time options of an output sequence as the timing pages test them: 3 user-given phase
+    /// times (the footnote worded for it).
+    /// </summary>
     public enum enumCCGCalculationMethod
     {
-        MaxGreenPhaseGMinPriority
+        MaxGreenPhaseGMinPriority = 3
     }
 
     public enum enumCapacityModel
@@ -422,9 +426,13 @@ namespace AlroVex.SI.Resources
         Hcm2015
     }
 
+    /// <summary>
+    /// Cycle time options of an output sequence as the phase timing pages test them: 3 user-given
+    /// phase times (the phase time and frequency are printed).
+    /// </summary>
     public enum enumCycleTimeOption
     {
-        CycleTimeIsOutput_LostTimeIsInput
+        CycleTimeIsOutput_LostTimeIsInput = 3
     }
 
     public enum enumDistanceUnits
@@ -501,12 +509,16 @@ namespace AlroVex.SI.Resources
         MCClassAll
     }
 
+    /// <summary>
+    /// The analysis an output was processed with (Analysis_method), numbered as the site's or
+    /// network's analysis option it follows: 0 standard, 1 sensitivity, 2 design life, 3 flow scale.
+    /// </summary>
     public enum enumMIMEVIAAnalysisMethod
     {
-        Standard,
-        DesignLifeAnalysis,
-        FlowScaleAnalysis,
-        SensitivityAnalysis
+        Standard = 0,
+        SensitivityAnalysis = 1,
+        DesignLifeAnalysis = 2,
+        FlowScaleAnalysis = 3
     }
 
     /// <summary>
@@ -639,23 +651,28 @@ namespace AlroVex.SI.Resources
         SensitivityAnalysis = 1
     }
 
+    /// <summary>
+    /// Demand and sensitivity analysis options (Analysis_option), numbered as the Demand and
+    /// Sensitivity dialog and old files number them: 0 none, 1 sensitivity, 2 design life, 3 flow
+    /// scale. The other names are the readers' names for the same options.
+    /// </summary>
     public enum enumSIAnalysisOptions
     {
-        None,
-        NoAnalysis,
-        FlowScale,
-        Sensitivity,
-        DesignLife,
-        DesignLifeAnalysis,
-        SensitivityAnalysis,
-        Cycle_time,
-        FlowScaleAnalysis,
-        TimetoFailure,
-        ADJUST_FLOWS,
+        None = 0,
+        Sensitivity = 1,
+        DesignLife = 2,
+        FlowScale = 3,
+        NoAnalysis = None,
+        SensitivityAnalysis = Sensitivity,
+        Cycle_time = Sensitivity,
+        ADJUST_FLOWS = Sensitivity,
+        DesignLifeAnalysis = DesignLife,
+        TimetoFailure = DesignLife,
         Design_life = DesignLife,
-        Flow_scale = FlowScale,
-        FlowscaleAnalysis = FlowScaleAnalysis,
         DESIGN_LIFE = DesignLife,
+        FlowScaleAnalysis = FlowScale,
+        Flow_scale = FlowScale,
+        FlowscaleAnalysis = FlowScale,
         FLOW_SCALE = FlowScale
     }
 
@@ -769,44 +786,52 @@ namespace AlroVex.SI.Resources
         Program
     }
 
+    /// <summary>
+    /// Cycle time options of a sequence, a metered roundabout and a network (Cycle_time_option),
+    /// numbered as the phasing, metering and network timing dialogs number them: 0 practical,
+    /// 1 optimum, 2 user-given (network) cycle time, 3 user-given phase times, 4 optimum maximum
+    /// green settings. The other names are the readers' names for the same options, each grouped
+    /// by what its case means there (the plain option text for 0, 2 and 3, the optimum text with its
+    /// objective for 1 and 4, the maximum green line for 4).
+    /// </summary>
     public enum enumSICycleTimeOptions
     {
-        Practical,
-        MANUAL_CYCLE_TIME,
-        MAX_GREEN,
-        NEW_CYCLE_TIMES,
-        OPTIMUM_CYCLE_TIME,
-        Optimum,
-        USER_CYCLE_TIME,
-        NotOptimised,
-        OptimalCycleTime,
-        ApproachOptimum,
-        MaxMinGreenTimes,
-        OptimumMaxGreen,
-        Optimum_with_Split_Constraints,
-        Australian_Guide_to_Traffic_Management,
-        BUILDOPTIMUMCYCLETIME,
-        CALCULATED,
-        CCGTimingData,
-        COMPUTECYCLETIME,
-        MinGMRCT,
-        NOMINIMUMCYCLETIME,
-        SPECIFIED_FOR_NETWORK,
-        SPECIFIED_FOR_PHASES,
-        SPECIFIED_FOR_SITE,
-        SiteOptimum,
-        StageOffsetGiven,
-        TDMPLAN,
-        USERFIXED,
-        USERRANGE,
-        USERSPECIFIEDCYCLETIME,
-        US_HCM_2010,
-        US_HCM_Queue_Storage,
-        User,
-        UserChosen,
+        Practical = 0,
+        Optimum = 1,
+        User = 2,
+        CCGTimingData = 3,
+        OptimumMaxGreen = 4,
+        MANUAL_CYCLE_TIME = Practical,
+        NotOptimised = Practical,
+        USERRANGE = Practical,
+        US_HCM_2010 = Practical,
+        NOMINIMUMCYCLETIME = Practical,
+        SPECIFIED_FOR_NETWORK = Practical,
+        OPTIMUM_CYCLE_TIME = Optimum,
+        OptimalCycleTime = Optimum,
+        SiteOptimum = Optimum,
+        COMPUTECYCLETIME = Optimum,
+        CALCULATED = Optimum,
         OPTIMUM = Optimum,
-        PRACTICAL = Practical,
-        UserCycleTime = USER_CYCLE_TIME
+        NEW_CYCLE_TIMES = User,
+        StageOffsetGiven = User,
+        UserChosen = User,
+        USERFIXED = User,
+        US_HCM_Queue_Storage = User,
+        USERSPECIFIEDCYCLETIME = User,
+        SPECIFIED_FOR_SITE = User,
+        USER_CYCLE_TIME = CCGTimingData,
+        UserCycleTime = CCGTimingData,
+        MinGMRCT = CCGTimingData,
+        TDMPLAN = CCGTimingData,
+        Australian_Guide_to_Traffic_Management = CCGTimingData,
+        BUILDOPTIMUMCYCLETIME = CCGTimingData,
+        SPECIFIED_FOR_PHASES = CCGTimingData,
+        MAX_GREEN = OptimumMaxGreen,
+        MaxMinGreenTimes = OptimumMaxGreen,
+        ApproachOptimum = OptimumMaxGreen,
+        Optimum_with_Split_Constraints = OptimumMaxGreen,
+        PRACTICAL = OptimumMaxGreen
     }
 
     public enum enumSIDataItemDataType
@@ -1608,11 +1633,15 @@ namespace AlroVex.SI.Resources
         Staged
     }
 
+    /// <summary>
+    /// Pedestrian movement types of a phase movement (Movement_ped_type, the movement's Type):
+    /// 1 the full crossing, 3 the staged crossing (its stages by stage number), 4 diagonal.
+    /// </summary>
     public enum enumSIMovementType
     {
-        Left,
-        Straight,
-        Diagonal
+        Left = 3,
+        Straight = 1,
+        Diagonal = 4
     }
 
     public enum enumSIMovement_ped_type
@@ -1626,18 +1655,26 @@ namespace AlroVex.SI.Resources
         ShowOnlyMaximumFlowRoute
     }
 
+    /// <summary>
+    /// Cycle time options as the network graph pages test them (Cycle_time_option): 1 optimum cycle
+    /// time, 4 optimum maximum green settings.
+    /// </summary>
     public enum enumSINACCalculationMode
     {
-        NACalculationModeOptimumCycleTime,
-        NACalculationModeOptimumMaximumGreenSettings
+        NACalculationModeOptimumCycleTime = 1,
+        NACalculationModeOptimumMaximumGreenSettings = 4
     }
 
+    /// <summary>
+    /// The analysis an output was processed with (Analysis_method), numbered as the analysis option
+    /// it follows: 0 standard (degree of saturation), 1 sensitivity, 2 design life, 3 flow scale.
+    /// </summary>
     public enum enumSINARAnalysisMethod
     {
-        DegreeOfSaturation,
-        DesignLife,
-        FlowScale,
-        Sensitivity
+        DegreeOfSaturation = 0,
+        Sensitivity = 1,
+        DesignLife = 2,
+        FlowScale = 3
     }
 
     public enum enumSINamingSuffixOptions
@@ -1649,16 +1686,21 @@ namespace AlroVex.SI.Resources
         ParentheticalIncrement
     }
 
+    /// <summary>
+    /// Result targets of a network's demand and sensitivity analysis (NetworkResultTarget.Option), as
+    /// old files hold them and the variable run pages read them: 1 vehicles, 2 pedestrians, 3
+    /// persons. Demand and Sensitivity name no target.
+    /// </summary>
     public enum enumSINetworkAnalysisResultOptions
     {
-        Pedestrian,
-        Pedestrians,
-        Person,
-        Persons,
-        Vehicles,
-        Vehicle,
+        Vehicles = 1,
+        Pedestrians = 2,
+        Persons = 3,
         Demand,
-        Sensitivity
+        Sensitivity,
+        Vehicle = Vehicles,
+        Pedestrian = Pedestrians,
+        Person = Persons
     }
 
     public enum enumSINetworkFlowsDisplayType
@@ -1771,37 +1813,48 @@ namespace AlroVex.SI.Resources
         Signal
     }
 
+    /// <summary>
+    /// Main crossing of a leg (PedMainCrossingType), as the leg and the old file's leg give it and
+    /// the pedestrian dialog picks it: 0 none, 1 full crossing, 2 staged crossing (the SPARE and
+    /// SHORT stages together). The other names are the readers' names for the same types.
+    /// </summary>
     public enum enumSIPedMovMainCrossingTypes
     {
-        None,
-        FULL,
-        FullCrossing,
-        SPARE,
-        ZebraCrossing,
-        FullCrossingPlusTypeChange,
-        SHORT,
-        Stage,
-        Staged,
-        Full = FULL
+        None = 0,
+        FullCrossing = 1,
+        Staged = 2,
+        FULL = FullCrossing,
+        Full = FullCrossing,
+        ZebraCrossing = FullCrossing,
+        SPARE = Staged,
+        SHORT = Staged,
+        Stage = Staged,
+        FullCrossingPlusTypeChange = Staged
     }
 
+    /// <summary>
+    /// How a leg gives its main crossing volume (PedMainCrossingVolumeOption), as the volume set's
+    /// pedestrian dialog picks it and old files are converted: 0 overall (one volume for the main
+    /// crossing, the leg's own), 1 separate (each crossing movement and stage its own volume). The
+    /// other names are the readers' names for the same options.
+    /// </summary>
     public enum enumSIPedMovMainCrossingVolumeOptions
     {
-        Exclude,
-        Never,
-        SingleMainCrossing,
-        SingleStage,
-        IncludedInTotals,
-        Road1,
-        Road2,
-        Same,
-        Use_from_sidewalk_movement,
-        Always,
-        Overall,
-        PedMainCrossingVolumeOption2016,
-        Separate,
-        ShowCombinedDemandVolume,
-        selectFractionOfMainCrossingVolume
+        Overall = 0,
+        Separate = 1,
+        Exclude = Overall,
+        SingleMainCrossing = Overall,
+        SingleStage = Overall,
+        Same = Overall,
+        Always = Overall,
+        Use_from_sidewalk_movement = Overall,
+        PedMainCrossingVolumeOption2016 = Overall,
+        ShowCombinedDemandVolume = Overall,
+        selectFractionOfMainCrossingVolume = Overall,
+        Road1 = Overall,
+        Never = Separate,
+        IncludedInTotals = Separate,
+        Road2 = Separate
     }
 
     /// <summary>
@@ -2299,46 +2352,61 @@ namespace AlroVex.SI.Resources
         AssignG
     }
 
+    /// <summary>
+    /// Signal analysis methods of a site or a common control group (Signal_analysis_method), as the
+    /// phasing dialogs and old files number them: 0 fixed-time, 1 actuated. The readers test one of
+    /// the two against the other under the other names: the fixed-time names head a site fixed-time
+    /// or pretimed and print EQ for its non-actuated movements, the actuated names head it actuated.
+    /// </summary>
     public enum enumSISignalAnalysisMethods
     {
-        None,
-        Actuated,
-        ISOLATEDSITE,
-        Isolated,
-        Conventional_isolated,
-        Cycle_Stage_Based_Analysis_Methodology,
-        EQ,
-        Egan,
-        Equilibrium,
-        Metering,
-        SiteSpecifiedPhases,
-        dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes,
-        All_Red,
-        ControlParameters,
-        Equisaturation,
-        FixedTime,
-        Pedal_Cycles,
-        PermittedMovementsMethod,
-        RBT,
-        SIGCALC,
-        SIGPAR20,
-        Timed,
-        ISOLATED = Isolated
+        FixedTime = 0,
+        Actuated = 1,
+        None = FixedTime,
+        Timed = FixedTime,
+        EQ = FixedTime,
+        Egan = FixedTime,
+        Equilibrium = FixedTime,
+        Equisaturation = FixedTime,
+        SIGPAR20 = FixedTime,
+        Cycle_Stage_Based_Analysis_Methodology = FixedTime,
+        ISOLATEDSITE = Actuated,
+        Isolated = Actuated,
+        ISOLATED = Actuated,
+        Conventional_isolated = Actuated,
+        Metering = Actuated,
+        SiteSpecifiedPhases = Actuated,
+        dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes = Actuated,
+        All_Red = Actuated,
+        ControlParameters = Actuated,
+        Pedal_Cycles = Actuated,
+        PermittedMovementsMethod = Actuated,
+        RBT = Actuated,
+        SIGCALC = Actuated
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalControlType
     {
-        Pretimed
+        Pretimed = 1
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalUnitTypes
     {
-        PENNI
+        PENNI = 1
     }
 
+    /// <summary>
+    /// The units of a site that a fixed-time signal heading calls pretimed (Units 1, US customary).
+    /// </summary>
     public enum enumSISignalUnitsType
     {
-        PRETIMED
+        PRETIMED = 1
     }
 
     public enum enumSISiteControlTypes
@@ -2433,10 +2501,14 @@ namespace AlroVex.SI.Resources
         Roundabout = ROUNDABOUT
     }
 
+    /// <summary>
+    /// Cycle time options as the network graph pages test them (Cycle_time_option): 1 optimum cycle
+    /// time, 4 optimum maximum green settings.
+    /// </summary>
     public enum enumSITrafficSignalDataCycleTimeOptions
     {
-        OptimiseCyclingTimes,
-        OptimiseMaximumGreen
+        OptimiseCyclingTimes = 1,
+        OptimiseMaximumGreen = 4
     }
 
     public enum enumSITripMatrixDialogTypes
@@ -2518,12 +2590,17 @@ namespace AlroVex.SI.Resources
         Percentages = Percentage
     }
 
+    /// <summary>
+    /// Cycle time options of a sequence as the phasing dialogs number them (Cycle_time_option):
+    /// 0 practical, 1 optimum, 2 user-given cycle time, 4 optimum maximum green settings
+    /// (3, user-given phase times, has no name here).
+    /// </summary>
     public enum enumSequenceCycleTimeOption
     {
-        CalculateIntervalOptimum,
-        CalculateMinimum,
-        FixedTime,
-        UserGiven
+        FixedTime = 0,
+        CalculateIntervalOptimum = 1,
+        UserGiven = 2,
+        CalculateMinimum = 4
     }
 
     public enum enumSiLicensingMethod

@@ -226,6 +226,52 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// Site Demand &amp; Sensitivity's analysis: each item's number is the option the input
+        /// report, the output headers and the graphs name for its section (as the output records the
+        /// analysis it ran), printed under the item's own name.
+        /// </summary>
+        [Fact]
+        public void EachDemandAndSensitivityAnalysisIsReadAsTheDialogNumbersIt()
+        {
+            Dictionary<string, int> items = Elements("UI/Windows/DemandAndSensitivityAnalysisDialog.xaml")
+                .First(e => ((string)e.Attribute("SelectedValue") ?? "").StartsWith("{Binding Analysis_option,")).Elements()
+                .ToDictionary(i => (string)i.Attribute("Content"), i => (int)i.Descendants().Single(t => t.Name.LocalName == "Int32"));
+            Assert.All(items, i => Assert.Equal(i.Key, Strings.GetString("dialogtextDemandAndSensitivityAnalysisMethod_" + i.Value)));
+            var readers = new Dictionary<string, Enum[]>
+            {
+                ["No analysis"] = [enumSIAnalysisOptions.None, enumSIAnalysisOptions.NoAnalysis, enumMIMEVIAAnalysisMethod.Standard, enumSINARAnalysisMethod.DegreeOfSaturation],
+                ["Sensitivity analysis"] = [enumSIAnalysisOptions.Sensitivity, enumSIAnalysisOptions.SensitivityAnalysis, enumSIAnalysisOptions.Cycle_time, enumSIAnalysisOptions.ADJUST_FLOWS,
+                    enumMIMEVIAAnalysisMethod.SensitivityAnalysis, enumSINARAnalysisMethod.Sensitivity],
+                ["Design life analysis"] = [enumSIAnalysisOptions.DesignLife, enumSIAnalysisOptions.DesignLifeAnalysis, enumSIAnalysisOptions.Design_life, enumSIAnalysisOptions.TimetoFailure,
+                    enumMIMEVIAAnalysisMethod.DesignLifeAnalysis, enumSINARAnalysisMethod.DesignLife],
+                ["Flow scale analysis"] = [enumSIAnalysisOptions.FlowScale, enumSIAnalysisOptions.FlowScaleAnalysis, enumSIAnalysisOptions.Flow_scale, enumSIAnalysisOptions.FLOW_SCALE,
+                    enumMIMEVIAAnalysisMethod.FlowScaleAnalysis, enumSINARAnalysisMethod.FlowScale],
+            };
+            Assert.All(readers, r => Assert.All(r.Value, o => Assert.Equal(items[r.Key], Convert.ToInt32(o))));
+        }
+
+        /// <summary>
+        /// Both phasing dialogs list the two signal analysis methods, fixed-time and actuated, each
+        /// named by its number; the names the report headers test for an actuated site are the
+        /// actuated method, the others fixed-time, which they head pretimed for US customary units.
+        /// </summary>
+        [Fact]
+        public void BothPhasingDialogsListTheMethodsTheHeadersTellApart()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            foreach (string view in new[] { "UI/Windows/PhasingTimingDialog.xaml", "UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml" })
+                Assert.Equal(new[] { ("dialogtextIntersectionSignalControl_" + (int)enumSISignalAnalysisMethods.FixedTime, "FixedTime"), ("dialogtextIntersectionSignalControl_" + (int)enumSISignalAnalysisMethods.Actuated, "Actuated") },
+                    Elements(view).Single(e => (string)e.Attribute(x + "Name") == "comboboxSignalAnalysisMethod").Elements()
+                        .Select(i => (Regex.Match((string)i.Attribute("Content"), @"Resource (\w+)").Groups[1].Value, Regex.Match((string)i.Attribute("Tag"), @"\.(\w+)\}").Groups[1].Value)));
+            string[] actuated = { "Actuated", "Metering", "ISOLATEDSITE", "Isolated", "ISOLATED", "Conventional_isolated", "RBT", "ControlParameters", "SiteSpecifiedPhases",
+                "Pedal_Cycles", "PermittedMovementsMethod", "All_Red", "SIGCALC", "dtSadSActuatedDiagramWithUserSpecifiedMaximumGreenTimes" };
+            Assert.All(Enum.GetNames<enumSISignalAnalysisMethods>(), n => Assert.Equal(actuated.Contains(n) ? enumSISignalAnalysisMethods.Actuated : enumSISignalAnalysisMethods.FixedTime, Enum.Parse<enumSISignalAnalysisMethods>(n)));
+            Assert.Equal(new[] { "Fixed time", "Actuated", "Fixed time", "Actuated" },
+                new[] { "dialogtextIntersectionSignalControl_0", "dialogtextIntersectionSignalControl_1", "enumTextSignalControlType_0", "enumTextSignalControlType_1" }.Select(Strings.GetString));
+            Assert.All(new Enum[] { enumSISignalControlType.Pretimed, enumSISignalUnitsType.PRETIMED, enumSISignalUnitTypes.PENNI }, u => Assert.Equal((int)enumSIUnits.US, Convert.ToInt32(u)));
+        }
+
+        /// <summary>
         /// Site Demand &amp; Sensitivity's result target: what the result is for, the lane and its
         /// approach, the vehicle movement and its class, the pedestrian movement and the approach;
         /// each of its combos has items (the class list's come from the code-behind).
@@ -296,6 +342,22 @@ namespace RALTELOR.Tests.Windows
             Assert.Equal(LegGeometry("UI/Windows/IntersectionDialog.xaml"), LegGeometry("UI/Windows/SiteVolumeStoreWindows/SITEVOLUMEBINDATADIALOG.xaml"));
             string bins = Regex.Match((string)Elements("UI/Windows/AssignWindows/AssignVolumeBinCalculatorDialog.xaml").Single(e => e.Attributes().Any(a => a.Value == "comboboxAssignBin")).Attribute("ItemsSource"), @"^\{Binding Project\.(\w+), ElementName=dialog\}$").Groups[1].Value;
             Assert.Equal(typeof(IEnumerable<AlroVex.SI.Data.AssignVolumeBin>), typeof(AlroVex.SI.Data.Project).GetProperty(bins)?.PropertyType);
+        }
+
+        /// <summary>
+        /// The volume set's main crossing volume options: Overall writes the default under which
+        /// the displays, reports and comparisons take the leg's main crossing volume, Separate the
+        /// option under which they take each crossing's and stage's own volume; each is printed
+        /// under its name.
+        /// </summary>
+        [Fact]
+        public void TheMainCrossingVolumeOptionsAreTheTwoTheReadersTellApart()
+        {
+            string[] separate = { "Separate", "Never", "IncludedInTotals", "Road2" };
+            Assert.Equal(default, enumSIPedMovMainCrossingVolumeOptions.Overall);
+            Assert.All(Enum.GetNames<enumSIPedMovMainCrossingVolumeOptions>(), n => Assert.Equal(separate.Contains(n) ? enumSIPedMovMainCrossingVolumeOptions.Separate : enumSIPedMovMainCrossingVolumeOptions.Overall,
+                Enum.Parse<enumSIPedMovMainCrossingVolumeOptions>(n)));
+            Assert.Equal(new[] { "Overall", "Separate" }, new[] { enumSIPedMovMainCrossingVolumeOptions.Overall, enumSIPedMovMainCrossingVolumeOptions.Separate }.Select(o => Strings.GetString("enumMainCrossingOptionPeds_" + (int)o)));
         }
     }
 }
