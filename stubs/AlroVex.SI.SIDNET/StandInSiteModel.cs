@@ -6,7 +6,12 @@
 // sum their movements (the site's persons by the occupancy of the movements). At signals the
 // sequence in use gets its cycle (the user-given cycle time, the sum of the user-given phase
 // times, else 90 s) shared equally among its phases, each starting with its intergreen (its
-// yellow and all-red times).
+// yellow and all-red times). Each exit lane gets an equal share of its leg's exiting flow; a short
+// exit lane with merge analysis merges into its merge lane by gap acceptance: each of the two is
+// opposed by the other's flow times its percentage opposing (none for the merge lane at a priority
+// merge; a vehicle is one pcu), its capacity is 3600 / follow-up headway x exp(-opposing flow x
+// (critical gap - headway / 2) / 3600 s), at least the minimum departures a minute, and its delay
+// (from 3600 / capacity) and queue grow as a movement's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,6 +142,9 @@ namespace AlroVex.SI.SIDNET
                     outputLeg.Net_outflow = flow;
                 }
                 outputLeg.Outputset = outputset;
+                List<Lane> exitLanes = leg.SortedExitLanes.ToList();
+                foreach (Lane lane in exitLanes)
+                    WriteExitLane(lane, outputLeg, outputLeg.Exiting_flow / exitLanes.Count);
             }
 
             float total = movements.Sum(m => m.Flow_total);
@@ -237,6 +245,46 @@ namespace AlroVex.SI.SIDNET
                 outputPhase.Output_sequence = outputSequence;
                 start += time;
             }
+        }
+
+        /// <summary>
+        /// Writes the output of the exit lane, which takes its share of the exiting flow of its leg.
+        /// A short lane with merge analysis, whose merge type has its merge parameters and whose
+        /// merge lane is another exit lane of the leg, merges into that lane by gap acceptance.
+        /// </summary>
+        private static void WriteExitLane(Lane lane, Output_leg outputLeg, float flow)
+        {
+            Output_lane_exit output = new Output_lane_exit { Laneno = lane.Laneno, Flow = flow, Flow_capconstr = flow };
+            Lane_exit_merge_param merge = lane.LaneExit.Lane_exit_merge_params.FirstOrDefault(p => p.Merge_type == lane.LaneExit.Merge_type);
+            Lane mergeLane = lane.Leg.SortedExitLanes.FirstOrDefault(e => e != lane && e.Laneno == lane.Segment1.Overflow_merge_lane_num_1);
+            output.Merge_analysis_applied = lane.IsShortLane && lane.LaneExit.Is_merge_applied && merge != null && mergeLane != null;
+            if (output.Merge_analysis_applied)
+            {
+                // A headway not given is that of the saturation flow; the gap is no less than it.
+                float followup = merge.Followup_headway > 0 ? merge.Followup_headway : 3600f / SaturationFlow;
+                float gap = Math.Max(merge.Critical_gap, followup);
+                float opposingShort = flow * merge.Percent_opposing_mergelane / 100f;
+                float opposingMerge = lane.LaneExit.Merge_type == 1 ? 0 : flow * merge.Percent_opposing_shortlane / 100f;
+                (float Capacity, float DegSatn, float MinDelay, float Delay, float Queue) Merge(float opposing)
+                {
+                    float capacity = Math.Max(merge.Minimum_departures * 60f, 3600f / followup * (float)Math.Exp(-opposing * (gap - followup / 2f) / 3600f));
+                    float x = flow / capacity;
+                    float delay = 3600f / capacity / (1f - Math.Min(x, 0.95f));
+                    return (capacity, x, 3600f / capacity, delay, flow * delay / 3600f);
+                }
+                var shortLane = Merge(opposingShort);
+                var ofMergeLane = Merge(opposingMerge);
+                output.Lane_flow_rate_sl = output.Lane_flow_rate_ml = flow;
+                output.Opposing_flow_rate_veh_sl = output.Opposing_flow_rate_pcu_sl = opposingShort;
+                output.Opposing_flow_rate_veh_ml = output.Opposing_flow_rate_pcu_ml = opposingMerge;
+                output.Critical_gap_sl = output.Critical_gap_ml = gap;
+                output.Followup_headway_sl = output.Followup_headway_ml = followup;
+                (output.Capacity_sl, output.Deg_satn_sl, output.Min_delay_sl, output.Merge_delay_sl, output.Queue_maxback_mean_sl) = shortLane;
+                (output.Capacity_ml, output.Deg_satn_ml, output.Min_delay_ml, output.Merge_delay_ml, output.Queue_maxback_mean_ml) = ofMergeLane;
+                output.Queue_dist_maxback_mean_sl = shortLane.Queue * 7f;
+                output.Queue_dist_maxback_mean_ml = ofMergeLane.Queue * 7f;
+            }
+            output.Output_leg = outputLeg;
         }
 
         private static void Fill(Output_movement_vehicle_od output, float flow, float capacity, float distance, float baseDelay)

@@ -170,6 +170,29 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void AProcessedSiteHasTheMergeAnalysisOfAShortExitLaneIntoItsMergeLane()
+        {
+            // The merge analysis report looks up each exit lane's output by Laneno in its leg's
+            // output, and the merge lane as the exit lane of the short lane's merge lane number.
+            Site site = AddSite();
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.AddExitLane(north.Leg_items.Count);
+            Lane shortLane = north.SortedExitLanes.First();
+            shortLane.Configuration = Lane.Lane_configuration.SHORT;
+            shortLane.Segment1.Overflow_merge_lane_num_1 = 1;
+            shortLane.LaneExit.Is_merge_applied = true;
+            shortLane.LaneExit.Merge_type = 2;
+            site.Process();
+            SaveAndReopen();
+
+            Leg leg = Project.AllSites.Single().Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            Output_leg output = Project.AllSites.Single().Outputset_Mostrecent.Output_legs.FirstOrDefault(o => o.Leg == leg);
+            Assert.Equal(new[] { (0, true), (1, false) }, leg.SortedExitLanes.Select(lane => (lane.Laneno, output.Output_lane_exits.Single(l => l.Laneno == lane.Laneno).Merge_analysis_applied)));
+            Lane reopenedShort = leg.SortedExitLanes.First();
+            Assert.Equal("2", leg.SortedExitLanes.FirstOrDefault(e => e.Laneno == reopenedShort.Segment1.Overflow_merge_lane_num_1).Laneno_ForDisplay_Str);
+        }
+
+        [Fact]
         public void TheFuelAndEmissionsTabEditsTheRatesTheInputReportReads()
         {
             // A site made with New on each of the models and the shipped template's site, as the
