@@ -1602,10 +1602,10 @@ namespace AlroVex.SI.Resources
 
     public enum enumSIMovementPedestrianMovementTypeClassification
     {
-        Diagonal,
-        FullCrossing,
-        Slip,
-        Staged
+        Diagonal = 4,
+        FullCrossing = 1,
+        Slip = 2,
+        Staged = 3
     }
 
     public enum enumSIMovementType

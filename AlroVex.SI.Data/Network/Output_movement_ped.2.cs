@@ -9,14 +9,14 @@ namespace AlroVex.SI.Data
         private Movement_ped _Movement_ped;
 
         /// <summary>
-        /// The pedestrian movement of the site whose outputs these are (by origin and type).
+        /// The pedestrian movement of the site whose outputs these are (by origin, type and stage).
         /// </summary>
         public Movement_ped Movement_ped
         {
             get
             {
                 if (_Movement_ped == null)
-                    _Movement_ped = Outputset?.Site?.Movement_peds.FirstOrDefault(m => (int)m.Origin == Entity.Origin && (int)m.Type == Entity.Type);
+                    _Movement_ped = Outputset?.Site?.Movement_peds.FirstOrDefault(m => (int)m.Origin == Entity.Origin && (int)m.Type == Entity.Type && m.Stage_no == Entity.Stage_no);
                 return _Movement_ped;
             }
         }

@@ -157,11 +157,11 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The output of the diagonal pedestrian crossing (movement type 2), if any.
+        /// The output of the diagonal pedestrian crossing (movement type 4), if any.
         /// </summary>
         public Output_movement_ped OutputMovementPed_DiagonalCrossing
         {
-            get { return Output_movement_peds.FirstOrDefault(o => o.Entity.Type == 2); }
+            get { return Output_movement_peds.FirstOrDefault(o => o.Entity.Type == 4); }
         }
 
         /// <summary>

@@ -11,7 +11,11 @@
 // opposed by the other's flow times its percentage opposing (none for the merge lane at a priority
 // merge; a vehicle is one pcu), its capacity is 3600 / follow-up headway x exp(-opposing flow x
 // (critical gap - headway / 2) / 3600 s), at least the minimum departures a minute, and its delay
-// (from 3600 / capacity) and queue grow as a movement's.
+// (from 3600 / capacity) and queue grow as a movement's. Each existing pedestrian movement gets
+// a demand flow rate from its volume (volume x 60 / unit time x 100 / peak flow factor x flow
+// scale / 100), that flow times its opposing pedestrian factor as its adjusted flow, and crosses
+// its crossing distance at its walking speed (else 1.2 m/s) after waiting half the cycle at
+// signals (each pedestrian queuing and stopping once there), at once elsewhere.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +32,7 @@ namespace AlroVex.SI.SIDNET
         private const float FuelPerKm = 0.1f;
         private const float Co2PerLitre = 2.3f;
         private const int DefaultCycleTime = 90;
+        private const float WalkingSpeed = 1.2f;
 
         /// <summary>
         /// The volume of each class of each existing movement of the site, from its input.
@@ -163,8 +168,8 @@ namespace AlroVex.SI.SIDNET
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Outputset = outputset;
 
-            // Persons are the vehicles times their occupancy; pedestrians are not modelled (their
-            // site record holds no figures).
+            // Persons are the vehicles times their occupancy; the site record of pedestrians holds
+            // no figures (their movements' outputs are written below).
             float persons = (float)flows.Sum(f => f.Value.Values.Sum() * f.Key.Occupancy);
             float occupancy = total > 0 ? persons / total : 0;
             Output_site_person person = new Output_site_person
@@ -180,7 +185,40 @@ namespace AlroVex.SI.SIDNET
             new Output_site_pedestrian().Outputset = outputset;
             if (signals)
                 WriteSequence(networkSite, outputset);
+            WritePedestrians(site, outputset, signals);
             return total > 0;
+        }
+
+        /// <summary>
+        /// Writes the output of each existing pedestrian movement of the site (after the sequence,
+        /// whose cycle the pedestrians wait half of at signals).
+        /// </summary>
+        private static void WritePedestrians(Site site, Outputset outputset, bool signals)
+        {
+            float wait = signals ? (outputset.Output_sequences.FirstOrDefault()?.Cycle_time ?? 0) / 2f : 0;
+            foreach (Movement_ped movement in site.SortedExistingMovementPeds)
+            {
+                float flow = movement.Volume * 60f / Math.Max(1, site.Unittimeforvolumes)
+                    * (movement.Peak_flow_factor > 0 ? 100f / movement.Peak_flow_factor : 1f) * (movement.Flow_scale > 0 ? movement.Flow_scale / 100f : 1f);
+                float time = movement.Crossing_distance / (movement.Walking_speed > 0 ? movement.Walking_speed : WalkingSpeed) + wait;
+                new Output_movement_ped
+                {
+                    Origin = movement.Origin,
+                    Type = (enumSIMovementPedestrianMovementTypeClassification)movement.Type,
+                    Stage_no = movement.Stage_no,
+                    Demand_flow_total = flow,
+                    Demand_flow_total_adj = movement.Opposing_ped_factor > 0 ? flow * movement.Opposing_ped_factor : flow,
+                    Crossing_dist = movement.Crossing_distance,
+                    Delay_control_average = wait,
+                    Level_of_service = LevelOfService(wait),
+                    Queue_maxback_mean = flow * wait / 3600f,
+                    Proportion_queued = signals ? 1 : 0,
+                    Stop_rate = signals ? 1 : 0,
+                    Travel_distance_average = movement.Crossing_distance,
+                    Travel_time_average = time,
+                    Travel_speed = time > 0 ? movement.Crossing_distance / time * 3.6f : 0,
+                }.Outputset = outputset;
+            }
         }
 
         /// <summary>

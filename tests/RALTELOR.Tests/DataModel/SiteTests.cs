@@ -193,6 +193,27 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void AProcessedRoundaboutHasTheFlowOfTheSecondStageOfAStagedCrossingTheExitEffectsReportLooksUp()
+        {
+            // The pedestrian exit effects report looks up, for each leg with a second stage, the
+            // output of the leg's staged crossing whose pedestrian movement is of stage 1.
+            Project.AddNewSite(enumSIIntersectionTypes.Roundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 15;
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.MovementPedStage1.Exists = north.MovementPedStage2.Exists = true;
+            north.MovementPedStage1.Volume = 30;
+            north.MovementPedStage2.Volume = 45;
+            site.Process();
+            SaveAndReopen();
+
+            Outputset output = Project.AllSites.Single().Outputset_Mostrecent;
+            Leg leg = output.Site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            Output_movement_ped stage2 = output.CurrentVersionOutputMovementPeds.FirstOrDefault(o => o.Movement_ped.OriginLeg == leg && o.Movement_ped.IsStagedCrossing && o.Movement_ped.Stage_no == 1);
+            Assert.Equal(45 * 60 / 15, stage2.Demand_flow_total);
+        }
+
+        [Fact]
         public void TheFuelAndEmissionsTabEditsTheRatesTheInputReportReads()
         {
             // A site made with New on each of the models and the shipped template's site, as the
