@@ -1627,10 +1627,10 @@ namespace AlroVex.SI.Resources
 
     public enum enumSIMovementPedestrianMovementTypeClassification
     {
-        Diagonal,
-        FullCrossing,
-        Slip,
-        Staged
+        Diagonal = 4,
+        FullCrossing = 1,
+        Slip = 2,
+        Staged = 3
     }
 
     /// <summary>

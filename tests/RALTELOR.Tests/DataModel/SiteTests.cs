@@ -170,6 +170,50 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void AProcessedSiteHasTheMergeAnalysisOfAShortExitLaneIntoItsMergeLane()
+        {
+            // The merge analysis report looks up each exit lane's output by Laneno in its leg's
+            // output, and the merge lane as the exit lane of the short lane's merge lane number.
+            Site site = AddSite();
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.AddExitLane(north.Leg_items.Count);
+            Lane shortLane = north.SortedExitLanes.First();
+            shortLane.Configuration = Lane.Lane_configuration.SHORT;
+            shortLane.Segment1.Overflow_merge_lane_num_1 = 1;
+            shortLane.LaneExit.Is_merge_applied = true;
+            shortLane.LaneExit.Merge_type = 2;
+            site.Process();
+            SaveAndReopen();
+
+            Leg leg = Project.AllSites.Single().Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            Output_leg output = Project.AllSites.Single().Outputset_Mostrecent.Output_legs.FirstOrDefault(o => o.Leg == leg);
+            Assert.Equal(new[] { (0, true), (1, false) }, leg.SortedExitLanes.Select(lane => (lane.Laneno, output.Output_lane_exits.Single(l => l.Laneno == lane.Laneno).Merge_analysis_applied)));
+            Lane reopenedShort = leg.SortedExitLanes.First();
+            Assert.Equal("2", leg.SortedExitLanes.FirstOrDefault(e => e.Laneno == reopenedShort.Segment1.Overflow_merge_lane_num_1).Laneno_ForDisplay_Str);
+        }
+
+        [Fact]
+        public void AProcessedRoundaboutHasTheFlowOfTheSecondStageOfAStagedCrossingTheExitEffectsReportLooksUp()
+        {
+            // The pedestrian exit effects report looks up, for each leg with a second stage, the
+            // output of the leg's staged crossing whose pedestrian movement is of stage 1.
+            Project.AddNewSite(enumSIIntersectionTypes.Roundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 15;
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.MovementPedStage1.Exists = north.MovementPedStage2.Exists = true;
+            north.MovementPedStage1.Volume = 30;
+            north.MovementPedStage2.Volume = 45;
+            site.Process();
+            SaveAndReopen();
+
+            Outputset output = Project.AllSites.Single().Outputset_Mostrecent;
+            Leg leg = output.Site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            Output_movement_ped stage2 = output.CurrentVersionOutputMovementPeds.FirstOrDefault(o => o.Movement_ped.OriginLeg == leg && o.Movement_ped.IsStagedCrossing && o.Movement_ped.Stage_no == 1);
+            Assert.Equal(45 * 60 / 15, stage2.Demand_flow_total);
+        }
+
+        [Fact]
         public void TheFuelAndEmissionsTabEditsTheRatesTheInputReportReads()
         {
             // A site made with New on each of the models and the shipped template's site, as the
