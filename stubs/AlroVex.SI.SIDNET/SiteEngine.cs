@@ -3,6 +3,8 @@
 // from the volumes of the analysed scenario: those of its volume set when it has one (matched by
 // origin, destination and class), else the site's own. The volume of each movement class is turned
 // into an hourly flow rate by the unit time for volumes, the peak flow factor and the flow scale.
+// The output set's analysis method is the site's analysis option, whose runs StandInDemandAnalysis
+// writes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,11 +33,11 @@ namespace AlroVex.SI.SIDNET
             {
                 GeneratedByVersion = NetworkEngine.Version,
                 GeneratedTime_string = NetworkEngine.Now,
-                Analysis_method = 0,
+                Analysis_method = site.AnalysisData.Analysis_option,
             };
             site.AddOutputset(outputset);
 
-            if (!StandInSiteModel.Write(alone, outputset, Flows(site)))
+            if (!StandInDemandAnalysis.Write(alone, outputset, Flows(site)))
                 site.AddSIDiagnostic(new SIDiagnostic { Message_type = SIDiagnostic.TypeWarning, Message_source = SIDiagnostic.SourceProcessing, Message = string.Format("Site {0}: no movement has a volume.", site.Name) });
         }
 

@@ -64,9 +64,10 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// Writes the movement, leg and site outputs of the network site into the outputset, from
-        /// the flows of its movements; false when no movement has a flow.
+        /// the flows of its movements (with the saturation flow scaled by capacityScale); false
+        /// when no movement has a flow.
         /// </summary>
-        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale = 1f)
         {
             Site site = networkSite.Site;
             bool signals = site.Sitecontroltype == enumSISiteControlTypes.Signalised;
@@ -81,7 +82,7 @@ namespace AlroVex.SI.SIDNET
                 Leg approach = site.Legs.FirstOrDefault(l => l.Orientation == movement.Origin);
                 float distance = approach != null && approach.Approach_distance > 0 ? approach.Approach_distance : DefaultDistance;
                 int movementsFromLeg = Math.Max(1, flows.Keys.Count(m => m.Origin == movement.Origin));
-                float capacity = SaturationFlow * greenShare / movementsFromLeg * Math.Max(1, approach == null ? 1 : approach.Lanes.Count());
+                float capacity = SaturationFlow * capacityScale * greenShare / movementsFromLeg * Math.Max(1, approach == null ? 1 : approach.Lanes.Count());
 
                 Output_movement_vehicle_od output = new Output_movement_vehicle_od
                 {

@@ -663,5 +663,45 @@ namespace RALTELOR.Tests.DataModel
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
         }
+
+        /// <summary>
+        /// A sensitivity (of the saturation flow), a design life (10 % a year of linear growth)
+        /// and a flow scale analysis, processed and reopened: the output set's method is the site's
+        /// option; the Graphs and Variable Run pages have a run for each step, in order, at that
+        /// step's flows or parameter; the report headers have the analysis record, whose step the site's outputs
+        /// are at.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIAnalysisOptions.Sensitivity, new float[] { 50, 75, 100, 125, 150 }, new float[] { 1200, 1200, 1200, 1200, 1200 })]
+        [InlineData(enumSIAnalysisOptions.DesignLife, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 1200, 1320, 1440, 1560, 1680, 1800 })]
+        [InlineData(enumSIAnalysisOptions.FlowScale, new float[] { 100, 110, 120, 130, 140, 150, 160, 170, 180, 190, 200 }, new float[] { 1200, 1320, 1440, 1560, 1680, 1800, 1920, 2040, 2160, 2280, 2400 })]
+        public void ADemandAndSensitivityAnalysisWritesItsRunsAndTheResultTheHeadersPrint(enumSIAnalysisOptions option, float[] steps, float[] flows)
+        {
+            Site site = AddSite();
+            Analysis analysis = site.AnalysisData;
+            analysis.Analysis_option = (int)option;
+            (analysis.SelectedSensitivityGroup.Lower, analysis.SelectedSensitivityGroup.Upper, analysis.SelectedSensitivityGroup.Increment) = (50, 150, 25);
+            analysis.DesignLife.Years = 5;
+            (analysis.Flowscale.Lower, analysis.Flowscale.Upper) = (100, 200);
+            foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
+                od.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Growth_rate = 10;
+            site.ResultTarget_DemandSensitivity.Option = 1;
+
+            site.Process();
+            SaveAndReopen();
+
+            site = Project.AllSites.Single();
+            Outputset outputset = site.Outputset_Mostrecent;
+            Assert.Equal((int)option, outputset.Analysis_method);
+            Assert.True(outputset.HasGraphOutput);
+            List<Output_graph_tuple> runs = outputset.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForSite(0)).ToList();
+            Assert.Equal(steps, runs.Select(g => g.X_value));
+            Assert.Equal(flows, runs.Select(g => (float)Math.Round(g.Demand_flow_total)));
+            Assert.Equal(steps.Length, runs.Select(g => (g.Deg_satn, g.Delay_control_average)).Distinct().Count());
+            float selected = option == enumSIAnalysisOptions.Sensitivity ? outputset.OutputAnalysisSensitivity.Selected_parameter_scale
+                : option == enumSIAnalysisOptions.DesignLife ? outputset.OutputAnalysisDesignLife.Selected_future_year
+                : outputset.OutputAnalysisFlowScale.Largest_movement_flow_scale;
+            Assert.Equal(runs.Single(g => g.X_value == selected).Demand_flow_total, outputset.OutputSiteVehicle.Flow_total, 1);
+        }
     }
 }
