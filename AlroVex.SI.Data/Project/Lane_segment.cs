@@ -28,6 +28,14 @@ namespace AlroVex.SI.Data
         public int Fill_style { get => Entity.Fill_style; set => Set(Entity.Fill_style, value, v => Entity.Fill_style = v, nameof(Fill_style)); }
         public int Overflow_merge_lane_num_1 { get => Entity.Overflow_merge_lane_num_1; set => Set(Entity.Overflow_merge_lane_num_1, value, v => Entity.Overflow_merge_lane_num_1 = v, nameof(Overflow_merge_lane_num_1)); }
 
+        /// <summary>
+        /// The merge lane number as shown, from 1 (the input comparison compares it).
+        /// </summary>
+        public string String_Overflow_merge_lane_num_1
+        {
+            get { return (Overflow_merge_lane_num_1 + 1).ToString(); }
+        }
+
         internal Lane _Lane;
 
         public Lane Lane

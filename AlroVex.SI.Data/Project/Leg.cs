@@ -425,16 +425,20 @@ namespace AlroVex.SI.Data
                 other.Position++;
             item.Position = position;
             AddLeg_item(item);
-            RenumberLanes();
+            RenumberLanes(item.Lane);
             return item;
         }
 
         /// <summary>
         /// Numbers the approach lanes, the exit lanes and the islands each from 0, in the order of
-        /// their items.
+        /// their items. A short (or two-segment) lane keeps the lane it merges into, found by its
+        /// number before this among the lanes other than the one just added, and takes its new
+        /// number; when that lane is gone, it takes the first of its MergeLanes.
         /// </summary>
-        internal void RenumberLanes()
+        internal void RenumberLanes(Lane added = null)
         {
+            Dictionary<Lane, Lane> mergeLanes = Lanes.Where(l => l.isShortOrSegmented)
+                .ToDictionary(l => l, l => l.MergeLanes.FirstOrDefault(m => m != added && m.Laneno == l.Segment1.Overflow_merge_lane_num_1));
             int approach = 0, exit = 0, island = 0;
             foreach (Leg_item item in SortedLegItems)
             {
@@ -444,6 +448,12 @@ namespace AlroVex.SI.Data
                     item.ExitLane.Laneno = exit++;
                 else if (item.Island != null)
                     item.Island.Island_no = island++;
+            }
+            foreach (KeyValuePair<Lane, Lane> shortLane in mergeLanes)
+            {
+                Lane mergeLane = shortLane.Value ?? shortLane.Key.MergeLanes.FirstOrDefault();
+                if (mergeLane != null)
+                    shortLane.Key.Segment1.Overflow_merge_lane_num_1 = mergeLane.Laneno;
             }
         }
 

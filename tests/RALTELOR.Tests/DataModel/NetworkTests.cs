@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
 using AlroVex.SI.SIDNET;
+using RALTELOR.Tests.Resources;
 using Xunit;
 using Records = AlroVex.SI.Entities.ProjectDB;
 
@@ -172,6 +175,36 @@ namespace RALTELOR.Tests.DataModel
                 Assert.Equal(input, west.Flow_total, 3);
             }
             Assert.Equal(1000f, network.NetworkOutput.OutputNetworkVehicle.DemandFlowTotal, 3);
+        }
+
+        [Fact]
+        public void ASiteAndAGroupSetToNoInNetworkTimingStayNoAfterReopenAndRunUncoordinated()
+        {
+            // Network Timing's two Coordinated combos store the Tag of the item picked; the dialog
+            // opens with InitiateCoordinatedOption and CheckReferenceSiteOrCCG.
+            List<XElement> noItems = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI", "Windows", "NetworkWindows", "NetworkTimingDialog.xaml"))
+                .Descendants().Where(e => e.Name.LocalName == "ComboBoxItem" && (string)e.Attribute("Content") == "No").ToList();
+            Assert.Equal(2, noItems.Count);
+            Assert.All(noItems, item => Assert.Equal("Tag", (string)item.Parent.Attribute("SelectedValuePath")));
+            int no = int.Parse((string)noItems[0].Attribute("Tag"));
+            Network network = BuildCorridor();
+            NetworkCCG ccg = network.AddNetworkCCG();
+            network.NetworkSites.Single(ns => ns.Site.Name == "Second St").NetworkCCG = ccg;
+            network.NetworkSites.Single(ns => ns.Site.Name == "First St").CoordinatedOption = no;
+            ccg.CoordinatedOption = no;
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                network = reopened.CurrentProject.AllNetworks.Single();
+                network.InitiateCoordinatedOption();
+                network.CheckReferenceSiteOrCCG();
+
+                Assert.Equal(new[] { 2, 2 }, network.NetworkSites.Where(ns => ns.NetworkCCG == null).Select(ns => ns.CoordinatedOption).Concat(network.NetworkCCGs.Select(c => c.CoordinatedOption)));
+                Assert.All(network.NetworkSites, ns => Assert.False(ns.IsEffectiveCoordinated));
+                Assert.True(network.HasNoCoordinatedSiteorCCG);
+            }
         }
     }
 }

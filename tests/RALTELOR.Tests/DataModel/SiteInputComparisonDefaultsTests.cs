@@ -39,5 +39,25 @@ namespace RALTELOR.Tests.DataModel
             }
             Assert.NotSame(core, siteA.Model);
         }
+
+        [Fact]
+        public void TwoSitesThatDifferOnlyInAShortLanesMergeLaneCompareAsDifferent()
+        {
+            // The input comparison's lane rows read a short lane's first segment under
+            // String_Overflow_merge_lane_num_1: the merge lane number shown from 1.
+            object[] shown = new[] { 1, 2 }.Select(mergeLane =>
+            {
+                Leg north = AddSite().Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+                north.AddExitLane(north.Leg_items.Count);
+                north.AddExitLane(north.Leg_items.Count);
+                Lane shortLane = north.SortedExitLanes.First();
+                shortLane.Configuration = Lane.Lane_configuration.SHORT;
+                shortLane.Segment1.Overflow_merge_lane_num_1 = mergeLane;
+                return typeof(Lane_segment).GetProperty("String_Overflow_merge_lane_num_1")?.GetValue(shortLane.Segment1);
+            }).ToArray();
+
+            Assert.Equal(new object[] { "2", "3" }, shown);
+            Assert.False(new ValueComparer("String_Overflow_merge_lane_num_1", shown[0], shown[1], "{0}").IsEquals);
+        }
     }
 }

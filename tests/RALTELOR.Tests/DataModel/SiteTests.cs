@@ -663,5 +663,43 @@ namespace RALTELOR.Tests.DataModel
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
         }
+
+        /// <summary>
+        /// A short exit lane merging into the third exit lane of its leg, when an exit lane is
+        /// added before it or one after it is deleted, keeps that lane under its new number, and
+        /// takes the first other exit lane when its merge lane is deleted; processed and
+        /// reopened, its merge analysis is applied and names that lane.
+        /// </summary>
+        [Theory]
+        [InlineData("added before", 2, 3)]
+        [InlineData("deleted after", 2, 1)]
+        [InlineData("merge lane deleted", 1, 1)]
+        public void AShortExitLaneKeepsItsMergeLaneWhenTheExitLanesAreRenumbered(string edit, int mergeLane, int mergeLaneNumber)
+        {
+            Site site = AddSite();
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.AddExitLane(north.Leg_items.Count);
+            north.AddExitLane(north.Leg_items.Count);
+            Lane[] exits = north.SortedExitLanes.ToArray();
+            Lane shortLane = exits[0];
+            shortLane.Configuration = Lane.Lane_configuration.SHORT;
+            shortLane.Segment1.Overflow_merge_lane_num_1 = 2;
+            shortLane.LaneExit.Is_merge_applied = true;
+            shortLane.LaneExit.Merge_type = 2;
+            if (edit == "added before")
+                north.AddExitLane(shortLane.Leg_item.Position);
+            else
+                north.DeleteLegItems(new List<Leg_item> { exits[edit == "deleted after" ? 1 : 2].Leg_item });
+
+            Assert.Equal((exits[mergeLane].Laneno, mergeLaneNumber), (shortLane.Segment1.Overflow_merge_lane_num_1, mergeLaneNumber));
+            site.Process();
+            SaveAndReopen();
+
+            Leg leg = Project.AllSites.Single().Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            Lane reopenedShort = leg.SortedExitLanes.Single(l => l.IsShortLane);
+            Output_leg output = Project.AllSites.Single().Outputset_Mostrecent.Output_legs.FirstOrDefault(o => o.Leg == leg);
+            Assert.True(output.Output_lane_exits.Single(l => l.Laneno == reopenedShort.Laneno).Merge_analysis_applied);
+            Assert.Equal((mergeLaneNumber + 1).ToString(), leg.SortedExitLanes.Single(e => e.Laneno == reopenedShort.Segment1.Overflow_merge_lane_num_1).Laneno_ForDisplay_Str);
+        }
     }
 }

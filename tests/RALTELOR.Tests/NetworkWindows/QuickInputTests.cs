@@ -107,5 +107,30 @@ namespace RALTELOR.Tests.NetworkWindows
             Assert.All(laneMovements[1], m => Assert.Equal(0.5f, m.Lane_blockage_calib_factor));
             Assert.DoesNotContain(laneMovements[2], m => m.Lane_blockage_calib_factor == 0.5f);
         }
+
+        [Fact]
+        public void NetworkDemandAndSensitivityQuickInputGivesTheMethodToTheNetworksOfItsFolderOrOfTheProject()
+        {
+            // The dialog's group holds the network's analysis record, which its Quick Input casts
+            // to each network scope and applies Analysis_option through.
+            Project project = _db.CurrentProject;
+            NetworkFolder first = project.AddNewNetworkFolder("First");
+            NetworkFolder second = project.AddNewNetworkFolder("Second");
+            project.AddNewNetwork(null, first);
+            project.AddNewNetwork(null, first);
+            project.AddNewNetwork(null, second);
+            Network[] networks = first.SortedNetworks.Concat(second.SortedNetworks).ToArray();
+            object groupDataContext = networks[0].AnalysisData;
+
+            networks[0].AnalysisData.Analysis_option = 2;
+            ((IAllNetworksCurrentFolderAnalysi)groupDataContext).ApplyToAllNetworksCurrentFolderAnalysi("Analysis_option");
+
+            Assert.Equal(new[] { 2, 2 }, networks.Take(2).Select(n => n.AnalysisData.Analysis_option));
+            Assert.NotEqual(2, networks[2].AnalysisData.Analysis_option);
+
+            ((IAllNetworksAnalysi)groupDataContext).ApplyToAllNetworksAnalysi("Analysis_option");
+
+            Assert.Equal(2, networks[2].AnalysisData.Analysis_option);
+        }
     }
 }

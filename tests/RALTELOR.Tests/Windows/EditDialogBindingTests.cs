@@ -359,5 +359,23 @@ namespace RALTELOR.Tests.Windows
                 Enum.Parse<enumSIPedMovMainCrossingVolumeOptions>(n)));
             Assert.Equal(new[] { "Overall", "Separate" }, new[] { enumSIPedMovMainCrossingVolumeOptions.Overall, enumSIPedMovMainCrossingVolumeOptions.Separate }.Select(o => Strings.GetString("enumMainCrossingOptionPeds_" + (int)o)));
         }
+
+        /// <summary>
+        /// Common Control Phasing and Timing's rounding and lane blockage check boxes are Quick
+        /// Input targets on the tab of a Quick Input button, and their paths are properties of the
+        /// sites' sequences, which the button's click writes for the groups chosen.
+        /// </summary>
+        [Fact]
+        public void TheGroupTimingCheckBoxesAreQuickInputTargets()
+        {
+            foreach (string path in new[] { "Practical_cycle_rounding_applied", "Lane_blockage_effect_option" })
+            {
+                XElement box = Elements("UI/Windows/NetworkWindows/CommonControlPhasingTimingDialog.xaml")
+                    .Single(e => e.Name.LocalName == "CheckBox" && ((string)e.Attribute("IsChecked") ?? "").StartsWith("{Binding " + path + ","));
+                Assert.Equal(("QuickInputTarget_GotFocus", "QuickInputTarget_LostFocus"), ((string)box.Attribute("GotFocus"), (string)box.Attribute("LostFocus")));
+                Assert.Contains(box.Ancestors().First(e => e.Name.LocalName == "TabItem").Descendants(), e => (string)e.Attribute("Click") == "QuickInputButton_Click");
+                Assert.True(typeof(AlroVex.SI.Data.Sequence).GetProperty(path).CanWrite);
+            }
+        }
     }
 }

@@ -35,6 +35,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             if (Network != null)
             {
                 Analysis n = Network.AnalysisData;
+                // The Quick Input click applies the settings of its group's record.
+                Demand_Sensitivity_Group.DataContext = n;
                 // A newly assigned network starts as unedited, so loading it does not count as a
                 // user change.
                 DialogEdited = false;
@@ -157,7 +159,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 case enumSIQuickInputTargetOptions.AllNetworksCurrentFolder:
                     // The folder-wide copy runs only for this TargetMCOption value; any other
-                    // value leaves settings and list_AllNetworks unchanged.
+                    // value leaves settings and list_AllNetworks unchanged. It is None, not the
+                    // first commit's TargetPedForCurrentNetwork: the Quick Input dialog has no
+                    // such option (its enum declares None, CurrentMC and AllMCs, and its OK sets
+                    // only the two class options), so for this setting, which has no class, it
+                    // gives None.
                     if (quickInput.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                     {
                         ((IAllNetworksCurrentFolderAnalysi)analysisUserSetting).ApplyToAllNetworksCurrentFolderAnalysi("Analysis_option");
