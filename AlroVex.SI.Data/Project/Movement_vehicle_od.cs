@@ -147,16 +147,51 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The volume of the movement in vehicles: the sum of its classes' volumes in vehicles
-        /// (under every volume data method).
+        /// (under every volume data method). Given (as the quick input gives it), the light
+        /// vehicles take the remainder, as under the total and vehicles form.
         /// </summary>
         public double VolumeTotalForSeparate
         {
             get { return ExistingMovVehODMCs.Sum(m => m.VolumeForSeparate); }
+            set { VolumeTotalForTotalVeh = value; }
         }
 
-        public double VolumeTotalForTotalVeh => VolumeTotalForSeparate;
+        /// <summary>
+        /// The movement's total in vehicles as the total and vehicles form enters it: the light
+        /// vehicles take the remainder after the other classes.
+        /// </summary>
+        public double VolumeTotalForTotalVeh
+        {
+            get { return Total_volume; }
+            set { Total_volume = value; CalculateLightVehicles(); }
+        }
 
-        public double VolumeTotalForPercentage => VolumeTotalForSeparate;
+        /// <summary>
+        /// The movement's total in vehicles as the percentage form enters it: the other classes
+        /// keep their shares of it, and the light vehicles take the remainder.
+        /// </summary>
+        public double VolumeTotalForPercentage
+        {
+            get { return Total_volume; }
+            set
+            {
+                double previous = Total_volume;
+                foreach (Movement_vehicle_od_mc mc in ExistingMovVehODMCs.Where(m => m.MC_class != Movement_class.LV))
+                    mc.Volume = previous == 0 ? 0 : mc.Volume * value / previous;
+                VolumeTotalForTotalVeh = value;
+            }
+        }
+
+        /// <summary>
+        /// The light vehicles are the remainder of the total after the other classes (the
+        /// percentage and total and vehicles forms).
+        /// </summary>
+        public void CalculateLightVehicles()
+        {
+            Movement_vehicle_od_mc lightVehicles = ExistingMovVehODMCs.FirstOrDefault(m => m.MC_class == Movement_class.LV);
+            if (lightVehicles != null)
+                lightVehicles.Volume = Total_volume - ExistingMovVehODMCs.Where(m => m != lightVehicles).Sum(m => m.Volume);
+        }
 
         public bool HasMovMC
         {
@@ -171,11 +206,21 @@ namespace AlroVex.SI.Data
         /// </summary>
         public event EventHandler eventVolumeUpdated;
 
+        /// <summary>
+        /// A total change shows in the total's forms and in the classes' shares of it.
+        /// </summary>
         protected override void SendPropertyChanged(string propertyName)
         {
             base.SendPropertyChanged(propertyName);
             if (propertyName == nameof(Total_volume))
+            {
+                base.SendPropertyChanged(nameof(VolumeTotalForSeparate));
+                base.SendPropertyChanged(nameof(VolumeTotalForTotalVeh));
+                base.SendPropertyChanged(nameof(VolumeTotalForPercentage));
+                foreach (Movement_vehicle_od_mc mc in Movement_vehicle_od_mcs)
+                    mc.NotifyVolumeFormsChanged();
                 eventVolumeUpdated?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         public void CalculateTotalVolume()
@@ -185,8 +230,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// 0 when the volume input of the movement is valid; 1 when the total is below zero, 2 when
-        /// class percentages do not add up to 100 (class volumes to the total under the total and
-        /// vehicles method), 3 when a class volume is negative.
+        /// the class volumes do not add up to the total (under the percentage and total and
+        /// vehicles methods), 3 when a class volume is negative.
         /// </summary>
         public int VolumeInputErrorCode
         {
@@ -199,7 +244,7 @@ namespace AlroVex.SI.Data
                 {
                     if (Total_volume < 0)
                         return 1;
-                    if (Total_volume > 0 && Math.Abs(classes.Sum(m => m.Volume) - (Site.Volume_data_method == enumSIVolumeDataMethods.Percentage ? 100.0 : Total_volume)) > 0.01)
+                    if (Total_volume > 0 && Math.Abs(classes.Sum(m => m.Volume) - Total_volume) > 0.01)
                         return 2;
                 }
                 return 0;

@@ -46,11 +46,20 @@ namespace AlroVex.SI.Data
 
         public event System.EventHandler eventVolumeFactorsUpdated;
 
+        /// <summary>
+        /// A class volume change shows in the volume forms, and under the separate form the
+        /// movement's total is the sum of its classes again.
+        /// </summary>
         protected override void SendPropertyChanged(string propertyName)
         {
             base.SendPropertyChanged(propertyName);
             if (propertyName == nameof(Volume))
+            {
+                NotifyVolumeFormsChanged();
                 eventVolumeUpdated?.Invoke(this, System.EventArgs.Empty);
+                if (Movement_vehicle_od?.Site?.Volume_data_method == enumSIVolumeDataMethods.Volume)
+                    Movement_vehicle_od.CalculateTotalVolume();
+            }
             else if (propertyName == nameof(Peak_flow_factor) || propertyName == nameof(Flow_scale) || propertyName == nameof(Growth_rate))
                 eventVolumeFactorsUpdated?.Invoke(this, System.EventArgs.Empty);
         }
@@ -142,35 +151,48 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The volume of the class in vehicles: the volume itself, or under a percentage method the
-        /// class's share of the movement's total.
+        /// The volume of the class in vehicles under every volume data method, as the separate
+        /// form enters it.
         /// </summary>
         public double VolumeForSeparate
         {
-            get
-            {
-                Site site = Movement_vehicle_od?.Site;
-                if (site == null || site.Volume_data_method != enumSIVolumeDataMethods.Percentage)
-                    return Volume;
-                return Movement_vehicle_od.Total_volume * Volume / 100.0;
-            }
+            get { return Volume; }
+            set { Volume = value; }
         }
 
-        public double VolumeForTotalVeh => VolumeForSeparate;
+        /// <summary>
+        /// The class volume in vehicles as the total and vehicles form enters it: the light
+        /// vehicles take the remainder of the movement's total.
+        /// </summary>
+        public double VolumeForTotalVeh
+        {
+            get { return Volume; }
+            set { Volume = value; Movement_vehicle_od?.CalculateLightVehicles(); }
+        }
 
         /// <summary>
-        /// The class's share (%) of the movement's total: the percentage entered under the
-        /// percentage method, else the class's volume over the movement's.
+        /// The class's share (%) of the movement's total, as the percentage form enters it: the
+        /// class gets that share of the total in vehicles, and the light vehicles the remainder.
         /// </summary>
         public double VolumeForPercentage
         {
             get
             {
-                if (Movement_vehicle_od?.Site?.Volume_data_method == enumSIVolumeDataMethods.Percentage)
-                    return Volume;
-                double total = Movement_vehicle_od?.VolumeTotalForSeparate ?? 0;
+                double total = Movement_vehicle_od?.Total_volume ?? 0;
                 return total == 0 ? 0 : 100.0 * Volume / total;
             }
+            set
+            {
+                Volume = (Movement_vehicle_od?.Total_volume ?? 0) * value / 100.0;
+                Movement_vehicle_od?.CalculateLightVehicles();
+            }
+        }
+
+        internal void NotifyVolumeFormsChanged()
+        {
+            base.SendPropertyChanged(nameof(VolumeForSeparate));
+            base.SendPropertyChanged(nameof(VolumeForTotalVeh));
+            base.SendPropertyChanged(nameof(VolumeForPercentage));
         }
 
         /// <summary>

@@ -190,9 +190,13 @@ namespace AlroVex.SI.Data
             SendPropertyChanged(nameof(SortedLegsWithExistingPeds));
         }
 
+        /// <summary>
+        /// Also redraws the set's diagrams, which list its existing legs with their crossings.
+        /// </summary>
         public void NotifySortedLegsWithExistingPedsExcludeDiagonalCrossingChanged()
         {
             SendPropertyChanged(nameof(SortedLegsWithExistingPedsExcludeDiagonalCrossing));
+            SendPropertyChanged(nameof(SortedExistingVolumeLegs));
         }
 
         private SiteVolumeLeg _CurrentLeg;

@@ -73,19 +73,51 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The volume of the movement in the bin: the sum of its included classes' volumes (under
-        /// every volume data method), as the site's movement gives its own.
+        /// every volume data method), as the site's movement gives its own. Given, the light
+        /// vehicles take the remainder, as under the total and vehicles form.
         /// </summary>
         public double VolumeTotalForSeparate
         {
             get { return ExistingMovVehODMCs.Sum(m => m.Volume); }
+            set { VolumeTotalForTotalVeh = value; }
         }
 
-        public double VolumeTotalForTotalVeh => VolumeTotalForSeparate;
+        /// <summary>
+        /// The movement's total in vehicles as the total and vehicles form enters it: the light
+        /// vehicles take the remainder after the other classes.
+        /// </summary>
+        public double VolumeTotalForTotalVeh
+        {
+            get { return Total_volume; }
+            set { Total_volume = value; CalculateLightVehicles(); }
+        }
 
         /// <summary>
-        /// The movement's total, which its class percentages share under the percentage method.
+        /// The movement's total in vehicles as the percentage form enters it: the other classes
+        /// keep their shares of it, and the light vehicles take the remainder.
         /// </summary>
-        public double VolumeTotalForPercentage => Total_volume;
+        public double VolumeTotalForPercentage
+        {
+            get { return Total_volume; }
+            set
+            {
+                double previous = Total_volume;
+                foreach (SiteVolumeMovVehODMC mc in ExistingMovVehODMCs.Where(m => m.MCClass != Movement_class.LV))
+                    mc.Volume = previous == 0 ? 0 : mc.Volume * value / previous;
+                VolumeTotalForTotalVeh = value;
+            }
+        }
+
+        /// <summary>
+        /// The light vehicles are the remainder of the total after the other classes (the
+        /// percentage and total and vehicles forms).
+        /// </summary>
+        public void CalculateLightVehicles()
+        {
+            SiteVolumeMovVehODMC lightVehicles = ExistingMovVehODMCs.FirstOrDefault(m => m.MCClass == Movement_class.LV);
+            if (lightVehicles != null)
+                lightVehicles.Volume = Total_volume - ExistingMovVehODMCs.Where(m => m != lightVehicles).Sum(m => m.Volume);
+        }
 
         public SiteVolumeLeg VolumeLeg
         {

@@ -40,28 +40,46 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The class's volume in vehicles: its percentage of the movement's total under the
-        /// percentage method, else its volume. Sets the volume from the separate (vehicle) volume
-        /// the calculator works out.
+        /// The class's volume in vehicles under every volume data method, as the separate form
+        /// enters it (and the calculator works it out); under the separate form the movement's
+        /// total is the sum of its classes again.
         /// </summary>
         public double VolumeForSeparate
         {
-            get { return VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Percentage ? VolumeMovVehOD.Total_volume * Volume / 100.0 : Volume; }
-            set { Volume = value; }
+            get { return Volume; }
+            set
+            {
+                Volume = value;
+                if (VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Volume)
+                    VolumeMovVehOD.CalculateTotalVolume();
+            }
         }
 
         /// <summary>
-        /// The class's share (%) of the movement's total: the percentage entered under the
-        /// percentage method, else the class's volume over the movement's.
+        /// The class volume in vehicles as the total and vehicles form enters it: the light
+        /// vehicles take the remainder of the movement's total.
+        /// </summary>
+        public double VolumeForTotalVeh
+        {
+            get { return Volume; }
+            set { Volume = value; VolumeMovVehOD?.CalculateLightVehicles(); }
+        }
+
+        /// <summary>
+        /// The class's share (%) of the movement's total, as the percentage form enters it: the
+        /// class gets that share of the total in vehicles, and the light vehicles the remainder.
         /// </summary>
         public double VolumeForPercentage
         {
             get
             {
-                if (VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Percentage)
-                    return Volume;
-                double total = VolumeMovVehOD?.VolumeTotalForSeparate ?? 0;
+                double total = VolumeMovVehOD?.Total_volume ?? 0;
                 return total == 0 ? 0 : 100.0 * Volume / total;
+            }
+            set
+            {
+                Volume = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
+                VolumeMovVehOD?.CalculateLightVehicles();
             }
         }
 

@@ -42,13 +42,12 @@ namespace AlroVex.SI.SIDNET
         /// <summary>
         /// The hourly flow rate of each class of each existing movement: volume x 60 / unit time
         /// x 100 / peak flow factor x flow scale / 100. With a volume set the volume, factors and
-        /// unit time are the set's (a class volume in vehicles, or in per cent of the movement's
-        /// total where the set holds percentages; none for a class the set lacks).
+        /// unit time are the set's (a class volume in vehicles under every volume form; none for a
+        /// class the set lacks).
         /// </summary>
         private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
         {
             SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
-            bool vehicles = bin == null || bin.VolumeDataMethod != enumSIVolumeDataMethods.Percentage;
             double perHour = 60.0 / Math.Max(1, bin?.UnitTimeForVolumes ?? site.Unittimeforvolumes);
             return site.SortedExistingMovVehODs.ToDictionary(
                 m => m,
@@ -57,7 +56,7 @@ namespace AlroVex.SI.SIDNET
                     .ToDictionary(g => g.Key, g => g.Sum(mc =>
                     {
                         SiteVolumeMovVehODMC set = mc.RetrieveSiteVolumeMovVehODMCFromVolumeBin(bin);
-                        double volume = bin == null ? mc.VolumeForSeparate : set == null ? 0 : vehicles ? set.Volume : set.VolumeMovVehOD.Total_volume * set.Volume / 100.0;
+                        double volume = bin == null ? mc.VolumeForSeparate : set == null ? 0 : set.VolumeForSeparate;
                         float peakFactor = set?.PeakFlowFactor ?? mc.Peak_flow_factor, flowScale = set?.FlowScale ?? mc.Flow_scale;
                         double peak = peakFactor > 0 ? peakFactor / 100.0 : 1.0;
                         double scale = flowScale > 0 ? flowScale / 100.0 : 1.0;

@@ -186,8 +186,10 @@ namespace AlroVex.SI.UI.Controls
                 if (IsForVolumeBinSiteVolumeInputDisplay is true)
                 {
 
+                    // Each existing leg of the set shows its volumes, whether or not it has a
+                    // crossing.
                     SetBinding(ItemsSourceProperty,
-                        new Binding("SiteVolumeBin.SortedLegsWithExistingPedsExcludeDiagonalCrossing") { Source = this });
+                        new Binding("SiteVolumeBin.SortedExistingVolumeLegs") { Source = this });
                     // Only one layout routine may stay attached. Both write the same Canvas
                     // positions and the same Width and Height.
                     LayoutUpdated -= SiteDisplay2_LayoutUpdated;

@@ -196,15 +196,15 @@ public partial class InputReport: BaseSiteFlowDocument
                                 }
                                 else if (SiteVolumeBin.VolumeDataMethod == enumSIVolumeDataMethods.Volume)
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.VolumeForSeparate).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                                 else if (SiteVolumeBin.VolumeDataMethod == enumSIVolumeDataMethods.Percentage)
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F3"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.VolumeForPercentage).ToString("F3"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                                 else
                                 {
-                                    row.Cells.Add(createValueCell((sviodmc.Volume).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                    row.Cells.Add(createValueCell((sviodmc.VolumeForTotalVeh).ToString("F1"), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
                                 }
                             }
                         }
