@@ -373,51 +373,93 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(700f, outputset.Output_site_vehicles.Single().Flow_total, 1);
         }
 
-        [Theory]
-        [InlineData(enumSIVolumeDataMethods.Percentage, 93.75, 6.25)]
-        [InlineData(enumSIVolumeDataMethods.TotalVeh, 300, 20)]
-        public void ASiteAndAVolumeSetInEachTotalFormPassTheVolumesCheckAndProcessWithTheirVehicles(enumSIVolumeDataMethods method, double lightVehicles, double heavyVehicles)
+        /// <summary>
+        /// LV 300 / HV 20 entered in the volume form through the members the Volumes dialogs'
+        /// cells bind in it (a set's through the set's own, as its Quick Input gives them): the two
+        /// classes in the separate form, total 320 and HV 6.25 % in the percentage form, total 320
+        /// and HV 20 in the total and vehicles form.
+        /// </summary>
+        private static void EnterInForm(enumSIVolumeDataMethods method, dynamic movement, dynamic lightVehicles, dynamic heavyVehicles)
         {
-            // Each movement of the site and of the set: a total of 320 with 300 light and 20 heavy
-            // vehicles, the classes given in the form's figures.
+            if (method == enumSIVolumeDataMethods.Volume)
+            {
+                lightVehicles.VolumeForSeparate = 300.0;
+                heavyVehicles.VolumeForSeparate = 20.0;
+            }
+            else if (method == enumSIVolumeDataMethods.Percentage)
+            {
+                movement.VolumeTotalForPercentage = 320.0;
+                heavyVehicles.VolumeForPercentage = 6.25;
+            }
+            else
+            {
+                movement.VolumeTotalForTotalVeh = 320.0;
+                heavyVehicles.VolumeForTotalVeh = 20.0;
+            }
+        }
+
+        private static Movement_vehicle_od_mc Class(Movement_vehicle_od od, int mc) => od.ExistingMovVehODMCs.Single(m => m.MC_class == mc);
+
+        private static SiteVolumeMovVehODMC Class(SiteVolumeMovVehOD od, int mc) => od.SiteVolumeMovVehODMCs.Single(m => m.MCClass == mc);
+
+        /// <summary>
+        /// New sets of a folder in the volume form.
+        /// </summary>
+        private SiteVolumeBin[] AddVolumeSets(enumSIVolumeDataMethods method, int count)
+        {
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            for (int i = 0; i < count; i++)
+                folder.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = folder.SortedVolumeBins.ToArray();
+            foreach (SiteVolumeBin bin in bins)
+                bin.VolumeDataMethod = method;
+            return bins;
+        }
+
+        /// <summary>
+        /// Each form on a site and on a set: the classes hold 300 and 20 vehicles and the total
+        /// 320 (the separate form's total cell told at once), light vehicles are 93.75 % of the
+        /// movement, the Volumes check passes, and the site processes with 300 / 20 alone and with
+        /// the set.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Volume)]
+        [InlineData(enumSIVolumeDataMethods.Percentage)]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh)]
+        public void ASiteAndAVolumeSetInEachFormHoldVehiclesWithTheirTotalAndProcessWithThem(enumSIVolumeDataMethods method)
+        {
             Site site = AddSite();
             site.Volume_data_method = method;
+            var told = new List<string>();
             foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
             {
-                od.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = lightVehicles;
-                od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).Volume = heavyVehicles;
-                od.Total_volume = 320;
+                od.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+                EnterInForm(method, od, Class(od, 1), Class(od, 2));
             }
-            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
-            folder.AddNewVolumeBin(null);
-            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
-            bin.VolumeDataMethod = method;
+            SiteVolumeBin bin = AddVolumeSets(method, 1).Single();
             foreach (SiteVolumeMovVehOD od in bin.VolumeMovVehODs)
-            {
-                od.SiteVolumeMovVehODMCs.Single(m => m.MCClass == 1).Volume = lightVehicles;
-                od.SiteVolumeMovVehODMCs.Single(m => m.MCClass == 2).Volume = heavyVehicles;
-                od.Total_volume = 320;
-            }
+                EnterInForm(method, od, Class(od, 1), Class(od, 2));
 
-            // The site's Volumes dialog checks the site, the set's the site it makes of the set;
-            // the input report gives the heavy vehicles' share.
+            // The site's Volumes dialog and displays, and the site the set's make of it.
             foreach (Site checkedSite in new[] { site, new Site(0, site.Model, bin, false) })
                 Assert.All(checkedSite.SortedExistingMovVehODs, od =>
                 {
+                    Assert.Equal((300.0, 20.0, 320.0, 320.0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume, od.VolumeTotalForSeparate));
+                    Assert.Equal(93.75, Class(od, 1).VolumeForPercentage, 3);
                     Assert.Equal(0, od.VolumeInputErrorCode);
-                    Assert.Equal(320, od.VolumeTotalForSeparate, 3);
-                    Assert.Equal(6.25, od.ExistingMovVehODMCs.Single(m => m.MC_class == 2).VolumeForPercentage, 3);
                 });
-            // The set's volume tables and Volumes displays read its classes in vehicles and as shares.
-            Assert.All(bin.SortedExistingMovVehODs, od => Assert.Equal((320, 6.25), (od.ExistingMovVehODMCs.Sum(m => m.VolumeForSeparate), od.ExistingMovVehODMCs.Single(m => m.MCClass == 2).VolumeForPercentage)));
+            Assert.All(bin.SortedExistingMovVehODs, od => Assert.Equal((300.0, 20.0, 320.0), (Class(od, 1).VolumeForSeparate, Class(od, 2).VolumeForSeparate, od.Total_volume)));
+            Assert.Contains(nameof(Movement_vehicle_od.VolumeTotalForSeparate), told);
 
             site.Process();
-            Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal(320f, o.Flow_total, 1));
+            void AssertClassFlows() => Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal((300f, 20f),
+                (o.Output_movement_vehicle_od_mcs.Single(m => m.MC_class == 1).Flow, o.Output_movement_vehicle_od_mcs.Single(m => m.MC_class == 2).Flow)));
+            AssertClassFlows();
             site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment).AddNewSiteScenarioVolumeBin(bin);
             foreach (SiteScenario scenario in site.Scenarios)
                 scenario.Analyse = scenario.VolumeType == enumSISiteScenarioVolumeTypes.Bin;
             site.Process();
-            Assert.All(site.Outputset_Mostrecent.Output_movement_vehicle_ods, o => Assert.Equal(320f, o.Flow_total, 1));
+            AssertClassFlows();
         }
 
         [Fact]
@@ -662,6 +704,150 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { true, true, false }, Slips());
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
+        }
+
+        /// <summary>
+        /// Copy Volume Data takes the source's class volumes and works out each total (as
+        /// CopyVolumeDataDialog's CopyVehVolumes do): from a site or a set in each form it gives
+        /// 300 / 20 / 320. The set calculator adds the class volumes of the sets it combines and
+        /// works out the totals: two sets give the sum of their vehicles.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Volume)]
+        [InlineData(enumSIVolumeDataMethods.Percentage)]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh)]
+        public void CopiedAndCombinedVolumesInEachFormAreTheirVehicles(enumSIVolumeDataMethods method)
+        {
+            Site source = AddSite();
+            source.Volume_data_method = method;
+            foreach (Movement_vehicle_od od in source.SortedExistingMovVehODs)
+                EnterInForm(method, od, Class(od, 1), Class(od, 2));
+            SiteVolumeBin[] bins = AddVolumeSets(method, 3);
+            foreach (SiteVolumeMovVehOD od in bins.Take(2).SelectMany(b => b.VolumeMovVehODs))
+                EnterInForm(method, od, Class(od, 1), Class(od, 2));
+
+            Site target = AddSite();
+            foreach (Func<Movement_vehicle_od, int, double> sourceVolume in new Func<Movement_vehicle_od, int, double>[]
+            {
+                (od, mc) => Class(source.SortedExistingMovVehODs.Single(m => m.Origin == od.Origin && m.Destination == od.Destination), mc).Volume,
+                (od, mc) => Class(bins[0].GetSiteVolumeMovVehOD(od), mc).Volume,
+            })
+            {
+                target.Volume_data_method = method;
+                foreach (Movement_vehicle_od od in target.SortedExistingMovVehODs)
+                {
+                    foreach (Movement_vehicle_od_mc mc in od.ExistingMovVehODMCs)
+                        mc.Volume = sourceVolume(od, mc.MC_class);
+                    od.CalculateTotalVolume();
+                }
+                Assert.All(target.SortedExistingMovVehODs, od => Assert.Equal((300.0, 20.0, 320.0, 0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume, od.VolumeInputErrorCode)));
+            }
+
+            foreach (SiteVolumeMovVehOD od in bins[2].SortedExistingMovVehODs)
+            {
+                foreach (SiteVolumeMovVehODMC mc in od.ExistingMovVehODMCs)
+                    mc.Volume += bins.Take(2).Sum(b => Class(b.SortedExistingMovVehODs.Single(m => m.Origin == od.Origin && m.Destination == od.Destination), mc.MCClass).Volume);
+                od.CalculateTotalVolume();
+            }
+            Assert.All(bins[2].SortedExistingMovVehODs, od => Assert.Equal((600.0, 40.0, 640.0, 6.25), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume, Class(od, 2).VolumeForPercentage)));
+        }
+
+        /// <summary>
+        /// Quick Input on a class cell (HV 20 vehicles, or 6.25 %) and then on a total cell (320)
+        /// of the Volumes dialogs, by the paths the cells bind in each form: the movements of a
+        /// site's leg, and of the sets of a set's folder, with 400 light vehicles take
+        /// 300 / 20 / 320.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Volume, "VolumeForSeparate", "VolumeTotalForSeparate", 20)]
+        [InlineData(enumSIVolumeDataMethods.Percentage, "VolumeForPercentage", "VolumeTotalForPercentage", 6.25)]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh, "VolumeForTotalVeh", "VolumeTotalForTotalVeh", 20)]
+        public void QuickInputOnAClassAndATotalCellGivesTheirValuesInEachForm(enumSIVolumeDataMethods method, string classCell, string totalCell, double heavyVehicles)
+        {
+            Site site = AddSite();
+            site.Volume_data_method = method;
+            Movement_vehicle_od[] leg = site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South).ToArray();
+            typeof(Movement_vehicle_od_mc).GetProperty(classCell).SetValue(Class(leg[0], 2), heavyVehicles);
+            Class(leg[0], 2).ApplyToLegCurrentMC(classCell);
+            typeof(Movement_vehicle_od).GetProperty(totalCell).SetValue(leg[0], 320.0);
+            leg[0].ApplyToLeg(totalCell);
+            Assert.Equal(3, leg.Length);
+            Assert.All(leg, od => Assert.Equal((300.0, 20.0, 320.0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume)));
+
+            SiteVolumeBin[] bins = AddVolumeSets(method, 2);
+            foreach (SiteVolumeMovVehOD od in bins.SelectMany(b => b.VolumeMovVehODs))
+            {
+                Class(od, 1).Volume = 400;
+                od.CalculateTotalVolume();
+            }
+            SiteVolumeMovVehOD movement = bins[0].SortedExistingMovVehODs.First();
+            typeof(SiteVolumeMovVehODMC).GetProperty(classCell).SetValue(Class(movement, 2), heavyVehicles);
+            Class(movement, 2).ApplyToAllSiteVolumeBinsAllLegsCurrentFolderCurrentMC(classCell);
+            typeof(SiteVolumeMovVehOD).GetProperty(totalCell).SetValue(movement, 320.0);
+            movement.ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(totalCell);
+            Assert.All(bins.SelectMany(b => b.VolumeMovVehODs), od => Assert.Equal((300.0, 20.0, 320.0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume)));
+        }
+
+        /// <summary>
+        /// The Volumes view (App.xaml's VolumeSlidePanelViewLegTemplate) shows the figures of the
+        /// site's form, each class read as its grid reads it (the member its DataPath names, in
+        /// its format): LV 300 of 320 shows 300 in the vehicle forms, 93.8% in the percentage form.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Volume, "300")]
+        [InlineData(enumSIVolumeDataMethods.Percentage, "93.8%")]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh, "300")]
+        public void TheVolumesViewShowsTheFiguresOfTheSitesForm(enumSIVolumeDataMethods method, string shown)
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            XElement style = XDocument.Load(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "EVMEVIK", "App.xaml")).Descendants()
+                .Single(e => (string)e.Attribute(x + "Key") == "VolumeSlidePanelViewLegTemplate").Descendants().Single(e => e.Name.LocalName == "Style");
+            var grid = style.Elements().Where(e => e.Name.LocalName == "Setter")
+                .Concat(style.Descendants().Where(e => e.Name.LocalName == "DataTrigger" && (string)e.Attribute("Binding") == "{Binding Site.Volume_data_method}"
+                    && (string)e.Attribute("Value") == method.ToString()).Elements())
+                .GroupBy(s => (string)s.Attribute("Property")).ToDictionary(g => g.Key, g => (string)g.Last().Attribute("Value"));
+            Site site = AddSite();
+            site.Volume_data_method = method;
+            Movement_vehicle_od_mc lightVehicles = Class(site.SortedExistingMovVehODs.First(), 1);
+            EnterInForm(method, lightVehicles.Movement_vehicle_od, lightVehicles, Class(lightVehicles.Movement_vehicle_od, 2));
+
+            Assert.Equal(shown, string.Format(System.Globalization.CultureInfo.InvariantCulture, grid["FormatString"].Substring(2), typeof(Movement_vehicle_od_mc).GetProperty(grid["DataPath"]).GetValue(lightVehicles)));
+            Assert.Equal(320.0, typeof(Movement_vehicle_od).GetProperty(grid["TotalsDataPath"]).GetValue(lightVehicles.Movement_vehicle_od));
+        }
+
+        /// <summary>
+        /// A new set's Input Volumes diagram (SiteDisplay2 under a set) lists the four legs of the
+        /// set, none with a crossing ticked, each with its movements' volumes; its diagonal
+        /// crossing box (bound to the set's diagonal crossing) is saved, and the site the
+        /// displays make of the set has the crossing.
+        /// </summary>
+        [Fact]
+        public void ANewSetsDiagramShowsItsLegsAndItsDiagonalCrossingBoxIsSavedAndShown()
+        {
+            string root = ResourceKeysTests.RepoRoot();
+            string legs = Regex.Match(File.ReadAllText(Path.Combine(root, "src", "UI", "Controls", "SiteDisplay2.cs")),
+                @"IsForVolumeBinSiteVolumeInputDisplay is true\)[^}]*new Binding\(""SiteVolumeBin\.(\w+)""").Groups[1].Value;
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            XElement box = XDocument.Load(Path.Combine(root, "src", "UI", "Windows", "SiteVolumeStoreWindows", "SiteVolumeBinPedestrianMovementsDialog.xaml")).Descendants()
+                .Single(e => (string)e.Attribute(x + "Name") == "checkboxShowDiagonalCrossingMovement");
+            Assert.Equal("{Binding SiteVolumeBin.MovementPedDiagonalCrossing, ElementName=dialog}", (string)box.Attribute("DataContext"));
+            Assert.Equal("{Binding Exists, NotifyOnSourceUpdated=True}", (string)box.Attribute("IsChecked"));
+
+            SiteVolumeBin bin = AddVolumeSets(enumSIVolumeDataMethods.Volume, 1).Single();
+            foreach (SiteVolumeMovVehOD od in bin.VolumeMovVehODs)
+                EnterInForm(bin.VolumeDataMethod, od, Class(od, 1), Class(od, 2));
+            var diagram = ((IEnumerable<SiteVolumeLeg>)typeof(SiteVolumeBin).GetProperty(legs).GetValue(bin)).ToList();
+            Assert.Equal(new[] { enumSILegOrientations.South, enumSILegOrientations.East, enumSILegOrientations.North, enumSILegOrientations.West }.OrderBy(o => o), diagram.Select(l => l.Orientation));
+            Assert.Empty(bin.SortedLegsWithExistingPeds);
+            Assert.All(diagram, l => Assert.Equal(new[] { 320.0, 320.0, 320.0 }, l.SortedVisibleVolVehODs.Select(od => od.Total_volume)));
+
+            bin.MovementPedDiagonalCrossing.Exists = true;
+            SaveAndReopen();
+            bin = Project.SortedSiteVolumeBins.Single();
+            Assert.True(bin.MovementPedDiagonalCrossing.Exists);
+            var site = new Site(0, SIResourceManager.StandardLeftModel, bin, false);
+            site.AddPedestrianDataForVolumeDialogs(bin);
+            Assert.True(site.HasRunningPedDiagonal);
         }
     }
 }

@@ -296,7 +296,7 @@ namespace RALTELOR.Tests.Windows
         public void VolumeSetVolumesEditsMarkTheirDialogsEdited()
         {
             const string volumes = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml", peds = "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinPedestrianMovementsDialog.xaml";
-            Assert.Empty(SilentBindings(volumes, "Volume"));
+            Assert.Empty(SilentBindings(volumes, "VolumeForSeparate", "VolumeForPercentage", "VolumeForTotalVeh", "VolumeTotalForSeparate", "VolumeTotalForPercentage", "VolumeTotalForTotalVeh"));
             Assert.Empty(SilentBindings(peds, "Volume", "PeakFlowFactor", "FlowScale", "GrowthRate", "PedMainCrossingVolumeOption", "MovementPedSlipLane.Exists"));
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             XElement[] Lists(string view) => Elements(view)
@@ -358,6 +358,56 @@ namespace RALTELOR.Tests.Windows
             Assert.All(Enum.GetNames<enumSIPedMovMainCrossingVolumeOptions>(), n => Assert.Equal(separate.Contains(n) ? enumSIPedMovMainCrossingVolumeOptions.Separate : enumSIPedMovMainCrossingVolumeOptions.Overall,
                 Enum.Parse<enumSIPedMovMainCrossingVolumeOptions>(n)));
             Assert.Equal(new[] { "Overall", "Separate" }, new[] { enumSIPedMovMainCrossingVolumeOptions.Overall, enumSIPedMovMainCrossingVolumeOptions.Separate }.Select(o => Strings.GetString("enumMainCrossingOptionPeds_" + (int)o)));
+        }
+
+        /// <summary>
+        /// Both Volumes dialogs' class and total cells bind the members of the volume form, the
+        /// paths their Quick Input names: the separate form's outside the style's triggers, the
+        /// percentage and total and vehicles forms' under a trigger on the form of the cell's
+        /// movement. Each bound member takes a value; the trigger paths read the form.
+        /// </summary>
+        [Fact]
+        public void TheVolumesDialogsCellsBindTheMembersOfTheVolumeForm()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            Dictionary<string, string> Texts(XElement style, Type record, string formPath)
+            {
+                Assert.Equal(typeof(enumSIVolumeDataMethods), formPath.Split('.').Aggregate(record, (t, p) => t.GetProperty(p).PropertyType));
+                return style.Descendants().Where(e => e.Name.LocalName == "Setter" && (string)e.Attribute("Property") == "Text").ToDictionary(
+                    s => s.Parent.Name.LocalName == "DataTrigger" ? Regex.Match((string)s.Parent.Attribute("Value"), @"^\{x:Static resources:enumSIVolumeDataMethods\.(\w+)\}$").Groups[1].Value : "Volume",
+                    s =>
+                    {
+                        string path = Regex.Match((string)s.Attribute("Value"), @"^\{Binding (\w+), NotifyOnSourceUpdated=True\}$").Groups[1].Value;
+                        Assert.True(record.GetProperty(path).CanWrite, path);
+                        if (s.Parent.Name.LocalName == "DataTrigger")
+                            Assert.Equal("{Binding " + formPath + "}", (string)s.Parent.Attribute("Binding"));
+                        return path;
+                    });
+            }
+            foreach (string view in new[] { "UI/Windows/VolumesDialog.xaml", "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml" })
+            {
+                List<XElement> elements = Elements(view);
+                XElement Style(XElement e) => e.Descendants().Single(d => d.Name.LocalName == "Style");
+                Assert.Equal(new Dictionary<string, string> { ["Volume"] = "VolumeForSeparate", ["Percentage"] = "VolumeForPercentage", ["TotalVeh"] = "VolumeForTotalVeh" },
+                    Texts(Style(elements.Single(e => (string)e.Attribute(x + "Key") == "datatemplateClassVolume")), typeof(AlroVex.SI.Data.Movement_vehicle_od_mc), "Movement_vehicle_od.Site.Volume_data_method"));
+                Assert.Equal(new Dictionary<string, string> { ["Volume"] = "VolumeTotalForSeparate", ["Percentage"] = "VolumeTotalForPercentage", ["TotalVeh"] = "VolumeTotalForTotalVeh" },
+                    Texts(Style(elements.Single(e => (string)e.Attribute(x + "Name") == "listbox_Total")), typeof(AlroVex.SI.Data.Movement_vehicle_od), "Site.Volume_data_method"));
+            }
+        }
+
+        /// <summary>
+        /// The Options dialog's "Same as Volumes dialog" box writes the user setting the displays
+        /// read to follow the Volumes dialog's form, as the signal timing box below it writes its
+        /// setting; the setting is saved with the user settings.
+        /// </summary>
+        [Fact]
+        public void SameAsVolumesDialogWritesTheSettingTheDisplaysRead()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            Match binding = Regex.Match((string)Elements("UI/Windows/InterfaceOptionsDialog.xaml").Single(e => (string)e.Attribute(x + "Name") == "CheckboxSameAsVolDialog").Attribute("IsChecked") ?? "",
+                @"^\{Binding Path=(\w+), Source=\{x:Static classes:UserSettingsManager\.Options_VolumeDisplay\}, Mode=TwoWay, NotifyOnSourceUpdated=True\}$");
+            Assert.Equal(nameof(AlroVex.SI.UI.UserSettings.Options_VolumeDisplay.IsVolDisplayMethodSameAsVolEntryMethod), binding.Groups[1].Value);
+            Assert.NotNull(typeof(AlroVex.SI.UI.UserSettings.Options_VolumeDisplay).GetProperty(binding.Groups[1].Value).GetCustomAttributes(typeof(System.Runtime.Serialization.DataMemberAttribute), false).SingleOrDefault());
         }
     }
 }
