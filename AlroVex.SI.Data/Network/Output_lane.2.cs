@@ -8,14 +8,15 @@ namespace AlroVex.SI.Data
         private Lane _Lane;
 
         /// <summary>
-        /// The lane of the leg whose outputs these are (by lane number).
+        /// The approach lane of the leg whose outputs these are (by lane number; exit lanes are
+        /// numbered apart).
         /// </summary>
         public Lane Lane
         {
             get
             {
                 if (_Lane == null)
-                    _Lane = Output_leg?.Leg?.Lanes.FirstOrDefault(l => l.Laneno == Laneno);
+                    _Lane = Output_leg?.Leg?.ApproachLanes.FirstOrDefault(l => l.Laneno == Laneno);
                 return _Lane;
             }
         }

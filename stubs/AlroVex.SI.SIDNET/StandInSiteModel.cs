@@ -24,7 +24,7 @@ using AlroVex.SI.Resources;
 
 namespace AlroVex.SI.SIDNET
 {
-    internal static class StandInSiteModel
+    internal static partial class StandInSiteModel
     {
         private const float SaturationFlow = 1800f;
         private const float DefaultDistance = 100f;
@@ -81,7 +81,7 @@ namespace AlroVex.SI.SIDNET
                 Leg approach = site.Legs.FirstOrDefault(l => l.Orientation == movement.Origin);
                 float distance = approach != null && approach.Approach_distance > 0 ? approach.Approach_distance : DefaultDistance;
                 int movementsFromLeg = Math.Max(1, flows.Keys.Count(m => m.Origin == movement.Origin));
-                float capacity = SaturationFlow * greenShare / movementsFromLeg * Math.Max(1, approach == null ? 1 : approach.Lanes.Count());
+                float capacity = SaturationFlow * greenShare / movementsFromLeg * Math.Max(1, approach == null ? 1 : approach.SortedApproachLanes.Count());
 
                 Output_movement_vehicle_od output = new Output_movement_vehicle_od
                 {
@@ -137,7 +137,7 @@ namespace AlroVex.SI.SIDNET
                     Proportion_queued = Weighted(fromLeg, m => m.Proportion_queued),
                     Stop_rate = Weighted(fromLeg, m => m.Stop_rate),
                     Travel_speed = Weighted(fromLeg, m => m.Travel_speed),
-                    Num_entry_lanes = leg.Lanes.Count(),
+                    Num_entry_lanes = leg.SortedApproachLanes.Count(),
                 };
                 outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);
                 NetworkLeg networkLeg = networkSite.NetworkLegs.FirstOrDefault(l => l.Leg == leg);
@@ -186,6 +186,7 @@ namespace AlroVex.SI.SIDNET
             if (signals)
                 WriteSequence(networkSite, outputset);
             WritePedestrians(site, outputset, signals);
+            WriteLanes(networkSite, outputset, flows);
             return total > 0;
         }
 

@@ -663,5 +663,85 @@ namespace RALTELOR.Tests.DataModel
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
         }
+
+        /// <summary>
+        /// Lane Summary and Lane Flows list each approach lane of a leg (SortedOutputApproachLanes,
+        /// found by Laneno) and, under it, its flow to each destination of the leg (Output_lane_ods,
+        /// in the order of the leg's movements); the figures follow the volumes.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIIntersectionTypes.Signalised)]
+        [InlineData(enumSIIntersectionTypes.Roundabout)]
+        [InlineData(enumSIIntersectionTypes.TwoWayStop)]
+        public void AProcessedSiteListsEachApproachLaneWithFlowsThatFollowTheVolumes(enumSIIntersectionTypes type)
+        {
+            Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            // A second approach lane from the south, for through traffic only.
+            Leg southLeg = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            foreach (Lane_approach_movement movement in southLeg.AddApproachLane(southLeg.Leg_items.Count).Lane.LaneApproach.Lane_approach_movements)
+                foreach (Lane_approach_movement_mc mc in movement.Lane_approach_movement_mcs)
+                    mc.Exists = movement.Destination == enumSILegOrientations.North;
+            List<Movement_vehicle_od> south = site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South).ToList();
+            Output_lane[] Process(double volume)
+            {
+                foreach (Movement_vehicle_od od in south)
+                {
+                    od.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = volume;
+                    od.CalculateTotalVolume();
+                }
+                site.Process();
+                SaveAndReopen();
+                site = Project.AllSites.Single();
+                south = site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South).ToList();
+                Outputset outputset = site.Outputset_Mostrecent;
+                foreach (Output_leg leg in outputset.Output_legs)
+                {
+                    Assert.Equal(leg.Leg.SortedApproachLanes.Select(l => l.Laneno), leg.SortedOutputApproachLanes.Select(l => l.Lane.Laneno));
+                    Assert.All(leg.SortedOutputApproachLanes, l => Assert.Equal(leg.Leg.SortedExistingMovVehODs.Select(m => m.Destination), l.Output_lane_ods.Select(o => o.Destination)));
+                }
+                Output_leg fromSouth = outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South);
+                Assert.Equal(volume * south.Count, fromSouth.SortedOutputApproachLanes.Sum(l => l.Flow_total), 1);
+                Assert.All(south, m => Assert.Equal(volume, fromSouth.SortedOutputApproachLanes.SelectMany(l => l.Output_lane_ods).Where(o => o.Destination == m.Destination).Sum(o => o.Flow), 1));
+                Assert.Equal(new[] { 3, 1 }, fromSouth.SortedOutputApproachLanes.Select(l => l.Output_lane_ods.Count(o => o.Flow > 0)).OrderByDescending(n => n));
+                return fromSouth.SortedOutputApproachLanes.ToArray();
+            }
+
+            Output_lane[] single = Process(200).Where(l => l.Flow_total > 0).ToArray();
+            Output_lane[] doubled = Process(400).Where(l => l.Flow_total > 0).ToArray();
+            Assert.NotEmpty(single);
+            Assert.Equal(single.Select(l => 2 * l.Flow_total), doubled.Select(l => l.Flow_total));
+            Assert.All(single.Zip(doubled), p => Assert.True(p.Second.Deg_satn > p.First.Deg_satn && p.Second.Delay_ctrl > p.First.Delay_ctrl && p.Second.Queue_maxback_percentile > p.First.Queue_maxback_percentile));
+        }
+
+        /// <summary>
+        /// The pedestrian exit effects of a roundabout leg with a staged crossing: the conflict zone
+        /// is the crossing's distance, the critical gap the time to walk it, and the exit lane
+        /// capacity falls as the crossing's pedestrians grow.
+        /// </summary>
+        [Fact]
+        public void AProcessedRoundaboutHasExitPedestrianEffectsComputedFromItsCrossing()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.Roundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            north.MovementPedStage1.Exists = north.MovementPedStage2.Exists = true;
+            north.MovementPedStage2.Crossing_distance = 7;
+            north.MovementPedStage2.Walking_speed = 1.4f;
+            Output_leg Effects(float pedestrians)
+            {
+                north.MovementPedStage2.Volume = pedestrians;
+                site.Process();
+                return site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            }
+
+            Output_leg few = Effects(100), many = Effects(400);
+            Assert.Equal(7f, many.Rou_exit_peds_conflict_zone_len);
+            Assert.Equal(5f, many.Rou_exit_peds_crit_gap, 3);
+            Assert.True(many.Rou_exit_peds_followup_hdwy > 0);
+            Assert.True(many.Rou_exit_peds_lane_capacity > 0 && many.Rou_exit_peds_lane_capacity < few.Rou_exit_peds_lane_capacity);
+        }
     }
 }
