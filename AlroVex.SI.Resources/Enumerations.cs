@@ -51,17 +51,23 @@ namespace AlroVex.SI.Data
         TwoSegment
     }
 
+    /// <summary>
+    /// Lane configurations as Lane.Configuration holds them: 0 absent, 1 normal, 2 two-segment.
+    /// </summary>
     public enum enumLaneConfiguration
     {
         kAbsent,
-        kTwoSegment,
-        Extended,
-        Normal
+        kTwoSegment = 2,
+        Extended = kTwoSegment,
+        Normal = 1
     }
 
+    /// <summary>
+    /// The Control_type of a lane that flows on without stopping (3, as Lane holds it).
+    /// </summary>
     public enum enumLaneControlType
     {
-        Continuous
+        Continuous = 3
     }
 
     public enum enumLegFlowDirection
@@ -103,8 +109,8 @@ namespace AlroVex.SI.Data
         FLOATING,
         Fixed,
         SOLO,
-        External,
-        HASP,
+        External = SOLO, // the Custom choice, as the licensing tab's custom licence file command names it
+        HASP = 4,
         Floating = FLOATING
     }
 
@@ -134,15 +140,21 @@ namespace AlroVex.SI.Data
         Ped = 11
     }
 
+    /// <summary>
+    /// Pedestrian movement types as Movement_ped.Type holds them: 2 the slip lane crossing.
+    /// </summary>
     public enum enumMovementPedTypes
     {
-        Road,
-        Walking
+        Road = 2,
+        Walking = 1
     }
 
+    /// <summary>
+    /// The diagonal crossing's pedestrian movement type (4, as Movement_ped.Type holds it).
+    /// </summary>
     public enum enumMovementType
     {
-        Restricted
+        Restricted = 4
     }
 
     public enum enumNetworkInputDialogs
@@ -173,12 +185,16 @@ namespace AlroVex.SI.Data
         origin
     }
 
+    /// <summary>
+    /// Pedestrian movement types as Movement_ped.Type holds them: 1 full, 2 slip lane, 3 staged,
+    /// 4 diagonal crossing.
+    /// </summary>
     public enum enumPedestrianCrossingType
     {
-        Diagonal,
-        Full,
-        Slip,
-        Staged
+        Diagonal = 4,
+        Full = 1,
+        Slip = 2,
+        Staged = 3
     }
 
     public enum enumPerformanceMeasure
@@ -345,9 +361,12 @@ namespace AlroVex.SI.Data
         RouteUserReportTemplate = 3
     }
 
+    /// <summary>
+    /// The coordinated option of a network site or CCG: 1 coordinated (the network cycle time).
+    /// </summary>
     public enum enumSignalCoordination
     {
-        MSignal
+        MSignal = 1
     }
 
     /// <summary>
@@ -471,9 +490,12 @@ namespace AlroVex.SI.Resources
         Slip
     }
 
+    /// <summary>
+    /// The lane type (Lane.Type) that the roundabout gap acceptance lane pages leave out: 3.
+    /// </summary>
     public enum enumLaneType
     {
-        BUS
+        BUS = 3
     }
 
     /// <summary>
@@ -490,7 +512,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumLevelOfService
     {
-        F
+        F = 6
     }
 
     public enum enumLicensingMode
@@ -533,7 +555,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumMinorLaneType
     {
-        Continuous
+        Continuous = 3
     }
 
     public enum enumModelUnits
@@ -622,11 +644,15 @@ namespace AlroVex.SI.Resources
         EmpiricalModel
     }
 
+    /// <summary>
+    /// The roundabout capacity model as the Roundabouts dialog's radios store it: 0 standard,
+    /// 1 HCM 2010, 2 HCM 2015.
+    /// </summary>
     public enum enumRouUnifiedOrCanadianModel
     {
-        HCM2015,
-        HCM2010,
-        Standard
+        HCM2015 = 2,
+        HCM2010 = 1,
+        Standard = 0
     }
 
     public enum enumRouteReportSummaryOptions
@@ -765,10 +791,14 @@ namespace AlroVex.SI.Resources
         P
     }
 
+    /// <summary>
+    /// Coordination types of a movement class: 1 coordinated by arrival type, 2 coordinated by
+    /// the percentage arriving during green.
+    /// </summary>
     public enum enumSICoordinationType
     {
-        Super,
-        Off
+        Super = 2,
+        Off = 1
     }
 
     /// <summary>
@@ -917,23 +947,30 @@ namespace AlroVex.SI.Resources
         underscore
     }
 
+    /// <summary>
+    /// The ID suffix of a copy as the Interface Options radios store it: 0 a number, 1 a letter;
+    /// None (a copy keeps its ID) is stored by no radio.
+    /// </summary>
     public enum enumSIIDSuffixOptions
     {
-        None,
-        Enabled,
-        Increment,
-        Number,
-        From_Name_Copy_of__2,
-        IDNumeric,
-        IDTextboxOnly,
-        Letter,
-        ParentheticalIncrement,
-        _1
+        None = 2,
+        Enabled = Number,
+        Increment = Number,
+        Number = 0,
+        From_Name_Copy_of__2 = Number,
+        IDNumeric = Number,
+        IDTextboxOnly = Number,
+        Letter = 1,
+        ParentheticalIncrement = Number,
+        _1 = Number
     }
 
+    /// <summary>
+    /// The slip control type of a slip lane under slip lane control (4, Slip_control_type).
+    /// </summary>
     public enum enumSIIntTypesSlip
     {
-        Slip_lane
+        Slip_lane = 4
     }
 
     public enum enumSIIntersectionSubTypes
@@ -993,8 +1030,8 @@ namespace AlroVex.SI.Resources
         SPUI = 36,
         SSDI = 37,
         SignalisedRoundabout = 38,
-        Signals = 39,
-        TWSC3L = 40,
+        Signals = Signalised, // the signalised site, as the network site output tab names it
+        TWSC3L = TwoWayStop, // the two-way stop site, as the lane summary's LOS rows name it
         TWSC4L = 41,
         T_Intersection = 42,
         TwoWaySign = 43,
@@ -1033,12 +1070,12 @@ namespace AlroVex.SI.Resources
         Optimised = 76,
         OptimisedSingle = 77,
         PB = 78,
-        PedCrossing = 79,
-        PedCrossingUnsig = 80,
+        PedCrossing = PedestrianCrossingSignalised, // as the network site output tab names it
+        PedCrossingUnsig = PedestrianCrossingUnsignalised, // as the network site output tab names it
         QR = 81,
         RestrictedZone = 82,
         RoundaboutConventional = 83,
-        RoundaboutMetered = 84,
+        RoundaboutMetered = MeteredRoundabout, // the metered roundabout, as the input report names it
         RoundaboutMetering = 85,
         RoundaboutMulti = 86,
         RoundaboutSignalised = 87,
@@ -1055,7 +1092,7 @@ namespace AlroVex.SI.Resources
         Stop_control = 98,
         TDI = 99,
         TUDI = 100,
-        TWSC = 101,
+        TWSC = TwoWayStop, // the two-way stop site, as the sign control reports name it
         Traffic_signals = Signalised, // the signalised site, as Convert names it
         TurboRoundabout = 103,
         TurboRoundaboutIntersection = 104,
@@ -1220,24 +1257,29 @@ namespace AlroVex.SI.Resources
         MergeLane
     }
 
+    /// <summary>
+    /// Lane configurations as Lane.Configuration holds them (the Geometry dialog's combo): 1
+    /// normal, 2 two-segment, 3 two-segment continuous, 4 short; Slip is what LaneConfiguration
+    /// gives a slip lane of none of these.
+    /// </summary>
     public enum enumSILaneConfigurations
     {
         None,
-        TwoSegment,
-        Normal,
-        Short,
-        Slip,
-        TwoSegmentContinuous,
-        General,
-        PapCycle,
-        LANE_DISPLAY_ONLY,
-        LeftTurnShareThrough,
-        Merge,
-        NoExit,
-        SingleSegment,
-        full,
-        NA,
-        R
+        TwoSegment = 2,
+        Normal = 1,
+        Short = 4,
+        Slip = 5,
+        TwoSegmentContinuous = 3,
+        General = 6,
+        PapCycle = 7,
+        LANE_DISPLAY_ONLY = TwoSegment, // the segment lane, as the lane change pages name it
+        LeftTurnShareThrough = TwoSegment, // the segment lane, as the lane change pages name it
+        Merge = TwoSegment, // the segment lane, as the lane change pages name it
+        NoExit = 11,
+        SingleSegment = Normal, // the full length lane, as the intersection dialog's preview names it
+        full = Normal, // the full length lane, as the lane change popup names it
+        NA = 14,
+        R = TwoSegment // the lane of two segments, as the Geometry dialog's colours name it
     }
 
     public enum enumSILaneControlTypes
@@ -1265,13 +1307,19 @@ namespace AlroVex.SI.Resources
         Signals
     }
 
+    /// <summary>
+    /// Lane types as Lane.Type holds them (the Geometry dialog's lane type combo): 0 normal, 1
+    /// bypass, 2 slip, 3 low-angle slip lane.
+    /// </summary>
     public enum enumSILaneTypes
     {
-        Shared,
-        Slip,
-        Approach,
-        SharableLeftTurnOnly,
-        ThroughOnly
+        Shared = Approach, // a normal lane, as the layout previews name it
+        Slip = 2,
+        Approach = 0,
+        SharableLeftTurnOnly = Approach,
+        ThroughOnly = Approach,
+        Bypass = 1,
+        LowAngleSlip = 3
     }
 
     public enum enumSILanesConfiguration
@@ -1646,7 +1694,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumSIMovement_ped_type
     {
-        Diagonal
+        Diagonal = 4
     }
 
     public enum enumSIMultiRouteSummaryOptions
@@ -1768,7 +1816,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumSINodePedMovTypes
     {
-        DiagonalCrossing
+        DiagonalCrossing = 4
     }
 
     public enum enumSIODTurns
@@ -1895,12 +1943,16 @@ namespace AlroVex.SI.Resources
         RunningDiagonal = Diagonal
     }
 
+    /// <summary>
+    /// Pedestrian movement types as Movement_ped.Type holds them: 1 full, 2 slip lane, 3 staged,
+    /// 4 diagonal crossing.
+    /// </summary>
     public enum enumSIPedestrianAtSignalsMovementType
     {
-        DIAGONAL,
-        FULL,
-        SLIP,
-        STAGED
+        DIAGONAL = 4,
+        FULL = 1,
+        SLIP = 2,
+        STAGED = 3
     }
 
     public enum enumSIPedestrianCrossingFillStyle
@@ -2409,26 +2461,30 @@ namespace AlroVex.SI.Resources
         PRETIMED = 1
     }
 
+    /// <summary>
+    /// Site control types as the sites and the models' rows by control type hold them: 1
+    /// signalised, 5 roundabout, 10 sign-controlled (give-way and stop sites), 11 all-way stop.
+    /// </summary>
     public enum enumSISiteControlTypes
     {
         Undefined,
         Signalised,
-        NoControls,
-        SISITECONTROLTYPES_USERGIVEN,
-        SignControl,
-        Roundabout,
-        TWSC,
-        combined_sign,
-        SMSA,
+        NoControls = Signalised, // the signalised site, as the assign network display names it
+        SISITECONTROLTYPES_USERGIVEN = Signalised, // the signalised site, as the network display names it
+        SignControl = 10,
+        Roundabout = 5,
+        TWSC = SignControl,
+        combined_sign = SignControl,
+        SMSA = 8,
         SignalisedOperating,
-        signcontrolled,
-        AWSC,
+        signcontrolled = SignControl,
+        AWSC = 11,
         DeadZone,
         SMSB,
-        Signalized,
-        TWSC_with_TWSC_MergeAnalyis,
-        TwoWay,
-        enumSISiteControlTypes_GiveWay,
+        Signalized = Signalised,
+        TWSC_with_TWSC_MergeAnalyis = SignControl,
+        TwoWay = SignControl,
+        enumSISiteControlTypes_GiveWay = SignControl,
         roundabout = Roundabout,
         signalised = Signalised,
         SignControlled = signcontrolled

@@ -291,7 +291,7 @@ namespace AlroVex.SI.Data
             folder = folder ?? SortedSiteFolders.FirstOrDefault() ?? AddNewSiteFolder();
             site.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), AllSites.Any(s => string.Equals(s.Name, site.Name, StringComparison.OrdinalIgnoreCase)) ? Math.Max(1, namingSuffixOption) : 0);
             if (AllSites.Any(s => string.Equals(s.Intersectionid, site.Intersectionid, StringComparison.OrdinalIgnoreCase)))
-                site.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
+                site.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), idSuffixOption, separatorOption);
             PlaceSite(site, folder, null);
             RaiseProjectEvent(enumSIProjectEventType.SiteAdd, site.Name, site.Position, site);
         }
@@ -306,7 +306,7 @@ namespace AlroVex.SI.Data
                 // The copy is in no network: it keeps no copy of the sequences of the site's groups.
                 clone.DeleteSequences(clone.Sequences.Where(s => s.Entity.NetworkCCG != null).ToList());
                 clone.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
-                clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
+                clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), idSuffixOption, separatorOption);
                 clone.IsNewCreated = true;
                 SiteFolder folder = targetFolder ?? site.SiteFolder;
                 PlaceSite(clone, folder, newItemPlacementOption == 0 && folder == site.SiteFolder ? site : null);
@@ -341,7 +341,7 @@ namespace AlroVex.SI.Data
                 RaiseProjectEvent(enumSIProjectEventType.SiteConvertStart, site.Name, null, null);
                 Site converted = site.ConvertTo(newType, orientation);
                 converted.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
-                converted.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
+                converted.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), idSuffixOption, separatorOption);
                 converted.IsNewCreated = true;
                 PlaceSite(converted, site.SiteFolder, newItemPlacementOption == 0 ? site : null);
                 RaiseProjectEvent(enumSIProjectEventType.SiteConvert, converted.Name, (int)newType, converted);
@@ -640,7 +640,7 @@ namespace AlroVex.SI.Data
             if (AllNetworks.Any(n => string.Equals(n.Name, network.Name, StringComparison.OrdinalIgnoreCase)))
                 network.Name = GetCopyName(network.Name, AllNetworks.Select(n => n.Name), Math.Max(1, namingSuffixOption));
             if (AllNetworks.Any(n => string.Equals(n.NetworkID, network.NetworkID, StringComparison.OrdinalIgnoreCase)))
-                network.NetworkID = GetCopyID(network.NetworkID, AllNetworks.Select(n => n.NetworkID), Math.Max(1, idSuffixOption), enumSIIDSeparatorOptions.None);
+                network.NetworkID = GetCopyID(network.NetworkID, AllNetworks.Select(n => n.NetworkID), idSuffixOption, enumSIIDSeparatorOptions.None);
             PlaceNetwork(network, folder, null);
             RaiseProjectEvent(enumSIProjectEventType.NetworkAdd, network.Name, network.Position, network);
         }
@@ -681,7 +681,7 @@ namespace AlroVex.SI.Data
                 {
                     Site clone = site.Clone(null);
                     clone.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), Math.Max(1, namingSuffixOption));
-                    clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), Math.Max(1, idSuffixOption), separatorOption);
+                    clone.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), idSuffixOption, separatorOption);
                     PlaceSite(clone, siteFolder, null);
                     siteMap.Add(site, clone);
                 }
@@ -778,7 +778,7 @@ namespace AlroVex.SI.Data
         private void NameNetworkCopy(Network clone, Network original, int namingSuffixOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
             clone.Name = GetCopyName(original.Name, AllNetworks.Select(n => n.Name), Math.Max(1, namingSuffixOption));
-            clone.NetworkID = GetCopyID(original.NetworkID, AllNetworks.Select(n => n.NetworkID), Math.Max(1, idSuffixOption), separatorOption);
+            clone.NetworkID = GetCopyID(original.NetworkID, AllNetworks.Select(n => n.NetworkID), idSuffixOption, separatorOption);
             clone.IsNewCreated = true;
             clone.UpdateModifiedInfo();
         }

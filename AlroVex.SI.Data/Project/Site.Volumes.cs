@@ -128,7 +128,7 @@ namespace AlroVex.SI.Data
             var clone = new SiteScenario(RecordCloner.Clone(scenario.Entity))
             {
                 Name = Project.GetCopyName(scenario.Name, Scenarios.Select(s => s.Name), System.Math.Max(1, (int)namingSuffixOption)),
-                ID = Project.GetCopyID(scenario.ID, Scenarios.Select(s => s.ID), System.Math.Max(1, (int)idSuffixOption), enumSIIDSeparatorOptions.None),
+                ID = Project.GetCopyID(scenario.ID, Scenarios.Select(s => s.ID), (int)idSuffixOption, enumSIIDSeparatorOptions.None),
                 Position = Scenarios.Count,
                 Analyse = false
             };

@@ -119,7 +119,7 @@ namespace AlroVex.SI.Data
         {
             var clone = new SiteVolumeBin(RecordCloner.Clone(source.Entity, new[] { nameof(source.Entity.SiteScenarioVolumeBins) }));
             clone.Name = Project.GetCopyName(source.Name, ProjectBins.Select(b => b.Name), System.Math.Max(1, (int)namingSuffixOption));
-            clone.ID = Project.GetCopyID(source.ID, ProjectBins.Select(b => b.ID), System.Math.Max(1, (int)idSuffixOption), separatorOption);
+            clone.ID = Project.GetCopyID(source.ID, ProjectBins.Select(b => b.ID), (int)idSuffixOption, separatorOption);
             List<SiteVolumeBin> sorted = SortedVolumeBins.ToList();
             AddVolumeBin(clone);
             int index = placementOption == enumSINewItemPlacementOptions.FollowClonedTemplate && sorted.Contains(source) ? sorted.IndexOf(source) + 1 : sorted.Count;

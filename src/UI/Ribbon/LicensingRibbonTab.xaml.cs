@@ -415,9 +415,9 @@ namespace AlroVex.SI.UI.Ribbon
         /// </remarks>
         private void commandApplicationSetCustomLicenseFile_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // The "Custom" choice is the SOLO method, the one under which a custom licence file is
-            // read (CustomLicenseFileChanged), and this command is enabled only in that mode.
-            e.CanExecute = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicensingMethodProperty) == enumLicensingMethod.SOLO;
+            // The "Custom" choice corresponds to enumLicensingMethod.External, and this command is
+            // enabled only in that mode.
+            e.CanExecute = (enumLicensingMethod)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.LicensingMethodProperty) == enumLicensingMethod.External;
 
         }
 

@@ -169,7 +169,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         if (!m.Movement_ped.Exists)
                             return false;
 
-                        return (m.Type != (int)enumMovementType.Restricted);
+                        return ((int)m.Type != (int)enumMovementType.Restricted);
                     });
 
                     // Signalised pedestrian movements

@@ -174,7 +174,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 }
 
                 // Ped movements
-                IEnumerable<Output_movement_ped> outputMovementPeds = outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && m.Type != (int)enumSIMovement_ped_type.Diagonal);
+                IEnumerable<Output_movement_ped> outputMovementPeds = outputset.CurrentVersionOutputMovementPeds.Where(m => m.Movement_ped.Exists && (int)m.Type != (int)enumSIMovement_ped_type.Diagonal);
 
                 #region Ped movements
                 
