@@ -663,5 +663,162 @@ namespace RALTELOR.Tests.DataModel
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
         }
+
+        /// <summary>
+        /// The message of the Geometry dialog OK's lane run checks (GeometryDialog.cs) that refuses
+        /// the leg, each lane's Configuration compared with the members the checks name; null when
+        /// the leg passes.
+        /// </summary>
+        private static string RefusedLaneRun(Leg leg)
+        {
+            var runs = new List<List<Lane>>();
+            foreach (Lane lane in leg.SortedLegItems.Where(li => li.IsLane).Select(li => li.Lane))
+            {
+                if (runs.Count == 0 || runs[^1][0].IsApproachLane != lane.IsApproachLane)
+                    runs.Add(new List<Lane>());
+                runs[^1].Add(lane);
+            }
+            bool ShortOrSlip(Lane l) => l.Configuration == (int)enumSILaneConfigurations.Short || l.Configuration == (int)enumSILaneConfigurations.Slip;
+            if (runs.Any(g => g.All(l => l.IsApproachLane && ShortOrSlip(l))))
+                return "dialogtextLaneDisciplines_ErrorMessageAllShortLanes";
+            if (runs.Any(g => g.All(l => !l.IsApproachLane && ShortOrSlip(l))))
+                return "dialogtextLaneDisciplines_ErrorMessageAllShortLanes_exit";
+            if (runs.Any(g => g.All(l => l.IsApproachLane && l.Configuration == (int)enumSILaneConfigurations.TwoSegment)))
+                return "dialogtextLaneDisciplines_ErrorMessageAll2SegLanes";
+            if (runs.Any(g => g.All(l => l.IsApproachLane && l.Configuration != (int)enumSILaneConfigurations.Normal)))
+                return "dialogtextLaneDisciplines_ErrorMessageAllShortAnd2SegLanes";
+            return null;
+        }
+
+        [Fact]
+        public void TheGeometryOKPassesNewTemplateAndConvertedSitesAndRefusesAllShortOrAllTwoSegmentApproaches()
+        {
+            // A site made with New of each type, the shipped template's site and a site converted
+            // to a two-way stop, saved and reopened, pass the OK's lane run checks; an approach of
+            // short lanes only, or of two-segment lanes only, is refused with its own message.
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.Signalised, new[] { SIResourceManager.StandardLeftModel });
+            foreach (enumSIIntersectionTypes type in Enum.GetValues<enumSIIntersectionTypes>().Where(t => t > enumSIIntersectionTypes.Signalised && t <= enumSIIntersectionTypes.SINGLELANEROUNDABOUT).Distinct())
+                Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.ConvertSites(new List<Site> { Project.AllSites.First() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            SaveAndReopen();
+
+            Assert.Equal(16, Project.AllSites.Count());
+            Assert.All(Project.AllSites.SelectMany(s => s.Legs), leg => Assert.Null(RefusedLaneRun(leg)));
+            Leg south = Project.AllSites.First().Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            south.AddApproachLane(0);
+            var messages = new List<string>();
+            foreach (int configuration in new[] { Lane.Lane_configuration.SHORT, Lane.Lane_configuration.TWO_SEGMENT })
+            {
+                foreach (Lane lane in south.ApproachLanes)
+                    lane.Configuration = configuration;
+                messages.Add(RefusedLaneRun(south));
+            }
+            Assert.Equal(new[] { "dialogtextLaneDisciplines_ErrorMessageAllShortLanes", "dialogtextLaneDisciplines_ErrorMessageAll2SegLanes" }, messages);
+            Assert.NotEqual(Strings.GetString(messages[0]), Strings.GetString(messages[1]));
+        }
+
+        [Fact]
+        public void EachLaneConfigurationAndTypePickedIsReadBackAsPicked()
+        {
+            // The Geometry combos' numbers 1 to 4 and 0 to 3 set on the approach lanes of the four
+            // legs, saved and reopened: the lane is read back as the configuration picked, only the
+            // two-segment lane prints its second segment in the input report, a slip type is a slip
+            // lane and the normal type the approach lane the slip lane checks look for.
+            Leg[] legs = AddSite().SortedLegs.ToArray();
+            for (int i = 0; i < 4; i++)
+            {
+                legs[i].ApproachLanes.Single().Configuration = i + 1;
+                legs[i].ApproachLanes.Single().Type = i;
+            }
+            SaveAndReopen();
+
+            Lane[] lanes = Project.AllSites.Single().SortedLegs.Select(l => l.ApproachLanes.Single()).ToArray();
+            Assert.Equal(new[] { enumSILaneConfigurations.Normal, enumSILaneConfigurations.TwoSegment, enumSILaneConfigurations.TwoSegmentContinuous, enumSILaneConfigurations.Short },
+                lanes.Select(l => l.LaneConfiguration));
+            Assert.Equal(new[] { false, true, false, false }, lanes.Select(l => l.Configuration == (int)AlroVex.SI.Data.enumLaneConfiguration.kTwoSegment));
+            Assert.Equal(new[] { true, false, false, false }, lanes.Select(l => l.Type == (int)enumSILaneTypes.Approach));
+            Assert.Equal(new[] { false, false, true, true }, lanes.Select(l => l.IsSlipLane));
+        }
+
+        [Fact]
+        public void TwoWayAndAllWayStopSitesTakeTheirModelsSignControlRows()
+        {
+            // New two-way and all-way stop sites, and the shipped template's two-way stop site,
+            // saved and reopened: the New sites take their model's merge parameters, Gap
+            // Acceptance's Reset finds each site's model rows, and the sign control reports' TWSC
+            // tests ("NA (TWSC)") and Gap Acceptance's sign control list take the two-way stop.
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, new[] { SIResourceManager.StandardLeftModel });
+            Project.AddNewSite(enumSIIntersectionTypes.AllWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            SaveAndReopen();
+
+            Site[] sites = Project.AllSites.ToArray();
+            Assert.All(sites, site =>
+            {
+                Assert.Contains(site.Model.Model_movement_class_sitecontroltypes, m => m.Sitecontroltype == site.Sitecontroltype && m.MC_class == 1);
+                Assert.Contains(site.Model.Model_MC_merge_param_sitecontroltypes, m => m.Sitecontroltype == site.Sitecontroltype && m.Merge_type == 1 && m.MC_class == 1);
+                Assert.True(site.IsSignControlled);
+            });
+            Assert.All(new[] { sites[0], sites[2] }, site => Assert.Equal(2, site.Movement_classes.Single(m => m.MC_class == 1).Mc_merge_params.Count));
+            Site twoWayStop = sites[0];
+            Assert.Equal(enumSIIntersectionTypes.TWSC, twoWayStop.Sitetype);
+            Assert.All(new[] { enumSISiteControlTypes.TWSC, enumSISiteControlTypes.combined_sign, enumSISiteControlTypes.TwoWay, enumSISiteControlTypes.TWSC_with_TWSC_MergeAnalyis, enumSISiteControlTypes.SignControlled },
+                name => Assert.Equal(name, twoWayStop.Sitecontroltype));
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void ImportedScenarioAndCopiedSiteIDsAreMadeUniqueUnderEachIDSuffix(int stored)
+        {
+            // Import Site Scenario's two branches under the Interface Options' stored suffix (0
+            // number, 1 letter), and the template's site added twice under it.
+            var option = (enumSIIDSuffixOptions)stored;
+            string[] ids = { "S1" };
+            string imported = option == enumSIIDSuffixOptions.Letter ? Project.GetClonedUniqueNameWithLetterSuffix("S1", ids, enumSIIDSeparatorOptions.None)
+                : option == enumSIIDSuffixOptions.Number ? Project.GetClonedUniqueName("S1", ids, enumSIIDSeparatorOptions.None) : "S1";
+            Assert.Equal(stored == 0 ? "S11" : "S1a", imported);
+
+            string template = Path.Combine(_folder, "template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositorySites.First().File_path), template);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
+            {
+                Site site = db.CurrentProject.AllSites.Single();
+                for (int i = 0; i < 2; i++)
+                    Project.AddExternalSite(site.Clone(null), site.Model, 1, Project.SortedSiteFolders.First(), stored, enumSIIDSeparatorOptions.None);
+            }
+            string[] siteIds = Project.AllSites.Select(s => s.Intersectionid).ToArray();
+            Assert.Equal(2, siteIds.Distinct().Count());
+            Assert.Equal(stored == 0, char.IsDigit(siteIds[1][^1]));
+        }
+
+        [Fact]
+        public void ASetsDiagonalCrossingTakesTheDiagonalsQuickInputAndItsScope()
+        {
+            // The set pedestrian dialog's Quick Input tells the diagonal crossing (type 4) from the
+            // legs' crossings and gives its value to the diagonal crossing of every set.
+            SiteVolumeBinFolder counts = Project.AddNewSiteVolumeBinFolder("Counts");
+            counts.AddNewVolumeBin(null);
+            counts.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = counts.SortedVolumeBins.ToArray();
+            SiteVolumeMovPed diagonal = bins[0].MovementPedDiagonalCrossing;
+            Assert.Equal((int)enumSINodePedMovTypes.DiagonalCrossing, diagonal.Type);
+            Assert.All(bins[0].VolumeLegs, l => Assert.NotEqual((int)enumSINodePedMovTypes.DiagonalCrossing, l.MovementPedFullCrossing.Type));
+            diagonal.Volume = 120;
+            ((IApplyToAllSiteVolumeBinsAllLegs)diagonal).ApplyToAllSiteVolumeBinsAllLegs(nameof(SiteVolumeMovPed.Volume));
+            Assert.All(bins, b => Assert.Equal(120, b.MovementPedDiagonalCrossing.Volume));
+
+            // The pedestrian summaries, fuel and cost pages and the Geometry dialog's OK name each
+            // crossing by its stored type.
+            SiteVolumeLeg leg = bins[0].CurrentLeg;
+            var readers = new Dictionary<SiteVolumeMovPed, Enum[]>
+            {
+                [leg.MovementPedFullCrossing] = [enumPedestrianCrossingType.Full, enumSIPedestrianAtSignalsMovementType.FULL],
+                [leg.MovementPedSlipLane] = [enumPedestrianCrossingType.Slip, enumSIPedestrianAtSignalsMovementType.SLIP, enumMovementPedTypes.Road],
+                [leg.MovementPedStage1] = [enumPedestrianCrossingType.Staged, enumSIPedestrianAtSignalsMovementType.STAGED],
+                [diagonal] = [enumPedestrianCrossingType.Diagonal, enumSIPedestrianAtSignalsMovementType.DIAGONAL, enumSIMovement_ped_type.Diagonal, enumMovementType.Restricted],
+            };
+            Assert.All(readers, r => Assert.All(r.Value, name => Assert.Equal(r.Key.Type, Convert.ToInt32(name))));
+            Assert.True(diagonal.IsDiagonal);
+        }
     }
 }

@@ -359,5 +359,73 @@ namespace RALTELOR.Tests.Windows
                 Enum.Parse<enumSIPedMovMainCrossingVolumeOptions>(n)));
             Assert.Equal(new[] { "Overall", "Separate" }, new[] { enumSIPedMovMainCrossingVolumeOptions.Overall, enumSIPedMovMainCrossingVolumeOptions.Separate }.Select(o => Strings.GetString("enumMainCrossingOptionPeds_" + (int)o)));
         }
+
+        /// <summary>
+        /// The items of the view's combo bound to the path: each item's text (the string its
+        /// resource names, where it names one) and number.
+        /// </summary>
+        private static Dictionary<string, int> ComboItems(string view, string path)
+        {
+            return Elements(view).First(e => ((string)e.Attribute("SelectedValue") ?? "").StartsWith("{Binding " + path + ",")).Elements().Where(i => i.Name.LocalName == "ComboBoxItem")
+                .ToDictionary(i => Regex.Match((string)i.Attribute("Content"), @"^\{DynamicResource (\w+)\}$") is { Success: true } key ? Strings.GetString(key.Groups[1].Value) : (string)i.Attribute("Content"),
+                    i => (int)i.Descendants().Single(t => t.Name.LocalName == "Int32"));
+        }
+
+        /// <summary>
+        /// The Geometry dialog's lane configuration and lane type and Vehicle Movement Data's
+        /// coordination type: each item's number is the option the readers' names take (the OK's
+        /// lane run and slip lane checks, the intersection preview, the input report's segment 2
+        /// columns, the lane change and gap acceptance pages, the coordination footnotes), and the
+        /// input report prints each lane configuration and type under the item's own name.
+        /// </summary>
+        [Fact]
+        public void LaneConfigurationsLaneTypesAndCoordinationTypesAreReadAsTheDialogsNumberThem()
+        {
+            var readers = new Dictionary<string, Enum[]>
+            {
+                ["Normal"] = [enumSILaneConfigurations.Normal, enumSILaneConfigurations.SingleSegment, enumSILaneConfigurations.full, AlroVex.SI.Data.enumLaneConfiguration.Normal],
+                ["Two segment"] = [enumSILaneConfigurations.TwoSegment, enumSILaneConfigurations.R, enumSILaneConfigurations.LeftTurnShareThrough, enumSILaneConfigurations.LANE_DISPLAY_ONLY,
+                    enumSILaneConfigurations.Merge, AlroVex.SI.Data.enumLaneConfiguration.kTwoSegment, AlroVex.SI.Data.enumLaneConfiguration.Extended],
+                ["Two segment continuous"] = [enumSILaneConfigurations.TwoSegmentContinuous],
+                ["Short"] = [enumSILaneConfigurations.Short],
+            };
+            Dictionary<string, int> items = ComboItems("UI/Windows/GeometryDialog.xaml", "Configuration");
+            Assert.Equal(readers.Keys, items.Keys);
+            Assert.All(readers, r => Assert.All(r.Value, o => Assert.Equal(items[r.Key], Convert.ToInt32(o))));
+            Assert.DoesNotContain((int)enumSILaneConfigurations.Slip, items.Values);
+
+            readers = new Dictionary<string, Enum[]>
+            {
+                ["Normal"] = [enumSILaneTypes.Approach, enumSILaneTypes.Shared, enumLaneTypes.Approach],
+                ["Bypass"] = [enumSILaneTypes.Bypass],
+                ["Slip"] = [enumSILaneTypes.Slip, enumLaneTypes.Slip],
+                ["Low-angle slip"] = [enumSILaneTypes.LowAngleSlip, enumLaneType.BUS],
+            };
+            items = ComboItems("UI/Windows/GeometryDialog.xaml", "Type");
+            Assert.Equal(readers.Keys, items.Keys);
+            Assert.All(readers, r => Assert.All(r.Value, o => Assert.Equal(items[r.Key], Convert.ToInt32(o))));
+
+            items = ComboItems("UI/Windows/VehicleMovementDataDialog.xaml", "Coordination_type");
+            Assert.Equal(new[] { items["Coordinated"], items["Arrival percentage"] }, new[] { (int)enumSICoordinationType.Off, (int)enumSICoordinationType.Super });
+            Assert.Equal(new[] { items["Coordinated"], items["Arrival percentage"] }, new[] { (int)enumSILegCoordinationType.Coordinated, (int)enumSILegCoordinationType.CoordinatedArrivalPercentage });
+        }
+
+        /// <summary>
+        /// The roundabout capacity model radios and the ID suffix radios of Interface Options:
+        /// each radio's number is the option its readers' name takes (the input report's model
+        /// tables, the imported scenario's and a copy's ID).
+        /// </summary>
+        [Theory]
+        [InlineData("UI/Windows/RoundaboutsDialog.xaml", "Radio_Button_Mimevia_Std", enumRouUnifiedOrCanadianModel.Standard)]
+        [InlineData("UI/Windows/RoundaboutsDialog.xaml", "Radio_Button_USHCM2010", enumRouUnifiedOrCanadianModel.HCM2010)]
+        [InlineData("UI/Windows/RoundaboutsDialog.xaml", "Radio_Button_USHCM2015", enumRouUnifiedOrCanadianModel.HCM2015)]
+        [InlineData("UI/Windows/InterfaceOptionsDialog.xaml", "Number", enumSIIDSuffixOptions.Number)]
+        [InlineData("UI/Windows/InterfaceOptionsDialog.xaml", "Letter", enumSIIDSuffixOptions.Letter)]
+        public void EachRadioIsReadAsTheOptionItNumbers(string view, string radio, Enum option)
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            XElement button = Elements(view).Single(e => e.Name.LocalName == "RadioButton" && ((string)e.Attribute(x + "Name") == radio || (string)e.Attribute("Content") == radio));
+            Assert.Equal(Convert.ToInt32(option), int.Parse(Regex.Match((string)button.Attribute("IsChecked"), @"ConverterParameter=(\d+)").Groups[1].Value));
+        }
     }
 }
