@@ -199,9 +199,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The total volume: the sum of the volumes of the existing classes.
-        /// </summary>
-        /// <summary>
         /// Raised when the total volume of the movement changes.
         /// </summary>
         public event EventHandler eventVolumeUpdated;

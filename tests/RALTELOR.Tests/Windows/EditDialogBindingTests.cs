@@ -377,7 +377,6 @@ namespace RALTELOR.Tests.Windows
                 Assert.True(typeof(AlroVex.SI.Data.Sequence).GetProperty(path).CanWrite);
             }
         }
-        }
 
         /// <summary>
         /// Both Volumes dialogs' class and total cells bind the members of the volume form, the
