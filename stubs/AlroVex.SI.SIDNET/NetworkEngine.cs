@@ -135,7 +135,9 @@ namespace AlroVex.SI.SIDNET
                 outputset.Site = networkSite.Site;
                 outputset.Entity.AssignScheme = scheme?.Entity;
                 network.AddOutputset(outputset);
-                if (!StandInSiteModel.Write(networkSite, outputset, flows(networkSite)))
+                // Under a user-given network cycle (option 2) the coordinated sites run at it.
+                int networkCycle = network.Cycle_time_option == 2 && networkSite.IsEffectiveCoordinated ? network.NetworkCycleTime : 0;
+                if (!StandInSiteModel.Write(networkSite, outputset, flows(networkSite), networkCycle))
                     Warn(string.Format("Site {0}: no movement has a volume.", networkSite.Name));
                 outputsets[networkSite] = outputset;
             }
@@ -143,7 +145,8 @@ namespace AlroVex.SI.SIDNET
         }
 
         /// <summary>
-        /// Writes the network totals of the site outputs.
+        /// Writes the network totals of the site outputs, and as the network's cycle the one its
+        /// coordinated sites ran (the longest), else the network's input.
         /// </summary>
         internal NetworkOutput WriteNetworkOutput(Network network, Route route, AssignScheme scheme, bool multiRoutes, Dictionary<NetworkSite, Outputset> outputsets)
         {
@@ -152,7 +155,8 @@ namespace AlroVex.SI.SIDNET
                 GeneratedByVersion = Version,
                 GeneratedTime_string = Now,
                 IterationsCount = 1,
-                NetworkCycleTime = network.NetworkCycleTime,
+                NetworkCycleTime = outputsets.Where(p => p.Key.IsEffectiveCoordinated && p.Value.CurrentOutputSequence != null)
+                    .Select(p => p.Value.CurrentOutputSequence.Cycle_time).DefaultIfEmpty(network.NetworkCycleTime).Max(),
                 Cycle_time_option = network.Cycle_time_option,
                 IsMultiRoutes = multiRoutes,
             };
@@ -216,17 +220,14 @@ namespace AlroVex.SI.SIDNET
                 TravelSpeed = vehicle.TravelSpeed,
             }.NetworkOutput = output;
 
-            // Pedestrians cross their leg at walking speed, waiting half a cycle at signals.
+            // Pedestrians are the demand flows of the sites' pedestrian outputs, each crossing its
+            // crossing at walking speed after its wait.
             float pedestrians = 0, pedestrianDelay = 0, pedestrianDistance = 0;
-            foreach (NetworkSite networkSite in outputsets.Keys.Where(ns => ns.Site != null))
+            foreach (Output_movement_ped crossing in outputsets.Values.SelectMany(o => o.Output_movement_peds))
             {
-                foreach (Movement_ped crossing in networkSite.Site.SortedExistingMovementPeds)
-                {
-                    pedestrians += crossing.Volume;
-                    pedestrianDistance += crossing.Volume * crossing.Crossing_distance / 1000f;
-                    if (networkSite.Site.IsSignals)
-                        pedestrianDelay += crossing.Volume * network.NetworkCycleTime / 2f / 3600f;
-                }
+                pedestrians += crossing.Demand_flow_total;
+                pedestrianDistance += crossing.Demand_flow_total * crossing.Crossing_dist / 1000f;
+                pedestrianDelay += crossing.Demand_flow_total * crossing.Delay_control_average / 3600f;
             }
             Output_network_pedestrian pedestrian = new Output_network_pedestrian
             {

@@ -45,7 +45,7 @@ namespace AlroVex.SI.SIDNET
         /// unit time are the set's (a class volume in vehicles, or in per cent of the movement's
         /// total where the set holds percentages; none for a class the set lacks).
         /// </summary>
-        private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
+        internal static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
         {
             SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
             bool vehicles = bin == null || bin.VolumeDataMethod != enumSIVolumeDataMethods.Percentage;

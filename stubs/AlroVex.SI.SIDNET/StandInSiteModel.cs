@@ -4,8 +4,10 @@
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
 // sum their movements (the site's persons by the occupancy of the movements). At signals the
-// sequence in use gets its cycle (the user-given cycle time, the sum of the user-given phase
-// times, else 90 s) shared equally among its phases, each starting with its intergreen (its
+// sequence in use gets its cycle (a coordinated site in a network of a user-given cycle runs at
+// it; else the user-given cycle time, the sum of the user-given phase times, or the cycle the
+// flows need by the practical, optimum or optimum maximum green option within its limits and
+// rounding; else 90 s) shared equally among its phases, each starting with its intergreen (its
 // yellow and all-red times). Each exit lane gets an equal share of its leg's exiting flow; a short
 // exit lane with merge analysis merges into its merge lane by gap acceptance: each of the two is
 // opposed by the other's flow times its percentage opposing (none for the merge lane at a priority
@@ -13,9 +15,10 @@
 // (critical gap - headway / 2) / 3600 s), at least the minimum departures a minute, and its delay
 // (from 3600 / capacity) and queue grow as a movement's. Each existing pedestrian movement gets
 // a demand flow rate from its volume (volume x 60 / unit time x 100 / peak flow factor x flow
-// scale / 100), that flow times its opposing pedestrian factor as its adjusted flow, and crosses
-// its crossing distance at its walking speed (else 1.2 m/s) after waiting half the cycle at
-// signals (each pedestrian queuing and stopping once there), at once elsewhere.
+// scale / 100; the volume set's figures under a set), that flow times its opposing pedestrian
+// factor as its adjusted flow, and crosses its crossing distance at its walking speed (else
+// 1.2 m/s) after waiting half the cycle at signals (each pedestrian queuing and stopping once
+// there), at once elsewhere; the site's pedestrian record sums them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,15 +38,12 @@ namespace AlroVex.SI.SIDNET
         private const float WalkingSpeed = 1.2f;
 
         /// <summary>
-        /// The volume of each class of each existing movement of the site, from its input.
+        /// The hourly flow rate of each class of each existing movement of the site, from its input
+        /// as the site alone gets it.
         /// </summary>
         internal static Dictionary<Movement_vehicle_od, Dictionary<int, double>> InputFlows(NetworkSite networkSite)
         {
-            return networkSite.Site.Movement_vehicle_ods.ToDictionary(
-                m => m,
-                m => m.Movement_vehicle_od_mcs.Where(mc => mc.Exists && mc.Movement_class != null)
-                    .GroupBy(mc => mc.Movement_class.MC_class)
-                    .ToDictionary(g => g.Key, g => g.Sum(mc => mc.Volume)));
+            return SiteEngine.Flows(networkSite.Site);
         }
 
         /// <summary>
@@ -64,9 +64,10 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// Writes the movement, leg and site outputs of the network site into the outputset, from
-        /// the flows of its movements; false when no movement has a flow.
+        /// the flows of its movements (its signals run at the network's cycle when one is given);
+        /// false when no movement has a flow.
         /// </summary>
-        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, int networkCycle = 0)
         {
             Site site = networkSite.Site;
             bool signals = site.Sitecontroltype == enumSISiteControlTypes.Signalised;
@@ -168,8 +169,8 @@ namespace AlroVex.SI.SIDNET
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Outputset = outputset;
 
-            // Persons are the vehicles times their occupancy; the site record of pedestrians holds
-            // no figures (their movements' outputs are written below).
+            // Persons are the vehicles times their occupancy; the site record of pedestrians sums
+            // their movements' outputs (written below).
             float persons = (float)flows.Sum(f => f.Value.Values.Sum() * f.Key.Occupancy);
             float occupancy = total > 0 ? persons / total : 0;
             Output_site_person person = new Output_site_person
@@ -182,24 +183,47 @@ namespace AlroVex.SI.SIDNET
                 Travel_time_total = siteOutput.Travel_time_total * occupancy,
             };
             person.Outputset = outputset;
-            new Output_site_pedestrian().Outputset = outputset;
             if (signals)
-                WriteSequence(networkSite, outputset);
+                WriteSequence(networkSite, outputset, flows, networkCycle);
             WritePedestrians(site, outputset, signals);
+            List<Output_movement_ped> peds = outputset.Output_movement_peds.ToList();
+            float pedestrians = peds.Sum(p => p.Demand_flow_total);
+            float PedAverage(Func<Output_movement_ped, float> value) => pedestrians > 0 ? peds.Sum(p => value(p) * p.Demand_flow_total) / pedestrians : 0;
+            Output_site_pedestrian sitePedestrian = new Output_site_pedestrian
+            {
+                Demand_flow_total = pedestrians,
+                Delay_control_average = PedAverage(p => p.Delay_control_average),
+                Delay_control_total = peds.Sum(p => p.Demand_flow_total * p.Delay_control_average / 3600f),
+                Queue_maxback_mean = peds.Sum(p => p.Queue_maxback_mean),
+                Queue_dist_maxback_mean = peds.Sum(p => p.Queue_dist_maxback_mean),
+                Proportion_queued = PedAverage(p => p.Proportion_queued),
+                Stop_rate = PedAverage(p => p.Stop_rate),
+                Travel_distance_average = PedAverage(p => p.Travel_distance_average),
+                Travel_distance_total = peds.Sum(p => p.Demand_flow_total * p.Travel_distance_average / 1000f),
+                Travel_time_average = PedAverage(p => p.Travel_time_average),
+                Travel_time_total = peds.Sum(p => p.Demand_flow_total * p.Travel_time_average / 3600f),
+            };
+            sitePedestrian.Level_of_service = LevelOfService(sitePedestrian.Delay_control_average);
+            sitePedestrian.Travel_speed = sitePedestrian.Travel_time_average > 0 ? sitePedestrian.Travel_distance_average / sitePedestrian.Travel_time_average * 3.6f : 0;
+            sitePedestrian.Outputset = outputset;
             return total > 0;
         }
 
         /// <summary>
         /// Writes the output of each existing pedestrian movement of the site (after the sequence,
-        /// whose cycle the pedestrians wait half of at signals).
+        /// whose cycle the pedestrians wait half of at signals). With a volume set the volume,
+        /// factors and unit time are those of the set's crossing (none where the set lacks it).
         /// </summary>
         private static void WritePedestrians(Site site, Outputset outputset, bool signals)
         {
             float wait = signals ? (outputset.Output_sequences.FirstOrDefault()?.Cycle_time ?? 0) / 2f : 0;
+            SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
             foreach (Movement_ped movement in site.SortedExistingMovementPeds)
             {
-                float flow = movement.Volume * 60f / Math.Max(1, site.Unittimeforvolumes)
-                    * (movement.Peak_flow_factor > 0 ? 100f / movement.Peak_flow_factor : 1f) * (movement.Flow_scale > 0 ? movement.Flow_scale / 100f : 1f);
+                SiteVolumeMovPed set = bin?.CurrentVersionVolumeMovPeds.FirstOrDefault(p => p.Type == movement.Type && p.StageNo == movement.Stage_no && (movement.Type == Movement_ped.TypeDiagonal || p.Origin == movement.Origin));
+                float peakFactor = set?.PeakFlowFactor ?? movement.Peak_flow_factor, flowScale = set?.FlowScale ?? movement.Flow_scale;
+                float flow = (bin == null ? movement.Volume : set?.Volume ?? 0) * 60f / Math.Max(1, bin?.UnitTimeForVolumes ?? site.Unittimeforvolumes)
+                    * (peakFactor > 0 ? 100f / peakFactor : 1f) * (flowScale > 0 ? flowScale / 100f : 1f);
                 float time = movement.Crossing_distance / (movement.Walking_speed > 0 ? movement.Walking_speed : WalkingSpeed) + wait;
                 new Output_movement_ped
                 {
@@ -236,14 +260,17 @@ namespace AlroVex.SI.SIDNET
         /// phases (by position among the network site's sequences and the sequence's phases, as
         /// the outputs find their sequence and phases).
         /// </summary>
-        private static void WriteSequence(NetworkSite networkSite, Outputset outputset)
+        private static void WriteSequence(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, int networkCycle)
         {
             Sequence sequence = SequenceInUse(networkSite);
             if (sequence == null)
                 return;
             List<Phase> phases = sequence.SortedPhases.ToList();
-            bool phaseTimesGiven = sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) > 0;
-            int cycle = sequence.Cycle_time_option == 2 ? (int)sequence.Usergiven_cycle_time : phaseTimesGiven ? phases.Sum(p => (int)p.Phase_time) : 0;
+            bool phaseTimesGiven = networkCycle <= 0 && sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) > 0;
+            int cycle = networkCycle > 0 ? networkCycle : sequence.Cycle_time_option == 2 ? (int)sequence.Usergiven_cycle_time : phaseTimesGiven ? phases.Sum(p => (int)p.Phase_time) : 0;
+            float maxGreenPercent = 0;
+            if (networkCycle <= 0 && sequence.Cycle_time_option is 0 or 1 or 4)
+                cycle = CycleTime(networkSite.Site, sequence, phases, flows, out maxGreenPercent);
             if (cycle <= 0)
                 cycle = DefaultCycleTime;
 
@@ -255,6 +282,7 @@ namespace AlroVex.SI.SIDNET
                 Cycle_time_practical = cycle,
                 Cycle_time_minimum = cycle,
                 Cycle_time_maximum = cycle,
+                Max_green_percent = maxGreenPercent,
             };
             outputSequence.Outputset = outputset;
 
@@ -283,6 +311,48 @@ namespace AlroVex.SI.SIDNET
                 outputPhase.Output_sequence = outputSequence;
                 start += time;
             }
+        }
+
+        /// <summary>
+        /// The cycle of the sequence's practical (0), optimum (1) or optimum maximum green (4) option
+        /// for the flows. Each phase runs the approach of the largest flow ratio (its flow over the
+        /// saturation flow of its lanes; Y sums them) and loses its intergreen and 2 s: the practical
+        /// cycle is lost time / (1 - Y / 0.9), the optimum (1.5 x lost time + 5) / (1 - Y), the upper
+        /// limit once Y reaches 0.9 or 1. It is rounded up to the practical rounding or the optimum
+        /// increment and kept within the option's limits (option 4 those of the optimum): the lower
+        /// one given by the user, else the lost time and 10 s of green a phase, and the upper one,
+        /// else 150 s. Option 4's maximum green percent is the green the flows need at a degree of
+        /// saturation of 0.9 in per cent of the green they get, rounded up to its increment and
+        /// kept within its limits (its upper one when given).
+        /// </summary>
+        private static int CycleTime(Site site, Sequence sequence, List<Phase> phases, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, out float maxGreenPercent)
+        {
+            bool practical = sequence.Cycle_time_option == 0;
+            float y = phases.Count * site.Legs.Select(l => (float)flows.Where(f => f.Key.Origin == l.Orientation).Sum(f => f.Value.Values.Sum())
+                / (SaturationFlow * Math.Max(1, l.NumApproachLanes))).DefaultIfEmpty(0).Max();
+            float lostTime = phases.Sum(p => p.Yellow_time + p.All_red_time + 2f);
+            int upper = (int)(practical ? sequence.Practical_max_cycle_time : sequence.Optimum_cycle_time_upper);
+            if (upper <= 0)
+                upper = 150;
+            int lower = practical && sequence.Practical_min_cycle_time_user ? (int)sequence.Practical_min_cycle_time
+                : !practical && sequence.Optimum_cycle_time_lower_user ? sequence.Optimum_cycle_time_lower : (int)Math.Ceiling(lostTime) + 10 * phases.Count;
+            float needed = practical ? (y < 0.9f ? lostTime / (1f - y / 0.9f) : upper) : (y < 1f ? (1.5f * lostTime + 5f) / (1f - y) : upper);
+            int cycle = Math.Min(upper, Math.Max(lower, RoundUp(needed, practical ? sequence.Practical_cycle_rounding : sequence.Optimum_cycle_time_increment)));
+
+            maxGreenPercent = 0;
+            if (sequence.Cycle_time_option == 4)
+            {
+                int percent = RoundUp(100f * y * cycle / (0.9f * Math.Max(1f, cycle - lostTime)), sequence.Optimum_max_green_percent_increment);
+                if (sequence.Optimum_max_green_percent_upper > 0)
+                    percent = Math.Min(sequence.Optimum_max_green_percent_upper, percent);
+                maxGreenPercent = Math.Max(sequence.Optimum_max_green_percent_lower, percent);
+            }
+            return cycle;
+        }
+
+        private static int RoundUp(float value, int step)
+        {
+            return step > 0 ? (int)Math.Ceiling(value / step) * step : (int)Math.Ceiling(value);
         }
 
         /// <summary>

@@ -42,17 +42,27 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
-        /// A signalised site with a west and an east leg and a west-to-east movement of cars.
+        /// A signalised site with a west leg of one approach lane and an east leg of one exit lane,
+        /// and a west-to-east movement of cars (volumes per hour).
         /// </summary>
         private static void AddSite(Records.Project project, string name, double volume)
         {
             Records.SiteFolder folder = project.SiteFolders.First();
-            Records.Site site = new Records.Site { Name = name, Project = project, SiteFolder = folder, Sitecontroltype = (int)enumSISiteControlTypes.Signalised };
+            Records.Site site = new Records.Site { Name = name, Project = project, SiteFolder = folder, Sitecontroltype = (int)enumSISiteControlTypes.Signalised, Unittimeforvolumes = 60 };
             Records.Movement_class car = new Records.Movement_class { MC_class = 1, Is_included = true, Site = site };
             site.Movement_classes.Add(car);
             foreach (enumSILegOrientations orientation in new[] { enumSILegOrientations.West, enumSILegOrientations.East })
-                site.Legs.Add(new Records.Leg { Orientation = (int)orientation, Approach_distance = 200, Site = site });
-            Records.Movement_vehicle_od through = new Records.Movement_vehicle_od { Origin = (int)enumSILegOrientations.West, Destination = (int)enumSILegOrientations.East, Site = site };
+            {
+                Records.Leg leg = new Records.Leg { Orientation = (int)orientation, Approach_distance = 200, Site = site };
+                Records.Lane lane = new Records.Lane();
+                if (orientation == enumSILegOrientations.West)
+                    lane.Lane_approaches.Add(new Records.Lane_approach { Lane = lane });
+                else
+                    lane.Lane_exits.Add(new Records.Lane_exit { Lane = lane });
+                leg.Leg_items.Add(new Records.Leg_item { Leg = leg, Lanes = { lane } });
+                site.Legs.Add(leg);
+            }
+            Records.Movement_vehicle_od through = new Records.Movement_vehicle_od { Origin = (int)enumSILegOrientations.West, Destination = (int)enumSILegOrientations.East, Site = site, Exists = true };
             through.Movement_vehicle_od_mcs.Add(new Records.Movement_vehicle_od_mc { Movement_class = car, Exists = true, Volume = volume, Movement_vehicle_od = through });
             site.Movement_vehicle_ods.Add(through);
             project.Sites.Add(site);
