@@ -66,5 +66,26 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(65f, through.SortedMovementVehicleLinks.Sum(l => l.GetLinkVeh(through.MovVehOD).Spare_space_remaining), 3);
             Assert.Empty(second.SiteOutputset.Output_movement_vehicle_ods.Single().SortedMovementVehicleLinks);
         }
+
+        /// <summary>
+        /// The group's and the network's headers print the network output's cycle: the one the
+        /// coordinated group ran, its sequences' 75 s under the network's program cycle (0), and
+        /// the network's own 80 s under a user-given network cycle (2), which the group runs at.
+        /// </summary>
+        [Theory]
+        [InlineData(0, 0, 75)]
+        [InlineData(2, 80, 80)]
+        public void TheNetworkAndItsGroupWriteTheCycleTheirCoordinatedSitesRan(int networkOption, int networkCycle, int ran)
+        {
+            Network network = BuildCorridor();
+            NetworkCCG ccg = GroupTheCorridor(network);
+            ccg.CoordinatedOption = 1;
+            (network.Cycle_time_option, network.NetworkCycleTime) = (networkOption, networkCycle);
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.All(ccg.SortedNetworkSites, ns => Assert.Equal(ran, ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
+            Assert.Equal(ran, network.NetworkOutput.NetworkCycleTime);
+        }
     }
 }

@@ -663,5 +663,124 @@ namespace RALTELOR.Tests.DataModel
             leg.ApplyToAllSiteVolumeBinsAllLegs("MovementPedSlipLane.Exists");
             Assert.Equal(new[] { true, true, true }, Slips());
         }
+
+        /// <summary>
+        /// The site processed alone and in a network gets the same hourly flows under a unit time
+        /// of 15 minutes, a peak flow factor of 80 % and the percentage form (the 1200 vehicles from
+        /// the south as flow rates), and the network's pedestrian total is the demand flow of the
+        /// site's pedestrian outputs.
+        /// </summary>
+        [Theory]
+        [InlineData(15, 100, enumSIVolumeDataMethods.ValuesInVehicleUnits)]
+        [InlineData(60, 80, enumSIVolumeDataMethods.ValuesInVehicleUnits)]
+        [InlineData(60, 100, enumSIVolumeDataMethods.Percentage)]
+        public void ASiteInANetworkGetsTheFlowsAndPedestrianTotalsItGetsAlone(int unitTime, float peakFlowFactor, enumSIVolumeDataMethods method)
+        {
+            Site site = AddSite();
+            site.Unittimeforvolumes = unitTime;
+            site.Volume_data_method = method;
+            foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.South))
+            {
+                Movement_vehicle_od_mc light = od.ExistingMovVehODMCs.Single(m => m.MC_class == 1);
+                light.Peak_flow_factor = peakFlowFactor;
+                if (method == enumSIVolumeDataMethods.Percentage)
+                    (light.Volume, od.Total_volume) = (100, 400);
+            }
+            Movement_ped crossing = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North).MovementPedFullCrossing;
+            (crossing.Exists, crossing.Volume, crossing.Peak_flow_factor) = (true, 50, peakFlowFactor);
+            site.Process();
+            Network network = new Network { Name = "Corridor", NetworkID = "N1" };
+            Project.NetworkFolders.First().AddNetwork(network);
+            NetworkSite networkSite = new NetworkSite(site, null);
+            network.AddNetworkSite(networkSite);
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            float[] Flows(Outputset o) => o.Output_movement_vehicle_ods.OrderBy(m => m.Origin).ThenBy(m => m.Destination).Select(m => m.Flow_total).ToArray();
+            Assert.Equal(Flows(site.Outputset_Mostrecent), Flows(networkSite.SiteOutputset));
+            Assert.Equal(1200f * 60 / unitTime * 100 / peakFlowFactor, networkSite.SiteOutputset.Output_site_vehicles.Single().Flow_total, 1);
+            Assert.Equal(50f * 60 / unitTime * 100 / peakFlowFactor, network.NetworkOutput.OutputNetworkPedestrian.DemandFlowTotal, 1);
+            Assert.Equal(networkSite.SiteOutputset.Output_movement_peds.Sum(p => p.Demand_flow_total), network.NetworkOutput.OutputNetworkPedestrian.DemandFlowTotal, 1);
+        }
+
+        /// <summary>
+        /// The practical (0), optimum (1) and optimum maximum green (4) options run a cycle within
+        /// the limits given in the phasing dialog, and option 4 writes a maximum green percent within
+        /// its range, which its headers print.
+        /// </summary>
+        [Theory]
+        [InlineData(0, 40, 70)]
+        [InlineData(1, 40, 70)]
+        [InlineData(4, 40, 70)]
+        [InlineData(0, 100, 150)]
+        [InlineData(1, 100, 150)]
+        [InlineData(4, 100, 150)]
+        public void EachCalculatedCycleTimeOptionRunsWithinItsLimits(int option, int lower, int upper)
+        {
+            Site site = AddSite();
+            Sequence sequence = site.SiteSequences.Single();
+            sequence.Cycle_time_option = option;
+            (sequence.Practical_min_cycle_time_user, sequence.Practical_min_cycle_time, sequence.Practical_max_cycle_time, sequence.Practical_cycle_rounding) = (true, lower, upper, 10);
+            (sequence.Optimum_cycle_time_lower_user, sequence.Optimum_cycle_time_lower, sequence.Optimum_cycle_time_upper, sequence.Optimum_cycle_time_increment) = (true, lower, upper, 5);
+            (sequence.Optimum_max_green_percent_lower, sequence.Optimum_max_green_percent_upper, sequence.Optimum_max_green_percent_increment) = (80, 120, 10);
+            foreach (Phase phase in sequence.Phases)
+                (phase.Yellow_time, phase.All_red_time) = (4, 2);
+
+            site.Process();
+
+            Output_sequence output = site.Outputset_Mostrecent.CurrentOutputSequence;
+            Assert.InRange(output.Cycle_time, lower, upper);
+            Assert.Equal(output.Cycle_time, output.Output_phases.Sum(p => p.Phase_time));
+            if (option == 4)
+                Assert.InRange(output.Max_green_percent, 80, 120);
+        }
+
+        /// <summary>
+        /// A site analysed with a volume set gives its crossing the set's pedestrian volume over
+        /// the set's unit time: 60 in 30 minutes is 120 an hour, where the site's own 10 in 60
+        /// minutes would be 10.
+        /// </summary>
+        [Fact]
+        public void ASiteAnalysedWithAVolumeSetHasTheSetsPedestrianDemand()
+        {
+            Site site = AddSite();
+            Movement_ped crossing = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North).MovementPedFullCrossing;
+            (crossing.Exists, crossing.Volume) = (true, 10);
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(null);
+            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
+            bin.UnitTimeForVolumes = 30;
+            SiteVolumeMovPed setCrossing = bin.VolumeLegs.Single(l => l.Orientation == enumSILegOrientations.North).MovementPedFullCrossing;
+            (setCrossing.Exists, setCrossing.Volume) = (true, 60);
+            SiteScenario scenario = site.CreateSiteScenario(enumSISiteScenarioVolumeTypes.Bin, enumSIIDSuffixOptions.Increment);
+            scenario.AddNewSiteScenarioVolumeBin(bin);
+            foreach (SiteScenario s in site.Scenarios)
+                s.Analyse = s == scenario;
+
+            site.Process();
+
+            Assert.Equal(120f, site.Outputset_Mostrecent.Output_movement_peds.Single().Demand_flow_total, 1);
+        }
+
+        /// <summary>
+        /// The pedestrian Movement Summary's total row reads the site's pedestrian record: the sum
+        /// of its rows' demand flows and their flow-weighted delay.
+        /// </summary>
+        [Fact]
+        public void TheSitePedestrianRecordSumsItsPedestrianMovements()
+        {
+            Site site = AddSite();
+            foreach ((enumSILegOrientations orientation, float volume) in new[] { (enumSILegOrientations.North, 30f), (enumSILegOrientations.East, 90f) })
+            {
+                Movement_ped crossing = site.Legs.Single(l => l.Orientation == orientation).MovementPedFullCrossing;
+                (crossing.Exists, crossing.Volume, crossing.Crossing_distance) = (true, volume, orientation == enumSILegOrientations.North ? 12 : 24);
+            }
+
+            site.Process();
+
+            List<Output_movement_ped> rows = site.Outputset_Mostrecent.Output_movement_peds.ToList();
+            Output_site_pedestrian total = site.Outputset_Mostrecent.Output_site_pedestrians.Single();
+            Assert.Equal(120f, total.Demand_flow_total, 1);
+            Assert.Equal(rows.Sum(r => r.Demand_flow_total * r.Travel_time_average) / 120f, total.Travel_time_average, 2);
+        }
     }
 }
