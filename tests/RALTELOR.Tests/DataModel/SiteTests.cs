@@ -763,7 +763,7 @@ namespace RALTELOR.Tests.DataModel
 
         /// <summary>
         /// The pedestrian Movement Summary's total row reads the site's pedestrian record: the sum
-        /// of its rows' demand flows and their flow-weighted delay.
+        /// of its rows' demand flows and their flow-weighted travel time.
         /// </summary>
         [Fact]
         public void TheSitePedestrianRecordSumsItsPedestrianMovements()
