@@ -47,7 +47,7 @@ namespace AlroVex.SI.SIDNET
         /// unit time are the set's (a class volume in vehicles under every volume form; none for a
         /// class the set lacks).
         /// </summary>
-        private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
+        internal static Dictionary<Movement_vehicle_od, Dictionary<int, double>> Flows(Site site)
         {
             SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
             double perHour = 60.0 / Math.Max(1, bin?.UnitTimeForVolumes ?? site.Unittimeforvolumes);
