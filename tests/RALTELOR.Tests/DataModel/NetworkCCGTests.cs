@@ -55,6 +55,8 @@ namespace RALTELOR.Tests.DataModel
             NetworkSite first = network.NetworkSites.Single(ns => ns.Site.Name == "First St");
             NetworkSite second = network.NetworkSites.Single(ns => ns.Site.Name == "Second St");
             Output_leg secondWest = second.SiteOutputset.Output_legs.Single(l => l.Orientation == AlroVex.SI.Resources.enumSILegOrientations.West);
+            foreach (Output_lane lane in secondWest.Output_lanes.ToList())
+                lane.Output_leg = null;
             new Output_lane { Laneno = 0, Queue_space = 120f, Queue_dist_maxback_percentile = 45f }.Output_leg = secondWest;
             new Output_lane { Laneno = 1, Queue_space = 80f, Queue_dist_maxback_percentile = 90f }.Output_leg = secondWest;
 

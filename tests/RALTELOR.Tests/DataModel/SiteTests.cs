@@ -1185,7 +1185,7 @@ namespace RALTELOR.Tests.DataModel
                 Movement_vehicle_od_mc light = od.ExistingMovVehODMCs.Single(m => m.MC_class == 1);
                 light.Peak_flow_factor = peakFlowFactor;
                 if (method == enumSIVolumeDataMethods.Percentage)
-                    (light.Volume, od.Total_volume) = (100, 400);
+                    (od.VolumeTotalForPercentage, light.VolumeForPercentage) = (light.Volume, 100);
             }
             Movement_ped crossing = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North).MovementPedFullCrossing;
             (crossing.Exists, crossing.Volume, crossing.Peak_flow_factor) = (true, 50, peakFlowFactor);
