@@ -411,6 +411,10 @@ namespace RALTELOR.Tests.Windows
                 Assert.Equal(new Dictionary<string, string> { ["Volume"] = "VolumeTotalForSeparate", ["Percentage"] = "VolumeTotalForPercentage", ["TotalVeh"] = "VolumeTotalForTotalVeh" },
                     Texts(Style(elements.Single(e => (string)e.Attribute(x + "Name") == "listbox_Total")), typeof(AlroVex.SI.Data.Movement_vehicle_od), "Site.Volume_data_method"));
             }
+            // The Volumes view's edit cells of a site and of a set take vehicles, with the light vehicles the remainder.
+            Assert.All(new[] { "VolumeSlidePanelEditLegTemplate", "VolumeSlidePanelEditSiteVolumeBinLegTemplate" }, key => Assert.Equal(new[] { "VolumeForTotalVeh", "VolumeTotalForTotalVeh" },
+                Elements("UI/Windows/SlidePanels/Site/SiteVolumesSlidePanel.xaml").Single(e => (string)e.Attribute(x + "Key") == key).Descendants().Where(e => e.Name.LocalName == "ValidatedNumericBox")
+                    .Select(b => Regex.Match((string)b.Attribute("Text"), @"^\{Binding (\w+), NotifyOnSourceUpdated=True\}$").Groups[1].Value)));
         }
 
         /// <summary>
