@@ -3,7 +3,8 @@
 // totals of all vehicles, of each class, of persons at one person a vehicle and of pedestrians
 // crossing at 1.2 m/s), of its routes, of a network by its routes and of an assignment scheme,
 // worked out by the plain site model of StandInSiteModel from the volumes of the network's own
-// input (or, for a scheme, from the trips it assigns to the network's routes).
+// input (or, for a scheme, from the trips it assigns to the network's routes). Under the network's
+// demand and sensitivity analysis StandInDemandAnalysis writes its runs and the selected step.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,8 +28,8 @@ namespace AlroVex.SI.SIDNET
             Run(() =>
             {
                 network.RemoveOutput(false, false);
-                Dictionary<NetworkSite, Outputset> outputsets = WriteSiteOutputs(network, null, StandInSiteModel.InputFlows);
-                WriteNetworkOutput(network, null, null, false, outputsets);
+                // Under its demand and sensitivity analysis the network's outputs are those of its selected step.
+                Dictionary<NetworkSite, Outputset> outputsets = StandInDemandAnalysis.WriteNetwork(this, network);
                 foreach (Route route in network.SortedRoutes)
                 {
                     route.RemoveOutput();
@@ -119,9 +120,10 @@ namespace AlroVex.SI.SIDNET
         }
 
         /// <summary>
-        /// Writes the outputs of each site of the network, from the flows given for its movements.
+        /// Writes the outputs of each site of the network, from the flows given for its movements
+        /// (with the saturation flow scaled by capacityScale).
         /// </summary>
-        internal Dictionary<NetworkSite, Outputset> WriteSiteOutputs(Network network, AssignScheme scheme, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows)
+        internal Dictionary<NetworkSite, Outputset> WriteSiteOutputs(Network network, AssignScheme scheme, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows, float capacityScale = 1f)
         {
             Dictionary<NetworkSite, Outputset> outputsets = new Dictionary<NetworkSite, Outputset>();
             foreach (NetworkSite networkSite in network.SortedNetworkSites.Where(ns => ns.Site != null))
@@ -135,13 +137,22 @@ namespace AlroVex.SI.SIDNET
                 outputset.Site = networkSite.Site;
                 outputset.Entity.AssignScheme = scheme?.Entity;
                 network.AddOutputset(outputset);
-                // Under a user-given network cycle (option 2) the coordinated sites run at it.
-                int networkCycle = network.Cycle_time_option == 2 && networkSite.IsEffectiveCoordinated ? network.NetworkCycleTime : 0;
-                if (!StandInSiteModel.Write(networkSite, outputset, flows(networkSite), networkCycle: networkCycle))
+                if (!WriteSite(network, networkSite, outputset, flows(networkSite), capacityScale))
                     Warn(string.Format("Site {0}: no movement has a volume.", networkSite.Name));
                 outputsets[networkSite] = outputset;
             }
             return outputsets;
+        }
+
+        /// <summary>
+        /// Writes the outputs of a site of the network into the outputset from the flows of its
+        /// movements (with the saturation flow scaled by capacityScale); false when none has a flow.
+        /// </summary>
+        internal static bool WriteSite(Network network, NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale)
+        {
+            // Under a user-given network cycle (option 2) the coordinated sites run at it.
+            int networkCycle = network.Cycle_time_option == 2 && networkSite.IsEffectiveCoordinated ? network.NetworkCycleTime : 0;
+            return StandInSiteModel.Write(networkSite, outputset, flows, capacityScale, networkCycle);
         }
 
         /// <summary>

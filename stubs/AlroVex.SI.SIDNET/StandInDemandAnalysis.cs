@@ -11,7 +11,12 @@
 // from its lower to its upper value. A constant factor or number of years applied is the one step.
 // The selected step is the last whose degree of saturation stays within the practical degree of
 // saturation of 0.9 (the one of the movements' spare capacity), else the first. Pedestrian volumes
-// are not scaled.
+// are not scaled. A network under its own analysis option runs each step for all its sites as the
+// network engine runs them, and writes each site a graph tuple for the network's results target
+// (vehicles, pedestrians or persons), the network a graph tuple of their totals (the worst of
+// their degrees of saturation, queues and worst delays, averages weighted by their flows), the
+// selected step (whose test takes the highest degree of saturation of its sites) in the network
+// output, and the sites' and network's outputs at that step.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,8 +47,8 @@ namespace AlroVex.SI.SIDNET
             {
                 // Each step runs on an output set of its own, which no site holds.
                 Outputset run = new Outputset();
-                StandInSiteModel.Write(networkSite, run, FlowsAt(site, outputset.Analysis_method, step, flows), CapacityScale(analysis, outputset.Analysis_method, step));
-                WriteTuple(site, run, step).Outputset = outputset;
+                StandInSiteModel.Write(networkSite, run, FlowsAt(site, analysis, outputset.Analysis_method, step, flows), CapacityScale(analysis, outputset.Analysis_method, step));
+                WriteTuple(site.ResultTarget_DemandSensitivity, run, step).Outputset = outputset;
                 if (step == steps[0] || (run.OutputSiteVehicle?.Deg_satn ?? 0) <= PracticalDegreeOfSaturation)
                     selected = step;
             }
@@ -60,7 +65,74 @@ namespace AlroVex.SI.SIDNET
                     new Output_analysis_flow_scale { Largest_movement_flow_scale = selected }.Outputset = outputset;
                     break;
             }
-            return StandInSiteModel.Write(networkSite, outputset, FlowsAt(site, outputset.Analysis_method, selected, flows), CapacityScale(analysis, outputset.Analysis_method, selected));
+            return StandInSiteModel.Write(networkSite, outputset, FlowsAt(site, analysis, outputset.Analysis_method, selected, flows), CapacityScale(analysis, outputset.Analysis_method, selected));
+        }
+
+        /// <summary>
+        /// Writes the outputs of the network's sites and the network output, whose analysis method
+        /// is the network's analysis option, with the runs of its analysis; the outputs are those
+        /// of the selected step. Returns the sites' output sets.
+        /// </summary>
+        internal static Dictionary<NetworkSite, Outputset> WriteNetwork(NetworkEngine engine, Network network)
+        {
+            Analysis analysis = network.AnalysisData;
+            int method = analysis.Analysis_option;
+            List<float> steps = Steps(analysis, method);
+            if (steps == null)
+            {
+                Dictionary<NetworkSite, Outputset> standard = engine.WriteSiteOutputs(network, null, StandInSiteModel.InputFlows);
+                engine.WriteNetworkOutput(network, null, null, false, standard);
+                return standard;
+            }
+
+            // The network's results are for its vehicles (1), pedestrians (2) or persons (3), as a
+            // site's are.
+            Result_target target = new Result_target { Option = network.NetworkResultTarget_DemandSensitivity?.Option ?? 1 };
+            List<NetworkSite> sites = network.SortedNetworkSites.Where(ns => ns.Site != null).ToList();
+            Dictionary<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows = sites.ToDictionary(ns => ns, StandInSiteModel.InputFlows);
+            List<(NetworkSite Site, Output_graph_tuple Tuple)> siteTuples = new List<(NetworkSite, Output_graph_tuple)>();
+            List<Output_network_graph_tuple> networkTuples = new List<Output_network_graph_tuple>();
+            float selected = steps[0];
+            foreach (float step in steps)
+            {
+                // Each step runs on output sets of their own, which no network holds.
+                List<Outputset> runs = new List<Outputset>();
+                List<Output_graph_tuple> tuples = new List<Output_graph_tuple>();
+                foreach (NetworkSite networkSite in sites)
+                {
+                    Outputset run = new Outputset();
+                    NetworkEngine.WriteSite(network, networkSite, run, FlowsAt(networkSite.Site, analysis, method, step, flows[networkSite]), CapacityScale(analysis, method, step));
+                    runs.Add(run);
+                    tuples.Add(WriteTuple(target, run, step));
+                    siteTuples.Add((networkSite, tuples.Last()));
+                }
+                networkTuples.Add(WriteNetworkTuple(runs, tuples, step));
+                if (step == steps[0] || runs.Select(r => r.OutputSiteVehicle?.Deg_satn ?? 0).DefaultIfEmpty(0).Max() <= PracticalDegreeOfSaturation)
+                    selected = step;
+            }
+
+            Dictionary<NetworkSite, Outputset> outputsets = engine.WriteSiteOutputs(network, null, ns => FlowsAt(ns.Site, analysis, method, selected, flows[ns]), CapacityScale(analysis, method, selected));
+            NetworkOutput output = engine.WriteNetworkOutput(network, null, null, false, outputsets);
+            output.Analysis_method = method;
+            switch (method)
+            {
+                case (int)enumSIAnalysisOptions.Sensitivity:
+                    output.Selected_parameter_scale = selected;
+                    break;
+                case (int)enumSIAnalysisOptions.DesignLife:
+                    output.Selected_future_year = (int)selected;
+                    break;
+                case (int)enumSIAnalysisOptions.FlowScale:
+                    output.Largest_movement_flow_scale = selected;
+                    break;
+            }
+            foreach (Output_network_graph_tuple tuple in networkTuples)
+                tuple.NetworkOutput = output;
+            foreach (Outputset outputset in outputsets.Values)
+                outputset.Analysis_method = method;
+            foreach ((NetworkSite networkSite, Output_graph_tuple tuple) in siteTuples)
+                tuple.Outputset = outputsets[networkSite];
+            return outputsets;
         }
 
         /// <summary>
@@ -99,18 +171,19 @@ namespace AlroVex.SI.SIDNET
         }
 
         /// <summary>
-        /// The flows of the movements at the step: scaled by a flow scale or the demand flow
-        /// scale of a sensitivity, grown over the years of a design life by each class's growth
-        /// rate (that of the analysed volume set when the site has one).
+        /// The flows of the movements at the step of the analysis (the site's or its network's):
+        /// scaled by a flow scale or the demand flow scale of a sensitivity, grown over the years
+        /// of a design life by each class's growth rate (that of the analysed volume set when the
+        /// site has one).
         /// </summary>
-        private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> FlowsAt(Site site, int method, float step, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        private static Dictionary<Movement_vehicle_od, Dictionary<int, double>> FlowsAt(Site site, Analysis analysis, int method, float step, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
         {
-            if (method == (int)enumSIAnalysisOptions.FlowScale || (method == (int)enumSIAnalysisOptions.Sensitivity && site.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale))
+            if (method == (int)enumSIAnalysisOptions.FlowScale || (method == (int)enumSIAnalysisOptions.Sensitivity && analysis.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale))
                 return flows.ToDictionary(f => f.Key, f => f.Value.ToDictionary(c => c.Key, c => c.Value * step / 100.0));
             if (method != (int)enumSIAnalysisOptions.DesignLife)
                 return flows;
 
-            bool linear = site.AnalysisData.DesignLife.Growth_model == 0;
+            bool linear = analysis.DesignLife.Growth_model == 0;
             SiteVolumeBin bin = site.SelectedSiteScenario?.SelectedVolumeBin;
             return flows.ToDictionary(f => f.Key, f => f.Value.ToDictionary(c => c.Key, c =>
             {
@@ -132,13 +205,12 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// The graph tuple of a run at the step: the totals of the site's vehicles, persons and
-        /// pedestrians, and the figures of what the site's results are for (its result target:
+        /// pedestrians, and the figures of what the results are for (the result target:
         /// 1 vehicles, 2 pedestrians, 3 persons, 4 the lane's approach, 5 a movement, 6 a
         /// pedestrian movement, 7 an approach).
         /// </summary>
-        private static Output_graph_tuple WriteTuple(Site site, Outputset run, float step)
+        private static Output_graph_tuple WriteTuple(Result_target target, Outputset run, float step)
         {
-            Result_target target = site.ResultTarget_DemandSensitivity;
             Output_site_vehicle vehicles = run.OutputSiteVehicle;
             Output_site_person persons = run.OutputSitePerson;
             List<Output_movement_vehicle_od> movements = run.Output_movement_vehicle_ods.ToList();
@@ -236,6 +308,68 @@ namespace AlroVex.SI.SIDNET
             tuple.SpeedEfficiency = Weighted(m => m.SpeedEfficiency);
             tuple.Travel_speed = travelTime > 0 ? ofTarget.Sum(m => Flow(m) * m.Travel_distance_average) / travelTime * 3.6f : 0;
             tuple.Level_of_service = StandInSiteModel.LevelOfService(tuple.Delay_control_average);
+            return tuple;
+        }
+
+        /// <summary>
+        /// The network's graph tuple of a step from its sites' runs and their tuples: flows and
+        /// totals summed, the worst of the degrees of saturation, queues and worst delays, the
+        /// average delay, stop rate, speed and speed efficiency weighted by the sites' flows, and
+        /// the vehicles' and pedestrians' average delays from their totals.
+        /// </summary>
+        private static Output_network_graph_tuple WriteNetworkTuple(List<Outputset> runs, List<Output_graph_tuple> sites, float step)
+        {
+            float flow = sites.Sum(t => t.Demand_flow_total);
+            float Weighted(Func<Output_graph_tuple, float> value) => flow > 0 ? sites.Sum(t => t.Demand_flow_total * value(t)) / flow : 0;
+            float Worst(Func<Output_graph_tuple, float> value) => sites.Select(value).DefaultIfEmpty(0).Max();
+            float vehicleFlow = runs.Sum(r => r.OutputSiteVehicle?.Flow_total ?? 0);
+            float pedFlow = sites.Sum(t => t.Demand_flow_total_ped);
+
+            Output_network_graph_tuple tuple = new Output_network_graph_tuple
+            {
+                X_value = step,
+                Cycle_time = Worst(t => t.Cycle_time),
+                Demand_flow_total = flow,
+                Arrival_flow_total = sites.Sum(t => t.Arrival_flow_total),
+                Demand_flow_total_person = sites.Sum(t => t.Demand_flow_total_person),
+                Arrival_flow_total_person = sites.Sum(t => t.Arrival_flow_total_person),
+                Demand_flow_total_ped = pedFlow,
+                Capacity_effective = sites.Sum(t => t.Capacity_effective),
+                Deg_satn = Worst(t => t.Deg_satn),
+                Practical_spare_capacity = sites.Select(t => t.Practical_spare_capacity).DefaultIfEmpty(0).Min(),
+                Delay_control_average = Weighted(t => t.Delay_control_average),
+                Delay_stopline_average = Weighted(t => t.Delay_stopline_average),
+                Delay_control_average_worstmov = Worst(t => t.Delay_control_average_worstmov),
+                Delay_control_average_worstlane = Worst(t => t.Delay_control_average_worstlane),
+                Delay_control_average_worstmov_ped = Worst(t => t.Delay_control_average_worstmov_ped),
+                Delay_control_average_worstmov_person = Worst(t => t.Delay_control_average_worstmov_person),
+                Queue_maxback_percentile = Worst(t => t.Queue_maxback_percentile),
+                Queue_dist_maxback_percentile = Worst(t => t.Queue_dist_maxback_percentile),
+                Stop_rate = Weighted(t => t.Stop_rate),
+                Prop_queued_veh = Weighted(t => t.Prop_queued_veh),
+                Prop_queued_person = Weighted(t => t.Prop_queued_person),
+                SpeedEfficiency = Weighted(t => t.SpeedEfficiency),
+                Travel_speed = Weighted(t => t.Travel_speed),
+                Delay_control_total_veh = sites.Sum(t => t.Delay_control_total_veh),
+                Delay_control_total_person = sites.Sum(t => t.Delay_control_total_person),
+                Delay_control_total_ped = sites.Sum(t => t.Delay_control_total_ped),
+                Total_stops_veh = sites.Sum(t => t.Total_stops_veh),
+                Total_stops_person = sites.Sum(t => t.Total_stops_person),
+                Total_stops_ped = sites.Sum(t => t.Total_stops_ped),
+                Travel_dist_total_veh = sites.Sum(t => t.Travel_dist_total_veh),
+                Travel_dist_total_person = sites.Sum(t => t.Travel_dist_total_person),
+                Travel_dist_total_ped = sites.Sum(t => t.Travel_dist_total_ped),
+                Travel_time_total_veh = sites.Sum(t => t.Travel_time_total_veh),
+                Travel_time_total_person = sites.Sum(t => t.Travel_time_total_person),
+                Travel_time_total_ped = sites.Sum(t => t.Travel_time_total_ped),
+                Fuel_consumption_total = sites.Sum(t => t.Fuel_consumption_total),
+                Carbon_dioxide_total = sites.Sum(t => t.Carbon_dioxide_total),
+            };
+            tuple.Delay_control_average_veh = vehicleFlow > 0 ? tuple.Delay_control_total_veh * 3600f / vehicleFlow : 0;
+            tuple.Delay_control_average_ped = pedFlow > 0 ? tuple.Delay_control_total_ped * 3600f / pedFlow : 0;
+            tuple.Level_of_service = StandInSiteModel.LevelOfService(tuple.Delay_control_average);
+            tuple.Level_of_service_veh = StandInSiteModel.LevelOfService(tuple.Delay_control_average_veh);
+            tuple.Level_of_service_ped = StandInSiteModel.LevelOfService(tuple.Delay_control_average_ped);
             return tuple;
         }
     }

@@ -216,5 +216,49 @@ namespace RALTELOR.Tests.DataModel
                 Assert.True(network.HasNoCoordinatedSiteorCCG);
             }
         }
+
+        /// <summary>
+        /// A network processed under its sensitivity (saturation flow 50-150 % by 25), design life
+        /// (5 years at 10 % growth) or flow scale (100-200 %) analysis writes its option as the
+        /// output's method, a network graph tuple per step (its flow the sum of the sites' tuples,
+        /// which the network-site Graphs page reads), the selected step the headers print (the
+        /// last where First St's 600 veh/h stay within 0.9 of its 810) and its outputs at it.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIAnalysisOptions.Sensitivity, new float[] { 50, 75, 100, 125, 150 }, new float[] { 1000, 1000, 1000, 1000, 1000 }, 150)]
+        [InlineData(enumSIAnalysisOptions.DesignLife, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 1000, 1100, 1200, 1300, 1400, 1500 }, 2)]
+        [InlineData(enumSIAnalysisOptions.FlowScale, new float[] { 100, 110, 120, 130, 140, 150, 160, 170, 180, 190, 200 }, new float[] { 1000, 1100, 1200, 1300, 1400, 1500, 1600, 1700, 1800, 1900, 2000 }, 120)]
+        public void ANetworkDemandAndSensitivityAnalysisWritesItsRunsAndTheStepTheHeadersPrint(enumSIAnalysisOptions option, float[] steps, float[] flows, float selected)
+        {
+            Network network = BuildCorridor();
+            network.SetDefaultValuesFromModel();
+            network.NetworkResultTarget_DemandSensitivity.Option = 1;
+            Analysis analysis = network.AnalysisData;
+            analysis.Analysis_option = (int)option;
+            (analysis.SelectedSensitivityGroup.Lower, analysis.SelectedSensitivityGroup.Upper, analysis.SelectedSensitivityGroup.Increment) = (50, 150, 25);
+            analysis.DesignLife.Years = 5;
+            (analysis.Flowscale.Lower, analysis.Flowscale.Upper) = (100, 200);
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                networkSite.Site.SortedExistingMovVehODs.Single().ExistingMovVehODMCs.Single().Growth_rate = 10;
+
+            new NetworkEngine().Process(network);
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                network = reopened.CurrentProject.AllNetworks.Single();
+                NetworkOutput output = network.NetworkOutput;
+                Assert.Equal((int)option, output.Analysis_method);
+                List<Output_network_graph_tuple> runs = output.Output_network_graph_tuples.OrderBy(t => t.X_value).ToList();
+                Assert.Equal(steps, runs.Select(t => t.X_value));
+                Assert.Equal(flows, runs.Select(t => (float)Math.Round(t.Demand_flow_total)));
+                Assert.Equal(steps.Length, runs.Select(t => (t.Deg_satn, t.Delay_control_average)).Distinct().Count());
+                Assert.Equal(runs.Select(t => t.Demand_flow_total), runs.Select(t => network.NetworkSites.Sum(ns => ns.SiteOutputset.Output_graph_tuples.Single(g => g.X_value == t.X_value).Demand_flow_total)));
+                Assert.Equal(selected, option == enumSIAnalysisOptions.Sensitivity ? output.Selected_parameter_scale
+                    : option == enumSIAnalysisOptions.DesignLife ? output.Selected_future_year : output.Largest_movement_flow_scale);
+                Assert.Equal(runs.Single(t => t.X_value == selected).Demand_flow_total, output.OutputNetworkVehicle.DemandFlowTotal, 1);
+            }
+        }
     }
 }
