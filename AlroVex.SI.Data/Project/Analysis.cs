@@ -59,7 +59,10 @@ namespace AlroVex.SI.Data
         }
 
         public int Analysis_option { get => Entity.Analysis_option; set => Set(Entity.Analysis_option, value, v => Entity.Analysis_option = v, nameof(Analysis_option)); }
-        public int Selected_sensitivity_groupno { get => Entity.Selected_sensitivity_groupno; set => Set(Entity.Selected_sensitivity_groupno, value, v => Entity.Selected_sensitivity_groupno = v, nameof(Selected_sensitivity_groupno)); }
+        /// <summary>
+        /// The group the analysis varies; a change tells the views of the selected group too.
+        /// </summary>
+        public int Selected_sensitivity_groupno { get => Entity.Selected_sensitivity_groupno; set => Set(Entity.Selected_sensitivity_groupno, value, v => { Entity.Selected_sensitivity_groupno = v; SendPropertyChanged(nameof(SelectedSensitivityGroup)); }, nameof(Selected_sensitivity_groupno)); }
 
         /// <summary>
         /// The design life settings; an analysis gets them the first time they are asked for.

@@ -17,6 +17,11 @@ namespace AlroVex.SI.Data
         {
         }
 
+        /// <summary>
+        /// The parameter the group varies (1 the demand flow scale), which the analysis and the
+        /// old file import read and write under this name.
+        /// </summary>
+        public int Selected_parameter { get => Entity.Selected_parameter; set => Set(Entity.Selected_parameter, value, v => Entity.Selected_parameter = v, nameof(Selected_parameter)); }
         public float Lower { get => Entity.Lower; set => Set(Entity.Lower, value, v => Entity.Lower = v, nameof(Lower)); }
         public float Upper { get => Entity.Upper; set => Set(Entity.Upper, value, v => Entity.Upper = v, nameof(Upper)); }
         public float Increment { get => Entity.Increment; set => Set(Entity.Increment, value, v => Entity.Increment = v, nameof(Increment)); }

@@ -1283,5 +1283,27 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(120f, total.Demand_flow_total, 1);
             Assert.Equal(rows.Sum(r => r.Demand_flow_total * r.Travel_time_average) / 120f, total.Travel_time_average, 2);
         }
+
+        /// <summary>
+        /// A sensitivity of the demand flow scale, the parameter entered where Demand &amp;
+        /// Sensitivity binds it (the selected group's Selected_parameter): its runs are at the
+        /// scaled flows, and the site reopened keeps the parameter the reports name.
+        /// </summary>
+        [Fact]
+        public void ASensitivityOfTheDemandFlowScaleEnteredInTheDialogRunsAtTheScaledFlows()
+        {
+            Site site = AddSite();
+            Analysis analysis = site.AnalysisData;
+            analysis.Analysis_option = (int)enumSIAnalysisOptions.Sensitivity;
+            (analysis.SelectedSensitivityGroup.Selected_parameter, analysis.SelectedSensitivityGroup.Lower, analysis.SelectedSensitivityGroup.Upper, analysis.SelectedSensitivityGroup.Increment)
+                = ((int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale, 50, 150, 50);
+
+            site.Process();
+            SaveAndReopen();
+
+            site = Project.AllSites.Single();
+            Assert.Equal((int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale, site.AnalysisData.SelectedSensitivityParameter);
+            Assert.Equal(new float[] { 600, 1200, 1800 }, site.Outputset_Mostrecent.Output_graph_tuples.OrderBy(g => g.X_value).Select(g => (float)Math.Round(g.Demand_flow_total)));
+        }
     }
 }

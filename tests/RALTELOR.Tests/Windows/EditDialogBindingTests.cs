@@ -499,5 +499,62 @@ namespace RALTELOR.Tests.Windows
             XElement button = Elements(view).Single(e => e.Name.LocalName == "RadioButton" && ((string)e.Attribute(x + "Name") == radio || (string)e.Attribute("Content") == radio));
             Assert.Equal(Convert.ToInt32(option), int.Parse(Regex.Match((string)button.Attribute("IsChecked"), @"ConverterParameter=(\d+)").Groups[1].Value));
         }
+
+        /// <summary>
+        /// Site and network Demand &amp; Sensitivity: the analysis method, the flow scale range or
+        /// constant factor, the selected sensitivity group's parameter, range, increment or constant
+        /// factor, the design life years, growth model or constant years, and the result target
+        /// each mark the dialog edited, and each is a writable member of the record its group binds
+        /// (the analysis's flow scale, selected sensitivity group and design life), which the
+        /// engine and the input reports read; the selected group's boxes follow the group radios.
+        /// </summary>
+        [Fact]
+        public void DemandAndSensitivityInputsMarkTheirDialogsEditedAndBindWhatTheAnalysisReads()
+        {
+            foreach (string view in new[] { "UI/Windows/DemandAndSensitivityAnalysisDialog.xaml", "UI/Windows/NetworkWindows/NetworkDemandAndSensitivityAnalysisDialog.xaml" })
+            {
+                Assert.Empty(SilentBindings(view, "Analysis_option", "Lower", "Upper", "Increment", "Constant_factor", "Is_constant_factor_applied", "Selected_parameter",
+                    "Years", "Growth_model", "Constant_num_years", "Is_constant_num_years_applied", "Option"));
+                var groups = Elements(view).Where(e => Regex.IsMatch((string)e.Attribute("DataContext") ?? "", @"^\{Binding (Flowscale|SelectedSensitivityGroup|DesignLife)\}$")).ToList();
+                Assert.Equal(3, groups.Count);
+                foreach (XElement group in groups)
+                {
+                    Type record = typeof(AlroVex.SI.Data.Analysis).GetProperty(Regex.Match((string)group.Attribute("DataContext"), @"Binding (\w+)").Groups[1].Value).PropertyType;
+                    Assert.All(group.Descendants().SelectMany(e => e.Attributes()).Select(a => Regex.Match(a.Value, @"^\{Binding (\w+),")).Where(m => m.Success),
+                        m => Assert.True(record.GetProperty(m.Groups[1].Value)?.CanWrite, record.Name + " has no writable " + m.Groups[1].Value));
+                }
+            }
+            var analysis = new AlroVex.SI.Data.Analysis();
+            List<string> changed = new List<string>();
+            analysis.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+            analysis.Selected_sensitivity_groupno = (int)AlroVex.SI.Data.enumDemandSensitivityGroups.roundaboutParameters;
+            Assert.Contains(nameof(analysis.SelectedSensitivityGroup), changed);
+        }
+
+        /// <summary>
+        /// Each Demand &amp; Sensitivity choice is numbered as its readers number it: the network's
+        /// analysis methods as the site's, its result targets as the network pages read them (and
+        /// the input report names them), the sensitivity parameter the demand flow scale the
+        /// roundabout and sign control pages test, and the growth models as the volume calculators
+        /// grow flows (0 uniform, the stand-in's linear).
+        /// </summary>
+        [Fact]
+        public void DemandAndSensitivityChoicesAreNumberedAsTheirReadersNumberThem()
+        {
+            const string site = "UI/Windows/DemandAndSensitivityAnalysisDialog.xaml", network = "UI/Windows/NetworkWindows/NetworkDemandAndSensitivityAnalysisDialog.xaml";
+            Assert.Equal(ComboItems(site, "Analysis_option"), ComboItems(network, "Analysis_option"));
+            Assert.Contains(Elements(network), e => (string)e.Attribute("DataContext") == "{Binding Network.NetworkResultTarget_DemandSensitivity, ElementName=dialog}"
+                && ((string)e.Attribute("SelectedValue") ?? "").StartsWith("{Binding Option,"));
+            Dictionary<string, int> targets = ComboItems(network, "Option");
+            Assert.Equal(new[] { (int)enumSINetworkAnalysisResultOptions.Vehicles, (int)enumSINetworkAnalysisResultOptions.Pedestrians, (int)enumSINetworkAnalysisResultOptions.Persons },
+                new[] { targets["Vehicles"], targets["Pedestrians"], targets["Persons"] });
+            Assert.All(targets, t => Assert.Equal(t.Key, Strings.GetString("dialogtextNetworkDemandAndSensitivityAnalysisFor_" + t.Value)));
+            foreach (string view in new[] { site, network })
+            {
+                Assert.Equal(new Dictionary<string, int> { ["Demand flow scale"] = (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale }, ComboItems(view, "Selected_parameter"));
+                Assert.Equal(new Dictionary<string, int> { ["Uniform"] = (int)AlroVex.SI.UI.enumVolumeCalculatorGrowthModel.Uniform, ["Compound"] = (int)AlroVex.SI.UI.enumVolumeCalculatorGrowthModel.Compound },
+                    ComboItems(view, "Growth_model"));
+            }
+        }
     }
 }
