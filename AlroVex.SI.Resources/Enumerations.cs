@@ -479,15 +479,23 @@ namespace AlroVex.SI.Resources
         EXIT
     }
 
+    /// <summary>
+    /// The Control_type of an output lane with no signal control (4, as the sibling signal
+    /// coordination lane pages test it).
+    /// </summary>
     public enum enumLaneControl
     {
-        NotSpecified
+        NotSpecified = 4
     }
 
+    /// <summary>
+    /// Lane output types of a roundabout entry lane as the outputs hold them (Lane_output_type): 1
+    /// slip, 3 merge (the sibling gap acceptance page skips 3).
+    /// </summary>
     public enum enumLaneOutputType
     {
-        Merge,
-        Slip
+        Merge = 3,
+        Slip = 1
     }
 
     /// <summary>
@@ -510,9 +518,13 @@ namespace AlroVex.SI.Resources
         enumMax_lane
     }
 
+    /// <summary>
+    /// The level of service of a continuing movement (0), for which the display pages add the
+    /// continuing movement footnote.
+    /// </summary>
     public enum enumLevelOfService
     {
-        F = 6
+        F = 0
     }
 
     public enum enumLicensingMode
@@ -603,9 +615,12 @@ namespace AlroVex.SI.Resources
         TopToBottom
     }
 
+    /// <summary>
+    /// The platoon mode of a network site output (NwSite_SignalPlatoonMode): 1 platoon dispersion.
+    /// </summary>
     public enum enumPlatoonDisp
     {
-        Yes
+        Yes = 1
     }
 
     public enum enumProjectTabs
@@ -1034,7 +1049,7 @@ namespace AlroVex.SI.Resources
         TWSC3L = TwoWayStop, // the two-way stop site, as the lane summary's LOS rows name it
         TWSC4L = 41,
         T_Intersection = 42,
-        TwoWaySign = 43,
+        TwoWaySign = TwoWayStop, // the two-way stop site, as the pedestrian crossing and default lane readers name it
         Uncontrolled = TwoWayStop, // the two-way stop site (major road), as Convert names it
         AUS = 45,
         BusConnectorOnly = 46,
@@ -1048,9 +1063,9 @@ namespace AlroVex.SI.Resources
         FlaredApproach = 54,
         GSD = 55,
         Giratory = MeteredRoundabout, // the roundabout with metering signals, as Convert names it
-        GiveWay = 57,
-        GiveWaySign = 58,
-        Give_Way_control = 59,
+        GiveWay = GivewayYield, // the give-way site, as the network site pedestrian crossing page names it
+        GiveWaySign = GivewayYield, // the give-way site, as the CCG pedestrian crossing page names it
+        Give_Way_control = GivewayYield, // the give-way site, as the route display names it
         HCM = 60,
         HCMDiverge = 61,
         HCMMerge = 62,
@@ -1083,21 +1098,21 @@ namespace AlroVex.SI.Resources
         SEG3L = 89,
         SEG4L = 90,
         SI_PLANNED_OR_DESIGN = 91,
-        SignControlled = 92,
+        SignControlled = TwoWayStop, // the two-way stop site, as the lane summary's intersection LOS names it
         SignControlledJunctionRAB = 93,
         SignalRoundabout = 94,
         SignalisedCrossing = 95,
         SingleRoadUTurnTrumpet = 96,
-        StopSign = 97,
-        Stop_control = 98,
+        StopSign = TwoWayStop, // the two-way stop site, as the CCG pedestrian crossing page names it
+        Stop_control = TwoWayStop, // the two-way stop site, as the route display names it
         TDI = 99,
         TUDI = 100,
         TWSC = TwoWayStop, // the two-way stop site, as the sign control reports name it
         Traffic_signals = Signalised, // the signalised site, as Convert names it
         TurboRoundabout = 103,
         TurboRoundaboutIntersection = 104,
-        TwoWayGive = 105,
-        TwoWayStopControl = 106,
+        TwoWayGive = GivewayYield, // the give-way site, as the site pedestrian crossing page names it
+        TwoWayStopControl = TwoWayStop, // the two-way stop site, as the route display names it
         UN = 107,
         Unknown = 108,
         Urban = 109,
@@ -1107,7 +1122,7 @@ namespace AlroVex.SI.Resources
         enumSIIntersectionTypes_Roundabout = 113,
         enumSignalisedRoundabout = 114,
         siDOUBLEROUNDABOUT = 115,
-        siGIVEWAY = 116,
+        siGIVEWAY = GivewayYield, // the give-way site, as the movement display names it
         tARM = 117,
         tSignals = 118,
         x100FreewayRamp = 119,
@@ -2681,9 +2696,13 @@ namespace AlroVex.SI.Resources
         SignalOffsetReferenceAndRoutes = 0
     }
 
+    /// <summary>
+    /// The network's signal offset option: 0 by the offset routes, 1 by the network
+    /// specification (the option a network without valid offset routes takes).
+    /// </summary>
     public enum enumSignalOffsetOption
     {
-        NetworkSpecification
+        NetworkSpecification = 1
     }
 
     /// <summary>

@@ -1283,5 +1283,22 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(120f, total.Demand_flow_total, 1);
             Assert.Equal(rows.Sum(r => r.Demand_flow_total * r.Travel_time_average) / 120f, total.Travel_time_average, 2);
         }
+
+        [Fact]
+        public void GiveWayAndTwoWayStopSitesAreReadUnderTheNamesTheirReadersGive()
+        {
+            // New give-way and two-way stop sites, saved and reopened: the pedestrian crossing
+            // pages, the route and movement displays, the default lanes and the lane summary's
+            // intersection LOS name each site's stored type.
+            foreach (enumSIIntersectionTypes type in new[] { enumSIIntersectionTypes.GivewayYield, enumSIIntersectionTypes.TwoWayStop })
+                Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            SaveAndReopen();
+
+            Site[] sites = Project.AllSites.ToArray();
+            Assert.All(new[] { enumSIIntersectionTypes.GiveWay, enumSIIntersectionTypes.GiveWaySign, enumSIIntersectionTypes.Give_Way_control, enumSIIntersectionTypes.TwoWayGive, enumSIIntersectionTypes.siGIVEWAY },
+                name => Assert.Equal(name, sites[0].Sitetype));
+            Assert.All(new[] { enumSIIntersectionTypes.TwoWaySign, enumSIIntersectionTypes.StopSign, enumSIIntersectionTypes.Stop_control, enumSIIntersectionTypes.TwoWayStopControl, enumSIIntersectionTypes.SignControlled },
+                name => Assert.Equal(name, sites[1].Sitetype));
+        }
     }
 }

@@ -128,8 +128,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 			Paragraph paragraphFootnote = this.FindName("paragraphFootnote") as Paragraph;
 			paragraphFootnote.Inlines.Clear();
 
-            // The footnote is added once if any vehicle or pedestrian movement is at level of
-            // service F.
+            // The footnote is added once if any vehicle or pedestrian movement is a continuing
+            // movement (level of service 0).
             if (this.SiteOutput.Output_movement_vehicle_ods_exists.Any(m => m.Level_of_service == (int)enumLevelOfService.F)
                 || this.SiteOutput.CurrentVersionOutputMovementPeds.Any(m => m.Level_of_service == (int)enumLevelOfService.F))
             {

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using AlroVex.SI.Resources;
+using RALTELOR.Tests.Resources;
+using Xunit;
+
+namespace RALTELOR.Tests.Reports
+{
+    public class SiblingReaderNumberTests
+    {
+        /// <summary>
+        /// A page that tests a stored output or option by an enum name takes the number that its
+        /// sibling page tests as a literal for the same branch: merge lane outputs left out of
+        /// the gap acceptance page, the arrival type dash of lanes with no signal control, the
+        /// platoon dispersion rows, the continuing movement footnote and the network specification
+        /// offset option.
+        /// </summary>
+        [Theory]
+        [InlineData(enumLaneOutputType.Merge, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteRouAnalysisGapAccMovFlowDoc.xaml.cs", @"lane_od\.Lane_output_type == (\d+)\) continue; // Issue 649")]
+        [InlineData(enumLaneControl.NotSpecified, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"outputLane\.Control_type == (\d+)\)")]
+        [InlineData(enumPlatoonDisp.Yes, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"NwSite_SignalPlatoonMode == (\d+)\)")]
+        [InlineData(enumLevelOfService.F, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteLaneDisplayFlowDoc.2.xaml.cs", @"m\.Level_of_service == (\d+)\)")]
+        [InlineData(enumSignalOffsetOption.NetworkSpecification, "UI/Windows/NetworkWindows/Dlg_NetworkTiming2022.xaml.cs", @"HasValidSignalOffsetRoutes \|\| Network\.SignalOffsetOption == (\d+)\)")]
+        public void EachNameTakesTheNumberItsSiblingPageTests(Enum name, string sibling, string literal)
+        {
+            string text = File.ReadAllText(Path.Combine(ResourceKeysTests.RepoRoot(), "src", sibling));
+            Assert.Equal(int.Parse(Regex.Match(text, literal).Groups[1].Value), Convert.ToInt32(name));
+        }
+    }
+}
