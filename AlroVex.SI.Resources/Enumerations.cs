@@ -197,23 +197,28 @@ namespace AlroVex.SI.Data
         Staged = 3
     }
 
+    /// <summary>
+    /// The performance measure of a site or network (Performance_measure) as the multi-sequence
+    /// analysis pages number it: 0 average delay, 1 queue percentile, 2 stop rate, ... 14 travel
+    /// speed.
+    /// </summary>
     public enum enumPerformanceMeasure
     {
-        CAPACITY,
-        CARBON_DIOXIDE,
-        CARBON_MONOXIDE,
-        DEGREE_OF_SATURATION,
-        DELAY_AVERAGE,
-        FUEL_CONSUMPTION,
-        HYDROCARBONS,
-        NITROGEN_OXIDES,
-        OPERATING_COST,
-        PERFORMANCE_INDEX,
-        PRACTICAL_SPARE_CAPACITY,
-        QUEUE_PERCENTILE,
-        SPEED_EFFICIENCY,
-        STOP_RATE,
-        TRAVEL_SPEED
+        CAPACITY = 5,
+        CARBON_DIOXIDE = 9,
+        CARBON_MONOXIDE = 11,
+        DEGREE_OF_SATURATION = 4,
+        DELAY_AVERAGE = 0,
+        FUEL_CONSUMPTION = 8,
+        HYDROCARBONS = 10,
+        NITROGEN_OXIDES = 12,
+        OPERATING_COST = 7,
+        PERFORMANCE_INDEX = 3,
+        PRACTICAL_SPARE_CAPACITY = 6,
+        QUEUE_PERCENTILE = 1,
+        SPEED_EFFICIENCY = 13,
+        STOP_RATE = 2,
+        TRAVEL_SPEED = 14
     }
 
     public enum enumProjectLoadState

@@ -13,8 +13,8 @@ namespace RALTELOR.Tests.Reports
         /// A page that tests a stored output or option by an enum name takes the number that its
         /// sibling page tests as a literal for the same branch: merge lane outputs left out of
         /// the gap acceptance page, the arrival type dash of lanes with no signal control, the
-        /// platoon dispersion rows, the continuing movement footnote and the network specification
-        /// offset option.
+        /// platoon dispersion rows, the continuing movement footnote, the network specification
+        /// offset option and the multi-sequence pages' performance measure column.
         /// </summary>
         [Theory]
         [InlineData(enumLaneOutputType.Merge, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteRouAnalysisGapAccMovFlowDoc.xaml.cs", @"lane_od\.Lane_output_type == (\d+)\) continue; // Issue 649")]
@@ -22,6 +22,7 @@ namespace RALTELOR.Tests.Reports
         [InlineData(enumPlatoonDisp.Yes, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"NwSite_SignalPlatoonMode == (\d+)\)")]
         [InlineData(enumLevelOfService.F, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteLaneDisplayFlowDoc.2.xaml.cs", @"m\.Level_of_service == (\d+)\)")]
         [InlineData(enumSignalOffsetOption.NetworkSpecification, "UI/Windows/NetworkWindows/Dlg_NetworkTiming2022.xaml.cs", @"HasValidSignalOffsetRoutes \|\| Network\.SignalOffsetOption == (\d+)\)")]
+        [InlineData(AlroVex.SI.Data.enumPerformanceMeasure.DEGREE_OF_SATURATION, "UI/ReportFragments/SiteReportFragments/SiteMultiSequenceAnalysis.xaml.cs", @"case (\d+): // Degree of Saturation")]
         public void EachNameTakesTheNumberItsSiblingPageTests(Enum name, string sibling, string literal)
         {
             string text = File.ReadAllText(Path.Combine(ResourceKeysTests.RepoRoot(), "src", sibling));
