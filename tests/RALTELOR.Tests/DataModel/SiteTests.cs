@@ -1305,5 +1305,22 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal((int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale, site.AnalysisData.SelectedSensitivityParameter);
             Assert.Equal(new float[] { 600, 1200, 1800 }, site.Outputset_Mostrecent.Output_graph_tuples.OrderBy(g => g.X_value).Select(g => (float)Math.Round(g.Demand_flow_total)));
         }
+
+        [Fact]
+        public void GiveWayAndTwoWayStopSitesAreReadUnderTheNamesTheirReadersGive()
+        {
+            // New give-way and two-way stop sites, saved and reopened: the pedestrian crossing
+            // pages, the route and movement displays, the default lanes and the lane summary's
+            // intersection LOS name each site's stored type.
+            foreach (enumSIIntersectionTypes type in new[] { enumSIIntersectionTypes.GivewayYield, enumSIIntersectionTypes.TwoWayStop })
+                Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            SaveAndReopen();
+
+            Site[] sites = Project.AllSites.ToArray();
+            Assert.All(new[] { enumSIIntersectionTypes.GiveWay, enumSIIntersectionTypes.GiveWaySign, enumSIIntersectionTypes.Give_Way_control, enumSIIntersectionTypes.TwoWayGive, enumSIIntersectionTypes.siGIVEWAY },
+                name => Assert.Equal(name, sites[0].Sitetype));
+            Assert.All(new[] { enumSIIntersectionTypes.TwoWaySign, enumSIIntersectionTypes.StopSign, enumSIIntersectionTypes.Stop_control, enumSIIntersectionTypes.TwoWayStopControl, enumSIIntersectionTypes.SignControlled },
+                name => Assert.Equal(name, sites[1].Sitetype));
+        }
     }
 }
