@@ -130,6 +130,15 @@ namespace AlroVex.SI.Data
             return Site.Sequences.SelectMany(s => s.Phases).SelectMany(p => p.Phasemovement_peds).Where(m => m.MovementPed == this).ToList();
         }
 
+        /// <summary>
+        /// The diagonal crossing as the pedestrian dialog's grids list a leg's crossings (its
+        /// SortedPedMovs), for when the diagonal is the one shown (Site.CurrentLegForPed).
+        /// </summary>
+        public IEnumerable<Movement_ped> SortedPedMovs
+        {
+            get { return new List<Movement_ped> { this }; }
+        }
+
         public Leg OriginLeg
         {
             get { return Site?.Legs.FirstOrDefault(l => l.Orientation == Origin); }

@@ -379,6 +379,21 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// The legs for the pedestrian dialog's selectors, the diagonal crossing (where the site
+        /// has one) included, as a set's SortedLegsForPedWithDiagonalCrossing.
+        /// </summary>
+        public IEnumerable<object> SortedLegsForPedWithDiagonalCrossing
+        {
+            get
+            {
+                var legs = SortedLegs.Cast<object>().ToList();
+                if (MovementPedDiagonalCrossing != null)
+                    legs.Add(MovementPedDiagonalCrossing);
+                return legs;
+            }
+        }
+
         public bool HasPeds
         {
             get { return SortedExistingMovementPeds.Any(); }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Resources;
 
@@ -40,6 +41,15 @@ namespace AlroVex.SI.Data
         public SiteVolumeBin VolumeBin
         {
             get { return _VolumeBin; }
+        }
+
+        /// <summary>
+        /// The diagonal crossing as the set's pedestrian dialog's grid lists a leg's crossings (its
+        /// SortedPossibleVolPeds), for when the diagonal is the one shown (CurrentLegForPed).
+        /// </summary>
+        public IEnumerable<SiteVolumeMovPed> SortedPossibleVolPeds
+        {
+            get { return new List<SiteVolumeMovPed> { this }; }
         }
 
         public SiteVolumeLeg SiteVolumeLeg

@@ -1322,5 +1322,30 @@ namespace RALTELOR.Tests.DataModel
             Assert.All(new[] { enumSIIntersectionTypes.TwoWaySign, enumSIIntersectionTypes.StopSign, enumSIIntersectionTypes.Stop_control, enumSIIntersectionTypes.TwoWayStopControl, enumSIIntersectionTypes.SignControlled },
                 name => Assert.Equal(name, sites[1].Sitetype));
         }
+
+        [Fact]
+        public void QuickInputOnASetsDiagonalCrossingCellReachesTheDiagonalCrossingsOfTheFoldersSetsAndNoLegCrossing()
+        {
+            // With the diagonal crossing selected, the set pedestrian dialog's grid lists its own
+            // record; Quick Input on its cell, all sets of the folder (setting 35), applies the value
+            // through that record alone.
+            SiteVolumeBinFolder counts = Project.AddNewSiteVolumeBinFolder("Counts");
+            SiteVolumeBinFolder surveys = Project.AddNewSiteVolumeBinFolder("Surveys");
+            counts.AddNewVolumeBin(null);
+            counts.AddNewVolumeBin(null);
+            surveys.AddNewVolumeBin(null);
+            SiteVolumeBin[] bins = counts.SortedVolumeBins.Concat(surveys.SortedVolumeBins).ToArray();
+            bins[0].CurrentLegForPed = bins[0].MovementPedDiagonalCrossing;
+            SiteVolumeMovPed cell = ((SiteVolumeMovPed)bins[0].CurrentLegForPed).SortedPossibleVolPeds.Single();
+            Assert.Same(bins[0].MovementPedDiagonalCrossing, cell);
+
+            cell.Volume = 120;
+            ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)cell).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(nameof(SiteVolumeMovPed.Volume));
+
+            Assert.Equal(new[] { 120f, 120f }, bins.Take(2).Select(b => b.MovementPedDiagonalCrossing.Volume));
+            Assert.NotEqual(120f, bins[2].MovementPedDiagonalCrossing.Volume);
+            Assert.DoesNotContain(bins.SelectMany(b => b.CurrentVersionVolumeMovPeds), m => !m.IsDiagonal && m.Volume == 120f);
+            Assert.DoesNotContain(bins.SelectMany(b => b.VolumeLegs), l => l.PedMainCrossingVolume == 120f);
+        }
     }
 }

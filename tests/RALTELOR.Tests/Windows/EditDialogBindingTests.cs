@@ -556,5 +556,29 @@ namespace RALTELOR.Tests.Windows
                     ComboItems(view, "Growth_model"));
             }
         }
+
+        /// <summary>
+        /// Both pedestrian dialogs' selectors list the diagonal crossing, and with it selected
+        /// (CurrentLegForPed) each grid column lists the diagonal's own record and binds members
+        /// that record's type has.
+        /// </summary>
+        [Theory]
+        [InlineData("UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinPedestrianMovementsDialog.xaml", "SiteVolumeBin", typeof(AlroVex.SI.Data.SiteVolumeMovPed))]
+        [InlineData("UI/Windows/PedestrianMovementsDialog.xaml", "Site", typeof(AlroVex.SI.Data.Movement_ped))]
+        public void PedestrianGridsShowTheDiagonalCrossingsCells(string view, string owner, Type diagonal)
+        {
+            List<XElement> elements = Elements(view);
+            Assert.All(elements.Where(e => e.Name.LocalName == "ApproachSelector"),
+                s => Assert.Equal("{Binding " + owner + ".SortedLegsForPedWithDiagonalCrossing, ElementName=dialog}", (string)s.Attribute("ItemsSource")));
+            List<XElement> lists = elements.Where(e => e.Name.LocalName == "ListBox").ToList();
+            Assert.NotEmpty(lists);
+            foreach (XElement list in lists)
+            {
+                string path = Regex.Match((string)list.Attribute("ItemsSource"), @"^\{Binding " + owner + @"\.CurrentLegForPed\.(\w+),").Groups[1].Value;
+                Assert.Equal(typeof(IEnumerable<>).MakeGenericType(diagonal), diagonal.GetProperty(path)?.PropertyType);
+                Assert.All(list.Descendants().SelectMany(e => e.Attributes()).Select(a => Regex.Match(a.Value, @"^\{Binding (\w+),")).Where(m => m.Success),
+                    m => Assert.True(diagonal.GetProperty(m.Groups[1].Value)?.CanWrite, diagonal.Name + " has no writable " + m.Groups[1].Value));
+            }
+        }
     }
 }

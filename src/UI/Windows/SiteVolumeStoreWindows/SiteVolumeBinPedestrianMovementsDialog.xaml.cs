@@ -682,7 +682,9 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
          if (svmp is not null)
          {
-            svml = svmp.SiteVolumeLeg;
+            // The diagonal crossing has no leg (its origin 0 would find the first leg), so there
+            // is no leg value to keep in step with it and none to apply.
+            svml = svmp.IsDiagonal ? null : svmp.SiteVolumeLeg;
          }
          else
          {
@@ -704,7 +706,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                paraName_ForDisplay = "PedMainCrossingPeakFlowFactor";
                paraNameForDisplay = TryFindResource("dialogtextPedMovPeakFlowFactor") as string;
                if (isLeg) svmp.PeakFlowFactor = svml.PedMainCrossingPeakFlowFactor;
-               else svml.PedMainCrossingPeakFlowFactor = svmp.PeakFlowFactor;
+               else if (svml is not null) svml.PedMainCrossingPeakFlowFactor = svmp.PeakFlowFactor;
                break;
 
             case "FlowScale":
@@ -713,7 +715,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                paraName_ForDisplay = "PedMainCrossingFlowScale";
                paraNameForDisplay = TryFindResource("dialogtextPedMovFlowScale") as string;
                if (isLeg) svmp.FlowScale = svml.PedMainCrossingFlowScale;
-               else svml.PedMainCrossingFlowScale = svmp.FlowScale;
+               else if (svml is not null) svml.PedMainCrossingFlowScale = svmp.FlowScale;
                break;
 
             case "GrowthRate":
@@ -722,7 +724,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                paraName_ForDisplay = "PedMainCrossingGrowthRate";
                paraNameForDisplay = TryFindResource("dialogtextPedMovGrowthRate") as string;
                if (isLeg) svmp.GrowthRate = svml.PedMainCrossingGrowthRate;
-               else svml.PedMainCrossingGrowthRate = svmp.GrowthRate;
+               else if (svml is not null) svml.PedMainCrossingGrowthRate = svmp.GrowthRate;
                break;
 
             // Volume and PedMainCrossingVolume both end up here, because only those remain once
@@ -732,7 +734,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                paraName_ForDisplay = "PedMainCrossingVolume";
                paraNameForDisplay = TryFindResource("numericdataitem_volume_peds") as string;
                if (isLeg) svmp.Volume = svml.PedMainCrossingVolume;
-               else svml.PedMainCrossingVolume = svmp.Volume;
+               else if (svml is not null) svml.PedMainCrossingVolume = svmp.Volume;
                break;
          }
 
@@ -740,7 +742,8 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
          if (svmp is null) return;
 
          // A diagonal crossing belongs to the whole site, not a leg. It therefore gets a different
-         // target setting, and only the all-sites choices are acted on.
+         // target setting, and only the all-sites choices are acted on, on the diagonal crossings
+         // alone (the current set has only this one).
          if (svmp.Type != (int)enumSINodePedMovTypes.DiagonalCrossing)
          {
             var qiDialog = new QuickInputDialog
@@ -812,8 +815,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svmp).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(propertyName);
-                  ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)svml).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(paraName_ForDisplay);
-                  list_AllSiteBinsAllLegs[paraName_ForDisplay] = svml;
                   list_AllSiteBinsAllLegs[propertyName] = svmp;
                }
             }
@@ -822,8 +823,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                if (qiDialog.TargetMCOption == enumSIQuickInputTargetMCOptions.None)
                {
                   ((IApplyToAllSiteVolumeBinsAllLegs)svmp).ApplyToAllSiteVolumeBinsAllLegs(propertyName);
-                  ((IApplyToAllSiteVolumeBinsAllLegs)svml).ApplyToAllSiteVolumeBinsAllLegs(paraName_ForDisplay);
-                  list_AllSiteBinsAllLegs[paraName_ForDisplay] = svml;
                   list_AllSiteBinsAllLegs[propertyName] = svmp;
                }
             }
