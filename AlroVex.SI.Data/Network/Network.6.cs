@@ -124,6 +124,8 @@ namespace AlroVex.SI.Data
                         if (movementMC != null)
                             movementMC.Volume = outputMC.Flow;
                     }
+                    // The movement's total is the sum of its class volumes again (in every volume form).
+                    movement.CalculateTotalVolume();
                 }
             }
         }

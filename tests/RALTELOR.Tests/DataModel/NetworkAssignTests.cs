@@ -132,5 +132,28 @@ namespace RALTELOR.Tests.DataModel
 
             Assert.Equal(300f, copy.AssignScheme.OutputAssignScheme.OutputAssignODs.Single().OutputAssignODPerformance.Flow_total);
         }
+
+        [Fact]
+        public void TheAssignedFlowsAnExportedNetworkTakesAreItsSitesClassVolumesWithTheirTotals()
+        {
+            // Export Assign Network Flows gives the copy of each site the flows the scheme assigned
+            // at the site (here the network's own sites, in the total and vehicles form): each
+            // movement's total is the sum of its class volumes, so the sites process again.
+            Network network = BuildCorridor();
+            foreach (NetworkSite networkSite in network.NetworkSites)
+            {
+                networkSite.Site.Volume_data_method = enumSIVolumeDataMethods.TotalVeh;
+                networkSite.Site.SortedExistingMovVehODs.Single().CalculateTotalVolume();
+            }
+            AssignVolumeBin bin = ZoneGroup(_db.CurrentProject);
+            AssignZone[] zones = bin.SortedZones.ToArray();
+            Cell(bin.SortedVolumeSets.Single().TripMatrix, zones[0], zones[1]).Volume = 300;
+            AssignScheme scheme = LinkScheme(network, bin, bin.SortedVolumeSets.Single());
+            new NetworkEngine().Process(network);
+
+            network.TakeAssignFlowsFrom(network, scheme);
+
+            Assert.All(network.NetworkSites.SelectMany(ns => ns.Site.SortedExistingMovVehODs), od => Assert.Equal((300.0, 300.0, 0), (od.ExistingMovVehODMCs.Single().Volume, od.Total_volume, od.VolumeInputErrorCode)));
+        }
     }
 }
