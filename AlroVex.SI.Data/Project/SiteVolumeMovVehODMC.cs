@@ -57,12 +57,13 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The class volume in vehicles as the total and vehicles form enters it: the light
-        /// vehicles take the remainder of the movement's total.
+        /// vehicles take the remainder of the movement's total (a set in the separate form, given
+        /// it by Quick Input, takes it as the separate form does).
         /// </summary>
         public double VolumeForTotalVeh
         {
             get { return Volume; }
-            set { Volume = value; VolumeMovVehOD?.CalculateLightVehicles(); }
+            set { VolumeForSeparate = value; VolumeMovVehOD?.CalculateLightVehicles(); }
         }
 
         /// <summary>
@@ -78,7 +79,7 @@ namespace AlroVex.SI.Data
             }
             set
             {
-                Volume = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
+                VolumeForSeparate = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
                 VolumeMovVehOD?.CalculateLightVehicles();
             }
         }

@@ -1283,5 +1283,29 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(120f, total.Demand_flow_total, 1);
             Assert.Equal(rows.Sum(r => r.Demand_flow_total * r.Travel_time_average) / 120f, total.Travel_time_average, 2);
         }
+
+        /// <summary>
+        /// Quick Input on a set's class cell in the total and vehicles form (HV 20) reaches a set
+        /// of the folder entered in the separate form as a site in that form takes it: its light
+        /// vehicles stay 300 and its total is their sum, 320.
+        /// </summary>
+        [Fact]
+        public void QuickInputOnASetsClassCellGivesASeparateFormSetOfTheFolderItsTotal()
+        {
+            SiteVolumeBin[] bins = AddVolumeSets(enumSIVolumeDataMethods.TotalVeh, 2);
+            bins[1].VolumeDataMethod = enumSIVolumeDataMethods.Volume;
+            foreach (SiteVolumeMovVehOD od in bins.SelectMany(b => b.VolumeMovVehODs))
+            {
+                Class(od, 1).Volume = 300;
+                Class(od, 2).Volume = 10;
+                od.CalculateTotalVolume();
+            }
+            SiteVolumeMovVehODMC heavyVehicles = Class(bins[0].SortedExistingMovVehODs.First(), 2);
+
+            heavyVehicles.VolumeForTotalVeh = 20;
+            heavyVehicles.ApplyToAllSiteVolumeBinsAllLegsCurrentFolderCurrentMC(nameof(SiteVolumeMovVehODMC.VolumeForTotalVeh));
+
+            Assert.All(bins[1].SortedExistingMovVehODs, od => Assert.Equal((300.0, 20.0, 320.0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume)));
+        }
     }
 }
