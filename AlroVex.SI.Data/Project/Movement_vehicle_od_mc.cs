@@ -152,12 +152,18 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The volume of the class in vehicles under every volume data method, as the separate
-        /// form enters it.
+        /// form enters it (a site in a total form, given it by Quick Input, takes it as its form
+        /// does: the light vehicles the remainder).
         /// </summary>
         public double VolumeForSeparate
         {
             get { return Volume; }
-            set { Volume = value; }
+            set
+            {
+                Volume = value;
+                if (Movement_vehicle_od?.Site?.Volume_data_method != enumSIVolumeDataMethods.Volume)
+                    Movement_vehicle_od?.CalculateLightVehicles();
+            }
         }
 
         /// <summary>

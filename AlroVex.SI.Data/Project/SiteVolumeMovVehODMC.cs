@@ -42,7 +42,8 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The class's volume in vehicles under every volume data method, as the separate form
         /// enters it (and the calculator works it out); under the separate form the movement's
-        /// total is the sum of its classes again.
+        /// total is the sum of its classes again, under a total form the light vehicles are the
+        /// remainder.
         /// </summary>
         public double VolumeForSeparate
         {
@@ -52,6 +53,8 @@ namespace AlroVex.SI.Data
                 Volume = value;
                 if (VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Volume)
                     VolumeMovVehOD.CalculateTotalVolume();
+                else
+                    VolumeMovVehOD?.CalculateLightVehicles();
             }
         }
 
@@ -63,7 +66,7 @@ namespace AlroVex.SI.Data
         public double VolumeForTotalVeh
         {
             get { return Volume; }
-            set { VolumeForSeparate = value; VolumeMovVehOD?.CalculateLightVehicles(); }
+            set { VolumeForSeparate = value; }
         }
 
         /// <summary>
@@ -80,7 +83,6 @@ namespace AlroVex.SI.Data
             set
             {
                 VolumeForSeparate = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
-                VolumeMovVehOD?.CalculateLightVehicles();
             }
         }
 

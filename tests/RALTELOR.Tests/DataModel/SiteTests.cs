@@ -1285,27 +1285,39 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
-        /// Quick Input on a set's class cell in the total and vehicles form (HV 20) reaches a set
-        /// of the folder entered in the separate form as a site in that form takes it: its light
-        /// vehicles stay 300 and its total is their sum, 320.
+        /// Quick Input on a class cell (HV 20) reaches the sites or sets of the folder entered in
+        /// another form under that form's rule: in the separate form the other classes stay and
+        /// the total is their sum (LV 300, total 320), in the total and vehicles form the total
+        /// stays and the light vehicles are the remainder (LV 290, total 310).
         /// </summary>
-        [Fact]
-        public void QuickInputOnASetsClassCellGivesASeparateFormSetOfTheFolderItsTotal()
+        [Theory]
+        [InlineData(true, enumSIVolumeDataMethods.TotalVeh, enumSIVolumeDataMethods.Volume, "VolumeForTotalVeh", 300, 320)]
+        [InlineData(true, enumSIVolumeDataMethods.Volume, enumSIVolumeDataMethods.TotalVeh, "VolumeForSeparate", 290, 310)]
+        [InlineData(false, enumSIVolumeDataMethods.Volume, enumSIVolumeDataMethods.TotalVeh, "VolumeForSeparate", 290, 310)]
+        public void QuickInputOnAClassCellGivesTheSitesAndSetsOfTheFolderTheValueUnderTheirForm(bool sets, enumSIVolumeDataMethods source, enumSIVolumeDataMethods target, string classCell, double lightVehicles, double total)
         {
-            SiteVolumeBin[] bins = AddVolumeSets(enumSIVolumeDataMethods.TotalVeh, 2);
-            bins[1].VolumeDataMethod = enumSIVolumeDataMethods.Volume;
-            foreach (SiteVolumeMovVehOD od in bins.SelectMany(b => b.VolumeMovVehODs))
+            if (sets)
             {
-                Class(od, 1).Volume = 300;
-                Class(od, 2).Volume = 10;
-                od.CalculateTotalVolume();
+                SiteVolumeBin[] bins = AddVolumeSets(source, 2);
+                bins[1].VolumeDataMethod = target;
+                foreach (SiteVolumeMovVehOD od in bins[1].VolumeMovVehODs)
+                    (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume) = (300, 10, 310);
+                SiteVolumeMovVehODMC heavyVehicles = Class(bins[0].SortedExistingMovVehODs.First(), 2);
+                typeof(SiteVolumeMovVehODMC).GetProperty(classCell).SetValue(heavyVehicles, 20.0);
+                heavyVehicles.ApplyToAllSiteVolumeBinsAllLegsCurrentFolderCurrentMC(classCell);
+                Assert.All(bins[1].SortedExistingMovVehODs, od => Assert.Equal((lightVehicles, 20.0, total), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume)));
             }
-            SiteVolumeMovVehODMC heavyVehicles = Class(bins[0].SortedExistingMovVehODs.First(), 2);
-
-            heavyVehicles.VolumeForTotalVeh = 20;
-            heavyVehicles.ApplyToAllSiteVolumeBinsAllLegsCurrentFolderCurrentMC(nameof(SiteVolumeMovVehODMC.VolumeForTotalVeh));
-
-            Assert.All(bins[1].SortedExistingMovVehODs, od => Assert.Equal((300.0, 20.0, 320.0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume)));
+            else
+            {
+                Site[] sites = { AddSite(), AddSite() };
+                (sites[0].Volume_data_method, sites[1].Volume_data_method) = (source, target);
+                foreach (Movement_vehicle_od od in sites[1].SortedExistingMovVehODs)
+                    (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume) = (300, 10, 310);
+                Movement_vehicle_od_mc heavyVehicles = Class(sites[0].SortedExistingMovVehODs.First(), 2);
+                typeof(Movement_vehicle_od_mc).GetProperty(classCell).SetValue(heavyVehicles, 20.0);
+                heavyVehicles.ApplyToAllSitesAllLegsCurrentFolderCurrentMC(classCell);
+                Assert.All(sites[1].SortedExistingMovVehODs, od => Assert.Equal((lightVehicles, 20.0, total, 0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume, od.VolumeInputErrorCode)));
+            }
         }
     }
 }
