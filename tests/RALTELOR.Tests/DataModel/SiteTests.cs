@@ -1319,5 +1319,44 @@ namespace RALTELOR.Tests.DataModel
                 Assert.All(sites[1].SortedExistingMovVehODs, od => Assert.Equal((lightVehicles, 20.0, total, 0), (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume, od.VolumeInputErrorCode)));
             }
         }
+
+        /// <summary>
+        /// A sensitivity of the demand flow scale, the parameter entered where Demand &amp;
+        /// Sensitivity binds it (the selected group's Selected_parameter): its runs are at the
+        /// scaled flows, and the site reopened keeps the parameter the reports name.
+        /// </summary>
+        [Fact]
+        public void ASensitivityOfTheDemandFlowScaleEnteredInTheDialogRunsAtTheScaledFlows()
+        {
+            Site site = AddSite();
+            Analysis analysis = site.AnalysisData;
+            analysis.Analysis_option = (int)enumSIAnalysisOptions.Sensitivity;
+            (analysis.SelectedSensitivityGroup.Selected_parameter, analysis.SelectedSensitivityGroup.Lower, analysis.SelectedSensitivityGroup.Upper, analysis.SelectedSensitivityGroup.Increment)
+                = ((int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale, 50, 150, 50);
+
+            site.Process();
+            SaveAndReopen();
+
+            site = Project.AllSites.Single();
+            Assert.Equal((int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale, site.AnalysisData.SelectedSensitivityParameter);
+            Assert.Equal(new float[] { 600, 1200, 1800 }, site.Outputset_Mostrecent.Output_graph_tuples.OrderBy(g => g.X_value).Select(g => (float)Math.Round(g.Demand_flow_total)));
+        }
+
+        [Fact]
+        public void GiveWayAndTwoWayStopSitesAreReadUnderTheNamesTheirReadersGive()
+        {
+            // New give-way and two-way stop sites, saved and reopened: the pedestrian crossing
+            // pages, the route and movement displays, the default lanes and the lane summary's
+            // intersection LOS name each site's stored type.
+            foreach (enumSIIntersectionTypes type in new[] { enumSIIntersectionTypes.GivewayYield, enumSIIntersectionTypes.TwoWayStop })
+                Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            SaveAndReopen();
+
+            Site[] sites = Project.AllSites.ToArray();
+            Assert.All(new[] { enumSIIntersectionTypes.GiveWay, enumSIIntersectionTypes.GiveWaySign, enumSIIntersectionTypes.Give_Way_control, enumSIIntersectionTypes.TwoWayGive, enumSIIntersectionTypes.siGIVEWAY },
+                name => Assert.Equal(name, sites[0].Sitetype));
+            Assert.All(new[] { enumSIIntersectionTypes.TwoWaySign, enumSIIntersectionTypes.StopSign, enumSIIntersectionTypes.Stop_control, enumSIIntersectionTypes.TwoWayStopControl, enumSIIntersectionTypes.SignControlled },
+                name => Assert.Equal(name, sites[1].Sitetype));
+        }
     }
 }
