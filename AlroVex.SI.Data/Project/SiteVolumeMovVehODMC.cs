@@ -42,7 +42,8 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The class's volume in vehicles under every volume data method, as the separate form
         /// enters it (and the calculator works it out); under the separate form the movement's
-        /// total is the sum of its classes again.
+        /// total is the sum of its classes again, under a total form the light vehicles are the
+        /// remainder.
         /// </summary>
         public double VolumeForSeparate
         {
@@ -52,17 +53,20 @@ namespace AlroVex.SI.Data
                 Volume = value;
                 if (VolumeMovVehOD?.VolumeBin?.VolumeDataMethod == enumSIVolumeDataMethods.Volume)
                     VolumeMovVehOD.CalculateTotalVolume();
+                else
+                    VolumeMovVehOD?.CalculateLightVehicles();
             }
         }
 
         /// <summary>
         /// The class volume in vehicles as the total and vehicles form enters it: the light
-        /// vehicles take the remainder of the movement's total.
+        /// vehicles take the remainder of the movement's total (a set in the separate form, given
+        /// it by Quick Input, takes it as the separate form does).
         /// </summary>
         public double VolumeForTotalVeh
         {
             get { return Volume; }
-            set { Volume = value; VolumeMovVehOD?.CalculateLightVehicles(); }
+            set { VolumeForSeparate = value; }
         }
 
         /// <summary>
@@ -78,8 +82,7 @@ namespace AlroVex.SI.Data
             }
             set
             {
-                Volume = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
-                VolumeMovVehOD?.CalculateLightVehicles();
+                VolumeForSeparate = (VolumeMovVehOD?.Total_volume ?? 0) * value / 100.0;
             }
         }
 
