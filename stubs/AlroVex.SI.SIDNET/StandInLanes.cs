@@ -2,13 +2,16 @@
 // Each approach lane gets an equal share of each class flow of each movement of its leg among the
 // approach lanes that let the class make the movement (all the leg's approach lanes when none does).
 // Its capacity is the fixed saturation flow (1800 veh/h) times the green share (0.45 at signals, 0.6
-// elsewhere); its degree of saturation, delay, level of service and queue grow as a movement's, and
+// elsewhere), but away from signals an opposed movement (at a roundabout every movement) gives way by
+// gap acceptance (OpposingOf) and the lane's capacity serves each of its movements' flows at that
+// movement's capacity; its degree of saturation, delay, level of service and queue grow as a movement's, and
 // its utilisation is its degree of saturation over the highest of its leg. A signalised lane has one
 // green period of that share of the cycle. Each roundabout exit with a staged crossing on its exit
 // side (the second stage) has vehicles give way to its pedestrians: the conflict zone is the crossing
 // distance (else the width of the exit lanes), the critical gap the time to walk it, the follow-up
 // headway that of the saturation flow, and each exit lane's capacity
-// 3600 / headway x exp(-pedestrian flow x (gap - headway / 2) / 3600 s).
+// 3600 / headway x exp(-pedestrian flow x (gap - headway / 2) / 3600 s). A slip lane's movements
+// give way to the pedestrians of its zebra crossing likewise (WriteZebraCrossing).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,17 +76,29 @@ namespace AlroVex.SI.SIDNET
             }
             classes.Sort();
 
-            float maxDegSatn = lanes.Max(l => laneFlows[l].Values.Sum(c => c.Values.Sum())) / capacity;
+            // Away from signals each opposed movement's lanes give way by gap acceptance, and a lane's
+            // capacity serves its movements' flows at their capacities (the fixed one unopposed).
+            Dictionary<Movement_vehicle_od, GapAcceptance> gaps = signals ? new Dictionary<Movement_vehicle_od, GapAcceptance>() : movements.ToDictionary(m => m, m => OpposingOf(m, leg, outputset, flows));
+            float MovementCapacity(Movement_vehicle_od m) => gaps.TryGetValue(m, out GapAcceptance g) && g.Opposed ? g.Capacity : capacity;
+            Dictionary<Lane, float> laneCapacities = lanes.ToDictionary(l => l, l =>
+            {
+                float laneFlow = laneFlows[l].Values.Sum(c => c.Values.Sum());
+                return laneFlow > 0 ? laneFlow / movements.Sum(m => laneFlows[l][m].Values.Sum() / MovementCapacity(m)) : capacity;
+            });
+            float maxDegSatn = lanes.Max(l => laneFlows[l].Values.Sum(c => c.Values.Sum()) / laneCapacities[l]);
             int cycle = outputset.Output_sequences.FirstOrDefault()?.Cycle_time ?? 0;
             int greenStart = outputset.Output_sequences.FirstOrDefault()?.Output_phases.OrderBy(p => p.Position).FirstOrDefault()?.Green_start ?? 0;
+            Movement_ped zebra = leg.MovementPedSlipLaneZebraCrossing_Existing;
+            List<Movement_vehicle_od> zebraMovements = leg.ExistingMovementVehODs_ForPedZebraCrossing.ToList();
             foreach (Lane lane in lanes)
             {
+                float laneCapacity = laneCapacities[lane];
                 float flow = laneFlows[lane].Values.Sum(c => c.Values.Sum());
                 float heavy = laneFlows[lane].Values.Sum(c => c.TryGetValue(Movement_class.HV, out float f) ? f : 0);
-                float x = flow / capacity;
+                float x = flow / laneCapacity;
                 float delay = Math.Min(300f, baseDelay / (1f - Math.Min(x, 0.95f)));
                 float queue = flow * delay / 3600f;
-                float served = Math.Min(flow, capacity);
+                float served = Math.Min(flow, laneCapacity);
                 float constrained = flow > 0 ? served / flow : 1f;
                 Output_lane output = new Output_lane
                 {
@@ -98,7 +113,7 @@ namespace AlroVex.SI.SIDNET
                     Flow_HV_capconstr = heavy * constrained,
                     Flow_HV_pct = flow > 0 ? heavy / flow * 100f : 0,
                     Flow_HV_pct_capconstr = flow > 0 ? heavy / flow * 100f : 0,
-                    Capacity = capacity,
+                    Capacity = laneCapacity,
                     Contlane_affect_by_adjshortlane = -1,
                     Deg_satn = x,
                     Util_factor = maxDegSatn > 0 ? x / maxDegSatn : 1f,
@@ -113,6 +128,7 @@ namespace AlroVex.SI.SIDNET
                     Prop_queued = Math.Min(1f, x),
                     Stop_rate = Math.Min(1f, 0.5f + 0.5f * x),
                     Headway = flow > 0 ? 3600f / flow : 0,
+                    Opposing_ped_factor = movements.Where(m => gaps.ContainsKey(m) && gaps[m].Pedestrians > 0 && laneFlows[lane][m].Values.Sum() > 0).Select(m => gaps[m].PedestrianFactor).DefaultIfEmpty(1f).First(),
                     Satn_flow = SaturationFlow,
                     Satn_headway = 3600f / SaturationFlow,
                     Satflow_basic = SaturationFlow,
@@ -149,15 +165,31 @@ namespace AlroVex.SI.SIDNET
                 foreach (Movement_vehicle_od movement in movements)
                 {
                     float movementFlow = laneFlows[lane][movement].Values.Sum();
-                    new Output_lane_od
+                    Output_lane_od outputOD = new Output_lane_od
                     {
                         Destination = movement.Destination,
                         Calc_exists = movementFlow > 0 || lane.HasDestinationInMovement(movement),
                         Flow = movementFlow,
                         Flow_capconstr = movementFlow * constrained,
-                        Capacity = flow > 0 ? capacity * movementFlow / flow : 0,
+                        Capacity = flow > 0 ? laneCapacity * movementFlow / flow : 0,
                         Minimum_delay = baseDelay,
-                    }.Output_lane = output;
+                    };
+                    outputOD.Output_lane = output;
+                    if (gaps.TryGetValue(movement, out GapAcceptance gap) && gap.Opposed)
+                    {
+                        float pcu = movementFlow > 0 ? laneFlows[lane][movement].Sum(c => c.Value * PcuEquivalent(leg.Site, c.Key)) / movementFlow : 1f;
+                        outputOD.Lane_output_type = leg.Site.IsRoundabout ? lane.IsShortLane ? 5 : 1 : 0;
+                        outputOD.Opposing_flow = gap.Opposing;
+                        outputOD.Opposing_flow_pcu = gap.OpposingPcu;
+                        outputOD.Opposing_flow_ped = gap.Pedestrians;
+                        outputOD.Rou_ped_entry_adj_factor = gap.PedestrianEntryFactor;
+                        outputOD.HVE_for_entry = outputOD.HVE_pcu = pcu;
+                        outputOD.Crit_gap = gap.CriticalGap;
+                        outputOD.Foll_up_hdwy = gap.Followup;
+                        outputOD.Critical_spacing = gap.CriticalGap * (movement.Approach_speed > 0 ? movement.Approach_speed / 3.6f : FreeSpeed);
+                    }
+                    if (zebra != null && lane.IsSlipLane && zebraMovements.Contains(movement) && lane.HasDestinationInMovement(movement))
+                        WriteZebraCrossing(outputOD, lane, movement, zebra, outputset);
                 }
 
                 if (signals)
@@ -182,6 +214,122 @@ namespace AlroVex.SI.SIDNET
                     }.Output_lane = output;
                 }
             }
+        }
+
+        /// <summary>
+        /// The gap acceptance of a movement at an unsignalised site: the flows (in vehicles and in
+        /// pcu) and the pedestrians that oppose it, its critical gap and follow-up headway, and the
+        /// capacity of a lane for it.
+        /// </summary>
+        private sealed class GapAcceptance
+        {
+            public bool Opposed;
+            public float Opposing, OpposingPcu, Pedestrians, PedestrianFactor = 1f, PedestrianEntryFactor = 1f, CriticalGap, Followup, Capacity;
+        }
+
+        /// <summary>
+        /// The movement's gap acceptance. At a roundabout the circulating flow opposes it (the
+        /// movements from the other legs that pass its leg's entry on their way round) and the
+        /// entry's crossing (the staged crossing's first stage) cuts its capacity by its entry
+        /// factor exp(-pedestrian flow x time to walk the crossing / 3600 s); elsewhere the
+        /// movements and pedestrians that the priorities give as opposing it, each by its
+        /// proportion opposing (the pedestrians at their adjusted flow). The follow-up headway and
+        /// critical gap are the movement's (a headway not given that of the saturation flow, the
+        /// gap no less than it); a lane's capacity for it is, as for a merge, at least its minimum
+        /// departures a minute, 3600 / headway x exp(-opposing flow x (gap - headway / 2) / 3600 s)
+        /// (the opposing flow in pcu, with the opposing pedestrians away from a roundabout), times
+        /// the entry factor at a roundabout.
+        /// </summary>
+        private static GapAcceptance OpposingOf(Movement_vehicle_od movement, Leg leg, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        {
+            Site site = leg.Site;
+            GapAcceptance gap = new GapAcceptance { Followup = movement.Followup_headway > 0 ? movement.Followup_headway : 3600f / SaturationFlow };
+            gap.CriticalGap = Math.Max(movement.Critical_gap, gap.Followup);
+            List<(Dictionary<int, double> Flows, float Share)> opposing = site.IsRoundabout
+                ? flows.Where(f => f.Key.Origin != leg.Orientation && PassesEntry(f.Key, leg.Orientation, site.Driveonleft)).Select(f => (f.Value, 1f)).ToList()
+                : movement.OpposingMovementVehs.Where(o => o.Opposing)
+                    .SelectMany(o => flows.Where(f => f.Key.Origin == o.Opposingmovement_vehicle_origin && f.Key.Destination == o.Opposingmovement_vehicle_destination).Select(f => (f.Value, o.Proportionopposing / 100f))).ToList();
+            gap.Opposing = opposing.Sum(o => (float)o.Flows.Values.Sum() * o.Share);
+            gap.OpposingPcu = opposing.Sum(o => (float)o.Flows.Sum(c => c.Value * PcuEquivalent(site, c.Key)) * o.Share);
+            float pedestrians = 0;
+            if (site.IsRoundabout)
+            {
+                gap.Opposed = true;
+                Movement_ped crossing = leg.MovementPedStage1;
+                Output_movement_ped entry = PedestrianOutput(outputset, crossing);
+                if (entry != null)
+                {
+                    float zone = crossing.Crossing_distance > 0 ? crossing.Crossing_distance : leg.SortedApproachLanes.Sum(l => l.Width);
+                    gap.Pedestrians = entry.Demand_flow_total_adj;
+                    pedestrians = entry.Demand_flow_total;
+                    gap.PedestrianEntryFactor = (float)Math.Exp(-gap.Pedestrians * zone / (crossing.Walking_speed > 0 ? crossing.Walking_speed : WalkingSpeed) / 3600f);
+                }
+            }
+            else
+            {
+                gap.Opposed = movement.IsOpposed;
+                foreach (Opposingmovement_ped o in movement.CurrentVersionOpposingMovementPeds.Where(o => o.Opposing && o.IsOpposingMovPedExisting))
+                {
+                    Output_movement_ped crossing = PedestrianOutput(outputset, o.OpposingMovementPed);
+                    gap.Pedestrians += (crossing?.Demand_flow_total_adj ?? 0) * o.Proportionopposing / 100f;
+                    pedestrians += (crossing?.Demand_flow_total ?? 0) * o.Proportionopposing / 100f;
+                }
+            }
+            if (pedestrians > 0)
+                gap.PedestrianFactor = gap.Pedestrians / pedestrians;
+            float opposed = gap.OpposingPcu + (site.IsRoundabout ? 0 : gap.Pedestrians);
+            gap.Capacity = Math.Max(movement.Minimum_departures * 60f, 3600f / gap.Followup * (float)Math.Exp(-opposed * (gap.CriticalGap - gap.Followup / 2f) / 3600f) * gap.PedestrianEntryFactor);
+            return gap;
+        }
+
+        /// <summary>
+        /// True when the movement passes the entry of the leg on its way round a roundabout (legs
+        /// are numbered clockwise; vehicles go round clockwise under the drive-on-left rule, else
+        /// anticlockwise; a U-turn passes every other leg).
+        /// </summary>
+        private static bool PassesEntry(Movement_vehicle_od movement, enumSILegOrientations leg, bool driveOnLeft)
+        {
+            int sign = driveOnLeft ? 1 : -1;
+            int steps = (((int)movement.Destination - (int)movement.Origin) * sign % 8 + 8) % 8;
+            int toLeg = (((int)leg - (int)movement.Origin) * sign % 8 + 8) % 8;
+            return toLeg > 0 && toLeg < (steps == 0 ? 8 : steps);
+        }
+
+        /// <summary>
+        /// The pcu equivalent of the class (1 when not given).
+        /// </summary>
+        private static float PcuEquivalent(Site site, int mcClass)
+        {
+            float pcu = site.IncludedMovementClasses.FirstOrDefault(c => c.MC_class == mcClass)?.Pc_equivalent ?? 0;
+            return pcu > 0 ? pcu : 1f;
+        }
+
+        private static Output_movement_ped PedestrianOutput(Outputset outputset, Movement_ped crossing)
+        {
+            return crossing == null || !crossing.Exists ? null
+                : outputset.Output_movement_peds.FirstOrDefault(o => o.Entity.Origin == (int)crossing.Origin && o.Entity.Type == crossing.Type && o.Stage_no == crossing.Stage_no);
+        }
+
+        /// <summary>
+        /// Writes how a slip lane's movement gives way to the pedestrians of the slip lane's zebra
+        /// crossing: their adjusted flow opposes it; the conflict zone is the crossing distance
+        /// (else the lane width); the critical gap and follow-up headway are the movement's zebra
+        /// crossing ones unless the option computes them (or none is given): the time to walk the
+        /// zone and the headway of the saturation flow, the gap no less than the headway. The gap
+        /// acceptance factor is exp(-pedestrian flow x (gap - headway / 2) / 3600 s) and the
+        /// capacity 3600 / headway times it, at least the minimum departures a minute.
+        /// </summary>
+        private static void WriteZebraCrossing(Output_lane_od output, Lane lane, Movement_vehicle_od movement, Movement_ped zebra, Outputset outputset)
+        {
+            bool computed = movement.Zebra_ped_gap_acceptance_option == 1;
+            float pedestrians = PedestrianOutput(outputset, zebra)?.Demand_flow_total_adj ?? 0;
+            output.Opng_pedvol = pedestrians;
+            output.Conflict_zone_length = zebra.Crossing_distance > 0 ? zebra.Crossing_distance : lane.Width;
+            output.Walking_speed = zebra.Walking_speed > 0 ? zebra.Walking_speed : WalkingSpeed;
+            output.Followup_headway = !computed && movement.Zebra_ped_followup_headway > 0 ? movement.Zebra_ped_followup_headway : 3600f / SaturationFlow;
+            output.Critical_gap = Math.Max(output.Followup_headway, !computed && movement.Zebra_ped_critical_gap > 0 ? movement.Zebra_ped_critical_gap : output.Conflict_zone_length / output.Walking_speed);
+            output.Gap_acc_factor = (float)Math.Exp(-pedestrians * (output.Critical_gap - output.Followup_headway / 2f) / 3600f);
+            output.Capacity = Math.Max(movement.Zebra_ped_minimum_departures * 60f, 3600f / output.Followup_headway * output.Gap_acc_factor);
         }
 
         /// <summary>

@@ -1283,5 +1283,86 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(120f, total.Demand_flow_total, 1);
             Assert.Equal(rows.Sum(r => r.Demand_flow_total * r.Travel_time_average) / 120f, total.Travel_time_average, 2);
         }
+
+        /// <summary>
+        /// The sign-control and roundabout gap acceptance pages and the roundabout entry
+        /// pedestrian effects read each lane movement (Output_lane_ods, with a lane movement to
+        /// its destination): its critical gap and follow-up headway are the Gap Acceptance
+        /// dialog's, its opposing flow doubles with the opposing volumes, its opposing pedestrians
+        /// are the crossing's, and the lane's capacity falls with a longer gap or more opposing flow.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIIntersectionTypes.TwoWayStop)]
+        [InlineData(enumSIIntersectionTypes.Roundabout)]
+        public void AProcessedSiteGivesEachOpposedLaneMovementItsGapAcceptanceFromTheInput(enumSIIntersectionTypes type)
+        {
+            Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            site.ResetSitePrioritiesData();
+            Movement_vehicle_od movement = site.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South && m.LocalDestination != enumSILocalTurns.Through && (site.IsRoundabout || m.IsOpposed));
+            Movement_ped crossing = site.IsRoundabout ? movement.OriginLeg.MovementPedStage1 : movement.DestinationLeg.MovementPedFullCrossing;
+            (crossing.Exists, crossing.Volume) = (true, 100);
+            site.ResetSitePrioritiesData();
+            Output_lane_od Process(float criticalGap, double opposingVolume)
+            {
+                (movement.Critical_gap, movement.Followup_headway) = (criticalGap, 2.5f);
+                foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
+                {
+                    Class(od, 1).Volume = od.Origin == enumSILegOrientations.South ? 200 : opposingVolume;
+                    od.CalculateTotalVolume();
+                }
+                site.Process();
+                return site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes.SelectMany(l => l.Output_lane_ods)
+                    .Single(o => o.Calc_exists && o.Destination == movement.Destination && o.Output_lane.Lane.Lane_movements_as_SourceLane.Any(i => i.Exists && i.DestinationLane.Leg.Orientation == o.Destination));
+            }
+
+            Output_lane_od first = Process(4, 200), longerGap = Process(6, 200), doubled = Process(4, 400);
+            Assert.Equal(new[] { 4f, 6f, 4f }, new[] { first, longerGap, doubled }.Select(o => o.Crit_gap));
+            Assert.Equal(2.5f, first.Foll_up_hdwy);
+            Assert.True(first.Opposing_flow > 0 && first.Opposing_flow_pcu >= first.Opposing_flow);
+            Assert.Equal(2 * first.Opposing_flow, doubled.Opposing_flow, 1);
+            Assert.True(longerGap.Output_lane.Capacity < first.Output_lane.Capacity && doubled.Output_lane.Capacity < first.Output_lane.Capacity);
+            Assert.Equal(100f, first.Opposing_flow_ped, 1);
+            Assert.Equal(site.IsRoundabout ? 1 : 0, first.Lane_output_type);
+            Assert.InRange(first.Rou_ped_entry_adj_factor, site.IsRoundabout ? 0.5f : 1f, site.IsRoundabout ? 0.999f : 1f);
+        }
+
+        /// <summary>
+        /// The unsignalised pedestrian crossings page lists a slip lane whose movement gives way
+        /// to the slip lane's zebra crossing (OutputLaneUnsignalPed): its pedestrians, conflict
+        /// zone and walking speed are the crossing's, the critical gap the time to walk it, and the
+        /// capacity falls as the pedestrians grow.
+        /// </summary>
+        [Fact]
+        public void AProcessedSlipLaneHasTheUnsignalisedCrossingOfItsZebraCrossing()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            Leg south = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            Lane slip = south.AddApproachLane(south.Leg_items.Count).Lane;
+            slip.Type = 2;
+            foreach (Lane_approach_movement movement in slip.LaneApproach.Lane_approach_movements)
+                foreach (Lane_approach_movement_mc mc in movement.Lane_approach_movement_mcs)
+                    mc.Exists = movement.Destination == enumSILegOrientations.West;
+            Movement_vehicle_od left = site.SortedExistingMovVehODs.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.West);
+            Class(left, 1).Volume = 200;
+            left.CalculateTotalVolume();
+            Movement_ped zebra = south.MovementPedSlipLane;
+            (zebra.SlipLaneZebraCrossingExists, zebra.Crossing_distance, zebra.Walking_speed) = (true, 4, 1);
+            Output_lane_od Crossing(float pedestrians)
+            {
+                zebra.Volume = pedestrians;
+                site.Process();
+                return site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes
+                    .Where(l => l.OutputLaneUnsignalPed != null).Single().OutputLaneUnsignalPed;
+            }
+
+            Output_lane_od few = Crossing(100), many = Crossing(200);
+            Assert.True(few.Output_lane.Lane.IsSlipLane);
+            Assert.Equal(new[] { 100f, 4f, 1f, 4f }, new[] { few.Opng_pedvol, few.Conflict_zone_length, few.Walking_speed, few.Critical_gap });
+            Assert.True(few.Followup_headway > 0 && few.Gap_acc_factor < 1 && many.Capacity < few.Capacity);
+        }
     }
 }
