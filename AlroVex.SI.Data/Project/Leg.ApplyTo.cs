@@ -119,7 +119,9 @@ namespace AlroVex.SI.Data
                 Site?.ApplyToSites(this, parameterName, scope, s => s.Movement_peds.Where(m => m.Type == Type && m.Stage_no == Stage_no));
         }
 
-        public void ApplyToLeg(string parameterName) => Site?.ApplyToSites(this, parameterName, null, s => OriginLeg?.SortedPedMovs ?? Enumerable.Empty<Movement_ped>());
+        // The diagonal crossing has no leg (its origin 0 would find the first leg): its current
+        // leg scope is the diagonal alone.
+        public void ApplyToLeg(string parameterName) => Site?.ApplyToSites(this, parameterName, null, s => (Type == TypeDiagonal ? SortedPedMovs : OriginLeg?.SortedPedMovs) ?? Enumerable.Empty<Movement_ped>());
         public void ApplyToIntersection(string parameterName) => ApplyToSameKindOf(parameterName, null);
         public void ApplyToAllSitesAllLegs(string parameterName) => ApplyToSameKindOf(parameterName, Site.SiteScope.All);
         public void ApplyToAllSitesAllLegsCurrentFolder(string parameterName) => ApplyToSameKindOf(parameterName, Site.SiteScope.CurrentFolder);

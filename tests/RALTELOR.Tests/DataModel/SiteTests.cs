@@ -1359,12 +1359,14 @@ namespace RALTELOR.Tests.DataModel
                 name => Assert.Equal(name, sites[1].Sitetype));
         }
 
-        [Fact]
-        public void QuickInputOnASetsDiagonalCrossingCellReachesTheDiagonalCrossingsOfTheFoldersSetsAndNoLegCrossing()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void QuickInputOnASetsDiagonalCrossingCellReachesTheDiagonalCrossingsOfTheFoldersSetsAndNoLegCrossing(bool allSets)
         {
             // With the diagonal crossing selected, the set pedestrian dialog's grid lists its own
-            // record; Quick Input on its cell, all sets of the folder (setting 35), applies the value
-            // through that record alone.
+            // record; Quick Input on its cell, or on the diagonal of the set Volumes dialog, all
+            // sets of the folder or all sets (setting 35), applies the value through that record alone.
             SiteVolumeBinFolder counts = Project.AddNewSiteVolumeBinFolder("Counts");
             SiteVolumeBinFolder surveys = Project.AddNewSiteVolumeBinFolder("Surveys");
             counts.AddNewVolumeBin(null);
@@ -1376,12 +1378,31 @@ namespace RALTELOR.Tests.DataModel
             Assert.Same(bins[0].MovementPedDiagonalCrossing, cell);
 
             cell.Volume = 120;
-            ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)cell).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(nameof(SiteVolumeMovPed.Volume));
+            if (allSets)
+                ((IApplyToAllSiteVolumeBinsAllLegs)cell).ApplyToAllSiteVolumeBinsAllLegs(nameof(SiteVolumeMovPed.Volume));
+            else
+                ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)cell).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(nameof(SiteVolumeMovPed.Volume));
 
             Assert.Equal(new[] { 120f, 120f }, bins.Take(2).Select(b => b.MovementPedDiagonalCrossing.Volume));
-            Assert.NotEqual(120f, bins[2].MovementPedDiagonalCrossing.Volume);
+            Assert.Equal(allSets, bins[2].MovementPedDiagonalCrossing.Volume == 120f);
             Assert.DoesNotContain(bins.SelectMany(b => b.CurrentVersionVolumeMovPeds), m => !m.IsDiagonal && m.Volume == 120f);
             Assert.DoesNotContain(bins.SelectMany(b => b.VolumeLegs), l => l.PedMainCrossingVolume == 120f);
+        }
+
+        [Fact]
+        public void QuickInputOnASitesDiagonalCrossingCellForTheCurrentLegTouchesNoLegCrossing()
+        {
+            // The site pedestrian dialog's Quick Input offers the diagonal crossing's record the
+            // scopes it implements; "Current leg" (no class) calls its ApplyToLeg.
+            Site site = AddSite();
+            Movement_ped diagonal = site.MovementPedDiagonalCrossing;
+            Assert.NotNull(diagonal.OriginLeg);
+            diagonal.Crossing_distance = 31;
+
+            ((IApplyToLeg)diagonal).ApplyToLeg(nameof(Movement_ped.Crossing_distance));
+
+            Assert.Equal(31f, diagonal.Crossing_distance);
+            Assert.DoesNotContain(site.Movement_peds, m => m != diagonal && m.Crossing_distance == 31f);
         }
 
         /// <summary>

@@ -122,7 +122,10 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                             }
                             else
                             {
-                                legData = fullCrossingData.SiteVolumeLeg;
+                                // The diagonal crossing has no leg (its origin 0 would find the
+                                // first leg), so there is no leg value to keep in step with it
+                                // and none to apply.
+                                legData = fullCrossingData.IsDiagonal ? null : fullCrossingData.SiteVolumeLeg;
                             }
                             // Sets binding to the crossing property name and dataName to the
                             // matching leg property name. Both copies are then synced to the side
@@ -141,7 +144,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                     {
                                         fullCrossingData.PeakFlowFactor = legData.PedMainCrossingPeakFlowFactor;
                                     }
-                                    else
+                                    else if (legData != null)
                                     {
                                         legData.PedMainCrossingPeakFlowFactor = fullCrossingData.PeakFlowFactor;
                                     }
@@ -155,7 +158,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                     {
                                         fullCrossingData.FlowScale = legData.PedMainCrossingFlowScale;
                                     }
-                                    else
+                                    else if (legData != null)
                                     {
                                         legData.PedMainCrossingFlowScale = fullCrossingData.FlowScale;
                                     }
@@ -169,7 +172,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                     {
                                         fullCrossingData.GrowthRate = legData.PedMainCrossingGrowthRate;
                                     }
-                                    else
+                                    else if (legData != null)
                                     {
                                         legData.PedMainCrossingGrowthRate = fullCrossingData.GrowthRate;
                                     }
@@ -184,7 +187,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                     {
                                         fullCrossingData.Volume = legData.PedMainCrossingVolume;
                                     }
-                                    else
+                                    else if (legData != null)
                                     {
                                         legData.PedMainCrossingVolume = fullCrossingData.Volume;
                                     }
@@ -195,8 +198,8 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                 return;
                             }
                             // Crossings of Type 4 get a dialog offering only site-level targets
-                            // (TargetSetting 35). All other crossings get leg-level targets
-                            // (TargetSetting 36).
+                            // (TargetSetting 35), applied to the diagonal crossings alone. All
+                            // other crossings get leg-level targets (TargetSetting 36).
                             if (fullCrossingData.Type != 4)
                             {
                                 var dialog = new QuickInputDialog()
@@ -268,8 +271,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                         if (dialog.TargetMCOption == enumSIQuickInputTargetMCOptions.CurrentMC)
                                         {
                                             ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)fullCrossingData).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(binding);
-                                            ((IApplyToAllSiteVolumeBinsAllLegsCurrentFolder)legData).ApplyToAllSiteVolumeBinsAllLegsCurrentFolder(dataName);
-                                            list_AllSiteBinsAllLegs[dataName] = legData;
                                             list_AllSiteBinsAllLegs[binding] = fullCrossingData;
                                         }
                                         break;
@@ -277,8 +278,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                                         if (dialog.TargetMCOption == enumSIQuickInputTargetMCOptions.CurrentMC)
                                         {
                                             ((IApplyToAllSiteVolumeBinsAllLegs)fullCrossingData).ApplyToAllSiteVolumeBinsAllLegs(binding);
-                                            ((IApplyToAllSiteVolumeBinsAllLegs)legData).ApplyToAllSiteVolumeBinsAllLegs(dataName);
-                                            list_AllSiteBinsAllLegs[dataName] = legData;
                                             list_AllSiteBinsAllLegs[binding] = fullCrossingData;
                                         }
                                         break;
