@@ -36,8 +36,10 @@ namespace RALTELOR.Tests.NetworkWindows
             Directory.Delete(_folder, true);
         }
 
-        [Fact]
-        public void ANetworkSettingGoesToTheNetworksOfItsFolderOrOfTheProject()
+        /// <summary>
+        /// Two networks in a first folder and one in a second, in that order.
+        /// </summary>
+        private Network[] TwoNetworksInAFolderAndOneInAnother()
         {
             Project project = _db.CurrentProject;
             NetworkFolder first = project.AddNewNetworkFolder("First");
@@ -45,7 +47,13 @@ namespace RALTELOR.Tests.NetworkWindows
             project.AddNewNetwork(null, first);
             project.AddNewNetwork(null, first);
             project.AddNewNetwork(null, second);
-            Network[] networks = first.SortedNetworks.Concat(second.SortedNetworks).ToArray();
+            return first.SortedNetworks.Concat(second.SortedNetworks).ToArray();
+        }
+
+        [Fact]
+        public void ANetworkSettingGoesToTheNetworksOfItsFolderOrOfTheProject()
+        {
+            Network[] networks = TwoNetworksInAFolderAndOneInAnother();
 
             networks[0].Category = "Arterial";
             ((IAllNetworksCurrentFolder)networks[0]).ApplyToAllNetworksCurrentFolder(nameof(Network.Category));
@@ -113,13 +121,7 @@ namespace RALTELOR.Tests.NetworkWindows
         {
             // The dialog's group holds the network's analysis record, which its Quick Input casts
             // to each network scope and applies Analysis_option through.
-            Project project = _db.CurrentProject;
-            NetworkFolder first = project.AddNewNetworkFolder("First");
-            NetworkFolder second = project.AddNewNetworkFolder("Second");
-            project.AddNewNetwork(null, first);
-            project.AddNewNetwork(null, first);
-            project.AddNewNetwork(null, second);
-            Network[] networks = first.SortedNetworks.Concat(second.SortedNetworks).ToArray();
+            Network[] networks = TwoNetworksInAFolderAndOneInAnother();
             object groupDataContext = networks[0].AnalysisData;
 
             networks[0].AnalysisData.Analysis_option = 2;
