@@ -73,12 +73,12 @@ public partial class VolumesDialog : MasterSiteBasedDialog
             }
         }
 
-        // od: current mc only
-        if (currentsetting is Movement_vehicle_od od && Site.CurrentMC != Movement_class.All)
+        // od: current mc only (a total cell keeps its movement)
+        if (currentsetting is Movement_vehicle_od od && Site.CurrentMC != Movement_class.All && !cellnode.StartsWith("VolumeTotalFor"))
         {
             // When a single movement class is shown, the OD record is replaced by its per-class
             // record, so the value is copied from the class the user sees. If the OD has no record
-            // for that class, the OD itself stays the source.
+            // for that class, the OD itself stays the source. The totals are the movement's own.
             var odmc = od.ExistingMovVehODMCs.FirstOrDefault(mc => mc.Movement_class == Site.CurrentMC);
 
             if (odmc != null)

@@ -1321,6 +1321,48 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// A set's Volumes dialog's Quick Input on a class cell (HV 20, or 6.25 %) for the folder's
+        /// sets and then all sets, by its data path: the dialog's site of the set gives it to that
+        /// class of its movements, and the set's record of the cell's movement and class (the one
+        /// the click picks) to that class of the sets of the scope. Each set of the scope takes
+        /// HV 20 alone under its form, the other folder's set only with all sets, and the set OK
+        /// saves holds what the dialog shows.
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIVolumeDataMethods.Volume, "VolumeForSeparate", 20, 310, 330)]
+        [InlineData(enumSIVolumeDataMethods.Percentage, "VolumeForPercentage", 6.25, 300, 320)]
+        [InlineData(enumSIVolumeDataMethods.TotalVeh, "VolumeForTotalVeh", 20, 300, 320)]
+        public void ASetsClassQuickInputGivesTheClassAloneToTheSetsOfItsScope(enumSIVolumeDataMethods method, string classCell, double heavyVehicles, double lightVehicles, double total)
+        {
+            SiteVolumeBin[] counts = AddVolumeSets(method, 2), bins = counts.Concat(AddVolumeSets(method, 1)).ToArray();
+            foreach (SiteVolumeMovVehOD od in bins.SelectMany(b => b.VolumeMovVehODs))
+                (Class(od, 1).Volume, Class(od, 2).Volume, od.Total_volume) = (310, 10, 320);
+            var dialogSite = new Site(0, SIResourceManager.StandardLeftModel, counts[0], false);
+            Movement_vehicle_od_mc cell = Class(dialogSite.SortedExistingMovVehODs.First(), 2);
+            SiteVolumeMovVehODMC record = cell.RetrieveSiteVolumeMovVehODMCFromVolumeBin(counts[0]);
+            // The volumes as the form shows them: the classes' vehicles and the total the total cell binds.
+            (double, double, double) Shown(object od, double lv, double hv) => (lv, hv, (double)od.GetType().GetProperty(classCell.Replace("VolumeFor", "VolumeTotalFor")).GetValue(od));
+            foreach (bool folder in new[] { true, false })
+            {
+                // The cell typed, and copied by the dialog into the set's record.
+                typeof(Movement_vehicle_od_mc).GetProperty(classCell).SetValue(cell, heavyVehicles);
+                typeof(SiteVolumeMovVehODMC).GetProperty(classCell).SetValue(record, heavyVehicles);
+                cell.ApplyToIntersectionCurrentMC(classCell);
+                if (folder)
+                    record.ApplyToAllSiteVolumeBinsAllLegsCurrentFolderCurrentMC(classCell);
+                else
+                    record.ApplyToAllSiteVolumeBinsAllLegsCurrentMC(classCell);
+                foreach (SiteVolumeBin bin in bins)
+                    Assert.All(bin.SortedExistingMovVehODs, od => Assert.Equal(folder && bin == bins[2] ? (310.0, 10.0, 320.0) : (lightVehicles, 20.0, total), Shown(od, Class(od, 1).Volume, Class(od, 2).Volume)));
+                Assert.All(dialogSite.SortedExistingMovVehODs, od =>
+                {
+                    SiteVolumeMovVehOD saved = counts[0].GetSiteVolumeMovVehOD(od);
+                    Assert.Equal(Shown(saved, Class(saved, 1).Volume, Class(saved, 2).Volume), Shown(od, Class(od, 1).Volume, Class(od, 2).Volume));
+                });
+            }
+        }
+
+        /// <summary>
         /// A sensitivity of the demand flow scale, the parameter entered where Demand &amp;
         /// Sensitivity binds it (the selected group's Selected_parameter): its runs are at the
         /// scaled flows, and the site reopened keeps the parameter the reports name.

@@ -317,6 +317,27 @@ namespace RALTELOR.Tests.Windows
         }
 
         /// <summary>
+        /// A set's Volumes and Pedestrian Movements dialogs' Quick Input buttons are enabled by the
+        /// dialog's IsQuickInputEnabled (as Demand's is), which each target sets on focus and
+        /// clears when focus leaves it, so with no target (the dialog just opened, or focus gone
+        /// to a non-target) no click reaches the handler that reads the target.
+        /// </summary>
+        [Fact]
+        public void VolumeSetQuickInputButtonsAreEnabledOnlyWithATarget()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            foreach (string view in new[] { "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinVolumesDialog.xaml", "UI/Windows/SiteVolumeStoreWindows/SiteVolumeBinPedestrianMovementsDialog.xaml" })
+            {
+                List<XElement> elements = Elements(view);
+                Assert.Equal("dialog", (string)elements[0].Attribute(x + "Name"));
+                XElement[] buttons = elements.Where(e => (string)e.Attribute("Click") == "QuickInputButton_Click").ToArray();
+                Assert.NotEmpty(buttons);
+                Assert.All(buttons, e => Assert.Equal("{Binding IsQuickInputEnabled, ElementName=dialog}", (string)e.Attribute("IsEnabled")));
+                Assert.All(elements.Where(e => (string)e.Attribute("GotFocus") == "QuickInputTarget_GotFocus"), e => Assert.Equal("QuickInputTarget_LostFocus", (string)e.Attribute("LostFocus")));
+            }
+        }
+
+        /// <summary>
         /// A site volume set's Volume Factors show their rows as the site's own Volumes dialog
         /// does: a movement's factor over its classes (all classes) read only, a class record's
         /// (one class) to edit.

@@ -15,9 +15,9 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 	public partial class SiteVolumeBinVolumesDialog : MasterVolumeStoreBasedDialog
 	{
 		/// <summary>
-		/// Matches site movements to volume movements by their EditRow/EditCol grid position, not
-		/// by reference. Any target that is not a Movement_vehicle_od_mc is handled as a
-		/// Movement_vehicle_od.
+		/// Matches site movements to volume movements by their EditRow/EditCol grid position (and a
+		/// class record by its class), not by reference. Any target that is not a
+		/// Movement_vehicle_od_mc is handled as a Movement_vehicle_od.
 		/// </summary>
 		private IEnumerable GetVolumeODMCsFromSiteODMC(object targetObject)
 		{
@@ -31,7 +31,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 			}
 			else
 			{
-				return SiteVolumeBin.SortedExistingMovVehODs.SelectMany(vod => vod.ExistingMovVehODMCs).Where(volumeODMC => volumeODMC.EditRow == movODMC.EditRow && volumeODMC.EditCol == movODMC.EditCol);
+				return SiteVolumeBin.SortedExistingMovVehODs.SelectMany(vod => vod.ExistingMovVehODMCs).Where(volumeODMC => volumeODMC.EditRow == movODMC.EditRow && volumeODMC.EditCol == movODMC.EditCol && volumeODMC.MCClass == movODMC.MC_class);
 			}
 		}
 
