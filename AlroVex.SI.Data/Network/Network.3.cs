@@ -180,9 +180,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void CheckReferenceSiteOrCCG(ref bool changed)
         {
-            List<object> candidates = new List<object>();
-            candidates.AddRange(SortedValidNetworkCCGs.Where(c => c.CoordinatedOption == 1));
-            candidates.AddRange(SortedSignalNetworkSites_NotInCCG.Where(ns => ns.CoordinatedOption == 1));
+            List<object> candidates = ReferenceCandidates();
             object reference = candidates.FirstOrDefault(IsMarkedReference) ?? candidates.FirstOrDefault();
             foreach (NetworkCCG networkCCG in NetworkCCGs)
             {
@@ -204,6 +202,17 @@ namespace AlroVex.SI.Data
             }
         }
 
+        /// <summary>
+        /// The coordinated groups, then the coordinated sites in no group, that can be the reference.
+        /// </summary>
+        private List<object> ReferenceCandidates()
+        {
+            List<object> candidates = new List<object>();
+            candidates.AddRange(SortedValidNetworkCCGs.Where(c => c.CoordinatedOption == 1));
+            candidates.AddRange(SortedSignalNetworkSites_NotInCCG.Where(ns => ns.CoordinatedOption == 1));
+            return candidates;
+        }
+
         private static bool IsMarkedReference(object item)
         {
             NetworkCCG networkCCG = item as NetworkCCG;
@@ -213,25 +222,30 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Makes the group the reference for the signal offsets.
+        /// Moves the reference for the signal offsets from the group to the first other coordinated
+        /// group or site, in CheckReferenceSiteOrCCG's order (to none when there is none).
         /// </summary>
         public void ChangeReferenceSiteOrCCG(NetworkCCG networkCCG)
         {
-            foreach (NetworkCCG other in NetworkCCGs)
-                other.IsReference = other == networkCCG;
-            foreach (NetworkSite networkSite in NetworkSites)
-                networkSite.IsReference = false;
+            MoveReferenceFrom(networkCCG);
         }
 
         /// <summary>
-        /// Makes the site the reference for the signal offsets.
+        /// Moves the reference for the signal offsets from the site to the first other coordinated
+        /// group or site, in CheckReferenceSiteOrCCG's order (to none when there is none).
         /// </summary>
         public void ChangeReferenceSiteOrCCG(NetworkSite networkSite)
         {
+            MoveReferenceFrom(networkSite);
+        }
+
+        private void MoveReferenceFrom(object item)
+        {
+            object reference = ReferenceCandidates().FirstOrDefault(c => c != item);
             foreach (NetworkCCG other in NetworkCCGs)
-                other.IsReference = false;
+                other.IsReference = other == reference;
             foreach (NetworkSite other in NetworkSites)
-                other.IsReference = other == networkSite;
+                other.IsReference = other == reference;
         }
 
         /// <summary>

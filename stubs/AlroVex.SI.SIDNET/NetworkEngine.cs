@@ -3,8 +3,12 @@
 // totals of all vehicles, of each class, of persons at one person a vehicle and of pedestrians
 // crossing at 1.2 m/s), of its routes, of a network by its routes and of an assignment scheme,
 // worked out by the plain site model of StandInSiteModel from the volumes of the network's own
-// input (or, for a scheme, from the trips it assigns to the network's routes). Under the network's
-// demand and sensitivity analysis StandInDemandAnalysis writes its runs and the selected step.
+// input (or, for a scheme, from the trips it assigns to the network's routes). The coordinated
+// sites run at the network's user-given cycle (option 2), or under its practical, optimum and
+// optimum maximum green options (0, 1, 4) at the longest any of them needs; the other signalised
+// sites of a group at the longest any of the group's needs. Under the network's demand and
+// sensitivity analysis StandInDemandAnalysis writes its runs and the selected step, and the run
+// sets each site's Analysis_method_flag to 3 (its runs are the network's), else to 0.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,6 +34,9 @@ namespace AlroVex.SI.SIDNET
                 network.RemoveOutput(false, false);
                 // Under its demand and sensitivity analysis the network's outputs are those of its selected step.
                 Dictionary<NetworkSite, Outputset> outputsets = StandInDemandAnalysis.WriteNetwork(this, network);
+                // The run is its sites' most recent analysis; under an analysis their runs are the network's (3).
+                foreach (KeyValuePair<NetworkSite, Outputset> site in outputsets)
+                    site.Key.Site.Analysis_method_flag = site.Value.Analysis_method != 0 ? 3 : 0;
                 foreach (Route route in network.SortedRoutes)
                 {
                     route.RemoveOutput();
@@ -137,7 +144,7 @@ namespace AlroVex.SI.SIDNET
                 outputset.Site = networkSite.Site;
                 outputset.Entity.AssignScheme = scheme?.Entity;
                 network.AddOutputset(outputset);
-                if (!WriteSite(network, networkSite, outputset, flows(networkSite), capacityScale))
+                if (!WriteSite(network, networkSite, outputset, flows, capacityScale))
                     Warn(string.Format("Site {0}: no movement has a volume.", networkSite.Name));
                 outputsets[networkSite] = outputset;
             }
@@ -146,13 +153,31 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// Writes the outputs of a site of the network into the outputset from the flows of its
-        /// movements (with the saturation flow scaled by capacityScale); false when none has a flow.
+        /// movements (with the saturation flow scaled by capacityScale) at the cycle the network
+        /// gives it; false when none has a flow.
         /// </summary>
-        internal static bool WriteSite(Network network, NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale)
+        internal static bool WriteSite(Network network, NetworkSite networkSite, Outputset outputset, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows, float capacityScale)
         {
-            // Under a user-given network cycle (option 2) the coordinated sites run at it.
-            int networkCycle = network.Cycle_time_option == 2 && networkSite.IsEffectiveCoordinated ? network.NetworkCycleTime : 0;
-            return StandInSiteModel.Write(networkSite, outputset, flows, capacityScale, networkCycle);
+            return StandInSiteModel.Write(networkSite, outputset, flows(networkSite), capacityScale, Cycle(network, networkSite, flows));
+        }
+
+        /// <summary>
+        /// The cycle the network gives the site (0: its own). A coordinated site runs at the
+        /// network's user-given cycle (option 2), or under the practical, optimum and optimum
+        /// maximum green options (0, 1, 4) at the longest of the cycles the coordinated sites need
+        /// each within its limits for the flows; else a site of a group at the longest of those
+        /// its group's signalised sites need.
+        /// </summary>
+        private static int Cycle(Network network, NetworkSite networkSite, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows)
+        {
+            IEnumerable<NetworkSite> common = null;
+            if (networkSite.IsEffectiveCoordinated && network.Cycle_time_option == 2)
+                return network.NetworkCycleTime;
+            if (networkSite.IsEffectiveCoordinated && network.Cycle_time_option is 0 or 1 or 4)
+                common = network.NetworkSites.Where(ns => ns.IsEffectiveCoordinated);
+            else if (networkSite.IsSignalised && networkSite.NetworkCCG != null)
+                common = networkSite.NetworkCCG.NetworkSites.Where(ns => ns.IsSignalised);
+            return common == null ? 0 : common.Max(ns => StandInSiteModel.Cycle(ns, flows(ns)));
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace AlroVex.SI.SIDNET
                 foreach (NetworkSite networkSite in sites)
                 {
                     Outputset run = new Outputset();
-                    NetworkEngine.WriteSite(network, networkSite, run, FlowsAt(networkSite.Site, analysis, method, step, flows[networkSite]), CapacityScale(analysis, method, step));
+                    NetworkEngine.WriteSite(network, networkSite, run, ns => FlowsAt(ns.Site, analysis, method, step, flows[ns]), CapacityScale(analysis, method, step));
                     runs.Add(run);
                     tuples.Add(WriteTuple(target, run, step));
                     siteTuples.Add((networkSite, tuples.Last()));

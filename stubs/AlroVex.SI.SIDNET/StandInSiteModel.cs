@@ -4,8 +4,8 @@
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
 // sum their movements (the site's persons by the occupancy of the movements). At signals the
-// sequence in use gets its cycle (a coordinated site in a network of a user-given cycle runs at
-// it; else the user-given cycle time, the sum of the user-given phase times, or the cycle the
+// sequence in use gets its cycle (a site in a network runs at the one the network gives it; else
+// the user-given cycle time, the sum of the user-given phase times, or the cycle the
 // flows need by the practical, optimum or optimum maximum green option within its limits and
 // rounding; else 90 s) shared equally among its phases, each starting with its intergreen (its
 // yellow and all-red times). Each exit lane gets an equal share of its leg's exiting flow; a short
@@ -268,12 +268,8 @@ namespace AlroVex.SI.SIDNET
                 return;
             List<Phase> phases = sequence.SortedPhases.ToList();
             bool phaseTimesGiven = networkCycle <= 0 && sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) > 0;
-            int cycle = networkCycle > 0 ? networkCycle : sequence.Cycle_time_option == 2 ? (int)sequence.Usergiven_cycle_time : phaseTimesGiven ? phases.Sum(p => (int)p.Phase_time) : 0;
             float maxGreenPercent = 0;
-            if (networkCycle <= 0 && sequence.Cycle_time_option is 0 or 1 or 4)
-                cycle = CycleTime(networkSite.Site, sequence, phases, flows, out maxGreenPercent);
-            if (cycle <= 0)
-                cycle = DefaultCycleTime;
+            int cycle = networkCycle > 0 ? networkCycle : Cycle(networkSite.Site, sequence, phases, flows, out maxGreenPercent);
 
             Output_sequence outputSequence = new Output_sequence
             {
@@ -312,6 +308,25 @@ namespace AlroVex.SI.SIDNET
                 outputPhase.Output_sequence = outputSequence;
                 start += time;
             }
+        }
+
+        /// <summary>
+        /// The cycle the signals of the network site need on their own for the flows, as their
+        /// output sequence gets it when the network gives none; 0 when the site has no sequence.
+        /// </summary>
+        internal static int Cycle(NetworkSite networkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        {
+            Sequence sequence = SequenceInUse(networkSite);
+            return sequence == null ? 0 : Cycle(networkSite.Site, sequence, sequence.SortedPhases.ToList(), flows, out _);
+        }
+
+        private static int Cycle(Site site, Sequence sequence, List<Phase> phases, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, out float maxGreenPercent)
+        {
+            maxGreenPercent = 0;
+            int cycle = sequence.Cycle_time_option == 2 ? (int)sequence.Usergiven_cycle_time : sequence.Cycle_time_option == 3 ? phases.Sum(p => (int)p.Phase_time) : 0;
+            if (sequence.Cycle_time_option is 0 or 1 or 4)
+                cycle = CycleTime(site, sequence, phases, flows, out maxGreenPercent);
+            return cycle > 0 ? cycle : DefaultCycleTime;
         }
 
         /// <summary>

@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.Ribbon
         {
             // Enabled when a selected network has a site with Analysis_method_flag 3 or 4. A null
             // Site fails both comparisons.
-            e.CanExecute = CheckNetworkOutputCanExecute(n => n.NetworkSites.Any(s => s.Site?.Outputset_Mostrecent?.Analysis_method_flag == 3 || s.Site?.Outputset_Mostrecent?.Analysis_method_flag == 4));
+            e.CanExecute = CheckNetworkOutputCanExecute(n => n.NetworkSites.Any(s => s.Site?.Analysis_method_flag == 3 || s.Site?.Analysis_method_flag == 4));
 
             ribbonButtonNetworkGraphs.IsEnabled = e.CanExecute;
 

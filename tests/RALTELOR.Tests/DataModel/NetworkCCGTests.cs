@@ -89,5 +89,44 @@ namespace RALTELOR.Tests.DataModel
             Assert.All(ccg.SortedNetworkSites, ns => Assert.Equal(ran, ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
             Assert.Equal(ran, network.NetworkOutput.NetworkCycleTime);
         }
+
+        /// <summary>
+        /// Under the network's practical (0), optimum (1) and optimum maximum green (4) options,
+        /// with the sequences' limits of 40-70 s and two phases of 6 s intergreen, First St's
+        /// 600 veh/h need a longer cycle than Second St's 400: the coordinated sites run at the
+        /// longest, which the network output writes, and so do the sites of a group set to No (the
+        /// network then has no coordinated cycle); a site set to No runs its own.
+        /// </summary>
+        [Theory]
+        [InlineData(0, false, false, 62, 62, 62)]
+        [InlineData(1, false, false, 70, 70, 70)]
+        [InlineData(4, false, false, 70, 70, 70)]
+        [InlineData(0, true, false, 62, 40, 62)]
+        [InlineData(0, false, true, 62, 62, 0)]
+        public void CoordinatedSitesAndTheSitesOfAGroupRunOneCycle(int option, bool secondNo, bool grouped, int firstRan, int secondRan, int networkRan)
+        {
+            Network network = BuildCorridor();
+            network.Cycle_time_option = option;
+            NetworkCCG ccg = grouped ? network.AddNetworkCCG() : null;
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                (networkSite.NetworkCCG, networkSite.CoordinatedOption) = (ccg, 1);
+            if (grouped)
+                ccg.CoordinatedOption = 2;
+            else if (secondNo)
+                network.NetworkSites.Single(ns => ns.Site.Name == "Second St").CoordinatedOption = 2;
+            foreach (Sequence sequence in grouped ? ccg.AddDefaultSequence().Values : network.NetworkSites.Select(ns => ns.Site.AddNewSequence(true)).ToList())
+            {
+                (sequence.Is_selected, sequence.Cycle_time_option) = (true, option);
+                (sequence.Practical_min_cycle_time_user, sequence.Practical_min_cycle_time, sequence.Practical_max_cycle_time) = (true, 40, 70);
+                (sequence.Optimum_cycle_time_lower_user, sequence.Optimum_cycle_time_lower, sequence.Optimum_cycle_time_upper) = (true, 40, 70);
+                foreach (Phase phase in sequence.SortedPhases)
+                    (phase.Yellow_time, phase.All_red_time) = (4, 2);
+            }
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.Equal(new[] { firstRan, secondRan }, network.SortedNetworkSites.Select(ns => ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
+            Assert.Equal(networkRan, network.NetworkOutput.NetworkCycleTime);
+        }
     }
 }

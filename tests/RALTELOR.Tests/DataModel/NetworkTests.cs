@@ -218,6 +218,65 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// Network Timing's "No" on the reference, a site or a coordinated group (which is the
+        /// reference before the sites), asks the network to move the role before it clears the
+        /// flag: the role goes to the other coordinated site or group, through which the route for
+        /// the offsets still passes.
+        /// </summary>
+        [Theory]
+        [InlineData(false, "Second St")]
+        [InlineData(true, "First St")]
+        public void NoOnTheReferenceMovesTheRoleToTheNextCoordinatedSiteOrGroup(bool secondInGroup, string reference)
+        {
+            Network network = BuildCorridor();
+            network.Routes.Single().IsIncludedInSignalOffsetCal = true;
+            if (secondInGroup)
+                network.NetworkSites.Single(ns => ns.Site.Name == "Second St").NetworkCCG = network.AddNetworkCCG();
+            network.InitiateCoordinatedOption();
+            network.CheckReferenceSiteOrCCG();
+
+            if (secondInGroup)
+            {
+                NetworkCCG ccg = network.NetworkCCGs.Single(c => c.IsReference);
+                ccg.CoordinatedOption = 2;
+                network.ChangeReferenceSiteOrCCG(ccg);
+                ccg.IsReference = false;
+            }
+            else
+            {
+                NetworkSite first = network.NetworkSites.Single(ns => ns.IsReference);
+                first.CoordinatedOption = 2;
+                network.ChangeReferenceSiteOrCCG(first);
+                first.IsReference = false;
+            }
+
+            Assert.Equal(reference, network.NetworkSites.Single(ns => ns.IsReference_active).Site.Name);
+            Assert.True(network.ValidateSignalOffsetPrimaryRouteRefSite());
+        }
+
+        /// <summary>
+        /// A network run under an analysis (here a flow scale) sets its sites' flag to 3, for which
+        /// the Network Output tab's Variable Run and Graphs open, and a run under none sets it to
+        /// 0; the flags of the sites' output sets and of the network output, which the Network Site
+        /// tab's Graphs and Variable Run and the network pages need at 0, stay 0.
+        /// </summary>
+        [Fact]
+        public void ANetworkRunUnderAnAnalysisMarksItsSitesForTheNetworkVariableRun()
+        {
+            Network network = BuildCorridor();
+            network.SetDefaultValuesFromModel();
+            network.AnalysisData.Analysis_option = (int)enumSIAnalysisOptions.FlowScale;
+
+            new NetworkEngine().Process(network);
+
+            Assert.All(network.NetworkSites, ns => Assert.Equal((3, 0), (ns.Site.Analysis_method_flag, ns.SiteOutputset.Analysis_method_flag)));
+            Assert.Equal(0, network.NetworkOutput.Analysis_method_flag);
+            network.AnalysisData.Analysis_option = (int)enumSIAnalysisOptions.None;
+            new NetworkEngine().Process(network);
+            Assert.All(network.NetworkSites, ns => Assert.Equal(0, ns.Site.Analysis_method_flag));
+        }
+
+        /// <summary>
         /// A network processed under its sensitivity (saturation flow 50-150 % by 25), design life
         /// (5 years at 10 % growth) or flow scale (100-200 %) analysis writes its option as the
         /// output's method, a network graph tuple per step (its flow the sum of the sites' tuples,
