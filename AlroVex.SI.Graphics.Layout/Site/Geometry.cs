@@ -54,11 +54,13 @@ namespace AlroVex.SI.Graphics.Layout.Site
     }
 
     /// <summary>
-    /// A drawn lane or island of a leg, with the ends of its segments from the stop line out.
+    /// A drawn lane or island of a leg, with the ends of its segments from the stop line out; as a
+    /// SiteElement its element is the leg item.
     /// </summary>
-    public class SiteLegItem
+    public class SiteLegItem : SiteElement
     {
         public SiteLegItem(object legItem, enumSILegItemTypes legItemType)
+            : base(legItem)
         {
             LegItem = legItem;
             LegItemType = legItemType;

@@ -1,6 +1,6 @@
 // Stand-in for the site layout renderer: it draws each leg of a site as plain lines, one per
-// lane or island side by side, with the leg's name, and raises LegItemClicked when a lane is
-// clicked. It does not reproduce the real drawing.
+// lane or island side by side, with the leg's name, tags each line with its SiteLegItem and
+// raises LegItemClicked when a lane is clicked. It does not reproduce the real drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -232,7 +232,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 Y2 = outer.Y,
                 Stroke = item is SiteLane ? Brushes.DimGray : Brushes.Silver,
                 StrokeThickness = Math.Max(1.0, width * 0.8),
-                Tag = new SiteElement(item.LegItem),
+                Tag = item,
             };
             if (item.LegItem is Leg_item legItem)
                 line.MouseLeftButtonDown += (s, e) => LegItemClicked?.Invoke(this, new LegItemClickedEventArgs(legItem));

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Linq;
@@ -239,7 +241,27 @@ namespace AlroVex.SI.UI.Controls
             // Zero or negative stored widths are ignored, and _SlidePanelWidth then stays -1.
             if (UserSettingsManager.UserWorkspace.Slide_Panel_Width > 0)
                 _SlidePanelWidth = UserSettingsManager.UserWorkspace.Slide_Panel_Width;
+
+            // The dialogs place their slide panels in their content: each moves into SlidePanels,
+            // which the slide control shows, and draws the dialog's control group, or its site (a
+            // volume store dialog's site built from its set, with the set).
+            foreach (SlidePanel panel in FindSlidePanels(Content).ToList())
+            {
+                ((Panel)LogicalTreeHelper.GetParent(panel)).Children.Remove(panel);
+                SlidePanels.Add(panel);
+                if (panel is CCGBasedSlidePanel)
+                    panel.SetBinding(CCGBasedSlidePanel.CCGProperty, new Binding("SelectedControlGroup") { Source = this });
+                else if (panel is SiteBasedSlidePanel)
+                    panel.SetBinding(SiteBasedSlidePanel.SiteProperty, new Binding(this is MasterVolumeStoreBasedDialog ? "SiteInternal" : "Site") { Source = this });
+                if (panel is SiteBasedSlidePanel && this is MasterVolumeStoreBasedDialog)
+                    panel.SetBinding(SiteBasedSlidePanel.SiteVolumeBinProperty, new Binding("SiteVolumeBin") { Source = this });
+            }
         }
+
+        private static IEnumerable<SlidePanel> FindSlidePanels(object element) =>
+            element is SlidePanel panel ? new[] { panel }
+            : element is DependencyObject parent ? LogicalTreeHelper.GetChildren(parent).Cast<object>().SelectMany(FindSlidePanels)
+            : Enumerable.Empty<SlidePanel>();
 
         private void SlidePanels_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
@@ -806,6 +828,8 @@ namespace AlroVex.SI.UI.Controls
 
         private void MasterDialog_Loaded(object sender, RoutedEventArgs e)
         {
+            // The width without a slide panel, which closing a panel returns to.
+            InitialWidth = ActualWidth;
         }
 
         private GeneralPurposeModelDialog.DlgResults showConfirmMessage(string msg, out bool showMsg)

@@ -44,6 +44,14 @@ public class SlideControl : TabControl
     protected override void OnSelectionChanged(SelectionChangedEventArgs e)
     {
         base.OnSelectionChanged(e);
+        // A tab control selects its first panel as soon as it has items; that choice is undone
+        // until the control is loaded, so SlideControl_Loaded alone opens one, as the setting asks.
+        if (!IsLoaded)
+        {
+            SelectedIndex = -1;
+            return;
+        }
+
         // PresentationSource is null before the control is attached to a window, so scale stays 1
         // and screen pixels are used as is.
         var source = PresentationSource.FromVisual(this);

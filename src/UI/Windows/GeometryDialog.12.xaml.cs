@@ -110,8 +110,8 @@ public partial class GeometryDialog
     /// <param name="e">The parameters of the context menu event.</param>
     private void Layout_ContextMenuOpening(object sender, ContextMenuEventArgs e)
     {
-      // The event starts out handled so the menu stays closed unless a lane is hit; only the lane
-      // branch below clears the flag and lets it open.
+      // The event stays handled so no other menu opens; only the lane branch below opens the lane
+      // menu, itself, since WPF opens only a menu the layout already had when the event began.
       e.Handled = true;
 
       if (!IsLayoutEditing)
@@ -123,6 +123,8 @@ public partial class GeometryDialog
       switch(element.Tag)
       {
         case SiteLegItem selected:
+          // The lane right-clicked becomes the one edited, which the lane commands act on.
+          Layout_LegItemClicked(sender, new LegItemClickedEventArgs((Leg_item)selected.LegItem));
           // The shared menu resource is reassigned on every opening so its data context always
           // names the lane that was just right-clicked.
           siteLayoutSlidePanel.Layout.ContextMenu = (System.Windows.Controls.ContextMenu)FindResource("contextmenuLaneConfiguration");
@@ -132,7 +134,7 @@ public partial class GeometryDialog
           foreach (var item in siteLayoutSlidePanel.Layout.ContextMenu.Items)
             if (item is MenuItem menu)
               menu.CommandTarget = this;
-          e.Handled = false;
+          siteLayoutSlidePanel.Layout.ContextMenu.IsOpen = true;
           break;
       }
     }

@@ -28,6 +28,8 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site {
 
         public SitePhaseSequenceSlidePanel() {
             InitializeComponent();
+            // The phases drawn are those of the site's sequence being edited.
+            SetBinding(PhasesProperty, new Binding("Site.SelectedSequenceForEditing.SortedPhases") { Source = this });
         }
 
         public IEnumerable<Phase> Phases {

@@ -75,6 +75,8 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site
 		public override void Refresh()
 		{
 			base.Refresh();
+			// The scenarios and their links are read again from the site.
+			System.Windows.Data.BindingOperations.GetBindingExpression(scenarioList, ItemsControl.ItemsSourceProperty)?.UpdateTarget();
 		}
 
 		#endregion

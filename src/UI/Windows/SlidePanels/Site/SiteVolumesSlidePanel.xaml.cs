@@ -53,6 +53,8 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site
     public SiteVolumesSlidePanel()
     {
       InitializeComponent();
+      // The default mode's templates; its change callback runs only when a dialog sets another.
+      UpdateSiteDisplayItemTemplate();
     }
 
     #region public properties
