@@ -13,8 +13,8 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// A new site of the type with the model's defaults: the given number of legs (four, or
         /// three without the west leg), each with one approach lane serving the other legs and one
-        /// exit lane, the vehicle and pedestrian movements, the sequence of signals and the default
-        /// scenario.
+        /// exit lane, the vehicle and pedestrian movements, the sequence of signals, the default
+        /// scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -29,12 +29,13 @@ namespace AlroVex.SI.Data
             BuildLegs(orientations.Select(o => (o, (int)enumEditLegGeometry.EditTwoWayLeg)).ToList());
             CreateSequenceFromModel();
             CreateDefaultScenario();
+            ResetSitePrioritiesData();
         }
 
         /// <summary>
         /// A new site of the type with the model's defaults and the given legs: each at its
         /// orientation with lanes by its geometry (enumEditLegGeometry), the movements between them,
-        /// the sequence of signals and the default scenario.
+        /// the sequence of signals, the default scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, List<(enumSILegOrientations orientation, int geometry)> legs)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -45,6 +46,7 @@ namespace AlroVex.SI.Data
             BuildLegs(legs);
             CreateSequenceFromModel();
             CreateDefaultScenario();
+            ResetSitePrioritiesData();
         }
 
         /// <summary>
@@ -75,7 +77,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// A site of the same type and legs as the source site with the given model's defaults, the
-        /// sequence of signals and the default scenario (to compare the site with a model's defaults).
+        /// sequence of signals, the default scenario and the priorities (to compare the site with a
+        /// model's defaults).
         /// </summary>
         public Site(string name, enumSIIntersectionTypes sitetype, Model model, Site source)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -90,6 +93,7 @@ namespace AlroVex.SI.Data
                 od.Exists = source.Movement_vehicle_ods.Any(m => m.Origin == od.Origin && m.Destination == od.Destination && m.Exists);
             CreateSequenceFromModel();
             CreateDefaultScenario();
+            ResetSitePrioritiesData();
         }
 
         /// <summary>
@@ -161,7 +165,7 @@ namespace AlroVex.SI.Data
         /// give-way or two-way stop site has the legs of the major road uncontrolled and the other
         /// legs give-way or stop: the major road of a give-way or two-way stop site converted (its
         /// uncontrolled legs), else the given road orientation and its opposite, north-south
-        /// without one, as the Convert command takes it.
+        /// without one, as the Convert command takes it. The priorities are made for its legs' control.
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
@@ -205,6 +209,7 @@ namespace AlroVex.SI.Data
             }
             converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();
+            converted.ResetSitePrioritiesData();
             return converted;
         }
 

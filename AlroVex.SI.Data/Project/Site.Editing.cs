@@ -346,8 +346,9 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Whether movement b has priority over movement a where their paths cross or merge: paths
-        /// are chords between the leg directions; through movements have priority over turns, and
-        /// between two turns the one crossing from the drive side (the near-side turn) yields.
+        /// are chords between the leg directions; the movements of a leg under give-way or stop
+        /// control yield to those of the other legs; then through movements have priority over
+        /// turns, and then the movement of the leg with more approach lanes.
         /// </summary>
         private bool Opposes(Movement_vehicle_od b, Movement_vehicle_od a)
         {
@@ -356,6 +357,9 @@ namespace AlroVex.SI.Data
             bool merge = a.Destination == b.Destination;
             if (!merge && !ChordsCross(Leg.OrientationAngle(a.Origin), Leg.OrientationAngle(a.Destination), Leg.OrientationAngle(b.Origin), Leg.OrientationAngle(b.Destination)))
                 return false;
+            bool aSigned = HasSigns(a), bSigned = HasSigns(b);
+            if (aSigned != bSigned)
+                return aSigned;
             bool aThrough = a.LocalDestination == enumSILocalTurns.Through, bThrough = b.LocalDestination == enumSILocalTurns.Through;
             if (aThrough != bThrough)
                 return bThrough;
@@ -369,6 +373,14 @@ namespace AlroVex.SI.Data
         private static int MajorRank(Movement_vehicle_od od)
         {
             return od.OriginLeg?.NumApproachLanes ?? 0;
+        }
+
+        /// <summary>
+        /// True when the movement's origin leg has give-way or stop signs.
+        /// </summary>
+        private static bool HasSigns(Movement_vehicle_od od)
+        {
+            return od.OriginLeg?.Approach_control is (int)enumSIApproachControl.GiveWay or (int)enumSIApproachControl.Stop;
         }
 
         private static bool ChordsCross(double a1, double a2, double b1, double b2)

@@ -6,7 +6,13 @@
 // gap acceptance (OpposingOf) and the lane's capacity serves each of its movements' flows at that
 // movement's capacity; its degree of saturation, delay, level of service and queue grow as a movement's, and
 // its utilisation is its degree of saturation over the highest of its leg. A signalised lane has one
-// green period of that share of the cycle. Each roundabout exit with a staged crossing on its exit
+// green period of that share of the cycle. An opposed movement's gap acceptance cycle is
+// exp(q x gap) / q s for its opposing flow q (pcu/s, with its opposing pedestrians away from a
+// roundabout), the mean time from one gap of at least the critical gap to the next; its unblocked
+// time ratio is its capacity x headway / 3600 s, its unblocked time that share of the cycle and its
+// blocked time the rest (all 0 but the ratio with no opposing flow); a lane takes those of the
+// opposed movement it serves with the least unblocked time ratio. Each roundabout exit with a
+// staged crossing on its exit
 // side (the second stage) has vehicles give way to its pedestrians: the conflict zone is the crossing
 // distance (else the width of the exit lanes), the critical gap the time to walk it, the follow-up
 // headway that of the saturation flow, and each exit lane's capacity
@@ -100,6 +106,8 @@ namespace AlroVex.SI.SIDNET
                 float queue = flow * delay / 3600f;
                 float served = Math.Min(flow, laneCapacity);
                 float constrained = flow > 0 ? served / flow : 1f;
+                GapAcceptance laneGap = movements.Where(m => gaps.TryGetValue(m, out GapAcceptance g) && g.Opposed && (lane.HasDestinationInMovement(m) || laneFlows[lane][m].Values.Sum() > 0))
+                    .Select(m => gaps[m]).OrderBy(g => g.UnblockedRatio).FirstOrDefault() ?? new GapAcceptance();
                 Output_lane output = new Output_lane
                 {
                     Laneno = lane.Laneno,
@@ -128,6 +136,10 @@ namespace AlroVex.SI.SIDNET
                     Prop_queued = Math.Min(1f, x),
                     Stop_rate = Math.Min(1f, 0.5f + 0.5f * x),
                     Headway = flow > 0 ? 3600f / flow : 0,
+                    Gap_accept_cycle_time = laneGap.Cycle,
+                    Gap_accept_blocked_time = laneGap.Blocked,
+                    Gap_accept_unblocked_time = laneGap.Unblocked,
+                    Unblocked_time_ratio = laneGap.UnblockedRatio,
                     Opposing_ped_factor = movements.Where(m => gaps.ContainsKey(m) && gaps[m].Pedestrians > 0 && laneFlows[lane][m].Values.Sum() > 0).Select(m => gaps[m].PedestrianFactor).DefaultIfEmpty(1f).First(),
                     Satn_flow = SaturationFlow,
                     Satn_headway = 3600f / SaturationFlow,
@@ -187,6 +199,10 @@ namespace AlroVex.SI.SIDNET
                         outputOD.Crit_gap = gap.CriticalGap;
                         outputOD.Foll_up_hdwy = gap.Followup;
                         outputOD.Critical_spacing = gap.CriticalGap * (movement.Approach_speed > 0 ? movement.Approach_speed / 3.6f : FreeSpeed);
+                        outputOD.Gap_accept_cycle_time = gap.Cycle;
+                        outputOD.Gap_accept_blocked_time = gap.Blocked;
+                        outputOD.Gap_accept_unblocked_time = gap.Unblocked;
+                        outputOD.Unblocked_time_ratio = gap.UnblockedRatio;
                     }
                     if (zebra != null && lane.IsSlipLane && zebraMovements.Contains(movement) && lane.HasDestinationInMovement(movement))
                         WriteZebraCrossing(outputOD, lane, movement, zebra, outputset);
@@ -218,13 +234,14 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// The gap acceptance of a movement at an unsignalised site: the flows (in vehicles and in
-        /// pcu) and the pedestrians that oppose it, its critical gap and follow-up headway, and the
-        /// capacity of a lane for it.
+        /// pcu) and the pedestrians that oppose it, its critical gap and follow-up headway, the
+        /// capacity of a lane for it and its gap acceptance cycle, blocked and unblocked time and
+        /// unblocked time ratio.
         /// </summary>
         private sealed class GapAcceptance
         {
             public bool Opposed;
-            public float Opposing, OpposingPcu, Pedestrians, PedestrianFactor = 1f, PedestrianEntryFactor = 1f, CriticalGap, Followup, Capacity;
+            public float Opposing, OpposingPcu, Pedestrians, PedestrianFactor = 1f, PedestrianEntryFactor = 1f, CriticalGap, Followup, Capacity, Cycle, Blocked, Unblocked, UnblockedRatio;
         }
 
         /// <summary>
@@ -234,17 +251,20 @@ namespace AlroVex.SI.SIDNET
         /// factor exp(-pedestrian flow x time to walk the crossing / 3600 s); elsewhere the
         /// movements and pedestrians that the priorities give as opposing it, each by its
         /// proportion opposing (the pedestrians at their adjusted flow). The follow-up headway and
-        /// critical gap are the movement's (a headway not given that of the saturation flow, the
-        /// gap no less than it); a lane's capacity for it is, as for a merge, at least its minimum
-        /// departures a minute, 3600 / headway x exp(-opposing flow x (gap - headway / 2) / 3600 s)
-        /// (the opposing flow in pcu, with the opposing pedestrians away from a roundabout), times
-        /// the entry factor at a roundabout.
+        /// critical gap are the movement's while they are user-given (a headway not given that of
+        /// the saturation flow, the gap no less than it); a lane's capacity for it is, as for a
+        /// merge, at least its minimum departures a minute, 3600 / headway x exp(-opposing flow x
+        /// (gap - headway / 2) / 3600 s) (the opposing flow in pcu, with the opposing pedestrians
+        /// away from a roundabout), times the entry factor at a roundabout. Its gap acceptance
+        /// cycle is exp(q x gap) / q s for that opposing flow q a second; the unblocked time ratio
+        /// capacity x headway / 3600 s gives the unblocked share of the cycle, the rest is blocked.
         /// </summary>
         private static GapAcceptance OpposingOf(Movement_vehicle_od movement, Leg leg, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
         {
             Site site = leg.Site;
-            GapAcceptance gap = new GapAcceptance { Followup = movement.Followup_headway > 0 ? movement.Followup_headway : 3600f / SaturationFlow };
-            gap.CriticalGap = Math.Max(movement.Critical_gap, gap.Followup);
+            bool given = movement.Is_gap_acceptance_usergiven;
+            GapAcceptance gap = new GapAcceptance { Followup = given && movement.Followup_headway > 0 ? movement.Followup_headway : 3600f / SaturationFlow };
+            gap.CriticalGap = Math.Max(given ? movement.Critical_gap : 0, gap.Followup);
             List<(Dictionary<int, double> Flows, float Share)> opposing = site.IsRoundabout
                 ? flows.Where(f => f.Key.Origin != leg.Orientation && PassesEntry(f.Key, leg.Orientation, site.Driveonleft)).Select(f => (f.Value, 1f)).ToList()
                 : movement.OpposingMovementVehs.Where(o => o.Opposing)
@@ -279,6 +299,11 @@ namespace AlroVex.SI.SIDNET
                 gap.PedestrianFactor = gap.Pedestrians / pedestrians;
             float opposed = gap.OpposingPcu + (site.IsRoundabout ? 0 : gap.Pedestrians);
             gap.Capacity = Math.Max(movement.Minimum_departures * 60f, 3600f / gap.Followup * (float)Math.Exp(-opposed * (gap.CriticalGap - gap.Followup / 2f) / 3600f) * gap.PedestrianEntryFactor);
+            float rate = opposed / 3600f;
+            gap.UnblockedRatio = gap.Capacity * gap.Followup / 3600f;
+            gap.Cycle = rate > 0 ? (float)Math.Exp(rate * gap.CriticalGap) / rate : 0;
+            gap.Unblocked = gap.Cycle * gap.UnblockedRatio;
+            gap.Blocked = gap.Cycle - gap.Unblocked;
             return gap;
         }
 

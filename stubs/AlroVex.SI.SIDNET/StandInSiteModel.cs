@@ -117,6 +117,14 @@ namespace AlroVex.SI.SIDNET
                 movements.Add(output);
             }
 
+            // The heavy vehicles' share of the class flows of the movements chosen, in per cent.
+            float HeavyPercent(Func<Movement_vehicle_od, bool> chosen)
+            {
+                double all = flows.Where(f => chosen(f.Key)).Sum(f => f.Value.Values.Sum());
+                double heavy = flows.Where(f => chosen(f.Key)).Sum(f => f.Value.TryGetValue(Movement_class.HV, out double h) ? h : 0);
+                return all > 0 ? (float)(heavy / all * 100) : 0;
+            }
+
             foreach (Leg leg in site.Legs)
             {
                 List<Output_movement_vehicle_od> fromLeg = movements.Where(m => m.Entity.Origin == (int)leg.Orientation).ToList();
@@ -141,6 +149,7 @@ namespace AlroVex.SI.SIDNET
                     Num_entry_lanes = leg.SortedApproachLanes.Count(),
                 };
                 outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);
+                outputLeg.Flow_HV_pct = outputLeg.Flow_HV_pct_capconstr = HeavyPercent(m => m.Origin == leg.Orientation);
                 NetworkLeg networkLeg = networkSite.NetworkLegs.FirstOrDefault(l => l.Leg == leg);
                 if (networkLeg != null && networkLeg.ConnectedLegs.Any())
                 {
@@ -167,6 +176,7 @@ namespace AlroVex.SI.SIDNET
                 Carbon_dioxide_total = movements.Sum(m => m.Carbon_dioxide_total),
             };
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
+            siteOutput.Flow_HV_pct = siteOutput.Flow_HV_pct_capconstr = HeavyPercent(m => true);
             siteOutput.Outputset = outputset;
 
             // Persons are the vehicles times their occupancy; the site record of pedestrians sums

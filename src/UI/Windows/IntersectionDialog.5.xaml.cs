@@ -90,15 +90,15 @@ namespace AlroVex.SI.UI.Windows
                 var isGiveWay = dialogLeg.Approach_control == (int)enumSILegStyleOfControl.GiveWay;
 
                 dbLeg.Approach_control = dialogLeg.Approach_control;
+                // Any change of control raises the flag, so the site's priorities are made anew.
+                isApproachControlChanged = true;
 
                 // The new geometry is tested, so only legs that keep approach lanes (normal or
-                // merge) get the reset and raise the flag. A leg that is also becoming an off-ramp
-                // is skipped here.
+                // merge) get the reset. A leg that is also becoming an off-ramp is skipped here.
                 if (wasGiveWay != isGiveWay
                     && (dialogLeg.LegGeometry == (int)enumSILegGeometry.normalLeg
                         || dialogLeg.LegGeometry == (int)enumSILegGeometry.mergeLeg))
                 {
-                    isApproachControlChanged = true;
                     dbLeg.ResetGapAcceptanceData();
                 }
             }

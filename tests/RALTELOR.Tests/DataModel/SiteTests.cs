@@ -1408,9 +1408,11 @@ namespace RALTELOR.Tests.DataModel
         /// <summary>
         /// The sign-control and roundabout gap acceptance pages and the roundabout entry
         /// pedestrian effects read each lane movement (Output_lane_ods, with a lane movement to
-        /// its destination): its critical gap and follow-up headway are the Gap Acceptance
-        /// dialog's, its opposing flow doubles with the opposing volumes, its opposing pedestrians
-        /// are the crossing's, and the lane's capacity falls with a longer gap or more opposing flow.
+        /// its destination): its critical gap and follow-up headway are those given in the Gap
+        /// Acceptance dialog, its opposing flow doubles with the opposing volumes, its opposing
+        /// pedestrians are the crossing's, and the lane's capacity falls with a longer gap or more
+        /// opposing flow; its gap acceptance cycle splits into blocked and unblocked time by its
+        /// unblocked time ratio, which falls as the opposing flow doubles (the lane's no higher).
         /// </summary>
         [Theory]
         [InlineData(enumSIIntersectionTypes.TwoWayStop)]
@@ -1427,7 +1429,7 @@ namespace RALTELOR.Tests.DataModel
             site.ResetSitePrioritiesData();
             Output_lane_od Process(float criticalGap, double opposingVolume)
             {
-                (movement.Critical_gap, movement.Followup_headway) = (criticalGap, 2.5f);
+                (movement.Is_gap_acceptance_usergiven, movement.Critical_gap, movement.Followup_headway) = (true, criticalGap, 2.5f);
                 foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
                 {
                     Class(od, 1).Volume = od.Origin == enumSILegOrientations.South ? 200 : opposingVolume;
@@ -1447,6 +1449,13 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(100f, first.Opposing_flow_ped, 1);
             Assert.Equal(site.IsRoundabout ? 1 : 0, first.Lane_output_type);
             Assert.InRange(first.Rou_ped_entry_adj_factor, site.IsRoundabout ? 0.5f : 1f, site.IsRoundabout ? 0.999f : 1f);
+            Assert.All(new[] { first, doubled }, o =>
+            {
+                Assert.True(o.Gap_accept_cycle_time > 0 && o.Output_lane.Gap_accept_cycle_time > 0 && o.Output_lane.Unblocked_time_ratio <= o.Unblocked_time_ratio);
+                Assert.Equal(o.Gap_accept_cycle_time, o.Gap_accept_blocked_time + o.Gap_accept_unblocked_time, 3);
+                Assert.Equal(o.Gap_accept_cycle_time * o.Unblocked_time_ratio, o.Gap_accept_unblocked_time, 3);
+            });
+            Assert.True(doubled.Unblocked_time_ratio < first.Unblocked_time_ratio && doubled.Gap_accept_blocked_time > first.Gap_accept_blocked_time);
         }
 
         /// <summary>

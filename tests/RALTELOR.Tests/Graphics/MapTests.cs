@@ -160,11 +160,13 @@ namespace RALTELOR.Tests.Graphics
             var expected = site.Legs.Where(l => l != east).SelectMany(o => site.Legs.Where(d => d != o).Select(d => (o.Orientation, d.Orientation)));
             Assert.Equal(expected.OrderBy(m => m), site.SortedExistingMovVehODs.Select(m => (m.Origin, m.Destination)).OrderBy(m => m));
 
-            // A leg moved to a free orientation in the preview is made there again.
+            // A leg moved to a free orientation in the preview is made there again; the site comes
+            // with its priorities.
             double millLane = moved.Single(m => m.Value == (int)enumSILegOrientations.East).Key;
             moved[millLane] = (int)enumSILegOrientations.SouthEast;
             Site again = AtGrade.CreateAtGrade(graph.Map, region, null, 0, (int)enumSIIntersectionTypes.GivewayYield, moved);
             Assert.Equal(enumSIIntersectionTypes.GivewayYield, again.Sitetype);
+            Assert.True(again.IsMovControlDataInitiated && again.SortedExistingMovVehODs.Any(m => m.IsOpposed));
             Assert.True(again.Legs.Single(l => l.Orientation == enumSILegOrientations.SouthEast).IsOneWayExit);
             Assert.DoesNotContain(again.Legs, l => l.Orientation == enumSILegOrientations.East);
         }

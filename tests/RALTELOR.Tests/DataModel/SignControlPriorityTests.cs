@@ -1,0 +1,144 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// The priorities of sign-controlled sites as they are made and as their signs set them, the
+    /// Gap Acceptance dialog's Reset, and the heavy vehicle shares of the Lane Summary.
+    /// </summary>
+    public partial class SiteTests
+    {
+        /// <summary>
+        /// Each movement's opposing movements, as the Priorities dialog lists them.
+        /// </summary>
+        private static List<(enumSILegOrientations, enumSILegOrientations, enumSILegOrientations, enumSILegOrientations, bool)> Priorities(Site site)
+        {
+            return site.SortedExistingMovVehODs.SelectMany(m => m.OpposingMovementVehs.Select(o => (m.Origin, m.Destination, o.Opposingmovement_vehicle_origin, o.Opposingmovement_vehicle_destination, o.Opposing)))
+                .OrderBy(p => p).ToList();
+        }
+
+        [Fact]
+        public void NewAndConvertedSitesHaveThePrioritiesTheIntersectionDialogsOKGives()
+        {
+            // New give-way and two-way stop sites, a signalised site converted to two-way stop and
+            // a site of a model's defaults (Site Input Comparison), saved and reopened where stored.
+            Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            SaveAndReopen();
+            List<Site> sites = Project.AllSites.Where(s => s.Sitecontroltype == enumSISiteControlTypes.SignControl).ToList();
+            sites.Add(new Site("Defaults", enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, sites[0]));
+
+            Assert.Equal(4, sites.Count);
+            foreach (Site site in sites)
+            {
+                var made = Priorities(site);
+                Assert.True(site.IsMovControlDataInitiated);
+                Assert.Contains(made, p => p.Item5);
+                site.ResetSitePrioritiesData();
+                Assert.Equal(Priorities(site), made);
+            }
+        }
+
+        /// <summary>
+        /// Signs set on one road in the Intersection dialog (whose OK makes the priorities anew):
+        /// that road's movements give way to the other road's, through movements and a turn
+        /// merging with a through movement included, and the signs moved to the other road move
+        /// the priorities; with no signs, through movements have priority over turns and the road
+        /// of more approach lanes between through movements (equal roads none).
+        /// </summary>
+        [Theory]
+        [InlineData(enumSIApproachControl.Stop, 0, true, false, true)]
+        [InlineData(enumSIApproachControl.GiveWay, 0, true, false, true)]
+        [InlineData(enumSIApproachControl.Uncontrolled, 1, false, true, false)]
+        [InlineData(enumSIApproachControl.Uncontrolled, 0, false, false, false)]
+        public void TheMovementsOfALegWithSignsGiveWayToThoseOfTheOtherLegsAndTheLaneCountSettlesTheRest(enumSIApproachControl control, int extraSouthLanes, bool southYields, bool eastYields, bool southYieldsToTurn)
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            Leg southLeg = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            for (int i = 0; i < extraSouthLanes; i++)
+                southLeg.AddApproachLane(southLeg.Leg_items.Count);
+            Movement_vehicle_od Movement(enumSILegOrientations origin, enumSILegOrientations destination) => site.SortedExistingMovVehODs.Single(m => m.Origin == origin && m.Destination == destination);
+            Movement_vehicle_od south = Movement(enumSILegOrientations.South, enumSILegOrientations.North), east = Movement(enumSILegOrientations.East, enumSILegOrientations.West);
+            Movement_vehicle_od eastIntoNorth = Movement(enumSILegOrientations.East, enumSILegOrientations.North);
+            bool Opposes(Movement_vehicle_od by, Movement_vehicle_od of) => of.OpposingMovementVehs.Single(o => o.Opposingmovement_vehicle_origin == by.Origin && o.Opposingmovement_vehicle_destination == by.Destination).Opposing;
+            void Signs(params enumSILegOrientations[] signed)
+            {
+                foreach (Leg leg in site.Legs)
+                    leg.Approach_control = (int)(signed.Contains(leg.Orientation) ? control : enumSIApproachControl.Uncontrolled);
+                site.ResetSitePrioritiesData();
+            }
+
+            Signs(enumSILegOrientations.North, enumSILegOrientations.South);
+            Assert.Equal((southYields, eastYields), (Opposes(east, south), Opposes(south, east)));
+            Assert.Equal((southYieldsToTurn, !southYieldsToTurn), (Opposes(eastIntoNorth, south), Opposes(south, eastIntoNorth)));
+            Signs(enumSILegOrientations.East, enumSILegOrientations.West);
+            Assert.Equal(control == enumSIApproachControl.Uncontrolled ? (southYields, eastYields) : (eastYields, southYields), (Opposes(east, south), Opposes(south, east)));
+        }
+
+        /// <summary>
+        /// Reset in the Gap Acceptance dialog clears the user-given values, as the input report
+        /// then reads them; the site processes as it did when new, not with the values typed.
+        /// </summary>
+        [Fact]
+        public void AfterTheGapAcceptanceResetASiteProcessesAsANewSiteDoes()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
+            {
+                Class(od, 1).Volume = 300;
+                od.CalculateTotalVolume();
+            }
+            Leg southLeg = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            float[] Capacities()
+            {
+                site.Process();
+                return site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes.Select(l => l.Capacity).ToArray();
+            }
+
+            float[] asMade = Capacities();
+            foreach (Movement_vehicle_od od in southLeg.MovementVehicleODsByOriginLeg)
+                (od.Is_gap_acceptance_usergiven, od.Critical_gap, od.Followup_headway) = (true, 6, 3);
+            float[] given = Capacities();
+            southLeg.ResetGapAcceptanceData();
+            float[] reset = Capacities();
+
+            Assert.All(southLeg.MovementVehicleODsByOriginLeg, od => Assert.False(od.Is_gap_acceptance_usergiven));
+            Assert.True(given.Zip(asMade).All(p => p.First < p.Second));
+            Assert.Equal(asMade, reset);
+        }
+
+        /// <summary>
+        /// The Lane Summary's approach and site heavy vehicle percentages are the heavy vehicles'
+        /// share of their flows, as the lanes' are of theirs.
+        /// </summary>
+        [Fact]
+        public void TheApproachAndSiteHeavyVehiclePercentagesAreTheShareOfHeavyVehiclesInTheirFlows()
+        {
+            Site site = AddSite();
+            Movement_vehicle_od southRight = site.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South);
+            Class(southRight, 2).Volume = 100;
+            southRight.CalculateTotalVolume();
+            Movement_vehicle_od east = site.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.East);
+            Class(east, 1).Volume = 400;
+            east.CalculateTotalVolume();
+            site.Process();
+
+            Outputset outputset = site.Outputset_Mostrecent;
+            Output_leg fromSouth = outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South);
+            float southTotal = 400 * site.SortedExistingMovVehODs.Count(m => m.Origin == enumSILegOrientations.South) + 100;
+            Assert.Equal(100 / southTotal * 100, fromSouth.Flow_HV_pct, 3);
+            Assert.Equal(fromSouth.SortedOutputApproachLanes.Sum(l => l.Flow_HV) / fromSouth.SortedOutputApproachLanes.Sum(l => l.Flow_total) * 100, fromSouth.Flow_HV_pct, 3);
+            Assert.Equal(0f, outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.East).Flow_HV_pct);
+            Assert.Equal(100 / (southTotal + 400) * 100, outputset.Output_site_vehicles.Single().Flow_HV_pct, 3);
+        }
+    }
+}
