@@ -63,11 +63,11 @@ namespace AlroVex.SI.Data
     }
 
     /// <summary>
-    /// The Control_type of a lane that flows on without stopping (3, as Lane holds it).
+    /// The Control_type of a lane that flows on without stopping (4, as Lane holds it).
     /// </summary>
     public enum enumLaneControlType
     {
-        Continuous = 3
+        Continuous = 4
     }
 
     public enum enumLegFlowDirection
@@ -572,7 +572,7 @@ namespace AlroVex.SI.Resources
 
     public enum enumMinorLaneType
     {
-        Continuous = 3
+        Continuous = 4
     }
 
     public enum enumModelUnits
@@ -2482,17 +2482,19 @@ namespace AlroVex.SI.Resources
     }
 
     /// <summary>
-    /// Site control types as the sites and the models' rows by control type hold them: 1
-    /// signalised, 5 roundabout, 10 sign-controlled (give-way and stop sites), 11 all-way stop.
+    /// Site control types as the sites and the models' rows by control type hold them, and as an
+    /// old project's sites, the V9 importer and the route displays number them: 0 signalised, 1
+    /// roundabout, 10 sign-controlled (give-way and stop sites), 11 all-way stop; -1 none, as the
+    /// numeric boxes pass a missing control type.
     /// </summary>
     public enum enumSISiteControlTypes
     {
-        Undefined,
-        Signalised,
+        Undefined = -1,
+        Signalised = 0,
         NoControls = Signalised, // the signalised site, as the assign network display names it
         SISITECONTROLTYPES_USERGIVEN = Signalised, // the signalised site, as the network display names it
         SignControl = 10,
-        Roundabout = 5,
+        Roundabout = 1,
         TWSC = SignControl,
         combined_sign = SignControl,
         SMSA = 8,

@@ -52,7 +52,7 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The Control_type of a lane that flows on without stopping.
         /// </summary>
-        internal const int ContinuousControlType = 3;
+        internal const int ContinuousControlType = 4;
 
         internal const float DefaultWidth = 3.5f;
 

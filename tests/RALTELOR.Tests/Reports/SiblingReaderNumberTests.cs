@@ -13,12 +13,15 @@ namespace RALTELOR.Tests.Reports
         /// A page that tests a stored output or option by an enum name takes the number that its
         /// sibling page tests as a literal for the same branch: merge lane outputs left out of
         /// the gap acceptance page, the arrival type dash of lanes with no signal control, the
-        /// platoon dispersion rows, the continuing movement footnote, the network specification
-        /// offset option and the multi-sequence pages' performance measure column.
+        /// continuous lanes of the network and group Uninterrupted Flow pages, the platoon
+        /// dispersion rows, the continuing movement footnote, the network specification offset
+        /// option and the multi-sequence pages' performance measure column.
         /// </summary>
         [Theory]
         [InlineData(enumLaneOutputType.Merge, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteRouAnalysisGapAccMovFlowDoc.xaml.cs", @"lane_od\.Lane_output_type == (\d+)\) continue; // Issue 649")]
         [InlineData(enumLaneControl.NotSpecified, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"outputLane\.Control_type == (\d+)\)")]
+        [InlineData(enumMinorLaneType.Continuous, "UI/ReportFragments/SiteReportFragments/SiteUninterruptedFlowStatsFlowDoc.xaml.cs", @"Any\(l => l\.Control_type == (\d+)\)\)")]
+        [InlineData(AlroVex.SI.Data.enumLaneControlType.Continuous, "UI/ReportFragments/AssignNetworkSiteCCGReportFragments/AssignNetworkSiteCCGUninterruptedFlowStatsFlowDoc.xaml.cs", @"Any\(l => l\.Control_type == (\d+)\)\)")]
         [InlineData(enumPlatoonDisp.Yes, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"NwSite_SignalPlatoonMode == (\d+)\)")]
         [InlineData(enumLevelOfService.F, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteLaneDisplayFlowDoc.2.xaml.cs", @"m\.Level_of_service == (\d+)\)")]
         [InlineData(enumSignalOffsetOption.NetworkSpecification, "UI/Windows/NetworkWindows/Dlg_NetworkTiming2022.xaml.cs", @"HasValidSignalOffsetRoutes \|\| Network\.SignalOffsetOption == (\d+)\)")]

@@ -23,7 +23,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         /// </summary>
         public enum SI_TRAFFIC_CONTROL_TYPE_CODES
         {
-            SI_TRAFFIC_CONTROL_GIVEWAY_YIELD_PAINTED_ISLAND_CODE = 3
+            SI_TRAFFIC_CONTROL_GIVEWAY_YIELD_PAINTED_ISLAND_CODE = 4
         }
     }
 }
