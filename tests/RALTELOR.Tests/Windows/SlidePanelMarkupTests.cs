@@ -45,6 +45,11 @@ namespace RALTELOR.Tests.Windows
             var menu = dialog.Descendants().Single(e => (string)e.Attribute(x + "Key") == "contextmenuLaneConfiguration")
                 .Elements().Where(e => e.Name.LocalName == "MenuItem").Select(e => (string)e.Attribute("Command"));
             Assert.Equal(bound.OrderBy(c => c), menu.OrderBy(c => c));
+
+            // The panel leaves its content's routed events in the slide control, so the layout's own event brings the right-click.
+            XElement layout = dialog.Descendants().Single(e => e.Name.LocalName == "SiteLayoutSlidePanel");
+            Assert.Equal("True", (string)layout.Attribute("ShowContextMenu"));
+            Assert.Equal("Layout_ContextMenuOpening", (string)layout.Attribute("LayoutContextMenuOpening"));
         }
     }
 }
