@@ -12,21 +12,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
     /// </summary>
     public partial class SiteVolumeBinVolumesDialog : MasterVolumeStoreBasedDialog
     {
-        /// <summary>
-        /// Runs once before any instance is created, so both dependency property fields are
-        /// assigned before XAML bindings on this dialog resolve them.
-        /// </summary>
-        static SiteVolumeBinVolumesDialog()
-        {
-            SiteInternalProperty = DependencyProperty
-                    .Register("SiteInternal", typeof(Site),
-                    typeof(SiteVolumeBinVolumesDialog), new UIPropertyMetadata(null));
-
-            IsCurrentMCStandardOrUserProperty = DependencyProperty
-                .Register("IsCurrentMCStandardOrUser", typeof(bool),
-                typeof(SiteVolumeBinVolumesDialog), new UIPropertyMetadata(null));
-        }
-
 #pragma warning disable IDE0060 // Remove unused parameter
 
         #region Subroutines
