@@ -7,7 +7,8 @@
 // sequence in use gets its cycle (a site in a network runs at the one the network gives it; else
 // the user-given cycle time, the sum of the user-given phase times, or the cycle the
 // flows need by the practical, optimum or optimum maximum green option within its limits and
-// rounding; else 90 s) shared equally among its phases, each starting with its intergreen (its
+// rounding; else 90 s) shared equally among its phases (as their user-given phase times when
+// these make it up), each starting with its intergreen (its
 // yellow and all-red times). Each exit lane gets an equal share of its leg's exiting flow; a short
 // exit lane with merge analysis merges into its merge lane by gap acceptance: each of the two is
 // opposed by the other's flow times its percentage opposing (none for the merge lane at a priority
@@ -277,9 +278,9 @@ namespace AlroVex.SI.SIDNET
             if (sequence == null)
                 return;
             List<Phase> phases = sequence.SortedPhases.ToList();
-            bool phaseTimesGiven = networkCycle <= 0 && sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) > 0;
             float maxGreenPercent = 0;
             int cycle = networkCycle > 0 ? networkCycle : Cycle(networkSite.Site, sequence, phases, flows, out maxGreenPercent);
+            bool phaseTimesGiven = sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) == cycle;
 
             Output_sequence outputSequence = new Output_sequence
             {

@@ -128,5 +128,31 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { firstRan, secondRan }, network.SortedNetworkSites.Select(ns => ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
             Assert.Equal(networkRan, network.NetworkOutput.NetworkCycleTime);
         }
+
+        /// <summary>
+        /// The sites of a group whose sequences give phase times of 30 and 40 s run the group's
+        /// 70 s in those times, the group coordinated under the network's practical option or set
+        /// to No.
+        /// </summary>
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void TheSitesOfAGroupRunItsCycleInTheirGivenPhaseTimes(int coordinated)
+        {
+            Network network = BuildCorridor();
+            NetworkCCG ccg = network.AddNetworkCCG();
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                networkSite.NetworkCCG = ccg;
+            ccg.CoordinatedOption = coordinated;
+            foreach (Sequence sequence in ccg.AddDefaultSequence().Values)
+            {
+                (sequence.Is_selected, sequence.Cycle_time_option) = (true, 3);
+                (sequence.SortedPhases.First().Phase_time, sequence.SortedPhases.Last().Phase_time) = (30, 40);
+            }
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.All(network.NetworkSites, ns => Assert.Equal(new[] { 30, 40 }, ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Select(p => p.Phase_time)));
+        }
     }
 }
