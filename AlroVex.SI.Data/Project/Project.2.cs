@@ -282,7 +282,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Adds a site made elsewhere (a template, another project, a map) to the folder, taking
-        /// its user model along and naming it by the user's options.
+        /// its user model along and naming it by the user's options; a site without its priorities
+        /// (as the templates' sites are) gets them as a new site does.
         /// </summary>
         public void AddExternalSite(Site site, Model model, int namingSuffixOption, SiteFolder folder, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
@@ -292,6 +293,8 @@ namespace AlroVex.SI.Data
             site.Name = GetCopyName(site.Name, AllSites.Select(s => s.Name), AllSites.Any(s => string.Equals(s.Name, site.Name, StringComparison.OrdinalIgnoreCase)) ? Math.Max(1, namingSuffixOption) : 0);
             if (AllSites.Any(s => string.Equals(s.Intersectionid, site.Intersectionid, StringComparison.OrdinalIgnoreCase)))
                 site.Intersectionid = GetCopyID(site.Intersectionid, AllSites.Select(s => s.Intersectionid), idSuffixOption, separatorOption);
+            if (!site.IsMovControlDataInitiated)
+                site.ResetSitePrioritiesData();
             PlaceSite(site, folder, null);
             RaiseProjectEvent(enumSIProjectEventType.SiteAdd, site.Name, site.Position, site);
         }

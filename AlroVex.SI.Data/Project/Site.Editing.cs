@@ -346,9 +346,9 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Whether movement b has priority over movement a where their paths cross or merge: paths
-        /// are chords between the leg directions; the movements of a leg under give-way or stop
-        /// control yield to those of the other legs; then through movements have priority over
-        /// turns, and then the movement of the leg with more approach lanes.
+        /// are chords between the leg directions; at a sign-controlled site the movements of a leg
+        /// under give-way or stop control yield to those of the other legs; then through movements
+        /// have priority over turns, and then the movement of the leg with more approach lanes.
         /// </summary>
         private bool Opposes(Movement_vehicle_od b, Movement_vehicle_od a)
         {
@@ -358,7 +358,7 @@ namespace AlroVex.SI.Data
             if (!merge && !ChordsCross(Leg.OrientationAngle(a.Origin), Leg.OrientationAngle(a.Destination), Leg.OrientationAngle(b.Origin), Leg.OrientationAngle(b.Destination)))
                 return false;
             bool aSigned = HasSigns(a), bSigned = HasSigns(b);
-            if (aSigned != bSigned)
+            if (IsSignControlled && aSigned != bSigned)
                 return aSigned;
             bool aThrough = a.LocalDestination == enumSILocalTurns.Through, bThrough = b.LocalDestination == enumSILocalTurns.Through;
             if (aThrough != bThrough)

@@ -472,6 +472,8 @@ namespace AlroVex.SI.UI.Windows
                     leg.Approach_control = this.Site.isGivewayYield ? 2 : 3;
                 }
             }
+            // The priorities follow the signs, as the Intersection dialog's OK makes them.
+            Site.ResetSitePrioritiesData();
         }
 
 

@@ -24,17 +24,19 @@ namespace RALTELOR.Tests.DataModel
         [Fact]
         public void NewAndConvertedSitesHaveThePrioritiesTheIntersectionDialogsOKGives()
         {
-            // New give-way and two-way stop sites, a signalised site converted to two-way stop and
-            // a site of a model's defaults (Site Input Comparison), saved and reopened where stored.
+            // New give-way and two-way stop sites, a signalised site converted to two-way stop, the
+            // shipped template's two-way stop site as the template dialog adds it and a site of a
+            // model's defaults (Site Input Comparison), saved and reopened where stored.
             Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, new Model[0]);
             SaveAndReopen();
             List<Site> sites = Project.AllSites.Where(s => s.Sitecontroltype == enumSISiteControlTypes.SignControl).ToList();
             sites.Add(new Site("Defaults", enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, sites[0]));
 
-            Assert.Equal(4, sites.Count);
+            Assert.Equal(5, sites.Count);
             foreach (Site site in sites)
             {
                 var made = Priorities(site);
@@ -50,16 +52,18 @@ namespace RALTELOR.Tests.DataModel
         /// that road's movements give way to the other road's, through movements and a turn
         /// merging with a through movement included, and the signs moved to the other road move
         /// the priorities; with no signs, through movements have priority over turns and the road
-        /// of more approach lanes between through movements (equal roads none).
+        /// of more approach lanes between through movements (equal roads none), as at a roundabout
+        /// whatever its legs' control.
         /// </summary>
         [Theory]
-        [InlineData(enumSIApproachControl.Stop, 0, true, false, true)]
-        [InlineData(enumSIApproachControl.GiveWay, 0, true, false, true)]
-        [InlineData(enumSIApproachControl.Uncontrolled, 1, false, true, false)]
-        [InlineData(enumSIApproachControl.Uncontrolled, 0, false, false, false)]
-        public void TheMovementsOfALegWithSignsGiveWayToThoseOfTheOtherLegsAndTheLaneCountSettlesTheRest(enumSIApproachControl control, int extraSouthLanes, bool southYields, bool eastYields, bool southYieldsToTurn)
+        [InlineData(enumSIIntersectionTypes.TwoWayStop, enumSIApproachControl.Stop, 0, true, false, true)]
+        [InlineData(enumSIIntersectionTypes.TwoWayStop, enumSIApproachControl.GiveWay, 0, true, false, true)]
+        [InlineData(enumSIIntersectionTypes.TwoWayStop, enumSIApproachControl.Uncontrolled, 1, false, true, false)]
+        [InlineData(enumSIIntersectionTypes.TwoWayStop, enumSIApproachControl.Uncontrolled, 0, false, false, false)]
+        [InlineData(enumSIIntersectionTypes.Roundabout, enumSIApproachControl.GiveWay, 0, false, false, false)]
+        public void TheMovementsOfALegWithSignsGiveWayToThoseOfTheOtherLegsAndTheLaneCountSettlesTheRest(enumSIIntersectionTypes type, enumSIApproachControl control, int extraSouthLanes, bool southYields, bool eastYields, bool southYieldsToTurn)
         {
-            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.AddNewSite(type, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Site site = Project.AllSites.Single();
             Leg southLeg = site.Legs.Single(l => l.Orientation == enumSILegOrientations.South);
             for (int i = 0; i < extraSouthLanes; i++)
