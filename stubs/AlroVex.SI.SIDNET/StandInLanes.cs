@@ -251,7 +251,7 @@ namespace AlroVex.SI.SIDNET
         /// factor exp(-pedestrian flow x time to walk the crossing / 3600 s); elsewhere the
         /// movements and pedestrians that the priorities give as opposing it, each by its
         /// proportion opposing (the pedestrians at their adjusted flow). The follow-up headway and
-        /// critical gap are the movement's while they are user-given (a headway not given that of
+        /// critical gap are the movement's (at a roundabout while they are user-given) (a headway not given that of
         /// the saturation flow, the gap no less than it); a lane's capacity for it is, as for a
         /// merge, at least its minimum departures a minute, 3600 / headway x exp(-opposing flow x
         /// (gap - headway / 2) / 3600 s) (the opposing flow in pcu, with the opposing pedestrians
@@ -262,7 +262,9 @@ namespace AlroVex.SI.SIDNET
         private static GapAcceptance OpposingOf(Movement_vehicle_od movement, Leg leg, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
         {
             Site site = leg.Site;
-            bool given = movement.Is_gap_acceptance_usergiven;
+            // A roundabout's values count while ticked as user-given; elsewhere, as the sign-control input
+            // report prints them, the typed values stand.
+            bool given = movement.Is_gap_acceptance_usergiven || !site.IsRoundabout;
             GapAcceptance gap = new GapAcceptance { Followup = given && movement.Followup_headway > 0 ? movement.Followup_headway : 3600f / SaturationFlow };
             gap.CriticalGap = Math.Max(given ? movement.Critical_gap : 0, gap.Followup);
             List<(Dictionary<int, double> Flows, float Share)> opposing = site.IsRoundabout

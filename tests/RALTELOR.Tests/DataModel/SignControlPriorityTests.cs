@@ -87,8 +87,8 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
-        /// Reset in the Gap Acceptance dialog clears the user-given values, as the input report
-        /// then reads them; the site processes as it did when new, not with the values typed.
+        /// The values typed in a sign-controlled site's Gap Acceptance list (which has no user-given
+        /// box) count; Reset takes them back, and the site processes as it did when new.
         /// </summary>
         [Fact]
         public void AfterTheGapAcceptanceResetASiteProcessesAsANewSiteDoes()
@@ -110,12 +110,11 @@ namespace RALTELOR.Tests.DataModel
 
             float[] asMade = Capacities();
             foreach (Movement_vehicle_od od in southLeg.MovementVehicleODsByOriginLeg)
-                (od.Is_gap_acceptance_usergiven, od.Critical_gap, od.Followup_headway) = (true, 6, 3);
+                (od.Critical_gap, od.Followup_headway) = (6, 3);
             float[] given = Capacities();
             southLeg.ResetGapAcceptanceData();
             float[] reset = Capacities();
 
-            Assert.All(southLeg.MovementVehicleODsByOriginLeg, od => Assert.False(od.Is_gap_acceptance_usergiven));
             Assert.True(given.Zip(asMade).All(p => p.First < p.Second));
             Assert.Equal(asMade, reset);
         }
