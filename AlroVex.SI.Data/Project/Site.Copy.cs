@@ -13,8 +13,10 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// A new site of the type with the model's defaults: the given number of legs (four, or
         /// three without the west leg), each with one approach lane serving the other legs and one
-        /// exit lane, the vehicle and pedestrian movements, the sequence of signals, the default
-        /// scenario and the priorities.
+        /// exit lane (at a give-way or two-way stop site the legs of the major road, the given road
+        /// orientation and its opposite, north-south without one, uncontrolled and the others signed,
+        /// as a converted site has them), the vehicle and pedestrian movements, the sequence of
+        /// signals, the default scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
             : this((AlroVex.SI.Entities.ProjectDB.Site)null)
@@ -27,6 +29,8 @@ namespace AlroVex.SI.Data
                 count = 2;
             IEnumerable<enumSILegOrientations> orientations = count == 2 ? new[] { enumSILegOrientations.South, enumSILegOrientations.North } : FourLegs.Take(System.Math.Max(1, System.Math.Min(count, 4)));
             BuildLegs(orientations.Select(o => (o, (int)enumEditLegGeometry.EditTwoWayLeg)).ToList());
+            if (isGivewayYield || isTwoWayStop)
+                SetSigns(leg => leg.Orientation == (enumSILegOrientations)(int)orientation.GetValueOrDefault() || leg.Orientation == (enumSILegOrientations)((int)orientation.GetValueOrDefault() + 4));
             CreateSequenceFromModel();
             CreateDefaultScenario();
             ResetSitePrioritiesData();
@@ -160,6 +164,16 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// Gives the legs of the major road (those onMajorRoad picks) no control and the other legs
+        /// the give-way or stop signs of the site's type.
+        /// </summary>
+        private void SetSigns(System.Func<Leg, bool> onMajorRoad)
+        {
+            foreach (Leg leg in Legs)
+                leg.Approach_control = (int)(onMajorRoad(leg) ? enumSIApproachControl.Uncontrolled : isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
+        }
+
+        /// <summary>
         /// A site of another type made from this one: the new type's defaults, the legs, lanes by
         /// leg geometry, the movement classes and the volumes, and the sequence of signals. A
         /// give-way or two-way stop site has the legs of the major road uncontrolled and the other
@@ -204,8 +218,7 @@ namespace AlroVex.SI.Data
             {
                 int major = (int)orientation.GetValueOrDefault();
                 bool ownMajorRoad = (isGivewayYield || isTwoWayStop) && Legs.Any(l => l.Approach_control == (int)enumSIApproachControl.Uncontrolled);
-                foreach (Leg leg in converted.Legs)
-                    leg.Approach_control = (int)((ownMajorRoad ? Legs.Any(l => l.Orientation == leg.Orientation && l.Approach_control == (int)enumSIApproachControl.Uncontrolled) : leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4)) ? enumSIApproachControl.Uncontrolled : converted.isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
+                converted.SetSigns(leg => ownMajorRoad ? Legs.Any(l => l.Orientation == leg.Orientation && l.Approach_control == (int)enumSIApproachControl.Uncontrolled) : leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4));
             }
             converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();

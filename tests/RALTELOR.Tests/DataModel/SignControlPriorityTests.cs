@@ -29,6 +29,8 @@ namespace RALTELOR.Tests.DataModel
             // model's defaults (Site Input Comparison), saved and reopened where stored.
             Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            // As made, the north-south road is the major road and the others stop.
+            Assert.All(Project.AllSites, s => Assert.All(s.Legs, l => Assert.Equal(l.Orientation is enumSILegOrientations.North or enumSILegOrientations.South ? 1 : s.isTwoWayStop ? 3 : 2, l.Approach_control)));
             Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
             AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, new Model[0]);
@@ -42,6 +44,8 @@ namespace RALTELOR.Tests.DataModel
                 var made = Priorities(site);
                 Assert.True(site.IsMovControlDataInitiated);
                 Assert.Contains(made, p => p.Item5);
+                if (site.Legs.Any(l => l.Approach_control == (int)enumSIApproachControl.Uncontrolled))
+                    Assert.Contains((enumSILegOrientations.East, enumSILegOrientations.West, enumSILegOrientations.South, enumSILegOrientations.North, true), made);
                 site.ResetSitePrioritiesData();
                 Assert.Equal(Priorities(site), made);
             }
