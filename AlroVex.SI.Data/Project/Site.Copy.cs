@@ -15,7 +15,7 @@ namespace AlroVex.SI.Data
         /// three without the west leg), each with one approach lane serving the other legs and one
         /// exit lane (at a give-way or two-way stop site the legs of the major road, the given road
         /// orientation and its opposite, north-south without one, uncontrolled and the others signed,
-        /// as a converted site has them), the vehicle and pedestrian movements, the sequence of
+        /// as a converted site has them; at an all-way stop site every leg stop), the vehicle and pedestrian movements, the sequence of
         /// signals, the default scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
@@ -29,8 +29,8 @@ namespace AlroVex.SI.Data
                 count = 2;
             IEnumerable<enumSILegOrientations> orientations = count == 2 ? new[] { enumSILegOrientations.South, enumSILegOrientations.North } : FourLegs.Take(System.Math.Max(1, System.Math.Min(count, 4)));
             BuildLegs(orientations.Select(o => (o, (int)enumEditLegGeometry.EditTwoWayLeg)).ToList());
-            if (isGivewayYield || isTwoWayStop)
-                SetSigns(leg => leg.Orientation == (enumSILegOrientations)(int)orientation.GetValueOrDefault() || leg.Orientation == (enumSILegOrientations)((int)orientation.GetValueOrDefault() + 4));
+            if (isGivewayYield || isTwoWayStop || IsAWS)
+                SetSigns(leg => !IsAWS && (leg.Orientation == (enumSILegOrientations)(int)orientation.GetValueOrDefault() || leg.Orientation == (enumSILegOrientations)((int)orientation.GetValueOrDefault() + 4)));
             CreateSequenceFromModel();
             CreateDefaultScenario();
             ResetSitePrioritiesData();
@@ -165,12 +165,12 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Gives the legs of the major road (those onMajorRoad picks) no control and the other legs
-        /// the give-way or stop signs of the site's type.
+        /// the give-way or stop signs of the site's type (stop at a two-way or all-way stop site).
         /// </summary>
         private void SetSigns(System.Func<Leg, bool> onMajorRoad)
         {
             foreach (Leg leg in Legs)
-                leg.Approach_control = (int)(onMajorRoad(leg) ? enumSIApproachControl.Uncontrolled : isTwoWayStop ? enumSIApproachControl.Stop : enumSIApproachControl.GiveWay);
+                leg.Approach_control = (int)(onMajorRoad(leg) ? enumSIApproachControl.Uncontrolled : isGivewayYield ? enumSIApproachControl.GiveWay : enumSIApproachControl.Stop);
         }
 
         /// <summary>
@@ -179,7 +179,8 @@ namespace AlroVex.SI.Data
         /// give-way or two-way stop site has the legs of the major road uncontrolled and the other
         /// legs give-way or stop: the major road of a give-way or two-way stop site converted (its
         /// uncontrolled legs), else the given road orientation and its opposite, north-south
-        /// without one, as the Convert command takes it. The priorities are made for its legs' control.
+        /// without one, as the Convert command takes it; an all-way stop site has every leg stop. The
+        /// priorities are made for its legs' control.
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
@@ -214,11 +215,11 @@ namespace AlroVex.SI.Data
                 }
                 od.CalculateTotalVolume();
             }
-            if (converted.isGivewayYield || converted.isTwoWayStop)
+            if (converted.isGivewayYield || converted.isTwoWayStop || converted.IsAWS)
             {
                 int major = (int)orientation.GetValueOrDefault();
                 bool ownMajorRoad = (isGivewayYield || isTwoWayStop) && Legs.Any(l => l.Approach_control == (int)enumSIApproachControl.Uncontrolled);
-                converted.SetSigns(leg => ownMajorRoad ? Legs.Any(l => l.Orientation == leg.Orientation && l.Approach_control == (int)enumSIApproachControl.Uncontrolled) : leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4));
+                converted.SetSigns(leg => !converted.IsAWS && (ownMajorRoad ? Legs.Any(l => l.Orientation == leg.Orientation && l.Approach_control == (int)enumSIApproachControl.Uncontrolled) : leg.Orientation == (enumSILegOrientations)major || leg.Orientation == (enumSILegOrientations)(major + 4)));
             }
             converted.CreateSequenceFromModel();
             converted.CreateDefaultScenario();

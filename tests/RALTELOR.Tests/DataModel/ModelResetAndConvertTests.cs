@@ -88,6 +88,9 @@ namespace RALTELOR.Tests.DataModel
                 site.Process();
                 Assert.Null(completion.Error);
             }
+            // An all-way stop site made from it stops on every leg.
+            project.ConvertSites(new List<Site> { site }, enumSIIntersectionTypes.AllWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            Assert.All(((Site)message.eventdata2).Legs, l => Assert.Equal((int)enumSIApproachControl.Stop, l.Approach_control));
         }
     }
 }

@@ -24,13 +24,14 @@ namespace RALTELOR.Tests.DataModel
         [Fact]
         public void NewAndConvertedSitesHaveThePrioritiesTheIntersectionDialogsOKGives()
         {
-            // New give-way and two-way stop sites, a signalised site converted to two-way stop, the
+            // New give-way, two-way and all-way stop sites, a signalised site converted to two-way stop, the
             // shipped template's two-way stop site as the template dialog adds it and a site of a
             // model's defaults (Site Input Comparison), saved and reopened where stored.
             Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
-            // As made, the north-south road is the major road and the others stop.
-            Assert.All(Project.AllSites, s => Assert.All(s.Legs, l => Assert.Equal(l.Orientation is enumSILegOrientations.North or enumSILegOrientations.South ? 1 : s.isTwoWayStop ? 3 : 2, l.Approach_control)));
+            Project.AddNewSite(enumSIIntersectionTypes.AllWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            // As made, the north-south road is the major road and the others give way or stop; all stop at an all-way stop.
+            Assert.All(Project.AllSites, s => Assert.All(s.Legs, l => Assert.Equal(s.IsAWS ? 3 : l.Orientation is enumSILegOrientations.North or enumSILegOrientations.South ? 1 : s.isTwoWayStop ? 3 : 2, l.Approach_control)));
             Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
             AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, new Model[0]);
@@ -38,7 +39,7 @@ namespace RALTELOR.Tests.DataModel
             List<Site> sites = Project.AllSites.Where(s => s.Sitecontroltype == enumSISiteControlTypes.SignControl).ToList();
             sites.Add(new Site("Defaults", enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, sites[0]));
 
-            Assert.Equal(5, sites.Count);
+            Assert.Equal(6, sites.Count);
             foreach (Site site in sites)
             {
                 var made = Priorities(site);
