@@ -486,15 +486,13 @@ namespace AlroVex.SI.Data
         #endregion
 
         /// <summary>
-        /// Takes the model's gap acceptance values again (a new movement's 0 for those the model's
-        /// movement record does not hold).
+        /// Gives the movement a new movement's gap acceptance values again: 0, as the model's
+        /// movement record holds none of them.
         /// </summary>
         internal void ResetGapAcceptanceData()
         {
             Entity.Is_gap_acceptance_usergiven = false;
             Critical_gap = Followup_headway = End_departures = Exit_flow_effect = 0;
-            object model = Site?.Model?.ModelMovementVehicleOD;
-            ParameterCopier.Copy(model, this, nameof(Critical_gap), nameof(Followup_headway), nameof(End_departures), nameof(Exit_flow_effect));
         }
 
         /// <summary>
