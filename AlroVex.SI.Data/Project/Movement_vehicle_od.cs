@@ -492,7 +492,7 @@ namespace AlroVex.SI.Data
         internal void ResetGapAcceptanceData()
         {
             Entity.Is_gap_acceptance_usergiven = false;
-            Critical_gap = Followup_headway = End_departures = Exit_flow_effect = 0;
+            Critical_gap = Followup_headway = End_departures = Exit_flow_effect = Minimum_departures = 0;
         }
 
         /// <summary>

@@ -71,10 +71,11 @@ namespace AlroVex.SI.Data
                     var source = (IEnumerable)property.GetValue(record);
                     var target = property.GetValue(copy);
                     MethodInfo add = typeof(ICollection<>).MakeGenericType(element).GetMethod("Add");
+                    // A child that another collection of the tree holds as well (a movement's
+                    // class records under their class) is copied once and listed in both.
                     foreach (object child in source.Cast<object>().ToList())
                     {
-                        if (!copies.ContainsKey(child))
-                            add.Invoke(target, new[] { CopyTree(child, skipped, copies) });
+                        add.Invoke(target, new[] { copies.TryGetValue(child, out object childCopy) ? childCopy : CopyTree(child, skipped, copies) });
                     }
                 }
                 else if (IsRecord(propertyType))

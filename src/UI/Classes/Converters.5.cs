@@ -81,6 +81,22 @@ public class BooleanToObjectConverter : IMultiValueConverter
         throw new NotSupportedException();
     }
 }
+/// <summary>
+/// The first bound value that is a site, else null: a site dialog's SiteInternal while it sets
+/// one, else its Site.
+/// </summary>
+public class FirstSiteConverter : IMultiValueConverter
+{
+    public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+    {
+        return values.OfType<Site>().FirstOrDefault();
+    }
+
+    public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+    {
+        throw new NotSupportedException();
+    }
+}
 public class BooleanToBorderThicknessConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

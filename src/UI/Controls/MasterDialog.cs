@@ -244,13 +244,16 @@ namespace AlroVex.SI.UI.Controls
 
             // The dialogs place their slide panels in their content: each moves into SlidePanels,
             // which the slide control shows, and draws the dialog's control group, or its site (a
-            // volume store dialog's site built from its set, with the set).
+            // volume store dialog's site built from its set, with the set; a site dialog's
+            // SiteInternal while it sets one, such as a scenario's site with its set's volumes).
             foreach (SlidePanel panel in FindSlidePanels(Content).ToList())
             {
                 ((Panel)LogicalTreeHelper.GetParent(panel)).Children.Remove(panel);
                 SlidePanels.Add(panel);
                 if (panel is CCGBasedSlidePanel)
                     panel.SetBinding(CCGBasedSlidePanel.CCGProperty, new Binding("SelectedControlGroup") { Source = this });
+                else if (panel is SiteBasedSlidePanel && this is not MasterVolumeStoreBasedDialog && GetType().GetProperty("SiteInternal") != null)
+                    panel.SetBinding(SiteBasedSlidePanel.SiteProperty, new MultiBinding { Converter = new FirstSiteConverter(), Bindings = { new Binding("SiteInternal") { Source = this }, new Binding("Site") { Source = this } } });
                 else if (panel is SiteBasedSlidePanel)
                     panel.SetBinding(SiteBasedSlidePanel.SiteProperty, new Binding(this is MasterVolumeStoreBasedDialog ? "SiteInternal" : "Site") { Source = this });
                 if (panel is SiteBasedSlidePanel && this is MasterVolumeStoreBasedDialog)

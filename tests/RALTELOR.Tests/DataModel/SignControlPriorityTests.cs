@@ -36,6 +36,8 @@ namespace RALTELOR.Tests.DataModel
             Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.TwoWayStop, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
             AddSitesAndTheTemplateSite(enumSIIntersectionTypes.TwoWayStop, new Model[0]);
             SaveAndReopen();
+            // The template's site has the signs of a New two-way stop site.
+            Assert.All(Project.AllSites.Single(s => s.Name == "Two-Way Stop").Legs, l => Assert.Equal(l.Orientation is enumSILegOrientations.North or enumSILegOrientations.South ? 1 : 3, l.Approach_control));
             List<Site> sites = Project.AllSites.Where(s => s.Sitecontroltype == enumSISiteControlTypes.SignControl).ToList();
             sites.Add(new Site("Defaults", enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, sites[0]));
 
@@ -93,7 +95,8 @@ namespace RALTELOR.Tests.DataModel
 
         /// <summary>
         /// The values typed in a sign-controlled site's Gap Acceptance list (which has no user-given
-        /// box) count; Reset takes them back, and the site processes as it did when new.
+        /// box) count; Reset takes them back, minimum departures too, and the site processes as it
+        /// did when new.
         /// </summary>
         [Fact]
         public void AfterTheGapAcceptanceResetASiteProcessesAsANewSiteDoes()
@@ -119,9 +122,15 @@ namespace RALTELOR.Tests.DataModel
             float[] given = Capacities();
             southLeg.ResetGapAcceptanceData();
             float[] reset = Capacities();
+            foreach (Movement_vehicle_od od in southLeg.MovementVehicleODsByOriginLeg)
+                od.Minimum_departures = 30;
+            float[] minimum = Capacities();
+            southLeg.ResetGapAcceptanceData();
 
             Assert.True(given.Zip(asMade).All(p => p.First < p.Second));
             Assert.Equal(asMade, reset);
+            Assert.NotEqual(asMade, minimum);
+            Assert.Equal(asMade, Capacities());
         }
 
         /// <summary>

@@ -374,6 +374,30 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// Site Scenarios and Volumes draw a scenario linked to a set on a copy of a stored site
+        /// given the set's volumes, made before any save: its movements list their source's class
+        /// records, with the set's volumes.
+        /// </summary>
+        [Fact]
+        public void TheSiteCopyDrawnForASetsScenarioListsItsClassRecordsUnderItsMovements()
+        {
+            AddSite();
+            SaveAndReopen();
+            Site site = Project.AllSites.Single();
+            SiteVolumeBinFolder folder = Project.AddNewSiteVolumeBinFolder("Counts");
+            folder.AddNewVolumeBin(null);
+            SiteVolumeBin bin = folder.SortedVolumeBins.Single();
+            Class(bin.VolumeMovVehODs.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North), 1).Volume = 300;
+
+            // As the dialogs make it.
+            Site siteClone = site.Clone(Project.SiteVolumeBinFolders.SelectMany(o => o.VolumeBins).ToDictionary(b => b.SiteVolumeBin_id));
+            Site.UpdateInternalSiteVolumesAndFactorsFromVolumeBin(siteClone, bin);
+
+            Assert.Equal(site.SortedExistingMovVehODs.Select(od => od.ExistingMovVehODMCs.Select(m => m.MC_class).OrderBy(c => c)), siteClone.SortedExistingMovVehODs.Select(od => od.ExistingMovVehODMCs.Select(m => m.MC_class).OrderBy(c => c)));
+            Assert.Equal(300, Class(siteClone.SortedExistingMovVehODs.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North), 1).Volume);
+        }
+
+        /// <summary>
         /// LV 300 / HV 20 entered in the volume form through the members the Volumes dialogs'
         /// cells bind in it (a set's through the set's own, as its Quick Input gives them): the two
         /// classes in the separate form, total 320 and HV 6.25 % in the percentage form, total 320
