@@ -59,11 +59,12 @@ namespace AlroVex.SI.UI.Controls
                 ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
 
             }
-            else
+            else if (((Ellipse)sender).IsMouseCaptured)
             {
                 ((Ellipse)sender).ReleaseMouseCapture();
-                // Button is no longer down, so the drag ended without a left-button up here;
-                // release capture and report the change anyway.
+                // Button is no longer down while the marker still holds the capture, so the drag
+                // ended without a left-button up here; release capture and report the change
+                // anyway. A move over a marker not dragged reports nothing.
                 OnLegAngleChanged();
             }
         }

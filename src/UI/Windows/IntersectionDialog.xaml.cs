@@ -145,10 +145,12 @@ namespace AlroVex.SI.UI.Windows
         }
 
         /// <summary>
-        /// A leg angle change redraws the layout preview.
+        /// A leg angle change marks the dialog edited, so OK writes the angle back, and redraws the
+        /// layout preview.
         /// </summary>
         void LegAngleChanged(object sender, EventArgs e)
         {
+            LayoutAngle_ValueChanged(sender, null);
             CreateLayoutSite();
         }
 
