@@ -176,6 +176,9 @@ namespace AlroVex.SI.Data
             sorted.Insert(System.Math.Max(0, System.Math.Min(position, sorted.Count)), phase);
             Renumber(sorted);
             CheckReferencePhase();
+            NotifySortedPhasesChanged();
+            // The new phase is the current one, which the phasing dialog selects and names.
+            CurrentPhase = phase;
             return phase;
         }
 
@@ -210,6 +213,7 @@ namespace AlroVex.SI.Data
             AddPhase(clone);
             sorted.Insert(System.Math.Max(0, System.Math.Min(position, sorted.Count)), clone);
             Renumber(sorted);
+            NotifySortedPhasesChanged();
             return clone;
         }
 
@@ -228,7 +232,7 @@ namespace AlroVex.SI.Data
             List<Phase> sorted = SortedPhases.Where(p => p != phase).ToList();
             sorted.Insert(System.Math.Max(0, System.Math.Min(position, sorted.Count)), phase);
             Renumber(sorted);
-            NotifyPhaseNamesStringChanged();
+            NotifySortedPhasesChanged();
         }
 
         /// <summary>
@@ -249,22 +253,38 @@ namespace AlroVex.SI.Data
             SendPropertyChanged(nameof(PhaseNamesString));
         }
 
+        /// <summary>
+        /// The phases were added, removed or renumbered: the lists of the sorted phases and the
+        /// phase names are read again.
+        /// </summary>
+        public void NotifySortedPhasesChanged()
+        {
+            SendPropertyChanged(nameof(SortedPhases));
+            SendPropertyChanged(nameof(PhaseNamesString));
+        }
+
         public void DeletePhases(List<Phase> phases)
         {
             foreach (Phase phase in phases)
                 RemovePhase(phase);
             Renumber(SortedPhases);
             CheckReferencePhase();
+            NotifySortedPhasesChanged();
         }
 
         /// <summary>
         /// Takes the phase out of the sequence while a dialog edits it; the dialog puts it back
-        /// when its edits are cancelled.
+        /// when its edits are cancelled. The rest close up, and when the phase was the current one
+        /// the phase before it (or the first) becomes current.
         /// </summary>
         public void DeletePhaseTemporary(Phase phase)
         {
             Phases.Remove(phase);
             Entity.Phases.Remove(phase.Entity);
+            Renumber(SortedPhases);
+            if (CurrentPhase == phase)
+                CurrentPhase = SortedPhases.ElementAtOrDefault(System.Math.Max(0, phase.Position - 1));
+            NotifySortedPhasesChanged();
         }
 
         /// <summary>

@@ -55,6 +55,15 @@ namespace AlroVex.SI.Data
                 sequence.Position = position++;
         }
 
+        /// <summary>
+        /// The site's sequences were added, removed or renumbered: their lists are read again.
+        /// </summary>
+        public void NotifySiteSequencesChanged()
+        {
+            SendPropertyChanged(nameof(SiteSequences));
+            SendPropertyChanged(nameof(SortedSequences));
+        }
+
         private string NextSequenceName()
         {
             return Project.GetNewUniqueName("Sequence 1", SiteSequences.Select(s => s.Name));
@@ -74,6 +83,7 @@ namespace AlroVex.SI.Data
                 sequence.AddEmptyPhase();
                 sequence.AddEmptyPhase();
             }
+            NotifySiteSequencesChanged();
             if (SelectedSequenceForEditing == null)
                 SelectedSequenceForEditing = sequence;
             return sequence;
@@ -94,6 +104,7 @@ namespace AlroVex.SI.Data
             int index = newItemPlacementOption == 0 && sorted.Contains(sequence) ? sorted.IndexOf(sequence) + 1 : sorted.Count;
             sorted.Insert(index, clone);
             RenumberSequences(sorted);
+            NotifySiteSequencesChanged();
             return clone;
         }
 
@@ -114,6 +125,7 @@ namespace AlroVex.SI.Data
                 AddSequence(clone);
                 imported.Add(clone);
             }
+            NotifySiteSequencesChanged();
             return imported;
         }
 
@@ -122,16 +134,19 @@ namespace AlroVex.SI.Data
             foreach (Sequence sequence in sequences)
                 RemoveSequence(sequence);
             RenumberSequences(SiteSequences);
+            NotifySiteSequencesChanged();
         }
 
         /// <summary>
         /// Takes the sequence out of the site while the phasing dialog edits it; the dialog puts it
-        /// back when its edits are cancelled.
+        /// back when its edits are cancelled. The rest close up.
         /// </summary>
         public void DeleteSequenceTemporary(Sequence sequence)
         {
             Sequences.Remove(sequence);
             Entity.Sequences.Remove(sequence.Entity);
+            RenumberSequences(SiteSequences);
+            NotifySiteSequencesChanged();
         }
 
         public void MoveSequenceUp(Sequence sequence)
@@ -154,6 +169,7 @@ namespace AlroVex.SI.Data
             sorted[index] = sorted[other];
             sorted[other] = sequence;
             RenumberSequences(sorted);
+            NotifySiteSequencesChanged();
         }
 
         private Sequence _SelectedSequenceForEditing;

@@ -501,6 +501,77 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// The phase commands of the Phasing and Timing dialog, run as its handlers run them on a new
+        /// signalised site, tell its phase lists (which read the sequence's sorted phases and names)
+        /// and its sequence list of each change: New Left makes the new phase current, Clone Right,
+        /// Move and Delete close the positions up, and a new or deleted sequence renumbers the list.
+        /// </summary>
+        [Fact]
+        public void ThePhasingDialogsPhaseAndSequenceCommandsAreToldToItsListsInOrder()
+        {
+            Site site = AddSite();
+            Sequence sequence = site.SelectedSequenceForEditing;
+            var told = new List<string>();
+            sequence.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+            site.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+            Phase a = sequence.SortedPhases.First(), b = sequence.SortedPhases.Last();
+
+            Phase c = sequence.AddEmptyPhaseTo(b.Position, site.Model.ModelPhase);
+            Assert.Contains(nameof(Sequence.SortedPhases), told);
+            Assert.Contains(nameof(Sequence.PhaseNamesString), told);
+            Assert.Same(c, sequence.CurrentPhase);
+            Assert.Equal(new[] { a, c, b }, sequence.SortedPhases);
+
+            told.Clear();
+            Phase clone = sequence.ClonePhaseTo(b.Position + 1, a);
+            Assert.Contains(nameof(Sequence.SortedPhases), told);
+            told.Clear();
+            sequence.MovePhaseTo(clone, 0);
+            Assert.Contains(nameof(Sequence.SortedPhases), told);
+            Assert.Equal(new[] { clone, a, c, b }, sequence.SortedPhases);
+
+            told.Clear();
+            sequence.DeletePhaseTemporary(c);
+            Assert.Contains(nameof(Sequence.SortedPhases), told);
+            Assert.Equal(new[] { clone, a, b }, sequence.SortedPhases);
+            Assert.Equal(new[] { 0, 1, 2 }, sequence.SortedPhases.Select(p => p.Position));
+            Assert.Same(a, sequence.CurrentPhase);
+            Assert.Equal(string.Join(", ", new[] { clone, a, b }.Select(p => p.Name)), sequence.PhaseNamesString);
+
+            told.Clear();
+            Sequence added = site.AddNewSequence(true);
+            Assert.Contains(nameof(Site.SiteSequences), told);
+            told.Clear();
+            site.DeleteSequenceTemporary(sequence);
+            Assert.Contains(nameof(Site.SiteSequences), told);
+            Assert.Equal(0, Assert.Single(site.SiteSequences, s => s == added).Position);
+        }
+
+        /// <summary>
+        /// A phase deleted in the phasing dialog leaves the phase before it current, the new first
+        /// phase when it was the first, and the current phase as it was when another is deleted.
+        /// </summary>
+        [Fact]
+        public void ADeletedCurrentPhaseLeavesThePhaseBeforeItOrTheFirstCurrent()
+        {
+            Sequence sequence = AddSite().SelectedSequenceForEditing;
+            Phase a = sequence.SortedPhases.First(), b = sequence.SortedPhases.Last();
+            Phase c = sequence.AddEmptyPhase(), d = sequence.AddEmptyPhase();
+
+            sequence.CurrentPhase = a;
+            sequence.DeletePhaseTemporary(a);
+            Assert.Same(b, sequence.CurrentPhase);
+
+            sequence.CurrentPhase = c;
+            sequence.DeletePhaseTemporary(c);
+            Assert.Same(b, sequence.CurrentPhase);
+
+            sequence.DeletePhaseTemporary(d);
+            Assert.Same(b, sequence.CurrentPhase);
+            Assert.Equal(0, Assert.Single(sequence.SortedPhases).Position);
+        }
+
+        /// <summary>
         /// Each cycle time option of the phasing dialog, processed, is the option of its output,
         /// printed under the radio's name. Network Input shows the rows of the practical, optimum,
         /// user-given and optimum maximum green options under those numbers; the output headers and
