@@ -5,8 +5,9 @@
 // worked out by the plain site model of StandInSiteModel from the volumes of the network's own
 // input (or, for a scheme, from the trips it assigns to the network's routes). The coordinated
 // sites run at the network's user-given cycle (option 2), or under its practical, optimum and
-// optimum maximum green options (0, 1, 4) at the longest any of them needs; the other signalised
-// sites of a group at the longest any of the group's needs. Under the network's demand and
+// optimum maximum green options (0, 1, 4) at the longest any of them needs within the network's
+// limits (the site that needs it the critical one); the other signalised sites of a group at the
+// longest any of the group's needs. Under the network's demand and
 // sensitivity analysis StandInDemandAnalysis writes its runs and the selected step, and the run
 // sets each site's Analysis_method_flag to 3 (its runs are the network's), else to 0.
 using System;
@@ -158,26 +159,55 @@ namespace AlroVex.SI.SIDNET
         /// </summary>
         internal static bool WriteSite(Network network, NetworkSite networkSite, Outputset outputset, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows, float capacityScale)
         {
-            return StandInSiteModel.Write(networkSite, outputset, flows(networkSite), capacityScale, Cycle(network, networkSite, flows));
+            bool written = StandInSiteModel.Write(networkSite, outputset, flows(networkSite), capacityScale, Cycle(network, networkSite, flows, out NetworkSite critical));
+            // The coordinated site whose own need gives the common cycle is the network's critical
+            // one; under option 4 a coordinated site's maximum green percent (under its sequence's
+            // option 4) is kept within the network's range.
+            Output_sequence sequence = outputset.CurrentOutputSequence;
+            if (sequence != null && critical == networkSite)
+                sequence.Critical_in_network = 1;
+            if (sequence != null && networkSite.IsEffectiveCoordinated && network.Cycle_time_option == 4 && sequence.Cycle_time_option == 4)
+                sequence.Max_green_percent = Within(sequence.Max_green_percent, network.Optimum_max_green_percent_lower, network.Optimum_max_green_percent_upper, network.Optimum_max_green_percent_increment);
+            return written;
         }
 
         /// <summary>
         /// The cycle the network gives the site (0: its own). A coordinated site runs at the
         /// network's user-given cycle (option 2), or under the practical, optimum and optimum
         /// maximum green options (0, 1, 4) at the longest of the cycles the coordinated sites need
-        /// each within its limits for the flows; else a site of a group at the longest of those
-        /// its group's signalised sites need.
+        /// each within its limits for the flows (the critical site's), rounded up to the network's
+        /// practical rounding or optimum increment and kept within its practical or optimum limits
+        /// (option 4 those of the optimum; the lower one when user-given, the upper one when
+        /// given); else a site of a group at the longest of those its group's signalised sites need.
         /// </summary>
-        private static int Cycle(Network network, NetworkSite networkSite, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows)
+        private static int Cycle(Network network, NetworkSite networkSite, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows, out NetworkSite critical)
         {
+            critical = null;
             IEnumerable<NetworkSite> common = null;
             if (networkSite.IsEffectiveCoordinated && network.Cycle_time_option == 2)
                 return network.NetworkCycleTime;
             if (networkSite.IsEffectiveCoordinated && network.Cycle_time_option is 0 or 1 or 4)
-                common = network.NetworkSites.Where(ns => ns.IsEffectiveCoordinated);
+                common = network.SortedNetworkSites.Where(ns => ns.IsEffectiveCoordinated);
             else if (networkSite.IsSignalised && networkSite.NetworkCCG != null)
                 common = networkSite.NetworkCCG.NetworkSites.Where(ns => ns.IsSignalised);
-            return common == null ? 0 : common.Max(ns => StandInSiteModel.Cycle(ns, flows(ns)));
+            if (common == null)
+                return 0;
+            int cycle = common.Max(ns => StandInSiteModel.Cycle(ns, flows(ns)));
+            if (!networkSite.IsEffectiveCoordinated || network.Cycle_time_option is not (0 or 1 or 4))
+                return cycle;
+            critical = common.First(ns => StandInSiteModel.Cycle(ns, flows(ns)) == cycle);
+            return network.Cycle_time_option == 0
+                ? Within(cycle, network.Practical_min_cycle_time_user ? network.Practical_min_cycle_time : 0, network.Practical_max_cycle_time, network.Practical_cycle_rounding)
+                : Within(cycle, network.Optimum_cycle_time_lower_user ? network.Optimum_cycle_time_lower : 0, network.Optimum_cycle_time_upper, network.Optimum_cycle_time_increment);
+        }
+
+        /// <summary>
+        /// The value rounded up to the step and kept within the limits (the upper one when given).
+        /// </summary>
+        private static int Within(float value, int lower, int upper, int step)
+        {
+            int rounded = Math.Max(lower, StandInSiteModel.RoundUp(value, step));
+            return upper > 0 ? Math.Min(upper, rounded) : rounded;
         }
 
         /// <summary>

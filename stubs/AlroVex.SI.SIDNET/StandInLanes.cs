@@ -84,7 +84,7 @@ namespace AlroVex.SI.SIDNET
 
             // Away from signals each opposed movement's lanes give way by gap acceptance, and a lane's
             // capacity serves its movements' flows at their capacities (the fixed one unopposed).
-            Dictionary<Movement_vehicle_od, GapAcceptance> gaps = signals ? new Dictionary<Movement_vehicle_od, GapAcceptance>() : movements.ToDictionary(m => m, m => OpposingOf(m, leg, outputset, flows));
+            Dictionary<Movement_vehicle_od, GapAcceptance> gaps = signals ? new Dictionary<Movement_vehicle_od, GapAcceptance>() : movements.ToDictionary(m => m, m => OpposingOf(m, leg, outputset, flows, capacity));
             float MovementCapacity(Movement_vehicle_od m) => gaps.TryGetValue(m, out GapAcceptance g) && g.Opposed ? g.Capacity : capacity;
             Dictionary<Lane, float> laneCapacities = lanes.ToDictionary(l => l, l =>
             {
@@ -255,11 +255,12 @@ namespace AlroVex.SI.SIDNET
         /// the saturation flow, the gap no less than it); a lane's capacity for it is, as for a
         /// merge, at least its minimum departures a minute, 3600 / headway x exp(-opposing flow x
         /// (gap - headway / 2) / 3600 s) (the opposing flow in pcu, with the opposing pedestrians
-        /// away from a roundabout), times the entry factor at a roundabout. Its gap acceptance
+        /// away from a roundabout), times the entry factor at a roundabout, but no more than its
+        /// capacity unopposed times its unblocked time ratio. Its gap acceptance
         /// cycle is exp(q x gap) / q s for that opposing flow q a second; the unblocked time ratio
         /// capacity x headway / 3600 s gives the unblocked share of the cycle, the rest is blocked.
         /// </summary>
-        private static GapAcceptance OpposingOf(Movement_vehicle_od movement, Leg leg, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        private static GapAcceptance OpposingOf(Movement_vehicle_od movement, Leg leg, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float unopposed)
         {
             Site site = leg.Site;
             // A roundabout's values count while ticked as user-given; elsewhere, as the sign-control input
@@ -303,6 +304,8 @@ namespace AlroVex.SI.SIDNET
             gap.Capacity = Math.Max(movement.Minimum_departures * 60f, 3600f / gap.Followup * (float)Math.Exp(-opposed * (gap.CriticalGap - gap.Followup / 2f) / 3600f) * gap.PedestrianEntryFactor);
             float rate = opposed / 3600f;
             gap.UnblockedRatio = gap.Capacity * gap.Followup / 3600f;
+            // It has no more capacity than unopposed over its unblocked time.
+            gap.Capacity = Math.Max(movement.Minimum_departures * 60f, Math.Min(gap.Capacity, unopposed * gap.UnblockedRatio));
             gap.Cycle = rate > 0 ? (float)Math.Exp(rate * gap.CriticalGap) / rate : 0;
             gap.Unblocked = gap.Cycle * gap.UnblockedRatio;
             gap.Blocked = gap.Cycle - gap.Unblocked;

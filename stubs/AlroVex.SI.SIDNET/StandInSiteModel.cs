@@ -278,8 +278,10 @@ namespace AlroVex.SI.SIDNET
             if (sequence == null)
                 return;
             List<Phase> phases = sequence.SortedPhases.ToList();
-            float maxGreenPercent = 0;
-            int cycle = networkCycle > 0 ? networkCycle : Cycle(networkSite.Site, sequence, phases, flows, out maxGreenPercent);
+            // The site's own cycle and maximum green percent are those it has alone; it runs at the
+            // network's cycle when one is given.
+            int own = Cycle(networkSite.Site, sequence, phases, flows, out float maxGreenPercent);
+            int cycle = networkCycle > 0 ? networkCycle : own;
             bool phaseTimesGiven = sequence.Cycle_time_option == 3 && phases.Sum(p => (int)p.Phase_time) == cycle;
 
             Output_sequence outputSequence = new Output_sequence
@@ -377,7 +379,7 @@ namespace AlroVex.SI.SIDNET
             return cycle;
         }
 
-        private static int RoundUp(float value, int step)
+        internal static int RoundUp(float value, int step)
         {
             return step > 0 ? (int)Math.Ceiling(value / step) * step : (int)Math.Ceiling(value);
         }

@@ -130,6 +130,98 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// Gives each site of the corridor, or of the group, a selected sequence of the option with
+        /// the limits 40-70 s, a maximum green range of 30-80 % and two phases of 6 s intergreen.
+        /// </summary>
+        private static void TimeTheCorridor(Network network, NetworkCCG ccg, int option)
+        {
+            foreach (Sequence sequence in ccg != null ? ccg.AddDefaultSequence().Values : network.NetworkSites.Select(ns => ns.Site.AddNewSequence(true)).ToList())
+            {
+                (sequence.Is_selected, sequence.Cycle_time_option) = (true, option);
+                (sequence.Practical_min_cycle_time_user, sequence.Practical_min_cycle_time, sequence.Practical_max_cycle_time) = (true, 40, 70);
+                (sequence.Optimum_cycle_time_lower_user, sequence.Optimum_cycle_time_lower, sequence.Optimum_cycle_time_upper) = (true, 40, 70);
+                (sequence.Optimum_max_green_percent_lower, sequence.Optimum_max_green_percent_upper) = (30, 80);
+                foreach (Phase phase in sequence.SortedPhases)
+                    (phase.Yellow_time, phase.All_red_time) = (4, 2);
+            }
+        }
+
+        /// <summary>
+        /// Under the optimum maximum green option, the sites of a group coordinated under the
+        /// network's option 4 or set to No run the common 70 s and write the maximum green percent
+        /// each needs alone: First St's 600 veh/h its upper 80 %, Second St's 400 veh/h 71 % (at
+        /// its own 53 s).
+        /// </summary>
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void SitesRunAtAGivenCycleWriteTheMaximumGreenTheyNeedAlone(int coordinated)
+        {
+            Network network = BuildCorridor();
+            network.Cycle_time_option = 4;
+            NetworkCCG ccg = network.AddNetworkCCG();
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                networkSite.NetworkCCG = ccg;
+            ccg.CoordinatedOption = coordinated;
+            TimeTheCorridor(network, ccg, 4);
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.All(network.NetworkSites, ns => Assert.Equal(70, ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
+            Assert.Equal(new[] { 80f, 71f }, network.SortedNetworkSites.Select(ns => ns.SiteOutputset.CurrentOutputSequence.Max_green_percent));
+        }
+
+        /// <summary>
+        /// The coordinated sites, which need 62 s (practical) or 70 s (optimum) alone, run and the
+        /// network output writes a cycle within the network's own limits: its practical upper
+        /// limit, rounding and user-given optimum lower limit, and under the optimum maximum green
+        /// option the optimum upper limit, First St's 80 % then kept within the network's 30-75 %.
+        /// </summary>
+        [Theory]
+        [InlineData(0, 0, 60, 0, 60)]
+        [InlineData(0, 0, 90, 10, 70)]
+        [InlineData(1, 75, 90, 0, 75)]
+        [InlineData(4, 0, 65, 0, 65)]
+        public void CoordinatedSitesRunACycleWithinTheNetworksOwnLimits(int option, int lower, int upper, int step, int ran)
+        {
+            Network network = BuildCorridor();
+            network.Cycle_time_option = option;
+            (network.Practical_min_cycle_time_user, network.Practical_min_cycle_time, network.Practical_max_cycle_time, network.Practical_cycle_rounding) = (lower > 0, lower, upper, step);
+            (network.Optimum_cycle_time_lower_user, network.Optimum_cycle_time_lower, network.Optimum_cycle_time_upper, network.Optimum_cycle_time_increment) = (lower > 0, lower, upper, step);
+            (network.Optimum_max_green_percent_lower, network.Optimum_max_green_percent_upper) = (30, 75);
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                networkSite.CoordinatedOption = 1;
+            TimeTheCorridor(network, null, option);
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.All(network.NetworkSites, ns => Assert.Equal(ran, ns.SiteOutputset.CurrentOutputSequence.Cycle_time));
+            Assert.Equal(ran, network.NetworkOutput.NetworkCycleTime);
+            Assert.Equal(option == 4 ? new[] { 75f, 71f } : new[] { 0f, 0f }, network.SortedNetworkSites.Select(ns => ns.SiteOutputset.CurrentOutputSequence.Max_green_percent));
+        }
+
+        /// <summary>
+        /// The practical header names the coordinated site whose own need gives the network's
+        /// cycle: First St at 600 veh/h against Second St's 400, Second St once it has 800.
+        /// </summary>
+        [Theory]
+        [InlineData(400, "First St")]
+        [InlineData(800, "Second St")]
+        public void ThePracticalHeaderNamesTheSiteThatSetTheNetworkCycle(double secondVolume, string critical)
+        {
+            Network network = BuildCorridor();
+            foreach (NetworkSite networkSite in network.NetworkSites)
+                networkSite.CoordinatedOption = 1;
+            TimeTheCorridor(network, null, 0);
+            SiteNamed("Second St").SortedExistingMovVehODs.Single().ExistingMovVehODMCs.Single().Volume = secondVolume;
+
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+
+            Assert.Equal(critical, network.SortedSignalNetworkSites.Where(s => s.SiteOutputset.CurrentOutputSequence.Critical_in_network == 1).FirstOrDefault()?.Site.Name);
+            Assert.Equal(1, network.NetworkSites.Sum(ns => ns.SiteOutputset.CurrentOutputSequence.Critical_in_network));
+        }
+
+        /// <summary>
         /// The sites of a group whose sequences give phase times of 30 and 40 s run the group's
         /// 70 s in those times, the group coordinated under the network's practical option or set
         /// to No.

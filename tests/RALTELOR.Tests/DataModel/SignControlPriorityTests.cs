@@ -125,6 +125,38 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// On a new two-way stop site the stop lanes of the east-west road's 100 veh/h through
+        /// movements, which give way to the north-south road's, get less capacity than that road's
+        /// uncontrolled lanes, and less again as its flow grows from 400 to 800 veh/h.
+        /// </summary>
+        [Fact]
+        public void AStopLaneHasLessCapacityThanAnUncontrolledOneAndLessAsTheOpposingFlowGrows()
+        {
+            Project.AddNewSite(enumSIIntersectionTypes.TwoWayStop, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Site site = Project.AllSites.Single();
+            site.Unittimeforvolumes = 60;
+            bool Major(enumSILegOrientations leg) => leg is enumSILegOrientations.North or enumSILegOrientations.South;
+            (float[] Stop, float[] Uncontrolled) Capacities(double major)
+            {
+                foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs)
+                {
+                    Class(od, 1).Volume = ((int)od.Destination - (int)od.Origin + 8) % 8 != 4 ? 0 : Major(od.Origin) ? major : 100;
+                    od.CalculateTotalVolume();
+                }
+                site.Process();
+                List<Output_lane> lanes = site.Outputset_Mostrecent.Output_legs.SelectMany(l => l.SortedOutputApproachLanes).ToList();
+                return (lanes.Where(l => !Major(l.Output_leg.Orientation)).Select(l => l.Capacity).ToArray(), lanes.Where(l => Major(l.Output_leg.Orientation)).Select(l => l.Capacity).ToArray());
+            }
+
+            var at400 = Capacities(400);
+            var at800 = Capacities(800);
+
+            Assert.Equal(2, at400.Stop.Length);
+            Assert.All(at400.Stop, c => Assert.True(c < at400.Uncontrolled.Min()));
+            Assert.All(at800.Stop.Zip(at400.Stop), p => Assert.True(p.First < p.Second));
+        }
+
+        /// <summary>
         /// The Lane Summary's approach and site heavy vehicle percentages are the heavy vehicles'
         /// share of their flows, as the lanes' are of theirs.
         /// </summary>
