@@ -134,7 +134,14 @@ namespace AlroVex.SI.Data
                 {
                     var record = ProjectRecord;
                     if (record != null)
+                    {
                         _currentProject = new Project(record) { SIProjectDB = this };
+                        // The sites' flags follow the stored output of their networks (the latest
+                        // last), as the network run set them: 3 under an analysis, else 0.
+                        foreach (Network network in _currentProject.AllNetworks.Where(n => n.HasNetworkOutput).OrderBy(n => n.NetworkOutput.GeneratedTime_string, StringComparer.Ordinal))
+                            foreach (NetworkSite networkSite in network.NetworkSites.Where(ns => ns.Site != null))
+                                networkSite.Site.Analysis_method_flag = network.NetworkOutput.Analysis_method != 0 ? 3 : 0;
+                    }
                 }
                 return _currentProject;
             }

@@ -66,6 +66,10 @@ namespace AlroVex.SI.Data
         {
             Outputsets.Remove(outputset);
             Entity.Outputsets.Remove(outputset.Entity);
+            // Out of its site's list too (which wraps it apart), or the site takes it for its own run.
+            Site site = outputset.Site;
+            site?.Outputsets.RemoveWhere(o => o.Entity == outputset.Entity);
+            site?.Entity.Outputsets.Remove(outputset.Entity);
             // An outputset need not belong to a network (a site's own outputs), so leaving the
             // network does not delete it: it is deleted from the database here.
             SIProjectDB db = Project?.SIProjectDB;

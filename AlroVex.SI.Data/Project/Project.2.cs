@@ -813,6 +813,9 @@ namespace AlroVex.SI.Data
             // Its groups' sequences leave the sites it shares (Network.CloneGroupSequences).
             foreach (Sequence sequence in network.NetworkSites.Where(ns => ns.NetworkCCG != null).SelectMany(ns => ns.Sequences).ToList())
                 sequence.Site = null;
+            // Its site output sets go as a network run removes them, or they stay as its sites' own.
+            foreach (Outputset outputset in network.Outputsets.ToList())
+                network.RemoveOutputset(outputset);
             NetworkFolder folder = network.NetworkFolder;
             if (folder != null)
             {

@@ -277,6 +277,76 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// A network run on a reopened project deletes the sets of the network's earlier run: a
+        /// site's output tabs then read its own latest run (First St), or none (Second St, never
+        /// run on its own), not a deleted set.
+        /// </summary>
+        [Fact]
+        public void ASiteReadsItsOwnRunAfterItsNetworkRunsAgainOnAReopenedProject()
+        {
+            BuildCorridor();
+            SiteNamed("First St").AddNewSequence(true).Is_selected = true;
+            SiteNamed("First St").Process();
+            new NetworkEngine().Process(_db.CurrentProject.AllNetworks.Single());
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Site first = reopened.CurrentProject.AllSites.Single(s => s.Name == "First St");
+                Site second = reopened.CurrentProject.AllSites.Single(s => s.Name == "Second St");
+                int own = first.Outputset_Mostrecent.Outputset_id;
+                Assert.False(second.HasOutputset);
+                new NetworkEngine().Process(reopened.CurrentProject.AllNetworks.Single());
+                Assert.Equal(own, first.Outputset_Mostrecent.Outputset_id);
+                Assert.False(second.HasOutputset);
+            }
+        }
+
+        /// <summary>
+        /// A deleted network takes its site output sets out of the saved file, so its sites read
+        /// their own runs on reopen.
+        /// </summary>
+        [Fact]
+        public void ADeletedNetworkLeavesNoSiteOutputSetInTheSavedFile()
+        {
+            Network network = BuildCorridor();
+            SiteNamed("First St").AddNewSequence(true).Is_selected = true;
+            SiteNamed("First St").Process();
+            new NetworkEngine().Process(network);
+            // The program saves the run into the working file, as it does after each processing.
+            _db.SaveChanges();
+            _db.CurrentProject.DeleteNetwork(network, enumSIProjectEventType.NetworkRemoved);
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Records.Outputset own = Assert.Single(reopened.Set<Records.Outputset>().ToList());
+                Assert.Equal(own.Outputset_id, reopened.CurrentProject.AllSites.Single(s => s.Name == "First St").Outputset_Mostrecent.Outputset_id);
+                Assert.False(reopened.CurrentProject.AllSites.Single(s => s.Name == "Second St").HasOutputset);
+            }
+        }
+
+        /// <summary>
+        /// A network processed under an analysis (here a sensitivity), saved and reopened, marks
+        /// its sites for the Network Output tab's Graphs and Variable Run again (3).
+        /// </summary>
+        [Fact]
+        public void ANetworkRunUnderAnAnalysisMarksItsSitesAgainOnReopen()
+        {
+            Network network = BuildCorridor();
+            network.SetDefaultValuesFromModel();
+            network.AnalysisData.Analysis_option = (int)enumSIAnalysisOptions.Sensitivity;
+            new NetworkEngine().Process(network);
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+                Assert.All(reopened.CurrentProject.AllNetworks.Single().NetworkSites, ns => Assert.Equal(3, ns.Site.Analysis_method_flag));
+        }
+
+        /// <summary>
         /// A network processed under its sensitivity (saturation flow 50-150 % by 25), design life
         /// (5 years at 10 % growth) or flow scale (100-200 %) analysis writes its option as the
         /// output's method, a network graph tuple per step (its flow the sum of the sites' tuples,
