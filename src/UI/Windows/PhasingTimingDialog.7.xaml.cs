@@ -166,6 +166,8 @@ namespace AlroVex.SI.UI.Windows
 
             // Create a new aggregate phase
             AggregatePhase = new AggregatePhase(phase);
+            // The editor draws it again after a single class had it draw the phase (ClearAggregatePhaseData)
+            phaseEditor.SetBinding(SiteDisplay.SelectionProperty, new Binding("AggregatePhase") { Source = this });
         }
 
         /// <summary>

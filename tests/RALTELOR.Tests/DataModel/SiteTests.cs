@@ -500,6 +500,35 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(enumSIResourcesSIDRUNCompletionClass.ERROR, Assert.IsType<ESIDRUNProcessingCompletion>(completion.Error).CompletionClass);
         }
 
+        [Fact]
+        public void APhaseEditorClickTogglesTheMovementOfEachIncludedClassInThePhaseWhichCancelTakesBackAndOKKeeps()
+        {
+            // Under all classes the phase editor draws a movement as the aggregate of its class
+            // phase movements; a click on its arrow writes the aggregate's Running.
+            Site site = AddSite();
+            _db.SaveChanges();
+            Phase phase = site.SelectedSequenceForEditing.SortedPhases.First();
+            Movement_vehicle_od od = site.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
+            Phasemovement_vehicle[] classes = phase.CurrentVersionPhaseMovementVehicles.Where(m => m.MovementVehOD == od && m.IsMovODMCExisting).ToArray();
+            Assert.True(classes.Length > 1);
+            var arrow = new AlroVex.SI.UI.Classes.AggregatePhaseMovement_Vehicle(phase, od);
+            bool running = arrow.Running;
+
+            _db.BeginEdit();
+            arrow.Running = !running;
+            Assert.All(classes, m => Assert.Equal(!running, m.Running));
+            Assert.Equal(!running, arrow.Running);
+            _db.CancelEdit();
+            Assert.All(classes, m => Assert.Equal(running, m.Running));
+            Assert.Equal(running, arrow.Running);
+
+            arrow.Running = !running;
+            SaveAndReopen();
+            phase = Project.AllSites.Single().SiteSequences.Single().SortedPhases.First();
+            Assert.All(phase.CurrentVersionPhaseMovementVehicles.Where(m => m.Movement_vehicle_origin == od.Origin && m.Movement_vehicle_destination == od.Destination && m.IsMovODMCExisting),
+                m => Assert.Equal(!running, m.Running));
+        }
+
         /// <summary>
         /// Each cycle time option of the phasing dialog, processed, is the option of its output,
         /// printed under the radio's name. Network Input shows the rows of the practical, optimum,
