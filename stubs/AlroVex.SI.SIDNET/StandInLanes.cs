@@ -255,8 +255,8 @@ namespace AlroVex.SI.SIDNET
         /// the saturation flow, the gap no less than it); a lane's capacity for it is, as for a
         /// merge, at least its minimum departures a minute, 3600 / headway x exp(-opposing flow x
         /// (gap - headway / 2) / 3600 s) (the opposing flow in pcu, with the opposing pedestrians
-        /// away from a roundabout), times the entry factor at a roundabout, but no more than its
-        /// capacity unopposed times its unblocked time ratio. Its gap acceptance
+        /// away from a roundabout), times the entry factor at a roundabout, times the share of the
+        /// saturation flow its capacity unopposed is, and no more than that capacity. Its gap acceptance
         /// cycle is exp(q x gap) / q s for that opposing flow q a second; the unblocked time ratio
         /// capacity x headway / 3600 s gives the unblocked share of the cycle, the rest is blocked.
         /// </summary>
@@ -304,8 +304,9 @@ namespace AlroVex.SI.SIDNET
             gap.Capacity = Math.Max(movement.Minimum_departures * 60f, 3600f / gap.Followup * (float)Math.Exp(-opposed * (gap.CriticalGap - gap.Followup / 2f) / 3600f) * gap.PedestrianEntryFactor);
             float rate = opposed / 3600f;
             gap.UnblockedRatio = gap.Capacity * gap.Followup / 3600f;
-            // It has no more capacity than unopposed over its unblocked time.
-            gap.Capacity = Math.Max(movement.Minimum_departures * 60f, Math.Min(gap.Capacity, unopposed * gap.UnblockedRatio));
+            // It gets the share of that an unopposed movement gets of the saturation flow, and no
+            // more than its capacity unopposed.
+            gap.Capacity = Math.Max(movement.Minimum_departures * 60f, Math.Min(unopposed, gap.Capacity * unopposed / SaturationFlow));
             gap.Cycle = rate > 0 ? (float)Math.Exp(rate * gap.CriticalGap) / rate : 0;
             gap.Unblocked = gap.Cycle * gap.UnblockedRatio;
             gap.Blocked = gap.Cycle - gap.Unblocked;

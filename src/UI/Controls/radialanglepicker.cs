@@ -50,11 +50,12 @@ namespace AlroVex.SI.UI.Controls
         
         private void Ellipse_MouseMove(object? sender, MouseEventArgs e)
         {
-            if (e.LeftButton == MouseButtonState.Pressed)
+            if (e.LeftButton == MouseButtonState.Pressed && ((Ellipse)sender).IsMouseCaptured)
             {
 
                 // Angle is taken around point (150,150) of this control after removing the grab
-                // offset, and written straight to the dragged leg on every move.
+                // offset, and written straight to the dragged leg on every move (a marker passed
+                // over with the button down but not grabbed keeps its leg's angle).
                 double angle = (e.GetPosition(this) - dragOffset - new Point(150, 150)).ToAngleVector().Angle;
                 ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
 

@@ -136,7 +136,8 @@ namespace RALTELOR.Tests.DataModel
         /// <summary>
         /// On a new two-way stop site the stop lanes of the east-west road's 100 veh/h through
         /// movements, which give way to the north-south road's, get less capacity than that road's
-        /// uncontrolled lanes, and less again as its flow grows from 400 to 800 veh/h.
+        /// uncontrolled lanes, and less again as its flow grows from 400 to 800 veh/h, or as their
+        /// typed follow-up headway grows from 2 to 3 s at a critical gap of 4 s.
         /// </summary>
         [Fact]
         public void AStopLaneHasLessCapacityThanAnUncontrolledOneAndLessAsTheOpposingFlowGrows()
@@ -159,10 +160,17 @@ namespace RALTELOR.Tests.DataModel
 
             var at400 = Capacities(400);
             var at800 = Capacities(800);
+            float[] Typed(float followup)
+            {
+                foreach (Movement_vehicle_od od in site.SortedExistingMovVehODs.Where(m => !Major(m.Origin)))
+                    (od.Critical_gap, od.Followup_headway) = (4, followup);
+                return Capacities(400).Stop;
+            }
 
             Assert.Equal(2, at400.Stop.Length);
             Assert.All(at400.Stop, c => Assert.True(c < at400.Uncontrolled.Min()));
             Assert.All(at800.Stop.Zip(at400.Stop), p => Assert.True(p.First < p.Second));
+            Assert.All(Typed(3).Zip(Typed(2)), p => Assert.True(p.First < p.Second));
         }
 
         /// <summary>
