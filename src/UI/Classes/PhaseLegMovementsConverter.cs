@@ -27,7 +27,8 @@ namespace AlroVex.SI.UI.Classes
             if (leg == null)
                 return null;
 
-            IEnumerable<Phasemovement_ped> peds = aggregatePhase != null ? aggregatePhase.CurrentVersionPhaseMovementPeds : phase?.CurrentVersionPhaseMovementPeds;
+            // The phase's own, when it is given: an editor keeps an older phase's aggregate under one class.
+            IEnumerable<Phasemovement_ped> peds = phase != null ? phase.CurrentVersionPhaseMovementPeds : aggregatePhase?.CurrentVersionPhaseMovementPeds;
             List<object> movements = (peds ?? Enumerable.Empty<Phasemovement_ped>()).Where(p => p.Movement_ped_origin == leg.Orientation && p.IsMovementPedExisting).Cast<object>().ToList();
 
             if (mc == null || mc.IsAllClass)

@@ -224,6 +224,9 @@ namespace AlroVex.SI.UI.Controls
 			if (MCClass == 0)
 			{
 				t.MC = Movement_class.All;
+				// The aggregate may be of a phase made current under a single class.
+				if (CurrentPhase?.Sequence != null)
+					SetAggregatePhaseData(CurrentPhase);
 			}
 			else if (siteDisplay.Site != null)
 			{
