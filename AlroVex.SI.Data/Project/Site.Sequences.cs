@@ -185,6 +185,9 @@ namespace AlroVex.SI.Data
                 foreach (Sequence sequence in SiteSequences)
                     sequence.Is_selected_for_editing = sequence == value;
                 _SelectedSequenceForEditing = value;
+                // The phasing dialog's phase editor draws the current phase: a sequence never edited starts at its first.
+                if (value != null && value.CurrentPhase == null)
+                    value.CurrentPhase = value.SortedPhases.FirstOrDefault();
                 SendPropertyChanged(nameof(SelectedSequenceForEditing));
             }
         }

@@ -625,6 +625,26 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// A sequence the phasing dialog is switched to whose phases were never edited (a clone, or
+        /// one read from a file) has its first phase current for the phase editor to draw; one
+        /// edited before keeps its own.
+        /// </summary>
+        [Fact]
+        public void ASequenceTakenForEditingHasItsFirstPhaseCurrentUnlessItHasOne()
+        {
+            Site site = AddSite();
+            Sequence first = site.SelectedSequenceForEditing;
+            first.CurrentPhase = first.SortedPhases.Last();
+            Sequence clone = site.CloneSequence(first, 1, 0);
+            Assert.Null(clone.CurrentPhase);
+
+            site.SelectedSequenceForEditing = clone;
+            Assert.Same(clone.SortedPhases.First(), clone.CurrentPhase);
+            site.SelectedSequenceForEditing = first;
+            Assert.Same(first.SortedPhases.Last(), first.CurrentPhase);
+        }
+
+        /// <summary>
         /// Each cycle time option of the phasing dialog, processed, is the option of its output,
         /// printed under the radio's name. Network Input shows the rows of the practical, optimum,
         /// user-given and optimum maximum green options under those numbers; the output headers and
