@@ -108,6 +108,8 @@ namespace AlroVex.SI.Data
             foreach (var (orientation, geometry) in legs)
             {
                 var leg = new Leg(Model?.ModelLeg, Sitecontroltype) { Orientation = orientation, Name = Leg.OrientationFullName(orientation) };
+                // Laid out as the Intersection dialog's rotate lays a leg: at its angle turned half way round.
+                leg.LayoutAngle = leg.Angle + 180.0;
                 AddLeg(leg);
                 if (geometry == (int)enumEditLegGeometry.EditTwoWayLeg || geometry == (int)enumEditLegGeometry.EditOneWayExitLeg)
                     leg.AddExitLane(0);

@@ -141,7 +141,7 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Adds legs at the orientations of the given legs (made in the intersection dialog), each
+        /// Adds legs at the orientations, with the names and layout angles, of the given legs (made in the intersection dialog), each
         /// with the lanes its geometry asks for: approach lanes serving the legs with exits, and exit
         /// lanes. The vehicle and pedestrian movements of the new legs are added too.
         /// </summary>
@@ -150,7 +150,7 @@ namespace AlroVex.SI.Data
             model = model ?? Model;
             foreach (Leg template in templates)
             {
-                var leg = new Leg(model?.ModelLeg, Sitecontroltype) { Orientation = template.Orientation, Name = template.Name ?? Leg.OrientationFullName(template.Orientation) };
+                var leg = new Leg(model?.ModelLeg, Sitecontroltype) { Orientation = template.Orientation, Name = template.Name ?? Leg.OrientationFullName(template.Orientation), LayoutAngle = template.LayoutAngle };
                 AddLeg(leg);
                 bool approach = template.LegGeometry == (int)enumEditLegGeometry.EditTwoWayLeg || template.LegGeometry == (int)enumEditLegGeometry.EditOneWayApproachLeg;
                 bool exit = template.LegGeometry == (int)enumEditLegGeometry.EditTwoWayLeg || template.LegGeometry == (int)enumEditLegGeometry.EditOneWayExitLeg;

@@ -162,15 +162,18 @@ namespace AlroVex.SI.Graphics.Layout.Site
     }
 
     /// <summary>
-    /// A drawn leg: its orientation, unit vectors and items from the centre of the road out.
+    /// A drawn leg: its orientation, unit vectors and items from the centre of the road out. A leg
+    /// runs out at its layout angle turned half way round (the layout angle points from the leg to
+    /// the centre, as the Intersection dialog's rotate sets it to the leg angle plus 180); a leg
+    /// whose layout angle is 0, not set, runs out at its orientation.
     /// </summary>
     public class SiteLeg
     {
-        public SiteLeg(object leg, enumSILegOrientations orientation, bool driveOnLeft)
+        public SiteLeg(object leg, enumSILegOrientations orientation, bool driveOnLeft, double layoutAngle = 0.0)
         {
             Leg = leg;
             Orientation = orientation;
-            UnitVectors = new UnitVectorSet(orientation.Angle(), driveOnLeft);
+            UnitVectors = new UnitVectorSet(layoutAngle == 0.0 ? orientation.Angle() : layoutAngle - 180.0, driveOnLeft);
         }
 
         public object Leg { get; }

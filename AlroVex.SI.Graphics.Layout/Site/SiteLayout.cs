@@ -1,6 +1,7 @@
-// Stand-in for the site layout renderer: it draws each leg of a site as plain lines, one per
-// lane or island side by side, with the leg's name, tags each line with its SiteLegItem and
-// raises LegItemClicked when a lane is clicked. It does not reproduce the real drawing.
+// Stand-in for the site layout renderer: it draws each leg of a site (at its layout angle, see
+// SiteLeg) as plain lines, one per lane or island side by side, with the leg's name, tags each
+// line with its SiteLegItem and raises LegItemClicked when a lane is clicked. It does not
+// reproduce the real drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,7 +153,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 DriveOnLeft = dataSite.Driveonleft;
                 foreach (Leg leg in dataSite.SortedLegs)
                 {
-                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
+                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft, leg.LayoutAngle);
                     foreach (Leg_item legItem in leg.SortedLegItems)
                     {
                         SiteLegItem item = CreateItem(legItem, legItem.Type, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane);
@@ -168,7 +169,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
                 DriveOnLeft = mockSite.DriveOnLeft;
                 foreach (Test.Mock.Leg leg in mockSite.Legs.OrderBy(l => l.Orientation))
                 {
-                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft);
+                    var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft, leg.LayoutAngle);
                     foreach (Test.Mock.Leg_item legItem in leg.LegItems.OrderBy(i => i.Position))
                         siteLeg.LegItems.Add(CreateItem(legItem, legItem.Lane == null ? enumSILegItemTypes.Island : legItem.Lane.IsApproachLane ? enumSILegItemTypes.FullLengthApproach : enumSILegItemTypes.FullLengthExit, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane));
                     SiteLegs.Add(siteLeg);

@@ -56,7 +56,7 @@ namespace AlroVex.SI.Graphics.Layout.Test.Mock
         public List<Leg_item> LegItems { get; }
 
         /// <summary>
-        /// The angle the leg is drawn at, in degrees.
+        /// The layout angle of the leg in degrees, from the leg towards the centre (see SiteLeg).
         /// </summary>
         public double LayoutAngle { get; set; }
     }

@@ -104,6 +104,30 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ANewSitesLegsAreLaidOutAsTheRotateLaysThemAndALayoutAngleDraggedOnTheDialogsCopyIsKeptOnlyWhenWrittenBack()
+        {
+            // The Intersection dialog's angle picker puts a marker for each leg at its layout angle:
+            // on a new site each leg is at its angle turned half way round, as the dialog's rotate
+            // sets it, so no two markers sit together.
+            Site site = AddSite();
+            Assert.All(site.Legs, l => Assert.Equal(l.Angle + 180.0, l.LayoutAngle));
+            Assert.Equal(4, site.Legs.Select(l => l.LayoutAngle).Distinct().Count());
+
+            // A drag moves the leg of the dialog's copy; Cancel leaves the site's angle.
+            Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
+            site.Clone().Legs.Single(l => l.Orientation == enumSILegOrientations.North).LayoutAngle = 250.0;
+            Assert.Equal(270.0, north.LayoutAngle);
+
+            // OK writes the angle to the site's leg, and a leg the dialog adds keeps its own.
+            north.LayoutAngle = 250.0;
+            site.AddLegs(new List<Leg> { new Leg { Orientation = enumSILegOrientations.NorthWest, LegGeometry = 1, LayoutAngle = 300.0 } }, site.Legs.Select(l => l.Orientation).ToArray(), null, null);
+            SaveAndReopen();
+            Site reopened = Project.AllSites.Single();
+            Assert.Equal(250.0, reopened.Legs.Single(l => l.Orientation == enumSILegOrientations.North).LayoutAngle);
+            Assert.Equal(300.0, reopened.Legs.Single(l => l.Orientation == enumSILegOrientations.NorthWest).LayoutAngle);
+        }
+
+        [Fact]
         public void NewSitesAndTheTemplateSiteHaveAFullLaneUtilisationDistanceAboveTheMinimum()
         {
             // The advanced model settings' OK refuses a full lane utilisation distance not above the
