@@ -7,9 +7,10 @@ using AlroVex.SI.Graphics.Layout.Coordinates;
 namespace AlroVex.SI.UI.Classes
 {
     /// <summary>
-    /// An angle in degrees (0 along +X, counter-clockwise on screen, as AngleVector takes it) as the
-    /// margin that puts a marker of radius MarkerRadius with its centre at that angle on a circle of
-    /// Radius about the point (Centre, Centre) of its panel.
+    /// A layout angle in degrees (0 along +X, counter-clockwise on screen, as AngleVector takes it,
+    /// pointing from the leg to the centre) as the margin that puts a marker of radius MarkerRadius
+    /// with its centre on the leg's side of a circle of Radius about the point (Centre, Centre) of
+    /// its panel.
     /// </summary>
     public class AngleToCircleMarginConverter : IValueConverter
     {
@@ -22,7 +23,7 @@ namespace AlroVex.SI.UI.Classes
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             Vector offset = new AngleVector(System.Convert.ToDouble(value, culture), Radius);
-            return new Thickness(Centre + offset.X - MarkerRadius, Centre + offset.Y - MarkerRadius, 0, 0);
+            return new Thickness(Centre - offset.X - MarkerRadius, Centre - offset.Y - MarkerRadius, 0, 0);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -54,9 +54,10 @@ namespace AlroVex.SI.UI.Controls
             {
 
                 // Angle is taken around point (150,150) of this control after removing the grab
-                // offset, and written straight to the dragged leg on every move (a marker passed
+                // offset, from the marker towards that point (a layout angle points from the leg to
+                // the centre), and written straight to the dragged leg on every move (a marker passed
                 // over with the button down but not grabbed keeps its leg's angle).
-                double angle = (e.GetPosition(this) - dragOffset - new Point(150, 150)).ToAngleVector().Angle;
+                double angle = (new Point(150, 150) - (e.GetPosition(this) - dragOffset)).ToAngleVector().Angle;
                 ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
 
             }
