@@ -166,6 +166,24 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// A copy of the site (Clone) for the Intersection dialog to edit its legs on: a leg at each
+        /// of the eight orientations, with no geometry (no leg) where the site has none, named and
+        /// laid out as a new leg (its angle turned half way round, as the dialog's rotate sets it),
+        /// so a geometry set there makes OK add the leg.
+        /// </summary>
+        public Site CloneWithAllOrientations()
+        {
+            Site clone = Clone();
+            foreach (enumSILegOrientations orientation in Enumerable.Range(0, 8).Cast<enumSILegOrientations>().Except(Legs.Select(l => l.Orientation)))
+            {
+                var leg = new Leg { Orientation = orientation, Name = Leg.OrientationFullName(orientation) };
+                leg.LayoutAngle = leg.Angle + 180.0;
+                clone.AddLeg(leg);
+            }
+            return clone;
+        }
+
+        /// <summary>
         /// Gives the legs of the major road (those onMajorRoad picks) no control and the other legs
         /// the give-way or stop signs of the site's type (stop at a two-way or all-way stop site).
         /// </summary>

@@ -141,24 +141,31 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Adds legs at the orientations, with the names and layout angles, of the given legs (made in the intersection dialog), each
+        /// Adds legs at the orientations, with the names, layout angles and approach controls, of the given legs (made in the intersection dialog), each
         /// with the lanes its geometry asks for: approach lanes serving the legs with exits, and exit
-        /// lanes. The vehicle and pedestrian movements of the new legs are added too.
+        /// lanes. The vehicle and pedestrian movements of the new legs are added too (once its lanes
+        /// are, so the movements from a leg with approach lanes exist), and the approach lanes of the
+        /// other legs serve a new leg with exit lanes.
         /// </summary>
         public void AddLegs(List<Leg> templates, enumSILegOrientations[] exitOrientations, int? laneCount, Model model)
         {
             model = model ?? Model;
             foreach (Leg template in templates)
             {
-                var leg = new Leg(model?.ModelLeg, Sitecontroltype) { Orientation = template.Orientation, Name = template.Name ?? Leg.OrientationFullName(template.Orientation), LayoutAngle = template.LayoutAngle };
+                var leg = new Leg(model?.ModelLeg, Sitecontroltype) { Orientation = template.Orientation, Name = template.Name ?? Leg.OrientationFullName(template.Orientation), LayoutAngle = template.LayoutAngle, Approach_control = template.Approach_control };
                 AddLeg(leg);
                 bool approach = template.LegGeometry == (int)enumEditLegGeometry.EditTwoWayLeg || template.LegGeometry == (int)enumEditLegGeometry.EditOneWayApproachLeg;
                 bool exit = template.LegGeometry == (int)enumEditLegGeometry.EditTwoWayLeg || template.LegGeometry == (int)enumEditLegGeometry.EditOneWayExitLeg;
                 for (int i = 0; exit && i < (laneCount ?? 1); i++)
                     leg.AddDefaultExitLanes();
-                CreateMovementsForLeg(leg);
                 for (int i = 0; approach && i < (laneCount ?? 1); i++)
                     leg.AddDefaultApproachLanes(exitOrientations.Where(o => o != leg.Orientation));
+                CreateMovementsForLeg(leg);
+                foreach (Lane lane in Legs.Where(l => l != leg).SelectMany(l => l.ApproachLanes).ToList())
+                {
+                    CreateLaneApproachMovements(lane);
+                    lane.LaneApproach.Lane_approach_movements.First(m => m.Destination == leg.Orientation).SetExistsForAllMC(exit);
+                }
                 leg.UpdateLegGeometry();
             }
             ResetMovVehODMC();

@@ -79,10 +79,12 @@ namespace AlroVex.SI.UI.Windows {
         /// </summary>
         private void SelectorLeg_NoLeg_Clicked(object sender, System.Windows.RoutedEventArgs e) {
             // The handlers below share one pattern: they act only when the selected item is a Leg,
-            // so a click with nothing selected, or with a non-Leg item, changes nothing.
+            // so a click with nothing selected, or with a non-Leg item, changes nothing; a geometry
+            // set marks the dialog edited, so OK writes it, and redraws the layout.
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
                 l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditNoLeg;
+                this.selectorIntersection_IntersectionGeometryChanged(sender, e);
             }
         }
         
@@ -93,6 +95,7 @@ namespace AlroVex.SI.UI.Windows {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
                 l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditOneWayApproachLeg;
+                this.selectorIntersection_IntersectionGeometryChanged(sender, e);
             }
         }
         
@@ -103,6 +106,7 @@ namespace AlroVex.SI.UI.Windows {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
                 l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditOneWayExitLeg;
+                this.selectorIntersection_IntersectionGeometryChanged(sender, e);
             }
         }
         
@@ -113,6 +117,7 @@ namespace AlroVex.SI.UI.Windows {
             AlroVex.SI.Data.Leg l = (this.selectorIntersection.SelectedItem as AlroVex.SI.Data.Leg);
             if ((l != null)) {
                 l.LegGeometry = (int)AlroVex.SI.Resources.enumEditLegGeometry.EditTwoWayLeg;
+                this.selectorIntersection_IntersectionGeometryChanged(sender, e);
             }
         }
         

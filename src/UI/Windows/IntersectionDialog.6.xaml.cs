@@ -123,9 +123,9 @@ namespace AlroVex.SI.UI.Windows
             // Check for segment validity
             if (Site.IsSegment)
             {
-                // A segment must be all LegGeometry 1 or all other values; a mix of both is
-                // rejected.
-                if (SiteInternal.Legs.Any(l => l.LegGeometry == 1) && SiteInternal.Legs.Any(l => l.LegGeometry != 1))
+                // A segment's legs must be all two-way (LegGeometry 1) or all one-way (2 or 3); a
+                // mix of both is rejected. The positions with no leg (0) are left out.
+                if (SiteInternal.Legs.Any(l => l.LegGeometry == 1) && SiteInternal.Legs.Any(l => l.LegGeometry > 1))
                 {
                     ShowErrorMessage(TryFindResource("msgboxtextWarningSegmentWithTwoWayAndOneWay") as string);
                     return false;

@@ -156,11 +156,12 @@ namespace AlroVex.SI.UI.Windows
 
         /// <summary>
         /// The dialog edits the legs of a copy of the site (not in the project), so Cancel leaves
-        /// the site as it was.
+        /// the site as it was; the copy has a leg at each orientation, no leg where the site has
+        /// none, so the selector's index is the orientation and OK adds a leg given a geometry.
         /// </summary>
         void InitiateInternalSite()
         {
-            SiteInternal = Site.Clone();
+            SiteInternal = Site.CloneWithAllOrientations();
         }
 
         /// <summary>
