@@ -3,7 +3,9 @@
 // 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
 // delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
-// sum their movements (the site's persons by the occupancy of the movements). At signals the
+// sum their movements (each included class its class rows of them, the movements' totals and
+// queues by the class's part of their flow; the site's persons by the occupancy of the
+// movements). A movement's stop-line travel is its travel over its approach. At signals the
 // sequence in use gets its cycle (a site in a network runs at the one the network gives it; else
 // the user-given cycle time, the sum of the user-given phase times, or the cycle the
 // flows need by the practical, optimum or optimum maximum green option within its limits and
@@ -112,6 +114,8 @@ namespace AlroVex.SI.SIDNET
                         Stop_rate = output.Stop_rate,
                         Travel_speed = output.Travel_speed,
                         SpeedEfficiency = output.SpeedEfficiency,
+                        Travel_distance_stopline_total = output.Travel_distance_average,
+                        Travel_time_stopline_total = output.Travel_time_average,
                     };
                     outputMC.Output_movement_vehicle_od = output;
                 }
@@ -158,6 +162,36 @@ namespace AlroVex.SI.SIDNET
                     outputLeg.Net_outflow = flow;
                 }
                 outputLeg.Outputset = outputset;
+                foreach (int mcClass in site.IncludedMovementClasses.Select(c => c.MC_class))
+                {
+                    List<Output_movement_vehicle_od_mc> ofClass = fromLeg.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).ToList();
+                    float classFlow = ofClass.Sum(c => c.Flow), classDelay = ClassWeighted(ofClass, c => c.Delay_control_average);
+                    float classExiting = toLeg.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).Sum(c => c.Flow);
+                    new Output_leg_mc
+                    {
+                        MC_class = mcClass,
+                        Calc_exists = true,
+                        Flow = classFlow,
+                        Flow_capconstr = ofClass.Sum(c => c.Flow_capconstr),
+                        Exiting_flow = classExiting,
+                        Exiting_flow_capconstr = classExiting,
+                        Net_inflow = outputLeg.Net_inflow > 0 ? classExiting : 0,
+                        Net_inflow_capconstr = outputLeg.Net_inflow > 0 ? classExiting : 0,
+                        Net_outflow = outputLeg.Net_outflow > 0 ? classFlow : 0,
+                        Net_outflow_capconstr = outputLeg.Net_outflow > 0 ? classFlow : 0,
+                        Deg_satn = ofClass.Any() ? ofClass.Max(c => c.Deg_satn) : 0,
+                        Delay_control_average = classDelay,
+                        Level_of_service = LevelOfService(classDelay),
+                        Queue_maxback_mean = ClassShare(ofClass, m => m.Queue_maxback_mean),
+                        Queue_maxback_percentile = ClassShare(ofClass, m => m.Queue_maxback_percentile),
+                        Queue_dist_maxback_mean = ClassShare(ofClass, m => m.Queue_dist_maxback_mean),
+                        Queue_dist_maxback_percentile = ClassShare(ofClass, m => m.Queue_dist_maxback_percentile),
+                        Proportion_queued = ClassWeighted(ofClass, c => c.Proportion_queued),
+                        Stop_rate = ClassWeighted(ofClass, c => c.Stop_rate),
+                        Travel_speed = ClassWeighted(ofClass, c => c.Travel_speed),
+                        SpeedEfficiency = ClassWeighted(ofClass, c => c.SpeedEfficiency),
+                    }.Output_leg = outputLeg;
+                }
                 List<Lane> exitLanes = leg.SortedExitLanes.ToList();
                 foreach (Lane lane in exitLanes)
                     WriteExitLane(lane, outputLeg, outputLeg.Exiting_flow / exitLanes.Count);
@@ -179,6 +213,25 @@ namespace AlroVex.SI.SIDNET
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Flow_HV_pct = siteOutput.Flow_HV_pct_capconstr = HeavyPercent(m => true);
             siteOutput.Outputset = outputset;
+            foreach (int mcClass in site.IncludedMovementClasses.Select(c => c.MC_class))
+            {
+                List<Output_movement_vehicle_od_mc> ofClass = movements.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).ToList();
+                float classFlow = ofClass.Sum(c => c.Flow), classDelay = ClassWeighted(ofClass, c => c.Delay_control_average);
+                new Output_site_vehicle_mc
+                {
+                    MC_class = mcClass,
+                    Flow_total = classFlow,
+                    Flow_total_capconstr = ofClass.Sum(c => c.Flow_capconstr),
+                    Deg_satn = ofClass.Any() ? ofClass.Max(c => c.Deg_satn) : 0,
+                    Delay_control_average = classDelay,
+                    Level_of_service = LevelOfService(classDelay),
+                    Delay_control_total = ClassShare(ofClass, m => m.Delay_control_total_veh),
+                    Travel_distance_total = ClassShare(ofClass, m => m.Travel_distance_total),
+                    Travel_time_total = ClassShare(ofClass, m => m.Travel_time_total),
+                    Fuel_consumption_total = ClassShare(ofClass, m => m.Fuel_consumption_total),
+                    Carbon_dioxide_total = ClassShare(ofClass, m => m.Carbon_dioxide_total),
+                }.Output_site_vehicle = siteOutput;
+            }
 
             // Persons are the vehicles times their occupancy; the site record of pedestrians sums
             // their movements' outputs (written below).
@@ -218,6 +271,8 @@ namespace AlroVex.SI.SIDNET
             sitePedestrian.Travel_speed = sitePedestrian.Travel_time_average > 0 ? sitePedestrian.Travel_distance_average / sitePedestrian.Travel_time_average * 3.6f : 0;
             sitePedestrian.Outputset = outputset;
             WriteLanes(networkSite, outputset, flows);
+            if (signals)
+                WriteGreenPeriods(networkSite, outputset);
             return total > 0;
         }
 
@@ -459,6 +514,20 @@ namespace AlroVex.SI.SIDNET
         {
             float flow = movements.Sum(m => m.Flow_total);
             return flow > 0 ? movements.Sum(m => value(m) * m.Flow_total) / flow : 0;
+        }
+
+        private static float ClassWeighted(List<Output_movement_vehicle_od_mc> classes, Func<Output_movement_vehicle_od_mc, float> value)
+        {
+            float flow = classes.Sum(c => c.Flow);
+            return flow > 0 ? classes.Sum(c => value(c) * c.Flow) / flow : 0;
+        }
+
+        /// <summary>
+        /// The classes' share of a figure of their movements, each by its part of its movement's flow.
+        /// </summary>
+        private static float ClassShare(List<Output_movement_vehicle_od_mc> classes, Func<Output_movement_vehicle_od, float> value)
+        {
+            return classes.Sum(c => c.Output_movement_vehicle_od.Flow_total > 0 ? value(c.Output_movement_vehicle_od) * c.Flow / c.Output_movement_vehicle_od.Flow_total : 0);
         }
     }
 }
