@@ -117,11 +117,12 @@ namespace AlroVex.SI.UI.Windows
                 }
                 else
                 {
-                    // Matching is by origin and destination only, because the previous selection
+                    // Matching is by origin, destination and class, because the previous selection
                     // belongs to another class or to the aggregate and is never the same object.
                     var newMovement = phase.CurrentVersionPhaseMovementVehicles
                         .SingleOrDefault(pmv => pmv.Movement_vehicle_origin == origin &&
-                                                     pmv.Movement_vehicle_destination == destination);
+                                                     pmv.Movement_vehicle_destination == destination &&
+                                                     pmv.MC_class == mc.MC_class);
                     // A vehicle movement that exists in the phase but not in the chosen movement
                     // class is treated as missing, so the selection falls back to the default
                     // rather than pointing at a movement the class does not carry.
@@ -158,7 +159,7 @@ namespace AlroVex.SI.UI.Windows
 
         /// <summary>
         /// Sets the default movement for the phase advanced opertion.  For movement class 'All', the default vehilce movment will be selected.  For
-        /// other movement classes the first vehicle movement of the current phase will be selected.  
+        /// other movement classes the first vehicle movement of that class in the current phase will be selected.  
         /// </summary>
         private void SetAdvancedDefaultMovementSelection()
         {
@@ -183,7 +184,7 @@ namespace AlroVex.SI.UI.Windows
                 // movement with no class data counts as existing.
                 phaseAdvanced.Selection = Site.SelectedSequenceForEditing.CurrentPhase.CurrentVersionPhaseMovementVehicles
                     .OrderBy(pmv => pmv.LocalDestinationForSorting)
-                    .FirstOrDefault(pmv => pmv.MovementVehOD_MC == null || pmv.MovementVehOD_MC.Exists == true);
+                    .FirstOrDefault(pmv => pmv.MC_class == selectedMC.MC_class && (pmv.MovementVehOD_MC == null || pmv.MovementVehOD_MC.Exists == true));
             }
             // Highlighting runs even when the selection came out null, so the layout always
             // matches the selection.

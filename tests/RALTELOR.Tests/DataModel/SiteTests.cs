@@ -578,6 +578,24 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
+        /// The Phasing and Timing dialog takes the picked class's row of the Advanced tab's movement
+        /// by origin, destination and class: in each phase of a new signalised site, and in one New
+        /// Left adds, each movement has one row for each included class.
+        /// </summary>
+        [Fact]
+        public void APhaseHoldsOneRowOfEachMovementForEachClassThePhasingDialogPicks()
+        {
+            Site site = AddSite();
+            Sequence sequence = site.SelectedSequenceForEditing;
+            sequence.AddEmptyPhaseTo(0, site.Model.ModelPhase);
+            Assert.True(site.IncludedMovementClasses.Count() > 1);
+            foreach (Phase phase in sequence.Phases)
+                foreach (Movement_class mc in site.IncludedMovementClasses)
+                    Assert.All(site.SortedExistingMovVehODs, od => Assert.Single(phase.CurrentVersionPhaseMovementVehicles,
+                        pmv => pmv.Movement_vehicle_origin == od.Origin && pmv.Movement_vehicle_destination == od.Destination && pmv.MC_class == mc.MC_class));
+        }
+
+        /// <summary>
         /// The phase commands of the Phasing and Timing dialog, run as its handlers run them on a new
         /// signalised site, tell its phase lists (which read the sequence's sorted phases and names)
         /// and its sequence list of each change: New Left makes the new phase current, Clone Right,
