@@ -589,13 +589,16 @@ namespace AlroVex.SI.UI.Controls {
 				// first leg has no pedestrian movements.
 				if (connection.NetworkLeg1.ApproachConnectedLeg == connection.NetworkLeg2 && approachIsOnRoute && !connection.NetworkLeg1.Leg.HasPedMov) {
 
-					movVehOD1Output = (AssignScheme != null)
+					// A leg with several exits has several movements; the approach arrow then
+					// takes the leg's output, as where it has none.
+					IEnumerable<Output_movement_vehicle_od> leg1Movements = (AssignScheme != null)
 					  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg1.NetworkSite).Output_movement_vehicle_ods
-						 .SingleOrDefault(o => o.Leg1 == connection.NetworkLeg1.Leg)
+						 .Where(o => o.Leg1 == connection.NetworkLeg1.Leg)
 				    : (connection.NetworkLeg1.NetworkSite.SiteOutputset != null)
 						  ? connection.NetworkLeg1.NetworkSite.SiteOutputset.Output_movement_vehicle_ods
-							.SingleOrDefault(o => o.Leg1 == connection.NetworkLeg1.Leg)
+							.Where(o => o.Leg1 == connection.NetworkLeg1.Leg)
 							: null;
+					movVehOD1Output = leg1Movements?.Count() == 1 ? leg1Movements.First() : null;
 
 					leg1Output = (AssignScheme != null)
 					  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg1.NetworkSite).Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg1.Leg)
