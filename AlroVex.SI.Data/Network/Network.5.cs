@@ -250,20 +250,20 @@ namespace AlroVex.SI.Data
         /// </summary>
         public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
-            List<Route> clones = CloneRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, Project.SeparatorText(separatorOption));
+            List<Route> clones = CopyRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, separatorOption);
             foreach (Route clone in clones)
                 Project.RaiseProjectEvent(enumSIProjectEventType.RouteCopy, clone.Name, clone.Position, clone);
             return clones;
         }
 
-        public List<Route> CloneRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, string idSeparator)
+        internal List<Route> CopyRoutes(IEnumerable<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
             List<Route> clones = new List<Route>();
             foreach (Route route in routes.ToList())
             {
                 Route clone = new Route(RecordCopier.CloneRoute(route.Entity, e => e));
-                clone.Name = Project.GetNewUniqueName(route.Name, Routes.Select(r => r.Name));
-                clone.RouteID = Project.GetNewUniqueName(route.RouteID, Routes.Select(r => r.RouteID));
+                clone.Name = Project.GetCopyName(route.Name, Routes.Select(r => r.Name), Math.Max(1, namingSuffixOption));
+                clone.RouteID = Project.GetCopyID(route.RouteID, Routes.Select(r => r.RouteID), idSuffixOption, separatorOption);
                 if (placementOption == 0)
                 {
                     foreach (Route other in Routes.Where(r => r.Position > route.Position))

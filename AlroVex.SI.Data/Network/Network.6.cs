@@ -27,11 +27,13 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Adds a route back along each route given; returns the new routes.
+        /// Adds a route back along each route given, named and placed by the user's options as a
+        /// clone is; returns the new routes.
         /// </summary>
-        public List<Route> ReverseRoutes(List<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, object idSeparatorOption)
+        public List<Route> ReverseRoutes(List<Route> routes, int namingSuffixOption, int placementOption, int idSuffixOption, enumSIIDSeparatorOptions separatorOption)
         {
-            List<Route> reversed = routes.Select(r => r.CloneReverse()).ToList();
+            List<Route> reversed = CopyRoutes(routes, namingSuffixOption, placementOption, idSuffixOption, separatorOption);
+            reversed.ForEach(r => r.ReverseSites());
             foreach (Route route in reversed)
                 Project.RaiseProjectEvent(enumSIProjectEventType.RouteReverse, route.Name, route.Position, route);
             return reversed;

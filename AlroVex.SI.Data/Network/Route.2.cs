@@ -176,15 +176,24 @@ namespace AlroVex.SI.Data
             reverse.RouteID = Project.GetNewUniqueName(RouteID + "R", Network.Routes.Select(r => r.RouteID));
             reverse.Position = Network.Routes.Count;
             Network.AddRoute(reverse);
-            int count = reverse.RouteNwSites.Count;
-            foreach (RouteNwSite routeNwSite in reverse.RouteNwSites)
+            reverse.ReverseSites();
+            return reverse;
+        }
+
+        /// <summary>
+        /// Turns the route back along itself: its sites in reverse order, each entered by the leg
+        /// it was left by.
+        /// </summary>
+        internal void ReverseSites()
+        {
+            int count = RouteNwSites.Count;
+            foreach (RouteNwSite routeNwSite in RouteNwSites)
             {
                 int origin = routeNwSite.Entity.Origin;
                 routeNwSite.Entity.Origin = routeNwSite.Entity.Destination;
                 routeNwSite.Entity.Destination = origin;
                 routeNwSite.Position = count - 1 - routeNwSite.Position;
             }
-            return reverse;
         }
 
         public void NotifySiteListChanged()

@@ -886,7 +886,7 @@ namespace AlroVex.SI.Data
             foreach (Route route in routes.ToList())
             {
                 RaiseProjectEvent(enumSIProjectEventType.RouteConvertStart, route.Name, null, null);
-                Route converted = route.Network.CloneRoutes(new[] { route }, namingSuffixOption, newItemPlacementOption, idSuffixOption, SeparatorText(separatorOption)).Single();
+                Route converted = route.Network.CopyRoutes(new[] { route }, namingSuffixOption, newItemPlacementOption, idSuffixOption, separatorOption).Single();
                 converted.RouteType = targetType;
                 // An assignment route needs its origin and destination zones; the user is told
                 // to give any that are missing.

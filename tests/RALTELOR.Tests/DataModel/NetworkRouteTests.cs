@@ -44,7 +44,7 @@ namespace RALTELOR.Tests.DataModel
 
             Route added = network.AddNewRoute(enumSIRouteTypes.G);
             Route clone = network.CloneRoutes(new[] { added }, 1, 1, 1, enumSIIDSeparatorOptions.None).Single();
-            Route reverse = network.ReverseRoutes(new List<Route> { added }, 1, 1, 1, null).Single();
+            Route reverse = network.ReverseRoutes(new List<Route> { added }, 1, 1, 1, enumSIIDSeparatorOptions.None).Single();
 
             // Route Data's OK reads the route's classes by summary option 1, 2 or 3 only.
             foreach (Route route in new[] { added, clone, reverse })
@@ -88,6 +88,47 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(travel.TravelTimeAverage, carTravel.TravelTimeAverage, 3);
             // Cars enter the route with the 600 veh/h of the first site's through movement.
             Assert.Equal(600f * travel.TravelTimeAverage / 3600f, carTravel.TravelTimeTotal, 3);
+        }
+
+        [Fact]
+        public void CloneAndReverseNameIdentifyAndPlaceARouteAsACloneOfASiteAndARenamedRouteIsKeptOnReopen()
+        {
+            Network network = BuildCorridor();
+            Route route = network.Routes.Single();
+            network.AddNewRoute(enumSIRouteTypes.G);
+            Site site = SiteNamed("First St");
+            // Renamed as the route window's OK writes it: its new name and its own ID.
+            site.Intersectionid = "A7";
+            route.Name = site.Name;
+            route.RouteID = site.Intersectionid;
+
+            foreach ((int naming, int placement, enumSIIDSuffixOptions idSuffix, enumSIIDSeparatorOptions separator) in new[] {
+                (1, 0, enumSIIDSuffixOptions.Number, enumSIIDSeparatorOptions.Dash), (2, 1, enumSIIDSuffixOptions.Letter, enumSIIDSeparatorOptions.underscore) })
+            {
+                foreach (bool reverse in new[] { false, true })
+                {
+                    List<Site> sites = _db.CurrentProject.AllSites.ToList();
+                    _db.CurrentProject.CloneSites(new List<Site> { site }, null, naming, placement, (int)idSuffix, separator);
+                    Site siteCopy = _db.CurrentProject.AllSites.Except(sites).Single();
+                    Route copy = (reverse ? network.ReverseRoutes(new List<Route> { route }, naming, placement, (int)idSuffix, separator)
+                        : network.CloneRoutes(new[] { route }, naming, placement, (int)idSuffix, separator)).Single();
+
+                    Assert.Equal(siteCopy.Name, copy.Name);
+                    Assert.Equal(siteCopy.Intersectionid, copy.RouteID);
+                    Assert.Equal(site.SiteFolder.SortedSites.ToList().IndexOf(siteCopy), network.SortedRoutes.ToList().IndexOf(copy));
+                    Assert.Equal(reverse ? "Second St" : "First St", copy.SortedRouteNwSites.First().NetworkSite.Site.Name);
+                }
+            }
+
+            var routes = network.SortedRoutes.Select(r => (r.Name, r.RouteID)).ToList();
+            string projectFile = System.IO.Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Network read = reopened.CurrentProject.AllNetworks.Single();
+                Assert.Equal(routes, read.SortedRoutes.Select(r => (r.Name, r.RouteID)));
+                Assert.Equal(new[] { "First St", "Second St" }, read.SortedRoutes.First().SortedRouteNwSites.Select(r => r.NetworkSite.Site.Name));
+            }
         }
     }
 }

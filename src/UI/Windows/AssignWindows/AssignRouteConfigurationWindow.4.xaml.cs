@@ -54,6 +54,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
         // Load new data
 
         RouteName = Route.Name;
+        RouteID = Route.RouteID;
 
         // A new collection is made for each route; the handler is attached only after the old one
         // was detached, so it is never subscribed twice.
@@ -76,7 +77,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
                 // the current zones stay as they are.
                 if (AssignScheme != null && sz.Any())
                 {
-                    var zo = sz.FirstOrDefault(z => z.Number == (int)path.Origin);
+                    var zo = sz.FirstOrDefault(z => z.ZoneConnections.Any(c => c.NetworkLeg == path.Approach));
                     if (zo != null) ZoneOrigin = zo.Zone;
                 }
             }
@@ -84,7 +85,7 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
             {
                 if (AssignScheme != null && sz.Any())
                 {
-                    var zd = sz.FirstOrDefault(z => z.Number == (int)path.Destination);
+                    var zd = sz.FirstOrDefault(z => z.ZoneConnections.Any(c => c.NetworkLeg == path.Exit));
                     if (zd != null) ZoneDestination = zd.Zone;
                 }
             }

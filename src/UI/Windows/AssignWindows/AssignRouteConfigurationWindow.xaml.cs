@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         public static DependencyProperty RouteNameProperty = DependencyProperty.Register("RouteName", typeof(string), typeof(AssignRouteConfigurationWindow));
 
-        public static DependencyProperty RouteIDProperty = DependencyProperty.Register("RouteID", typeof(int), typeof(AssignRouteConfigurationWindow));
+        public static DependencyProperty RouteIDProperty = DependencyProperty.Register("RouteID", typeof(string), typeof(AssignRouteConfigurationWindow));
 
         public static DependencyProperty ZoneOriginProperty = DependencyProperty.Register("ZoneOrigin", typeof(AssignZone), typeof(AssignRouteConfigurationWindow));
 
@@ -126,8 +126,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             else
             {
+                // The leg the route last left by leads into the site it has reached.
                 NetworkLeg lastExitLeg = lastRoute.NetworkSite.NetworkLegs.Single(
-                    nla => nla.ExitConnectedLeg == selectedNetworkLeg).ExitConnectedLeg;
+                    nla => (int)nla.Orientation == lastRoute.Destination).ExitConnectedLeg;
 
                 if (lastExitLeg == null)
                 {
@@ -175,11 +176,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // If we have here multiple legs with the same
             // external link ID in them, we cannot just take
             // the first one found. (The legs of a site are told apart by orientation: the leg
-            // of this site on the clicked link, when it leads on to a connected leg.)
+            // of this site on the clicked link, connected or not, so an external leg can start
+            // or end the route.)
             NetworkLeg selectedNetworkLeg = selectedNetworkSite.NetworkLegs.Single(
                                      l =>
-                                         l.ExitConnectedLeg != null
-                                         && l.Leg.Orientation
+                                         l.Leg.Orientation
                                          == selectedNetworkSite.NetworkLegs.Single(nla
                                             => nla.Leg.Orientation == leg.Leg.Orientation)
                                                    .Leg.Orientation);
@@ -310,8 +311,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
                     if (AssignScheme != null && schemeZones.Any())
                     {
-                        // The origin zone is the scheme zone whose ID matches the site's ZoneID.
-                        ZoneOrigin = schemeZones.FirstOrDefault(z => z.Zone.ID == selectedNetworkLeg.Leg.Site.ZoneID).Zone;
+                        // The origin zone is the zone that owns the start leg as a connection, as
+                        // the destination zone is found for the end leg.
+                        ZoneOrigin = schemeZones.FirstOrDefault(aszjl =>
+                            aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg)).Zone;
                     }
                 }
             }
