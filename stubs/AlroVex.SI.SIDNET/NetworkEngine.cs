@@ -369,6 +369,7 @@ namespace AlroVex.SI.SIDNET
                 travelMC.LevelOfService = StandInSiteModel.LevelOfService(travelMC.TravelDelayAverage);
                 travelMC.Output_route_movement_based_vehicle = travel;
             }
+            StandInSiteModel.WriteRoutePerson(travel, movements);
             return output;
         }
     }

@@ -209,7 +209,7 @@ namespace AlroVex.SI.SIDNET
         /// 1 vehicles, 2 pedestrians, 3 persons, 4 the lane's approach, 5 a movement, 6 a
         /// pedestrian movement, 7 an approach).
         /// </summary>
-        private static Output_graph_tuple WriteTuple(Result_target target, Outputset run, float step)
+        internal static Output_graph_tuple WriteTuple(Result_target target, Outputset run, float step)
         {
             Output_site_vehicle vehicles = run.OutputSiteVehicle;
             Output_site_person persons = run.OutputSitePerson;

@@ -197,6 +197,7 @@ namespace AlroVex.SI.SIDNET
             if (signals)
                 WriteSequence(networkSite, outputset, flows, networkCycle);
             WritePedestrians(site, outputset, signals);
+            WriteOutputs(networkSite, outputset, flows, capacityScale, networkCycle);
             List<Output_movement_ped> peds = outputset.Output_movement_peds.ToList();
             float pedestrians = peds.Sum(p => p.Demand_flow_total);
             float PedAverage(Func<Output_movement_ped, float> value) => pedestrians > 0 ? peds.Sum(p => value(p) * p.Demand_flow_total) / pedestrians : 0;
@@ -264,7 +265,7 @@ namespace AlroVex.SI.SIDNET
         internal static Sequence SequenceInUse(NetworkSite networkSite)
         {
             List<Sequence> sequences = networkSite.SortedSequences.ToList();
-            return sequences.FirstOrDefault(s => s.Is_selected) ?? sequences.FirstOrDefault();
+            return _sequenceOfRun ?? sequences.FirstOrDefault(s => s.Is_selected) ?? sequences.FirstOrDefault();
         }
 
         /// <summary>
