@@ -44,6 +44,7 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal(new[] { (1, enumSILegOrientations.North, 0, 0, phases[0].Displayed_green_time), (1, enumSILegOrientations.West, 1, 1, phases[1].Displayed_green_time) },
                 Assert.Single(outputset.Output_phase_mov_timing_paths).Output_phase_mov_timing_path_movs.OrderBy(m => m.Position)
                     .Select(m => (m.Mov_type, (enumSILegOrientations)m.Destination, m.Start_phase, m.End_phase, m.Green_time)));
+            Assert.Equal(2, AlroVex.SI.UI.ReportFragments.CriticalMovementsHelper.GenerateCriticalMovementDisplay(outputset).Count);
 
             site.Is_multi_sequence_enabled = false;
             site.Process();
