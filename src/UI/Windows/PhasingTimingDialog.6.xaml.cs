@@ -143,7 +143,8 @@ namespace AlroVex.SI.UI.Windows
                 var phaseMovement = (Phasemovement_ped)phaseAdvanced.Selection;
                 var newMovement = phase.CurrentVersionPhaseMovementPeds
                     .SingleOrDefault(pmv => pmv.Movement_ped_origin == phaseMovement.Movement_ped_origin &&
-                                                 pmv.Movement_ped_destination == phaseMovement.Movement_ped_destination);
+                                                 pmv.Movement_ped_destination == phaseMovement.Movement_ped_destination &&
+                                                 pmv.Movement_ped_type == phaseMovement.Movement_ped_type && pmv.Movement_ped_stage_no == phaseMovement.Movement_ped_stage_no);
                 if (newMovement != null && newMovement.IsMovementPedExisting)
                 {
                     phaseAdvanced.Selection = newMovement;

@@ -579,8 +579,9 @@ namespace RALTELOR.Tests.DataModel
 
         /// <summary>
         /// The Phasing and Timing dialog takes the picked class's row of the Advanced tab's movement
-        /// by origin, destination and class: in each phase of a new signalised site, and in one New
-        /// Left adds, each movement has one row for each included class.
+        /// by origin, destination and class (a crossing's by origin, type and stage): in each phase of
+        /// a new signalised site, and in one New Left adds, each movement has one row for each
+        /// included class, and each crossing one row.
         /// </summary>
         [Fact]
         public void APhaseHoldsOneRowOfEachMovementForEachClassThePhasingDialogPicks()
@@ -593,6 +594,9 @@ namespace RALTELOR.Tests.DataModel
                 foreach (Movement_class mc in site.IncludedMovementClasses)
                     Assert.All(site.SortedExistingMovVehODs, od => Assert.Single(phase.CurrentVersionPhaseMovementVehicles,
                         pmv => pmv.Movement_vehicle_origin == od.Origin && pmv.Movement_vehicle_destination == od.Destination && pmv.MC_class == mc.MC_class));
+            foreach (Phase phase in sequence.Phases)
+                Assert.All(phase.CurrentVersionPhaseMovementPeds, p => Assert.Single(phase.CurrentVersionPhaseMovementPeds, q => q.Movement_ped_origin == p.Movement_ped_origin &&
+                    q.Movement_ped_destination == p.Movement_ped_destination && q.Movement_ped_type == p.Movement_ped_type && q.Movement_ped_stage_no == p.Movement_ped_stage_no));
         }
 
         /// <summary>
