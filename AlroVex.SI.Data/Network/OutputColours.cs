@@ -15,13 +15,27 @@ namespace AlroVex.SI.Data
         };
 
         /// <summary>
+        /// The number of bands of the scale. The band of a value (0 the best) is also the line
+        /// thickness of the arrows drawn in its colour.
+        /// </summary>
+        private const int Bands = 6;
+
+        /// <summary>
         /// The colour of a level of service (1 = A ... 6 = F); none for 0 (not applicable).
         /// </summary>
         internal static Brush ByLevelOfService(int levelOfService)
         {
             if (levelOfService <= 0)
                 return Brushes.Gray;
-            return Scale[System.Math.Min(levelOfService, Scale.Length) - 1];
+            return Scale[LevelOfServiceBand(levelOfService)];
+        }
+
+        /// <summary>
+        /// The band of a level of service (A and not applicable 0).
+        /// </summary>
+        internal static int LevelOfServiceBand(int levelOfService)
+        {
+            return levelOfService <= 0 ? 0 : System.Math.Min(levelOfService, Bands) - 1;
         }
 
         /// <summary>
@@ -29,12 +43,17 @@ namespace AlroVex.SI.Data
         /// </summary>
         internal static Brush ByBands(float value, params float[] upperLimits)
         {
-            for (int i = 0; i < upperLimits.Length && i < Scale.Length - 1; i++)
+            return Scale[Band(value, upperLimits)];
+        }
+
+        internal static int Band(float value, params float[] upperLimits)
+        {
+            for (int i = 0; i < upperLimits.Length && i < Bands - 1; i++)
             {
                 if (value < upperLimits[i])
-                    return Scale[i];
+                    return i;
             }
-            return Scale[Scale.Length - 1];
+            return Bands - 1;
         }
 
         /// <summary>
@@ -42,12 +61,17 @@ namespace AlroVex.SI.Data
         /// </summary>
         internal static Brush ByBandsDescending(float value, params float[] lowerLimits)
         {
-            for (int i = 0; i < lowerLimits.Length && i < Scale.Length - 1; i++)
+            return Scale[BandDescending(value, lowerLimits)];
+        }
+
+        internal static int BandDescending(float value, params float[] lowerLimits)
+        {
+            for (int i = 0; i < lowerLimits.Length && i < Bands - 1; i++)
             {
                 if (value >= lowerLimits[i])
-                    return Scale[i];
+                    return i;
             }
-            return Scale[Scale.Length - 1];
+            return Bands - 1;
         }
 
         internal static Brush None

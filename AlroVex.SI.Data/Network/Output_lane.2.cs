@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Media;
 
 namespace AlroVex.SI.Data
 {
@@ -116,5 +117,48 @@ namespace AlroVex.SI.Data
         {
             return DownstreamLanes(networkSite).Any(l => l.Prob_shortlane_overflow > 0);
         }
+
+        #region Colours
+
+        /// <summary>
+        /// The colours of the lane on the lane displays, by the lane's results, as the movements'
+        /// colours; a display without colours leaves the lane white, as the other lane items.
+        /// </summary>
+        public Brush NoColorCode
+        {
+            get { return Brushes.White; }
+        }
+
+        public Brush LOSColorCode
+        {
+            get { return OutputColours.ByLevelOfService(Level_of_service); }
+        }
+
+        public Brush DegSatnColorCode
+        {
+            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public Brush ProportionQueuedColorCode
+        {
+            get { return OutputColours.ByBands(Prop_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush StopRateColorCode
+        {
+            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush QueueStorageratioMaxbackAvgColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush QueueStorageratioMaxbackPercentileColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        #endregion
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Media;
 
 namespace AlroVex.SI.Data
 {
@@ -90,5 +91,120 @@ namespace AlroVex.SI.Data
         {
             get { return Outputset == null ? Enumerable.Empty<Output_movement_vehicle_od>() : Outputset.Output_movement_vehicle_ods_exists.Where(o => o.Entity.Origin == Entity.Orientation).ToList(); }
         }
+
+        #region Colours
+
+        /// <summary>
+        /// The colours of the leg's approach arrow, by the leg's results, as the movements' colours.
+        /// </summary>
+        public Brush NoColorCode
+        {
+            get { return OutputColours.None; }
+        }
+
+        public Brush LOSColorCode
+        {
+            get { return OutputColours.ByLevelOfService(Level_of_service); }
+        }
+
+        public Brush DegSatnColorCode
+        {
+            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public Brush DelayControlAverageColorCode
+        {
+            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public Brush ProportionQueuedColorCode
+        {
+            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush StopRateColorCode
+        {
+            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public Brush QueueStorageratioMaxbackAvgColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush QueueStorageratioMaxbackPercentileColorCode
+        {
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public Brush TravelSpeedColorCode
+        {
+            get { return OutputColours.ByBandsDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f); }
+        }
+
+        public Brush TravelSpeedColorCodeSiteOrNetwork(params object[] values)
+        {
+            return TravelSpeedColorCode;
+        }
+
+        public Brush TravelSpeedColorCodeRoute(params object[] values)
+        {
+            return TravelSpeedColorCode;
+        }
+
+        /// <summary>
+        /// The line thickness of the arrows drawn in each colour code: the band of the colour.
+        /// </summary>
+        public int LOSLineThickness
+        {
+            get { return OutputColours.LevelOfServiceBand(Level_of_service); }
+        }
+
+        public int DegSatnLineThickness
+        {
+            get { return OutputColours.Band(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public int DelayControlAverageLineThickness
+        {
+            get { return OutputColours.Band(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public int ProportionQueuedLineThickness
+        {
+            get { return OutputColours.Band(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public int StopRateLineThickness
+        {
+            get { return OutputColours.Band(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public int QueueStorageratioMaxbackAvgLineThickness
+        {
+            get { return OutputColours.Band(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public int QueueStorageratioMaxbackPercentileLineThickness
+        {
+            get { return OutputColours.Band(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public int TravelSpeedLineThickness
+        {
+            get { return OutputColours.BandDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f); }
+        }
+
+        public int TravelSpeedLineThicknessSiteOrNetwork(params object[] values)
+        {
+            return TravelSpeedLineThickness;
+        }
+
+        public int TravelSpeedLineThicknessRoute(params object[] values)
+        {
+            return TravelSpeedLineThickness;
+        }
+
+        #endregion
     }
 }

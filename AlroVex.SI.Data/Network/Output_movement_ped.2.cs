@@ -62,6 +62,34 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The line thickness of the arrows drawn in each colour code: the band of the colour.
+        /// </summary>
+        public int LOSLineThickness
+        {
+            get { return OutputColours.LevelOfServiceBand(Level_of_service); }
+        }
+
+        public int DegSatnLineThickness
+        {
+            get { return OutputColours.Band(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public int DelayControlAverageLineThickness
+        {
+            get { return OutputColours.Band(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public int ProportionQueuedLineThickness
+        {
+            get { return OutputColours.Band(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public int StopRateLineThickness
+        {
+            get { return OutputColours.Band(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        /// <summary>
         /// The leg the pedestrians cross (by origin).
         /// </summary>
         public Leg MovementLeg

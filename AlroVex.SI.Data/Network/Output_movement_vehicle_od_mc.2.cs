@@ -171,6 +171,59 @@ namespace AlroVex.SI.Data
             return TravelSpeedColorCodeSiteOrNetwork(values);
         }
 
+        /// <summary>
+        /// The line thickness of the arrows drawn in each colour code: the band of the colour.
+        /// </summary>
+        public int LOSLineThickness
+        {
+            get { return OutputColours.LevelOfServiceBand(Level_of_service); }
+        }
+
+        public int DegSatnLineThickness
+        {
+            get { return OutputColours.Band(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+        }
+
+        public int DelayControlAverageLineThickness
+        {
+            get { return OutputColours.Band(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+        }
+
+        public int ProportionQueuedLineThickness
+        {
+            get { return OutputColours.Band(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public int StopRateLineThickness
+        {
+            get { return OutputColours.Band(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+        }
+
+        public int Platoon_ratioLineThickness
+        {
+            get { return OutputColours.BandDescending(Platoon_ratio, 1.5f, 1.2f, 1.0f, 0.8f, 0.5f); }
+        }
+
+        public int QueueStorageratioMaxbackAvgLineThickness
+        {
+            get { return OutputColours.Band(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public int QueueStorageratioMaxbackPercentileLineThickness
+        {
+            get { return OutputColours.Band(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+        }
+
+        public int TravelSpeedLineThicknessSiteOrNetwork(params object[] values)
+        {
+            return OutputColours.BandDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f);
+        }
+
+        public int TravelSpeedLineThicknessRoute(params object[] values)
+        {
+            return TravelSpeedLineThicknessSiteOrNetwork(values);
+        }
+
         #endregion
 
         public int LocalDestinationForSorting

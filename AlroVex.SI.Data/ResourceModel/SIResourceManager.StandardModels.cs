@@ -58,6 +58,52 @@ namespace AlroVex.SI.Resources
 
         private static readonly float[] DownstreamFullUtilDistance = { 300f, 1000f };
 
+        /// <summary>
+        /// The output properties each movement display shows, by display: the vehicle movements'
+        /// figure (read off the class and movement outputs, on the approach displays the leg's),
+        /// the pedestrian movements' figure (none where the display shows no pedestrians or their
+        /// outputs have no such figure) and the colour code of the arrows and lanes ("NoColorCode"
+        /// uncoloured; "XColorCode" goes with the line thickness "XLineThickness"). The displays
+        /// not listed show no output figure.
+        /// </summary>
+        private static readonly (enumSIResourcesMovementDisplays Display, string Vehicle, string Ped, string Colour)[] MovementDisplayProperties =
+        {
+            (enumSIResourcesMovementDisplays.ControlDelay, "Delay_control_average", "Delay_control_average", "DelayControlAverageColorCode"),
+            (enumSIResourcesMovementDisplays.DelayGeom, "Delay_geometric", null, "DelayControlAverageColorCode"),
+            (enumSIResourcesMovementDisplays.LevelOfService, "LOS", "LOS", "LOSColorCode"),
+            (enumSIResourcesMovementDisplays.DegreeOfSaturation, "Deg_satn", null, "DegSatnColorCode"),
+            (enumSIResourcesMovementDisplays.PracSpareCap, "Practical_spare_capacity", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.Capacity, "Capacity_mov", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.Queue, "Queue_maxback_mean", "Queue_maxback_mean", "NoColorCode"),
+            (enumSIResourcesMovementDisplays.QueueDistance, "Queue_dist_maxback_mean", "Queue_dist_maxback_mean", "NoColorCode"),
+            (enumSIResourcesMovementDisplays.QueueStorageRatio, "Queue_storage_ratio_avg", null, "QueueStorageratioMaxbackAvgColorCode"),
+            (enumSIResourcesMovementDisplays.ProportionQueued, "Proportion_queued", "Proportion_queued", "ProportionQueuedColorCode"),
+            (enumSIResourcesMovementDisplays.StopRate, "Stop_rate", "Stop_rate", "StopRateColorCode"),
+            (enumSIResourcesMovementDisplays.TotalStops, "Stops_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.TravelSpeed, "Travel_speed", "Travel_speed", "TravelSpeedColorCode"),
+            (enumSIResourcesMovementDisplays.RunningSpeed, "Running_speed", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.CruiseSpeed, "Cruise_speed", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.TravelTime, "Travel_time_total", "Travel_time_total", "NoColorCode"),
+            (enumSIResourcesMovementDisplays.OperatingCost, "Operating_cost_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.FuelConsumption, "Fuel_consumption_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.CarbonDioxide, "Carbon_dioxide_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.CarbonMonoxide, "Carbon_monoxide_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.Hydrocarbons, "Hydrocarbons_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.NitrogenOxides, "Nox_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.DelayStopTotal, "Delay_stopline_average", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.QueuePercentile, "Queue_maxback_percentile", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.QueueDistancePercentile, "Queue_dist_maxback_percentile", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.QueueStorageRatioPercentile, "Queue_storage_ratio_percentile", null, "QueueStorageratioMaxbackPercentileColorCode"),
+            (enumSIResourcesMovementDisplays.LaneBlockage, "Prob_blockage", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.LaneBlockageCapacityReduction, "Capacity_adj", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.SignalCoordination, "Signal_coordination", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.SpeedEfficiency, "SpeedEfficiency", null, "TravelSpeedColorCode"),
+            (enumSIResourcesMovementDisplays.TravelDistAver, "Travel_distance_average", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.TravelDistTotal, "Travel_distance_total", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.TravelTimeAver, "Travel_time_average", null, "NoColorCode"),
+            (enumSIResourcesMovementDisplays.ExitCruiseSpeed, "Exit_cruise_speed", null, "NoColorCode"),
+        };
+
         private static readonly enumSISiteControlTypes[] ModelControlTypes =
         {
             enumSISiteControlTypes.Signalised, enumSISiteControlTypes.Roundabout, enumSISiteControlTypes.SignControlled, enumSISiteControlTypes.AWSC
@@ -83,7 +129,7 @@ namespace AlroVex.SI.Resources
         /// Writes into a resource database that holds no model the standard models, a user model
         /// made from each (the models the Manage tab's model commands work on) and the system
         /// templates; and a movement display for each display the program knows that the database
-        /// does not hold yet.
+        /// does not hold yet, with the output properties it shows.
         /// </summary>
         internal static void AddStandardModels(SIResourcesDB db)
         {
@@ -107,14 +153,22 @@ namespace AlroVex.SI.Resources
                 db.Add(network);
             }
             var displays = db.Set<R.Res_movementdisplay>();
-            var stored = new HashSet<int>(displays.Local.Select(d => d.Movementdisplay_id));
+            var stored = displays.Local.ToDictionary(d => d.Movementdisplay_id);
             foreach (enumSIResourcesMovementDisplays display in System.Enum.GetValues(typeof(enumSIResourcesMovementDisplays)).Cast<enumSIResourcesMovementDisplays>().Distinct())
             {
-                if (stored.Add((int)display))
+                if (!stored.ContainsKey((int)display))
                 {
                     string name = display.ToString();
-                    displays.Add(new R.Res_movementdisplay { Movementdisplay_id = (int)display, Lanedisplay_id = (int)display, Name = name, Resource_name = "movementdisplay_" + name.ToLowerInvariant() });
+                    displays.Add(stored[(int)display] = new R.Res_movementdisplay { Movementdisplay_id = (int)display, Lanedisplay_id = (int)display, Name = name, Resource_name = "movementdisplay_" + name.ToLowerInvariant() });
                 }
+            }
+            // A database written before the displays had their properties gets them too.
+            foreach (var names in MovementDisplayProperties.Where(p => stored[(int)p.Display].Property_arrowtext_vehicle == null))
+            {
+                R.Res_movementdisplay record = stored[(int)names.Display];
+                record.Property_arrowtext_vehicle = names.Vehicle;
+                record.Property_arrowtext_ped = names.Ped;
+                record.Property_arrowcolor_vehicle = names.Colour;
             }
             db.SaveChanges();
         }

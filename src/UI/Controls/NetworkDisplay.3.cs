@@ -464,7 +464,7 @@ namespace AlroVex.SI.UI.Controls {
 						// "ColorCode" is replaced by "LineThickness".
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-						  new object[] { movVehOD1Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -660,7 +660,7 @@ namespace AlroVex.SI.UI.Controls {
 
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)movementDisplayArrowColorConverter.Convert(
-						  new object[] { movVehOD1Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -843,7 +843,7 @@ namespace AlroVex.SI.UI.Controls {
 
 					exitLinkControl.StrokeThickness = 2 +
 					((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-					  new object[] { movVehOD2Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 				}
 

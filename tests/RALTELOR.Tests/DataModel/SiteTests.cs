@@ -511,6 +511,38 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void TheMovementDisplaysNameTheOutputsTheirPagesShowAndTheirArrowsThickenWithTheColourBand()
+        {
+            var displays = SIResourceManager.ResMovementDisplays.ToDictionary(d => (enumSIResourcesMovementDisplays)d.Movementdisplay_id);
+            // The grids read the vehicle figure off the class and movement outputs, the pedestrian
+            // figures beside them off the pedestrian outputs.
+            var withPeds = new[] { enumSIResourcesMovementDisplays.ControlDelay, enumSIResourcesMovementDisplays.LevelOfService, enumSIResourcesMovementDisplays.Queue };
+            foreach (Res_movementdisplay display in withPeds.Select(d => displays[d]).Concat(displays.Values.Where(d => d.Property_arrowtext_ped != null)))
+            {
+                Assert.NotNull(typeof(Output_movement_vehicle_od_mc).GetProperty(display.Property_arrowtext_vehicle));
+                Assert.NotNull(typeof(Output_movement_vehicle_od).GetProperty(display.Property_arrowtext_vehicle));
+                Assert.NotNull(typeof(Output_movement_ped).GetProperty(display.Property_arrowtext_ped));
+            }
+            // The arrows take each colour code and the line thickness named after it off the leg's
+            // outputs, the network's also off the movement's (travel speed by its own methods).
+            foreach (string colour in displays.Values.Select(d => d.Property_arrowcolor_vehicle).Where(c => c != null && c != "NoColorCode").Distinct())
+                foreach (Type output in colour == "TravelSpeedColorCode" ? new[] { typeof(Output_leg) } : new[] { typeof(Output_leg), typeof(Output_movement_vehicle_od) })
+                {
+                    Assert.NotNull(output.GetProperty(colour));
+                    Assert.Equal(typeof(int), output.GetProperty(colour.Replace("ColorCode", "LineThickness"))?.PropertyType);
+                }
+
+            Site site = AddSite();
+            site.Process();
+            Output_movement_vehicle_od movement = site.Outputset_Mostrecent.Output_movement_vehicle_ods_exists.First();
+            var thickness = typeof(Output_movement_vehicle_od).GetProperty(displays[enumSIResourcesMovementDisplays.DegreeOfSaturation].Property_arrowcolor_vehicle.Replace("ColorCode", "LineThickness"));
+            movement.Deg_satn = 0.65f;
+            Assert.Equal(1, thickness.GetValue(movement));
+            movement.Deg_satn = 1.1f;
+            Assert.Equal(5, thickness.GetValue(movement));
+        }
+
+        [Fact]
         public void ANewSignalisedSiteRunsItsSequenceAndProcessingWritesWhatItsReportsRead()
         {
             Site site = AddSite();
