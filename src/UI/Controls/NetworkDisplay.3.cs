@@ -464,7 +464,7 @@ namespace AlroVex.SI.UI.Controls {
 						// "ColorCode" is replaced by "LineThickness".
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-						  new object[] { movVehOD1Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -503,15 +503,15 @@ namespace AlroVex.SI.UI.Controls {
 						if (IsNetworkDisplay) {
 							bHasUserSpecifiedCapacityAdj =
 							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
-								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
-								.SelectedVolumeBin)
+								?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
+								?.SelectedVolumeBin)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 						}
 						else { 
 							// Outside the network display, the volume bin comes from the network's
 							// selected scenario rather than the display's scenario. Only the first
 							// movement class in the list is checked against it.
-							var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin;
+							var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin;
 
 							var MvODMCsFromVolumeBin = allOutputMovVehODMCs.First().RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin);
 
@@ -660,7 +660,7 @@ namespace AlroVex.SI.UI.Controls {
 
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)movementDisplayArrowColorConverter.Convert(
-						  new object[] { movVehOD1Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -807,7 +807,7 @@ namespace AlroVex.SI.UI.Controls {
 						// list passes null to the converter.
 						if (allOutputMovVehODMCs == null || allOutputMovVehODMCs.All(o => o.MovVehODMC.Volume == 0))
 						{
-							var volumeBin = Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite).SelectedVolumeBin;
+							var volumeBin = Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite)?.SelectedVolumeBin;
 
 							exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
 							  (new object[] { allOutputMovVehODMCs?.FirstOrDefault()?.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin), colourPropertyName },
@@ -843,7 +843,7 @@ namespace AlroVex.SI.UI.Controls {
 
 					exitLinkControl.StrokeThickness = 2 +
 					((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-					  new object[] { movVehOD2Output, colourPropertyName.Replace("ColorCode", "LineThickness") },
+					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 				}
 
@@ -875,7 +875,7 @@ namespace AlroVex.SI.UI.Controls {
 					if (IsNetworkDisplay) {
 						bHasUserSpecifiedCapacityAdj =
 							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
-								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin)
+								?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 					}
 					else {
