@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows;
 using System.Windows.Media;
 
 using AlroVex.SI.Data;
@@ -78,6 +79,18 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     Tag = routeSite
                 });
             }
+        }
+
+        /// <summary>
+        /// Draws the sites the route holds when the window opens (their loading draws nothing)
+        /// and colours the layout.
+        /// </summary>
+        private void Dialog_Loaded(object sender, RoutedEventArgs e)
+        {
+            foreach (var rp in RouteSites)
+                AddRouteSiteShapes(rp);
+
+            UpdateColours();
         }
 
         private void UpdateColours()

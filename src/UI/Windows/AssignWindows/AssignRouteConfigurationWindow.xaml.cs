@@ -267,7 +267,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 if (!tempLastPath.NetworkSite.NetworkLegs.Single(nla => (int)nla.Orientation == tempLastPath.Destination).ConnectedLegs.Any())
                 {
                     ZoneDestination = schemeZones.FirstOrDefault(aszjl =>
-                        aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg)).Zone;
+                        aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg))?.Zone;
                 }
             }
 
@@ -314,7 +314,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                         // The origin zone is the zone that owns the start leg as a connection, as
                         // the destination zone is found for the end leg.
                         ZoneOrigin = schemeZones.FirstOrDefault(aszjl =>
-                            aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg)).Zone;
+                            aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg))?.Zone;
                     }
                 }
             }
