@@ -2,7 +2,7 @@
 // writes the outputs of a network (each site's movements, legs and totals, and the network
 // totals of all vehicles, of each class, of persons at one person a vehicle and of pedestrians
 // crossing at 1.2 m/s), of its routes (each with a record of the route in the outputs of each
-// signalised site it passes), of a network by its routes and of an assignment scheme,
+// site whose signals run its movement), of a network by its routes and of an assignment scheme,
 // worked out by the plain site model of StandInSiteModel from the volumes of the network's own
 // input (or, for a scheme, from the trips it assigns to the network's routes). The coordinated
 // sites run at the network's user-given cycle (option 2), or under its practical, optimum and
@@ -326,8 +326,8 @@ namespace AlroVex.SI.SIDNET
             NetworkOutput output = WriteNetworkOutput(route.Network, route, scheme, false,
                 outputsets.Where(p => route.SortedNwSites_Distinct.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value));
             List<Output_movement_vehicle_od> movements = new List<Output_movement_vehicle_od>();
-            // Each site of the route whose signals ran a sequence gets a record of it in its outputs
-            // (in place of one an earlier run wrote); the readers skip the others as unsignalised.
+            // Each site of the route whose signals run its movement there gets a record of it in its
+            // outputs (in place of one an earlier run wrote); the readers skip the others as unsignalised.
             foreach (Output_site_route old in outputsets.Values.SelectMany(o => o.Output_site_routes).Where(r => r.Route_id == route.Route_id).ToList())
                 old.Outputset = null;
             foreach (RouteNwSite routeSite in route.SortedRouteNwSites)
@@ -335,10 +335,10 @@ namespace AlroVex.SI.SIDNET
                 Outputset outputset;
                 if (routeSite.NetworkSite == null || !outputsets.TryGetValue(routeSite.NetworkSite, out outputset))
                     continue;
-                if (outputset.CurrentOutputSequence != null)
-                    new Output_site_route { Route_id = route.Route_id }.Outputset = outputset;
                 Output_movement_vehicle_od movement = outputset.Output_movement_vehicle_ods
                     .FirstOrDefault(o => o.Entity.Origin == (int)routeSite.Origin && o.Entity.Destination == (int)routeSite.Destination);
+                if (movement?.Output_movement_vehicle_od_mcs.Any(c => c.Green_periods > 0) == true)
+                    new Output_site_route { Route_id = route.Route_id }.Outputset = outputset;
                 if (movement != null)
                     movements.Add(movement);
             }

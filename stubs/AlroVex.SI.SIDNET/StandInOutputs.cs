@@ -6,7 +6,8 @@
 // class running in it of the largest flow ratio (its flow over the saturation flow of its
 // approach's lanes) over the run of consecutive phases it runs in (each run once): its green from
 // the green start of the run's first phase to the green end of its last, and as its required time
-// the green it needs at a degree of saturation of 0.9 plus its intergreen. Under Use multiple
+// the green it needs at a degree of saturation of 0.9 plus its intergreen, which its green period
+// takes, marked critical. Under Use multiple
 // sequences (the site's, or its common control group's) each sequence of the signals is run by the
 // plain model in its own run and gets a record of its cycle and of the vehicles' figures of the
 // run. A route's persons travel as its vehicles do, each class by the occupancy of the class of the
@@ -30,8 +31,8 @@ namespace AlroVex.SI.SIDNET
 
         /// <summary>
         /// Writes the metering of a metered roundabout, the critical path at signals and, under
-        /// Use multiple sequences, a record of each sequence's run, after the movements and the
-        /// sequence are written.
+        /// Use multiple sequences, a record of each sequence's run, after the movements, the
+        /// sequence and the green periods are written.
         /// </summary>
         private static void WriteOutputs(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale, int networkCycle)
         {
@@ -122,7 +123,7 @@ namespace AlroVex.SI.SIDNET
                 while (running[(end + 1) % n] && (end + 1) % n != start)
                     end = (end + 1) % n;
                 int green = outputPhases[end].Green_end - outputPhases[start].Green_start;
-                new Output_phase_mov_timing_path_mov
+                Output_phase_mov_timing_path_mov movement = new Output_phase_mov_timing_path_mov
                 {
                     Position = taken.Count - 1,
                     Mov_type = 1,
@@ -137,7 +138,9 @@ namespace AlroVex.SI.SIDNET
                     Green_time = green > 0 ? green : green + outputSequence.Cycle_time,
                     Eff_green = green > 0 ? green : green + outputSequence.Cycle_time,
                     Reqd_time = FlowRatio(critical) * outputSequence.Cycle_time / 0.9f + outputPhases[start].Start_intergreen,
-                }.Output_phase_mov_timing_path = path;
+                };
+                movement.Output_phase_mov_timing_path = path;
+                (movement.OutputMovVehODMCGP.Critical_mov, movement.OutputMovVehODMCGP.Reqd_time) = (true, movement.Reqd_time);
             }
         }
 

@@ -250,7 +250,6 @@ namespace AlroVex.SI.SIDNET
             if (signals)
                 WriteSequence(networkSite, outputset, flows, networkCycle);
             WritePedestrians(site, outputset, signals);
-            WriteOutputs(networkSite, outputset, flows, capacityScale, networkCycle);
             List<Output_movement_ped> peds = outputset.Output_movement_peds.ToList();
             float pedestrians = peds.Sum(p => p.Demand_flow_total);
             float PedAverage(Func<Output_movement_ped, float> value) => pedestrians > 0 ? peds.Sum(p => value(p) * p.Demand_flow_total) / pedestrians : 0;
@@ -274,6 +273,7 @@ namespace AlroVex.SI.SIDNET
             WriteLanes(networkSite, outputset, flows);
             if (signals)
                 WriteGreenPeriods(networkSite, outputset);
+            WriteOutputs(networkSite, outputset, flows, capacityScale, networkCycle);
             return total > 0;
         }
 

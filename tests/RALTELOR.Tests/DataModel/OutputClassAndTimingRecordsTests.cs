@@ -136,6 +136,12 @@ namespace RALTELOR.Tests.DataModel
                 times.Add(networkSite.SiteOutputset.Output_movement_vehicle_ods.Single().CurrentVersionOutputMovementVehicleODMCs.Single().Travel_time_stopline_total);
             }
             Assert.NotEqual(times[0], times[1]);
+
+            // A site whose signals run no movement of the route has no record of it (Signal Offsets skips it).
+            foreach (Phasemovement_vehicle running in SiteNamed("Second St").SiteSequences.SelectMany(s => s.Phases).SelectMany(p => p.CurrentVersionPhaseMovementVehicles))
+                running.Running = false;
+            new NetworkEngine().Process(network);
+            Assert.Equal(new[] { 1, 0 }, network.SortedNetworkSites.Select(ns => ns.SiteOutputset.Output_site_routes.Count));
         }
     }
 }

@@ -45,6 +45,9 @@ namespace RALTELOR.Tests.DataModel
                 Assert.Single(outputset.Output_phase_mov_timing_paths).Output_phase_mov_timing_path_movs.OrderBy(m => m.Position)
                     .Select(m => (m.Mov_type, (enumSILegOrientations)m.Destination, m.Start_phase, m.End_phase, m.Green_time)));
             Assert.Equal(2, AlroVex.SI.UI.ReportFragments.CriticalMovementsHelper.GenerateCriticalMovementDisplay(outputset).Count);
+            // The critical movement diagram and timing pages take the path's green periods as critical.
+            Assert.Equal(outputset.Output_phase_mov_timing_paths.Single().Output_phase_mov_timing_path_movs.OrderBy(m => m.Start_phase).Select(m => m.Reqd_time),
+                outputset.Output_movement_vehicle_ods.SelectMany(o => o.Output_movement_vehicle_od_mcs).SelectMany(c => c.Output_movement_vehicle_od_mc_gps).Where(g => g.Critical_mov).OrderBy(g => g.Start_phase).Select(g => g.Reqd_time));
 
             site.Is_multi_sequence_enabled = false;
             site.Process();
