@@ -145,7 +145,7 @@ namespace AlroVex.SI.Data
         /// with the lanes its geometry asks for: approach lanes serving the legs with exits, and exit
         /// lanes. The vehicle and pedestrian movements of the new legs are added too (once its lanes
         /// are, so the movements from a leg with approach lanes exist), and the approach lanes of the
-        /// other legs serve a new leg with exit lanes.
+        /// other legs serve a new leg with exit lanes; the phases hold the new movements (not running).
         /// </summary>
         public void AddLegs(List<Leg> templates, enumSILegOrientations[] exitOrientations, int? laneCount, Model model)
         {
@@ -169,12 +169,25 @@ namespace AlroVex.SI.Data
                 leg.UpdateLegGeometry();
             }
             ResetMovVehODMC();
+            // Each phase gets a (not running) phase movement for each class of the new legs' vehicle
+            // movements and for their pedestrian movements, as a new phase has them.
+            List<enumSILegOrientations> added = templates.Select(t => t.Orientation).ToList();
+            foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
+            {
+                foreach (Movement_vehicle_od od in SortedMovVehODs.Where(m => added.Contains(m.Origin) || added.Contains(m.Destination)))
+                {
+                    foreach (Movement_vehicle_od_mc mc in od.Movement_vehicle_od_mcs.Where(c => !phase.Phasemovement_vehicles.Any(p => p.MC_class == c.MC_class && p.Movement_vehicle_origin == od.Origin && p.Movement_vehicle_destination == od.Destination)).ToList())
+                        phase.AddPhasemovement_vehicle(new Phasemovement_vehicle(mc.MC_class, od, model?.ModelPhaseMovementVehicle));
+                }
+                foreach (Movement_ped ped in CurrentVersionMovementPeds.Where(m => m.Type != Movement_ped.TypeDiagonal && added.Contains(m.Origin) && !phase.Phasemovement_peds.Any(p => p.Movement_ped_origin == m.Origin && p.Movement_ped_type == m.Type && p.Movement_ped_stage_no == m.Stage_no)).ToList())
+                    phase.AddPhasemovement_ped(new Phasemovement_ped(ped));
+            }
             InvalidateSiteGeometry();
         }
 
         /// <summary>
-        /// Deletes the leg with its movements; the vehicle movements it ended are listed in
-        /// effectedODs.
+        /// Deletes the leg with its movements (and their phase movements); the vehicle movements it
+        /// ended are listed in effectedODs.
         /// </summary>
         public void DeleteLeg(Leg leg, HashSet<EffectedOD> effectedODs)
         {
@@ -184,6 +197,14 @@ namespace AlroVex.SI.Data
                 RemoveMovement_vehicle_od(od);
             foreach (Movement_ped ped in Movement_peds.Where(m => m.Origin == leg.Orientation && m.Type != Movement_ped.TypeDiagonal).ToList())
                 RemoveChild(Movement_peds, Entity.Movement_peds, ped, ped.Entity);
+            // The phases drop the phase movements of those movements (nothing finds their movements).
+            foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
+            {
+                foreach (Phasemovement_vehicle pm in phase.Phasemovement_vehicles.Where(m => m.Movement_vehicle_origin == leg.Orientation || m.Movement_vehicle_destination == leg.Orientation).ToList())
+                    RemoveChild(phase.Phasemovement_vehicles, phase.Entity.Phasemovement_vehicles, pm, pm.Entity);
+                foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(m => m.Movement_ped_origin == leg.Orientation && m.Movement_ped_type != Movement_ped.TypeDiagonal).ToList())
+                    RemoveChild(phase.Phasemovement_peds, phase.Entity.Phasemovement_peds, pm, pm.Entity);
+            }
             if (CurrentLeg == leg)
                 CurrentLeg = null;
             RemoveChild(Legs, Entity.Legs, leg, leg.Entity);

@@ -78,11 +78,17 @@ namespace RALTELOR.Tests.DataModel
             Movement_vehicle_od northSouth = site.SortedExistingMovVehODs.Single(m => m.Origin == enumSILegOrientations.North && m.Destination == enumSILegOrientations.South);
             northSouth.ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 300;
             northSouth.CalculateTotalVolume();
+            // Each phase holds a row of each included class of the north leg's movements (as the
+            // Phasing dialog lists them), and one made to run gives the movement its green.
+            Assert.All(site.SortedSequences.SelectMany(s => s.Phases), phase => Assert.Equal(site.IncludedMovementClasses.Count(), phase.SortedAllExistingPhasemovementVehicles_CurrentMC.Count(m => m.MovementVehOD == northSouth)));
+            site.SortedSequences.First().SortedPhases.First().SortedAllExistingPhasemovementVehicles_CurrentMC.Single(m => m.MovementVehOD == northSouth && m.MC_class == 1).Running = true;
             AsyncCompletedEventArgs completion = null;
             site.SIDRUNSiteProcessingComplete += (s, e) => completion = e;
             site.Process();
             Assert.Null(completion.Error);
-            Assert.True(site.Outputset_Mostrecent.Output_movement_vehicle_ods.Single(o => o.Origin == enumSILegOrientations.North && o.Destination == enumSILegOrientations.South).Flow_total > 0);
+            Output_movement_vehicle_od northSouthOutput = site.Outputset_Mostrecent.Output_movement_vehicle_ods.Single(o => o.Origin == enumSILegOrientations.North && o.Destination == enumSILegOrientations.South);
+            Assert.True(northSouthOutput.Flow_total > 0);
+            Assert.Equal(1, northSouthOutput.Output_movement_vehicle_od_mcs.Single(c => c.MC_class == 1).Green_periods);
 
             // No Leg at the west position and OK takes the west leg and its movements off the site.
             copy = site.CloneWithAllOrientations();
@@ -90,6 +96,9 @@ namespace RALTELOR.Tests.DataModel
             AcceptLegChanges(site, copy);
             Assert.Equal(new[] { enumSILegOrientations.North, enumSILegOrientations.East, enumSILegOrientations.South }, site.SortedLegs.Select(l => l.Orientation));
             Assert.DoesNotContain(site.SortedExistingMovVehODs, m => m.Origin == enumSILegOrientations.West || m.Destination == enumSILegOrientations.West);
+            // The phases keep no row of a movement the site no longer has (the input report names each row's movement).
+            Assert.DoesNotContain(site.SortedSequences.SelectMany(s => s.Phases).SelectMany(p => p.CurrentVersionPhaseMovementVehicles), m => m.MovementVehOD == null);
+            Assert.DoesNotContain(site.SortedSequences.SelectMany(s => s.Phases).SelectMany(p => p.CurrentVersionPhaseMovementPeds), m => m.MovementPed == null);
             completion = null;
             site.Process();
             Assert.Null(completion.Error);
