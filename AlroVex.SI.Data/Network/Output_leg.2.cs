@@ -39,6 +39,11 @@ namespace AlroVex.SI.Data
             get { return OutputColours.LevelOfServiceText(Level_of_service); }
         }
 
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
         /// <summary>
         /// True when the level of service is worse than the target of the network.
         /// </summary>

@@ -41,5 +41,36 @@ namespace AlroVex.SI.Data
         {
             get { return Outputset.IsWorseThanTarget(Output_leg?.Outputset, Level_of_service); }
         }
+
+        public string LOS
+        {
+            get { return OutputColours.LevelOfServiceText(Level_of_service); }
+        }
+
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
+        /// <summary>
+        /// The class's totals on the leg: the sums of its rows of the movements entering by the leg
+        /// (the averages weighted by their flows).
+        /// </summary>
+        public float StopsTotal => MovementsTotal(c => c.Stops_total);
+        public float OperatingCostTotal => MovementsTotal(c => c.Operating_cost_total);
+        public float FuelConsumptionTotal => MovementsTotal(c => c.Fuel_consumption_total);
+        public float CarbonDioxideTotal => MovementsTotal(c => c.Carbon_dioxide_total);
+        public float CarbonMonoxideTotal => MovementsTotal(c => c.Carbon_monoxide_total);
+        public float HydrocarbonsTotal => MovementsTotal(c => c.Hydrocarbons_total);
+        public float NoxTotal => MovementsTotal(c => c.Nox_total);
+        public float TravelDistanceTotal => MovementsTotal(c => c.Travel_distance_total);
+        public float TravelTimeTotal => MovementsTotal(c => c.Travel_time_total);
+        public float TravelDistanceAverage => Flow == 0 ? 0 : MovementsTotal(c => c.Travel_distance_average * c.Flow) / Flow;
+        public float TravelTimeAverage => Flow == 0 ? 0 : MovementsTotal(c => c.Travel_time_average * c.Flow) / Flow;
+
+        private float MovementsTotal(System.Func<Output_movement_vehicle_od_mc, float> value)
+        {
+            return Output_leg == null ? 0 : Output_leg.Output_movement_vehicle_ods_exists.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == MC_class).Sum(value);
+        }
     }
 }

@@ -5,7 +5,8 @@
 // time over the approach distance of its leg and fuel follow from it, and the legs and the site
 // sum their movements (each included class its class rows of them, the movements' totals and
 // queues by the class's part of their flow; the site's persons by the occupancy of the
-// movements). A movement's stop-line travel is its travel over its approach. At signals the
+// movements; each class row of a movement the movement's travel and fuel totals by the class's part
+// of its flow). A movement's stop-line travel is its travel over its approach. At signals the
 // sequence in use gets its cycle (a site in a network runs at the one the network gives it; else
 // the user-given cycle time, the sum of the user-given phase times, or the cycle the
 // flows need by the practical, optimum or optimum maximum green option within its limits and
@@ -99,6 +100,7 @@ namespace AlroVex.SI.SIDNET
 
                 foreach (KeyValuePair<int, double> classFlow in movementFlows.Value)
                 {
+                    float share = flow > 0 ? (float)classFlow.Value / flow : 0;
                     Output_movement_vehicle_od_mc outputMC = new Output_movement_vehicle_od_mc
                     {
                         MC_class = classFlow.Key,
@@ -116,6 +118,12 @@ namespace AlroVex.SI.SIDNET
                         SpeedEfficiency = output.SpeedEfficiency,
                         Travel_distance_stopline_total = output.Travel_distance_average,
                         Travel_time_stopline_total = output.Travel_time_average,
+                        Travel_distance_average = output.Travel_distance_average,
+                        Travel_time_average = output.Travel_time_average,
+                        Travel_distance_total = output.Travel_distance_total * share,
+                        Travel_time_total = output.Travel_time_total * share,
+                        Fuel_consumption_total = output.Fuel_consumption_total * share,
+                        Carbon_dioxide_total = output.Carbon_dioxide_total * share,
                     };
                     outputMC.Output_movement_vehicle_od = output;
                 }
@@ -151,6 +159,13 @@ namespace AlroVex.SI.SIDNET
                     Proportion_queued = Weighted(fromLeg, m => m.Proportion_queued),
                     Stop_rate = Weighted(fromLeg, m => m.Stop_rate),
                     Travel_speed = Weighted(fromLeg, m => m.Travel_speed),
+                    SpeedEfficiency = Weighted(fromLeg, m => m.SpeedEfficiency),
+                    Travel_distance_average = Weighted(fromLeg, m => m.Travel_distance_average),
+                    Travel_time_average = Weighted(fromLeg, m => m.Travel_time_average),
+                    Travel_distance_total = fromLeg.Sum(m => m.Travel_distance_total),
+                    Travel_time_total = fromLeg.Sum(m => m.Travel_time_total),
+                    Fuel_consumption_total = fromLeg.Sum(m => m.Fuel_consumption_total),
+                    Carbon_dioxide_total = fromLeg.Sum(m => m.Carbon_dioxide_total),
                     Num_entry_lanes = leg.SortedApproachLanes.Count(),
                 };
                 outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);

@@ -35,6 +35,17 @@ namespace RALTELOR.Tests.DataModel
                 Output_leg_mc cars = outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).CurrentVersionOutputLegMCs.First();
                 Assert.Equal(3 * volume, cars.Flow, 1);
                 Assert.Equal(volume, outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.North).CurrentVersionOutputLegMCs.First().Exiting_flow, 1);
+                // The class Approach Displays and movement tables read these by name off the leg's
+                // class rows: the classes' totals make up the leg's, their averages by their flows.
+                Output_leg south = outputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South);
+                float Figures(string name, string legName, bool average) => (float)typeof(Output_leg).GetProperty(legName).GetValue(south) * (average ? south.Flow_total : 1)
+                    - south.CurrentVersionOutputLegMCs.Sum(c => (float)typeof(Output_leg_mc).GetProperty(name).GetValue(c) * (average ? c.Flow : 1));
+                foreach (string total in new[] { "Stops", "Operating_cost", "Fuel_consumption", "Carbon_dioxide", "Carbon_monoxide", "Hydrocarbons", "Nox", "Travel_distance", "Travel_time" })
+                    Assert.Equal(0, Figures(string.Concat(total.Split('_').Select(w => char.ToUpper(w[0]) + w.Substring(1))) + "Total", total + "_total", false), 3);
+                Assert.Equal(0, Figures("TravelDistanceAverage", "Travel_distance_average", true), 1);
+                Assert.Equal(0, Figures("TravelTimeAverage", "Travel_time_average", true), 1);
+                Assert.Equal(0, Figures("SpeedEfficiencyRatioSiteOrNetwork", "SpeedEfficiencyRatioSiteOrNetwork", true), 1);
+                Assert.NotNull(typeof(Output_leg_mc).GetProperty("LOS"));
 
                 Output_site_vehicle vehicles = outputset.OutputSiteVehicle;
                 Assert.Equal(new[] { 3 * volume, 50 }, vehicles.CurrentVersionOutputSiteVehicleMCs.Select(c => (double)c.Flow_total).Select(f => System.Math.Round(f, 1)));
