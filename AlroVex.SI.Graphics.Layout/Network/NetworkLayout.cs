@@ -1,5 +1,6 @@
 // Stand-in for the network layout renderer: it draws each site of the network as its site
-// layout at the site's layout position, each leg connection as a line between the legs, each
+// layout (with the site's outputs of the network, or of the assignment scheme when one is given)
+// at the site's layout position, each leg connection as a line between the legs, each
 // zone of the assignment scheme as a labelled box joined to its legs, and the given routes as
 // lines through their sites. It does not reproduce the real drawing.
 using System;
@@ -231,7 +232,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
             var siteControls = new Dictionary<Data.Site, FullNetworkLayoutControl>();
             foreach (NetworkSite networkSite in network.SortedNetworkSites)
             {
-                var control = new FullNetworkLayoutControl(networkSite, false, null, IsInteractive, false, null, ShowLaneMarkings, DisplayJunctionNames);
+                var control = new FullNetworkLayoutControl(networkSite, false, assignScheme != null ? assignScheme.GetNetworkSiteOutputset(networkSite) : networkSite.SiteOutputset, IsInteractive, false, null, ShowLaneMarkings, DisplayJunctionNames);
                 SetLeft(control, networkSite.LayoutX * LayoutUnit);
                 SetTop(control, networkSite.LayoutY * LayoutUnit);
                 Children.Add(control);

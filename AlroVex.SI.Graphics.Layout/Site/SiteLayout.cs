@@ -156,7 +156,10 @@ namespace AlroVex.SI.Graphics.Layout.Site
                     var siteLeg = new SiteLeg(leg, leg.Orientation, DriveOnLeft, leg.LayoutAngle);
                     foreach (Leg_item legItem in leg.SortedLegItems)
                     {
-                        SiteLegItem item = CreateItem(legItem, legItem.Type, legItem.Lane != null, legItem.Lane != null && legItem.Lane.IsApproachLane);
+                        // An approach lane is drawn as a Lane, the lanes the lane displays colour
+                        // from their outputs; an exit lane (no lane output) keeps its own type.
+                        bool isApproach = legItem.Lane != null && legItem.Lane.IsApproachLane;
+                        SiteLegItem item = CreateItem(legItem, isApproach ? enumSILegItemTypes.Lane : legItem.Type, legItem.Lane != null, isApproach);
                         if (item is SiteLane lane && outputset != null)
                             lane.LaneOutput = outputset.Output_legs.SelectMany(l => l.Output_lanes).FirstOrDefault(ol => ol.Lane == legItem.Lane);
                         siteLeg.LegItems.Add(item);

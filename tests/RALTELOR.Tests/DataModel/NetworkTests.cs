@@ -188,6 +188,37 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void TheLaneDisplaysFindTheOutputOfEachApproachLaneAloneAndInTheNetworkAndColourItByAPropertyOfIt()
+        {
+            // Each lane display the options list finds its display record and names a colour code
+            // of the lane outputs, which the pages read off each approach lane's output.
+            foreach (int id in File.ReadAllLines(Path.Combine(ResourceKeysTests.RepoRoot(), "src", "UI", "UserSettings", "CsvFiles", "Options_LaneDisplay.csv")).Skip(1).Select(l => int.Parse(l.Split(',')[0])))
+            {
+                Res_movementdisplay display = SIResourceManager.ResMovementDisplays.Single(d => d.Movementdisplay_id == id);
+                Assert.Equal(id, display.Lanedisplay_id);
+                Assert.NotNull(typeof(Output_lane).GetProperty(display.Property_arrowcolor_vehicle));
+            }
+
+            // As the site layout looks a drawn lane's output up: the approach lane's holds its flow,
+            // the exit lane (its flow in its exit output) has none.
+            void AssertLaneOutputs(Site site, Outputset outputset)
+            {
+                foreach (Lane lane in site.Legs.SelectMany(l => l.Leg_items).Select(i => i.Lane))
+                {
+                    Output_lane output = outputset.Output_legs.SelectMany(l => l.Output_lanes).FirstOrDefault(ol => ol.Lane == lane);
+                    Assert.Equal(lane.IsApproachLane, output != null);
+                    Assert.Equal(site.Movement_vehicle_ods.Single().Movement_vehicle_od_mcs.Single().Volume, lane.IsApproachLane ? output.Flow_total : outputset.Output_legs.SelectMany(l => l.Output_lane_exits).Single().Flow, 3);
+                }
+            }
+            SiteNamed("First St").AddNewSequence(true).Is_selected = true;
+            SiteNamed("First St").Process();
+            AssertLaneOutputs(SiteNamed("First St"), SiteNamed("First St").Outputset_Mostrecent);
+            Network network = BuildCorridor();
+            new NetworkEngine().Process(network);
+            Assert.All(network.NetworkSites, ns => AssertLaneOutputs(ns.Site, ns.SiteOutputset));
+        }
+
+        [Fact]
         public void ASiteAndAGroupSetToNoInNetworkTimingStayNoAfterReopenAndRunUncoordinated()
         {
             // Network Timing's two Coordinated combos store the Tag of the item picked; the dialog

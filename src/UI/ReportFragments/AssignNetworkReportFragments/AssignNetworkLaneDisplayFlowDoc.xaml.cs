@@ -301,7 +301,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 foreach (var siteLane in siteLeg.LegItems.OfType<SiteLane>())
                 {
                     var laneOutput = siteLane.LaneOutput;
-                    if (siteLane.LegItemType == enumSILegItemTypes.Lane && laneOutput != null)
+                    if (siteLane.LegItemType == enumSILegItemTypes.Lane)
                     {
                         var lanePropVal = (SolidColorBrush)typeof(Output_lane).GetProperty(MovementDisplayInfo.Property_arrowcolor_vehicle)
                                                             .GetValue(laneOutput);

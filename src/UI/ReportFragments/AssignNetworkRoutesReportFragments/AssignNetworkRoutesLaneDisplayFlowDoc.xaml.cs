@@ -364,7 +364,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
             {
                 foreach (var lane in siteLeg.LegItems.OfType<SiteLane>())
                 {
-                    if (lane.LegItemType == enumSILegItemTypes.vehicular)
+                    if (lane.LegItemType == enumSILegItemTypes.Lane)
                     {
                         // With the maximum flow route option, a leg is coloured only if an
                         // included route enters this site from that leg's orientation; other

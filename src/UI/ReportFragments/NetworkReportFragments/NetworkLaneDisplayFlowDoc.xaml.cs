@@ -311,10 +311,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             foreach (var leg in layout.SiteLegs)
                 foreach (SiteLane lane in leg.LegItems.OfType<SiteLane>())
                 {
-                    if (lane.LegItemType == enumSILegItemTypes.Lane && lane.LaneOutput != null)
+                    if (lane.LegItemType == enumSILegItemTypes.Lane)
                     {
                         // Reflection by property name: the name must exist on Output_lane and
-                        // return a SolidColorBrush; lanes without outputs (exit lanes) stay white.
+                        // return a SolidColorBrush, and LaneOutput must be non-null, or this
+                        // throws.
                         var brush = (SolidColorBrush)typeof(Output_lane).GetProperty(MovementDisplayInfo.Property_arrowcolor_vehicle).GetValue(lane.LaneOutput);
                         lane.OverrideColour = brush.Color;
 
