@@ -157,9 +157,8 @@ namespace AlroVex.SI.UI.Reports
             }
             else if (fragmentID.ToString().StartsWith("305"))
             {
-                // Lane displays are keyed by the user settings Id: 30501 gives -1000 + 30501 -
-                // 20200 = 9301, and 30502 gives 9302.
-                var laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == -1000 + fragmentID - 20200);
+                // The last two digits are the lane display id: 30504 gives lane display 4.
+                var laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == fragmentID % 100);
 
                 if (laneDisplay == null) { return; }
 

@@ -272,7 +272,7 @@ internal static partial class ReportCommon
 				}
 			case 305:
 				{
-					Options_LaneDisplay laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == -1000 + fragmentID - 20200);
+					Options_LaneDisplay laneDisplay = UserSettingsManager.SortedOptions_LaneDisplays.SingleOrDefault(o => o.LaneDisplay_id == fragmentID % 100);
 					if (laneDisplay == null)
 						return;
 					AddAssignRouteFragment(new AssignRouteLaneDisplayFlowDoc { MovementDisplayInfo = laneDisplay.ResMovDisplay },
