@@ -418,6 +418,19 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The scenario of the network's own input (Calculated: each network site with its site's
+        /// selected scenario), analysed until another is chosen.
+        /// </summary>
+        public void CreateDefaultScenario()
+        {
+            if (Scenarios.Any())
+                return;
+            NetworkScenario scenario = CreateNetworkScenario("Default", enumSIIDSuffixOptions.Number);
+            scenario.VolumeType = enumSINetworkScenarioVolumeTypes.Calculated;
+            scenario.Analyse = true;
+        }
+
+        /// <summary>
         /// A new scenario with a site scenario for each network site (the site's selected one).
         /// </summary>
         public NetworkScenario CreateNetworkScenario(string name, enumSIIDSuffixOptions idSuffixOption)

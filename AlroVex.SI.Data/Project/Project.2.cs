@@ -631,6 +631,7 @@ namespace AlroVex.SI.Data
             };
             network.SetDefaultValuesFromModel();
             network.InitialiseCreatedModifiedInfo();
+            network.CreateDefaultScenario();
             PlaceNetwork(network, folder, null);
             RaiseProjectEvent(enumSIProjectEventType.NetworkCreate, network.Name, network.Position, network);
         }

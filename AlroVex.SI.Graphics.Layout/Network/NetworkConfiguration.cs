@@ -306,7 +306,11 @@ namespace AlroVex.SI.Graphics.Layout.Network
             CCGsToDeleteOnSave.Clear();
 
             foreach (NetworkSite networkSite in Network.NetworkSites.Where(ns => !Sites.Any(s => s.Site == ns.Site)).ToList())
+            {
+                foreach (NetworkSiteScenario siteScenario in Network.Scenarios.SelectMany(s => s.NetworkSiteScenarios).Where(s => s.NetworkSite == networkSite).ToList())
+                    siteScenario.NetworkScenario = null;
                 networkSite.Network = null;
+            }
 
             foreach (NetworkConfigurationSite configurationSite in Sites)
             {

@@ -96,6 +96,7 @@ namespace AlroVex.SI.Convert.SIP
 
             // Created and modified info is started fresh rather than copied.
             newNetwork.InitialiseCreatedModifiedInfo();
+            newNetwork.CreateDefaultScenario();
 
             newNetwork.Practical_cycle_rounding_applied = true;
 

@@ -503,15 +503,15 @@ namespace AlroVex.SI.UI.Controls {
 						if (IsNetworkDisplay) {
 							bHasUserSpecifiedCapacityAdj =
 							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
-								?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
-								?.SelectedVolumeBin)
+								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)
+								.SelectedVolumeBin)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 						}
 						else { 
 							// Outside the network display, the volume bin comes from the network's
 							// selected scenario rather than the display's scenario. Only the first
 							// movement class in the list is checked against it.
-							var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin;
+							var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin;
 
 							var MvODMCsFromVolumeBin = allOutputMovVehODMCs.First().RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin);
 
@@ -807,7 +807,7 @@ namespace AlroVex.SI.UI.Controls {
 						// list passes null to the converter.
 						if (allOutputMovVehODMCs == null || allOutputMovVehODMCs.All(o => o.MovVehODMC.Volume == 0))
 						{
-							var volumeBin = Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite)?.SelectedVolumeBin;
+							var volumeBin = Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite).SelectedVolumeBin;
 
 							exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
 							  (new object[] { allOutputMovVehODMCs?.FirstOrDefault()?.RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin), colourPropertyName },
@@ -875,7 +875,7 @@ namespace AlroVex.SI.UI.Controls {
 					if (IsNetworkDisplay) {
 						bHasUserSpecifiedCapacityAdj =
 							RetrieveSiteMovVehODMCsFromVolumeBin(connection.NetworkLeg2.Leg.Site, Network.SelectedNetworkScenario
-								?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin)
+								.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin)
 							.Where(o => o.Flow_capconstr == 0F).Any();
 					}
 					else {

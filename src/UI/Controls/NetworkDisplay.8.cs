@@ -446,7 +446,7 @@ namespace AlroVex.SI.UI.Controls
 						{
 							// The volume bin of the site's selected scenario is used when one
 							// exists. Without one, volumes are read from the OD class data itself.
-							var volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite)?.SelectedVolumeBin;
+							var volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite).SelectedVolumeBin;
 							if (!drawLinks)
 							{
 								nodeLink.IsTextButton = false;

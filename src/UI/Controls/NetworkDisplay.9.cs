@@ -149,7 +149,7 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
             {
                 // A selected volume bin supplies site-specific volumes. Without one, the volumes
                 // stored on the movements are used.
-                SiteVolumeBin volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite)?.SelectedVolumeBin;
+                SiteVolumeBin volumeBin = networkLeg.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(networkLeg.NetworkSite).SelectedVolumeBin;
 
                 if (MCClass == 0)
                 {

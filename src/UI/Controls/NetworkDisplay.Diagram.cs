@@ -270,7 +270,7 @@ public partial class NetworkDisplay : SimpleDisplay
                         // Input values come from the volume bin selected in the current scenario
                         // for the site that owns the second leg. Without a bin, the volumes stored
                         // on the movements themselves are summed.
-                        var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin;
+                        var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite).SelectedVolumeBin;
                         if (MCClass == 0)
                         {
                             if (volumeBin != null)
@@ -341,7 +341,7 @@ public partial class NetworkDisplay : SimpleDisplay
                     {
                         // The exit volumes use the scenario of the site that owns the first leg,
                         // which may differ from the approach site.
-                        var volumeBin = connection.NetworkLeg1.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite)?.SelectedVolumeBin;
+                        var volumeBin = connection.NetworkLeg1.NetworkSite.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(connection.NetworkLeg1.NetworkSite).SelectedVolumeBin;
                         if (MCClass == 0)
                         {
                             if (volumeBin != null)

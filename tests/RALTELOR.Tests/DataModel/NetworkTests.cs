@@ -103,6 +103,50 @@ namespace RALTELOR.Tests.DataModel
             return network;
         }
 
+        /// <summary>
+        /// A network made with New and the shipped template's network, added as the template
+        /// dialog adds it, analyse their default scenario, which gives each network site (also one
+        /// added afterwards) its site's scenario after save and reopen, so the network site
+        /// movement display reads its volume set off it once the network is processed.
+        /// </summary>
+        [Fact]
+        public void ANewAndTheTemplateNetworkGiveEachSiteItsSitesScenarioThroughTheirDefaultScenario()
+        {
+            Project project = _db.CurrentProject;
+            Site first = SiteNamed("First St"), second = SiteNamed("Second St");
+            first.CreateDefaultScenario();
+            second.CreateDefaultScenario();
+            project.AddNewNetwork(null, null);
+            Network network = project.AllNetworks.Single();
+            network.AddNetworkSite(new NetworkSite(first, null));
+            string template = Path.Combine(_folder, "template.sip");
+            File.Copy(Path.Combine(SIResourceManager.ResourceDatabaseFolder, SIResourceManager.RepositoryNetworks.First().File_path), template);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(template, false))
+            {
+                Network source = db.CurrentProject.AllNetworks.Single();
+                Site site = source.NetworkSites.Single().Site, clone = site.Clone(null);
+                project.AddExternalSite(clone, site.Model, 1, project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
+                project.AddExternalNetwork(source.CloneWithSites(new Dictionary<Site, Site> { [site] = clone }, false, false, false, null), source.Model, 1, null, 1);
+            }
+            foreach (Network each in project.AllNetworks)
+                each.AddNetworkSite(new NetworkSite(second, null));
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                Assert.Equal(2, reopened.CurrentProject.AllNetworks.Count());
+                foreach (Network each in reopened.CurrentProject.AllNetworks)
+                {
+                    NetworkScenario scenario = each.SelectedNetworkScenario;
+                    Assert.Equal((0, true, enumSINetworkScenarioVolumeTypes.Calculated), (scenario.Position, scenario.Analyse, scenario.VolumeType));
+                    Assert.All(each.NetworkSites, ns => Assert.Same(Assert.IsType<SiteScenario>(ns.Site.SelectedSiteScenario), scenario.GetSiteScenarioByNetworkSite(ns)));
+                    new NetworkEngine().Process(each);
+                    Assert.All(each.NetworkSites, ns => Assert.Null(ns.SiteOutputset.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(ns).SelectedVolumeBin));
+                }
+            }
+        }
+
         [Fact]
         public void ANetworkWithAConnectionAndARouteIsReadBackOnReopen()
         {
