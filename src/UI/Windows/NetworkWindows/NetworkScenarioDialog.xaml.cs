@@ -311,8 +311,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 foreach (NetworkScenario networkScenario1 in Network.SortedNetworkScenarios)
                     ValidatedIDBox.NetworkScenarioIDsCollection.Add(networkScenario1.ID);
             }
-            // This assumes SelectedNetworkScenario was set before Loaded, by
-            // NetworkPropertyChanged or just above; a null value throws here.
+            // SelectedNetworkScenario was set before Loaded, by NetworkPropertyChanged or just
+            // above (every network has its default scenario).
             if (SelectedNetworkScenario.VolumeType == enumSINetworkScenarioVolumeTypes.Custom)
                 SelectedCustomScenario = SelectedNetworkScenario;
             else
