@@ -2152,6 +2152,7 @@ namespace AlroVex.SI.Resources
         LaneBlockage = 27,
         LaneBlockageCapacityReduction = 28,
         mMovementDisplayFlow29_Approaches_ApproachResults_CapacityConstrained = 29,
+        mMovementDisplayFlow31_LaneChanges_CapacityConstrained = 31,
         SignalCoordination = 32,
         mMovementDisplayFlow33_ApproachFlows_MovementResults_CapacityConstrained = 33,
         mMovementDisplayFlow34_ApproachFlows_LaneResults_CapacityConstrained = 34,

@@ -92,6 +92,20 @@ namespace AlroVex.SI.Data
             get { return Outputset == null ? Enumerable.Empty<Output_movement_vehicle_od>() : Outputset.Output_movement_vehicle_ods_exists.Where(o => o.Entity.Origin == Entity.Orientation).ToList(); }
         }
 
+        /// <summary>
+        /// The ratio of the leg's speed to its desired speed (in the site or network), as its
+        /// movements give theirs; the route (first value, if any) does not change the leg's ratio.
+        /// </summary>
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
+        public float SpeedEfficiencyRatioRoute(params object[] values)
+        {
+            return SpeedEfficiency;
+        }
+
         #region Colours
 
         /// <summary>

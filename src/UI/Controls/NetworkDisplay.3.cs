@@ -100,6 +100,13 @@ namespace AlroVex.SI.UI.Controls {
 						RouteSummaryOptionClass = (int) Network.MultiRoutesSummaryOption;
 				}
 			
+			// The outputs the cases below read, as the arrows below take them: each leg's output, the
+			// movement entering by the first leg where it is the leg's only one, and its class row.
+			leg1Output = (AssignScheme != null ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg1.NetworkSite) : connection.NetworkLeg1.NetworkSite.SiteOutputset)?.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg1.Leg);
+			leg2Output = (AssignScheme != null ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg2.NetworkSite) : connection.NetworkLeg2.NetworkSite.SiteOutputset)?.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg2.Leg);
+			movVehOD1Output = leg1Output?.Output_movement_vehicle_ods_exists.Count() == 1 ? leg1Output.Output_movement_vehicle_ods_exists.First() : null;
+			movementODMCOutput = movVehOD1Output?.ExistingOutputMovVehODMCs.FirstOrDefault(o => o.MC_class == MCClass);
+
 			// Movement display ids select the result shown on the arrows. This switch only sets
 			// labels, text buttons and, for some ids, colours; the assembly block below then sets
 			// the text, stroke and thickness it needs.
@@ -112,16 +119,12 @@ namespace AlroVex.SI.UI.Controls {
 							approachLinkControl.Text = "NA (TWSC)";
 						else {
 							if (isMovementDisplay) {
-								leg1Output = (connection.NetworkLeg1.NetworkSite.SiteOutputset != null)
-									? connection.NetworkLeg1.NetworkSite.SiteOutputset.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg1.Leg)
-									: null;
-
 								allOutputMovVehODMCs = leg1Output.Outputset.Output_movement_vehicle_ods_exists
 									.SelectMany(o => o.ExistingOutputMovVehODMCs)
-									.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
+									.Where(o => o.Output_movement_vehicle_od.Leg1 == leg1Output.Leg);
 
 								approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { (Output_movement_vehicle_od_mc) movementODMCOutput, colourPropertyName },
+								  (new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -136,16 +139,12 @@ namespace AlroVex.SI.UI.Controls {
 						}
 						else {
 							if (isMovementDisplay) {
-								leg2Output = (connection.NetworkLeg2.NetworkSite.SiteOutputset != null)
-									? connection.NetworkLeg2.NetworkSite.SiteOutputset.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg2.Leg)
-									: null;
-
 								allOutputMovVehODMCs = leg2Output.Outputset.Output_movement_vehicle_ods_exists
 									.SelectMany(o => o.ExistingOutputMovVehODMCs)
-									.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
+									.Where(o => o.Output_movement_vehicle_od.Leg1 == leg2Output.Leg);
 
 								exitLinkControl.Stroke = (Brush)(exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { (Output_movement_vehicle_od_mc) movementODMCOutput, colourPropertyName },
+								  (new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -161,13 +160,9 @@ namespace AlroVex.SI.UI.Controls {
 							approachLinkControl.Text = "NA (TWSC)";
 						else {
 							if (isMovementDisplay) {
-								leg1Output = (connection.NetworkLeg1.NetworkSite.SiteOutputset != null)
-									? connection.NetworkLeg1.NetworkSite.SiteOutputset.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg1.Leg)
-									: null;
-
 								// The site control type is shown as the label; an undefined type,
-								// or no matching movement, shows "-".
-								Output_movement_vehicle_od movementOutput = leg1Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD1Output.Origin && o.Destination == movVehOD1Output.Destination);
+								// or no single movement entering by the leg, shows "-".
+								Output_movement_vehicle_od movementOutput = leg1Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD1Output?.Origin && o.Destination == movVehOD1Output?.Destination);
 
 								approachLinkControl.Text = (movementOutput == null)
 								  ? "-"
@@ -186,11 +181,7 @@ namespace AlroVex.SI.UI.Controls {
 						}
 						else {
 							if (isMovementDisplay) {
-								leg2Output = (connection.NetworkLeg2.NetworkSite.SiteOutputset != null)
-									? connection.NetworkLeg2.NetworkSite.SiteOutputset.Output_legs.SingleOrDefault(o => o.Leg == connection.NetworkLeg2.Leg)
-									: null;
-
-								Output_movement_vehicle_od movementOutput = leg2Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD2Output.Origin && o.Destination == movVehOD2Output.Destination);
+								Output_movement_vehicle_od movementOutput = leg2Output.Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(o => o.Origin == movVehOD2Output?.Origin && o.Destination == movVehOD2Output?.Destination);
 
 								exitLinkControl.Text = (movementOutput == null)
 								  ? "-"
@@ -229,11 +220,11 @@ namespace AlroVex.SI.UI.Controls {
 				case 9:
 					if (isMovementDisplay) {
 						approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-						  (new object[] { movVehOD1Output, colourPropertyName },
+						  (new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 
 						exitLinkControl.Stroke = (Brush)(exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-						  (new object[] { movVehOD2Output, colourPropertyName },
+						  (new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 					else {
@@ -245,7 +236,7 @@ namespace AlroVex.SI.UI.Controls {
 					if (connection.NetworkLeg1.Leg.Orientation == enumSILegOrientations.West) {
 						allOutputMovVehODMCs = leg1Output.Outputset.Output_movement_vehicle_ods_exists
 							.SelectMany(o => o.ExistingOutputMovVehODMCs)
-							.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
+							.Where(o => o.Output_movement_vehicle_od.Leg1 == leg1Output.Leg);
 
 						// A movement whose classes all have zero volume is labelled "NA" on the NA
 						// display or "0" on the OD display, and is a text button either way.
@@ -261,7 +252,7 @@ namespace AlroVex.SI.UI.Controls {
 					else {
 						allOutputMovVehODMCs = leg2Output.Outputset.Output_movement_vehicle_ods_exists
 							.SelectMany(o => o.ExistingOutputMovVehODMCs)
-							.Where(o => o.Output_movement_vehicle_od == ((Output_movement_vehicle_od_mc) movementODMCOutput).Output_movement_vehicle_od);
+							.Where(o => o.Output_movement_vehicle_od.Leg1 == leg2Output.Leg);
 
 						if (allOutputMovVehODMCs.All(o => o.MovVehODMC.Volume == 0)) {
 							if (IsNADisplay)
@@ -510,14 +501,15 @@ namespace AlroVex.SI.UI.Controls {
 						else { 
 							// Outside the network display, the volume bin comes from the network's
 							// selected scenario rather than the display's scenario. Only the first
-							// movement class in the list is checked against it.
+							// movement class in the list is checked against it (its own volume
+							// without a bin); a leg without movements has none.
 							var volumeBin = connection.NetworkLeg2.NetworkSite.Network.SelectedNetworkScenario?.GetSiteScenarioByNetworkSite(connection.NetworkLeg2.NetworkSite)?.SelectedVolumeBin;
 
-							var MvODMCsFromVolumeBin = allOutputMovVehODMCs.First().RetrieveSiteVolumeMovVehODMCFromVolumeBin(volumeBin);
+							var MvODMCsFromVolumeBin = allOutputMovVehODMCs.FirstOrDefault()?.MovVehODMC;
 
 							// The flag needs both a zero volume in the bin and an assignment
 							// scheme that does not apply the minimum site movement demand.
-							bHasUserSpecifiedCapacityAdj = (MvODMCsFromVolumeBin.Volume == 0) && bHasHighFlowRatio;
+							bHasUserSpecifiedCapacityAdj = (MvODMCsFromVolumeBin?.GetVolume(volumeBin) == 0) && bHasHighFlowRatio;
 						}
 					}
 				}

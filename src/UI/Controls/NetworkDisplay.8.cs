@@ -677,7 +677,7 @@ namespace AlroVex.SI.UI.Controls
 			{
 				Output_movement_vehicle_od routeOutput = AssignScheme.GetNetworkSiteOutputset(connection.NetworkSite)?.Output_movement_vehicle_ods.SingleOrDefault(od => od.Origin == routeSite.Origin && od.Destination == routeSite.Destination);
 				if (routeOutput != null)
-					exitLink.Stroke = (Brush)MovementArrowColorConverter.Convert(new object[] { routeOutput, colourPropertyName }, typeof(float), null, CultureInfo.CurrentCulture);
+					exitLink.Stroke = (Brush)MovementArrowColorConverter.Convert(new object[] { routeOutput, colourPropertyName, MCClass }, typeof(float), null, CultureInfo.CurrentCulture);
 			}
 
 			Children.Add(approachLink);

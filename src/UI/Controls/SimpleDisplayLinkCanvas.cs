@@ -973,7 +973,7 @@ namespace AlroVex.SI.UI.Controls
             // Only the Net_inflow mode with non-zero numeric text makes the flow arrow visible.
             // Nothing here hides it again.
             if (parentDisplay.MovementDisplayInfo.Property_arrowtext_vehicle.Equals("Net_inflow") &&
-                Text != null && !Text.Equals("NA") && int.Parse(Text) != 0)
+                Text != null && !Text.Equals("NA") && int.TryParse(Text, out int netInflow) && netInflow != 0)
             {
                 FlowArrow.Visibility = Visibility.Visible;
             }

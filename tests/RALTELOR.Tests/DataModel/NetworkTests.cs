@@ -188,6 +188,24 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ANetworksDisplaysFindTheFiguresTheyPrintOnTheOutputsOfItsLinks()
+        {
+            Network network = BuildCorridor();
+            new NetworkEngine().Process(network);
+
+            // The Speed Efficiency display prints the ratio off each leg's output, by name as the
+            // display's converters read it (its route form given the route).
+            foreach (Output_leg leg in network.NetworkSites.SelectMany(ns => ns.SiteOutputset.Output_legs))
+            {
+                Assert.Equal(leg.SpeedEfficiency, typeof(Output_leg).GetProperty("SpeedEfficiencyRatioSiteOrNetwork").GetValue(leg));
+                Assert.Equal(leg.SpeedEfficiency, typeof(Output_leg).GetMethod("SpeedEfficiencyRatioRoute").Invoke(leg, new object[] { new object[] { leg, "SpeedEfficiencyRatioRoute", network.Routes.Single() } }));
+            }
+            // The Midblock, Lane Changes, Lane Flows and Network Flows pages name the figure of
+            // their link arrows.
+            Assert.All(new[] { 29, 31, 33, 34 }, id => Assert.NotNull(SIResourceManager.ResMovementDisplays.Single(d => d.Movementdisplay_id == id).Property_arrowtext_vehicle));
+        }
+
+        [Fact]
         public void ASiteAndAGroupSetToNoInNetworkTimingStayNoAfterReopenAndRunUncoordinated()
         {
             // Network Timing's two Coordinated combos store the Tag of the item picked; the dialog
