@@ -39,11 +39,6 @@ namespace AlroVex.SI.Data
             get { return OutputColours.LevelOfServiceText(Level_of_service); }
         }
 
-        public float SpeedEfficiencyRatioSiteOrNetwork
-        {
-            get { return SpeedEfficiency; }
-        }
-
         /// <summary>
         /// True when the level of service is worse than the target of the network.
         /// </summary>
@@ -95,6 +90,20 @@ namespace AlroVex.SI.Data
         public IEnumerable<Output_movement_vehicle_od> Output_movement_vehicle_ods_exists
         {
             get { return Outputset == null ? Enumerable.Empty<Output_movement_vehicle_od>() : Outputset.Output_movement_vehicle_ods_exists.Where(o => o.Entity.Origin == Entity.Orientation).ToList(); }
+        }
+
+        /// <summary>
+        /// The ratio of the leg's speed to its desired speed (in the site or network), as its
+        /// movements give theirs; the route (first value, if any) does not change the leg's ratio.
+        /// </summary>
+        public float SpeedEfficiencyRatioSiteOrNetwork
+        {
+            get { return SpeedEfficiency; }
+        }
+
+        public float SpeedEfficiencyRatioRoute(params object[] values)
+        {
+            return SpeedEfficiency;
         }
 
         #region Colours
