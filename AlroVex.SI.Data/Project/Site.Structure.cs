@@ -341,7 +341,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Makes sure every movement has one class record for each movement class of the site, and
-        /// numbers the movements (their display IDs) leg by leg.
+        /// numbers the movements (their display IDs) leg by leg; a crossing with no ID takes its
+        /// leg's number (P1 on the first leg), the diagonal crossing PD.
         /// </summary>
         public void ResetMovVehODMC()
         {
@@ -355,6 +356,8 @@ namespace AlroVex.SI.Data
             int number = 1;
             foreach (Movement_vehicle_od od in SortedMovVehODs.Where(m => m.IsPossible))
                 od.Display_od_id = (number++).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            foreach (Movement_ped ped in Movement_peds.Where(p => string.IsNullOrEmpty(p.Display_id)))
+                ped.Display_id = "P" + (ped.Type == Movement_ped.TypeDiagonal ? "D" : Legs.FirstOrDefault(l => l.Orientation == ped.Origin)?.LegNumber.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         #endregion
@@ -390,8 +393,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The diagonal crossing of the site (a signalised site gets one the first time it is
-        /// asked).
+        /// The diagonal crossing of the site (a signalised site gets one, ID PD, the first time it
+        /// is asked).
         /// </summary>
         public Movement_ped MovementPedDiagonalCrossing
         {
@@ -400,7 +403,7 @@ namespace AlroVex.SI.Data
                 Movement_ped diagonal = Movement_peds.FirstOrDefault(m => m.Type == Movement_ped.TypeDiagonal);
                 if (diagonal == null && IsSignals)
                 {
-                    diagonal = new Movement_ped(Model, Movement_ped.TypeDiagonal, default(enumSILegOrientations), 0, false, 0, false);
+                    diagonal = new Movement_ped(Model, Movement_ped.TypeDiagonal, default(enumSILegOrientations), 0, false, 0, false) { Display_id = "PD" };
                     AddMovement_ped(diagonal);
                 }
                 return diagonal;
