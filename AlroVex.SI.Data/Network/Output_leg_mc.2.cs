@@ -52,6 +52,11 @@ namespace AlroVex.SI.Data
             get { return SpeedEfficiency; }
         }
 
+        public float SpeedEfficiencyRatioRoute(params object[] values)
+        {
+            return SpeedEfficiency;
+        }
+
         /// <summary>
         /// The class's totals on the leg: the sums of its rows of the movements entering by the leg
         /// (the averages weighted by their flows).

@@ -683,6 +683,8 @@ namespace AlroVex.SI.UI.Controls {
 						approachLinkControl.IsTextButton = true;
 					}
 
+					SetInternalLinkControlText(approachLinkControl, exitLinkControl, movVehOD1Output, movVehOD2Output, leg1Output, leg2Output, connection, movementODMCOutput, allOutputMovVehODMCs?.FirstOrDefault());
+
 					// An off-route exit here is turned into a dummy arrow: base thickness, no text
 					// button, and an empty label unless it was already a dummy.
 					if (exitLinkControl.NotInRoute) {
@@ -789,7 +791,7 @@ namespace AlroVex.SI.UI.Controls {
 				}
 				else {
 					allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
-						? connection.NetworkLeg2.Leg.SortedExistingMovVehODs
+						? leg2Output.Output_movement_vehicle_ods_exists
 							.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
 						: null;
 

@@ -316,7 +316,7 @@ namespace AlroVex.SI.UI.Controls
 								if (Routes.Count() == 1)
 								{
 									movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.Origin == routeNwSite.Origin && mc.Output_movement_vehicle_od.Destination == routeNwSite.Destination);
-									movement2Output = ((Output_movement_vehicle_od_mc)movementODMCOutput).Output_movement_vehicle_od;
+									movement2Output = ((Output_leg)movement2Output).Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(od => od.Origin == routeNwSite.Origin && od.Destination == routeNwSite.Destination);
 								}
 								else
 								{
@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.Controls
 									if (localDestinations.All(l => l == localDestinations.First()))
 									{
 										movementODMCOutput = mcOutputs.FirstOrDefault(mc => mc.Output_movement_vehicle_od.Origin == routeNwSite.Origin && mc.Output_movement_vehicle_od.Destination == routeNwSite.Destination);
-										movement2Output = ((Output_movement_vehicle_od_mc)movementODMCOutput).Output_movement_vehicle_od;
+										movement2Output = ((Output_leg)movement2Output).Outputset.Output_movement_vehicle_ods_exists.FirstOrDefault(od => od.Origin == routeNwSite.Origin && od.Destination == routeNwSite.Destination);
 									}
 									else
 									{

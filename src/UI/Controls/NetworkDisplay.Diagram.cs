@@ -22,8 +22,11 @@ public partial class NetworkDisplay : SimpleDisplay
         MovementDisplayArrowColorConverter arrowColorConverter = new MovementDisplayArrowColorConverter();
         SpeedEfficiencyArrowColorConverter speedConverter = new SpeedEfficiencyArrowColorConverter();
 
-        // Every property returns here when either output is missing, including
+        // A leg without a single movement gives its leg's output, as its arrow colour does. Every
+        // property returns here when either output is still missing, including
         // "Approach_distance", which does not read them. The links then keep their previous text.
+        movement1Output ??= leg1Output;
+        movement2Output ??= leg2Output;
         if (movement1Output == null || movement2Output == null)
             return;
 
@@ -194,25 +197,24 @@ public partial class NetworkDisplay : SimpleDisplay
             case "Lane_change":
                 if (!approachLinkControl.NotInRoute)
                 {
-                    // For this property, both outputs are expected to be Output_leg, and the casts
-                    // fail otherwise.
+                    // This property reads the legs' outputs.
                     if (MCClass == 0)
-                        approachLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement2Output).Total_lane_changes);
+                        approachLinkControl.Text = string.Format("{0:F0}", leg2Output.Total_lane_changes);
                     else
                     {
                         // SingleOrDefault throws if a leg holds two rows for the same class, and
                         // yields null when there are none. A null row is then shown as 0.
-                        Output_leg_mc mc = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
+                        Output_leg_mc mc = leg2Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
                         approachLinkControl.Text = string.Format("{0:F0}", (float?)mc?.Total_lane_changes ?? 0);
                     }
                 }
                 if (!exitLinkControl.NotInRoute)
                 {
                     if (MCClass == 0)
-                        exitLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement1Output).Total_lane_changes);
+                        exitLinkControl.Text = string.Format("{0:F0}", leg1Output.Total_lane_changes);
                     else
                     {
-                        Output_leg_mc mc = ((Output_leg)movement1Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
+                        Output_leg_mc mc = leg1Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
                         exitLinkControl.Text = string.Format("{0:F0}", (float?)mc?.Total_lane_changes ?? 0);
                     }
                 }
@@ -222,20 +224,20 @@ public partial class NetworkDisplay : SimpleDisplay
                 if (!approachLinkControl.NotInRoute)
                 {
                     if (MCClass == 0)
-                        approachLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement2Output).Flow_total_capconstr);
+                        approachLinkControl.Text = string.Format("{0:F0}", leg2Output.Flow_total_capconstr);
                     else
                     {
-                        Output_leg_mc l = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
+                        Output_leg_mc l = leg2Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
                         approachLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
                     }
                 }
                 if (!exitLinkControl.NotInRoute)
                 {
                     if (MCClass == 0)
-                        exitLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement1Output).Flow_total_capconstr);
+                        exitLinkControl.Text = string.Format("{0:F0}", leg1Output.Flow_total_capconstr);
                     else
                     {
-                        Output_leg_mc l = ((Output_leg)movement1Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
+                        Output_leg_mc l = leg1Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
                         exitLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
                     }
                 }

@@ -269,11 +269,14 @@ namespace RALTELOR.Tests.DataModel
             new NetworkEngine().Process(network);
 
             // The Speed Efficiency display prints the ratio off each leg's output, by name as the
-            // display's converters read it (its route form given the route).
+            // display's converters read it (its route form given the route), and on a class page
+            // off the leg's class record.
             foreach (Output_leg leg in network.NetworkSites.SelectMany(ns => ns.SiteOutputset.Output_legs))
             {
                 Assert.Equal(leg.SpeedEfficiency, typeof(Output_leg).GetProperty("SpeedEfficiencyRatioSiteOrNetwork").GetValue(leg));
                 Assert.Equal(leg.SpeedEfficiency, typeof(Output_leg).GetMethod("SpeedEfficiencyRatioRoute").Invoke(leg, new object[] { new object[] { leg, "SpeedEfficiencyRatioRoute", network.Routes.Single() } }));
+                foreach (Output_leg_mc mc in leg.CurrentVersionOutputLegMCs)
+                    Assert.Equal(mc.SpeedEfficiency, typeof(Output_leg_mc).GetMethod("SpeedEfficiencyRatioRoute").Invoke(mc, new object[] { new object[] { mc, "SpeedEfficiencyRatioRoute", network.Routes.Single() } }));
             }
             // The Midblock, Lane Changes, Lane Flows and Network Flows pages name the figure of
             // their link arrows.
