@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Controls
 					object movementODMCOutput = null;
 					if (movement2Output != null)
 					{
-						movementODMCOutput = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.FirstOrDefault(mc => mc.MC_class == 1);
+						movementODMCOutput = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.FirstOrDefault(mc => mc.MC_class == (MCClass == 0 ? 1 : MCClass));
 					}
 
 					// Display id 30 and input-data views keep the leg-level output. Otherwise the
@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.Controls
 								}
 								if (movement2Output != null)
 								{
-									movementODMCOutput = ((Output_movement_vehicle_od)movement2Output).ExistingOutputMovVehODMCs.FirstOrDefault(mc => mc.MC_class == 1);
+									movementODMCOutput = ((Output_movement_vehicle_od)movement2Output).ExistingOutputMovVehODMCs.FirstOrDefault(mc => mc.MC_class == (MCClass == 0 ? 1 : MCClass));
 								}
 							}
 							// Approaches are marked as in the route only under summary option 1,
