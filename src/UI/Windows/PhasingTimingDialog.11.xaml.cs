@@ -39,10 +39,10 @@ namespace AlroVex.SI.UI.Windows
 
             foreach (Phasemovement_vehicle phase_mov_veh in Site.SelectedSequenceForEditing.CurrentPhase.CurrentVersionPhaseMovementVehicles.Where(o => o.MC_class != Site.CurrentMC_forSequence.MC_class))
             {
-                // The source is the entry for the current movement class in the same phase; each
-                // other class is set to its Running value. If the phase has no entry for the
-                // current class, nothing changes.
-                Phasemovement_vehicle tmpMatchingMC = Site.SelectedSequenceForEditing.CurrentPhase.CurrentVersionPhaseMovementVehicles.FirstOrDefault(p => p.MC_class == Site.CurrentMC_forSequence.MC_class);
+                // The source is the same movement's entry for the current movement class in the
+                // same phase; each other class is set to its Running value. If the phase has no
+                // such entry, nothing changes.
+                Phasemovement_vehicle tmpMatchingMC = Site.SelectedSequenceForEditing.CurrentPhase.CurrentVersionPhaseMovementVehicles.FirstOrDefault(p => p.MC_class == Site.CurrentMC_forSequence.MC_class && p.Movement_vehicle_origin == phase_mov_veh.Movement_vehicle_origin && p.Movement_vehicle_destination == phase_mov_veh.Movement_vehicle_destination);
                 if (tmpMatchingMC == null)
                 {
                     continue;
