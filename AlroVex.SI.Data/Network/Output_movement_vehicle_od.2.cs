@@ -116,6 +116,14 @@ namespace AlroVex.SI.Data
             get { return SortedOutputApproachLanes.Any(l => l.QueueConstraintApplied); }
         }
 
+        /// <summary>
+        /// The blockage probability of the movement's approach, its leg's (0 without the leg's output).
+        /// </summary>
+        public float Prob_blockage
+        {
+            get { return Output_leg1 == null ? 0f : Output_leg1.Prob_blockage; }
+        }
+
         public float Queue_storage_ratio_max_back
         {
             get { return Queue_storage_ratio_avg; }

@@ -91,9 +91,10 @@ namespace AlroVex.SI.UI.Reports
             // lands here and the remaining digits pick the display.
             if (fragmentID.ToString().StartsWith("203"))
             {
-                // The movement display ID is the fragment ID minus 10, so fragment 20315 looks up
-                // display 20305. If no display matches, no section is added.
-                var _reportApproach = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == fragmentID - 10);
+                // The last two digits are the display id, as the ribbon numbers it 20300 plus the
+                // approach display: 20304 gives display 4. If no display matches, no section is
+                // added.
+                var _reportApproach = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == fragmentID % 100);
 
                 if (_reportApproach == null)
                 {
@@ -312,12 +313,11 @@ namespace AlroVex.SI.UI.Reports
                 // example 21305 gives 5.
                 int fragmentMovDisplayID = fragmentID % 100;
 
-                // Below 30 the number maps straight to the display ID, and from 30 up it maps to
-                // the next ID, so 21305 selects display 5 and 21330 selects display 31. The single
-                // & evaluates both operands, which has no side effects here. FirstOrDefault
+                // The number is the display ID, as the ribbon numbers it 21300 plus the movement
+                // display, so 21305 selects display 5 and 21335 display 35. FirstOrDefault
                 // returns the first match in settings order.
                 Options_MovementDisplay md = UserSettingsManager.Options_MovementDisplays
-                                                            .FirstOrDefault(o => (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID & fragmentMovDisplayID < 30) || (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID+1 & fragmentMovDisplayID >= 30));
+                                                            .FirstOrDefault(o => o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID);
 
                 if (md == null)
                 {

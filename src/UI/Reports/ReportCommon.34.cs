@@ -127,10 +127,10 @@ namespace AlroVex.SI.UI.Reports
             }
             else if (fragmentID.ToString().StartsWith("304"))
             {
-                // The display ID is taken from the fragment ID: 30401 gives 31 + 30401 - 30301 =
-                // 131, and 30402 gives 132. If no display matches, nothing is added, not even the
-                // heading.
-                var res_md = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == 31 + fragmentID - 30301);
+                // The last two digits are the display id, as the ribbon numbers it 30400 plus the
+                // approach display: 30404 gives display 4. If no display matches, nothing is
+                // added, not even the heading.
+                var res_md = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == fragmentID % 100);
 
                 if (res_md == null) { return; }
 
@@ -307,9 +307,9 @@ namespace AlroVex.SI.UI.Reports
             }
             else if (fragmentID.ToString().StartsWith("309"))
             {
-                // Movement displays from user settings are keyed by Id: 30901 gives -1000 + 30901
-                // - 30800 = -899, and 30902 gives -898.
-                var movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == -1000 + fragmentID - 30800);
+                // The last two digits are the movement display id, as the ribbon numbers it 30900
+                // plus the movement display: 30913 gives movement display 13.
+                var movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == fragmentID % 100);
 
                 if (movementDisplay == null) { return; }
 

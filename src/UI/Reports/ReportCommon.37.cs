@@ -177,7 +177,7 @@ internal static partial class ReportCommon
 				return;
 			case 203:
 				{
-					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == fragmentID - 10);
+					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(o => o.Movementdisplay_id == fragmentID % 100);
 					if (approachDisplay == null)
 						return;
 					AddAssignNetworkFragment(new AssignNetworkRoutesDisplayFlowDoc { MovementDisplayInfo = approachDisplay },
@@ -215,7 +215,7 @@ internal static partial class ReportCommon
 				{
 					int fragmentMovDisplayID = fragmentID % 100;
 					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays
-						.FirstOrDefault(o => (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID && fragmentMovDisplayID < 30) || (o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID + 1 && fragmentMovDisplayID >= 30));
+						.FirstOrDefault(o => o.ResMovDisplay.Movementdisplay_id == fragmentMovDisplayID);
 					if (movementDisplay == null)
 						return;
 					AddAssignNetworkFragment(new AssignNetworkRoutesDisplayFlowDoc { IsMovementDisplay = true, MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass },
@@ -263,7 +263,7 @@ internal static partial class ReportCommon
 				return;
 			case 304:
 				{
-					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == 31 + fragmentID - 30301);
+					Res_movementdisplay approachDisplay = SIResourceManager.ResMovementDisplays.SingleOrDefault(md => md.Movementdisplay_id == fragmentID % 100);
 					if (approachDisplay == null)
 						return;
 					AddAssignRouteFragment(new AssignRouteDisplayFlowDoc { MovementDisplayInfo = approachDisplay },
@@ -309,7 +309,7 @@ internal static partial class ReportCommon
 				}
 			case 309:
 				{
-					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == -1000 + fragmentID - 30800);
+					Options_MovementDisplay movementDisplay = UserSettingsManager.Options_MovementDisplays.SingleOrDefault(o => o.MovementDisplay_id == fragmentID % 100);
 					if (movementDisplay == null)
 						return;
 					AddAssignRouteFragment(new AssignRouteDisplayFlowDoc { IsMovementDisplay = true, MovementDisplayInfo = movementDisplay.ResMovDisplay, MCClass = mClass },

@@ -91,6 +91,25 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ARoutesBlockageProbabilityDisplayReadsItsFigureOffTheRoutesMovementAtEachSite()
+        {
+            // A route's display, by the model's summary option of a new route, labels each leg of a
+            // route site with the route's movement there, found by its origin and destination, and
+            // reads the figure off it by the display's name.
+            Network network = BuildCorridor();
+            Route route = network.Routes.Single();
+            route.RouteSummaryOption = 1;
+            new NetworkEngine().Process(network);
+            string name = SIResourceManager.ResMovementDisplays.Single(d => d.Movementdisplay_id == (int)enumSIResourcesMovementDisplays.BlockageProb).Property_arrowtext_vehicle;
+            foreach (RouteNwSite routeSite in route.RouteNwSites)
+            {
+                Output_movement_vehicle_od movement = routeSite.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.Single(o => o.Origin == routeSite.Origin && o.Destination == routeSite.Destination);
+                movement.Output_leg1.Prob_blockage = 0.25f;
+                Assert.Equal(0.25f, typeof(Output_movement_vehicle_od).GetProperty(name).GetValue(movement));
+            }
+        }
+
+        [Fact]
         public void CloneAndReverseNameIdentifyAndPlaceARouteAsACloneOfASiteAndARenamedRouteIsKeptOnReopen()
         {
             Network network = BuildCorridor();
