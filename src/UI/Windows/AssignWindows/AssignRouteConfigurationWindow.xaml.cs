@@ -135,9 +135,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     return;
                 }
 
-                // An internal connection must continue from the site the route last reached.
-                // Otherwise the click only refreshes the colours and is ignored.
-                if (exitConnectedLeg.ApproachConnectedLeg.NetworkSite != lastExitLeg.NetworkSite)
+                // An internal connection must continue from the site the route last reached (the
+                // clicked arrow leaves it). Otherwise the click only refreshes the colours and is ignored.
+                if (exitConnectedLeg.NetworkSite != lastExitLeg.NetworkSite)
                 {
                     UpdateColours();
                     return;
