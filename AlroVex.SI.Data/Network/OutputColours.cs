@@ -21,6 +21,21 @@ namespace AlroVex.SI.Data
         private const int Bands = 6;
 
         /// <summary>
+        /// The limits of the bands of each result the displays colour (ascending: upper limits;
+        /// descending, where high values are good: lower limits). A class of its own, so that
+        /// reading them draws no brush.
+        /// </summary>
+        internal static class BandLimits
+        {
+            internal static readonly float[] DegSatn = { 0.6f, 0.7f, 0.8f, 0.9f, 1.0f };
+            internal static readonly float[] Delay = { 10f, 20f, 35f, 55f, 80f };
+            internal static readonly float[] Proportion = { 0.2f, 0.4f, 0.6f, 0.8f, 1.0f };
+            internal static readonly float[] QueueStorage = { 0.5f, 0.7f, 0.85f, 1.0f, 1.2f };
+            internal static readonly float[] SpeedEfficiency = { 0.9f, 0.8f, 0.7f, 0.6f, 0.5f };
+            internal static readonly float[] PlatoonRatio = { 1.5f, 1.2f, 1.0f, 0.8f, 0.5f };
+        }
+
+        /// <summary>
         /// The colour of a level of service (1 = A ... 6 = F); none for 0 (not applicable).
         /// </summary>
         internal static Brush ByLevelOfService(int levelOfService)

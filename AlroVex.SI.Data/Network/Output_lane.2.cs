@@ -136,27 +136,27 @@ namespace AlroVex.SI.Data
 
         public Brush DegSatnColorCode
         {
-            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+            get { return OutputColours.ByBands(Deg_satn, OutputColours.BandLimits.DegSatn); }
         }
 
         public Brush ProportionQueuedColorCode
         {
-            get { return OutputColours.ByBands(Prop_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Prop_queued, OutputColours.BandLimits.Proportion); }
         }
 
         public Brush StopRateColorCode
         {
-            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
         public Brush QueueStorageratioMaxbackAvgColorCode
         {
-            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, OutputColours.BandLimits.QueueStorage); }
         }
 
         public Brush QueueStorageratioMaxbackPercentileColorCode
         {
-            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, OutputColours.BandLimits.QueueStorage); }
         }
 
         #endregion

@@ -123,37 +123,37 @@ namespace AlroVex.SI.Data
 
         public Brush DegSatnColorCode
         {
-            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+            get { return OutputColours.ByBands(Deg_satn, OutputColours.BandLimits.DegSatn); }
         }
 
         public Brush DelayControlAverageColorCode
         {
-            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+            get { return OutputColours.ByBands(Delay_control_average, OutputColours.BandLimits.Delay); }
         }
 
         public Brush ProportionQueuedColorCode
         {
-            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Proportion_queued, OutputColours.BandLimits.Proportion); }
         }
 
         public Brush StopRateColorCode
         {
-            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
         public Brush QueueStorageratioMaxbackAvgColorCode
         {
-            get { return OutputColours.ByBands(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.ByBands(Queue_storage_ratio_avg, OutputColours.BandLimits.QueueStorage); }
         }
 
         public Brush QueueStorageratioMaxbackPercentileColorCode
         {
-            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.ByBands(Queue_storage_ratio_percentile, OutputColours.BandLimits.QueueStorage); }
         }
 
         public Brush TravelSpeedColorCode
         {
-            get { return OutputColours.ByBandsDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f); }
+            get { return OutputColours.ByBandsDescending(SpeedEfficiency, OutputColours.BandLimits.SpeedEfficiency); }
         }
 
         public Brush TravelSpeedColorCodeSiteOrNetwork(params object[] values)
@@ -176,37 +176,37 @@ namespace AlroVex.SI.Data
 
         public int DegSatnLineThickness
         {
-            get { return OutputColours.Band(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+            get { return OutputColours.Band(Deg_satn, OutputColours.BandLimits.DegSatn); }
         }
 
         public int DelayControlAverageLineThickness
         {
-            get { return OutputColours.Band(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+            get { return OutputColours.Band(Delay_control_average, OutputColours.BandLimits.Delay); }
         }
 
         public int ProportionQueuedLineThickness
         {
-            get { return OutputColours.Band(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.Band(Proportion_queued, OutputColours.BandLimits.Proportion); }
         }
 
         public int StopRateLineThickness
         {
-            get { return OutputColours.Band(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.Band(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
         public int QueueStorageratioMaxbackAvgLineThickness
         {
-            get { return OutputColours.Band(Queue_storage_ratio_avg, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.Band(Queue_storage_ratio_avg, OutputColours.BandLimits.QueueStorage); }
         }
 
         public int QueueStorageratioMaxbackPercentileLineThickness
         {
-            get { return OutputColours.Band(Queue_storage_ratio_percentile, 0.5f, 0.7f, 0.85f, 1.0f, 1.2f); }
+            get { return OutputColours.Band(Queue_storage_ratio_percentile, OutputColours.BandLimits.QueueStorage); }
         }
 
         public int TravelSpeedLineThickness
         {
-            get { return OutputColours.BandDescending(SpeedEfficiency, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f); }
+            get { return OutputColours.BandDescending(SpeedEfficiency, OutputColours.BandLimits.SpeedEfficiency); }
         }
 
         public int TravelSpeedLineThicknessSiteOrNetwork(params object[] values)

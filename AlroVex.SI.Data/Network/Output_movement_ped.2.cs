@@ -43,22 +43,22 @@ namespace AlroVex.SI.Data
 
         public Brush DegSatnColorCode
         {
-            get { return OutputColours.ByBands(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+            get { return OutputColours.ByBands(Deg_satn, OutputColours.BandLimits.DegSatn); }
         }
 
         public Brush DelayControlAverageColorCode
         {
-            get { return OutputColours.ByBands(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+            get { return OutputColours.ByBands(Delay_control_average, OutputColours.BandLimits.Delay); }
         }
 
         public Brush ProportionQueuedColorCode
         {
-            get { return OutputColours.ByBands(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Proportion_queued, OutputColours.BandLimits.Proportion); }
         }
 
         public Brush StopRateColorCode
         {
-            get { return OutputColours.ByBands(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.ByBands(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
         /// <summary>
@@ -71,22 +71,22 @@ namespace AlroVex.SI.Data
 
         public int DegSatnLineThickness
         {
-            get { return OutputColours.Band(Deg_satn, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f); }
+            get { return OutputColours.Band(Deg_satn, OutputColours.BandLimits.DegSatn); }
         }
 
         public int DelayControlAverageLineThickness
         {
-            get { return OutputColours.Band(Delay_control_average, 10f, 20f, 35f, 55f, 80f); }
+            get { return OutputColours.Band(Delay_control_average, OutputColours.BandLimits.Delay); }
         }
 
         public int ProportionQueuedLineThickness
         {
-            get { return OutputColours.Band(Proportion_queued, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.Band(Proportion_queued, OutputColours.BandLimits.Proportion); }
         }
 
         public int StopRateLineThickness
         {
-            get { return OutputColours.Band(Stop_rate, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f); }
+            get { return OutputColours.Band(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
         /// <summary>

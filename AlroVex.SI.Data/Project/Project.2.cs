@@ -99,22 +99,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The characters between an ID and its suffix.
-        /// </summary>
-        internal static string SeparatorText(enumSIIDSeparatorOptions separatorOption)
-        {
-            switch (separatorOption)
-            {
-                case enumSIIDSeparatorOptions.Dash: return "-";
-                case enumSIIDSeparatorOptions.Space:
-                case enumSIIDSeparatorOptions.Space_No_Brackets: return " ";
-                case enumSIIDSeparatorOptions.Dot_: return ".";
-                case enumSIIDSeparatorOptions.underscore: return "_";
-                default: return string.Empty;
-            }
-        }
-
-        /// <summary>
         /// The name of a copy under the user's naming option: 0 keeps the name, 1 numbers it
         /// ("Site 2"), any other adds "Copy of".
         /// </summary>

@@ -104,25 +104,23 @@ namespace AlroVex.SI.SIDNET
             Output_phase_mov_timing_path path = new Output_phase_mov_timing_path { Position = 0 };
             path.Outputset = outputset;
             List<(Output_movement_vehicle_od_mc, int)> taken = new List<(Output_movement_vehicle_od_mc, int)>();
-            bool Runs(Phase phase, Output_movement_vehicle_od_mc c) => phase.CurrentVersionPhaseMovementVehicles.Any(m => m.Running && m.MC_class == c.MC_class
+            bool RunsIn(Phase phase, Output_movement_vehicle_od_mc c) => phase.CurrentVersionPhaseMovementVehicles.Any(m => m.Running && m.MC_class == c.MC_class
                 && m.Movement_vehicle_origin == c.Output_movement_vehicle_od.Origin && m.Movement_vehicle_destination == c.Output_movement_vehicle_od.Destination);
             float FlowRatio(Output_movement_vehicle_od_mc c) => c.Flow / (SaturationFlow * Math.Max(1, networkSite.Site.Legs.FirstOrDefault(l => l.Orientation == c.Output_movement_vehicle_od.Origin)?.NumApproachLanes ?? 1));
             for (int i = 0; i < n; i++)
             {
                 Output_movement_vehicle_od_mc critical = outputset.Output_movement_vehicle_ods.SelectMany(m => m.Output_movement_vehicle_od_mcs)
-                    .Where(c => Runs(phases[i], c)).OrderByDescending(FlowRatio).FirstOrDefault();
+                    .Where(c => RunsIn(phases[i], c)).OrderByDescending(FlowRatio).FirstOrDefault();
                 if (critical == null)
                     continue;
-                // The runs start where the phase before does not run it (the first phase when all do).
-                List<bool> running = phases.Select(p => Runs(p, critical)).ToList();
-                List<int> starts = Enumerable.Range(0, n).Where(j => running[j] && !running[(j + n - 1) % n]).DefaultIfEmpty(0).ToList();
-                int start = starts.Where(s => s <= i).DefaultIfEmpty(starts.Last()).Last(), end = start;
+                // Its green period is the run of phases (as the green periods number them) that holds this phase.
+                List<(int Start, int End)> runs = Runs(phases.Select(p => RunsIn(p, critical)).ToList());
+                int period = runs.FindIndex(r => r.Start <= r.End ? r.Start <= i && i <= r.End : i >= r.Start || i <= r.End);
+                (int start, int end) = runs[period];
                 if (taken.Contains((critical, start)))
                     continue;
                 taken.Add((critical, start));
-                while (running[(end + 1) % n] && (end + 1) % n != start)
-                    end = (end + 1) % n;
-                int green = outputPhases[end].Green_end - outputPhases[start].Green_start;
+                int green = Green(outputPhases, runs[period], outputSequence.Cycle_time).Green;
                 Output_phase_mov_timing_path_mov movement = new Output_phase_mov_timing_path_mov
                 {
                     Position = taken.Count - 1,
@@ -132,11 +130,11 @@ namespace AlroVex.SI.SIDNET
                     MC_class = critical.MC_class,
                     Start_phase = outputPhases[start].Position,
                     End_phase = outputPhases[end].Position,
-                    Greenperiod = starts.IndexOf(start) + 1,
-                    MaxGreenPeriod = starts.Count,
+                    Greenperiod = period + 1,
+                    MaxGreenPeriod = runs.Count,
                     Critical_mov = true,
-                    Green_time = green > 0 ? green : green + outputSequence.Cycle_time,
-                    Eff_green = green > 0 ? green : green + outputSequence.Cycle_time,
+                    Green_time = green,
+                    Eff_green = green,
                     Reqd_time = FlowRatio(critical) * outputSequence.Cycle_time / 0.9f + outputPhases[start].Start_intergreen,
                 };
                 movement.Output_phase_mov_timing_path = path;
