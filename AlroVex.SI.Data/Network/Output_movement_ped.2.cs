@@ -62,34 +62,6 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The line thickness of the arrows drawn in each colour code: the band of the colour.
-        /// </summary>
-        public int LOSLineThickness
-        {
-            get { return OutputColours.LevelOfServiceBand(Level_of_service); }
-        }
-
-        public int DegSatnLineThickness
-        {
-            get { return OutputColours.Band(Deg_satn, OutputColours.BandLimits.DegSatn); }
-        }
-
-        public int DelayControlAverageLineThickness
-        {
-            get { return OutputColours.Band(Delay_control_average, OutputColours.BandLimits.Delay); }
-        }
-
-        public int ProportionQueuedLineThickness
-        {
-            get { return OutputColours.Band(Proportion_queued, OutputColours.BandLimits.Proportion); }
-        }
-
-        public int StopRateLineThickness
-        {
-            get { return OutputColours.Band(Stop_rate, OutputColours.BandLimits.Proportion); }
-        }
-
-        /// <summary>
         /// The leg the pedestrians cross (by origin).
         /// </summary>
         public Leg MovementLeg

@@ -342,11 +342,6 @@ namespace AlroVex.SI.Data
             get { return OutputColours.Band(Stop_rate, OutputColours.BandLimits.Proportion); }
         }
 
-        public int Platoon_ratioLineThickness
-        {
-            get { return OutputColours.BandDescending(Platoon_ratio, OutputColours.BandLimits.PlatoonRatio); }
-        }
-
         public int QueueStorageratioMaxbackAvgLineThickness
         {
             get { return OutputColours.Band(Queue_storage_ratio_avg, OutputColours.BandLimits.QueueStorage); }

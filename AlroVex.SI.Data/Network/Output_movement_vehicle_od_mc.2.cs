@@ -171,59 +171,6 @@ namespace AlroVex.SI.Data
             return TravelSpeedColorCodeSiteOrNetwork(values);
         }
 
-        /// <summary>
-        /// The line thickness of the arrows drawn in each colour code: the band of the colour.
-        /// </summary>
-        public int LOSLineThickness
-        {
-            get { return OutputColours.LevelOfServiceBand(Level_of_service); }
-        }
-
-        public int DegSatnLineThickness
-        {
-            get { return OutputColours.Band(Deg_satn, OutputColours.BandLimits.DegSatn); }
-        }
-
-        public int DelayControlAverageLineThickness
-        {
-            get { return OutputColours.Band(Delay_control_average, OutputColours.BandLimits.Delay); }
-        }
-
-        public int ProportionQueuedLineThickness
-        {
-            get { return OutputColours.Band(Proportion_queued, OutputColours.BandLimits.Proportion); }
-        }
-
-        public int StopRateLineThickness
-        {
-            get { return OutputColours.Band(Stop_rate, OutputColours.BandLimits.Proportion); }
-        }
-
-        public int Platoon_ratioLineThickness
-        {
-            get { return OutputColours.BandDescending(Platoon_ratio, OutputColours.BandLimits.PlatoonRatio); }
-        }
-
-        public int QueueStorageratioMaxbackAvgLineThickness
-        {
-            get { return OutputColours.Band(Queue_storage_ratio_avg, OutputColours.BandLimits.QueueStorage); }
-        }
-
-        public int QueueStorageratioMaxbackPercentileLineThickness
-        {
-            get { return OutputColours.Band(Queue_storage_ratio_percentile, OutputColours.BandLimits.QueueStorage); }
-        }
-
-        public int TravelSpeedLineThicknessSiteOrNetwork(params object[] values)
-        {
-            return OutputColours.BandDescending(SpeedEfficiency, OutputColours.BandLimits.SpeedEfficiency);
-        }
-
-        public int TravelSpeedLineThicknessRoute(params object[] values)
-        {
-            return TravelSpeedLineThicknessSiteOrNetwork(values);
-        }
-
         #endregion
 
         public int LocalDestinationForSorting
