@@ -111,7 +111,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Turns the whole site by the angle: every leg, its movements and the freeway orientation.
+        /// Turns the whole site by the angle: every leg, its movements with their phase and priority
+        /// rows, and the freeway orientation.
         /// </summary>
         public void Rotate(int angle)
         {
@@ -121,6 +122,23 @@ namespace AlroVex.SI.Data
             {
                 od.Origin = LegRemap(od.Origin, angle);
                 od.Destination = LegRemap(od.Destination, angle);
+                foreach (Opposingmovement_vehicle om in od.OpposingMovementVehs)
+                {
+                    om.Opposingmovement_vehicle_origin = LegRemap(om.Opposingmovement_vehicle_origin, angle);
+                    om.Opposingmovement_vehicle_destination = LegRemap(om.Opposingmovement_vehicle_destination, angle);
+                }
+                foreach (Opposingmovement_ped om in od.Opposingmovement_peds)
+                    om.Opposingmovement_ped_origin = LegRemap(om.Opposingmovement_ped_origin, angle);
+            }
+            foreach (Phase phase in Sequences.SelectMany(s => s.Phases))
+            {
+                foreach (Phasemovement_vehicle pm in phase.Phasemovement_vehicles)
+                {
+                    pm.Entity.Movement_vehicle_origin = (int)LegRemap(pm.Movement_vehicle_origin, angle);
+                    pm.Entity.Movement_vehicle_destination = (int)LegRemap(pm.Movement_vehicle_destination, angle);
+                }
+                foreach (Phasemovement_ped pm in phase.Phasemovement_peds)
+                    pm.Entity.Movement_ped_origin = (int)LegRemap(pm.Movement_ped_origin, angle);
             }
             foreach (Lane_approach_movement movement in Legs.SelectMany(l => l.ApproachLanes).Where(l => l.LaneApproach != null).SelectMany(l => l.LaneApproach.Lane_approach_movements))
                 movement.Destination = LegRemap(movement.Destination, angle);
@@ -167,6 +185,9 @@ namespace AlroVex.SI.Data
                     lane.LaneApproach.Lane_approach_movements.First(m => m.Destination == leg.Orientation).SetExistsForAllMC(exit);
                 }
                 leg.UpdateLegGeometry();
+                // A leg of a roundabout holds its roundabout data, with the model's defaults.
+                if (IsRoundabout)
+                    ObjectReflector.CopySIDataClassToClass(leg.NumApproachLanes > 1 ? model?.ModelLegRoundabout_TwoLanes : model?.ModelLegRoundabout_OneLane, leg.LegRoundabout, false, new string[] { "Model_leg_roundabout_id", "Model_id", "Leg_roundabout_id", "Leg_id" });
             }
             ResetMovVehODMC();
             // Each phase gets a (not running) phase movement for each class of the new legs' vehicle
@@ -186,8 +207,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Deletes the leg with its movements (and their phase movements); the vehicle movements it
-        /// ended are listed in effectedODs.
+        /// Deletes the leg with its movements (and their phase movements and the priority rows that
+        /// name them); the vehicle movements it ended are listed in effectedODs.
         /// </summary>
         public void DeleteLeg(Leg leg, HashSet<EffectedOD> effectedODs)
         {
@@ -204,6 +225,14 @@ namespace AlroVex.SI.Data
                     RemoveChild(phase.Phasemovement_vehicles, phase.Entity.Phasemovement_vehicles, pm, pm.Entity);
                 foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(m => m.Movement_ped_origin == leg.Orientation && m.Movement_ped_type != Movement_ped.TypeDiagonal).ToList())
                     RemoveChild(phase.Phasemovement_peds, phase.Entity.Phasemovement_peds, pm, pm.Entity);
+            }
+            // The other movements drop their priority rows naming those movements.
+            foreach (Movement_vehicle_od od in Movement_vehicle_ods)
+            {
+                foreach (Opposingmovement_vehicle om in od.OpposingMovementVehs.Where(m => m.Opposingmovement_vehicle_origin == leg.Orientation || m.Opposingmovement_vehicle_destination == leg.Orientation).ToList())
+                    RemoveChild(od.OpposingMovementVehs, od.Entity.Opposingmovement_vehicles, om, om.Entity);
+                foreach (Opposingmovement_ped om in od.Opposingmovement_peds.Where(m => m.Opposingmovement_ped_origin == leg.Orientation && m.Opposingmovement_ped_type != Movement_ped.TypeDiagonal).ToList())
+                    RemoveChild(od.Opposingmovement_peds, od.Entity.Opposingmovement_peds, om, om.Entity);
             }
             if (CurrentLeg == leg)
                 CurrentLeg = null;

@@ -204,6 +204,7 @@ namespace AlroVex.SI.Convert.SIP
                 }
 
             }
+            newLeg.UpdateLegGeometry();
         }
 
     }
