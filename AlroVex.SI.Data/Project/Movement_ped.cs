@@ -101,6 +101,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The ID the program gives the crossing on the leg of the number: P and the number, then S
+        /// for a slip lane crossing, A and B for the stages of a staged crossing (P1, P1S, P1A, P1B).
+        /// </summary>
+        internal string CrossingID(int legNumber)
+        {
+            return "P" + legNumber.ToString(System.Globalization.CultureInfo.InvariantCulture) + (Type == TypeSlipLane ? "S" : Type == TypeStaged ? ((char)('A' + Stage_no)).ToString() : "");
+        }
+
+        /// <summary>
         /// The name of the kind of crossing (a staged crossing by its stage).
         /// </summary>
         public string TypeString

@@ -101,7 +101,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Makes the legs with their lanes (by geometry) and the movements between them.
+        /// Makes the legs with their lanes (by geometry) and the movements between them; a metered
+        /// roundabout gets its metered and controlling legs.
         /// </summary>
         private void BuildLegs(List<(enumSILegOrientations orientation, int geometry)> legs)
         {
@@ -138,6 +139,8 @@ namespace AlroVex.SI.Data
             }
             ResetMovVehODMC();
             ResetLaneMovementFlowProportions(IncludedMovementClasses, true, true);
+            if (IsRoundaboutMetered)
+                CheckMeteredRoundaboutLeg();
         }
 
         #endregion

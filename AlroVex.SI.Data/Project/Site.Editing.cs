@@ -303,22 +303,26 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Makes the opposing movement data of every movement anew from the geometry: a movement is
-        /// opposed by the movements whose paths cross or merge into it and have priority over it,
-        /// and a turn by the pedestrians crossing the leg it turns into.
+        /// Makes the opposing movement data of each pair of existing movements from the geometry: a
+        /// movement is opposed by the movements whose paths cross or merge into it and have priority
+        /// over it, and a turn by the pedestrians crossing the leg it turns into. A pair that has its
+        /// data keeps it (the priorities the user set) unless anew is set; the data of pairs gone is
+        /// dropped.
         /// </summary>
-        public void ResetMovControlData()
+        public void ResetMovControlData(bool anew = false)
         {
             List<Movement_vehicle_od> existing = SortedExistingMovVehODs.ToList();
+            List<Movement_ped> peds = SortedExistingMovementPeds.Where(p => p.Type != Movement_ped.TypeDiagonal).ToList();
             foreach (Movement_vehicle_od od in Movement_vehicle_ods)
             {
-                foreach (Opposingmovement_vehicle old in od.OpposingMovementVehs.ToList())
+                bool keep = !anew && existing.Contains(od);
+                foreach (Opposingmovement_vehicle old in od.OpposingMovementVehs.Where(v => !keep || !existing.Any(o => o != od && o.Origin == v.Opposingmovement_vehicle_origin && o.Destination == v.Opposingmovement_vehicle_destination)).ToList())
                     RemoveChild(od.OpposingMovementVehs, od.Entity.Opposingmovement_vehicles, old, old.Entity);
-                foreach (Opposingmovement_ped old in od.Opposingmovement_peds.ToList())
+                foreach (Opposingmovement_ped old in od.Opposingmovement_peds.Where(v => !keep || !peds.Any(p => p.Origin == v.Opposingmovement_ped_origin && p.Type == v.Opposingmovement_ped_type && p.Stage_no == v.Opposingmovement_ped_stage_no)).ToList())
                     RemoveChild(od.Opposingmovement_peds, od.Entity.Opposingmovement_peds, old, old.Entity);
                 if (!existing.Contains(od))
                     continue;
-                foreach (Movement_vehicle_od other in existing.Where(o => o != od))
+                foreach (Movement_vehicle_od other in existing.Where(o => o != od && !od.OpposingMovementVehs.Any(v => v.Opposingmovement_vehicle_origin == o.Origin && v.Opposingmovement_vehicle_destination == o.Destination)))
                 {
                     var opposing = new Opposingmovement_vehicle
                     {
@@ -329,7 +333,7 @@ namespace AlroVex.SI.Data
                     };
                     od.AddOpposingmovement_vehicle(opposing);
                 }
-                foreach (Movement_ped ped in SortedExistingMovementPeds.Where(p => p.Type != Movement_ped.TypeDiagonal))
+                foreach (Movement_ped ped in peds.Where(p => !od.Opposingmovement_peds.Any(v => v.Opposingmovement_ped_origin == p.Origin && v.Opposingmovement_ped_type == p.Type && v.Opposingmovement_ped_stage_no == p.Stage_no)))
                 {
                     var opposing = new Opposingmovement_ped
                     {
@@ -399,7 +403,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public void ResetSitePrioritiesData()
         {
-            ResetMovControlData();
+            ResetMovControlData(true);
             SetUTurnPriorities();
         }
 
@@ -410,7 +414,7 @@ namespace AlroVex.SI.Data
         public void ResetVehPriorityData(bool keepPedestrianData)
         {
             var pedData = keepPedestrianData ? Movement_vehicle_ods.ToDictionary(od => od, od => od.Opposingmovement_peds.Select(p => new { p.Opposingmovement_ped_origin, p.Opposingmovement_ped_type, p.Opposingmovement_ped_stage_no, p.Opposing }).ToList()) : null;
-            ResetMovControlData();
+            ResetMovControlData(true);
             if (pedData == null)
                 return;
             foreach (Movement_vehicle_od od in Movement_vehicle_ods)

@@ -341,8 +341,9 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Makes sure every movement has one class record for each movement class of the site, and
-        /// numbers the movements (their display IDs) leg by leg; a crossing with no ID takes its
-        /// leg's number (P1 on the first leg), the diagonal crossing PD.
+        /// numbers the movements (their display IDs) leg by leg; a crossing takes its own ID of its
+        /// leg's number (Movement_ped.CrossingID: P1, P1S, P1A and P1B on the first leg), again as
+        /// the legs are numbered anew unless its ID was typed in, the diagonal crossing with no ID PD.
         /// </summary>
         public void ResetMovVehODMC()
         {
@@ -356,8 +357,8 @@ namespace AlroVex.SI.Data
             int number = 1;
             foreach (Movement_vehicle_od od in SortedMovVehODs.Where(m => m.IsPossible))
                 od.Display_od_id = (number++).ToString(System.Globalization.CultureInfo.InvariantCulture);
-            foreach (Movement_ped ped in Movement_peds.Where(p => string.IsNullOrEmpty(p.Display_id)))
-                ped.Display_id = "P" + (ped.Type == Movement_ped.TypeDiagonal ? "D" : Legs.FirstOrDefault(l => l.Orientation == ped.Origin)?.LegNumber.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            foreach (Movement_ped ped in Movement_peds.Where(p => string.IsNullOrEmpty(p.Display_id) || p.Type != Movement_ped.TypeDiagonal && Enumerable.Range(0, 9).Any(n => p.Display_id == "P" + n || p.Display_id == p.CrossingID(n))))
+                ped.Display_id = ped.Type == Movement_ped.TypeDiagonal ? "PD" : ped.CrossingID(Legs.FirstOrDefault(l => l.Orientation == ped.Origin)?.LegNumber ?? 0);
         }
 
         #endregion
@@ -394,7 +395,7 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The diagonal crossing of the site (a signalised site gets one, ID PD, the first time it
-        /// is asked).
+        /// is asked, and each phase a not-running phase movement of it).
         /// </summary>
         public Movement_ped MovementPedDiagonalCrossing
         {
@@ -405,6 +406,8 @@ namespace AlroVex.SI.Data
                 {
                     diagonal = new Movement_ped(Model, Movement_ped.TypeDiagonal, default(enumSILegOrientations), 0, false, 0, false) { Display_id = "PD" };
                     AddMovement_ped(diagonal);
+                    foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
+                        phase.AddPhasemovement_ped(new Phasemovement_ped(diagonal));
                 }
                 return diagonal;
             }

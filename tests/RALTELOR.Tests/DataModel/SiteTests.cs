@@ -81,14 +81,14 @@ namespace RALTELOR.Tests.DataModel
         }
 
         /// <summary>
-        /// The Movement IDs pages list each leg's crossings by their IDs: a new site's crossings
+        /// The Movement IDs pages list each leg's crossings by their IDs: a new site's full crossings
         /// take their leg's number, its diagonal crossing PD, and an ID typed in is kept.
         /// </summary>
         [Fact]
         public void ANewSitesCrossingsHaveTheIDsOfTheirLegsAndATypedIDIsKept()
         {
             Site site = AddSite();
-            Assert.All(site.Legs, leg => Assert.All(site.Movement_peds.Where(p => p.Origin == leg.Orientation && p.Type != 4), p => Assert.Equal("P" + leg.LegNumber, p.Display_id)));
+            Assert.All(site.Legs, leg => Assert.All(site.Movement_peds.Where(p => p.Origin == leg.Orientation && p.Type == 1), p => Assert.Equal("P" + leg.LegNumber, p.Display_id)));
             Assert.Equal("PD", site.MovementPedDiagonalCrossing.Display_id);
             site.Movement_peds.First(p => p.Type == 1).Display_id = "X";
             site.ResetMovVehODMC();

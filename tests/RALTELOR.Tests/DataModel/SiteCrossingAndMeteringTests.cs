@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlroVex.SI.Data;
+using AlroVex.SI.Resources;
+using AlroVex.SI.SIDNET;
+using Xunit;
+
+namespace RALTELOR.Tests.DataModel
+{
+    /// <summary>
+    /// A metered roundabout's metered and controlling legs, the priorities kept as dialogs open,
+    /// a diagonal crossing made after the phases, and each crossing's own ID.
+    /// </summary>
+    public partial class SiteTests
+    {
+        [Fact]
+        public void AMeteredRoundaboutMadeByNewOrByConvertHasAMeteredLegAndTheLegBeforeItControlling()
+        {
+            // The site tab's New, and its Convert of a three-leg roundabout (commandSiteConvert_Executed).
+            Project.AddNewSite(enumSIIntersectionTypes.MeteredRoundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Project.AddNewSite(enumSIIntersectionTypes.SingleRoundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 3);
+            Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.MeteredRoundabout, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            SaveAndReopen();
+
+            List<Site> metered = Project.AllSites.Where(s => s.IsRoundaboutMetered).ToList();
+            Assert.Equal(2, metered.Count);
+            foreach (Site site in metered)
+            {
+                // The Input Report and Roundabout Metering (site, network site, scheme) name the
+                // first metered leg and the controlling leg, and read their leg outputs.
+                Leg meteredLeg = Assert.Single(site.SortedRou_MeteredLegs);
+                Assert.Same(meteredLeg.PreviousLeg, site.Rou_ControllingLeg);
+                site.Process();
+                Assert.NotNull(site.Outputset_Mostrecent.OutputMeteredRoundabout);
+                Assert.Contains(site.Outputset_Mostrecent.Output_legs, l => l.Orientation == site.Rou_ControllingLeg.Orientation);
+            }
+            var network = new Network { Name = "Metering", NetworkID = "N1" };
+            Project.NetworkFolders.First().AddNetwork(network);
+            network.AddNetworkSite(new NetworkSite(metered[1], null));
+            new NetworkEngine().Process(network);
+            Assert.NotNull(network.NetworkSites.Single().SiteOutputset.OutputMeteredRoundabout);
+        }
+
+        [Fact]
+        public void APriorityTickTakenOffStaysOffAsTheGeometryAndMovementDefinitionsDialogsOpenAndOKAndANewMovementGetsTheRulesTicks()
+        {
+            // The Priorities dialog takes a tick off (its check box on the opposing movement).
+            Site site = AddSite();
+            Movement_vehicle_od od = site.SortedExistingMovVehODs.First(m => m.OpposingMovementVehs.Any(v => v.Opposing));
+            Opposingmovement_vehicle tick = od.OpposingMovementVehs.First(v => v.Opposing);
+            (enumSILegOrientations, enumSILegOrientations, enumSILegOrientations, enumSILegOrientations) pair = (od.Origin, od.Destination, tick.Opposingmovement_vehicle_origin, tick.Opposingmovement_vehicle_destination);
+            tick.Opposing = false;
+            SaveAndReopen();
+            site = Project.AllSites.Single();
+            Opposingmovement_vehicle Tick(Site s) => s.Movement_vehicle_ods.Single(m => m.Origin == pair.Item1 && m.Destination == pair.Item2).OpposingMovementVehs
+                .Single(v => v.Opposingmovement_vehicle_origin == pair.Item3 && v.Opposingmovement_vehicle_destination == pair.Item4);
+
+            // Opening the Geometry dialog and Movement Definitions, then the Geometry dialog's OK
+            // with the geometry unchanged (GeometryDialog.2.cs).
+            site.ResetMovControlData();
+            site.ResetMovControlData();
+            StructMovVehODControlDataForPriorities[,] movControls = site.GetMovVehODControlDataForPriorities();
+            site.ResetMovVehODMC();
+            site.ResetMovControlData();
+            site.CheckLaneMovementData();
+            if (site.CheckPriorityRelatedDataChanged(movControls))
+                site.ResetVehPriorityData(false);
+            Assert.False(Tick(site).Opposing);
+
+            // A U-turn that now exists gets its pairs at the next opening, ticked as the rule makes them.
+            Movement_vehicle_od uturn = site.Movement_vehicle_ods.First(m => m.LocalDestination == enumSILocalTurns.U_Turn && m.IsPossible);
+            uturn.Exists = true;
+            site.ResetMovControlData();
+            Site rule = site.Clone();
+            rule.ResetMovControlData(true);
+            Assert.True(site.IsMovControlDataInitiated);
+            Assert.False(Tick(site).Opposing);
+            Assert.True(Tick(rule).Opposing);
+            IEnumerable<(Movement_vehicle_od, Opposingmovement_vehicle)> UTurnPairs(Site s) => s.SortedExistingMovVehODs.SelectMany(m => m.OpposingMovementVehs.Select(v => (m, v)))
+                .Where(p => p.m.Origin == uturn.Origin && p.m.Destination == uturn.Destination || p.v.Opposingmovement_vehicle_origin == uturn.Origin && p.v.Opposingmovement_vehicle_destination == uturn.Destination)
+                .OrderBy(p => p.m.Origin).ThenBy(p => p.m.Destination).ThenBy(p => p.v.Opposingmovement_vehicle_origin).ThenBy(p => p.v.Opposingmovement_vehicle_destination);
+            Assert.Equal(UTurnPairs(rule).Select(p => p.Item2.Opposing), UTurnPairs(site).Select(p => p.Item2.Opposing));
+            Assert.Equal(2 * (site.SortedExistingMovVehODs.Count() - 1), UTurnPairs(site).Count());
+        }
+
+        [Fact]
+        public void ADiagonalCrossingMadeAfterThePhasesRunsInAPhaseAndGetsItsGreenPeriod()
+        {
+            // The Pedestrian Movements dialog's first read makes the crossing; the user ticks it.
+            Site site = AddSite();
+            Movement_ped diagonal = site.MovementPedDiagonalCrossing;
+            diagonal.Exists = true;
+            diagonal.Volume = 100;
+
+            // Each phase draws it not running at the north leg (PhaseLegMovementsConverter: the
+            // leg's rows of existing crossings); a click on its arrow (PhaseSelector) runs it.
+            List<Phase> phases = site.SiteSequences.Single().SortedPhases.ToList();
+            List<Phasemovement_ped> rows = phases.Select(p => Assert.Single(p.CurrentVersionPhaseMovementPeds, m => m.Movement_ped_origin == enumSILegOrientations.North && m.IsMovementPedExisting)).ToList();
+            Assert.All(rows, r => Assert.Same(diagonal, r.MovementPed));
+            Assert.All(rows, r => Assert.False(r.Running));
+            rows[1].Running = true;
+            SaveAndReopen();
+
+            site = Project.AllSites.Single();
+            site.Process();
+            Assert.Equal(1, site.Outputset_Mostrecent.OutputMovementPed_DiagonalCrossing.Green_periods);
+        }
+
+        [Fact]
+        public void EachCrossingHasItsOwnIDRenumberedWithTheLegsAndTheInputComparisonPairsEachWithItsOwn()
+        {
+            // A four-leg site, and a T site of east, south and west legs with a typed ID that the
+            // Intersection dialog gives a north leg.
+            AddSite();
+            var tee = new Site(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, new List<(enumSILegOrientations, int)>
+            {
+                (enumSILegOrientations.East, 1), (enumSILegOrientations.South, 1), (enumSILegOrientations.West, 1)
+            });
+            Project.AddExternalSite(tee, tee.Model, 1, Project.SortedSiteFolders.First(), 1, enumSIIDSeparatorOptions.None);
+            tee.Movement_peds.Single(p => p.Origin == enumSILegOrientations.South && p.Type == 2).Display_id = "X";
+            Site copy = tee.CloneWithAllOrientations();
+            copy.Legs.Single(l => l.Orientation == enumSILegOrientations.North).LegGeometry = (int)enumEditLegGeometry.EditTwoWayLeg;
+            AcceptLegChanges(tee, copy);
+            SaveAndReopen();
+
+            // The Movement IDs pages: each crossing (full, slip lane, stages 1 and 2) its own ID.
+            Assert.All(Project.AllSites, s => Assert.Equal(s.Movement_peds.Count, s.Movement_peds.Select(p => p.Display_id).Distinct().Count()));
+            tee = Project.AllSites.Single(s => s.Movement_peds.Any(p => p.Display_id == "X"));
+            Assert.Equal(new[] { "P1", "P1S", "P1A", "P1B", "P2" }, tee.SortedMovementPeds.Where(p => p.Type != 4).Take(5).Select(p => p.Display_id));
+            Assert.Equal("X", tee.Movement_peds.Single(p => p.Origin == enumSILegOrientations.South && p.Type == 2).Display_id);
+
+            // The Site Input Comparison pairs each leg's crossings in a phase by ID (a staged one
+            // with a staged one): each with the crossing of its own kind, but the one of a typed ID.
+            Phase phase1 = Project.AllSites.Single(s => s != tee).SiteSequences.First().SortedPhases.First(), phase2 = tee.SiteSequences.First().SortedPhases.First();
+            var pairs = phase1.CurrentVersionPhaseMovementPeds.Select(ped1 =>
+            {
+                IEnumerable<Phasemovement_ped> legPeds2 = phase2.CurrentVersionPhaseMovementPeds.Where(p => p.MovementPed.Origin == ped1.MovementPed.Origin).OrderBy(p => p.MovementPed.Display_id);
+                return (ped1, ped2: legPeds2.FirstOrDefault(p => p.MovementPed.Display_id == ped1.MovementPed.Display_id && (!ped1.MovementPed.IsStagedCrossing || p.MovementPed.IsStagedCrossing)));
+            }).ToList();
+            Assert.Equal(16, pairs.Count);
+            Assert.Single(pairs, p => p.ped2 == null);
+            Assert.All(pairs.Where(p => p.ped2 != null), p => Assert.Equal((p.ped1.Movement_ped_type, p.ped1.Movement_ped_stage_no), (p.ped2.Movement_ped_type, p.ped2.Movement_ped_stage_no)));
+        }
+    }
+}
