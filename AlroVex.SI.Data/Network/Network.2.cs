@@ -229,13 +229,13 @@ namespace AlroVex.SI.Data
         #region Sites and legs
 
         /// <summary>
-        /// Adds the site to the network and to its Calculated scenarios (the default one) with its
-        /// site's selected scenario.
+        /// Adds the site to the network and to each of its scenarios with its site's selected
+        /// scenario.
         /// </summary>
         public void AddNetworkSite(NetworkSite networkSite)
         {
             networkSite.Network = this;
-            foreach (NetworkScenario scenario in Scenarios.Where(s => s.VolumeType == enumSINetworkScenarioVolumeTypes.Calculated))
+            foreach (NetworkScenario scenario in Scenarios)
                 scenario.AddNetworkSiteScenario(new NetworkSiteScenario { NetworkSite = networkSite, SiteScenario = networkSite.Site?.SelectedSiteScenario });
         }
 

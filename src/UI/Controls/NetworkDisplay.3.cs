@@ -539,8 +539,11 @@ namespace AlroVex.SI.UI.Controls {
 				}
 
 				// Runs after all the NA overrides above, so it receives the final text and the
-				// outputs looked up for this connection.
-				SetInternalLinkControlText(approachLinkControl, exitLinkControl, movVehOD1Output, movVehOD2Output, leg1Output, leg2Output, connection, movementODMCOutput, allOutputMovVehODMCs?.FirstOrDefault());
+				// outputs looked up for this connection: each leg's output (its class row on a class
+				// page) where its movement's is missing, as the arrow colours take it.
+				SetInternalLinkControlText(approachLinkControl, exitLinkControl, (object) movVehOD1Output ?? leg1Output, (object) movVehOD2Output ?? leg2Output, leg1Output, leg2Output, connection,
+				  (movVehOD1Output != null) ? movementODMCOutput : leg1Output?.CurrentVersionOutputLegMCs.FirstOrDefault(o => o.MC_class == MCClass),
+				  (movVehOD2Output != null) ? (object) allOutputMovVehODMCs?.FirstOrDefault() : leg2Output?.CurrentVersionOutputLegMCs.FirstOrDefault(o => o.MC_class == MCClass));
 
 				// An exit arrow that is off the route gets the base thickness and, unless it is a
 				// dummy, an empty label shown as a text button.
@@ -609,7 +612,9 @@ namespace AlroVex.SI.UI.Controls {
 						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
-					else {
+					// A display that names no colour property (the input displays) leaves the arrows' colour
+					// and thickness as they are.
+					else if (colourPropertyName != null) {
 						allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
 							? connection.NetworkLeg2.Leg.SortedExistingMovVehODs
 								.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
@@ -647,7 +652,7 @@ namespace AlroVex.SI.UI.Controls {
 						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedLineThicknessSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture)));
 					}
-					else {
+					else if (colourPropertyName != null) {
 						MovementDisplayArrowColorConverter movementDisplayArrowColorConverter = new MovementDisplayArrowColorConverter();
 
 						approachLinkControl.StrokeThickness = 2 +
@@ -683,7 +688,9 @@ namespace AlroVex.SI.UI.Controls {
 						approachLinkControl.IsTextButton = true;
 					}
 
-					SetInternalLinkControlText(approachLinkControl, exitLinkControl, movVehOD1Output, movVehOD2Output, leg1Output, leg2Output, connection, movementODMCOutput, allOutputMovVehODMCs?.FirstOrDefault());
+					SetInternalLinkControlText(approachLinkControl, exitLinkControl, (object) movVehOD1Output ?? leg1Output, (object) movVehOD2Output ?? leg2Output, leg1Output, leg2Output, connection,
+					  (movVehOD1Output != null) ? movementODMCOutput : leg1Output?.CurrentVersionOutputLegMCs.FirstOrDefault(o => o.MC_class == MCClass),
+					  (movVehOD2Output != null) ? (object) allOutputMovVehODMCs?.FirstOrDefault() : leg2Output?.CurrentVersionOutputLegMCs.FirstOrDefault(o => o.MC_class == MCClass));
 
 					// An off-route exit here is turned into a dummy arrow: base thickness, no text
 					// button, and an empty label unless it was already a dummy.
@@ -789,7 +796,9 @@ namespace AlroVex.SI.UI.Controls {
 					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 				}
-				else {
+				// A display that names no colour property (the input displays) leaves the arrows' colour
+				// and thickness as they are.
+				else if (colourPropertyName != null) {
 					allOutputMovVehODMCs = (colourPropertyName != "NoColorCode")
 						? leg2Output.Output_movement_vehicle_ods_exists
 							.SelectMany(n => n.SortedExistingOutputMovVehODMCs)
@@ -832,7 +841,7 @@ namespace AlroVex.SI.UI.Controls {
 					  typeof(float), null, CultureInfo.CurrentCulture)));
 
 				}
-				else {
+				else if (colourPropertyName != null) {
 					MovementDisplayArrowColorConverter movementDisplayArrowColorConverter = new MovementDisplayArrowColorConverter();
 
 					exitLinkControl.StrokeThickness = 2 +
