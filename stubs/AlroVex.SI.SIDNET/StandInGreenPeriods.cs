@@ -2,9 +2,10 @@
 // At signals each movement class and pedestrian movement gets one green period for each run of
 // consecutive phases (round the cycle) of the sequence in use in which its phase movement runs,
 // numbered from 1 in phase order: its displayed and effective green run from the green start of
-// the run's first phase to the green end of its last. A class takes as its saturation flow that of
-// the approach lanes that carry its movement, a pedestrian movement the fixed saturation flow of a
-// lane, and its flow over that as its flow ratio.
+// the run's first phase to the green end of its last. A class takes as its saturation flow its
+// share (its part of the movement's flow) of that of the approach lanes that carry its movement, and
+// the movement's flow ratio (its flow over that saturation flow); a pedestrian movement takes the
+// fixed saturation flow of a lane, and its flow over that as its flow ratio.
 using System.Collections.Generic;
 using System.Linq;
 using AlroVex.SI.Data;
@@ -31,6 +32,7 @@ namespace AlroVex.SI.SIDNET
                     .Where(l => l.Output_lane_ods.Any(o => o.Destination == movement.Destination && o.Calc_exists)).Sum(l => l.Satn_flow);
                 foreach (Output_movement_vehicle_od_mc movementMC in movement.Output_movement_vehicle_od_mcs)
                 {
+                    float share = movement.Flow_total > 0 ? movementMC.Flow / movement.Flow_total : 0;
                     List<(int Start, int End)> runs = Runs(phases.Select(p => p.CurrentVersionPhaseMovementVehicles.Any(m => m.Running && m.MC_class == movementMC.MC_class
                         && m.Movement_vehicle_origin == movement.Origin && m.Movement_vehicle_destination == movement.Destination)).ToList());
                     movementMC.Green_periods = runs.Count;
@@ -48,8 +50,8 @@ namespace AlroVex.SI.SIDNET
                             Eff_start_time = start,
                             Eff_end_time = end,
                             Eff_green = green,
-                            Satn_flow = satnFlow,
-                            Flow_ratio = satnFlow > 0 ? movementMC.Flow / satnFlow : 0,
+                            Satn_flow = satnFlow * share,
+                            Flow_ratio = satnFlow > 0 ? movement.Flow_total / satnFlow : 0,
                             Coord_mov_runs = i == 0,
                         }.Output_movement_vehicle_od_mc = movementMC;
                     }

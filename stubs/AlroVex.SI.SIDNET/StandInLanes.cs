@@ -5,12 +5,16 @@
 // elsewhere), but away from signals an opposed movement (at a roundabout every movement) gives way by
 // gap acceptance (OpposingOf) and the lane's capacity serves each of its movements' flows at that
 // movement's capacity; its degree of saturation, delay, level of service and queue grow as a movement's, and
-// its utilisation is its degree of saturation over the highest of its leg. A signalised lane has one
-// green period of that share of the cycle. An opposed movement's gap acceptance cycle is
-// exp(q x gap) / q s for its opposing flow q (pcu/s, with its opposing pedestrians away from a
-// roundabout), the mean time from one gap of at least the critical gap to the next; its unblocked
-// time ratio is its capacity x headway / 3600 s, its unblocked time that share of the cycle and its
-// blocked time the rest (all 0 but the ratio with no opposing flow); a lane takes those of the
+// its utilisation is its degree of saturation over the highest of its leg; its queue storage ratios
+// are its queues' lengths over its length (else its approach distance), its probability of
+// blockage exp(-1 / average ratio), the chance a queue spread exponentially about its average
+// passes the lane's length, and its approach (with its classes and movements) takes those of its
+// worst lane. A signalised lane has one green period of that share of the cycle. An opposed
+// movement's gap acceptance cycle is exp(q x gap) / q s for its opposing flow q (pcu/s, with its
+// opposing pedestrians away from a roundabout), the mean time from one gap of at least the
+// critical gap to the next; its unblocked time ratio is its capacity x headway / 3600 s, its
+// unblocked time that share of the cycle and its blocked time the rest (all 0 but the ratio with
+// no opposing flow); a lane takes those of the
 // opposed movement it serves with the least unblocked time ratio. Each roundabout exit with a
 // staged crossing on its exit
 // side (the second stage) has vehicles give way to its pedestrians: the conflict zone is the crossing
@@ -104,6 +108,7 @@ namespace AlroVex.SI.SIDNET
                 float x = flow / laneCapacity;
                 float delay = Math.Min(300f, baseDelay / (1f - Math.Min(x, 0.95f)));
                 float queue = flow * delay / 3600f;
+                float storage = lane.Length > 0 ? lane.Length : leg.Approach_distance > 0 ? leg.Approach_distance : DefaultDistance;
                 float served = Math.Min(flow, laneCapacity);
                 float constrained = flow > 0 ? served / flow : 1f;
                 GapAcceptance laneGap = movements.Where(m => gaps.TryGetValue(m, out GapAcceptance g) && g.Opposed && (lane.HasDestinationInMovement(m) || laneFlows[lane][m].Values.Sum() > 0))
@@ -133,6 +138,9 @@ namespace AlroVex.SI.SIDNET
                     Queue_dist_maxback_mean = queue * QueueSpace,
                     Queue_dist_maxback_percentile = queue * 1.5f * QueueSpace,
                     Queue_space = QueueSpace,
+                    Queue_storage_ratio_avg = queue * QueueSpace / storage,
+                    Queue_storage_ratio_percentile = queue * 1.5f * QueueSpace / storage,
+                    Prob_blockage = queue > 0 ? (float)Math.Exp(-storage / (queue * QueueSpace)) : 0,
                     Prop_queued = Math.Min(1f, x),
                     Stop_rate = Math.Min(1f, 0.5f + 0.5f * x),
                     Headway = flow > 0 ? 3600f / flow : 0,
@@ -229,6 +237,20 @@ namespace AlroVex.SI.SIDNET
                         Green_satn_time = cycle * flow / SaturationFlow,
                     }.Output_lane = output;
                 }
+            }
+
+            // The approach, its classes and its movements (as a movement's blockage, its
+            // approach's) take the storage ratios and blockage of its worst lane.
+            outputLeg.Queue_storage_ratio_avg = outputLeg.Output_lanes.Max(l => l.Queue_storage_ratio_avg);
+            outputLeg.Queue_storage_ratio_percentile = outputLeg.Output_lanes.Max(l => l.Queue_storage_ratio_percentile);
+            outputLeg.Prob_blockage = outputLeg.Output_lanes.Max(l => l.Prob_blockage);
+            foreach (Output_leg_mc legMC in outputLeg.Output_leg_mcs)
+                (legMC.Queue_storage_ratio_avg, legMC.Queue_storage_ratio_percentile, legMC.Prob_blockage) = (outputLeg.Queue_storage_ratio_avg, outputLeg.Queue_storage_ratio_percentile, outputLeg.Prob_blockage);
+            foreach (Output_movement_vehicle_od movement in outputset.Output_movement_vehicle_ods.Where(m => m.Entity.Origin == (int)leg.Orientation))
+            {
+                (movement.Queue_storage_ratio_avg, movement.Queue_storage_ratio_percentile) = (outputLeg.Queue_storage_ratio_avg, outputLeg.Queue_storage_ratio_percentile);
+                foreach (Output_movement_vehicle_od_mc movementMC in movement.Output_movement_vehicle_od_mcs)
+                    (movementMC.Queue_storage_ratio_avg, movementMC.Queue_storage_ratio_percentile) = (outputLeg.Queue_storage_ratio_avg, outputLeg.Queue_storage_ratio_percentile);
             }
         }
 

@@ -1,17 +1,18 @@
 // Stand-in for further outputs of the network analysis engine: a plain model, not the program's.
 // A metered roundabout's metering signals run their sequence (its blank phase, then its red one) at
-// the cycle the site's signals would get, its phases sharing it as a sequence's do; each shows its
-// phase time less its intergreen, and the effective blank time is the displayed one less the start
-// loss plus the end gain. At signals the critical path holds, for each phase in order, the movement
-// class running in it of the largest flow ratio (its flow over the saturation flow of its
-// approach's lanes) over the run of consecutive phases it runs in (each run once): its green from
-// the green start of the run's first phase to the green end of its last, and as its required time
-// the green it needs at a degree of saturation of 0.9 plus its intergreen, which its green period
-// takes, marked critical. Under Use multiple
-// sequences (the site's, or its common control group's) each sequence of the signals is run by the
-// plain model in its own run and gets a record of its cycle and of the vehicles' figures of the
-// run. A route's persons travel as its vehicles do, each class by the occupancy of the class of the
-// movement it enters the route on.
+// the cycle the site's signals would get, its phases sharing it as a sequence's do, written as its
+// output sequence and phases; each shows its phase time less its intergreen, and the effective
+// blank time is the displayed one less the start loss plus the end gain. At signals the critical
+// path holds, for each phase in order, the movement class running in it of the largest flow ratio
+// (its flow over the saturation flow of its approach's lanes) over the run of consecutive phases it
+// runs in (each run once): its green from the green start of the run's first phase to the green
+// end of its last, and as its required time the green it needs at a degree of saturation of 0.9
+// plus its intergreen, which its green period takes, marked critical. Under Use multiple sequences
+// (the site's, or its common control group's) each sequence of the signals is run by the plain
+// model in its own run and gets a record of its cycle and of the vehicles' figures of the run (its
+// performance index, cost and emissions those of the run's site record). A route's
+// persons travel as its vehicles do, each class by the occupancy of the class of the movement it
+// enters the route on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +39,7 @@ namespace AlroVex.SI.SIDNET
         {
             Site site = networkSite.Site;
             if (site.IsRoundaboutMetered && site.Rou_MeteredRedPhase != null)
-                WriteMetering(site, outputset, flows);
+                WriteMetering(networkSite, outputset, flows);
             if (site.Sitecontroltype != enumSISiteControlTypes.Signalised || outputset.CurrentOutputSequence == null)
                 return;
             WriteCriticalPath(networkSite, outputset);
@@ -73,12 +74,21 @@ namespace AlroVex.SI.SIDNET
                     SpeedEfficiency = figures.SpeedEfficiency,
                     Fuel_consumption_total = figures.Fuel_consumption_total,
                     Carbon_dioxide_total = figures.Carbon_dioxide_total,
+                    Carbon_monoxide_total = run.OutputSiteVehicle.Carbon_monoxide_total,
+                    Hydrocarbons_total = run.OutputSiteVehicle.Hydrocarbons_total,
+                    Nox_total = run.OutputSiteVehicle.Nox_total,
+                    Operating_cost_total = run.OutputSiteVehicle.Operating_cost_total,
+                    Performance_index = run.OutputSiteVehicle.Performance_index,
                 }.Outputset = outputset;
             }
         }
 
-        private static void WriteMetering(Site site, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
+        private static void WriteMetering(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows)
         {
+            Site site = networkSite.Site;
+            WriteSequence(networkSite, outputset, flows, 0);
+            foreach (Output_sequence metering in outputset.Output_sequences)
+                metering.Entity.RoundaboutMeteringRedPhase = 1;
             Phase blank = site.Rou_MeteredBlankPhase, red = site.Rou_MeteredRedPhase;
             Sequence sequence = site.Rou_MeteredSequence;
             int cycle = Cycle(site, sequence, new List<Phase> { blank, red }, flows, out _);

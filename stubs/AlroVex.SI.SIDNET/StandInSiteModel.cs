@@ -1,12 +1,16 @@
 // Stand-in for the site model of the network analysis engine: a plain model, not the program's.
 // Each movement gets a capacity from its share of the approach (a fixed saturation flow of
 // 1800 veh/h times a green share of 0.45 at signals, 0.6 elsewhere); its degree of saturation,
-// delay (15 s at signals, 8 s elsewhere, growing as 1/(1-x) up to x = 0.95), queue, stops, travel
-// time over the approach distance of its leg and fuel follow from it, and the legs and the site
-// sum their movements (each included class its class rows of them, the movements' totals and
-// queues by the class's part of their flow; the site's persons by the occupancy of the
-// movements; each class row of a movement the movement's travel and fuel totals by the class's part
-// of its flow). A movement's stop-line travel is its travel over its approach. At signals the
+// delay (15 s at signals, 8 s elsewhere, as its geometric delay, growing as 1/(1-x) up to x = 0.95;
+// the growth its stop-line delay), queue, stops (flow x stop rate), travel time over the approach
+// distance of its leg at 50 km/h (its cruise, running and exit speed) and fuel follow from it, the
+// fuel's emissions by fixed rates a litre and its operating cost from the fuel and the travel time
+// at fixed prices; the legs and the site sum their movements (each included class its class rows
+// of them, the movements' totals and queues by the class's part of their flow; the site's queues
+// and its classes' those of the worst approach, its performance index the total delay with each
+// stop counted as a minute; the site's persons by the occupancy of the movements; each class row
+// of a movement the movement's capacity, queues and totals by the class's part of its flow and its
+// averages). A movement's stop-line travel is its travel over its approach. At signals the
 // sequence in use gets its cycle (a site in a network runs at the one the network gives it; else
 // the user-given cycle time, the sum of the user-given phase times, or the cycle the
 // flows need by the practical, optimum or optimum maximum green option within its limits and
@@ -22,7 +26,7 @@
 // scale / 100; the volume set's figures under a set), that flow times its opposing pedestrian
 // factor as its adjusted flow, and crosses its crossing distance at its walking speed (else
 // 1.2 m/s) after waiting half the cycle at signals (each pedestrian queuing and stopping once
-// there), at once elsewhere; the site's pedestrian record sums them.
+// there, a metre of queue each), at once elsewhere; the site's pedestrian record sums them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,8 +42,14 @@ namespace AlroVex.SI.SIDNET
         private const float FreeSpeed = 50f / 3.6f;
         private const float FuelPerKm = 0.1f;
         private const float Co2PerLitre = 2.3f;
+        private const float CoPerLitre = 0.03f;
+        private const float HcPerLitre = 0.004f;
+        private const float NoxPerLitre = 0.008f;
+        private const float FuelPrice = 1.5f;
+        private const float TimeValue = 20f;
         private const int DefaultCycleTime = 90;
         private const float WalkingSpeed = 1.2f;
+        private const float PedestrianSpace = 1f;
 
         /// <summary>
         /// The hourly flow rate of each class of each existing movement of the site, from its input
@@ -109,12 +119,26 @@ namespace AlroVex.SI.SIDNET
                         Has_giveway_control = !signals,
                         Flow = (float)classFlow.Value,
                         Flow_capconstr = (float)classFlow.Value,
+                        Capacity_mov = output.Capacity_mov * share,
                         Deg_satn = output.Deg_satn,
+                        Practical_degree_of_saturation = 0.9f,
+                        Practical_spare_capacity = output.Practical_spare_capacity,
                         Delay_control_average = output.Delay_control_average,
+                        Delay_geometric = output.Delay_geometric,
+                        Delay_stopline_average = output.Delay_stopline_average,
                         Level_of_service = output.Level_of_service,
+                        Queue_maxback_mean = output.Queue_maxback_mean * share,
+                        Queue_maxback_percentile = output.Queue_maxback_percentile * share,
+                        Queue_dist_maxback_mean = output.Queue_dist_maxback_mean * share,
+                        Queue_dist_maxback_percentile = output.Queue_dist_maxback_percentile * share,
                         Proportion_queued = output.Proportion_queued,
                         Stop_rate = output.Stop_rate,
+                        Stops_total = output.Stops_total * share,
                         Travel_speed = output.Travel_speed,
+                        Running_speed = output.Running_speed,
+                        Cruise_speed = output.Cruise_speed,
+                        Exit_cruise_speed = output.Exit_cruise_speed,
+                        Platoon_ratio = output.Platoon_ratio,
                         SpeedEfficiency = output.SpeedEfficiency,
                         Travel_distance_stopline_total = output.Travel_distance_average,
                         Travel_time_stopline_total = output.Travel_time_average,
@@ -124,6 +148,10 @@ namespace AlroVex.SI.SIDNET
                         Travel_time_total = output.Travel_time_total * share,
                         Fuel_consumption_total = output.Fuel_consumption_total * share,
                         Carbon_dioxide_total = output.Carbon_dioxide_total * share,
+                        Carbon_monoxide_total = output.Carbon_monoxide_total * share,
+                        Hydrocarbons_total = output.Hydrocarbons_total * share,
+                        Nox_total = output.Nox_total * share,
+                        Operating_cost_total = output.Operating_cost_total * share,
                     };
                     outputMC.Output_movement_vehicle_od = output;
                 }
@@ -152,12 +180,15 @@ namespace AlroVex.SI.SIDNET
                     Exiting_flow_capconstr = toLeg.Sum(m => m.Flow_total),
                     Deg_satn = fromLeg.Any() ? fromLeg.Max(m => m.Deg_satn) : 0,
                     Delay_control_average = Weighted(fromLeg, m => m.Delay_control_average),
+                    Delay_geometric = Weighted(fromLeg, m => m.Delay_geometric),
+                    Delay_stopline_average = Weighted(fromLeg, m => m.Delay_stopline_average),
                     Queue_maxback_mean = fromLeg.Sum(m => m.Queue_maxback_mean),
                     Queue_maxback_percentile = fromLeg.Sum(m => m.Queue_maxback_percentile),
                     Queue_dist_maxback_mean = fromLeg.Sum(m => m.Queue_dist_maxback_mean),
                     Queue_dist_maxback_percentile = fromLeg.Sum(m => m.Queue_dist_maxback_percentile),
                     Proportion_queued = Weighted(fromLeg, m => m.Proportion_queued),
                     Stop_rate = Weighted(fromLeg, m => m.Stop_rate),
+                    Stops_total = fromLeg.Sum(m => m.Stops_total),
                     Travel_speed = Weighted(fromLeg, m => m.Travel_speed),
                     SpeedEfficiency = Weighted(fromLeg, m => m.SpeedEfficiency),
                     Travel_distance_average = Weighted(fromLeg, m => m.Travel_distance_average),
@@ -166,6 +197,10 @@ namespace AlroVex.SI.SIDNET
                     Travel_time_total = fromLeg.Sum(m => m.Travel_time_total),
                     Fuel_consumption_total = fromLeg.Sum(m => m.Fuel_consumption_total),
                     Carbon_dioxide_total = fromLeg.Sum(m => m.Carbon_dioxide_total),
+                    Carbon_monoxide_total = fromLeg.Sum(m => m.Carbon_monoxide_total),
+                    Hydrocarbons_total = fromLeg.Sum(m => m.Hydrocarbons_total),
+                    Nox_total = fromLeg.Sum(m => m.Nox_total),
+                    Operating_cost_total = fromLeg.Sum(m => m.Operating_cost_total),
                     Num_entry_lanes = leg.SortedApproachLanes.Count(),
                 };
                 outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);
@@ -174,6 +209,7 @@ namespace AlroVex.SI.SIDNET
                 if (networkLeg != null && networkLeg.ConnectedLegs.Any())
                 {
                     outputLeg.Net_inflow = outputLeg.Exiting_flow;
+                    outputLeg.Net_inflow_capconstr = outputLeg.Exiting_flow_capconstr;
                     outputLeg.Net_outflow = flow;
                 }
                 outputLeg.Outputset = outputset;
@@ -212,7 +248,10 @@ namespace AlroVex.SI.SIDNET
                     WriteExitLane(lane, outputLeg, outputLeg.Exiting_flow / exitLanes.Count);
             }
 
+            // The site's and its classes' queues are those of the worst approach.
             float total = movements.Sum(m => m.Flow_total);
+            List<Output_leg> legs = outputset.Output_legs.ToList();
+            float Worst<T>(IEnumerable<T> rows, Func<T, float> value) => rows.Select(value).DefaultIfEmpty(0).Max();
             Output_site_vehicle siteOutput = new Output_site_vehicle
             {
                 Flow_total = total,
@@ -220,17 +259,36 @@ namespace AlroVex.SI.SIDNET
                 Deg_satn = movements.Any() ? movements.Max(m => m.Deg_satn) : 0,
                 Delay_control_average = Weighted(movements, m => m.Delay_control_average),
                 Delay_control_total = movements.Sum(m => m.Delay_control_total_veh),
+                Delay_geometric_average = Weighted(movements, m => m.Delay_geometric),
+                Delay_stopline_average = Weighted(movements, m => m.Delay_stopline_average),
+                Queue_maxback_mean = Worst(legs, l => l.Queue_maxback_mean),
+                Queue_maxback_percentile = Worst(legs, l => l.Queue_maxback_percentile),
+                Queue_dist_maxback_mean = Worst(legs, l => l.Queue_dist_maxback_mean),
+                Queue_dist_maxback_percentile = Worst(legs, l => l.Queue_dist_maxback_percentile),
+                Proportion_queued = Weighted(movements, m => m.Proportion_queued),
+                Stop_rate = Weighted(movements, m => m.Stop_rate),
+                Stops_total = movements.Sum(m => m.Stops_total),
+                Travel_speed = Weighted(movements, m => m.Travel_speed),
+                SpeedEfficiency = Weighted(movements, m => m.SpeedEfficiency),
+                Travel_distance_average = Weighted(movements, m => m.Travel_distance_average),
+                Travel_time_average = Weighted(movements, m => m.Travel_time_average),
                 Travel_distance_total = movements.Sum(m => m.Travel_distance_total),
                 Travel_time_total = movements.Sum(m => m.Travel_time_total),
                 Fuel_consumption_total = movements.Sum(m => m.Fuel_consumption_total),
                 Carbon_dioxide_total = movements.Sum(m => m.Carbon_dioxide_total),
+                Carbon_monoxide_total = movements.Sum(m => m.Carbon_monoxide_total),
+                Hydrocarbons_total = movements.Sum(m => m.Hydrocarbons_total),
+                Nox_total = movements.Sum(m => m.Nox_total),
+                Operating_cost_total = movements.Sum(m => m.Operating_cost_total),
             };
+            siteOutput.Performance_index = PerformanceIndex(siteOutput.Delay_control_total, siteOutput.Stops_total);
             siteOutput.Level_of_service = LevelOfService(siteOutput.Delay_control_average);
             siteOutput.Flow_HV_pct = siteOutput.Flow_HV_pct_capconstr = HeavyPercent(m => true);
             siteOutput.Outputset = outputset;
             foreach (int mcClass in site.IncludedMovementClasses.Select(c => c.MC_class))
             {
                 List<Output_movement_vehicle_od_mc> ofClass = movements.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).ToList();
+                List<Output_leg_mc> legRows = legs.SelectMany(l => l.Output_leg_mcs).Where(c => c.MC_class == mcClass).ToList();
                 float classFlow = ofClass.Sum(c => c.Flow), classDelay = ClassWeighted(ofClass, c => c.Delay_control_average);
                 new Output_site_vehicle_mc
                 {
@@ -241,10 +299,26 @@ namespace AlroVex.SI.SIDNET
                     Delay_control_average = classDelay,
                     Level_of_service = LevelOfService(classDelay),
                     Delay_control_total = ClassShare(ofClass, m => m.Delay_control_total_veh),
+                    Delay_geometric_average = ClassWeighted(ofClass, c => c.Delay_geometric),
+                    Delay_stopline_average = ClassWeighted(ofClass, c => c.Delay_stopline_average),
+                    Queue_maxback_mean = Worst(legRows, c => c.Queue_maxback_mean),
+                    Queue_maxback_percentile = Worst(legRows, c => c.Queue_maxback_percentile),
+                    Queue_dist_maxback_mean = Worst(legRows, c => c.Queue_dist_maxback_mean),
+                    Queue_dist_maxback_percentile = Worst(legRows, c => c.Queue_dist_maxback_percentile),
+                    Proportion_queued = ClassWeighted(ofClass, c => c.Proportion_queued),
+                    Stop_rate = ClassWeighted(ofClass, c => c.Stop_rate),
+                    Stops_total = ClassShare(ofClass, m => m.Stops_total),
+                    Travel_speed = ClassWeighted(ofClass, c => c.Travel_speed),
+                    SpeedEfficiency = ClassWeighted(ofClass, c => c.SpeedEfficiency),
                     Travel_distance_total = ClassShare(ofClass, m => m.Travel_distance_total),
                     Travel_time_total = ClassShare(ofClass, m => m.Travel_time_total),
                     Fuel_consumption_total = ClassShare(ofClass, m => m.Fuel_consumption_total),
                     Carbon_dioxide_total = ClassShare(ofClass, m => m.Carbon_dioxide_total),
+                    Carbon_monoxide_total = ClassShare(ofClass, m => m.Carbon_monoxide_total),
+                    Hydrocarbons_total = ClassShare(ofClass, m => m.Hydrocarbons_total),
+                    Nox_total = ClassShare(ofClass, m => m.Nox_total),
+                    Operating_cost_total = ClassShare(ofClass, m => m.Operating_cost_total),
+                    Performance_index = PerformanceIndex(ClassShare(ofClass, m => m.Delay_control_total_veh), ClassShare(ofClass, m => m.Stops_total)),
                 }.Output_site_vehicle = siteOutput;
             }
 
@@ -286,6 +360,10 @@ namespace AlroVex.SI.SIDNET
             sitePedestrian.Travel_speed = sitePedestrian.Travel_time_average > 0 ? sitePedestrian.Travel_distance_average / sitePedestrian.Travel_time_average * 3.6f : 0;
             sitePedestrian.Outputset = outputset;
             WriteLanes(networkSite, outputset, flows);
+            siteOutput.Queue_storage_ratio_avg = Worst(legs, l => l.Queue_storage_ratio_avg);
+            siteOutput.Queue_storage_ratio_percentile = Worst(legs, l => l.Queue_storage_ratio_percentile);
+            foreach (Output_site_vehicle_mc siteMC in siteOutput.Output_site_vehicle_mcs)
+                (siteMC.Queue_storage_ratio_avg, siteMC.Queue_storage_ratio_percentile) = (siteOutput.Queue_storage_ratio_avg, siteOutput.Queue_storage_ratio_percentile);
             if (signals)
                 WriteGreenPeriods(networkSite, outputset);
             WriteOutputs(networkSite, outputset, flows, capacityScale, networkCycle);
@@ -319,10 +397,12 @@ namespace AlroVex.SI.SIDNET
                     Delay_control_average = wait,
                     Level_of_service = LevelOfService(wait),
                     Queue_maxback_mean = flow * wait / 3600f,
+                    Queue_dist_maxback_mean = flow * wait / 3600f * PedestrianSpace,
                     Proportion_queued = signals ? 1 : 0,
                     Stop_rate = signals ? 1 : 0,
                     Travel_distance_average = movement.Crossing_distance,
                     Travel_time_average = time,
+                    Travel_time_total = flow * time / 3600f,
                     Travel_speed = time > 0 ? movement.Crossing_distance / time * 3.6f : 0,
                 }.Outputset = outputset;
             }
@@ -507,7 +587,8 @@ namespace AlroVex.SI.SIDNET
             output.Deg_satn = x;
             output.Practical_spare_capacity = x > 0 ? (0.9f / x - 1f) * 100f : 0;
             output.Delay_control_average = delay;
-            output.Delay_stopline_average = delay;
+            output.Delay_geometric = baseDelay;
+            output.Delay_stopline_average = delay - baseDelay;
             output.Delay_control_total_veh = flow * delay / 3600f;
             output.Level_of_service = LevelOfService(delay);
             output.Queue_maxback_mean = queue;
@@ -516,14 +597,30 @@ namespace AlroVex.SI.SIDNET
             output.Queue_dist_maxback_percentile = queue * 1.5f * 7f;
             output.Proportion_queued = Math.Min(1f, x);
             output.Stop_rate = Math.Min(1f, 0.5f + 0.5f * x);
+            output.Stops_total = flow * output.Stop_rate;
             output.Travel_distance_average = distance;
             output.Travel_distance_total = flow * distance / 1000f;
             output.Travel_time_average = travelTime;
             output.Travel_time_total = flow * travelTime / 3600f;
             output.Travel_speed = travelTime > 0 ? distance / travelTime * 3.6f : 0;
             output.SpeedEfficiency = travelTime > 0 ? (distance / FreeSpeed) / travelTime : 1f;
+            output.Running_speed = output.Cruise_speed = output.Exit_cruise_speed = FreeSpeed * 3.6f;
+            output.Platoon_ratio = 1f;
             output.Fuel_consumption_total = output.Travel_distance_total * FuelPerKm;
             output.Carbon_dioxide_total = output.Fuel_consumption_total * Co2PerLitre;
+            output.Carbon_monoxide_total = output.Fuel_consumption_total * CoPerLitre;
+            output.Hydrocarbons_total = output.Fuel_consumption_total * HcPerLitre;
+            output.Nox_total = output.Fuel_consumption_total * NoxPerLitre;
+            output.Operating_cost_total = output.Fuel_consumption_total * FuelPrice + output.Travel_time_total * TimeValue;
+        }
+
+        /// <summary>
+        /// The performance index of a total delay (veh-h/h) and stops (veh/h): the delay with each
+        /// stop counted as a minute of it.
+        /// </summary>
+        private static float PerformanceIndex(float delay, float stops)
+        {
+            return delay + stops / 60f;
         }
 
         private static float Weighted(IEnumerable<Output_movement_vehicle_od> movements, Func<Output_movement_vehicle_od, float> value)
