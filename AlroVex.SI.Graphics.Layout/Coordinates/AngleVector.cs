@@ -4,8 +4,8 @@ using System.Windows;
 namespace AlroVex.SI.Graphics.Layout.Coordinates
 {
     /// <summary>
-    /// A vector given by its angle in degrees (0 along +X, counter-clockwise as seen on screen,
-    /// where Y runs down) and its length.
+    /// A vector given by its angle in degrees (0 down the screen, where Y runs down, 90 along +X
+    /// and 180 up: counter-clockwise as seen on screen) and its length.
     /// </summary>
     public struct AngleVector
     {
@@ -22,7 +22,7 @@ namespace AlroVex.SI.Graphics.Layout.Coordinates
         public static implicit operator Vector(AngleVector angleVector)
         {
             double radians = angleVector.Angle * Math.PI / 180.0;
-            return new Vector(angleVector.Length * Math.Cos(radians), -angleVector.Length * Math.Sin(radians));
+            return new Vector(angleVector.Length * Math.Sin(radians), angleVector.Length * Math.Cos(radians));
         }
     }
 
@@ -33,7 +33,7 @@ namespace AlroVex.SI.Graphics.Layout.Coordinates
         /// </summary>
         public static AngleVector ToAngleVector(this Vector vector)
         {
-            return new AngleVector(Math.Atan2(-vector.Y, vector.X) * 180.0 / Math.PI, vector.Length);
+            return new AngleVector(Math.Atan2(vector.X, vector.Y) * 180.0 / Math.PI, vector.Length);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -8,9 +9,10 @@ namespace AlroVex.SI.Graphics.Layout.Network
 {
     /// <summary>
     /// A line from (X1, Y1) to (X2, Y2) with an arrow head at its end. With StartAngle and
-    /// EndAngle set it curves, leaving its start at StartAngle and arriving along EndAngle.
+    /// EndAngle set it curves, leaving its start along StartAngle and arriving at its end against
+    /// EndAngle: each is the direction out of its end, as a leg points out of its site.
     /// </summary>
-    public class ArrowLine : Shape
+    public class ArrowLine : Shape, INotifyPropertyChanged
     {
         public static readonly DependencyProperty X1Property = Register(nameof(X1), 0.0);
         public static readonly DependencyProperty Y1Property = Register(nameof(Y1), 0.0);
@@ -31,6 +33,8 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 new FrameworkPropertyMetadata(defaultValue, FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsRender));
         }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public double X1 { get { return (double)GetValue(X1Property); } set { SetValue(X1Property, value); } }
         public double Y1 { get { return (double)GetValue(Y1Property); } set { SetValue(Y1Property, value); } }
         public double X2 { get { return (double)GetValue(X2Property); } set { SetValue(X2Property, value); } }
@@ -42,7 +46,8 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public double StartAngle { get { return (double)GetValue(StartAngleProperty); } set { SetValue(StartAngleProperty, value); } }
 
         /// <summary>
-        /// Direction in degrees the line arrives at its end in; NaN for a straight line.
+        /// Direction in degrees out of the line's end, the opposite of the one it arrives in; NaN
+        /// for a straight line.
         /// </summary>
         public double EndAngle { get { return (double)GetValue(EndAngleProperty); } set { SetValue(EndAngleProperty, value); } }
 
@@ -75,6 +80,12 @@ namespace AlroVex.SI.Graphics.Layout.Network
         public Point TextPoint { get; private set; }
 
         /// <summary>
+        /// The direction of the line at TextPoint in degrees clockwise from up, as a RotateTransform
+        /// turns a shape pointing up onto the line, worked out by the last DrawCalc.
+        /// </summary>
+        public double TextPointAngle { get; private set; }
+
+        /// <summary>
         /// The box around the line and its head, in the coordinates of the line's canvas (the
         /// network displays widen their layout bounds by it).
         /// </summary>
@@ -98,7 +109,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
         /// <summary>
         /// Draws the line and head into the context when one is given, puts the outline of the
-        /// head into headPoints when they are given, and sets TextPoint.
+        /// head into headPoints when they are given, and sets TextPoint and TextPointAngle.
         /// </summary>
         public void DrawCalc(StreamGeometryContext context, PointCollection headPoints)
         {
@@ -113,8 +124,8 @@ namespace AlroVex.SI.Graphics.Layout.Network
             {
                 double arm = StraightLength > 0 ? StraightLength : length / 3.0;
                 control1 = start + (Vector)new AngleVector(StartAngle, arm);
-                control2 = end - (Vector)new AngleVector(EndAngle, arm);
-                arrival = (Vector)new AngleVector(EndAngle, 1.0);
+                control2 = end + (Vector)new AngleVector(EndAngle, arm);
+                arrival = -(Vector)new AngleVector(EndAngle, 1.0);
             }
             else
             {
@@ -130,6 +141,10 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
             double t = length > 0 && TextPointDistFromEnd > 0 ? Math.Max(0.0, 1.0 - TextPointDistFromEnd / length) : 0.5;
             TextPoint = curved ? Bezier(start, control1, control2, end, t) : start + t * (end - start);
+            Vector along = curved ? (1 - t) * (1 - t) * (control1 - start) + 2 * (1 - t) * t * (control2 - control1) + t * t * (end - control2) : end - start;
+            TextPointAngle = 180.0 - along.ToAngleVector().Angle;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(TextPoint)));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(TextPointAngle)));
 
             if (headPoints != null)
             {

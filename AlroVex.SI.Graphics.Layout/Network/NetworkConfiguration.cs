@@ -247,7 +247,8 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 if (nearest == null)
                     continue;
 
-                double angle = nearest.Leg.Orientation.Angle();
+                // Zone connection angles count from east, as the leg angle does: AngleVector's angle less 90.
+                double angle = nearest.Leg.Orientation.Angle() - 90.0;
                 ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, nearest.Leg, angle, angle, zone.Position, zone.Position));
             }
         }

@@ -9,11 +9,12 @@ namespace AlroVex.SI.Graphics.Layout.Site
     public static class Extension
     {
         /// <summary>
-        /// The drawing angle of an orientation in degrees: north is 90, east 0, south -90.
+        /// The drawing angle of an orientation in degrees, as AngleVector takes it: north is 180,
+        /// east 90, south 0, west -90.
         /// </summary>
         public static double Angle(this enumSILegOrientations orientation)
         {
-            return 90.0 - 45.0 * ((int)orientation % 8);
+            return 180.0 - 45.0 * ((int)orientation % 8);
         }
 
         public static enumSILegOrientations Opposite(this enumSILegOrientations orientation)

@@ -477,9 +477,9 @@ namespace AlroVex.SI.UI.Controls
 
                 Vector anchorPoint;
 
-                // The popup is moved 130 to 160 back along the direction, more when the line runs
-                // horizontally, and then 20 up. Example: anchor (500, 300) at angle 0 gives (340,
-                // 280), and the stored location becomes (240, 230).
+                // The popup is moved 130 to 160 to the button's side of the line, more when the
+                // line runs up and down, and then 20 up. Example: anchor (500, 300) at angle 0 gives
+                // (340, 280), and the stored location becomes (240, 230).
                 anchorPoint = new Vector(AnchorPoint.X, AnchorPoint.Y) +
                     Vector.Multiply
                     (
