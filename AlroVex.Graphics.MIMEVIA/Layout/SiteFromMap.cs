@@ -152,9 +152,10 @@ namespace AlroVex.SI.Mapping.Layout
             foreach (var leg in legs)
             {
                 Leg siteLeg = site.Legs.First(l => (int)l.Orientation == orientations[leg.Heading]);
-                // The layout angle points from the leg to the centre, east 0 and counter-clockwise,
-                // as the Intersection dialog lays a leg (its angle turned half way round).
-                siteLeg.LayoutAngle = 270.0 - leg.Heading;
+                // The layout angle points from the centre to the leg as AngleVector takes it (0
+                // south, 90 east), as the Intersection dialog lays a leg (its angle turned half way
+                // round).
+                siteLeg.LayoutAngle = 180.0 - leg.Heading;
                 if (!string.IsNullOrEmpty(leg.Name))
                     siteLeg.Name = leg.Name;
             }

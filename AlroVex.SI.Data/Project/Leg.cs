@@ -45,7 +45,17 @@ namespace AlroVex.SI.Data
         public bool Extra_bunching_nw_user { get => Entity.Extra_bunching_nw_user; set => Set(Entity.Extra_bunching_nw_user, value, v => Entity.Extra_bunching_nw_user = v, nameof(Extra_bunching_nw_user)); }
         public bool Is_uturn_before_intersection { get => Entity.Is_uturn_before_intersection; set => Set(Entity.Is_uturn_before_intersection, value, v => Entity.Is_uturn_before_intersection = v, nameof(Is_uturn_before_intersection)); }
         public int LegGeometry { get => Entity.LegGeometry; set => Set(Entity.LegGeometry, value, v => Entity.LegGeometry = v, nameof(LegGeometry)); }
-        public double LayoutAngle { get => Entity.LayoutAngle; set => Set(Entity.LayoutAngle, value, v => Entity.LayoutAngle = v, nameof(LayoutAngle)); }
+        /// <summary>
+        /// The direction the leg is laid out in from the centre of the site in degrees, as Angle
+        /// counts (the Intersection dialog's rotate sets it to Angle plus 180); 0 is not set (the
+        /// leg is drawn at its orientation). It is stored as before, from the leg to the centre,
+        /// east 0 and north 90 (90 more), so saved projects and templates open as they showed.
+        /// </summary>
+        public double LayoutAngle
+        {
+            get { return Entity.LayoutAngle == 0.0 ? 0.0 : Entity.LayoutAngle > 90.0 ? Entity.LayoutAngle - 90.0 : Entity.LayoutAngle + 270.0; }
+            set { Set(Entity.LayoutAngle, value == 0.0 ? 0.0 : value > 270.0 ? value - 270.0 : value + 90.0, v => Entity.LayoutAngle = v, nameof(LayoutAngle)); }
+        }
         public bool Exit_start_point_user { get => Entity.Exit_start_point_user; set => Set(Entity.Exit_start_point_user, value, v => Entity.Exit_start_point_user = v, nameof(Exit_start_point_user)); }
         public bool Exit_end_point_user { get => Entity.Exit_end_point_user; set => Set(Entity.Exit_end_point_user, value, v => Entity.Exit_end_point_user = v, nameof(Exit_end_point_user)); }
 
@@ -133,12 +143,13 @@ namespace AlroVex.SI.Data
         #region Orientation
 
         /// <summary>
-        /// The direction of the leg from the centre of the site in degrees: east 0, north 90,
-        /// west 180, south -90.
+        /// The direction from the leg into the centre of the site in degrees, as AngleVector takes
+        /// it (0 down the screen, 90 east, 180 north): north leg 0, east -90, south 180, west 90.
+        /// The network layouts' links leave and enter a leg at this angle plus 180.
         /// </summary>
         public double Angle
         {
-            get { return OrientationAngle(Orientation); }
+            get { return 180.0 - 45.0 * (((int)Orientation + 4) % 8); }
         }
 
         internal static double OrientationAngle(enumSILegOrientations orientation)

@@ -83,7 +83,7 @@ namespace AlroVex.SI.Data
         {
             double start = Leg.OrientationAngle(startingLeg);
             int direction = legOrder == 0 ? -1 : 1;
-            List<Leg> ordered = Legs.OrderBy(l => ((direction * (l.Angle - start)) % 360 + 360) % 360).ToList();
+            List<Leg> ordered = Legs.OrderBy(l => ((direction * (Leg.OrientationAngle(l.Orientation) - start)) % 360 + 360) % 360).ToList();
             if (!pairLegs)
                 return ordered;
             var paired = new List<Leg>();

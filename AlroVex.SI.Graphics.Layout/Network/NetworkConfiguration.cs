@@ -211,7 +211,9 @@ namespace AlroVex.SI.Graphics.Layout.Network
 
             foreach (AssignSchemeZoneConnection connection in schemeZone.ZoneConnections.Where(c => c.NetworkLeg != null))
             {
-                ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, connection.NetworkLeg.Leg, connection.Angle, connection.Angle,
+                // The angle as drawn (which the zone's snapping reads) is the stored one turned as
+                // the network layouts and the paste turn it.
+                ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, connection.NetworkLeg.Leg, -(connection.Angle + 90f) % 360f, connection.Angle,
                     connection.ApproachCoordinates, connection.ExitCoordinates));
             }
         }
@@ -247,14 +249,15 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 if (nearest == null)
                     continue;
 
-                // Zone connection angles count from east, as the leg angle does: AngleVector's angle less 90.
+                // Zone connection angles count from east, north 90: AngleVector's angle less 90.
                 double angle = nearest.Leg.Orientation.Angle() - 90.0;
                 ZoneConnections.Add(new AssignConfigurationZoneConnection(this, schemeZone, nearest.Leg, angle, angle, zone.Position, zone.Position));
             }
         }
 
         /// <summary>
-        /// The sites linked to the site, each with its leg of the link and the site's own leg.
+        /// The sites linked to the site, each with the site's own leg of the link and its leg (whose
+        /// angle, into that site, is the direction from the site to it).
         /// </summary>
         public IEnumerable<Tuple<NetworkConfigurationSite, Leg, Leg>> GetConnectedLegs(NetworkConfigurationSite site)
         {
@@ -264,13 +267,13 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 {
                     NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg2.Site);
                     if (other != null)
-                        yield return Tuple.Create(other, link.Leg2, link.Leg1);
+                        yield return Tuple.Create(other, link.Leg1, link.Leg2);
                 }
                 else if (link.Leg2.Site == site.Site && link.Leg1.Site != site.Site)
                 {
                     NetworkConfigurationSite other = Sites.FirstOrDefault(s => s.Site == link.Leg1.Site);
                     if (other != null)
-                        yield return Tuple.Create(other, link.Leg1, link.Leg2);
+                        yield return Tuple.Create(other, link.Leg2, link.Leg1);
                 }
             }
         }

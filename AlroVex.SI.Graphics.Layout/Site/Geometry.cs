@@ -163,10 +163,9 @@ namespace AlroVex.SI.Graphics.Layout.Site
 
     /// <summary>
     /// A drawn leg: its orientation, unit vectors and items from the centre of the road out. A leg
-    /// runs out at its layout angle turned half way round (the layout angle points from the leg to
-    /// the centre, as the Intersection dialog's rotate sets it to the leg angle plus 180, and counts
-    /// from east as the leg angle does: AngleVector's angle less 90); a leg whose layout angle is
-    /// 0, not set, runs out at its orientation.
+    /// runs out at its layout angle (as AngleVector takes it, as the Intersection dialog's rotate
+    /// sets it to the leg angle plus 180); a leg whose layout angle is 0, not set, runs out at its
+    /// orientation.
     /// </summary>
     public class SiteLeg
     {
@@ -174,7 +173,7 @@ namespace AlroVex.SI.Graphics.Layout.Site
         {
             Leg = leg;
             Orientation = orientation;
-            UnitVectors = new UnitVectorSet(layoutAngle == 0.0 ? orientation.Angle() : layoutAngle - 90.0, driveOnLeft);
+            UnitVectors = new UnitVectorSet(layoutAngle == 0.0 ? orientation.Angle() : layoutAngle, driveOnLeft);
         }
 
         public object Leg { get; }

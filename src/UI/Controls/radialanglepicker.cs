@@ -54,11 +54,11 @@ namespace AlroVex.SI.UI.Controls
             {
 
                 // Angle is taken around point (150,150) of this control after removing the grab
-                // offset, from the marker towards that point (a layout angle points from the leg to
-                // the centre and counts from east: AngleVector's angle less 90), and written straight
-                // to the dragged leg on every move (a marker passed over with the button down but not
-                // grabbed keeps its leg's angle).
-                double angle = (new Point(150, 150) - (e.GetPosition(this) - dragOffset)).ToAngleVector().Angle - 90.0;
+                // offset, from the marker towards that point turned half way round (a layout angle
+                // points from the centre to the leg), and written straight to the dragged leg on
+                // every move (a marker passed over with the button down but not grabbed keeps its
+                // leg's angle).
+                double angle = (new Point(150, 150) - (e.GetPosition(this) - dragOffset)).ToAngleVector().Angle + 180.0;
                 ((Leg)((Ellipse)e.OriginalSource).DataContext).LayoutAngle = angle;
 
             }

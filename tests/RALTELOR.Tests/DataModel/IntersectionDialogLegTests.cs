@@ -60,7 +60,7 @@ namespace RALTELOR.Tests.DataModel
             Assert.Equal((int)enumSILegOrientations.East, positions.IndexOf(positions.First(l => l.LegGeometry != 0)));
             Leg north = positions[(int)enumSILegOrientations.North];
             Assert.Equal(0, north.LegGeometry);
-            Assert.Equal(270.0, north.LayoutAngle);
+            Assert.Equal(180.0, north.LayoutAngle);
             north.LegGeometry = (int)enumEditLegGeometry.EditTwoWayLeg;
             Assert.Equal(3, site.Legs.Count);
 
@@ -70,7 +70,7 @@ namespace RALTELOR.Tests.DataModel
             Leg added = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
             Assert.NotSame(north, added);
             Assert.True(added.IsTwoWay);
-            Assert.Equal(270.0, added.LayoutAngle);
+            Assert.Equal(180.0, added.LayoutAngle);
             Assert.Equal(new[] { enumSILegOrientations.East, enumSILegOrientations.South, enumSILegOrientations.West },
                 site.SortedExistingMovVehODs.Where(m => m.Origin == enumSILegOrientations.North).Select(m => m.Destination).OrderBy(d => d));
             Assert.Equal(3, site.SortedExistingMovVehODs.Count(m => m.Destination == enumSILegOrientations.North));

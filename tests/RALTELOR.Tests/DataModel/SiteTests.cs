@@ -131,7 +131,7 @@ namespace RALTELOR.Tests.DataModel
             // A drag moves the leg of the dialog's copy; Cancel leaves the site's angle.
             Leg north = site.Legs.Single(l => l.Orientation == enumSILegOrientations.North);
             site.Clone().Legs.Single(l => l.Orientation == enumSILegOrientations.North).LayoutAngle = 250.0;
-            Assert.Equal(270.0, north.LayoutAngle);
+            Assert.Equal(180.0, north.LayoutAngle);
 
             // OK writes the angle to the site's leg, and a leg the dialog adds keeps its own.
             north.LayoutAngle = 250.0;

@@ -152,8 +152,8 @@ namespace RALTELOR.Tests.Graphics
                 site.SortedLegs.Select(l => l.Orientation));
             Assert.Equal(new[] { "High Street", "Church Road", "Mill Lane", "High Street", "West" },
                 site.SortedLegs.Select(l => l.Name));
-            // Each leg is laid out on its road, in the layout angle's own terms (from the leg to the
-            // centre, as the Intersection dialog's rotate sets it); these roads run at their legs'
+            // Each leg is laid out on its road, in the layout angle's own terms (from the centre to
+            // the leg, as the Intersection dialog's rotate sets it); these roads run at their legs'
             // orientations within a few degrees.
             Assert.All(site.Legs.Where(l => l.Orientation != enumSILegOrientations.NorthEast),
                 l => Assert.InRange(Math.IEEERemainder(l.LayoutAngle - l.Angle - 180.0, 360.0), -5.0, 5.0));
