@@ -936,7 +936,9 @@ namespace AlroVex.SI.UI.Controls {
 							approachLinkControl.IsTextButton = false;
 						}
 
-						this.Children.Add(approachLinkControl);
+						// The approach block above has added the arrow where the link has a second site.
+						if (!this.Children.Contains(approachLinkControl))
+							this.Children.Add(approachLinkControl);
 				}
 			}
 
