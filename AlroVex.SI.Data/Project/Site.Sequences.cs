@@ -248,12 +248,14 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// When the given leg has become the metered leg, the detector that controls the metering
-        /// moves to the leg before it.
+        /// moves to the leg before it with an approach.
         /// </summary>
         public void ResetControllingLeg(Leg leg)
         {
             leg.LegRoundabout.Is_controlling = false;
             Leg previous = leg.PreviousLeg;
+            while (previous != null && previous != leg && !previous.HasApproachLane)
+                previous = previous.PreviousLeg;
             if (previous != null && previous != leg)
                 previous.LegRoundabout.Is_controlling = true;
         }

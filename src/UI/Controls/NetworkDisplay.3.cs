@@ -889,6 +889,12 @@ namespace AlroVex.SI.UI.Controls {
 							bHasUserSpecifiedCapacityAdj = (movementODMCOutput != null && movementODMCOutput.Flow_capconstr == 0F) && bHasHighFlowRatio;
 					}
 				}
+
+				if (exitLinkControl.parentDisplay.UseButtonIcons) {
+					exitLinkControl.IsTextButton = false;
+				}
+
+				this.Children.Add(exitLinkControl);
 			}
 			else {  
 
@@ -932,13 +938,11 @@ namespace AlroVex.SI.UI.Controls {
 					}
 				}
 				else {
-						if (approachLinkControl.parentDisplay.UseButtonIcons) {
-							approachLinkControl.IsTextButton = false;
+						if (exitLinkControl.parentDisplay.UseButtonIcons) {
+							exitLinkControl.IsTextButton = false;
 						}
 
-						// The approach block above has added the arrow where the link has a second site.
-						if (!this.Children.Contains(approachLinkControl))
-							this.Children.Add(approachLinkControl);
+						this.Children.Add(exitLinkControl);
 				}
 			}
 

@@ -99,11 +99,11 @@ namespace AlroVex.SI.UI.Reports
                             if (existingLeg.FirstOrDefault() == null)
                                 continue;
 
-                            // Vehicle movements are matched to the leg through
-                            // LocalDestinationForSorting. After the filter that key is the same
-                            // for every row, so rows end up in movement class order.
+                            // Vehicle movements of the included classes are matched to the leg
+                            // through LocalDestinationForSorting. After the filter that key is the
+                            // same for every row, so rows end up in movement class order.
                             IEnumerable<Phasemovement_vehicle> vehRunningPhaseMovs = from phMovVeh in phase.CurrentVersionPhaseMovementVehicles
-                                                                                     where phMovVeh.LocalDestinationForSorting == origin
+                                                                                     where phMovVeh.LocalDestinationForSorting == origin && Site.IncludedMovementClasses.Any(mc => mc.ID == phMovVeh.Movement_class.ID)
                                                                                      orderby phMovVeh.LocalDestinationForSorting, phMovVeh.MC_class // Ordering vehicle phase movements by local destination and then movement class order
                                                                                      select phMovVeh;
 

@@ -20,16 +20,22 @@ namespace RALTELOR.Tests.DataModel
             Project.AddNewSite(enumSIIntersectionTypes.MeteredRoundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
             Project.AddNewSite(enumSIIntersectionTypes.SingleRoundabout, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 3);
             Project.ConvertSites(new List<Site> { Project.AllSites.Last() }, enumSIIntersectionTypes.MeteredRoundabout, null, 1, 0, 1, enumSIIDSeparatorOptions.None);
+            // One whose leg before the metered one is exit only: the leg before that controls.
+            Site withExit = new Site(enumSIIntersectionTypes.MeteredRoundabout, SIResourceManager.StandardLeftModel, Enumerable.Range(0, 4)
+                .Select(n => ((enumSILegOrientations)(2 * n), (int)(n == 3 ? enumEditLegGeometry.EditOneWayExitLeg : enumEditLegGeometry.EditTwoWayLeg))).ToList());
+            Project.SortedSiteFolders.First().AddSite(withExit);
             SaveAndReopen();
 
             List<Site> metered = Project.AllSites.Where(s => s.IsRoundaboutMetered).ToList();
-            Assert.Equal(2, metered.Count);
+            Assert.Equal(3, metered.Count);
             foreach (Site site in metered)
             {
                 // The Input Report and Roundabout Metering (site, network site, scheme) name the
                 // first metered leg and the controlling leg, and read their leg outputs.
                 Leg meteredLeg = Assert.Single(site.SortedRou_MeteredLegs);
-                Assert.Same(meteredLeg.PreviousLeg, site.Rou_ControllingLeg);
+                Leg previous = meteredLeg.PreviousLeg;
+                Assert.Same(previous.HasApproachLane ? previous : previous.PreviousLeg, site.Rou_ControllingLeg);
+                Assert.True(site.Rou_ControllingLeg.HasApproachLane);
                 site.Process();
                 Assert.NotNull(site.Outputset_Mostrecent.OutputMeteredRoundabout);
                 Assert.Contains(site.Outputset_Mostrecent.Output_legs, l => l.Orientation == site.Rou_ControllingLeg.Orientation);
