@@ -160,7 +160,7 @@ namespace AlroVex.SI.SIDNET
         /// </summary>
         internal static bool WriteSite(Network network, NetworkSite networkSite, Outputset outputset, Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> flows, float capacityScale)
         {
-            bool written = StandInSiteModel.Write(networkSite, outputset, flows(networkSite), capacityScale, Cycle(network, networkSite, flows, out NetworkSite critical));
+            bool written = StandInSiteModel.Write(networkSite, outputset, flows(networkSite), capacityScale, Cycle(network, networkSite, flows, out NetworkSite critical), flows);
             // The coordinated site whose own need gives the common cycle is the network's critical
             // one; under option 4 a coordinated site's maximum green percent (under its sequence's
             // option 4) is kept within the network's range.

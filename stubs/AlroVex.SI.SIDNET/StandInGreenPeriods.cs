@@ -3,7 +3,8 @@
 // consecutive phases (round the cycle) of the sequence in use in which its phase movement runs,
 // numbered from 1 in phase order: its displayed and effective green run from the green start of
 // the run's first phase to the green end of its last. A class takes as its saturation flow its
-// share (its part of the movement's flow) of that of the approach lanes that carry its movement, and
+// share (its part of the movement's flow, or an equal part if the movement has none) of that of the
+// approach lanes that carry its movement, and
 // the movement's flow ratio (its flow over that saturation flow); a pedestrian movement takes the
 // fixed saturation flow of a lane, and its flow over that as its flow ratio.
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace AlroVex.SI.SIDNET
                     .Where(l => l.Output_lane_ods.Any(o => o.Destination == movement.Destination && o.Calc_exists)).Sum(l => l.Satn_flow);
                 foreach (Output_movement_vehicle_od_mc movementMC in movement.Output_movement_vehicle_od_mcs)
                 {
-                    float share = movement.Flow_total > 0 ? movementMC.Flow / movement.Flow_total : 0;
+                    float share = movement.Flow_total > 0 ? movementMC.Flow / movement.Flow_total : 1f / movement.Output_movement_vehicle_od_mcs.Count(c => c.Calc_exists);
                     List<(int Start, int End)> runs = Runs(phases.Select(p => p.CurrentVersionPhaseMovementVehicles.Any(m => m.Running && m.MC_class == movementMC.MC_class
                         && m.Movement_vehicle_origin == movement.Origin && m.Movement_vehicle_destination == movement.Destination)).ToList());
                     movementMC.Green_periods = runs.Count;

@@ -79,9 +79,11 @@ namespace AlroVex.SI.SIDNET
         /// <summary>
         /// Writes the movement, leg and site outputs of the network site into the outputset, from
         /// the flows of its movements (with the saturation flow scaled by capacityScale; its signals
-        /// run at the network's cycle when one is given); false when no movement has a flow.
+        /// run at the network's cycle when one is given; networkFlows gives the other sites' flows,
+        /// else their input's); false when no movement has a flow.
         /// </summary>
-        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale = 1f, int networkCycle = 0)
+        internal static bool Write(NetworkSite networkSite, Outputset outputset, Dictionary<Movement_vehicle_od, Dictionary<int, double>> flows, float capacityScale = 1f, int networkCycle = 0,
+            Func<NetworkSite, Dictionary<Movement_vehicle_od, Dictionary<int, double>>> networkFlows = null)
         {
             Site site = networkSite.Site;
             bool signals = site.Sitecontroltype == enumSISiteControlTypes.Signalised;
@@ -206,10 +208,13 @@ namespace AlroVex.SI.SIDNET
                 outputLeg.Level_of_service = LevelOfService(outputLeg.Delay_control_average);
                 outputLeg.Flow_HV_pct = outputLeg.Flow_HV_pct_capconstr = HeavyPercent(m => m.Origin == leg.Orientation);
                 NetworkLeg networkLeg = networkSite.NetworkLegs.FirstOrDefault(l => l.Leg == leg);
-                if (networkLeg != null && networkLeg.ConnectedLegs.Any())
+                bool connected = networkLeg != null && networkLeg.ConnectedLegs.Any();
+                // The class flows of the connected sites' movements that exit into the link.
+                List<KeyValuePair<int, double>> upstream = connected ? networkLeg.ConnectedLegs.SelectMany(l => (networkFlows ?? InputFlows)(l.NetworkSite)
+                    .Where(f => f.Key.Destination == l.Leg.Orientation).SelectMany(f => f.Value)).ToList() : null;
+                if (connected)
                 {
-                    outputLeg.Net_inflow = outputLeg.Exiting_flow;
-                    outputLeg.Net_inflow_capconstr = outputLeg.Exiting_flow_capconstr;
+                    outputLeg.Net_inflow = outputLeg.Net_inflow_capconstr = flow - (float)upstream.Sum(c => c.Value);
                     outputLeg.Net_outflow = flow;
                 }
                 outputLeg.Outputset = outputset;
@@ -218,6 +223,7 @@ namespace AlroVex.SI.SIDNET
                     List<Output_movement_vehicle_od_mc> ofClass = fromLeg.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).ToList();
                     float classFlow = ofClass.Sum(c => c.Flow), classDelay = ClassWeighted(ofClass, c => c.Delay_control_average);
                     float classExiting = toLeg.SelectMany(m => m.Output_movement_vehicle_od_mcs).Where(c => c.MC_class == mcClass).Sum(c => c.Flow);
+                    float classInflow = connected ? classFlow - (float)upstream.Where(c => c.Key == mcClass).Sum(c => c.Value) : 0;
                     new Output_leg_mc
                     {
                         MC_class = mcClass,
@@ -226,8 +232,8 @@ namespace AlroVex.SI.SIDNET
                         Flow_capconstr = ofClass.Sum(c => c.Flow_capconstr),
                         Exiting_flow = classExiting,
                         Exiting_flow_capconstr = classExiting,
-                        Net_inflow = outputLeg.Net_inflow > 0 ? classExiting : 0,
-                        Net_inflow_capconstr = outputLeg.Net_inflow > 0 ? classExiting : 0,
+                        Net_inflow = classInflow,
+                        Net_inflow_capconstr = classInflow,
                         Net_outflow = outputLeg.Net_outflow > 0 ? classFlow : 0,
                         Net_outflow_capconstr = outputLeg.Net_outflow > 0 ? classFlow : 0,
                         Deg_satn = ofClass.Any() ? ofClass.Max(c => c.Deg_satn) : 0,

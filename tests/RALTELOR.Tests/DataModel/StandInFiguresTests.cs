@@ -94,7 +94,8 @@ namespace RALTELOR.Tests.DataModel
 
         /// <summary>
         /// Saturation Flows' combined row of a movement sums its classes' saturation flows and
-        /// averages their flow ratios: the lane's saturation flow and the movement's flow ratio.
+        /// averages their flow ratios: the lane's saturation flow and the movement's flow ratio,
+        /// for a movement of two classes' volumes and for one of no volume alike.
         /// </summary>
         [Fact]
         public void EachClassTakesItsShareOfTheLanesSaturationFlow()
@@ -103,33 +104,46 @@ namespace RALTELOR.Tests.DataModel
             Movement_vehicle_od through = site.SortedExistingMovVehODs.Single(m => m.Origin == enumSILegOrientations.South && m.Destination == enumSILegOrientations.North);
             through.ExistingMovVehODMCs.Single(m => m.MC_class == 2).Volume = 100;
             through.CalculateTotalVolume();
-            foreach (Phasemovement_vehicle running in site.SelectedSequenceForEditing.SortedPhases.First().CurrentVersionPhaseMovementVehicles.Where(m => m.Movement_vehicle_origin == through.Origin && m.Movement_vehicle_destination == through.Destination))
+            foreach (Phasemovement_vehicle running in site.SelectedSequenceForEditing.SortedPhases.First().CurrentVersionPhaseMovementVehicles)
                 running.Running = true;
 
             site.Process();
 
-            Output_movement_vehicle_od movement = site.Outputset_Mostrecent.Output_movement_vehicle_ods.Single(o => o.Origin == enumSILegOrientations.South && o.Destination == enumSILegOrientations.North);
-            List<Output_movement_vehicle_od_mc_gp> periods = movement.CurrentVersionOutputMovementVehicleODMCs.Where(c => c.Calc_exists).Select(c => c.Output_movement_vehicle_od_mc_gps.Single(g => g.Greenperiod == 1)).ToList();
-            Assert.Equal(2, periods.Count);
-            Output_lane lane = movement.SortedOutputApproachLanes.Single();
-            Assert.Equal(lane.Satn_flow, periods.Sum(g => g.Satn_flow), 1);
-            Assert.Equal(movement.Flow_total / lane.Satn_flow, periods.Average(g => g.Flow_ratio), 4);
+            List<Output_movement_vehicle_od> movements = site.Outputset_Mostrecent.Output_movement_vehicle_ods.ToList();
+            Assert.Contains(movements, m => m.Flow_total == 0);
+            Assert.All(movements, movement =>
+            {
+                List<Output_movement_vehicle_od_mc_gp> periods = movement.CurrentVersionOutputMovementVehicleODMCs.Where(c => c.Calc_exists).Select(c => c.Output_movement_vehicle_od_mc_gps.Single(g => g.Greenperiod == 1)).ToList();
+                Assert.Equal(2, periods.Count);
+                float satnFlow = movement.SortedOutputApproachLanes.Sum(l => l.Satn_flow);
+                Assert.Equal(satnFlow, periods.Sum(g => g.Satn_flow), 1);
+                Assert.Equal(movement.Flow_total / satnFlow, periods.Average(g => g.Flow_ratio), 4);
+            });
         }
     }
 
     public partial class NetworkTests
     {
         /// <summary>
-        /// The network Midblock Arrival display reads each connected leg's arrival inflow.
+        /// The Midblock display, its popup, Lane Changes and Signal Coordination read a connected
+        /// approach's net inflow: the flow arriving at it less the flow the upstream site sends
+        /// into the link (600 leave First St east, 400 arrive at Second St west), its class's
+        /// likewise; a connected leg with no approach has none arriving.
         /// </summary>
         [Fact]
-        public void ALinkedLegHasItsArrivalInflow()
+        public void ALinkedApproachHasItsArrivalLessTheUpstreamSitesFlowIntoTheLink()
         {
             Network network = BuildCorridor();
+            Output_leg Leg(string site, enumSILegOrientations orientation) => network.NetworkSites.Single(ns => ns.Site == SiteNamed(site)).SiteOutputset.Output_legs.Single(l => l.Orientation == orientation);
             new NetworkEngine().Process(network);
 
-            Output_leg east = network.NetworkSites.Single(ns => ns.Site == SiteNamed("First St")).SiteOutputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.East);
-            Assert.Equal(600, east.Net_inflow_capconstr, 1);
+            Output_leg west = Leg("Second St", enumSILegOrientations.West);
+            Assert.Equal((-200f, -200f, -200f), (west.Net_inflow, west.Net_inflow_capconstr, west.Output_leg_mcs.Single(c => c.MC_class == 1).Net_inflow_capconstr));
+            Assert.Equal(0, Leg("First St", enumSILegOrientations.East).Net_inflow_capconstr);
+
+            SiteNamed("Second St").SortedExistingMovVehODs.Single().ExistingMovVehODMCs.Single().Volume = 750;
+            new NetworkEngine().Process(network);
+            Assert.Equal(150, Leg("Second St", enumSILegOrientations.West).Net_inflow_capconstr, 1);
         }
     }
 }
