@@ -181,7 +181,8 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The flow (veh/h) entering the midblocks of the network (between its sites).
+        /// The net flow (veh/h) entering the midblocks of the network (between its sites): each
+        /// connected approach's arrivals less the flow its upstream site sends into the link.
         /// </summary>
         public float CalculateMidblockInflowTotal_Veh()
         {
