@@ -149,7 +149,12 @@ namespace AlroVex.SI.Data
         /// </summary>
         public double Angle
         {
-            get { return 180.0 - 45.0 * (((int)Orientation + 4) % 8); }
+            get { return InwardAngle(Orientation); }
+        }
+
+        internal static double InwardAngle(enumSILegOrientations orientation)
+        {
+            return 180.0 - 45.0 * (((int)orientation + 4) % 8);
         }
 
         internal static double OrientationAngle(enumSILegOrientations orientation)

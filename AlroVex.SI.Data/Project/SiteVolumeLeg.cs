@@ -30,9 +30,12 @@ namespace AlroVex.SI.Data
             get { return _VolumeBin; }
         }
 
+        /// <summary>
+        /// The direction from the leg into the centre of the site, as a leg's angle counts.
+        /// </summary>
         public double Angle
         {
-            get { return Leg.OrientationAngle(Orientation); }
+            get { return Leg.InwardAngle(Orientation); }
         }
 
         public string OrientationName
