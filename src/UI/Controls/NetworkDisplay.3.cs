@@ -581,8 +581,8 @@ namespace AlroVex.SI.UI.Controls {
 
 				// Mirror of the west-facing case. It checks that the first leg's approach is
 				// connected to the second leg, that the approach is on the route, and that the
-				// first leg has no pedestrian movements.
-				if (connection.NetworkLeg1.ApproachConnectedLeg == connection.NetworkLeg2 && approachIsOnRoute && !connection.NetworkLeg1.Leg.HasPedMov) {
+				// first leg has no pedestrian movements or the display does not show them.
+				if (connection.NetworkLeg1.ApproachConnectedLeg == connection.NetworkLeg2 && approachIsOnRoute && (!connection.NetworkLeg1.Leg.HasPedMov || !ShowPedMovements)) {
 
 					// A leg with several exits has several movements; the approach arrow then
 					// takes the leg's output, as where it has none.
@@ -769,7 +769,7 @@ namespace AlroVex.SI.UI.Controls {
 			// The exit arrow's colour and thickness are worked out again here for every
 			// connection, whichever leg faces west, so anything set for the exit arrow earlier in
 			// the method can be replaced by this pass.
-			if (connection.NetworkLeg2.ExitConnectedLeg == connection.NetworkLeg1 && exitIsOnRoute && !connection.NetworkLeg2.Leg.HasPedMov) {
+			if (connection.NetworkLeg2.ExitConnectedLeg == connection.NetworkLeg1 && exitIsOnRoute && (!connection.NetworkLeg2.Leg.HasPedMov || !ShowPedMovements)) {
 
 				movVehOD2Output = (AssignScheme != null)
 				  ? AssignScheme.GetNetworkSiteOutputset(connection.NetworkLeg2.NetworkSite).Output_movement_vehicle_ods.SingleOrDefault(
