@@ -68,8 +68,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         }
                     }
 
-                    // Only network scenarios with calculated volumes get a site scenario link.
-                    foreach (var networkScenario in Network.Scenarios.Where(s => s.VolumeType == enumSINetworkScenarioVolumeTypes.Calculated))
+                    // Every network scenario gets a site scenario link, as a site added to the network does.
+                    foreach (var networkScenario in Network.Scenarios)
                     {
                         var networkSiteScenario = new NetworkSiteScenario { NetworkSite = networkSite };
                         // When no site scenario matches the network scenario, the site's selected
