@@ -113,11 +113,17 @@ namespace AlroVex.SI.SIDNET
                 float constrained = flow > 0 ? served / flow : 1f;
                 GapAcceptance laneGap = movements.Where(m => gaps.TryGetValue(m, out GapAcceptance g) && g.Opposed && (lane.HasDestinationInMovement(m) || laneFlows[lane][m].Values.Sum() > 0))
                     .Select(m => gaps[m]).OrderBy(g => g.UnblockedRatio).FirstOrDefault() ?? new GapAcceptance();
+                // A connected lane's share of its approach's net inflow (by its flow; equal shares
+                // when the approach has none), and upstream the rest of its stop-line flow.
+                float inflow = !connected ? 0 : outputLeg.Flow_total > 0 ? outputLeg.Net_inflow_capconstr * flow / outputLeg.Flow_total : outputLeg.Net_inflow_capconstr / lanes.Count;
                 Output_lane output = new Output_lane
                 {
                     Laneno = lane.Laneno,
                     Control_type = lane.Control_type,
                     Is_nw_connected = connected,
+                    Net_inflow = inflow,
+                    Net_inflow_capconstr = inflow,
+                    Upstr_flow_after_exit_sl = connected ? served - inflow : 0,
                     Flow_total = flow,
                     Flow_total_capconstr = served,
                     Flow_LV = flow - heavy,
@@ -170,13 +176,17 @@ namespace AlroVex.SI.SIDNET
                 foreach (int mcClass in classes)
                 {
                     float classFlow = laneFlows[lane].Values.Sum(c => c.TryGetValue(mcClass, out float f) ? f : 0);
+                    Output_leg_mc legMC = outputLeg.Output_leg_mcs.FirstOrDefault(c => c.MC_class == mcClass);
+                    float classInflow = !connected || legMC == null ? 0 : legMC.Flow > 0 ? legMC.Net_inflow_capconstr * classFlow / legMC.Flow : legMC.Net_inflow_capconstr / lanes.Count;
                     new Output_lane_mc
                     {
                         MC_class = mcClass,
                         Calc_exists = classFlow > 0 || movements.Any(m => Allows(lane, m, mcClass)),
                         Flow_total = classFlow,
                         Flow_total_capconstr = classFlow * constrained,
-                        Upstr_flow_after_exit_sl = connected ? classFlow * constrained : 0,
+                        Net_inflow = classInflow,
+                        Net_inflow_capconstr = classInflow,
+                        Upstr_flow_after_exit_sl = connected ? classFlow * constrained - classInflow : 0,
                     }.Output_lane = output;
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
@@ -144,6 +145,37 @@ namespace RALTELOR.Tests.DataModel
             SiteNamed("Second St").SortedExistingMovVehODs.Single().ExistingMovVehODMCs.Single().Volume = 750;
             new NetworkEngine().Process(network);
             Assert.Equal(150, Leg("Second St", enumSILegOrientations.West).Net_inflow_capconstr, 1);
+        }
+
+        /// <summary>
+        /// Lane Changes' rows for a connected approach: each lane and its class row give the flow
+        /// entering the link upstream for it, which with its net inflow is its stop-line flow, and
+        /// the approach row (the lanes' upstream flows and the approach's net inflow) likewise.
+        /// </summary>
+        [Fact]
+        public void AConnectedLanesUpstreamFlowAndNetInflowAddUpToItsStopLineFlow()
+        {
+            Network network = BuildCorridor();
+            Output_leg West(Network n) => n.NetworkSites.Single(ns => ns.Site.Name == "Second St").SiteOutputset.Output_legs.Single(l => l.Orientation == enumSILegOrientations.West);
+            void Rows(Output_leg west, float stopLine)
+            {
+                Output_lane lane = west.SortedOutputApproachLanes.Single();
+                Output_lane_mc car = lane.CurrentVersionOutputLaneMCs.Single(c => c.MC_class == 1);
+                Assert.Equal((600f, stopLine - 600f, stopLine), (west.SortedOutputApproachLanes.Sum(l => l.Upstr_flow_after_exit_sl), west.Net_inflow_capconstr, west.Flow_total_capconstr));
+                Assert.Equal((600f, stopLine - 600f, stopLine), (lane.Upstr_flow_after_exit_sl, lane.Net_inflow_capconstr, lane.Flow_total_capconstr));
+                Assert.Equal((600f, stopLine - 600f, stopLine), (car.Upstr_flow_after_exit_sl, car.Net_inflow_capconstr, car.Flow_total_capconstr));
+            }
+
+            new NetworkEngine().Process(network);
+            Rows(West(network), 400);
+            string projectFile = Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+                Rows(West(reopened.CurrentProject.AllNetworks.Single()), 400);
+
+            SiteNamed("Second St").SortedExistingMovVehODs.Single().ExistingMovVehODMCs.Single().Volume = 750;
+            new NetworkEngine().Process(network);
+            Rows(West(network), 750);
         }
     }
 }
