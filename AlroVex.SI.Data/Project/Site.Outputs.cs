@@ -79,6 +79,15 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
+        /// The routes that pass the site by a movement its legs no longer allow (one a leg made
+        /// one-way ended).
+        /// </summary>
+        public IEnumerable<Route> RoutesThroughImpossibleMovements
+        {
+            get { return NetworkSites.SelectMany(ns => ns.RouteNwSites).Where(r => r.Route != null && !Movement_vehicle_ods.Any(m => m.Origin == r.Origin && m.Destination == r.Destination && m.IsPossible)).Select(r => r.Route).Distinct().ToList(); }
+        }
+
+        /// <summary>
         /// The ID of the assignment zone that lies at the site in an assignment scheme of its
         /// networks (null when no zone lies there).
         /// </summary>

@@ -109,8 +109,9 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Copies sequences of another site into this one; their phase movements keep the movements
-        /// this site has.
+        /// Copies sequences of another site into this one; their phases keep the rows of this site's
+        /// movements and crossings (matched by orientation), drop the others and get not-running
+        /// rows for those they lack, as AddLegs gives an added leg.
         /// </summary>
         public IEnumerable<Sequence> ImportSequences(IEnumerable<Sequence> sequences, int namingSuffixOption)
         {
@@ -123,6 +124,20 @@ namespace AlroVex.SI.Data
                 clone.Position = SiteSequences.Count();
                 clone.Is_selected_for_editing = false;
                 AddSequence(clone);
+                foreach (Phase phase in clone.Phases)
+                {
+                    foreach (Phasemovement_vehicle pm in phase.Phasemovement_vehicles.Where(p => p.MovementVehOD_MC == null).ToList())
+                        RemoveChild(phase.Phasemovement_vehicles, phase.Entity.Phasemovement_vehicles, pm, pm.Entity);
+                    foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(p => !CurrentVersionMovementPeds.Any(m => m.Origin == p.Movement_ped_origin && m.Type == p.Movement_ped_type && m.Stage_no == p.Movement_ped_stage_no)).ToList())
+                        RemoveChild(phase.Phasemovement_peds, phase.Entity.Phasemovement_peds, pm, pm.Entity);
+                    foreach (Movement_vehicle_od od in SortedMovVehODs)
+                    {
+                        foreach (Movement_vehicle_od_mc mc in od.Movement_vehicle_od_mcs.Where(c => !phase.Phasemovement_vehicles.Any(p => p.MC_class == c.MC_class && p.Movement_vehicle_origin == od.Origin && p.Movement_vehicle_destination == od.Destination)).ToList())
+                            phase.AddPhasemovement_vehicle(new Phasemovement_vehicle(mc.MC_class, od, Model?.ModelPhaseMovementVehicle));
+                    }
+                    foreach (Movement_ped ped in CurrentVersionMovementPeds.Where(m => !phase.Phasemovement_peds.Any(p => p.Movement_ped_origin == m.Origin && p.Movement_ped_type == m.Type && p.Movement_ped_stage_no == m.Stage_no)).ToList())
+                        phase.AddPhasemovement_ped(new Phasemovement_ped(ped));
+                }
                 imported.Add(clone);
             }
             NotifySiteSequencesChanged();

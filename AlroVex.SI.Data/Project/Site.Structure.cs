@@ -112,7 +112,7 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// Turns the whole site by the angle: every leg, its movements with their phase and priority
-        /// rows, and the freeway orientation.
+        /// rows, the routes through its network sites, and the freeway orientation.
         /// </summary>
         public void Rotate(int angle)
         {
@@ -144,6 +144,11 @@ namespace AlroVex.SI.Data
                 movement.Destination = LegRemap(movement.Destination, angle);
             foreach (Movement_ped ped in Movement_peds)
                 ped.Origin = LegRemap(ped.Origin, angle);
+            foreach (RouteNwSite routeSite in NetworkSites.SelectMany(ns => ns.RouteNwSites))
+            {
+                routeSite.Origin = LegRemap(routeSite.Origin, angle);
+                routeSite.Destination = LegRemap(routeSite.Destination, angle);
+            }
             Freeway_orientation = LegRemap(Freeway_orientation, angle);
             InvalidateSiteGeometry();
         }

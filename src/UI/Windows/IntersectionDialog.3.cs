@@ -193,6 +193,17 @@ namespace AlroVex.SI.UI.Windows
 				Site.ResetMovVehODMC();
 			}
 
+			// A leg made one-way ends movements: the routes through them are deleted (with their
+			// data tabs), as Movement Definitions' OK deletes them.
+			if (legsDeleted | geometryChanged)
+			{
+				var routesToDelete = Site.RoutesThroughImpossibleMovements.ToList();
+				foreach (var route in routesToDelete)
+					((MainWindow)Application.Current.MainWindow).TabItemsManager.RemoveRouteTabItems(route);
+				foreach (var networkRoutes in routesToDelete.GroupBy(r => r.Network))
+					networkRoutes.Key.DeleteRoutes(networkRoutes, true, true);
+			}
+
 			Site.CheckLaneMovementData();
 
 			if (effectedods.Any())

@@ -102,6 +102,105 @@ namespace RALTELOR.Tests.DataModel
             }
         }
 
+        /// <summary>
+        /// A network of a new signalised T site (south, east and north legs) and a four-leg site, the
+        /// T site's east leg joined to the four-leg site's west leg, with route R1 from the T site's
+        /// south leg through both to the four-leg site's east leg and R2 from its north leg turning
+        /// south at the four-leg site.
+        /// </summary>
+        private Network AddNetworkOfATAndAFourLegSite()
+        {
+            var sites = new List<NetworkSite>();
+            foreach (int legs in new[] { 3, 4 })
+            {
+                Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), legs);
+                sites.Add(new NetworkSite(Project.AllSites.Last(), null) { LayoutX = 100 * sites.Count });
+            }
+            string id = "N" + (Project.AllNetworks.Count() + 1);
+            var network = new Network { Name = id, NetworkID = id };
+            Project.NetworkFolders.First().AddNetwork(network);
+            sites.ForEach(network.AddNetworkSite);
+            new NetworkLegConnection { NetworkLeg1 = sites[0].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.East), NetworkLeg2 = sites[1].NetworkLegs.Single(l => l.Orientation == enumSILegOrientations.West) };
+            foreach (var (name, origin, destination) in new[] { ("R1", enumSILegOrientations.South, enumSILegOrientations.East), ("R2", enumSILegOrientations.North, enumSILegOrientations.South) })
+            {
+                var route = new Route { Name = name, RouteID = name };
+                network.AddRoute(route);
+                route.AddRouteNwSite(new RouteNwSite { NetworkSite = sites[0], Origin = origin, Destination = enumSILegOrientations.East, Position = 0 });
+                route.AddRouteNwSite(new RouteNwSite { NetworkSite = sites[1], Origin = enumSILegOrientations.West, Destination = destination, Position = 1 });
+            }
+            return network;
+        }
+
+        /// <summary>
+        /// The legs and turn of each site of each route of the network, by route.
+        /// </summary>
+        private static List<string> RouteLegs(Network network) => network.Routes.OrderBy(r => r.Name)
+            .Select(r => r.Name + ": " + string.Join(", ", r.SortedRouteNwSites.Select(rs => $"{rs.Approach?.Leg.Name}-{rs.Exit?.Leg.Name} {rs.TurnName}"))).ToList();
+
+        /// <summary>
+        /// Each route of the processed network runs through each of its sites: Route Configuration
+        /// draws the site's approach connector at the route's origin and its exit connector at its
+        /// destination, Interactive Offsets finds the site's output of the route's movement, and the
+        /// route's travel time is that of those movements.
+        /// </summary>
+        private static void AssertRoutesRun(Network network)
+        {
+            new AlroVex.SI.SIDNET.NetworkEngine().Process(network);
+            Assert.All(network.Routes, route =>
+            {
+                Assert.True(route.IsValidAssignRoute);
+                Assert.All(route.RouteNwSites, rs => Assert.True(rs.Approach.Leg.HasApproachLane && rs.Exit.Leg.HasExitLane));
+                float time = route.RouteNwSites.Sum(rs => rs.NetworkSite.SiteOutputset.Output_movement_vehicle_ods.Single(o => o.Origin == rs.Origin && o.Destination == rs.Destination).Travel_time_average);
+                Assert.Equal(time, route.RouteOutput.OutputRouteMovementBasedVehicle.TravelTimeAverage, 3);
+            });
+        }
+
+        [Fact]
+        public void RotateTurnsTheRoutesThroughANetworkSiteWithItsLegs()
+        {
+            // Rotate by 90 degrees on the T site and 180 on the four-leg site of one network, the
+            // other way round on another, then OK (the dialog's network check passes a rotation).
+            var expected = new List<List<string>>();
+            foreach (var (tAngle, fourAngle) in new[] { (90, 180), (180, 90) })
+            {
+                Network network = AddNetworkOfATAndAFourLegSite();
+                expected.Add(RouteLegs(network));
+                Assert.DoesNotContain(expected.Last(), r => r.Contains("--"));
+                foreach (Site site in network.NetworkSites.Select(ns => ns.Site))
+                {
+                    site.Rotate(site.Legs.Count() == 3 ? tAngle : fourAngle);
+                    site.CheckLaneMovementData();
+                }
+                Assert.Equal(expected.Last(), RouteLegs(network));
+            }
+            SaveAndReopen();
+            Assert.Equal(expected, Project.AllNetworks.OrderBy(n => n.Name).Select(RouteLegs).ToList());
+            Assert.All(Project.AllNetworks, AssertRoutesRun);
+        }
+
+        [Fact]
+        public void ANetworkSitesLegMadeOneWayLeavesNoRouteThroughAMovementItEnded()
+        {
+            // The four-leg site's east leg made approach only, then OK: ModifyLegGeometry removes its
+            // exit lanes, and ModifySiteGeometry deletes the routes through the movements that ended.
+            Network network = AddNetworkOfATAndAFourLegSite();
+            Site four = network.NetworkSites.Single(ns => ns.Site.Legs.Count() == 4).Site;
+            HashSet<EffectedOD> effectedods = EffectedODFactory.CreateEffectedODHashSet();
+            four.Legs.Single(l => l.Orientation == enumSILegOrientations.East).RemoveExitLanes(effectedods);
+            // ModifySiteGeometry submits the changes once the legs are edited.
+            _db.SaveChanges();
+            four.ResetMovVehODMC();
+            foreach (var routes in four.RoutesThroughImpossibleMovements.ToList().GroupBy(r => r.Network))
+                routes.Key.DeleteRoutes(routes, true, true);
+            four.CheckLaneMovementData();
+            four.ResetLaneMovementFlowProportions(effectedods, null);
+            four.ResetSitePrioritiesData();
+            SaveAndReopen();
+            network = Project.AllNetworks.Single();
+            Assert.Equal("R2", Assert.Single(network.Routes).Name);
+            AssertRoutesRun(network);
+        }
+
         [Fact]
         public void AConvertedOldProjectsOneWayAndTwoWayLegsKeepTheirGeometryAndOKKeepsThem()
         {

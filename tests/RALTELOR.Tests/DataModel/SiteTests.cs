@@ -646,6 +646,75 @@ namespace RALTELOR.Tests.DataModel
                     q.Movement_ped_destination == p.Movement_ped_destination && q.Movement_ped_type == p.Movement_ped_type && q.Movement_ped_stage_no == p.Movement_ped_stage_no));
         }
 
+        private static List<string> PhaseRows(Phase phase) => phase.CurrentVersionPhaseMovementVehicles.Select(m => $"{m.Movement_vehicle_origin}-{m.Movement_vehicle_destination}/{m.MC_class}")
+            .Concat(phase.CurrentVersionPhaseMovementPeds.Select(m => $"P{m.Movement_ped_origin}/{m.Movement_ped_type}/{m.Movement_ped_stage_no}")).OrderBy(r => r).ToList();
+
+        /// <summary>
+        /// Phasing and Timing's Import (Copy Sequence Data's OK imports the picked sequences, the
+        /// dialog then edits and selects the last): a T site importing a four-leg site's sequence, the
+        /// four-leg site a T site's, and a four-leg site with a diagonal crossing and one without each
+        /// other's give phases with one row of each of the target's movements and crossings (as its
+        /// own phases hold) and none of others, running where the source's ran; the Site Input report
+        /// reads them, and the imported sequence runs its movements, North's ticked in it too.
+        /// </summary>
+        [Fact]
+        public void AnImportedSequencesPhasesHoldOneRowOfEachOfTheTargetsMovementsAndCrossingsAndRunThem()
+        {
+            var sites = new List<Site>();
+            foreach (int legs in new[] { 4, 3, 4 })
+            {
+                Project.AddNewSite(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), legs);
+                Site site = Project.AllSites.Last();
+                site.Unittimeforvolumes = 60;
+                foreach (var (phase, leg) in site.SiteSequences.Single().SortedPhases.Zip(site.SortedLegs.Reverse()))
+                {
+                    phase.CurrentVersionPhaseMovementVehicles.Where(m => m.Movement_vehicle_origin == leg.Orientation).ToList().ForEach(m => m.Running = true);
+                    phase.CurrentVersionPhaseMovementPeds.Where(m => m.Movement_ped_origin == leg.Orientation).ToList().ForEach(m => m.Running = true);
+                }
+                sites.Add(site);
+            }
+            Assert.NotNull(sites[0].MovementPedDiagonalCrossing);
+            var imports = new[] { (sites[0], sites[1]), (sites[1], sites[0]), (sites[0], sites[2]), (sites[2], sites[0]) };
+            var expected = new List<List<List<string>>>();
+            foreach (var (source, target) in imports)
+            {
+                List<string> rows = PhaseRows(target.SiteSequences.First().SortedPhases.First());
+                Sequence imported = target.ImportSequences(new[] { source.SiteSequences.First() }, 1).Single();
+                target.SelectedSequenceForEditing = imported;
+                target.SiteSequences.ToList().ForEach(s => s.Is_selected = s == imported);
+                Assert.All(imported.SortedPhases, p => Assert.Equal(rows, PhaseRows(p)));
+                expected.Add(source.SiteSequences.First().SortedPhases.Select(p => RunningRows(p).Intersect(rows).ToList()).ToList());
+                Assert.Equal(expected.Last(), imported.SortedPhases.Select(p => RunningRows(p)).ToList());
+            }
+            // The site without a diagonal crossing makes its own (as its Pedestrian dialog does):
+            // each phase, the imported ones too, gets one row of it.
+            Assert.NotNull(sites[2].MovementPedDiagonalCrossing);
+            Assert.All(sites[2].SiteSequences.SelectMany(s => s.Phases), p => Assert.Equal(PhaseRows(sites[2].SiteSequences.First().SortedPhases.First()), PhaseRows(p)));
+            List<string> names = sites.Select(s => s.Name).ToList();
+            SaveAndReopen();
+            sites = names.Select(n => Project.AllSites.Single(s => s.Name == n)).ToList();
+            for (int i = 0; i < imports.Length; i++)
+            {
+                Site target = sites[new[] { 1, 0, 2, 0 }[i]];
+                Sequence imported = target.SiteSequences.ElementAt(new[] { 1, 1, 1, 2 }[i]);
+                Assert.Equal(expected[i], imported.SortedPhases.Select(p => RunningRows(p)).ToList());
+                AssertInputReportReads(target);
+            }
+            // The four-leg site runs the T site's sequence with North's movements ticked in its
+            // first phase.
+            Site four = sites[0];
+            Assert.Same(four.SiteSequences.Last(), four.SelectedSequenceForEditing);
+            Sequence fromT = four.SiteSequences.ElementAt(1);
+            four.SelectedSequenceForEditing = fromT;
+            four.SiteSequences.ToList().ForEach(s => s.Is_selected = s == fromT);
+            fromT.SortedPhases.First().CurrentVersionPhaseMovementVehicles.Where(m => m.Movement_vehicle_origin == enumSILegOrientations.North).ToList().ForEach(m => m.Running = true);
+            four.Process();
+            Assert.Same(fromT, four.Outputset_Mostrecent.CurrentOutputSequence.Sequence);
+            var north = four.Outputset_Mostrecent.Output_movement_vehicle_ods.Where(o => o.Origin == enumSILegOrientations.North).SelectMany(o => o.Output_movement_vehicle_od_mcs).Where(c => c.Calc_exists).ToList();
+            Assert.NotEmpty(north);
+            Assert.All(north, c => Assert.True(c.Green_periods > 0));
+        }
+
         /// <summary>
         /// The phase commands of the Phasing and Timing dialog, run as its handlers run them on a new
         /// signalised site, tell its phase lists (which read the sequence's sorted phases and names)
