@@ -301,12 +301,13 @@ public class Arrow : Border
 	}
 	private void OnOrientationChanged(DependencyPropertyChangedEventArgs e)
 	{
-		// Each orientation step rotates by -45°. For example, a value of 2 gives -90°. The
-		// alignment then pins the arrow to the container edge that faces the leg.
+		// The base arrow points up, and each orientation step rotates it by -45° (counter-
+		// clockwise). For example, a value of 2 gives -90°, an arrow pointing west, and West an
+		// arrow pointing east. The alignment then pins the arrow's tail to its container's edge.
 		rotateTransform.Angle = (int)Orientation * -45;
 		switch (Orientation)
 		{
-		case enumSILegOrientations.South:
+		case enumSILegOrientations.North:
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 			break;
@@ -314,12 +315,12 @@ public class Arrow : Border
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Center;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
 			break;
-		case enumSILegOrientations.North:
+		case enumSILegOrientations.South:
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Top;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 			break;
-		case enumSILegOrientations.NorthEast:
-		case enumSILegOrientations.NorthWest:
+		case enumSILegOrientations.SouthEast:
+		case enumSILegOrientations.SouthWest:
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Top;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 			break;
@@ -327,8 +328,8 @@ public class Arrow : Border
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Center;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
 			break;
-		case enumSILegOrientations.SouthEast:
-		case enumSILegOrientations.SouthWest:
+		case enumSILegOrientations.NorthEast:
+		case enumSILegOrientations.NorthWest:
 			base.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
 			base.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 			break;
@@ -480,11 +481,12 @@ public class Arrow : Border
 		// The sizes computed above are dropped again, so the grid sizes to its children.
 		innerContainer.Width = double.NaN;
 		innerContainer.Height = double.NaN;
-		UnitVectorSet rc = new UnitVectorSet(180.0, DriveOnLeft);
-		// Maps the turn value onto a leg orientation as 8 minus the turn, and uses that
-		// orientation's angle as the direction of the second stem and the head. This depends on
-		// the numeric order of enumSILocalTurns.
-		UnitVectorSet rcTurn = new UnitVectorSet(Graphics.Layout.Site.Extension.Angle((enumSILegOrientations)(8 - (int)LocalDestination)), DriveOnLeft);
+		// The base arrow points up: the stem runs up from p at the bottom of the container.
+		UnitVectorSet rc = new UnitVectorSet(0.0, DriveOnLeft);
+		// Maps the turn value onto a leg orientation as 12 minus the turn (through is north, a
+		// right turn east), and uses that orientation's angle as the direction of the second stem
+		// and the head. This depends on the numeric order of enumSILocalTurns.
+		UnitVectorSet rcTurn = new UnitVectorSet(Graphics.Layout.Site.Extension.Angle((enumSILegOrientations)(12 - (int)LocalDestination)), DriveOnLeft);
 		if (horizontalOffset < 0.0)
 		{
 			// When the offset is negative, the base point shifts clockwise by the offset so that

@@ -314,7 +314,8 @@ namespace AlroVex.SI.UI.Controls
         row = -1;
         break;
       }
-      arrow.Orientation = (enumSILegOrientations)orientation;
+      // The Arrow's base points up, so four steps more turn the arrow in its cell towards the text.
+      arrow.Orientation = (enumSILegOrientations)((orientation + 4) % 8);
       arrow.LocalDestination = (enumSILocalTurns)LocalDestination;
       // Offsets shift by one into grid indexes 0..2, so the text cell (1,1) is never chosen for
       // the arrow.

@@ -239,12 +239,15 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.North:
                         SetLeft(item, 293);
-                        SetTop(item, 780);
+                        SetBottom(item, 780);
                         item.Width = 414;
                         break;
                     case enumSILegOrientations.NorthEast:
                         SetLeft(item, 707);
-                        SetTop(item, 707);
+                        // North-side and West placements use Bottom or Right anchors. Their Top or
+                        // Left stays NaN, which the bounds pass below relies on to tell the two
+                        // cases apart.
+                        SetBottom(item, 707);
                         break;
                     case enumSILegOrientations.East:
                         SetLeft(item, 790);
@@ -253,19 +256,16 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.SouthEast:
                         SetLeft(item, 707);
-                        // South and West placements use Bottom or Right anchors. Their Top or Left
-                        // stays NaN, which the bounds pass below relies on to tell the two cases
-                        // apart.
-                        SetBottom(item, 707);
+                        SetTop(item, 707);
                         break;
                     case enumSILegOrientations.South:
                         SetLeft(item, 293);
-                        SetBottom(item, 790);
+                        SetTop(item, 790);
                         item.Width = 414;
                         break;
                     case enumSILegOrientations.SouthWest:
                         SetRight(item, 707);
-                        SetBottom(item, 707);
+                        SetTop(item, 707);
                         break;
                     case enumSILegOrientations.West:
                         SetRight(item, 790);
@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.NorthWest:
                         SetRight(item, 707);
-                        SetTop(item, 707);
+                        SetBottom(item, 707);
                         break;
                 }
 
@@ -516,12 +516,12 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.North:
                         Canvas.SetLeft(item, 293);
-                        Canvas.SetTop(item, 780);
+                        Canvas.SetBottom(item, 780);
                         item.Width = 414;
                         break;
                     case enumSILegOrientations.NorthEast:
                         Canvas.SetLeft(item, 707);
-                        Canvas.SetTop(item, 707);
+                        Canvas.SetBottom(item, 707);
                         break;
                     case enumSILegOrientations.East:
                         Canvas.SetLeft(item, 790);
@@ -530,16 +530,16 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.SouthEast:
                         Canvas.SetLeft(item, 707);
-                        Canvas.SetBottom(item, 707);
+                        Canvas.SetTop(item, 707);
                         break;
                     case enumSILegOrientations.South:
                         Canvas.SetLeft(item, 293);
-                        Canvas.SetBottom(item, 790);
+                        Canvas.SetTop(item, 790);
                         item.Width = 414;
                         break;
                     case enumSILegOrientations.SouthWest:
                         Canvas.SetRight(item, 707);
-                        Canvas.SetBottom(item, 707);
+                        Canvas.SetTop(item, 707);
                         break;
                     case enumSILegOrientations.West:
                         Canvas.SetRight(item, 790);
@@ -548,7 +548,7 @@ namespace AlroVex.SI.UI.Controls
                         break;
                     case enumSILegOrientations.NorthWest:
                         Canvas.SetRight(item, 707);
-                        Canvas.SetTop(item, 707);
+                        Canvas.SetBottom(item, 707);
                         break;
                 }
 
