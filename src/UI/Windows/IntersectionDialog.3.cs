@@ -195,9 +195,9 @@ namespace AlroVex.SI.UI.Windows
 
 			// A leg made one-way ends movements: the routes through them are deleted (with their
 			// data tabs), as Movement Definitions' OK deletes them.
-			if (legsDeleted | geometryChanged)
+			if (geometryChanged)
 			{
-				var routesToDelete = Site.RoutesThroughImpossibleMovements.ToList();
+				var routesToDelete = Site.RoutesThroughImpossibleMovements;
 				foreach (var route in routesToDelete)
 					((MainWindow)Application.Current.MainWindow).TabItemsManager.RemoveRouteTabItems(route);
 				foreach (var networkRoutes in routesToDelete.GroupBy(r => r.Network))

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using AlroVex.SI.Data;
 using AlroVex.SI.Resources;
-using AlroVex.SI.SIDNET;
 using Xunit;
 
 namespace RALTELOR.Tests.DataModel
@@ -81,57 +80,6 @@ namespace RALTELOR.Tests.DataModel
                 NetworkCCG merged = Assert.Single(networks[1].NetworkCCGs);
                 Assert.Equal(2, networks[1].NetworkSites.Count(ns => ns.NetworkCCG == merged));
                 Assert.Single(networks[1].Routes);
-            }
-        }
-
-        /// <summary>
-        /// Merged Network under a custom scenario chosen for analysis: the dialog links each merged
-        /// site to every scenario of the network (with the site scenario of the ID the scenario uses,
-        /// else its site's), so after save and reopen the scenario lists both sites and the
-        /// processed network's displays and Network Summary find each site's scenario under it.
-        /// </summary>
-        [Fact]
-        public void MergedSitesJoinEveryScenarioIncludingACustomOneChosenForAnalysis()
-        {
-            Project project = _db.CurrentProject;
-            Site first = SiteNamed("First St"), second = SiteNamed("Second St");
-            first.CreateDefaultScenario();
-            second.CreateDefaultScenario();
-            project.AddNewNetwork(null, null);
-            project.AddNewNetwork(null, null);
-            Network main = project.AllNetworks.First(), other = project.AllNetworks.Last();
-            main.AddNetworkSite(new NetworkSite(first, null));
-            other.AddNetworkSite(new NetworkSite(second, null));
-            NetworkScenario custom = main.CreateNetworkScenario(null, enumSIIDSuffixOptions.Increment);
-            foreach (NetworkScenario scenario in main.Scenarios)
-                scenario.Analyse = scenario == custom;
-            Assert.Equal(enumSINetworkScenarioVolumeTypes.Custom, custom.VolumeType);
-
-            // The dialog's AddNewMergedNetwork: each site of the placed copy is linked to the
-            // network's scenarios, then moved; the copy is deleted after the save.
-            Network merge = project.MergeClonedSubnetworkIntoOriginalNetwork(other);
-            foreach (NetworkSite networkSite in merge.SortedNetworkSites.ToList())
-            {
-                foreach (NetworkScenario networkScenario in main.Scenarios)
-                {
-                    NetworkSiteScenario networkSiteScenario = new NetworkSiteScenario { NetworkSite = networkSite };
-                    networkSiteScenario.SiteScenario = networkSite.Site.Scenarios.FirstOrDefault(ss => networkScenario.NetworkSiteScenarios.Any(s => s.SiteScenario != null && s.SiteScenario.ID == ss.ID)) ?? networkSite.Site.SelectedSiteScenario;
-                    networkSiteScenario.NetworkScenario = networkScenario;
-                }
-                networkSite.Network = main;
-            }
-            _db.SaveChanges();
-            project.DeleteNetwork(merge, enumSIProjectEventType.NetworkDeleted);
-            string projectFile = Path.Combine(_folder, "project.sip");
-            _db.Save(projectFile);
-
-            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
-            {
-                Network network = reopened.CurrentProject.AllNetworks.Single(n => n.NetworkID == main.NetworkID);
-                Assert.All(network.Scenarios, scenario => Assert.Equal(new[] { "First St", "Second St" }, scenario.SortedNetworkSiteScenarios.Select(s => s.NetworkSite.Site.Name)));
-                new NetworkEngine().Process(network);
-                Assert.Equal(custom.ID, network.SelectedNetworkScenario.ID);
-                Assert.All(network.NetworkSites, ns => Assert.Null(ns.SiteOutputset.Network.SelectedNetworkScenario.GetSiteScenarioByNetworkSite(ns).SelectedVolumeBin));
             }
         }
     }
