@@ -109,12 +109,13 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The crossings of the same kind (and stage) of the sites of the scope. The movement ID
         /// is not copied: the pedestrian movements dialog resets the IDs of every crossing of the
-        /// scope to the default (none given, so the crossing is named by its kind).
+        /// scope to the default, each site's crossings numbered again as the Geometry dialog's OK
+        /// numbers them (P1, P1S, P1A, P1B, PD).
         /// </summary>
         private void ApplyToSameKindOf(string parameterName, Site.SiteScope? scope)
         {
             if (parameterName == nameof(Display_id))
-                Site?.ApplyToSites(new Movement_ped(), parameterName, scope, s => s.Movement_peds);
+                Site?.ApplyToSites(new Movement_ped(), parameterName, scope, s => s.Movement_peds, s => s.NumberCrossings());
             else
                 Site?.ApplyToSites(this, parameterName, scope, s => s.Movement_peds.Where(m => m.Type == Type && m.Stage_no == Stage_no));
         }

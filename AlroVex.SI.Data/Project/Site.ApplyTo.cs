@@ -14,14 +14,16 @@ namespace AlroVex.SI.Data
     {
         /// <summary>
         /// Gives the source's named value to the records that recordsOf picks in each site of the
-        /// scope (this site alone when there is no scope), and marks each other site edited.
+        /// scope (this site alone when there is no scope), then does what follows to each site, and
+        /// marks each other site edited.
         /// </summary>
-        internal void ApplyToSites(object source, string parameterName, SiteScope? scope, Func<Site, IEnumerable<object>> recordsOf)
+        internal void ApplyToSites(object source, string parameterName, SiteScope? scope, Func<Site, IEnumerable<object>> recordsOf, Action<Site> then = null)
         {
             IEnumerable<Site> sites = scope.HasValue ? ScopeSites(scope.Value) : new[] { this };
             foreach (Site site in sites.Where(s => s != null).ToList())
             {
                 ParameterCopier.Apply(source, parameterName, recordsOf(site));
+                then?.Invoke(site);
                 if (site != this)
                     Project?.MarkObjectAsEdited(site);
             }

@@ -386,6 +386,15 @@ namespace AlroVex.SI.Data
             int number = 1;
             foreach (Movement_vehicle_od od in SortedMovVehODs.Where(m => m.IsPossible))
                 od.Display_od_id = (number++).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            NumberCrossings();
+        }
+
+        /// <summary>
+        /// Gives each crossing with no ID, or with the ID the program gave it, its leg's crossing ID
+        /// (the diagonal crossing with none PD), as ResetMovVehODMC numbers them.
+        /// </summary>
+        internal void NumberCrossings()
+        {
             foreach (Movement_ped ped in Movement_peds.Where(p => string.IsNullOrEmpty(p.Display_id) || p.Type != Movement_ped.TypeDiagonal && Enumerable.Range(0, 9).Any(n => p.Display_id == "P" + n || p.Display_id == p.CrossingID(n))))
                 ped.Display_id = ped.Type == Movement_ped.TypeDiagonal ? "PD" : ped.CrossingID(Legs.FirstOrDefault(l => l.Orientation == ped.Origin)?.LegNumber ?? 0);
         }
@@ -424,7 +433,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The diagonal crossing of the site (a signalised site gets one, ID PD, the first time it
-        /// is asked, and each phase a not-running phase movement of it).
+        /// is asked, and each phase that has none a not-running phase movement of it: a phase added
+        /// after a cancelled first read keeps the row it was given).
         /// </summary>
         public Movement_ped MovementPedDiagonalCrossing
         {
@@ -435,7 +445,7 @@ namespace AlroVex.SI.Data
                 {
                     diagonal = new Movement_ped(Model, Movement_ped.TypeDiagonal, default(enumSILegOrientations), 0, false, 0, false) { Display_id = "PD" };
                     AddMovement_ped(diagonal);
-                    foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
+                    foreach (Phase phase in Sequences.SelectMany(s => s.Phases).Where(p => !p.Phasemovement_peds.Any(m => m.Movement_ped_type == Movement_ped.TypeDiagonal)).ToList())
                         phase.AddPhasemovement_ped(new Phasemovement_ped(diagonal));
                 }
                 return diagonal;

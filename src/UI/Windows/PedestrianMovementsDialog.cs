@@ -153,10 +153,13 @@ namespace AlroVex.SI.UI.Windows
         protected override void DoAcceptChanges()
         {
             // Phase pedestrian movements are rebuilt only when the dialog reports an edit, so an
-            // unedited accept leaves them as they were.
+            // unedited accept leaves them as they were; a crossing switched on gets its priority
+            // rows by the rule (the priorities kept), as a crossing made later gets its phase rows.
             if (DialogEdited)
             {
                 UpdatePhasePedMovs();
+                if (!Site.IsMovControlDataInitiated)
+                    Site.ResetMovControlData();
             }
 
             // The pedestrian option is written to the demand sensitivity target only when that

@@ -113,6 +113,92 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ADiagonalCrossingFirstReadInACancelledDialogHasOneRowInEachPhaseAfterAPhaseIsAddedAndTheProjectReopened()
+        {
+            // The Volumes dialog opens (its first read makes the crossing and its phase rows), the
+            // user edits and presses Cancel; the Phasing and Timing dialog then adds a phase.
+            AddSite();
+            SaveAndReopen();
+            Site site = Project.AllSites.Single();
+            _db.BeginEdit();
+            Assert.NotNull(site.MovementPedDiagonalCrossing);
+            site.Movement_vehicle_ods.First().Total_volume = 50;
+            _db.CancelEdit();
+            site.SelectedSequenceForEditing.AddEmptyPhase(site.Model.ModelPhase);
+            SaveAndReopen();
+
+            // The next read leaves each phase one row of it, which the Advanced tab takes (SingleOrDefault).
+            site = Project.AllSites.Single();
+            Movement_ped diagonal = site.MovementPedDiagonalCrossing;
+            Assert.Equal(3, site.SiteSequences.Single().Phases.Count);
+            Assert.All(site.SiteSequences.Single().Phases, p => Assert.Same(diagonal, Assert.Single(p.CurrentVersionPhaseMovementPeds, m => m.Movement_ped_type == 4).MovementPed));
+        }
+
+        [Fact]
+        public void ResetToDefaultsInPedestrianMovementsNumbersEachCrossingOfEachSiteItReaches()
+        {
+            // Reset to Defaults on a crossing's Movement ID (PedestrianMovementsDialog.4), for the
+            // site (whose diagonal crossing the dialog's first read made) and then for the sites of
+            // its folder; one ID was typed in.
+            Site site = AddSite();
+            AddSite();
+            Assert.NotNull(site.MovementPedDiagonalCrossing);
+            site.Movement_peds.First(p => p.Type == 1).Display_id = "X";
+            Movement_ped crossing = site.Movement_peds.First(p => p.Type == 2);
+            crossing.ApplyToIntersection(nameof(Movement_ped.Display_id));
+            crossing.ApplyToAllSitesAllLegsCurrentFolder(nameof(Movement_ped.Display_id));
+            SaveAndReopen();
+
+            // The Movement IDs pages and the input comparisons (which pair crossings by ID) read each
+            // crossing's own ID.
+            Assert.All(Project.AllSites, s => Assert.All(s.Movement_peds, p => Assert.Equal(p.Type == 4 ? "PD" : "P" + p.OriginLeg.LegNumber + (p.Type == 2 ? "S" : p.Type == 3 ? "AB".Substring(p.Stage_no, 1) : ""), p.Display_id)));
+        }
+
+        [Fact]
+        public void ACrossingSwitchedOnInPedestrianMovementsGetsItsPriorityRowsByTheRuleAndTheTicksSetStay()
+        {
+            // A give-way and a signalised site whose priorities were made with the crossing of the
+            // leg a south turn goes into off, and a tick changed in the Priorities dialog.
+            Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            AddSite();
+            Movement_vehicle_od Turn(Site s) => s.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South && m.LocalDestination == enumSILocalTurns.Left);
+            Opposingmovement_vehicle Tick(Site s) => s.SortedExistingMovVehODs.Single(m => m.Origin == enumSILegOrientations.East && m.Destination == enumSILegOrientations.West).OpposingMovementVehs
+                .Single(v => v.Opposingmovement_vehicle_origin == enumSILegOrientations.North && v.Opposingmovement_vehicle_destination == enumSILegOrientations.South);
+            var ticks = new Dictionary<string, bool>();
+            foreach (Site site in Project.AllSites.ToList())
+            {
+                site.Unittimeforvolumes = 60;
+                Leg leg = Turn(site).DestinationLeg;
+                leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.None;
+                site.ResetSitePrioritiesData();
+                ticks[site.Name] = Tick(site).Opposing = !Tick(site).Opposing;
+                Turn(site).ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 200;
+                Turn(site).CalculateTotalVolume();
+
+                // The user switches it on (the leg's Full button) and presses OK (PedestrianMovementsDialog.cs).
+                leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
+                leg.MovementPedFullCrossing.Volume = 100;
+                if (!site.IsMovControlDataInitiated)
+                    site.ResetMovControlData();
+            }
+            SaveAndReopen();
+
+            // Each movement has a row of it (the Priorities dialog's list, the Site Input report's
+            // priorities table), the turn into its leg ticked; the tick changed stays; the
+            // give-way site's turn gives way to its pedestrians.
+            foreach (Site site in Project.AllSites)
+            {
+                Movement_ped crossing = Turn(site).DestinationLeg.MovementPedFullCrossing;
+                Assert.All(site.SortedExistingMovVehODs, m => Assert.Single(m.CurrentVersionOpposingMovementPeds, o => o.OpposingMovementPed == crossing));
+                Assert.True(Turn(site).CurrentVersionOpposingMovementPeds.Single(o => o.OpposingMovementPed == crossing).Opposing);
+                Assert.Equal(ticks[site.Name], Tick(site).Opposing);
+                site.Process();
+                Output_lane_od output = site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes.SelectMany(l => l.Output_lane_ods).First(o => o.Destination == crossing.Origin && o.Flow > 0);
+                Assert.Equal(site.IsSignals ? 0f : 100f, output.Opposing_flow_ped, 1);
+            }
+        }
+
+        [Fact]
         public void EachCrossingHasItsOwnIDRenumberedWithTheLegsAndTheInputComparisonPairsEachWithItsOwn()
         {
             // A four-leg site, and a T site of east, south and west legs with a typed ID that the
