@@ -44,7 +44,9 @@ namespace AlroVex.SI.UI.Controls
                 Arrow arrow = new Arrow
                 {
                     Orientation = enumSILegOrientations.West,
-                    LocalDestination = (enumSILocalTurns)(item.OrientationDiff % 8),
+                    // The downstream rows count their difference the other way round (destination
+                    // less origin), so their turn is mirrored back.
+                    LocalDestination = (enumSILocalTurns)((alignment == HorizontalAlignment.Right ? 8 - item.OrientationDiff % 8 : item.OrientationDiff) % 8),
                     DriveOnLeft = driveOnLeft,
                     UnselectedBrush = item.arrowColour,
                     IsSelectable = false,

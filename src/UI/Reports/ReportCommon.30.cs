@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Reports {
       public static void PopulateLegendCellWithArrow(TableCell cell, System.Windows.Media.Brush brushFill, bool isRunning, double dScaleY = 1.0) {
          var arrow = new Arrow {
             UnselectedBrush = brushFill,
-            Orientation = enumSILegOrientations.Right,
+            Orientation = enumSILegOrientations.NorthEast,
             LocalDestination = enumSILocalTurns.Right,
             IsSelectable = false,
             IsRunning = isRunning,
