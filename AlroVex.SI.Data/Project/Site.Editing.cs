@@ -291,17 +291,14 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// True when every existing movement has its opposing movement data, of each other existing
-        /// movement and of each existing crossing (the diagonal has none), as ResetMovControlData makes it.
+        /// True when every existing movement has its opposing movement data.
         /// </summary>
         public bool IsMovControlDataInitiated
         {
             get
             {
                 List<Movement_vehicle_od> existing = SortedExistingMovVehODs.ToList();
-                List<Movement_ped> peds = SortedExistingMovementPeds.Where(p => p.Type != Movement_ped.TypeDiagonal).ToList();
-                return existing.All(od => existing.Where(o => o != od).All(o => od.OpposingMovementVehs.Any(v => v.Opposingmovement_vehicle_origin == o.Origin && v.Opposingmovement_vehicle_destination == o.Destination))
-                    && peds.All(p => od.Opposingmovement_peds.Any(v => v.Opposingmovement_ped_origin == p.Origin && v.Opposingmovement_ped_type == p.Type && v.Opposingmovement_ped_stage_no == p.Stage_no)));
+                return existing.All(od => existing.Where(o => o != od).All(o => od.OpposingMovementVehs.Any(v => v.Opposingmovement_vehicle_origin == o.Origin && v.Opposingmovement_vehicle_destination == o.Destination)));
             }
         }
 

@@ -154,12 +154,12 @@ namespace AlroVex.SI.UI.Windows
         {
             // Phase pedestrian movements are rebuilt only when the dialog reports an edit, so an
             // unedited accept leaves them as they were; a crossing switched on gets its priority
-            // rows by the rule (the priorities kept), as a crossing made later gets its phase rows.
+            // rows by the rule and one switched off loses them (the priorities set kept), as a
+            // crossing made later gets its phase rows.
             if (DialogEdited)
             {
                 UpdatePhasePedMovs();
-                if (!Site.IsMovControlDataInitiated)
-                    Site.ResetMovControlData();
+                Site.ResetMovControlData();
             }
 
             // The pedestrian option is written to the demand sensitivity target only when that

@@ -178,8 +178,7 @@ namespace RALTELOR.Tests.DataModel
                 // The user switches it on (the leg's Full button) and presses OK (PedestrianMovementsDialog.cs).
                 leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
                 leg.MovementPedFullCrossing.Volume = 100;
-                if (!site.IsMovControlDataInitiated)
-                    site.ResetMovControlData();
+                site.ResetMovControlData();
             }
             SaveAndReopen();
 
