@@ -22,11 +22,8 @@ public partial class NetworkDisplay : SimpleDisplay
         MovementDisplayArrowColorConverter arrowColorConverter = new MovementDisplayArrowColorConverter();
         SpeedEfficiencyArrowColorConverter speedConverter = new SpeedEfficiencyArrowColorConverter();
 
-        // A leg without a single movement gives its leg's output, as its arrow colour does. Every
-        // property returns here when either output is still missing, including
+        // Every property returns here when either output is missing, including
         // "Approach_distance", which does not read them. The links then keep their previous text.
-        movement1Output ??= leg1Output;
-        movement2Output ??= leg2Output;
         if (movement1Output == null || movement2Output == null)
             return;
 
