@@ -54,7 +54,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             var nextSiteOriginLeg = ctrl.NetworkSite.NetworkLegs.Single(nl => (int)nl.Orientation == routeSite.Destination).ExitConnectedLeg;
 
-            if (nextSiteOriginLeg != null)
+            // A next leg with no approach lanes has no approach connector: nothing enters there,
+            // so no arrow is drawn into it.
+            if (nextSiteOriginLeg != null && nextSiteOriginLeg.Leg.HasApproachLane)
             {
                 var nextSiteCtrl = layout.Children.OfType<SimpleNetworkLayoutControl>().SingleOrDefault(l => l.NetworkSite == nextSiteOriginLeg.NetworkSite);
 
@@ -133,7 +135,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             {
                 var connectedLeg = lastPath.NetworkSite.NetworkLegs.Single(nl => (int)nl.Orientation == lastPath.Destination).ExitConnectedLeg;
 
-                if (connectedLeg is not null)
+                // A leg with no approach lanes has no approach link to mark.
+                if (connectedLeg is not null && connectedLeg.Leg.HasApproachLane)
                     ((SimpleNetworkLayoutLinkControl_Smaller)layout.Children.OfType<SimpleNetworkLayoutControl>().Single(
                         nl => nl.NetworkSite == connectedLeg.NetworkSite)[connectedLeg.Orientation, true]).Brush = Brushes.Green;
             }

@@ -615,7 +615,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             var nextSiteOriginLeg = ctrl.NetworkSite.NetworkLegs.Single(nl => (int)nl.Orientation == routeSite.Destination).ExitConnectedLeg;
 
-            if (nextSiteOriginLeg != null)
+            // A next leg with no approach lanes has no approach connector: nothing enters there,
+            // so no arrow is drawn into it.
+            if (nextSiteOriginLeg != null && nextSiteOriginLeg.Leg.HasApproachLane)
             {
                 // get next site
                 var nextSite = nextSiteOriginLeg.NetworkSite;
@@ -699,8 +701,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     nl => (int)nl.Orientation == lastPath.Destination).ExitConnectedLeg;
 
                 // The approach link where the route enters its next site is shown green as the
-                // current position.
-                if (connectedLeg is not null)
+                // current position; a leg with no approach lanes has no approach link.
+                if (connectedLeg is not null && connectedLeg.Leg.HasApproachLane)
                     ((SimpleNetworkLayoutLinkControl_Smaller)layout.Children.OfType<SimpleNetworkLayoutControl>().Single(
                                 nl => nl.NetworkSite == connectedLeg.NetworkSite)[
                                 connectedLeg.Orientation, true]
