@@ -80,8 +80,8 @@ public partial class AssignRouteConfigurationWindow : MasterRouteBasedDialog
         Movement_vehicle_od mvod = selectedNetworkLeg.ApproachConnectedLeg.Leg.Site.Movement_vehicle_ods
             .SingleOrDefault(vod => (int)vod.Origin == origin && (int)vod.Destination == destination);
 
-        // Add the site to the route unless its OD lane is marked as not existing
-        if (mvod == null || mvod.Exists)
+        // Add the site to the route unless its OD movement is not possible or marked as not existing
+        if (mvod == null || mvod.IsPossibleAndExisting)
         {
             // Positions run 0, 1, 2… in the order sites are added, one past the last entry's
             // Position.

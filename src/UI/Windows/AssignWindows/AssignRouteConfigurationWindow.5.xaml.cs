@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             // Single throws unless the site has exactly one movement for this origin and
             // destination pair; a movement that is listed but not existing is skipped.
-            if (nextSite.Site.Movement_vehicle_ods.Single(mv => mv.Orig_leg == (int)nextSiteOriginLeg.Leg.Orientation && mv.Dest_leg == (int)nextSiteDestination).Exists == false)
+            if (nextSite.Site.Movement_vehicle_ods.Single(mv => mv.Orig_leg == (int)nextSiteOriginLeg.Leg.Orientation && mv.Dest_leg == (int)nextSiteDestination).IsPossibleAndExisting == false)
             {
                continue;
             }

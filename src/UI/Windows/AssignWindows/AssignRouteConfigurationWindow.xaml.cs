@@ -250,7 +250,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 if (!selectedNetworkLeg.Leg.Site.Movement_vehicle_ods.Single(
                             mvod =>
                                 (int)mvod.Origin == origin &&
-                                (int)mvod.Destination == destination).Exists)
+                                (int)mvod.Destination == destination).IsPossibleAndExisting)
                 {
                     return;
                 }
@@ -287,7 +287,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 if (!selectedNetworkLeg.Leg.Site.Movement_vehicle_ods.Single(
                             mvod =>
                                 (int)mvod.Origin == origin &&
-                                (int)mvod.Destination == destination).Exists)
+                                (int)mvod.Destination == destination).IsPossibleAndExisting)
                 {
                     return;
                 }

@@ -194,7 +194,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 firstLeg = null;
 
                 if (!nextNwLeg.Leg.Site.Movement_vehicle_ods.Single(
-                    mvod => (int)mvod.Origin == origin && (int)mvod.Destination == destination).Exists) return;
+                    mvod => (int)mvod.Origin == origin && (int)mvod.Destination == destination).IsPossibleAndExisting) return;
 
                 RouteSites.Add(new RouteConfigurationListItem(nextNwLeg.NetworkSite, origin, destination, 0));
                 UpdateColours();
@@ -235,7 +235,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             destination = (int)nextNwLeg.Orientation;
 
             if (!nextNwLeg.Leg.Site.Movement_vehicle_ods.Single(
-                mvod => (int)mvod.Origin == origin && (int)mvod.Destination == destination).Exists) return;
+                mvod => (int)mvod.Origin == origin && (int)mvod.Destination == destination).IsPossibleAndExisting) return;
 
             RouteSites.Add(new RouteConfigurationListItem(
                 nextNwLeg.NetworkSite,
@@ -315,7 +315,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // An absent movement record is allowed through; only a record that exists but is
             // marked as not existing blocks the add. ExternalNetworkLinkPoint_Clicked uses Single
             // instead and throws when no record matches.
-            if (movement != null && !movement.Exists) return;
+            if (movement != null && !movement.IsPossibleAndExisting) return;
 
             RouteSites.Add(new RouteConfigurationListItem(
                 selectedNetworkLeg.ApproachConnectedLeg.NetworkSite,
@@ -779,7 +779,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 var nextSiteDestination = approachlinkSnLC.DragData.Orientation;
 
                 if (nextSite.Site.Movement_vehicle_ods.Single(
-                    mvod => mvod.Origin == nextSiteOriginLeg.Orientation && mvod.Destination == nextSiteDestination).Exists)
+                    mvod => mvod.Origin == nextSiteOriginLeg.Orientation && mvod.Destination == nextSiteDestination).IsPossibleAndExisting)
                 {
                     approachlinkSnLC.Brush = Brushes.LightGreen;
                 }
