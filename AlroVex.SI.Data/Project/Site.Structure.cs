@@ -439,13 +439,24 @@ namespace AlroVex.SI.Data
         /// <summary>
         /// The diagonal crossing of the site (a signalised site gets one, ID PD, the first time it
         /// is asked, and each phase that has none a not-running phase movement of it: a phase added
-        /// after a cancelled first read keeps the row it was given).
+        /// after a cancelled first read keeps the row it was given). One that the project no longer
+        /// holds (a first read in a dialog then cancelled) goes, with its phase rows so dropped, and
+        /// is made again, so what the user gives it is saved.
         /// </summary>
         public Movement_ped MovementPedDiagonalCrossing
         {
             get
             {
                 Movement_ped diagonal = Movement_peds.FirstOrDefault(m => m.Type == Movement_ped.TypeDiagonal);
+                SIProjectDB db = Project?.SIProjectDB;
+                if (diagonal != null && db != null && db.Entry(Entity).State != Microsoft.EntityFrameworkCore.EntityState.Detached && db.Entry(diagonal.Entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached)
+                {
+                    RemoveChild(Movement_peds, Entity.Movement_peds, diagonal, diagonal.Entity);
+                    foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
+                        foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(m => m.Movement_ped_type == Movement_ped.TypeDiagonal && db.Entry(m.Entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached).ToList())
+                            RemoveChild(phase.Phasemovement_peds, phase.Entity.Phasemovement_peds, pm, pm.Entity);
+                    diagonal = null;
+                }
                 if (diagonal == null && IsSignals)
                 {
                     diagonal = new Movement_ped(Model, Movement_ped.TypeDiagonal, default(enumSILegOrientations), 0, false, 0, false) { Display_id = "PD" };

@@ -135,6 +135,53 @@ namespace RALTELOR.Tests.DataModel
         }
 
         [Fact]
+        public void ADiagonalCrossingFirstReadInACancelledDialogIsSavedWhenSwitchedOnLater()
+        {
+            // Two new sites: Volumes opened on the first, Pedestrian Movements on the second (each
+            // first read makes the crossing), an edit, and Cancel.
+            AddSite();
+            AddSite();
+            _db.SaveChanges();
+            List<Site> sites = Project.AllSites.ToList();
+            foreach (Site site in sites)
+            {
+                Movement_ped cancelled = site.MovementPedDiagonalCrossing;
+                _db.BeginEdit();
+                if (site == sites[0])
+                    site.Movement_vehicle_ods.First().Total_volume = 50;
+                else
+                    cancelled.Exists = true;
+                _db.CancelEdit();
+
+                // Pedestrian Movements: the crossing ticked with 80 pedestrians, and OK; then
+                // Phasing and Timing: a click on its arrow in the second phase, and OK.
+                Movement_ped diagonal = site.MovementPedDiagonalCrossing;
+                _db.BeginEdit();
+                diagonal.Exists = true;
+                diagonal.Volume = 80;
+                site.ResetMovControlData();
+                _db.SaveChanges();
+                _db.EndEdit();
+                _db.BeginEdit();
+                site.SiteSequences.Single().SortedPhases.ElementAt(1).CurrentVersionPhaseMovementPeds.Single(m => m.Movement_ped_type == 4).Running = true;
+                _db.SaveChanges();
+                _db.EndEdit();
+            }
+            SaveAndReopen();
+
+            // It is on, with its volume, running in that phase alone, and processed.
+            foreach (Site site in Project.AllSites)
+            {
+                Movement_ped diagonal = site.MovementPedDiagonalCrossing;
+                Assert.True(diagonal.Exists);
+                Assert.Equal(80f, diagonal.Volume);
+                Assert.Equal(new[] { false, true }, site.SiteSequences.Single().SortedPhases.Select(p => Assert.Single(p.CurrentVersionPhaseMovementPeds, m => m.Movement_ped_type == 4).Running));
+                site.Process();
+                Assert.Equal(1, site.Outputset_Mostrecent.OutputMovementPed_DiagonalCrossing.Green_periods);
+            }
+        }
+
+        [Fact]
         public void ResetToDefaultsInPedestrianMovementsNumbersEachCrossingOfEachSiteItReaches()
         {
             // Reset to Defaults on a crossing's Movement ID (PedestrianMovementsDialog.4), for the
@@ -194,6 +241,60 @@ namespace RALTELOR.Tests.DataModel
                 site.Process();
                 Output_lane_od output = site.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes.SelectMany(l => l.Output_lane_ods).First(o => o.Destination == crossing.Origin && o.Flow > 0);
                 Assert.Equal(site.IsSignals ? 0f : 100f, output.Opposing_flow_ped, 1);
+            }
+        }
+
+        [Fact]
+        public void CrossingsSwitchedOnInTheSitesOfTheFolderThroughPedestrianMovementsGetTheirPriorityRowsByTheRule()
+        {
+            // Two give-way sites of one folder with no crossings, a left turn from the south leg.
+            foreach (int n in Enumerable.Range(0, 2))
+                Project.AddNewSite(enumSIIntersectionTypes.GivewayYield, SIResourceManager.StandardLeftModel, null, Project.SortedSiteFolders.First(), 4);
+            Movement_vehicle_od Turn(Site s) => s.SortedExistingMovVehODs.First(m => m.Origin == enumSILegOrientations.South && m.LocalDestination == enumSILocalTurns.Left);
+            foreach (Site site in Project.AllSites)
+            {
+                site.Unittimeforvolumes = 60;
+                Turn(site).ExistingMovVehODMCs.Single(m => m.MC_class == 1).Volume = 200;
+                Turn(site).CalculateTotalVolume();
+                foreach (Leg each in site.Legs)
+                    each.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.None;
+                site.ResetMovControlData();
+            }
+            SaveAndReopen();
+            Site first = Project.AllSites.First(), second = Project.AllSites.Last();
+
+            // Pedestrian Movements at the first: the Full button of a leg and its 100 pedestrians,
+            // each given to the sites of the folder by Quick Input, and OK (PedestrianMovementsDialog.cs).
+            _db.BeginEdit();
+            Leg leg = Turn(first).DestinationLeg;
+            leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
+            leg.ApplyToAllSitesAllLegsCurrentFolder(nameof(Leg.PedMainCrossingType));
+            leg.MovementPedFullCrossing.Volume = 100;
+            leg.MovementPedFullCrossing.ApplyToAllSitesAllLegsCurrentFolder(nameof(Movement_ped.Volume));
+            first.ResetMovControlData();
+            Project.RemoveOutputsOfEditedObjects();
+            _db.SaveChanges();
+            _db.EndEdit();
+
+            // The second site's Priorities dialog and Site Input report list each crossing for each
+            // movement, ticked as the rule ticks them; processing opposes its turn by the
+            // crossing's pedestrians. Likewise after save and reopen.
+            foreach (bool reopen in new[] { false, true })
+            {
+                if (reopen)
+                {
+                    SaveAndReopen();
+                    second = Project.AllSites.Last();
+                }
+                Site rule = second.Clone();
+                rule.ResetMovControlData(true);
+                IEnumerable<(enumSILegOrientations, enumSILegOrientations, enumSILegOrientations, int, bool)> Ticks(Site s) => s.SortedExistingMovVehODs
+                    .SelectMany(m => m.CurrentVersionOpposingMovementPeds.Select(o => (m.Origin, m.Destination, o.OpposingMovementPed.Origin, o.OpposingMovementPed.Type, o.Opposing))).OrderBy(t => t).ToList();
+                Assert.Equal(4 * second.SortedExistingMovVehODs.Count(), Ticks(second).Count());
+                Assert.Equal(Ticks(rule), Ticks(second));
+                second.Process();
+                Output_lane_od output = second.Outputset_Mostrecent.Output_legs.Single(l => l.Orientation == enumSILegOrientations.South).SortedOutputApproachLanes.SelectMany(l => l.Output_lane_ods).First(o => o.Destination == Turn(second).Destination && o.Flow > 0);
+                Assert.Equal(100f, output.Opposing_flow_ped, 1);
             }
         }
 
