@@ -11,9 +11,7 @@ namespace AlroVex.SI.Data
 
     public partial class Leg : IApplyToIntersection, IApplyToAllSitesAllLegs, IApplyToAllSitesAllLegsCurrentFolder, IApplyToAllNetworkSitesAllLegs, IAllSitesAllLegsAllNetworks
     {
-        // Each other site of the scope gets the priority rows of a crossing it switches on, by the
-        // rule (the priorities set kept); the dialog's own site gets them at its OK.
-        private void ApplyToLegsOf(string parameterName, Site.SiteScope? scope) => Site?.ApplyToSites(this, parameterName, scope, s => s.Legs, s => { if (s != Site) s.ResetMovControlData(); });
+        private void ApplyToLegsOf(string parameterName, Site.SiteScope? scope) => Site?.ApplyToSites(this, parameterName, scope, s => s.Legs);
 
         public void ApplyToIntersection(string parameterName) => ApplyToLegsOf(parameterName, null);
         public void ApplyToAllSitesAllLegs(string parameterName) => ApplyToLegsOf(parameterName, Site.SiteScope.All);

@@ -67,7 +67,8 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The sites and networks a dialog changed besides its own object (a quick input applied
-        /// to several); their outputs are removed when the dialog's changes are accepted.
+        /// to several); when the dialog's changes are accepted, each site gets the priority rows
+        /// of the crossings so switched on or off, and their outputs are removed.
         /// </summary>
         private readonly HashSet<object> _EditedObjects = new HashSet<object>();
 
@@ -87,15 +88,19 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// Removes the outputs of the edited sites (with those of their networks) and networks, and
-        /// empties the list.
+        /// Resets the priority rows of the edited sites (the priorities set kept), removes their
+        /// outputs (with those of their networks) and those of the edited networks, and empties the
+        /// list.
         /// </summary>
         public void RemoveOutputsOfEditedObjects()
         {
             foreach (object edited in _EditedObjects.ToList())
             {
                 if (edited is Site site)
+                {
+                    site.ResetMovControlData();
                     site.RemoveOutputset(true, true, true);
+                }
                 else if (edited is Network network)
                     network.RemoveOutput(true, false);
             }

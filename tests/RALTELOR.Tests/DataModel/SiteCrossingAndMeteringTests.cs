@@ -263,10 +263,15 @@ namespace RALTELOR.Tests.DataModel
             SaveAndReopen();
             Site first = Project.AllSites.First(), second = Project.AllSites.Last();
 
-            // Pedestrian Movements at the first: the Full button of a leg and its 100 pedestrians,
-            // each given to the sites of the folder by Quick Input, and OK (PedestrianMovementsDialog.cs).
-            _db.BeginEdit();
+            // Pedestrian Movements at the first: the Full button of a leg given to the sites of the
+            // folder, and Cancel; then again with its 100 pedestrians, and OK (PedestrianMovementsDialog.cs).
             Leg leg = Turn(first).DestinationLeg;
+            _db.BeginEdit();
+            leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
+            leg.ApplyToAllSitesAllLegsCurrentFolder(nameof(Leg.PedMainCrossingType));
+            _db.CancelEdit();
+            Project.ClearEditedObjects();
+            _db.BeginEdit();
             leg.PedMainCrossingType = (int)enumSIPedMovMainCrossingTypes.FullCrossing;
             leg.ApplyToAllSitesAllLegsCurrentFolder(nameof(Leg.PedMainCrossingType));
             leg.MovementPedFullCrossing.Volume = 100;
