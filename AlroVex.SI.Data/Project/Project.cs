@@ -67,8 +67,9 @@ namespace AlroVex.SI.Data
 
         /// <summary>
         /// The sites and networks a dialog changed besides its own object (a quick input applied
-        /// to several); when the dialog's changes are accepted, each site gets the priority rows
-        /// of the crossings so switched on or off, and their outputs are removed.
+        /// to several); when the dialog's changes are accepted, each site's priority rows are made
+        /// to match its movements and crossings (the priorities set kept), and their outputs are
+        /// removed.
         /// </summary>
         private readonly HashSet<object> _EditedObjects = new HashSet<object>();
 
