@@ -449,11 +449,12 @@ namespace AlroVex.SI.Data
             {
                 Movement_ped diagonal = Movement_peds.FirstOrDefault(m => m.Type == Movement_ped.TypeDiagonal);
                 SIProjectDB db = Project?.SIProjectDB;
-                if (diagonal != null && db != null && db.Entry(Entity).State != Microsoft.EntityFrameworkCore.EntityState.Detached && db.Entry(diagonal.Entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached)
+                bool Dropped(object entity) => db.Entry(entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached;
+                if (diagonal != null && db != null && !Dropped(Entity) && Dropped(diagonal.Entity))
                 {
                     RemoveChild(Movement_peds, Entity.Movement_peds, diagonal, diagonal.Entity);
                     foreach (Phase phase in Sequences.SelectMany(s => s.Phases).ToList())
-                        foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(m => m.Movement_ped_type == Movement_ped.TypeDiagonal && db.Entry(m.Entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached).ToList())
+                        foreach (Phasemovement_ped pm in phase.Phasemovement_peds.Where(m => m.Movement_ped_type == Movement_ped.TypeDiagonal && Dropped(m.Entity)).ToList())
                             RemoveChild(phase.Phasemovement_peds, phase.Entity.Phasemovement_peds, pm, pm.Entity);
                     diagonal = null;
                 }
