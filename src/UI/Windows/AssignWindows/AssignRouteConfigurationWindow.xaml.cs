@@ -262,9 +262,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // create new variable for updating the colour of the route (because it needs to check if route has finished)
                 RouteConfigurationListItem tempLastPath = RouteSites.Last();
 
-                // If the new exit leg has no connections, the route leaves the network here. The
-                // destination zone becomes the zone that owns this leg as a connection.
-                if (!tempLastPath.NetworkSite.NetworkLegs.Single(nla => (int)nla.Orientation == tempLastPath.Destination).ConnectedLegs.Any())
+                // If the new exit leg has no connections, the route leaves the network here. With a
+                // scheme, the destination zone becomes the zone that owns this leg as a connection.
+                if (AssignScheme != null && !tempLastPath.NetworkSite.NetworkLegs.Single(nla => (int)nla.Orientation == tempLastPath.Destination).ConnectedLegs.Any())
                 {
                     ZoneDestination = schemeZones.FirstOrDefault(aszjl =>
                         aszjl.ZoneConnections.Select(a => a.NetworkLeg).Contains(selectedNetworkLeg))?.Zone;
