@@ -87,19 +87,21 @@ namespace AlroVex.SI.Data
         }
 
         /// <summary>
-        /// The leg whose exit traffic enters the approach of this leg.
+        /// The leg whose exit traffic enters the approach of this leg: of a leg joined to two
+        /// (a one-way exit and a one-way approach), the one with exit lanes; else the first.
         /// </summary>
         public NetworkLeg ApproachConnectedLeg
         {
-            get { return ConnectedLegs.FirstOrDefault(); }
+            get { return ConnectedLegs.FirstOrDefault(l => l.Leg != null && l.Leg.HasExitLane) ?? ConnectedLegs.FirstOrDefault(); }
         }
 
         /// <summary>
-        /// The leg whose approach takes the traffic that leaves the site by this leg.
+        /// The leg whose approach takes the traffic that leaves the site by this leg: of a leg
+        /// joined to two, the one with approach lanes; else the first.
         /// </summary>
         public NetworkLeg ExitConnectedLeg
         {
-            get { return ConnectedLegs.FirstOrDefault(); }
+            get { return ConnectedLegs.FirstOrDefault(l => l.Leg != null && l.Leg.HasApproachLane) ?? ConnectedLegs.FirstOrDefault(); }
         }
 
         public int NetworkLegID

@@ -109,6 +109,66 @@ namespace RALTELOR.Tests.DataModel
             }
         }
 
+        /// <summary>
+        /// A couplet as Network Setup joins it, in either link order: site A's two-way east leg linked
+        /// to Second St's west leg (approach only) and to site C's west leg (exit only). A's east leg
+        /// leads into Second St and is fed by C, so routes made as the route windows' clicks make
+        /// them (an arrow into a leg adds the site of its approach connected leg, the route goes on
+        /// at its exit connected leg) run A west, A east, Second St and C, A east to west, and are
+        /// kept and processed after reopen.
+        /// </summary>
+        [Fact]
+        public void ACoupletsTwoWayLegLeadsIntoItsApproachOnlyLinkAndIsFedByItsExitOnlyLinkInEitherLinkOrder()
+        {
+            Project project = _db.CurrentProject;
+            foreach ((string name, int west, int east) in new[] { ("A", 1, 1), ("C", 3, 2) })
+            {
+                Site site = new Site(enumSIIntersectionTypes.Signalised, SIResourceManager.StandardLeftModel,
+                    new List<(enumSILegOrientations, int)> { (enumSILegOrientations.West, west), (enumSILegOrientations.East, east) }) { Name = name };
+                project.AddExternalSite(site, site.Model, 1, null, 1, enumSIIDSeparatorOptions.None);
+            }
+            foreach (string id in new[] { "N1", "N2" })
+            {
+                Network network = new Network { Name = id, NetworkID = id };
+                project.NetworkFolders.First().AddNetwork(network);
+                List<NetworkSite> sites = new[] { "A", "Second St", "C" }.Select(n => new NetworkSite(SiteNamed(n), null)).ToList();
+                sites.ForEach(network.AddNetworkSite);
+                NetworkLeg aEast = LegOf(sites[0], enumSILegOrientations.East);
+                foreach (NetworkSite linked in id == "N1" ? new[] { sites[1], sites[2] } : new[] { sites[2], sites[1] })
+                    new NetworkLegConnection { NetworkLeg1 = aEast, NetworkLeg2 = LegOf(linked, enumSILegOrientations.West) };
+
+                foreach ((string routeID, NetworkLeg arrowInto, enumSILegOrientations origin, enumSILegOrientations destination) in new[] {
+                    ("R1", LegOf(sites[1], enumSILegOrientations.West), enumSILegOrientations.West, enumSILegOrientations.East),
+                    ("R2", aEast, enumSILegOrientations.East, enumSILegOrientations.West) })
+                {
+                    NetworkLeg exit = arrowInto.ApproachConnectedLeg, next = exit.ExitConnectedLeg;
+                    Route route = new Route { Name = routeID, RouteID = routeID };
+                    network.AddRoute(route);
+                    route.AddRouteNwSite(new RouteNwSite { NetworkSite = exit.NetworkSite, Origin = origin, Destination = exit.Orientation, Position = 0 });
+                    route.AddRouteNwSite(new RouteNwSite { NetworkSite = next.NetworkSite, Origin = next.Orientation, Destination = destination, Position = 1 });
+                }
+            }
+
+            string projectFile = System.IO.Path.Combine(_folder, "project.sip");
+            _db.Save(projectFile);
+            using (SIProjectDB reopened = SIProjectDB.OpenSIProjectDB(projectFile, true))
+            {
+                foreach (Network network in reopened.CurrentProject.AllNetworks)
+                {
+                    NetworkLeg aEast = LegOf(network.NetworkSites.Single(ns => ns.Site.Name == "A"), enumSILegOrientations.East);
+                    Assert.Equal(("Second St", "C"), (aEast.ExitConnectedLeg.NetworkSite.Site.Name, aEast.ApproachConnectedLeg.NetworkSite.Site.Name));
+                    new NetworkEngine().Process(network);
+                    Assert.Equal(new[] { "A Second St", "C A" }, network.Routes.OrderBy(r => r.RouteID).Select(r => string.Join(" ", r.SortedRouteNwSites.Select(rs => rs.NetworkSite.Site.Name))));
+                    Assert.All(network.Routes, route =>
+                    {
+                        Assert.True(route.IsValidAssignRoute);
+                        Assert.All(route.RouteNwSites, rs => Assert.True(rs.Approach.Leg.HasApproachLane && rs.Exit.Leg.HasExitLane));
+                        Assert.True(route.RouteOutput.OutputRouteMovementBasedVehicle.TravelTimeAverage > 0);
+                    });
+                }
+            }
+        }
+
         [Fact]
         public void CloneAndReverseNameIdentifyAndPlaceARouteAsACloneOfASiteAndARenamedRouteIsKeptOnReopen()
         {

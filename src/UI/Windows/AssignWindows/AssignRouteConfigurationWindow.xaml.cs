@@ -100,17 +100,16 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             Leg selectedLeg = ((Controls.NetworkLink)e.Source).SelectedEnd.Leg;
             NetworkLeg selectedNetworkLeg = Route.Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).Single(nl => nl.Leg == selectedLeg);
 
-            // Finds the leg whose exit feeds the clicked leg. Single throws if no site, or more
-            // than one leg in that site, exits into it.
-            NetworkLeg exitConnectedLeg = Route.Network.NetworkSites.Single(
-                    n =>
-                        n.NetworkLegs.Any(
-                            nl =>
-                                nl.ExitConnectedLeg == selectedNetworkLeg)).NetworkLegs.Single(
-                                    nla =>
-                                        nla.ExitConnectedLeg == selectedNetworkLeg);
+            // Finds the leg whose exit feeds the clicked leg. Where none does, the click is ignored.
+            NetworkLeg exitConnectedLeg = selectedNetworkLeg.ApproachConnectedLeg;
 
             layout.ClearSelection();
+
+            if (exitConnectedLeg == null || exitConnectedLeg.ExitConnectedLeg != selectedNetworkLeg)
+            {
+                return;
+            }
+
             // LastOrDefault gives null while the route is still empty.
             RouteConfigurationListItem lastRoute = RouteSites.LastOrDefault();
 
