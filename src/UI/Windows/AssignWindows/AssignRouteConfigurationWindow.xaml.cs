@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 }
             }
 
-            AddRouteSite(exitConnectedLeg);
+            AddRouteSite(selectedNetworkLeg);
         }
 
         private void ExternalNetworkLinkPoint_Clicked(object sender, RoutedEventArgs e)
