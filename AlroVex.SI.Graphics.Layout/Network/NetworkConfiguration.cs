@@ -332,13 +332,13 @@ namespace AlroVex.SI.Graphics.Layout.Network
                 networkSite.ZIndex = configurationSite.ZIndex;
             }
 
-            // Stored connections with no link left, or to a site taken off, are removed; links
-            // with no stored connection become new ones.
+            // Stored connections with no link left, or to a site taken off at either end, are
+            // removed; links with no stored connection become new ones.
             foreach (NetworkLeg networkLeg in Network.NetworkSites.SelectMany(ns => ns.NetworkLegs).ToList())
             {
-                foreach (NetworkLegConnection connection in networkLeg.NetworkLegConnection1s.Where(c => c != null).ToList())
+                foreach (NetworkLegConnection connection in networkLeg.NetworkLegConnections.Where(c => c != null).ToList())
                 {
-                    if (!Links.Any(l => Joins(l, connection)) || !Sites.Any(s => s.Site == connection.NetworkLeg2?.Leg?.Site))
+                    if (!Links.Any(l => Joins(l, connection)) || !Sites.Any(s => s.Site == connection.NetworkLeg1?.Leg?.Site) || !Sites.Any(s => s.Site == connection.NetworkLeg2?.Leg?.Site))
                     {
                         connection.NetworkLeg1 = null;
                         connection.NetworkLeg2 = null;
