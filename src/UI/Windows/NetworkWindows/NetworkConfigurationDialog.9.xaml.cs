@@ -69,7 +69,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     }
                 }
 
-                foreach (var zoneConnectionToAdd in zoneConnections)
+                // A connection to a leg of a site taken off has no network leg, and is dropped.
+                foreach (var zoneConnectionToAdd in zoneConnections.Where(c => c.NetworkLeg != null))
                 {
                     var schemeZoneInConfig = zoneConnectionToAdd.Zone;
                     var schemeZone = AssignScheme.SchemeZones.FirstOrDefault(z => z.Equals(schemeZoneInConfig));
