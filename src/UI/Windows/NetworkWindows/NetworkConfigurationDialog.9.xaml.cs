@@ -62,7 +62,6 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     {
                         var zoneConnection = inConfigZoneConnections[i];
 
-                        inConfigZoneConnections.Remove(zoneConnection);
                         zoneConnection.NetworkLeg = null;
                         zoneConnection.SchemeZone = null;
                         i++;
