@@ -78,9 +78,10 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                                 ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                                 NetworkLeg = Configuration.Network.NetworkSites.FirstOrDefault(ns => ns.NetworkSiteID == zoneConnectionToAdd.NetworkLeg.NetworkSite.NetworkSiteID).NetworkLegs.FirstOrDefault(nl => nl.NetworkLegID == zoneConnectionToAdd.NetworkLeg.NetworkLegID),
                             };
-                            // The old connection is removed before the new one is added, leaving
+                            // The old connection is detached before the new one is added, leaving
                             // one connection per site and leg pair.
-                            zone.ZoneConnections.Remove(zoneConnectionToRemove);
+                            zoneConnectionToRemove.NetworkLeg = null;
+                            zoneConnectionToRemove.SchemeZone = null;
                             zone.ZoneConnections.Add(zoneConnectionToAddTo);
                         }
                     }

@@ -81,9 +81,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     // A zone that still has a connection with no leg is left untouched.
                     if (schemeZone.ZoneConnections.FirstOrDefault(zc => zc.NetworkLeg == null) == null)
                     {
-                        // The zone has no connections, so a new one is built entirely from the
-                        // configuration connection, including its angle.
-                        if (schemeZone.ZoneConnections.Count == 0)
+                        // The zone has no connection on this leg, so a new one is built entirely
+                        // from the configuration connection, including its angle.
+                        if (schemeZone.ZoneConnections.FirstOrDefault(zc => zc.NetworkLeg == networkLeg) == null)
                         {
                             schemeZone.ZoneConnections.Add(new AssignSchemeZoneConnection
                             {
@@ -94,13 +94,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                                 NetworkLeg = networkLeg
                             });
                         }
-                        else //Some zone connection with network leg != null
+                        else //Some zone connection on this network leg
                         {
 
-                            // The zone already has connections, and all of them carry a leg. The
-                            // first one is replaced, and its angle is carried over instead of the
-                            // configuration angle.
-                            var defaultZoneConnection = schemeZone.ZoneConnections.FirstOrDefault(zc => zc.NetworkLeg != null);
+                            // The zone already has a connection on this leg. It is replaced, and
+                            // its angle is carried over instead of the configuration angle.
+                            var defaultZoneConnection = schemeZone.ZoneConnections.FirstOrDefault(zc => zc.NetworkLeg == networkLeg);
 
                             var newZoneConnection =
                                 new AssignSchemeZoneConnection
@@ -111,7 +110,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                                     ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                                     NetworkLeg = networkLeg
                                 };
-                            schemeZone.ZoneConnections.Remove(defaultZoneConnection);
+                            defaultZoneConnection.NetworkLeg = null;
+                            defaultZoneConnection.SchemeZone = null;
                             schemeZone.ZoneConnections.Add(newZoneConnection);
                         }
                     }

@@ -333,7 +333,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
                 for (int i = 0; i < connectionsPerZone.Count(); i++)
                 {
                     var connection = connectionsPerZone[i];
-                    connectionsPerZone.Remove(connection);
                     connection.NetworkLeg = null; connection.SchemeZone = null;
                 }
             }
@@ -376,7 +375,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
                         ExitCoordinates = zoneConnectionToAdd.ExitCoordinates,
                         NetworkLeg = Configuration.Network.NetworkSites.FirstOrDefault(s => s.Site.Legs.Any(l => l == zoneConnectionToAdd.Leg)).NetworkLegs.FirstOrDefault(n => n.Leg == zoneConnectionToAdd.Leg),
                     };
-                    c.ZoneConnections.Remove(existingConnection);
+                    existingConnection.NetworkLeg = null; existingConnection.SchemeZone = null;
                     c.ZoneConnections.Add(zoneConnection);
                 }
 
