@@ -188,7 +188,7 @@ AssignNetworkSiteCCGReportFragments
 
                         // II.a.
 
-                        if (siteSelectedMovementClasses.Count() == 1 && movementCount != movementIndex)
+                        if ((netOutputSite.GeneratedByVersion.StartsWith("9.0") || !output_Movement_Vehicle_OD.ExistingOutputMovVehODMCs.Any(m => siteSelectedMovementClasses.Contains(m.MovVehODMC.Movement_class.MC_class))) && movementCount != movementIndex)
                         {
                             // Row with divider
 
