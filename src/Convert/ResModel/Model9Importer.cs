@@ -16,7 +16,7 @@ namespace AlroVex.SI.Convert.ResModel
       public static AlroVex.SI.Resources.Model ConvertFile(string sourcefilename, bool updateCreatedModifiedInfo)
       {
          AlroVex.SI.Resources.Model model = null;
-         using (System.IO.FileStream stream = new System.IO.FileStream(sourcefilename, System.IO.FileMode.Open))
+         using (System.IO.FileStream stream = new System.IO.FileStream(sourcefilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
          {
             model = ConvertFromStream(stream, updateCreatedModifiedInfo);
          }
@@ -770,6 +770,12 @@ namespace AlroVex.SI.Convert.ResModel
          {
             newHCM6Extended1.Model_calib_factor = oldHCM6Extended1.Model_calib_factor;
             newHCM6Extended1.Entry_circ_adj = oldHCM6Extended1.Entry_circ_adj;
+         }
+
+         if (oldHCM6Extended2 != null)
+         {
+            newHCM6Extended2.Model_calib_factor = oldHCM6Extended2.Model_calib_factor;
+            newHCM6Extended2.Entry_circ_adj = oldHCM6Extended2.Entry_circ_adj;
          }
 
          // Only HCM6 and its extended variants get the capacity parameters. HCM2010 gets only the
