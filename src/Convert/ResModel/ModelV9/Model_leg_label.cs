@@ -68,9 +68,12 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                 {
                     current = _propertyChanging;
                     PropertyChangingEventHandler combined = (PropertyChangingEventHandler)System.Delegate.Combine(current, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref _propertyChanging, combined, current);
+                    if ((object)System.Threading.Interlocked.CompareExchange(ref _propertyChanging, combined, current) == (object)current)
+                    {
+                        break;
+                    }
                 }
-                while ((object)_propertyChanging != (object)current);
+                while (true);
             }
             remove
             {
@@ -95,9 +98,12 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                 {
                     current = _propertyChanged;
                     PropertyChangedEventHandler combined = (PropertyChangedEventHandler)System.Delegate.Combine(current, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, combined, current);
+                    if ((object)System.Threading.Interlocked.CompareExchange(ref _propertyChanged, combined, current) == (object)current)
+                    {
+                        break;
+                    }
                 }
-                while ((object)_propertyChanged != (object)current);
+                while (true);
             }
             remove
             {
