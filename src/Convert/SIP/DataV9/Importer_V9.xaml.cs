@@ -15,7 +15,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 {
     public partial class Output_leg : INotifyPropertyChanging, INotifyPropertyChanged
     {
-        private static PropertyChangingEventArgs emptyChangingEventArgs;
+        private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private AlroVex.SI.Entities.ProjectDB.Output_leg _entity;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -17,7 +17,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         /// Never assigned in the shown code, so it stays null and every PropertyChanging event
         /// carries null args; handlers must not read PropertyName from it.
         /// </summary>
-        private static global::System.ComponentModel.PropertyChangingEventArgs emptyChangingEventArgs;
+        private static global::System.ComponentModel.PropertyChangingEventArgs emptyChangingEventArgs = new global::System.ComponentModel.PropertyChangingEventArgs(string.Empty);
         
         /// <summary>
         /// Hidden from the debugger view, so inspect values through the public properties, which
