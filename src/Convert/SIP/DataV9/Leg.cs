@@ -908,7 +908,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         {
             get
             {
-                return Site.CheckFreewayAligned(Orientation);
+                return Site != null && Site.CheckFreewayAligned(Orientation);
             }
         }
 
@@ -1059,7 +1059,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                                 // any non-slip approach lane has painted-island give-way control.
                                 // This step must stay after the set-true above, or it would be
                                 // overwritten.
-                                if (HasNonSlipContinuous)
+                                if (HasNonSlipContinuous && ped2 != null)
                                 {
                                     ped2.Exists = false;
                                 }
