@@ -805,12 +805,12 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
   }
 
   /// <summary>
-  /// Reading this triggers the lazy load of the child set. Each existing child must have a
-  /// Movement_class; the no-Site load path leaves it unset.
+  /// Reading this triggers the lazy load of the child set. An existing child without a
+  /// Movement_class, as left by the no-Site load path, is not counted.
   /// </summary>
   public bool HasMovMC {
     get {
-      bool b = Movement_vehicle_od_mcs.Any((m) => m.Exists && m.Movement_class.Is_included);
+      bool b = Movement_vehicle_od_mcs.Any((m) => m.Exists && m.Movement_class != null && m.Movement_class.Is_included);
       return b;
     }
   }
