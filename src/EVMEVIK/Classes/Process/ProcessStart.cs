@@ -76,14 +76,17 @@ internal class ProcessStart
         });
 
         using var reader = proc.StandardOutput;
+        var outputTask = reader.ReadToEndAsync();
+        var errorTask = proc.StandardError.ReadToEndAsync();
 
         // Timeout is in seconds, so 30 becomes 30000 ms; zero or a negative value waits with no
         // limit.
-        if (_timeout > 0) proc.WaitForExit(_timeout*1000);
+        if (_timeout > 0) { if (!proc.WaitForExit(_timeout*1000)) proc.Kill(true); }
         else              proc.WaitForExit();
 
-        // Output is read only after the wait returns, and only standard output is captured here.
-        _standardOutputRead = reader.ReadToEnd();
+        // Both streams are read while the process runs and are collected once it has ended.
+        _standardOutputRead = outputTask.Result;
+        _standardErrorRead = errorTask.Result;
     }
 
     internal static List<string> SetListEnvPath(Programs program)
