@@ -153,7 +153,7 @@ internal class LinuxDrive
 
         // Each by-uuid entry is resolved with readlink and matched by its tail against DeviceName,
         // e.g. "../../sda1" ends with "sda1".
-        if (Directory.Exists(this.UuidDirectory))
+        if (!string.IsNullOrEmpty(this.DeviceName) && Directory.Exists(this.UuidDirectory))
         {
             string[] links = Directory.GetFiles(this.UuidDirectory);
 
@@ -171,7 +171,7 @@ internal class LinuxDrive
 
                 command.ExecuteWithTimeout();
 
-                // An empty DeviceName matches any output, so the first entry would be taken when
+                // An empty DeviceName would match any output, so this lookup is skipped when
                 // mtab had no row.
                 if (command.StandardOutputRead.Trim().EndsWith(this.DeviceName, StringComparison.Ordinal))
                 {
