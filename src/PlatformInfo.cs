@@ -81,15 +81,15 @@ internal static class PlatformInfo
         text = path.Replace(':', '_');
         if (GetOperatingSystem() != bd.h)
         {
-            // Only an input equal to the path-list separator alone maps to "root"; other
+            // Only an input equal to the directory separator alone maps to "root"; other
             // non-Windows inputs get "root" prefixed before separators become dashes.
-            if (path == Path.PathSeparator.ToString())
+            if (path == Path.DirectorySeparatorChar.ToString())
             {
                 return "root";
             }
             text = "root" + text;
         }
-        text = text.Replace(Path.PathSeparator, '-');
+        text = text.Replace(Path.DirectorySeparatorChar, '-');
         return text;
     }
 
