@@ -18,18 +18,18 @@ namespace AlroVex.SI.UI.Classes
         {
             // The first matching sequence type wins. A single item shows its own name and two or
             // more show a generic label. An empty sequence makes FirstOrDefault return null, so
-            // reading Name throws.
+            // the result is null.
             if (value is IEnumerable<Site> sites)
-                return sites.Count() > 1 ? "Multi Sites" : sites.FirstOrDefault().Name;
+                return sites.Count() > 1 ? "Multi Sites" : sites.FirstOrDefault()?.Name;
 
             else if (value is IEnumerable<Network> networks)
-                return networks.Count() > 1 ? "Multi Networks" : networks.FirstOrDefault().Name;
+                return networks.Count() > 1 ? "Multi Networks" : networks.FirstOrDefault()?.Name;
 
             else if (value is IEnumerable<Route> routes)
-                return routes.Count() > 1 ? "Multi Routes" : routes.FirstOrDefault().Name;
+                return routes.Count() > 1 ? "Multi Routes" : routes.FirstOrDefault()?.Name;
 
             else if (value is IEnumerable<NetworkSite> networkSites)
-                return networkSites.Count() > 1 ? "Multi Sites" : networkSites.FirstOrDefault().Name;
+                return networkSites.Count() > 1 ? "Multi Sites" : networkSites.FirstOrDefault()?.Name;
 
             else return Binding.DoNothing;
         }
@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.Classes
             // An icon is given only for a single site. Several sites, or any other value, leave
             // the target unchanged.
             if (value is IEnumerable<Site> sites)
-                return sites.Count() > 1
+                return sites.Count() != 1
                     ? Binding.DoNothing
                     : (object)SvgHelper.GetSiteTypeIcon(sites.FirstOrDefault().Sitetype);
             else 
