@@ -17,10 +17,9 @@ namespace AlroVex.SI.UI.Classes
         /// </summary>
         public object Convert( object[] values, Type targetType, object parameter, CultureInfo culture )
         {
-            // Element 1 is cast before the null check, so a non-bool there throws even when
-            // element 0 is not an aggregate movement.
+            // Element 1 is read before the null check; a non-bool there counts as not opposed.
             AggregatePhaseMovement_Vehicle aPhaseMvt = values[ 0 ] as AggregatePhaseMovement_Vehicle;
-            bool opposed = ( bool )values[ 1 ];
+            bool opposed = values[ 1 ] is bool && ( bool )values[ 1 ];
 
             if( aPhaseMvt == null )
             {
