@@ -17,8 +17,11 @@ namespace AlroVex.SI.UI.Classes
         public object Convert( object[] values, Type targetType, object parameter, CultureInfo culture )
         {
             AggregatePhaseMovement_Vehicle aPhaseMvt = values[ 0 ] as AggregatePhaseMovement_Vehicle;
-            // The cast runs before the null check, so a non-bool mode value throws even when the
-            // movement is missing.
+            // A mode value that is not yet a bool (unset or null) leaves the binding as it is.
+            if( !( values[ 1 ] is bool ) )
+            {
+                return Binding.DoNothing;
+            }
             bool inExistenceMode = ( bool )values[ 1 ];
 
             if( aPhaseMvt == null ) // Aggregate Phase was undefined - leave the binding as it is
