@@ -305,7 +305,7 @@ namespace AlroVex.SI.UI.Classes
                 // value gives that value, and mixed values give null (indeterminate).
                 return list.Count is 0 ? false :
                        list.Count is 1 ? list.First() :
-                       default;
+                       default(bool?);
             }
 
             set
@@ -364,7 +364,7 @@ namespace AlroVex.SI.UI.Classes
 
                 return list.Count is 0 ? false :
                        list.Count is 1 ? list.First() :
-                       default;
+                       default(bool?);
             }
 
             set
