@@ -58,24 +58,29 @@ namespace AlroVex.SI.UI.Classes
                     int subPropertyIndex = 0;
                     while (subPropertyIndex < properties.Length - 1)
                     {
-                        // The intermediate property is looked up on o1's value and applied to o2's
-                        // too, so both must expose it.
-                        PropertyInfo subProperty = value1.GetType().GetProperty(properties[subPropertyIndex]);
-                        value1 = subProperty.GetValue(value1);
-                        value2 = subProperty.GetValue(value2);
+                        // The intermediate property is looked up on o1's value (or o2's when o1's is
+                        // null) and applied to both, so both must expose it.
+                        object holder = value1 ?? value2;
+                        if (holder == null)
+                            break;
+                        PropertyInfo subProperty = holder.GetType().GetProperty(properties[subPropertyIndex]);
+                        value1 = value1 == null ? null : subProperty.GetValue(value1);
+                        value2 = value2 == null ? null : subProperty.GetValue(value2);
                         subPropertyIndex++;
                     }
                     PropertyInfo propInfo = propertyInfo[index];
 
-                    if (propInfo == null)
-                        propertyInfo[index] = propInfo = value1.GetType().GetProperty(properties.Last());
+                    if (propInfo == null && (value1 ?? value2) != null)
+                        propertyInfo[index] = propInfo = (value1 ?? value2).GetType().GetProperty(properties.Last());
 
-                    object val1 = propInfo.GetValue(value1);
-                    object val2 = propInfo.GetValue(value2);
+                    object val1 = value1 == null ? null : propInfo.GetValue(value1);
+                    object val2 = value2 == null ? null : propInfo.GetValue(value2);
 
                     // Strings compare in logical order, so "file2" sorts before "file10".
                     if (val1 is string s1 && val2 is string s2)
                         result = StrCmpLogicalW(s1, s2) * (sortAscending ? 1 : -1);
+                    else if (val1 == null || val2 == null)
+                        result = ((val1 == null ? 0 : 1) - (val2 == null ? 0 : 1)) * (sortAscending ? 1 : -1);
                     else if (val1 is IComparable ic)
                         result = ic.CompareTo(val2) * (sortAscending ? 1 : -1);
 
