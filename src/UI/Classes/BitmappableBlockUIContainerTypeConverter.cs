@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.Classes {
         /// </summary>
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
             var Container = new BitmappableBlockUIContainer();
-            // BeginInit is called with no matching EndInit in this method.
+            // BeginInit is paired with EndInit once the content is set.
             Container.BeginInit();
             using (var StringReader = new StringReader(value as string))
             using (var XmlReader = System.Xml.XmlReader.Create(StringReader)) {
@@ -34,6 +34,7 @@ namespace AlroVex.SI.UI.Classes {
                 // Set after the source is assigned so bitmap mode shows the loaded image.
                 Container.IsContentAsBitmap = true;
             }
+            Container.EndInit();
             return Container;
         }
     }
