@@ -54,16 +54,20 @@ namespace AlroVex.SI.UI.Classes
 
             var rawcontent = sb.ToString();
             // Offsets are taken from the unreplaced string, which has the same length because each
-            // value is padded to ten digits. They count characters, so non-ASCII text before a
-            // marker shifts them from the byte positions the format expects.
-            _ = sb.Replace("StartHTML:0000000000", string.Format("StartHTML:{0:D10}", rawcontent.IndexOf("<html>")))
-                  .Replace("EndHTML:0000000000", string.Format("EndHTML:{0:D10}", rawcontent.IndexOf("</html>")))
-                  .Replace("StartFragment:0000000000", string.Format("StartFragment:{0:D10}", rawcontent.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length))
-                  .Replace("EndFragment:0000000000", string.Format("EndFragment:{0:D10}", rawcontent.IndexOf("<!--EndFragment-->")));
+            // value is padded to ten digits. They are UTF-8 byte positions, as the format expects.
+            _ = sb.Replace("StartHTML:0000000000", string.Format("StartHTML:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<html>"))))
+                  .Replace("EndHTML:0000000000", string.Format("EndHTML:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("</html>") + "</html>".Length)))
+                  .Replace("StartFragment:0000000000", string.Format("StartFragment:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length)))
+                  .Replace("EndFragment:0000000000", string.Format("EndFragment:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<!--EndFragment-->"))));
 
             doc.SetData(DataFormats.Html, sb.ToString());
 
             Clipboard.SetDataObject(doc);
+        }
+
+        private static int Utf8Offset(string s, int charIndex)
+        {
+            return charIndex < 0 ? charIndex : Encoding.UTF8.GetByteCount(s.Substring(0, charIndex));
         }
 
         /// <summary>
@@ -90,10 +94,10 @@ namespace AlroVex.SI.UI.Classes
             sb.Append(html);
 
             var rawcontent = sb.ToString();
-            _ = sb.Replace("StartHTML:0000000000", string.Format("StartHTML:{0:D10}", rawcontent.IndexOf("<html>")))
-                  .Replace("EndHTML:0000000000", string.Format("EndHTML:{0:D10}", rawcontent.IndexOf("</html>")))
-                  .Replace("StartFragment:0000000000", string.Format("StartFragment:{0:D10}", rawcontent.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length))
-                  .Replace("EndFragment:0000000000", string.Format("EndFragment:{0:D10}", rawcontent.IndexOf("<!--EndFragment-->")));
+            _ = sb.Replace("StartHTML:0000000000", string.Format("StartHTML:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<html>"))))
+                  .Replace("EndHTML:0000000000", string.Format("EndHTML:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("</html>") + "</html>".Length)))
+                  .Replace("StartFragment:0000000000", string.Format("StartFragment:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length)))
+                  .Replace("EndFragment:0000000000", string.Format("EndFragment:{0:D10}", Utf8Offset(rawcontent, rawcontent.IndexOf("<!--EndFragment-->"))));
 
             doc.SetData(DataFormats.Html, sb.ToString());
 
