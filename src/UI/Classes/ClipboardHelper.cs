@@ -27,7 +27,9 @@ namespace AlroVex.SI.UI.Classes
                 {
                     // CSV records are split on CRLF only; a trailing line break yields a final
                     // empty record.
-                    var CSVRecords = ((string)data.GetData(DataFormats.CommaSeparatedValue)).Split(["\r\n"], System.StringSplitOptions.None);
+                    var csvObject = data.GetData(DataFormats.CommaSeparatedValue);
+                    var csvText = csvObject as string ?? (csvObject is System.IO.Stream csvStream ? new System.IO.StreamReader(csvStream).ReadToEnd().TrimEnd('\0') : string.Empty);
+                    var CSVRecords = csvText.Split(["\r\n"], System.StringSplitOptions.None);
 
                     for (var i = 0; i < CSVRecords.Length; i++)
                     {
