@@ -21,8 +21,8 @@ public class DataGridRowDataContextToRowEnabledConverter : IValueConverter
             return null;
 
         // The row is enabled if any item in it has an IsEnabled property that is true. Every item
-        // is expected to expose a bool IsEnabled property.
-        return dataRow.Row.ItemArray.Any(i => (bool)i.GetType().GetProperty("IsEnabled")?.GetValue(i));
+        // without a bool IsEnabled property counts as not enabled.
+        return dataRow.Row.ItemArray.Any(i => i?.GetType().GetProperty("IsEnabled")?.GetValue(i) is true);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

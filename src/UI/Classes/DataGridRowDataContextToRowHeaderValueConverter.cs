@@ -31,14 +31,14 @@ public class DataGridRowDataContextToRowHeaderValueConverter : IValueConverter
 
         object? IsEnabled = null;
 
-        // IsEnabled stays null when the item's type has no such property, so the item must expose
-        // it before the bool cast below.
+        // IsEnabled stays null when the item's type has no such property; such an item counts as
+        // not enabled.
         if (Item0.GetType().GetProperty("IsEnabled") is PropertyInfo IsEnabledProperty)
             IsEnabled = IsEnabledProperty.GetValue(Item0);
 
         // Rows that are not enabled are set to "Attraction" row header name
 
-        if (!(bool)IsEnabled)
+        if (IsEnabled is not true)
             return "Attraction";
 
         // If the Flow Data object has a RowHeaderName property use it to set the row header...
