@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.Classes
 
         public override void ComputePageCount()
         {
-            base.ComputePageCount();
+            m_Paginator.ComputePageCount();
         }
 
         public override DocumentPage GetPage(int pageNumber)
