@@ -122,9 +122,9 @@ namespace AlroVex.SI.UI.Classes
 			// this instance, initialising and ending with WIC information.
             BeginInit();
 
-            // Only the bitmap reference and WIC handle are taken from the source; m_bitmapInfo is
-            // not assigned here.
+            // The bitmap reference, bitmap info and WIC handle are taken from the source.
             m_bitmap = source.m_bitmap;
+            m_bitmapInfo = source.m_bitmapInfo;
             InitWicInfo(m_bitmap);
 
             EndInit();
