@@ -21,6 +21,7 @@ namespace AlroVex.SI.UI.Classes
                 // A large finite bound lets the element report its natural size without being
                 // constrained.
                 visual.Measure(new Size(10000, 10000));
+                visual.Arrange(new Rect(visual.DesiredSize));
             }
             return visual.GetRenderTargetBitmap(null, visual.DesiredSize);
         }
