@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Classes
         // Names are compared after trimming trailing spaces only, so "Bus " and "Bus" count as the
         // same name. Leading spaces and letter case still make two names differ. Every site is
         // compared against the first site in the filtered sequence.
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -111,7 +111,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = networks.SelectMany(n => n.SortedNetworkSites).Select(n => n.Site).Distinct()
         .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -145,7 +145,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = routes.SelectMany(r => r.RouteNwSites).Select(r => r.NetworkSite.Site).Distinct()
           .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -179,7 +179,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = networkSites.Select(r => r.Site)
           .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = networkCCGs.SelectMany(n => n.SortedNetworkSites).Select(n => n.Site).Distinct()
          .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = network.SortedNetworkSites.Select(n => n.Site).Distinct()
          .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.Classes
         var sitesHasMC = route.SortedRouteNwSites_Distinct.Select(r => r.NetworkSite.Site).Distinct()
           .Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mcClass) != null);
 
-        var allSitesHaveSameMC = sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
+        var allSitesHaveSameMC = !sitesHasMC.IsNullOrEmpty() && sitesHasMC.All(s => s.IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim).
         Equals(sitesHasMC.ElementAt(0).IncludedMovementClassesWithAllMC.
         FirstOrDefault(m => m.MC_class == mcClass).Name_ForDisplay.TrimEnd(charsToTrim)));
