@@ -34,7 +34,7 @@ public class NetworkConfigurationSubnetworkListItem : DependencyObject
     {
         Configuration = configuration;
         Subnetwork = subNetwork;
-        IsInNetwork = false;
+        IsInNetwork = Configuration.Subnetworks.OfType<NetworkConfigurationSubnetwork>().Select(n => n.Network).Contains(Subnetwork);
 
         Configuration.Subnetworks.CollectionChanged += Configuration_CollectionChanged;
 
