@@ -49,6 +49,12 @@ namespace AlroVex.SI.UI.Classes
             // when Updating goes back to false instead of one event per step.
             Updating = true;
 
+            // Any grid left from an earlier network is dropped before the new one is built.
+            Sites.Clear();
+            XSize = 0;
+            YSize = 0;
+            TableResized();
+
             // Columns come first, while YSize is still 0, so each one starts as an empty list; the
             // row inserts that follow then add one null slot to every column. For example, sites
             // with a largest LayoutX of 2 and a largest LayoutY of 1 give a 3 by 2 grid.
