@@ -377,7 +377,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
             foreach (Network network in networks.Where(nw => nw.NetworkFolder == oriNetworkFolder).OrderBy(nw => nw.Position))
             {
                 //Start actual cloning work of this network.
-                Network newNetwork = network.AssignScheme != null && ori_new_BinsDic.ContainsKey(network.AssignScheme.VolumeBin) ? network.CloneWithSites(ori_newSiteDic, false, true, false, ori_new_BinsDic[network.AssignScheme.VolumeBin]) : network.CloneWithSites(ori_newSiteDic, false, false, false, null);
+                Network newNetwork = network.AssignScheme?.VolumeBin != null && ori_new_BinsDic.ContainsKey(network.AssignScheme.VolumeBin) ? network.CloneWithSites(ori_newSiteDic, false, true, false, ori_new_BinsDic[network.AssignScheme.VolumeBin]) : network.CloneWithSites(ori_newSiteDic, false, false, false, null);
 
                 System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() =>
                 {
