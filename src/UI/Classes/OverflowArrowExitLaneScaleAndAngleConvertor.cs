@@ -129,7 +129,7 @@ namespace AlroVex.SI.UI.Classes
                     }
                     laneIndex++;
                 }
-                int exitLaneSpan = lastExitIndex - firstExitIndex;
+                int exitLaneSpan = Math.Max(1, lastExitIndex - firstExitIndex);
 
                 bool firstMergeExitFound = false;
                 Leg_item prevMergerElement = null;
