@@ -203,7 +203,7 @@ namespace AlroVex.SI.UI.Classes
                     return (Brush)Application.Current.MainWindow.TryFindResource("brushPhaseNotEnabled");
                 }
 
-                if (movementControlUserDefined)
+                if (!movementControlUserDefined)
                 {
                     if (opposedMovements)
                     {
