@@ -39,10 +39,10 @@ namespace AlroVex.SI.UI.Classes
             bool turnOnRed = ( bool )values[ 5 ];
             bool opposed = ( bool )values[ 6 ];
 
-            // A movement that is not both enabled and running gets a neutral colour before its
+            // A movement that is not enabled gets a neutral colour before its
             // control type is read. Another movement control running takes priority over not
             // enabled.
-            if( !( enabled && running ) )
+            if( !enabled )
             {
                 if( otherMCRunning )
                     return ( Brush )Application.Current.MainWindow.TryFindResource( "brushPhaseOtherMCRunning" );
@@ -50,7 +50,7 @@ namespace AlroVex.SI.UI.Classes
                 return ( Brush )Application.Current.MainWindow.TryFindResource( "brushPhaseNotEnabled" );
             }
 
-            // Only reached for enabled, running movements, so the control type decides the colour
+            // Only reached for enabled movements, so the control type decides the colour
             // from here on.
             enumSIMovementControlTypes curMCType = curPhaseMvt.MovementVehOD_MC.EffectiveControl;
 
