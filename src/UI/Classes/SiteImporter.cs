@@ -47,6 +47,9 @@ namespace AlroVex.SI.UI.Classes
         private void _backgroundWorker_RunWorkerCompleted(
             object? sender, RunWorkerCompletedEventArgs e)
         {
+            // Reset also when DoWork ended early, so the next run without a target project is an
+            // import into the current project.
+            TargetProject = null;
             do
             {
                 var win = (Application.Current.MainWindow as MainWindow)!;
