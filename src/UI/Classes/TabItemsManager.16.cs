@@ -193,10 +193,9 @@ public partial class TabItemsManager
             t.Remove();
         }
 
-        // Two-NetworkSite tabs are matched on their NetworkSite property only. A tab holding the
-        // item in another slot is not closed here.
+        // A two-NetworkSite tab is closed when the network site is on either side.
         foreach (TwoNetworkSiteOutputBasedTabItem t in MainWindow.Mw.TabProject.Items.OfType<TwoNetworkSiteOutputBasedTabItem>()
-                     .Where(t => t.NetworkSite == networkSite))
+                     .Where(t => t.NetworkSite == networkSite || t.NetworkSite2 == networkSite))
         {
             t.Remove();
         }
