@@ -315,7 +315,7 @@ namespace AlroVex.SI.UI.Classes
         /// <param name="volumeSets">The ist of volume sets to create or show</param>
         /// <param name="project">The current project</param>
         /// <param name="movClass">The movement classification to create or show</param>
-        public void ShowOrCreate<T>(int standardReportOption, int reportID, IEnumerable<AssignVolumeSet> volumeSets, Project project, int movClass = -3, enumSITripMatrixDialogTypes enumSITripMatrixDialogType = enumSITripMatrixDialogTypes.Default) where T : StandardReportTabItem
+        public void ShowOrCreate<T>(int standardReportOption, int reportID, IEnumerable<AssignVolumeSet> volumeSets, Project project, int movClass = -3, enumSITripMatrixDialogTypes enumSITripMatrixDialogType = enumSITripMatrixDialogTypes.Default) where T : StandardReportTabItem, new()
         {
             // The active group is read once, before any tab is added. Every report in the loop
             // then goes to the group that was active when the call began, whatever adding a tab
@@ -325,7 +325,7 @@ namespace AlroVex.SI.UI.Classes
             // existing tabs are shown, and missing tabs are created in the captured group.
             foreach (var volumeSet in volumeSets)
             {
-                ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, volumeSet, project, movClass, enumSITripMatrixDialogType, tabGroup);
+                ShowOrCreate<T>(standardReportOption, reportID, volumeSet, project, movClass, enumSITripMatrixDialogType, tabGroup);
             }
         }
 
@@ -346,7 +346,7 @@ namespace AlroVex.SI.UI.Classes
             // empty volumeSets sequence does nothing.
             foreach (var volumeSet in volumeSets)
             {
-                ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, volumeSet, project, MCClasses, enumSITripMatrixDialogType, tabGroup);
+                ShowOrCreate<T>(standardReportOption, reportID, volumeSet, project, MCClasses, enumSITripMatrixDialogType, tabGroup);
             }
         }
 

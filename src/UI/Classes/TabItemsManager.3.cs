@@ -66,7 +66,7 @@ public partial class TabItemsManager
         TabGroup active = Tabmanager.ActiveTabGroup;
 
         foreach (SiteVolumeBin volumeBin in volumeBins)
-            ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, volumeBin, project, active);
+            ShowOrCreate<T>(standardReportOption, reportID, volumeBin, project, active);
     }
 
     public T ShowOrCreate<T>(int standardReportOption, int reportID, SiteVolumeBin volumeBin, Project project,
@@ -113,7 +113,7 @@ public partial class TabItemsManager
         var active = Tabmanager.ActiveTabGroup;
 
         foreach (var site in Sites)
-            ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, site, project,
+            ShowOrCreate<T>(standardReportOption, reportID, site, project,
                 reportOption, movClass, active);
     }
 
@@ -165,7 +165,7 @@ public partial class TabItemsManager
         var active = Tabmanager.ActiveTabGroup;
 
         foreach (Network network in networks)
-            ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, network, project,
+            ShowOrCreate<T>(standardReportOption, reportID, network, project,
                 reportOption, movClass, active);
     }
 
@@ -218,7 +218,7 @@ public partial class TabItemsManager
         var active = Tabmanager.ActiveTabGroup;
 
         foreach (AssignScheme scheme in schemes)
-            ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, scheme, project,
+            ShowOrCreate<T>(standardReportOption, reportID, scheme, project,
                 reportOption, movClass, active);
     }
 }
