@@ -133,9 +133,9 @@ namespace AlroVex.SI.UI.Classes
             var tabGroup = Tabmanager.ActiveTabGroup;
             foreach (var route in routes)
             {
-                // The search here is on StandardReportTabItem, not T, so tabs of any subclass with
-                // matching keys are found and new tabs are always the base type.
-                this.ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, route, project, reportOption,
+                // The search here is on T, so only tabs of type T with matching keys are found and
+                // new tabs are of type T.
+                this.ShowOrCreate<T>(standardReportOption, reportID, route, project, reportOption,
                     movClass, tabGroup);
             }
         }
@@ -196,7 +196,7 @@ namespace AlroVex.SI.UI.Classes
             var tabGroup = Tabmanager.ActiveTabGroup;
             foreach (var nSite in nSites)
             {
-                this.ShowOrCreate<StandardReportTabItem>(standardReportOption, reportID, nSite, project, reportOption,
+                this.ShowOrCreate<T>(standardReportOption, reportID, nSite, project, reportOption,
                     movClass, tabGroup);
             }
         }
