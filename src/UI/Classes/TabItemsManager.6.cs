@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.Classes
                 tab =
                     Tabmanager.TryGetTabs<T>(
                         x => SameNumberOfLegsAndOtherSitesMatchAllowingReverseOrder<T>(x, site1, site2)).
-                        SingleOrDefault();
+                        FirstOrDefault();
 
             if (tab == null)
             {
@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.Classes
                     x.CompareOption == 0).SingleOrDefault();
             else
                 tab = Tabmanager.TryGetTabs<T>(x =>
-                    SameNumberOfSitesAndOtherNetworksMatchAllowingReverseOrder(x, network1, network2)).SingleOrDefault();
+                    SameNumberOfSitesAndOtherNetworksMatchAllowingReverseOrder(x, network1, network2)).FirstOrDefault();
 
             if (tab == null)
             {
