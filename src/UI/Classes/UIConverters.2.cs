@@ -50,6 +50,7 @@ namespace AlroVex.SI.UI.Classes
             if (isNotRunning) return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(sits ? "brushPhaseNotRunningTurnOnRed" : "brushPhaseNotRunning");
 
             // Not all running?
+            if (movementVehOD == null) return Binding.DoNothing;
             if (!movementVehOD.AllRunning)
                 return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(isOpp ? "brushPhaseNotAllRunningOpposed" : "brushPhaseNotAllRunning");
 
@@ -112,9 +113,9 @@ namespace AlroVex.SI.UI.Classes
             var showOtherMC = (bool)values[5];
             var movementIsOpposed = (bool)values[7];
 
-            // Only a vehicle movement that runs opposed shows its signal-free control; every other
-            // case falls to the other-control check below.
-            if (RunningOpposed && movementIsVeh)
+            // Only a vehicle movement that runs opposed, with the option on, shows its signal-free
+            // control; every other case falls to the other-control check below.
+            if (RunningOpposed && movementIsVeh && SITSshowEffectiveMCinGreenOpposedArrow)
             {
                 var EffectiveControl = movementODVehicle.EffectiveControl;
 
