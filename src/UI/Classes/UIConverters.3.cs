@@ -30,12 +30,12 @@ namespace AlroVex.SI.UI.Classes
                 return System.Windows.Data.Binding.DoNothing;
             }
 
-            // If there is no site to exclude, return the source as it is
+            // If there is no site to exclude, return only the sites with custom scenarios
             if (s1 == null)
             {
-                // With no site to exclude the source comes back unfiltered, so sites without
-                // custom scenarios are still shown here.
-                return ss;
+                // With no site to exclude nothing is removed, but sites without custom
+                // scenarios are still filtered out.
+                return ss.Where(s => !s.SortedCustomSiteScenarios.IsNullOrEmpty());
             }
 
             // Create list of groups to return
