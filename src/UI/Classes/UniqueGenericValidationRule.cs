@@ -27,7 +27,7 @@ public class UniqueGenericValidationRule: ValidationRule
 
             // Keeping the current value, even with different letter case, passes before the empty
             // and duplicate checks run.
-            if ((ownerInstance.GetType().GetProperty(propertyName).GetValue(ownerInstance, null) as string).Equals(val, StringComparison.OrdinalIgnoreCase))
+            if ((ownerInstance.GetType().GetProperty(propertyName).GetValue(ownerInstance, null) as string)?.Equals(val, StringComparison.OrdinalIgnoreCase) == true)
                 return ValidationResult.ValidResult;
         }
 
@@ -71,8 +71,8 @@ public class UniqueGenericValidationRule: ValidationRule
         {
             // At this point the entered value is already in the collection, so only a second
             // exact, case-sensitive match counts as a duplicate. For example, ["N1","N1"] is
-            // rejected and ["N1","n1"] passes. A null entry throws an exception here.
-            if (UniqueCollection.Collection.Select(s => s.GetType().GetProperty(UniqueCollection.PropertyName).GetValue(s, null) as string).Where(v => v.Equals(val)).Count() > 1)
+            // rejected and ["N1","n1"] passes. A null entry never matches.
+            if (UniqueCollection.Collection.Select(s => s.GetType().GetProperty(UniqueCollection.PropertyName).GetValue(s, null) as string).Where(v => val.Equals(v)).Count() > 1)
                 return new ValidationResult(false, "The " + UniqueCollection.PropertyName + " '" + val + "' is not unique.");
             else
                 return ValidationResult.ValidResult;
