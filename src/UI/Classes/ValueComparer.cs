@@ -64,7 +64,7 @@ namespace AlroVex.SI.UI.Classes
             }
             else
             {
-                _equals = true;
+                _equals = FirstValue.Equals(SecondValue);
             }
         }
 
