@@ -34,6 +34,10 @@ public class MCClassToIDConverter : IMultiValueConverter
             // Only sites that include this class are compared, so a site without it does not force
             // the generic label.
             IEnumerable<Site> siteIDs = network.SortedNetworkSites.Select(n => n.Site).Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mc) != null);
+            if(!siteIDs.Any())
+            {
+                return Application.Current.TryFindResource($"dialogtextNetworkMCID_{mc}");
+            }
             mcID = siteIDs.FirstOrDefault().IncludedMovementClasses.FirstOrDefault(m => m.MC_class == mc).Display_id_ForDisplay;
             // If the included sites disagree on the display ID, no single ID is correct, so the
             // generic localized label is shown instead.
@@ -48,6 +52,10 @@ public class MCClassToIDConverter : IMultiValueConverter
             // Each network site is taken once per route, so a site repeated along the route is not
             // compared twice.
             IEnumerable<Site> siteIDs = route.SortedRouteNwSites_Distinct.Select(n => n.NetworkSite.Site).Where(s => s.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == mc) != null);
+            if(!siteIDs.Any())
+            {
+                return Application.Current.TryFindResource($"dialogtextNetworkMCID_{mc}");
+            }
             mcID = siteIDs.FirstOrDefault().IncludedMovementClasses.FirstOrDefault(m => m.MC_class == mc).Display_id_ForDisplay;
             if(!siteIDs.All(s => s.IncludedMovementClasses.FirstOrDefault(m => m.MC_class == mc).Display_id_ForDisplay == mcID))
             {
