@@ -148,8 +148,13 @@ public class Arrow : Border
 	}
 	private void OnEffectBrushChanged(DependencyPropertyChangedEventArgs e)
 	{
-		// Any change to the effect brush builds a zero-depth glow and switches ApplyEffect on.
-		// EffectBrush must not be null here, because its Color is read.
+		// Any non-null effect brush builds a zero-depth glow and switches ApplyEffect on.
+		// A null EffectBrush switches ApplyEffect off instead, because its Color cannot be read.
+		if (EffectBrush == null)
+		{
+			ApplyEffect = false;
+			return;
+		}
 		Effect = new DropShadowEffect
 		{
 			Color = EffectBrush.Color,
@@ -428,6 +433,7 @@ public class Arrow : Border
 		case enumSILocalTurns.RightSoft:
 		case enumSILocalTurns.Right:
 		case enumSILocalTurns.RightHard:
+			horizontalOffset = 0.0;
 			break;
 		default:
 			return;

@@ -266,9 +266,13 @@ namespace AlroVex.SI.UI.Controls
 
 		private void OnEffectBrushChanged(DependencyPropertyChangedEventArgs e)
 		{
-			// Any new glow colour replaces Effect with a centred drop shadow of blur 15 and turns
-			// ApplyEffect on. EffectBrush must be non-null here, because its Color is read
-			// directly.
+			// Any new non-null glow colour replaces Effect with a centred drop shadow of blur 15
+			// and turns ApplyEffect on. A null EffectBrush turns ApplyEffect off instead.
+			if (EffectBrush == null)
+			{
+				ApplyEffect = false;
+				return;
+			}
 			Effect = new DropShadowEffect {
                 Color = EffectBrush.Color,
                 BlurRadius = 15,
