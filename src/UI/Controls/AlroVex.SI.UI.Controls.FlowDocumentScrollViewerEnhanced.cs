@@ -519,7 +519,7 @@ namespace AlroVex.SI.UI.Controls
                             // networkLayout is always null here, because a non-null NetworkLayout
                             // child skips this block above. This branch is taken when the
                             // NetworkDisplay already has a non-empty menu of its own.
-                            networkDisplay.UpdateContextMenus(networkLayout.ContextMenu);
+                            networkDisplay.UpdateContextMenus(networkDisplay.ContextMenu);
                         }
                     }
                 }
