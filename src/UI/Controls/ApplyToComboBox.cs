@@ -323,7 +323,11 @@ namespace AlroVex.SI.UI.Controls
 
                                 dlg.ShowDialog();
                                 GeneralPurposeModelDialog.DlgResults result = dlg.ButtonClicked;
+                                if (result != GeneralPurposeModelDialog.DlgResults.CANCEL)
+                                    list_AllSites[propertyName] = collectionViewCurrentItem;
                             }
+                            else
+                                list_AllSites[propertyName] = collectionViewCurrentItem;
                         }
                         else
                             list_AllSites[propertyName] = collectionViewCurrentItem;
