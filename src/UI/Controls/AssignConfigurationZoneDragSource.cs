@@ -288,6 +288,12 @@ internal class AssignConfigurationZoneDragSource : DragSource<AssignSchemeZone>
 
     private void OnDragDataChanged(DependencyPropertyChangedEventArgs e)
     {
+        if (_hasBoundSelection)
+        {
+            BindingOperations.ClearBinding(this, IsSelectedProperty);
+            _hasBoundSelection = false;
+        }
+
         UpdateSelectionBinding();
     }
 
@@ -298,7 +304,7 @@ internal class AssignConfigurationZoneDragSource : DragSource<AssignSchemeZone>
         if (DragData is not null && Configuration is not null)
         {
             var zone = Configuration.Zones.FirstOrDefault(z => z.Zone == DragData);
-            // The flag makes sure the binding is created only once. If no matching zone is found
+            // The flag makes sure the binding is created only once per DragData. If no matching zone is found
             // yet, nothing is bound, and the lookup is retried on the next IsInNetwork, DragData
             // or template change. A change of Configuration alone does not retry it.
             if (IsInNetwork && !_hasBoundSelection && zone is not null)
