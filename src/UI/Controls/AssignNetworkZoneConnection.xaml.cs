@@ -73,17 +73,19 @@ public partial class AssignNetworkZoneConnection : UserControl, INotifyPropertyC
 	public static DependencyProperty AllowSelectionProperty = DependencyProperty.Register("AllowSelection", typeof(bool), typeof(AssignNetworkZoneConnection),
 		new PropertyMetadata((s, e) => ((AssignNetworkZoneConnection)s).OnAllowSelectionChanged(e)));
 
+	private Brush linkPointForeground;
+
 	/// <summary>
 	/// Turning selection on thickens the lines and hides the link point from view and from hit
-	/// testing. It wires line clicks and then forces the grey unselected look. Turning it off only
-	/// thins the lines and unwires the clicks. The link point's Foreground and hit testing are not
-	/// restored.
+	/// testing. It wires line clicks and then forces the grey unselected look. Turning it off
+	/// thins the lines, unwires the clicks and restores the link point's Foreground and hit testing.
 	/// </summary>
 	private void OnAllowSelectionChanged(DependencyPropertyChangedEventArgs e)
 	{
 		if (AllowSelection)
 		{
 			StrokeThickness = 4;
+			linkPointForeground = linkPoint.Foreground;
 			linkPoint.Foreground = Brushes.Transparent;
 			linkPoint.IsHitTestVisible = false;
 			approachLine.MouseLeftButtonDown += NetworkLink_MouseDown;
@@ -95,6 +97,8 @@ public partial class AssignNetworkZoneConnection : UserControl, INotifyPropertyC
 		else
 		{
 			StrokeThickness = 3;
+			linkPoint.Foreground = linkPointForeground;
+			linkPoint.IsHitTestVisible = true;
 			approachLine.MouseLeftButtonDown -= NetworkLink_MouseDown;
 			exitLine.MouseLeftButtonDown -= NetworkLink_MouseDown;
 		}
@@ -489,8 +493,7 @@ public partial class AssignNetworkZoneConnection : UserControl, INotifyPropertyC
 		new PropertyMetadata((s, e) => ((AssignNetworkZoneConnection)s).ApproachDirectionChanged(e)));
 
 	/// <summary>
-	/// Setting both flags throws. Either flag shows only the approach line. Clearing both does not
-	/// make the exit line visible again.
+	/// Setting both flags throws. Each flag shows only its own line. Clearing both shows both lines.
 	/// </summary>
 	private void ApproachDirectionChanged(DependencyPropertyChangedEventArgs e)
 	{
@@ -499,10 +502,20 @@ public partial class AssignNetworkZoneConnection : UserControl, INotifyPropertyC
 			throw new Exception("A leg cannot be both ApproachOnly and ExitOnly");
 		}
 
-		if (ApproachOnly || ExitOnly)
+		if (ApproachOnly)
 		{
 			approachLine.Visibility = Visibility.Visible;
 			exitLine.Visibility = Visibility.Hidden;
+		}
+		else if (ExitOnly)
+		{
+			approachLine.Visibility = Visibility.Hidden;
+			exitLine.Visibility = Visibility.Visible;
+		}
+		else
+		{
+			approachLine.Visibility = Visibility.Visible;
+			exitLine.Visibility = Visibility.Visible;
 		}
     }
 
