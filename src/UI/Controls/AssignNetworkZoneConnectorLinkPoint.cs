@@ -330,6 +330,11 @@ public class AssignNetworkZoneConnectorLinkPoint : Canvas, IAcceptsDropData<Leg>
         // ConfigurationLink and Leg are both set, since it dereferences them without a check.
         var otherLeg = ConfigurationLink.Leg1 == Leg ? ConfigurationLink.Leg2 : ConfigurationLink.Leg1;
 
+        rectangle.Visibility = Visibility.Visible;
+        line.Visibility = Visibility.Visible;
+        exitRectangle.Visibility = Visibility.Visible;
+        exitLine.Visibility = Visibility.Visible;
+
         // A one-way approach on this leg, a one-way exit on the far leg, or ApproachOnly hides the
         // exit half, leaving only the approach half. These checks come before the exit-only ones,
         // so if both kinds hold, the approach half is shown.
