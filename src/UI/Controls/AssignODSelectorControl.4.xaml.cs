@@ -110,8 +110,8 @@ namespace AlroVex.SI.UI.Controls
                 if (lbSuggestion.Items.Count == 1)
                 {
                     lbSuggestion.SelectedItem = lbSuggestion.Items[0];
-                    // Both search boxes share lbSuggestion. The "as" cast skips any item that is
-                    // not a pair, such as a zone suggestion.
+                    // The zone search box has its own list. The "as" cast skips any item that is
+                    // not a pair.
                     DataItemZoneOD zone = lbSuggestion.SelectedItem as DataItemZoneOD;
                     if (zone != null)
                     {
@@ -125,10 +125,10 @@ namespace AlroVex.SI.UI.Controls
         {
             if (e.Key == Key.Enter)
             {
-                if (lbSuggestion.Items.Count == 1)
+                if (lbSuggestionZone.Items.Count == 1)
                 {
-                    lbSuggestion.SelectedItem = lbSuggestion.Items[0];
-                    AssignZone zone = lbSuggestion.SelectedItem as AssignZone;
+                    lbSuggestionZone.SelectedItem = lbSuggestionZone.Items[0];
+                    AssignZone zone = lbSuggestionZone.SelectedItem as AssignZone;
                     if (zone != null)
                     {
                         FindZone(zone);
@@ -165,9 +165,9 @@ namespace AlroVex.SI.UI.Controls
             switch (e.Key)
             {
                 case Key.Enter:
-                    if (lbSuggestion.SelectedIndex != -1)
+                    if (lbSuggestionZone.SelectedIndex != -1)
                     {
-                        AssignZone zone = lbSuggestion.SelectedItem as AssignZone;
+                        AssignZone zone = lbSuggestionZone.SelectedItem as AssignZone;
                         if (zone != null)
                         {
                             txtBoxSearchZone.Text = zone.Name;
