@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Controls
         {
 			// Fires on entering a header (NewValue true), extending the selection when the mouse
 			// is captured elsewhere.
-			if ((bool)e.NewValue && sender is DataGridColumnHeader columnHeader && columnHeader.Column != null)
+			if ((bool)e.NewValue && sender is DataGridColumnHeader columnHeader && columnHeader.Column != null && Mouse.LeftButton == MouseButtonState.Pressed)
 			{
 				SelectMatrixColumn(columnHeader.Column);
 				dataODMatrix.BeginEdit();
