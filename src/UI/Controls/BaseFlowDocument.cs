@@ -161,9 +161,9 @@ namespace AlroVex.SI.UI.Controls
 
             if (this.SortField == (int)sourceCell.Tag)
             {
-                // When SortAscending is null, negating it leaves it null, so the first click on
-                // the current column does not change the direction.
-                SortAscending = !SortAscending;
+                // A null SortAscending counts as descending, so the first click on the current
+                // column makes it ascending.
+                SortAscending = !SortAscending.GetValueOrDefault();
             }
             else
             {
@@ -342,7 +342,7 @@ namespace AlroVex.SI.UI.Controls
 
         protected TableCell createApproachValueSuperscriptCell(string text, string superScript, TextAlignment align, bool isHighlighted)
         {
-            TableCell output = createValueCellWithSuperScript(text, superScript, align, isHighlighted);
+            TableCell output = createValueCellWithSuperScript(text, superScript, align, isHighlighted ? Brushes.Yellow : null, 1);
             output.Style = base.TryFindResource("outputReportStyleTableCellApproach") as Style;
             return output;
         }
@@ -467,7 +467,7 @@ namespace AlroVex.SI.UI.Controls
 
         protected TableCell createDividerCellWithSuperScript(string text, string superScript, TextAlignment align, bool isHighlighted)
         {
-            TableCell cell = createValueCellWithSuperScript(text, superScript, align, isHighlighted);
+            TableCell cell = createValueCellWithSuperScript(text, superScript, align, isHighlighted ? Brushes.Yellow : null, 1);
             cell.Style = base.TryFindResource("outputReportStyleTableCellDivider") as Style;
             return cell;
         }
@@ -740,7 +740,7 @@ namespace AlroVex.SI.UI.Controls
 
         protected TableCell createSumValueSuperscriptCell(string text, string superScript, TextAlignment align, bool isHighlighted)
         {
-            TableCell output = createValueCellWithSuperScript(text, superScript, align, isHighlighted);
+            TableCell output = createValueCellWithSuperScript(text, superScript, align, isHighlighted ? Brushes.Yellow : null, 1);
             output.Style = base.TryFindResource("outputReportStyleTableCellSum") as Style;
             return output;
         }
@@ -833,13 +833,13 @@ namespace AlroVex.SI.UI.Controls
         }
 
         /// <summary>
-        /// The columnspan argument is never applied, so the cell always spans one column.
+        /// The columnspan argument sets how many columns the cell spans.
         /// </summary>
         protected TableCell createUnitCell(string text = "", int columnspan = 1)
         {
             Paragraph para = new Paragraph(new Run(text));
             para.Style = base.TryFindResource("styleBlockUnit") as Style;
-            return new TableCell(para);
+            return new TableCell(para) { ColumnSpan = columnspan };
         }
 
         protected TableCell createUnitCellWithEmptySuperscript(string text)
