@@ -258,6 +258,8 @@ public abstract class BaseNetworkFlowDocument : BaseFlowDocument, IDisposable
             // The output document is tested first; tested the other way round, the output case
             // would never be reached if it derives from BaseNetworkCCGFlowDocument. The output
             // document fills both header and footer, the other only the header.
+            base.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)delegate
+            {
             if (this is BaseNetworkCCGOutputFlowDocument baseNetworkCCGOutputFlowDocument)
             {
                 Section section = (Section)FindName("reportHeaderSection");
@@ -281,6 +283,7 @@ public abstract class BaseNetworkFlowDocument : BaseFlowDocument, IDisposable
                     baseNetworkCCGFlowDocument.AddReportHeaderTable(section3);
                 }
             }
+            });
             // CreateDocumentContent runs on the dispatcher thread, since the document belongs to
             // that thread. Invoke blocks until it finishes.
             base.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)delegate
