@@ -123,12 +123,18 @@ namespace AlroVex.SI.UI.Controls
             }
 
             // While a scheme is assigned, the network's change events are dropped so that only the
-            // scheme's events drive updates. Clearing the scheme does not reattach them here; that
-            // happens when Network next changes.
+            // scheme's events drive updates. Clearing the scheme reattaches them and goes back to
+            // the network's own output.
             if (Network != null)
             {
                 Network.NetworkOutputChanged -= Network_NetworkOutputChanged;
                 Network.NetworkLayoutChanged -= Network_NetworkLayoutChanged;
+                if (AssignScheme == null)
+                {
+                    Network.NetworkOutputChanged += Network_NetworkOutputChanged;
+                    Network.NetworkLayoutChanged += Network_NetworkLayoutChanged;
+                    NetworkOutput = Network.NetworkOutput;
+                }
             }
             // The base call runs last, after NetworkOutput has been switched to the scheme's
             // output.

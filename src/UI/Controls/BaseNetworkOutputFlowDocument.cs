@@ -108,7 +108,12 @@ namespace AlroVex.SI.UI.Controls
             }
             else
             {
-                Output = null;
+                Output = Network?.NetworkOutput;
+                if (Network != null)
+                {
+                    Network.NetworkOutputChanged -= NetworkOutputChanged;
+                    Network.NetworkOutputChanged += NetworkOutputChanged;
+                }
                 // Clearing the scheme also drops the zone and OD selection that belonged to it.
                 AssignSchemeZoneOrigin = null;
                 AssignSchemeZoneDestination = null;
@@ -126,16 +131,26 @@ namespace AlroVex.SI.UI.Controls
                         return;
                     }
 
-                    Output = AssignScheme.NetworkOutput;
+                    NetworkOutput output = AssignScheme.NetworkOutput;
 
                     // Routes can only be rebuilt when there are results and an OD selection to
                     // read them from.
-                    if (Output == null || AssignZoneODSelection == null)
+                    if (output == null || AssignZoneODSelection == null)
                     {
+                        Output = output;
                         return;
                     }
 
                     PopulateODRoutesFromSelection();
+
+                    if (Output == output)
+                    {
+                        CreateDocumentContent_Thread();
+                    }
+                    else
+                    {
+                        Output = output;
+                    }
                 }));
             }
             catch
