@@ -146,6 +146,16 @@ namespace AlroVex.SI.UI.Controls
             // Not using an AssignScheme?
             if (AssignScheme == null)
             {
+                // Back to the site's own output, if a site is still set
+                if (NetworkSite != null)
+                {
+                    Network = NetworkSite.Network;
+                    SiteOutput = NetworkSite.SiteOutputset;
+                    NetworkSite.OutputsetChanged -= NetworkSiteOutputsetChanged;
+                    NetworkSite.OutputsetChanged += NetworkSiteOutputsetChanged;
+                    return;
+                }
+
                 // Resets the output properties
                 Network = null;
                 SiteOutput = null;
@@ -158,9 +168,10 @@ namespace AlroVex.SI.UI.Controls
             // Event handlers
             AssignScheme.OutputAssignSchemeChanged += AssignSchemeOutputChanged;
             // With a scheme in use the output comes only from the scheme, so the site's own
-            // outputset events must no longer refresh this document. This line needs NetworkSite
-            // to be set whenever a scheme is assigned.
-            NetworkSite.OutputsetChanged -= NetworkSiteOutputsetChanged;
+            // outputset events must no longer refresh this document. This only applies when a
+            // NetworkSite is set.
+            if (NetworkSite != null)
+                NetworkSite.OutputsetChanged -= NetworkSiteOutputsetChanged;
         }
 
         /// <summary>
@@ -185,11 +196,12 @@ namespace AlroVex.SI.UI.Controls
         // Dispose
         public override void Dispose()
         {
+            // Event handlers. The site is cleared first, so clearing the scheme in the base
+            // class does not go back to the site's own output and rebuild the document.
+            NetworkSite = null;
+
             // Base class
             base.Dispose();
-
-            // Event handlers
-            NetworkSite = null;
         }
 
         // Create document content
