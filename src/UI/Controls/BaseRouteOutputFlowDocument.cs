@@ -81,13 +81,17 @@ namespace AlroVex.SI.UI.Controls
 
 			if (Route == null)
 			{
+				if (AssignScheme != null)
+					AssignScheme.OutputAssignSchemeChanged += AssignSchemeOutputChanged;
 				Output = null;
 				return;
 			}
 
 			if (AssignScheme == null)
 			{
-				Output = null;
+				Output = Route.RouteOutput;
+				Route.RouteOutputChanged -= RouteOutputChanged;
+				Route.RouteOutputChanged += RouteOutputChanged;
 				return;
 			}
 
