@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Controls
                       // Site events may be raised off the UI thread, and dependency properties
                       // must be set on the dispatcher thread, hence the synchronous Invoke. The
                       // flag check keeps an explicitly assigned Outputset in place.
-                      if (Site != null && outputsetFromSite) Outputset = Site.Outputset_Mostrecent;
+                      if (Site != null && outputsetFromSite) { Outputset = Site.Outputset_Mostrecent; outputsetFromSite = true; }
                   }));
             }
             catch
@@ -122,6 +122,7 @@ namespace AlroVex.SI.UI.Controls
                       if (Site2 != null && outputsetFromSite2)
                       {
                           Outputset2 = Site2.Outputset_Mostrecent;
+                          outputsetFromSite2 = true;
                       }
                   }));
             }
@@ -134,6 +135,7 @@ namespace AlroVex.SI.UI.Controls
 
         private void OnOutputsetChanged(DependencyPropertyChangedEventArgs e)
         {
+            outputsetFromSite = false;
             // Clearing the Outputset to null does not rebuild the document, so the last content
             // stays.
             if (Outputset != null)
@@ -148,6 +150,7 @@ namespace AlroVex.SI.UI.Controls
 
         private void OnOutputset2Changed(DependencyPropertyChangedEventArgs e)
         {
+            outputsetFromSite2 = false;
             if (Outputset2 != null)
             {
                 // Same adoption rule for the second site. Setting Site2 here also subscribes to
