@@ -261,9 +261,9 @@ namespace AlroVex.SI.UI.Controls
 
             sTitle += getCycleTimeOptionStr();
 
-            // This reads Site.Outputset_Mostrecent rather than Outputset. In network mode the two
+            // This reads Outputset rather than Site.Outputset_Mostrecent. In network mode the two
             // can differ, since Outputset there comes from NetworkSite.SiteOutputset.
-            if (Site.Outputset_Mostrecent.CurrentOutputSequence.Sequence.Phases.Any(p => p.Is_variable))
+            if (Outputset.CurrentOutputSequence.Sequence.Phases.Any(p => p.Is_variable))
             {
                 sTitle = sTitle + System.Environment.NewLine + TryFindResource("reportHeaderOutputVariableSequenceAnalysis")?.ToString();
             }
