@@ -197,15 +197,15 @@ namespace AlroVex.SI.UI.Controls
       if( ContentBitmap != null )
       {
         // Get geometry specification from dependency properties from ContentVisual/ContentBitmap
-        ContentBitmap.MaxWidth = PreferredCopyMaxWidth > 0 ? PreferredCopyMaxWidth : ContentVisual != null ? ContentVisual.MaxWidth : double.NaN;
+        ContentBitmap.MaxWidth = PreferredCopyMaxWidth > 0 ? PreferredCopyMaxWidth : ContentVisual != null ? ContentVisual.MaxWidth : double.PositiveInfinity;
         // A positive PreferredCopyMaxHeight wins. Otherwise the visual's own MaxHeight is copied.
-        ContentBitmap.MaxHeight = PreferredCopyMaxHeight > 0 ? PreferredCopyMaxHeight : ContentVisual != null ? ContentVisual.MaxHeight : double.NaN;
+        ContentBitmap.MaxHeight = PreferredCopyMaxHeight > 0 ? PreferredCopyMaxHeight : ContentVisual != null ? ContentVisual.MaxHeight : double.PositiveInfinity;
         // The display width is chosen in this order: TempCopyWidth, then PreferredCopyWidth, then
         // the bitmap's own width. Zero or a negative value falls through to the next option.
-        ContentBitmap.Width = TempCopyWidth > 0 ? TempCopyWidth : PreferredCopyWidth > 0 ? PreferredCopyWidth : ContentBitmap.Source.Width;
+        ContentBitmap.Width = TempCopyWidth > 0 ? TempCopyWidth : PreferredCopyWidth > 0 ? PreferredCopyWidth : ContentBitmap.Source != null ? ContentBitmap.Source.Width : double.NaN;
         // The display height is chosen in the same order as the width: TempCopyHeight, then
         // PreferredCopyHeight, then the bitmap's own height.
-        ContentBitmap.Height = TempCopyHeight > 0 ? TempCopyHeight : PreferredCopyHeight > 0 ? PreferredCopyHeight : ContentBitmap.Source.Height;
+        ContentBitmap.Height = TempCopyHeight > 0 ? TempCopyHeight : PreferredCopyHeight > 0 ? PreferredCopyHeight : ContentBitmap.Source != null ? ContentBitmap.Source.Height : double.NaN;
       }
 
       // Return ContentBitmap to keep simple definition in markup
