@@ -263,7 +263,7 @@ public class BitmappableInlineUIContainer : InlineUIContainer, IBitmappableUICon
         // detached.
         if (ContentBitmap.Source is RenderTargetBitmap RTB)
         {
-            if (RTB is not null)
+            if (RTB is not null && !RTB.IsFrozen)
                 RTB.Clear();
         }
 
@@ -304,7 +304,7 @@ public class BitmappableInlineUIContainer : InlineUIContainer, IBitmappableUICon
             {
                 SourceSize = new(PreferredCopySourceWidth, PreferredCopySourceHeight);
             }
-            else if (PreferredCopySourceHeight > 1.0) // && PreferredCopySourceWidth <= 1.0
+            else if (PreferredCopySourceHeight > 1.0 && ContentVisual.ActualHeight > 0.0) // && PreferredCopySourceWidth <= 1.0
             {
                 // Ensure aspect ratio for captured Bitmap is same as for ContentVisual
                 double CorrectWidth = PreferredCopySourceHeight / ContentVisual.ActualHeight * ContentVisual.ActualWidth;
@@ -312,7 +312,7 @@ public class BitmappableInlineUIContainer : InlineUIContainer, IBitmappableUICon
                 // PreferredCopySourceHeight of 300, the width becomes 300 / 100 * 200 = 600.
                 SourceSize = new(CorrectWidth, PreferredCopySourceHeight);
             }
-            else if (PreferredCopySourceWidth > 1.0) // && PreferredCopySourceHeight <= 1.0
+            else if (PreferredCopySourceWidth > 1.0 && PreferredCopySourceHeight <= 1.0 && ContentVisual.ActualWidth > 0.0)
             {
                 // Ensure aspect ratio for captured Bitmap is same as for ContentVisual
                 double CorrectHeight = PreferredCopySourceWidth / ContentVisual.ActualWidth * ContentVisual.ActualHeight;
