@@ -47,8 +47,8 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
 
     private void CreateCommandBindings()
     {
-        CommandManager.RegisterClassCommandBinding(typeof(CanvasInfoPopup), new CommandBinding(BringToFrontCommand, commandBringToFront_Executed, commandBringToFront_CanExecute));
-        CommandManager.RegisterClassCommandBinding(typeof(CanvasInfoPopup), new CommandBinding(SendToBackCommand, commandSendToBack_Executed, commandSendToBack_CanExecute));
+        this.CommandBindings.Add(new CommandBinding(BringToFrontCommand, commandBringToFront_Executed, commandBringToFront_CanExecute));
+        this.CommandBindings.Add(new CommandBinding(SendToBackCommand, commandSendToBack_Executed, commandSendToBack_CanExecute));
     }
     public static readonly RoutedUICommand BringToFrontCommand = new RoutedUICommand("Bring To Front", "BringToFront", typeof(CanvasInfoPopup));
     public static readonly RoutedUICommand SendToBackCommand = new RoutedUICommand("Send To Back", "SendToBack", typeof(CanvasInfoPopup));
@@ -366,7 +366,7 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
     private void CanvasInfoPopup_MouseUp(object sender, MouseButtonEventArgs e)
     {
         var obj = (e.Source) as CanvasInfoPopup;
-        if (obj != movingObj)
+        if (obj == null || obj != movingObj)
         {
             return;
         }
