@@ -284,8 +284,8 @@ namespace AlroVex.SI.UI.Controls
                     }
 
                     // This reads the selected class from the start node's site; if that site has
-                    // no such class, FirstOrDefault returns null and reading Is_included throws.
-                    bool upstreamClassIncluded = (link.StartNode as SimpleDisplayNode).Site.SortedMovementClasses.FirstOrDefault(IsSelectedClass).Is_included;
+                    // no such class, the class counts as not included.
+                    bool upstreamClassIncluded = (link.StartNode as SimpleDisplayNode).Site.SortedMovementClasses.FirstOrDefault(IsSelectedClass)?.Is_included ?? false;
 
                     // For upstream output leg, the flow of vehicles exiting the intersection
                     if (upstreamLegMC != null && upstreamClassIncluded)
@@ -433,9 +433,9 @@ namespace AlroVex.SI.UI.Controls
                     diffText = string.Format("{0:F0}", cHostCanvas.ShowArrivalValues ? downstreamLegMC.Net_inflow_capconstr : downstreamLegMC.Net_inflow);
                 }
 
-                // If the end node's site has no entry for the selected class, this throws in the
-                // same way as the upstream check.
-                bool downstreamClassIncluded = (link.EndNode as SimpleDisplayNode).Site.SortedMovementClasses.FirstOrDefault(IsSelectedClass).Is_included;
+                // If the end node is not a site node or its site has no entry for the selected
+                // class, the class counts as not included.
+                bool downstreamClassIncluded = (link.EndNode as SimpleDisplayNode)?.Site.SortedMovementClasses.FirstOrDefault(IsSelectedClass)?.Is_included ?? false;
 
                 if (downstreamLegMC == null || !downstreamClassIncluded)
                 {
@@ -488,15 +488,14 @@ namespace AlroVex.SI.UI.Controls
                             {
                                 if (networkDisplay != null && downstreamScenario != null && downstreamScenario.VolumeType != enumSISiteScenarioVolumeTypes.None)
                                 {
-                                    // Unlike the class-specific branch, this reads the first
-                                    // scenario volume bin, not the selected one, and it is not
-                                    // wrapped in a try block.
-                                    SiteVolumeMovVehOD volumeOD = downstreamScenario.ScenarioVolumeBins.FirstOrDefault().VolumeBin.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
+                                    // Unlike the class-specific branch, this is not wrapped in a
+                                    // try block.
+                                    SiteVolumeMovVehOD volumeOD = downstreamScenario.SelectedVolumeBin?.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
                                     if (volumeOD != null) flow = volumeOD.Total_volume;
                                 }
                                 else if (siteDisplay != null && siteScenario != null && siteScenario.VolumeType != enumSISiteScenarioVolumeTypes.None)
                                 {
-                                    SiteVolumeMovVehOD volumeOD = siteScenario.ScenarioVolumeBins.FirstOrDefault().VolumeBin.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
+                                    SiteVolumeMovVehOD volumeOD = siteScenario.SelectedVolumeBin?.VolumeMovVehODs.FirstOrDefault(v => (int)v.Origin == (int)od.Origin && (int)v.Destination == (int)od.Destination);
                                     if (volumeOD != null) flow = volumeOD.Total_volume;
                                 }
                                 else
