@@ -256,16 +256,18 @@ namespace AlroVex.SI.UI.Controls
                         BindingOperations.SetBinding(newLink, NetworkLink.EndProperty, new Binding("Centre") { Source = exitLeg });
 
                         // In selection-only mode, or for a temporary link, the link is made inert
-                        // and loses its menu. This assumes that any such link passed the
-                        // CanBeRemoved test; without a menu, the unsubscribe calls would
-                        // dereference null.
+                        // and loses its menu. The menu handlers are detached only when a menu
+                        // was created by the CanBeRemoved test.
                         if (IsSelectionOnlyMode || newLink.ConfigurationLink.IsTemporary)
                         {
                             newLink.AllowSelection = false;
                             newLink.AllowDragOver = false;
                             newLink.AllowDrop = false;
-                            newLink.ContextMenu.Opened -= NetworkConfigLinkContextMenu_Opened;
-                            newLink.ContextMenu.Closed -= NetworkConfigLinkContextMenu_Closed;
+                            if (newLink.ContextMenu != null)
+                            {
+                                newLink.ContextMenu.Opened -= NetworkConfigLinkContextMenu_Opened;
+                                newLink.ContextMenu.Closed -= NetworkConfigLinkContextMenu_Closed;
+                            }
                             newLink.ContextMenu = null;
                             newLink.DisableDeleteButtons();
                         }
