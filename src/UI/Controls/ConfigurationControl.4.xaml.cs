@@ -79,8 +79,9 @@ namespace AlroVex.SI.UI.Controls
             if (dragMouseMoved)
                 return;
 
-            foreach (var site in Configuration.Sites)
-                site.IsSelected = false;
+            if (Configuration != null)
+                foreach (var site in Configuration.Sites)
+                    site.IsSelected = false;
 
             if (SelectedZone != null)
                 SelectedZone.IsSelected = false;
@@ -98,7 +99,7 @@ namespace AlroVex.SI.UI.Controls
 
             if (IsNetworkSelectionMode)
             {
-                if (Configuration.Subnetworks != null)
+                if (Configuration?.Subnetworks != null)
                 {
                     foreach (var subnetwork in Configuration.Subnetworks)
                         subnetwork.IsSelected = false;
