@@ -56,6 +56,8 @@ namespace AlroVex.SI.UI.Controls
             else if (sender is NetworkConfigurationSubnetwork group)
             {
                 var isSubnetworkSelected = group.IsSelected;
+                if (group.Network.NetworkSites == null)
+                    return;
 
                 foreach (var siteInSubnetwork in group.Network.NetworkSites.Select(ns => ns.Site))
                 {
