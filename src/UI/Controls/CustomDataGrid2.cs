@@ -101,6 +101,7 @@ namespace AlroVex.SI.UI.Controls
                     // changing any cell.
                     if (enumSITripMatrixDataGridtype != 0 && enumSITripMatrixDataGridtype != 1)
                     {
+                        isInapplicableInputFound |= enumSITripMatrixDataGridtype == 2;
                         continue;
                     }
 
@@ -185,8 +186,8 @@ namespace AlroVex.SI.UI.Controls
                 }
             }
 
-            // Success is returned only when neither a format error nor a size mismatch came up.
-            if (!isIncorrectInputFormatFound && !isRowCountExceedsLimit)
+            // Success is returned only when no format error, size mismatch or inapplicable input came up.
+            if (!isIncorrectInputFormatFound && !isRowCountExceedsLimit && !isInapplicableInputFound)
             {
                 return new Tuple<bool, string>(true, "");
             }
