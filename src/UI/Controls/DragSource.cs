@@ -61,7 +61,8 @@ namespace AlroVex.SI.UI.Controls
             // A transparent background, unlike a null one, makes the whole area hit-testable, so
             // presses and moves over empty parts still reach this control.
             Background = Brushes.Transparent;
-            // The dragging flag is cleared only through this handler when DragEnded is raised.
+            // The dragging flag is cleared through this handler when DragEnded is raised, or in
+            // BeginDrag when the drag throws.
             DragEnded += DragSource_DragEnded;
         }
 
@@ -148,6 +149,8 @@ namespace AlroVex.SI.UI.Controls
             }
             catch (Exception)
             {
+                dragging = false;
+                try { RaiseEvent(new RoutedEventArgs(DragEndedEvent, this)); } catch (Exception) { }
             }
             // Clearing the point means a new left-button press is needed before another drag can
             // start.
