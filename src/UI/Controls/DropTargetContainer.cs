@@ -181,14 +181,14 @@ namespace AlroVex.SI.UI.Controls
         /// Target interfaces are matched by name prefix, where the backtick is the generic arity
         /// suffix, so any generic type named IAcceptsDropData qualifies whatever its namespace. An
         /// interface is kept only if its type argument is the dragged object's runtime type or
-        /// derives from it. Null data yields no interfaces, so a drag in another format reaches no
+        /// a type it derives from. Null data yields no interfaces, so a drag in another format reaches no
         /// handler.
         /// </summary>
         private IEnumerable<Type> GetAcceptingInterfaces(object originalSource, object data)
         {
             return originalSource.GetType().GetInterfaces()
                 .Where(t => t.Name.StartsWith("IAcceptsDropData`"))
-                .Where(t => data != null && data.GetType().IsAssignableFrom(t.GetGenericArguments()[0]));
+                .Where(t => data != null && t.GetGenericArguments()[0].IsAssignableFrom(data.GetType()));
         }
 
         private IEnumerable<Type> GetDropInterfaces(object originalSource)
