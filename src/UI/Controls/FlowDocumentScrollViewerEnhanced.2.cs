@@ -156,7 +156,7 @@ namespace AlroVex.SI.UI.Controls
             Network networks = e.Parameter as Network;
             // Both assignment commands are enabled only when the network has an assignment scheme,
             // because the executed handlers read AssignScheme.VolumeBin.
-            e.CanExecute = networks.AssignScheme != null;
+            e.CanExecute = networks != null && networks.AssignScheme != null;
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.Controls
         private void AssignODVolumes_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             Network networks = e.Parameter as Network;
-            e.CanExecute = networks.AssignScheme != null;
+            e.CanExecute = networks != null && networks.AssignScheme != null;
         }
 
         /// <summary>
