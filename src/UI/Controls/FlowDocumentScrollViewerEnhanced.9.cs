@@ -305,11 +305,11 @@ namespace AlroVex.SI.UI.Controls {
                                     if (bitmappableUIContainer.PreferredCopySourceWidth / targetSize.Value.Width > bitmappableUIContainer.PreferredCopySourceHeight / targetSize.Value.Height) {
                                         // Fit to width
                                         bitmappableUIContainer.PreferredCopyMaxWidth = targetSize.Value.Width;
-                                        bitmappableUIContainer.PreferredCopyMaxHeight = targetSize.Value.Height / (bitmappableUIContainer.PreferredCopySourceWidth / bitmappableUIContainer.PreferredCopySourceHeight);
+                                        bitmappableUIContainer.PreferredCopyMaxHeight = targetSize.Value.Width / (bitmappableUIContainer.PreferredCopySourceWidth / bitmappableUIContainer.PreferredCopySourceHeight);
                                     }
                                     else {
                                         // Fit to height
-                                        bitmappableUIContainer.PreferredCopyMaxWidth = targetSize.Value.Width / (bitmappableUIContainer.PreferredCopySourceHeight / bitmappableUIContainer.PreferredCopySourceWidth);
+                                        bitmappableUIContainer.PreferredCopyMaxWidth = targetSize.Value.Height / (bitmappableUIContainer.PreferredCopySourceHeight / bitmappableUIContainer.PreferredCopySourceWidth);
                                         bitmappableUIContainer.PreferredCopyMaxHeight = targetSize.Value.Height;
                                     }
 
