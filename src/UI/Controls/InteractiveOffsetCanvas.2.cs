@@ -29,8 +29,8 @@ public class InteractiveOffsetCanvasMainUp : InteractiveOffsetCanvas {
             this.MainBarYPositions.Add(accumulatedY);
             Output_movement_vehicle_od_mc o_odmc = routeSiteToModelODMC[routeSite];
             // A site with no result for this class, or a zero distance, still gets a bar, and a
-            // missing result throws when read here.
-            accumulatedY += o_odmc.Travel_distance_stopline_total * pixelsPerMetre;
+            // missing result adds no distance.
+            accumulatedY += (o_odmc?.Travel_distance_stopline_total ?? 0) * pixelsPerMetre;
         }
     }
 
@@ -72,7 +72,7 @@ public class InteractiveOffsetCanvasMainDown : InteractiveOffsetCanvas {
             Output_movement_vehicle_od_mc o_odmc = routeSiteToModelODMC[routeSite];
             // Downward drawing adds the distance before recording, so even the first bar is offset
             // by its own site's distance.
-            accumulatedY += o_odmc.Travel_distance_stopline_total * pixelsPerMetre;
+            accumulatedY += (o_odmc?.Travel_distance_stopline_total ?? 0) * pixelsPerMetre;
             this.MainBarYPositions.Add(accumulatedY);
         }
     }
