@@ -372,7 +372,7 @@ public abstract class InteractiveOffsetCanvas : Canvas
                 var isLinked =
                     (predecessor.NetworkSite.IsEffectiveCoordinated
                      && signals.NetworkSite.IsEffectiveCoordinated
-                     && (signals.NetworkSite.NetworkCCG.IsEffectiveCoordinated || ccgCount == 0))
+                     && (signals.NetworkSite.NetworkCCG?.IsEffectiveCoordinated == true || ccgCount == 0))
                     || (predecessor.NetworkSite.NetworkCCG == null
                         && signals.NetworkSite.NetworkCCG != null
                         && signals.NetworkSite.NetworkCCG.IsEffectiveCoordinated
