@@ -374,10 +374,10 @@ namespace AlroVex.SI.UI.Controls
                 {
                     var segment = segments.Last();
                     var nextSegment = segments.First();
-                    var interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases
+                    var interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null)
                         .TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
                     if (interGreenPhase == null)
-                        interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     result.AddRange(AddInterGreenSegments(segment, nextSegment, interGreenPhase, cycleTime, extraTime));
                 }
@@ -386,10 +386,10 @@ namespace AlroVex.SI.UI.Controls
                 {
                     var segment = segments[j - 1];
                     var nextSegment = segments[j];
-                    var interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases
+                    var interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null)
                         .TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
                     if (interGreenPhase == null)
-                        interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        interGreenPhase = routeSite.NetworkSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     result.AddRange(AddInterGreenSegments(segment, nextSegment, interGreenPhase, cycleTime, extraTime));
                 }

@@ -466,10 +466,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     var nextSegment = displayedSegments.First();
                     // This is the phase taken just before the segment's own phase in the sorted
                     // sequence. When none exists, the sequence's last phase is used instead.
-                    var nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                    var nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 
                     if (nextOutputPhase == null)
-                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     sortedSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }
@@ -478,10 +478,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 {
                     var segment = displayedSegments[index - 1];
                     var nextSegment = displayedSegments[index];
-                    var nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                    var nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 
                     if (nextOutputPhase == null)
-                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     sortedSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }

@@ -189,14 +189,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 // TakeWhile stops at the phase that has this segment's name. LastOrDefault then
                 // gives the phase just before it in sorted order.
                 Output_phase lastOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-                    .TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name)
+                    .Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name)
                     .LastOrDefault();
 
                 // Null means the segment's phase is first in order, so the phase before it wraps
                 // round to the last one.
                 if (lastOutputPhase is null)
                 {
-                    lastOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                    lastOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                 }
 
                 // This closes the cycle with the intergreen between the last green and the first.
@@ -209,12 +209,12 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     SignalTimingBarSegment segment = segments[i - 1];
                     SignalTimingBarSegment nextSegment = segments[i];
                     Output_phase nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-                        .TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
+                        .Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
                         .LastOrDefault();
 
                     if (nextOutputPhase is null)
                     {
-                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                     }
 
                     outputSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));

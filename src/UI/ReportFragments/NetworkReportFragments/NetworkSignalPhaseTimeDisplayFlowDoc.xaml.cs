@@ -700,10 +700,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     var firstSegment = greenSegments.First();
 
                     // Phase preceding the last phase in the sequence
-                    Output_phase lastOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name).LastOrDefault();
+                    Output_phase lastOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name).LastOrDefault();
                     if (lastOutputPhase == null)
                     {
-                        lastOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        lastOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                     }
 
                     segments.AddRange(AddInterGreenSegments(lastSegment, firstSegment, lastOutputPhase, cycleTime, extraTime));
@@ -717,10 +717,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     var segmentB = greenSegments[i];
 
                     // Phase preceding this phase in the sequence
-                    var thisOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segmentA.Phase.Phase.Name).LastOrDefault();
+                    var thisOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segmentA.Phase.Phase.Name).LastOrDefault();
                     if (thisOutputPhase == null)
                     {
-                        thisOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        thisOutputPhase = ns.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                     }
 
                     segments.AddRange(AddInterGreenSegments(segmentA, segmentB, thisOutputPhase, cycleTime, extraTime));

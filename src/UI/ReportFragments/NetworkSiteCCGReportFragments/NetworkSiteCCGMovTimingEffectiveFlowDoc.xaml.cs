@@ -400,9 +400,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // just before it. When the segment's phase comes first, nothing precedes it
                     // and the lookup wraps to the last phase. Matching is by phase name, so names
                     // must be unique within the sequence.
-                    var wrapOutputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != wrapSegment.Phase.Phase.Name).LastOrDefault();
+                    var wrapOutputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != wrapSegment.Phase.Phase.Name).LastOrDefault();
                     if (wrapOutputPhase == null)
-                        wrapOutputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        wrapOutputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     allSegments.AddRange(AddInterGreenSegments(wrapSegment, wrapNextSegment, wrapOutputPhase, cycleTime, extraTime));
                 }
@@ -412,9 +412,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     var segment = displayedBarSegments[i - 1];
                     var nextSegment = displayedBarSegments[i];
                     // Same predecessor lookup as the wrap case, applied to segments 0 to n-2.
-                    var outputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                    var outputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
                     if (outputPhase == null)
-                        outputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        outputPhase = nwSite.SiteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     allSegments.AddRange(AddInterGreenSegments(segment, nextSegment, outputPhase, cycleTime, extraTime));
                 }

@@ -150,11 +150,11 @@ public partial class NetworkSiteCCGMovTimingFlowDoc : BaseNetworkCCGOutputFlowDo
                 // Takes the phase just before the last segment's phase in sorted order. When the
                 // last segment's phase is the first one in the list, nothing precedes it, so the
                 // last phase in the list is used instead.
-                var adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name).LastOrDefault();
+                var adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != lastSegment.Phase.Phase.Name).LastOrDefault();
 
                 if (adjacentOutputPhase == null)
                 {
-                    adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                    adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                 }
 
                 displayedSegments.AddRange(AddInterGreenSegments(lastSegment, firstSegment, adjacentOutputPhase, cycleTime, extraTime));
@@ -166,11 +166,11 @@ public partial class NetworkSiteCCGMovTimingFlowDoc : BaseNetworkCCGOutputFlowDo
 
                 var segmentA = barSegments[i - 1];
                 var segmentB = barSegments[i];
-                var adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segmentA.Phase.Phase.Name).LastOrDefault();
+                var adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segmentA.Phase.Phase.Name).LastOrDefault();
 
                 if (adjacentOutputPhase == null)
                 {
-                    adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                    adjacentOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                 }
 
                 displayedSegments.AddRange(

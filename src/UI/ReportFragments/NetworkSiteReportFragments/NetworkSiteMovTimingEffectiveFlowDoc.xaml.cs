@@ -527,11 +527,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     // yellow and all-red times; when the segment's phase is first, the last phase
                     // is used, wrapping the sequence.
                     Output_phase nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-                        .TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
+                        .Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
                         .LastOrDefault();
 
                     if (nextOutputPhase == null)
-                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     segments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }
@@ -541,11 +541,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     SignalTimingBarSegment segment = phaseSegments[s - 1];
                     SignalTimingBarSegment nextSegment = phaseSegments[s];
                     Output_phase nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-                        .TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
+                        .Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name)
                         .LastOrDefault();
 
                     if (nextOutputPhase == null)
-                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     segments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }

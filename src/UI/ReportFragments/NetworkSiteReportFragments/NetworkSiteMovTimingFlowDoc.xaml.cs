@@ -145,8 +145,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 				// is first, there is none, so the last phase is used. Yellow and all-red times are
 				// read from this phase.
 				var nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-					.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
-				if (nextOutputPhase == null) nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+					.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+				if (nextOutputPhase == null) nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 				additionalSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
 
 				for (var pNum = 1; pNum < actualSegmentCount; pNum++)
@@ -154,8 +154,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 					segment = segments[pNum - 1];
 					nextSegment = segments[pNum];
 					nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases
-						.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
-					if (nextOutputPhase == null) nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Last();
+						.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+					if (nextOutputPhase == null) nextOutputPhase = SiteOutput.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 					additionalSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
 				}
 			}

@@ -150,11 +150,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // The phase that comes before the segment's phase in sequence order supplies the
                 // amber and all-red times. If the segment's phase is first, or is not found, the
                 // last phase in the sequence is used instead.
-                var lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                var lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 
                 if ( lastPhase == null )
                 {
-                    lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                    lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                 }
 
                 modifiedSegments.AddRange( AddInterGreenSegments( segment, nextSegment, lastPhase, cycleTime, extraTime ) );
@@ -163,11 +163,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     segment = displayedbarSegments[i - 1];
                     nextSegment = displayedbarSegments[i];
-                    lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile( p => p.Phase.Name != segment.Phase.Phase.Name ).LastOrDefault();
+                    lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where( p => p.Phase != null ).TakeWhile( p => p.Phase.Name != segment.Phase.Phase.Name ).LastOrDefault();
 
                     if ( lastPhase == null )
                     {
-                        lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        lastPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
                     }
 
                     modifiedSegments.AddRange( AddInterGreenSegments( segment, nextSegment, lastPhase, cycleTime, extraTime ) );

@@ -420,8 +420,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
           var nextSegment = segments.First();
           // Picks the phase sorted just before the segment's phase, or the last phase when the
           // segment's phase is first, to supply yellow and all-red times.
-          var nextOutputPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault()
-            ?? Outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+          var nextOutputPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault()
+            ?? Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
           displayedSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
         }
 
@@ -429,8 +429,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         {
           var segment = segments[i - 1];
           var nextSegment = segments[i];
-          var nextOutputPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault()
-            ?? Outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+          var nextOutputPhase = Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault()
+            ?? Outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
           displayedSegments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
         }
       }
