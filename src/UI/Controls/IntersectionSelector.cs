@@ -104,6 +104,11 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         private void Rotate(int step)
         {
+            if (Site == null)
+            {
+                return;
+            }
+
             foreach (var l in OutlineLegs)
             {
                 l.Orientation = Site.LegRemap(l.Orientation, step * 45);
