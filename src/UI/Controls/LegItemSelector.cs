@@ -251,7 +251,7 @@ namespace AlroVex.SI.UI.Controls
             if (this.IsEditor)
                 base.MoveToFirst();
             else
-                this.SelectedItem = Items.OfType<Leg_item>().First(i => i.Lane != null);
+                this.SelectedItem = Items.OfType<Leg_item>().FirstOrDefault(i => i.Lane != null) ?? this.SelectedItem;
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace AlroVex.SI.UI.Controls
             if (this.IsEditor)
                 base.MoveToLast();
             else
-                this.SelectedItem = Items.OfType<Leg_item>().Last(i => i.Lane != null);
+                this.SelectedItem = Items.OfType<Leg_item>().LastOrDefault(i => i.Lane != null) ?? this.SelectedItem;
         }
 
         #endregion // Methods ................................................................................
