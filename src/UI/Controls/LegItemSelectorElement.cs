@@ -292,6 +292,9 @@ static LegItemSelectorElement()
                 currentListBoxItem = FindAncestorListBoxItem(this);
                 legItemLeft = legItem.LeftAdjacentLegItem;
 
+                if (currentListBoxItem == null)
+                    return;
+
                 if (legItem.Lane == null)
                 {
                     // An item without a Lane in an all-slip leg takes the exclusive right slip
@@ -485,7 +488,7 @@ static LegItemSelectorElement()
                             // Its margin is chosen from this item's display type, exclusive or
                             // shared. If the neighbour's container is not found, nothing is
                             // changed.
-                            legItemElementRight = GetNextSibling(FindAncestorLegItemSelector(currentListBoxItem), currentListBoxItem) as ListBoxItem;
+                            legItemElementRight = currentListBoxItem == null ? null : GetNextSibling(FindAncestorLegItemSelector(currentListBoxItem), currentListBoxItem) as ListBoxItem;
 
                             if (legItemElementRight != null)
                             {
@@ -509,7 +512,7 @@ static LegItemSelectorElement()
                     else if (legItemRight.Type == enumSILegItemTypes.IslandStrip && legItemRight.DisplayType == enumSILegItemDisplayTypes.IslandStripSlipRight)
                     {
                         currentListBoxItem = FindAncestorListBoxItem(this);
-                        legItemElementRight = GetNextSibling(FindAncestorLegItemSelector(currentListBoxItem), currentListBoxItem) as ListBoxItem;
+                        legItemElementRight = currentListBoxItem == null ? null : GetNextSibling(FindAncestorLegItemSelector(currentListBoxItem), currentListBoxItem) as ListBoxItem;
 
                         if (legItemElementRight != null)
                         {
@@ -630,6 +633,9 @@ static LegItemSelectorElement()
         /// </summary>
         private DependencyObject GetNextSibling(ItemsControl itemsControl, DependencyObject sibling)
         {
+            if (itemsControl == null)
+                return null;
+
             int count = itemsControl.Items.Count;
             bool siblingFound = false;
             int i = 0;

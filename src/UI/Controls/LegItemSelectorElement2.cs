@@ -224,6 +224,10 @@ namespace AlroVex.SI.UI.Controls
             {
                 var legItemContainer = FindAncestorListBoxItem(this, 0, 5);
                 var leftSegment = segment.LeftAdjacentLegItem;
+                if (legItemContainer == null)
+                {
+                    return;
+                }
                 // An item without a Lane in this leg is one of the island strips. Strips always
                 // take the exclusive slip-right margin, whichever side they slip to.
                 if (segment.Lane == null)
@@ -393,7 +397,7 @@ namespace AlroVex.SI.UI.Controls
                                 if (rightLane.Type == 2 || rightLane.Type == 3)
                                 {
                                     var laneContainer = FindAncestorListBoxItem(this, 0, 5);
-                                    var legItemSelector = FindAncestorLegItemSelector(laneContainer);
+                                    var legItemSelector = laneContainer == null ? null : FindAncestorLegItemSelector(laneContainer);
                                     // The container that follows this one in item order is taken
                                     // as rightSegment's container. A right-slip lane sets its
                                     // neighbour's margin, not its own. If the neighbour is also
@@ -419,7 +423,7 @@ namespace AlroVex.SI.UI.Controls
                             else if (rightSegment.Type == enumSILegItemTypes.Island && rightSegment.DisplayType == enumSILegItemDisplayTypes.Island_StripSlipRight)
                             {
                                 var laneContainer = FindAncestorListBoxItem(this, 0, 5);
-                                var legItemSelector = FindAncestorLegItemSelector(laneContainer);
+                                var legItemSelector = laneContainer == null ? null : FindAncestorLegItemSelector(laneContainer);
                                 var nextLegItem = GetNextSibling(legItemSelector, laneContainer) as ListBoxItem;
                                 if (nextLegItem != null)
                                 {
@@ -567,6 +571,10 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         private DependencyObject GetNextSibling(ItemsControl itemsControl, DependencyObject sibling)
         {
+            if (itemsControl == null)
+            {
+                return null;
+            }
             var count = itemsControl.Items.Count;
             var found = false;
             for (var i = 0; i < count; i++)
