@@ -217,7 +217,7 @@ namespace AlroVex.SI.UI.Controls
 
             // Leg made of islands and island lanes only ----------
 
-            if (segment != null && segment.Leg.SortedLegItems.All(s =>
+            if (segment != null && segment.Leg != null && segment.Leg.SortedLegItems.All(s =>
                     (s.Type == enumSILegItemTypes.Lane || s.Type == enumSILegItemTypes.Island) &&
                     ((s.IsIsland && (s.DisplayType == enumSILegItemDisplayTypes.Island_StripSlipRight || s.DisplayType == enumSILegItemDisplayTypes.Island_StripSlipLeft)) ||
                      ((s.Lane != null) && (s.Lane.Type == 2 || s.Lane.Type == 3)))))
