@@ -162,6 +162,8 @@ public partial class MimeviaMaps
             return false;
 
         // Setting up event handlers
+        Map.LoadComplete -= map_LoadComplete;
+        Map.ProgressChanged -= map_ProgressChanged;
         Map.LoadComplete += map_LoadComplete;
         Map.ProgressChanged += map_ProgressChanged;
 
