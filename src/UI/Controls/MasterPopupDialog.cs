@@ -270,15 +270,16 @@ public class MasterPopupDialog : Window {
     }
 
     if (DialogEdited) {
-      // Any failure while submitting is swallowed. DialogEdited then stays true, and the reset
-      // below runs only when the submit succeeds.
+      // Any failure while submitting is reported to the user. DialogEdited then stays true, and
+      // the reset below runs only when the submit succeeds.
       try {
         // Pass changes to the main window
         (Application.Current.MainWindow as MainWindow).SubmitDataChanges(null);
 
         // The dialog state has changed
         SetValue(DialogEditedProperty, false);
-      } catch {
+      } catch (Exception ex) {
+        MessageBox.Show(ex.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
       }
     }
   }
