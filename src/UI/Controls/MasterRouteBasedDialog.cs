@@ -229,11 +229,11 @@ namespace AlroVex.SI.UI.Controls
             if (ProjectContext.CurrentProject != Route.Network.Project)
             {
                 // This lookup can yield null when the new project has no network with this id, and
-                // the next line then dereferences it.
+                // the route then becomes null as well.
                 Network inputNetwork = ProjectContext.CurrentProject.AllNetworks.FirstOrDefault(n => n.Network_id == Route.Network.Network_id);
                 // Setting Route here raises RoutePropertyChanged, so subclasses reload from the
                 // matching route.
-                Route = inputNetwork.Routes.FirstOrDefault(r => r.Route_id == Route.Route_id);
+                Route = inputNetwork?.Routes.FirstOrDefault(r => r.Route_id == Route.Route_id);
             }
         }
     }
