@@ -64,9 +64,16 @@ namespace AlroVex.SI.UI.Controls
             //
             if (args.OldValue is Project prj)
                 prj.ProjectEvent -= Project_ProjectEvent;
-            // Project now holds the new value, so a null new value leaves no handler attached and
-            // keeps the previous incompatibility flags and selection states untouched.
-            if (Project != null)
+            // Project now holds the new value, so a null new value leaves no handler attached,
+            // clears the incompatibility flags and refreshes the icons of a loaded map.
+            if (Project == null)
+            {
+                HasIncompatibleSites = false;
+                HasIncompatibleNetworks = false;
+                if (IsMapLoaded)
+                    UpdateSiteIcons(true);
+            }
+            else
             {
                 Project.ProjectEvent += Project_ProjectEvent;
                 HasIncompatibleSites = Project.AllSites.Any(s => !s.IsInputDataCompatible);
