@@ -267,13 +267,13 @@ namespace AlroVex.SI.UI.Controls
                 {
                     // The "(From Map)" suffix is stripped before parsing, so map-created sites are
                     // counted along with the others.
-                    int.TryParse(siteNo.Replace("(From Map)",""), out val);
+                    int.TryParse(siteNo.Replace(placeholderDefaultName, "").Replace("(From Map)",""), out val);
                 }
                 else
                 {
                     // A failed TryParse leaves val at 0, so an unparsable number never raises or
                     // lowers the result.
-                    int.TryParse(siteNo, out val);
+                    int.TryParse(siteNo.Replace(placeholderDefaultName, ""), out val);
                 }
 
                 if (val > current)
