@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.Controls
                     contentPresenter = new()
                     {
                         ContentTemplate = PedestrianDataTemplate,
-                        Content = GetPedestrianDataSiteVolumeBin(movPedVol.StageNo, (enumSIPedMovTypes)movPedVol.Type)
+                        Content = movPedVol is null ? null : GetPedestrianDataSiteVolumeBin(movPedVol.StageNo, (enumSIPedMovTypes)movPedVol.Type)
                     };
                 }
                 // Tab order follows the driving side. On left-hand driving stage 0 gets index 1
