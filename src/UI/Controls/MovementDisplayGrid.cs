@@ -623,9 +623,14 @@ namespace AlroVex.SI.UI.Controls
                     // get outputset
                     //
                     Outputset outputset;
-                    // The outputset comes from the network site when one is set, otherwise from
-                    // the site's most recent set. A missing outputset leaves the cell empty.
-                    if (NetworkSite != null)
+                    // The outputset is the scheme's set for the network site, then the network
+                    // site's own set, then the site's most recent set. A missing outputset leaves
+                    // the cell empty.
+                    if (AssignScheme != null && NetworkSite != null)
+                    {
+                        outputset = AssignScheme.GetNetworkSiteOutputset(NetworkSite);
+                    }
+                    else if (NetworkSite != null)
                     {
                         outputset = NetworkSite.SiteOutputset;
                     }
