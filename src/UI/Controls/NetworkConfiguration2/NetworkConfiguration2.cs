@@ -64,7 +64,7 @@ namespace AlroVex.SI.UI.Controls.NetworkConfiguration2
                 Configuration.CollectionChanged += Configuration_CollectionChanged;
                 // Min throws on an empty sequence, so the bounds are read only when the network
                 // has at least one site.
-                if (Configuration.Network.NetworkSites.Any())
+                if (Configuration.Network != null && Configuration.Network.NetworkSites.Any())
                 {
                     float minX = Configuration.Network.NetworkSites.Min(ncs => ncs.LayoutX);
                     float minY = Configuration.Network.NetworkSites.Min(ncs => ncs.LayoutY);
