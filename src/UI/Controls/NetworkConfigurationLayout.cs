@@ -341,7 +341,7 @@ namespace AlroVex.SI.UI.Controls
 
                         case NetworkLayoutStyle.FullOnly:
                         case NetworkLayoutStyle.FullWithRoute:
-                            return;
+                            continue;
                     }
 
                     // A null link means the detached style allowed no approach direction. The
@@ -372,6 +372,9 @@ namespace AlroVex.SI.UI.Controls
                         // Site controls are matched by Id. Zone controls are matched by comparing
                         // the zone objects themselves.
                         INetworkLayoutControl networkLayoutControl = Children.OfType<INetworkLayoutControl>().SingleOrDefault(z => z.NetworkSite.Id == connection.NwSite.Id);
+
+                        if (networkLayoutControl == null)
+                            continue;
 
                         INetworkLayoutLinkControl control1 = networkLayoutControl[connection.NetworkLeg.Leg.Orientation, true];
                         INetworkLayoutLinkControl control2 = networkLayoutControl[connection.NetworkLeg.Leg.Orientation, false];
