@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.Controls
         private bool AreAllRoutesConnected()
         {
             var numRoutes = Routes.Count();
-            if (numRoutes == 1) return true;
+            if (numRoutes <= 1) return true;
 
             var connectedData = FindConnectedRoutes();
             var connectedNodes = connectedData.Item1;
