@@ -66,10 +66,9 @@ public partial class NetworkDisplay : SimpleDisplay, IDisposable
                     approachLinkControl.Text = $"{(float)(converter.Convert([movement2Output, "SpeedEfficiency"], typeof(float), null, System.Globalization.CultureInfo.CurrentCulture)):F2}";
                 }
 
-                // Whichever branch runs here sets the final text, replacing any value written at
-                // line 65. The route ratio is used when Route is set, and the network ratio
-                // otherwise.
-                if (Route != null)
+                // When no network site is selected, the route ratio is used when Route is set,
+                // and the network ratio otherwise.
+                else if (Route != null)
                 {
                     approachLinkControl.Text = $"{(float)(converterSpeed.Convert([movement2Output, "SpeedEfficiencyRatioRoute", Route], typeof(float), null, System.Globalization.CultureInfo.CurrentCulture)):F2}";
                 }
