@@ -299,7 +299,12 @@ public partial class NetworkDisplay : SimpleDisplay
                         // With neither arrival nor input values chosen, the unconstrained flows
                         // are shown.
                         if (MCClass == 0)
-                            approachLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement2Output).Flow_total);
+                        {
+                            if (movement2Output is Output_leg)
+                                approachLinkControl.Text = string.Format("{0:F0}", ((Output_leg)movement2Output).Flow_total);
+                            else
+                                approachLinkControl.Text = string.Format("{0:F0}", ((Output_movement_vehicle_od)movement2Output).Flow_total);
+                        }
                         else
                         {
                             Output_leg_mc l = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
