@@ -73,12 +73,15 @@ namespace AlroVex.SI.UI.Controls
         {
             // The connection is looked up only once; setting it calls OnLegConnectionChanged,
             // which leaves the legs alone because both are already set.
-            if (Leg1 != null && Leg2 != null && LegConnection == null)
+            if (Leg1 != null && Leg2 != null)
             {
-                // The connection may be stored in either of Leg1's lists, so both are searched.
-                // Only the Leg1-to-Leg2 direction matches. The result is null when none matches,
-                // and an exception is thrown when more than one does.
-                LegConnection = Leg1.NetworkLegConnection1s.Union(Leg1.NetworkLegConnection2s).SingleOrDefault(lc => lc.NetworkLeg1 == Leg1 && lc.NetworkLeg2 == Leg2);
+                if (LegConnection == null)
+                {
+                    // The connection may be stored in either of Leg1's lists, so both are searched.
+                    // Only the Leg1-to-Leg2 direction matches. The result is null when none matches,
+                    // and an exception is thrown when more than one does.
+                    LegConnection = Leg1.NetworkLegConnection1s.Union(Leg1.NetworkLegConnection2s).SingleOrDefault(lc => lc.NetworkLeg1 == Leg1 && lc.NetworkLeg2 == Leg2);
+                }
 
                 // The network is taken from Leg1's site only.
                 Network = Leg1.NetworkSite.Network;
