@@ -300,6 +300,13 @@ namespace AlroVex.SI.UI.Controls
 
         internal void Refresh()
         {
+            rectangle.Visibility = Visibility.Visible;
+            line.Visibility = Visibility.Visible;
+            exitRectangle.Visibility = Visibility.Visible;
+            exitLine.Visibility = Visibility.Visible;
+            rectangle.Stroke = null;
+            exitRectangle.Stroke = null;
+
             if (ConfigurationLink == null)
             {
                 if (ConfigurationZoneConnection == null)
