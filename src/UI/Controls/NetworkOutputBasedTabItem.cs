@@ -141,7 +141,7 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
         // site.
         if (Network.SortedSignalNetworkSitesForSignalOffsetOutput.Count() >= 1)
         {
-            paragraph.Inlines.Add(new Run(getCycleTimeOptionStr(null)));
+            paragraph.Inlines.Add(new Run(getCycleTimeOptionStr(null, AssignScheme)));
 
             if (Output.Cycle_time_option == (int)enumSICycleTimeOptions.Practical)
             {
@@ -222,11 +222,11 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
 
         if (NetworkCCG == null)
         {
-            // The network cycle time figure is always taken from the network output, even when a
-            // scheme is passed.
+            // The network cycle time figure is taken from the network output whenever it exists,
+            // even when a scheme is passed.
             cycleTimeOptionStr = string.Format(
                                      (string)TryFindResource("reportHeaderOutputNetworkCycleTime"),
-                                     Network.NetworkOutput.NetworkCycleTime);
+                                     (Network.NetworkOutput ?? networkOutput).NetworkCycleTime);
 
             if (networkOutput.Cycle_time_option == (int)enumSICycleTimeOptions.Practical)
                 cycleTimeOptionStr = cycleTimeOptionStr + string.Format(TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string,
