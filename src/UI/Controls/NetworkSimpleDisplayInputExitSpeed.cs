@@ -44,8 +44,8 @@ namespace AlroVex.SI.UI.Controls
             bool leg1HasMultipleSpeeds = false;
             bool leg2SpeedsAreEqual = true;
             bool leg1SpeedsAreEqual = true;
-            bool leg2HasMvmnts = true;
-            bool leg1HasMvmnts = true;
+            bool leg2HasMvmnts = leg2.SortedExistingMovVehODs.Count() > 0;
+            bool leg1HasMvmnts = leg1.SortedExistingMovVehODs.Count() > 0;
 
             // When MCClass is 0, rows of every MC_class are pooled with no class filter. Any other
             // value keeps only rows of that class.
