@@ -39,10 +39,10 @@ namespace AlroVex.SI.UI.Controls
             // The "has different" flags are set only in the PCE branch. In single-class mode they
             // stay false, so no asterisk is ever added there.
             bool appHasDifferent = false, midHasDifferent = false;
-            // The "all equal" and "exists" flags start true. They go false only when the leg has
-            // movements but none of them is possible and existing, or when the values disagree.
+            // The "all equal" flags start true and go false when the values disagree. The "exists"
+            // flags are false when the leg has no movements, or none possible and existing.
             bool boolAllMidApp = true, boolAllMidExit = true, boolAllAppApp = true, boolAllAppExit = true,
-                 boolAppExists = true, boolMidExists = true;
+                 boolAppExists = leg1.SortedExistingMovVehODs.Count() > 0, boolMidExists = leg2.SortedExistingMovVehODs.Count() > 0;
 
             // For PCE (class 0), entries of every class are pooled, so a speed is shown only if
             // all classes agree.

@@ -25,11 +25,11 @@ namespace AlroVex.SI.UI.Controls
             var Leg2 = connection.NetworkLeg2.Leg;
 
             // These defaults hold when a leg has no movements at all: the Count check is skipped,
-            // so the link shows "0.0" as a clickable value, not "NA".
+            // so the link shows "NA", not a clickable value.
             var leg1FactorsEqual = true;
             var leg2FactorsEqual = true;
-            var leg1HasMovement = true;
-            var leg2HasMovement = true;
+            var leg1HasMovement = Leg1.SortedExistingMovVehODs.Count() > 0;
+            var leg2HasMovement = Leg2.SortedExistingMovVehODs.Count() > 0;
             var leg1GapAcceptanceFactor = 0f;
             var leg2GapAcceptanceFactor = 0f;
 

@@ -31,13 +31,13 @@ namespace AlroVex.SI.UI.Controls
 
             bool mvs1MCAllIdentical = true;
             bool mvs2MCAllIdentical = true;
-            bool exitValue1Button = true;
-            bool approachValue1Button = true;
+            bool exitValue1Button = leg1.SortedExistingMovVehODs.Count() > 0;
+            bool approachValue1Button = leg2.SortedExistingMovVehODs.Count() > 0;
             float exitValue1 = 0;
             float approachValue1 = 0;
 
-            // When leg1 has no movements at all, the flags stay true and the exit link shows "0.0"
-            // rather than "NA"; "NA" appears only when movements exist but none match.
+            // When leg1 has no movements at all, or movements exist but none match, the exit link
+            // shows "NA".
             if (leg1.SortedExistingMovVehODs.Count() > 0)
             {
                 // Leg1's own-origin movements feed the exit link, and leg2's feed the approach
@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Controls
         }
 
         /// <summary>
-        /// Only the approach link of an external leg is set here. Unlike the internal case, a leg
+        /// Only the approach link of an external leg is set here. As in the internal case, a leg
         /// with no movements falls through to "NA".
         /// </summary>
         protected override void SetExternalLinkControlText(

@@ -44,13 +44,12 @@ namespace AlroVex.SI.UI.Controls
       Leg Leg2 = connection.NetworkLeg2.Leg;
       bool leg1AllEqual = true;
       bool leg2AllEqual = true;
-      bool leg1HasMC = true;
-      bool leg2HasMC = true;
+      bool leg1HasMC = Leg1.SortedExistingMovVehODs.Count() > 0;
+      bool leg2HasMC = Leg2.SortedExistingMovVehODs.Count() > 0;
       float leg1QueueSpace = 0f;
       float leg2QueueSpace = 0f;
 
-      // When the leg has no movements at all, the defaults stand: all equal and has a class, so
-      // the link shows "0.0" rather than "NA".
+      // When the leg has no movements at all, it has no class either, so the link shows "NA".
       if (Leg1.SortedExistingMovVehODs.Count() > 0)
       {
         // Keeps only movements leaving from this leg's own orientation and the selected movement

@@ -28,14 +28,13 @@ namespace AlroVex.SI.UI.Controls
 			bool Enabled1 = true;
 			bool Enabled2 = true;
 			
-			bool ShowMC1Value = true;
-			bool ShowMC2Value = true;
+			bool ShowMC1Value = Leg1.SortedExistingMovVehODs.Count() > 0;
+			bool ShowMC2Value = Leg2.SortedExistingMovVehODs.Count() > 0;
 			
 			float mc1_factor = 0;
 			float mc2_factor = 0;
 
-			// A leg with no movements keeps the defaults: enabled, shown, factor 0, so the link
-			// reads "0.0".
+			// A leg with no movements stays enabled but shows no value, so the link reads "NA".
 			if (Leg1.SortedExistingMovVehODs.Count() > 0)
 			{
 				Movement_vehicle_od_mc mov_mc1 = null;

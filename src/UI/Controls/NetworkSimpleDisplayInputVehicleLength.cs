@@ -36,14 +36,13 @@ namespace AlroVex.SI.UI.Controls
 
             bool leg1SameLength = true;
             bool leg2SameLength = true;
-            bool leg1Found = true;
-            bool leg2Found = true;
+            bool leg1Found = Leg1.SortedExistingMovVehODs.Count() > 0;
+            bool leg2Found = Leg2.SortedExistingMovVehODs.Count() > 0;
 
             float leg1Length = 0;
             float leg2Length = 0;
 
-            // When a leg has no existing movements, both flags stay true and the link shows the
-            // initial length, formatted as "0.0".
+            // When a leg has no existing movements, nothing is found and the link shows "NA".
             if (Leg1.SortedExistingMovVehODs.Count() > 0)
             {
                 // Only movements whose origin is this leg count, so the value describes traffic

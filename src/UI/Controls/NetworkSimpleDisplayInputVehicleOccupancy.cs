@@ -45,15 +45,14 @@ namespace AlroVex.SI.UI.Controls
 			var exitSameOccupancy = true;
 			var approachSameOccupancy = true;
 
-		   var exitText = true;
-			var approachText = true;
+		   var exitText = leg1.SortedExistingMovVehODs.Count() > 0;
+			var approachText = leg2.SortedExistingMovVehODs.Count() > 0;
 
 			var exitOccupancy = 0f;
 			var approachOccupancy = 0f;
 
-			// A leg with no movements at all keeps exitText true and exitOccupancy at 0, so the
-			// link shows "0.0" rather than "NA"; "NA" needs movements that exist but none of the
-			// chosen class.
+			// A leg with no movements at all, or with movements none of the chosen class, shows
+			// "NA".
 			if (leg1.SortedExistingMovVehODs.Count() > 0)
 			{
 				// Leg1 feeds the exit link: only movements originating at leg1's own orientation,
