@@ -36,6 +36,8 @@ namespace AlroVex.SI.UI.Controls
             /*PracDegOfSat*/
             leg1 = connection.NetworkLeg1.Leg;
             leg2 = connection.NetworkLeg2.Leg;
+            hasData1 = leg1.SortedExistingMovVehODs.Count() > 0;
+            hasData2 = leg2.SortedExistingMovVehODs.Count() > 0;
 
             /*PracDegOfSat*/
             if (leg1.SortedExistingMovVehODs.Count() > 0)
