@@ -25,6 +25,8 @@ namespace AlroVex.SI.UI.Controls
         private int _selectSingleIndex = 0;
         private int _selectDeselectIndex = 0;
 
+        private static bool _classBindingsRegistered = false;
+
         /// <summary>
         /// Routed commands owned by this menu type. They are handled by the class bindings
         /// registered in CreateCommandBindings.
@@ -58,7 +60,10 @@ namespace AlroVex.SI.UI.Controls
         private void CreateCommandBindings()
         {
             // Class-level bindings apply to every instance of this menu type. Each handler finds
-            // its site in the command parameter, not in this instance.
+            // its site in the command parameter, not in this instance. They are registered once per type.
+            if (_classBindingsRegistered)
+                return;
+            _classBindingsRegistered = true;
             CommandManager.RegisterClassCommandBinding(typeof(NetworkSiteLayoutContextMenu), new CommandBinding(SiteBinSetupCommand, commandSiteBinSetup_Executed, commandSiteBinSetup_CanExecute));
             CommandManager.RegisterClassCommandBinding(typeof(NetworkSiteLayoutContextMenu), new CommandBinding(SiteBinVolumesCommand, commandSiteBinVolumes_Executed, commandSiteBinVolumes_CanExecute));
         }
