@@ -133,9 +133,9 @@ namespace AlroVex.SI.UI.Controls
 				// string is null and string.Format throws.
 				sSignalisedIntersectionHeaderText = string.Format(TryFindResource("reportHeaderOutputSignalisedSite") as string, sitetype, sSignalisedIntersectionHeaderText, outputset.CurrentOutputSequence.Cycle_time);
 
-				// The cycle time option text is always built from the site's own outputset and the
-				// network output. The scheme passed to this method is not forwarded.
-				sSignalisedIntersectionHeaderText += getCycleTimeOptionStr();
+				// The cycle time option text is built from the same scheme as the rest of the
+				// header.
+				sSignalisedIntersectionHeaderText += getCycleTimeOptionStr(scheme);
 			}
 			else
 			{
@@ -309,10 +309,10 @@ namespace AlroVex.SI.UI.Controls
 
 		protected override string getAnalysisMessage(AssignScheme scheme = null)
 		{
-			// network is dereferenced to get output before the null check below, so that check can
-			// only catch a null output.
+			// A null network gives a null output here when no scheme is passed; the check below
+			// returns an empty message in either case.
 			var network = NetworkSite.Network;
-			var output = scheme is null ? network.NetworkOutput : scheme.NetworkOutput;
+			var output = scheme is null ? network?.NetworkOutput : scheme.NetworkOutput;
 
 			var sScaleAnalysisMsg = string.Empty;
 			string sArg1;
@@ -402,8 +402,8 @@ namespace AlroVex.SI.UI.Controls
 				return string.Empty;
 			}
 
-			// The cycle time option text is appended after the format, so it always reflects the
-			// site's own outputset and not the scheme.
+			// The cycle time option text is appended after the format and uses the same scheme
+			// as the cycle time.
 			return string.Format(TryFindResource("reportHeaderOutputCCGCycleTime") as string,
 				networkCCG.Signal_analysis_method == enumSISignalAnalysisMethods.Isolated
 					? (TryFindResource("enumTextSignalControlType_1") as string) + (NetworkSite.IsEffectiveCoordinated || site.IsEffectiveCoordinated
@@ -416,7 +416,7 @@ namespace AlroVex.SI.UI.Controls
 						: NetworkSite.IsEffectiveCoordinated || site.IsEffectiveCoordinated
 							? (TryFindResource("reportHeaderSignalControlEquisat") as string) + TryFindResource("reportHeaderOutputSignalisedSite_Coord")
 							: (TryFindResource("reportHeaderSignalControlEquisat") as string) + (TryFindResource("reportHeaderOutputSignalisedSite_Iso")),
-				output.CurrentOutputSequence.Cycle_time) + getCycleTimeOptionStr();
+				output.CurrentOutputSequence.Cycle_time) + getCycleTimeOptionStr(scheme);
 		}
 
 		#endregion // Methods
