@@ -85,6 +85,7 @@ namespace AlroVex.SI.UI.Controls
             // the movement class is known.
             if (MCClass <= -1) return;
             if (CurrentPhase == null) return;
+            if (dialog == null) return;
 
             // A default is only chosen for the first sorted site of the network. Any other site,
             // or a missing link in that chain, leaves the dialog selection unchanged.
@@ -164,7 +165,7 @@ namespace AlroVex.SI.UI.Controls
                             // In "All" mode the match is made against the aggregate movements. If
                             // no aggregate movement has the same origin and destination, the
                             // default is used instead.
-                            aggPhaseVehMove = AggregatePhase.CurrentVersionPhaseMovementVehicles.SingleOrDefault(apmv => apmv.Movement_vehicle_origin == phaseMov.Movement_vehicle_origin && apmv.Movement_vehicle_destination == phaseMov.Movement_vehicle_destination);
+                            aggPhaseVehMove = AggregatePhase?.CurrentVersionPhaseMovementVehicles.SingleOrDefault(apmv => apmv.Movement_vehicle_origin == phaseMov.Movement_vehicle_origin && apmv.Movement_vehicle_destination == phaseMov.Movement_vehicle_destination);
                             if (aggPhaseVehMove != null)
                             {
                                 dialog.AdvancedSelection = aggPhaseVehMove;
@@ -177,7 +178,7 @@ namespace AlroVex.SI.UI.Controls
                         else
                         {
                             // if HV, find old movement if has HV too
-                            phaseVehicMove = CurrentPhase.CurrentVersionPhaseMovementVehicles.SingleOrDefault(pm => pm.Movement_vehicle_origin == phaseMov.Movement_vehicle_origin && pm.Movement_vehicle_destination == phaseMov.Movement_vehicle_destination && pm.MC_class == MCClass && pm.IsMovODMCExisting);
+                            phaseVehicMove = CurrentPhase?.CurrentVersionPhaseMovementVehicles.SingleOrDefault(pm => pm.Movement_vehicle_origin == phaseMov.Movement_vehicle_origin && pm.Movement_vehicle_destination == phaseMov.Movement_vehicle_destination && pm.MC_class == MCClass && pm.IsMovODMCExisting);
                             if (phaseVehicMove != null)
                             {
                                 dialog.AdvancedSelection = phaseVehicMove;
@@ -193,7 +194,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     if (oldPhasePedMov.Phase.Sequence.Site == Site)
                     {
-                        phasePedMov = CurrentPhase.CurrentVersionPhaseMovementPeds.SingleOrDefault(pm => pm.Movement_ped_origin == oldPhasePedMov.Movement_ped_origin && 
+                        phasePedMov = CurrentPhase?.CurrentVersionPhaseMovementPeds.SingleOrDefault(pm => pm.Movement_ped_origin == oldPhasePedMov.Movement_ped_origin && 
                                                                                                                                                 pm.Movement_ped_type == oldPhasePedMov.Movement_ped_type && 
                                                                                                                                                         pm.Movement_ped_stage_no == oldPhasePedMov.Movement_ped_stage_no); // just find an ecisting ped movement with the same origin
                         if ((phasePedMov != null) && phasePedMov.IsMovementPedExisting)
