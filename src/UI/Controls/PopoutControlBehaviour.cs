@@ -121,8 +121,8 @@ namespace AlroVex.SI.UI.Controls
                 // Move the control to the new window
                 window.Content = control;
 
-                // State is set and the event raised only after the move, so handlers see the
-                // control already inside the window.
+                // The event is raised only after the move, so handlers see the control already
+                // inside the window.
                 SetIsPoppedOutState(control, true);
                 RaiseControlPoppedOutEvent(control);
             };
@@ -140,13 +140,14 @@ namespace AlroVex.SI.UI.Controls
 
                 // Content is cleared first because a WPF element can have only one logical parent.
                 window.Content = null;
-                // Insert needs an index below the current child count; if the panel shrank
+                // Insert needs an index no greater than the current child count; if the panel shrank
                 // meanwhile, the later branches run instead.
-                if (originalParent != null && originalIndex >= 0 && originalIndex < originalParent.Children.Count)
+                if (originalParent != null && originalIndex >= 0 && originalIndex <= originalParent.Children.Count)
                 {
-                    // This path clears the state but raises no ControlRestored event.
+                    // This path clears the state and raises the ControlRestored event.
                     originalParent.Children.Insert(originalIndex, controlContent);
                     SetIsPoppedOutState(control, false);
+                    RaiseControlRestoredEvent(control);
                     return;
                 }
 
@@ -191,6 +192,7 @@ namespace AlroVex.SI.UI.Controls
                 RaiseControlRestoredEvent(control);
             };
 
+            SetIsPoppedOutState(control, true);
             window.Show();
         }
 
