@@ -108,8 +108,8 @@ public class RibbonApplicationMenuEnhanced : System.Windows.Controls.Ribbon.Ribb
                 // offset; the popup takes the rest of OuterGrid's height below it.
                 var y = pt.Y + Height + _popup.VerticalOffset;
 
-                // If y exceeds OuterGrid's height, this height comes out negative.
-                _popup.Height = mainWindow.OuterGrid.ActualHeight - y;
+                // If y exceeds OuterGrid's height, this height is held at zero.
+                _popup.Height = Math.Max(0, mainWindow.OuterGrid.ActualHeight - y);
 
                 PopupHeight = _popup.Height;
 
