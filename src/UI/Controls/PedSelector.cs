@@ -38,7 +38,7 @@ public class PedSelector : SiteBasedSelector
         // another type or any other stage leaves the selection unchanged.
         if (mov == null || mov.Stage_no != 1) return;
         if (mov.SiblingMovement.Exists) return;
-        // A negative Delta (wheel turned toward the user) is passed as true.
-        DoSelectionChange(collectionViewSource, SelectableItems.OfType<object>().Count(), e.Delta < 0);
+        // A positive Delta (wheel turned away from the user) is passed as true.
+        DoSelectionChange(collectionViewSource, SelectableItems.OfType<object>().Count(), e.Delta > 0);
     }
 }

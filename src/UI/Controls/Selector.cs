@@ -492,15 +492,15 @@ namespace AlroVex.SI.UI.Controls
 
     /// <summary>
     /// Wraps at both ends instead of stopping. The movenext flag picks the direction: true steps
-    /// toward position 0, and false steps toward the end. Callers pass the item count in
+    /// toward the end, and false steps toward position 0. Callers pass the item count in
     /// viewlength, so it must equal the number of items the view holds, or the wrap at the last
     /// position is never taken.
     /// </summary>
     protected virtual void DoSelectionChange(ICollectionView view, int viewlength, bool movenext)
     {
-      if (movenext)
+      if (!movenext)
       {
-        // When movenext is true, the current position steps back by one, and position 0 wraps to
+        // When movenext is false, the current position steps back by one, and position 0 wraps to
         // the last item. With 4 items, 0 becomes 3 and 2 becomes 1.
         if (view.CurrentPosition == 0)
           view.MoveCurrentToLast();
@@ -509,7 +509,7 @@ namespace AlroVex.SI.UI.Controls
       }
       else
       {
-        // When movenext is false, the current position steps forward by one, and the last position
+        // When movenext is true, the current position steps forward by one, and the last position
         // wraps to the first. With 4 items, 3 becomes 0. A position of -1 (before the first item)
         // is not the last position, so it moves to 0.
         if (view.CurrentPosition == (viewlength - 1))
@@ -557,7 +557,7 @@ namespace AlroVex.SI.UI.Controls
       base.OnPreviewMouseWheel(e);
       var view = CollectionViewSource.GetDefaultView(SelectableItems);
       if (view != null)
-        DoSelectionChange(view, SelectableItems.OfType<object>().Count(), (e.Delta < 0));
+        DoSelectionChange(view, SelectableItems.OfType<object>().Count(), (e.Delta > 0));
     }
     #endregion
   }
