@@ -724,7 +724,7 @@ namespace AlroVex.SI.UI.Controls
                     if (sim != null)
                     {
                         if (MCClass != 0)
-                            mcText = "Movement Class: " + sim.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass).Name_ForDisplay;
+                            mcText = sim.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass) is { } simClass ? "Movement Class: " + simClass.Name_ForDisplay : "";
                         else
                             mcText = TryFindResource("mc_name_0_special") as string;
                     }
@@ -736,7 +736,7 @@ namespace AlroVex.SI.UI.Controls
                         if (network.SelectedNetworkSite != null)
                         {
                             if (MCClass != 0)
-                                mcText = "Movement Class: " + network.SelectedNetworkSite.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass).Name_ForDisplay;
+                                mcText = network.SelectedNetworkSite.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass) is { } networkClass ? "Movement Class: " + networkClass.Name_ForDisplay : "";
                             else
                                 mcText = TryFindResource("mc_name_0_special") as string;
                         }
