@@ -961,7 +961,7 @@ namespace AlroVex.SI.UI.Controls
                 return;
             }
 
-            if (!textBlock.IsLoaded && IsTextButton)
+            if (!textBlock.IsLoaded && IsTextButton && !IsDummyArrow)
             {
                 return;
             }
