@@ -29,10 +29,11 @@ namespace AlroVex.SI.UI.Controls
 
         public SimpleNetworkLayoutLinkControl(NetworkConfiguration configuration, Leg data, bool isApproachOnly, bool isExitOnly)
         {
+            DragData = data;
+            this.configuration = configuration;
             // Binding Rotation to the configuration means a network rotation recomputes
             // ApproachCentre and ExitCentre through OnRotationChanged.
             SetBinding(RotationProperty, new Binding("Rotation") { Source = configuration });
-            DragData = data;
             IsApproachOnly = isApproachOnly;
             IsExitOnly = isExitOnly;
             // Any one-way or single-direction point is drawn half width, 23 rather than 46,

@@ -64,8 +64,9 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="isExitOnly">Whether this LegLinkPointControl is to be used exclusively for Exits.</param>
         public SimpleNetworkLayoutLinkControl_Smaller(NetworkConfiguration configuration, Leg data, bool isApproachOnly = false, bool isExitOnly = false, bool isDisableNewZoneLinks = false)
         {
-            SetBinding(RotationProperty, new Binding("Rotation") { Source = configuration });
             DragData = data;
+            this.configuration = configuration;
+            SetBinding(RotationProperty, new Binding("Rotation") { Source = configuration });
 
             #region Local state
             this.IsApproachOnly = isApproachOnly;
