@@ -107,9 +107,14 @@ public class SimpleNetwork_Smaller : Canvas
         base.Children.Clear();
         centrePanel.Children.Clear();
         centrePanelContainer.Child = centrePanel;
-        // FirstOrDefault on a network with no sorted sites would return null, so Refresh needs at
-        // least one site.
-        Site site = Network.SortedNetworkSites.FirstOrDefault().Site;
+        // FirstOrDefault on a network with no sorted sites returns null, so Refresh stops there
+        // when there are no sites.
+        var firstSite = Network.SortedNetworkSites.FirstOrDefault();
+        if (firstSite == null)
+        {
+            return;
+        }
+        Site site = firstSite.Site;
         Site site2 = null;
         if (Network.SortedNetworkSites.Count() > 1)
         {
