@@ -829,10 +829,7 @@ namespace AlroVex.SI.UI.Controls
                     : siteImageConverter.Convert(siteTypes, typeof(ImageSource), null, System.Globalization.CultureInfo.CurrentCulture) as ImageSource;
                 System.Windows.Controls.Panel.SetZIndex(siteImage, 4);
 
-                if (!this.ShowVolumeBinIcon)
-                {
-                    this.centrePanel.Children.Add(siteImage);
-                }
+                this.centrePanel.Children.Add(siteImage);
             }
 
             // Centre text
