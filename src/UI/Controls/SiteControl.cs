@@ -127,6 +127,7 @@ namespace AlroVex.SI.UI.Controls
             MouseRightButtonDown += SiteControl_MouseRightButtonDown;
             MouseMove += SiteControl_MouseMove;
             MouseLeftButtonUp += SiteControl_MouseLeftButtonUp;
+            LostMouseCapture += (s, e) => IsDragging = false;
 
             Focusable = true;
             KeyDown += SiteControl_KeyDown;

@@ -239,6 +239,7 @@ namespace AlroVex.SI.UI.Controls
             MouseRightButtonDown += ZoneControl_MouseRightButtonDown;
             MouseMove += ZoneControl_MouseMove;
             MouseLeftButtonUp += ZoneControl_MouseLeftButtonUp;
+            LostMouseCapture += (s, e) => IsDragging = false;
 
             // Without focusability this control receives no KeyDown events, so arrow keys would do
             // nothing.
