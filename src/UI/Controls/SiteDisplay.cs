@@ -1211,7 +1211,7 @@ namespace AlroVex.SI.UI.Controls
                     {
                         // The class name is looked up among the site's included classes by
                         // MC_class.
-                        textToAdd = "Movement Class: " + siteReportDoc.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass).Name_ForDisplay;
+                        textToAdd = siteReportDoc.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass) is var siteMC && siteMC != null ? "Movement Class: " + siteMC.Name_ForDisplay : "";
                     }
                     else
                     {
@@ -1229,7 +1229,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     if (MCClass != 0)
                     {
-                        textToAdd = "Movement Class: " + networkSiteReportDoc.NetworkSite.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass).Name_ForDisplay;
+                        textToAdd = networkSiteReportDoc.NetworkSite.Site.IncludedMovementClassesWithAllMC.FirstOrDefault(m => m.MC_class == MCClass) is var networkMC && networkMC != null ? "Movement Class: " + networkMC.Name_ForDisplay : "";
                     }
                     else
                     {
