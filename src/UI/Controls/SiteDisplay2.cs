@@ -178,7 +178,7 @@ namespace AlroVex.SI.UI.Controls
         private void OnSiteVolumeBinPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
 
-            if (SiteVolumeBinProperty is not null)
+            if (SiteVolumeBin is not null)
             {
                 // IsForVolumeBinSiteVolumeInputDisplay has no change callback and is read only
                 // here. It must be set before SiteVolumeBin for the volume-bin legs and layout
