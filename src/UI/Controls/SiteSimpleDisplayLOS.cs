@@ -44,6 +44,8 @@ namespace AlroVex.SI.UI.Controls
 					else
 						approachLinkControl.Text = (string)TryFindResource("enumLOS_Site_0");
 				}
+				else if (legOutput.CurrentVersionOutputLegMCs.FirstOrDefault(ol => ol.MC_class == MCClass) == null)
+					return;
 				else if (legOutput.CurrentVersionOutputLegMCs.FirstOrDefault(ol => ol.MC_class == MCClass).Level_of_service == 0)
 					approachLinkControl.Text = (string)TryFindResource("enumLOS_Site_0");
 				else
