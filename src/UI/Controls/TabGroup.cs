@@ -350,6 +350,9 @@ public class TabGroup : Grid
             Group1.ParentGroup = this;
             Group2.ParentGroup = this;
 
+            // The focus chain moves to the adopted child the sibling last focused, or to Group1.
+            LastFocusedGroup = group.LastFocusedGroup == Group2 ? Group2 : Group1;
+
             group.Group1 = null;
             group.Group2 = null;
 
