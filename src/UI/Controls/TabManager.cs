@@ -153,7 +153,10 @@ namespace AlroVex.SI.UI.Controls
 
         private void TabManager_Loaded(object sender, RoutedEventArgs e)
         {
-            InitialiseRootTabGroup();
+            if (rootTabGroup is null)
+            {
+                InitialiseRootTabGroup();
+            }
             InitialiseManageTabsDialog();
         }
 
@@ -335,7 +338,7 @@ namespace AlroVex.SI.UI.Controls
             get
             {
                 // Reading this before Loaded creates the root early. TabManager_Loaded then
-                // creates a second root and adds it as another child.
+                // keeps that root instead of creating another.
                 if (rootTabGroup is null)
                 {
                     InitialiseRootTabGroup();
