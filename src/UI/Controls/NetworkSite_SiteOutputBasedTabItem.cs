@@ -169,6 +169,7 @@ namespace AlroVex.SI.UI.Controls
                 {
                     return;
                 }
+                SIProjectDB oldDB_NwS = _projectDB_NwS, oldDB_S = _projectDB_S;
 
                 // A database that is the main window's ProjectContext is never recorded, because
                 // this tab must not close the open project.
@@ -195,6 +196,10 @@ namespace AlroVex.SI.UI.Controls
                 {
                     _projectDB_S = null;
                 }
+
+                // Release previously tracked databases that are no longer used by the network site or the site.
+                if (oldDB_NwS != null && oldDB_NwS != _projectDB_NwS && oldDB_NwS != _projectDB_S) CloseSIProjectDB(oldDB_NwS);
+                if (oldDB_S != null && oldDB_S != _projectDB_NwS && oldDB_S != _projectDB_S) CloseSIProjectDB(oldDB_S);
             }
             catch
             {

@@ -46,6 +46,8 @@ namespace AlroVex.SI.UI.Controls
             {
                 MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
                 if (mainWindow == null) return;
+                SIProjectDB oldDB1 = _projectDB1;
+                SIProjectDB oldDB2 = _projectDB2;
 
                 // The main window's database belongs to the application and must stay open when
                 // this tab closes.
@@ -68,6 +70,10 @@ namespace AlroVex.SI.UI.Controls
                 {
                     _projectDB2 = null;
                 }
+
+                // Release previously tracked databases that are no longer used by either network.
+                if (oldDB1 != null && oldDB1 != _projectDB1 && oldDB1 != _projectDB2) CloseSIProjectDB(oldDB1);
+                if (oldDB2 != null && oldDB2 != _projectDB1 && oldDB2 != _projectDB2) CloseSIProjectDB(oldDB2);
             }
             catch { }
         }

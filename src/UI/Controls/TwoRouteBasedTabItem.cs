@@ -97,6 +97,8 @@ namespace AlroVex.SI.UI.Controls
                 if (window == null)
                     return;
 
+                SIProjectDB oldDB1 = _projectDB1, oldDB2 = _projectDB2;
+
                 if (Route.Network != null && Route.Network.Project != null)
                 {
                     // A route whose database is the one open in the main window is left alone;
@@ -121,6 +123,10 @@ namespace AlroVex.SI.UI.Controls
                 }
                 else
                     _projectDB2 = null;
+
+                // Release previously tracked databases that are no longer used by either route.
+                if (oldDB1 != null && oldDB1 != _projectDB1 && oldDB1 != _projectDB2) CloseSIProjectDB(oldDB1);
+                if (oldDB2 != null && oldDB2 != _projectDB1 && oldDB2 != _projectDB2) CloseSIProjectDB(oldDB2);
             }
             catch {}
         }

@@ -61,6 +61,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 if (Application.Current.MainWindow is MainWindow mainWindow)
                 {
+                    SIProjectDB oldDB1 = _projectDB1, oldDB2 = _projectDB2;
                     // A site whose project is the one open in the main window gets no database
                     // here, because that database is owned by the main window and must not be
                     // closed by this tab.
@@ -69,6 +70,9 @@ namespace AlroVex.SI.UI.Controls
                     // main window's open project, so a database shared by both sites is held once
                     // and closed once.
                     _projectDB2 = Site2.Project != null && Site2.Project.SIProjectDB != _projectDB1 && Site2.Project.SIProjectDB != mainWindow.ProjectContext ? Site2.Project.SIProjectDB : null;
+                    // Release previously tracked databases that are no longer used by either site.
+                    if (oldDB1 != null && oldDB1 != _projectDB1 && oldDB1 != _projectDB2) CloseSIProjectDB(oldDB1);
+                    if (oldDB2 != null && oldDB2 != _projectDB1 && oldDB2 != _projectDB2) CloseSIProjectDB(oldDB2);
                 }
             }
             catch { }
