@@ -19,6 +19,7 @@ namespace AlroVex.SI.UI.Controls
     public partial class XPSViewerOutline: UserControl
     {
         private bool _xpsLoaded = false;
+        private XpsDocument _xpsDoc;
 
         /// <summary>
         /// Constructor
@@ -79,6 +80,13 @@ namespace AlroVex.SI.UI.Controls
         /// <param name="fileName"></param>
         public void LoadXPS(string fileName)
         {
+            // The previous document stays open while shown, so close it before opening another
+            if (_xpsDoc != null)
+            {
+                _xpsDoc.Close();
+                _xpsDoc = null;
+            }
+
             // Open a XpsDocument
             XpsDocument xpsDoc = new XpsDocument(fileName, System.IO.FileAccess.Read);
 
@@ -94,7 +102,8 @@ namespace AlroVex.SI.UI.Controls
             // Set the IDocumentPaginatorSource like the DocumentViewer.Document
             documentViewer1.Document = fds as IDocumentPaginatorSource;
 
-            xpsDoc.Close();
+            // Kept open because the viewer reads pages from the package on demand
+            _xpsDoc = xpsDoc;
 
 
             // This is set only when every step above completed without throwing.
@@ -231,6 +240,7 @@ namespace AlroVex.SI.UI.Controls
         {
             // Initialise the variables
             TreeViewItem parent = null;
+            Dictionary<TreeViewItem, int> levels = new Dictionary<TreeViewItem, int>();
             // Level-1 entries go straight to the tree root, so tracking starts at level 1.
             int level = 1;
             foreach (OutlineItem item in items)
@@ -255,17 +265,16 @@ namespace AlroVex.SI.UI.Controls
                     }
                     else
                     {
-                        // Climb from the previous item's parent until level equals targetLevel.
+                        // Climb from the previous item's parent until an ancestor with a lower level is reached.
                         // For example, if the previous item is at level 3 and this one is at level
                         // 2, ancestor starts at the level-2 node and one step up reaches the
                         // level-1 node. This item is then added under that node, so it appears at
                         // level 2. At an equal level, no climb happens and the item becomes a
                         // sibling.
                         TreeViewItem ancestor = parent.Parent as TreeViewItem;
-                        while (targetLevel != level)
+                        while (levels[ancestor] >= targetLevel)
                         {
                             ancestor = ancestor.Parent as TreeViewItem;
-                            level--;
                         }
                         ancestor.Items.Add(tvItem);
                     }
@@ -274,6 +283,7 @@ namespace AlroVex.SI.UI.Controls
                 // The previous item and its level drive where the next entry attaches.
                 parent = tvItem;
                 level = targetLevel;
+                levels[tvItem] = targetLevel;
             }
         }
     }
