@@ -393,7 +393,10 @@ namespace AlroVex.SI.UI.Controls
                     }
 
                     config.SelectedZone = ConfigurationZone;
-                    config.SelectedZones.Add(ConfigurationZone);
+                    if (!config.SelectedZones.Contains(ConfigurationZone))
+                    {
+                        config.SelectedZones.Add(ConfigurationZone);
+                    }
                 }
 
                 config.refreshSelection(false, false);
@@ -489,7 +492,7 @@ namespace AlroVex.SI.UI.Controls
                     // Site positions are top-left corners, so adding (30, 30) moves to the site's
                     // centre, the same offset that Center uses for this 60x60 control.
                     Point neighbourLocation = neighbour.Position + new Vector(30, 30);
-                    AngleVector angle = (neighbourLocation - Location).ToAngleVector();
+                    AngleVector angle = (neighbourLocation - (Location + (Vector)Center)).ToAngleVector();
                     var currentAngle = angle.Angle;
 
                     // The zone sits opposite the connection direction, so the angle to restore is
@@ -505,7 +508,7 @@ namespace AlroVex.SI.UI.Controls
                         angle.Length = Math.Round(angle.Length / 10) * 10;
                         // Stepping back from the neighbour's centre along the restored vector
                         // places the zone exactly on the snapped angle and length.
-                        Point location = neighbourLocation - (Vector)angle;
+                        Point location = neighbourLocation - (Vector)angle - (Vector)Center;
                         // Only ScreenLocation takes the snapped point. Location keeps following
                         // the raw mouse path, so the next move still starts from the unsnapped
                         // position and the zone can be pulled free again.
@@ -659,7 +662,10 @@ namespace AlroVex.SI.UI.Controls
             if (newZone == null)
             {
                 zoneImage.Zone = null;
-                zoneTitle.Text = string.Empty;
+                if (zoneTitle != null)
+                {
+                    zoneTitle.Text = string.Empty;
+                }
             }
             else
             {
@@ -756,7 +762,10 @@ namespace AlroVex.SI.UI.Controls
             if (newZone == null)
             {
                 zoneImage.Zone = null;
-                zoneTitle.Text = string.Empty;
+                if (zoneTitle != null)
+                {
+                    zoneTitle.Text = string.Empty;
+                }
             }
             else
             {
