@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.Data {
 
 					_HasSummary = value;
 
-					SendPropertyChanged("_HasSummary");
+					SendPropertyChanged("HasSummary");
 				}
 
 			}
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.Data {
 
 					_HasFootnotes = value;
 
-					SendPropertyChanged("_HasFootnotes");
+					SendPropertyChanged("HasFootnotes");
 				}
 
 			}
@@ -209,7 +209,7 @@ namespace AlroVex.SI.UI.Data {
 
 					_HasLegend = value;
 
-					SendPropertyChanged("_HasLegend");
+					SendPropertyChanged("HasLegend");
 				}
 
 			}
