@@ -246,7 +246,7 @@ namespace ReportFragments
 
                     // The note text is added only if some leg at any site in the network has an
                     // arrival flow flag of 1; otherwise the paragraph keeps its earlier text.
-                    if (!Network.NetworkSites.Any(i => i.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)))
+                    if (!Network.NetworkSites.Any(i => i.SiteOutputset != null && i.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)))
                     {
                         return;
                     }

@@ -155,7 +155,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // The note is shown only when some leg at some site has its arrival flow flagged as
             // capped (flag value 1).
-            if (Network.NetworkSites.Any(l => l.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)) &&
+            if (Network.NetworkSites.Any(l => l.SiteOutputset != null && l.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)) &&
                 ArrivalCapConstNotePara != null)
             {
                 // Clearing first keeps repeated calls from stacking copies of the note text.

@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     ArrivalCapConstNotePara.Foreground = FindResource("brushTextBlockNote") as Brush;
                     // The note text is filled only when some site has a leg whose arrival flow
                     // flag is 1; otherwise the paragraph keeps its current inlines.
-                    if (Network.NetworkSites.Any(i => i.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)))
+                    if (Network.NetworkSites.Any(i => i.SiteOutputset != null && i.SiteOutputset.Output_legs.Any(m => m.Arrival_flow_flag == 1)))
                     {
                         if (ArrivalCapConstNotePara != null)
                         {
