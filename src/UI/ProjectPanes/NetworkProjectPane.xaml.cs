@@ -284,6 +284,12 @@ namespace AlroVex.SI.UI.ProjectPanes
                     }
                 }
 
+                foreach (var route in routesSelected)
+                {
+                    if (routes.Contains(route)) continue;
+                    routes.Add(route);
+                }
+
                 return routes;
             }   
         }
@@ -317,6 +323,12 @@ namespace AlroVex.SI.UI.ProjectPanes
                             routes.Add(route);
                         }
                     }
+                }
+
+                foreach (var route in routesSelected)
+                {
+                    if (routes.Contains(route)) continue;
+                    routes.Add(route);
                 }
 
                 return routes;
@@ -540,7 +552,7 @@ namespace AlroVex.SI.UI.ProjectPanes
         {
             // Enabled only while some network folder can still change state. The same pattern
             // applies to the other three expand and collapse checks.
-            e.CanExecute = Project.SortedNetworkFolders.Any(f => f.IsExpanded);
+            e.CanExecute = Project?.SortedNetworkFolders.Any(f => f.IsExpanded) ?? false;
         }
 
         private void commandCollapseAll_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -556,7 +568,7 @@ namespace AlroVex.SI.UI.ProjectPanes
 
         private void commandExpandAll_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Project.SortedNetworkFolders.Any(f => !f.IsExpanded);
+            e.CanExecute = Project?.SortedNetworkFolders.Any(f => !f.IsExpanded) ?? false;
         }
 
         private void commandExpandAll_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -575,7 +587,7 @@ namespace AlroVex.SI.UI.ProjectPanes
         {
             // Route collapse and expand act on the networks' IsExpanded, because routes are shown
             // as network children.
-            e.CanExecute = Project.SortedNetworks.Any(f => f.IsExpanded);
+            e.CanExecute = Project?.SortedNetworks.Any(f => f.IsExpanded) ?? false;
         }
 
         private void commandCollapseAllRoute_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -589,7 +601,7 @@ namespace AlroVex.SI.UI.ProjectPanes
 
         private void commandExpandAllRoute_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Project.SortedNetworks.Any(f => !f.IsExpanded);
+            e.CanExecute = Project?.SortedNetworks.Any(f => !f.IsExpanded) ?? false;
         }
 
         private void commandExpandAllRoute_Executed(object sender, ExecutedRoutedEventArgs e)
