@@ -25,18 +25,21 @@ namespace AlroVex.SI.UI.ProjectPanes
 
         private List<object> NewSelectedItems;
 
+        static SiteProjectPane()
+        {
+            // Override for control's "Project"
+            ProjectProperty.OverrideMetadata(
+                typeof(SiteProjectPane),
+                new UIPropertyMetadata(null, ProjectPropertyChanged)
+            );
+        }
+
         public SiteProjectPane()
         {
             // The named tree controls must exist before the drag-drop setup below references them.
             InitializeComponent();
 
             CreateCommandBindings();
-
-            // Override for control's "Project"
-            ProjectProperty.OverrideMetadata(
-                typeof(SiteProjectPane),
-                new UIPropertyMetadata(null, ProjectPropertyChanged)
-            );
 
             // Enable drag and drop
             DragDropHelper.SetIsDragSource(treeviewSiteList, true);
@@ -267,7 +270,7 @@ namespace AlroVex.SI.UI.ProjectPanes
         private void commandCollapseAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             // The command is enabled only while at least one folder is expanded. If there are no
             // folders, it stays disabled.
-            e.CanExecute = Project.SortedSiteFolders.Any(f => f.IsExpanded);
+            e.CanExecute = Project != null && Project.SortedSiteFolders.Any(f => f.IsExpanded);
         }
 
         private void commandCollapseAll_Executed(object sender, ExecutedRoutedEventArgs e) {
@@ -281,7 +284,7 @@ namespace AlroVex.SI.UI.ProjectPanes
 
         private void commandExpandAll_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             // The command is enabled only while at least one folder is collapsed.
-            e.CanExecute = Project.SortedSiteFolders.Any(f => !f.IsExpanded);
+            e.CanExecute = Project != null && Project.SortedSiteFolders.Any(f => !f.IsExpanded);
         }
 
         private void commandExpandAll_Executed(object sender, ExecutedRoutedEventArgs e) {
