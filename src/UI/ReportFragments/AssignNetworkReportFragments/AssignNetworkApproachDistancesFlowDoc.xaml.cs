@@ -195,7 +195,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                     // Here the note always says short lanes are included, whatever the network
                     // setting.
                     shortLaneIncluded.Text = TryFindResource("movementDisplayNote_ShortLaneIncludedInDeterminingApproachQueueStorageRatio") as string;
-                    MinPageWidth = Math.Max(MinPageWidth, display.Width + 50);
+                    MinPageWidth = double.IsNaN(MinPageWidth) ? display.Width + 50 : Math.Max(MinPageWidth, display.Width + 50);
                     break;
                 
                 // Any other display type gets no diagram, note text or footnotes; the display is
