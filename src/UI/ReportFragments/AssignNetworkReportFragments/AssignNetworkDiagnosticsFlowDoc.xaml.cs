@@ -266,7 +266,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             }
 
             // Diagnostic messages
-            sidiagnostics = network.SortedSIDiagnostics;
+            sidiagnostics = network?.SortedSIDiagnostics ?? Enumerable.Empty<SIDiagnostic>();
 
             // The message paragraph and bullet list are attached only when there is at least one
             // diagnostic. With none, the message section stays empty after the clear above.
