@@ -113,6 +113,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 return;
             }
 
+            lineChart.Visibility = Visibility.Visible;
             var network = Output.Network;
             // only display visible graphs
             var graphs = UserSettingsManager.Options_OutputGraphs.Where(table => table.Visible);

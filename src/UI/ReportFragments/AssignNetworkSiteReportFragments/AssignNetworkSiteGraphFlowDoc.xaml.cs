@@ -143,6 +143,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 return;
             }
 
+            lineChart.Visibility = Visibility.Visible;
+
             graphs = UI.Classes.UserSettingsManager.Options_OutputGraphs.Where(table => table.Visible == true);
 
             // Both delay graphs (ids below 3) share one top value when both are shown, so their

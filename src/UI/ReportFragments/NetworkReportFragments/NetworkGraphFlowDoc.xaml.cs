@@ -108,6 +108,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 				lineChart.Visibility = System.Windows.Visibility.Collapsed;
 				return;
 			}
+			lineChart.Visibility = System.Windows.Visibility.Visible;
 			// This is a deferred query, so the Visible flags are read again each time it is
 			// enumerated below.
 			var networkGraphOptions = UserSettingsManager.Options_OutputGraphs.Where(table => table.Visible);

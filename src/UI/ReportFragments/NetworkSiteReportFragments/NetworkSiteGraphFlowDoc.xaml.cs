@@ -125,13 +125,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             directOut = NetworkSite.SiteOutputset;
 
-            // Without graph output the chart is collapsed. Nothing in this class sets it back to
-            // Visible.
+            // Without graph output the chart is collapsed; it is shown again once there is
+            // graph output.
             if (directOut is null || !directOut.HasGraphOutput)
             {
                 lineChart.Visibility = Visibility.Collapsed;
                 return;
             }
+
+            lineChart.Visibility = Visibility.Visible;
 
             selectedGraphs = from g in UserSettingsManager.Options_OutputGraphs where g.Visible select g;
 

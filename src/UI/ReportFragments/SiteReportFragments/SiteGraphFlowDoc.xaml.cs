@@ -128,6 +128,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 return;
             }
 
+            lineChart.Visibility = Visibility.Visible;
+
             Options_OutputGraph[] displayedGraphs = AlroVex.SI.UI.Classes.UserSettingsManager.Options_OutputGraphs.Where(table => table.Visible).ToArray();
 
             // When exactly two graphs with ids below 3 are shown, both get one shared maximum so
