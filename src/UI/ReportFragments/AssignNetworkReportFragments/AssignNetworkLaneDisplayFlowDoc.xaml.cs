@@ -68,6 +68,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
         private bool bShowUserSpecifiedCapacityAdjLegend;
         private bool bHasLOS_TWSC_MajorRoad;
+        private TableRow _rowN9;
 
         private void UserSettingsManager_StandardReportFragmentSettingsChanged(object sender, EventArgs e)
         {
@@ -146,12 +147,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 (MovementDisplayInfo.Resource_name == "movementdisplay_queuestorageratio" ||
                  MovementDisplayInfo.Resource_name == "movementdisplay_queuestorageratioPercent"))
             {
-                // The short-lane note is only inserted after the CCG note. If the CCG section is
-                // absent, the text is still set but the section is not re-added. This means the
-                // note cannot come back once it has been removed, unless the CCG section is
-                // present.
-                if (flowDocument != null && !flowDocument.Blocks.Contains(sectionShortLane) && flowDocument.Blocks.Contains(sectionCCGInfo))
-                    flowDocument.Blocks.InsertAfter(FindName("sectionCCGInfo") as Block, sectionShortLane);
+                // The short-lane note is inserted after the CCG note when that section is present,
+                // and otherwise just before the diagram.
+                if (flowDocument != null && !flowDocument.Blocks.Contains(sectionShortLane))
+                {
+                    if (flowDocument.Blocks.Contains(sectionCCGInfo))
+                        flowDocument.Blocks.InsertAfter(FindName("sectionCCGInfo") as Block, sectionShortLane);
+                    else
+                        flowDocument.Blocks.InsertBefore(sectionContainer, sectionShortLane);
+                }
 
                 if (Network.IsShortlaneQueueStorageRatioIncl == true)
                     shortLaneIncluded.Text = TryFindResource("movementDisplayNote_ShortLaneIncludedInDeterminingApproachQueueStorageRatio") as string;
@@ -291,8 +295,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
         /// <summary>
         /// Each real lane is coloured by reading the brush from the Output_lane property named by
-        /// the display. A missing property name or a null lane output throws here. Non-lane leg
-        /// items are drawn white.
+        /// the display. A missing property name throws here. Lanes without output and non-lane
+        /// leg items are drawn white.
         /// </summary>
         private void SetLaneColours(SiteLayout layout)
         {
@@ -301,7 +305,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 foreach (var siteLane in siteLeg.LegItems.OfType<SiteLane>())
                 {
                     var laneOutput = siteLane.LaneOutput;
-                    if (siteLane.LegItemType == enumSILegItemTypes.Lane)
+                    if (siteLane.LegItemType == enumSILegItemTypes.Lane && laneOutput != null)
                     {
                         var lanePropVal = (SolidColorBrush)typeof(Output_lane).GetProperty(MovementDisplayInfo.Property_arrowcolor_vehicle)
                                                             .GetValue(laneOutput);
@@ -562,7 +566,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             {
                 // For displays 24 to 26, finding the first lane in any site with percentile flag 1
                 // adds the hatch legend and footnote N9. The loop then stops, so N9 is added at
-                // most once per call.
+                // most once per call. Any N9 row added by an earlier rebuild is removed first, so
+                // the table holds at most one N9 row.
+                if (_rowN9 != null)
+                {
+                    tablerowgroupFootNote.Rows.Remove(_rowN9);
+                    _rowN9 = null;
+                }
+
                 foreach (var networkSite in network.NetworkSites)
                 {
                     var outputset = AssignScheme.GetNetworkSiteOutputset(networkSite);
@@ -583,9 +594,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                         paragN9.TextAlignment = System.Windows.TextAlignment.Left;
                         paragN9.Foreground = TryFindResource("outputReportBrushTextFootNoteForeground") as Brush;
                         rowN9.Cells.Add(new TableCell(paragN9));
-                        // Rows are added to the footnote table without clearing it first. Each
-                        // rebuild that reaches this point adds another N9 row.
                         tablerowgroupFootNote.Rows.Add(rowN9);
+                        _rowN9 = rowN9;
                         break;
                     }
                 }

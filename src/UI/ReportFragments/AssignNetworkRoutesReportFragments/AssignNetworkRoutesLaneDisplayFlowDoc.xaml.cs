@@ -364,7 +364,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
             {
                 foreach (var lane in siteLeg.LegItems.OfType<SiteLane>())
                 {
-                    if (lane.LegItemType == enumSILegItemTypes.Lane)
+                    if (lane.LegItemType == enumSILegItemTypes.Lane && lane.LaneOutput != null)
                     {
                         // With the maximum flow route option, a leg is coloured only if an
                         // included route enters this site from that leg's orientation; other
@@ -383,7 +383,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                     }
                     else
                     {
-                        // Non-vehicular lanes always stay white regardless of results.
+                        // Non-vehicular lanes and lanes without output always stay white.
                         lane.OverrideColour = Colors.White;
                     }
                 }

@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
             {
                 foreach (SiteLane siteLane in siteLeg.LegItems.OfType<SiteLane>())
                 {
-                    if (siteLane.LegItemType != enumSILegItemTypes.Lane)
+                    if (siteLane.LegItemType != enumSILegItemTypes.Lane || siteLane.LaneOutput == null)
                     {
                         siteLane.OverrideColour = Colors.White;
                         continue;

@@ -24,6 +24,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
     {
         private bool bShowUserSpecifiedCapacityAdjLegend;
         private bool bHasLOS_TWSC_MajorRoad;
+        private TableRow _rowN9;
 
 		#region DependencyProperties
 
@@ -148,11 +149,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 if (sectionContainer.Parent != null)
                 {
                     FlowDocument doc = (FlowDocument)sectionContainer.Parent;
-                    // The short-lane note is only re-inserted when the CCG section is present,
-                    // because it is anchored directly after that section; with no CCG note it
-                    // stays out of the document.
+                    // The short-lane note goes directly after the CCG section when that is
+                    // present, and otherwise just before the diagram.
                     if (!doc.Blocks.Contains(sectionShortLane) && doc.Blocks.Contains(sectionCCGInfo))
                         doc.Blocks.InsertAfter((Block)FindName("sectionCCGInfo"), sectionShortLane);
+                    else if (!doc.Blocks.Contains(sectionShortLane))
+                        doc.Blocks.InsertBefore(sectionContainer, sectionShortLane);
                 }
 
                 if (Network.IsShortlaneQueueStorageRatioIncl)
@@ -311,11 +313,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             foreach (var leg in layout.SiteLegs)
                 foreach (SiteLane lane in leg.LegItems.OfType<SiteLane>())
                 {
-                    if (lane.LegItemType == enumSILegItemTypes.Lane)
+                    if (lane.LegItemType == enumSILegItemTypes.Lane && lane.LaneOutput != null)
                     {
                         // Reflection by property name: the name must exist on Output_lane and
-                        // return a SolidColorBrush, and LaneOutput must be non-null, or this
-                        // throws.
+                        // return a SolidColorBrush, or this throws. Lanes without output are
+                        // painted white.
                         var brush = (SolidColorBrush)typeof(Output_lane).GetProperty(MovementDisplayInfo.Property_arrowcolor_vehicle).GetValue(lane.LaneOutput);
                         lane.OverrideColour = brush.Color;
 
@@ -593,8 +595,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                 case 25:
                 case 26:
                     // Only the first site with a flagged lane adds the swatch and footnote N9; the
-                    // break stops duplicates. The footnote row is appended to the table on each
-                    // rebuild.
+                    // break stops duplicates. Any N9 row added by an earlier rebuild is removed
+                    // first, so the table holds at most one N9 row.
+                    if (_rowN9 != null)
+                    {
+                        tablerowgroupFootNote.Rows.Remove(_rowN9);
+                        _rowN9 = null;
+                    }
+
                     foreach (NetworkSite site in Network.NetworkSites)
                     {
                         if (site.SiteOutputset != null && site.SiteOutputset.Output_legs.Any(leg => leg.Output_lanes.Any(lane => lane.Queue_maxback_percentile_flag == 1)))
@@ -611,6 +619,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                             };
                             row.Cells.Add(new TableCell(paragraph));
                             tablerowgroupFootNote.Rows.Add(row);
+                            _rowN9 = row;
                             break;
                         }
                     }

@@ -23,6 +23,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
         #region Fields
 
         private AlroVex.SI.Graphics.Layout.Network.NetworkLayout _networkLayout;
+        private TableRow _rowN9;
 
         #endregion
 
@@ -358,8 +359,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 foreach (var lane in siteLeg.LegItems.OfType<SiteLane>())
                 {
                     // Items typed as SiteLane but not of lane type, such as other leg items, are
-                    // always shown white and never take the display colour.
-                    if (lane.LegItemType != AlroVex.SI.Resources.enumSILegItemTypes.Lane)
+                    // always shown white and never take the display colour, as are lanes without
+                    // output.
+                    if (lane.LegItemType != AlroVex.SI.Resources.enumSILegItemTypes.Lane || lane.LaneOutput == null)
                     {
                         lane.OverrideColour = Colors.White;
                     }
@@ -517,8 +519,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 case 26:
 
                     // Only the first site with a flagged lane adds the continuous legend entry and
-                    // the N9 footnote row, so at most one row is added per call. Rows are never
-                    // cleared here, so repeated rebuilds can add more.
+                    // the N9 footnote row, so at most one row is added per call. An N9 row added by
+                    // an earlier rebuild is removed first.
+                    if (_rowN9 != null) { tablerowgroupFootNote.Rows.Remove(_rowN9); _rowN9 = null; }
                     foreach (NetworkSite networkSite in Network.NetworkSites)
                     {
                         if (networkSite.SiteOutputset == null)
@@ -550,6 +553,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
 
                             // Add items to tablerowgroup
                             tablerowgroupFootNote.Rows.Add(tableRow);
+                            _rowN9 = tableRow;
 
                             break;
                         }

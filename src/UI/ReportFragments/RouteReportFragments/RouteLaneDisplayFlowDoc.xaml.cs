@@ -262,9 +262,10 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             {
                 foreach (SiteLane siteLane in siteLeg.LegItems.OfType<SiteLane>())
                 {
-                    // Non-lane leg items are always painted white. Lanes are also painted white
-                    // when they are not on the route, so only route lanes show a measure colour.
-                    if (siteLane.LegItemType != enumSILegItemTypes.LANE)
+                    // Non-lane leg items and lanes without output are always painted white. Lanes
+                    // are also painted white when they are not on the route, so only route lanes
+                    // show a measure colour.
+                    if (siteLane.LegItemType != enumSILegItemTypes.LANE || siteLane.LaneOutput == null)
                         siteLane.OverrideColour = Colors.White;
                     else if (summaryOption == enumSIRouteOuputOptions.APPROACHES &&
                              Route.RouteNwSites.Any(rns => rns.NetworkSite.Site == layout.Site &&
