@@ -29,10 +29,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             base.AssignSchemePropertyChanged(args);
             AssignScheme cs = args.OldValue as AssignScheme;
 
-            // The handler is detached through the current Network property rather than the old
-            // scheme's network, so it only unhooks the right source if Network still points at the
-            // old one when this runs.
-            if (cs != null) { if (cs.Network != null) { Network.NetworkOutputSignalOffsetDataChanged -= Network_NetworkOutputSignalOffsetDataChanged; } }
+            // The handler is detached from the old scheme's network.
+            if (cs != null) { if (cs.Network != null) { cs.Network.NetworkOutputSignalOffsetDataChanged -= Network_NetworkOutputSignalOffsetDataChanged; } }
             if (AssignScheme != null) { if (AssignScheme.Network != null) { AssignScheme.Network.NetworkOutputSignalOffsetDataChanged += Network_NetworkOutputSignalOffsetDataChanged; } }
         }
         protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)
@@ -73,6 +71,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             if (AssignScheme.HasNetworkOutput)
             {
                 SortedDictionary<string, string> fnDict = new SortedDictionary<string, string>();
+                // The sections sit in whichever document holds the footnote section: this one, or
+                // the report they were copied into. Each rebuild first puts back, in their original
+                // order before the footnotes, the sections an earlier rebuild removed.
+                BlockCollection blocks = sectionFootnoteTable.SiblingBlocks;
+                foreach (Block section in new Block[] { sectionTitle, sectionNoteSingleSite, sectionMessage, sectionSiteSignalOffsetsResults })
+                {
+                    blocks.Remove(section);
+                    blocks.InsertBefore(sectionFootnoteTable, section);
+                }
 
                 // Any site-list empty, single site without a coordination group, or one group
                 // covering every site replaces the title, message and offset table with a single
@@ -80,35 +87,34 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 if (network.SortedSignalNetworkSitesForSignalOffsetOutput.Count() == 0)
                 {
                     runNoteSingleSite.Text = TryFindResource("reportNetworkSignalOffsetsNoteNonCoord") as string;
-                    // Blocks are removed from the document rather than hidden, so a later rebuild
-                    // on the same instance cannot bring these sections back or swap which note is
-                    // shown.
-                    base.Blocks.Remove(sectionTitle);
-                    base.Blocks.Remove(sectionMessage);
-                    base.Blocks.Remove(sectionSiteSignalOffsetsResults);
+                    // Blocks are removed from the document rather than hidden; each rebuild first
+                    // restores the original sections.
+                    blocks.Remove(sectionTitle);
+                    blocks.Remove(sectionMessage);
+                    blocks.Remove(sectionSiteSignalOffsetsResults);
                 }
                 else if (network.SortedSignalNetworkSites.Count() == 1 && network.SortedNetworkCCGs.Count() == 0)
                 {
                     //only show for 1 site networks
                     runNoteSingleSite.Text = TryFindResource("reportNetworkSignalOffsetsNoteSingleSite") as string;
-                    base.Blocks.Remove(sectionTitle);
-                    base.Blocks.Remove(sectionMessage);
-                    base.Blocks.Remove(sectionSiteSignalOffsetsResults);
+                    blocks.Remove(sectionTitle);
+                    blocks.Remove(sectionMessage);
+                    blocks.Remove(sectionSiteSignalOffsetsResults);
                 }
                 else if (network.SortedNetworkCCGs.Count() == 1 && network.SortedSignalNetworkSites_NotInCCG.Count() == 0)
                 {
                     //Display message when only one CCG
                     runNoteSingleSite.Text = TryFindResource("reportNetworkSignalOffsetsNoteSingleCCG") as string;
-                    base.Blocks.Remove(sectionTitle);
-                    base.Blocks.Remove(sectionMessage);
-                    base.Blocks.Remove(sectionSiteSignalOffsetsResults);
+                    blocks.Remove(sectionTitle);
+                    blocks.Remove(sectionMessage);
+                    blocks.Remove(sectionSiteSignalOffsetsResults);
                 }
                 else
                 {
                     // The order matters: the site offset order is refreshed before the table is
                     // built, and the message paragraph runs before the footnote is added because
                     // it sets the reference-site NA flag that picks the footnote text.
-                    base.Blocks.Remove(sectionNoteSingleSite);
+                    blocks.Remove(sectionNoteSingleSite);
                     network.UpdateNetworkSiteOffsetOrder();
                     PopulateMessageParagraph(network);
                     PopulateSiteOffsetTable(network);
