@@ -147,6 +147,10 @@ public partial class AssignNetworkSignalPhaseTimeDisplayFlowDoc : BaseNetworkOut
 				// the bar, the cycle time, the sequence, the offset and the table. A group with no
 				// sites gives null here.
 				var ccgSite = ccg.SortedNetworkSites.FirstOrDefault ( );
+				if (ccgSite == null)
+				{
+					continue;
+				}
 
 				populateTimingBar(ccgSite, siteTimingBarSegWSeconds, siteTimingBarSegWpixels, tableRowGroup);
 
@@ -474,9 +478,12 @@ public partial class AssignNetworkSignalPhaseTimeDisplayFlowDoc : BaseNetworkOut
 
 		// A site in a group is reported by its group's ID and name, and a standalone site by its
 		// intersection ID and name. An empty name is shown as "NA".
-		messageRun.Text = string.Format ( TryFindResource ( "reportNetworkSignalOffsetsRefSite" ) as string, 
-			refSite.NetworkCCG == null ? refSite.Site.Intersectionid : refSite.NetworkCCG.NetworkCCGID, 
-			refSite.NetworkCCG == null ? ( refSite.Site.Name == "" ? "NA" : refSite.Site.Name ) :(refSite.NetworkCCG.Name =="" ? "NA" : refSite.NetworkCCG.Name ));
+		if (refSite != null)
+		{
+			messageRun.Text = string.Format ( TryFindResource ( "reportNetworkSignalOffsetsRefSite" ) as string, 
+				refSite.NetworkCCG == null ? refSite.Site.Intersectionid : refSite.NetworkCCG.NetworkCCGID, 
+				refSite.NetworkCCG == null ? ( refSite.Site.Name == "" ? "NA" : refSite.Site.Name ) :(refSite.NetworkCCG.Name =="" ? "NA" : refSite.NetworkCCG.Name ));
+		}
 		paragMessage.Inlines.Add ( messageRun );
 
 		// The superscript "1" matches the single footnote key added in CreateDocumentContent.
@@ -711,11 +718,11 @@ public partial class AssignNetworkSignalPhaseTimeDisplayFlowDoc : BaseNetworkOut
 				// sorted just before it. When the segment's phase is first, that is null and the
 				// last phase is used, wrapping around the sequence. The all-red and yellow times
 				// are taken from this phase.
-				var nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(
+				var nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(
 					p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 				if (nextOutputPhase == null)
 				{
-					nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+					nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 				}
 				segments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
 			}
@@ -726,11 +733,11 @@ public partial class AssignNetworkSignalPhaseTimeDisplayFlowDoc : BaseNetworkOut
 			{
 				var segment = allSegments[i - 1];
 				var nextSegment = allSegments[i];
-				var nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(
+				var nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(
 					p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 				if (nextOutputPhase == null)
 				{
-					nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+					nextOutputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 				}
 				segments.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
 			}
