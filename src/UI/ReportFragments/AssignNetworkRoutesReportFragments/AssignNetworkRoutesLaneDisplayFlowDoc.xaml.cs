@@ -23,6 +23,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
     public partial class AssignNetworkRoutesLaneDisplayFlowDoc : BaseNetworkOutputFlowDocument
     {
         private NetworkLayout _networkLayout = null;
+        private TableRow _n9FootnoteRow = null;
 
         public AssignNetworkRoutesLaneDisplayFlowDoc()
         {
@@ -518,6 +519,12 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                         // For displays 24 to 26 the extra legend cell and the N9 footnote are
                         // added once, at the first site with any lane flagged 1; the inner break
                         // stops further sites.
+                        if (_n9FootnoteRow != null)
+                        {
+                            tablerowgroupFootNote.Rows.Remove(_n9FootnoteRow);
+                            _n9FootnoteRow = null;
+                        }
+
                         foreach (var networkSite in Network.NetworkSites)
                         {
                             var networkSiteOutputset = AssignScheme.GetNetworkSiteOutputset(networkSite);
@@ -540,9 +547,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                                 footnoteRowParagraph.Foreground = TryFindResource("outputReportBrushTextFootNoteForeground") as Brush;
 
                                 footnoteRow.Cells.Add(new TableCell(footnoteRowParagraph));
-                                // Rows are appended on every rebuild and the footnote table is
-                                // never cleared here, so repeated rebuilds can repeat the N9 row.
+                                // The row added on an earlier rebuild is removed above, so the
+                                // N9 row appears only once.
                                 tablerowgroupFootNote.Rows.Add(footnoteRow);
+                                _n9FootnoteRow = footnoteRow;
 
                                 break;
                             }
