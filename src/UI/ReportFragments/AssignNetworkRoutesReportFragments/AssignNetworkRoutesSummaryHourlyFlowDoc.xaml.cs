@@ -512,6 +512,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                         rowHourlySeparator3.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
                         rowControlDelayTotal.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                         rowControlDelayAverage.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                        rowControlDelayWorstLane.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
                         rowControlDelayWorstMovement.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                         rowGeometricDelayAverage.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                         rowStoplineDelayAverage.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));

@@ -509,8 +509,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                     converterValues[1] = mc;
 
                     // A class with zero demand and zero arrival gets dashes, and "0" for the two
-                    // flow rows. This branch adds no cells to the % heavy vehicle rows or to the
-                    // worst lane row, unlike the branch below.
+                    // flow rows. Like the branch below, it adds an empty worst lane cell and no
+                    // cells to the % heavy vehicle rows.
                     if (multiRoutesOutput.DemandFlowTotal == 0 && multiRoutesOutput.ArrivalFlowTotal == 0)
                     {
                         rowTableHeader.Cells.Add(createTableHeaderCell((string)converter.Convert(converterValues, typeof(string), true, CultureInfo.CurrentCulture), 1, TextAlignment.Right, false));
@@ -533,6 +533,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                         rowHourlySeparator3.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
                         rowControlDelayTotal.Cells.Add(createValueCell(notApplicable, enumSITableCellSuperscript.Superscript));
                         rowControlDelayAverage.Cells.Add(createValueCell(notApplicable, enumSITableCellSuperscript.Superscript));
+                        rowControlDelayWorstLane.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
                         rowControlDelayWorstMovement.Cells.Add(createValueCell(notApplicable, enumSITableCellSuperscript.Superscript));
                         rowGeometricDelayAverage.Cells.Add(createValueCell(notApplicable, enumSITableCellSuperscript.Superscript));
                         rowStoplineDelayAverage.Cells.Add(createValueCell(notApplicable, enumSITableCellSuperscript.Superscript));
