@@ -123,7 +123,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 _maxFlow = 0; 
                 GraphSubtitle = ""; 
-                foreach (Options_OutputGraph graph in graphs)
+                foreach (Options_OutputGraph graph in graphs.Where(g3 => g3.Graphid != 10 && g3.Graphid != 19))
                 {
                     outputSet = AssignScheme.GetNetworkSiteOutputset(NetworkCCG.SortedNetworkSites.First()); 
                     nwOutput = AssignScheme.NetworkOutput; 
