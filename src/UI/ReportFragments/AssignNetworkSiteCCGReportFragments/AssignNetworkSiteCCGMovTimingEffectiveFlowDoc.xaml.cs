@@ -186,9 +186,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 							// opposite, which groups each pair.
 							orderedOutputODMCGPGroups = outputODMCGPGroups
 								.OrderBy(g => outputset.Output_legs.FirstOrDefault(l => l.Orientation == g.Key.Origin).Leg.OppositeLeg == null
-									? ((int)g.Key.Origin - (int)firstLeg + 7) % 8
+									? ((int)g.Key.Origin - (int)firstLeg + 8) % 8
 									: Math.Min(((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8, ((int)g.Key.Origin - (int)firstLeg + 8) % 8))
-								.ThenBy(g => ((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8)
+								.ThenBy(g => ((int)g.Key.Origin - (int)firstLeg + 8) % 8)
 								.ThenBy(g => g.Key.TurnDesignation);
 						}
 						else
@@ -350,8 +350,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 				}
 			}
 
-			// firstSegment and lastSegment were captured before the red merge. They still refer to
-			// list members, because only the next segment is removed during merging.
+			// firstSegment and lastSegment are taken again after the red merge, because merging
+			// can remove the segment that was last before it.
+			firstSegment = phaseSegments.First();
+			lastSegment = phaseSegments.Last();
 			if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
 			{
 				lastSegment.End = firstSegment.End;
@@ -451,7 +453,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 			lastSegment = barSegments.Last();
 
 			// Wrap-around version of the red merge, guarded by the same all-red rule.
-			if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[firstSegment])
+			if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[lastSegment])
 			{
 				lastSegment.End = firstSegment.End;
 				barSegments.Remove(firstSegment);

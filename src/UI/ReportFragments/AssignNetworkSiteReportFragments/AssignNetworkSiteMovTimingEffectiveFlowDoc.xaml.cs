@@ -192,10 +192,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         {
                             var leg = SiteOutput.Output_legs.FirstOrDefault(l => l.Orientation == g.Key.Origin);
                             if (leg.Leg.OppositeLeg == null)
-                                return ((int)g.Key.Origin - (int)firstLeg + 7) % 8;
+                                return ((int)g.Key.Origin - (int)firstLeg + 8) % 8;
                             return Math.Min(((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8, ((int)g.Key.Origin - (int)firstLeg + 8) % 8);
                         })
-                        .ThenBy(g => ((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8)
+                        .ThenBy(g => ((int)g.Key.Origin - (int)firstLeg + 8) % 8)
                         .ThenBy(g => g.Key.TurnDesignation);
                 }
 
@@ -448,6 +448,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 }
             }
 
+            firstSegment = displayedSegments.First();
+            lastSegment = displayedSegments.Last();
             if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
             {
                 lastSegment.End = firstSegment.End;
@@ -535,7 +537,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             firstSegment = sortedSegments.First();
             lastSegment = sortedSegments.Last();
 
-            if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[firstSegment])
+            if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[lastSegment])
             {
                 lastSegment.End = firstSegment.End;
                 sortedSegments.Remove(firstSegment);

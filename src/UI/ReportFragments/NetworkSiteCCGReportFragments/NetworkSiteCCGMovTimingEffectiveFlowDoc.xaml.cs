@@ -208,9 +208,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                         // Same pairing for ascending order, using Min.
                         sortedPhaseGroups = phaseGroups
                             .OrderBy(g => ns.SiteOutputset.Output_legs.FirstOrDefault(l => l.Orientation == g.Key.Origin).Leg.OppositeLeg == null
-                                ? ((int)g.Key.Origin - (int)firstLeg + 7) % 8
+                                ? ((int)g.Key.Origin - (int)firstLeg + 8) % 8
                                 : Math.Min(((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8, ((int)g.Key.Origin - (int)firstLeg + 8) % 8))
-                            .ThenBy(g => ((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8)
+                            .ThenBy(g => ((int)g.Key.Origin - (int)firstLeg + 8) % 8)
                             .ThenBy(g => g.Key.TurnDesignation);
                     }
                 }
@@ -457,7 +457,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             firstSegment = allSegments.First();
             lastSegment = allSegments.Last();
             // Red running across the cycle end becomes one segment, kept at the end of the list.
-            if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[firstSegment])
+            if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !followsYellow[lastSegment])
             {
                 lastSegment.End = firstSegment.End;
                 allSegments.Remove(firstSegment);

@@ -202,8 +202,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     phaseGroups = phaseGroups
                         .OrderBy(g => SiteOutput.Output_legs.FirstOrDefault(l => l.Orientation == g.Key.Origin).Leg.OppositeLeg != null
                             ? Math.Min(((Int32)g.Key.Origin + 4 - (Int32)firstLeg + 8) % 8, ((Int32)g.Key.Origin - (Int32)firstLeg + 8) % 8)
-                            : ((Int32)g.Key.Origin - (Int32)firstLeg + 7) % 8)
-                        .ThenBy(g => ((Int32)g.Key.Origin + 4 - (Int32)firstLeg + 8) % 8)
+                            : ((Int32)g.Key.Origin - (Int32)firstLeg + 8) % 8)
+                        .ThenBy(g => ((Int32)g.Key.Origin - (Int32)firstLeg + 8) % 8)
                         .ThenBy(g => g.Key.TurnDesignation);
                 }
             }
@@ -591,7 +591,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             lastSegment = segments.Last();
 
             if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red
-                && !redAfterYellow[firstSegment])
+                && !redAfterYellow[lastSegment])
             {
                 lastSegment.End = firstSegment.End;
                 segments.Remove(firstSegment);

@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
           phaseGroups = phaseGroups
             .OrderBy(g => Outputset.Output_legs.FirstOrDefault(l => l.Orientation == g.Key.Origin).Leg.OppositeLeg != null ?
               Math.Min(((int)g.Key.Origin + 4 - (int)firstLeg + 8) % 8, ((int)g.Key.Origin - (int)firstLeg + 8) % 8) :
-              ((int)g.Key.Origin - (int)firstLeg + 7) % 8)
+              ((int)g.Key.Origin - (int)firstLeg + 8) % 8)
             .ThenBy(g => ((int)g.Key.Origin - (int)firstLeg + 8) % 8)
             .ThenBy(g => g.Key.TurnDesignation);
       }
@@ -465,7 +465,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       }
       firstSegment = displayedSegments.First();
       lastSegment = displayedSegments.Last();
-      if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !sameIntergreenPair[firstSegment])
+      if (lastSegment.Type == SignalTimingBarSegmentType.Red && firstSegment.Type == SignalTimingBarSegmentType.Red && !sameIntergreenPair[lastSegment])
       {
         lastSegment.End = firstSegment.End;
         displayedSegments.Remove(firstSegment);
