@@ -377,7 +377,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 					// segment's phase is first, TakeWhile yields nothing and the last phase is
 					// used, so the lookup wraps round the cycle. AddInterGreenSegments takes its
 					// yellow and all-red times from this phase.
-					var outputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(op => op.Phase.Name != segment.Phase.Phase.Name).LastOrDefault() ?? outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+					var outputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(op => op.Phase.Name != segment.Phase.Phase.Name).LastOrDefault() ?? outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 					barSegments.AddRange(AddInterGreenSegments(segment, nextSegment, outputPhase, cycleTime, extraTime));
 				}
 
@@ -390,7 +390,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 					var nextSegment = phaseSegments[i];
 					// Same wrap-around lookup as above, for each pair of neighbouring segments
 					// inside the cycle.
-					var outputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(op => op.Phase.Name != segment.Phase.Phase.Name).LastOrDefault() ?? outputset.CurrentOutputSequence.SortedOutputPhases.Last();
+					var outputPhase = outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(op => op.Phase.Name != segment.Phase.Phase.Name).LastOrDefault() ?? outputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 					barSegments.AddRange(AddInterGreenSegments(segment, nextSegment, outputPhase, cycleTime, extraTime));
 				}
 			}

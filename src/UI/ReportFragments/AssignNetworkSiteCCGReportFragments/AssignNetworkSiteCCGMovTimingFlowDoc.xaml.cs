@@ -159,10 +159,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // in the sorted order. If this segment is the first phase, or the name is not
                     // found first, the last phase is used instead. Yellow and all-red times are
                     // taken from that phase.
-                    var nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                    var nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 
                     if (null == nextOutputPhase)
-                        nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     displayedBars.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }
@@ -173,10 +173,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 {
                     var segment = bars[barno - 1];
                     var nextSegment = bars[barno];
-                    var nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
+                    var nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).TakeWhile(p => p.Phase.Name != segment.Phase.Phase.Name).LastOrDefault();
 
                     if (null == nextOutputPhase)
-                        nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Last();
+                        nextOutputPhase = siteOutputset.CurrentOutputSequence.SortedOutputPhases.Where(p => p.Phase != null).Last();
 
                     displayedBars.AddRange(AddInterGreenSegments(segment, nextSegment, nextOutputPhase, cycleTime, extraTime));
                 }
