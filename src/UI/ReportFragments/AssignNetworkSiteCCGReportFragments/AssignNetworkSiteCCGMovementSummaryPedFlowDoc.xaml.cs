@@ -100,10 +100,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
             }
 
             // If this report is not appropriate for the current scheme type/object, remove it from the document finish.
-            if (NetworkCCG.SortedNetworkSites.All(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && s.Site.HasZebraMovementPedsOnly)) {
+            if (!NetworkCCG.SortedNetworkSites.Any(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && !s.Site.HasZebraMovementPedsOnly)) {
                 this.Blocks.Remove(sectionPedestrian);
                 return;
             }
+            if (sectionPedestrian.Parent == null) this.Blocks.Add(sectionPedestrian);
 
             // Only the generated rows are cleared. The unit header row lives in a separate row
             // group and is kept, so repeated rebuilds do not duplicate site, leg or movement rows.

@@ -158,14 +158,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 runPedAverageSpeedUnit.Text = TryFindResource(@"unitstring_M_S") as string;
             }
 
-            // When every sorted site meets this condition, the whole pedestrian section is taken
-            // out of the document and nothing else is built. No code here puts it back on a later
-            // rebuild.
-            if (NetworkCCG.SortedNetworkSites.All(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && s.Site.HasZebraMovementPedsOnly))
+            // When no sorted site would get rows below, the whole pedestrian section is taken out
+            // of the document and nothing else is built. A later rebuild with such a site puts
+            // it back.
+            if (!NetworkCCG.SortedNetworkSites.Any(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && !s.Site.HasZebraMovementPedsOnly))
             {
                 Blocks.Remove(sectionPedestrian);
                 return;
             }
+            if (sectionPedestrian.Parent == null) Blocks.Add(sectionPedestrian);
 
             // CreateDocumentContent runs again each time the user settings or the template
             // fragment change. Clearing first stops the rows from the last build being repeated.
