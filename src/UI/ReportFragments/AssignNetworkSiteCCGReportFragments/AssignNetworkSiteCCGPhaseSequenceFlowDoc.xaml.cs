@@ -116,9 +116,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // adding to it.
                 sectionContainer.Blocks.Clear();
 
-                // Sequences are taken from the first site only. This needs at least one network
-                // site. Other sites are matched to them by Position.
-                var sequences = NetworkCCG.SortedNetworkSites.First().SortedSequences.Where(s => s.Is_selected);
+                // Sequences are taken from the first site only. With no network sites there are
+                // none. Other sites are matched to them by Position.
+                var sequences = NetworkCCG.SortedNetworkSites.Take(1).SelectMany(ns => ns.SortedSequences).Where(s => s.Is_selected);
 
                 foreach (var seq in sequences)
                 {                  

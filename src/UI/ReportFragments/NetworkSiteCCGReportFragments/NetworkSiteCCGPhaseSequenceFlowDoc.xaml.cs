@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 				sectionContainer.Blocks.Clear();
 
 				// Add paragraphs
-				foreach (var seq in NetworkCCG.SortedNetworkSites.First().SortedSequences.Where(s => s.Is_selected)) {
+				foreach (var seq in NetworkCCG.SortedNetworkSites.Take(1).SelectMany(ns => ns.SortedSequences).Where(s => s.Is_selected)) {
 					Paragraph paraSeqMessage = new Paragraph();
 					ReportCommon.AddInputSequenceMessageParagraph(seq, paraSeqMessage);
 					sectionContainer.Blocks.Add(paraSeqMessage);
