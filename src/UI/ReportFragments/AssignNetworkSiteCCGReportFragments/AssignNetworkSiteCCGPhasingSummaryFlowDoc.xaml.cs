@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
                     // It is re-inserted directly after sectionFootnotes1, so it keeps its place
                     // between the two footnote sections. The Contains check stops it from being
                     // inserted twice.
-                    var parentSection = (FlowDocument)sectionLegend.Parent;
+                    var parentSection = (FlowDocument)(FindName("sectionFootnotes1") as Block).Parent;
                     if (parentSection != null && !parentSection.Blocks.Contains(sectionLegend)) {
                         parentSection.Blocks.InsertAfter(FindName("sectionFootnotes1") as Block, sectionLegend);
                     }
@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
 
                 if (UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == ReportListDataWindowsViewModel.enumStandardReports.AssignNetworkCCGPhasingSummary).
                     StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == ReportListDataWindowsViewModel.enumStandardReportFragments.AssignNetworkCCGFootnote).LegendVisible) {
-                    var parentSection2 = (FlowDocument)sectionLegend.Parent;
+                    var parentSection2 = (FlowDocument)(FindName("sectionFootnotes1") as Block).Parent;
                     if (parentSection2 != null && !parentSection2.Blocks.Contains(sectionLegend)) {
                         parentSection2.Blocks.InsertAfter(FindName("sectionFootnotes1") as Block, sectionLegend);
                     }

@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     // The legend section is detached rather than hidden when switched off, so it
                     // is put back after sectionFootnotes1 to keep its place in the document.
-                    var legendDocument = (FlowDocument)sectionLegend.Parent;
+                    var legendDocument = (FlowDocument)(FindName("sectionFootnotes1") as Block).Parent;
                     if (legendDocument != null && !legendDocument.Blocks.Contains(sectionLegend))
                         legendDocument.Blocks.InsertAfter(FindName("sectionFootnotes1") as Block, sectionLegend);
                     populateLegendImages();
@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 if (UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 104).StandardReportFragmentSettings
                     .FirstOrDefault(s => s.ReportFragmentID == 10402).LegendVisible)
                 {
-                    var legendDocument = (FlowDocument)sectionLegend.Parent;
+                    var legendDocument = (FlowDocument)(FindName("sectionFootnotes1") as Block).Parent;
                     if (legendDocument != null && !legendDocument.Blocks.Contains(sectionLegend))
                         legendDocument.Blocks.InsertAfter(FindName("sectionFootnotes1") as Block, sectionLegend);
                     populateLegendImages();

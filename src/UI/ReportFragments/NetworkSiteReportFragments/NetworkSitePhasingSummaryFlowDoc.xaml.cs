@@ -173,9 +173,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (legendVisible)
             {
                 // The legend section is detached from and re-attached to its parent FlowDocument
-                // rather than collapsed. Parent is read from the section itself, so when it has
-                // been removed earlier, Parent is null and the section is not put back.
-                FlowDocument flowDoc = (FlowDocument)sectionLegend.Parent;
+                // rather than collapsed. The document is the one holding sectionFootnotes1, since
+                // a removed legend has no parent.
+                FlowDocument flowDoc = (FlowDocument)(this.FindName("sectionFootnotes1") as Block).Parent;
 
                 if (flowDoc != null && !flowDoc.Blocks.Contains(sectionLegend))
                     flowDoc.Blocks.InsertAfter(this.FindName("sectionFootnotes1") as Block, sectionLegend);
