@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
                 if (networkSite == null || outputset == null) continue;
 
                 if (!networkSite.Site.IsSignals || !networkSite.Site.HasRunningMovementPeds || networkSite.Site.HasZebraMovementPedsOnly) {
-                    Blocks.Remove(sectionPedestrian);
+                    tablerowgroupPeds.Rows.Remove(tr);
                     continue;
                 }
 

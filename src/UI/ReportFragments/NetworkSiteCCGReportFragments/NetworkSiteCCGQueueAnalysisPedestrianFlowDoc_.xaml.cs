@@ -100,8 +100,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
                 if(CurrentNetworkSite.Site.IsSignals == false
                     || !CurrentNetworkSite.Site.HasRunningMovementPeds
                     || CurrentNetworkSite.Site.HasZebraMovementPedsOnly) {
-                    // removes uneeded section from block
-                    _ = Blocks.Remove(sectionPedestrian);
+                    // removes the site's heading row
+                    _ = tablerowgroupPeds.Rows.Remove(siteRow);
                     // Skipping here leaves out the leg rows, the diagonal row and the site total
                     // for this site.
                     continue;
