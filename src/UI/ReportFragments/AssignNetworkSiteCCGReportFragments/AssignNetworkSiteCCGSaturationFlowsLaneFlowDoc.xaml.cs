@@ -489,10 +489,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     break;
                 case "5":
                     // Picks the 5b wording if any output lane at any site has Capacity_adj_flag 2,
-                    // otherwise 5a. This calls GetNetworkSiteOutputset for every site and uses the
-                    // result directly, whereas CreateDocumentContent skips sites whose outputset
+                    // otherwise 5a. This calls GetNetworkSiteOutputset for every site and, like
+                    // CreateDocumentContent, skips sites whose outputset
                     // is null.
-                    if (NetworkCCG.SortedNetworkSites.Any(n => AssignScheme.GetNetworkSiteOutputset(n).Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2))))
+                    if (NetworkCCG.SortedNetworkSites.Any(n => AssignScheme.GetNetworkSiteOutputset(n)?.Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2)) == true))
                         fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5b") as string);
                     else
                         fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5a") as string);

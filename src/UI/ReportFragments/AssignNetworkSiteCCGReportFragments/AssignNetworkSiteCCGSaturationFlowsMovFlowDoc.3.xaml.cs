@@ -48,8 +48,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // For "5" the suffixes are the other way round: capacity-adjustment flag 2 on any
                 // output lane gives "b", and everything else gives "a".
                 case "5"
-                    when NetworkCCG.SortedNetworkSites.Any(n => AssignScheme.GetNetworkSiteOutputset(n).Output_legs.Any(
-                        l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2))):
+                    when NetworkCCG.SortedNetworkSites.Any(n => AssignScheme.GetNetworkSiteOutputset(n)?.Output_legs.Any(
+                        l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2)) == true):
                     fnDict.Add(key,
                         TryFindResource(string.Format("reportLaneSaturationFlowRatesFootnote_{0}b", key)) as string);
                     break;
@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             // whole group.
             if (
                 NetworkCCG.SortedNetworkSites.Any(n =>
-                    AssignScheme.GetNetworkSiteOutputset(n).CurrentOutputSequence.Sequence
+                    AssignScheme.GetNetworkSiteOutputset(n)?.CurrentOutputSequence.Sequence
                         .Lane_blockage_effect_option == 1))
             {
                 paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_2a") as string));

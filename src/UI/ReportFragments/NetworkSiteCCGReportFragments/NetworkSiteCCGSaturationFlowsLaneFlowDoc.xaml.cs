@@ -415,7 +415,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
             } else if (key.Equals("5")) {
                 // Variant 5b is used when any output lane in the network has Capacity_adj_flag 2,
                 // otherwise 5a.
-                if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset.Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2)))) {
+                if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset?.Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2)) == true)) {
                     fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5b") as string);
                 } else {
                     fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5a") as string);

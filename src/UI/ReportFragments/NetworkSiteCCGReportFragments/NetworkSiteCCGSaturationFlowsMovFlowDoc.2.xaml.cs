@@ -41,7 +41,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         else  if (key.Equals("5"))
         {
           // Variant 5b applies when any output lane at any site has capacity adjustment flag 2.
-          if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset.Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2))))
+          if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset?.Output_legs.Any(l => l.Output_lanes.Any(o => o.Capacity_adj_flag == 2)) == true))
             fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5b") as string);
           else
             fnDict.Add(key, TryFindResource("reportLaneSaturationFlowRatesFootnote_5a") as string);
@@ -61,7 +61,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
       paragSpecialFootnote.Inlines.Clear();
       paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_1") as string));
 
-      if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset.CurrentOutputSequence.Sequence.Lane_blockage_effect_option == 1))
+      if (NetworkCCG.SortedNetworkSites.Any(n => n.SiteOutputset?.CurrentOutputSequence.Sequence.Lane_blockage_effect_option == 1))
         paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_2a") as string));
       else
         paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_2b") as string));
