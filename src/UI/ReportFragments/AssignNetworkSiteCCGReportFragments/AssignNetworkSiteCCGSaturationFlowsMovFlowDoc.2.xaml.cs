@@ -164,7 +164,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                 // flag for every row.
                                 var firstMc = odMovement.SortedExistingOutputMovVehODMCs.Where(m => m.Calc_exists).FirstOrDefault();
 
-                                for (int greenPeriod = 1; greenPeriod <= firstMc.Green_periods; greenPeriod++)
+                                for (int greenPeriod = 1; firstMc != null && greenPeriod <= firstMc.Green_periods; greenPeriod++)
                                 {
                                     var tableRow = new TableRow();
 

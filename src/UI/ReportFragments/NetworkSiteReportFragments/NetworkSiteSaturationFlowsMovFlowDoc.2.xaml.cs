@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                             // The number of green periods comes from the first movement class with
                             // calculated results, so every class of this movement is expected to
                             // have the same green period count.
-                            for (int greenPeriod = 1; greenPeriod <= firstODMC.Green_periods; greenPeriod++)
+                            for (int greenPeriod = 1; firstODMC != null && greenPeriod <= firstODMC.Green_periods; greenPeriod++)
                             {
                                 TableRow tr2 = new TableRow();
                                 bool firstRow = greenPeriod == 1;
