@@ -177,6 +177,17 @@ namespace RALTELOR.Tests.Graphics
         }
 
         [Fact]
+        public void CoordinatesInDegreesMinutesAndSecondsWithTheDoublePrimeSignAreRead()
+        {
+            // The DMS example the parser documents.
+            var typed = AlroVex.SI.UI.Classes.CoordinateHelper.ParseCoordinateString("41° 26′ 37.572″ N, 2° 11′ 45.217″ E", true);
+
+            Assert.True(typed.IsSuccess, typed.ErrorMessage);
+            Assert.Equal(41 + 26 / 60.0 + 37.572 / 3600, typed.Latitude, 9);
+            Assert.Equal(2 + 11 / 60.0 + 45.217 / 3600, typed.Longitude, 9);
+        }
+
+        [Fact]
         public void AProjectKeepsItsSiteLocationsAndFindsItsMapBesideItsFile()
         {
             string folder = Path.Combine(Path.GetTempPath(), "raltelor-map-" + Guid.NewGuid().ToString("N"));
