@@ -65,6 +65,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         {
             // Subtable = 11102
 
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+
             bool PhaseActuationFound = false;
 
             if (AssignScheme == null || AssignScheme.NetworkOutput == null)
@@ -307,10 +309,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                             // for the last row of a turn.
                             if (!isLastRowInTurn)
                             {
-                                // Movement ID, name, class and flow appear only on green period 1.
+                                // Movement ID, name, class and flow appear only on the first shown green period.
                                 // Later periods leave these four cells blank, so they read as a
                                 // continuation of the same movement.
-                                if (greenPeriod == 1)
+                                if (gpCount == 1)
                                 {
                                     outputDataRow.Cells.Add(createValueCell(movOD.MovVehOD.Display_od_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                                     outputDataRow.Cells.Add(createValueCell(movOD.MovVehOD.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -331,7 +333,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                             }
                             else
                             {
-                                if (greenPeriod == 1)
+                                if (gpCount == 1)
                                 {
                                     outputDataRow.Cells.Add(createDividerCell(movOD.MovVehOD.Display_od_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                                     outputDataRow.Cells.Add(createDividerCell(movOD.MovVehOD.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
