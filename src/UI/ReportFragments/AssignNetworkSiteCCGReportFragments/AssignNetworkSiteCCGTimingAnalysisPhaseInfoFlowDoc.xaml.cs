@@ -23,8 +23,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         private string _valueTrueStr = "Y";
         private string _valueFalseStr = "-";
         /// <summary>
-        /// The format is read once, when the document is constructed. Later changes to the option
-        /// rebuild the content but still use this stored format.
+        /// The format is read when the document is constructed. Later changes to the option
+        /// read it again before the content is rebuilt.
         /// </summary>
         private string _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
@@ -56,6 +56,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -32,8 +32,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             _valueTrueStr = "Y";
             _valueFalseStr = "-";
 
-            // The number format is read once here. If the format setting changes later, content is
-            // rebuilt but still uses this captured format.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
             InitializeComponent();
@@ -99,6 +97,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         /// </summary>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object? sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 
