@@ -188,11 +188,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // title. Values other than 1, 4 and 0 leave the title empty.
                     if (NetworkCCG.IsEffectiveCoordinated && networkOutput.Cycle_time_option == 1)
                         pageTitle = TryFindResource("reportVariableRunTitleNetworkOptimumCycleTime") as string;
-                    else if (currOutSeq.Cycle_time_option == 1)
+                    else if (currOutSeq?.Cycle_time_option == 1)
                         pageTitle = TryFindResource("reportVariableRunTitleCCGOptimumCycleTime") as string;
-                    else if (currOutSeq.Cycle_time_option == 4)
+                    else if (currOutSeq?.Cycle_time_option == 4)
                         pageTitle = TryFindResource("reportVariableRunTitleCCGOptimumMaximumGreenSettings") as string;
-                    else if (currOutSeq.Cycle_time_option == 0)
+                    else if (currOutSeq?.Cycle_time_option == 0)
                         pageTitle = TryFindResource("reportVariableRunTitleCCGPracticalCycleTime") as string;
                     break;
                 case 1:
