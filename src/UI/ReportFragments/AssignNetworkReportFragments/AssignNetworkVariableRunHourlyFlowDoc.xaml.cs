@@ -134,8 +134,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             {
                 // Inserts the table only if it is not already in the section, so repeated builds
                 // do not add it twice.
-                if (tableHourlyTableFootNote.Parent != null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
-                    sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+                if (tableHourlyTableFootNote.Parent == null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
+                    sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
             }
             else if (tableHourlyTableFootNote.Parent != null)
             {

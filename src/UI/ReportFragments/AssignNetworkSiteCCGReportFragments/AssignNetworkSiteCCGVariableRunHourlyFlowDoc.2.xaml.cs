@@ -87,10 +87,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     {
                         analysisReportTitle = (TryFindResource("reportVariableRunTitleNetworkOptimumCycleTime") as string);
                     }
-                    else if (NetworkCCG != null)
+                    else if (NetworkCCG != null && outputsequence != null)
                     {
-                        // outputsequence is used here without a null check, unlike the other tests
-                        // on it in this method.
+                        // outputsequence is checked for null here, like the other tests on it in
+                        // this method.
                         if (outputsequence.Cycle_time_option == 1) analysisReportTitle = (TryFindResource("reportVariableRunTitleCCGOptimumCycleTime") as string);
                         else if (outputsequence.Cycle_time_option == 4) analysisReportTitle = (TryFindResource("reportVariableRunTitleCCGOptimumMaximumGreenSettings") as string);
                         else if (outputsequence.Cycle_time_option == 0) analysisReportTitle = (TryFindResource("reportVariableRunTitleCCGPracticalCycleTime") as string);
@@ -142,14 +142,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             bool footnotesVisibleTemplate = (UserRepTemplateReportFragment != null) ? UserRepTemplateReportFragment.FootnotesVisible.Value : false;
             bool cbRepTemplateFootnotesVisible = (UserRepTemplateReportFragment != null) ? footnotesVisibleTemplate : footnotesVisibleStandard;
 
-            // The footnote table is put back after the hourly section only if it is still attached
-            // somewhere and not already in that section. It is taken out of its parent section
-            // when footnotes are hidden, so repeated calls do not duplicate it.
+            // The footnote table is put back into the hourly section only if it is detached and
+            // not already in that section. It is taken out of its parent section when footnotes
+            // are hidden, so repeated calls do not duplicate it.
             if (cbRepTemplateFootnotesVisible)
             {
-                if (tableHourlyTableFootNote.Parent != null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
+                if (tableHourlyTableFootNote.Parent == null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
                 {
-                    sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+                    sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
                 }
             }
             else

@@ -155,12 +155,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             if (footnotesVisible)
             {
                 // Insert the footer into the flow document. If it is already in the section, we are done.
-                if (tableHourlyTableFootNote.Parent != null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
+                if (tableHourlyTableFootNote.Parent == null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
                 {
-                    // The footnote table is inserted only while it belongs to some other parent
-                    // and is not already among this section's blocks, so repeated calls do not add
-                    // it twice.
-                    sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+                    // The footnote table is inserted only while it is detached and is not already
+                    // among this section's blocks, so repeated calls do not add it twice.
+                    sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
                 }
             }
             else
