@@ -116,6 +116,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             // removed first.
             this.tablerowgroupLaneOutput.Rows.Clear();
 
+            hasUserSpecifiedValue = false;
             foreach (Leg l in site.SortedExistingLegs)
             {
                 foreach (Lane lane in l.SortedApproachLanes)
@@ -128,7 +129,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                     foreach (Lane_approach_movement lam in possibleLaneApproachMovements)
                     {
-                        if (lam.DestinationLeg.NumExitLanes > maxNumExitLanes)
+                        if (lam.DestinationLeg != null && lam.DestinationLeg.NumExitLanes > maxNumExitLanes)
                             maxNumExitLanes = lam.DestinationLeg.NumExitLanes;
                     }
 

@@ -19,8 +19,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
     {
         /// <summary>
         /// Set to true once any lane movement has a blockage calibration factor other than 1. It is
-        /// never reset to false, so after one rebuild finds such a value, every later rebuild still
-        /// reports it through AddLaneBlockageFactorMessage.
+        /// reset to false at the start of each rebuild and reported through
+        /// AddLaneBlockageFactorMessage.
         /// </summary>
         private bool hasUserSpecifiedValue;
 
@@ -93,6 +93,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             // rebuilds do not stack tables.
             tablerowgroupLaneOutput.Rows.Clear();
 
+            hasUserSpecifiedValue = false;
             foreach (var leg in site.SortedExistingLegs)
             {
                 foreach (var lane in leg.SortedApproachLanes)
@@ -102,7 +103,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                     foreach (var oplm in movements)
                     {
-                        int count2 = oplm.DestinationLeg.NumExitLanes;
+                        int count2 = oplm.DestinationLeg != null ? oplm.DestinationLeg.NumExitLanes : 0;
                         if (count2 > numberOfExitLanes)
                             numberOfExitLanes = count2;
                     }
