@@ -32,6 +32,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 			{
 				// The leg order setting changes the order in which legs appear, so the table is
 				// rebuilt when it changes.
+				UserSettingsManager.Options_LegOrder_Changed -= new System.EventHandler(UserSettingsManager_Show_Road_Names_Changed);
 				UserSettingsManager.Options_LegOrder_Changed += new System.EventHandler(UserSettingsManager_Show_Road_Names_Changed);
 			}
 			else if (args.OldValue != null)
