@@ -59,6 +59,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 			var legsSorted = SiteOutput.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports);
 
+			tablerowgroupPeds.Rows.Clear();
+
 			foreach (var outputleg in legsSorted)
 			{
 				// Legs without approach lanes or existing pedestrian movements get no heading and
