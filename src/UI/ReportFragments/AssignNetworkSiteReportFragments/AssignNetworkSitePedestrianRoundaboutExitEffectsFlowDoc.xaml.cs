@@ -61,6 +61,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             if (NetworkSite.Site.IsRoundabout && NetworkSite.Site.HasRunningMovementPeds && SiteOutput != null
                 && SiteOutput.Output_legs.Any(o => o.Leg.MovementPedStage2.Exists))
             {
+                tablerowgroupPeds.Rows.Clear();
+
                 // Rows follow the user's leg order, starting leg and leg pairing settings.
                 foreach (Output_leg ol in SiteOutput.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, 
                     UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
