@@ -273,7 +273,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         tableRow.Cells.Add(createValueCellWithSuperScript(oApprLane.Queue_dist_cycav_mean.ToString("F1"), "", TextAlignment.Center, false));
                     }
 
-                    if (oApprLane.Deg_satn > 1 && oApprLane.Queue_dist_cycav_percentile > oApprLane.Queue_dist_maxback_percentile)
+                    if (!oApprLane.IsQueueFromDownstream && oApprLane.Deg_satn > 1 && oApprLane.Queue_dist_cycav_percentile > oApprLane.Queue_dist_maxback_percentile)
                     {
                         fn = "1";
                         addFootnote(fnDict, fn);
@@ -391,7 +391,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     tableRow.Cells.Add(createApproachCellWithSuperScript(oApprLeg.Queue_dist_cycav_mean.ToString("F1"), "", TextAlignment.Center));
                 }
 
-                if (oApprLeg.Deg_satn > 1 && oApprLeg.Queue_dist_cycav_percentile > oApprLeg.Queue_dist_maxback_percentile)
+                if (!oApprLeg.IsQueueFromDownstream && oApprLeg.Deg_satn > 1 && oApprLeg.Queue_dist_cycav_percentile > oApprLeg.Queue_dist_maxback_percentile)
                 {
                     fn = "1";
                     addFootnote(fnDict, fn);
