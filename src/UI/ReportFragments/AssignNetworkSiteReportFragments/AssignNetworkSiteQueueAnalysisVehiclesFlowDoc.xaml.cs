@@ -270,7 +270,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         laneRow.Cells.Add(createValueCellWithSuperScript(out_lane.Queue_cycav_mean.ToString("F1"), "", TextAlignment.Center, false));
                     }
 
-                    if ((out_lane.Deg_satn > 1f) && (out_lane.Queue_cycav_percentile > out_lane.Queue_maxback_percentile))
+                    if ((!out_lane.IsQueueFromDownstream) && (out_lane.Deg_satn > 1f) && (out_lane.Queue_cycav_percentile > out_lane.Queue_maxback_percentile))
                     {
                         footNote = "1"; addFootnote(footnoteDictionary, footNote);
                         laneRow.Cells.Add(createValueCellWithSuperScript("-", footNote, TextAlignment.Center, false));
@@ -382,7 +382,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 // Downstream approaches reach neither branch here because the downstream branch
                 // above has already filled both cycle-average columns.
-                if ((leg.Deg_satn > 1f) && (leg.Queue_cycav_percentile > leg.Queue_maxback_percentile))
+                if ((!leg.IsQueueFromDownstream) && (leg.Deg_satn > 1f) && (leg.Queue_cycav_percentile > leg.Queue_maxback_percentile))
                 {
                     footNote = "1"; addFootnote(footnoteDictionary, footNote);
                     tr.Cells.Add(createApproachCellWithSuperScript("-", footNote, TextAlignment.Center));
