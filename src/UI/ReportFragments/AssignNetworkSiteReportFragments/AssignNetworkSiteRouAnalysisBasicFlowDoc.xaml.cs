@@ -110,6 +110,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     runGapAccCapacityModel.Text = String.Format("\r\n" + TryFindResource("reportGapAcceptanceCapacity")?.ToString(),
                                                                 TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity.ToString()) as string);
                 }
+                else
+                {
+                    runGapAccCapacityModel.Text = string.Empty;
+                }
 
                 #region Roundabout sensitivity parameter output
                 // Starts empty so that a message left from an earlier build disappears when no

@@ -127,12 +127,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                 runRouCapacityModel.Text = site.ModelSetting.stringRouCapacityModel;
 
-                // The gap acceptance capacity line applies only to capacity model 0. It is not
-                // cleared in this branch, so text set by an earlier build can remain after the
-                // model changes.
+                // The gap acceptance capacity line applies only to capacity model 0. It is
+                // cleared for other models, so text set by an earlier build does not remain after
+                // the model changes.
                 if (site.ModelSetting.Rou_capacity_model == 0)
                 {
                     runGapAccCapacityModel.Text = string.Format("\r\n" + TryFindResource(@"reportGapAcceptanceCapacity"), TryFindResource(@"dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity) as string);
+                }
+                else
+                {
+                    runGapAccCapacityModel.Text = "";
                 }
 
                 string sensitivityAnalysisMessageStr = "";
