@@ -82,6 +82,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

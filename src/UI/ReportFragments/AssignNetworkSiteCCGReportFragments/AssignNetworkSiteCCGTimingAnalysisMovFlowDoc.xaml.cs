@@ -52,8 +52,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             _valueShortMinDStr = "MinD";
             _valueShortMinAStr = "MinA";
 
-            // Read once at construction. An options change rebuilds the content but does not
-            // re-read this format.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
         }
 
@@ -87,6 +85,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
         void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

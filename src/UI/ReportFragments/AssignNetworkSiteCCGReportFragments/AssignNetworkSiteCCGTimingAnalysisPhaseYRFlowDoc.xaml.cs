@@ -18,8 +18,6 @@ public partial class AssignNetworkSiteCCGTimingAnalysisPhaseYRFlowDoc : BaseNetw
 
     public AssignNetworkSiteCCGTimingAnalysisPhaseYRFlowDoc()
     {
-        // The number format is read once here, so every timing value in the table uses the same
-        // format.
         _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
         InitializeComponent();
     }
@@ -37,7 +35,11 @@ public partial class AssignNetworkSiteCCGTimingAnalysisPhaseYRFlowDoc : BaseNetw
             UserSettingsManager.Options_Signal_Timing_Output_Changed += UserSettingsManager_Options_Signal_Timing_Output_Changed;
     }
 
-    private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, System.EventArgs e) => CreateDocumentContent();
+    private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, System.EventArgs e)
+    {
+        _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
+        CreateDocumentContent();
+    }
 
     private void UserSettingsManager_StandardReportFragmentSettingsChanged(object sender, System.EventArgs e) => CreateDocumentContent();
 

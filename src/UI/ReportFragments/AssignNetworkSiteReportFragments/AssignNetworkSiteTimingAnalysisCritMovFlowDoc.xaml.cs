@@ -85,6 +85,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 		private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
 		{
+			_formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 			CreateDocumentContent();
 		}
 

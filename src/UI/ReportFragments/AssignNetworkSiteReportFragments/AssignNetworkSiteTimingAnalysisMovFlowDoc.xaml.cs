@@ -107,6 +107,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// </summary>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, System.EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -31,8 +31,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         {
             _valueTrueStr = "Y";
             _valueFalseStr = "-";
-            // The number format is read once here, so every rebuild of this instance uses the
-            // value found at construction.
+            // The number format is read here and read again when the signal timing output
+            // options change.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
             InitializeComponent();
@@ -95,6 +95,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// </summary>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -14,8 +14,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
         public AssignNetworkSiteTimingAnalysisPhaseYRFlowDoc()
 		{
-			// The number format is read once here, so every cell in one build uses the same
-			// format; a later change to the setting takes effect on the next rebuild.
 			_formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 			InitializeComponent();
 		}
@@ -48,6 +46,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 		void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
 		{
+			_formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 			CreateDocumentContent();
 		}
         protected override void CreateDocumentContent()

@@ -27,7 +27,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         private string _valueShortMinAStr = "MinA";
 
         /// <summary>
-        /// The number format for timing values is read once, when the document is created.
+        /// The number format for timing values is read when the document is created and again
+        /// when the option changes.
         /// </summary>
         private string _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
@@ -72,6 +73,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -52,8 +52,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             _valueShortMinAStr = "MinA";
             _valueSlipStr = "";
 
-            // The timing number format is read once, at construction. Later format changes reach
-            // the table only through code that reads the setting again.
             _formatTimingResults = UI.Classes.UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             // "F2" shows two decimals, for example 0.956 becomes "0.96".
             _formatPracticalDegSat = "F2";
@@ -108,6 +106,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         /// <param name="e">The EventArgs that were passed with the event </param>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UI.Classes.UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -37,7 +37,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             _valueShortMinVStr = "MinV";        // Minimum Green to first detected vehicle arrival time (V)
             _valueShortMinDStr = "MinD";        // Minimum Green (Dynamic)
             _valueShortMinAStr = "MinA";        // Minimum Green (Added)
-            // The number format is read once here, when the document is constructed.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
             InitializeComponent();
@@ -125,6 +124,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -23,9 +23,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         public NetworkSiteCCGTimingAnalysisPhaseYRFlowDoc()
        {
-           // The number format is read once here, so a format change reaches this table only when
-           // the document is created again. The settings-changed handler only rebuilds the rows
-           // with this stored format.
            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
            InitializeComponent();
@@ -63,6 +60,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

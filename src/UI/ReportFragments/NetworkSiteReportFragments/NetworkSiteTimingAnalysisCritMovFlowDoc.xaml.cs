@@ -30,8 +30,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         private string _valueShortMinAStr = "MinA";
 
         /// <summary>
-        /// The number format is read once when the document is created. If the option changes
-        /// later, cells keep the old format until a new instance is made.
+        /// The number format is read when the document is created and again when the option
+        /// changes.
         /// </summary>
         private string _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
@@ -104,6 +104,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             // Update the report using new options:
             CreateDocumentContent();
         }

@@ -132,6 +132,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 		/// <param name="e"></param>
 		private void UserSettingsManager_Options_Signal_Timing_Output_Changed(Object sender, EventArgs e) 
 		{
+			_formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 			CreateDocumentContent();
 		}
 

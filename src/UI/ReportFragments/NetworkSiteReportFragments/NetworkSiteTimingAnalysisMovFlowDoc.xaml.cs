@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         private readonly String _valueShortMinAStr;
 
         private String _valueSlipStr;
-        private readonly String _formatTimingResults;
+        private String _formatTimingResults;
         private bool _showTORfootnote;
 
         public NetworkSiteTimingAnalysisMovFlowDoc()
@@ -104,6 +104,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

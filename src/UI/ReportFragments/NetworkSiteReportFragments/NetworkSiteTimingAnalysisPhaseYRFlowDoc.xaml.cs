@@ -16,8 +16,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         public NetworkSiteTimingAnalysisPhaseYRFlowDoc()
         {
-            // The number format is read once at construction, so rebuilding after a settings
-            // change still uses this saved format.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
 
             InitializeComponent();
@@ -63,6 +61,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 

@@ -58,7 +58,6 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // This stays empty until CreateDocumentContent picks "Bypass" or "Slip" from the site
             // model.
             _valueSlipStr = "";
-            // This is read only once, at construction, and nothing here reassigns it.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             _formatPracticalDegSat = "F2";
 
@@ -115,6 +114,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         // Regenerates the report if settings it's dependent on are changed in the UI
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             // This calls GenerateOrUpdateReport directly, so the footnotes and slip label keep the
             // values from the last CreateDocumentContent.
             GenerateOrUpdateReport();

@@ -108,6 +108,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         /// <param name="e"></param>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             // Unlike CreateDocumentContent, this path leaves the footnote dictionary, slip text
             // and TOR flag at their existing values.
             GenerateOrUpdateReport();
