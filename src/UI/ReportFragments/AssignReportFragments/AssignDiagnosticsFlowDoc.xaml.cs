@@ -85,6 +85,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             {
                 sectionAssignDiagnostics.Blocks.Add(paragraphAssignDiagnostics);
                 sectionAssignDiagnostics.Blocks.Add(tableAssignDiagnostics);
+                rowgroupAssignDiagnostics.Rows.Clear();
 
                 //   - Scheme parameters
                 Paragraph assignDiagnosticsMethodParagraph = new Paragraph();
