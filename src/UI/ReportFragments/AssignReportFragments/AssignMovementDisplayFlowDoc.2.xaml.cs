@@ -255,6 +255,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 // in a document. This can move a table placed by an earlier branch.
                 if (((FlowDocument)((Section)FindName( "sectionLegendFootnotes" )).Parent) != null)
                 {
+                    if (((FlowDocument)((Section)FindName( "sectionLegendFootnotes" )).Parent).Blocks.Contains( SignalCoordinationReference ))
+                    {
+                        ((FlowDocument)((Section)FindName( "sectionLegendFootnotes" )).Parent).Blocks.Remove( SignalCoordinationReference );
+                    }
                     ((FlowDocument)((Section)FindName("sectionLegendFootnotes" )).Parent).Blocks.InsertAfter(
                         sectionLegendFootnotes,
                         SignalCoordinationReference);
@@ -335,6 +339,22 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             // which case the fragments will already be in the tree]
             if (UserRepTemplateReportFragment == null)
             {
+                // The container of the previous diagram is taken out before the new one is added.
+                var previousContainer = insertedDisplayContainer;
+                if (previousContainer != null)
+                {
+                    var previousDocument = previousContainer.Parent as FlowDocument;
+                    var previousSection = previousContainer.Parent as Section;
+                    if (previousDocument != null)
+                    {
+                        previousDocument.Blocks.Remove( previousContainer );
+                    }
+                    else if (previousSection != null)
+                    {
+                        previousSection.Blocks.Remove( previousContainer );
+                    }
+                }
+
                 // When sectionContainer sits in a document, the diagram is inserted as a sibling
                 // after it rather than nested inside it.
                 if (((Section)FindName("sectionContainer")).Parent != null)
@@ -345,6 +365,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 {
                     sectionContainer.Blocks.Add( displayContainer );
                 }
+                insertedDisplayContainer = displayContainer;
 
                 // This chained assignment sets IsEnabled to true and then ORs true into IsVisible,
                 // so both always end up true.

@@ -16,6 +16,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 
         private Style _styleBlockRowHeader;
         private NetworkDisplay display;
+        // The container holding the diagram in the page, taken out when the diagram is rebuilt.
+        private System.Windows.Documents.BlockUIContainer insertedDisplayContainer;
 
     #endregion
 
