@@ -169,6 +169,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 			// Rows are rebuilt into one new group that is attached only at the end, so an
 			// exception leaves the table without rows.
 			table.RowGroups.Clear();
+			table.Columns.Clear();
 			TableRowGroup rows = new TableRowGroup();
 
 			Classes.MCClassAndSitesToNameConverter converter = new Classes.MCClassAndSitesToNameConverter();
@@ -238,6 +239,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 						GridLength colWidthFirst = new GridLength(150);
 						GridLength colWidthValue = new GridLength(60);
 
+						table.Columns.Clear();
 						table.Columns.Add(new TableColumn() { Width = colWidthFirst });
 
 						for (int i = 0; i < ZoneCol - 2; i++)
