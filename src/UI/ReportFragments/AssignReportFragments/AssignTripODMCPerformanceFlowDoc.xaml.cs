@@ -400,7 +400,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                     }
                                     else
                                     {
-                                        if (odpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
+                                        if (odrpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
                                         else tr2.Cells.Add(createValueCell(odrpm.Travel_speed.ToString("F2"), enumSITableCellSuperscript.None));
                                     }
                                     break;
@@ -413,7 +413,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                     }
                                     else
                                     {
-                                        if (odpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
+                                        if (odrpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
                                         else tr2.Cells.Add(createValueCell(odrpm.Travel_distance_average.ToString("F1"), enumSITableCellSuperscript.None));
                                     }
                                     break;
@@ -426,7 +426,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                     }
                                     else
                                     {
-                                        if (odpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
+                                        if (odrpm.Flow <= 0) tr2.Cells.Add(createValueCell("-", enumSITableCellSuperscript.None));
                                         else tr2.Cells.Add(createValueCell(odrpm.Travel_time_average.ToString("F1"), enumSITableCellSuperscript.None));
                                     }
                                     break;
@@ -551,7 +551,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                         if (odrpm.Flow <= 0) tr2.Cells.Add(createValueCell("0", enumSITableCellSuperscript.None));
                                         else
                                         {
-                                            float x = odpm.Flow > 0 ? odrpm.Flow * 100 / odpm.Flow : 0;
+                                            float x = odpm != null && odpm.Flow > 0 ? odrpm.Flow * 100 / odpm.Flow : 0;
                                             addPercentageCell(tr2, x, ref L_2, fnDict);
                                         }
                                     }
@@ -572,7 +572,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                         if (odrpm.Flow <= 0) tr2.Cells.Add(createValueCell("0", enumSITableCellSuperscript.None));
                                         else
                                         {
-                                            float x = odpm.Flow_assigned > 0 ? odrpm.Flow_assigned * 100 / odpm.Flow_assigned : 0;
+                                            float x = odpm != null && odpm.Flow_assigned > 0 ? odrpm.Flow_assigned * 100 / odpm.Flow_assigned : 0;
                                             addPercentageCell(tr2, x, ref L_0, fnDict);
                                         }
                                     }
@@ -595,7 +595,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                                         if (odrpm.Flow_fixed <= 0) tr2.Cells.Add(createValueCell("0", enumSITableCellSuperscript.None));
                                         else
                                         {
-                                            float x = odpm.Flow_fixed > 0 ? odrpm.Flow_fixed * 100 / odpm.Flow_fixed : 0;
+                                            float x = odpm != null && odpm.Flow_fixed > 0 ? odrpm.Flow_fixed * 100 / odpm.Flow_fixed : 0;
                                             addPercentageCell(tr2, x, ref L_1, fnDict);
                                         }
                                     }
