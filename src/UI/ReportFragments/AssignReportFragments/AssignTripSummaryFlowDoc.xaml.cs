@@ -276,7 +276,10 @@ public partial class AssignTripSummaryFlowDoc : BaseNetworkOutputFlowDocument
                 OutputAssignOD od = AssignScheme.OutputAssignScheme.OutputAssignODs.FirstOrDefault(z => (z.OriginSchemeZone.Zone == zoneOD.OriginZone &&
                                                                                                       z.DestinationSchemeZone.Zone == zoneOD.DestinationZone));
 
-                outputODs.Add(od);
+                if (od != null)
+                {
+                    outputODs.Add(od);
+                }
             }
         }
         else
