@@ -75,12 +75,12 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             set { SetValue(MCClassProperty, value); }
         }
         /// <summary>
-        /// The table is rebuilt only when the sort field moves between two non-zero values. Changes
-        /// to or from 0 do not trigger a rebuild from this handler.
+        /// The table is rebuilt only when the sort field moves between two non-negative values.
+        /// Changes to or from 0, the Route column, also trigger a rebuild from this handler.
         /// </summary>
         protected override void SortFieldPropertyChanged(DependencyPropertyChangedEventArgs args)
         {
-            if ((int)args.OldValue > 0 && (int)args.NewValue > 0)
+            if ((int)args.OldValue >= 0 && (int)args.NewValue >= 0)
                 CreateDocumentContent();
         }
 
