@@ -425,8 +425,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             Output_network_person person = Output.Output_network_persons.FirstOrDefault();
 
             // The person block mirrors the pedestrian block: two cells per row and blank fuel and
-            // emission cells. It depends only on the interface option.
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            // emission cells. It needs the person output and the interface option.
+            if (person != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowAnnualDemandFlowsTotal.Cells.Add(createValueCell((person.DemandFlowTotal * hourFactor).ToString("N0"), enumSITableCellSuperscript.Superscript));

@@ -410,7 +410,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                 }
             }
 
-            if (AlroVex.SI.UI.Classes.UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (per != null && AlroVex.SI.UI.Classes.UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowAnnualDemandFlowsTotal.Cells.Add(createValueCell(((per.DemandFlowTotal * hrYr).ToString("N0")), enumSITableCellSuperscript.Superscript));

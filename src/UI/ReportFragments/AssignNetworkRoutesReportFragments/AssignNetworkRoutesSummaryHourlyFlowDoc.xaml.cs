@@ -810,9 +810,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
 
             Output_network_person personOutput = MultiRoutesOutput.Output_network_persons.FirstOrDefault();
 
-            // Unlike pedestrians, the person column depends only on the user option. It reads the
-            // first person output record.
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            // Unlike pedestrians, the person column depends on no site condition, only on the
+            // user option and the first person output record.
+            if (personOutput != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowNetworkLOS.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));

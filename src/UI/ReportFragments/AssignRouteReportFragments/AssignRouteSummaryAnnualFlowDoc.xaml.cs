@@ -422,7 +422,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
             }
 
             // Persons
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (Output_network_person != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string, 2));
                 rowAnnualDemandFlowsTotal.Cells.Add(createValueCell((Output_network_person.DemandFlowTotal * fHoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));

@@ -790,8 +790,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 
             #region Persons
 
-            // The person columns depend only on the user option.
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            // The person columns need both person output and the user option.
+            if (outputILPers != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowTableHeader.Cells.Add(createTableHeaderCell(this.TryFindResource("reportNetworkSummaryPersons") as string));
 

@@ -360,7 +360,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             //
             var outputNetworkPerson = Output.Output_network_persons.FirstOrDefault();
 
-            if(UserSettingsManager.Options_Interface.IsPersonOutput)
+            if(outputNetworkPerson != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 // TableHeader
                 rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));

@@ -695,11 +695,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             #region Persons
 
-            // Unlike pedestrians, the person columns depend only on the user's person output
-            // option.
+            // Unlike pedestrians, the person columns need only person output and the user's
+            // person output option.
             Output_network_person outputNwPers = Output.Output_network_persons.FirstOrDefault();
 
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (outputNwPers != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowNetworkLOS.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));

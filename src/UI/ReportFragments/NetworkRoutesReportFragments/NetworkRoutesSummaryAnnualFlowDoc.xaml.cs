@@ -429,8 +429,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 #endregion
 
                 #region Person output
-                // Person columns depend only on the user option, not on any site condition.
-                if (UserSettingsManager.Options_Interface.IsPersonOutput)
+                // Person columns need person output and the user option, not any site condition.
+                if (OutputNetPers != null && UserSettingsManager.Options_Interface.IsPersonOutput)
                 {
                     rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
 

@@ -767,10 +767,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 colIdx += 2;
             }
 
-            // Read without a null check when person output is on.
+            // The person column needs both person output and the user option.
             Output_network_person outputNwPers = MultiRoutesOutput.Output_network_persons.FirstOrDefault();
 
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (outputNwPers != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowNetworkLOS.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));                      rowNetworkLOS.Cells.Add(createUnitCell(""));

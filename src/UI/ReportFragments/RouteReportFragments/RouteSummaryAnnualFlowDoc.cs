@@ -400,7 +400,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             }
 
             // persons
-            if (Classes.UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (nwperson_output != null && Classes.UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowAnnualTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowAnnualDemandFlowsTotal.Cells.Add(createValueCell((nwperson_output.DemandFlowTotal * convFactor).ToString("N0"), enumSITableCellSuperscript.Superscript));

@@ -818,7 +818,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             }
 
             // Persons
-            if (UserSettingsManager.Options_Interface.IsPersonOutput)
+            if (personNetwork != null && UserSettingsManager.Options_Interface.IsPersonOutput)
             {
                 rowTableHeader.Cells.Add(createTableHeaderCell(TryFindResource("reportNetworkSummaryPersons") as string));
                 rowNetworkLOS.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
