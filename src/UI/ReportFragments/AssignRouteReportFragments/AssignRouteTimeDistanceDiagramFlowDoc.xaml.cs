@@ -37,6 +37,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
         }
 
         private void OnMCClassChanged(DependencyPropertyChangedEventArgs e) {
+            if (tdDisplay != null) tdDisplay.MCClass = MCClass;
             CreateDocumentContent();
         }
 
