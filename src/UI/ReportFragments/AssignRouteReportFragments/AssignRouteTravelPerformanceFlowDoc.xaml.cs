@@ -120,8 +120,7 @@ public partial class AssignRouteTravelPerformanceFlowDoc : BaseRouteOutputFlowDo
 		#region no movement classes exist on the whole route
 
 		// No class appears on every path. Only the optional note is shown. The table, its
-		// footnotes and the all-classes note are removed, but only when all three are currently
-		// present.
+		// footnotes and the all-classes note are removed where present.
 		if (Route.MCClasses_ExistInAllPath.Count() == 0)
 		{
 			if (areFootnotesVisible())
@@ -149,14 +148,22 @@ public partial class AssignRouteTravelPerformanceFlowDoc : BaseRouteOutputFlowDo
 				document.Blocks.Remove(sectionNoteNoMCs);
 			}
 
-			if (document != null
-			    && document.Blocks.Contains(sectionHourlyMovTable)
-			    && document.Blocks.Contains(sectionHourlySpecialFootNote)
-			    && document.Blocks.Contains(sectionNoteAllMCs))
+			if (document != null)
 			{
-				document.Blocks.Remove(sectionHourlyMovTable);
-				document.Blocks.Remove(sectionHourlySpecialFootNote);
-				document.Blocks.Remove(sectionNoteAllMCs);
+				if (document.Blocks.Contains(sectionHourlyMovTable))
+				{
+					document.Blocks.Remove(sectionHourlyMovTable);
+				}
+
+				if (document.Blocks.Contains(sectionHourlySpecialFootNote))
+				{
+					document.Blocks.Remove(sectionHourlySpecialFootNote);
+				}
+
+				if (document.Blocks.Contains(sectionNoteAllMCs))
+				{
+					document.Blocks.Remove(sectionNoteAllMCs);
+				}
 			}
 
 			return;
@@ -172,22 +179,22 @@ public partial class AssignRouteTravelPerformanceFlowDoc : BaseRouteOutputFlowDo
 		{
 			// Same order rule: each insert is anchored to the section ensured just above it.
 			// Removing the notes afterwards leaves the table and footnotes where they were placed.
-			if (!document.Blocks.Contains(sectionNoteAllMCs))
+			if (document != null && !document.Blocks.Contains(sectionNoteAllMCs))
 			{
 				document.Blocks.InsertBefore(document.Blocks.FirstBlock, sectionNoteAllMCs);
 			}
 
-			if (!document.Blocks.Contains(sectionNoteNoMCs))
+			if (document != null && !document.Blocks.Contains(sectionNoteNoMCs))
 			{
 				document.Blocks.InsertAfter(sectionNoteAllMCs, sectionNoteNoMCs);
 			}
 
-			if (!document.Blocks.Contains(sectionHourlyMovTable))
+			if (document != null && !document.Blocks.Contains(sectionHourlyMovTable))
 			{
 				document.Blocks.InsertAfter(sectionNoteNoMCs, sectionHourlyMovTable);
 			}
 
-			if (!document.Blocks.Contains(sectionHourlySpecialFootNote))
+			if (document != null && !document.Blocks.Contains(sectionHourlySpecialFootNote))
 			{
 				document.Blocks.InsertAfter(sectionHourlyMovTable, sectionHourlySpecialFootNote);
 			}
@@ -508,7 +515,7 @@ public partial class AssignRouteTravelPerformanceFlowDoc : BaseRouteOutputFlowDo
 				else if (routeMovClasses.Any(m => m.DesiredSpeedMethod == 0 && routeSelectedMovementClasses.Contains(m.MC_class)))
 				{
 					paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-					rowTravelPerformanceDesiredSpeedMov.Cells.Add(createValueCell(routeMC.DesiredSpeed.ToString("F1"), "", false));
+					rowTravelPerformanceDesiredSpeedMov.Cells.Add(createValueCell(outputRouteMovVehMC.DesiredSpeed.ToString("F1"), "", false));
 				}
 				else if (routeMC.DesiredSpeedMethod == 1)
 				{

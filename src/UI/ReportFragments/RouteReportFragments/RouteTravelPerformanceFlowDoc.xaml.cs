@@ -152,18 +152,16 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             // depends on the section added just before it.
             if (Route.IncludedMCClasses.Count() != Route.MCClasses_ExistInAllPath.Count())
             {
-                // Unlike the other branches, doc is not null-checked here, so the document must
-                // already have been attached.
-                if (!doc.Blocks.Contains(sectionNoteAllMCs))
+                if (doc != null && !doc.Blocks.Contains(sectionNoteAllMCs))
                     doc.Blocks.InsertBefore(doc.Blocks.FirstBlock, sectionNoteAllMCs);
 
-                if (!doc.Blocks.Contains(sectionNoteNoMCs))
+                if (doc != null && !doc.Blocks.Contains(sectionNoteNoMCs))
                     doc.Blocks.InsertAfter(sectionNoteAllMCs, sectionNoteNoMCs);
 
-                if (!doc.Blocks.Contains(sectionHourlyMovTable))
+                if (doc != null && !doc.Blocks.Contains(sectionHourlyMovTable))
                     doc.Blocks.InsertAfter(sectionNoteNoMCs, sectionHourlyMovTable);
 
-                if (!doc.Blocks.Contains(sectionHourlySpecialFootNote))
+                if (doc != null && !doc.Blocks.Contains(sectionHourlySpecialFootNote))
                     doc.Blocks.InsertAfter(sectionHourlyMovTable, sectionHourlySpecialFootNote);
 
                 bool partialMCsFootnotesVisible = UserRepTemplateReportFragment != null
@@ -446,10 +444,11 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     rowTravelPerformanceTimeTotalMov.Cells.Add(createValueCell(outputRouteMovVehMC.TravelTimeAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
 
                     // The first branch uses the class's configured DesiredSpeed and footnote "5".
-                    // The second uses it with an empty superscript when another selected class
-                    // triggered the footnote. The third uses the simulated output value. If the
-                    // method is neither 0 nor 1 and no other selected class uses 0, no
-                    // desired-speed cell is added, and that row ends up shorter than the others.
+                    // The second uses the simulated output value with an empty superscript when
+                    // another selected class triggered the footnote. The third uses the simulated
+                    // output value. If the method is neither 0 nor 1 and no other selected class
+                    // uses 0, no desired-speed cell is added, and that row ends up shorter than
+                    // the others.
                     if (includedMCs_ExistInAllPath.FirstOrDefault(m => m.MC_class == mc).DesiredSpeedMethod == 0)
                     {
                         footnoteKey = "5";
@@ -460,7 +459,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     else if (includedMCs_ExistInAllPath.Any(m => m.DesiredSpeedMethod == 0 && routeSelectedMovementClasses.Contains(m.MC_class)))
                     {
                         paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                        rowTravelPerformanceDesiredSpeedMov.Cells.Add(createValueCell(includedMCs_ExistInAllPath.FirstOrDefault(m => m.MC_class == mc).DesiredSpeed.ToString("F1"), "", false));
+                        rowTravelPerformanceDesiredSpeedMov.Cells.Add(createValueCell(outputRouteMovVehMC.DesiredSpeed.ToString("F1"), "", false));
                     }
                     else if (includedMCs_ExistInAllPath.FirstOrDefault(m => m.MC_class == mc).DesiredSpeedMethod == 1)
                     {
