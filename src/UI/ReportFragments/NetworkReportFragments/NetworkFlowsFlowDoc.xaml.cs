@@ -252,7 +252,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             if (shiftLayout)
             {
-                var shiftedLayout = leg1BelowLeg2 ? layout2 : layout1;
+                var shiftedLayout = leg1BelowLeg2 ? layout1 : layout2;
                 var shiftedMargin = shiftedLayout.Margin;
                 if (legs1ToRightOf2)
                 {
