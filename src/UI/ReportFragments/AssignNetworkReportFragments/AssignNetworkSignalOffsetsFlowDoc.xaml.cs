@@ -155,6 +155,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
         private void PopulateMessageParagraph(Network network)
         {
             paragMessage.Inlines.Clear();
+            _refSiteNA = false;
             {
                 Run run = new Run(); run.FontWeight = FontWeights.Bold;
                 // OffsetDefinition 0 selects the phase-start wording; any other value selects the
@@ -171,8 +172,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
             {
                 // The reference-site NA check only runs for SignalOffsetOption 0, where offsets
-                // come from the first calculation route. The flag is only ever set true here,
-                // never reset, so once set it stays set for later rebuilds.
+                // come from the first calculation route. The flag is reset above, so each rebuild
+                // sets it afresh.
                 if (network.SignalOffsetOption == 0)
                 {
                     Route firstRoute = Network.SortedRoutesForOffsetsCalc.FirstOrDefault();

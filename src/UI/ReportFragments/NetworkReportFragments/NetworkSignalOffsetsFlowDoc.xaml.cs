@@ -125,6 +125,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
         private void PopulateMessageParagraph()
         {
             paragMessage.Inlines.Clear();
+            _refSiteNA = false;
 
             Run r1 = new Run()
             {
