@@ -155,12 +155,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
 			if (showFootnotes)
 			{
-				// The footnote table is re-inserted only when it still has a parent but is not in
+				// The footnote table is re-inserted only when it has no parent and is not in
 				// sectionHourlyTable. This keeps it from being added twice when the report is
 				// rebuilt.
-				if (tableHourlyTableFootNote.Parent != null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
+				if (tableHourlyTableFootNote.Parent == null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
 				{
-					sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+					sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
 				}
 			}
 			else
