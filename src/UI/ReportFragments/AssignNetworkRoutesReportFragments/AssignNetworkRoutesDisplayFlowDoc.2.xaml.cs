@@ -321,16 +321,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
             {
                 if (parentDoc != null && !parentDoc.Blocks.Contains(sectionConstantNotes))
                 {
-                    // The last fallback anchors on sectionDiagnosticNotes, which may not be in the
-                    // document at that point.
                     if (parentDoc.Blocks.Contains(SignalCoordinationReference))
                         parentDoc.Blocks.InsertAfter(FindName("SignalCoordinationReference") as Block, sectionConstantNotes);
                     else if (parentDoc.Blocks.Contains(sectionLegendFootnotes))
                         parentDoc.Blocks.InsertAfter(FindName("sectionLegendFootnotes") as Block, sectionConstantNotes);
                     else if (parentDoc.Blocks.Contains(sectionLegend))
                         parentDoc.Blocks.InsertAfter(FindName("sectionLegend") as Block, sectionConstantNotes);
-                    else
+                    else if (parentDoc.Blocks.Contains(sectionDiagnosticNotes))
                         parentDoc.Blocks.InsertAfter(FindName("sectionDiagnosticNotes") as Block, sectionConstantNotes);
+                    else
+                        parentDoc.Blocks.InsertAfter(FindName("sectionContainer") as Block, sectionConstantNotes);
                 }
 
                 // The foreground is reset each time, because display 51 sets it to the note brush

@@ -367,8 +367,10 @@ public partial class NetworkRoutesDisplayFlowDoc : BaseNetworkByRoutesOutputFlow
                     document.Blocks.InsertAfter(FindName("sectionLegendFootnotes") as Block, sectionConstantNotes);
                 else if (document.Blocks.Contains(sectionLegend))
                     document.Blocks.InsertAfter(FindName("sectionLegend") as Block, sectionConstantNotes);
-                else
+                else if (document.Blocks.Contains(sectionDiagnosticNotes))
                     document.Blocks.InsertAfter(FindName("sectionDiagnosticNotes") as Block, sectionConstantNotes);
+                else
+                    document.Blocks.InsertAfter(FindName("sectionContainer") as Block, sectionConstantNotes);
             }
 
             delayControlNote.Foreground = Brushes.Black;
