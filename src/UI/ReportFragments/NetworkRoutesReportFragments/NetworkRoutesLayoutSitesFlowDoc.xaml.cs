@@ -90,8 +90,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
             var routes = Network.Routes.Where(r => r.IsIncludedInMultiRoutesSummary);
             // The query is lazy: routes are filtered and sorted only when the loop below first
             // calls MoveNext. The ordering by Position spans all included routes, and Distinct
-            // applies within each route only, so a site in two routes is listed twice.
-            var sitesInRoutes = routes.SelectMany(r => r.SortedNwSites_Distinct).OrderBy(s => s.Site.Position).GetEnumerator();
+            // applies across them, so a site in two routes is listed once.
+            var sitesInRoutes = routes.SelectMany(r => r.SortedNwSites_Distinct).Distinct().OrderBy(s => s.Site.Position).GetEnumerator();
 
             #region ReportNetworkAppendixSiteIDs
 
