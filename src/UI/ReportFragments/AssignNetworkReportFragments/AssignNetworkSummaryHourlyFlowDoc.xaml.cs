@@ -504,7 +504,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments {
                             rowDesiredSpeed.Cells.Add(createValueCell(Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeed.ToString("F1"), footNote_desired_speed, false));
                         } else if (cfNetwork.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0 && selectedNetworkMovementClasses.Contains(m.MC_class))) {
                             paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                            rowDesiredSpeed.Cells.Add(createValueCell(Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeed.ToString("F1"), "", false));
+                            rowDesiredSpeed.Cells.Add(createValueCell(selectedMCOutputs.DesiredSpeed.ToString("F1"), "", false));
                         } else if (networkMC.DesiredSpeedMethod == 1) {
                             paragraphDesiredSpeed.Margin = new Thickness(0, 0, 0, 0);
                             rowDesiredSpeed.Cells.Add(createValueCell(selectedMCOutputs.DesiredSpeed.ToString("F1"), enumSITableCellSuperscript.Superscript));

@@ -612,7 +612,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
                     else if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0 && selectedRoutesMovementClasses.Contains(m.MC_class)))
                     {
                         paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                        rowDesiredSpeed.Cells.Add(createValueCell(networkMC.DesiredSpeed.ToString("F1"), "", false));
+                        rowDesiredSpeed.Cells.Add(createValueCell(mcVehicleOutput.DesiredSpeed.ToString("F1"), "", false));
                     }
                     else if (networkMC.DesiredSpeedMethod == 1)
                     {

@@ -637,7 +637,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
                     else if (includedRouteMCs.Any(m => m.DesiredSpeedMethod == 0 && routeSelectedMovementClasses.Contains(m.MC_class)))
                     {
                         paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                        rowDesiredSpeed.Cells.Add(createValueCell(routeMC.DesiredSpeed.ToString("F1"), "", false));
+                        rowDesiredSpeed.Cells.Add(createValueCell(outputVehMC.DesiredSpeed.ToString("F1"), "", false));
                     }
                     else if (routeMC.DesiredSpeedMethod == 1)
                     {

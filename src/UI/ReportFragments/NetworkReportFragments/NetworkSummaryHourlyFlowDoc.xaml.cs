@@ -511,9 +511,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                         rowTravelTimeTotal.Cells.Add(createValueCell(outputNwVehMC.TravelTimeTotal.ToString("F1"), enumSITableCellSuperscript.Superscript));
 
                         // Under method 0 the class's input desired speed is shown with footnote 5.
-                        // If another selected class uses method 0, this class's input value gets
-                        // an empty marker so the row stays aligned. Under method 1 the computed
-                        // output desired speed is shown.
+                        // If another selected class uses method 0, this class's computed output
+                        // value gets an empty marker so the row stays aligned. Under method 1 the
+                        // computed output desired speed is shown.
                         if (Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeedMethod == 0)
                         {
                             desiredSpeedFootnote = "5";
@@ -524,7 +524,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                         else if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0 && selectedNetworkMovementClasses.Contains(m.MC_class)))
                         {
                             paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                            rowDesiredSpeed.Cells.Add(createValueCell(Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeed.ToString("F1"), "", false));
+                            rowDesiredSpeed.Cells.Add(createValueCell(outputNwVehMC.DesiredSpeed.ToString("F1"), "", false));
                         }
                         else if (Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeedMethod == 1)
                         {

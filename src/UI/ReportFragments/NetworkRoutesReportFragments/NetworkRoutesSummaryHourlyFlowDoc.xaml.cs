@@ -627,7 +627,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                         else if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0 && selectedRoutesMovementClasses.Contains(m.MC_class)))
                         {
                             paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                            rowDesiredSpeed.Cells.Add(createValueCell(Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeed.ToString("F1"), "", false));
+                            rowDesiredSpeed.Cells.Add(createValueCell(multiRoutesOutput.DesiredSpeed.ToString("F1"), "", false));
                         }
                         else if (Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == mc).DesiredSpeedMethod == 1)
                         {

@@ -644,9 +644,9 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     rowTravelDistanceTotal.Cells.Add(createValueCell(outputNetworkVehicle_per_mc.TravelDistanceTotal.ToString("F1"), enumSITableCellSuperscript.Superscript));
                     rowTravelTimeTotal.Cells.Add(createValueCell(outputNetworkVehicle_per_mc.TravelTimeTotal.ToString("F1"), enumSITableCellSuperscript.Superscript));
 
-                    // The shown value depends on the branch. With method 0, or when any selected
-                    // route class uses method 0, the route class's own DesiredSpeed is shown. With
-                    // method 1 and no such class, the output's DesiredSpeed is shown.
+                    // The shown value depends on the branch. With method 0 the route class's own
+                    // DesiredSpeed is shown. Otherwise the output's DesiredSpeed is shown, with an
+                    // empty marker when another selected route class uses method 0.
                     // paragraphDesiredSpeed.Margin belongs to the whole row, so the last
                     // assignment decides the label's margin.
                     if (routeMC.DesiredSpeedMethod == 0)
@@ -660,7 +660,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     else if (routeMCs.Any(isSelectedFreeFlowRouteMC))
                     {
                         paragraphDesiredSpeed.Margin = new Thickness(0, 4, 0, 0);
-                        rowDesiredSpeed.Cells.Add(createValueCell(routeMC.DesiredSpeed.ToString("F1"), "", false));
+                        rowDesiredSpeed.Cells.Add(createValueCell(outputNetworkVehicle_per_mc.DesiredSpeed.ToString("F1"), "", false));
                     }
                     else if (routeMC.DesiredSpeedMethod == 1)
                     {
