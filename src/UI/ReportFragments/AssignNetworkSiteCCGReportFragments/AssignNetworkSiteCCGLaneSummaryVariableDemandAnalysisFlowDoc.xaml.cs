@@ -64,8 +64,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         }
 
         /// <summary>
-        /// Rebuilds the lane table from scratch. It does nothing when there is no scheme or no
-        /// network output, and in that case the existing rows stay as they were.
+        /// Rebuilds the lane table from scratch. It does nothing when there is no scheme, and
+        /// clears the rows when there is no network output.
         /// </summary>
         protected override void CreateDocumentContent()
         {
@@ -77,7 +77,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 return;
 
             if (AssignScheme.NetworkOutput == null)
+            {
+                tablerowgroupLaneOutput.Rows.Clear();
+                tablerowgroupFootnote.Rows.Clear();
                 return;
+            }
             else
                 footnoteList = new SortedDictionary<string, string>();
 

@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         /// <summary>
         /// Rebuilds the whole lane table from scratch each time it is called, so it is safe to call
         /// from any change handler. Nothing is built until both AssignScheme and SiteOutput are
-        /// set.
+        /// set; with a scheme and no site output, the rows of an earlier build are cleared.
         /// </summary>
         protected override void CreateDocumentContent()
         {
@@ -256,6 +256,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     PopulateFootnotes(tablerowgroupFootnote, footnoteDictionary);
                 }
                 #endregion
+            }
+            else if (AssignScheme != null)
+            {
+                tablerowgroupLaneOutput.Rows.Clear();
+                tablerowgroupFootnote.Rows.Clear();
             }
         }
     }

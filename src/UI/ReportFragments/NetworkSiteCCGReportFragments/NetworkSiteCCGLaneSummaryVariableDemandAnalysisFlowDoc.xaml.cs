@@ -76,10 +76,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         // Create document content ---------------------------------------------------------------
         protected override void CreateDocumentContent()
         {
-            // Builds nothing when the network has no output yet, so rows from the previous build
-            // stay on screen instead of being cleared.
+            // Builds nothing when the network has no output yet; rows from the previous build
+            // are cleared so they are not shown as current results.
             if (NetworkCCG.Network.NetworkOutput == null)
             {
+                tablerowgroupLaneOutput.Rows.Clear();
+                tablerowgroupFootnote.Rows.Clear();
                 return;
             }
 

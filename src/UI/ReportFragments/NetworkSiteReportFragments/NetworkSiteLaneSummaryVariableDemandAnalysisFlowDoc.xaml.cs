@@ -74,12 +74,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         protected override void CreateDocumentContent()
         {
-            // Nothing is built until the site has an output set; the lane table keeps whatever
-            // rows it already had in that case.
+            // Nothing is built until the site has an output set; rows from the previous build
+            // are cleared in that case.
             Outputset output = NetworkSite.SiteOutputset;
 
             if (output == null)
             {
+                tablerowgroupLaneOutput.Rows.Clear();
+                tablerowgroupFootnote.Rows.Clear();
                 return;
             }
 
