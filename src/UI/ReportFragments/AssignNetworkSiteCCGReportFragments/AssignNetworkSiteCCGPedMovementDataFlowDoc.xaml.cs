@@ -111,7 +111,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 }
 
                 // Remove Content if Movement_ped Data is unavailable
-                if (NetworkCCG.SortedNetworkSites.All(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && s.Site.HasZebraMovementPedsOnly))
+                if (!NetworkCCG.SortedNetworkSites.Any(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && !s.Site.HasZebraMovementPedsOnly))
                 {
                     Blocks.Remove(PedestrianMovementData);
                     Blocks.Remove(PedestrianMovementDataFootnote);

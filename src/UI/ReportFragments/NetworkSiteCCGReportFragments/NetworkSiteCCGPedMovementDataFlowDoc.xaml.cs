@@ -85,11 +85,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
 			#endregion
 
-			// Returning here drops the whole section only when every site is signalised with
-			// running pedestrian movements that are all zebra crossings; a single site that fails
-			// any of the three tests keeps the section. Blocks.Remove takes the sections out of
+			// Returning here drops the whole section when no site is signalised with running
+			// pedestrian movements that are not all zebra crossings; a single site that passes
+			// all three tests keeps the section. Blocks.Remove takes the sections out of
 			// this document, so a later rebuild has nothing to fill.
-			if (NetworkCCG.SortedNetworkSites.All(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && s.Site.HasZebraMovementPedsOnly))
+			if (!NetworkCCG.SortedNetworkSites.Any(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && !s.Site.HasZebraMovementPedsOnly))
 			{
 				Blocks.Remove(PedestrianMovementData);
 				Blocks.Remove(PedestrianMovementDataFootnote);
