@@ -170,6 +170,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                         for (int i = 0; i < lane.Green_periods; i++)
                         {
+                            strFootNumber = "";
                             oTR = new TableRow();
 
                             // The last green period row of a lane that is not the last lane of the leg is drawn with divider cells
@@ -219,9 +220,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                 {
                                     // Each lane must hold a green-period record numbered i + 1 for
                                     // every period from 1 to Green_periods, since the first match
-                                    // is used directly. Once footnote "5" is set it stays set for
-                                    // the lane's later green periods, because strFootNumber is
-                                    // reset only per lane.
+                                    // is used directly.
                                     if (lane.Output_lane_greenperiods.Where(g => g.Greenperiod == i + 1).FirstOrDefault().Depflow_gt_adjsatn == 1)
                                     {
                                         strFootNumber = "5";

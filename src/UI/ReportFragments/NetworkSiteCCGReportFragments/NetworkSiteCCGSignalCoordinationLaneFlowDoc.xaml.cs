@@ -159,6 +159,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             // rows, not even its lane-level values.
                             for (int i = 0; i < lane.Green_periods; i++)
                             {
+                                strSuchFnMarker = "";
 
                                 var trDetail = new TableRow();
 
