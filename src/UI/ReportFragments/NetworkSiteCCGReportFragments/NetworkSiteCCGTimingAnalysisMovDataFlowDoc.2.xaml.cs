@@ -200,10 +200,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 diagonalHeaderRow.Cells.Add(diagonalHeaderCell);
                 tablerowgroupMovTimingInfo.Rows.Add(diagonalHeaderRow);
 
-                // Diagonal crossings are not grouped by leg and never get dividers. Every
-                // green-period entry is iterated here, not only green 1, so a crossing with
-                // several periods restarts a chain from each entry.
-                foreach (Output_movement_ped_gp mov_ped_gp_1stgreen in diagonalPedGps)
+                // Diagonal crossings are not grouped by leg and never get dividers. Only
+                // green-1 entries start a chain; later periods are looked up from each one.
+                foreach (Output_movement_ped_gp mov_ped_gp_1stgreen in diagonalPedGps.Where(o => o.Greenperiod == 1))
                 {
                     int greenPeriod = 1;
                     Output_movement_ped_gp mov_ped_gp_subsequentgreen = null;
