@@ -28,7 +28,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         public NetworkSiteCCGTimingAnalysisPhaseInfoFlowDoc() : base()
         {
             InitializeComponent();
-            // The number format is read once at construction and used for every timing value;
+            // The number format is read at construction and again when the timing output setting
+            // changes, and used for every timing value;
             // frequency uses a fixed one-decimal format instead.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
         }
@@ -63,6 +64,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 
