@@ -21,9 +21,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         }
 
         /// <summary>
-        /// Footnote keys stay in this field across every rebuild of the document, because nothing
-        /// here removes them. addFootnote only adds a key that is not already present, so once M1
-        /// or M2 has been added it stays listed.
+        /// Footnote keys of the current build. The field is cleared at the start of each rebuild,
+        /// and addFootnote only adds a key that is not already present.
         /// </summary>
         SortedDictionary<string, string> fnDict = new SortedDictionary<string, string>();
 
@@ -61,6 +60,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
         protected override void CreateDocumentContent()
         {
             bool hasAnyContinuousLanes = false;
+            fnDict.Clear();
+            tablerowgroupContinuousLanePerformance.Rows.Clear();
 
             if (AssignScheme != null && AssignScheme.NetworkOutput != null)
             {

@@ -88,6 +88,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         protected override void CreateDocumentContent()
         {
             bool anyContinuousLanes = false;
+            fnDict.Clear();
+            tablerowgroupContinuousLanePerformance.Rows.Clear();
 
             if ((NetworkCCG.Network.NetworkOutput != null))
             {
@@ -306,7 +308,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         private void addFootnote(SortedDictionary<string, string> fnDict, string key)
         {
             // Existing keys are skipped because Add would throw on a duplicate key. The dictionary
-            // lives across rebuilds, so this method is reached again for keys already present.
+            // is cleared at the start of each build, so this only guards repeated adds within one.
             if (fnDict.ContainsKey(key))
                 return;
             // The key "M1" looks up resource "reportQueueAnalysisFootnote_M1". SortedDictionary
