@@ -170,12 +170,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 case 0:
                     // A coordinated network with a network-wide cycle time option of 1 takes the
                     // network title. In every other case the title depends on the first site's
-                    // output sequence, so outputSequence must not be null here.
+                    // output sequence, and stays empty when there is none.
                     if (NetworkCCG != null && NetworkCCG.IsEffectiveCoordinated && networkOutput.Cycle_time_option == 1)
                     {
                         title_row = this.TryFindResource("reportVariableRunTitleNetworkOptimumCycleTime") as string;
                     }
-                    else if (NetworkCCG != null)
+                    else if (NetworkCCG != null && outputSequence != null)
                     {
                         if (outputSequence.Cycle_time_option == 1)
                         {
