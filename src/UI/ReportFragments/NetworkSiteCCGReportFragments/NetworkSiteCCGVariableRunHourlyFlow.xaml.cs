@@ -77,11 +77,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // cycle time option is 1.
                     if (NetworkCCG != null && NetworkCCG.IsEffectiveCoordinated && nsOutput.Cycle_time_option == 1)
                         variableTitle = TryFindResource("reportVariableRunTitleNetworkOptimumCycleTime") as string;
-                    else if (NetworkCCG != null)
+                    else if (NetworkCCG != null && tmpSeq != null)
                     {
-                        // Reads tmpSeq without a null test, unlike the other tmpSeq checks. This
-                        // branch relies on the first site having a current output sequence. A
-                        // Cycle_time_option other than 0, 1 or 4 leaves the title empty.
+                        // Reads tmpSeq only when the first site has a current output sequence. A
+                        // missing sequence, or a Cycle_time_option other than 0, 1 or 4, leaves
+                        // the title empty.
                         if (tmpSeq.Cycle_time_option == 1)
                             variableTitle = TryFindResource("reportVariableRunTitleCCGOptimumCycleTime") as string;
                         else if (tmpSeq.Cycle_time_option == 4)
@@ -141,12 +141,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // test is repeated at the end of the method and must stay identical.
             if (UserRepTemplateReportFragment != null ? templateFootnotesVisible : showFootnotes)
             {
-                // Puts the footnote table back straight after the hourly table section. This only
-                // happens when it has a parent and is not already one of the section's blocks, so
+                // Puts the footnote table back at the end of the hourly table section. This only
+                // happens when it has no parent and is not already one of the section's blocks, so
                 // showing it twice never inserts it twice.
-                if (tableHourlyTableFootNote.Parent != null &&
+                if (tableHourlyTableFootNote.Parent == null &&
                     !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
-                    sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+                    sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
             }
             else
             {
