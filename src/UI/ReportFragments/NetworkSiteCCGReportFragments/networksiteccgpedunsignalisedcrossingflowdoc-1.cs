@@ -125,6 +125,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         {
             // Without network output, both the data section and the footnote section are taken out
             // of the document, and no rows are built.
+            if (this.NetworkCCG is null)
+            {
+                return;
+            }
+
             if (this.NetworkCCG.Network.NetworkOutput is null)
             {
                 this.Blocks.Remove(this.PedestrianMovementData);
