@@ -295,6 +295,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         rowAnnualNOx.Cells.Add(createValueCell(notApplic));
                     }
 
+                    rowAnnualFooter.Cells.Add(createValueCell(""));
+
                     currentColVehicles++;
                 }
             }

@@ -306,12 +306,11 @@ public partial class NetworkSiteIntersectionSummaryAnnualFlowDoc : BaseNetworkSi
                 var aimsunVMC = outSiteVeh.CurrentVersionOutputSiteVehicleMCs.FirstOrDefault(m => m.MC_class == mc);
 
                 // A class with no output record, or with both demand and arrival flow equal to
-                // zero, gets "0" for demand and "-" for the other measures. The arrival and footer
-                // rows get no cell on this path, so those rows end up one cell shorter than the
-                // others for each such class.
+                // zero, gets "0" for demand and arrival and "-" for the other measures.
                 if (aimsunVMC is null || (aimsunVMC.Flow_total == 0.0f && aimsunVMC.Flow_total_capconstr == 0.0f))
                 {
                     rowAnnualDemandFlowsTotal.Cells.Add(createValueCell("0", enumSITableCellSuperscript.Superscript));
+                    rowAnnualArrivalFlowsTotal.Cells.Add(createValueCell("0", enumSITableCellSuperscript.Superscript));
                     rowAnnualDelay.Cells.Add(createValueCell(versionString, enumSITableCellSuperscript.Superscript));
                     rowAnnualEffectiveStops.Cells.Add(createValueCell(versionString, enumSITableCellSuperscript.Superscript));
                     rowAnnualTravelDistance.Cells.Add(createValueCell(versionString, enumSITableCellSuperscript.Superscript));
@@ -376,6 +375,8 @@ public partial class NetworkSiteIntersectionSummaryAnnualFlowDoc : BaseNetworkSi
                     flowValue = aimsunVMC.Nox_total * hoursPerYear;
                     rowAnnualNOx.Cells.Add(createValueCell(flowValue.ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }
+
+                rowAnnualFooter.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
 
                 // Each MC column adds exactly one column because the unit column for vehicles is
                 // shared. Pedestrians and persons each add two, one for the value and one for its

@@ -250,6 +250,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         rowAnnualNOx.Cells.Add(createValueCell(naText, enumSITableCellSuperscript.Superscript));
                     }
 
+                    rowAnnualFooter.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
+
                     numberColumnsForResults++;
                 }
             }
