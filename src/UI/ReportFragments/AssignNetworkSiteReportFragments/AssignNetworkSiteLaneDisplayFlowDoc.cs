@@ -803,6 +803,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     MovementDisplayHelper.CreateSignalCoordRefTable(this, tableLOSSignalCoord);
                 }
             }
+            else
+            {
+                document = (FlowDocument)sectionDisplay.Parent;
+
+                if (document != null && document.Blocks.Contains(sectionLOSSignal))
+                {
+                    document.Blocks.Remove(sectionLOSSignal);
+                }
+            }
 
             // Special notes
 

@@ -557,6 +557,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 tableLOS.RowGroups.Clear();
                 MovementDisplayHelper.CreateSignalCoordRefTable(this, tableLOSSignalCoord);
             }
+            else
+            {
+                if (sectionDisplay.Parent != null && ((FlowDocument)sectionDisplay.Parent).Blocks.Contains(sectionLOSSignal))
+                    ((FlowDocument)sectionDisplay.Parent).Blocks.Remove(sectionLOSSignal);
+            }
 
             // -------------------------
 
