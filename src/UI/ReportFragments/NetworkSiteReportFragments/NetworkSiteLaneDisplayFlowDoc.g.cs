@@ -9,6 +9,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
     public partial class NetworkSiteLaneDisplayFlowDoc : global::AlroVex.SI.UI.Controls.BaseNetworkSiteOutputFlowDocument, global::System.Windows.Markup.IComponentConnector {
 
         static NetworkSiteLaneDisplayFlowDoc() {
+            if (MovementDisplayInfoProperty == null)
             MovementDisplayInfoProperty =
                     global::System.Windows.DependencyProperty.Register(
                             "MovementDisplayInfo",
