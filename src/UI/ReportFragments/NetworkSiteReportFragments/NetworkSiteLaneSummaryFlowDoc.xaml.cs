@@ -103,8 +103,11 @@ public partial class NetworkSiteLaneSummaryFlowDoc : BaseNetworkSiteOutputFlowDo
     /// </summary>
     private void ReportIDPropertyChanged(DependencyPropertyChangedEventArgs e)
     {
-        // Render the report
-        CreateDocumentContent();
+        // Render the report once a network and network site are set
+        if (Network != null && NetworkSite != null)
+        {
+            CreateDocumentContent();
+        }
     }
 
     #endregion
