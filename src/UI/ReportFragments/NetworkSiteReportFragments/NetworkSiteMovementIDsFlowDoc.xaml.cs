@@ -75,14 +75,15 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         );
 
         /// <summary>
-        /// Removes the handler from the old value when it is a Site. It then subscribes to the new
+        /// Removes the handler from the Site of the old network site. It then subscribes to the new
         /// Site and builds content, but only when both NetworkSite and its Site are set.
         /// </summary>
         protected override void NetworkSitePropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             base.NetworkSitePropertyChanged(args);
 
-            Site oldSite = args.OldValue as Site;
+            var oldNetworkSite = args.OldValue as NetworkSite;
+            Site oldSite = oldNetworkSite != null ? oldNetworkSite.Site : null;
             if (oldSite != null)
                 oldSite.ChangesSubmitted -= Site_ChangesSubmitted;
 
