@@ -59,6 +59,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 NetworkSite.Site.IsRoundabout &&
                 SiteOutput.Output_legs.Any(ol => ol.Leg.MovementPedStage1.Exists))
             {
+                tablerowgroupPeds.Rows.Clear();
 
                 foreach (Output_leg outputleg in SiteOutput.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
                 {
