@@ -53,6 +53,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
       if (SiteOutput is not null && NetworkSite.Site.HasRunningMovementPeds && NetworkSite.Site.IsRoundabout && SiteOutput.Output_legs.Any(ol => ol.Leg.MovementPedStage2.Exists))
       {
         // Content
+        tablerowgroupPeds.Rows.Clear();
         foreach (var outputleg in SiteOutput.SortedOutput_Legs_User_Settings(UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
         {
           // A leg needs a second pedestrian stage, at least one pedestrian movement and at least
@@ -80,17 +81,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             #region Ped info
 
-            // Takes the first stage-1 pedestrian movement that either starts on this leg or is a
-            // staged crossing, so a staged crossing on another leg can match before this leg's own
-            // movement.
+            // Takes the first stage-1 staged-crossing pedestrian movement that starts on this leg.
             var ped = SiteOutput.Site.SortedMovementPeds.FirstOrDefault(o =>
-                   ((o.OriginLeg == outputleg.Leg) || o.IsStagedCrossing) && o.Stage_no == 1);
+                   ((o.OriginLeg == outputleg.Leg) && o.IsStagedCrossing) && o.Stage_no == 1);
 
             // Output movement is matched by the same rule as the model movement above, so both
-            // cells in a row describe the same stage-1 crossing only while both sorted lists keep
-            // the same order.
+            // cells in a row describe this leg's stage-1 crossing.
             var ped_out = SiteOutput.CurrentVersionOutputMovementPeds.FirstOrDefault(o =>
-                   ((o.Movement_ped.OriginLeg == outputleg.Leg) || o.Movement_ped.IsStagedCrossing) && o.Movement_ped.Stage_no == 1);
+                   ((o.Movement_ped.OriginLeg == outputleg.Leg) && o.Movement_ped.IsStagedCrossing) && o.Movement_ped.Stage_no == 1);
 
             var rowPedFlowValues = new TableRow();
 
