@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             base.NetworkSitePropertyChanged(args);
             // Unsubscribe from the previous site first, or the old site would keep this document
             // alive and keep triggering rebuilds.
-            if (args.OldValue is Site site)
+            if ((args.OldValue as NetworkSite)?.Site is Site site)
             {
                 site.ChangesSubmitted -= Site_ChangesSubmitted;
             }
@@ -250,9 +250,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 var rectangle = border as UIElement;
                 double x = 0;
                 double y = 0;
-                // Arrange is given the viewbox's desired size, not the border's fixed 211 by 221;
-                // the border's own Width and Height still set the copy size below.
-                rectangle.Arrange(new Rect(x, y, viewbox.DesiredSize.Width, viewbox.DesiredSize.Height));
+                // Arrange is given the border's fixed 211 by 221, the same size the copy uses
+                // below.
+                rectangle.Arrange(new Rect(x, y, border.Width, border.Height));
                 border.UpdateLayout();
                 var bruic = new BitmappableInlineUIContainer(border)
                 {
