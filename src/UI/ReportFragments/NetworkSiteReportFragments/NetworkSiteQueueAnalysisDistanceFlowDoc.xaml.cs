@@ -286,13 +286,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     // cycle-average block above already added both of its cells. Each lane row
                     // must end up with exactly sixteen cells, one per column in the table header,
                     // or the later columns shift left.
-                    if (o2.Deg_satn > 1 && o2.Queue_dist_cycav_percentile > o2.Queue_dist_maxback_percentile)
+                    if (!o2.IsQueueFromDownstream && o2.Deg_satn > 1 && o2.Queue_dist_cycav_percentile > o2.Queue_dist_maxback_percentile)
                     {
                         footnoteKey = "1";
                         addFootnote(fnDict, footnoteKey);
                         oRow.Cells.Add(createValueCellWithSuperScript("-", footnoteKey, TextAlignment.Center, false));
                     }
-                    else if (o2.Excess_queue_from_downstream_merge_mean > 0)
+                    else if (!o2.IsQueueFromDownstream && o2.Excess_queue_from_downstream_merge_mean > 0)
                     {
                         footnoteKey = "2";
                         addFootnote(fnDict, footnoteKey);
@@ -314,7 +314,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         else
                         {
                             oRow.Cells.Add(createValueCellWithSuperScript(o2.Queue_storage_ratio_avg.ToString("F2"), "N4", TextAlignment.Center, false));
-                            oRow.Cells.Add(createValueCellWithSuperScript(o1.Queue_storage_ratio_percentile.ToString("F2"), "N8", TextAlignment.Center, false));
+                            oRow.Cells.Add(createValueCellWithSuperScript(o2.Queue_storage_ratio_percentile.ToString("F2"), "N8", TextAlignment.Center, false));
                         }
                     }
                     else if (o2.IsQueueFromDownstream)
@@ -419,7 +419,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         oRow.Cells.Add(createApproachCellWithSuperScript(o1.Queue_dist_cycav_mean.ToString("F1"), "", TextAlignment.Center));
                     }
 
-                    if (o1.Deg_satn > 1 && o1.Queue_dist_cycav_percentile > o1.Queue_dist_maxback_percentile)
+                    if (!o1.IsQueueFromDownstream && o1.Deg_satn > 1 && o1.Queue_dist_cycav_percentile > o1.Queue_dist_maxback_percentile)
                     {
                         footnoteKey = "1";
                         addFootnote(fnDict, footnoteKey);
