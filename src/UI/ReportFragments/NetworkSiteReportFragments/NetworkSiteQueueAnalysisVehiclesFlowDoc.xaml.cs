@@ -385,7 +385,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                     // The same oversaturation rule as for the mean, tested against the percentile
                     // values.
-                    if (network_lane_sideqSumm.Deg_satn > 1f && network_lane_sideqSumm.Queue_cycav_percentile > network_lane_sideqSumm.Queue_maxback_percentile)
+                    if (!network_lane_sideqSumm.IsQueueFromDownstream && network_lane_sideqSumm.Deg_satn > 1f && network_lane_sideqSumm.Queue_cycav_percentile > network_lane_sideqSumm.Queue_maxback_percentile)
                     {
                         endOfLineFootnoteKey = "1";
                         addFootnote(footnotes, endOfLineFootnoteKey);
@@ -394,7 +394,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                                                                         TextAlignment.Center,
                                                                         false));
                     }
-                    else if (network_lane_sideqSumm.Excess_queue_from_downstream_merge_mean > 0d)
+                    else if (!network_lane_sideqSumm.IsQueueFromDownstream && network_lane_sideqSumm.Excess_queue_from_downstream_merge_mean > 0d)
                     {
                         endOfLineFootnoteKey = "2";
                         addFootnote(footnotes, endOfLineFootnoteKey);
@@ -569,7 +569,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         rowApproachTotals.Cells.Add(createApproachCellWithSuperScript(network_sideqSumm.Queue_cycav_mean.ToString("F1"), "", TextAlignment.Center));
                     }
 
-                    if (network_sideqSumm.Deg_satn > 1f && network_sideqSumm.Queue_cycav_percentile > network_sideqSumm.Queue_maxback_percentile)
+                    if (!network_sideqSumm.IsQueueFromDownstream && network_sideqSumm.Deg_satn > 1f && network_sideqSumm.Queue_cycav_percentile > network_sideqSumm.Queue_maxback_percentile)
                     {
                         endOfLineFootnoteKey = "1";
                         addFootnote(footnotes, endOfLineFootnoteKey);
