@@ -109,9 +109,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 runRouCapacityModel.Text = site.ModelSetting.stringRouCapacityModel;
 
                 // The gap acceptance line is only added for capacity model 0; for other models
-                // this run keeps whatever text it had from an earlier build.
+                // this run is cleared.
                 if (site.ModelSetting.Rou_capacity_model == 0)
                     runGapAccCapacityModel.Text = string.Format("\r\n" + base.TryFindResource("reportGapAcceptanceCapacity")?.ToString(), base.TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity.ToString()) as string);
+                else
+                    runGapAccCapacityModel.Text = "";
 
                 // The sensitivity note appears only for analysis method 1 with sensitivity
                 // parameter 1, showing the scale to one decimal, e.g. 1.25 shows as "1.2" or "1.3"

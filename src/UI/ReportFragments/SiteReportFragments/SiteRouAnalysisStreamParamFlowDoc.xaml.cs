@@ -104,10 +104,14 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     runRouCapacityModel.Text = Site.ModelSetting.stringRouCapacityModel;
 
                     // The gap-acceptance capacity line appears only for capacity model 0. Under
-                    // other models it keeps whatever text it had before this rebuild.
+                    // other models it is cleared.
                     if (Site.ModelSetting.Rou_capacity_model == 0)
                     {
                         runGapAccCapacityModel.Text = string.Format("\r\n" + TryFindResource("reportGapAcceptanceCapacity")?.ToString(), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + Site.ModelSetting.Gap_acceptance_capacity) as string);
+                    }
+                    else
+                    {
+                        runGapAccCapacityModel.Text = "";
                     }
 
                     if (Outputset.Analysis_method == (int)enumSIAnalysisMethod.SensitivityAnalysis
