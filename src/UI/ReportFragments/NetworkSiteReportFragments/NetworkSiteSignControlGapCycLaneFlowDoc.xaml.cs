@@ -67,7 +67,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
             set => SetValue(ReportIDProperty, value);
         }
         private void ReportIDPropertyChanged(DependencyPropertyChangedEventArgs e) {
-            CreateDocumentContent();
+            if (NetworkSite != null)
+                CreateDocumentContent();
         }
 
         #endregion
