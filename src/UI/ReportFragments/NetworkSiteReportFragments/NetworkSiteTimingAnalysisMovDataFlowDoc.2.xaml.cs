@@ -440,7 +440,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 doubleHeadingRow.Cells.Add(messageCell);
                 tablerowgroupMovTimingInfo.Rows.Add(doubleHeadingRow);
 
-                foreach (var mov_ped_gp in outputMCPedGPs)
+                foreach (var mov_ped_gp in outputMCPedGPs.Where(o => o.Greenperiod == 1))
                 {
                     int greenPeriod = 1;
 
@@ -448,7 +448,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     {
                         Output_movement_ped_gp mov_mc_gp_subsequentgreen = greenPeriod == 1
                             ? mov_ped_gp
-                            : outputMCPedGPs.FirstOrDefault(o => o.Greenperiod == greenPeriod);
+                            : outputMCPedGPs.FirstOrDefault(o => o.Output_movement_ped == mov_ped_gp.Output_movement_ped && o.Greenperiod == greenPeriod);
 
                         if (mov_mc_gp_subsequentgreen == null)
                         {
