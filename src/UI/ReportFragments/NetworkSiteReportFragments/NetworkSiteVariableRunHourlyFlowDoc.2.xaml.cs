@@ -119,11 +119,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             if (footnotesVisible)
             {
-                // The footnote table is only inserted again when it has a parent that is not this
-                // section and it is not already in the block list, so repeated calls never add it
-                // twice.
-                if (tableHourlyTableFootNote.Parent != null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
-                    sectionHourlyTable.Blocks.InsertAfter(FindName("sectionHourlyTable") as Block, tableHourlyTableFootNote);
+                // The footnote table is only put back at the end of the hourly table section, when
+                // it has no parent and it is not already in the block list, so repeated calls
+                // never add it twice.
+                if (tableHourlyTableFootNote.Parent == null && !sectionHourlyTable.Blocks.Contains(tableHourlyTableFootNote))
+                    sectionHourlyTable.Blocks.Add(tableHourlyTableFootNote);
             }
             else if (tableHourlyTableFootNote.Parent != null)
             {
