@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
 			}
 
 			// the break symbol text is only shown when a leg connection has a break symbol
-			if (Route.Network.NetworkSites.SelectMany(s => s.NetworkLegs).SelectMany(l => l.NetworkLegConnection1s).Any(i => i.HasBreakSymbol))
+			if (Route.Network != null && Route.Network.NetworkSites.SelectMany(s => s.NetworkLegs).SelectMany(l => l.NetworkLegConnection1s).Any(i => i.HasBreakSymbol))
 			{
 				if (!sectionBlueText.Blocks.Contains(paraBreakSymbolText))
 				{
