@@ -73,8 +73,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
         /// <summary>
         /// Builds the controls only once, on the first call that has a Route and an AssignScheme,
         /// because tdDisplay stays null until then. Later calls only refresh the diagram, the notes
-        /// and the legend. The legend shown or hidden at that first build is kept, so a later
-        /// change of the legend setting does not add or remove paraLegend here.
+        /// and the legend.
         /// </summary>
         protected override void CreateDocumentContent() {
             var showStandardLegend =
@@ -149,7 +148,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
                     PreferredCopyMaxHeight = legendCanvas.Height,
                     PreferredCopyMaxWidth = legendCanvas.Width
                 };
+            }
 
+            if (legend != null) {
                 if (showLegend) {
                     if (sectionContainer != null && !sectionContainer.Blocks.Contains(paraLegend)) {
                         // paraLegend is placed straight after paraDisplay, so the legend follows
@@ -157,11 +158,16 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
                         sectionContainer.Blocks.InsertAfter(FindName("paraDisplay") as Block, paraLegend);
                     }
 
-                    paraLegend1.Inlines.Add(legend);
+                    if (!paraLegend1.Inlines.Contains(legend))
+                        paraLegend1.Inlines.Add(legend);
                 }
                 else if (sectionContainer != null && sectionContainer.Blocks.Contains(paraLegend)) {
                     sectionContainer.Blocks.Remove(paraLegend);
                 }
+            }
+
+            if (tdDisplay != null && Route != null) {
+                tdDisplay.Route = Route;
             }
 
             // Nothing is drawn until a vehicle class other than 0 is chosen and the scheme has

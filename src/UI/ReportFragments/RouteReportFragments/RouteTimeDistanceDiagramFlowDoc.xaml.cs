@@ -185,6 +185,10 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     PreferredCopyMaxWidth = legendCanvas.Width
                 };
 
+            }
+
+            if (legend != null)
+            {
                 if (showLegend)
                 {
                     // paraLegend is declared in XAML, so it starts inside the section. It is
@@ -192,7 +196,8 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     if (sectionContainer != null && !sectionContainer.Blocks.Contains(paraLegend))
                         sectionContainer.Blocks.InsertAfter(FindName("paraDisplay") as Block, paraLegend);
 
-                    paraLegend1.Inlines.Add(legend);
+                    if (!paraLegend1.Inlines.Contains(legend))
+                        paraLegend1.Inlines.Add(legend);
                 }
                 else if (sectionContainer != null && sectionContainer.Blocks.Contains(paraLegend))
                 {
@@ -200,6 +205,12 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                 }
 
                 #endregion
+            }
+
+            if (tdDisplay != null && Route != null)
+            {
+                tdDisplay.Route = Route;
+                tdDisplay.MCClass = MCClass;
             }
 
             if (MCClass == 0)
