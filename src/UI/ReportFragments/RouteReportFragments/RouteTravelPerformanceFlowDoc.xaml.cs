@@ -103,8 +103,8 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             #region No MC exists in all paths
             // When no included class travels the whole route, the table and its footnotes are
             // taken out of the document, and only the "no MCs" note stays, if footnotes are
-            // visible. The table, footnote and all-MCs sections are removed only when all three
-            // are present, so they always come and go together.
+            // visible. Each of the table, footnote and all-MCs sections is removed if it is
+            // present.
             if (!Route.MCClasses_ExistInAllPath.Any())
             {
                 // A user report template's setting takes precedence. Otherwise the standard
@@ -134,11 +134,14 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     doc.Blocks.Remove(sectionNoteNoMCs);
                 }
 
-                if (doc != null && doc.Blocks.Contains(sectionHourlyMovTable) && doc.Blocks.Contains(sectionHourlySpecialFootNote) && doc.Blocks.Contains(sectionNoteAllMCs))
+                if (doc != null)
                 {
-                    doc.Blocks.Remove(sectionHourlyMovTable);
-                    doc.Blocks.Remove(sectionHourlySpecialFootNote);
-                    doc.Blocks.Remove(sectionNoteAllMCs);
+                    if (doc.Blocks.Contains(sectionHourlyMovTable))
+                        doc.Blocks.Remove(sectionHourlyMovTable);
+                    if (doc.Blocks.Contains(sectionHourlySpecialFootNote))
+                        doc.Blocks.Remove(sectionHourlySpecialFootNote);
+                    if (doc.Blocks.Contains(sectionNoteAllMCs))
+                        doc.Blocks.Remove(sectionNoteAllMCs);
                 }
 
                 return;
