@@ -138,9 +138,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // Measuring and arranging here, before the viewbox is in the document, gives it an
                 // ActualHeight now, so the copy size below can be computed.
                 viewbox.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                // The arrange rectangle uses the desired width for both dimensions, so the viewbox
-                // is laid out as a square of that width rather than at its desired height.
-                viewbox.Arrange(new Rect(0, 0, viewbox.DesiredSize.Width, viewbox.DesiredSize.Width));
+                viewbox.Arrange(new Rect(0, 0, viewbox.DesiredSize.Width, viewbox.DesiredSize.Height));
                 // The preferred copy size is twice the displayed size, e.g. a 900-wide viewbox
                 // copies at 1800.
                 contentPhaseTimingParagraph.Inlines.Add(new BitmappableInlineUIContainer(viewbox)

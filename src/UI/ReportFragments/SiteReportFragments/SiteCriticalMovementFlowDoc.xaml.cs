@@ -486,7 +486,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // ActualHeight is available for the copy size below.
                 timingViewbox.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
                 timingViewbox.Arrange(new Rect(0, 0, timingViewbox.DesiredSize.Width,
-                                               timingViewbox.DesiredSize.Width));
+                                               timingViewbox.DesiredSize.Height));
                 contentPhaseTimingParagraph.Inlines.Add(
                     new BitmappableInlineUIContainer(timingViewbox)
                         {
