@@ -518,8 +518,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         break;
                 }
             }
-            else if (Site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time_option == 1
-                     || Site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time_option == 4)
+            else if (Site.Outputset_Mostrecent.CurrentOutputSequence?.Cycle_time_option == 1
+                     || Site.Outputset_Mostrecent.CurrentOutputSequence?.Cycle_time_option == 4)
             {
                 worstLaneStrToAdd = " worst lane";
             }
@@ -527,8 +527,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // This matches the cycleTimeAnalysis flag in GetAxisHeader, so the header and subtitle
             // units agree.
             bool cycleTimeAnalysis = !demandAnalysis &&
-                                     (Site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time_option == 1
-                                      || Site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time_option == 4);
+                                     (Site.Outputset_Mostrecent.CurrentOutputSequence?.Cycle_time_option == 1
+                                      || Site.Outputset_Mostrecent.CurrentOutputSequence?.Cycle_time_option == 4);
 
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
