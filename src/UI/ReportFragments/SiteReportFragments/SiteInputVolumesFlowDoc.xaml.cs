@@ -243,6 +243,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // Reached with volumeDisplay set only when a scenario is selected; the call just above
             // clears it to null first.
+            if (volumeDisplay == null)
+                return;
+
             volumeDisplay.SetBinding(SiteDisplay2.SiteProperty, new Binding("Site") { Source = this });
 
             // Caps the diagram at 810 by 540 and scales it to fit, keeping its aspect ratio.
