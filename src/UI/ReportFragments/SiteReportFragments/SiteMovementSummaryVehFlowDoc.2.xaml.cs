@@ -53,12 +53,16 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // resource is missing, the cast yields null and the row has no background.
                 vehicledatarow.Background = TryFindResource("outputReportBrushTableRowAlternBackground") as Brush;
 
-                // The capacity-constrained flow and heavy-vehicle cells are added only when the
-                // two flows differ by at least 0.1. A leg without them has two fewer cells than a
-                // leg that has them.
+                // The capacity-constrained flow and heavy-vehicle cells are added for every leg,
+                // so each leg has the same number of cells.
                 if (Math.Abs(outputleg.Flow_total - outputleg.Flow_total_capconstr) >= 0.1)
                 {
                     vehicledatarow.Cells.Add(createValueCell(outputleg.Flow_total_capconstr.ToString("F0"), TextAlignment.Left, isCapConstrainedSite && UserSettingsManager.Options_Interface.IsSpecialResultsHighlighted));
+                    vehicledatarow.Cells.Add(createValueCell(outputleg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Left));
+                }
+                else
+                {
+                    vehicledatarow.Cells.Add(createValueCell(outputleg.Flow_total_capconstr.ToString("F0"), TextAlignment.Left));
                     vehicledatarow.Cells.Add(createValueCell(outputleg.Flow_HV_pct_capconstr.ToString("F1"), TextAlignment.Left));
                 }
 
