@@ -117,11 +117,12 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     // followed by one combined table that is given the legs.
                     foreach (var mc in siteSelectedMovementClasses)
                     {
-                        var movementClassODMCs = outputMovVehODMCs.Where(m => m.MC_class == mc);
+                        var movementClassODMCs = mov.OutputMovVehODMCs.Where(m => m.MC_class == mc);
                         Section.Blocks.Add(GraphicController.DrawSummaryVehFlowTable(movementClassODMCs, Settings, null));
                     }
 
-                    Section.Blocks.Add(GraphicController.DrawSummaryVehFlowTable(outputMovVehODMCs, Settings, outputLegs));
+                    Section.Blocks.Add(GraphicController.DrawSummaryVehFlowTable(
+                        mov.OutputMovVehODMCs.Where(o => siteSelectedMovementClasses.Contains(o.MC_class)), Settings, outputLegs));
                 }
             }
 
