@@ -73,6 +73,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             if (Site.IsRoundabout && Site.HasRunningMovementPeds && Outputset != null &&
                 Outputset.Output_legs.Any(ol => ol.Leg.MovementPedStage1.Exists))
             {
+                this.tablerowgroupPeds.Rows.Clear();
+
                 foreach (Output_leg outputleg in Outputset.SortedOutput_Legs_User_Settings(
                     UserSettingsManager.Options_Interface.LegOrderInReports,
                     UserSettingsManager.Options_Interface.StartingLegInReports,
