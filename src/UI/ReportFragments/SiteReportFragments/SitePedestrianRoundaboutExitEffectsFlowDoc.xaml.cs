@@ -59,6 +59,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             {
                 // Legs follow the user's report order settings, so a change to those settings
                 // needs a rebuild.
+                tablerowgroupPeds.Rows.Clear();
                 foreach (var outputleg in Outputset.SortedOutput_Legs_User_Settings(
                     UserSettingsManager.Options_Interface.LegOrderInReports, UserSettingsManager.Options_Interface.StartingLegInReports, UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
                 {
