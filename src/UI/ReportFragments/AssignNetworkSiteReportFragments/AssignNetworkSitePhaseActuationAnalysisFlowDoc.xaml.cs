@@ -18,7 +18,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
         public AssignNetworkSitePhaseActuationAnalysisFlowDoc()
         {
-            // The number format is read once here and used for the intergreen, loss, gain, lost
+            // The number format is read here and used for the intergreen, loss, gain, lost
             // time and minimum green columns. Required time and arrival probability always use one
             // decimal place instead.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
@@ -60,6 +60,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 
@@ -262,8 +263,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                             if (isLastRow)
                             {
-                                //Row header has to be added for the first green period only
-                                if (greenPeriod == 1)
+                                //Row header has to be added for the first row written only
+                                if (rowNumber == 1)
                                 {
                                     row.Cells.Add(createDividerCell(outputMovVehOD.MovVehOD.Display_od_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                                     row.Cells.Add(createDividerCell(outputMovVehOD.MovVehOD.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
@@ -316,8 +317,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                             }
                             else
                             {
-                                //Row header has to be added for the first green period only
-                                if (greenPeriod == 1)
+                                //Row header has to be added for the first row written only
+                                if (rowNumber == 1)
                                 {
                                     row.Cells.Add(createValueCell(outputMovVehOD.MovVehOD.Display_od_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                                     row.Cells.Add(createValueCell(outputMovVehOD.MovVehOD.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));

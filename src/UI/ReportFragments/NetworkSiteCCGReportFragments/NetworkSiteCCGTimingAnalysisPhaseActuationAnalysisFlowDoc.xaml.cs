@@ -26,8 +26,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         public NetworkSiteCCGTimingAnalysisPhaseActuationAnalysisFlowDoc() :
             base()
         {
-            // The number format is read once, at construction. A later settings change rebuilds
-            // the content but still uses this stored format.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             this.InitializeComponent();
         }
@@ -78,6 +76,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         /// </summary>
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {            
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 
@@ -271,10 +270,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                             TableRow tableRowGp = new TableRow();
 
-                            // The identifying columns (ID, turn, class, flow) are filled only for
-                            // green period 1. Later periods of the same movement leave them blank,
-                            // so they read as continuation lines.
-                            if (greenPeriod == 1)
+                            // The identifying columns (ID, turn, class, flow) are filled only on
+                            // the first row written for the movement. Later rows of the same
+                            // movement leave them blank, so they read as continuation lines.
+                            if (gpRow == 1)
                             {
                                 if (lastRow)
                                 {
@@ -297,7 +296,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                             {
                                 // The blank cells keep the column positions aligned with the
                                 // header. The cell count per row must stay the same as in the
-                                // green period 1 branch.
+                                // first-row branch.
                                 if (lastRow)
                                 {
                                     tableRowGp.Cells.Add(createDividerCell("", TextAlignment.Left, enumSITableCellSuperscript.Superscript));

@@ -17,8 +17,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         public NetworkSitePhaseActuationAnalysisFlowDoc()
         {
-            // The number format is read once here, so later changes to it reach this table only
-            // when the instance is rebuilt.
             _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             // No Distance Format Options for this ReportFragment
 
@@ -50,6 +48,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, System.EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             CreateDocumentContent();
         }
 
@@ -194,11 +193,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                                     return createValueCell(text, alignment, enumSITableCellSuperscript.Superscript);
                                 }
 
-                                // Identification columns are written only for green period 1;
-                                // later periods get blanks so the movement reads as one block. If
-                                // period 1 is skipped by its flag, the first row shown for the
-                                // class carries blank identifiers.
-                                if (greenPeriod == 1)
+                                // Identification columns are written only on the first row shown
+                                // for the class; later rows get blanks so the movement reads as one
+                                // block.
+                                if (rowNumber == 1)
                                 {
                                     createNewRow.Cells.Add(createCell(o.MovVehOD.Display_od_id, TextAlignment.Left));
                                     createNewRow.Cells.Add(createCell(o.MovVehOD.ODMovName, TextAlignment.Left));

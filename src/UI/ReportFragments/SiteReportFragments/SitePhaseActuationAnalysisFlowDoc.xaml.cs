@@ -58,6 +58,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
         private void UserSettingsManager_Options_Signal_Timing_Output_Changed(object sender, EventArgs e)
         {
+            _formatTimingResults = UserSettingsManager.Options_SignalTimingOutput.SignalTimingReportNumberFormat;
             populatePhaseActuationTable();
         }
 
@@ -162,10 +163,10 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
                             tr = new TableRow();
 
-                            // Movement id, turn, class and flow appear only on the row for green
-                            // period 1. Later periods get four empty cells so the remaining cells
-                            // stay under their columns.
-                            if (greenPeriod == 1)
+                            // Movement id, turn, class and flow appear only on the first row
+                            // written for the movement. Later rows get four empty cells so the
+                            // remaining cells stay under their columns.
+                            if (rowNumber == 1)
                             {
                                 tr.Cells.Add(newCell(i.MovVehOD.Display_od_id, TextAlignment.Left));
                                 tr.Cells.Add(newCell(i.MovVehOD.ODMovName, TextAlignment.Left));
