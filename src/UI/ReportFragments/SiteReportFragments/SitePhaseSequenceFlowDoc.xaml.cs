@@ -270,9 +270,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 // Add longhand UI layout code to ensure correct layout regardless of platform or control environment
                 border.Measure(new Size(1000, 1000));   // The desired size must be less than some value, but can be very large
                 // Layout is forced by hand because the border is never placed in a visual tree
-                // before it is copied to a bitmap. The arrange rectangle uses the Viewbox's
-                // desired size, not the border's fixed 211 by 221.
-                border.Arrange(new Rect(0, 0, phaseViewbox.DesiredSize.Width, phaseViewbox.DesiredSize.Height));
+                // before it is copied to a bitmap. The arrange rectangle uses the border's fixed
+                // 211 by 221.
+                border.Arrange(new Rect(0, 0, border.Width, border.Height));
                 border.UpdateLayout();
 
                 // Create an InlineUIContainer with the phase display elements and a preferred copy size
