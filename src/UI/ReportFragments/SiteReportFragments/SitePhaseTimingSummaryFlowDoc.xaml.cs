@@ -315,9 +315,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 return;
             }
 
-            // The document is taken from the normal footnote section's parent. If that section is
+            // The document is taken from the results section's parent. If that section is
             // not in a FlowDocument, neither footnote section is added or removed here.
-            FlowDocument fDoc = sectionNormalFootnote.Parent as FlowDocument;
+            FlowDocument fDoc = sectionPhaseTimingResults.Parent as FlowDocument;
 
             if (fDoc != null)
             {
