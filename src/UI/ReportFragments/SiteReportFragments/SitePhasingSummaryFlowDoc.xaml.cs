@@ -146,11 +146,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             if (legendVisible.Value)
             {
-                // The legend is reinserted directly after the first footnotes section only when
-                // its parent document is known and no longer holds it. Together with the removal
-                // branch below, this toggles the section in place rather than rebuilding the
-                // document.
-                var flowDocument = (FlowDocument)sectionLegend.Parent;
+                // The legend is reinserted directly after the first footnotes section when the
+                // document holding that section no longer holds it; a removed legend has no
+                // parent. Together with the removal branch below, this toggles the section in
+                // place rather than rebuilding the document.
+                var flowDocument = (FlowDocument)(FindName("sectionFootnotes1") as Block).Parent;
                 if (flowDocument != null && !flowDocument.Blocks.Contains(sectionLegend))
                 {
                     flowDocument.Blocks.InsertAfter(FindName("sectionFootnotes1") as Block, sectionLegend);
