@@ -253,8 +253,6 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     row0.Cells.Add(createValueCell(approachLeg.Extra_bunching.ToString("F1"), enumSITableCellSuperscript.Superscript));
                     tablerowgroupRouBasicPara.Rows.Add(row0);
                 }
-                // Padding is applied once, after all rows exist, so it covers every row.
-                applyRowLeftRightPadding(tablerowgroupRouBasicPara);
                 Paragraph para0;
                 // Unlike the table loop, this loop keeps one-way exits and skips only legs with no
                 // approach lanes.
@@ -292,7 +290,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                                 break;
                             }
                     }
+                    row0.Cells.Add(new TableCell(para0) { ColumnSpan = 14 });
+                    tablerowgroupRouBasicPara.Rows.Add(row0);
                 }
+                // Padding is applied once, after all rows exist, so it covers every row.
+                applyRowLeftRightPadding(tablerowgroupRouBasicPara);
             }
             // The footnote table is cleared even when footnotes are hidden, so footnotes from an
             // earlier rebuild disappear.
