@@ -167,6 +167,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 					if (Equals(UserRepTemplateReportFragment.FootnotesVisible, false))
 					{
 						tablerowgroupFootNote1.Rows.Clear();
+						canWriteFootnotes = false;
 						runCapacityModel.Text = "";
 						runRouCapacityModel1.Text = "";
 						runGapAccCapacityModel.Text = "";
@@ -174,8 +175,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 				}
 
 				// This block runs after both template branches and overwrites runRouCapacityModel1
-				// for models 0 to 2. That also undoes the clearing done when the template hides
-				// footnotes.
+				// for models 0 to 2. When the template hides footnotes, canWriteFootnotes is false
+				// and the texts are cleared again below.
 				if (Site.ModelSetting.Rou_capacity_model == 1 ||
 				    Site.ModelSetting.Rou_capacity_model == 2)
 				{
@@ -369,15 +370,13 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 						if ((Site.ModelSetting.Rou_capacity_model == 1) ||
 						    (Site.ModelSetting.Rou_capacity_model == 2))
 						{
-							// Add throws on a duplicate key. This is safe only because fnDict1 is
-							// replaced earlier in the same pass and each branch adds one key. If
-							// the guard fails, the old dictionary is reused and a second add of
-							// "7" or "8" would throw.
-							fnDict1.Add("7", TryFindResource("reportRouAnalysis2Mod76HCM") as string);
+							// The indexer replaces an existing entry, so when the guard fails and
+							// the old dictionary is reused, setting "7" or "8" again is safe.
+							fnDict1["7"] = TryFindResource("reportRouAnalysis2Mod76HCM") as string;
 						}
 						else if (Equals (Site.ModelSetting.Rou_capacity_model , 0))
 						{
-							fnDict1.Add("8", TryFindResource("reportRouAnalysis2Orig7HCM") as string);
+							fnDict1["8"] = TryFindResource("reportRouAnalysis2Orig7HCM") as string;
 						}
 					}
 					else
@@ -385,7 +384,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 						if ((Site.ModelSetting.Rou_capacity_model == 1) ||
 						    (Site.ModelSetting.Rou_capacity_model == 2))
 						{
-							fnDict1.Add("7", TryFindResource("reportRouAnalysis2Mod7") as string);
+							fnDict1["7"] = TryFindResource("reportRouAnalysis2Mod7") as string;
 						}
 
 					}
