@@ -144,6 +144,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 //  Gap acceptance
 
+                runGapAccCapacityModel.Text = "";
                 if (site.ModelSetting.Rou_capacity_model == 0)
                 {
                     runGapAccCapacityModel.Text = string.Format($"\r\n{TryFindResource("reportGapAcceptanceCapacity")}", 

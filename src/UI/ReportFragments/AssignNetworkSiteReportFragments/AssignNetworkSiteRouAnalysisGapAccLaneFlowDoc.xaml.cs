@@ -100,6 +100,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel2.Text = site.ModelSetting.stringRouCapacityModel;
                     // The gap-acceptance line is only filled in when Rou_capacity_model is 0.
+                    runGapAccCapacityModel.Text = "";
                     if (site.ModelSetting.Rou_capacity_model == 0)
                     {
                         // The resource text must hold a {0} placeholder for the gap-acceptance
@@ -127,6 +128,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // Footnote in capacity model ---------------------------------------------------
                     runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel2.Text = site.ModelSetting.stringRouCapacityModel;
+                    runGapAccCapacityModel.Text = "";
                     if (site.ModelSetting.Rou_capacity_model == 0)
                     {
                         runGapAccCapacityModel.Text = string.Format("\r\n" + TryFindResource("reportGapAcceptanceCapacity")?.ToString(), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity) as string);

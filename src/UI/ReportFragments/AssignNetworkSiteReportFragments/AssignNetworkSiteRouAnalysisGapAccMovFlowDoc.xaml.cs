@@ -98,6 +98,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // resource key is built from Gap_acceptance_capacity, so a value of 2 looks up
                     // "dialogtextAMSComboGapAcceptCapacity_2". The leading "\r\n" puts it on its
                     // own line after the capacity model name.
+                    runGapAccCapacityModel.Text = "";
                     if (Site.ModelSetting.Rou_capacity_model == 0)
                         runGapAccCapacityModel.Text = string.Format("\r\n" + TryFindResource("reportGapAcceptanceCapacity"), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + Site.ModelSetting.Gap_acceptance_capacity) as string);
                 }
@@ -119,6 +120,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel3.Text = Site.ModelSetting.stringRouCapacityModel;
 
+                    runGapAccCapacityModel.Text = "";
                     if (Site.ModelSetting.Rou_capacity_model == 0)
                         runGapAccCapacityModel.Text = string.Format("\r\n" + TryFindResource("reportGapAcceptanceCapacity"), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + Site.ModelSetting.Gap_acceptance_capacity) as string);
                 }

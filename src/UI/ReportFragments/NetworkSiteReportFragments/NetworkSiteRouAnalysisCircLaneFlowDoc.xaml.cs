@@ -145,8 +145,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 }
 
                 // The gap acceptance note applies only to capacity model 0. For other models
-                // runGapAccCapacityModel is not cleared here and keeps text from an earlier
-                // rebuild.
+                // runGapAccCapacityModel is cleared, so no text from an earlier rebuild stays.
+                runGapAccCapacityModel.Text = "";
                 if (site.ModelSetting.Rou_capacity_model == 0)
                 {
                     // The leading line break puts the gap acceptance note on its own line inside

@@ -114,8 +114,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel2.Text = site.ModelSetting.stringRouCapacityModel;
 
-                    // The gap-acceptance line is added only for capacity model 0. It is not
-                    // cleared here, so text from an earlier build stays when the model changes.
+                    // The gap-acceptance line is added only for capacity model 0. It is cleared
+                    // first, so text from an earlier build goes when the model changes.
+                    runGapAccCapacityModel.Text = "";
                     if (site.ModelSetting.Rou_capacity_model == 0)
                         runGapAccCapacityModel.Text = string.Format("\r\n" +
                             TryFindResource("reportGapAcceptanceCapacity"), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity) as string
@@ -141,6 +142,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 runCapacityModel.Text = TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                 runRouCapacityModel2.Text = site.ModelSetting.stringRouCapacityModel;
 
+                runGapAccCapacityModel.Text = "";
                 if (site.ModelSetting.Rou_capacity_model == 0)
                     runGapAccCapacityModel.Text = string.Format("\r\n" +
                                 TryFindResource("reportGapAcceptanceCapacity"), TryFindResource("dialogtextAMSComboGapAcceptCapacity_" + site.ModelSetting.Gap_acceptance_capacity) as string

@@ -103,6 +103,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
                 if ((bool)this.UserRepTemplateReportFragment.FootnotesVisible) {
                     this.runCapacityModel.Text = (this.TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string);
                     this.runRouCapacityModel3.Text = Site.ModelSetting.stringRouCapacityModel;
+                    this.runGapAccCapacityModel.Text = "";
                     if ((Site.ModelSetting.Rou_capacity_model == 0)) {
                         // The gap-acceptance line is set only for capacity model 0; its text comes
                         // from a resource keyed by the gap-acceptance capacity value and starts on
@@ -121,6 +122,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
             else if ((UserSettingsManager.StandardReportSettings.FirstOrDefault((System.Func<StandardReportSetting, bool>)(s => (s.ReportID == 117))).StandardReportFragmentSettings.FirstOrDefault((System.Func<StandardReportFragmentSetting, bool>)(s => (s.ReportFragmentID == 11704))).FootnotesVisible == true)) {
                 this.runCapacityModel.Text = (this.TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string);
                 this.runRouCapacityModel3.Text = Site.ModelSetting.stringRouCapacityModel;
+                this.runGapAccCapacityModel.Text = "";
                 if ((Site.ModelSetting.Rou_capacity_model == 0)) {
                     this.runGapAccCapacityModel.Text = string.Format("\r\n" + this.TryFindResource("reportGapAcceptanceCapacity")?.ToString(), (this.TryFindResource(("dialogtextAMSComboGapAcceptCapacity_" + Site.ModelSetting.Gap_acceptance_capacity.ToString())) as string));
                 }

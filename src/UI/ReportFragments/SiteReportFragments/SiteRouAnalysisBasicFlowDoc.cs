@@ -86,6 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     runCapacityModel.Text = this.TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string;
                     runRouCapacityModel0.Text = Site.ModelSetting.stringRouCapacityModel;
+                    runGapAccCapacityModel.Text = "";
                     if (Site.ModelSetting.Rou_capacity_model == (int)enumCapacityModel.AAMU)
                     {
                         // The leading line break puts the gap acceptance text on its own line

@@ -71,6 +71,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     runRouCapacityModel2.Text = Site.ModelSetting.stringRouCapacityModel;
 
                     // Create footnote for Gap Acceptance model ------------------
+                    runGapAccCapacityModel.Text = "";
                     if (Site.ModelSetting.Rou_capacity_model == (int)enumRouCapacityModel.EmpiricalModel)
                     {
                         // The gap-acceptance note opens with a line break so it appears on its own

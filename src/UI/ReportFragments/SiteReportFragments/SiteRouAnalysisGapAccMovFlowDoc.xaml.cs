@@ -116,7 +116,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 					runRouCapacityModel3.Text = Site.ModelSetting.stringRouCapacityModel;
 
 					// The gap-acceptance capacity note is added only for capacity model 0, and the
-					// Run keeps its earlier text for any other model.
+					// Run is cleared for any other model.
+					runGapAccCapacityModel.Text = "";
 					if (Site.ModelSetting.Rou_capacity_model == 0)
 					{
 						// The leading line break places the gap-acceptance note on its own line
