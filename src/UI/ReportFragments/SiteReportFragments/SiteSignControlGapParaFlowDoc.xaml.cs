@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					var sensitivityAnalysisText = "";
 					// The sensitivity note appears only when both values are 1. The scale uses one
 					// decimal, so 1.08 is shown as "1.1".
-					if (Outputset.Analysis_method == 1
+					if (Outputset != null && Outputset.Analysis_method == 1
 						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == 1) {
 
 						string txt = this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string;
@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					runHVAdjustPedMessage.Text = this.TryFindResource ("reportSignControlAnalysisPedMessage") as string;
 					//
 					var sensitivityAnalysisText = "";
-					if (Outputset.Analysis_method == 1
+					if (Outputset != null && Outputset.Analysis_method == 1
 						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == 1) {
 
 						sensitivityAnalysisText = String.Format (this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string,
@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 				}
 			}
 			//
-			if (Outputset.TWSC_calib_adjusted == 1) {
+			if (Outputset != null && Outputset.TWSC_calib_adjusted == 1) {
 
 				// The calibration text comes first. The reset message is appended after it further
 				// down.
