@@ -58,8 +58,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
                  mov_mc_gp_subsequentgreen.Movement_vehicle_od_mc.Movement == RoadMovement.U)) | // U-Turn
                 (mov_mc_gp_subsequentgreen.Start_Phase_Category == Mimevia.Core.Enumerators.CalibrationMemberDefinition.Pedestrian & // Pedestrians
                  mov_mc_gp_subsequentgreen.Movement_vehicle_od_mc.Vehicle_class_code == VehicleClasses.General &
-                 mov_mc_gp_subsequentgreen.Origin_approach_number == (mov_mc_gp_subsequentgreen.Destination_approach_number - 1) | // W-N, N-E, E-S, S-W
-                 (mov_mc_gp_subsequentgreen.Origin_approach_number == 4 & mov_mc_gp_subsequentgreen.Destination_approach_number == 1)) &
+                 (mov_mc_gp_subsequentgreen.Origin_approach_number == (mov_mc_gp_subsequentgreen.Destination_approach_number - 1) | // W-N, N-E, E-S, S-W
+                 (mov_mc_gp_subsequentgreen.Origin_approach_number == 4 & mov_mc_gp_subsequentgreen.Destination_approach_number == 1))) &
                 mov_mc_gp_subsequentgreen.SiteCalculationConfiguration.CurrentSettings.ModelSettings.MovementClassSelectionNum == 2) {  // Signal coordination analysis
                     // The chained assignment blanks these three labels; the next line then
                     // replaces two of them with a dash, so only Start_phase_label stays empty.
@@ -136,10 +136,10 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 
             // The same phase value fills both start and end cells; all four cells are dashed below
             // when the movement has no origin pedestrian group.
-            Int_start_phase_gp.Text = green_solution_0_data.Phase.Phase.ToString();
-            Int_int_0.Text = green_solution_0_data.Between_phase.ToString();
-            Int_end_phase_gp.Text = green_solution_0_data.Phase.Phase.ToString();
-            Int_int_number.Text = green_solution_0_data.Number.ToString();
+            Int_start_phase_gp.Text = green_solution_0_data?.Phase.Phase.ToString() ?? "-";
+            Int_int_0.Text = green_solution_0_data?.Between_phase.ToString() ?? "-";
+            Int_end_phase_gp.Text = green_solution_0_data?.Phase.Phase.ToString() ?? "-";
+            Int_int_number.Text = green_solution_0_data?.Number.ToString() ?? "-";
 
             if (od_mc_data.Origin_ped_group_number == 0) {
                 Int_start_phase_gp.Text = "-";
@@ -158,8 +158,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
             var phase_plus3_end_simult = SiteInputData.Phase
                 .Where(p => p.Position == mov_mc_gp_subsequentgreen.End_phase).FirstOrDefault();
 
-            Simult_start_phase_gp.Text = phase_plus3_start_simult.Phase.ToString();
-            Simult_end_phase_gp.Text = phase_plus3_end_simult.Phase.ToString();
+            Simult_start_phase_gp.Text = phase_plus3_start_simult?.Phase.ToString() ?? "-";
+            Simult_end_phase_gp.Text = phase_plus3_end_simult?.Phase.ToString() ?? "-";
 
             var phases_st_end = SiteInputData.Phasemovement_vehicle
                 .Where(p => p.MovementVehOD_MC == mov_mc_gp_subsequentgreen.Output_movement_vehicle_od_mc.MovVehODMC);
