@@ -344,10 +344,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 diagonalHeaderRow.Cells.Add(diagonalHeaderCell);
                 tablerowgroupMovTimingInfo.Rows.Add(diagonalHeaderRow);
 
-                // Iterates every green period, not only first ones. A movement with periods 1 and
-                // 2 also starts a walk from its period 2 entry, and that walk labels its first row
-                // "1".
-                foreach (var mov_ped_gp_1stgreen in diagonalPedGPs)
+                // Iterates first green periods only; later periods are found by the walk below.
+                foreach (var mov_ped_gp_1stgreen in diagonalPedGPs.Where(gp => gp.Greenperiod == 1))
                 {
                     var greenPeriod = 1;
                     var mov_mc_gp_subsequentgreen = mov_ped_gp_1stgreen;
