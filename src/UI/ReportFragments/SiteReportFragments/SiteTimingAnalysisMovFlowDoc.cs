@@ -23,8 +23,8 @@ public partial class SiteTimingAnalysisMovFlowDoc : BaseSiteOutputFlowDocument
    /// <summary>
    /// Counts, per approach and lane, the most terminating OD outputs among vehicle movement lanes
    /// from the start phase's source whose first vehicle phase is that phase, sums these counts and
-   /// subtracts one, giving the last green-period index. For example, totals of 2 and 1 give 2. If
-   /// no lane matches anywhere, Max throws on the empty sequence.
+   /// subtracts one, giving the last green-period index. For example, totals of 2 and 1 give 2. A
+   /// lane with no match counts as 0, so if no lane matches anywhere the result is -1.
    /// </summary>
    int GreenPeriodRange(Phase FirstStartPhase)
    {
@@ -35,7 +35,7 @@ public partial class SiteTimingAnalysisMovFlowDoc : BaseSiteOutputFlowDocument
                    Site.Signalised_case_has_green_periods &&
                    z.Direction > 0 &&
                    z.Phase_vehicle.Count > 0 &&
-                   z.Phase_vehicle[0].Phase.Name == FirstStartPhase.Name).Max(i => i.Output_movement_vehicle_od.Sum(j => j.Terminates ? 1 : 0)))) - 1;
+                   z.Phase_vehicle[0].Phase.Name == FirstStartPhase.Name).Select(i => i.Output_movement_vehicle_od.Sum(j => j.Terminates ? 1 : 0)).DefaultIfEmpty().Max())) - 1;
       }
 
       // With no start phase there is still a range of 0, so one pass is made if a green period is
@@ -147,7 +147,7 @@ public partial class SiteTimingAnalysisMovFlowDoc : BaseSiteOutputFlowDocument
                         },
                         new TableCell(new Paragraph(new Run
                         {
-                           Text = DataUpdater.HasMissingInputStreamData ? ErrorMessages.SignalTimingsMissing : combinedOPGP.Description
+                           Text = DataUpdater.HasMissingInputStreamData ? ErrorMessages.SignalTimingsMissing : combinedOPGP?.Description ?? string.Empty
                         }))
                         {
                            // With the header cell this fills the whole table width, one column
