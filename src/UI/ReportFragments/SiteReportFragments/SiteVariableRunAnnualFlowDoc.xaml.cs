@@ -470,7 +470,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // Emissions and fuel are vehicle values
             var showEmissions = (AM == ANALYSIS_EXTENSION) || !isPedestrianOrPersonTarget;
-            var showCarbonDioxide = (AM != ANALYSIS_EXTENSION) && !isPedestrianOrPersonTarget;
+            var showCarbonDioxide = (AM == ANALYSIS_EXTENSION) || !isPedestrianOrPersonTarget;
 
             // First column
             switch (AM)
