@@ -296,15 +296,16 @@ namespace AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments
       // The same builder serves both tables. The flag picks the target table and the volume field.
       var t = showAssignTrips ? tableTripMatrixAssign : tableTripMatrixFixed;
 
-      // Clears the rows from the previous build so a rebuild does not duplicate them.
+      // Clears the rows and columns from the previous build so a rebuild does not duplicate them.
       t.RowGroups.Clear ();
+      t.Columns.Clear ();
 
       var tableRowGroup = new TableRowGroup();
 
       // Class 0 always counts as included, because getValues treats it as all classes together.
       Func<int, bool> isIncludedMC = m => AssignVolumeBin.SortedIncludedVolumeMCs.Select (mc => mc.MCClass).Union (new[] { 0 }).Contains (m);
 
-      IEnumerable<int> mcs = null;
+      IEnumerable<int> mcs = new[] { MCClass };
 
       if (MCClassesForColumnMatrix != null && MCClassesForColumnMatrix.Count () > 0)
         mcs = MCClassesForColumnMatrix.Where (isIncludedMC);
@@ -341,6 +342,7 @@ namespace AlroVex.SI.UI.ReportFragments.VolumeStoreReportFragments
               headerRow.Cells.Add (header);
               tableRowGroup.Rows.Add (headerRow);
 
+              t.Columns.Clear ();
               t.Columns.Add (new TableColumn() { Width = new GridLength (FIRST_COL_WIDTH) });
 
               for (var col = 0; col < cols - 2; ++col)
