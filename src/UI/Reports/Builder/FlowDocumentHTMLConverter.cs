@@ -172,7 +172,7 @@ namespace AlroVex.SI.UI.Reports.Builder
                     else if (isBlock)
                     {
                         // The content property tells block types apart: Paragraph holds Inlines,
-                        // Section holds Blocks, and any other block root goes through the inline
+                        // Section holds Blocks, and any other block root goes through the block
                         // dispatcher.
                         if (contentProperty == "Inlines")
                         {
@@ -184,10 +184,9 @@ namespace AlroVex.SI.UI.Reports.Builder
                         }
                         else
                         {
-                            // The inline dispatcher only knows Figure, InlineUIContainer,
-                            // LineBreak, Run and Span, so a block root of another kind writes
-                            // nothing between the fragment markers.
-                            ConvertInlineChildren(new[] { xaml.Root }, htmlWriter, package, imagePath);
+                            // The block dispatcher knows List, BlockUIContainer and Table, so
+                            // these block roots are converted between the fragment markers.
+                            ConvertBlockChildren(new[] { xaml.Root }, htmlWriter, package, imagePath);
                         }
                     }
                     else
@@ -198,10 +197,9 @@ namespace AlroVex.SI.UI.Reports.Builder
                         }
                         else
                         {
-                            // The block dispatcher only knows List, Paragraph, Section,
-                            // BlockUIContainer and Table, so an inline root of another kind writes
-                            // nothing.
-                            ConvertBlockChildren(new[] { xaml.Root }, htmlWriter, package, imagePath);
+                            // The inline dispatcher knows Figure, InlineUIContainer, LineBreak
+                            // and Run, so these inline roots are converted.
+                            ConvertInlineChildren(new[] { xaml.Root }, htmlWriter, package, imagePath);
                         }
                     }
 
@@ -476,8 +474,8 @@ namespace AlroVex.SI.UI.Reports.Builder
                 {
                     // The computed percentage is written back into the XAML element, so the Width
                     // case of WriteFormatting later emits it as a CSS width. The number is
-                    // formatted with the current culture.
-                    columns.ElementAt(colWriteRun).SetAttributeValue("Width", (100 * widths.ElementAt(colWriteRun) / widths.Sum()).ToString() + "%");
+                    // formatted with the invariant culture.
+                    columns.ElementAt(colWriteRun).SetAttributeValue("Width", (100 * widths.ElementAt(colWriteRun) / widths.Sum()).ToString(CultureInfo.InvariantCulture) + "%");
                 }
 
                 unitType = GridUnitType.Star;
@@ -548,9 +546,8 @@ namespace AlroVex.SI.UI.Reports.Builder
             string imageDestination = Path.Combine(imagePath, Path.GetFileName(uriSource));
             try
             {
-                // OpenWrite leaves any longer old content past the new end, so an existing file of
-                // the same name is not truncated.
-                using (FileStream writeStream = File.OpenWrite(imageDestination))
+                // Create truncates an existing file of the same name, so no old content remains.
+                using (FileStream writeStream = File.Create(imageDestination))
                 {
                     Stream readStream = package.GetPart(new Uri("/Xaml/" + uriSource, UriKind.Relative)).GetStream();
                     readStream.CopyTo(writeStream);
