@@ -30,6 +30,10 @@ namespace AlroVex.SI.UI.Reports
             var rowHeaderUnit = (FindName("RowHeaderUnit") as TableRow)!;
             rowHeaderLeg.Cells.Clear();
             rowHeaderUnit.Cells.Clear();
+            rowHeaderLeg.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+            rowHeaderLeg.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+            rowHeaderUnit.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+            rowHeaderUnit.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
             // The union of both sites' leg orientations gives one column per orientation. A leg
             // present at only one site still gets a column, and the same set is reused below for

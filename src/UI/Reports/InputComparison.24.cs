@@ -47,6 +47,8 @@ namespace AlroVex.SI.UI.Reports
 			int tablePriorities_Total_Cell = (FindName("tablePriorities") as Table).Columns.Count;
 			TableRow RowPrioritiesHeaderLeg = FindName("RowPrioritiesHeaderLeg") as TableRow;
 			RowPrioritiesHeaderLeg.Cells.Clear();
+			RowPrioritiesHeaderLeg.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+			RowPrioritiesHeaderLeg.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
 			// header legs
 			foreach (int origin in (from l in _site1.SortedLegs

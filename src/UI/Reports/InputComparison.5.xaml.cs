@@ -27,6 +27,8 @@ namespace AlroVex.SI.UI.Reports
             TableRow headerRow = FindName("RowLaneBlockageDataHeaderLeg") as TableRow;
             // Delete any contents from the header
             headerRow.Cells.Clear();
+            headerRow.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+            headerRow.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
             //Orientations of the legs of both sites
             IOrderedEnumerable<enumSILegOrientations> orientations = _site1.SortedLegs.Select(l => l.Orientation)
