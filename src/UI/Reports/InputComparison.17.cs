@@ -96,9 +96,9 @@ namespace AlroVex.SI.UI.Reports
                 Movement_ped legSite1PedMov0 = legSite1?.SortedPedMovs.FirstOrDefault(p => p.Exists && p.Type == 2);
                 Movement_ped legSite2PedMov0 = legSite2?.SortedPedMovs.FirstOrDefault(p => p.Exists && p.Type == 2);
 
-                // Only the ped2 and ped4 lookups count here. A leg that has just a type 2 movement
-                // is skipped before type 2 is compared.
-                if (legSite1PedMov3 == null && legSite2PedMov3 == null && legSite1PedMov1 == null && legSite1PedMov2 == null && legSite2PedMov1 == null && legSite2PedMov2 == null)
+                // The ped2, ped4 and type 2 lookups all count here. A leg with none of them at
+                // either site is skipped.
+                if (legSite1PedMov3 == null && legSite2PedMov3 == null && legSite1PedMov1 == null && legSite1PedMov2 == null && legSite2PedMov1 == null && legSite2PedMov2 == null && legSite1PedMov0 == null && legSite2PedMov0 == null)
                     continue;
 
                 bool legDifference = false;
