@@ -138,10 +138,10 @@ namespace AlroVex.SI.UI.Reports {
                             var mvODMC = ODMCs == null ? null : ODMCs.FirstOrDefault(o => o.Movement_class.ID == mcid);
                             Movement_vehicle_od_mc mvODMC_Latest = null;
                             if (ODMCs_Latest != null) {
-                                // In underlying model mode the comparison value is the first ODMC
-                                // of the second site's first OD, whatever the turn or class.
+                                // In underlying model mode the comparison value is the second
+                                // site's ODMC of the same class at this turn.
                                 if (_compareUnderlyingModel)
-                                    mvODMC_Latest = _site2.SortedExistingMovVehODs.FirstOrDefault().CurrentVersionMovementVehicleODMCs.FirstOrDefault();
+                                    mvODMC_Latest = ODMCs_Latest.FirstOrDefault(o => o.Movement_class.ID == mcid);
                                 else
                                     mvODMC_Latest = ODMCs_Latest.FirstOrDefault(o => o.Movement_class.ID == mcid);
                             }
