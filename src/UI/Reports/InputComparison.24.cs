@@ -112,7 +112,12 @@ namespace AlroVex.SI.UI.Reports
 						Leg opposingColLeg2Sub = _site2.SortedLegs.FirstOrDefault((Leg l) => (int)l.Orientation == opporigin);
 
 						if (opposingColLeg1Sub == null && opposingColLeg2Sub == null) continue;
-						if (_compareUnderlyingModel && opposingColLeg1Sub == null) continue;
+						if (_compareUnderlyingModel && opposingColLeg1Sub == null)
+						{
+							TableRowPreListIO1.Cells.Add(createValueCell(_valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+							TableRowPreListIO2.Cells.Add(createValueCell(_valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+							continue;
+						}
 
 						// Site 1
 						StringBuilder sb1 = new StringBuilder();
