@@ -107,9 +107,6 @@ namespace AlroVex.SI.UI.Reports
                     // Type 1 is skipped for a non-signalised site 1 when site 2 has it. Type 4
                     // from site 2 is always skipped.
                     if (!_site1.IsSignals && ga2 != null && ga2.Type == 1) continue;
-                    // A signalised site 1 skips every type, so the data section then always shows
-                    // "No Difference".
-                    if (_site1.Sitecontroltype == enumSISiteControlTypes.Signalised) continue;
                     if (ga2 != null && ga2.Type == 4) continue;
 
                     var row1gm = new TableRow();
