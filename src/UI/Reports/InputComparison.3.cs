@@ -213,7 +213,7 @@ public partial class InputComparison : BaseSite2FlowDocument
             // The design named is the one whose leg is missing or is one-way in the checked
             // direction; when both legs exist and differ, that is the design where the flag is
             // set.
-            site = (leg1 == null || (checkExit ? leg1.IsOneWayExit : leg1.IsOneWayApproach)) ? _site1.Name : _site2.Name;
+            site = (leg1 == null || (leg2 != null && (checkExit ? leg1.IsOneWayExit : leg1.IsOneWayApproach))) ? _site1.Name : _site2.Name;
             row.Cells.Add(createSiteCell(site, Left, System.Windows.FontWeights.Bold));
 
             string message = $"This intersection leg does not exist";
