@@ -141,6 +141,7 @@ namespace AlroVex.SI.UI.Reports
 						volumeFactorsRowGroup.Rows.Add(oneWayRow);
 
 						isDataDifferent = true;
+						isMovementClassEmpty = false;
 						orientation++;
 						continue;
 					}

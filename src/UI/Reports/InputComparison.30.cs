@@ -65,7 +65,8 @@ namespace AlroVex.SI.UI.Reports {
                 // MovementClass title
                 first = true;
                 // The header row is added before any path is known to differ. The first flag stays
-                // true until a differing path row is written, and only then is the header kept.
+                // true until a differing path row or a one-way row is written, and only then is the
+                // header kept.
                 groupRow = new TableRow();
                 // The second site's class is preferred for the title and the first site's class is
                 // used when the second has none.
@@ -109,6 +110,7 @@ namespace AlroVex.SI.UI.Reports {
                     if (groupRow_OneWay != null) {
                         rowGroupLeg.Rows.Add(groupRow_OneWay);
                         modified = true;
+                        first = false;
                         continue;
                     }
 

@@ -122,6 +122,7 @@ public partial class InputComparison : BaseSite2FlowDocument
                 {
                     rowGroupVehMovCalibrationData.Rows.Add(tableRow);
                     foundOne = true;
+                    noClassData = false;
                     continue; //next orientation
                 }
 

@@ -123,6 +123,7 @@ namespace AlroVex.SI.UI.Reports
                     {
                         rowGroup.Rows.Add(oneWayRow);
                         datafound = true;
+                        movClassEmpty = false;
                         continue;
                     }
 

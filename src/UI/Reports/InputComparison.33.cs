@@ -104,6 +104,7 @@ namespace AlroVex.SI.UI.Reports
 					{
 						mimeviaTablesRowGroup.Rows.Add(oneWayRow);
 						areTherePlausibleDifferences = true;
+						isMovementClassRowEmpty = false;
 						continue;
 					}
 
