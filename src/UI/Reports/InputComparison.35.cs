@@ -104,6 +104,7 @@ namespace AlroVex.SI.UI.Reports
 
                 // If so get the sequence and save its reference
                 Sequence seq2 = _site2.SortedSequences.FirstOrDefault(s => s.Name == seq1.Name);
+                hasDifferences = false;
 
                 // Footer row group that shows whether differences were found
                 TableRowGroup rowGroupPhases = new();

@@ -82,6 +82,7 @@ namespace AlroVex.SI.UI.Reports
                     // If site 2 holds several sequences with the same name, only the first is
                     // compared.
                     var seq2 = _site2.SortedSequences.FirstOrDefault(s => s.Name == seq1.Name);
+                    diff = false;
 
                     // The footer row is created here but its cell is replaced once all phases are
                     // processed, when the overall difference flag is known.
@@ -421,9 +422,8 @@ namespace AlroVex.SI.UI.Reports
                     }
 
                     dataFooter.Rows[0].Cells.Clear();
-                    // The flag is never reset between sequences, so once any earlier sequence
-                    // shows a difference, later blocks no longer show "No Difference" even if they
-                    // have none.
+                    // The flag is reset for each sequence, so each block shows "No Difference"
+                    // when it has none.
                     var p1EverythingOrDiff = new Paragraph(new Run(diff ? "" : "No Difference"));
 
                     var myTC1 = new TableCell(p1EverythingOrDiff);

@@ -79,6 +79,8 @@ namespace AlroVex.SI.UI.Reports
                     if (seq2 == null)
                         continue;
 
+                    anyDifferences = false;
+
                     Site nsite1, nsite2;
                     nsite1 = seq1.Site;
                     nsite2 = seq2.Site;
@@ -1276,9 +1278,8 @@ namespace AlroVex.SI.UI.Reports
                     }
 
                     footerRows.Rows[0].Cells.Clear();
-                    // anyDifferences is declared once for the whole method and only ever set to
-                    // true. Once any sequence has shown a difference, every later footer is empty
-                    // rather than "No Difference".
+                    // anyDifferences is reset for each sequence, so each footer shows "No
+                    // Difference" when its own sequence has none.
                     footerRows.Rows[0].Cells.Add(new TableCell(new Paragraph(new Run(anyDifferences ? "" : "No Difference"))) { ColumnSpan = columnCount, TextAlignment = TextAlignment.Center });
                     // Padding is applied to the phase rows before the groups are added to the
                     // table.
