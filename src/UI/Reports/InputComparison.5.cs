@@ -151,7 +151,7 @@ public partial class InputComparison : BaseSite2FlowDocument
                             ""
                         ];
 
-                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ExitItem.Lane, leg1TableRow,
+                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ExitItem?.Lane, leg1TableRow,
                                 leg2TableRow, columns.ToArray()))
                             rowDiffers = true;
 
@@ -159,13 +159,13 @@ public partial class InputComparison : BaseSite2FlowDocument
                         // other configuration null is passed on that side.
                         if (CreateRowWithProperties(
                                 leg1LegItem.Lane.Configuration == 1 ? leg1LegItem.Lane : null,
-                                leg2ExitItem.Lane.Configuration == 1 ? leg2ExitItem.Lane : null,
+                                leg2ExitItem?.Lane.Configuration == 1 ? leg2ExitItem.Lane : null,
                                 leg1TableRow, leg2TableRow, "Length"))
                             rowDiffers = true;
 
                         columns = ["Width", "Grade"];
 
-                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ExitItem.Lane, leg1TableRow,
+                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ExitItem?.Lane, leg1TableRow,
                                 leg2TableRow, columns.ToArray()))
                             rowDiffers = true;
                     }
@@ -215,7 +215,7 @@ public partial class InputComparison : BaseSite2FlowDocument
                             "Control_type|dialogtextGeometryLaneCtrl"
                         ];
 
-                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ApproachItem.Lane, leg1TableRow,
+                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ApproachItem?.Lane, leg1TableRow,
                                 leg2TableRow, columns.ToArray()))
                             rowDiffers = true;
 
@@ -223,20 +223,20 @@ public partial class InputComparison : BaseSite2FlowDocument
                         // passes null on its side.
                         if (CreateRowWithProperties(
                                 leg1LegItem.Lane.IsSlipLane ? leg1LegItem.Lane.LaneApproach : null,
-                                leg2ApproachItem.Lane.IsSlipLane ? leg2ApproachItem.Lane.LaneApproach : null,
+                                leg2ApproachItem?.Lane.IsSlipLane == true ? leg2ApproachItem.Lane.LaneApproach : null,
                                 leg1TableRow, leg2TableRow,
                                 "Slip_control_type|dialogtextGeometrySlipLaneCtrl"))
                             rowDiffers = true;
 
                         if (CreateRowWithProperties(
                                 leg1LegItem.Lane.Configuration == 1 ? leg1LegItem.Lane : null,
-                                leg2ApproachItem.Lane.Configuration == 1 ? leg2ApproachItem.Lane : null,
+                                leg2ApproachItem?.Lane.Configuration == 1 ? leg2ApproachItem.Lane : null,
                                 leg1TableRow, leg2TableRow, "Length"))
                             rowDiffers = true;
 
                         columns = ["Width", "Grade"];
 
-                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ApproachItem.Lane, leg1TableRow,
+                        if (CreateRowWithProperties(leg1LegItem.Lane, leg2ApproachItem?.Lane, leg1TableRow,
                                 leg2TableRow, columns.ToArray()))
                             rowDiffers = true;
                     }
