@@ -134,9 +134,9 @@ namespace AlroVex.SI.UI.Reports
                         // first possible movement only; the per-destination lookup below reassigns
                         // destLane1 and destLane2 for each column.
                         Lane destLane1 = approach1 == null ? null : approach1.SortedPossibleLaneApproachMovements_AllMC.FirstOrDefault()
-                            .DestinationLeg.ExitLanes.FirstOrDefault(l => l.Laneno == exitLaneNumber);
+                            ?.DestinationLeg.ExitLanes.FirstOrDefault(l => l.Laneno == exitLaneNumber);
                         Lane destLane2 = approach2 == null ? null : approach2.SortedPossibleLaneApproachMovements_AllMC.FirstOrDefault()
-                            .DestinationLeg.ExitLanes.FirstOrDefault(l => l.Laneno == exitLaneNumber);
+                            ?.DestinationLeg.ExitLanes.FirstOrDefault(l => l.Laneno == exitLaneNumber);
 
                         // The same rule applies to exit lanes: an exit number that the first
                         // site's lookup does not find is left out when comparing the underlying
