@@ -89,6 +89,7 @@ namespace AlroVex.SI.UI.Reports
                 // with this name. When names are duplicated, the first match in site 2's sorted
                 // order is used.
                 Sequence seq2 = _site2.SortedSequences.FirstOrDefault(s => s.Name == seq1.Name);
+                someParametersChanged = false;
 
                 // The footer is created empty now and filled after all phases have been examined,
                 // because its text depends on whether any difference was found.
@@ -808,8 +809,8 @@ namespace AlroVex.SI.UI.Reports
                                                     break;
 
                                                 case "Undetected":
-                                                    valueSite1 = phaseMovPed1.Undetected && phaseMovPed1.Running ? "Yes" : (!phaseMovPed1.Terminates && phaseMovPed1.Running ? "No" : _valueNAStr);
-                                                    valueSite2 = phaseMovPed2_asTemplate != null && phaseMovPed2_asTemplate.Undetected && phaseMovPed2_asTemplate.Running ? "Yes" : (phaseMovPed2_asTemplate != null && !phaseMovPed2_asTemplate.Terminates && phaseMovPed2_asTemplate.Running ? "No" : _valueNAStr);
+                                                    valueSite1 = phaseMovPed1.Undetected && phaseMovPed1.Running ? "Yes" : (!phaseMovPed1.Undetected && phaseMovPed1.Running ? "No" : _valueNAStr);
+                                                    valueSite2 = phaseMovPed2_asTemplate != null && phaseMovPed2_asTemplate.Undetected && phaseMovPed2_asTemplate.Running ? "Yes" : (phaseMovPed2_asTemplate != null && !phaseMovPed2_asTemplate.Undetected && phaseMovPed2_asTemplate.Running ? "No" : _valueNAStr);
                                                     break;
                                             }
 
@@ -983,8 +984,8 @@ namespace AlroVex.SI.UI.Reports
                                                     break;
 
                                                 case "Undetected":
-                                                    valueSite1 = phaseMovPed1 != null && phaseMovPed1.Undetected && phaseMovPed1.Running ? "Yes" : (phaseMovPed1 != null && !phaseMovPed1.Terminates && phaseMovPed1.Running ? "No" : _valueNAStr);
-                                                    valueSite2 = phaseMovPed2.Undetected && phaseMovPed2.Running ? "Yes" : (!phaseMovPed2.Terminates && phaseMovPed2.Running ? "No" : _valueNAStr);
+                                                    valueSite1 = phaseMovPed1 != null && phaseMovPed1.Undetected && phaseMovPed1.Running ? "Yes" : (phaseMovPed1 != null && !phaseMovPed1.Undetected && phaseMovPed1.Running ? "No" : _valueNAStr);
+                                                    valueSite2 = phaseMovPed2.Undetected && phaseMovPed2.Running ? "Yes" : (!phaseMovPed2.Undetected && phaseMovPed2.Running ? "No" : _valueNAStr);
                                                     break;
                                             }
 

@@ -1013,20 +1013,19 @@ namespace AlroVex.SI.UI.Reports
                                                     DPedTwo = _valueNAStr;
                                                 break;
                                             case "Undetected":
-                                                // "Yes" requires running and undetected. "No"
-                                                // requires running and not terminating. Anything
-                                                // else, such as a running movement that terminates
-                                                // but is detected, shows N/A.
+                                                // "Yes" requires running and undetected, "No"
+                                                // running and detected. A movement that is not
+                                                // running shows N/A.
                                                 if (phaseMovPed1.Running && phaseMovPed1.Undetected)
                                                     DPedOne = "Yes";
-                                                else if (phaseMovPed1.Running && phaseMovPed1.Terminates == false)
+                                                else if (phaseMovPed1.Running && phaseMovPed1.Undetected == false)
                                                     DPedOne = "No";
                                                 else
                                                     DPedOne = _valueNAStr;
 
                                                 if (phaseMovPed2 != null && phaseMovPed2.Running && phaseMovPed2.Undetected)
                                                     DPedTwo = "Yes";
-                                                else if (phaseMovPed2 != null && phaseMovPed2.Running && phaseMovPed2.Terminates == false)
+                                                else if (phaseMovPed2 != null && phaseMovPed2.Running && phaseMovPed2.Undetected == false)
                                                     DPedTwo = "No";
                                                 else
                                                     DPedTwo = _valueNAStr;
@@ -1211,14 +1210,14 @@ namespace AlroVex.SI.UI.Reports
                                         case "Undetected":
                                             if (phaseMovPed1 != null && phaseMovPed1.Running && phaseMovPed1.Undetected)
                                                 DPedOne = "Yes";
-                                            else if (phaseMovPed1 != null && phaseMovPed1.Running && phaseMovPed1.Terminates == false)
+                                            else if (phaseMovPed1 != null && phaseMovPed1.Running && phaseMovPed1.Undetected == false)
                                                 DPedOne = "No";
                                             else
                                                 DPedOne = _valueNAStr;
 
                                             if (phaseMovPed2.Running && phaseMovPed2.Undetected)
                                                 DPedTwo = "Yes";
-                                            else if (phaseMovPed2.Running && phaseMovPed2.Terminates == false)
+                                            else if (phaseMovPed2.Running && phaseMovPed2.Undetected == false)
                                                 DPedTwo = "No";
                                             else
                                                 DPedTwo = _valueNAStr;
