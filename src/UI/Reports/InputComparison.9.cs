@@ -79,13 +79,32 @@ namespace AlroVex.SI.UI.Reports
                     if (_compareUnderlyingModel)
                     {
                         if (lane1 == null) continue;
+
+                        if (lane2 != null)
+                        {
+                            savedConfiguration = lane2.Configuration;
+                            savedLaneno = lane2.Laneno;
+                            savedType = lane2.Type;
+                            savedControlType = lane2.Control_type;
+                        }
+
+                        lane_exit1 = lane1.LaneExit;
+                        lane_exit2 = lane2?.LaneExit;
+
+                        different = false;
+
+                        rowSite1Name = new TableRow();
+                        rowSite2Name = new TableRow();
+
+                        rowSite1Name.Cells.Add(createSiteCell(_site1.Name, TextAlignment.Left, FontWeights.Bold));
+                        rowSite2Name.Cells.Add(createSiteCell(_site2.Name, TextAlignment.Left, FontWeights.Bold));
                     }
                     else
                     {
                         if (lane2 != null)
                         {
-                            // Remembers this lane's identity fields so they can be written back
-                            // onto leg2's first exit lane in the underlying-model path.
+                            // Remembers this lane's identity fields, as the underlying-model
+                            // path above does; only that path writes them back.
                             savedConfiguration = lane2.Configuration;
                             savedLaneno = lane2.Laneno;
                             savedType = lane2.Type;
@@ -200,7 +219,7 @@ namespace AlroVex.SI.UI.Reports
                     }
 
                     // Puts the saved lane number, type, control type and configuration back onto
-                    // the first exit lane of leg2, restoring values captured in the per-lane path;
+                    // the first exit lane of leg2, restoring values captured earlier for this lane;
                     // the defaults are 0, 0, 0 and configuration 1.
                     if (_compareUnderlyingModel)
                     {
