@@ -206,16 +206,16 @@ namespace AlroVex.SI.UI.Reports
                     {
                         if (typeCountStaged == 2)
                         {
+                            // With a bin, the second pass takes the bin's stage-2 record for this
+                            // leg's movement, when the option is non-zero.
+                            siteMovPed1 = siteVolumeBin1 == null || siteMovTypeLegMovs1 == null || siteMovTypeLegMovs1.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs1.Type && m.Origin == siteMovTypeLegMovs1.Origin && m.StageNo == 2);
+                            siteMovPed2 = siteVolumeBin2 == null || siteMovTypeLegMovs2 == null || siteMovTypeLegMovs2.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => m.Type == siteMovTypeLegMovs2.Type && m.Origin == siteMovTypeLegMovs2.Origin && m.StageNo == 2);
+
                             // On the second pass, the movement becomes the staged sibling only
                             // when there is no bin and the option is non-zero. Otherwise it is
                             // null. This changes the variables for the rest of this type's loop.
                             siteMovTypeLegMovs1 = siteMovTypeLegMovs1 == null || siteMovTypeLegMovs1.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin1 == null ? (Movement_ped)siteMovTypeLegMovs1.SiblingMovementStaged : null;
                             siteMovTypeLegMovs2 = siteMovTypeLegMovs2 == null || siteMovTypeLegMovs2.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin2 == null ? (Movement_ped)siteMovTypeLegMovs2.SiblingMovementStaged : null;
-
-                            // With a bin, the second pass takes the bin's first type 3, stage-1
-                            // record, without matching the leg or movement.
-                            siteMovPed1 = siteVolumeBin1 == null ? null : siteVolumeBin1.CurrentVersionVolumeMovPeds.FirstOrDefault(m => (m.Type == 3) && (m.StageNo == 1));
-                            siteMovPed2 = siteVolumeBin2 == null ? null : siteVolumeBin2.CurrentVersionVolumeMovPeds.FirstOrDefault(m => (m.Type == 3) && (m.StageNo == 1));
                         }
 
                         var typeHasRows = false;
