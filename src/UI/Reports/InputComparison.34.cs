@@ -492,9 +492,9 @@ namespace AlroVex.SI.UI.Reports
             }
             else
             {
-                // For sites that are not both signalised, the last row group is dropped before
-                // adding the note, as long as the fixed leading group remains.
-                if ((FindName("tableSequence") as Table).RowGroups.Count > 1)
+                // For sites that are not both signalised, every row group after the fixed leading
+                // group is dropped before adding the note.
+                while ((FindName("tableSequence") as Table).RowGroups.Count > 1)
                 {
                     (FindName("tableSequence") as Table).RowGroups.RemoveAt((FindName("tableSequence") as Table).RowGroups.Count - 1);
                 }

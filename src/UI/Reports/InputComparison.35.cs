@@ -19,7 +19,7 @@ namespace AlroVex.SI.UI.Reports
             if (!_site1.IsSignals || !_site2.IsSignals)
             {
                 // Get rid of data Table created in XAML
-                if ((FindName("tablePhasing") as Table).RowGroups.Count > 1)
+                while ((FindName("tablePhasing") as Table).RowGroups.Count > 1)
                 {
                     (FindName("tablePhasing") as Table).RowGroups.RemoveAt(
                         (FindName("tablePhasing") as Table).RowGroups.Count - 1);

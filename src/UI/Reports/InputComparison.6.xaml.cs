@@ -20,9 +20,9 @@ namespace AlroVex.SI.UI.Reports
             // removed first.
             if (!(_site1.IsSignals && _site2.IsSignals))
             {
-                // Only the last row group is removed here. This assumes an earlier fill in this
-                // mode added just one group after the header.
-                if ((FindName("tablePhaseMovementTimingData") as Table).RowGroups.Count > 1)
+                // All row groups after the header are removed here, so nothing from an earlier
+                // fill remains.
+                while ((FindName("tablePhaseMovementTimingData") as Table).RowGroups.Count > 1)
                 {
                     (FindName("tablePhaseMovementTimingData") as Table).RowGroups.RemoveAt((FindName("tablePhaseMovementTimingData") as Table).RowGroups.Count - 1);
                 }

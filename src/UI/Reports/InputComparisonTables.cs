@@ -449,9 +449,9 @@ namespace AlroVex.SI.UI.Reports
             {
                 var table = FindName("tablePhaseMovement") as Table;
 
-                // Only the last row group is removed here, and only when more than the header
-                // group exists; earlier groups from a previous comparison remain.
-                if (table.RowGroups.Count > 1)
+                // All row groups after the header group are removed, so nothing from a previous
+                // comparison remains.
+                while (table.RowGroups.Count > 1)
                 {
                     table.RowGroups.RemoveAt(table.RowGroups.Count - 1);
                 }
