@@ -37,6 +37,8 @@ public partial class InputReport: BaseSiteFlowDocument
             var unitsRow = FindName("RowVolumesHeaderLegUnit") as TableRow;
             namesRow.Cells.Clear();
             unitsRow.Cells.Clear();
+            namesRow.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+            unitsRow.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
             var volData_runVolumesUnitTime = FindName("runVolumesUnitTime") as Run;
             volData_runVolumesUnitTime.Text = Site.Unittimeforvolumes + " " + Site.GetNumericDataItemsUnitsString("numericdataitem_unit_time_for_volumes");

@@ -44,6 +44,18 @@ public partial class InputReport : BaseSiteFlowDocument
         rowLegHdr.
             Cells.
                 Clear();
+        rowLegHdr.
+            Cells.
+                Add
+                (
+                    createValueCell
+                    (
+                        string.Empty,
+                        TextAlignment.Left,
+                        enumSITableCellSuperscript.
+                            Superscript
+                    )
+                );
 
         foreach
         (

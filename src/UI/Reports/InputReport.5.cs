@@ -27,6 +27,8 @@ public partial class InputReport : BaseSiteFlowDocument
 
         headerRowLeg.Cells.Clear();
         headerRowUnit.Cells.Clear();
+        headerRowLeg.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+        headerRowUnit.Cells.Add(createValueCell(string.Empty, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
         foreach (var leg in Site.SortedLegs)
         {
             headerRowLeg.Cells.Add(createValueCell(leg.OrientationName, TextAlignment.Right, enumSITableCellSuperscript.Superscript));
