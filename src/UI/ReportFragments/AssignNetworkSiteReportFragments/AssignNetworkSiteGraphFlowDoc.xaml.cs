@@ -791,9 +791,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 // site's current output sequence rather than from the network.
                 if (NetworkSite.CoordinatedOption == 2)
                 {
-                    Sequence outputSequence = SiteOutput.CurrentOutputSequence.Sequence;
+                    Sequence outputSequence = SiteOutput?.CurrentOutputSequence.Sequence;
 
-                    if (outputSequence.Cycle_time_option == 1)
+                    if (outputSequence?.Cycle_time_option == 1)
                     {
                         chartTitle = TryFindResource("dialogtextSequenceDataCycleTimeOption_1") as string;
                         xAxis.Title = TryFindResource("outputGraphsXAxisHeaderOptimumCycleTime") as string;
@@ -811,7 +811,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                         GraphsTitle = "Optimum Cycle Time";
                     }
-                    else if (outputSequence.Cycle_time_option == 4)
+                    else if (outputSequence?.Cycle_time_option == 4)
                     {
                         chartTitle = "Optimum Maximum Green Settings";
                         xAxis.Title = "Maximum Green Settings (percent)";

@@ -813,9 +813,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // when the network has coordinated sites.
                 if (NetworkSite.CoordinatedOption == 2)
                 {
-                    seqOutput = NetworkSite.SiteOutputset.CurrentOutputSequence.Sequence;
+                    seqOutput = NetworkSite.SiteOutputset?.CurrentOutputSequence.Sequence;
 
-                    if (seqOutput.Cycle_time_option == 1)
+                    if (seqOutput?.Cycle_time_option == 1)
                     {
                         axisTitle = TryFindResource("dialogtextSequenceDataCycleTimeOption_1") as string;
                         xAxis.Title = TryFindResource("outputGraphsXAxisHeaderOptimumCycleTime") as string;
@@ -833,7 +833,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                         GraphsTitle = "Optimum Cycle Time";
                     }
-                    else if (seqOutput.Cycle_time_option == 4)
+                    else if (seqOutput?.Cycle_time_option == 4)
                     {
                         axisTitle = "Optimum Maximum Green Settings";
                         xAxis.Title = "Maximum Green Settings (percent)";
