@@ -355,7 +355,7 @@ namespace AlroVex.SI.UI.Controls
             var firstSegment = segments.First();
             var lastSegment = segments.Last();
             // A green period that wraps around the cycle end is joined into the last segment.
-            if (PhasesInSameGreenPeriod(lastSegment, firstSegment, odmcGreenPeriods))
+            if (segments.Count > 1 && PhasesInSameGreenPeriod(lastSegment, firstSegment, odmcGreenPeriods))
             {
                 lastSegment.End = firstSegment.End;
                 segments.Remove(firstSegment);

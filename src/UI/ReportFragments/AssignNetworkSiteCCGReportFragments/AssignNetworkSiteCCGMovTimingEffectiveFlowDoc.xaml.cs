@@ -329,7 +329,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
 			// Wrap-around merge. The last segment absorbs the first when both belong to the green
 			// period that crosses the cycle start.
-			if (PhasesInSameGreenPeriod(lastSegment, firstSegment, criticalODMCgps))
+			if (phaseSegments.Count > 1 && PhasesInSameGreenPeriod(lastSegment, firstSegment, criticalODMCgps))
 			{
 				lastSegment.End = firstSegment.End;
 				phaseSegments.Remove(firstSegment);

@@ -428,7 +428,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // The last and first segments can belong to one green period that spans the cycle
             // boundary. In that case they are joined into the last segment.
-            if (PhasesInSameGreenPeriod(lastSegment, firstSegment, odmcs))
+            if (displayedSegments.Count > 1 && PhasesInSameGreenPeriod(lastSegment, firstSegment, odmcs))
             {
                 lastSegment.End = firstSegment.End;
                 displayedSegments.Remove(firstSegment);

@@ -355,7 +355,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             var lastSegment = displayedBarSegments.Last();
             // A green period spanning the cycle end: the last segment takes the first one's End,
             // so its End ends up smaller than its Start.
-            if (PhasesInSameGreenPeriod(lastSegment, firstSegment, movODs))
+            if (displayedBarSegments.Count > 1 && PhasesInSameGreenPeriod(lastSegment, firstSegment, movODs))
             {
                 lastSegment.End = firstSegment.End;
                 displayedBarSegments.Remove(firstSegment);
