@@ -59,7 +59,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             if (args.OldValue != null)
             {
                 UI.Classes.UserSettingsManager.Options_Graph_Displays_Changed -= UserSettingsManager_Options_Graph_Displays_Changed;
-                (args.OldValue as NetworkSite).OutputsetChanged -= NwSite_OutputsetChanged;
+                if (NetworkSite != null)
+                {
+                    NetworkSite.OutputsetChanged -= NwSite_OutputsetChanged;
+                }
             }
 
             // The order matters. Clearing first lets the chart title set the x axis before
