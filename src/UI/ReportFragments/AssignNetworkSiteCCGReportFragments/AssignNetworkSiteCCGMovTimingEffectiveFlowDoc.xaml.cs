@@ -354,7 +354,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 			// can remove the segment that was last before it.
 			firstSegment = phaseSegments.First();
 			lastSegment = phaseSegments.Last();
-			if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
+			if (phaseSegments.Count > 1 && firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
 			{
 				lastSegment.End = firstSegment.End;
 				phaseSegments.Remove(firstSegment);

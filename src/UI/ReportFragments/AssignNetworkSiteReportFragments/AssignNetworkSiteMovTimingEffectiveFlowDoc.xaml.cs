@@ -450,7 +450,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             firstSegment = displayedSegments.First();
             lastSegment = displayedSegments.Last();
-            if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
+            if (displayedSegments.Count > 1 && firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
             {
                 lastSegment.End = firstSegment.End;
                 displayedSegments.Remove(firstSegment);

@@ -377,7 +377,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             firstSegment = displayedBarSegments.First();
             lastSegment = displayedBarSegments.Last();
-            if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
+            if (displayedBarSegments.Count > 1 && firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
             {
                 lastSegment.End = firstSegment.End;
                 displayedBarSegments.Remove(firstSegment);

@@ -506,7 +506,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             lastSegment = phaseSegments.Last();
 
             // A red at both ends of the cycle is one red period wrapping past the cycle end.
-            if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
+            if (phaseSegments.Count > 1 && firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
             {
                 lastSegment.End = firstSegment.End;
                 phaseSegments.Remove(firstSegment);

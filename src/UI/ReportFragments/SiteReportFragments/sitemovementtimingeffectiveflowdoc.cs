@@ -401,7 +401,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       }
       firstSegment = segments.First();
       lastSegment = segments.Last();
-      if (firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
+      if (segments.Count > 1 && firstSegment.Type == SignalTimingBarSegmentType.Red && lastSegment.Type == SignalTimingBarSegmentType.Red)
       {
         lastSegment.End = firstSegment.End;
         segments.Remove(firstSegment);
