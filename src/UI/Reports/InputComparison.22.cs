@@ -200,12 +200,10 @@ namespace AlroVex.SI.UI.Reports
 						while (mcid <= 12) {
 							Movement_vehicle_od_mc movVehODMC1 = movVehODMCs1?.FirstOrDefault(o => o.Mcid == mcid);
 							Movement_vehicle_od_mc movVehODMC2;
-							// When comparing against the underlying model, the second row takes
-							// the movement class of site 2 with the same mcid at this turn.
+							// The second row takes the movement class of site 2 with the same mcid at
+							// this turn, also when comparing against the underlying model.
 							if (movVehODMCs2 == null)
 								movVehODMC2 = null;
-							else if (_compareUnderlyingModel)
-								movVehODMC2 = movVehODMCs2.FirstOrDefault(o => o.Mcid == mcid);
 							else
 								movVehODMC2 = movVehODMCs2.FirstOrDefault(o => o.Mcid == mcid);
 

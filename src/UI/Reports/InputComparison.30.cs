@@ -140,12 +140,9 @@ namespace AlroVex.SI.UI.Reports {
                             var mvODMC = ODMCs == null ? null : ODMCs.FirstOrDefault(o => o.Movement_class.ID == mcid);
                             Movement_vehicle_od_mc mvODMC_Latest = null;
                             if (ODMCs_Latest != null) {
-                                // In underlying model mode the comparison value is the second
-                                // site's ODMC of the same class at this turn.
-                                if (_compareUnderlyingModel)
-                                    mvODMC_Latest = ODMCs_Latest.FirstOrDefault(o => o.Movement_class.ID == mcid);
-                                else
-                                    mvODMC_Latest = ODMCs_Latest.FirstOrDefault(o => o.Movement_class.ID == mcid);
+                                // The comparison value is the second site's ODMC of the same class at
+                                // this turn, also in underlying model mode.
+                                mvODMC_Latest = ODMCs_Latest.FirstOrDefault(o => o.Movement_class.ID == mcid);
                             }
                             if (mvODMC == null && mvODMC_Latest == null)
                                 continue;
