@@ -59,12 +59,12 @@ namespace AlroVex.SI.UI.Reports
 
             AssignZone prevOriginZone = null, prevDestinationZone = null;
 
-            // One entry per fixed route, so an O-D pair with several fixed routes appears several
-            // times here; the zone check before the heading keeps it to one heading per run of
-            // equal pairs.
+            // One entry per O-D pair that has a fixed route; the zone check before the heading
+            // keeps it to one heading per run of pairs that share zones.
             using var fixedRoutesOrderedByODpair = _Network1.Routes
             .Where(r => r.IsPossbleFixedRoute)
             .Select(r => new Tuple<AssignSchemeZone, AssignSchemeZone>(r.OriginSchemeZone, r.DestinationSchemeZone))
+            .Distinct()
             .OrderBy(p => p.Item1).ThenBy(p => p.Item2).GetEnumerator();
 
             while (fixedRoutesOrderedByODpair.MoveNext())
@@ -105,13 +105,13 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // A class is listed only when at least one matched route in either network
                     // uses the assigned volume factor for it. A route with no entry for the class
-                    // makes FirstOrDefault return null before the flag is read.
+                    // counts as not using it.
                     if (!routesMatchingFixedRoute.Keys.Any(
                             k => k.CurrentVersionRouteMCs.FirstOrDefault(_rmc =>
-                            _rmc.MC_class == current_mc).UseAssignRouteVolumeFactor) &&
+                            _rmc.MC_class == current_mc)?.UseAssignRouteVolumeFactor == true) &&
                         !routesMatchingFixedRoute.Values.Any(
                             v => v.CurrentVersionRouteMCs.FirstOrDefault(_rmc =>
-                            _rmc.MC_class == current_mc).UseAssignRouteVolumeFactor))
+                            _rmc.MC_class == current_mc)?.UseAssignRouteVolumeFactor == true))
                         continue;
 
                     // The label is the current class as the first network's sites hold it, or the
@@ -132,10 +132,10 @@ namespace AlroVex.SI.UI.Reports
 
                         // A side whose route does not use the factor for this class is passed as
                         // null, so only the other network's value is filled in.
-                        Route_mc rmc2 = routePair.Key.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc).UseAssignRouteVolumeFactor
+                        Route_mc rmc2 = routePair.Key.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc)?.UseAssignRouteVolumeFactor == true
                             ? routePair.Key.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc)
                             : null;
-                        Route_mc rmc4 = routePair.Value.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc).UseAssignRouteVolumeFactor
+                        Route_mc rmc4 = routePair.Value.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc)?.UseAssignRouteVolumeFactor == true
                             ? routePair.Value.CurrentVersionRouteMCs.FirstOrDefault(_rmc => _rmc.MC_class == current_mc)
                             : null;
 
