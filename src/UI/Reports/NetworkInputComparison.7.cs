@@ -58,8 +58,7 @@ namespace AlroVex.SI.UI.Reports
                 }
 
                 // If the site sets differ, or no selected sequence name exists in both CCGs, a
-                // single "not applicable" group is appended and the whole method returns. Any CCGs
-                // after this one are then not reported.
+                // single "not applicable" group is appended and the loop moves on to the next CCG.
                 if (!(sameSites && anySequenceMatches))
                 {
                     var notApplicableRows = new TableRowGroup();
@@ -67,7 +66,7 @@ namespace AlroVex.SI.UI.Reports
                     notApplicableRows.Rows.Add(new TableRow());
                     notApplicableRows.Rows[0].Cells.Add(new TableCell(new Paragraph(new Run("Data Not Applicable To Both Networks"))) { ColumnSpan = (FindName("tablePhaseMovementTimingData") as Table).Columns.Count, TextAlignment = TextAlignment.Center });
                     tables.RowGroups.Add(notApplicableRows);
-                    return;
+                    continue;
                 }
 
                 // Sequences are walked by Position, then by site id, so the report sections appear
