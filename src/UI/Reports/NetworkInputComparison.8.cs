@@ -77,6 +77,8 @@ namespace AlroVex.SI.UI.Reports
                {
                   mismatch = true;
                }
+
+               position += 1;
             }
 
             if (mismatch)
@@ -90,13 +92,14 @@ namespace AlroVex.SI.UI.Reports
             IEnumerable<NetworkSite> networkSitesInTopologyOrder2 = _Network2.NetworkCCGs.SelectMany(n => n.NetworkSites);
 
             // Adds the sites reached through each cycle group to the network's own site list.
-            // Sites held only under a group are then counted and listed too.
+            // Sites held only under a group are then counted too.
             IEnumerable<NetworkSite> networkSortedSitesIncludingInactive1 = _Network1.NetworkSites.Union(networkSitesInTopologyOrder1).Distinct();
             IEnumerable<NetworkSite> networkSortedSitesIncludingInactive2 = _Network2.NetworkSites.Union(networkSitesInTopologyOrder2).Distinct();
 
             // The site comparison below works by position. A different number of sites means the
             // positions cannot line up.
-            if (networkSortedSitesIncludingInactive1.Count() != networkSortedSitesIncludingInactive2.Count())
+            if (networkSortedSitesIncludingInactive1.Count() != networkSortedSitesIncludingInactive2.Count() ||
+                _Network1.SortedNetworkSites.Count() != _Network2.SortedNetworkSites.Count())
             {
                (FindName("runUserOffsetsFooter") as Run).Text = "Data Not Applicable To Both Networks";
                return;
@@ -189,7 +192,7 @@ namespace AlroVex.SI.UI.Reports
 
             position = 0;
 
-            foreach (NetworkSite networkSite1 in networkSortedSitesIncludingInactive1)
+            foreach (NetworkSite networkSite1 in _Network1.SortedNetworkSites)
             {
                TableRow rowN1 = new();
                TableRow rowN2 = new();
@@ -266,9 +269,9 @@ namespace AlroVex.SI.UI.Reports
 
             position = 0;
 
-            // Here sites are listed in the network's own order. Each one is paired with the sorted
+            // Here sites are listed in sorted order. Each one is paired with the sorted
             // Network 2 site at the same position.
-            foreach (NetworkSite networkSite1 in _Network1.NetworkSites)
+            foreach (NetworkSite networkSite1 in _Network1.SortedNetworkSites)
             {
                TableRow rowN1 = new();
                TableRow rowN2 = new();
