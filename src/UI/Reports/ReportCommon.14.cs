@@ -122,7 +122,7 @@ namespace AlroVex.SI.UI.Reports
           table.RowGroups[2].Rows.Add(rowODRouteNoDemand);
 
           var cell01 = rowODRouteNoDemand.Cells;
-          Paragraph paraOrg = new Paragraph(new Run() { Text = zoneOD.OriginZone.ID });
+          Paragraph paraOrg = new Paragraph(new Run() { Text = zoneOD?.OriginZone.ID });
           paraOrg.TextAlignment = TextAlignment.Center;
           paraOrg.Style = Application.Current.TryFindResource("styleBlockRowHeader") as Style;
           TableCell cellOrg = new TableCell(paraOrg);
@@ -130,7 +130,7 @@ namespace AlroVex.SI.UI.Reports
           cell01.Add(cellOrg);
 
           var cell02 = rowODRouteNoDemand.Cells;
-          Paragraph paraDest = new Paragraph(new Run() { Text = zoneOD.DestinationZone.ID });
+          Paragraph paraDest = new Paragraph(new Run() { Text = zoneOD?.DestinationZone.ID });
           paraDest.TextAlignment = TextAlignment.Center;
           paraDest.Style = Application.Current.TryFindResource("styleBlockRowHeader") as Style;
           TableCell cellDest = new TableCell(paraDest);
