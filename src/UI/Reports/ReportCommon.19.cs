@@ -31,9 +31,11 @@ namespace AlroVex.SI.UI.Reports
             // No output set: describe the selected input sequence only
             if (nsite.SiteOutputset == null)
             {
-                // The first selected sequence in sorted order is used. If none is selected, sq is
-                // null and the next statement throws.
+                // The first selected sequence in sorted order is used. If none is selected, the
+                // paragraph is returned empty.
                 Sequence sq = nsite.SortedSequences.FirstOrDefault(s => s.Is_selected);
+                if (sq == null)
+                    return parag;
 
                 Run sequenceRun = new Run
                                       {
