@@ -69,8 +69,9 @@ namespace AlroVex.SI.UI.Reports
             // Legs are indexed from zero and leg numbers from one, so leg number 3 reads Legs[2].
             // A leg number of zero or one above the leg count throws instead of returning null.
             // Single throws when no record or more than one record has the class, and the match
-            // looks only at class across every destination of the origin leg.
+            // looks at class within the destination leg of the record.
             return SS.Legs[movOD.OriginLegNumber - 1].MovementVehicleODsByOriginLeg
+                .Where(od => od.DestinationLeg.Orientation == movOD.VolumeMovVehOD.Destination)
                 .SelectMany(od => od.CurrentVersionMovementVehicleODMCs)
                 .Single(movODMC => movOD.MCClass == movODMC.MC_class);
 
