@@ -48,7 +48,7 @@ namespace AlroVex.SI.UI.Reports {
 					parag.Inlines.Add(new LineBreak());
 				}
 
-				if (route.Network.Category_ForDisplay != "NA") {
+				if (nw != null && route.Network.Category_ForDisplay != "NA") {
 					parag.Inlines.Add(string.Format(Application.Current.TryFindResource("reporttextNetworkCategoryColon") as string, route.Network.Category_ForDisplay));
 				}
 			}
@@ -127,7 +127,7 @@ namespace AlroVex.SI.UI.Reports {
 					parag.Inlines.Add(new LineBreak());
 				}
 
-				if (route.Network.Category_ForDisplay != "NA") {
+				if (nw != null && route.Network.Category_ForDisplay != "NA") {
 					parag.Inlines.Add(string.Format(Application.Current.TryFindResource("reporttextNetworkCategoryColon") as string, route.Network.Category_ForDisplay));
 				}
 			}
