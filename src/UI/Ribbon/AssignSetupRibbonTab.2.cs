@@ -120,10 +120,9 @@ namespace AlroVex.SI.UI.Ribbon
         {
             List<int> intersectedClasses = selectedMovementClasses.Intersect(assignScheme.Network.IncludedMCClassesIntersectBinPlusAllMC).ToList();
 
-            // Loops over selectedMovementClasses, not intersectedClasses, so a tab opens for every
-            // selected class, even one the scheme's network does not include. The intersection
-            // computed above is not used in this method.
-            foreach (int currentClass in selectedMovementClasses)
+            // Loops over intersectedClasses, so a tab opens only for selected classes that the
+            // scheme's network includes.
+            foreach (int currentClass in intersectedClasses)
             {
                 if (UserSettingsManager.Options_GATripsDisplay.Include_Assign_Volumes)
                     TabItemsManager.ShowOrCreate<StandardReportTabItem>(
