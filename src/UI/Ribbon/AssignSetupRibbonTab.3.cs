@@ -260,18 +260,18 @@ namespace AlroVex.SI.UI.Ribbon
             if (networkProjectPane.SelectedItems.OfType<AssignScheme>().Any())
             {
                 string filename = null;
+                string initialDirectory = null;
                 if (selectedDocument.AssignSchemeFilename != null)
                 {
-                    filename = System.IO.Path.GetDirectoryName(selectedDocument.AssignSchemeFilename);
+                    initialDirectory = System.IO.Path.GetDirectoryName(selectedDocument.AssignSchemeFilename);
                 }
                 string prompt = "Select a filename for the selected Assessment(s)";
 
-                // A save dialog is shown only when the document has no AssignSchemeFilename.
-                // Otherwise the directory of that file is passed on as the export target without
-                // asking.
+                // A save dialog is always shown. When the document has an AssignSchemeFilename,
+                // the dialog starts in the directory of that file.
                 if (filename == null)
                 {
-                    filename = trx.FileAccess.ChooseFilenameToSave(true, filename, prompt, "*" + AssignScheme.FilenameExtension);
+                    filename = trx.FileAccess.ChooseFilenameToSave(true, initialDirectory, prompt, "*" + AssignScheme.FilenameExtension);
                 }
 
                 if (filename != null)
