@@ -161,7 +161,7 @@ namespace AlroVex.SI.UI.Ribbon
             }
 
             ((AddAssignWizardViewModel)window.DataContext).SelectedNetwork = 
-                selectedNetwork ?? Project.AllNetworks.FirstOrDefault(n => n.DriveOnLeft == modelNetwork.DriveOnLeft);
+                selectedNetwork ?? Project.AllNetworks.FirstOrDefault(n => n.NetworkType == enumSINetworkTypes.NETWORKTYPE_ASSIGN && n.DriveOnLeft == modelNetwork.DriveOnLeft);
 
             var zoneGroupsBefore = Project.AssignVolumeBinFolders.SelectMany(f => f.VolumeBins).ToList();
             window.Owner = MainWindow;
