@@ -139,10 +139,10 @@ namespace AlroVex.SI.UI.Ribbon
                 }
             }
 
-            // A single warning is raised if no changed network has a valid primary reference site.
-            // When the user declines, networksChanged stays empty, Any is false, and this warning
-            // still appears.
-            if (!networksChanged.Any(nw => nw.ValidateSignalOffsetPrimaryRouteRefSite()))
+            // A single warning is raised if any changed network lacks a valid primary reference
+            // site. When the user declines, networksChanged stays empty, Any is false, and no
+            // warning appears.
+            if (networksChanged.Any(nw => !nw.ValidateSignalOffsetPrimaryRouteRefSite()))
             {
                 MessageBox.Show(TryFindResource("msgboxtextDeleteRoutesNoReferenceSite") as string, TryFindResource("msgboxtextNetworkTimingWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
                 // Returning here means the priority-order warning is never shown together with the
@@ -150,7 +150,7 @@ namespace AlroVex.SI.UI.Ribbon
                 return;
             }
 
-            if (!networksChanged.Any(nw => nw.ValidateSignalOffsetRoutePriorityOrder()))
+            if (networksChanged.Any(nw => !nw.ValidateSignalOffsetRoutePriorityOrder()))
             {
                 MessageBox.Show(TryFindResource("msgboxtextDeleteRoutesRoutePriorityOrder") as string, TryFindResource("msgboxtextNetworkTimingWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
