@@ -81,20 +81,20 @@ namespace AlroVex.SI.UI.Ribbon
             #region Delete networks and network folders
             if (dialogResult == true)
             {
-                // When both networks and folders are selected, the folder branch below replaces
-                // this list, so only the folders' networks are deleted.
+                // When both networks and folders are selected, the folder branch below adds the
+                // folders' networks to the selected ones.
                 if (selectedNetworks.Any())
                     selectedCompatibleNetworks = selectedNetworks;
 
                 if (selectedFolders.Any())
                 {
                     // Delete all compatible networks of the selected folders
-                    selectedCompatibleNetworks = new List<Network>();
+                    selectedCompatibleNetworks = new List<Network>(selectedNetworks);
                     foreach (NetworkFolder networkFolder in selectedFolders)
                     {
                         // Folder networks are filtered again for compatibility; for a qualifying
                         // folder this keeps all of them.
-                        var networks = networkFolder.SortedNetworks.Where(n => n.IsInputDataCompatible);
+                        var networks = networkFolder.SortedNetworks.Where(n => n.IsInputDataCompatible && !selectedCompatibleNetworks.Contains(n)).ToList();
                         selectedCompatibleNetworks.AddRange(networks);
                     }
                 }
