@@ -73,10 +73,10 @@ namespace AlroVex.SI.UI.Ribbon
             //Without selected sites, use the selected CCGs
             if (!ccgList.Any())
             {
-                // Cast throws if a selected item is neither a site nor a CollectionViewGroup. Here
-                // the selection holds group headers only, because no sites were found.
+                // Only CollectionViewGroup items are taken. The selection may still hold sites
+                // that are not assigned to a CCG, and those are skipped.
                 var selectedCCGs = MainWindow.TreeViewNetworkSites.SelectedItems
-                    .Cast<CollectionViewGroup>()
+                    .OfType<CollectionViewGroup>()
                     .Select(cvg => cvg.Name)
                     .OfType<NetworkCCG>();
 
