@@ -268,18 +268,15 @@ namespace AlroVex.SI.UI.Ribbon
                 }
             }
 
-            // These checks run even when the user answered No or nothing could be deleted, in
-            // which case networksToUpdate is empty, Any returns false and the no-reference-site
-            // warning is shown.
-            if (!networksToUpdate.Any(nw => nw.ValidateSignalOffsetPrimaryRouteRefSite()))
+            // A warning is raised if any updated network lacks a valid primary reference site.
+            // When the user answered No, networksToUpdate is empty and no warning is shown.
+            if (networksToUpdate.Any(nw => !nw.ValidateSignalOffsetPrimaryRouteRefSite()))
             {
                 System.Windows.MessageBox.Show(this.TryFindResource("msgboxtextDeleteRoutesNoReferenceSite") as string, this.TryFindResource("msgboxtextNetworkTimingWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
-            // Unlike the reference-site check above, this warning is shown when any updated
-            // network reports true.
-            if (networksToUpdate.Any(nw => nw.ValidateSignalOffsetRoutePriorityOrder()))
+            if (networksToUpdate.Any(nw => !nw.ValidateSignalOffsetRoutePriorityOrder()))
             {
                 System.Windows.MessageBox.Show(this.TryFindResource("msgboxtextDeleteRoutesRoutePriorityOrder") as string, this.TryFindResource("msgboxtextNetworkTimingWarningCaption") as string, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
