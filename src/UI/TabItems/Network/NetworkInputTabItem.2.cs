@@ -303,6 +303,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                     if (!report.Blocks.Contains(tableSequenceContainer)) report.Blocks.InsertAfter(tableCCGsContainer, tableSequenceContainer);
                     if (!report.Blocks.Contains(tablePhasingContainer)) report.Blocks.InsertAfter(tableSequenceContainer, tablePhasingContainer);
                     if (!report.Blocks.Contains(tablePhaseMovementContainer)) report.Blocks.InsertAfter(tablePhasingContainer, tablePhaseMovementContainer);
+                    if (!report.Blocks.Contains(tablePhaseTimingDataContainer)) report.Blocks.InsertAfter(tablePhasingFootNotes, tablePhaseTimingDataContainer);
 
                     populateSequenceTable();
                     populatePhasingTable();
