@@ -135,7 +135,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                 
                 case enumSIAssignParamMethod.Stochastic_User_Optimum:
                     runLoadingNumberIncrements.Text = _valueNAString;
-                    runLoadingInitialIterations.Text = AssignScheme.SchemeParameter.SUE_B.ToString("F0");
+                    runLoadingInitialIterations.Text = AssignScheme.SchemeParameter.SUE_A.ToString("F0");
                     runLoadingSUELoadingFactor.Text = AssignScheme.SchemeParameter.SUE_B.ToString("F2");
                     runUEMinNumberIterations.Text = _valueNAString;
                     runUEMaxNumberIterations.Text = _valueNAString;
