@@ -309,7 +309,10 @@ namespace AlroVex.SI.UI.TabItems
 					// Filter displayed tables (the sensitivity analysis table follows the option of the schedule table)
 					var option = (detailedtable.Groupid == 2 && detailedtable.Tableid == 6)
 						? UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == 2 && i.TableID == 3)
-						: UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == tableGroup.Key && i.TableID == detailedtable.Tableid);
+						: UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == tableGroup.Key && i.TableID == detailedtable.Tableid)
+							?? (detailedtable.Groupid == 0 && detailedtable.Tableid == 7
+								? UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == 0 && i.TableID == 0)
+								: null);
 					if (option is not { Visible: true })
 						continue;
 
@@ -483,7 +486,10 @@ namespace AlroVex.SI.UI.TabItems
 					// Filter displayed tables (the sensitivity analysis table follows the option of the schedule table)
 					var option = (detailedtable.Groupid == 2 && detailedtable.Tableid == 6)
 						? UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == 2 && i.TableID == 3)
-						: UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == tableGroup.Key && i.TableID == detailedtable.Tableid);
+						: UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == tableGroup.Key && i.TableID == detailedtable.Tableid)
+							?? (detailedtable.Groupid == 0 && detailedtable.Tableid == 7
+								? UserSettingsManager.Options_DetailedTables.FirstOrDefault(i => i.GroupID == 0 && i.TableID == 0)
+								: null);
 					if (option is not { Visible: true })
 						continue;
 
