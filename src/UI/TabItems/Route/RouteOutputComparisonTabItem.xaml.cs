@@ -289,18 +289,22 @@ namespace AlroVex.SI.UI.TabItems.Route
                 unitstring_Speed = (string)TryFindResource("unitstring_Mph");
                 unitstring_Fuel_H = (string)TryFindResource("unitstring_Gal_H");
                 unitstring_VehDistance_H = (string)TryFindResource("unitstring_VehMile_H");
+                unitstring_PersDistance_H = (string)TryFindResource("unitstring_PersMile_H");
                 unitstring_FuelEconomy = (string)TryFindResource("unitstring_FuelEconomy_us");
                 unitstring_Fuel_Y = (string)TryFindResource("unitstring_Gal_Y");
                 unitstring_VehDistance_Y = (string)TryFindResource("unitstring_VehMile_Y");
+                unitstring_PersDistance_Y = (string)TryFindResource("unitstring_PersMile_Y");
             }
             else
             {
                 unitstring_Speed = (string)TryFindResource("unitstring_Km_H");
                 unitstring_Fuel_H = (string)TryFindResource("unitstring_L_H");
                 unitstring_VehDistance_H = (string)TryFindResource("unitstring_VehKm_H");
+                unitstring_PersDistance_H = (string)TryFindResource("unitstring_PersKm_H");
                 unitstring_FuelEconomy = (string)TryFindResource("unitstring_FuelEconomy_metric");
                 unitstring_Fuel_Y = (string)TryFindResource("unitstring_L_Y");
                 unitstring_VehDistance_Y = (string)TryFindResource("unitstring_VehKm_Y");
+                unitstring_PersDistance_Y = (string)TryFindResource("unitstring_PersKm_Y");
             }
 
             #endregion Localise units
