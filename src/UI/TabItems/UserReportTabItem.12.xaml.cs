@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.TabItems
                     document.Blocks.Remove(sectionContinuation);
                 }
 
-                if (AssignSchemes.FirstOrDefault().GetNetworkSiteOutputset(currentNetworkSite) != null)
+                if (AssignSchemes.FirstOrDefault().GetNetworkSiteOutputset(currentNetworkSite) == null)
                 {
                     Paragraph paragraphUnprocessed = new() { Style = FindResource("styleUnprocessed") as Style };
                     Run run = new(string.Format(TryFindResource("schemeUnprocessed") as string, AssignSchemes.FirstOrDefault().Name));
