@@ -20,22 +20,12 @@ namespace AlroVex.SI.UI.TabItems
                 // it is skipped here as well.
                 if (args.OldValue is IEnumerable<SI.Data.Route> oldValue && oldValue.Any())
                 {
-                    // The same template test picks the event on both sides, so this removes what
-                    // was added only while the template's fragments are unchanged. Any Output
-                    // fragment takes precedence, and then only output events are watched.
-                    if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any(o => o.ReportDataType == enumSIReportDataType.Output))
+                    // Both route events are released whatever the template holds now, since its
+                    // fragments may have changed since the handlers were added.
+                    foreach (var route in oldValue)
                     {
-                        foreach (var route in oldValue)
-                        {
-                            route.RouteOutputChanged -= UserReport_RouteOutputChanged;
-                        }
-                    }
-                    else if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any())
-                    {
-                        foreach (var route in oldValue)
-                        {
-                            route.ChangesSubmitted -= UserReport_RouteInputChanged;
-                        }
+                        route.RouteOutputChanged -= UserReport_RouteOutputChanged;
+                        route.ChangesSubmitted -= UserReport_RouteInputChanged;
                     }
                     // The settings handler is attached once per non-empty set, not once per route,
                     // so one removal balances one earlier add.
@@ -79,23 +69,12 @@ namespace AlroVex.SI.UI.TabItems
             {
                 if (args.OldValue is IEnumerable<NetworkSite> sites && sites.Any())
                 {
-                    if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any(o => o.ReportDataType == enumSIReportDataType.Output))
+                    // Both events are released whatever the template holds now. Input changes
+                    // come from each network site's Site, not from the network site itself.
+                    foreach (var site in sites)
                     {
-                        foreach (var site in sites)
-                        {
-                            site.OutputsetChanged -= UserReport_NetworkSiteOutputChanged;
-                        }                        
-                    }
-                    else if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any())
-                    {
-                        // Input changes come from each network site's Site, not from the network
-                        // site itself, so the removal has to go through the same projection used
-                        // when adding.
-                        foreach (var site in from nws in sites select nws.Site)
-                        {
-                            site.ChangesSubmitted -= UserReport_SiteInputChanged;
-                        }
-                        
+                        site.OutputsetChanged -= UserReport_NetworkSiteOutputChanged;
+                        site.Site.ChangesSubmitted -= UserReport_SiteInputChanged;
                     }
                     UserSettingsManager.Options_StandardReportMCs_Changed -= UserReport_SiteReportMCsChanged;
                 }

@@ -23,17 +23,12 @@ public partial class UserReportTabItem : ProjectBasedTabItem
     {
       if (assignSchemesOld.Any())
       {
-        // Output fragments take priority: when any fragment reports output data, only the output
-        // handler was attached, so only that one is removed here.
-        if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any(o => o.ReportDataType == enumSIReportDataType.Output))
+        // Both scheme events are released whatever the template holds now, since its fragments
+        // may have changed since the handlers were added.
+        foreach (var ass in assignSchemesOld)
         {
-          foreach (var ass in assignSchemesOld)
-            ass.OutputAssignSchemeChanged -= UserReport_AssignSchemeOutputChanged;
-        }
-        else if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any())
-        {
-          foreach (var ass in assignSchemesOld)
-            ass.ChangesSubmitted -= UserReport_SchemeInputChanged;
+          ass.OutputAssignSchemeChanged -= UserReport_AssignSchemeOutputChanged;
+          ass.ChangesSubmitted -= UserReport_SchemeInputChanged;
         }
 
         //Detach any global option changed handler

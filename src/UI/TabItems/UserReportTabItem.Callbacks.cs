@@ -10,9 +10,9 @@ namespace AlroVex.SI.UI.TabItems;
 public partial class UserReportTabItem
 {
     /// <summary>
-    /// The listener kind depends on the template as it stands when the property changes. If the
-    /// template or UserReportOption changes between subscribe and unsubscribe, the matching -=
-    /// misses and the old handlers stay attached.
+    /// The listener kind depends on the template as it stands when the property changes. The old
+    /// handlers are all released, so a template change between subscribe and unsubscribe leaves
+    /// none attached.
     /// </summary>
     private void SitesPropertyChanged(DependencyPropertyChangedEventArgs args)
     {
@@ -20,22 +20,12 @@ public partial class UserReportTabItem
         // handler is only removed when the old set had items.
         if (args.OldValue is IEnumerable<Site> sites && sites.Any())
         {
-            // Any output fragment puts the whole tab on output events. Input events are used only
-            // when every fragment is of another data type.
-            if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>()
-                .Any(o => o.ReportDataType == enumSIReportDataType.Output))
+            // Both events are released whatever the template holds now, since its fragments may
+            // have changed since the handlers were added.
+            foreach (var site in sites)
             {
-                foreach (var site in sites)
-                {
-                    site.OutputsetChanged -= UserReport_SiteOutputChanged;
-                }
-            }
-            else if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any())
-            {
-                foreach (var site in sites)
-                {
-                    site.ChangesSubmitted -= UserReport_SiteInputChanged;
-                }
+                site.OutputsetChanged -= UserReport_SiteOutputChanged;
+                site.ChangesSubmitted -= UserReport_SiteInputChanged;
             }
 
             // The settings event is static-style and shared, so removal pairs with the += below.
@@ -74,32 +64,12 @@ public partial class UserReportTabItem
     {
         if (args.OldValue is IEnumerable<SI.Data.Network> networks && networks.Any())
         {
-            if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>()
-                .Any(o => o.ReportDataType == enumSIReportDataType.Output))
+            // All three events are released whatever the template and option hold now.
+            foreach (var network in networks)
             {
-                // Option 4 uses the multi-route output event. The check must give the same result
-                // at unsubscribe time as it did at subscribe time, or the handler leaks.
-                if (UserReportOption == 4)
-                {
-                    foreach (var network in networks)
-                    {
-                        network.NetworkMultiRoutesOutputChanged -= UserReport_NetworkMultiRoutesOutputChanged;
-                    }
-                }
-                else
-                {
-                    foreach (var network in networks)
-                    {
-                        network.NetworkOutputChanged -= UserReport_NetworkOutputChanged;
-                    }
-                }
-            }
-            else if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>().Any())
-            {
-                foreach (var network in networks)
-                {
-                    network.ChangesSubmitted -= UserReport_NetworkInputChanged;
-                }
+                network.NetworkMultiRoutesOutputChanged -= UserReport_NetworkMultiRoutesOutputChanged;
+                network.NetworkOutputChanged -= UserReport_NetworkOutputChanged;
+                network.ChangesSubmitted -= UserReport_NetworkInputChanged;
             }
 
             UserSettingsManager.Options_StandardReportMCs_Changed -= UserReport_NetworkReportMCsChanged;
