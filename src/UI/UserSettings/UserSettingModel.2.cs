@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
@@ -49,8 +50,8 @@ namespace AlroVex.SI.UI.UserSettings
                 e => e.Name == propertyName);
             if (item != null)
             {
-                // Parsing uses the current culture for numbers in the Single, Double and Int32
-                // readers, so text written under another culture may fail to parse and be skipped.
+                // Parsing uses the current culture for numbers in the Int32 reader, so text
+                // written under another culture may fail to parse and be skipped.
                 return Boolean.TryParse(item.Value, out value);
             }
             value = false;
@@ -92,7 +93,7 @@ namespace AlroVex.SI.UI.UserSettings
                 e => e.Name == propertyName);
             if (item != null)
             {
-                return Single.TryParse(item.Value, out value);
+                return Single.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             }
             value = 0;
             return false;
@@ -104,7 +105,7 @@ namespace AlroVex.SI.UI.UserSettings
                 e => e.Name == propertyName);
             if (item != null)
             {
-                return Double.TryParse(item.Value, out value);
+                return Double.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             }
             value = 0;
             return false;
@@ -120,7 +121,7 @@ namespace AlroVex.SI.UI.UserSettings
                 // Unlike the other readers, a present element whose text the converter cannot
                 // parse throws here instead of returning false, so the exception reaches the
                 // caller of ImportDataFromXML.
-                value = (GridLength)gridLengthConverter.ConvertFromString(item.Value);
+                value = (GridLength)gridLengthConverter.ConvertFromInvariantString(item.Value);
                 return true;
             }
             value = new GridLength();
