@@ -20,7 +20,7 @@ namespace AlroVex.SI.UI.UserSettings
             // FileMode.Open throws if the file does not exist. XDocument.Load throws on malformed
             // XML. Neither is caught here, so the caller sees the exception and nothing after the
             // failure point is applied.
-            using (var stream = new FileStream(xmlFilePath, FileMode.Open))
+            using (var stream = new FileStream(xmlFilePath, FileMode.Open, FileAccess.Read))
             {
                 var document = XDocument.Load(stream);
                 // Only a root element whose local name is "UserSettingModel" is read, whatever its
