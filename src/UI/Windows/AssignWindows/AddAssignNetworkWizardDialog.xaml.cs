@@ -323,7 +323,11 @@ public partial class AddAssignNetworkWizardDialog : MasterAssignBasedDialog
             NetworkLegConnection connection = connections.FirstOrDefault(c => c.NetworkLeg1.Leg == link.ApproachLeg && c.NetworkLeg2.Leg == link.ExitLeg);
             if (networkAngle == angle && deflectionAngle > -180 && deflectionAngle <= 0)
             {
-                link.IsShortNetworkSection = false;
+                link.IsShortNetworkSection = true;
+                if (connection != null)
+                {
+                    connection.IsShortNetworkSection = true;
+                }
             }
             else
             {
