@@ -98,8 +98,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows.AddAssignWizard
                     {
                         // Two zones is the default for selecting an existing bin; switching to a
                         // new bin raises it to 12, but a value the user already changed is kept.
-                        if (WizardViewModel.NumberZones == 2) { WizardViewModel.NumberZones = 12; }
+                        var zones = WizardViewModel.NumberZones;
                         InitialiseAssignVolumeBinFolders();
+                        if (WizardViewModel.NewVolumeBin is null) { WizardViewModel.NumberZones = zones == 2 ? 12 : zones; }
                     }
                     else
                     {
