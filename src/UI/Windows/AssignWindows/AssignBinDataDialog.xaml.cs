@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         /// </summary>
         private void MoveZoneDownExecuted()
         {
-            foreach (AssignZone zone in listbox_Zones.SelectedItems.OfType<AssignZone>())
+            foreach (AssignZone zone in listbox_Zones.SelectedItems.OfType<AssignZone>().OrderByDescending(z => z.Position).ToList())
                 AssignVolumeBin.MoveZoneDown(zone);
             DialogEdited = true;
         }
