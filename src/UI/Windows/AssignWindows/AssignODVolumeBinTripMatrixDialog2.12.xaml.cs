@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             }
 
             // Verify if the Del was pressed to clean all cells
-            if (e.Key == Key.Delete && !((DataRowView)grid.CurrentCell.Item).IsEdit)
+            if (e.Key == Key.Delete && grid.CurrentCell.Item is DataRowView && !((DataRowView)grid.CurrentCell.Item).IsEdit)
             {
                 ClearMatrixCells(grid);
                 e.Handled = true;
