@@ -50,10 +50,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             DataRowView currentItem = null;
 
-            // Cells are visited in column display order, not row by row, so a row break is emitted
-            // whenever consecutive cells come from different rows; a row that recurs after another
-            // is written as a second line.
-            foreach (var cell in targetGrid.SelectedCells.OrderBy(c => c.Column.DisplayIndex))
+            // Cells are visited row by row in grid order, then in column display order, so a row
+            // break is emitted whenever consecutive cells come from different rows.
+            foreach (var cell in targetGrid.SelectedCells.OrderBy(c => targetGrid.Items.IndexOf(c.Item)).ThenBy(c => c.Column.DisplayIndex))
             {
                 DataRowView rowView = cell.Item as DataRowView;
 
