@@ -143,7 +143,17 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 set
                 {
                     this.SendPropertyChanging();
+                    if (this.zoneMC != null && this.isEventHandlerSet)
+                    {
+                        this.zoneMC.PropertyChanged -= ZoneMC_PropertyChanged;
+                        this.isEventHandlerSet = false;
+                    }
                     this.zoneMC = value;
+                    if (this.zoneMC != null)
+                    {
+                        this.zoneMC.PropertyChanged += ZoneMC_PropertyChanged;
+                        this.isEventHandlerSet = true;
+                    }
                     this.SendPropertyChanged("ZoneMC");
                 }
             }
