@@ -170,9 +170,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
                             _changedRowGroups.Clear();
 
-                            // This covers the full SquareMatrixSize by SquareMatrixSize range of
-                            // dataGridTripMatrix2, using indices 1 to SquareMatrixSize.
-                            for (int c_=1; c_ <= SquareMatrixSize; c_++)
+                            // This covers rows 1 to SquareMatrixSize of dataGridTripMatrix2, across
+                            // its columns from index 1 to its last column.
+                            for (int c_=1; c_ < dataGridTripMatrix2.Columns.Count; c_++)
                             {
                                 for (int r_=1; r_ <= SquareMatrixSize; r_++)
                                 {
