@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             foreach (var row in zoneList)
             {
-                var columnList = dict.Where(s => s.Key.StartsWith(row + ","));
+                var columnList = dict.Where(s => s.Key.Split(",")[1] == row);
                 maxColumn = columnList.Count();
                 // One extra cell per row holds that row's total. With 3 destinations a row has 4
                 // cells and the total sits in the last one.
