@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 {
                     mAssignZoneODMCList = SelectedODVolume.TripMatrix.MatrixZoneODs.
                         SelectMany(m => m.CurrentVersionMatrixZoneODMCs).
-                            Where(z => z.MatrixZoneOD.OriginZone.Position == zones[tableRowGroupNumber - 1].Position && z.IsOriginAssignZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
+                            Where(z => z.MatrixZoneOD.DestinationZone.Position == zones[tableRowGroupNumber - 1].Position && z.IsDestinationAssignZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
                 }
 
                 // Summing an empty list gives 0, but that 0 is stored only when the type is "1" or
@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 {
                     mAssignZoneODRouteMCList = SelectedODVolume.TripMatrix.MatrixZoneODs.
                         SelectMany(m => m.CurrentVersionMatrixZoneODMCs).
-                            Where(z => z.MatrixZoneOD.OriginZone.Position == zones[tableRowGroupNumber - 1].Position && z.IsDestinationAssignZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
+                            Where(z => z.MatrixZoneOD.DestinationZone.Position == zones[tableRowGroupNumber - 1].Position && z.IsDestinationAssignZone).OrderBy(z => z.MatrixZoneOD.OriginZone.Position).ToList();
                 }
 
                 var currentSumValueRoute = mAssignZoneODRouteMCList.Sum(z => z.RouteVolume);
