@@ -163,7 +163,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
             // Shift-click extends from the anchor, or from the grid's current column if no header
             // was pressed yet.
-            var column = _initialColumn ?? dataGrid.CurrentColumn;
+            var column = _initialColumn ?? dataGrid.CurrentColumn ?? columnHeader.Column;
             var startIndex = Math.Min(columnHeader.Column.DisplayIndex, column.DisplayIndex);
             var endIndex = Math.Max(columnHeader.Column.DisplayIndex, column.DisplayIndex);
 
