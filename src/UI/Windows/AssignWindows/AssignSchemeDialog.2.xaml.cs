@@ -159,7 +159,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
                                    if (exit == approach && turnAngle <= 0 && turnAngle > -180)
                                    {
-                                          link.IsShortNetworkSection = false;
+                                          link.IsShortNetworkSection = true;
+                                          if (legConnection != null)
+                                          {
+                                                 legConnection.IsShortNetworkSection = true;
+                                          }
                                    }
                                    else
                                    {
