@@ -223,8 +223,12 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 
         private void checkboxSelectAllFixedPaths_Click(object sender, RoutedEventArgs e)
         {
+            Boolean all = (sender as CheckBox)?.IsChecked == true;
+
             foreach (Route route in FixedPaths)
-                route.IsSelected = true;
+                route.IsSelected = all;
+
+            DialogEdited = true;
         }
 
         private void SaveFixedPathsSelection()
