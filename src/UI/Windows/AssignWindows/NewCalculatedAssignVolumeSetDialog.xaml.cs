@@ -34,9 +34,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             object sender, 
             ValidationErrorEventArgs e)
         {
-            if ( DataContext is NewCalculatedAssignVolumeSetViewModel vm &&  e.Action == ValidationErrorEventAction.Added )
+            if ( DataContext is NewCalculatedAssignVolumeSetViewModel vm && e.OriginalSource is DependencyObject source )
             {
-                vm.HasYearValidationError = true;
+                vm.HasYearValidationError = Validation.GetHasError(source);
             }
         }
     }
