@@ -168,10 +168,8 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             foreach (var selectedSet in selectedVolumeSets)
             {
                 var tripMatrix = selectedSet.TripMatrix;
-                // Per-set runs are always grown, and the combined run is grown only when
-                // ApplyGrowthRates is on, so combined volumes are summed from the source matrices
-                // as they stand unless growth is asked for.
-                if (ApplyGrowthRates || !CombineODVolumes)
+                // Per-set and combined runs are grown only when ApplyGrowthRates is on.
+                if (ApplyGrowthRates)
                     tripMatrix = tripMatrix.GetGrownTripMatrix(GrowthModel == enumVolumeCalculatorGrowthModel.Uniform, NumberOfYears);
 
                 foreach (var zoneOD in tripMatrix.SortedZoneODs)
