@@ -180,8 +180,8 @@ public partial class AssignmentParametersWindow : MasterAssignBasedDialog
 	{
 		// Collects every route movement-class row that uses an explicit volume factor, on routes
 		// with both an origin and a destination zone, and groups them by origin, destination and
-		// class. Any group whose factors do not sum to exactly 100 blocks acceptance. The
-		// comparison is exact float equality, so 33.3 + 33.3 + 33.4 can fail through rounding.
+		// class. Any group whose factors do not sum to exactly 100 blocks acceptance. Each factor
+		// is converted to decimal before summing, so 33.3 + 33.3 + 33.4 adds to exactly 100.
 		var source = (from r in AssignScheme.Network.Routes
 				where r.OriginSchemeZone != null && r.DestinationSchemeZone != null
 				select r).SelectMany((Route rs) => rs.Route_mcs).Where((Route_mc rs) => rs.UseAssignRouteVolumeFactor)
@@ -189,9 +189,9 @@ public partial class AssignmentParametersWindow : MasterAssignBasedDialog
 			.Select(g => new
 			{
 				key = g.Key,
-				sum = g.Sum(r => r.AssignRouteVolumeFactor)
+				sum = g.Sum(r => (decimal)r.AssignRouteVolumeFactor)
 			})
-			.Where(s => s.sum != 100f);
+			.Where(s => s.sum != 100m);
 		if (source.Any())
 		{
 			// Only the first failing group is reported, so the user fixes one origin, destination
