@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.Windows
       }
       // If the user cancelled the file dialog and no copy is open, the current source project is
       // kept.
-      SourceProject = _otherSIProjectDB == null ? SourceProject : _otherSIProjectDB.CurrentProject;
+      SourceProject = _otherSIProjectDB == null ? SourceProject : _otherSIProjectDB.CurrentProject ?? SourceProject;
     }
 
     protected virtual void SourceProjectPropertyChanged(DependencyPropertyChangedEventArgs e)
@@ -163,7 +163,7 @@ namespace AlroVex.SI.UI.Windows
     protected void btnBrowse_Click(object sender, RoutedEventArgs e)
     {
       OpenOtherProjectDB();
-      SourceProject = _otherSIProjectDB == null ? null : _otherSIProjectDB.CurrentProject;
+      SourceProject = _otherSIProjectDB == null ? null : _otherSIProjectDB.CurrentProject ?? SourceProject;
     }
 
     protected virtual void commandOk_Executed(object sender, ExecutedRoutedEventArgs e)
