@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Windows
                     else if (item.Source is AssignZone zone)
                     {
                         item.IsDuplicate = idCollection
-                            .Where(p => (p.Source is AssignZone) && (p.NewID == item.NewID))
+                            .Where(p => (p.Source is AssignZone) && (p.NewID.ToUpper() == item.NewID.ToUpper()))
                             .GroupBy(p => p.NewID.ToUpper())
                             .Where(g => g.Count() > 1)
                             .Count() > 0;
