@@ -28,7 +28,9 @@ public partial class ChangeDuplicateIDsDialog : GeneralPurposeModelDialog
                 int newNum = 1;
                 string currentFolder = null;
 
-                foreach (var item in idCollection.Where(item => item.Folder is "Route"))
+                var tabType = selectedTab.Name == "tabItemRouteGrid" ? "Network Routes" : "Assign Zones";
+
+                foreach (var item in idCollection.Where(item => item.IDType == tabType))
                 {
                     // Numbering restarts at 1 whenever the folder differs from the previous
                     // item's, so only consecutive items in the same folder share one count.
@@ -46,7 +48,7 @@ public partial class ChangeDuplicateIDsDialog : GeneralPurposeModelDialog
             {
                 var newNum = 1;
 
-                foreach (var item in idCollection.Where(item => item.Folder is "AssignZone"))
+                foreach (var item in idCollection.Where(item => item.IDType == (string)selectedTab.Header))
                 {
                     item.NewID = newNum.ToString();
                     newNum++;
