@@ -124,14 +124,23 @@ namespace AlroVex.SI.UI.Windows
       CloseOtherProjectDB();
       _otherProjectFile = dlg.FileName;
       _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-      // The chosen file is opened from a copy, so the user's file is never the one held open. The
-      // copy overwrites whatever is at the allocated path.
-      File.Copy(_otherProjectFile, _tempFileName, true);
-      FileInfo fi = new FileInfo(_tempFileName);
-      // The copy can keep the source's read-only attribute, so it is cleared before opening.
-      if (fi.IsReadOnly)
-        fi.IsReadOnly = false;
-      _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+      try
+      {
+        // The chosen file is opened from a copy, so the user's file is never the one held open. The
+        // copy overwrites whatever is at the allocated path.
+        File.Copy(_otherProjectFile, _tempFileName, true);
+        FileInfo fi = new FileInfo(_tempFileName);
+        // The copy can keep the source's read-only attribute, so it is cleared before opening.
+        if (fi.IsReadOnly)
+          fi.IsReadOnly = false;
+        _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+      }
+      catch (Exception ex)
+      {
+        TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+        MessageBox.Show(this, ex.Message);
+        return;
+      }
       if (_otherSIProjectDB.CurrentProject == null)
       {
         // If the file holds no project, the source falls back to the current project. The opened

@@ -125,13 +125,20 @@ namespace AlroVex.SI.UI.Windows {
                 CloseOtherProjectDB();
                 _otherProjectFile = openFileDialog.FileName;
                 _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-                // The project is opened from a temporary copy, so the selected file itself is
-                // never opened as a database. The copy's read-only flag is cleared below because a
-                // copy of a read-only file keeps that attribute.
-                System.IO.File.Copy(_otherProjectFile, _tempFileName, true);
-                FileInfo fileInfo = new(_tempFileName);
-                if (fileInfo.IsReadOnly) fileInfo.IsReadOnly = false;
-                _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                try {
+                    // The project is opened from a temporary copy, so the selected file itself is
+                    // never opened as a database. The copy's read-only flag is cleared below because a
+                    // copy of a read-only file keeps that attribute.
+                    System.IO.File.Copy(_otherProjectFile, _tempFileName, true);
+                    FileInfo fileInfo = new(_tempFileName);
+                    if (fileInfo.IsReadOnly) fileInfo.IsReadOnly = false;
+                    _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                }
+                catch (Exception ex) {
+                    TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+                    MessageBox.Show(this, ex.Message);
+                    return;
+                }
                 // This records the user's file path, because the open database only knows the
                 // temporary path.
                 if (_otherSIProjectDB.CurrentProject != null) _otherSIProjectDB.CurrentProject.OriginalProjectFileFullPath = _otherProjectFile;

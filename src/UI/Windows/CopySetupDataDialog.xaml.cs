@@ -216,15 +216,24 @@ namespace AlroVex.SI.UI.Windows
                 CloseOtherProjectDB();
                 _otherProjectFile = openfileDialog.FileName;
                 _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-                // The project opens from a temp copy, so the chosen file is never held open or
-                // written.
-                File.Copy(_otherProjectFile, _tempFileName, true);
-                FileInfo tempFileInfo = new FileInfo(_tempFileName);
-                // File.Copy keeps the read-only attribute. Clearing it lets the copy be opened and
-                // later removed with File.Delete.
-                if (tempFileInfo.IsReadOnly)
-                    tempFileInfo.IsReadOnly = false;
-                _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                try
+                {
+                    // The project opens from a temp copy, so the chosen file is never held open or
+                    // written.
+                    File.Copy(_otherProjectFile, _tempFileName, true);
+                    FileInfo tempFileInfo = new FileInfo(_tempFileName);
+                    // File.Copy keeps the read-only attribute. Clearing it lets the copy be opened and
+                    // later removed with File.Delete.
+                    if (tempFileInfo.IsReadOnly)
+                        tempFileInfo.IsReadOnly = false;
+                    _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                }
+                catch (Exception ex)
+                {
+                    TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+                    MessageBox.Show(this, ex.Message);
+                    return;
+                }
                 if(_otherSIProjectDB.CurrentProject != null)
                     _otherSIProjectDB.CurrentProject.OriginalProjectFileFullPath = _otherProjectFile;
             }
