@@ -772,6 +772,13 @@ namespace AlroVex.SI.UI.Windows
             bool visible = (sender as Button).Tag.ToString() == "selectAll" ? true : false;
 
             ChangeAllReportsVisibility(DisplaySource, visible);
+
+            // Carries the new flags to the linked reports that are not shown in the tree. A
+            // fragment without summary, footnotes or legend keeps its old flags, so it is skipped,
+            // or it would copy them over the linked fragments.
+            foreach (StandardReportSetting report in DisplaySource.ToList())
+                foreach (StandardReportFragmentSetting frag in report.StandardReportFragmentSettings.Where(f => f.HasSummary || f.HasFootnotes || f.HasLegend))
+                    RefreshOutputDisplaysSelection(frag);
         }
     }
 }
