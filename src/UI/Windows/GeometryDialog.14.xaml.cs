@@ -143,6 +143,10 @@ namespace AlroVex.SI.UI.Windows
 			// stale island only refreshes the lists and visibility.
 			if ( e.RemovedItems.Count <= 0 || e.AddedItems.Count <= 0 || _currentIsland != island )
 			{
+				cboBoxConnectedIsland.SelectionChanged += cboBoxConnectedIsland_SelectionChanged;
+				cboBoxConnectedIslandInLaneDisciplines.SelectionChanged += cboBoxConnectedIslandInLaneDisciplines_SelectionChanged;
+				cboBoxConnectedIslandInLaneData.SelectionChanged += cboBoxConnectedIslandInLaneData_SelectionChanged;
+				cboBoxConnectedIslandForByMC.SelectionChanged += cboBoxConnectedIslandForByMC_SelectionChanged;
 				return;
 			}
 
@@ -171,11 +175,12 @@ namespace AlroVex.SI.UI.Windows
 				cboBoxConnectedIslandInLaneDisciplines.SelectedItem = candidate;
 				cboBoxConnectedIslandInLaneData.SelectedItem = candidate;
 				cboBoxConnectedIslandForByMC.SelectedItem = candidate;
-				cboBoxConnectedIsland.SelectionChanged += cboBoxConnectedIsland_SelectionChanged;
-				cboBoxConnectedIslandInLaneDisciplines.SelectionChanged += cboBoxConnectedIslandInLaneDisciplines_SelectionChanged;
-				cboBoxConnectedIslandInLaneData.SelectionChanged += cboBoxConnectedIslandInLaneData_SelectionChanged;
-				cboBoxConnectedIslandForByMC.SelectionChanged += cboBoxConnectedIslandForByMC_SelectionChanged;
 			}
+
+			cboBoxConnectedIsland.SelectionChanged += cboBoxConnectedIsland_SelectionChanged;
+			cboBoxConnectedIslandInLaneDisciplines.SelectionChanged += cboBoxConnectedIslandInLaneDisciplines_SelectionChanged;
+			cboBoxConnectedIslandInLaneData.SelectionChanged += cboBoxConnectedIslandInLaneData_SelectionChanged;
+			cboBoxConnectedIslandForByMC.SelectionChanged += cboBoxConnectedIslandForByMC_SelectionChanged;
 
 			UpdateSlidePanels ();
 		}
