@@ -44,6 +44,7 @@ public partial class GeometryDialog : MasterSiteBasedDialog
             // here; an unchanged selection raises no further event, so the loop stops.
             cboBoxConnectedIslandInLaneDisciplines.SelectedItem = cboBoxConnectedIsland.SelectedItem;
             cboBoxConnectedIslandInLaneData.SelectedItem = cboBoxConnectedIsland.SelectedItem;
+            cboBoxConnectedIslandForByMC.SelectedItem = cboBoxConnectedIsland.SelectedItem;
             if (cboBoxConnectedIsland.SelectedItem is Island selectedIsland)
             {
                 // A null or non-Island selection still copies to the other pickers and marks the
