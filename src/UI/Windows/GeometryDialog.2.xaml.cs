@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.Windows
                 }
                 else
                 {
-                    Site.CurrentLeg.NotifyUTurnChanged();
+                    Site.CurrentLeg?.NotifyUTurnChanged();
                     UpdateSlidePanels();
                 }
             }
