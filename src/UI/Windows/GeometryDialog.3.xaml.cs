@@ -30,6 +30,7 @@ namespace AlroVex.SI.UI.Windows
                             if (movOD.Origin == movOD.Destination)          //if u-turn movement
                             {
                                 Leg_item prevLegItem = null;
+                                bool uTurnAllowed = false;
                                 foreach (Leg_item legitem in prevLeg.SortedLegItems)
                                 {
                                     // The scan pairs each item with the last item still reachable;
@@ -43,7 +44,8 @@ namespace AlroVex.SI.UI.Windows
                                         || ((prevLegItem.ExitLane != null) && (legitem.ApproachLane != null)))
                                     {
                                         // adjacent approach and exit lanes allow the u-turn
-                                        return true;
+                                        uTurnAllowed = true;
+                                        break;
                                     }
                                     else if (legitem.Island == null)
                                     {
@@ -56,6 +58,11 @@ namespace AlroVex.SI.UI.Windows
                                         // a connected island blocks the u-turn
                                         prevLegItem = null;
                                     }
+                                }
+
+                                if (uTurnAllowed)
+                                {
+                                    continue;
                                 }
 
                                 // The warning names the leg; the message is looked up from
