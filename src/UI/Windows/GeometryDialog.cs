@@ -347,9 +347,9 @@ namespace AlroVex.SI.UI.Windows
                             continue;
                         }
 
-                        // The walk starts from current, not lane. For a Both lane, current has
-                        // already moved right during the first walk, so the leftward walk starts
-                        // from where that walk ended.
+                        // The leftward walk starts again from lane, because the rightward walk
+                        // may already have moved current.
+                        current = lane;
                         while (current != null &&
                                current.LaneConfiguration != enumSILaneConfigurations.Normal &&
                                current.LaneConfiguration != enumSILaneConfigurations.TwoSegment)
