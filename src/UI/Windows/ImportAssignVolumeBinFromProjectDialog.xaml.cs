@@ -93,17 +93,26 @@ namespace AlroVex.SI.UI.Windows
         // Make a temporary copy of the selected file to ensure that the user's original file does not become locked
 
         _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-        // Overwrite is allowed because the allocated temp path may already exist.
-        System.IO.File.Copy(ProjectFilename, _tempFileName, true);
-        System.IO.FileInfo fileInfo = new System.IO.FileInfo(_tempFileName);
+        try
+        {
+          // Overwrite is allowed because the allocated temp path may already exist.
+          System.IO.File.Copy(ProjectFilename, _tempFileName, true);
+          System.IO.FileInfo fileInfo = new System.IO.FileInfo(_tempFileName);
 
-        // A copied file keeps the source's read-only attribute; clearing it lets the copy be
-        // opened like a normal project file.
-        if (fileInfo.IsReadOnly) fileInfo.IsReadOnly = false;
+          // A copied file keeps the source's read-only attribute; clearing it lets the copy be
+          // opened like a normal project file.
+          if (fileInfo.IsReadOnly) fileInfo.IsReadOnly = false;
 
-        // Open the project
+          // Open the project
 
-        _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+          _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+        }
+        catch (Exception ex)
+        {
+          TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+          ShowErrorMessage(ex.Message);
+          return;
+        }
 
         // Select only those bins that have compatible data
 

@@ -125,20 +125,29 @@ namespace AlroVex.SI.UI.Windows
 
             _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
 
-            // The project is read from a temporary copy rather than the picked file; overwrite is
-            // allowed because the temp name was just allocated.
-            File.Copy(ProjectFilename, _tempFileName, true);
-
-            ProjectFileInfo = new FileInfo(_tempFileName);
-
-            // A copy keeps the source's read-only flag, which is cleared here before the database
-            // is opened on the copy.
-            if (ProjectFileInfo.IsReadOnly)
+            try
             {
-                ProjectFileInfo.IsReadOnly = false;
-            }
+                // The project is read from a temporary copy rather than the picked file; overwrite is
+                // allowed because the temp name was just allocated.
+                File.Copy(ProjectFilename, _tempFileName, true);
 
-            _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                ProjectFileInfo = new FileInfo(_tempFileName);
+
+                // A copy keeps the source's read-only flag, which is cleared here before the database
+                // is opened on the copy.
+                if (ProjectFileInfo.IsReadOnly)
+                {
+                    ProjectFileInfo.IsReadOnly = false;
+                }
+
+                _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+            }
+            catch (Exception ex)
+            {
+                TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+                ShowErrorMessage(ex.Message);
+                return;
+            }
 
             // Only compatible sites are listed; this query is lazy, so it is re-run against the
             // open context each time the list or the Any() check enumerates it.

@@ -324,16 +324,27 @@ namespace AlroVex.SI.UI.Windows
 
             _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
 
-            File.Copy(_otherProjectFile, _tempFileName, true);
+            try
+            {
+                File.Copy(_otherProjectFile, _tempFileName, true);
 
-            tempFileInfo = new FileInfo(_tempFileName);
+                tempFileInfo = new FileInfo(_tempFileName);
 
-            // File.Copy keeps the read-only attribute. It is cleared so the copy can be opened,
-            // which passes false as its second argument.
-            if (tempFileInfo.IsReadOnly)
-                tempFileInfo.IsReadOnly = false;
+                // File.Copy keeps the read-only attribute. It is cleared so the copy can be opened,
+                // which passes false as its second argument.
+                if (tempFileInfo.IsReadOnly)
+                    tempFileInfo.IsReadOnly = false;
 
-            _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                _otherSIProjectDB = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+            }
+            catch (Exception ex)
+            {
+                TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+
+                ShowErrorMessage(ex.Message);
+
+                return;
+            }
 
             // The copy may hold no current project. The database then stays open, and
             // SourceProject becomes null.

@@ -135,14 +135,23 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 			if (ProjectFilename != null)
 			{
 				_tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-				// Networks are read from a temporary copy rather than the chosen project file.
-				// File.Copy carries over the read-only attribute, so it is cleared before the copy
-				// is opened as a project database.
-				File.Copy(ProjectFilename, _tempFileName, true);
-				FileInfo fileInfo = new(_tempFileName);
-				if (fileInfo.IsReadOnly)
-					fileInfo.IsReadOnly = false;
-				_context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+				try
+				{
+					// Networks are read from a temporary copy rather than the chosen project file.
+					// File.Copy carries over the read-only attribute, so it is cleared before the copy
+					// is opened as a project database.
+					File.Copy(ProjectFilename, _tempFileName, true);
+					FileInfo fileInfo = new(_tempFileName);
+					if (fileInfo.IsReadOnly)
+						fileInfo.IsReadOnly = false;
+					_context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+				}
+				catch (Exception ex)
+				{
+					TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+					ShowErrorMessage(ex.Message);
+					return;
+				}
 
 				// Where is lazy, so this sequence reads from _context every time it is enumerated.
 				// It is only valid while _context is open, and it is cleared first for that

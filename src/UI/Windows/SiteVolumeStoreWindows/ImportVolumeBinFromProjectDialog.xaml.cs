@@ -88,16 +88,25 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             // The chosen project is never opened directly; a transitory temp copy is opened so the
             // source file is not modified or locked.
             _tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-            File.Copy(ProjectFilename, _tempFileName, true);
-            fileInfo = new FileInfo(_tempFileName);
+            try
+            {
+                File.Copy(ProjectFilename, _tempFileName, true);
+                fileInfo = new FileInfo(_tempFileName);
 
-            // A copy of a read-only project keeps that attribute, and the database is opened for
-            // writing, so the flag is cleared first.
-            if (fileInfo.IsReadOnly)
-                fileInfo.IsReadOnly = false;
+                // A copy of a read-only project keeps that attribute, and the database is opened for
+                // writing, so the flag is cleared first.
+                if (fileInfo.IsReadOnly)
+                    fileInfo.IsReadOnly = false;
 
-            fileInfo = null;
-            _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+                fileInfo = null;
+                _context = SIProjectDB.OpenSIProjectDB(_tempFileName, false);
+            }
+            catch (Exception ex)
+            {
+                TempFilesManager.DeleteTransitoryTempFile(_tempFileName);
+                ShowErrorMessage(ex.Message);
+                return;
+            }
             // Only compatible bins are offered. The query is deferred, so the Any() below and the
             // list binding each re-run it against _context, which must stay open while these bins
             // are shown.
