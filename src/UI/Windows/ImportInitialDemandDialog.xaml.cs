@@ -358,14 +358,12 @@ namespace AlroVex.SI.UI.Windows
             {
                 DisplayErrorMessage("dialogSiteGeometryValidationErrorContent2");
                 // The dialog stays open after an error so the user can choose another source.
-                DialogResult = false;
                 return;
             }
 
             if (!validateSiteGeometry(thisSite))
             {
                 DisplayErrorMessage("dialogSiteGeometryValidationErrorContent");
-                DialogResult = false;
                 return;
             }
 
