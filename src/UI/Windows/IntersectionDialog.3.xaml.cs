@@ -73,10 +73,8 @@ namespace AlroVex.SI.UI.Windows
                 {
                     if (Site.Driveonleft)
                     {
-                        // When both neighbours exist, the fallback is applied only for
-                        // drive-on-left sites; on drive-on-right sites with both a left and a
-                        // right candidate, straightAhead stays empty and the method returns below
-                        // without adding lanes.
+                        // When both neighbours exist, the one nearer straight ahead is used; on
+                        // drive-on-left sites a tie goes to the left turn.
                         straightAhead = Math.Abs(4 -
                                                  (int)(nearestLeft
                                                      .LocalDestination)) <=
@@ -85,6 +83,18 @@ namespace AlroVex.SI.UI.Windows
                                                      .LocalDestination))
                             ? new[] { nearestLeft }
                             : new[] { nearestRight };
+                    }
+                    else
+                    {
+                        // On drive-on-right sites a tie goes to the right turn.
+                        straightAhead = Math.Abs(4 -
+                                                 (int)(nearestRight
+                                                     .LocalDestination)) <=
+                                        Math.Abs(4 -
+                                                 (int)(nearestLeft
+                                                     .LocalDestination))
+                            ? new[] { nearestRight }
+                            : new[] { nearestLeft };
                     }
                 }
                 else if (nearestLeft != null)
