@@ -62,9 +62,8 @@ namespace AlroVex.SI.UI.Windows
                 dbLeg.Exit_end_point = dialogLeg.Exit_end_point;
             }
 
-            // The user flag is always forced on, whatever the dialog leg holds, so the copied
-            // bunching value is treated as user-set.
-            dbLeg.Extra_bunching_user = true;
+            // The user flag is copied from the dialog leg along with the bunching value.
+            dbLeg.Extra_bunching_user = dialogLeg.Extra_bunching_user;
             dbLeg.Extra_bunching = dialogLeg.Extra_bunching;
             dbLeg.Extra_bunching_nw_user = dialogLeg.Extra_bunching_nw_user;
             dbLeg.Extra_bunching_nw = dialogLeg.Extra_bunching_nw;
