@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Windows
                             if (!laneApproachMovement.CurrentVersionLaneApproachMovementMCs.Any(lammc => lammc.Movement_class == mc))
                                 continue;
 
-                            float flowProportion = 0;
+                            decimal flowProportion = 0;
 
                             foreach (var laneMovement in sourceLane.Lane_movements_as_SourceLane.Where(lm => lm.DestinationLane.Leg == destLeg))
                             {
@@ -87,13 +87,13 @@ namespace AlroVex.SI.UI.Windows
                                 if (laneMovementMC == null)
                                     continue;
 
-                                flowProportion += laneMovementMC.Flow_proportion;
+                                flowProportion += (decimal)laneMovementMC.Flow_proportion;
                             }
 
-                            // The check is exact equality on summed floats, so shares such as 33.3
-                            // + 33.3 + 33.4 can miss 100 and fail; only a total of exactly 100
-                            // passes for each lane, exit and class.
-                            if (flowProportion == 100)
+                            // Shares are summed as decimals, so entries such as 33.3 + 33.3 + 33.4
+                            // reach 100; thirds such as 33.33333 are let through by a small
+                            // tolerance for each lane, exit and class.
+                            if (Math.Abs(flowProportion - 100) < 0.0001m)
                                 continue;
 
                             OK = false;
