@@ -135,7 +135,7 @@ namespace AlroVex.SI.UI.Windows
                                             }
                                             else
                                             {
-                                                var c12 = tabManagerRoutes.SelectSingleTab<TwoRouteBasedTabItem>(t => t.Route.Name == (string)e.eventdata || t.Route.Name == (string)e.eventdata);
+                                                var c12 = tabManagerRoutes.SelectSingleTab<TwoRouteBasedTabItem>(t => t.Route.Name == (string)e.eventdata || t.Route2.Name == (string)e.eventdata);
 
                                                 if (c12 != null)
                                                 {
