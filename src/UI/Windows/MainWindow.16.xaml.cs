@@ -393,7 +393,7 @@ namespace AlroVex.SI.UI.Windows
                                     // is SWP_NOOWNERZORDER, so the window is moved and sized to
                                     // the work area without changing its Z-order relative to its
                                     // owner.
-                                    SetWindowPos(hwnd, nint.Zero, leftPosOffset, topPosOffset, workingAreaWidth, workingAreaHeight, 512);
+                                    SetWindowPos(hwnd, nint.Zero, rcWorkArea.left, rcWorkArea.top, workingAreaWidth, workingAreaHeight, 512);
                                 }));
                         }
 
@@ -435,7 +435,7 @@ namespace AlroVex.SI.UI.Windows
                                 DispatcherPriority.Background,
                                 new ThreadStart(() =>
                                 {
-                                    SetWindowPos(hwnd, nint.Zero, leftPosOffset, topPosOffset, workingAreaWidth, workingAreaHeight, 512);
+                                    SetWindowPos(hwnd, nint.Zero, rcWorkArea.left, rcWorkArea.top, workingAreaWidth, workingAreaHeight, 512);
                                 }));
                         }
                     }
@@ -469,8 +469,8 @@ namespace AlroVex.SI.UI.Windows
                                 {
                                     // Flags 513 combine SWP_NOSIZE (1) with SWP_NOOWNERZORDER
                                     // (512). The zero width and height are therefore ignored, and
-                                    // only the position moves to the work-area offset.
-                                    SetWindowPos(hwnd, nint.Zero, leftPosOffset, topPosOffset, 0, 0, 513);
+                                    // only the position moves to the work area's corner.
+                                    SetWindowPos(hwnd, nint.Zero, rcWorkArea.left, rcWorkArea.top, 0, 0, 513);
                                 }));
                         }
                     }
