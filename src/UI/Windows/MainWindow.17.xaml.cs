@@ -20,7 +20,7 @@ namespace AlroVex.SI.UI.Windows
     {
 		/// <summary>
 		/// Returns true only when the outer try block runs to its end; error statuses from the file
-		/// manager and exceptions from the save itself are reported but still count as success.
+		/// manager and exceptions from the save itself are reported and return false.
 		/// </summary>
 		private async Task<bool> ProjectSaveAsync(string filename)
 		{
@@ -113,6 +113,7 @@ namespace AlroVex.SI.UI.Windows
 
 				Project.UpdateModifiedInfo();
 				Project.IsNewCreated = false;
+				bool isFileSaved = false;
 
 				try
 				{
@@ -120,7 +121,7 @@ namespace AlroVex.SI.UI.Windows
 					SaveResult saveResult = null;
 					// The file is written off the UI thread so the progress window keeps
 					// repainting. Exceptions are logged inside the task, which leaves saveResult
-					// null; a null result falls through to the success log.
+					// null; a null result counts as a failed save.
 					await Task.Run(() =>
 					{
 						try
@@ -147,15 +148,29 @@ namespace AlroVex.SI.UI.Windows
 						Log.Warning("Project file save conflict: {Message}", saveResult.Message);
 						MessageBox.Show(TryFindResource("stringSavingProjectFailed") as string, TryFindResource("msgboxtextErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Error);
 					}
+					else if (saveResult != null)
+					{
+						isFileSaved = true;
+						Log.Information("Project file saved successfully: {Filename}", filename);
+					}
 					else
 					{
-						Log.Information("Project file saved successfully: {Filename}", filename);
+						MessageBox.Show(TryFindResource("stringSavingProjectFailed") as string, TryFindResource("msgboxtextErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Error);
 					}
 				}
 				catch (Exception ex)
 				{
 					Log.Error(ex, "Error occurred while saving project file.");
 					showErrorMessage(string.Format(TryFindResource("stringFormatProjectFileReadonlyMsg") as string, filename));
+				}
+
+				if (!isFileSaved)
+				{
+					if (previousProjectName != currentProjectName)
+					{
+						Project.Name = previousProjectName;
+					}
+					return false;
 				}
 
 				try
@@ -178,7 +193,7 @@ namespace AlroVex.SI.UI.Windows
 				{
 				}
 
-				// The context is cleared even after a reported save error, so the window no longer
+				// The context is cleared only after the file has been written, so the window no longer
 				// shows unsaved changes.
 				projectContext.IsModified = false;
 
