@@ -166,7 +166,8 @@ namespace AlroVex.SI.UI.Windows
       ProjectContext = SIProjectDB.OpenSIProjectDB(backupCopy, forceCloseIfCorrupted: false);
       // Marked modified so the reopened copy is still treated as holding unsaved work relative to
       // the project file.
-      ProjectContext.IsModified = true;
+      if (ProjectContext != null)
+        ProjectContext.IsModified = true;
     }
 
     // ReSharper disable once ArrangeMethodOrOperatorBody
