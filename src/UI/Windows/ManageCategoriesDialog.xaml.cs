@@ -301,8 +301,8 @@ namespace AlroVex.SI.UI.Windows
 			if (cat != null)
 			{
 				DialogEdited = true;
-				// Only the last added name is rechecked for duplicates.
-				CheckDuplicates(cat.Name);
+				// Every name is rechecked, since several categories may have been added.
+				CheckDuplicates();
 			}
 		}
 		private void NewCategoryCanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -415,6 +415,7 @@ namespace AlroVex.SI.UI.Windows
 
 		private void txtboxCategoryName_TextChanged(object sender, TextChangedEventArgs e)
 		{
+			if ((sender as TextBox).IsKeyboardFocusWithin) DialogEdited = true;
 		}
 		#endregion
 	}
