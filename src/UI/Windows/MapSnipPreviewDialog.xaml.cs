@@ -154,6 +154,7 @@ namespace AlroVex.SI.UI.Windows
             // Orientations are eight 45° steps, so an odd difference from the first leg means a
             // leg not at a multiple of 90° to it. For example 0 and 3 give 3 % 2 = 1. A negative
             // difference gives -1, which also counts.
+            radioAWSC.IsEnabled = true;
             Leg[] sortedLegs = Site.SortedLegs.ToArray();
             for (int i = 1; i < sortedLegs.Length; i++)
             {
