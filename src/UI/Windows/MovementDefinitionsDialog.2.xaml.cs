@@ -45,6 +45,7 @@ namespace AlroVex.SI.UI.Windows
                     // Tracks the last lane item since the leg start or since the last connected
                     // island; null means the walk restarts after that island.
                     Leg_item previousLegItem = null;
+                    bool islandFreePair = false;
                     foreach (Leg_item legItem in leg.SortedLegItems)
                     {
                         if (previousLegItem == null)
@@ -54,19 +55,21 @@ namespace AlroVex.SI.UI.Windows
                         }
 
                         // An approach lane directly followed by an exit lane, with no island
-                        // between them, lets the u-turn cross without an island, so the check
+                        // between them, lets the u-turn cross without an island, so this u-turn
                         // passes.
                         if ((previousLegItem.ApproachLane != null) &&
                             (legItem.ExitLane != null))
                         {
-                            return true;
+                            islandFreePair = true;
+                            break;
                         }
 
                         // The same holds for an exit lane followed by an approach lane.
                         if ((previousLegItem.ExitLane != null) &&
                             (legItem.ApproachLane != null))
                         {
-                            return true;
+                            islandFreePair = true;
+                            break;
                         }
 
                         // An item without an island carries the walk on; an island item with no
@@ -81,6 +84,11 @@ namespace AlroVex.SI.UI.Windows
                             // it are never compared.
                             previousLegItem = null;
                         }
+                    }
+
+                    if (islandFreePair)
+                    {
+                        continue;
                     }
 
                     // Reached when no island-free pair was found for this u-turn, so the check
