@@ -49,6 +49,7 @@ namespace AlroVex.SI.UI.Windows
                     // local destination. Running the reset twice gives the same result.
                     p.SetValue(s, Site.Model.GetVehicleODMovementID(s.Origin, s.LocalDestination));
                 }
+                Site.Project.MarkObjectAsEdited(Site);
             }
             else if (quickInputDialog.TargetOption == enumSIQuickInputTargetOptions.AllSitesAllLegsCurrentFolder)
             {
