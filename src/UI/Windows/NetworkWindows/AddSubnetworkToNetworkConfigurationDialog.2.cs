@@ -110,13 +110,13 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             foreach (var link in Configuration.Links)
             {
                 Site nextSite = null;
-                if (sitesInCCG.Contains(link.Leg1.Site) && link.Leg1.Site == site && !foundSites.Contains(link.Leg2.Site))
+                if (sitesInCCG.Contains(link.Leg2.Site) && link.Leg1.Site == site && !foundSites.Contains(link.Leg2.Site))
                 {
                     nextSite = link.Leg2.Site;
                 }
                 // When both legs are the given site, this branch overwrites the one above and only
                 // one leg is taken.
-                if (sitesInCCG.Contains(link.Leg2.Site) && link.Leg2.Site == site && !foundSites.Contains(link.Leg1.Site))
+                if (sitesInCCG.Contains(link.Leg1.Site) && link.Leg2.Site == site && !foundSites.Contains(link.Leg1.Site))
                 {
                     nextSite = link.Leg1.Site;
                 }
