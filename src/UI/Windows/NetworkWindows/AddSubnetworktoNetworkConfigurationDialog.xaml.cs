@@ -47,7 +47,10 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 				}
 				else
 				{
-					link.IsShortNetworkSection = false;
+					link.IsShortNetworkSection = true;
+
+					if(linkItem != null)
+						linkItem.IsShortNetworkSection = true;
 				}
 
 				if(linkItem == null)

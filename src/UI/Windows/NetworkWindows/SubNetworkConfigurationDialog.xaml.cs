@@ -222,9 +222,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
                     var legConnections = nwSites.FirstOrDefault(c => c.NetworkLeg1.Leg == link.ApproachLeg && c.NetworkLeg2.Leg == link.ExitLeg);
 
-                    // The flag on the drawn link is always cleared; the stored connection keeps
+                    // The drawn link takes the geometry test's result; the stored connection keeps
                     // its own flag unless the geometry test below clears it.
-                    link.IsShortNetworkSection = false;
+                    link.IsShortNetworkSection = mySelf == startLink && angle <= 0 && angle > -180;
 
                     if (legConnections == null)
                         continue;
