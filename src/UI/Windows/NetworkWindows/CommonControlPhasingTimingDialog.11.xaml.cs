@@ -48,7 +48,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
                     continue;
                 }
                 foreach (var c in rowGroup) {
-                    _ = c.Margin;
+                    var p = siteAdvancedGrid.PointFromScreen(c.phaseAdvanced.centreImage.PointToScreen(new Point(100, 100)));
+                    c.Margin = new Thickness(c.Margin.Left, c.Margin.Top + maxHeight - p.Y, c.Margin.Right, c.Margin.Bottom);
                 }
             }
 
@@ -71,7 +72,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
                     // Column 0 is the reference column, so only editors to its right are
                     // candidates for shifting.
                     if (Grid.GetColumn(c) > 0) {
-                        _ = c.Margin;
+                        var p = siteAdvancedGrid.PointFromScreen(c.phaseAdvanced.centreImage.PointToScreen(new Point(100, 100)));
+                        c.Margin = new Thickness(c.Margin.Left + maxWidth - p.X, c.Margin.Top, c.Margin.Right, c.Margin.Bottom);
                     }
                 }
             }
