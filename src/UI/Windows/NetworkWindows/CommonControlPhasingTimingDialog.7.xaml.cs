@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 return;
             }
 
-            e.CanExecute = Phases.Count < 20;
+            e.CanExecute = Phases.Count < 20 && listbox_Phases.SelectedItems.Count > 0;
         }
 
         #endregion Methods related to NewPhaseLeft
@@ -199,7 +199,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 return;
             }
 
-            e.CanExecute = Phases.Count < 20;
+            e.CanExecute = Phases.Count < 20 && listbox_Phases.SelectedItems.Count > 0;
         }
 
         #endregion Methods related to NewPhaseRight
@@ -321,7 +321,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // Each selected phase produces one clone, so the selection count is added to the limit
             // check. For example, 18 phases with 2 selected gives 20 and is allowed, but 3
             // selected is not.
-            e.CanExecute = Phases.Count + listbox_Phases.SelectedItems.Count <= 20;
+            e.CanExecute = listbox_Phases.SelectedItems.Count > 0 && Phases.Count + listbox_Phases.SelectedItems.Count <= 20;
         }
 
         #endregion Methods related to ClonePhaseLeft
