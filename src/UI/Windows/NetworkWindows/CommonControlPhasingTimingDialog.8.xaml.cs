@@ -81,7 +81,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 // Cloning is allowed only while the total after cloning stays at or below 20
                 // phases. For example, 18 existing phases with 2 selected is allowed, but 3
                 // selected is not.
-                e.CanExecute = Phases.Count + listbox_Phases.SelectedItems.Count <= 20;
+                e.CanExecute = listbox_Phases.SelectedItems.Count > 0 && Phases.Count + listbox_Phases.SelectedItems.Count <= 20;
             }
         }
 
@@ -126,11 +126,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             listbox_Phases.SelectedItems.Clear();
 
             // The next selection is the phase just before the deleted range. When the range starts
-            // at position 0, the phase just after the range is chosen instead. These positions are
+            // at position 0, the first phase that is not deleted is chosen instead. These positions are
             // read before any removal, so they index into the list as it was before the delete.
             if (positionBeforeDelete == 0)
             {
-                listbox_Phases.SelectedItems.Add(Phases[maxPositionBeforeDelete + 1]);
+                listbox_Phases.SelectedItems.Add(Phases.First(p => !selectedItems.Contains(p)));
             }
             else
             {
