@@ -47,9 +47,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 			var maxPosition = listbox_Phases.SelectedItems
 				.Cast<SingleControllerPhase>()
 				.Max(p => p.Position);
-			// The phase at the lowest selected position is the one moved to the highest selected
-			// position.
-			var ccgPhase = Phases.FirstOrDefault(p => p.Position == minPosition);
+			// The phase just before the lowest selected position is the one moved to the highest
+			// selected position.
+			var ccgPhase = Phases.FirstOrDefault(p => p.Position == minPosition - 1);
 
 			MoveCCGPhaseTo(ccgPhase, maxPosition);
 			DialogEdited = true;
@@ -110,13 +110,6 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 				SelectedSequence.NotifyPhaseNamesStringChanged();
 
 				return;
-			}
-
-			if (newPosition >= 0 && newPosition < Phases.Count)
-			{
-				var swapPosition = Phases[newPosition].Position;
-				Phases[newPosition].Position = ccgPhase.Position;
-				ccgPhase.Position = swapPosition;
 			}
 
 			if (oldPosition > newPosition)
