@@ -71,8 +71,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         }
 
         /// <summary>
-        /// Reads SelectedPhase without a null check, so a class change while no phase is selected
-        /// throws on the first editor.
+        /// With no phase selected, the class is applied to every editor without the per-site check.
         /// </summary>
         private void MCClassChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -80,7 +79,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             foreach (var pe in siteGrid.Children.OfType<PhaseEditor>())
             {
                 // Skip if no phase at this site
-                if (SelectedPhase.SitePhases.ContainsKey(pe.Site) == false)
+                if (SelectedPhase != null && SelectedPhase.SitePhases.ContainsKey(pe.Site) == false)
                 {
                     continue;
                 }
@@ -93,7 +92,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             foreach (var pae in siteAdvancedGrid.Children.OfType<PhaseAdvancedEditor>())
             {
                 // Skip if no phase at this site
-                if (SelectedPhase.SitePhases.ContainsKey(pae.Site) == false)
+                if (SelectedPhase != null && SelectedPhase.SitePhases.ContainsKey(pae.Site) == false)
                 {
                     continue;
                 }
