@@ -93,7 +93,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
                     if ((b1 == b2) && (cross <= 0) && (cross > -180))
                     {
-                        link.IsShortNetworkSection = false;
+                        link.IsShortNetworkSection = true;
+
+                        if (leg != null)
+                        {
+                            leg.IsShortNetworkSection = true;
+                        }
                     }
                     else
                     {
