@@ -528,7 +528,8 @@ public partial class NetworkDataWindow : MasterNetworkBasedDialog
             decimal ped_min_speed = 0;
             int count = 0;
             // Assumes at least one movement class; an empty list throws here.
-            decimal exitSpeedInXUserUnits = (decimal)Conversions.UserDistance3DTokm(_movementClasses[0].ExitSpeedProvidedBySignalControl);
+            decimal exitSpeedInXUserUnits = (decimal)_movementClasses[0].ExitSpeedProvidedBySignalControl;
+            exit_min_speed = (decimal)Conversions.UserDistance3DTokm(exitSpeedInXUserUnits);
             for (int i = 0; i < _movementClasses.Count; i++)
             {
                 // Only classes with a positive minimum speed are counted. The same count also
