@@ -223,9 +223,34 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 return;
             }
 
-            // The loop body always ends in a break, so it runs exactly once.
+            // The loop body always ends in a break or a return, so it runs at most once.
             do
             {
+                // The work happens on a temporary copy rather than the chosen file. The read-only
+                // flag is cleared because File.Copy carries the source's attributes over, and a
+                // read-only copy could not be opened for writing.
+                string newTempFileName = TempFilesManager.AllocateTransitoryTempFile();
+                SIProjectDB newProjectDB;
+
+                try
+                {
+                    File.Copy(openFileDialog.FileName, newTempFileName, true);
+                    var tempFileSysInfo = new FileInfo(newTempFileName);
+
+                    if (tempFileSysInfo.IsReadOnly)
+                    {
+                        tempFileSysInfo.IsReadOnly = false;
+                    }
+
+                    newProjectDB = SIProjectDB.OpenSIProjectDB(newTempFileName, false);
+                }
+                catch (Exception ex)
+                {
+                    TempFilesManager.DeleteTransitoryTempFile(newTempFileName);
+                    ShowWarningMessage(ex.Message);
+                    return;
+                }
+
                 // A previously opened database for this side is disposed, and its temporary copy
                 // deleted, before it is replaced.
                 if (otherProjectDB is not null)
@@ -234,20 +259,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 }
 
                 otherProjectFile = openFileDialog.FileName;
-
-                // The work happens on a temporary copy rather than the chosen file. The read-only
-                // flag is cleared because File.Copy carries the source's attributes over, and a
-                // read-only copy could not be opened for writing.
-                tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-                File.Copy(otherProjectFile, tempFileName, true);
-                var tempFileSysInfo = new FileInfo(tempFileName);
-
-                if (tempFileSysInfo.IsReadOnly)
-                {
-                    tempFileSysInfo.IsReadOnly = false;
-                }
-
-                otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+                tempFileName = newTempFileName;
+                otherProjectDB = newProjectDB;
 
                 // A file without a current project keeps its database open, but the original path
                 // is not recorded.
