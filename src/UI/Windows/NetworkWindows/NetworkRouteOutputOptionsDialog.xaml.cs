@@ -329,11 +329,14 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         }
 
         /// <summary>
-        /// A single route toggle refreshes only the select-all box. It does not set DialogEdited.
+        /// A single route toggle refreshes the select-all box and marks the dialog edited.
         /// </summary>
         private void checkboxRoute_Click (object sender, RoutedEventArgs e)
         {
             RefreshRouteSelection ();
+
+            if (!DialogEdited)
+                DialogEdited = true;
         }
 
         #endregion
