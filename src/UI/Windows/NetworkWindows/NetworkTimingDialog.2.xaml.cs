@@ -154,12 +154,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 // place of Cycle_time_option.
                 if (Network.SitePhaseTimeOption == 2 || Network.HasNoCoordinatedSiteorCCG)
                 {
-                    textCoord.Inlines.Add(new Run(string.Concat("All", _txtInc_sitesCCGs, " are ")));
-                    textCoord.Inlines.Add(new Run(UI.Properties.Resources.textNetworkUncoordinated) { FontWeight = FontWeights.Bold });
+                    textPhaseTimes.Inlines.Add(new Run(string.Concat("All", _txtInc_sitesCCGs, " are ")));
+                    textPhaseTimes.Inlines.Add(new Run(UI.Properties.Resources.textNetworkUncoordinated) { FontWeight = FontWeights.Bold });
                 }
                 else if (Network.SitePhaseTimeOption == 25)
                 {
-                    textCoord.Text = "";
+                    textPhaseTimes.Text = "";
                 }
                 else
                 {
