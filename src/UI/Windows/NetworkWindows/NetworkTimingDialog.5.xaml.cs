@@ -30,8 +30,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             ComboBox cb = sender as ComboBox;
             int coordination = 0;
-            // AddedItems[0] is read without a count check, so this depends on the guard above
-            // having returned for empty selections.
+            // A change with no added item carries no new coordination option, so it is ignored.
+            if (e.AddedItems.Count == 0) { return; }
             var value = e.AddedItems[0] as ComboBoxItem;
             if (value != null) { int.TryParse(value.Tag as string, out coordination); }
 
@@ -94,6 +94,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             ComboBox comboBox = sender as ComboBox;
             var ccg = comboBox.DataContext as NetworkCCG;
             int coordination = 0;
+            if (e.AddedItems.Count == 0) { return; }
             var value = e.AddedItems[0] as ComboBoxItem;
             if (value != null) { int.TryParse(value.Tag as string, out coordination); }
 
