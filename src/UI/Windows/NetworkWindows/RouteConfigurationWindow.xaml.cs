@@ -286,6 +286,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 if (lastPathLeg.ExitConnectedLeg.NetworkSite == selectedNetworkLeg.NetworkSite)
                     selectedNetworkLeg = selectedNetworkLeg.ExitConnectedLeg;
 
+                if (selectedNetworkLeg?.ApproachConnectedLeg == null) return;
+
                 // The chosen exit must belong to the site the route currently enters; otherwise
                 // the click is ignored and the route stays unchanged.
                 if (lastPathLeg.ExitConnectedLeg.Leg.Site != selectedNetworkLeg.ApproachConnectedLeg.Leg.Site) return;
