@@ -272,7 +272,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 DoNotShowAgainMsgDialog msg = new(TryFindResource("msgboxtextInteractiveOffsetsWarning") as String)
                 {
-                    Owner = this,
+                    Owner = Application.Current?.MainWindow,
                     ShowCancelButton = false,
                     ShowApplyButton = false,
                     ShowOKButton = true,
