@@ -146,12 +146,16 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         void checkBoxProjectBSameAsA_Unchecked(object sender, RoutedEventArgs e)
         {
-            // The binding is removed only when B's own source is "other project". With "current
-            // project" chosen, B stays bound to A until the source option changes.
+            // The binding to ProjectA is cleared, and ProjectB returns to the source chosen in
+            // ProjectBSourceOptions.
+            BindingOperations.ClearBinding(this, ProjectBProperty);
             if (ProjectBSourceOptions == (int)enumSIUIDataComparisonProjectSourceOptions.OtherProject)
             {
-                BindingOperations.ClearBinding(this, ProjectBProperty);
                 ProjectB = _otherProjectDB_B?.CurrentProject;
+            }
+            else
+            {
+                ProjectB = Project;
             }
         }
 

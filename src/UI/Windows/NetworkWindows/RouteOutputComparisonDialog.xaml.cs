@@ -217,6 +217,13 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             switch ((enumSIUIDataComparisonProjectSourceOptions)ProjectBSourceOptions)
             {
+                case enumSIUIDataComparisonProjectSourceOptions.CurrentProject:
+                {
+                    BindingOperations.ClearBinding(this, ProjectBProperty);
+                    ProjectB = Project;
+                    break;
+                }
+
                 case enumSIUIDataComparisonProjectSourceOptions.OtherProject:
                 {
                     BindingOperations.ClearBinding(this, ProjectBProperty);
