@@ -442,7 +442,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         // sub-network is being added always get a closing notification. In that
                         // case n is still null here.
                         if (!isCloneNetworkWithSites)
-                            n.Project.NotifySubNetworkAdded(n);
+                            originalNetwork.Project.RaiseProjectEvent(enumSIProjectEventType.NetworkCreate, n?.Name, n?.Position, n);
                     }
                 }));
 
@@ -463,8 +463,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                             // Runs even if cloning throws, so the intermediate sub-network gets
                             // deleted on that path as well. If the clone call failed, clone is
                             // still null here.
-                            clone.Project.NotifySubNetworkAdded(clone);
-                            clone.Project.DeleteNetwork(subNetwork, enumSIProjectEventType.NetworkDeleted);
+                            subNetwork.Project.RaiseProjectEvent(enumSIProjectEventType.NetworkCreate, clone?.Name, clone?.Position, clone);
+                            subNetwork.Project.DeleteNetwork(subNetwork, enumSIProjectEventType.NetworkDeleted);
                         }
                     }));
                 }
