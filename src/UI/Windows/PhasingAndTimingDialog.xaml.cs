@@ -136,7 +136,8 @@ namespace AlroVex.SI.UI.Windows
                 foreach (var seq in Site.Sequences.Where(s => s != Site.SelectedSequenceForEditing))
                     seq.Site = null;
 
-                Site.SelectedSequenceForEditing.Site = null;
+                if (Site.SelectedSequenceForEditing is not null)
+                    Site.SelectedSequenceForEditing.Site = null;
 
                 Site.Sequences.Clear();
                 Site.Sequences.TrimExcess();
