@@ -58,9 +58,8 @@ namespace AlroVex.SI.UI.Windows
         {
             if (listbox_Measure is null) return;
             int index = listbox_Measure.SelectedIndex;
-            // This also enables the command when nothing is selected (index -1), and
-            // MovePerfMeasure then receives -1.
-            e.CanExecute = index < ObservablePerfMeasures.Count() - 1;
+            // The last entry cannot move down, and -1 (no selection) also fails this test.
+            e.CanExecute = index >= 0 && index < ObservablePerfMeasures.Count() - 1;
         }
 
         #endregion

@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         private void MoveMeasureDownCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             // Moving down is allowed only while the selection is above the last measure.
-            e.CanExecute = listbox_Measure != null && listbox_Measure.SelectedIndex < ObservablePerfMeasures.Count() - 1;
+            e.CanExecute = listbox_Measure != null && listbox_Measure.SelectedIndex >= 0 && listbox_Measure.SelectedIndex < ObservablePerfMeasures.Count() - 1;
         }
 
         private void MoveMeasureUpExecuted(object sender, ExecutedRoutedEventArgs e)
