@@ -167,8 +167,8 @@ namespace AlroVex.SI.UI.Windows
                 (Site.IsSignControlled && !Site.IsAWS) || od.HasNonContinuousControl || Site.IsSegment);
             // Finds the OD after currentOD in leg order, with the same filter as the selection on
             // site change. When currentOD is the last one or is not in the list, SkipWhile leaves
-            // nothing and the ?? wraps to the first. First() throws if no OD passes the filter.
-            return allODs.SkipWhile(od => od != currentOD).Skip(1).FirstOrDefault() ?? allODs.First();
+            // nothing and the ?? wraps to the first. Null is returned if no OD passes the filter.
+            return allODs.SkipWhile(od => od != currentOD).Skip(1).FirstOrDefault() ?? allODs.FirstOrDefault();
         }
         /// <summary>
         /// Returns the last OD, cycling to the last before the first.
@@ -180,8 +180,8 @@ namespace AlroVex.SI.UI.Windows
             // Takes every OD before currentOD and returns the last of them. When currentOD is the
             // first one, TakeWhile yields nothing and the ?? wraps to the last OD. When currentOD
             // is not in the list, TakeWhile yields the whole list, so the last OD is returned.
-            // Last() throws if no OD passes the filter.
-            return allODs.TakeWhile(od => od != currentOD).LastOrDefault() ?? allODs.Last();
+            // Null is returned if no OD passes the filter.
+            return allODs.TakeWhile(od => od != currentOD).LastOrDefault() ?? allODs.LastOrDefault();
         }
 
         /// <summary>
