@@ -273,7 +273,10 @@ namespace AlroVex.SI.UI.Windows
                 int sizeNeeded = DocumentProperties(winHandle, hPrinter, printerName, IntPtr.Zero, IntPtr.Zero, 0);
                 // The ticket is converted to a DEVMODE and pinned, so the native call can read and
                 // write it in place at a fixed address.
-                hPrinterDevMode = GCHandle.Alloc(converter.ConvertPrintTicketToDevMode(printer.Ticket, BaseDevModeType.UserDefault), GCHandleType.Pinned);
+                var devMode = converter.ConvertPrintTicketToDevMode(printer.Ticket, BaseDevModeType.UserDefault);
+                var devModeBuffer = new byte[Math.Max(sizeNeeded, devMode.Length)];
+                Array.Copy(devMode, devModeBuffer, devMode.Length);
+                hPrinterDevMode = GCHandle.Alloc(devModeBuffer, GCHandleType.Pinned);
                 ptrPrinterDevMode = hPrinterDevMode.AddrOfPinnedObject();
                 int nRet = -1;
 
