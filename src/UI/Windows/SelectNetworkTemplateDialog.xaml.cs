@@ -506,6 +506,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void GenerateTemplateLayouts()
         {
+            if (Templates == null) return;
             // Grouping results by path of each template, so we don't open same database more than once
             foreach (var group in Templates.GroupBy(o => o.File_path))
             {
@@ -559,7 +560,7 @@ namespace AlroVex.SI.UI.Windows
             textBoxTitle.Text = r.Title;
             // A rectangle of the layout's size is painted with the brush, and the Viewbox scales
             // it to fit.
-            layoutContainer.Child = new System.Windows.Shapes.Rectangle { Width = r.Layout.DesiredSize.Width, Height = r.Layout.DesiredSize.Height, Fill = r.LayoutBrush };
+            layoutContainer.Child = r.Layout == null ? null : new System.Windows.Shapes.Rectangle { Width = r.Layout.DesiredSize.Width, Height = r.Layout.DesiredSize.Height, Fill = r.LayoutBrush };
             txtNoSelection.Visibility = Visibility.Collapsed;
         }
 

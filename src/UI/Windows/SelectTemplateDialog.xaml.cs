@@ -486,7 +486,7 @@ namespace AlroVex.SI.UI.Windows
                 textBoxName.Text = currentTemplate.Name;
                 textBoxTitle.Text = currentTemplate.Title;
 
-                layoutContainer.Child = new System.Windows.Shapes.Rectangle()
+                layoutContainer.Child = currentTemplate.Layout == null ? null : new System.Windows.Shapes.Rectangle()
                 {
                     Width = currentTemplate.Layout.DesiredSize.Width,
                     Height = currentTemplate.Layout.DesiredSize.Height,
