@@ -360,7 +360,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void Cleanup()
         {
-            if (Templates.Count() != 0)
+            if (Templates != null && Templates.Count() != 0)
             {
                 foreach (var item in Templates)
                     item.Layout = null;
@@ -389,9 +389,8 @@ namespace AlroVex.SI.UI.Windows
                 if (SoftwareSetup == null)
                     return;
 
-                IEnumerable<Repository_site> templates = null;
-                // If the base model is not found, templates stays null, and the OrderBy below
-                // would throw.
+                IEnumerable<Repository_site> templates = Enumerable.Empty<Repository_site>();
+                // If the base model is not found, templates stays empty.
                 if (SoftwareSetup.Usermodel)
                 {
                     var baseModel = SIResourceManager.GetBaseModel(SoftwareSetup.Base_model_id);
