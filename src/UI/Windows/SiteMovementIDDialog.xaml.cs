@@ -166,11 +166,11 @@ namespace AlroVex.SI.UI.Windows
         }
         private void ChangeSelectAllCheckBoxIsChecked(CheckBox selectAllChkbox)
         {
-            // The "Select all" checkbox can have 3 states. If it was clicked just assume that it changed its own state between true and false
+            // The click has already advanced the three-state box (false to true, true to null, null to false): null (was checked) clears all, the others select all
             if (selectAllChkbox.IsChecked == null)
-                selectAllChkbox.IsChecked = true;
-            else if (selectAllChkbox.IsChecked == true)
                 selectAllChkbox.IsChecked = false;
+            else if (selectAllChkbox.IsChecked == true)
+                selectAllChkbox.IsChecked = true;
             else
                 selectAllChkbox.IsChecked = true;
         }
