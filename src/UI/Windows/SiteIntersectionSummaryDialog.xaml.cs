@@ -217,7 +217,9 @@ namespace AlroVex.SI.UI.Windows
 
         private void ChangeSelectAllCheckBoxIsChecked(CheckBox selectAllChkbox)
         {
-            if (selectAllChkbox.IsChecked == false)
+            if (selectAllChkbox.IsChecked == null)
+                selectAllChkbox.IsChecked = false;
+            else if (selectAllChkbox.IsChecked == false)
                 selectAllChkbox.IsChecked = true;
         }
         private void RefreshMovementClassesSelection()
@@ -237,9 +239,8 @@ namespace AlroVex.SI.UI.Windows
         {
             var selectAllChkbox = checkboxSelectAllMovementClasses;
 
-            // The WPF toggle moves true to false and null or false to true. This call then turns
-            // false back to true, so the box always ends up checked and every non-zero class gets
-            // selected.
+            // The three-state toggle moves true to null, null to false and false to true. This call
+            // then turns null to false and false to true, so a click from checked clears.
             ChangeSelectAllCheckBoxIsChecked(selectAllChkbox);
 
             var isChecked = selectAllChkbox.IsChecked == true;

@@ -198,7 +198,8 @@ namespace AlroVex.SI.UI.Windows
 		#region -------------- Select all / movement classes
 		void ChangeSelectAllCheckBoxIsChecked(System.Windows.Controls.CheckBox selectAllChkbox)
 		{
-			if (selectAllChkbox.IsChecked == false) selectAllChkbox.IsChecked = true;
+			if (selectAllChkbox.IsChecked == null) selectAllChkbox.IsChecked = false;
+			else if (selectAllChkbox.IsChecked == false) selectAllChkbox.IsChecked = true;
 		}
 
 		void RefreshMovementClassesSelection()
@@ -228,8 +229,8 @@ namespace AlroVex.SI.UI.Windows
 		{
 			System.Windows.Controls.CheckBox selectAllChkbox = checkboxSelectAllMovementClasses;
 
-			// The click has already toggled the box, so a cleared state is turned back to checked
-			// before it is copied to the items.
+			// The click has already toggled the three-state box; a null state (from checked) is turned to
+			// cleared and a cleared state (from mixed) to checked, before it is copied to the items.
 			ChangeSelectAllCheckBoxIsChecked(selectAllChkbox);
 
 			bool isChecked = selectAllChkbox.IsChecked.GetValueOrDefault();

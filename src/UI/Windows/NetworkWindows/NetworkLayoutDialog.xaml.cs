@@ -202,9 +202,13 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         private void ChangeSelectAllCheckBoxIsChecked(CheckBox selectAllChkbox)
         {
-            // Any click that leaves the box unchecked is turned back to checked, so the click
-            // handler always selects every item.
-            if (selectAllChkbox.IsChecked == false)
+            // A click from checked leaves the three-state box at null, which becomes unchecked; a
+            // click that leaves it unchecked (from the mixed state) is turned to checked.
+            if (selectAllChkbox.IsChecked == null)
+            {
+                selectAllChkbox.IsChecked = false;
+            }
+            else if (selectAllChkbox.IsChecked == false)
             {
                 selectAllChkbox.IsChecked = true;
             }

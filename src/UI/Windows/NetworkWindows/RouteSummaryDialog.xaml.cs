@@ -275,9 +275,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             switch (selectAllChkbox.IsChecked)
             {
                 case false:
-                    // Only a false state is changed here; true and the indeterminate null are left
-                    // as they are.
+                    // A click from the mixed state leaves the three-state box unchecked, which
+                    // becomes checked; a click from checked leaves it null, which becomes unchecked.
                     selectAllChkbox.IsChecked = true;
+                    break;
+                case null:
+                    selectAllChkbox.IsChecked = false;
                     break;
                 default:
                     break;

@@ -153,7 +153,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         private void ChangeSelectAllCheckBoxIsChecked(CheckBox selectAllChkbox)
         {
-            if (selectAllChkbox.IsChecked == false)
+            if (selectAllChkbox.IsChecked == null)
+            {
+                selectAllChkbox.IsChecked = false;
+            }
+            else if (selectAllChkbox.IsChecked == false)
             {
                 selectAllChkbox.IsChecked = true;
             }
@@ -186,8 +190,9 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             var selectAllChkbox = checkboxSelectAllMovementClasses;
             // A click on an unchecked box moves it to checked. A click on a checked box moves it
-            // to unchecked. From the indeterminate state a click lands on unchecked, and this call
-            // forces it on, so from a mixed state the first click selects every class.
+            // to null, which this call turns to unchecked. From the indeterminate state a click
+            // lands on unchecked, and this call forces it on, so from a mixed state the first click
+            // selects every class.
             ChangeSelectAllCheckBoxIsChecked(selectAllChkbox);
             var newValue = false;
             var isChecked = selectAllChkbox.IsChecked;
