@@ -224,14 +224,23 @@ namespace AlroVex.SI.UI.Windows
             // copy made below is opened, so the picked file itself is never changed.
             otherProjectFile = fileDialog.FileName;
             tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-            File.Copy(otherProjectFile, tempFileName, true);
-            var tempFileInfo = new FileInfo(tempFileName);
-            // If the source file is read-only, File.Copy gives the copy that attribute too. It is
-            // cleared here so the database can be opened on the copy.
-            if (tempFileInfo.IsReadOnly)
-                tempFileInfo.IsReadOnly = false;
+            try
+            {
+                File.Copy(otherProjectFile, tempFileName, true);
+                var tempFileInfo = new FileInfo(tempFileName);
+                // If the source file is read-only, File.Copy gives the copy that attribute too. It is
+                // cleared here so the database can be opened on the copy.
+                if (tempFileInfo.IsReadOnly)
+                    tempFileInfo.IsReadOnly = false;
 
-            otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+                otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+            }
+            catch (Exception ex)
+            {
+                TempFilesManager.DeleteTransitoryTempFile(tempFileName);
+                ShowWarningMessage(ex.Message);
+                return;
+            }
 
             // Update properties
             if (otherProjectDB.CurrentProject is not null)
@@ -280,13 +289,13 @@ namespace AlroVex.SI.UI.Windows
 
         private void checkBoxProjectBSameAsA_Unchecked(object sender, RoutedEventArgs e)
         {
-            // In "Current project" mode the binding to ProjectA is left in place, so ProjectB
-            // keeps its value until the source option changes.
+            // The binding to ProjectA is cleared, and ProjectB returns to the source chosen in
+            // ProjectBSourceOptions.
+            BindingOperations.ClearBinding(this, ProjectBProperty);
             if (ProjectBSourceOptions == (int)enumSIUIDataComparisonProjectSourceOptions.OtherProject)
-            {
-                BindingOperations.ClearBinding(this, ProjectBProperty);
                 ProjectB = null == _otherProjectDB_B ? null : _otherProjectDB_B.CurrentProject;
-            }
+            else
+                ProjectB = Project;
         }
 
 

@@ -445,14 +445,15 @@ public partial class SiteOutputComparisonDialog : GeneralPurposeModelDialog {
 
   private void checkBoxProjectBSameAsA_Unchecked(object sender, RoutedEventArgs e) {
 
-    // Clearing the binding is needed only when the source is OtherProject. With ThisProject, the
-    // binding to ProjectA stays until ProjectBSourceOptions next assigns ProjectB, which replaces
-    // it.
+    // The binding to ProjectA is cleared, and ProjectB returns to the source chosen in
+    // ProjectBSourceOptions.
+    System.Windows.Data.BindingOperations.ClearBinding(
+      this, ProjectBProperty
+    );
     if ((enumSIUIDataComparisonProjectSourceOptions)ProjectBSourceOptions == enumSIUIDataComparisonProjectSourceOptions.OtherProject) {
-      System.Windows.Data.BindingOperations.ClearBinding(
-        this, ProjectBProperty
-      );
       ProjectB = _otherProjectDB_B == null ? null : _otherProjectDB_B.CurrentProject;
+    } else if ((enumSIUIDataComparisonProjectSourceOptions)ProjectBSourceOptions == enumSIUIDataComparisonProjectSourceOptions.ThisProject) {
+      ProjectB = Project;
     }
 
   }
@@ -722,16 +723,22 @@ public partial class SiteOutputComparisonDialog : GeneralPurposeModelDialog {
 
     // The copy overwrites the temp file. The read-only flag is cleared because a copy of a
     // read-only file keeps that attribute, and the db is opened from the copy.
-    File.Copy(otherProjectFile, tempFileName, true);
+    try {
+      File.Copy(otherProjectFile, tempFileName, true);
 
-    temp = new FileInfo(tempFileName);
+      temp = new FileInfo(tempFileName);
 
-    if (temp.IsReadOnly == true) {
-      temp.IsReadOnly = false;
+      if (temp.IsReadOnly == true) {
+        temp.IsReadOnly = false;
+      }
+
+      otherProjectDB =
+        SIProjectDB.OpenSIProjectDB(tempFileName, false);
+    } catch (Exception ex) {
+      TempFilesManager.DeleteTransitoryTempFile(tempFileName);
+      ShowWarningMessage(ex.Message);
+      return;
     }
-
-    otherProjectDB =
-      SIProjectDB.OpenSIProjectDB(tempFileName, false);
 
     if (otherProjectDB.CurrentProject != null)
       otherProjectDB.CurrentProject.OriginalProjectFileFullPath = otherProjectFile;

@@ -244,16 +244,25 @@ public partial class NetworkInputComparisonDialog : Window
 
         otherProjectFile = openFileDialog.FileName;
         tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-        // The database is opened on a temp copy so the chosen file is never written by this
-        // dialog; overwrite is allowed because the temp name was just allocated.
-        System.IO.File.Copy(otherProjectFile, tempFileName, true);
-        System.IO.FileInfo fileInfo = new System.IO.FileInfo(tempFileName);
-        // A copy keeps the source's read-only flag, which is cleared so the database can open the
-        // temp file.
-        if (fileInfo.IsReadOnly)
-            fileInfo.IsReadOnly = false;
+        try
+        {
+            // The database is opened on a temp copy so the chosen file is never written by this
+            // dialog; overwrite is allowed because the temp name was just allocated.
+            System.IO.File.Copy(otherProjectFile, tempFileName, true);
+            System.IO.FileInfo fileInfo = new System.IO.FileInfo(tempFileName);
+            // A copy keeps the source's read-only flag, which is cleared so the database can open the
+            // temp file.
+            if (fileInfo.IsReadOnly)
+                fileInfo.IsReadOnly = false;
 
-        otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+            otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+        }
+        catch (Exception ex)
+        {
+            TempFilesManager.DeleteTransitoryTempFile(tempFileName);
+            ShowWarningMessage(ex.Message);
+            return;
+        }
         if (otherProjectDB.CurrentProject != null)
             otherProjectDB.CurrentProject.OriginalProjectFileFullPath = otherProjectFile;
     }
@@ -304,13 +313,13 @@ public partial class NetworkInputComparisonDialog : Window
 
     private void checkBoxProjectBSameAsA_Unchecked(object sender, RoutedEventArgs e)
     {
-        // With the current-project source, ProjectB keeps its bound value; the binding is removed
-        // only for the other-project source.
-        if (ProjectBSourceOptions != (int) enumSIUIDataComparisonProjectSourceOptions.OtherProject)
-            return;
-
+        // The binding to ProjectA is cleared, and ProjectB returns to the source chosen in
+        // ProjectBSourceOptions.
         BindingOperations.ClearBinding(this, ProjectBProperty);
-        ProjectB = _otherProjectDB_B == null ? null : _otherProjectDB_B.CurrentProject;
+        if (ProjectBSourceOptions != (int) enumSIUIDataComparisonProjectSourceOptions.OtherProject)
+            ProjectB = Project;
+        else
+            ProjectB = _otherProjectDB_B == null ? null : _otherProjectDB_B.CurrentProject;
     }
 
     private void commandOk_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -306,15 +306,24 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 otherProjectFile = dialogBrowseOtherProject.FileName;
 
                 tempFileName = TempFilesManager.AllocateTransitoryTempFile();
-                // The copy may keep the source's read-only flag, which is cleared below before the
-                // copy is opened.
-                File.Copy(otherProjectFile, tempFileName, true);
+                try
+                {
+                    // The copy may keep the source's read-only flag, which is cleared below before the
+                    // copy is opened.
+                    File.Copy(otherProjectFile, tempFileName, true);
 
-                var fileInfo = new FileInfo(tempFileName);
-                if (fileInfo.IsReadOnly)
-                { fileInfo.IsReadOnly = false; }
+                    var fileInfo = new FileInfo(tempFileName);
+                    if (fileInfo.IsReadOnly)
+                    { fileInfo.IsReadOnly = false; }
 
-                otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+                    otherProjectDB = SIProjectDB.OpenSIProjectDB(tempFileName, false);
+                }
+                catch (Exception ex)
+                {
+                    TempFilesManager.DeleteTransitoryTempFile(tempFileName);
+                    ShowWarningMessage(ex.Message);
+                    return;
+                }
 
                 if (otherProjectDB.CurrentProject != null)
                 {
