@@ -183,6 +183,9 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                 _pedoppositeleg = _pedcrossing.OriginLeg;
             }
 
+            // _pedcrossing is used as the source for every target below.
+            if (_pedcrossing == null) return;
+
             string _oppolegname;
             string _displayname;
 
@@ -244,9 +247,6 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                         _pedoppositeleg.PedMainCrossingVolume = _pedcrossing.Volume;
                     break;
             }
-
-            // _pedcrossing is used as the source for every target below.
-            if (_pedcrossing == null) return;
 
             // Type 4 crossings get dialog setting 28 instead of 27. Their switch below has no
             // CurrentLeg case, so only intersection-wide and wider targets act for them.

@@ -693,6 +693,9 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             isLeg = true;
          }
 
+         // A leg without a full crossing gives a null movement here, so nothing is applied.
+         if (svmp is null) return;
+
          // The leg's PedMainCrossing* value and the full crossing's own value are brought into
          // step before anything is applied. The edited side is copied onto the other side, so both
          // carry the same number into the apply calls.
@@ -737,9 +740,6 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                else if (svml is not null) svml.PedMainCrossingVolume = svmp.Volume;
                break;
          }
-
-         // A leg without a full crossing gives a null movement here, so nothing is applied.
-         if (svmp is null) return;
 
          // A diagonal crossing belongs to the whole site, not a leg. It therefore gets a different
          // target setting, and only the all-sites choices are acted on, on the diagonal crossings
