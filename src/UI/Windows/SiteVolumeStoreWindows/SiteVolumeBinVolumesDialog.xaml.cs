@@ -81,19 +81,19 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 				// Codes 1 and 2 only warn: OK accepts the changes and Cancel keeps the dialog
 				// open. The combined message is checked first so that both faults are reported
 				// together.
-				if (entriesWithWarnings.Contains(1) && entriesWithWarnings.Contains(2))
+				if (!entriesWithWarnings.Contains(3) && entriesWithWarnings.Contains(1) && entriesWithWarnings.Contains(2))
 					return MessageBox.Show
 					(
 						TryFindResource("dialogtextSiteVolumeBinWarningVolumeTotalSmallUnequal") as string, string.Format(Application.Current.TryFindResource("dialogtextSiteVolumeBinWarningVolumeHeader") as string, SiteInternal.Name),
 						MessageBoxButton.OKCancel, MessageBoxImage.Warning
 					) == MessageBoxResult.OK;
-				else if (entriesWithWarnings.Contains(1))
+				else if (!entriesWithWarnings.Contains(3) && entriesWithWarnings.Contains(1))
 					return MessageBox.Show
 					(
 						TryFindResource("dialogtextSiteVolumeBinWarningVolumeTotalTooSmall") as string, string.Format(Application.Current.TryFindResource("dialogtextSiteVolumeBinWarningVolumeHeader") as string, SiteInternal.Name),
 						MessageBoxButton.OKCancel, MessageBoxImage.Warning
 					) == MessageBoxResult.OK;
-				else if (entriesWithWarnings.Contains(2))
+				else if (!entriesWithWarnings.Contains(3) && entriesWithWarnings.Contains(2))
 					return MessageBox.Show
 					(
 						TryFindResource("dialogtextSiteVolumeBinWarningVolumeTotalNotEqual") as string, string.Format(Application.Current.TryFindResource("dialogtextSiteVolumeBinWarningVolumeHeader") as string, SiteInternal.Name),
