@@ -169,14 +169,19 @@ namespace AlroVex.SI.UI.TabItems
             switch (StandardReportOption)
             {
                 // Report 3 is shown only if at least one of its fragments is visible and the route
-                // display its ID maps to (ID mod 100) is also visible.
+                // display its ID maps to (ID mod 100, fragment 100 to display 20) is also visible.
                 case 3:
                     s.Visible = s.FragmentSettings.Any(f =>
                         ProjectAccess.CurrentOptionSetting.AssignDisplayRouteSettings.
-                        Any(o => f.Visible && (int.Parse(f.FragmentIDText) % 100 == o.AssignmentDisplay_id) && o.Visible));
+                        Any(o => f.Visible && ((int.Parse(f.FragmentIDText) == 100 ? 20 : int.Parse(f.FragmentIDText) % 100) == o.AssignmentDisplay_id) && o.Visible));
                     break;
 
                 case 5:
+                    s.Visible = s.FragmentSettings.Any(f =>
+                        ProjectAccess.CurrentOptionSetting.AssignDisplayRouteSettings.
+                        Any(o => f.Visible && ((int.Parse(f.FragmentIDText) == 2 ? 3 : int.Parse(f.FragmentIDText) == 4 ? 6 : int.Parse(f.FragmentIDText) % 100) == o.AssignmentDisplay_id) && o.Visible));
+                    break;
+
                 case 9:
                     s.Visible = s.FragmentSettings.Any(f =>
                         ProjectAccess.CurrentOptionSetting.AssignDisplayRouteSettings.
