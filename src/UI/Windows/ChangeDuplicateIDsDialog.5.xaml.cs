@@ -28,9 +28,7 @@ public partial class ChangeDuplicateIDsDialog : GeneralPurposeModelDialog
                 int newNum = 1;
                 string currentFolder = null;
 
-                var tabType = selectedTab.Name == "tabItemRouteGrid" ? "Network Routes" : "Assign Zones";
-
-                foreach (var item in idCollection.Where(item => item.IDType == tabType))
+                foreach (var item in idCollection.Where(item => item.IDType == (string)selectedTab.Header))
                 {
                     // Numbering restarts at 1 whenever the folder differs from the previous
                     // item's, so only consecutive items in the same folder share one count.

@@ -417,12 +417,6 @@ namespace AlroVex.SI.UI.Windows
                             GetMonitorInfo(monitor, monitorInfo);
 
                             RECT rcWorkArea = monitorInfo.rcWork;
-                            RECT rcMonitorArea = monitorInfo.rcMonitor;
-
-                            //Compute offset
-                            //-----------------------------------------------------
-                            int leftPosOffset = rcWorkArea.left - rcMonitorArea.left;
-                            int topPosOffset = rcWorkArea.top - rcMonitorArea.top;
 
                             //Compute working area width and height
                             //-----------------------------------------------------
@@ -454,12 +448,6 @@ namespace AlroVex.SI.UI.Windows
                             GetMonitorInfo(monitor, monitorInfo);
 
                             RECT rcWorkArea = monitorInfo.rcWork;
-                            RECT rcMonitorArea = monitorInfo.rcMonitor;
-
-                            //Compute offset
-                            //-----------------------------------------------------
-                            int leftPosOffset = rcWorkArea.left - rcMonitorArea.left;
-                            int topPosOffset = rcWorkArea.top - rcMonitorArea.top;
 
                             //Compute working area width and height
                             //-----------------------------------------------------

@@ -169,8 +169,6 @@ namespace AlroVex.SI.UI.Windows
             // The click has already advanced the three-state box (false to true, true to null, null to false): null (was checked) clears all, the others select all
             if (selectAllChkbox.IsChecked == null)
                 selectAllChkbox.IsChecked = false;
-            else if (selectAllChkbox.IsChecked == true)
-                selectAllChkbox.IsChecked = true;
             else
                 selectAllChkbox.IsChecked = true;
         }
