@@ -117,6 +117,7 @@ public partial class CCGPhaseSequenceSlidePanel
             System.Windows.Data.BindingOperations.ClearAllBindings(element);
         }
         currentPhaseDisplays.Clear();
+        phasesContainer.Children.Clear();
         converter = new BooleanToVisibilityConverter();
         currentSequence = null;
 
@@ -136,9 +137,6 @@ public partial class CCGPhaseSequenceSlidePanel
             // Site must have MC data
             networkSite.Site.ResetMovControlData();
         }
-
-        // Clear container
-        phasesContainer.Children.Clear();
 
         // Draw one panel per phase of the current sequence, with the sites laid out in rows and columns.
         for (var phaseIndex = 0; phaseIndex < currentSequence.SortedPhases.Count(); phaseIndex++)
