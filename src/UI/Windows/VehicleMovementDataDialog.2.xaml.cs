@@ -76,9 +76,15 @@ namespace AlroVex.SI.UI.Windows {
             // every branch below reads Site.CurrentLeg.
             if (Site == null) return;
 
-            // The tables keep their current visibility and DataContext in this branch, so only the
-            // message and note blocks are hidden.
+            // The tables, the message blocks and the note blocks are all hidden in this branch, and
+            // the tables drop their DataContext.
             if (!Site.CurrentLeg.HasApproachLane) {// when no Lane is attached to current leg, there is neither MC nor MOV, the DataTable is not shown.
+                DataTable.Visibility = Visibility.Collapsed;
+                DataTable1.Visibility = Visibility.Collapsed;
+                DataTable2.Visibility = Visibility.Collapsed;
+                DataTable.DataContext = null;
+                DataTable1.DataContext = null;
+                DataTable2.DataContext = null;
                 MessageTxtBlock.Visibility = Visibility.Collapsed;
                 MessageTxtBlockAllMC_Calibration.Visibility = Visibility.Collapsed;
                 TextBlock_CalibrationNote.Visibility = Visibility.Collapsed;
