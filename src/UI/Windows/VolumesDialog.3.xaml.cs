@@ -252,7 +252,10 @@ namespace AlroVex.SI.UI.Windows
                     }
                 }
                 else
+                {
                     MessageTxtBlock.Visibility = Visibility.Collapsed;
+                    VolFactorsDataTable.Visibility = Visibility.Collapsed;
+                }
             }
             else
             {
@@ -279,7 +282,10 @@ namespace AlroVex.SI.UI.Windows
                     }
                 }
                 else
+                {
                     MessageTxtBlock.Visibility = Visibility.Collapsed;
+                    VolFactorsDataTable.Visibility = Visibility.Collapsed;
+                }
             }
 
         }
