@@ -117,10 +117,11 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
         private void RefreshVolFactorTableDataSource()
         {
             // With no site, or a leg without an approach lane, there is nothing to tabulate, so
-            // the message is hidden and the table is left exactly as it was.
+            // the message and the table are both hidden.
             if ((SiteInternal == null) || !SiteInternal.CurrentLeg.HasApproachLane)
             {
                 MessageTxtBlock.Visibility = Visibility.Collapsed;
+                VolFactorsDataTable.Visibility = Visibility.Collapsed;
                 return;
             }
 
