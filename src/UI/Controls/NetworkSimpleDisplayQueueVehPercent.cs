@@ -93,7 +93,7 @@ namespace AlroVex.SI.UI.Controls
 
 
             //Out(Exit) Link
-            //Bug 379: In Simple Display, we don't show entry queue for Link, it shows nothing for Link!!!! -->Queue->Layback 85%ile Link, empty for the external and N/A for the internal links. Need to show the “-The Link queue is greater than the downstream Node capacity“ footnote marker as for the Movement cells when appropriate.Same for all the other rep - and ODM "Links" sheets.
+            //In Simple Display, we don't show entry queue for Link, it shows nothing for Link!!!! -->Queue->Layback 85%ile Link, empty for the external and N/A for the internal links. Need to show the “-The Link queue is greater than the downstream Node capacity“ footnote marker as for the Movement cells when appropriate.Same for all the other rep - and ODM "Links" sheets.
             if (!exitLinkControl.NotInRoute)
             {
                 // Same rules as the approach side, mirrored onto the exit control with the "1"
@@ -156,7 +156,7 @@ namespace AlroVex.SI.UI.Controls
         protected override void SetExternalLinkControlText(AlroVex.SI.Data.NetworkLeg networkLeg, object movement2Output, SimpleDisplayLinkCanvas approachLinkControl, object movementMC2Output)
         {
             //In(Approach) Link
-            //Bug 379: In Simple Display, we don't show entry queue for Link, it shows nothing for Link!!!! -->Queue->Layback 85%ile Link, empty for the external and N/A for the internal links. Need to show the “-The Link queue is greater than the downstream Node capacity“ footnote marker as for the Movement cells when appropriate.Same for all the other rep - and ODM "Links" sheets.
+            //In Simple Display, we don't show entry queue for Link, it shows nothing for Link!!!! -->Queue->Layback 85%ile Link, empty for the external and N/A for the internal links. Need to show the “-The Link queue is greater than the downstream Node capacity“ footnote marker as for the Movement cells when appropriate.Same for all the other rep - and ODM "Links" sheets.
             Classes.MovementDisplayArrowColorConverter converterV = new AlroVex.SI.UI.Classes.MovementDisplayArrowColorConverter();
 
             if (!approachLinkControl.NotInRoute)

@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.TabItems
             // Add the Network report fragments.
             foreach (var fragment in FragmentList)
             {
-                // Page-breaks only when they're enabled in the report preset and Bug #5686
+                // Page-breaks only when they're enabled in the report preset and the fragment allows one
                 if (fragment.HasReportFragmentPageBreak &&
                     fragment != FragmentList.First() && fragment.PageBreakAllowed)
                     AddPageBreak();
@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.TabItems
             // Add the Network report fragments.
             foreach (var fragment in FragmentList)
             {
-                // Page-breaks only when they're enabled in the report preset and Bug #5686
+                // Page-breaks only when they're enabled in the report preset and the fragment allows one
                 if (fragment.HasReportFragmentPageBreak &&
                     fragment != FragmentList.First() && fragment.PageBreakAllowed)
                     AddPageBreak();
@@ -237,7 +237,7 @@ namespace AlroVex.SI.UI.TabItems
             // Add the Route report fragments.
             foreach (var fragment in FragmentList)
             {
-                // Page-breaks only when they're enabled in the report preset and Bug #5686
+                // Page-breaks only when they're enabled in the report preset and the fragment allows one
                 if (fragment.HasReportFragmentPageBreak &&
                     fragment != FragmentList.First() && fragment.PageBreakAllowed)
                     AddPageBreak();

@@ -22,7 +22,7 @@ namespace AlroVex.SI.UI.Windows
         private int _oldMCForSignalTimingOutput;
         private bool _oldRouteShownNetworkOutput;
 
-        private int _oldMovementSignalTimingDisplayOption; // Ticket #1128 in SCRUM
+        private int _oldMovementSignalTimingDisplayOption;
 
         public static readonly DependencyProperty DialogEditedProperty = DependencyProperty.Register("DialogEdited", typeof(bool), typeof(InterfaceOptionsDialog));
 
@@ -43,7 +43,7 @@ namespace AlroVex.SI.UI.Windows
 
             // Snapshot of the display option that AcceptChanges compares against to decide whether
             // the movement tab views must redisplay.
-            _oldMovementSignalTimingDisplayOption = UserSettingsManager.UserOptions.Movement_signal_timing_display_option;      // Ticket #1128 in SCRUM
+            _oldMovementSignalTimingDisplayOption = UserSettingsManager.UserOptions.Movement_signal_timing_display_option;
 
             InitializeComponent();
         }
@@ -110,7 +110,7 @@ namespace AlroVex.SI.UI.Windows
         {
             // Checked outside DialogEdited, so a route option change still triggers the refresh
             // when the edit flag was not raised.
-            if (_oldRouteShownNetworkOutput != UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork)             // #1636
+            if (_oldRouteShownNetworkOutput != UserSettingsManager.Options_RouteOutput.IsRouteShownAsPartOfNetwork)
             {
                 UserSettingsManager.NotifyOptionsRouteOutputChanged();
             }
@@ -118,7 +118,6 @@ namespace AlroVex.SI.UI.Windows
             // Also compared outside DialogEdited, so this option is detected by value alone.
             if (_oldMovementSignalTimingDisplayOption != UserSettingsManager.UserOptions.Movement_signal_timing_display_option)
             {
-                // Ticket #1128 in SCRUM
                 // Notify MovementPhasesVM and MovementTopVM of change, to redisplay movement phases and top rows on tab
                 UserSettingsManager.NotifyOptionsVolumeDisplaysChanged();
                 UserSettingsManager.UserOptions.NotifyMovement_display_column_orderChanged();

@@ -18,7 +18,7 @@ namespace RALTELOR.Tests.Reports
         /// option and the multi-sequence pages' performance measure column.
         /// </summary>
         [Theory]
-        [InlineData(enumLaneOutputType.Merge, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteRouAnalysisGapAccMovFlowDoc.xaml.cs", @"lane_od\.Lane_output_type == (\d+)\) continue; // Issue 649")]
+        [InlineData(enumLaneOutputType.Merge, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteRouAnalysisGapAccMovFlowDoc.xaml.cs", @"lane_od\.Lane_output_type == (\d+)\) continue;")]
         [InlineData(enumLaneControl.NotSpecified, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"outputLane\.Control_type == (\d+)\)")]
         [InlineData(enumMinorLaneType.Continuous, "UI/ReportFragments/SiteReportFragments/SiteUninterruptedFlowStatsFlowDoc.xaml.cs", @"Any\(l => l\.Control_type == (\d+)\)\)")]
         [InlineData(AlroVex.SI.Data.enumLaneControlType.Continuous, "UI/ReportFragments/AssignNetworkSiteCCGReportFragments/AssignNetworkSiteCCGUninterruptedFlowStatsFlowDoc.xaml.cs", @"Any\(l => l\.Control_type == (\d+)\)\)")]

@@ -332,7 +332,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     tablerowgroupQueueOutput.Rows.Add(trQueueOutputApproach);
                 }
 
-                //See ticket #2601 - for the time being, use the first well-defined Output_site_vehicle
+                //For the time being, use the first well-defined Output_site_vehicle
                 var res = outputForSite.Output_site_vehicles.FirstOrDefault();
                 var outos = res;
 

@@ -174,7 +174,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
                         foreach (Output_lane_od lane_od in lane.Output_lane_ods.Where(m => m.Calc_exists && m.Output_lane.Lane.Lane_movements_as_SourceLane.Any(i => i.Exists && i.DestinationLane.Leg.Orientation == m.Destination))) {
                             // consecutive checks for whether to skip this one
                             if (!outputleg.Leg.SortedExistingMovVehODs.Any(m => m.Origin == outputleg.Orientation && m.Destination == lane_od.Destination && m.IsOpposed)) continue;
-                            if (lane_od.Lane_output_type == 3) continue; // Issue 649
+                            if (lane_od.Lane_output_type == 3) continue;
                             // A lane_od with output type 1 on an approach whose slip control type
                             // is 4 is listed only when its matching vehicle movement has
                             // LocalDestination Arm; all other such lane_ods are skipped.
