@@ -11,11 +11,9 @@ using System.Windows.Documents;
 using System.Windows.Media;
 
 
-namespace AlroVex.SI.UI.ReportFragments.
-AssignNetworkSiteCCGReportFragments
+namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 {
-    public partial class
-    AssignNetworkSiteCCGMovementSummaryVehFlowDoc : BaseNetworkCCGOutputFlowDocument
+    public partial class AssignNetworkSiteCCGMovementSummaryVehFlowDoc : BaseNetworkCCGOutputFlowDocument
     {
         protected override void CreateDocumentContent()
         {
