@@ -1,9 +1,0 @@
-using AlroVex.SI.UI.Controls;
-
-
-namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
-{
-    public partial class AssignNetworkDisplayFlowDoc : BaseNetworkOutputFlowDocument
-    {
-    }
-}

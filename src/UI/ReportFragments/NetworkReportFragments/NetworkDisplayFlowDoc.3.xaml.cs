@@ -1,8 +1,0 @@
-using AlroVex.SI.UI.Controls;
-
-namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
-{
-    public partial class NetworkDisplayFlowDoc : BaseNetworkOutputFlowDocument
-    {
-    }
-}
