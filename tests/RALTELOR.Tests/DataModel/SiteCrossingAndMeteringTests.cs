@@ -62,7 +62,7 @@ namespace RALTELOR.Tests.DataModel
                 .Single(v => v.Opposingmovement_vehicle_origin == pair.Item3 && v.Opposingmovement_vehicle_destination == pair.Item4);
 
             // Opening the Geometry dialog and Movement Definitions, then the Geometry dialog's OK
-            // with the geometry unchanged (GeometryDialog.2.cs).
+            // with the geometry unchanged (GeometryDialog.DoAcceptChanges.cs).
             site.ResetMovControlData();
             site.ResetMovControlData();
             StructMovVehODControlDataForPriorities[,] movControls = site.GetMovVehODControlDataForPriorities();
