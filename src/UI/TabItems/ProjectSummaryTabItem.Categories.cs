@@ -14,7 +14,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace AlroVex.SI.UI.TabItems
 {
-    // The category helpers of ProjectSummaryTabItem.12.xaml.cs (they stood there after
+    // The category helpers of ProjectSummaryTabItem.SummaryCheckingOption.cs (they stood there after
     // SummaryCheckingOption_Changed): private methods nothing calls, each reading an annual, a
     // long-term and a date category of sites and networks (CategoryAnnual_ForDisplay,
     // CategoryLongTerm_ForDisplay, CategoryDate_ForDisplay). A site and a network keep one category:
