@@ -5,32 +5,32 @@ namespace AlroVex.SI.UI.Windows
 {
     public partial class GeometryDialog : MasterSiteBasedDialog
     {
-        private sealed partial class vx
+        private sealed partial class LaneChecks
         {
             /// <summary>
             /// Each lane check reads only Configuration and compares it with fixed codes. It does
             /// not test the lane for null, so a null lane throws a NullReferenceException rather
             /// than returning false. The same holds for every lane check below.
             /// </summary>
-            internal bool htw(Lane l)
+            internal bool IsNormalLane1(Lane l)
             {
                 return l.Configuration == 1;
             }
 
             /// <summary>
-            /// Same test as htw: true only for code 1. The one-code checks are disjoint, so any
-            /// lane passes at most one of the 1, 3 and 4 checks.
+            /// Same test as IsNormalLane1: true only for code 1. The one-code checks are disjoint,
+            /// so any lane passes at most one of the 1, 3 and 4 checks.
             /// </summary>
-            internal bool htx(Lane l)
+            internal bool IsNormalLane2(Lane l)
             {
                 return l.Configuration == 1;
             }
 
             /// <summary>
             /// True for code 2 or 3. This range overlaps the code 3 checks, so a lane with code 3
-            /// passes both this check and huq.
+            /// passes both this check and IsTwoSegmentContinuousLane1.
             /// </summary>
-            internal bool hty(Lane l)
+            internal bool IsAnyTwoSegmentLane1(Lane l)
             {
                 // A code of 2 returns before the second test, so the result is true for exactly 2
                 // or 3. Codes 1 and 4, and any other value, give false.
@@ -42,7 +42,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool htz(Lane l)
+            internal bool IsAnyTwoSegmentLane2(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -56,17 +56,17 @@ namespace AlroVex.SI.UI.Windows
             /// True only for code 4. Codes 2 and 3 fall to the two-code checks instead, so a lane
             /// with code 4 never passes both kinds.
             /// </summary>
-            internal bool hua(Lane l)
+            internal bool IsShortLane1(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hub(Lane l)
+            internal bool IsShortLane2(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool huc(Lane l)
+            internal bool IsAnyTwoSegmentLane3(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hud(Lane l)
+            internal bool IsAnyTwoSegmentLane4(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -86,12 +86,12 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hue(Lane l)
+            internal bool IsShortLane3(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool huf(Lane l)
+            internal bool IsShortLane4(Lane l)
             {
                 return l.Configuration == 4;
             }
@@ -101,7 +101,7 @@ namespace AlroVex.SI.UI.Windows
             /// together give IsInputDataCompatible and nothing more. The site is not tested for
             /// null.
             /// </summary>
-            internal bool hug(Site s)
+            internal bool IsInputDataCompatible1(Site s)
             {
                 if (!s.IsInputDataCompatible)
                 {
@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.Windows
             /// the same: true for 2 or 3, false otherwise. Configuration is read once for a 2 and
             /// twice for anything else.
             /// </summary>
-            internal bool huh(Lane l)
+            internal bool IsAnyTwoSegmentLane5(Lane l)
             {
                 if (l.Configuration != 2)
                 {
@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.Windows
                 return true;
             }
 
-            internal bool hui(Lane l)
+            internal bool IsAnyTwoSegmentLane6(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -137,25 +137,27 @@ namespace AlroVex.SI.UI.Windows
             }
 
             /// <summary>
-            /// Same result as hug, huu, hux, hve, hvp and hvs. Every site check here returns
-            /// IsInputDataCompatible as it is, so they can be swapped for one another.
+            /// Same result as IsInputDataCompatible1, IsInputDataCompatible3,
+            /// IsInputDataCompatible4, IsInputDataCompatible5, IsInputDataCompatible6 and
+            /// IsInputDataCompatible7. Every site check here returns IsInputDataCompatible as it
+            /// is, so they can be swapped for one another.
             /// </summary>
-            internal bool huj(Site s)
+            internal bool IsInputDataCompatible2(Site s)
             {
                 return s.IsInputDataCompatible;
             }
 
-            internal bool huk(Lane l)
+            internal bool IsShortLane5(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hul(Lane l)
+            internal bool IsShortLane6(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hum(Lane l)
+            internal bool IsAnyTwoSegmentLane7(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -165,7 +167,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hun(Lane l)
+            internal bool IsAnyTwoSegmentLane8(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -175,44 +177,44 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool huo(Lane l)
+            internal bool IsShortLane7(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hup(Lane l)
-            {
-                return l.Configuration == 4;
-            }
-
-            /// <summary>
-            /// Accepts only code 3, not 2. This differs from the two-code checks such as hui, which
-            /// also accept 2.
-            /// </summary>
-            internal bool huq(Lane l)
-            {
-                return l.Configuration == 3;
-            }
-
-            internal bool hur(Lane l)
-            {
-                return l.Configuration == 3;
-            }
-
-            internal bool hus(Lane l)
-            {
-                return l.Configuration == 4;
-            }
-
-            internal bool hut(Lane l)
+            internal bool IsShortLane8(Lane l)
             {
                 return l.Configuration == 4;
             }
 
             /// <summary>
-            /// The true and false branches mirror the flag, so this matches huj.
+            /// Accepts only code 3, not 2. This differs from the two-code checks such as
+            /// IsAnyTwoSegmentLane6, which also accept 2.
             /// </summary>
-            internal bool huu(Site s)
+            internal bool IsTwoSegmentContinuousLane1(Lane l)
+            {
+                return l.Configuration == 3;
+            }
+
+            internal bool IsTwoSegmentContinuousLane2(Lane l)
+            {
+                return l.Configuration == 3;
+            }
+
+            internal bool IsShortLane9(Lane l)
+            {
+                return l.Configuration == 4;
+            }
+
+            internal bool IsShortLane10(Lane l)
+            {
+                return l.Configuration == 4;
+            }
+
+            /// <summary>
+            /// The true and false branches mirror the flag, so this matches IsInputDataCompatible2.
+            /// </summary>
+            internal bool IsInputDataCompatible3(Site s)
             {
                 if (s.IsInputDataCompatible)
                 {
@@ -223,19 +225,20 @@ namespace AlroVex.SI.UI.Windows
             }
 
             /// <summary>
-            /// Accepts only code 3, not 2, like huq and hur.
+            /// Accepts only code 3, not 2, like IsTwoSegmentContinuousLane1 and
+            /// IsTwoSegmentContinuousLane2.
             /// </summary>
-            internal bool huv(Lane l)
+            internal bool IsTwoSegmentContinuousLane3(Lane l)
             {
                 return l.Configuration == 3;
             }
 
-            internal bool huw(Lane l)
+            internal bool IsTwoSegmentContinuousLane4(Lane l)
             {
                 return l.Configuration == 3;
             }
 
-            internal bool hux(Site s)
+            internal bool IsInputDataCompatible4(Site s)
             {
                 if (!s.IsInputDataCompatible)
                 {
@@ -245,41 +248,41 @@ namespace AlroVex.SI.UI.Windows
                 return true;
             }
 
-            internal bool huy(Lane l)
+            internal bool IsShortLane11(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool huz(Lane l)
+            internal bool IsShortLane12(Lane l)
             {
                 return l.Configuration == 4;
             }
 
             /// <summary>
-            /// True only for code 1. Like htw, it accepts no lane that a code 3 or code 4 check
-            /// accepts.
+            /// True only for code 1. Like IsNormalLane1, it accepts no lane that a code 3 or code 4
+            /// check accepts.
             /// </summary>
-            internal bool hva(Lane l)
+            internal bool IsNormalLane3(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hvb(Lane l)
+            internal bool IsNormalLane4(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hvc(Lane l)
+            internal bool IsNormalLane5(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hvd(Lane l)
+            internal bool IsNormalLane6(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hve(Site s)
+            internal bool IsInputDataCompatible5(Site s)
             {
                 if (s.IsInputDataCompatible)
                 {
@@ -289,17 +292,17 @@ namespace AlroVex.SI.UI.Windows
                 return false;
             }
 
-            internal bool hvf(Lane l)
+            internal bool IsNormalLane7(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hvg(Lane l)
+            internal bool IsNormalLane8(Lane l)
             {
                 return l.Configuration == 1;
             }
 
-            internal bool hvh(Lane l)
+            internal bool IsAnyTwoSegmentLane9(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -309,7 +312,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvi(Lane l)
+            internal bool IsAnyTwoSegmentLane10(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -319,17 +322,17 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvj(Lane l)
+            internal bool IsShortLane13(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvk(Lane l)
+            internal bool IsShortLane14(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvl(Lane l)
+            internal bool IsAnyTwoSegmentLane11(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -339,7 +342,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvm(Lane l)
+            internal bool IsAnyTwoSegmentLane12(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -349,22 +352,22 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvn(Lane l)
+            internal bool IsShortLane15(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvo(Lane l)
+            internal bool IsShortLane16(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvp(Site s)
+            internal bool IsInputDataCompatible6(Site s)
             {
                 return s.IsInputDataCompatible;
             }
 
-            internal bool hvq(Lane l)
+            internal bool IsAnyTwoSegmentLane13(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -374,7 +377,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvr(Lane l)
+            internal bool IsAnyTwoSegmentLane14(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -384,22 +387,22 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvs(Site s)
+            internal bool IsInputDataCompatible7(Site s)
             {
                 return s.IsInputDataCompatible;
             }
 
-            internal bool hvt(Lane l)
+            internal bool IsShortLane17(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvu(Lane l)
+            internal bool IsShortLane18(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvv(Lane l)
+            internal bool IsAnyTwoSegmentLane15(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -409,7 +412,7 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvw(Lane l)
+            internal bool IsAnyTwoSegmentLane16(Lane l)
             {
                 if (l.Configuration == 2)
                 {
@@ -419,38 +422,40 @@ namespace AlroVex.SI.UI.Windows
                 return l.Configuration == 3;
             }
 
-            internal bool hvx(Lane l)
+            internal bool IsShortLane19(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hvy(Lane l)
+            internal bool IsShortLane20(Lane l)
             {
                 return l.Configuration == 4;
             }
 
             /// <summary>
-            /// Accepts only code 3, not 2, like huq and huv.
+            /// Accepts only code 3, not 2, like IsTwoSegmentContinuousLane1 and
+            /// IsTwoSegmentContinuousLane3.
             /// </summary>
-            internal bool hvz(Lane l)
+            internal bool IsTwoSegmentContinuousLane5(Lane l)
             {
                 return l.Configuration == 3;
             }
 
-            internal bool hwa(Lane l)
+            internal bool IsTwoSegmentContinuousLane6(Lane l)
             {
                 return l.Configuration == 3;
             }
 
             /// <summary>
-            /// True only for code 4. It gives the same result as hua and the other code 4 checks.
+            /// True only for code 4. It gives the same result as IsShortLane1 and the other code 4
+            /// checks.
             /// </summary>
-            internal bool hwb(Lane l)
+            internal bool IsShortLane21(Lane l)
             {
                 return l.Configuration == 4;
             }
 
-            internal bool hwc(Lane l)
+            internal bool IsShortLane22(Lane l)
             {
                 return l.Configuration == 4;
             }
