@@ -13,8 +13,8 @@ namespace AlroVex.SI.Convert.SIP
     {
         /// <summary>
         /// Builds every new pedestrian crossing for each leg, plus one site-wide type 4 crossing.
-        /// Old crossings are matched through the epc predicates, and a missing old record yields a
-        /// non-existent crossing rather than a skipped one.
+        /// Old crossings are matched through the LegCrossingMatch predicates, and a missing old
+        /// record yields a non-existent crossing rather than a skipped one.
         /// </summary>
         private void ConvertMovementPeds(AlroVex.SI.Convert.SIP.DataV9.Site oldSite,
             AlroVex.SI.Data.Site newSite)
@@ -40,15 +40,15 @@ namespace AlroVex.SI.Convert.SIP
                 // The loop variable is copied into a local because the body reads it after setting
                 // up the predicate holder.
                 AlroVex.SI.Data.Leg leg = sortedLeg;
-                SIP9Importer.epc epc = new SIP9Importer.epc();
-                epc.origin = leg.Orientation;
+                SIP9Importer.LegCrossingMatch crossingMatch = new SIP9Importer.LegCrossingMatch();
+                crossingMatch.origin = leg.Orientation;
                 AlroVex.SI.Data.Movement_ped mainCrossing = (AlroVex.SI.Data.Movement_ped)null;
 
                 // Each leg gets a type 1 crossing even when the old site had none.
-                DataV9.Movement_ped oldMovementPed1 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(epc.atnj));
+                DataV9.Movement_ped oldMovementPed1 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(crossingMatch.IsFullCrossing));
                 AlroVex.SI.Data.Movement_ped movement_ped1 = oldMovementPed1 != null
-                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 1, epc.origin, 0, oldMovementPed1.Exists, control_type, oldMovementPed1.Is_walk_time_extended)
-                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 1, epc.origin, 0, false, control_type, flag);
+                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 1, crossingMatch.origin, 0, oldMovementPed1.Exists, control_type, oldMovementPed1.Is_walk_time_extended)
+                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 1, crossingMatch.origin, 0, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped1);
                 if (oldMovementPed1 != null)
                     ObjectReflector.CopySIDataClassToClass((object)oldMovementPed1, (object)movement_ped1, false, excludedProperties);
@@ -57,20 +57,20 @@ namespace AlroVex.SI.Convert.SIP
                 if (movement_ped1.Exists)
                     mainCrossing = movement_ped1;
 
-                DataV9.Movement_ped oldMovementPed2 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(epc.atnk));
+                DataV9.Movement_ped oldMovementPed2 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(crossingMatch.IsStagedFirstStage));
                 AlroVex.SI.Data.Movement_ped movement_ped2 = oldMovementPed2 != null
-                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, epc.origin, 0, oldMovementPed2.Exists, control_type, oldMovementPed2.Is_walk_time_extended)
-                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, epc.origin, 0, false, control_type, flag);
+                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 0, oldMovementPed2.Exists, control_type, oldMovementPed2.Is_walk_time_extended)
+                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 0, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped2);
                 if (oldMovementPed2 != null)
                     ObjectReflector.CopySIDataClassToClass((object)oldMovementPed2, (object)movement_ped2, false, excludedProperties);
                 if (movement_ped2.Exists && mainCrossing == null)
                     mainCrossing = movement_ped2;
 
-                DataV9.Movement_ped oldMovementPed3 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(epc.atnl));
+                DataV9.Movement_ped oldMovementPed3 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(crossingMatch.IsStagedSecondStage));
                 AlroVex.SI.Data.Movement_ped movement_ped3 = oldMovementPed3 != null
-                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, epc.origin, 1, oldMovementPed3.Exists, control_type, oldMovementPed3.Is_walk_time_extended)
-                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, epc.origin, 1, false, control_type, flag);
+                    ? new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 1, oldMovementPed3.Exists, control_type, oldMovementPed3.Is_walk_time_extended)
+                    : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 1, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped3);
                 if (oldMovementPed3 != null)
                     ObjectReflector.CopySIDataClassToClass((object)oldMovementPed3, (object)movement_ped3, false, excludedProperties);
@@ -79,7 +79,7 @@ namespace AlroVex.SI.Convert.SIP
 
                 // Indexes 2 to 4 of type 3 are always created as non-existent.
                 for (int index = 2; index < 5; ++index)
-                    newSite.AddMovement_ped(new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, epc.origin, index, false, control_type, flag));
+                    newSite.AddMovement_ped(new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, index, false, control_type, flag));
 
                 // If no crossing exists, the leg's main crossing flow fields are left unchanged.
                 // Otherwise they are read after the copy, so they carry the old values.
@@ -91,15 +91,15 @@ namespace AlroVex.SI.Convert.SIP
                     leg.PedMainCrossingGrowthRate = mainCrossing.Growth_rate;
                 }
 
-                DataV9.Movement_ped oldMovementPed4 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(epc.atnm));
+                DataV9.Movement_ped oldMovementPed4 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(crossingMatch.IsSlipCrossing));
                 if (oldMovementPed4 == null)
                 {
-                    newSite.AddMovement_ped(new AlroVex.SI.Data.Movement_ped(newSite.Model, 2, epc.origin, 0, false, 0, flag));
+                    newSite.AddMovement_ped(new AlroVex.SI.Data.Movement_ped(newSite.Model, 2, crossingMatch.origin, 0, false, 0, flag));
                     continue;
                 }
                 // The old control type is kept only when the crossing exists; otherwise it is 0.
                 int num = oldMovementPed4.Exists ? oldMovementPed4.Control_type : 0;
-                AlroVex.SI.Data.Movement_ped movement_ped4 = new AlroVex.SI.Data.Movement_ped(newSite.Model, 2, epc.origin, 0, oldMovementPed4.Exists, num, oldMovementPed4.Is_walk_time_extended);
+                AlroVex.SI.Data.Movement_ped movement_ped4 = new AlroVex.SI.Data.Movement_ped(newSite.Model, 2, crossingMatch.origin, 0, oldMovementPed4.Exists, num, oldMovementPed4.Is_walk_time_extended);
                 newSite.AddMovement_ped(movement_ped4);
                 ObjectReflector.CopySIDataClassToClass((object)oldMovementPed4, (object)movement_ped4, false, excludedProperties);
                 // The copy can set Exists, so it is checked again after copying.

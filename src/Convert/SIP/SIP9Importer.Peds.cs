@@ -9,26 +9,26 @@ namespace AlroVex.SI.Convert.SIP
         /// crossing, the two stages of a staged crossing and the slip lane crossing (the type and
         /// stage codes of the new movements it makes from them).
         /// </summary>
-        private sealed class epc
+        private sealed class LegCrossingMatch
         {
             internal enumSILegOrientations origin;
 
-            internal bool atnj(DataV9.Movement_ped m)
+            internal bool IsFullCrossing(DataV9.Movement_ped m)
             {
                 return m.Origin == (int)origin && m.Type == 1;
             }
 
-            internal bool atnk(DataV9.Movement_ped m)
+            internal bool IsStagedFirstStage(DataV9.Movement_ped m)
             {
                 return m.Origin == (int)origin && m.Type == 3 && m.Stage_no == 0;
             }
 
-            internal bool atnl(DataV9.Movement_ped m)
+            internal bool IsStagedSecondStage(DataV9.Movement_ped m)
             {
                 return m.Origin == (int)origin && m.Type == 3 && m.Stage_no == 1;
             }
 
-            internal bool atnm(DataV9.Movement_ped m)
+            internal bool IsSlipCrossing(DataV9.Movement_ped m)
             {
                 return m.Origin == (int)origin && m.Type == 2;
             }
