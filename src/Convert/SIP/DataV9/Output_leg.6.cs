@@ -2,7 +2,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 {
     public partial class Output_leg : global::System.ComponentModel.INotifyPropertyChanging, global::System.ComponentModel.INotifyPropertyChanged
     {
-        private sealed partial class eud
+        private sealed partial class LegMcLoadFilter
         {
             internal System.Collections.Generic.List<AlroVex.SI.Entities.ProjectDB.Output_leg_mc> currentEntities;
 
