@@ -2,7 +2,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 {
     public partial class NetworkSiteTimingAnalysisMovDataFlowDoc : AlroVex.SI.UI.Controls.BaseNetworkSiteOutputFlowDocument, System.Windows.Markup.IComponentConnector
     {
-        private sealed partial class cmq
+        private sealed partial class PedestrianSubsequentGreenScope
         {
             public AlroVex.SI.Data.Output_movement_ped_gp mov_mc_gp_subsequentgreen;
 
