@@ -9,16 +9,16 @@ namespace AlroVex.SI.UI.Ribbon
 {
     public partial class AssignOutputRibbonTab
     {
-        private sealed partial class bei
+        private sealed partial class VolumeReportScope
         {
             /// <summary>
             /// For each selected network that has assignment output, opens one volume report tab
             /// per OD selection, movement class and display; networks without an assign scheme or
             /// output are skipped.
             /// </summary>
-            internal void tme()
+            internal void OpenVolumeReports()
             {
-                IEnumerable<Network> outputNetworks = tmd.MainWindow.NetworkProjectPane.SelectedAssignNetworks
+                IEnumerable<Network> outputNetworks = ribbonTab.MainWindow.NetworkProjectPane.SelectedAssignNetworks
                     .Where(n => n.AssignScheme != null && n.AssignScheme.HasOutputAssignScheme);
 
                 foreach (Network network in outputNetworks)
@@ -56,13 +56,13 @@ namespace AlroVex.SI.UI.Ribbon
                             {
                                 // The display id is added to 40900, so each display option gets
                                 // its own report id, e.g. display 3 gives 40903.
-                                tmd.TabItemsManager.ShowOrCreate<StandardReportTabItem>(
+                                ribbonTab.TabItemsManager.ShowOrCreate<StandardReportTabItem>(
                                     7,
                                     409,
                                     network.AssignScheme,
                                     network.AssignScheme.VolumeBin.AllZoneODSelection,
                                     movementClasses,
-                                    tmd.Project,
+                                    ribbonTab.Project,
                                     40900 + display.MovementDisplay_id,
                                     movementClass,
                                     (TabGroup)null);
@@ -77,13 +77,13 @@ namespace AlroVex.SI.UI.Ribbon
                             {
                                 foreach (var display in displays)
                                 {
-                                    tmd.TabItemsManager.ShowOrCreate<StandardReportTabItem>(
+                                    ribbonTab.TabItemsManager.ShowOrCreate<StandardReportTabItem>(
                                         7,
                                         409,
                                         network.AssignScheme,
                                         selection,
                                         movementClasses,
-                                        tmd.Project,
+                                        ribbonTab.Project,
                                         40900 + display.MovementDisplay_id,
                                         movementClass,
                                         (TabGroup)null);
@@ -108,9 +108,9 @@ namespace AlroVex.SI.UI.Ribbon
             }
         }
 
-        private sealed partial class bek
+        private sealed partial class ReportSelectionScope
         {
-            public AssignOutputRibbonTab tmg;
+            public AssignOutputRibbonTab ribbonTab;
             public IEnumerable<int> selectedMovementClasses;
             public IEnumerable<Options_AssignODTripDisplay> displays;
         }
