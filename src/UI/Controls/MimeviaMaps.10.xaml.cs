@@ -14,7 +14,7 @@ namespace AlroVex.SI.UI.Controls
     /// </summary>
     public partial class MimeviaMaps : UserControl
     {
-        private sealed partial class dwj
+        private sealed partial class RoadOrMajorRoadMatcher
         {
             internal bool MatchesRoadOrMajorRoad(ValueTuple<string, string> n)
             {
