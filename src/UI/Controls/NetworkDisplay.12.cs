@@ -6,7 +6,7 @@ namespace AlroVex.SI.UI.Controls
 {
     public partial class NetworkDisplay : SimpleDisplay, IDisposable
     {
-        private sealed partial class duo
+        private sealed partial class ConnectionRouteSiteMatcher
         {
             /// <summary>
             /// True only when the site is leg 2's own instance and its destination orientation
@@ -219,13 +219,13 @@ namespace AlroVex.SI.UI.Controls
                 // allocate a new delegate each time. Both Any calls stop at the first hit, and the
                 // second scan is skipped when leg 1 has no match. The two matches may come from
                 // different sites, and their order within the route is not checked.
-                if (!r.RouteNwSites.Any(this.aofr ??= this.MatchesLeg1Destination))
+                if (!r.RouteNwSites.Any(this.matchesLeg1DestinationFilter ??= this.MatchesLeg1Destination))
                 {
                     return false;
                 }
                 // Runs as a separate full scan, so a single route site could satisfy both
                 // conditions only if leg 1 and leg 2 share the same site instance.
-                return r.RouteNwSites.Any(this.aofs ??= this.MatchesLeg2Origin);
+                return r.RouteNwSites.Any(this.matchesLeg2OriginFilter ??= this.MatchesLeg2Origin);
             }
 
             internal bool MatchesLeg1Destination(RouteNwSite rns)
@@ -251,11 +251,11 @@ namespace AlroVex.SI.UI.Controls
                 // Same caching and short-circuit pattern. Here leg 1 is matched on its origin and
                 // leg 2 on its destination, which is the reverse pairing of
                 // RouteLinksLeg1DestinationToLeg2Origin.
-                if (!r.RouteNwSites.Any(this.aoft ??= this.MatchesLeg1Origin))
+                if (!r.RouteNwSites.Any(this.matchesLeg1OriginFilter ??= this.MatchesLeg1Origin))
                 {
                     return false;
                 }
-                return r.RouteNwSites.Any(this.aofu ??= this.ReachesLeg2Destination);
+                return r.RouteNwSites.Any(this.reachesLeg2DestinationFilter ??= this.ReachesLeg2Destination);
             }
 
             internal bool MatchesLeg1Origin(RouteNwSite rns)
@@ -328,7 +328,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 // The second condition is checked only after some site reaches the leg 1
                 // destination. An empty RouteNwSites list returns false without scanning further.
-                if (!r.RouteNwSites.Any(this.aofv ??= this.ReachesLeg1Destination))
+                if (!r.RouteNwSites.Any(this.reachesLeg1DestinationFilter ??= this.ReachesLeg1Destination))
                 {
                     return false;
                 }
