@@ -16,9 +16,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
         private AlroVex.SI.Entities.ProjectDB.Lane_exit_merge_param attr;
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.ComponentModel.PropertyChangingEventHandler atts;
+        private System.ComponentModel.PropertyChangingEventHandler propertyChangingHandler;
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.ComponentModel.PropertyChangedEventHandler attt;
+        private System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler;
         private Lane_exit _Lane_exit;
 
         public Lane_exit_merge_param()
@@ -57,25 +57,25 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 // This is a lock-free add. The handler list is rebuilt and swapped in only if no
                 // other thread replaced it in the meantime, otherwise the loop retries with the
                 // newer list.
-                System.ComponentModel.PropertyChangingEventHandler h = this.atts;
+                System.ComponentModel.PropertyChangingEventHandler h = this.propertyChangingHandler;
                 System.ComponentModel.PropertyChangingEventHandler _h;
                 do
                 {
                     _h = h;
                     System.ComponentModel.PropertyChangingEventHandler _d = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(_h, value);
-                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.atts, _d, _h);
+                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.propertyChangingHandler, _d, _h);
                 }
                 while ((object)h != (object)_h);
             }
             remove
             {
-                System.ComponentModel.PropertyChangingEventHandler h = this.atts;
+                System.ComponentModel.PropertyChangingEventHandler h = this.propertyChangingHandler;
                 System.ComponentModel.PropertyChangingEventHandler _h;
                 do
                 {
                     _h = h;
                     System.ComponentModel.PropertyChangingEventHandler _d = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(_h, value);
-                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.atts, _d, _h);
+                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.propertyChangingHandler, _d, _h);
                 }
                 while ((object)h != (object)_h);
             }
@@ -88,25 +88,25 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         {
             add
             {
-                System.ComponentModel.PropertyChangedEventHandler h = this.attt;
+                System.ComponentModel.PropertyChangedEventHandler h = this.propertyChangedHandler;
                 System.ComponentModel.PropertyChangedEventHandler _h;
                 do
                 {
                     _h = h;
                     System.ComponentModel.PropertyChangedEventHandler _d = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(_h, value);
-                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.attt, _d, _h);
+                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChangedHandler, _d, _h);
                 }
                 while ((object)h != (object)_h);
             }
             remove
             {
-                System.ComponentModel.PropertyChangedEventHandler h = this.attt;
+                System.ComponentModel.PropertyChangedEventHandler h = this.propertyChangedHandler;
                 System.ComponentModel.PropertyChangedEventHandler _h;
                 do
                 {
                     _h = h;
                     System.ComponentModel.PropertyChangedEventHandler _d = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(_h, value);
-                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.attt, _d, _h);
+                    h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChangedHandler, _d, _h);
                 }
                 while ((object)h != (object)_h);
             }
@@ -119,9 +119,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         {
             // This reads the field twice. A concurrent remove between the check and the call could
             // leave a null delegate to invoke.
-            if ((atts != null))
+            if ((propertyChangingHandler != null))
             {
-                atts(this, emptyChangingEventArgs);
+                propertyChangingHandler(this, emptyChangingEventArgs);
             }
         }
 
@@ -130,9 +130,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         /// </summary>
         protected virtual void SendPropertyChanged(string propertyName)
         {
-            if ((attt != null))
+            if ((propertyChangedHandler != null))
             {
-                attt(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+                propertyChangedHandler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
         }
 
