@@ -10,23 +10,23 @@ namespace AlroVex.SI.UI.UserSettings
 {
 	public partial class Option : INotifyPropertyChanging, INotifyPropertyChanged
 	{
-		private PropertyChangingEventHandler qop;
+		private PropertyChangingEventHandler changingHandlers;
 
-		private PropertyChangedEventHandler qoq;
+		private PropertyChangedEventHandler changedHandlers;
 
 		protected virtual void SendPropertyChanging()
 		{
-			if (this.qop != null)
+			if (this.changingHandlers != null)
 			{
-				this.qop(this, Option.emptyChangingEventArgs);
+				this.changingHandlers(this, Option.emptyChangingEventArgs);
 			}
 		}
 
 		protected virtual void SendPropertyChanged(string propertyName)
 		{
-			if (this.qoq != null)
+			if (this.changedHandlers != null)
 			{
-				this.qoq(this, new PropertyChangedEventArgs(propertyName));
+				this.changedHandlers(this, new PropertyChangedEventArgs(propertyName));
 			}
 		}
 
@@ -36,25 +36,25 @@ namespace AlroVex.SI.UI.UserSettings
 			{
 				// Lock-free subscribe: retry until no other thread replaced the delegate between
 				// the read and the compare-exchange.
-				PropertyChangingEventHandler current = this.qop;
+				PropertyChangingEventHandler current = this.changingHandlers;
 				PropertyChangingEventHandler previous;
 				do
 				{
 					previous = current;
 					PropertyChangingEventHandler combined = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref this.qop, combined, previous);
+					current = Interlocked.CompareExchange(ref this.changingHandlers, combined, previous);
 				}
 				while (current != previous);
 			}
 			remove
 			{
-				PropertyChangingEventHandler current = this.qop;
+				PropertyChangingEventHandler current = this.changingHandlers;
 				PropertyChangingEventHandler previous;
 				do
 				{
 					previous = current;
 					PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref this.qop, reduced, previous);
+					current = Interlocked.CompareExchange(ref this.changingHandlers, reduced, previous);
 				}
 				while (current != previous);
 			}
@@ -64,25 +64,25 @@ namespace AlroVex.SI.UI.UserSettings
 		{
 			add
 			{
-				PropertyChangedEventHandler current = this.qoq;
+				PropertyChangedEventHandler current = this.changedHandlers;
 				PropertyChangedEventHandler previous;
 				do
 				{
 					previous = current;
 					PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref this.qoq, combined, previous);
+					current = Interlocked.CompareExchange(ref this.changedHandlers, combined, previous);
 				}
 				while (current != previous);
 			}
 			remove
 			{
-				PropertyChangedEventHandler current = this.qoq;
+				PropertyChangedEventHandler current = this.changedHandlers;
 				PropertyChangedEventHandler previous;
 				do
 				{
 					previous = current;
 					PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref this.qoq, reduced, previous);
+					current = Interlocked.CompareExchange(ref this.changedHandlers, reduced, previous);
 				}
 				while (current != previous);
 			}
