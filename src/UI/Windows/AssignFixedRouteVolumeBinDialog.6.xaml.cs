@@ -50,14 +50,14 @@ namespace AlroVex.SI.UI.Windows
 
             // The handlers of the two change events, kept in fields so the accessors below can
             // swap them atomically.
-            private PropertyChangingEventHandler fsn;
-            private PropertyChangedEventHandler fso;
+            private PropertyChangingEventHandler changingHandlers;
+            private PropertyChangedEventHandler changedHandlers;
 
             public event PropertyChangingEventHandler PropertyChanging
             {
                 add
                 {
-                    PropertyChangingEventHandler current = fsn;
+                    PropertyChangingEventHandler current = changingHandlers;
                     PropertyChangingEventHandler previous;
                     do
                     {
@@ -68,13 +68,13 @@ namespace AlroVex.SI.UI.Windows
                         // read before. If another thread subscribed or unsubscribed in between,
                         // the loop retries with the newer value, so no handler is lost without
                         // taking a lock.
-                        current = System.Threading.Interlocked.CompareExchange(ref fsn, combined, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref changingHandlers, combined, previous);
                     }
                     while (!ReferenceEquals(current, previous));
                 }
                 remove
                 {
-                    PropertyChangingEventHandler current = fsn;
+                    PropertyChangingEventHandler current = changingHandlers;
                     PropertyChangingEventHandler previous;
                     do
                     {
@@ -82,7 +82,7 @@ namespace AlroVex.SI.UI.Windows
                         PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
                         // Same retry pattern as add. Removing a handler that was never added
                         // leaves the delegate unchanged and the exchange still succeeds.
-                        current = System.Threading.Interlocked.CompareExchange(ref fsn, reduced, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref changingHandlers, reduced, previous);
                     }
                     while (!ReferenceEquals(current, previous));
                 }
@@ -94,11 +94,11 @@ namespace AlroVex.SI.UI.Windows
             /// </summary>
             protected virtual void SendPropertyChanging()
             {
-                if ((this.fsn != null))
+                if ((this.changingHandlers != null))
                 {
                     // The same static args instance goes to every call, so listeners must not rely
                     // on a fresh object each time.
-                    this.fsn(this, emptyChangingEventArgs);
+                    this.changingHandlers(this, emptyChangingEventArgs);
                 }
             }
 
@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 add
                 {
-                    PropertyChangedEventHandler current = fso;
+                    PropertyChangedEventHandler current = changedHandlers;
                     PropertyChangedEventHandler previous;
                     do
                     {
@@ -114,13 +114,13 @@ namespace AlroVex.SI.UI.Windows
                         PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
                         // Lock-free add for PropertyChanged, matching the PropertyChanging
                         // accessor above.
-                        current = System.Threading.Interlocked.CompareExchange(ref fso, combined, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref changedHandlers, combined, previous);
                     }
                     while (!ReferenceEquals(current, previous));
                 }
                 remove
                 {
-                    PropertyChangedEventHandler current = fso;
+                    PropertyChangedEventHandler current = changedHandlers;
                     PropertyChangedEventHandler previous;
                     do
                     {
@@ -128,7 +128,7 @@ namespace AlroVex.SI.UI.Windows
                         PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
                         // Retries whenever a concurrent add or remove replaced the field after it
                         // was read.
-                        current = System.Threading.Interlocked.CompareExchange(ref fso, reduced, previous);
+                        current = System.Threading.Interlocked.CompareExchange(ref changedHandlers, reduced, previous);
                     }
                     while (!ReferenceEquals(current, previous));
                 }
@@ -136,11 +136,11 @@ namespace AlroVex.SI.UI.Windows
 
             protected virtual void SendPropertyChanged(String propertyName)
             {
-                if ((this.fso != null))
+                if ((this.changedHandlers != null))
                 {
                     // A new PropertyChangedEventArgs is built per call because, unlike the
                     // changing event, it carries the property name.
-                    this.fso(this, new PropertyChangedEventArgs(propertyName));
+                    this.changedHandlers(this, new PropertyChangedEventArgs(propertyName));
                 }
             }
         }
