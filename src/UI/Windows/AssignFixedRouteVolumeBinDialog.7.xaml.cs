@@ -51,8 +51,8 @@ namespace AlroVex.SI.UI.Windows
 
             // The handlers of the two change events, kept in fields so the accessors below can
             // swap them atomically.
-            private PropertyChangingEventHandler fsr;
-            private PropertyChangedEventHandler fss;
+            private PropertyChangingEventHandler propertyChangingHandler;
+            private PropertyChangedEventHandler propertyChangedHandler;
 
             public event PropertyChangingEventHandler PropertyChanging
             {
@@ -62,25 +62,25 @@ namespace AlroVex.SI.UI.Windows
                     // publish it only if the field still holds that snapshot. If another thread
                     // subscribed in between, the exchange returns the newer list and the loop
                     // retries, so no handler is lost.
-                    PropertyChangingEventHandler argCompareTocs = this.fsr;
+                    PropertyChangingEventHandler argCompareTocs = this.propertyChangingHandler;
                     PropertyChangingEventHandler previous;
                     do
                     {
                         previous = argCompareTocs;
                         PropertyChangingEventHandler c0 = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
-                        argCompareTocs = Interlocked.CompareExchange(ref this.fsr, c0, previous);
+                        argCompareTocs = Interlocked.CompareExchange(ref this.propertyChangingHandler, c0, previous);
                     }
                     while ((object)argCompareTocs != previous);
                 }
 
                 remove
                 {
-                    PropertyChangingEventHandler argCompareTocs = fsr;
+                    PropertyChangingEventHandler argCompareTocs = propertyChangingHandler;
                     PropertyChangingEventHandler pceh;
                     do
                     {
                         pceh = argCompareTocs;
-                        argCompareTocs = Interlocked.CompareExchange(ref this.fsr, (PropertyChangingEventHandler)Delegate.Remove(pceh, value), pceh);
+                        argCompareTocs = Interlocked.CompareExchange(ref this.propertyChangingHandler, (PropertyChangingEventHandler)Delegate.Remove(pceh, value), pceh);
                     }
                     while ((object)argCompareTocs != pceh);
                 }
@@ -90,12 +90,12 @@ namespace AlroVex.SI.UI.Windows
             {
                 add
                 {
-                    PropertyChangedEventHandler pceh = this.fss;
+                    PropertyChangedEventHandler pceh = this.propertyChangedHandler;
                     PropertyChangedEventHandler c0;
                     do
                     {
                         c0 = pceh;
-                        pceh = Interlocked.CompareExchange(ref this.fss, (PropertyChangedEventHandler)Delegate.Combine(c0, value), c0);
+                        pceh = Interlocked.CompareExchange(ref this.propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Combine(c0, value), c0);
                     }
                     while ((object)pceh != c0);
                 }
@@ -103,14 +103,14 @@ namespace AlroVex.SI.UI.Windows
                 remove
                 {
                     PropertyChangedEventHandler myEventHandler;
-                    PropertyChangedEventHandler c0 = fss;
+                    PropertyChangedEventHandler c0 = propertyChangedHandler;
                     // Same compare-and-swap loop as the add accessor, but built on
                     // Delegate.Remove. Removing a handler that was never added leaves the list
                     // unchanged, so repeated or unmatched removals are harmless.
                     do
                     {
                         myEventHandler = c0;
-                        c0 = Interlocked.CompareExchange( ref this.fss, (PropertyChangedEventHandler)Delegate.Remove(myEventHandler, value), myEventHandler);
+                        c0 = Interlocked.CompareExchange( ref this.propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Remove(myEventHandler, value), myEventHandler);
                     }
                     while (c0 != myEventHandler);
                 }
@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 // Copy the field to a local before the null check, so a concurrent unsubscribe
                 // cannot null it between the test and the call.
-                var h = this.fsr;
+                var h = this.propertyChangingHandler;
                 if (h != null)
                     h(this, emptyChangingEventArgs);
             }
@@ -133,8 +133,8 @@ namespace AlroVex.SI.UI.Windows
             {
                 // The field is read twice here, so a handler removed on another thread between the
                 // check and the call can leave it null at invocation.
-                if (this.fss != null)
-                    this.fss(this, new PropertyChangedEventArgs(propertyName));
+                if (this.propertyChangedHandler != null)
+                    this.propertyChangedHandler(this, new PropertyChangedEventArgs(propertyName));
             }
 
             static DataItemRouteIDMCLabel()
