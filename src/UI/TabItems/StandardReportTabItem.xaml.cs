@@ -36,12 +36,12 @@ namespace AlroVex.SI.UI.TabItems {
       public static readonly DependencyProperty MultipleMCCLassesTableForReportProperty;
       public static readonly DependencyProperty TripMatrixTypeProperty;
 
-      private bool skk;
+      private bool _isCCGReport;
       /// <summary>
       /// This is a plain CLR property, not a dependency property, so bindings get no change
       /// notification when it is set.
       /// </summary>
-      public bool isCCGReport { get => skk; set => skk = value; }
+      public bool isCCGReport { get => _isCCGReport; set => _isCCGReport = value; }
 
       // Non-fragment report variables
       private List<object> _objectToDisposeList = new();
