@@ -18,30 +18,30 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
     {
         #region Instance properties
 
-        private RelayCommand ple, plf, plg, plh;
+        private RelayCommand newODVolumeCommand, newCalculatedODVolumeCommand, cloneODVolumeCommand, deleteODVolumeCommand;
 
         public RelayCommand NewODVolumeCommand
         {
-            get => ple;
-            private set => ple = value;
+            get => newODVolumeCommand;
+            private set => newODVolumeCommand = value;
         }
 
         public RelayCommand NewCalculatedODVolumeCommand
         {
-            get => plf;
-            private set => plf = value;
+            get => newCalculatedODVolumeCommand;
+            private set => newCalculatedODVolumeCommand = value;
         }
 
         public RelayCommand CloneODVolumeCommand
         {
-            get => plg;
-            private set => plg = value;
+            get => cloneODVolumeCommand;
+            private set => cloneODVolumeCommand = value;
         }
 
         public RelayCommand DeleteODVolumeCommand
         {
-            get => plh;
-            private set => plh = value;
+            get => deleteODVolumeCommand;
+            private set => deleteODVolumeCommand = value;
         }
 
         public double MatrixHeight
