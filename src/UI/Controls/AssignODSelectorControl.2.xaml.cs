@@ -86,19 +86,19 @@ public partial class AssignODSelectorControl : UserControl, INotifyPropertyChang
         set => SetValue(SearchResultsProperty, value);
     }
 
-    private NetworkLayoutODSelector alxh;
-    private ZoomAndPanControl alxi;
+    private NetworkLayoutODSelector layout;
+    private ZoomAndPanControl zoomControl;
 
     public NetworkLayoutODSelector Layout
     {
-        get => alxh;
-        private set => alxh = value;
+        get => layout;
+        private set => layout = value;
     }
 
     public ZoomAndPanControl ZoomControl
     {
-        get => alxi;
-        private set => alxi = value;
+        get => zoomControl;
+        private set => zoomControl = value;
     }
 
     private void ODListPropertyChanged(DependencyPropertyChangedEventArgs e)
