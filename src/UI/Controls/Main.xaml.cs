@@ -16,25 +16,25 @@ namespace AlroVex.SI.UI.Controls;
 
 public partial class MimeviaMaps
 {
-    private string aoqg;
-    private string aoqh;
-    private bool aoqi;
-    private SIMap aoqj;
+    private string defaultMapFilePath;
+    private string defaultSoftwareSetup;
+    private bool openOnLoad;
+    private SIMap preloadedMap;
 
     public string DefaultMapFilePath
     {
-        get => aoqg;
-        set => aoqg = value;
+        get => defaultMapFilePath;
+        set => defaultMapFilePath = value;
     }
     public string DefaultSoftwareSetup
     {
-        get => aoqh;
-        set => aoqh = value;
+        get => defaultSoftwareSetup;
+        set => defaultSoftwareSetup = value;
     }
     public bool OpenOnLoad
     {
-        get => aoqi;
-        set => aoqi = value;
+        get => openOnLoad;
+        set => openOnLoad = value;
     }
 
     // Filename property
@@ -84,8 +84,8 @@ public partial class MimeviaMaps
     /// </summary>
     private SIMap _preloadedMap
     {
-        get => aoqj;
-        set => aoqj = value;
+        get => preloadedMap;
+        set => preloadedMap = value;
     }
 
     /// <summary>

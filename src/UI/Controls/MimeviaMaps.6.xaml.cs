@@ -34,16 +34,16 @@ namespace AlroVex.SI.UI.Controls
     {
         #region Private or Internal Declarations
 
-        private ContextMenu aoqk;
-        private Coordinate aoql;
+        private ContextMenu _canvasContextMenu;
+        private Coordinate rightClickCoordinate;
 
         /// <summary>
         /// context menu window; set off by right-clicking somewhere in the canvas
         /// </summary>
         private ContextMenu canvasContextMenu
         {
-            get => aoqk;
-            init => aoqk = value;
+            get => _canvasContextMenu;
+            init => _canvasContextMenu = value;
         }
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace AlroVex.SI.UI.Controls
         /// </summary>
         private Coordinate RightClickCoordinate
         {
-            get => aoql;
-            set => aoql = value;
+            get => rightClickCoordinate;
+            set => rightClickCoordinate = value;
         }
 
         /// <summary>
