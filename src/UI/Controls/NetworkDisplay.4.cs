@@ -20,10 +20,10 @@ namespace AlroVex.SI.UI.Controls
         public RouteNwSite routeSite1
         {
             get {
-                return antt;
+                return _routeSite1;
             }
             set {
-                antt = value;
+                _routeSite1 = value;
             }
         }
 

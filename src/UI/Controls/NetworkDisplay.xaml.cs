@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Controls
 
         private bool _isMovementDisplay;
 
-        private RouteNwSite antt;
+        private RouteNwSite _routeSite1;
 
         public NetworkDisplay()
         {
