@@ -16,7 +16,7 @@ namespace AlroVex.SI.Data
             get
             {
                 if (_Movement_ped == null)
-                    _Movement_ped = Outputset?.Site?.Movement_peds.FirstOrDefault(m => (int)m.Origin == Entity.Origin && (int)m.Type == Entity.Type && m.Stage_no == Entity.Stage_no);
+                    _Movement_ped = Outputset?.Site?.Movement_peds.FirstOrDefault(m => (int)m.Origin == Entity.Origin && m.Type == Entity.Type && m.Stage_no == Entity.Stage_no);
                 return _Movement_ped;
             }
         }

@@ -80,7 +80,7 @@ namespace AlroVex.SI.Data
 
         public enumSILocalTurns LocalDestination
         {
-            get { return MovVehOD == null ? enumSILocalTurns.NotDefined : (enumSILocalTurns)MovVehOD.LocalDestination; }
+            get { return MovVehOD == null ? enumSILocalTurns.NotDefined : MovVehOD.LocalDestination; }
         }
 
         public IEnumerable<Output_movement_vehicle_od_mc> CurrentVersionOutputMovementVehicleODMCs

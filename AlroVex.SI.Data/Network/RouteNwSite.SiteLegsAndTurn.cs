@@ -89,7 +89,7 @@ namespace AlroVex.SI.Data
             get
             {
                 Movement_vehicle_od movement = Movement;
-                return movement == null ? enumSILocalTurns.NotDefined : (enumSILocalTurns)movement.LocalDestination;
+                return movement == null ? enumSILocalTurns.NotDefined : movement.LocalDestination;
             }
         }
 

@@ -12,7 +12,7 @@ namespace AlroVex.SI.Data
     public partial class Leg : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Leg>
     {
         public Leg()
-            : this((AlroVex.SI.Entities.ProjectDB.Leg)null)
+            : this(null)
         {
         }
 
@@ -25,7 +25,7 @@ namespace AlroVex.SI.Data
         /// A new leg with the model's leg defaults for a site of the given control type.
         /// </summary>
         public Leg(Model_leg modelLeg, enumSISiteControlTypes sitecontroltype)
-            : this((AlroVex.SI.Entities.ProjectDB.Leg)null)
+            : this(null)
         {
             if (modelLeg != null)
                 ObjectReflector.CopySIDataClassToClass(modelLeg, this, false, new string[] { "Leg_id", "Site_id", "Name", "Orientation" });
@@ -411,7 +411,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public bool HasNonSlipContinuous
         {
-            get { return ApproachLanes.Where(l => l.LaneApproach == null || !l.LaneApproach.IsExclusiveSlipLane).Any(l => l.Control_type == (int)Lane.ContinuousControlType); }
+            get { return ApproachLanes.Where(l => l.LaneApproach == null || !l.LaneApproach.IsExclusiveSlipLane).Any(l => l.Control_type == Lane.ContinuousControlType); }
         }
 
         public bool HasSlipLane_Signals

@@ -16,7 +16,7 @@ namespace AlroVex.SI.Data
         internal const int TypeFullCrossing = 1, TypeSlipLane = 2, TypeStaged = 3, TypeDiagonal = 4;
 
         public Movement_ped()
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_ped)null)
+            : this(null)
         {
         }
 
@@ -29,7 +29,7 @@ namespace AlroVex.SI.Data
         /// A new pedestrian movement with the model's defaults.
         /// </summary>
         public Movement_ped(Model model, int type, enumSILegOrientations origin, int stageNo, bool exists, int controlType, bool isWalkTimeExtended)
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_ped)null)
+            : this(null)
         {
             if (model?.ModelMovementPed != null)
                 ObjectReflector.CopySIDataClassToClass(model.ModelMovementPed, this, false, new string[] { "Movement_ped_id", "Site_id", "Type", "Origin", "Stage_no", "Exists", "Control_type", "Is_walk_time_extended" });

@@ -22,7 +22,7 @@ namespace AlroVex.SI.Data
         }
 
         public Movement_vehicle_od()
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od)null)
+            : this(null)
         {
         }
 
@@ -36,7 +36,7 @@ namespace AlroVex.SI.Data
         /// and one class record for each movement class of the site.
         /// </summary>
         public Movement_vehicle_od(Site site, Leg originLeg, Leg destinationLeg)
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od)null)
+            : this(null)
         {
             object model = site?.Model?.ModelMovementVehicleOD;
             if (model != null)

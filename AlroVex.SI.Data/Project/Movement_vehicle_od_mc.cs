@@ -11,7 +11,7 @@ namespace AlroVex.SI.Data
     public partial class Movement_vehicle_od_mc : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od_mc>
     {
         public Movement_vehicle_od_mc()
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od_mc)null)
+            : this(null)
         {
         }
 
@@ -24,7 +24,7 @@ namespace AlroVex.SI.Data
         /// A new class record of the movement with the model's defaults for the class.
         /// </summary>
         internal Movement_vehicle_od_mc(Movement_vehicle_od movement, Movement_class movementClass)
-            : this((AlroVex.SI.Entities.ProjectDB.Movement_vehicle_od_mc)null)
+            : this(null)
         {
             object model = movement.Site?.Model?.Model_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == movementClass.MC_class && m.Local_dest == (int)movement.LocalDestination);
             if (model != null)

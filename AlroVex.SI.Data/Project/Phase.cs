@@ -23,17 +23,17 @@ namespace AlroVex.SI.Data
         public bool IsReferencePhase { get => Entity.IsReferencePhase; set => Set(Entity.IsReferencePhase, value, v => Entity.IsReferencePhase = v, nameof(IsReferencePhase)); }
         public bool Is_variable { get => Entity.Is_variable; set => Set(Entity.Is_variable, value, v => Entity.Is_variable = v, nameof(Is_variable)); }
         public bool Has_dummy { get => Entity.Has_dummy; set => Set(Entity.Has_dummy, value, v => Entity.Has_dummy = v, nameof(Has_dummy)); }
-        public float All_red_time { get => (float)Entity.All_red_time; set => Set(Entity.All_red_time, (int)value, v => Entity.All_red_time = v, nameof(All_red_time)); }
-        public float Yellow_time { get => (float)Entity.Yellow_time; set => Set(Entity.Yellow_time, (int)value, v => Entity.Yellow_time = v, nameof(Yellow_time)); }
-        public float Phase_time { get => (float)Entity.Phase_time; set => Set(Entity.Phase_time, (int)value, v => Entity.Phase_time = v, nameof(Phase_time)); }
+        public float All_red_time { get => Entity.All_red_time; set => Set(Entity.All_red_time, (int)value, v => Entity.All_red_time = v, nameof(All_red_time)); }
+        public float Yellow_time { get => Entity.Yellow_time; set => Set(Entity.Yellow_time, (int)value, v => Entity.Yellow_time = v, nameof(Yellow_time)); }
+        public float Phase_time { get => Entity.Phase_time; set => Set(Entity.Phase_time, (int)value, v => Entity.Phase_time = v, nameof(Phase_time)); }
         public float Phase_frequency { get => Entity.Phase_frequency; set => Set(Entity.Phase_frequency, value, v => Entity.Phase_frequency = v, nameof(Phase_frequency)); }
         public bool Phase_frequency_user { get => Entity.Phase_frequency_user; set => Set(Entity.Phase_frequency_user, value, v => Entity.Phase_frequency_user = v, nameof(Phase_frequency_user)); }
-        public float Dummy_maximum_green_time { get => (float)Entity.Dummy_maximum_green_time; set => Set(Entity.Dummy_maximum_green_time, (int)value, v => Entity.Dummy_maximum_green_time = v, nameof(Dummy_maximum_green_time)); }
+        public float Dummy_maximum_green_time { get => Entity.Dummy_maximum_green_time; set => Set(Entity.Dummy_maximum_green_time, (int)value, v => Entity.Dummy_maximum_green_time = v, nameof(Dummy_maximum_green_time)); }
         public bool Dummy_maximum_green_time_user { get => Entity.Dummy_maximum_green_time_user; set => Set(Entity.Dummy_maximum_green_time_user, value, v => Entity.Dummy_maximum_green_time_user = v, nameof(Dummy_maximum_green_time_user)); }
-        public float Dummy_minimum_green_time { get => (float)Entity.Dummy_minimum_green_time; set => Set(Entity.Dummy_minimum_green_time, (int)value, v => Entity.Dummy_minimum_green_time = v, nameof(Dummy_minimum_green_time)); }
+        public float Dummy_minimum_green_time { get => Entity.Dummy_minimum_green_time; set => Set(Entity.Dummy_minimum_green_time, (int)value, v => Entity.Dummy_minimum_green_time = v, nameof(Dummy_minimum_green_time)); }
         public bool Dummy_minimum_green_time_user { get => Entity.Dummy_minimum_green_time_user; set => Set(Entity.Dummy_minimum_green_time_user, value, v => Entity.Dummy_minimum_green_time_user = v, nameof(Dummy_minimum_green_time_user)); }
-        public float Minimum_time { get => (float)Entity.Minimum_time; set => Set(Entity.Minimum_time, (int)value, v => Entity.Minimum_time = v, nameof(Minimum_time)); }
-        public float Maximum_time { get => (float)Entity.Maximum_time; set => Set(Entity.Maximum_time, (int)value, v => Entity.Maximum_time = v, nameof(Maximum_time)); }
+        public float Minimum_time { get => Entity.Minimum_time; set => Set(Entity.Minimum_time, (int)value, v => Entity.Minimum_time = v, nameof(Minimum_time)); }
+        public float Maximum_time { get => Entity.Maximum_time; set => Set(Entity.Maximum_time, (int)value, v => Entity.Maximum_time = v, nameof(Maximum_time)); }
 
         /// <summary>
         /// The stored ID of the phase, as the output green periods name their start and end phases.

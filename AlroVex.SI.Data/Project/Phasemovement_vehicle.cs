@@ -10,7 +10,7 @@ namespace AlroVex.SI.Data
     public partial class Phasemovement_vehicle : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Phasemovement_vehicle>, IPhaseMovement_Vehicle
     {
         public Phasemovement_vehicle()
-            : this((AlroVex.SI.Entities.ProjectDB.Phasemovement_vehicle)null)
+            : this(null)
         {
         }
 
@@ -23,7 +23,7 @@ namespace AlroVex.SI.Data
         /// A new phase movement of the class of the movement, with the model's defaults.
         /// </summary>
         public Phasemovement_vehicle(int mcClass, Movement_vehicle_od movement, Model_phasemovement_vehicle model)
-            : this((AlroVex.SI.Entities.ProjectDB.Phasemovement_vehicle)null)
+            : this(null)
         {
             if (model != null)
                 ObjectReflector.CopySIDataClassToClass(model, this, false, new string[] { "Phasemovement_vehicle_id", "Phase_id", "MC_class", "Movement_vehicle_origin", "Movement_vehicle_destination" });
@@ -43,7 +43,7 @@ namespace AlroVex.SI.Data
         public bool Phase_transition => Running && !Terminates;
 
         public bool Is_red_arrow_drop_off_enabled { get => Entity.Is_red_arrow_drop_off_enabled; set => Set(Entity.Is_red_arrow_drop_off_enabled, value, v => Entity.Is_red_arrow_drop_off_enabled = v, nameof(Is_red_arrow_drop_off_enabled)); }
-        public float Red_arrow_drop_off { get => (float)Entity.Red_arrow_drop_off; set => Set(Entity.Red_arrow_drop_off, (int)value, v => Entity.Red_arrow_drop_off = v, nameof(Red_arrow_drop_off)); }
+        public float Red_arrow_drop_off { get => Entity.Red_arrow_drop_off; set => Set(Entity.Red_arrow_drop_off, (int)value, v => Entity.Red_arrow_drop_off = v, nameof(Red_arrow_drop_off)); }
         public bool Is_early_cutoff { get => Entity.Is_early_cutoff; set => Set(Entity.Is_early_cutoff, value, v => Entity.Is_early_cutoff = v, nameof(Is_early_cutoff)); }
         public float Early_cutoff { get => Entity.Early_cutoff; set => Set(Entity.Early_cutoff, value, v => Entity.Early_cutoff = v, nameof(Early_cutoff)); }
         public bool Is_late_start { get => Entity.Is_late_start; set => Set(Entity.Is_late_start, value, v => Entity.Is_late_start = v, nameof(Is_late_start)); }

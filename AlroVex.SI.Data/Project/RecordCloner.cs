@@ -51,7 +51,7 @@ namespace AlroVex.SI.Data
             var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             T copy = (T)CopyTree(record, skipped, copies);
             foreach (var pair in copies.ToList())
-                LinkReferences(pair.Key, pair.Value, pair.Key == (object)record, copies);
+                LinkReferences(pair.Key, pair.Value, pair.Key == record, copies);
             return copy;
         }
 

@@ -19,7 +19,7 @@ namespace AlroVex.SI.Data
         /// signals, the default scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, enumSIRoadOrientation? orientation, int? numLegs)
-            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+            : this(null)
         {
             Model = model;
             SetDefaultValuesFromModel(sitetype);
@@ -42,7 +42,7 @@ namespace AlroVex.SI.Data
         /// the sequence of signals, the default scenario and the priorities.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, List<(enumSILegOrientations orientation, int geometry)> legs)
-            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+            : this(null)
         {
             Model = model;
             SetDefaultValuesFromModel(sitetype);
@@ -60,7 +60,7 @@ namespace AlroVex.SI.Data
         /// exists.
         /// </summary>
         public Site(enumSIIntersectionTypes sitetype, Model model, SiteVolumeBin volumeBin, bool keepBinMovements = true)
-            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+            : this(null)
         {
             Model = model;
             SetDefaultValuesFromModel(sitetype);
@@ -85,7 +85,7 @@ namespace AlroVex.SI.Data
         /// model's defaults).
         /// </summary>
         public Site(string name, enumSIIntersectionTypes sitetype, Model model, Site source)
-            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+            : this(null)
         {
             Model = model;
             SetDefaultValuesFromModel(sitetype);
@@ -207,7 +207,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         internal Site ConvertTo(enumSIIntersectionTypes sitetype, enumSIRoadOrientation? orientation)
         {
-            var converted = new Site((AlroVex.SI.Entities.ProjectDB.Site)null) { Modelsignature = Modelsignature, Isusermodel = Isusermodel };
+            var converted = new Site(null) { Modelsignature = Modelsignature, Isusermodel = Isusermodel };
             converted._Model = _Model;
             converted.SetDefaultValuesFromModel(sitetype);
             converted.InitialiseCreatedModifiedInfo();

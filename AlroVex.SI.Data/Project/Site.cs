@@ -13,7 +13,7 @@ namespace AlroVex.SI.Data
     public partial class Site : EntityWrapper<AlroVex.SI.Entities.ProjectDB.Site>, LayoutModel.Interfaces.ISite
     {
         public Site()
-            : this((AlroVex.SI.Entities.ProjectDB.Site)null)
+            : this(null)
         {
         }
 

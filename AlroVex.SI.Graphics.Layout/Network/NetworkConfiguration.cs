@@ -23,7 +23,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
         private int rotation;
 
         public NetworkConfiguration()
-            : this((Network)null)
+            : this(null)
         {
         }
 
@@ -33,7 +33,7 @@ namespace AlroVex.SI.Graphics.Layout.Network
         }
 
         public NetworkConfiguration(AssignScheme assignScheme, ObservableCollection<AssignConfigurationZone> zones, Network network)
-            : this((Network)(network ?? assignScheme?.Network), assignScheme, zones)
+            : this(network ?? assignScheme?.Network, assignScheme, zones)
         {
         }
 
