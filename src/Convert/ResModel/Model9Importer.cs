@@ -278,15 +278,15 @@ namespace AlroVex.SI.Convert.ResModel
             newMC.Approach_speed = oldMC.Approach_speed;
             newMC.Exit_speed = oldMC.Exit_speed;
             newMC.Minimum_green_time_user = oldMC.Minimum_green_time_user;
-            newMC.Minimum_green_time = (float)oldMC.Minimum_green_time;
+            newMC.Minimum_green_time = oldMC.Minimum_green_time;
             newMC.Maximum_green_time_user = oldMC.Maximum_green_time_user;
-            newMC.Maximum_green_time = (float)oldMC.Maximum_green_time;
+            newMC.Maximum_green_time = oldMC.Maximum_green_time;
 
             foreach (ModelV9.Model_movement_vehicle_od_mc oldMovODMC in oldModel.Model_movement_vehicle_od_mcs.Where(m => m.MC_class == oldMC.MC_class))
             {
                // Local_dest is an integer in the old file and an enum in the new one, so the
                // comparison casts the new value to int.
-               AlroVex.SI.Resources.Model_movement_vehicle_od_mc newMovODMC = newModel.Model_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == oldMovODMC.MC_class && (int)m.Local_dest == oldMovODMC.Local_dest);
+               AlroVex.SI.Resources.Model_movement_vehicle_od_mc newMovODMC = newModel.Model_movement_vehicle_od_mcs.FirstOrDefault(m => m.MC_class == oldMovODMC.MC_class && m.Local_dest == oldMovODMC.Local_dest);
                if (newMovODMC != null)
                {
                   newMovODMC.Turning_veh_factor = oldMovODMC.Turning_veh_factor;
@@ -331,9 +331,9 @@ namespace AlroVex.SI.Convert.ResModel
             newMC.Arrival_type = oldMovVehOD.Arrival_type;
             newMC.Arrival_percentage = oldMovVehOD.Arrival_percentage;
             newMC.Stopline_travel_time_user = oldMovVehOD.Stopline_travel_time_user;
-            newMC.Stopline_travel_time = (float)oldMovVehOD.Stopline_travel_time;
-            newMC.Start_loss = (float)oldMovVehOD.Start_loss;
-            newMC.End_gain = (float)oldMovVehOD.End_gain;
+            newMC.Stopline_travel_time = oldMovVehOD.Stopline_travel_time;
+            newMC.Start_loss = oldMovVehOD.Start_loss;
+            newMC.End_gain = oldMovVehOD.End_gain;
             newMC.Is_high_priority = oldMovVehOD.Is_high_priority;
             newMC.Phase_actuation_option = oldMovVehOD.Phase_actuation_option;
             newMC.Phase_actuation_percent = oldMovVehOD.Phase_actuation_percent;
@@ -393,8 +393,8 @@ namespace AlroVex.SI.Convert.ResModel
          newSite.Volume_data_method = (enumSIVolumeDataMethods)oldSite.Volume_data_method;
          newSite.Signal_analysis_method = (enumSISignalAnalysisMethods)oldSite.Signal_analysis_method;
          newSite.Rou_stopline_setback_dist = oldSite.Rou_stopline_setback_dist;
-         newSite.Rou_metered_start_loss = (float)oldSite.Rou_metered_start_loss;
-         newSite.Rou_metered_end_gain = (float)oldSite.Rou_metered_end_gain;
+         newSite.Rou_metered_start_loss = oldSite.Rou_metered_start_loss;
+         newSite.Rou_metered_end_gain = oldSite.Rou_metered_end_gain;
          newSite.Rou_controlling_detector_setback_dist = oldSite.Rou_controlling_detector_setback_dist;
       }
 
@@ -515,7 +515,7 @@ namespace AlroVex.SI.Convert.ResModel
          }
 
          newMovVehOD.Opposing_ped_effect_option_signals = oldMovVehOD.Opposing_ped_effect_option_signals;
-         newMovVehOD.Opposing_ped_effect_start_loss = (float)oldMovVehOD.Opposing_ped_effect_start_loss;
+         newMovVehOD.Opposing_ped_effect_start_loss = oldMovVehOD.Opposing_ped_effect_start_loss;
          newMovVehOD.Opposing_ped_effect_option = oldMovVehOD.Opposing_ped_effect_option;
          newMovVehOD.Zebra_ped_gap_acceptance_option = oldMovVehOD.Zebra_ped_gap_acceptance_option;
          newMovVehOD.Zebra_ped_critical_gap = oldMovVehOD.Zebra_ped_critical_gap;
@@ -544,23 +544,23 @@ namespace AlroVex.SI.Convert.ResModel
          newPed.Exit_distance = oldPed.Exit_distance;
          newPed.Queue_space = oldPed.Queue_space;
          newPed.Minimum_green_time_user = oldPed.Minimum_green_time_user;
-         newPed.Minimum_green_time = (float)oldPed.Minimum_green_time;
+         newPed.Minimum_green_time = oldPed.Minimum_green_time;
          newPed.Maximum_green_time_user = oldPed.Maximum_green_time_user;
-         newPed.Maximum_green_time = (float)oldPed.Maximum_green_time;
+         newPed.Maximum_green_time = oldPed.Maximum_green_time;
          newPed.Actuation_option = oldPed.Actuation_option;
          newPed.Actuation_percent = oldPed.Actuation_percent;
          newPed.Is_high_priority = oldPed.Is_high_priority;
          newPed.Clearance1_time_user = oldPed.Clearance1_time_user;
-         newPed.Clearance1_time = (float)oldPed.Clearance1_time;
+         newPed.Clearance1_time = oldPed.Clearance1_time;
          newPed.Clearance2_time_option = oldPed.Clearance2_time_option;
-         newPed.Clearance2_time = (float)oldPed.Clearance2_time;
+         newPed.Clearance2_time = oldPed.Clearance2_time;
          newPed.Crossing_speed = oldPed.Crossing_speed;
-         newPed.Minimum_walk_time = (float)oldPed.Minimum_walk_time;
-         newPed.Minimum_clearance_time = (float)oldPed.Minimum_clearance_time;
+         newPed.Minimum_walk_time = oldPed.Minimum_walk_time;
+         newPed.Minimum_clearance_time = oldPed.Minimum_clearance_time;
          // This repeats the assignment made a few lines above with the same source value.
-         newPed.Clearance2_time = (float)oldPed.Clearance2_time;
-         newPed.Start_loss = (float)oldPed.Start_loss;
-         newPed.End_gain = (float)oldPed.End_gain;
+         newPed.Clearance2_time = oldPed.Clearance2_time;
+         newPed.Start_loss = oldPed.Start_loss;
+         newPed.End_gain = oldPed.End_gain;
       }
 
       private static void ConvertModelTWSCAdjustments(ModelV9.Model oldModel, AlroVex.SI.Resources.Model newModel)
@@ -595,7 +595,7 @@ namespace AlroVex.SI.Convert.ResModel
          // metered roundabout ones. All four rows must exist.
          ModelV9.Model_sequence oldSequence = oldModel.Model_sequences.First(s => s.Sitetype == 0);
          AlroVex.SI.Resources.Model_sequence newSequence = newModel.ModelSequence;
-         newSequence.Practical_max_cycle_time = (float)oldSequence.Practical_max_cycle_time;
+         newSequence.Practical_max_cycle_time = oldSequence.Practical_max_cycle_time;
          newSequence.Practical_cycle_rounding = oldSequence.Practical_cycle_rounding;
          newSequence.Optimum_cycle_time_lower_user = oldSequence.Optimum_cycle_time_lower_user;
          newSequence.Optimum_cycle_time_lower = oldSequence.Optimum_cycle_time_lower;
@@ -604,7 +604,7 @@ namespace AlroVex.SI.Convert.ResModel
          newSequence.Optimum_max_green_percent_lower = oldSequence.Optimum_max_green_percent_lower;
          newSequence.Optimum_max_green_percent_upper = oldSequence.Optimum_max_green_percent_upper;
          newSequence.Optimum_max_green_percent_increment = oldSequence.Optimum_max_green_percent_increment;
-         newSequence.Usergiven_cycle_time = (float)oldSequence.Usergiven_cycle_time;
+         newSequence.Usergiven_cycle_time = oldSequence.Usergiven_cycle_time;
          newSequence.Actuated_max_green_major_mov = oldSequence.Actuated_max_green_major_mov;
          newSequence.Actuated_max_green_minor_mov = oldSequence.Actuated_max_green_minor_mov;
          newSequence.Actuated_gap_major_mov = oldSequence.Actuated_gap_major_mov;
@@ -616,24 +616,24 @@ namespace AlroVex.SI.Convert.ResModel
 
          ModelV9.Model_phase oldPhase = oldModel.Model_phases.First(p => p.Sitetype == 0);
          AlroVex.SI.Resources.Model_phase newPhase = newModel.ModelPhase;
-         newPhase.Yellow_time = (float)oldPhase.Yellow_time;
-         newPhase.All_red_time = (float)oldPhase.All_red_time;
+         newPhase.Yellow_time = oldPhase.Yellow_time;
+         newPhase.All_red_time = oldPhase.All_red_time;
 
          ModelV9.Model_sequence oldMeteredSequence = oldModel.Model_sequences.First(s => s.Sitetype == 7);
          AlroVex.SI.Resources.Model_sequence newMeteredSequence = newModel.ModelSequenceMeteredRoundabout;
-         newMeteredSequence.Practical_max_cycle_time = (float)oldMeteredSequence.Practical_max_cycle_time;
+         newMeteredSequence.Practical_max_cycle_time = oldMeteredSequence.Practical_max_cycle_time;
          newMeteredSequence.Practical_cycle_rounding = oldMeteredSequence.Practical_cycle_rounding;
          newMeteredSequence.Optimum_cycle_time_lower_user = oldMeteredSequence.Optimum_cycle_time_lower_user;
          newMeteredSequence.Optimum_cycle_time_lower = oldMeteredSequence.Optimum_cycle_time_lower;
          newMeteredSequence.Optimum_cycle_time_upper = oldMeteredSequence.Optimum_cycle_time_upper;
          newMeteredSequence.Optimum_cycle_time_increment = oldMeteredSequence.Optimum_cycle_time_increment;
-         newMeteredSequence.Usergiven_cycle_time = (float)oldMeteredSequence.Usergiven_cycle_time;
+         newMeteredSequence.Usergiven_cycle_time = oldMeteredSequence.Usergiven_cycle_time;
 
          ModelV9.Model_phase oldMeteredPhase = oldModel.Model_phases.First(p => p.Sitetype == 7);
          AlroVex.SI.Resources.Model_phase newMeteredPhase = newModel.ModelPhaseMeteredRoundabout;
-         newMeteredPhase.Yellow_time = (float)oldMeteredPhase.Yellow_time;
-         newMeteredPhase.All_red_time = (float)oldMeteredPhase.All_red_time;
-         newMeteredPhase.Minimum_time = (float)oldMeteredPhase.Minimum_time;
+         newMeteredPhase.Yellow_time = oldMeteredPhase.Yellow_time;
+         newMeteredPhase.All_red_time = oldMeteredPhase.All_red_time;
+         newMeteredPhase.Minimum_time = oldMeteredPhase.Minimum_time;
 
          ModelV9.Model_movement_vehicle_od oldMovVehOD = oldModel.Model_movement_vehicle_ods.First();
          AlroVex.SI.Resources.Model_phasemovement_vehicle newPhaseMovement = newModel.ModelPhaseMovementVehicle;
@@ -671,13 +671,13 @@ namespace AlroVex.SI.Convert.ResModel
          newNetwork.IsShortlaneQueueStorageRatioIncl = oldNetwork.IsShortlaneQueueStorageRatioIncl;
          newNetwork.MaxIterations = oldNetwork.MaxIterations;
          newNetwork.StoppingDxPercent = oldNetwork.StoppingDxPercent;
-         newNetwork.Practical_max_cycle_time = (float)oldNetwork.Practical_max_cycle_time;
+         newNetwork.Practical_max_cycle_time = oldNetwork.Practical_max_cycle_time;
          newNetwork.Practical_cycle_rounding = oldNetwork.Practical_cycle_rounding;
          newNetwork.Optimum_cycle_time_lower_user = oldNetwork.Optimum_cycle_time_lower_user;
          newNetwork.Optimum_cycle_time_lower = oldNetwork.Optimum_cycle_time_lower;
          newNetwork.Optimum_cycle_time_upper = oldNetwork.Optimum_cycle_time_upper;
          newNetwork.Optimum_cycle_time_increment = oldNetwork.Optimum_cycle_time_increment;
-         newNetwork.NetworkCycleTime = (float)oldNetwork.NetworkCycleTime;
+         newNetwork.NetworkCycleTime = oldNetwork.NetworkCycleTime;
          newNetwork.SpeedEfficiencyLOSUpperLimit_B = oldNetwork.SpeedEfficiencyLOSUpperLimit_B;
          newNetwork.SpeedEfficiencyLOSUpperLimit_C = oldNetwork.SpeedEfficiencyLOSUpperLimit_C;
          newNetwork.SpeedEfficiencyLOSUpperLimit_D = oldNetwork.SpeedEfficiencyLOSUpperLimit_D;

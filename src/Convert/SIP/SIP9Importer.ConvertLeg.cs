@@ -178,7 +178,7 @@ namespace AlroVex.SI.Convert.SIP
                         }
 
                         // lane segment_mc data from oldLaneSeg to newLaneSeg
-                        foreach (var oldLaneSegMC in oldLaneSeg.Lane_segment_mcs.Where(o => o.Movement_class.Is_included).OrderBy<Lane_segment_mc, int>(o => (int)o.Movement_class.MC_class))
+                        foreach (var oldLaneSegMC in oldLaneSeg.Lane_segment_mcs.Where(o => o.Movement_class.Is_included).OrderBy<Lane_segment_mc, int>(o => o.Movement_class.MC_class))
                         {
                             // Only included movement classes are copied, in MC_class order; Exists
                             // and both lane-change percentages come from the old data.

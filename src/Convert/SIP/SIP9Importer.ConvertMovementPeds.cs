@@ -35,14 +35,14 @@ namespace AlroVex.SI.Convert.SIP
             };
             // Legs are taken in sorted order, so crossings are added in that same per-leg
             // sequence.
-            foreach (AlroVex.SI.Data.Leg sortedLeg in (IEnumerable<AlroVex.SI.Data.Leg>)newSite.SortedLegs)
+            foreach (AlroVex.SI.Data.Leg sortedLeg in newSite.SortedLegs)
             {
                 // The loop variable is copied into a local because the body reads it after setting
                 // up the predicate holder.
                 AlroVex.SI.Data.Leg leg = sortedLeg;
                 SIP9Importer.LegCrossingMatch crossingMatch = new SIP9Importer.LegCrossingMatch();
                 crossingMatch.origin = leg.Orientation;
-                AlroVex.SI.Data.Movement_ped mainCrossing = (AlroVex.SI.Data.Movement_ped)null;
+                AlroVex.SI.Data.Movement_ped mainCrossing = null;
 
                 // Each leg gets a type 1 crossing even when the old site had none.
                 DataV9.Movement_ped oldMovementPed1 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(new Func<DataV9.Movement_ped, bool>(crossingMatch.IsFullCrossing));
@@ -51,7 +51,7 @@ namespace AlroVex.SI.Convert.SIP
                     : new AlroVex.SI.Data.Movement_ped(newSite.Model, 1, crossingMatch.origin, 0, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped1);
                 if (oldMovementPed1 != null)
-                    ObjectReflector.CopySIDataClassToClass((object)oldMovementPed1, (object)movement_ped1, false, excludedProperties);
+                    ObjectReflector.CopySIDataClassToClass(oldMovementPed1, movement_ped1, false, excludedProperties);
                 // The first existing crossing among types 1, 3/0 and 3/1, in that order, becomes
                 // the main crossing, so the order of these three blocks matters.
                 if (movement_ped1.Exists)
@@ -63,7 +63,7 @@ namespace AlroVex.SI.Convert.SIP
                     : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 0, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped2);
                 if (oldMovementPed2 != null)
-                    ObjectReflector.CopySIDataClassToClass((object)oldMovementPed2, (object)movement_ped2, false, excludedProperties);
+                    ObjectReflector.CopySIDataClassToClass(oldMovementPed2, movement_ped2, false, excludedProperties);
                 if (movement_ped2.Exists && mainCrossing == null)
                     mainCrossing = movement_ped2;
 
@@ -73,7 +73,7 @@ namespace AlroVex.SI.Convert.SIP
                     : new AlroVex.SI.Data.Movement_ped(newSite.Model, 3, crossingMatch.origin, 1, false, control_type, flag);
                 newSite.AddMovement_ped(movement_ped3);
                 if (oldMovementPed3 != null)
-                    ObjectReflector.CopySIDataClassToClass((object)oldMovementPed3, (object)movement_ped3, false, excludedProperties);
+                    ObjectReflector.CopySIDataClassToClass(oldMovementPed3, movement_ped3, false, excludedProperties);
                 if (movement_ped3.Exists && mainCrossing == null)
                     mainCrossing = movement_ped3;
 
@@ -101,7 +101,7 @@ namespace AlroVex.SI.Convert.SIP
                 int num = oldMovementPed4.Exists ? oldMovementPed4.Control_type : 0;
                 AlroVex.SI.Data.Movement_ped movement_ped4 = new AlroVex.SI.Data.Movement_ped(newSite.Model, 2, crossingMatch.origin, 0, oldMovementPed4.Exists, num, oldMovementPed4.Is_walk_time_extended);
                 newSite.AddMovement_ped(movement_ped4);
-                ObjectReflector.CopySIDataClassToClass((object)oldMovementPed4, (object)movement_ped4, false, excludedProperties);
+                ObjectReflector.CopySIDataClassToClass(oldMovementPed4, movement_ped4, false, excludedProperties);
                 // The copy can set Exists, so it is checked again after copying.
                 if (!movement_ped4.Exists)
                 {
@@ -129,7 +129,7 @@ namespace AlroVex.SI.Convert.SIP
                     movement_ped4.Exists = false;
                 }
             }
-            AlroVex.SI.Convert.SIP.DataV9.Movement_ped oldMovementPed8 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>((Func<DataV9.Movement_ped, bool>)(m => m.Type == 4));
+            AlroVex.SI.Convert.SIP.DataV9.Movement_ped oldMovementPed8 = oldSite.Movement_peds.FirstOrDefault<DataV9.Movement_ped>(m => m.Type == 4);
             // The type 4 crossing has no leg, so it takes the default orientation and always uses
             // control type 1.
             AlroVex.SI.Data.Movement_ped movement_ped9 = oldMovementPed8 != null
@@ -138,7 +138,7 @@ namespace AlroVex.SI.Convert.SIP
             newSite.AddMovement_ped(movement_ped9);
             if (oldMovementPed8 == null)
                 return;
-            ObjectReflector.CopySIDataClassToClass((object)oldMovementPed8, (object)movement_ped9, false, excludedProperties);
+            ObjectReflector.CopySIDataClassToClass(oldMovementPed8, movement_ped9, false, excludedProperties);
         }
     }
 }

@@ -170,7 +170,7 @@ namespace AlroVex.SI.Convert.SIP
             // old network keeps its model defaults.
             foreach (var newNetworkMC in newNetwork.IncludedNetworkMCs)
             {
-                var oldNetworkMC = oldNetwork.Network_mcs.FirstOrDefault(mc => mc.MC_class == (int)newNetworkMC.MC_class);
+                var oldNetworkMC = oldNetwork.Network_mcs.FirstOrDefault(mc => mc.MC_class == newNetworkMC.MC_class);
 
                 if (oldNetworkMC == null)
                     continue;
@@ -267,7 +267,7 @@ namespace AlroVex.SI.Convert.SIP
                 // any without an old match keep their defaults.
                 foreach (var newRouteMC in newRoute.IncludedRouteMCs_OutputOptionSite)
                 {
-                    var oldRouteMC = oldRoute.Route_mcs.FirstOrDefault(mc => mc.MC_class == (int)newRouteMC.MC_class);
+                    var oldRouteMC = oldRoute.Route_mcs.FirstOrDefault(mc => mc.MC_class == newRouteMC.MC_class);
 
                     if (oldRouteMC == null)
                         continue;
@@ -311,7 +311,7 @@ namespace AlroVex.SI.Convert.SIP
 
                 foreach (NetworkSite oldNetworkSite in oldCCG.NetworkSites)
                 {
-                    var newNetworkSite = newNetworkSitesDictOldIdIndex[(int)oldNetworkSite.NetworkSite_id];
+                    var newNetworkSite = newNetworkSitesDictOldIdIndex[oldNetworkSite.NetworkSite_id];
                     newNetworkSite.NetworkCCG = newCCG;
 
                     // Only sequences with Position zero or above are carried over, and they are

@@ -88,7 +88,7 @@ namespace AlroVex.SI.Convert.SIP
                             newPMV.Is_red_arrow_drop_off_enabled = oldPMV.Is_red_arrow_drop_off_enabled;
                             // The old drop-off value is cast to float, so any extra precision in
                             // the old value is lost.
-                            newPMV.Red_arrow_drop_off = (float)oldPMV.Red_arrow_drop_off;
+                            newPMV.Red_arrow_drop_off = oldPMV.Red_arrow_drop_off;
                         }
                     }
                 }

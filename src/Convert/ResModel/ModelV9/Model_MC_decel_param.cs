@@ -285,7 +285,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
             {
                 // Compares references only. Assigning the same Model again raises no events and
                 // changes no collections.
-                if (((object)this._Model != (object)value))
+                if ((_Model != value))
                 {
                     Model previousValue;
                     this.SendPropertyChanging();
@@ -309,7 +309,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // The entity may already point at the new model entity, for example when
                         // wrapping an entity loaded together with its model, so it is added to the
                         // entity collection only when missing. This avoids a duplicate entry.
-                        if (((object)this.Entity.Model != (object)value.Entity))
+                        if ((Entity.Model != value.Entity))
                         {
                             this.Entity.Model = value.Entity;
                             value.Entity.Model_MC_decel_params.Add(this.Entity);

@@ -169,7 +169,7 @@ public partial class Model_Network_mc : INotifyPropertyChanging, INotifyProperty
         {
             // Parents are compared by reference, so setting the same parent again raises no events
             // and changes no collections.
-            if (((object)(this._Model) != (object)(value)))
+            if ((this._Model != value))
             {
                 this.SendPropertyChanging();
                 Model previousModel = this._Model;
@@ -192,7 +192,7 @@ public partial class Model_Network_mc : INotifyPropertyChanging, INotifyProperty
                     value.Model_Network_mcs.Add(this);
                     // This check leaves a record that already points at the new parent untouched,
                     // which keeps the record's parent collection from getting a duplicate entry.
-                    if (((object)(this.Entity.Model) != (object)(value.Entity)))
+                    if ((Entity.Model != value.Entity))
                     {
                         this.Entity.Model = value.Entity;
                         value.Entity.Model_Network_mcs.Add(this.Entity);

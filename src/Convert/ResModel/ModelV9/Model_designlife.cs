@@ -78,7 +78,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangingEventHandler combined = (PropertyChangingEventHandler)global::System.Delegate.Combine(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, expected);
                 }
-                while ((object)current != (object)expected);
+                while (current != (object)expected);
             }
 
             remove
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)global::System.Delegate.Remove(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, reduced, expected);
                 }
-                while ((object)current != (object)expected);
+                while (current != (object)expected);
             }
         }
 
@@ -110,7 +110,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangedEventHandler combined = (PropertyChangedEventHandler)global::System.Delegate.Combine(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, expected);
                 }
-                while ((object)current != (object)expected);
+                while (current != (object)expected);
             }
 
             remove
@@ -123,7 +123,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)global::System.Delegate.Remove(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, reduced, expected);
                 }
-                while ((object)current != (object)expected);
+                while (current != (object)expected);
             }
         }
 
@@ -380,7 +380,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                 // Reference comparison, so assigning the same Model instance again does nothing
                 // and raises no notifications. It also stops the re-entrant calls that the
                 // collection updates below may trigger.
-                if (((object)this._Model != (object)value))
+                if ((_Model != value))
                 {
                     // Changing is raised once, before either side is unlinked. Changed is raised
                     // only after both the wrapper and entity links point at the new Model.
@@ -409,7 +409,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // The entity link is made only when the entity does not already point at
                         // the new model's entity. Without this, the entity would be added twice to
                         // value.Entity.Model_designlifes.
-                        bool bteqtest = ((object)this.Entity.Model != (object)value.Entity);
+                        bool bteqtest = (Entity.Model != value.Entity);
                         if (bteqtest)
                         {
                             this.Entity.Model = value.Entity;

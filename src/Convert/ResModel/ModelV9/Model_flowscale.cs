@@ -72,7 +72,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while ((object)previous != (object)current);
+                } while (previous != (object)current);
             }
 
             remove
@@ -84,7 +84,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while ((object)previous != (object)current);
+                } while (previous != (object)current);
             }
         }
 
@@ -102,7 +102,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while ((object)previous != (object)current);
+                } while (previous != (object)current);
             }
 
             remove
@@ -114,7 +114,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while ((object)previous != (object)current);
+                } while (previous != (object)current);
             }
         }
 
@@ -363,7 +363,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // This guard matters when the wrapper is built around an entity that
                         // already points at the new model's entity. Without it, the entity would
                         // be added to that model's entity collection a second time.
-                        if (((object)this.Entity.Model != (object)value.Entity))
+                        if ((Entity.Model != value.Entity))
                         {
                             this.Entity.Model = value.Entity;
                             value.Entity.Model_flowscales.Add(this.Entity);

@@ -152,7 +152,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 			{
 				// Reference comparison: assigning the same Model instance raises no events and
 				// changes no links.
-				if (((object)this._Model != (object)value))
+				if ((_Model != value))
 				{
 					this.SendPropertyChanging();
 					Model previousValue = this._Model;
@@ -174,7 +174,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 						// The stored record may already point at the new model's record, as when
 						// loaded from the store; the link is added only when it differs, so the
 						// record list gets no duplicate.
-						if (((object)this.Entity.Model != (object)value.Entity))
+						if ((Entity.Model != value.Entity))
 						{
 							this.Entity.Model = value.Entity;
 							value.Entity.Model_lanes.Add(this.Entity);

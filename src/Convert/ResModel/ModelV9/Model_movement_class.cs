@@ -105,7 +105,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 
                     initialVal = Interlocked.CompareExchange(ref PropertyChangedEvent, (PropertyChangedEventHandler)Delegate.Combine(savedVal, value), savedVal);
                 }
-                while ((object)savedVal != (object)initialVal);
+                while (savedVal != (object)initialVal);
             }
 
             remove

@@ -128,7 +128,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 			{
 				// Reference comparison, so a different Model instance always re-links even if it
 				// wraps the same record.
-				if ((object)_Model != (object)value)
+				if (_Model != value)
 				{
 					SendPropertyChanging();
 					Model previousValue = _Model;
@@ -148,7 +148,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 						// Skips re-adding when the wrapped record already points at this parent,
 						// such as a record loaded already attached, so its collection gets no
 						// duplicate.
-						if ((object)Entity.Model != (object)value.Entity)
+						if (Entity.Model != value.Entity)
 						{
 							Entity.Model = value.Entity;
 							value.Entity.Model_movement_vehicle_od_awscs.Add(Entity);

@@ -173,7 +173,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 // lost.
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while ((object)handler != (object)lateVersionOfHandler);
+            while (handler != (object)lateVersionOfHandler);
         }
         remove
         {
@@ -184,7 +184,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while ((object)handler != (object)lateVersionOfHandler);
+            while (handler != (object)lateVersionOfHandler);
         }
     }
 
@@ -212,7 +212,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while ((object)handler != (object)lateVersionOfHandler);
+            while (handler != (object)lateVersionOfHandler);
         }
         remove
         {
@@ -223,7 +223,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while ((object)handler != (object)lateVersionOfHandler);
+            while (handler != (object)lateVersionOfHandler);
         }
     }
 	
@@ -250,7 +250,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
         {
             // Reference comparison, so assigning the same parent instance again raises no events
             // and does not touch either collection.
-            if ((object)_Model != value)
+            if (_Model != value)
             {
                 SendPropertyChanging();
                 Model previousValue = _Model;
@@ -272,7 +272,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                    	// Only links the entity when it is not already attached to this parent, so a
                    	// parent that has already set the entity side gets no duplicate entry in its
                    	// entity collection.
-                   	if ((object)Entity.Model != (object)value.Entity)
+                   	if (Entity.Model != value.Entity)
                    	{
                    		Entity.Model = value.Entity;
                    		value.Entity.Model_movement_vehicle_od_mcs.Add(this.Entity);

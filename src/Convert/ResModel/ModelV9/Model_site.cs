@@ -651,7 +651,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                 // Model_sites list, and also the underlying entity and the parent entity's
                 // Model_sites. Assigning the same parent again returns here, so no events fire and
                 // nothing is added twice.
-                if ((object)this._Model != (object)value)
+                if (_Model != value)
                 {
                     this.SendPropertyChanging();
                     Model previous = this._Model;
@@ -678,7 +678,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // This skips the entity link when the entity already points at the new
                         // parent entity. The parent entity's Model_sites is then not given a
                         // duplicate of this entity.
-                        if ((object)this.Entity.Model != (object)value.Entity)
+                        if (Entity.Model != value.Entity)
                         {
                             // This is reached only when value is not null, so value.Entity is read
                             // only for a real parent.

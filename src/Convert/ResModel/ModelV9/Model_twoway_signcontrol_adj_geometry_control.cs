@@ -150,7 +150,7 @@ public class Model_twoway_signcontrol_adj_geometry_control : System.ComponentMod
 		{
 			// Reference comparison, so assigning the same Model again raises no events and does
 			// not re-add this row.
-			if ((object)_Model != value)
+			if (_Model != value)
 			{
 				SendPropertyChanging();
 				// The old parent is held locally and _Model cleared before removing from its
@@ -172,7 +172,7 @@ public class Model_twoway_signcontrol_adj_geometry_control : System.ComponentMod
 					value.Model_twoway_signcontrol_adj_geometry_controls.Add(this);
 					// Guards against adding the stored row twice when the stored link already
 					// points at the new parent's entity.
-					if ((object)Entity.Model != value.Entity)
+					if (Entity.Model != value.Entity)
 					{
 						Entity.Model = value.Entity;
 						value.Entity.Model_twoway_signcontrol_adj_geometry_controls.Add(Entity);

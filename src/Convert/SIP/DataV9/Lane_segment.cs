@@ -602,7 +602,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         {
                             // Matches by reference to the stored movement class record, not by id.
                             // When no site movement class wraps that record, the result is null.
-                            child.Movement_class = movementClasses.FirstOrDefault(o => (object)o.Entity == (object)childEntity.Movement_class);
+                            child.Movement_class = movementClasses.FirstOrDefault(o => o.Entity == childEntity.Movement_class);
                         }
                     }
                 }

@@ -82,7 +82,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanging;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanging, (global::System.ComponentModel.PropertyChangingEventHandler)global::System.Delegate.Combine(previous, value), previous);
                 }
-                while ((object)current != (object)previous);
+                while (current != (object)previous);
             }
             remove
             {
@@ -91,7 +91,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanging;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanging, (global::System.ComponentModel.PropertyChangingEventHandler)global::System.Delegate.Remove(previous, value), previous);
                 }
-                while ((object)current != (object)previous);
+                while (current != (object)previous);
             }
         }
 
@@ -104,7 +104,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanged;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanged, (global::System.ComponentModel.PropertyChangedEventHandler)global::System.Delegate.Combine(previous, value), previous);
                 }
-                while ((object)current != (object)previous);
+                while (current != (object)previous);
             }
             remove
             {
@@ -113,7 +113,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanged;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanged, (global::System.ComponentModel.PropertyChangedEventHandler)global::System.Delegate.Remove(previous, value), previous);
                 }
-                while ((object)current != (object)previous);
+                while (current != (object)previous);
             }
         }
 
@@ -259,7 +259,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 // Reference comparison rather than Equals, so only assigning a different object
                 // (or null) does any work; reassigning the same class is a no-op and raises no
                 // events.
-                if (((object)this._Movement_class != (object)value))
+                if ((_Movement_class != value))
                 {
                     // Changing is raised once before the whole unlink/relink sequence, and Changed
                     // once after it, so listeners see a single edit even though both the old and
@@ -288,7 +288,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The stored record may already point at the new class's record (for
                         // example when it was loaded linked), and adding again would list it twice
                         // in that class's record collection.
-                        if (((object)this.Entity.Movement_class != (object)value.Entity))
+                        if ((Entity.Movement_class != value.Entity))
                         {
                             this.Entity.Movement_class = value.Entity;
                             value.Entity.Mc_accel_params.Add(this.Entity);

@@ -308,7 +308,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 // The casts to object force a reference comparison, so an overloaded == cannot
                 // treat two distinct owners as equal. Assigning the current owner again does
                 // nothing and raises no events.
-                if (((object?)this._Movement_class != (object?)value))
+                if ((_Movement_class != value))
                 {
                     this.SendPropertyChanging();
                     Movement_class? previousValue = this._Movement_class;
@@ -335,7 +335,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The entity side is linked only when it does not already point at the
                         // owner's entity, so the owner entity's collection never gets the same row
                         // added twice.
-                        if (((object?)this.Entity.Movement_class != (object?)value.Entity))
+                        if ((Entity.Movement_class != (object?)value.Entity))
                         {
                             this.Entity.Movement_class = value.Entity;
                             value.Entity.Mc_fuel_emissions.Add(this.Entity);

@@ -323,7 +323,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
       {
         // Comparing as object tests reference identity, so any user-defined equality on
         // Movement_class is ignored and only a different instance counts as a change.
-        if (!((object)_Movement_class == (object)value))
+        if (!(_Movement_class == value))
         {
            SendPropertyChanging();
           // The old owner is detached on both sides before the new one is attached, so that this
@@ -334,7 +334,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
           {
             // The entity link is cleared before the wrapped record is removed from the old owner's
             // entity collection, so both layers drop the link together.
-            Entity.Movement_class = (AlroVex.SI.Entities.ProjectDB.Movement_class)null;
+            Entity.Movement_class = null;
             temp.Entity.Mc_merge_params.Remove(Entity);
             // The field is nulled before the old owner's wrapper collection is told to remove this
             // record, so anything that collection runs in response sees this record as already
@@ -352,7 +352,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             value.Mc_merge_params.Add(this);
             // This check keeps the entity record from being added twice when the entity was
             // already linked to the new owner's entity, as with a record loaded through its owner.
-            if (!((object)Entity.Movement_class == (object)value.Entity))
+            if (!(Entity.Movement_class == value.Entity))
             {
               Entity.Movement_class = value.Entity;
               value.Entity.Mc_merge_params.Add(Entity);

@@ -72,18 +72,18 @@ public class Movement_vehicle_od_mc : INotifyPropertyChanging, INotifyPropertyCh
         // Compare-and-swap loop. It builds the combined delegate from the list it last read and
         // stores it only if the field still holds that list. If another thread changed the field
         // in between, it retries with the new list, so no concurrent subscription is lost.
-        add { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler previous; PropertyChangingEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangingEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, previous); } while ((object)handler != (object)previous); } 
+        add { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler previous; PropertyChangingEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangingEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, previous); } while (handler != (object)previous); } 
         // Same retry loop as add. Removing a handler that was never added leaves the list
         // unchanged, and the loop exits on the first pass.
-        remove { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler newHandler; do { newHandler = (PropertyChangingEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, handler); } while ((object)handler != (object)newHandler); } 
+        remove { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler newHandler; do { newHandler = (PropertyChangingEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, handler); } while (handler != (object)newHandler); } 
     }
 
     public event PropertyChangedEventHandler PropertyChanged
     { 
         // Same lock-free compare-and-swap pattern as PropertyChanging, applied to the changed
         // event.
-        add { PropertyChangedEventHandler handler = this.PropertyChangedEvent; PropertyChangedEventHandler previous; PropertyChangedEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangedEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, newHandler, previous); } while ((object)handler != (object)previous); } 
-        remove { PropertyChangedEventHandler handler = this.PropertyChangedEvent; PropertyChangedEventHandler newHandler; do { newHandler = (PropertyChangedEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, newHandler, handler); } while ((object)handler != (object)newHandler); } 
+        add { PropertyChangedEventHandler handler = this.PropertyChangedEvent; PropertyChangedEventHandler previous; PropertyChangedEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangedEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, newHandler, previous); } while (handler != (object)previous); } 
+        remove { PropertyChangedEventHandler handler = this.PropertyChangedEvent; PropertyChangedEventHandler newHandler; do { newHandler = (PropertyChangedEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, newHandler, handler); } while (handler != (object)newHandler); } 
     }
 
     /// <summary>

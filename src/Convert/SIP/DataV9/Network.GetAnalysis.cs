@@ -19,7 +19,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         {
             // Casting both sides to object forces reference identity, so an overloaded == or a
             // distinct but equal record never matches.
-            return Analyses.FirstOrDefault(o => (object)o.Entity == (object)e);
+            return Analyses.FirstOrDefault(o => o.Entity == e);
         }
     }
 }

@@ -188,7 +188,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so assigning the same wrapper again raises no events and
                 // leaves both collections untouched.
-                if (((object)_Network != (object)value))
+                if ((_Network != value))
                 {
                     SendPropertyChanging();
                     Network _NetworkTemp = _Network;
@@ -211,7 +211,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         value.NetworkResultTargets.Add(this);
                         // Skipping when the entity already points at the new network avoids adding
                         // the entity twice to that network's entity collection.
-                        if (((object)Entity.Network != (object)value.Entity))
+                        if ((Entity.Network != value.Entity))
                         {
                             Entity.Network = value.Entity;
                             value.Entity.NetworkResultTargets.Add(Entity);
@@ -231,7 +231,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             }
             set
             {
-                if (((object)_NetworkSite != (object)value))
+                if ((_NetworkSite != value))
                 {
                     SendPropertyChanging();
                     NetworkSite _NetworkSiteTemp = _NetworkSite;
@@ -247,7 +247,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The entity collection is only added to when the entity link actually
                         // changes, which keeps it free of duplicates.
-                        if (((object)Entity.NetworkSite != (object)value.Entity))
+                        if ((Entity.NetworkSite != value.Entity))
                         {
                             Entity.NetworkSite = value.Entity;
                             value.Entity.NetworkResultTargets.Add(Entity);
@@ -267,7 +267,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             }
             set
             {
-                if (((object)_Route != (object)value))
+                if ((_Route != value))
                 {
                     SendPropertyChanging();
                     Route _RouteTemp = _Route;
@@ -281,7 +281,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Route = value;
                     if ((value != null))
                     {
-                        if (((object)Entity.Route != (object)value.Entity))
+                        if ((Entity.Route != value.Entity))
                         {
                             Entity.Route = value.Entity;
                             value.Entity.NetworkResultTargets.Add(Entity);

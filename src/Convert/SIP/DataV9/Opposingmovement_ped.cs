@@ -190,7 +190,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 				// Reference comparison, so assigning the same wrapper again does nothing and
 				// raises no events, while a different wrapper around an equal entity still counts
 				// as a change.
-				if (((object)this._Movement_vehicle_od != (object)value))
+				if ((_Movement_vehicle_od != value))
 				{
 					this.SendPropertyChanging();
 					Movement_vehicle_od previousValue = this._Movement_vehicle_od;
@@ -219,7 +219,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 
 						// The entity link is set only if it differs, so an entity already attached
 						// to this parent is not added to its collection a second time.
-						if (((object)Entity.Movement_vehicle_od != (object)value.Entity))
+						if ((Entity.Movement_vehicle_od != value.Entity))
 						{
 							Entity.Movement_vehicle_od = value.Entity;
 							value.Entity.Opposingmovement_peds.Add(Entity);

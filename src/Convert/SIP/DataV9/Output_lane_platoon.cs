@@ -64,7 +64,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangingEventHandler updated = ((PropertyChangingEventHandler)(System.Delegate.Remove(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanging, updated, original);
                 }
-                while ((object)current != (object)original);
+                while (current != (object)original);
             }
             add
             {
@@ -76,7 +76,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangingEventHandler updated = ((PropertyChangingEventHandler)(System.Delegate.Combine(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanging, updated, original);
                 }
-                while ((object)current != (object)original);
+                while (current != (object)original);
 
             }
         }
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangedEventHandler updated = ((PropertyChangedEventHandler)(System.Delegate.Remove(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
                 }
-                while ((object)current != (object)original);
+                while (current != (object)original);
             }
             add
             {
@@ -105,7 +105,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangedEventHandler updated = ((PropertyChangedEventHandler)(System.Delegate.Combine(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
                 }
-                while ((object)current != (object)original);
+                while (current != (object)original);
             }
         }
 
@@ -236,7 +236,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so assigning the same parent again raises no events and
                 // leaves both collections untouched.
-                if (((object)_Output_lane != (object)value))
+                if ((_Output_lane != value))
                 {
                     SendPropertyChanging();
                     Output_lane oldValue = _Output_lane;
@@ -263,7 +263,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // that arrived pre-linked is not added to its list twice.
                         value.Output_lane_platoons.Add(this);
                         
-                        if (((object)Entity.Output_lane != (object)value.Entity))
+                        if ((Entity.Output_lane != value.Entity))
                         {
                             Entity.Output_lane = value.Entity;
                             value.Entity.Output_lane_platoons.Add(Entity);

@@ -533,7 +533,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The old parent is detached at the entity level first, clearing this
                         // entity's back reference and removing it from the old parent entity's
                         // collection, before the wrapper level is touched.
-                        Entity.Output_network_vehicle = (Entities.ProjectDB.Output_network_vehicle)null;
+                        Entity.Output_network_vehicle = null;
                         previousValue.Entity.Output_network_vehicle_mcs.Remove(Entity);
                         // The field is cleared before removing from the old parent's wrapper
                         // collection, so if that collection reacts to the removal by reading this

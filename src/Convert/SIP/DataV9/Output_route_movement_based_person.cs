@@ -354,7 +354,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
           // Remove so that nothing reached through that call sees the stale parent.
           NetworkOutput previousValue = _NetworkOutput;
           if ((previousValue != null)) {
-            Entity.NetworkOutput = ((AlroVex.SI.Entities.ProjectDB.NetworkOutput)(null));
+            Entity.NetworkOutput = null;
             // The entity-level back-reference is removed as well, so the old parent's entity no
             // longer lists this record when it is converted.
             previousValue.Entity.Output_route_movement_based_persons.Remove(this.Entity);

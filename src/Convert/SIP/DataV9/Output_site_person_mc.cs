@@ -482,7 +482,7 @@ public class Output_site_person_mc : INotifyPropertyChanged, INotifyPropertyChan
 		{
 			// Reference comparison, so assigning the same parent again does nothing and raises no
 			// events; a different but equal parent still goes through the full relink below.
-			if (!((object)_Output_site_person == (object)value))
+			if (!(_Output_site_person == value))
 			{
 				SendPropertyChanging();
 				Output_site_person output_site_person = _Output_site_person;

@@ -239,7 +239,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so an Outputset that merely compares equal to the current
                 // parent still counts as a change and is relinked.
-                if (((object)_Outputset != (object)value))
+                if ((_Outputset != value))
                 {
                     // The single changing notification is raised before any link is touched, so
                     // listeners see the old parent and old collections.
@@ -268,7 +268,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The entity link is set only when it differs, so an entity that already
                         // points at this parent is not added to its entity collection a second
                         // time.
-                        if (((object)Entity.Outputset != (object)value.Entity))
+                        if ((Entity.Outputset != value.Entity))
                         {
                             Entity.Outputset = value.Entity;
                             value.Entity.Output_site_routes.Add(Entity);

@@ -138,7 +138,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 			set
 			{
 				// Reference comparison, so an equal but distinct Project is treated as a change.
-				if (((object)_Project != (object)value))
+				if ((_Project != value))
 				{
 					this.SendPropertyChanging();
 					Project previousValue = _Project;
@@ -149,7 +149,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					// link.
 					if ((flag1 == true))
 					{
-						Entity.Project = ((AlroVex.SI.Entities.ProjectDB.Project)(null));
+						Entity.Project = null;
 						previousValue.Entity.Repository_model_customs.Remove(Entity);
 						_Project = null;
 						previousValue.Repository_model_customs.Remove(this);
@@ -163,7 +163,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 						value.Repository_model_customs.Add(this);
 						// Skips the entity-side link when it is already in place, so the entity is
 						// not added twice to the project's entity list.
-						if (((object)Entity.Project != (object)value.Entity))
+						if ((Entity.Project != value.Entity))
 						{
 							Entity.Project = value.Entity;
 							value.Entity.Repository_model_customs.Add(Entity);

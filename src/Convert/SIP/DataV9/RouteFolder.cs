@@ -24,7 +24,7 @@ public class RouteFolder : INotifyPropertyChanging, INotifyPropertyChanged
         {
             // Reference comparison, so an equal-but-distinct Network still counts as a change;
             // assigning the same instance does nothing and raises no events.
-            if (!((object) this._Network == (object) value))
+            if (!(_Network == value))
             {
                 this.SendPropertyChanging();
                 Network previousValue = this._Network;
@@ -46,7 +46,7 @@ public class RouteFolder : INotifyPropertyChanging, INotifyPropertyChanged
                     // The stored record may already point at this network when the wrapper was
                     // built around an existing record; re-adding would put it in RouteFolders
                     // twice.
-                    if (!((object) this.Entity.Network == (object) value.Entity))
+                    if (!(Entity.Network == value.Entity))
                     {
                         this.Entity.Network = value.Entity;
                         value.Entity.RouteFolders.Add(this.Entity);

@@ -236,7 +236,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference equality is used, so only assigning a different instance does
                 // anything. Assigning the same instance again raises no events.
-                if (!object.ReferenceEquals((object)this._NetworkSite, (object)value))
+                if (!object.ReferenceEquals(_NetworkSite, value))
                 {
                     this.SendPropertyChanging();
                     NetworkSite objekt = this._NetworkSite;
@@ -252,7 +252,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // This skips the Add when the entity already refers to this site, so its
                         // RouteNwSites list gets no duplicate.
-                        if (!object.ReferenceEquals((object)this.Entity.NetworkSite, (object)value.Entity))
+                        if (!object.ReferenceEquals(Entity.NetworkSite, value.Entity))
                         {
                             this.Entity.NetworkSite = value.Entity;
                             value.Entity.RouteNwSites.Add(this.Entity);
@@ -270,7 +270,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             [DebuggerNonUserCode]
             set
             {
-                if (!object.ReferenceEquals((object)_Route, (object)value))
+                if (!object.ReferenceEquals(_Route, value))
                 {
                     // The old route is fully detached first, in both the entity list and the
                     // wrapper list, and only then is the new one attached. This way the row never
@@ -283,7 +283,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         objekt.Entity.RouteNwSites.Remove(this.Entity);
                         // _Route is cleared before the wrapper is taken out of the old route's
                         // list, so the old route no longer shows as owner while that list changes.
-                        this._Route = (Route)null;
+                        this._Route = null;
                         objekt.RouteNwSites.Remove(this);
                     }
                     this._Route = value;
@@ -295,7 +295,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The entity may already point at this route, for example after it was
                         // loaded with the link in place. The guard stops a second copy of the
                         // entity from going into the route's entity list.
-                        if (!object.ReferenceEquals((object)this.Entity.Route, (object)value.Entity))
+                        if (!object.ReferenceEquals(Entity.Route, value.Entity))
                         {
                             this.Entity.Route = value.Entity;
                             value.Entity.RouteNwSites.Add(this.Entity);

@@ -384,7 +384,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // cannot hide a stale link. The record-level link and collection entry are
                         // only written when the records disagree, which avoids adding the same
                         // record to the parent's record collection twice.
-                        if (((object)this.Entity.Sitemodelparameter != (object)value.Entity)) {
+                        if ((Entity.Sitemodelparameter != value.Entity)) {
                             this.Entity.Sitemodelparameter = value.Entity;
                             value.Entity.Sitemodelparameter_signaliseds.Add(this.Entity);
                         }
