@@ -87,8 +87,8 @@ namespace AlroVex.SI.UI.Reports
 
                 // A site without a diagonal gives null, a site without a bin compares the crossing
                 // object itself, and otherwise the bin's diagonal crossing is used.
-                object diagonalVolume1 = !hasDiagonal1 ? null : siteVolumeBin1 == null ? (object)diagonalCrossing1 : siteVolumeBin1.MovementPedDiagonalCrossing;
-                object diagonalVolume2 = !hasDiagonal2 ? null : siteVolumeBin2 == null ? (object)diagonalCrossing2 : siteVolumeBin2.MovementPedDiagonalCrossing;
+                object diagonalVolume1 = !hasDiagonal1 ? null : siteVolumeBin1 == null ? diagonalCrossing1 : siteVolumeBin1.MovementPedDiagonalCrossing;
+                object diagonalVolume2 = !hasDiagonal2 ? null : siteVolumeBin2 == null ? diagonalCrossing2 : siteVolumeBin2.MovementPedDiagonalCrossing;
 
                 propNames = new List<string>(new[] { "Volume" });
                 if (CreateRowWithProperties(diagonalVolume1, diagonalVolume2, rowDiagonalSite1, rowDiagonalSite2, propNames.ToArray()))
@@ -214,8 +214,8 @@ namespace AlroVex.SI.UI.Reports
                             // On the second pass, the movement becomes the staged sibling only
                             // when there is no bin and the option is non-zero. Otherwise it is
                             // null. This changes the variables for the rest of this type's loop.
-                            siteMovTypeLegMovs1 = siteMovTypeLegMovs1 == null || siteMovTypeLegMovs1.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin1 == null ? (Movement_ped)siteMovTypeLegMovs1.SiblingMovementStaged : null;
-                            siteMovTypeLegMovs2 = siteMovTypeLegMovs2 == null || siteMovTypeLegMovs2.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin2 == null ? (Movement_ped)siteMovTypeLegMovs2.SiblingMovementStaged : null;
+                            siteMovTypeLegMovs1 = siteMovTypeLegMovs1 == null || siteMovTypeLegMovs1.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin1 == null ? siteMovTypeLegMovs1.SiblingMovementStaged : null;
+                            siteMovTypeLegMovs2 = siteMovTypeLegMovs2 == null || siteMovTypeLegMovs2.OriginLeg.PedMainCrossingVolumeOption == 0 ? null : siteVolumeBin2 == null ? siteMovTypeLegMovs2.SiblingMovementStaged : null;
                         }
 
                         var typeHasRows = false;
@@ -245,8 +245,8 @@ namespace AlroVex.SI.UI.Reports
                         // Without a bin, the movement carries the volume properties. With a bin,
                         // the bin record is used only if the leg has volumes there, and otherwise
                         // it is null.
-                        object pedVolume1 = siteVolumeBin1 == null ? (object)siteMovTypeLegMovs1 : hasVolume1 ? siteMovPed1 : null;
-                        object pedVolume2 = siteVolumeBin2 == null ? (object)siteMovTypeLegMovs2 : hasVolume2 ? siteMovPed2 : null;
+                        object pedVolume1 = siteVolumeBin1 == null ? siteMovTypeLegMovs1 : hasVolume1 ? siteMovPed1 : null;
+                        object pedVolume2 = siteVolumeBin2 == null ? siteMovTypeLegMovs2 : hasVolume2 ? siteMovPed2 : null;
 
                         //Look to see if properties are different - if so, add site name to header (if it's not already there) and create a row
                         if (CreateRowWithProperties(

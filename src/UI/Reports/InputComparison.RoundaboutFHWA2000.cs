@@ -104,8 +104,8 @@ namespace AlroVex.SI.UI.Reports
 
                 // One-way exit legs have no approach, so their roundabout inputs are treated as
                 // absent instead of compared.
-                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit ? (Leg_roundabout)null : leg_roundabout_1,
-                                             site2Leg == null || site2Leg.IsOneWayExit ? (Leg_roundabout)null : leg_roundabout_2,
+                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit ? null : leg_roundabout_1,
+                                             site2Leg == null || site2Leg.IsOneWayExit ? null : leg_roundabout_2,
                                              site1Row, site2Row, propertyNames.ToArray()))
                 {
                     includeLine = true;
@@ -114,15 +114,15 @@ namespace AlroVex.SI.UI.Reports
                 // A zero-flow capacity is only compared when the user entered it; otherwise that
                 // side is passed as null. The leg null check must come first, because
                 // leg_roundabout is only read when a leg exists at this orientation.
-                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit || !leg_roundabout_1.Capacity_at_zero_flow_user ? (Leg_roundabout)null : leg_roundabout_1,
-                                             site2Leg == null || site2Leg.IsOneWayExit || !leg_roundabout_2.Capacity_at_zero_flow_user ? (Leg_roundabout)null : leg_roundabout_2,
+                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit || !leg_roundabout_1.Capacity_at_zero_flow_user ? null : leg_roundabout_1,
+                                             site2Leg == null || site2Leg.IsOneWayExit || !leg_roundabout_2.Capacity_at_zero_flow_user ? null : leg_roundabout_2,
                                              site1Row, site2Row, new string[] { "Capacity_at_zero_flow" }))
                 {
                     includeLine = true;
                 }
 
-                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit ? (Leg_roundabout)null : leg_roundabout_1,
-                                             site2Leg == null || site2Leg.IsOneWayExit ? (Leg_roundabout)null : leg_roundabout_2,
+                if (CreateRowWithProperties(site1Leg == null || site1Leg.IsOneWayExit ? null : leg_roundabout_1,
+                                             site2Leg == null || site2Leg.IsOneWayExit ? null : leg_roundabout_2,
                                              site1Row, site2Row, new string[] { "Grade_separated" }))
                 {
                     includeLine = true;

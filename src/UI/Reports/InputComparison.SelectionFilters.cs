@@ -309,11 +309,11 @@ namespace AlroVex.SI.UI.Reports
             public int localTurn;
             internal bool MatchesMovement(Lane_approach_movement m)
             {
-                return (int)m.LocalDestination == localTurn;
+                return m.LocalDestination == localTurn;
             }
             internal bool MatchesMovement2(Lane_approach_movement m)
             {
-                return (int)m.LocalDestination == localTurn;
+                return m.LocalDestination == localTurn;
             }
         }
         private sealed class OrientationFilter6

@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Reports
 				TableRow currentRow = new TableRow();
 				// The header is added before its contents are known. It is removed again further
 				// down if no movement under it differs.
-				var tc = new TableCell((Block)createMovementClassLongNameTable(site2IncludedMovementClasses ?? site1IncludedMovementClasses));
+				var tc = new TableCell(createMovementClassLongNameTable(site2IncludedMovementClasses ?? site1IncludedMovementClasses));
 				tc.ColumnSpan = countSite2TablesColumns;
 				tc.Style = TryFindResource("outputReportStyleTableCellLeg") as Style;
 				currentRow.Cells.Add(tc);
@@ -92,7 +92,7 @@ namespace AlroVex.SI.UI.Reports
 						continue;
 
 					TableRow legLongNameRow = new TableRow();
-					var legCell = new TableCell((Block)createLegFromOrientNameTable(leg2 ?? leg));
+					var legCell = new TableCell(createLegFromOrientNameTable(leg2 ?? leg));
 					legCell.ColumnSpan = countSite2TablesColumns;
 					legCell.Style = TryFindResource("outputReportStyleTableCellLeg") as Style;
 					legLongNameRow.Cells.Add(legCell);

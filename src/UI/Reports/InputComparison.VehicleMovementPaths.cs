@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.Reports {
                 groupRow = new TableRow();
                 // The second site's class is preferred for the title and the first site's class is
                 // used when the second has none.
-                var groupCell = new TableCell((Block)createMovementClassLongNameTable(movementClass_exist ?? movementClass)) { ColumnSpan = colspan };
+                var groupCell = new TableCell(createMovementClassLongNameTable(movementClass_exist ?? movementClass)) { ColumnSpan = colspan };
                 groupCell.Style = TryFindResource("outputReportStyleTableCellLeg") as Style;
                 groupRow.Cells.Add(groupCell);
                 rowGroupLeg.Rows.Add(groupRow);
@@ -102,7 +102,7 @@ namespace AlroVex.SI.UI.Reports {
                     var legRow = new TableRow();
                     // The leg title comes from the second site when that site has the leg,
                     // otherwise from the first.
-                    var cell = new TableCell((Block)createLegFromOrientNameTable(leg2 ?? leg1)) { ColumnSpan = colspan };
+                    var cell = new TableCell(createLegFromOrientNameTable(leg2 ?? leg1)) { ColumnSpan = colspan };
                     cell.Style = TryFindResource("outputReportStyleTableCellLeg") as Style;
                     legRow.Cells.Add(cell);
                     rowGroupLeg.Rows.Add(legRow);

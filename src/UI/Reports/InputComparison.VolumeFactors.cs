@@ -268,8 +268,8 @@ namespace AlroVex.SI.UI.Reports
 							// Flow scale, growth rate and occupancy are read from the volume bin's
 							// movement class whenever a non-standard volume scenario supplied a
 							// bin, otherwise from the model's movement class.
-							object volumeSource1 = siteVolBin1 != null ? (object)siteMovVehODMC1 : movVehODMC1;
-							object volumeSource2 = siteVolBin2 != null ? (object)siteMovVehODMC2 : movVehODMC2;
+							object volumeSource1 = siteVolBin1 != null ? siteMovVehODMC1 : movVehODMC1;
+							object volumeSource2 = siteVolBin2 != null ? siteMovVehODMC2 : movVehODMC2;
 
 							if (CreateRowWithProperties(volumeSource1, volumeSource2, rowSite1, rowSite2, propertyNames.ToArray()))
 								isRowDifferent = true;

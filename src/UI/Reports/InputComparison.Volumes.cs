@@ -112,8 +112,8 @@ namespace AlroVex.SI.UI.Reports
 						// row as different.
 						CreateRowWithProperties(movVehOD1, _compareUnderlyingModel ? movVehOD1 : movVehOD2, rowSite1, rowSite2, new[] { "Destination|enumLegOrientation" });
 
-						object volumeSource1 = siteVolBin1 != null ? (object)siteMovVehODMC1 : movVehODMC1;
-						object volumeSource2 = siteVolBin2 != null ? (object)siteMovVehODMC2 : movVehODMC2;
+						object volumeSource1 = siteVolBin1 != null ? siteMovVehODMC1 : movVehODMC1;
+						object volumeSource2 = siteVolBin2 != null ? siteMovVehODMC2 : movVehODMC2;
 
 						if (CreateRowWithProperties(volumeSource1, volumeSource2, rowSite1, rowSite2, new[] { "Volume" }))
 						{

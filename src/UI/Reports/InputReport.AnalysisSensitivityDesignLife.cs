@@ -26,7 +26,7 @@ namespace AlroVex.SI.UI.Reports
             TableRow rowDesignLifeAnalysis = FindName("rowDesignLifeAnalysis") as TableRow;
             TableRow rowFlowScaleAnalysis = FindName("rowFlowScaleAnalysis") as TableRow;
 
-            (FindName("runSenDesignAnalysisMehtodValue") as Run).Text = TryFindResource("dialogtextDemandAndSensitivityAnalysisMethod_" + (int)Site.AnalysisData.Analysis_option) as string;
+            (FindName("runSenDesignAnalysisMehtodValue") as Run).Text = TryFindResource("dialogtextDemandAndSensitivityAnalysisMethod_" + Site.AnalysisData.Analysis_option) as string;
 
             // Any other option value leaves the table exactly as the previous run left it.
             switch ((enumSIAnalysisOptions)Site.AnalysisData.Analysis_option)
@@ -176,13 +176,13 @@ namespace AlroVex.SI.UI.Reports
             // constant is not applied, so the objective appears only in that case.
             if (!designlife.Is_constant_num_years_applied)
             {
-                (FindName("runDesignLifeAnalysisObjectiveValue") as Run)!.Text = TryFindResource("dialogtextDesignLifeAnalysisObjective_" + (int)designlife.Target) as string;
+                (FindName("runDesignLifeAnalysisObjectiveValue") as Run)!.Text = TryFindResource("dialogtextDesignLifeAnalysisObjective_" + designlife.Target) as string;
                 (FindName("runDesignLifeNumberOfYearsValue") as Run)!.Text = numericDataToString(designlife.Years, "numericdataitem_number_of_years");
                 (FindName("runDesignLifeNumberOfYearsUnit") as Run)!.Text = Site.GetNumericDataItemsUnitsString("numericdataitem_number_of_years");
                 (FindName("runDesignLifeConstNumberOfYearsValue") as Run)!.Text = _valueNAStr;
                 (FindName("runDesignLifeConstNumberOfYearsUnit") as Run)!.Text = "";
             }
-            (FindName("runDesignLifeGrowthModelValue") as Run)!.Text = TryFindResource("dialogtextDesignLifeGrowthModel_" + (int)designlife.Growth_model) as string;
+            (FindName("runDesignLifeGrowthModelValue") as Run)!.Text = TryFindResource("dialogtextDesignLifeGrowthModel_" + designlife.Growth_model) as string;
 
             string resultActinvoluneVariability = "";
             // This builds the same result-target text as the sensitivity table. Change both places

@@ -31,7 +31,7 @@ namespace AlroVex.SI.UI.Reports
             // Without signals the pedestrian cost row group is removed from the table, so its runs
             // are still filled below but never shown.
             if (Site.IsSignals != true)
-                ((FindName("tableCostPara") as Table).RowGroups as TableRowGroupCollection).Remove(FindName("rowGroupPedCostPara") as TableRowGroup);
+                (FindName("tableCostPara") as Table).RowGroups.Remove(FindName("rowGroupPedCostPara") as TableRowGroup);
 
             (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == 0) ? "km/h" : "mph";
             (FindName("runCostUnit") as Run).Text = Site.Costunit;

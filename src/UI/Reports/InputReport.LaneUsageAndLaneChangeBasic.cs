@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // Only lanes with an exit but no approach, whose exit lane is configured as
                     // APPR, get a section here.
-                    if (legItem.ExitLane == null || legItem.ApproachLane != null || legItem.ExitLane.Configuration != (int)Lane.Lane_configuration.APPR) continue;
+                    if (legItem.ExitLane == null || legItem.ApproachLane != null || legItem.ExitLane.Configuration != Lane.Lane_configuration.APPR) continue;
 
                     var exitLane = legItem.ExitLane;
 

@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.Reports
 					rowPedMovDiagonal.Cells.Add(createValueCell((TryFindResource("enumSIPedMovTypeAlt_4") as string), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 					// Bin volumes are cast to float before formatting, and the same float path is
 					// used for every bin-sourced volume in this method.
-					rowPedMovDiagonal.Cells.Add(createNumericValueCell((float) SiteVolumeBin.MovementPedDiagonalCrossing.Volume, "numericdataitem_volume_peds"));
+					rowPedMovDiagonal.Cells.Add(createNumericValueCell(SiteVolumeBin.MovementPedDiagonalCrossing.Volume, "numericdataitem_volume_peds"));
 
 					//Peak flow factor
 
@@ -197,7 +197,7 @@ namespace AlroVex.SI.UI.Reports
 
 							if (siteVolumeMovPed != null)
 							{
-								rowPedMovFullSeparate.Cells.Add(createNumericValueCell((float) siteVolumeLegSelected.MovementPedFullCrossing.Volume, "numericdataitem_volume_peds"));
+								rowPedMovFullSeparate.Cells.Add(createNumericValueCell(siteVolumeLegSelected.MovementPedFullCrossing.Volume, "numericdataitem_volume_peds"));
 
 								//Peak flow factor
 
@@ -310,7 +310,7 @@ namespace AlroVex.SI.UI.Reports
 
 									if (siteVolumeMovPed1 != null)
 									{
-										rowPedMovStage.Cells.Add(createNumericValueCell((float) siteVolumeLegSelected.MovementPedStage1.Volume, "numericdataitem_volume_peds"));
+										rowPedMovStage.Cells.Add(createNumericValueCell(siteVolumeLegSelected.MovementPedStage1.Volume, "numericdataitem_volume_peds"));
 
 										//Peak flow factor
 
@@ -350,7 +350,7 @@ namespace AlroVex.SI.UI.Reports
 
 									if (siteVolumeMovPed2 != null)
 									{
-										rowPedMovStage.Cells.Add(createNumericValueCell((float) siteVolumeLegSelected.MovementPedStage2.Volume, "numericdataitem_volume_peds"));
+										rowPedMovStage.Cells.Add(createNumericValueCell(siteVolumeLegSelected.MovementPedStage2.Volume, "numericdataitem_volume_peds"));
 
 										//Peak flow factor
 
@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.Reports
 								{
 									//Pedestrians overall volume
 
-									rowPedMovFull.Cells.Add(createNumericValueCell((float) siteVolumeLeg1.PedMainCrossingVolume, "numericdataitem_volume_peds"));
+									rowPedMovFull.Cells.Add(createNumericValueCell(siteVolumeLeg1.PedMainCrossingVolume, "numericdataitem_volume_peds"));
 
 									//Peak flow factor
 
@@ -540,7 +540,7 @@ namespace AlroVex.SI.UI.Reports
 
 									if (siteVolumeMovPed1 != null)
 									{
-										rowPedMovStage.Cells.Add(createNumericValueCell((float) siteVolumeLeg2.MovementPedStage1.Volume, "numericdataitem_volume_peds"));
+										rowPedMovStage.Cells.Add(createNumericValueCell(siteVolumeLeg2.MovementPedStage1.Volume, "numericdataitem_volume_peds"));
 
 										//Peak flow factor
 
@@ -580,7 +580,7 @@ namespace AlroVex.SI.UI.Reports
 
 									if (siteVolumeMovPed2 != null)
 									{
-										rowPedMovStage.Cells.Add(createNumericValueCell((float) siteVolumeLeg2.MovementPedStage2.Volume, "numericdataitem_volume_peds"));
+										rowPedMovStage.Cells.Add(createNumericValueCell(siteVolumeLeg2.MovementPedStage2.Volume, "numericdataitem_volume_peds"));
 
 										//Peak flow factor
 
@@ -656,7 +656,7 @@ namespace AlroVex.SI.UI.Reports
 
 							if (siteVolumeMovPedSlip != null)
 							{
-								rowPedMovSlip.Cells.Add(createNumericValueCell((float) siteVolumeLeg3.MovementPedSlipLane.Volume, "numericdataitem_volume_peds"));
+								rowPedMovSlip.Cells.Add(createNumericValueCell(siteVolumeLeg3.MovementPedSlipLane.Volume, "numericdataitem_volume_peds"));
 
 								//Peak flow factor
 

@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Reports
             // must follow the enum's integer values, not its member names.
             addRow(string.Format(
                     TryFindStringResource("reportNetworkLOSMethodDescrip_Method"),
-                    TryFindStringResource("enumSINetworkLOSMethods_" + (int)network.LOSMethod)),
+                    TryFindStringResource("enumSINetworkLOSMethods_" + network.LOSMethod)),
                 rowGroup);
         }
 
@@ -47,7 +47,7 @@ namespace AlroVex.SI.UI.Reports
             // row.
             addRow(string.Format(
                     TryFindStringResource("reportRouteLOSMethodDescrip_Method"),
-                    TryFindStringResource("enumSIRouteLOSMethods_" + (int)route.LOSMethod)),
+                    TryFindStringResource("enumSIRouteLOSMethods_" + route.LOSMethod)),
                 rowGroup);
         }
 

@@ -101,15 +101,15 @@ namespace AlroVex.SI.UI.Reports
 
                         row.Cells.Add(createValueCell(String.Format(TryFindResource("reportInputApproachLaneNumber") as string, entrylaneNo), TextAlignment.Left));
 
-                        row.Cells.Add(createValueCell(string.Format(TryFindResource("enumLaneConfig_" + (int)slaneno.Configuration) as string), TextAlignment.Left));
+                        row.Cells.Add(createValueCell(string.Format(TryFindResource("enumLaneConfig_" + slaneno.Configuration) as string), TextAlignment.Left));
 
-                        row.Cells.Add(createValueCell(string.Format(TryFindResource("dialogtextGeometryLaneType_" + (int)slaneno.Type) as string), TextAlignment.Center));
+                        row.Cells.Add(createValueCell(string.Format(TryFindResource("dialogtextGeometryLaneType_" + slaneno.Type) as string), TextAlignment.Center));
 
                         // When Site.Hcm is set, control type 2 uses the "_HCM" resource key
                         // variant. All other types use the plain key.
                         row.Cells.Add(createValueCell(Site.Hcm && slaneno.Control_type == 2 ?
-                                                          string.Format(TryFindResource("dialogtextGeometryLaneCtrl_" + (int)slaneno.Control_type + "_HCM") as string) :
-                                                          string.Format(TryFindResource("dialogtextGeometryLaneCtrl_" + (int)slaneno.Control_type) as string),
+                                                          string.Format(TryFindResource("dialogtextGeometryLaneCtrl_" + slaneno.Control_type + "_HCM") as string) :
+                                                          string.Format(TryFindResource("dialogtextGeometryLaneCtrl_" + slaneno.Control_type) as string),
                                                       TextAlignment.Center));
 
                         // Slip control only applies to slip lanes. Non-slip lanes show N/A
@@ -141,7 +141,7 @@ namespace AlroVex.SI.UI.Reports
                             row.Cells.Add(createValueCell(string.Format(TryFindResource("reportInputExitLaneNumber") as string, exitlaneNo), TextAlignment.Left));
                         }
 
-                        row.Cells.Add(createValueCell(string.Format(TryFindResource("enumLaneConfig_" + (int)elaneno.Configuration) as string), TextAlignment.Left));
+                        row.Cells.Add(createValueCell(string.Format(TryFindResource("enumLaneConfig_" + elaneno.Configuration) as string), TextAlignment.Left));
 
                         // Exit lanes have no type, control or slip control, so those three columns
                         // are N/A.
@@ -203,7 +203,7 @@ namespace AlroVex.SI.UI.Reports
                         // always shown.
                         row.Cells.Add(createValueCell(_island.Is_rou_splitter ? "-" : _island.Width.ToString(), TextAlignment.Right));
                         row.Cells.Add(createValueCell(_island.Width_back.ToString(), TextAlignment.Right));
-                        row.Cells.Add(createValueCell(String.Format(TryFindResource("dialogtextGeometryFillStyle_" + (int)_island.Fill_style) as string), TextAlignment.Center));
+                        row.Cells.Add(createValueCell(String.Format(TryFindResource("dialogtextGeometryFillStyle_" + _island.Fill_style) as string), TextAlignment.Center));
                         row.Cells.Add(createValueCell(_island.ConnectedIsland != null ? _island.ConnectedIsland_ShortName_ForDisplay_Str : _valueNAStr, TextAlignment.Center));
                         row.Cells.Add(createValueCell(_island.Is_pedstage_separator ? _valueTrueStr : _valueFalseStr, TextAlignment.Center));
                         row.Cells.Add(createValueCell(_island.Is_short ? _valueTrueStr : _valueFalseStr, TextAlignment.Center));

@@ -64,13 +64,13 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             {
                 // The change event can come from another thread, so rebuilding is marshalled to
                 // the UI dispatcher.
-                Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+                Dispatcher.Invoke(DispatcherPriority.Normal, () =>
                 {
                     if (Network != null)
                     {
                         CreateDocumentContent();
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -389,7 +389,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 var movement_vehicle_od_mc = movement_vehicle_od.ExistingMovVehODMCs.Where(c => c.MC_class == route.SignalOffsetCalMCClass).FirstOrDefault();
                 // Any non-manual coordination type sets showFootnote, but only on this method's
                 // own parameter copy.
-                if (movement_vehicle_od_mc.Coordination_type != (int)Movement_vehicle_od.StoplineCoordMethod.SCM_Manual)
+                if (movement_vehicle_od_mc.Coordination_type != Movement_vehicle_od.StoplineCoordMethod.SCM_Manual)
                     showFootnote = true;
 
                 var intId = nwSite.Site.Intersectionid;

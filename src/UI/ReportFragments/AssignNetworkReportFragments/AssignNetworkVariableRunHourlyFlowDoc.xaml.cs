@@ -483,9 +483,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             // values returned for one SortField must be of one comparable type. If SortAscending
             // is anything other than true, the order is descending.
             if (SortAscending == true)
-                orderedOutputArray = Output.Output_network_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(SortField));
+                orderedOutputArray = Output.Output_network_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(SortField));
             else
-                orderedOutputArray = Output.Output_network_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(SortField));
+                orderedOutputArray = Output.Output_network_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(SortField));
 
             #endregion
 

@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
             // Display 32 is limited to unsignalised output when every distinct route site has a
             // non-zero control type, or when the class is only included in the unsignalised list
             // for the active summary option.
-            if (displayId == 32 && Routes.SelectMany(r => r.SortedRouteNwSites_Distinct).Distinct().All(r => (int)r.NetworkSite.Site.Sitecontroltype != 0))
+            if (displayId == 32 && Routes.SelectMany(r => r.SortedRouteNwSites_Distinct).Distinct().All(r => r.NetworkSite.Site.Sitecontroltype != 0))
                 unsignalisedOnly = true;
             else if (displayId == 32 && MCClass != 0 && Network.MultiRoutesSummaryOption == 2
                 && !Enumerable.Contains(Network.IncludedMCClasses_MultiRoutes_OutputOptionApproach_Signalised, MCClass)

@@ -326,7 +326,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
 
                 // The helper gets this document itself, so its table lands in this fragment's
                 // named sections.
-                MovementDisplayHelper.CreateSignalCoordRefTable((FlowDocument)this, null);
+                MovementDisplayHelper.CreateSignalCoordRefTable(this, null);
             }
             else if (sectionContainer.Parent != null)
             {

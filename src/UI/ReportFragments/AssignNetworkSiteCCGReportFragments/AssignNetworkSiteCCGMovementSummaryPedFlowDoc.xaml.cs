@@ -15,7 +15,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments {
     public partial class AssignNetworkSiteCCGMovementSummaryPedFlowDoc : BaseNetworkCCGOutputFlowDocument {
 
         public static readonly DependencyProperty StandardReportIDProperty =
-            DependencyProperty.Register("StandardReportID", typeof(int), typeof(AssignNetworkSiteCCGMovementSummaryPedFlowDoc), new UIPropertyMetadata((PropertyChangedCallback)null));
+            DependencyProperty.Register("StandardReportID", typeof(int), typeof(AssignNetworkSiteCCGMovementSummaryPedFlowDoc), new UIPropertyMetadata(null));
 
         private Style _styleOutputReportParagraphHeader;
         private Style _styleBlockValue;

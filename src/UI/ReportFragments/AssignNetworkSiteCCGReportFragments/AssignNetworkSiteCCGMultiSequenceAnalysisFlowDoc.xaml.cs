@@ -103,10 +103,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 				// The output set can change on another thread, and the document may only be
 				// touched on its dispatcher thread. Invoke blocks until the rebuild is done, and
 				// any exception it raises is swallowed here.
-				Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)(() =>
+				Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, () =>
 				{
 					CreateDocumentContent();
-				}));
+				});
 			}
 			catch
 			{

@@ -65,7 +65,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 {
                     lock (createDocumentContent_Lock)
                     {
-                        Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, (Action)(() =>
+                        Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, () =>
                         {
                             try
                             {
@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                             {
                                 Mouse.OverrideCursor = null;
                             }
-                        }));
+                        });
                     }
 
                     break;

@@ -341,7 +341,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     tr.Cells.Add(createValueCell(movPed.Output_movement_ped.Movement_ped.Display_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                     // Pedestrian type 4 has no origin leg, so the dash is shown instead.
-                    var originNameFromDict = movPed.Output_movement_ped.Movement_ped.Type == 4 ? (string)_valueNAStr : $"{base.TryFindResource("enumLegOrientationsShort_" + movPed.Output_movement_ped.Movement_ped.Origin)}";
+                    var originNameFromDict = movPed.Output_movement_ped.Movement_ped.Type == 4 ? _valueNAStr : $"{base.TryFindResource("enumLegOrientationsShort_" + movPed.Output_movement_ped.Movement_ped.Origin)}";
                     tr.Cells.Add(createValueCell(string.Format("{0}", originNameFromDict), TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     tr.Cells.Add(createValueCell(_valueShortPedStr, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                     tr.Cells.Add(createValueCell("", TextAlignment.Left, enumSITableCellSuperscript.Superscript));

@@ -576,11 +576,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // That comparer needs all keys to be of one comparable type, and mixed types cause
                 // an exception while the rows are enumerated. OrderBy is a stable sort, so rows
                 // with equal keys keep their outputset order.
-                outputGraphTuplesSortedAndFiltered = outputSet.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(this.SortField, Network)); // Sort ascending (default)
+                outputGraphTuplesSortedAndFiltered = outputSet.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(this.SortField, Network)); // Sort ascending (default)
             }
             else
             {
-                outputGraphTuplesSortedAndFiltered = outputSet.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(this.SortField, Network)); // Sort descending
+                outputGraphTuplesSortedAndFiltered = outputSet.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(this.SortField, Network)); // Sort descending
             }
 
             // Each tuple becomes one row. An empty outputset gives a table with only headers and

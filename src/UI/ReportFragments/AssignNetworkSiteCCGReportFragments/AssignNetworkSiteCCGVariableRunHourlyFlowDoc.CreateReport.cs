@@ -503,9 +503,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             // to be mutually comparable at runtime.
             IOrderedEnumerable<Output_graph_tuple> outputGraphs;
             if (SortAscending == true)
-                outputGraphs = outputset.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                outputGraphs = outputset.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
             else
-                outputGraphs = outputset.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                outputGraphs = outputset.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
 
             foreach (Output_graph_tuple g in outputGraphs)
             {

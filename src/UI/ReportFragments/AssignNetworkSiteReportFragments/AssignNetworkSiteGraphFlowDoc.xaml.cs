@@ -98,12 +98,12 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             {
                 Dispatcher.Invoke(
                 System.Windows.Threading.DispatcherPriority.Normal,
-                (Action)(() =>
+                () =>
                 {
                     CleanChart();
                     CreateChartTitle(AssignScheme.NetworkOutput);
                     RefreshGraph();
-                }));
+                });
             }
             catch { }
         }

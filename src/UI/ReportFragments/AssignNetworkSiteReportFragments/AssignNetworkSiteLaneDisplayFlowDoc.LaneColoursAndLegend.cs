@@ -38,10 +38,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 			// Handle all movement/lane displays
 			foreach (SiteLeg leg in layout.SiteLegs)
 				foreach (SiteLane lane in leg.LegItems.OfType<SiteLane>())
-					if ((lane as SiteLegItem).LegItemType != enumSILegItemTypes.Lane)
+					if (lane.LegItemType != enumSILegItemTypes.Lane)
 					{
 						// Default to white background if this is not a normal lane
-						(lane as SiteLegItem).OverrideColour = System.Windows.Media.Colors.White;
+						lane.OverrideColour = System.Windows.Media.Colors.White;
 					}
 					else
 					{
@@ -50,7 +50,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 					    // returns a SolidColorBrush.
 					    SolidColorBrush brush = typeof(Output_lane).GetProperty(this.MovementDisplayInfo.Property_arrowcolor_vehicle).GetValue(lane.LaneOutput) as SolidColorBrush;
 
-						(lane as SiteLegItem).OverrideColour = brush.Color;
+						lane.OverrideColour = brush.Color;
 					}
 		}
 

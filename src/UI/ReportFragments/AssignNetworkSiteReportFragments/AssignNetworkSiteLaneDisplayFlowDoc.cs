@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             // Movement Display Display
 
             layout = SiteLayout.Create(
-                (ISite)NetworkSite.Site,
+                NetworkSite.Site,
                 default(enumSILayoutDisplayMode),
                 SiteOutput,
                 6d,

@@ -405,7 +405,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             }
             else
             {
-                ((InlineCollection)paragSpecialFootnote.Inlines).Clear();
+                paragSpecialFootnote.Inlines.Clear();
                 tablerowgroupVehMovSatFlowFootNote.Rows.Clear();
             }
         }

@@ -155,7 +155,7 @@ public partial class AssignDesireLinesFlowDoc : BaseAssignFlowDocument
 
     _networkLayout.ShowSeparateDesireLines = (UserSettingsManager.Options_DesireLinesDisplay.Display_Separate_Lines);
     _networkLayout.DesireLinesVaryVolumeWidth = (UserSettingsManager.Options_DesireLinesDisplay.Vary_Desire_Line_Width_By_Volume);
-    _networkLayout.MaxDesireLineWidth = (double)(UserSettingsManager.Options_DesireLinesDisplay.Max_Desire_Line_Width);
+    _networkLayout.MaxDesireLineWidth = UserSettingsManager.Options_DesireLinesDisplay.Max_Desire_Line_Width;
     _networkLayout.DesireLinesMinVolumeDisplay = (UserSettingsManager.Options_DesireLinesDisplay.Min_Volume_To_Display);
     _networkLayout.ShowIntrazonalTrips = (UserSettingsManager.Options_DesireLinesDisplay.Display_Intrazonal_Trips);
     _networkLayout.MCClass = MCClass;

@@ -214,7 +214,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
 
                     if (netLayoutControl != null)
                     {
-                        siteLayout = netLayoutControl.Layout as Graphics.Layout.Site.SiteLayout;
+                        siteLayout = netLayoutControl.Layout;
                         site = netLayoutControl.NetworkSite;
 
                         if (site != null)

@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 // Switch to the GUI thread before accessing properties or anything else
                 // UI-related
                 //
-                Application.Current.Dispatcher.Invoke(DispatcherPriority.Render, (Action)(() =>
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Render, () =>
                 {
                     try
                     {
@@ -106,8 +106,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                     finally
                     {
                         Mouse.OverrideCursor = null;
-                    }                    
-                }));
+                    }
+                });
             })
             {
                 Priority = ThreadPriority.Normal
@@ -138,8 +138,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             _networkLayout.AssignVolumeType = AssignVolumeType;
             _networkLayout.MCClass = MCClass;
             _networkLayout.ShowIntrazonalTrips = UserSettingsManager.Options_GATripsDisplay.Include_Intrazonal_Trips;
-            _networkLayout.GATripBarChartWidth = (double)UserSettingsManager.Options_GATripsDisplay.GA_Trip_Bar_Width;
-            _networkLayout.GATripBarChartHeight = (double)UserSettingsManager.Options_GATripsDisplay.Max_GA_Trip_Bar_Height;
+            _networkLayout.GATripBarChartWidth = UserSettingsManager.Options_GATripsDisplay.GA_Trip_Bar_Width;
+            _networkLayout.GATripBarChartHeight = UserSettingsManager.Options_GATripsDisplay.Max_GA_Trip_Bar_Height;
             _networkLayout.IsAssignDisplay = true;
             // Legend swatches are rendered here, before the network is assigned; blue is generated
             // trips and orange is attracted trips, matching the XAML labels.

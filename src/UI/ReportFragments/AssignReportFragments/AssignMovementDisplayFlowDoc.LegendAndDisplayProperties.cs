@@ -43,10 +43,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             // The legend section is put back into the document before the hide decision is
             // applied, so a legend removed on an earlier call is restored once the display needs
             // it again.
-            if (((FrameworkContentElement)sectionContainer).Parent != null)
+            if (sectionContainer.Parent != null)
             {
                 // The document object (FlowDocument), containing display and legend
-                FlowDocument document = (FlowDocument)((FrameworkContentElement)sectionContainer).Parent;
+                FlowDocument document = (FlowDocument)sectionContainer.Parent;
 
                 if ((document != null) && (!document.Blocks.Contains(sectionLegend)))
                 {
@@ -75,10 +75,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
             // shows in the printed document.
             if (hideLegend)
             {
-                if (((FrameworkContentElement)sectionContainer).Parent != null)
+                if (sectionContainer.Parent != null)
                 {
                     // The document object (FlowDocument), containing display and legend
-                    FlowDocument document = (FlowDocument)((FrameworkContentElement)sectionContainer).Parent;
+                    FlowDocument document = (FlowDocument)sectionContainer.Parent;
 
                     if ((document != null) && document.Blocks.Contains(sectionLegend))
                     {

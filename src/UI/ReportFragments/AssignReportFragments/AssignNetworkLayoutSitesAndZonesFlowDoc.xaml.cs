@@ -45,7 +45,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignReportFragments
                 // The new thread only hands the work back to the UI thread, because the document
                 // elements can only be built there. Render priority queues the rebuild alongside
                 // rendering work.
-                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, (System.Delegate)new System.Action(() =>
+                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, new System.Action(() =>
                 {
                     try
                     {

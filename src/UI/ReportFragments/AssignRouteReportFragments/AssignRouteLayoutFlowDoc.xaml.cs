@@ -60,14 +60,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments {
             this.sectionContainer.Blocks.Clear();
             _networkLayout = new AlroVex.SI.Graphics.Layout.Network.NetworkLayout(AlroVex.SI.Graphics.Layout.Network.NetworkLayoutStyle.AssignRoute, true, true, false);
             _networkLayout.Route = this.Route;
-            ((System.Windows.FrameworkElement)(_networkLayout)).SetBinding(AlroVex.SI.Graphics.Layout.Network.NetworkLayout.ShowRouteArrowsProperty, new System.Windows.Data.Binding("Show_route_movements") { Source = AlroVex.SI.UI.Classes.UserSettingsManager.UserOptions});
-            ((System.Windows.FrameworkElement)(_networkLayout)).SetBinding(AlroVex.SI.Graphics.Layout.Network.NetworkLayout.ShowRouteAsPartOfNetworkProperty, new System.Windows.Data.Binding("IsRouteShownAsPartOfNetwork") { Source = AlroVex.SI.UI.Classes.UserSettingsManager.Options_RouteOutput});
+            _networkLayout.SetBinding(AlroVex.SI.Graphics.Layout.Network.NetworkLayout.ShowRouteArrowsProperty, new System.Windows.Data.Binding("Show_route_movements") { Source = AlroVex.SI.UI.Classes.UserSettingsManager.UserOptions});
+            _networkLayout.SetBinding(AlroVex.SI.Graphics.Layout.Network.NetworkLayout.ShowRouteAsPartOfNetworkProperty, new System.Windows.Data.Binding("IsRouteShownAsPartOfNetwork") { Source = AlroVex.SI.UI.Classes.UserSettingsManager.Options_RouteOutput});
             // Network is assigned after Route and after the two bindings are set.
             _networkLayout.Network = this.Route.Network;
-            ((System.Windows.Controls.Panel)(_networkLayout)).Background = System.Windows.Media.Brushes.Transparent;
-            ((System.Windows.FrameworkElement)(_networkLayout)).HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            _networkLayout.Background = System.Windows.Media.Brushes.Transparent;
+            _networkLayout.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             // Attach a context menu to each site layout
-            foreach (object element in ((System.Windows.Controls.Panel)(_networkLayout)).Children) {
+            foreach (object element in _networkLayout.Children) {
                 AlroVex.SI.Graphics.Layout.Network.FullNetworkLayoutControl networkLayoutControl = (element as AlroVex.SI.Graphics.Layout.Network.FullNetworkLayoutControl);
                 if ((networkLayoutControl != null)) {
                     AlroVex.SI.Graphics.Layout.Site.SiteLayout siteLayout = networkLayoutControl.Layout;

@@ -263,7 +263,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
             // into it, so the note states the factor used.
             addFootnote(sortedFootnotes, annual);
 
-            rowAnnualTableHeader.Cells.Add(createTableHeaderCell((string)"Vehicles:", 1, System.Windows.TextAlignment.Left, true));
+            rowAnnualTableHeader.Cells.Add(createTableHeaderCell("Vehicles:", 1, System.Windows.TextAlignment.Left, true));
             rowAnnualDemandFlowsTotal.Cells.Add(createUnitCell(veh_y));
             rowAnnualDelay.Cells.Add(createUnitCell(unit_s_y));
             rowAnnualEffectiveStops.Cells.Add(createUnitCell(veh_y));

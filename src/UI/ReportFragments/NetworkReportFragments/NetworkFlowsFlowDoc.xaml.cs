@@ -604,9 +604,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             // Size for copying
 
             var diagram = (BitmappableInlineUIContainer)FindName("diagramContainer");
-            ((UIElement)diagram.ContentVisual).Measure(new Size(1000, 1000));
-            diagram.PreferredCopyWidth = ((UIElement)diagram.ContentVisual).DesiredSize.Width;
-            diagram.PreferredCopyHeight = ((UIElement)diagram.ContentVisual).DesiredSize.Height;
+            diagram.ContentVisual.Measure(new Size(1000, 1000));
+            diagram.PreferredCopyWidth = diagram.ContentVisual.DesiredSize.Width;
+            diagram.PreferredCopyHeight = diagram.ContentVisual.DesiredSize.Height;
         }
 
         public enumSINetworkFlowsDisplayType DisplayType
@@ -708,7 +708,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             // The rotated label bounds are converted to layout scale and compared with the current
             // bounds. If they spill past the top, the layout moves up by the overshoot so the
             // drawing stays in place.
-            var boundsInElementCoords = ((GeneralTransform)element.RenderTransform).TransformBounds(new Rect(0, 0, element.DesiredSize.Width, element.DesiredSize.Height));
+            var boundsInElementCoords = element.RenderTransform.TransformBounds(new Rect(0, 0, element.DesiredSize.Width, element.DesiredSize.Height));
             boundsInElementCoords.Offset(anchor.X, anchor.Y);
             var boundsInLayout = new Rect(boundsInElementCoords.Left * layout.Scale, boundsInElementCoords.Top * layout.Scale, boundsInElementCoords.Width * layout.Scale, boundsInElementCoords.Height* layout.Scale);
             var layoutBounds = layout.Bounds;

@@ -676,7 +676,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             viewbox.Arrange(new Rect(0, 0, viewbox.Width, viewbox.Height));
             viewbox.UpdateLayout();
 
-			return new Image { Width = imageSize.Width, Height = imageSize.Height, Stretch = Stretch.Uniform, Source = ((FrameworkElement)element).GetRenderTargetBitmap(imageSourceSize) };
+			return new Image { Width = imageSize.Width, Height = imageSize.Height, Stretch = Stretch.Uniform, Source = element.GetRenderTargetBitmap(imageSourceSize) };
 		}
 
         private TableCell createFootNoteNumCell(string text)

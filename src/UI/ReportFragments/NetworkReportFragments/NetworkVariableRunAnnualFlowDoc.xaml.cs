@@ -453,9 +453,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 			// type. All tuples must therefore return mutually comparable values for the chosen
 			// field.
 			if (SortAscending == true)
-				sortedTuples = netOutput.Output_network_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(SortField));
+				sortedTuples = netOutput.Output_network_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(SortField));
 			else
-				sortedTuples = netOutput.Output_network_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(SortField));
+				sortedTuples = netOutput.Output_network_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(SortField));
 
 			foreach (Output_network_graph_tuple reportingTuple in sortedTuples)
 			{

@@ -60,19 +60,19 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
         public HorizontalAlignment HorizontalAlignment
         {
-            get => (HorizontalAlignment)(object)GetValue(HorizontalAlignmentProperty);
+            get => (HorizontalAlignment)GetValue(HorizontalAlignmentProperty);
             set => SetValue(HorizontalAlignmentProperty, value);
         }
 
         public VerticalAlignment VerticalAlignment
         {
-            get => (VerticalAlignment)(object)GetValue(VerticalAlignmentProperty);
+            get => (VerticalAlignment)GetValue(VerticalAlignmentProperty);
             set => SetValue(VerticalAlignmentProperty, value);
         }
 
         public FrameworkElement Element
         {
-            get => (FrameworkElement)(object)GetValue(ElementProperty);
+            get => (FrameworkElement)GetValue(ElementProperty);
             set => SetValue(ElementProperty, value);
         }
 
@@ -95,24 +95,24 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             // rewriting this transform after it has been replaced.
             if (e.OldValue is Control control)
             {
-                ((PropertyDescriptor)DependencyPropertyDescriptor.FromProperty(
+                DependencyPropertyDescriptor.FromProperty(
                     FrameworkElement.ActualWidthProperty,
-                typeof(Control))).RemoveValueChanged(control, Control_SizeChanged);
-                ((PropertyDescriptor)DependencyPropertyDescriptor.FromProperty(
+                typeof(Control)).RemoveValueChanged(control, Control_SizeChanged);
+                DependencyPropertyDescriptor.FromProperty(
                     FrameworkElement.ActualHeightProperty,
-                    typeof(Control))).RemoveValueChanged(control, Control_SizeChanged);
+                    typeof(Control)).RemoveValueChanged(control, Control_SizeChanged);
             }
 
             // Both ActualWidth and ActualHeight are watched, because a change in either one
             // changes the offset.
             if (Element != null)
             {
-                ((PropertyDescriptor)DependencyPropertyDescriptor.FromProperty(
+                DependencyPropertyDescriptor.FromProperty(
                     FrameworkElement.ActualWidthProperty,
-                    typeof(Control))).AddValueChanged(Element, Control_SizeChanged);
-                ((PropertyDescriptor)DependencyPropertyDescriptor.FromProperty(
+                    typeof(Control)).AddValueChanged(Element, Control_SizeChanged);
+                DependencyPropertyDescriptor.FromProperty(
                     FrameworkElement.ActualHeightProperty,
-                    typeof(Control))).AddValueChanged(Element, Control_SizeChanged);
+                    typeof(Control)).AddValueChanged(Element, Control_SizeChanged);
             }
 
             // The offset is recomputed right away for the new element. Without this it would keep

@@ -322,7 +322,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 }
 
                 // Display the signal coordination reference
-                AlroVex.SI.Data.MovementDisplayHelper.CreateSignalCoordRefTable(this, null as Table);
+                AlroVex.SI.Data.MovementDisplayHelper.CreateSignalCoordRefTable(this, null);
             }
             else
             {
@@ -632,7 +632,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
                 Width = element.Width,
                 Height = element.Height
             };
-            viewbox.Child = (UIElement)element;
+            viewbox.Child = element;
             // Ensure that the reference layout is up to date
             viewbox.Measure(new Size(viewbox.Width, viewbox.Height));
             viewbox.Arrange(new Rect(0.0, 0.0, viewbox.Width, viewbox.Height));

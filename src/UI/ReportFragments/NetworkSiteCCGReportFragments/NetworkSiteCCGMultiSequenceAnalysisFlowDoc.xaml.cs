@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         {
             try
             {
-                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Action) delegate()
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, delegate()
                 {
                     CreateDocumentContent();
                 });
@@ -725,7 +725,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 float totVehicleTravelHourSf_hrlyResultstwo =
                                     NetworkCCG.SortedNetworkSites
                                         .FirstOrDefault().SiteOutputset.OutputSiteVehicle
-                                        .Travel_distance_average / (float) 1000 * (seqData.Deg_satn *
+                                        .Travel_distance_average / 1000 * (seqData.Deg_satn *
                                                                                    seqData
                                                                                        .Capacity_effective);
                                 hrlyResultTwo.Cells.Add(createValueCell(
@@ -739,7 +739,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 float totVehicleTravelHourSPf = NetworkCCG.SortedNetworkSites
                                                                     .FirstOrDefault()
                                                                     .SiteOutputset.OutputSiteVehicle
-                                                                    .Travel_distance_average / (float) 1000 *
+                                                                    .Travel_distance_average / 1000 *
                                                                 (seqData.Deg_satn *
                                                                  seqData.Capacity_effective) /
                                                                 seqData.Travel_speed;
@@ -836,7 +836,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             // Attributes for Paragraph content spanning table columns
             p.FontWeight = FontWeights.Bold;
-            p.BorderBrush = (Brush) null;
+            p.BorderBrush = null;
             p.BorderThickness = new Thickness(0);
             p.Margin = new Thickness(0);
             p.Padding = new Thickness(0);
@@ -853,7 +853,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // Attributes for Cell 
             cell.ColumnSpan = 1;
             cell.Padding = new Thickness(0, 0, 0, 0);
-            cell.BorderBrush = (Brush) null;
+            cell.BorderBrush = null;
             // Unit cells have no top border, so the header cell and the unit cell below it read as
             // one block.
             if (isUnit == true)

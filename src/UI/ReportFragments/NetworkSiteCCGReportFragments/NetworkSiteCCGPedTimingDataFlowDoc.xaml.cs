@@ -89,8 +89,8 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // rebuilds of this instance have nothing to fill.
             if (NetworkCCG.SortedNetworkSites.All(s => s.Site.IsSignals && s.Site.HasRunningMovementPeds && s.Site.HasZebraMovementPedsOnly))
             {
-                ((TextElementCollection<Block>)Blocks).Remove(PedestrianTimingData);
-                ((TextElementCollection<Block>)Blocks).Remove(PedestrianTimingDataFootnotes);
+                Blocks.Remove(PedestrianTimingData);
+                Blocks.Remove(PedestrianTimingDataFootnotes);
                 return;
             }
             // The output group is rebuilt from scratch on each call, because settings and network

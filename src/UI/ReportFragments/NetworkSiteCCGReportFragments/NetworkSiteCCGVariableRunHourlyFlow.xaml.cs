@@ -568,9 +568,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // This needs all keys for the chosen SortField to be IComparable and of the same type,
             // or the comparison throws when the sequence is enumerated.
             if (!tmpSortAscending.GetValueOrDefault())
-                sortedTuples = tmpOutputSet.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                sortedTuples = tmpOutputSet.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
             else
-                sortedTuples = tmpOutputSet.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                sortedTuples = tmpOutputSet.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
 
             // Each pass builds one data row in sorted order. The cell sequence below repeats the
             // header section step by step. A column that is shown but has no value for the current

@@ -29,10 +29,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         // display settings. That property must exist on Output_lane and return a
                         // SolidColorBrush, or this cast fails.
                         SolidColorBrush brush = (SolidColorBrush)typeof(AlroVex.SI.Data.Output_lane).GetProperty(MovementDisplayInfo.Property_arrowcolor_vehicle).GetValue(s2.LaneOutput);
-                        ((Graphics.Layout.Site.SiteLegItem)s2).OverrideColour = brush.Color;
+                        s2.OverrideColour = brush.Color;
                     }
                     else
-                        ((Graphics.Layout.Site.SiteLegItem)s2).OverrideColour = System.Windows.Media.Colors.White;
+                        s2.OverrideColour = System.Windows.Media.Colors.White;
         }
 
         private void populateLegendFootnotes()

@@ -580,7 +580,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         public System.Windows.Documents.TableCell createSortableTableHeaderCellWithFootnote(string text, string fnKey, System.Windows.TextAlignment align, int sortField, bool isUnit = false)
         {
             Paragraph p = new Paragraph(new Run(text));
-            p.Style = ((System.Windows.Application)(System.Windows.Application.Current)).TryFindResource("outputReportStyleParagraphHeader") as System.Windows.Style;
+            p.Style = Application.Current.TryFindResource("outputReportStyleParagraphHeader") as System.Windows.Style;
             p.TextAlignment = align;
             p.FontWeight = FontWeights.Bold;
             p.BorderBrush = null;
@@ -612,7 +612,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             td.PreviewMouseLeftButtonDown += SortTableMouseDown;
             td.MouseEnter += TableCell_HighlightHeaderCells;
             td.MouseLeave += TableCell_UnHighlightHeaderCells;
-            td.Style = ((System.Windows.Application)(System.Windows.Application.Current)).TryFindResource("outputReportStyleSortedHeader") as System.Windows.Style;
+            td.Style = Application.Current.TryFindResource("outputReportStyleSortedHeader") as System.Windows.Style;
             return td;
         }
         private void addFootnote(System.Collections.Generic.SortedDictionary<string, string> fnDict, string key)

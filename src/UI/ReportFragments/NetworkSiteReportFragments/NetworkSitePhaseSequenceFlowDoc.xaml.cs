@@ -103,7 +103,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // always runs on the UI thread, since it touches document elements and the cursor.
                 lock (createDocumentContent_Lock)
                 {
-                    (Application.Current).Dispatcher.Invoke(DispatcherPriority.Render, (Action)delegate ()
+                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Render, delegate ()
                     {
                         try
                         {

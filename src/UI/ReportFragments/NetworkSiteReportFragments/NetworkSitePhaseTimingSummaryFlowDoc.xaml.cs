@@ -186,7 +186,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // 30 s phase in a 120 s cycle gives 0.25, shown as "25 %". A zero cycle time gives
                 // infinity or NaN, not an exception, because both operands are cast to double
                 // first.
-                headerRowPhaseSplit.Cells.Add(createBorderedValueCell((((double)ph.Phase_time / (double)ph.Output_sequence.Cycle_time)).ToString("P0")));
+                headerRowPhaseSplit.Cells.Add(createBorderedValueCell(((ph.Phase_time / (double)ph.Output_sequence.Cycle_time)).ToString("P0")));
 
                 string generatedByVersion = outputSequence.Outputset.GeneratedByVersion;
                 // Only the first three characters of the generating version are compared, so any

@@ -119,7 +119,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
                     this.runGapAccCapacityModel.Text = "";
                 }
             }
-            else if ((UserSettingsManager.StandardReportSettings.FirstOrDefault((System.Func<StandardReportSetting, bool>)(s => (s.ReportID == 117))).StandardReportFragmentSettings.FirstOrDefault((System.Func<StandardReportFragmentSetting, bool>)(s => (s.ReportFragmentID == 11704))).FootnotesVisible == true)) {
+            else if ((UserSettingsManager.StandardReportSettings.FirstOrDefault(s => (s.ReportID == 117)).StandardReportFragmentSettings.FirstOrDefault(s => (s.ReportFragmentID == 11704)).FootnotesVisible == true)) {
                 this.runCapacityModel.Text = (this.TryFindResource("reportRouAnalysisRouBasicCapacityModel") as string);
                 this.runRouCapacityModel3.Text = Site.ModelSetting.stringRouCapacityModel;
                 this.runGapAccCapacityModel.Text = "";

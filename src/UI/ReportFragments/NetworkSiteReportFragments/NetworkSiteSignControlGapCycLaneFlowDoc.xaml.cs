@@ -165,7 +165,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
                         $"{TryFindResource($"enumLegOrientation_{leg.Orientation}")}: {leg.Leg.Name}")) {
                     Padding = new Thickness(0, 2, 0, 2)
                 };
-                var headcell = new TableCell((Block)para);
+                var headcell = new TableCell(para);
                 // The heading and message rows span every column of the table, which is six in the
                 // markup, so they sit across the full width.
                 var colCount = tableGapAccLanes.Columns.Count;
@@ -233,7 +233,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments {
                     var messagerow = new TableRow();
                     // The message is wrapped in its own one-cell table, which gives it the 5-unit
                     // bottom margin set in createMessageCellTable.
-                    TableCell messagecell = new TableCell((Block)createMessageCellTable(TryFindResource("reportSignControlAnalysisNoOpposedMovsMessage") as string));
+                    TableCell messagecell = new TableCell(createMessageCellTable(TryFindResource("reportSignControlAnalysisNoOpposedMovsMessage") as string));
                     messagecell.ColumnSpan = colCount;
                     messagecell.Style = TryFindResource("outputReportStyleTableCellLeg") as Style;
                     messagerow.Cells.Add(messagecell);

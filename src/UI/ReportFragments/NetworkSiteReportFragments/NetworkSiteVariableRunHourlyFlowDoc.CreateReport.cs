@@ -530,9 +530,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             // null counts as false, so that ordering is descending.
             IOrderedEnumerable<Output_graph_tuple> sortedTuples;
             if (SortAscending.GetValueOrDefault())
-                sortedTuples = outputset.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                sortedTuples = outputset.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
             else
-                sortedTuples = outputset.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForNetwork(SortField, Network));
+                sortedTuples = outputset.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForNetwork(SortField, Network));
 
             // Vehicle based values are not given for pedestrian or person runs
             bool noVehicleValues = summary.Analysis_method != 0 && (scenarioOption == 2 || scenarioOption == 3);

@@ -376,7 +376,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
             rowHourlyTravelPerformanceSeparatorMov.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
             // The level of service is cast to int and looked up as resource "enumLOS_Network_{n}".
             // A missing resource gives null.
-            rowNetworkLOSMov.Cells.Add(createValueCell(LOStoStr_Network((int)outputRouteMovVeh.LevelOfService), enumSITableCellSuperscript.Superscript));
+            rowNetworkLOSMov.Cells.Add(createValueCell(LOStoStr_Network(outputRouteMovVeh.LevelOfService), enumSITableCellSuperscript.Superscript));
 
             // The speed-efficiency label gets a top margin when at least one selected class will
             // show superscript "3" or "4" in this row. The route column then uses an empty
@@ -476,7 +476,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     rowTravelPerformanceRouteStopRateMov.Cells.Add(createValueCell(_strNA, enumSITableCellSuperscript.Superscript));
                     rowHourlyTravelPerformanceSeparatorMov.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
 
-                    rowNetworkLOSMov.Cells.Add(createValueCell(LOStoStr_Network((int)outputRouteMovVehMC.LevelOfService), enumSITableCellSuperscript.Superscript));
+                    rowNetworkLOSMov.Cells.Add(createValueCell(LOStoStr_Network(outputRouteMovVehMC.LevelOfService), enumSITableCellSuperscript.Superscript));
 
                     // Footnote "3" covers classes whose desired speed comes from method 0, and "4"
                     // covers method 1. refSiteSuperscript keeps its value from earlier iterations,

@@ -551,7 +551,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 {
                     while (enumerator.MoveNext())
                     {
-                        int fieldId = (int)enumerator.Current;
+                        int fieldId = enumerator.Current;
 
                         // A sequence that did not run gets one message cell spanning every column.
                         // The break then stops all further value cells for that row.

@@ -151,7 +151,7 @@ private void PopulateReport_FromThread()
 {
 try
 {
-Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Action)delegate()
+Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, delegate()
 {
 PopulateReport();
 });

@@ -97,8 +97,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // are removed from the document and nothing else is built.
             if (!Site.IsSignals || !Site.HasRunningMovementPeds || Site.HasZebraMovementPedsOnly)
             {
-                ((TextElementCollection<Block>)Blocks).Remove(PedestrianTimingData);
-                ((TextElementCollection<Block>)Blocks).Remove(PedestrianTimingDataFootnotes);
+                Blocks.Remove(PedestrianTimingData);
+                Blocks.Remove(PedestrianTimingDataFootnotes);
                 return;
             }
 

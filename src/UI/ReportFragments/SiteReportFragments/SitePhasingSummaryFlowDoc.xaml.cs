@@ -284,7 +284,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     BorderThickness = new Thickness(0.5),
                     BorderBrush = Brushes.DimGray,
                     Child = gridPhaseName,
-                    Background = new SolidColorBrush(Color.FromRgb((byte)245, (byte)246, (byte)251)),
+                    Background = new SolidColorBrush(Color.FromRgb(245, 246, 251)),
                     Width = 211,
                     Height = 221
                 };

@@ -566,7 +566,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             }
             else
             {
-                ((TextElementCollection<Inline>)paragSpecialFootnote.Inlines).Clear();
+                paragSpecialFootnote.Inlines.Clear();
                 tablerowgroupVehMovSatFlowFootNote.Rows.Clear();
             }
             #endregion
@@ -616,10 +616,10 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         private void generateSpecialFootnotes()
         {
             // Clear existing footnote contents
-            ((TextElementCollection<Inline>)paragSpecialFootnote.Inlines).Clear();
+            paragSpecialFootnote.Inlines.Clear();
 
-            ((TextElementCollection<Inline>)paragSpecialFootnote.Inlines).Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_1") as string));
-            ((TextElementCollection<Inline>)paragSpecialFootnote.Inlines).Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_3") as string));
+            paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_1") as string));
+            paragSpecialFootnote.Inlines.Add(new Run(TryFindResource("reportSaturationFlowsMessageFlowRatio_3") as string));
         }
 
         #endregion

@@ -103,9 +103,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 
 				// Only one of the two sections stays in the document. The one for the other
 				// pedestrian case is removed.
-				if (((TextElementCollection<Block>)Blocks).Contains (sectionSignControlGapAccParaTable)) {
+				if (Blocks.Contains (sectionSignControlGapAccParaTable)) {
 
-					((TextElementCollection<Block>)Blocks).Remove (sectionSignControlGapAccParaTable);
+					Blocks.Remove (sectionSignControlGapAccParaTable);
 				}
 				// Rows are cleared before rebuilding so repeated calls do not append duplicate
 				// rows.
@@ -178,9 +178,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 				//
 			} else {
 
-				if (((TextElementCollection<Block>)Blocks).Contains (sectionSignControlGapAccParawPedTable)) {
+				if (Blocks.Contains (sectionSignControlGapAccParawPedTable)) {
 
-					((TextElementCollection<Block>)Blocks).Remove (sectionSignControlGapAccParawPedTable);
+					Blocks.Remove (sectionSignControlGapAccParawPedTable);
 				}
 				tablerowgroupSignControlGapAccPara.Rows.Clear ();
 				//

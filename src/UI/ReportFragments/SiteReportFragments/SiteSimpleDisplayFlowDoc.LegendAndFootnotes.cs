@@ -308,7 +308,7 @@ public partial class SiteSimpleDisplayFlowDoc : BaseSiteOutputFlowDocument
         border.Child = element;
 
         // Render the bordered element to an image at double resolution so it stays sharp when copied
-        para = new Paragraph(new BitmappableInlineUIContainer((FrameworkElement)GenerateLegendImage(border, new Size(border.Width, border.Height), new Size(border.Width * 2, border.Height * 2)))
+        para = new Paragraph(new BitmappableInlineUIContainer(GenerateLegendImage(border, new Size(border.Width, border.Height), new Size(border.Width * 2, border.Height * 2)))
         {
             // Centre the image on the text baseline so it lines up vertically with the rating text
             // in the next cell.

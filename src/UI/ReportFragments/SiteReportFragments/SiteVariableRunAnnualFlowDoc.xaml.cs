@@ -566,8 +566,8 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // Sort the data sets
             var orderedTuples = SortAscending.GetValueOrDefault()
-                                ? outputset.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForSite(SortField))
-                                : outputset.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForSite(SortField));
+                                ? outputset.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForSite(SortField))
+                                : outputset.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForSite(SortField));
 
             // Loop through data sets
             foreach (var dr in orderedTuples)

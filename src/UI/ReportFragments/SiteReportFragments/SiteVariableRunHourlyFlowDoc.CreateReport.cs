@@ -497,9 +497,9 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // null counts as false, so that ordering is descending.
             IOrderedEnumerable<Output_graph_tuple> sortedTuples;
             if (SortAscending.GetValueOrDefault())
-                sortedTuples = outputset.Output_graph_tuples.OrderBy(g => (object)g.GetFieldByVariableIDForSite(SortField));
+                sortedTuples = outputset.Output_graph_tuples.OrderBy(g => g.GetFieldByVariableIDForSite(SortField));
             else
-                sortedTuples = outputset.Output_graph_tuples.OrderByDescending(g => (object)g.GetFieldByVariableIDForSite(SortField));
+                sortedTuples = outputset.Output_graph_tuples.OrderByDescending(g => g.GetFieldByVariableIDForSite(SortField));
 
             // Vehicle based values are not given for pedestrian or person runs
             bool noVehicleValues = outputset.Analysis_method != 0 && (scenarioOption == 2 || scenarioOption == 3);

@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
       // The template fragment's setting wins; otherwise the standard setting for report 112,
       // fragment 11202 is used, and the chain throws if either entry is missing.
-      if((bool)(UserRepTemplateReportFragment?.LegendVisible ?? UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 112).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11202).LegendVisible))
+      if(UserRepTemplateReportFragment?.LegendVisible ?? UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 112).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11202).LegendVisible)
         ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
       else
       {

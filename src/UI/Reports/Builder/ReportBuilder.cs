@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Reports.Builder
     public class ReportBuilder
     {
         public static readonly DependencyProperty ReportComponentNameProperty =
-            DependencyProperty.RegisterAttached("ReportComponentName", typeof(string), typeof(ReportBuilder), new PropertyMetadata((PropertyChangedCallback)null));
+            DependencyProperty.RegisterAttached("ReportComponentName", typeof(string), typeof(ReportBuilder), new PropertyMetadata(null));
 
         public static string GetReportComponentName(DependencyObject obj)
         {
