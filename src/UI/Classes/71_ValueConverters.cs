@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.Classes
             if (value is IEnumerable<Site> sites)
                 return sites.Count() != 1
                     ? Binding.DoNothing
-                    : (object)SvgHelper.GetSiteTypeIcon(sites.FirstOrDefault().Sitetype);
+                    : SvgHelper.GetSiteTypeIcon(sites.FirstOrDefault().Sitetype);
             else 
                 return Binding.DoNothing;
         }
@@ -78,11 +78,11 @@ namespace AlroVex.SI.UI.Classes
 
             // The position is looked up in the control's item view, so the item order shown is the
             // one used here.
-            int index = ((System.Windows.Data.CollectionView)tabControl.Items).IndexOf(currentTab);
+            int index = tabControl.Items.IndexOf(currentTab);
 
             // When the tab strip is full, the last tab gets no trailing separator even if nothing
             // is being dragged over it.
-            if (tabControl.IsTabAreaFull && index == ((System.Windows.Data.CollectionView)tabControl.Items).Count - 1)
+            if (tabControl.IsTabAreaFull && index == tabControl.Items.Count - 1)
                 return Visibility.Collapsed;
 
             // Any active drop target or drag-over hides the separator so it does not sit beside

@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.Classes
         {
             MainWindow mw = (MainWindow)App.Current.MainWindow;
             mw.ApplicationStatusText = e.UserState as string;
-            mw.ApplicationOperationProgressPercentage = (double)e.ProgressPercentage;
+            mw.ApplicationOperationProgressPercentage = e.ProgressPercentage;
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace AlroVex.SI.UI.Classes
           // A class index of 0 means the whole movement rather than one vehicle class.
           Output_movement_vehicle_od nextMov = values[0] as Output_movement_vehicle_od;
 
-          if ((object)nextMov == null) { return null; }
+          if (nextMov == null) { return null; }
 
           // "TravelSpeedColorCode" is not read as a property. It goes to the site-or-network
           // colour method, which receives the same object as its argument.
@@ -74,7 +74,7 @@ namespace AlroVex.SI.UI.Classes
         {
           var currMov = values[0] as Output_movement_vehicle_od;
 
-          if ((object)currMov == null) { return Binding.DoNothing; }
+          if (currMov == null) { return Binding.DoNothing; }
 
           int mcClass = (int)values[2];
 
@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.Classes
 
           // When no entry exists for the class, the arrow is drawn grey rather than left
           // unchanged.
-          if ((object)currMovODMC == null) { return UnsetColor(); }
+          if (currMovODMC == null) { return UnsetColor(); }
 
           // The same name is routed to the class entry's own site-or-network colour method.
           if ((string)values[1] == "TravelSpeedColorCode")

@@ -274,7 +274,7 @@ internal class NetworkImporter : System.Windows.FrameworkElement
                                 // With CurrentFolder, a new unnamed bin folder is created when the
                                 // pane has no current bin folder. If the window is null, the
                                 // target folder is null.
-                                NewDestinyBinFolder = win == null ? null : win.VolumeStoreProjectPane.CurrentAssignVolumeBinFolder ?? TargetProject.AddNewAssignVolumeBinFolder((string)null);
+                                NewDestinyBinFolder = win == null ? null : win.VolumeStoreProjectPane.CurrentAssignVolumeBinFolder ?? TargetProject.AddNewAssignVolumeBinFolder(null);
                                 break;
                             }
                         case enumImportOptions.ExistingFolders:

@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 try
                 {
-                    OnProcessingStarted(new ProgressChangedEventArgs(0, (object)site));
+                    OnProcessingStarted(new ProgressChangedEventArgs(0, site));
                     OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, 1, 1, site.Name, enumSIUIProcessingModes.Site));
 
                     // These handlers are removed again in the finally block. Without that,
@@ -171,7 +171,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 try
                 {
-                    OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                    OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                     OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, 1, 1, network.Name, enumSIUIProcessingModes.Network));
                     ProcessNetwork_DoWork(mainWin, network, projectContext);
                 }
@@ -303,7 +303,7 @@ namespace AlroVex.SI.UI.Classes
                             _numErrors = 0;
                             _numWarnings = 0;
 
-                            OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                            OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                             OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, 1, 1, network.Name, enumSIUIProcessingModes.Network));
                             ProcessNetworkByRoutes_DoWork(mainWin, network, projectContext, assignScheme);
                         }
@@ -324,7 +324,7 @@ namespace AlroVex.SI.UI.Classes
                             _numErrors = 0;
                             _numWarnings = 0;
 
-                            OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                            OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                             OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, 1, 1, network.Name, enumSIUIProcessingModes.Network));
                             ProcessNetwork_DoWork(mainWin, network, projectContext);
                         }
@@ -429,7 +429,7 @@ namespace AlroVex.SI.UI.Classes
                 var engine = new NetworkEngine();
                 try
                 {
-                    OnProcessingStarted(new ProgressChangedEventArgs(0, (object)route));
+                    OnProcessingStarted(new ProgressChangedEventArgs(0, route));
                     OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, 1, 1, route.Name, enumSIUIProcessingModes.Route));
 
                     engine.NetworkProcessingWarning += engine_NetworkProcessingWarning;
@@ -570,7 +570,7 @@ namespace AlroVex.SI.UI.Classes
                             _numErrors = 0;
                             _numWarnings = 0;
 
-                            OnProcessingStarted(new ProgressChangedEventArgs(0, (object)site));
+                            OnProcessingStarted(new ProgressChangedEventArgs(0, site));
                             // count is incremented before it is reported, so progress runs from 1
                             // to N. For example, the second of 5 sites shows 2 of 5.
                             OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, ++count, siteList.Count, site.Name, enumSIUIProcessingModes.AllSites));
@@ -684,7 +684,7 @@ namespace AlroVex.SI.UI.Classes
                             _numErrors = 0;
                             _numWarnings = 0;
 
-                            OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                            OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                             OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, ++count, networkList.Count, network.Name, enumSIUIProcessingModes.AllNetworks));
 
                             // The return value from the save is not checked here, so a failed save
@@ -803,7 +803,7 @@ namespace AlroVex.SI.UI.Classes
                 var engine = new NetworkEngine();
                 try
                 {
-                    OnProcessingStarted(new ProgressChangedEventArgs(0, (object)route));
+                    OnProcessingStarted(new ProgressChangedEventArgs(0, route));
                     OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, ++count, routeList.Count, route.Name, enumSIUIProcessingModes.AllRoutes));
 
                     engine.NetworkProcessingWarning += engine_NetworkProcessingWarning;
@@ -903,7 +903,7 @@ namespace AlroVex.SI.UI.Classes
                                         _numErrors = 0;
                                         _numWarnings = 0;
 
-                                        OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                                        OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                                         OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, count, total, network.Name, enumSIUIProcessingModes.AllNetworks));
 
                                         submitResult = ProcessNetworkByRoutes_DoWork(mainWin, network, projectContext, network.AssignScheme);
@@ -922,7 +922,7 @@ namespace AlroVex.SI.UI.Classes
                                     _numErrors = 0;
                                     _numWarnings = 0;
 
-                                    OnProcessingStarted(new ProgressChangedEventArgs(0, (object)network));
+                                    OnProcessingStarted(new ProgressChangedEventArgs(0, network));
                                     OnProcessingProgress(new ProcessingEngineProgressEventArgs(0, count, total, network.Name, enumSIUIProcessingModes.AllNetworks));
 
                                     _processObjects.Add(network);

@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.Classes
                     {
                         /*  update progress  */
                         backgroundWorker!.ReportProgress(
-                        (int)(((double)currProgress - 0.8) / total * 100)
+                        (int)((currProgress - 0.8) / total * 100)
                         , string.Format(progressTemplate, site.Name, currProgress, total));
 
                         // The copy is what gets added, so the source site and its project are not

@@ -128,7 +128,7 @@ namespace AlroVex.SI.UI.Classes
             {
                 var site = (treeItem as TreeItemSiteBase).Site;
                 tab = Tabmanager
-                    .TryGetTabs<SiteBasedTabItem>(_ => _ is SiteBasedTabItem && (_ as SiteBasedTabItem).Site == site)
+                    .TryGetTabs<SiteBasedTabItem>(_ => _ is SiteBasedTabItem && _.Site == site)
                     .SingleOrDefault();
             }
             else if (treeItem is TreeItemNetworkBase)

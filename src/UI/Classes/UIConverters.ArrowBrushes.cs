@@ -44,15 +44,15 @@ namespace AlroVex.SI.UI.Classes
             bool isOpp = (bool)values[4];
 
             // Not enabled? Show as such
-            if (!isEnabled) return (Brush)((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseNotEnabled");
+            if (!isEnabled) return (Brush)Application.Current.MainWindow.TryFindResource("brushPhaseNotEnabled");
 
             // Not running? Show turn-on indicators if requested
-            if (isNotRunning) return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(sits ? "brushPhaseNotRunningTurnOnRed" : "brushPhaseNotRunning");
+            if (isNotRunning) return Application.Current.MainWindow.TryFindResource(sits ? "brushPhaseNotRunningTurnOnRed" : "brushPhaseNotRunning");
 
             // Not all running?
             if (movementVehOD == null) return Binding.DoNothing;
             if (!movementVehOD.AllRunning)
-                return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(isOpp ? "brushPhaseNotAllRunningOpposed" : "brushPhaseNotAllRunning");
+                return Application.Current.MainWindow.TryFindResource(isOpp ? "brushPhaseNotAllRunningOpposed" : "brushPhaseNotAllRunning");
 
             // Return appropriate brush for the effective control
             AlroVex.SI.Resources.enumSIMovementControlTypes mc = movementVehOD.MovementVehOD.EffectiveControl;
@@ -67,19 +67,19 @@ namespace AlroVex.SI.UI.Classes
                     // brush.
                     if (movementVehOD.MovementVehOD.HasLowAngleSlip || movementVehOD.MovementVehOD.HasHighAngleSlip
                         || (movementVehOD.Movement_vehicle_origin == movementVehOD.Movement_vehicle_destination && movementVehOD.OriginLeg.Is_uturn_before_intersection))
-                        return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(isOpp ? "brushMovementVehicleSlipOpposed" : "brushMovementVehicleSlip");
+                        return Application.Current.MainWindow.TryFindResource(isOpp ? "brushMovementVehicleSlipOpposed" : "brushMovementVehicleSlip");
                     else
                         return riv;
 
                 // A continuous movement shows no opposed variant, so isOpp is ignored here.
                 case AlroVex.SI.Resources.enumSIMovementControlTypes.enumNoControl:
                     if (movementVehOD.MovementVehOD.HasLowAngleSlip || movementVehOD.MovementVehOD.HasHighAngleSlip)
-                        return ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushMovementVehicleContinuous");
+                        return Application.Current.MainWindow.TryFindResource("brushMovementVehicleContinuous");
                     else
                         return riv;
 
                 default:
-                    return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(isOpp ? "brushPhaseRunningOpposed" : "brushPhaseRunning");
+                    return Application.Current.MainWindow.TryFindResource(isOpp ? "brushPhaseRunningOpposed" : "brushPhaseRunning");
             }
 
         }
@@ -128,12 +128,12 @@ namespace AlroVex.SI.UI.Classes
                         // slip gives the continuous brush, unlike the aggregate converter, which
                         // accepts either slip for both.
                         if (movementODVehicle.HasHighAngleSlip)
-                            return ((FrameworkElement)Application.Current.MainWindow).TryFindResource(movementIsOpposed ? "brushMovementVehicleSlipOpposed" : "brushMovementVehicleSlip");
+                            return Application.Current.MainWindow.TryFindResource(movementIsOpposed ? "brushMovementVehicleSlipOpposed" : "brushMovementVehicleSlip");
                         else
                             return riv;
                     case AlroVex.SI.Resources.enumSIMovementControlTypes.enumNoControl:
                         if (movementODVehicle.HasLowAngleSlip)
-                            return ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushMovementVehicleContinuous");
+                            return Application.Current.MainWindow.TryFindResource("brushMovementVehicleContinuous");
                         else
                             return riv;
                     default:
@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.Classes
             }
 
             if (showOtherMC)
-                return (Brush)((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseOtherMCRunning");
+                return (Brush)Application.Current.MainWindow.TryFindResource("brushPhaseOtherMCRunning");
             else
                 return riv;
         }
@@ -176,11 +176,11 @@ namespace AlroVex.SI.UI.Classes
                         break;
                     default:
                         if (!movementVehOD.Exists)
-                            riv = (Brush)((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseNotEnabled");
+                            riv = (Brush)Application.Current.MainWindow.TryFindResource("brushPhaseNotEnabled");
                         else if (!isOpp)
-                            riv = ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseRunning");
+                            riv = Application.Current.MainWindow.TryFindResource("brushPhaseRunning");
                         else
-                            riv = ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseRunningOpposed");
+                            riv = Application.Current.MainWindow.TryFindResource("brushPhaseRunningOpposed");
                         break;
 
                 }
@@ -189,7 +189,7 @@ namespace AlroVex.SI.UI.Classes
             catch
             {
                 // Not worthy of reporting
-                return ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushUnSelectableElement");
+                return Application.Current.MainWindow.TryFindResource("brushUnSelectableElement");
             }
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture) => throw new NotImplementedException();
@@ -228,7 +228,7 @@ namespace AlroVex.SI.UI.Classes
         /// Throws if value is not a bool, and a null value throws too; false gives a transparent
         /// border, so the element keeps its layout space.
         /// </summary>
-        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) => (bool)value ? ((FrameworkElement)Application.Current.MainWindow).TryFindResource("brushPhaseSelected") : Brushes.Transparent;
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) => (bool)value ? Application.Current.MainWindow.TryFindResource("brushPhaseSelected") : Brushes.Transparent;
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) => throw new NotImplementedException();
     }
 

@@ -184,14 +184,14 @@ public class Arrow : Border
 		{
 			if (ApplyEffect)
 			{
-				((FrameworkElement)fill).SetBinding(Path.EffectProperty, new Binding("Effect")
+				fill.SetBinding(Path.EffectProperty, new Binding("Effect")
 				{
 					Source = this
 				});
 			}
 			else
 			{
-				((DependencyObject)fill).ClearValue(Path.EffectProperty);
+				fill.ClearValue(Path.EffectProperty);
 			}
 		}
 	}
@@ -707,11 +707,11 @@ public class Arrow : Border
 		{
 			((Arrow)(object)s).OnSelectedBrushChanged(e);
 		}));
-		UnselectedBrushProperty = System.Windows.DependencyProperty.Register("UnselectedBrush", typeof(System.Windows.Media.Brush), typeof(Arrow), new System.Windows.PropertyMetadata((object)System.Windows.Media.Brushes.Gray, (System.Windows.DependencyObject s, System.Windows.DependencyPropertyChangedEventArgs e) =>
+		UnselectedBrushProperty = System.Windows.DependencyProperty.Register("UnselectedBrush", typeof(System.Windows.Media.Brush), typeof(Arrow), new System.Windows.PropertyMetadata(Brushes.Gray, (System.Windows.DependencyObject s, System.Windows.DependencyPropertyChangedEventArgs e) =>
 		{
 			((Arrow)(object)s).OnUnselectedBrushChanged(e);
 		}));
-		EffectProperty = System.Windows.DependencyProperty.Register("Effect", typeof(System.Windows.Media.Effects.Effect), typeof(Arrow), (System.Windows.PropertyMetadata)null);
+		EffectProperty = System.Windows.DependencyProperty.Register("Effect", typeof(System.Windows.Media.Effects.Effect), typeof(Arrow), null);
 		EffectBrushProperty = System.Windows.DependencyProperty.Register("EffectBrush", typeof(System.Windows.Media.SolidColorBrush), typeof(Arrow), new System.Windows.PropertyMetadata((System.Windows.DependencyObject s, System.Windows.DependencyPropertyChangedEventArgs e) =>
 		{
 			((Arrow)(object)s).OnEffectBrushChanged(e);

@@ -156,7 +156,7 @@ namespace AlroVex.SI.UI.Controls
             confirm.iconConfirm.Source = SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Common/COMMON_Info 32.svg");
 
             confirm.ShowDialog();
-            showMsg = (bool)confirm.ShowConfirmationMsg;
+            showMsg = confirm.ShowConfirmationMsg;
             UI.Classes.UserSettingsManager.UserOptions.Show_unit_conflict_message = showMsg;
         }
 
@@ -207,9 +207,9 @@ namespace AlroVex.SI.UI.Controls
                 // A field bound to a collection works on the item currently selected in that
                 // collection's default view, not on the collection itself. For example, a grid row
                 // bound to a list of lanes resolves to the current lane.
-                object target = ((FrameworkElement)control.Target).DataContext is IEnumerable ?
-                    CollectionViewSource.GetDefaultView(((FrameworkElement)control.Target).DataContext).CurrentItem :
-                    ((FrameworkElement)control.Target).DataContext;
+                object target = control.Target.DataContext is IEnumerable ?
+                    CollectionViewSource.GetDefaultView(control.Target.DataContext).CurrentItem :
+                    control.Target.DataContext;
 
                 if (target == null) throw new Exception("No binding target to Apply To");
 
@@ -277,7 +277,7 @@ namespace AlroVex.SI.UI.Controls
                                 // Pedestrian and vehicle movement ids share one binding path. They
                                 // are told apart by the target control's Name, and each has its
                                 // own confirmation option.
-                                if (((FrameworkElement)control.Target).Name.Equals(SIResourceManager.GetStringResource("numericdataitem_pedmovementid_parameter")))
+                                if (control.Target.Name.Equals(SIResourceManager.GetStringResource("numericdataitem_pedmovementid_parameter")))
                                 {
                                     if (UI.Classes.UserSettingsManager.UserOptions.Show_all_ped_movementid_reset_confirmation)
                                     {
@@ -462,7 +462,7 @@ namespace AlroVex.SI.UI.Controls
                             }
                             else if (Path.Equals(SIResourceManager.GetStringResource("numericdataitem_movementid_parameter")))
                             {
-                                if (((FrameworkElement)control.Target).Name.Equals(SIResourceManager.GetStringResource("numericdataitem_pedmovementid_parameter")))
+                                if (control.Target.Name.Equals(SIResourceManager.GetStringResource("numericdataitem_pedmovementid_parameter")))
                                 {
                                     if (UI.Classes.UserSettingsManager.UserOptions.Show_all_ped_movementid_reset_confirmation)
                                     {

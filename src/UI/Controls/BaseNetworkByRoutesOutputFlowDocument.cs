@@ -64,7 +64,7 @@ namespace AlroVex.SI.UI.Controls
                 // dispatcher thread, where these properties must be set, and blocks the caller
                 // until it finishes.
                 this.Dispatcher.Invoke(
-                System.Windows.Threading.DispatcherPriority.Normal, (Action)(() =>
+                System.Windows.Threading.DispatcherPriority.Normal, () =>
                     {
                         // Checked again here because Network may be cleared before the queued
                         // update runs.
@@ -74,7 +74,7 @@ namespace AlroVex.SI.UI.Controls
 
                             Output = Network.NetworkMultiRoutesOutput;
                         }
-                    }));
+                    });
             }
 
             catch
@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.Controls
             try
             {
                 this.Dispatcher.Invoke(
-                System.Windows.Threading.DispatcherPriority.Normal, (Action)(() =>
+                System.Windows.Threading.DispatcherPriority.Normal, () =>
                     {
                         if (AssignScheme != null)
                         {
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Controls
 
                             Output = AssignScheme.NetworkMultiRoutesOutput;
                         }
-                    }));
+                    });
             }
 
             catch

@@ -304,7 +304,7 @@ public abstract class BaseNetworkFlowDocument : BaseFlowDocument, IDisposable
     {
         OpenPopups.IsEnabled = false;
         // The cast throws if the NetworkDisplay is not a Panel.
-        foreach (UIElement item in ((Panel)ndisplay).Children)
+        foreach (UIElement item in ndisplay.Children)
         {
             if (item is SimpleDisplayLinkCanvas { popup: null, popupButton: not null })
             {

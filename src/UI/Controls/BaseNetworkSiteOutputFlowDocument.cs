@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.Controls
                 // Outputset events may arrive on another thread. Invoke moves the update onto the
                 // UI thread, and the catch stops a dispatcher failure, such as during shutdown,
                 // from reaching the raiser.
-                Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+                Dispatcher.Invoke(DispatcherPriority.Normal, () =>
                 {
                     // The user has requested the output without using an AssignScheme?
                     if (AssignScheme == null)
@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.Controls
                         if (NetworkSite != null)
                             SiteOutput = NetworkSite.SiteOutputset;
                     }
-                }));
+                });
             }
             catch { }
         }
@@ -118,12 +118,12 @@ namespace AlroVex.SI.UI.Controls
             {
                 // Setting SiteOutput rebuilds the document content on the UI thread. Clearing it
                 // to null leaves the current content as it is.
-                Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+                Dispatcher.Invoke(DispatcherPriority.Normal, () =>
                 {
                     // Creates the document
                     if (SiteOutput != null)
                         CreateDocumentContent();
-                }));
+                });
             }
             catch { }
         }
@@ -182,13 +182,13 @@ namespace AlroVex.SI.UI.Controls
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+                Dispatcher.Invoke(DispatcherPriority.Normal, () =>
                 {
                     // Using an AssignScheme?
                     if (AssignScheme != null)
                         // Get the output
                         SiteOutput = AssignScheme.GetNetworkSiteOutputset(NetworkSite);
-                }));
+                });
             }
             catch { }
         }

@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.Controls
             // Outside trial mode the notice row is removed. In trial mode it is inserted at the
             // top only if it is not already present, so calling this repeatedly never duplicates
             // it.
-            if (!(bool)((DependencyObject)LicenseManagerSingleton.Instance).GetValue(LicenseManagerSingleton.IsTrialProperty))
+            if (!(bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsTrialProperty))
             {
                 rowgroup.Rows.Remove(row);
 

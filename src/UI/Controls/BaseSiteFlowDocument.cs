@@ -29,7 +29,7 @@ namespace AlroVex.SI.UI.Controls
             DependencyProperty.Register("NetworkSite", typeof(NetworkSite), typeof(BaseSiteFlowDocument), new UIPropertyMetadata(null, (System.Windows.DependencyObject s, DependencyPropertyChangedEventArgs e) => ((BaseSiteFlowDocument)s).NetworkSitePropertyChanged(e)));
 
         public static DependencyProperty SiteModeProperty = DependencyProperty.Register("SiteMode", typeof(int), typeof(BaseSiteFlowDocument), 
-            new UIPropertyMetadata((int)0, 
+            new UIPropertyMetadata(0, 
                 (System.Windows.DependencyObject s, DependencyPropertyChangedEventArgs e) => ((BaseSiteFlowDocument)s).SiteModePropertyChanged(e)));
 
         #endregion

@@ -238,8 +238,8 @@ public abstract class CanvasInfoPopup : UserControl, System.ComponentModel.INoti
             {
                 // Each new popup takes the next level above the host's running maximum.
                 pHostCanvas.CurrentMaxZIndexCanvasInfoPopUp += 1;
-                this.CanvasInfoPopUpZIndex = (int)pHostCanvas.CurrentMaxZIndexCanvasInfoPopUp;
-                popupCreator.CanvasInfoPopUpZIndex = (int)pHostCanvas.CurrentMaxZIndexCanvasInfoPopUp;
+                this.CanvasInfoPopUpZIndex = pHostCanvas.CurrentMaxZIndexCanvasInfoPopUp;
+                popupCreator.CanvasInfoPopUpZIndex = pHostCanvas.CurrentMaxZIndexCanvasInfoPopUp;
 
             }
         }

@@ -818,7 +818,7 @@ namespace AlroVex.SI.UI.Controls
                 FormatSiteText(ToSiteTitle, "To Site", subj, (SI.Resources.enumSIOrientationShort)link.EndOrientation, sizeOfText);
 
                 // The arrow points out of the link when more flow leaves the upstream site than enters the downstream site
-                double? difference = inFlow.HasValue && outFlow.HasValue ? inFlow.GetValueOrDefault() - outFlow.GetValueOrDefault() : (double?)null;
+                double? difference = inFlow.HasValue && outFlow.HasValue ? inFlow.GetValueOrDefault() - outFlow.GetValueOrDefault() : null;
                 // The arrow shows outflow when the upstream total is more than 0.1 above the
                 // downstream total, or when the downstream total is unknown. A difference label of
                 // exactly "0" always shows inflow.

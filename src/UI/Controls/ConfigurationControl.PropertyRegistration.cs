@@ -43,9 +43,9 @@ namespace AlroVex.SI.UI.Controls
             // property.
             ConfigurationProperty = DependencyProperty.Register("Configuration", typeof(NetworkConfiguration), typeof(ConfigurationControl), new PropertyMetadata((t, e) => ((ConfigurationControl)t).OnConfigurationChanged(e)));
 
-            IsSelectionOnlyModeProperty = DependencyProperty.Register("IsSelectionOnlyMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata((PropertyChangedCallback)null));
-            IsNetworkSelectionModeProperty = DependencyProperty.Register("IsNetworkSelectionMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata((PropertyChangedCallback)null));
-            IsStaticNetworkModeProperty = DependencyProperty.Register("IsStaticNetworkMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata((PropertyChangedCallback)null));
+            IsSelectionOnlyModeProperty = DependencyProperty.Register("IsSelectionOnlyMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata(null));
+            IsNetworkSelectionModeProperty = DependencyProperty.Register("IsNetworkSelectionMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata(null));
+            IsStaticNetworkModeProperty = DependencyProperty.Register("IsStaticNetworkMode", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata(null));
             IsDisableNewZoneLinksProperty = DependencyProperty.Register("IsDisableNewZoneLinks", typeof(bool), typeof(ConfigurationControl), new PropertyMetadata(false));
 
             // Single-selection changes are routed to instance handlers; the multi-selection lists
@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Controls
             SelectedSiteProperty = DependencyProperty.Register("SelectedSite", typeof(NetworkConfigurationSite), typeof(ConfigurationControl), new PropertyMetadata((t, e) => ((ConfigurationControl)t).OnSelectedSiteChanged(e)));
             SelectedZoneProperty = DependencyProperty.Register("SelectedZone", typeof(AssignConfigurationZone), typeof(ConfigurationControl), new PropertyMetadata((t, e) => ((ConfigurationControl)t).OnSelectedZoneChanged(e)));
 
-            SelectedSitesProperty = DependencyProperty.Register("SelectedSites", typeof(List<NetworkConfigurationSite>), typeof(ConfigurationControl), new PropertyMetadata((PropertyChangedCallback)null));
+            SelectedSitesProperty = DependencyProperty.Register("SelectedSites", typeof(List<NetworkConfigurationSite>), typeof(ConfigurationControl), new PropertyMetadata(null));
             // This default list instance is set once in metadata, not created per control.
             SelectedZonesProperty = DependencyProperty.Register("SelectedZones", typeof(List<AssignConfigurationZone>), typeof(ConfigurationControl), new PropertyMetadata(new List<AssignConfigurationZone>()));
         }

@@ -17,7 +17,7 @@ namespace AlroVex.SI.UI.Controls
         public override void Refresh()
         {
 
-            ((System.Windows.Controls.Panel)innerContainer).Children.Clear();
+            innerContainer.Children.Clear();
 
             var topTip = new Point(ArrowHeadWidth / 2d, 0d);
             var topBase = new Point(0d, ArrowHeadLength);
@@ -51,20 +51,20 @@ namespace AlroVex.SI.UI.Controls
             sb.AddLine(topTip);
             sb.AddLine(topBase);
 
-            sb.Lines.ToList().ForEach(l => ((System.Windows.Controls.Panel)innerContainer).Children.Add(l));
+            sb.Lines.ToList().ForEach(l => innerContainer.Children.Add(l));
             // Single throws unless the builder produced exactly one line, so the outline must stay
             // one closed sequence of AddLine calls.
             var line = sb.Lines.Single();
 
             var fillPath = sb.FillPath;
             fillPath.Fill = UnselectedBrush;
-            ((System.Windows.Controls.Panel)innerContainer).Children.Add(fillPath);
-            ((FrameworkElement)innerContainer).LayoutTransform = contentTransform;
+            innerContainer.Children.Add(fillPath);
+            innerContainer.LayoutTransform = contentTransform;
             UpdateMargins();
 
             innerContainer.Measure(new Size(100, 100));
             innerContainer.UpdateLayout();
-            ((FrameworkElement)container).Margin = new Thickness(0);
+            container.Margin = new Thickness(0);
 
             line.Loaded += (s, e) =>
             {

@@ -575,7 +575,7 @@ namespace AlroVex.SI.UI.Controls
             TabManager tabManager = this.FindAncestor<TabManager>();
             IEnumerable<TabItem> visibleTabs = tabManager.VisibleTabs;
 
-            tabManager.TryGetTabs<TabItemBase>(t => visibleTabs.Contains((TabItem)t)).LastOrDefault();
+            tabManager.TryGetTabs<TabItemBase>(t => visibleTabs.Contains(t)).LastOrDefault();
 
             // PreviewTabClosed tunnels from the root down before TabClosed bubbles up, so outer
             // containers see the close first.

@@ -666,7 +666,7 @@ public abstract class InteractiveOffsetCanvas : Canvas
             // exist.
             _cycleTime = routeSites.
                 Where(rs => rs.NetworkSite.Site.IsSignals && rs.NetworkSite.IsEffectiveCoordinated).
-                Max(rs => (int)rs.NetworkSite.SiteOutputset.CurrentOutputSequence.Cycle_time);
+                Max(rs => rs.NetworkSite.SiteOutputset.CurrentOutputSequence.Cycle_time);
         }
         catch (InvalidOperationException)
         {
@@ -702,13 +702,13 @@ public abstract class InteractiveOffsetCanvas : Canvas
                 // The new offset is the site's output offset plus the dragged shift, reduced
                 // modulo that site's own cycle. Example: 70 + 40 with cycle 90 gives 20. The group
                 // offset receives the same value.
-                networkSite.NetworkCCG.Offset = (int)((networkSite.SiteOutputset.NwSiteOffset + bar.Offset) % cycleTime);
+                networkSite.NetworkCCG.Offset = (networkSite.SiteOutputset.NwSiteOffset + bar.Offset) % cycleTime;
             }
 
             // Marks the offset as user-set, so the network keeps these values instead of
             // calculating new ones.
             networkSite.IsOffsetCalculated = false;
-            networkSite.Offset = (int)((networkSite.SiteOutputset.NwSiteOffset + bar.Offset) % cycleTime);
+            networkSite.Offset = (networkSite.SiteOutputset.NwSiteOffset + bar.Offset) % cycleTime;
             networkSite.Network.SignalOffsetOption = 1;
         }
 
@@ -769,7 +769,7 @@ public abstract class InteractiveOffsetCanvas : Canvas
                         continue;
                     }
 
-                    de.Phase.Phase_time = (int)de.Phase_time;
+                    de.Phase.Phase_time = de.Phase_time;
                     de.Phase.Phase_frequency_user = false;
                 }
             }

@@ -649,7 +649,7 @@ namespace AlroVex.SI.UI.Controls
                 return;
 
             // The cycle time is cast to int because the offset is an integer number of seconds.
-            var cycleTime = (int)routeNwSite.NetworkSite.SiteOutputset.CurrentOutputSequence.Cycle_time;
+            var cycleTime = routeNwSite.NetworkSite.SiteOutputset.CurrentOutputSequence.Cycle_time;
 
             var currentMouseLocation = Mouse.GetPosition(null);
 

@@ -37,7 +37,7 @@ public class MasterNetworkBasedDialog : MasterSIProjectDBBasedDialog
 
     public static readonly DependencyProperty IsQuickInputEnabledProperty = DependencyProperty.Register(
         nameof(IsQuickInputEnabled), typeof(bool), typeof(MasterNetworkBasedDialog),
-        new UIPropertyMetadata((PropertyChangedCallback)null));
+        new UIPropertyMetadata(null));
 
     #endregion
 

@@ -51,14 +51,14 @@ namespace AlroVex.SI.UI.Controls
         Point p = Map.ViewPointFromNode(result);
         // Visible area in unscaled map units: a 1000-pixel-wide canvas at ScaleX 2 shows 500
         // units.
-        Size windowSize = new Size(MimeviaMapView.MapCanvas.ActualWidth / (MimeviaMapView.MapCanvas.Scale as ScaleTransform).ScaleX, MimeviaMapView.MapCanvas.ActualHeight / (MimeviaMapView.MapCanvas.Scale as ScaleTransform).ScaleY);
+        Size windowSize = new Size(MimeviaMapView.MapCanvas.ActualWidth / MimeviaMapView.MapCanvas.Scale.ScaleX, MimeviaMapView.MapCanvas.ActualHeight / MimeviaMapView.MapCanvas.Scale.ScaleY);
         // Subtracting half the visible size makes p the centre of the view rather than its
         // top-left corner.
         Point oNew = p - new Vector(windowSize.Width / 2, windowSize.Height / 2);
         // Translate works in screen pixels, so the map-unit origin is multiplied back by the scale
         // and negated to shift content left and up.
-        MimeviaMapView.MapCanvas.Translate.X = -oNew.X * (MimeviaMapView.MapCanvas.Scale as ScaleTransform).ScaleX;
-        MimeviaMapView.MapCanvas.Translate.Y = -oNew.Y * (MimeviaMapView.MapCanvas.Scale as ScaleTransform).ScaleY;
+        MimeviaMapView.MapCanvas.Translate.X = -oNew.X * MimeviaMapView.MapCanvas.Scale.ScaleX;
+        MimeviaMapView.MapCanvas.Translate.Y = -oNew.Y * MimeviaMapView.MapCanvas.Scale.ScaleY;
         searchGrid.Focus();
       }
     }

@@ -16,7 +16,7 @@ public partial class MovementDisplayArrows : Grid
         var arrow = new PedestrianArrow
         {
             Movement = fullCrossingMovement,
-            UnselectedBrush = PedestrianBrush ?? (Brush) ((FrameworkElement) Application.Current.MainWindow).TryFindResource("brushMovementExists"),
+            UnselectedBrush = PedestrianBrush ?? (Brush)Application.Current.MainWindow.TryFindResource("brushMovementExists"),
             SelectedBrush = SelectedBrush,
             IsRunning = true,
             IsSelected = false,

@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.Controls
                     ContentPresenter pedestrianDataPresenter = new ContentPresenter {
                         ContentTemplate = PedestrianDataTemplate,
                         Content = isForOverallCrossing
-                            ? (object)fullCrossingMovement.SiteVolumeLeg.PedMainCrossingVolume
+                            ? fullCrossingMovement.SiteVolumeLeg.PedMainCrossingVolume
                             : GetPedestrianDataSourceSiteVolumeBin(fullCrossingMovement.StageNo, enumSIPedMovTypes.Pedestrian_Crossing_Full),
                     };
                     KeyboardNavigation.SetTabIndex(pedestrianDataPresenter, 1);

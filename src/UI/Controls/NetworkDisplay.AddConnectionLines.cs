@@ -97,7 +97,7 @@ namespace AlroVex.SI.UI.Controls {
 				}
 				else {
 					if (Network.AssignScheme != null)
-						RouteSummaryOptionClass = (int) Network.MultiRoutesSummaryOption;
+						RouteSummaryOptionClass = Network.MultiRoutesSummaryOption;
 				}
 			
 			// The outputs the cases below read, as the arrows below take them: each leg's output, the
@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.Controls {
 									.Where(o => o.Output_movement_vehicle_od.Leg1 == leg1Output.Leg);
 
 								approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName },
+								  (new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -144,7 +144,7 @@ namespace AlroVex.SI.UI.Controls {
 									.Where(o => o.Output_movement_vehicle_od.Leg1 == leg2Output.Leg);
 
 								exitLinkControl.Stroke = (Brush)(exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-								  (new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName },
+								  (new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), colourPropertyName },
 								  typeof(float), null, CultureInfo.CurrentCulture));
 							}
 							else {
@@ -220,11 +220,11 @@ namespace AlroVex.SI.UI.Controls {
 				case 9:
 					if (isMovementDisplay) {
 						approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-						  (new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName },
+						  (new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), colourPropertyName },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 
 						exitLinkControl.Stroke = (Brush)(exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-						  (new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName },
+						  (new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), colourPropertyName },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 					else {
@@ -396,11 +396,11 @@ namespace AlroVex.SI.UI.Controls {
 						SpeedEfficiencyArrowColorConverter speedEfficiencyArrowColorConverter = new SpeedEfficiencyArrowColorConverter();
 
 						approachLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
+						  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 
 						exitLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
+						  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 					else {
@@ -426,7 +426,7 @@ namespace AlroVex.SI.UI.Controls {
 						}
 						else {
 							approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert(
-								  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output),  colourPropertyName }
+								  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output),  colourPropertyName }
 								  ,
 								  typeof(float), null, CultureInfo.CurrentCulture));
 						}
@@ -440,12 +440,12 @@ namespace AlroVex.SI.UI.Controls {
 						// result is truncated to an int before it is doubled.
 						approachLinkControl.StrokeThickness = 2 + 
 						  ((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)(speedEfficiencyArrowColorConverter.Convert(
-							new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), "TravelSpeedLineThicknessRoute", Route },
+							new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), "TravelSpeedLineThicknessRoute", Route },
 						  typeof(float), null, CultureInfo.CurrentCulture)));
 
 						exitLinkControl.StrokeThickness = 2 +
 						  ((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedLineThicknessRoute", Route },
+						  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedLineThicknessRoute", Route },
 						  typeof(float), null, CultureInfo.CurrentCulture)));
 					}
 					else {
@@ -455,7 +455,7 @@ namespace AlroVex.SI.UI.Controls {
 						// "ColorCode" is replaced by "LineThickness".
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -605,11 +605,11 @@ namespace AlroVex.SI.UI.Controls {
 						SpeedEfficiencyArrowColorConverter speedEfficiencyArrowColorConverter = new SpeedEfficiencyArrowColorConverter();
 
 						approachLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
+						  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 
 						exitLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
+						  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 					// A display that names no colour property (the input displays) leaves the arrows' colour
@@ -634,7 +634,7 @@ namespace AlroVex.SI.UI.Controls {
 						}				
 						else {
 							approachLinkControl.Stroke = (Brush)(approachLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-							  (new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName },
+							  (new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), colourPropertyName },
 							  typeof(float), null, CultureInfo.CurrentCulture));
 						}
 					}
@@ -644,12 +644,12 @@ namespace AlroVex.SI.UI.Controls {
 
 						approachLinkControl.StrokeThickness = 2 +
 						  ((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) (speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), "TravelSpeedLineThicknessSiteOrNetwork" },
+						  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), "TravelSpeedLineThicknessSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture)));
 
 						exitLinkControl.StrokeThickness = 2 +
 						  ((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)(speedEfficiencyArrowColorConverter.Convert(
-						  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedLineThicknessSiteOrNetwork" },
+						  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedLineThicknessSiteOrNetwork" },
 						  typeof(float), null, CultureInfo.CurrentCulture)));
 					}
 					else if (colourPropertyName != null) {
@@ -657,7 +657,7 @@ namespace AlroVex.SI.UI.Controls {
 
 						approachLinkControl.StrokeThickness = 2 +
 						((colourPropertyName == "NoColorCode") ? 0 : 2 * (int)movementDisplayArrowColorConverter.Convert(
-						  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
+						  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -789,11 +789,11 @@ namespace AlroVex.SI.UI.Controls {
 					SpeedEfficiencyArrowColorConverter speedEfficiencyArrowColorConverter = new SpeedEfficiencyArrowColorConverter();
 
 					approachLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-					  new object[] { ((movVehOD1Output == null) ? (object) leg1Output : (object) movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
+					  new object[] { ((movVehOD1Output == null) ? leg1Output : movVehOD1Output), "TravelSpeedColorCodeSiteOrNetwork" },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 
 					exitLinkControl.Stroke = (Brush)(speedEfficiencyArrowColorConverter.Convert(
-					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
+					  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedColorCodeSiteOrNetwork" },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 				}
 				// A display that names no colour property (the input displays) leaves the arrows' colour
@@ -827,7 +827,7 @@ namespace AlroVex.SI.UI.Controls {
 						// The exit arrow is coloured from the approach movement when there is one;
 						// otherwise the second leg's output is used.
 						exitLinkControl.Stroke = (Brush) (exitLinkControl.parentDisplay.MovementArrowColorConverter.Convert
-						  (new object[] { ((movVehOD1Output == null) ? (object) leg2Output : (object) movVehOD1Output), colourPropertyName },
+						  (new object[] { ((movVehOD1Output == null) ? leg2Output : movVehOD1Output), colourPropertyName },
 						  typeof(float), null, CultureInfo.CurrentCulture));
 					}
 
@@ -837,7 +837,7 @@ namespace AlroVex.SI.UI.Controls {
 					SpeedEfficiencyArrowColorConverter speedEfficiencyArrowColorConverter = new SpeedEfficiencyArrowColorConverter();
 					exitLinkControl.StrokeThickness = 2 +
 					  ((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) (speedEfficiencyArrowColorConverter.Convert(
-					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), "TravelSpeedLineThicknessRoute", Route },
+					  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), "TravelSpeedLineThicknessRoute", Route },
 					  typeof(float), null, CultureInfo.CurrentCulture)));
 
 				}
@@ -846,7 +846,7 @@ namespace AlroVex.SI.UI.Controls {
 
 					exitLinkControl.StrokeThickness = 2 +
 					((colourPropertyName == "NoColorCode") ? 0 : 2 * (int) movementDisplayArrowColorConverter.Convert(
-					  new object[] { ((movVehOD2Output == null) ? (object) leg2Output : (object) movVehOD2Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
+					  new object[] { ((movVehOD2Output == null) ? leg2Output : movVehOD2Output), colourPropertyName.Replace("ColorCode", "LineThickness") },
 					  typeof(float), null, CultureInfo.CurrentCulture));
 				}
 

@@ -202,7 +202,7 @@ public partial class NetworkDisplay : SimpleDisplay
                         // SingleOrDefault throws if a leg holds two rows for the same class, and
                         // yields null when there are none. A null row is then shown as 0.
                         Output_leg_mc mc = leg2Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                        approachLinkControl.Text = string.Format("{0:F0}", (float?)mc?.Total_lane_changes ?? 0);
+                        approachLinkControl.Text = string.Format("{0:F0}", mc?.Total_lane_changes ?? 0);
                     }
                 }
                 if (!exitLinkControl.NotInRoute)
@@ -212,7 +212,7 @@ public partial class NetworkDisplay : SimpleDisplay
                     else
                     {
                         Output_leg_mc mc = leg1Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                        exitLinkControl.Text = string.Format("{0:F0}", (float?)mc?.Total_lane_changes ?? 0);
+                        exitLinkControl.Text = string.Format("{0:F0}", mc?.Total_lane_changes ?? 0);
                     }
                 }
                 break;
@@ -225,7 +225,7 @@ public partial class NetworkDisplay : SimpleDisplay
                     else
                     {
                         Output_leg_mc l = leg2Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                        approachLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
+                        approachLinkControl.Text = string.Format("{0:F0}", l?.Flow_capconstr ?? 0);
                     }
                 }
                 if (!exitLinkControl.NotInRoute)
@@ -235,7 +235,7 @@ public partial class NetworkDisplay : SimpleDisplay
                     else
                     {
                         Output_leg_mc l = leg1Output.CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                        exitLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
+                        exitLinkControl.Text = string.Format("{0:F0}", l?.Flow_capconstr ?? 0);
                     }
                 }
                 break;
@@ -259,7 +259,7 @@ public partial class NetworkDisplay : SimpleDisplay
                             // The per-class branch assumes a leg output. A missing class row is
                             // shown as 0 with the not-applicable footnote.
                             Output_leg_mc l = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            approachLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
+                            approachLinkControl.Text = string.Format("{0:F0}", l?.Flow_capconstr ?? 0);
                             if (l is null)
                                 AddPopupMovClassNAFootnote();
                         }
@@ -283,7 +283,7 @@ public partial class NetworkDisplay : SimpleDisplay
                             {
                                 // Per class, the entry for that class is taken from each movement,
                                 // and its volume is then looked up in the volume bin.
-                                IEnumerable<Movement_vehicle_od_mc> movMCs = leg2Output.Leg.SortedExistingMovVehODs.Select(mov => ((IEnumerable<Movement_vehicle_od_mc>)mov.Movement_vehicle_od_mcs).FirstOrDefault(o => o.Movement_class.MC_class == MCClass));
+                                IEnumerable<Movement_vehicle_od_mc> movMCs = leg2Output.Leg.SortedExistingMovVehODs.Select(mov => mov.Movement_vehicle_od_mcs.FirstOrDefault(o => o.Movement_class.MC_class == MCClass));
                                 approachLinkControl.Text = string.Format("{0:F0}", movMCs.Select(movMC => volumeBin.GetSiteVolumeMovVehODMC(movMC)).Sum(mov => mov.Volume));
                             }
                             else
@@ -308,7 +308,7 @@ public partial class NetworkDisplay : SimpleDisplay
                         else
                         {
                             Output_leg_mc l = ((Output_leg)movement2Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            approachLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow ?? 0);
+                            approachLinkControl.Text = string.Format("{0:F0}", l?.Flow ?? 0);
                             if (l is null)
                                 AddPopupMovClassNAFootnote();
                         }
@@ -329,14 +329,14 @@ public partial class NetworkDisplay : SimpleDisplay
                         else if (movement1Output is Output_leg)
                         {
                             Output_leg_mc l = ((Output_leg)movement1Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            exitLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow_capconstr ?? 0);
+                            exitLinkControl.Text = string.Format("{0:F0}", l?.Flow_capconstr ?? 0);
                             if (l is null)
                                 AddPopupMovClassNAFootnote();
                         }
                         else
                         {
                             Output_movement_vehicle_od_mc odMC = ((Output_movement_vehicle_od)movement1Output).CurrentVersionOutputMovementVehicleODMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            exitLinkControl.Text = string.Format("{0:F0}", (float?)odMC?.Flow_capconstr ?? 0);
+                            exitLinkControl.Text = string.Format("{0:F0}", odMC?.Flow_capconstr ?? 0);
                             if (odMC is null)
                                 AddPopupMovClassNAFootnote();
                         }
@@ -357,7 +357,7 @@ public partial class NetworkDisplay : SimpleDisplay
                         {
                             if (volumeBin != null)
                             {
-                                IEnumerable<Movement_vehicle_od_mc> movMCs = leg1Output.Leg.SortedExistingMovVehODs.Select(mov => ((IEnumerable<Movement_vehicle_od_mc>)mov.Movement_vehicle_od_mcs).FirstOrDefault(o => o.Movement_class.MC_class == MCClass));
+                                IEnumerable<Movement_vehicle_od_mc> movMCs = leg1Output.Leg.SortedExistingMovVehODs.Select(mov => mov.Movement_vehicle_od_mcs.FirstOrDefault(o => o.Movement_class.MC_class == MCClass));
                                 // Class entries that do not exist are skipped before their volumes
                                 // are looked up in the bin.
                                 exitLinkControl.Text = string.Format("{0:F0}", movMCs.Where(mov => mov.Exists).Select(movMC => volumeBin.GetSiteVolumeMovVehODMC(movMC)).Sum(mov => mov.Volume));
@@ -383,14 +383,14 @@ public partial class NetworkDisplay : SimpleDisplay
                         else if (movement1Output is Output_leg)
                         {
                             Output_leg_mc l = ((Output_leg)movement1Output).CurrentVersionOutputLegMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            exitLinkControl.Text = string.Format("{0:F0}", (float?)l?.Flow ?? 0);
+                            exitLinkControl.Text = string.Format("{0:F0}", l?.Flow ?? 0);
                             if (l is null)
                                 AddPopupMovClassNAFootnote();
                         }
                         else
                         {
                             Output_movement_vehicle_od_mc odMC = ((Output_movement_vehicle_od)movement1Output).CurrentVersionOutputMovementVehicleODMCs.SingleOrDefault(ol => ol.MC_class == MCClass);
-                            exitLinkControl.Text = string.Format("{0:F0}", (float?)odMC?.Flow ?? 0);
+                            exitLinkControl.Text = string.Format("{0:F0}", odMC?.Flow ?? 0);
                             if (odMC is null)
                                 AddPopupMovClassNAFootnote();
                         }

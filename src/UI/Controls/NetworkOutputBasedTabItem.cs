@@ -51,13 +51,13 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
         {
             // The output change event can be raised off the UI thread; the report is built from
             // WPF documents, so it is marshalled onto the dispatcher and run synchronously.
-            Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+            Dispatcher.Invoke(DispatcherPriority.Normal, () =>
             {
                 // Network may have been cleared between the event being raised and the dispatcher
                 // running this, so it is checked again here.
                 if (Network != null)
                     if (Network.NetworkOutput != null) PopulateReport();
-            }));
+            });
         }
         catch
         {
@@ -87,14 +87,14 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
     {
         try
         {
-            Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() =>
+            Dispatcher.Invoke(DispatcherPriority.Normal, () =>
             {
                 // The scheme is checked again inside the dispatched call because it may have been
                 // unassigned meanwhile.
                 if (AssignScheme != null)
                     if (AssignScheme.HasNetworkOutput)
                         PopulateReport();
-            }));
+            });
         }
         catch
         {
@@ -346,7 +346,7 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
             case enumSIAnalysisOptions.DesignLife:
                 // The future year is truncated to an integer before formatting, e.g. 12.9 prints
                 // as "12".
-                futurescaleStr = ((int)networkOutput.Selected_future_year).ToString("F0");
+                futurescaleStr = networkOutput.Selected_future_year.ToString("F0");
                 if (Network.AnalysisData.Analysis_option == networkOutput.Analysis_method)
                     message = string.Format(TryFindResource("reportDesignLifeAnalysisMsgFormat") as string, TryFindResource("reportNetworkDesignLifeAnalysisObjective_" + Network.AnalysisData.DesignLife.Target), futurescaleStr);
                 else

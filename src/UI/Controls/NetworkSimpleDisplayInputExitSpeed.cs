@@ -257,7 +257,7 @@ namespace AlroVex.SI.UI.Controls
 
             if (mc != null && mvmnts.All(m => m.Exit_speed == mc.Exit_speed))
             {
-                approachLinkControl.Text = string.Format("{0:F0}", mc != null ? (object)mc.Exit_speed : "NA");
+                approachLinkControl.Text = string.Format("{0:F0}", mc != null ? mc.Exit_speed : "NA");
                 approachLinkControl.IsTextButton = true;
             }
             else if (mc == null)

@@ -259,8 +259,8 @@ namespace AlroVex.SI.UI.Controls
                     FullTabName = FullTabName,
                     Icon = TabItemBase.GetIcon(this),
                     McName = System.Windows.Application.Current.TryFindResource("stringTabTooltipNotByMC") as string,
-                    DataItem1 = IsNetworkSiteFirst.GetValueOrDefault() ? NetworkSite : (object)Site,
-                    DataItem2 = IsNetworkSiteFirst.GetValueOrDefault() ? Site : (object)NetworkSite,
+                    DataItem1 = IsNetworkSiteFirst.GetValueOrDefault() ? NetworkSite : Site,
+                    DataItem2 = IsNetworkSiteFirst.GetValueOrDefault() ? Site : NetworkSite,
                     MultiDataItemTab = MultiDataItemReportType.MultiSite
                 };
             }

@@ -338,7 +338,7 @@ namespace AlroVex.SI.UI.Controls
 
 		private void RotationChanged(DependencyPropertyChangedEventArgs e)
 		{
-			rotateTransform.Angle = (double)Rotation;
+			rotateTransform.Angle = Rotation;
 		}
 
 		#endregion

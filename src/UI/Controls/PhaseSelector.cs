@@ -113,7 +113,7 @@ namespace AlroVex.SI.UI.Controls
                 // A zero delay shows the tooltip as soon as the pointer reaches the pedestrian
                 // movement.
                 ToolTipService.SetInitialShowDelay(this, 0);
-                ToolTip = (hitTarget as FrameworkElement).ToolTip;
+                ToolTip = hitTarget.ToolTip;
                 ToolTipService.SetIsEnabled(this, true);
                 // Stop ends the hit test at the first pedestrian movement found, so the tooltip of
                 // a deeper or overlapping element cannot overwrite it.

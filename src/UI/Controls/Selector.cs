@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Controls
           if (contextmenu != null) {
             if (contextmenu.PlacementTarget != null) {
               // The type must match exactly, as in GetParentSelector(visual, type).
-              return GetParentSelector((DependencyObject)contextmenu.PlacementTarget, typeSelector);
+              return GetParentSelector(contextmenu.PlacementTarget, typeSelector);
             }
             // Only the nearest ContextMenu is considered. Without a placement target the search
             // ends here and returns null.

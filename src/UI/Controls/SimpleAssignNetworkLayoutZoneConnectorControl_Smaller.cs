@@ -45,7 +45,7 @@ namespace AlroVex.SI.UI.Controls
         /// <summary>
         /// The local centre property.
         /// </summary>
-        public static DependencyProperty LocalCentreProperty = DependencyProperty.Register("LocalCentre", typeof(Point), typeof(SimpleAssignNetworkLayoutZoneConnectorControl_Smaller), new PropertyMetadata((PropertyChangedCallback)null));
+        public static DependencyProperty LocalCentreProperty = DependencyProperty.Register("LocalCentre", typeof(Point), typeof(SimpleAssignNetworkLayoutZoneConnectorControl_Smaller), new PropertyMetadata(null));
 
         /// <summary>
         /// The brush property.

@@ -480,10 +480,10 @@ namespace AlroVex.SI.UI.Controls
 
             if (!PopupsEnabled()) return;
 
-            Paragraph textnote = ((FrameworkContentElement)displayreport).FindName("MovementDisplayNotePara") as Paragraph;
+            Paragraph textnote = displayreport.FindName("MovementDisplayNotePara") as Paragraph;
             if (textnote == null) return;
 
-            textnote.Foreground = ((FrameworkContentElement)displayreport).FindResource("brushTextBlockNote") as Brush;
+            textnote.Foreground = displayreport.FindResource("brushTextBlockNote") as Brush;
 
             textnote.Inlines.Clear();
             Run rundns = null;
@@ -503,7 +503,7 @@ namespace AlroVex.SI.UI.Controls
                 case 53:
                 {
                     if (!popupButtonBlocked)
-                        rundns = new Run((string)((FrameworkContentElement)displayreport).TryFindResource("movementDisplayNote_PopupIcons"));
+                        rundns = new Run((string)displayreport.TryFindResource("movementDisplayNote_PopupIcons"));
                     break;
                 }
                 case 1:
@@ -549,7 +549,7 @@ namespace AlroVex.SI.UI.Controls
                 case 52:
                 {
                     if (!popupButtonBlocked)
-                        rundns = new Run((string)((FrameworkContentElement)displayreport).TryFindResource("movementDisplayNote_ValueLabels"));
+                        rundns = new Run((string)displayreport.TryFindResource("movementDisplayNote_ValueLabels"));
                     break;
                 }
             }
@@ -573,7 +573,7 @@ namespace AlroVex.SI.UI.Controls
 
             if (showBlueText)
                 textnote.Inlines.Add(new Run("\n\n"));
-            else if (((object)displayreport).GetType() == typeof(AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments.NetworkRoutesDisplayFlowDoc))
+            else if (displayreport.GetType() == typeof(AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments.NetworkRoutesDisplayFlowDoc))
                 textnote.Inlines.Add(new Run("\n"));
 
             BtnOpenPopups = new Button
@@ -584,7 +584,7 @@ namespace AlroVex.SI.UI.Controls
                 VerticalAlignment = VerticalAlignment.Center,
                 HorizontalAlignment = HorizontalAlignment.Right,
                 Content = new TextBlock(new Run(TryFindResource("stringOpenPopupsButtonOpenAll") as string)) { Margin = new Thickness(10.0, 0.0, 10.0, 0.0) },
-                Style = ((FrameworkContentElement)displayreport).TryFindResource("styleSIButtonInDialog") as Style
+                Style = displayreport.TryFindResource("styleSIButtonInDialog") as Style
             };
 
             BtnOpenPopups.Click += OnOpenPopupsClick;
@@ -715,7 +715,7 @@ namespace AlroVex.SI.UI.Controls
             var movementdisplay  = flowdoc as AssignMovementDisplayFlowDoc;
             string mcText = "";
 
-            networkSiteName = ((FrameworkContentElement)flowdoc).FindName("movementClassName") as Run;
+            networkSiteName = flowdoc.FindName("movementClassName") as Run;
             if (networkSiteName == null) return;
 
             switch (type)

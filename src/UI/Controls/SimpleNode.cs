@@ -167,7 +167,7 @@ public abstract class SimpleNode : PopupCreatorCanvas
 
         if (popup != null)
         {
-            ((Panel)parentDisplay).Children.Add(popup);
+            parentDisplay.Children.Add(popup);
 
             // Set the style of the link's popupButton control
             popupButton.Style = Application.Current.Resources["LinkTextButtonBorder"] as Style;

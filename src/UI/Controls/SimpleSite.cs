@@ -41,7 +41,7 @@ namespace AlroVex.SI.UI.Controls
                 typeof(double),
                 typeof(SimpleSite),
                 new PropertyMetadata(
-                    (double)10.0,
+                    10.0,
                     new PropertyChangedCallback(
                         (s, e) =>
                             ((SimpleSite)s).OnLaneWidthChanged(e)
@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Controls
                 typeof(double),
                 typeof(SimpleSite),
                 new PropertyMetadata(
-                    (double)200.0,
+                    200.0,
                     new PropertyChangedCallback(
                         (s, e) =>
                             ((SimpleSite)s).OnSizeChanged(e)
@@ -549,7 +549,7 @@ namespace AlroVex.SI.UI.Controls
                     // Only when the integer turn value between the previous and this orientation
                     // is above 1 is a curved corner drawn; otherwise the outline goes straight to
                     // this leg's clockwise corner.
-                    if ((int)SiteExtension.MovementTurn(previousOrientation, orientation) > 1)
+                    if (SiteExtension.MovementTurn(previousOrientation, orientation) > 1)
                     {
                         if (!(this.Site.Driveonleft && previousNoExit) && !(!this.Site.Driveonleft && previousNoApproach))
                             roadBuilder.AddLine(previousStartPoint + this.LaneWidth / Math.Sqrt(2) * previousDirections.Inwards, true, true);

@@ -379,7 +379,7 @@ namespace AlroVex.SI.UI.Controls
                     // Non-roundabout corners are only rounded when the turn from the previous leg
                     // is wider than the adjacent slot. For neighbouring legs the straight line
                     // added below joins them directly.
-                    if ((int)SiteExtension.MovementTurn(lastLegOrientation, legOrientation) > 1)
+                    if (SiteExtension.MovementTurn(lastLegOrientation, legOrientation) > 1)
                     {
                         if (!(Site.Driveonleft && lastLegNoExitLanes) && !(!Site.Driveonleft && lastLegNoApproachLanes))
                             intersectionBuilder.AddLine(lastLegCounterClockwise + LaneWidth / Math.Sqrt(2) * lastLegVectors.Inwards, true, true);

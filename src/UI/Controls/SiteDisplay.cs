@@ -1082,7 +1082,7 @@ namespace AlroVex.SI.UI.Controls
 
         public object Selection
         {
-            get => (object)GetValue(SelectionProperty);
+            get => GetValue(SelectionProperty);
             set => SetValue(SelectionProperty, value);
         }
 

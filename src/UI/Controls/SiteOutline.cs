@@ -294,7 +294,7 @@ namespace AlroVex.SI.UI.Controls
                             while (i < points.Length)
                             {
                                 var p  = points[i];
-                                psegs.Add(new LineSegment((Point)rotateTranformLeg.Transform(p), true));
+                                psegs.Add(new LineSegment(rotateTranformLeg.Transform(p), true));
                                 i++;
                             }
                         }
@@ -305,7 +305,7 @@ namespace AlroVex.SI.UI.Controls
                                 while (i < points.Length)
                                 {
                                     var p  = points[i];
-                                    psegs.Add(new LineSegment((Point)rotateTranformLeg.Transform(p), true));
+                                    psegs.Add(new LineSegment(rotateTranformLeg.Transform(p), true));
                                     i++;
                                 }
                             }
@@ -329,7 +329,7 @@ namespace AlroVex.SI.UI.Controls
                             while (i < points.Length)
                             {
                                 var p = points[i];
-                                psegs.Add(new LineSegment((Point)rotateTranformLeg.Transform(p), true));
+                                psegs.Add(new LineSegment(rotateTranformLeg.Transform(p), true));
                                 i++;
                             }
                         }

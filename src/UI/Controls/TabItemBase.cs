@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Controls
                 new UIPropertyMetadata(false));
 
             IconProperty = DependencyProperty.RegisterAttached("Icon", typeof(System.Windows.Media.ImageSource), typeof(TabItemBase),
-                new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+                new FrameworkPropertyMetadata(null));
 
             // Class-level bindings put every command on every TabItemBase instance. The command is
             // routed to the tab under the context menu, so the handlers act on that tab's own

@@ -100,7 +100,7 @@ namespace AlroVex.SI.UI.Controls
             fds.DocumentPaginator.GetPageCompleted += this.OnGetPageComplete;
 
             // Set the IDocumentPaginatorSource like the DocumentViewer.Document
-            documentViewer1.Document = fds as IDocumentPaginatorSource;
+            documentViewer1.Document = fds;
 
             // Kept open because the viewer reads pages from the package on demand
             _xpsDoc = xpsDoc;

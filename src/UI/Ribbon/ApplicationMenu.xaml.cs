@@ -616,7 +616,7 @@ namespace AlroVex.SI.UI.Ribbon
             ExecutedRoutedEventArgs e)
         {
             // The dialog receives the main window, so it can read that window's tabs.
-            OutputToPdfDialog outputToPdfDialog = new OutputToPdfDialog((MainWindow)MainWindow);
+            OutputToPdfDialog outputToPdfDialog = new OutputToPdfDialog(MainWindow);
             // Emptiness is checked before the owner is set, so nothing is shown when there is
             // nothing to export.
             if (outputToPdfDialog.IsAllTabItemsEmpty)
@@ -624,7 +624,7 @@ namespace AlroVex.SI.UI.Ribbon
                 ShowErrorMessage("PDF of Detailed Output is not supported.");
                 return;
             }
-            outputToPdfDialog.Owner = (MainWindow)MainWindow;
+            outputToPdfDialog.Owner = MainWindow;
             // The dialog is modal to the main window.
             outputToPdfDialog.ShowDialog();
         }

@@ -203,7 +203,7 @@ namespace AlroVex.SI.UI.Ribbon
                     FlowDocumentScrollViewerEnhanced viewer;
 
                     //This is called from a Network Window
-                    if ((viewer = ((RoutedEventArgs)e).Source as FlowDocumentScrollViewerEnhanced) != null)
+                    if ((viewer = e.Source as FlowDocumentScrollViewerEnhanced) != null)
                     {
                         var reportItem = viewer.FindAncestor<StandardReportTabItem>();
                         var currentAssignScheme = reportItem != null ? reportItem.AssignScheme : null;

@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Ribbon
                         MainWindow.ProcessingEngine.ProcessNetworkByRoutes(MainWindow, network, null, network.AssignScheme);
                     }
 
-                    if ((object)network.AssignScheme != null && assignRoute_remaining)
+                    if (network.AssignScheme != null && assignRoute_remaining)
                     {
                         network.RemoveOutput(true, true);
                     }

@@ -712,7 +712,7 @@ namespace AlroVex.SI.UI.Ribbon
         /// </summary>
         private void On_NetworkLayoutDropDownOpen(object sender, EventArgs e)
         {
-            (MainWindow.ribbonTabNetwork as NetworkSetupRibbonTab).On_NetworkLayoutDropDownOpen(sender, e);
+            MainWindow.ribbonTabNetwork.On_NetworkLayoutDropDownOpen(sender, e);
         }
 
         /// <summary>

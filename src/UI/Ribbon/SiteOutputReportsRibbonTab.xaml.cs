@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.Ribbon {
 
             // The report type and output report IDs are cast to int because ShowOrCreate takes
             // plain integers for both.
-            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Diagnostics, SelectedSites, Project));
+            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Diagnostics, SelectedSites, Project));
         }
 
         private void commandDiagnosticReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -295,7 +295,7 @@ namespace AlroVex.SI.UI.Ribbon {
             }
 
             var SelectedSites = GetSelectedSitesForOutput();
-            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Intersection_Summary, SelectedSites, Project));
+            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Intersection_Summary, SelectedSites, Project));
         }
 
         private void commandIntersectionSummaryReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -316,7 +316,7 @@ namespace AlroVex.SI.UI.Ribbon {
 
             var SelectedSites = GetSelectedSitesForOutput();
 
-            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Movement_Summary, SelectedSites, Project));
+            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Movement_Summary, SelectedSites, Project));
         }
 
         private void commandMovementSummaryReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -335,7 +335,7 @@ namespace AlroVex.SI.UI.Ribbon {
             if (CheckAndConfirmFolderSelection())
             {
                 var SelectedSites = GetSelectedSitesForOutput();
-                TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Lane_Summary, SelectedSites, Project));
+                TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Lane_Summary, SelectedSites, Project));
             }
         }
 
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.Ribbon {
 
             var SelectedSites = GetSelectedSitesForOutput();
 
-            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Queue_Analysis, SelectedSites, Project));
+            TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Queue_Analysis, SelectedSites, Project));
         }
 
         private void commandQueueAnalysisReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -373,7 +373,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     // it.
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Phasing_Summary, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Phasing_Summary, SelectedSites, Project));
 
                     break;
             }
@@ -393,7 +393,7 @@ namespace AlroVex.SI.UI.Ribbon {
                 case true:
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Timing_Analysis, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Timing_Analysis, SelectedSites, Project));
                     break;
             }
         }
@@ -412,7 +412,7 @@ namespace AlroVex.SI.UI.Ribbon {
                 case true:
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Critical_Movements, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Critical_Movements, SelectedSites, Project));
                     break;
             }
         }
@@ -452,7 +452,7 @@ namespace AlroVex.SI.UI.Ribbon {
                                 // passes the intersection is skipped without a report.
                                 if (mc == 0)
                                 {
-                                    TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Movement_Timing, s, Project, 0, mc, activeTabGroup);
+                                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Movement_Timing, s, Project, 0, mc, activeTabGroup);
                                 }
                             }
                         }
@@ -483,7 +483,7 @@ namespace AlroVex.SI.UI.Ribbon {
                 case true:
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Saturation_Flows, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Saturation_Flows, SelectedSites, Project));
                     break;
             }
         }
@@ -502,7 +502,7 @@ namespace AlroVex.SI.UI.Ribbon {
                 case true:
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Signal_Coordination, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Signal_Coordination, SelectedSites, Project));
                     break;
             }
         }
@@ -524,7 +524,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     // matching the CanExecute predicate.
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignals && (s.Outputset_Mostrecent != null && s.Outputset_Mostrecent.Output_multisequence_analyses.Count > 0));
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Multiple_Sequence_Analysis, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Multiple_Sequence_Analysis, SelectedSites, Project));
                     break;
             }
         }
@@ -545,7 +545,7 @@ namespace AlroVex.SI.UI.Ribbon {
                 case true:
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsRoundabout);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Roundabout_Analysis, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Roundabout_Analysis, SelectedSites, Project));
                     break;
             }
         }
@@ -566,7 +566,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     // selection gets no metering report.
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsRoundaboutMetered);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Roundabout_Metering, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Roundabout_Metering, SelectedSites, Project));
                     break;
             }
         }
@@ -586,7 +586,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     // Sign-controlled sites map to the give-way and stop-sign report type.
                     var SelectedSites = GetSelectedSitesForOutput(s => s.IsSignControlled);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.GiveWay_StopSign_Analysis, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.GiveWay_StopSign_Analysis, SelectedSites, Project));
                     break;
             }
         }
@@ -607,7 +607,7 @@ namespace AlroVex.SI.UI.Ribbon {
                     // disabled when none of the selected sites has any.
                     var SelectedSites = GetSelectedSitesForOutput(s => s.HasRunningMovementPeds);
 
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Pedestrian_Analysis, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Pedestrian_Analysis, SelectedSites, Project));
                     break;
             }
         }
@@ -628,7 +628,7 @@ namespace AlroVex.SI.UI.Ribbon {
 
                     // All output-compatible selected sites are passed on, with no site-type
                     // filter.
-                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>((int)StandardReportType.Output, (int)Standard_Output_Reports.Fuel_Emissions_Cost, SelectedSites, Project));
+                    TabItemsManager.OpenReports(() => TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportType.Output, (int)Standard_Output_Reports.Fuel_Emissions_Cost, SelectedSites, Project));
                     break;
             }
         }

@@ -347,7 +347,7 @@ namespace AlroVex.SI.UI.Ribbon
         private void OnSiteExportCompleted(SIProjectDB database)
         {
             var tempFileName = database.DatabaseFileName;
-            var exportProjectName = (string)database.CurrentProject.OriginalProjectFileFullPath;
+            var exportProjectName = database.CurrentProject.OriginalProjectFileFullPath;
 
             // Update Modified date & info
             database.CurrentProject.UpdateModifiedInfo();

@@ -162,10 +162,10 @@ namespace AlroVex.SI.UI.TabItems
             try
             {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
-                    (Action)(() =>
+                    () =>
                     {
                         CreateReport();
-                    }));
+                    });
             }
             catch { }
         }

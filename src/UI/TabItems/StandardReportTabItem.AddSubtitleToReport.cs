@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.TabItems
                     // default subtitle and does not produce "Results for " with nothing after it.
                     if (TryFindResource("dialogtextDemandAndSensitivityAnalysisForCCG_" + 1) != null)
                     {
-                        displaySubtitle = "Results for " + TryFindResource(string.Format("dialogtextDemandAndSensitivityAnalysisForCCG_" + (int)1));
+                        displaySubtitle = "Results for " + TryFindResource(string.Format("dialogtextDemandAndSensitivityAnalysisForCCG_" + 1));
                     }
                 }
 
@@ -115,7 +115,7 @@ namespace AlroVex.SI.UI.TabItems
                 {
                     if (TryFindResource("dialogtextDemandAndSensitivityAnalysisForCCG_" + 2) != null)
                     {
-                        displaySubtitle = "Results for " + TryFindResource(string.Format("dialogtextDemandAndSensitivityAnalysisForCCG_" + (int)2));
+                        displaySubtitle = "Results for " + TryFindResource(string.Format("dialogtextDemandAndSensitivityAnalysisForCCG_" + 2));
                     }
                 }
 
@@ -370,7 +370,7 @@ namespace AlroVex.SI.UI.TabItems
                     // Integer division groups report IDs by hundreds and adds 1. For example, 342
                     // gives 1 + 3 = 4, so the key is "ChevronPayoffReportMovementClassTitle_4". mc
                     // is never 0 for these positive IDs, so the suffix is always added.
-                    int mc = 1 + (Int32)(ReportID / 100);
+                    int mc = 1 + ReportID / 100;
                     runMovementClassSubtitle.Text = (TryFindResource("ChevronPayoffReportMovementClassTitle" + (mc == 0 ? "" : "_" + mc)) as string);
                 }
                 else
@@ -1452,7 +1452,7 @@ namespace AlroVex.SI.UI.TabItems
             // other value selects metric.
             if (ReportID == 449)
             {
-                switch (((int)AssignScheme.Network.Units))
+                switch (AssignScheme.Network.Units)
                 {
                     case 1:
                         extension = TryFindResource("unitstring_Gal_Veh") as string;
@@ -1484,7 +1484,7 @@ namespace AlroVex.SI.UI.TabItems
             }
             else if (ReportID == 428)
             {
-                switch (((int)AssignScheme.Network.Units))
+                switch (AssignScheme.Network.Units)
                 {
                     case 1:
                         extension = TryFindResource("unitstring_Ft") as string;
@@ -1496,7 +1496,7 @@ namespace AlroVex.SI.UI.TabItems
             }
             else if (ReportID == 429)
             {
-                switch (((int)AssignScheme.Network.Units))
+                switch (AssignScheme.Network.Units)
                 {
                     case 1:
                         extension = TryFindResource("unitstring_Ft") as string;
@@ -1508,7 +1508,7 @@ namespace AlroVex.SI.UI.TabItems
             }
             else if (ReportID == 442)
             {
-                switch (((int)AssignScheme.Network.Units))
+                switch (AssignScheme.Network.Units)
                 {
                     case 1:
                         extension = TryFindResource("unitstring_Mph") as string;

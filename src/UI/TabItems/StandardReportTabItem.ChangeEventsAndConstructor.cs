@@ -37,7 +37,7 @@ namespace AlroVex.SI.UI.TabItems
                 // ContextIdle priority (after layout and rendering) and the rebuild finishes. Any
                 // exception from the rebuild comes back through Invoke and ends in the catch
                 // below, so this handler never throws to the raiser.
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () => CreateReport() ));
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () => CreateReport());
             }
             catch (Exception)
             {
@@ -51,9 +51,9 @@ namespace AlroVex.SI.UI.TabItems
                 // Taken together, both rebuild branches cover every option from 7 to 11 and also
                 // ReportID 415 under any option. Only other options reach the message branch, for
                 // example option 7 with ReportID 415 rebuilds through the second branch.
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
-                    if (( StandardReportOption == 7 || StandardReportOption == 11 ) && ReportID != 415)
+                    if ((StandardReportOption == 7 || StandardReportOption == 11) && ReportID != 415)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
@@ -72,7 +72,7 @@ namespace AlroVex.SI.UI.TabItems
                         DocumentViewer.Visibility = Visibility.Collapsed;
                         ProcessMessage.Visibility = Visibility.Visible;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -86,12 +86,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {
@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     if (StandardReportOption == 7 || StandardReportOption == 8)
                     {
@@ -122,7 +122,7 @@ namespace AlroVex.SI.UI.TabItems
                         ProcessMessage.Style = TryFindResource("styleTextBlockMessageNetwork") as Style;
                         ProcessMessage.Text = TryFindResource("stringSiteInputDataChangesMessage_Network") as string;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -132,12 +132,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {
@@ -147,12 +147,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {
@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     if (StandardReportOption == 10)
                     {
@@ -181,7 +181,7 @@ namespace AlroVex.SI.UI.TabItems
                         ProcessMessage.Style = TryFindResource("styleTextBlockMessageNetwork") as Style;
                         ProcessMessage.Text = TryFindResource("stringSiteInputDataChangesMessage_Network") as string;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -191,12 +191,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {
@@ -207,7 +207,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     if (StandardReportOption == 11)
                     {
@@ -220,7 +220,7 @@ namespace AlroVex.SI.UI.TabItems
                         DocumentViewer.Visibility = Visibility.Collapsed;
                         ProcessMessage.Visibility = Visibility.Visible;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -230,7 +230,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     if (StandardReportOption == 9)
                     {
@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.TabItems
                         DocumentViewer.Visibility = Visibility.Collapsed;
                         ProcessMessage.Visibility = Visibility.Visible;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -253,7 +253,7 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     if (StandardReportOption == 9)
                     {
@@ -266,7 +266,7 @@ namespace AlroVex.SI.UI.TabItems
                         DocumentViewer.Visibility = Visibility.Collapsed;
                         ProcessMessage.Visibility = Visibility.Visible;
                     }
-                }));
+                });
             }
             catch (Exception)
             {
@@ -276,12 +276,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {
@@ -291,12 +291,12 @@ namespace AlroVex.SI.UI.TabItems
         {
             try
             {
-                Dispatcher.Invoke(DispatcherPriority.ContextIdle, (Action) ( () =>
+                Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
                     DocumentViewer.Visibility = Visibility.Visible;
                     ProcessMessage.Visibility = Visibility.Collapsed;
                     CreateReport();
-                }));
+                });
             }
             catch (Exception)
             {

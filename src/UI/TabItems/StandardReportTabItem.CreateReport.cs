@@ -478,7 +478,7 @@ namespace AlroVex.SI.UI.TabItems
           {
             if (item is BitmappableBlockUIContainer)
             {
-              document_visual = ((BitmappableBlockUIContainer)item).ContentVisual as FrameworkElement;
+              document_visual = ((BitmappableBlockUIContainer)item).ContentVisual;
               break;
             }
           }

@@ -59,15 +59,15 @@ namespace AlroVex.SI.UI.TabItems
             AssignSchemeProperty = DependencyProperty.Register("AssignScheme", typeof(AssignScheme), typeof(StandardReportTabItem),
                 new UIPropertyMetadata(null, (s, e) => ((StandardReportTabItem)s).AssignSchemePropertyChanged(e)));
             ODSelectionProperty = DependencyProperty.Register("ODSelection", typeof(AssignZoneODSelection), typeof(StandardReportTabItem),
-                new UIPropertyMetadata((PropertyChangedCallback)null));
+                new UIPropertyMetadata(null));
             AssignSchemeZoneOriginProperty = DependencyProperty.Register("AssignSchemeZoneOrigin", typeof(AssignSchemeZone), typeof(StandardReportTabItem),
-                new UIPropertyMetadata((PropertyChangedCallback)null));
+                new UIPropertyMetadata(null));
             AssignSchemeZoneDestinationProperty = DependencyProperty.Register("AssignSchemeZoneDestination", typeof(AssignSchemeZone), typeof(StandardReportTabItem),
-                new UIPropertyMetadata((PropertyChangedCallback)null));
+                new UIPropertyMetadata(null));
             MultipleMCCLassesTableForReportProperty = DependencyProperty.Register("MultipleMCCLassesTableForReport", typeof(IEnumerable<int>), typeof(StandardReportTabItem),
-                new UIPropertyMetadata((PropertyChangedCallback)null));
+                new UIPropertyMetadata(null));
             TripMatrixTypeProperty = DependencyProperty.Register("TripMatrixType", typeof(enumSITripMatrixDialogTypes), typeof(StandardReportTabItem),
-                new UIPropertyMetadata((PropertyChangedCallback)null));
+                new UIPropertyMetadata(null));
         }
 
         /// <summary>

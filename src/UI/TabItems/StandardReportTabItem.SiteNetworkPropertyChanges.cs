@@ -83,7 +83,7 @@ namespace AlroVex.SI.UI.TabItems
             // Unsubscribing follows the same branch choice as subscribing, using the current
             // ReportID and FragmentList. If either changed since the subscription was made, a
             // different handler set is removed and the old one stays attached.
-            if ((object)_Site != null)
+            if (_Site != null)
             {
                 // The settings handler is removed before being re-added for the new site, so
                 // switching sites does not stack duplicate subscriptions.
@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
             }
 
-            if ((object)Site != null)
+            if (Site != null)
             {
                 UserSettingsManager.StandardReportSettings_Changed += StandardReport_FragmentListChanged;
                 if (ReportID == 125)

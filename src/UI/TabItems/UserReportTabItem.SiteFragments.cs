@@ -28,7 +28,7 @@ namespace AlroVex.SI.UI.TabItems
         /// </summary>
         private void CreateSiteReportFragments()
         {
-            ((FrameworkContentElement)runReportTitle).Style = TryFindResource("outputReportStyleParagraphReportTitle") as Style;
+            runReportTitle.Style = TryFindResource("outputReportStyleParagraphReportTitle") as Style;
 
             if (Sites == null) return;
 

@@ -137,7 +137,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Combine((Delegate)handler2, (Delegate)value);
+          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Combine(handler2, value);
           // CompareExchange publishes the combined delegate only if the field still holds the
           // snapshot taken in handler2; if another thread changed it in between, the loop retries
           // with the newer value, so no concurrent subscription is lost.
@@ -152,7 +152,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Remove((Delegate)handler2, (Delegate)value);
+          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Remove(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChangingHandler, handler3, handler2);
         }
         while (handler1 != handler2);
@@ -171,7 +171,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine((Delegate)handler2, (Delegate)value);
+          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler3, handler2);
         }
         while (handler1 != handler2);
@@ -183,7 +183,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove((Delegate)handler2, (Delegate)value);
+          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler3, handler2);
         }
         while (handler1 != handler2);
@@ -360,7 +360,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Combine((Delegate)handler2, (Delegate)value);
+          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Combine(handler2, value);
           // This is the same lock-free retry as in the container: Combine or Remove builds a new
           // delegate, which is published only if the field has not changed since it was read.
           handler1 = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChangingHandler, handler3, handler2);
@@ -374,7 +374,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Remove((Delegate)handler2, (Delegate)value);
+          PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)Delegate.Remove(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChangingHandler, handler3, handler2);
         }
         while (handler1 != handler2);
@@ -393,7 +393,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine((Delegate)handler2, (Delegate)value);
+          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler3, handler2);
         }
         while (handler1 != handler2);
@@ -405,7 +405,7 @@ namespace AlroVex.SI.UI.UserSettings
         do
         {
           handler2 = handler1;
-          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove((Delegate)handler2, (Delegate)value);
+          PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
           handler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler3, handler2);
         }
         while (handler1 != handler2);

@@ -195,7 +195,7 @@ namespace AlroVex.SI.UI.UserSettings
             {
                 // Compares by reference, so two different group objects that happen to compare
                 // equal still count as a change and re-link the table.
-                if ((object)_Options_DetailedTableGroup != (object)value)
+                if (_Options_DetailedTableGroup != value)
                 {
                     SendPropertyChanging();
                     Options_DetailedTableGroup previous = _Options_DetailedTableGroup;

@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.UserSettings
             set
             {
                 // ==== Avoid setting the same value
-                if ((object)_Options_MovementDisplayGroup != (object)value)
+                if (_Options_MovementDisplayGroup != value)
                 {
                     SendPropertyChanging();
                     // Clears the backing field before removing from the old group's collection, so

@@ -467,7 +467,7 @@ namespace AlroVex.SI.UI.UserSettings
             {
                 // Reference comparison, so a different item with equal content still counts as a
                 // change and raises the events.
-                if ((object)_ReportFragmentData != (object)value)
+                if (_ReportFragmentData != value)
                 {
                     SendPropertyChanging();
                     _ReportFragmentData = value;

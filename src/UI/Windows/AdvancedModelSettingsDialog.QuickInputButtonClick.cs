@@ -31,10 +31,10 @@ public partial class AdvancedModelSettingsDialog : MasterSiteBasedDialog
         // When the control is bound to a collection, the edited value belongs to the view's
         // current item, not to the collection itself. The copy methods below are called on that
         // item.
-        if ((PreviousFocusedControl as FrameworkElement).DataContext is IEnumerable)
-            paraOwner = CollectionViewSource.GetDefaultView((PreviousFocusedControl as FrameworkElement).DataContext).CurrentItem;
+        if (PreviousFocusedControl.DataContext is IEnumerable)
+            paraOwner = CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem;
         else
-            paraOwner = (PreviousFocusedControl as FrameworkElement).DataContext;
+            paraOwner = PreviousFocusedControl.DataContext;
 
         // A collection view with no current item gives null. That leaves no owner to copy from, so
         // the click is ignored.

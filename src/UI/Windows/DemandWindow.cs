@@ -177,7 +177,7 @@ public partial class DemandWindow : MasterAssignBasedDialog
     /// </summary>
     private void refreshQuickInputButton()
     {
-        void other() => _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty)
+        void other() => _ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty)
                                               .Path.Path;
 
         switch (PreviousFocusedControl)
@@ -187,9 +187,9 @@ public partial class DemandWindow : MasterAssignBasedDialog
             case CheckBox: other(); break;
             // ValidatedNumericBox is listed before TextBox, so its Text binding is read here and
             // not by the TextBox case.
-            case ValidatedNumericBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
-            case ComboBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path; break;
-            case TextBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
+            case ValidatedNumericBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
+            case ComboBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path; break;
+            case TextBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
             case RadioButton: other(); break;
             default: break;
         }
@@ -201,12 +201,12 @@ public partial class DemandWindow : MasterAssignBasedDialog
     /// </summary>
     private void QuickInputButton_Click(object sender, RoutedEventArgs e)
     {
-        void other() => _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty)
+        void other() => _ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty)
                                               .Path.Path;
 
         // PreviousFocusedControl must be a non-null FrameworkElement here. The cast and the
         // DataContext read come before the null case of the later switch.
-        switch (((FrameworkElement)PreviousFocusedControl).DataContext)
+        switch (PreviousFocusedControl.DataContext)
         {
             case null: break;
             // For a collection data context, the current item of its default collection view is
@@ -222,9 +222,9 @@ public partial class DemandWindow : MasterAssignBasedDialog
             case null: break;
             // CheckBox and RadioButton share the IsChecked binding path through the local helper.
             case CheckBox: other(); break;
-            case ValidatedNumericBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
-            case ComboBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path; break;
-            case TextBox: _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
+            case ValidatedNumericBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
+            case ComboBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path; break;
+            case TextBox: _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path; break;
             case RadioButton: other(); break;
             default: break;
         }

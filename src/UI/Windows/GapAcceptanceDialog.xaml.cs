@@ -59,21 +59,21 @@ namespace AlroVex.SI.UI.Windows
             {
                 case enumSISiteControlTypes.Roundabout:
                     listbox_CriticalGap_Rou.Focus();
-                    ((System.Windows.Data.CollectionView)listbox_CriticalGap_Rou.Items).MoveCurrentToFirst();
+                    listbox_CriticalGap_Rou.Items.MoveCurrentToFirst();
                     break;
                 case enumSISiteControlTypes.Signalized:
                     listbox_CriticalGap_Signals.Focus();
-                    ((System.Windows.Data.CollectionView)listbox_CriticalGap_Signals.Items).MoveCurrentToFirst();
+                    listbox_CriticalGap_Signals.Items.MoveCurrentToFirst();
                     break;
                 case enumSISiteControlTypes.TwoWay:
                     listbox_CriticalGap_SignControl.Focus();
-                    ((System.Windows.Data.CollectionView)listbox_CriticalGap_SignControl.Items).MoveCurrentToFirst();
+                    listbox_CriticalGap_SignControl.Items.MoveCurrentToFirst();
                     break;
                 default:
                     if (Site.IsSegment)
                     {
                         listbox_CriticalGap_Segment.Focus();
-                        ((System.Windows.Data.CollectionView)listbox_CriticalGap_Segment.Items).MoveCurrentToFirst();
+                        listbox_CriticalGap_Segment.Items.MoveCurrentToFirst();
                     }
                     break;
             }

@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
         private void checkboxExists_Click(object sender, RoutedEventArgs e) {
-            (selectorLaneDisc.Items as CollectionView).Refresh();
+            selectorLaneDisc.Items.Refresh();
 
             var li = selectorLaneDisc.SelectedItem as Leg_item;
             if (li == null) return;

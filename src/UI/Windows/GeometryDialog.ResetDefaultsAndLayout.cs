@@ -52,15 +52,15 @@ public partial class GeometryDialog
         // general TextBox case so its Text binding is read first, and each branch reads the
         // property that control type binds its value through.
         if (PreviousFocusedControl is CheckBox)
-            path = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+            path = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
         else if (PreviousFocusedControl is ValidatedNumericBox)
-            path = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+            path = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
         else if (PreviousFocusedControl is ComboBox)
-            path = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+            path = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
         else if (PreviousFocusedControl is TextBox)
-            path = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+            path = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
         else if (PreviousFocusedControl is RadioButton)
-            path = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+            path = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
 
         // Only the overflow/merge lane number and proportion bindings of Segment1 open the reset
         // dialog; a focused control bound to any other path, or of a type not matched above,
@@ -175,8 +175,8 @@ public partial class GeometryDialog
       {
         // The leg is set before its current item so the item is assigned on the leg that owns the
         // clicked lane.
-        Site.CurrentLeg = (Leg)e.LegItem.Leg;
-        Site.CurrentLeg.CurrentLegItem = (Leg_item)e.LegItem;
+        Site.CurrentLeg = e.LegItem.Leg;
+        Site.CurrentLeg.CurrentLegItem = e.LegItem;
       }
     }
 

@@ -245,7 +245,7 @@ namespace AlroVex.SI.UI.Windows
             // A downstream circulating lane count is passed only when the user set one, and null
             // otherwise.
             int? n3_downstream_circulating = (site_leg_roundabout.Num_downstream_circulating_lanes_user)
-                ? (int?)site_leg_roundabout.Num_downstream_circulating_lanes
+                ? site_leg_roundabout.Num_downstream_circulating_lanes
                 : null;
 
             // Metering and controlling are reported only for a stored leg, so a default roundabout

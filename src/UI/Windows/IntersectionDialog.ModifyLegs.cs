@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.Windows
 
                             // New approach lanes can only lead to legs that have exit lanes, which
                             // are normal legs and off-ramps.
-                            var orientations = ((IEnumerable<Leg>)SiteInternal.SortedLegs)
+                            var orientations = SiteInternal.SortedLegs
                                 .Where(l => l.LegGeometry == (int)enumSILegGeometry.normalLeg || l.LegGeometry == (int)enumSILegGeometry.offRamp)
                                 .Select(l => l.Orientation)
                                 .ToArray();
@@ -218,7 +218,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void AddEffectedODsByOrigin(HashSet<EffectedOD> effectedODs, int ori, int rotation)
         {
-            var leg = ((IEnumerable<Leg>)SiteInternal.Legs)
+            var leg = SiteInternal.Legs
                 .Where(l => l.LegGeometry == (int)enumSILegGeometry.normalLeg || l.LegGeometry == (int)enumSILegGeometry.offRamp)
                 .Select(l => l.Orientation)
                 .ToArray();
@@ -247,7 +247,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void AddEffectedODsByDestination(HashSet<EffectedOD> effectedODs, int dest, int rotation)
         {
-            var leg = ((IEnumerable<Leg>)SiteInternal.Legs)
+            var leg = SiteInternal.Legs
                 .Where(l => l.LegGeometry == (int)enumSILegGeometry.normalLeg || l.LegGeometry == (int)enumSILegGeometry.mergeLeg)
                 .Select(l => l.Orientation)
                 .ToArray();

@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.Windows
             if (Top + Height > screen.WorkingArea.Bottom) Top = screen.WorkingArea.Bottom - Height;
             // The expanded width is never below 1300, even on a narrower working area, so the
             // dialog may extend past the screen edge.
-            var width = Math.Max((double)screen.WorkingArea.Width, (double)1300);
+            var width = Math.Max(screen.WorkingArea.Width, (double)1300);
             Width = width;
             MinWidth = 1300;
             RefreshLaneMovementsForHighlight();
@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.Windows
                 // Only lane items change the selection. The leg is set before the item so that
                 // CurrentLegItem is assigned on the leg that owns it.
                 case Leg_item item when Site != null && item.IsLane:
-                    Site.CurrentLeg = (Leg)e.LegItem.Leg;
+                    Site.CurrentLeg = e.LegItem.Leg;
                     Site.CurrentLeg.CurrentLegItem = item;
                     return;
 

@@ -73,23 +73,23 @@ namespace AlroVex.SI.UI.Windows
 
       if (PreviousFocusedControl is CheckBox)
       {
-        string pathToCheckBox = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+        string pathToCheckBox = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
       }
       else if (PreviousFocusedControl is ValidatedNumericBox)
       {
-        string pathToValidatedNumericBox = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ValidatedNumericBox.TextProperty).Path.Path;
+        string pathToValidatedNumericBox = BindingOperations.GetBinding(PreviousFocusedControl, ValidatedNumericBox.TextProperty).Path.Path;
       }
       else if (PreviousFocusedControl is ComboBox)
       {
-        string pathToComboBox = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+        string pathToComboBox = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
       }
       else if (PreviousFocusedControl is TextBox)
       {
-        string pathToTextBox = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+        string pathToTextBox = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
       }
       else if (PreviousFocusedControl is RadioButton)
       {
-        string pathToRadioButton = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+        string pathToRadioButton = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
       }
     }
 
@@ -112,13 +112,13 @@ namespace AlroVex.SI.UI.Windows
 
       // In a grid the DataContext is the whole collection, so the row the user was on is the
       // current item of its default view; otherwise the DataContext is the row itself.
-      if (((FrameworkElement)PreviousFocusedControl).DataContext is IEnumerable)
+      if (PreviousFocusedControl.DataContext is IEnumerable)
       {
-        row_current = CollectionViewSource.GetDefaultView(((FrameworkElement)PreviousFocusedControl).DataContext).CurrentItem;
+        row_current = CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem;
       }
       else
       {
-        row_current = ((FrameworkElement)PreviousFocusedControl).DataContext;
+        row_current = PreviousFocusedControl.DataContext;
       }
 
       // CheckBox and RadioButton are tested before TextBox because ValidatedNumericBox may derive
@@ -128,23 +128,23 @@ namespace AlroVex.SI.UI.Windows
       {
         // Throws if the control has no binding on that property, since GetBinding then returns
         // null.
-        path = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+        path = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
       }
       else if (PreviousFocusedControl is ValidatedNumericBox)
       {
-        path = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ValidatedNumericBox.TextProperty).Path.Path;
+        path = BindingOperations.GetBinding(PreviousFocusedControl, ValidatedNumericBox.TextProperty).Path.Path;
       }
       else if (PreviousFocusedControl is ComboBox)
       {
-        path = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+        path = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
       }
       else if (PreviousFocusedControl is TextBox)
       {
-        path = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+        path = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
       }
       else if (PreviousFocusedControl is RadioButton)
       {
-        path = BindingOperations.GetBinding((DependencyObject)this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+        path = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
       }
 
       // The path must match the bound property name exactly, with the same case.

@@ -42,7 +42,7 @@ namespace AlroVex.SI.UI.Windows
             // Reads the licence flag from the dependency property on the shared licence host. The
             // cast to bool assumes the property always holds a bool, because a null value would
             // throw here.
-            return (bool)((DependencyObject)LicenseManagerSingleton.Instance).GetValue(LicenseManagerSingleton.IsLicensedProperty);
+            return (bool)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.IsLicensedProperty);
         }
 
         private void commandApplicationClose_Executed(object sender, ExecutedRoutedEventArgs e)

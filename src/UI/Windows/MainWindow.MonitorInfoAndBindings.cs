@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 // Win32 reads cbSize to know which structure version it was given, so it must hold
                 // the managed size before the object is passed to native code.
-                cbSize = (int)Marshal.SizeOf(typeof(MONITORINFO));
+                cbSize = Marshal.SizeOf(typeof(MONITORINFO));
             }
             public int cbSize;
             public RECT rcMonitor;

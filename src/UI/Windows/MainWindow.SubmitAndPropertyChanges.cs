@@ -404,7 +404,7 @@ namespace AlroVex.SI.UI.Windows
         }
 
         // Bug fix for error occurring when redisplaying select networks:
-        ((System.Windows.Data.CollectionView)TreeViewNetworks.Items).Refresh();
+        TreeViewNetworks.Items.Refresh();
       }
 
       // Regenerate all NetworksReports when the network output data version has been

@@ -27,7 +27,7 @@ namespace AlroVex.SI.UI.Windows
         {
             // The looked-up resource is never used; only the cast and GetValue on the licence
             // manager run, and they throw if the instance is not a DependencyObject.
-            var dummy = TryFindResource("enumSILicenseType_" + (int)((DependencyObject)LicenseManagerSingleton.Instance).GetValue(LicenseManagerSingleton.SILicenseTypeProperty));
+            var dummy = TryFindResource("enumSILicenseType_" + (int)LicenseManagerSingleton.Instance.GetValue(LicenseManagerSingleton.SILicenseTypeProperty));
 
             //Window title
             if (Project != null)
@@ -61,7 +61,7 @@ namespace AlroVex.SI.UI.Windows
 
                     // Always non-null here, because the loop variable is already typed
                     // TabItemBase; the check can only skip an item if that typing changes.
-                    TabItemBase thisItem = item as TabItemBase;
+                    TabItemBase thisItem = item;
 
                     if (thisItem == null)
                     {

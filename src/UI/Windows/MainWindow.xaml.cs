@@ -52,7 +52,7 @@ namespace AlroVex.SI.UI.Windows
                 typeof(MainWindow),
                 new UIPropertyMetadata
                 (
-                    (PropertyChangedCallback) null
+                    null
                 )
             );
 
@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.Windows
                     typeof (MainWindow),
                     new UIPropertyMetadata
                     (
-                        (PropertyChangedCallback) null
+                        null
                     )
                 );
 
@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.Windows
                     typeof (MainWindow),
                     new UIPropertyMetadata
                     (
-                        (PropertyChangedCallback) null
+                        null
                     )
                 );
 
@@ -112,7 +112,7 @@ namespace AlroVex.SI.UI.Windows
                     typeof(MainWindow),
                     new UIPropertyMetadata
                     (
-                        (PropertyChangedCallback) null
+                        null
                     )
                 );
 
@@ -228,7 +228,7 @@ namespace AlroVex.SI.UI.Windows
                     typeof (MainWindow),
                     new UIPropertyMetadata
                     (
-                        (PropertyChangedCallback) null
+                        null
                     )
                 );
 
@@ -295,7 +295,7 @@ namespace AlroVex.SI.UI.Windows
 
         public object SelectedRibbonTab
         {
-            get { return (object) GetValue(SelectedRibbonTabProperty); }
+            get { return GetValue(SelectedRibbonTabProperty); }
             set { SetValue(SelectedRibbonTabProperty, value); }
         }
 
@@ -534,7 +534,7 @@ namespace AlroVex.SI.UI.Windows
             // F2 renames the selected project item. This follows the usual rename key used in
             // Windows tree views.
             ProjectItemRenameCommand.InputGestures.Add(new KeyGesture(Key.F2));
-            ((RoutedCommand)NetworkSetupRibbonTab.NetworkProcessCommand).InputGestures.Add(new KeyGesture(Key.F11));
+            NetworkSetupRibbonTab.NetworkProcessCommand.InputGestures.Add(new KeyGesture(Key.F11));
             // The network-processing gestures belong to commands owned by NetworkSetupRibbonTab.
             // Registering them here means their shortcuts depend on MainWindow's static
             // constructor having run.

@@ -592,7 +592,7 @@ namespace AlroVex.SI.UI.Windows
         {
             Leg selectedLeg = legSelector.SelectedItem as Leg;
             int oldO = (int)selectedLeg.Orientation;
-            int newO = (int)(int)cbNewOrientation.SelectedItem;
+            int newO = (int)cbNewOrientation.SelectedItem;
 
             // Selecting the leg's own orientation, as legSelector_SelectionChanged does, leaves
             // the site untouched.

@@ -134,9 +134,9 @@ namespace AlroVex.SI.UI.Windows
 
 		private void ResetFocusAfterUsingF2()
 		{
-			((UIElement)listbox_MovementExists).Focus();
+			listbox_MovementExists.Focus();
 
-			((CollectionView)listbox_MovementExists.Items).MoveCurrentToFirst();
+			listbox_MovementExists.Items.MoveCurrentToFirst();
 		}
 
 		private void comboboxTurnDestination_SelectionChanged(object sender, SelectionChangedEventArgs e)

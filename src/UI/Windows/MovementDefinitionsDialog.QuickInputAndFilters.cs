@@ -34,13 +34,13 @@ namespace AlroVex.SI.UI.Windows
 
 			// A control bound to a collection edits the current item of its default view, so that
 			// item is the object being applied rather than the collection itself.
-			if (((FrameworkElement)PreviousFocusedControl).DataContext is IEnumerable)
+			if (PreviousFocusedControl.DataContext is IEnumerable)
 			{
-				obj = CollectionViewSource.GetDefaultView(((FrameworkElement)PreviousFocusedControl).DataContext).CurrentItem;
+				obj = CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem;
 			}
 			else
 			{
-				obj = ((FrameworkElement)PreviousFocusedControl).DataContext;
+				obj = PreviousFocusedControl.DataContext;
 			}
 
 			// An empty current item, or a control with no DataContext, gives nothing to apply.
@@ -52,23 +52,23 @@ namespace AlroVex.SI.UI.Windows
 			// dialog under the default wording.
 			if (PreviousFocusedControl is CheckBox)
 			{
-				ParaName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+				ParaName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
 			}
 			else if (PreviousFocusedControl is ValidatedNumericBox)
 			{
-				ParaName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+				ParaName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
 			}
 			else if (PreviousFocusedControl is ComboBox)
 			{
-				ParaName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+				ParaName = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
 			}
 			else if (PreviousFocusedControl is TextBox)
 			{
-				ParaName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+				ParaName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
 			}
 			else if (PreviousFocusedControl is RadioButton)
 			{
-				ParaName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+				ParaName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
 			}
 
 			if (obj is Movement_class)

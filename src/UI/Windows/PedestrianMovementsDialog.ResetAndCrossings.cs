@@ -55,7 +55,7 @@ namespace AlroVex.SI.UI.Windows
             // If the focused control is bound to a collection, the target is the current item of
             // its default view. Otherwise it is the DataContext itself.
             object _DataObject_ = (PreviousFocusedControl as FrameworkElement)?.DataContext is IEnumerable
-                ? CollectionViewSource.GetDefaultView((PreviousFocusedControl as FrameworkElement).DataContext).CurrentItem
+                ? CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem
                 : (PreviousFocusedControl as FrameworkElement)?.DataContext;
 
             if (PreviousFocusedControl == null)
@@ -65,23 +65,23 @@ namespace AlroVex.SI.UI.Windows
 
             if (PreviousFocusedControl is CheckBox)
             {
-                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ValidatedNumericBox)
             {
-                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ValidatedNumericBox.TextProperty).Path.Path;
+                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl, ValidatedNumericBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ComboBox)
             {
-                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, Selector.SelectedValueProperty).Path.Path;
+                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
             }
             else if (PreviousFocusedControl is TextBox)
             {
-                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, TextBox.TextProperty).Path.Path;
+                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is RadioButton)
             {
-                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                _Path_ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
 
             // Reset to defaults applies only to movement IDs. Any other bound property, or a

@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.Windows
             if (listbox_Phases.SelectedItems.Count <= 0 || Site == null) return;
 
             // At least one phase must stay unselected, so a delete never empties the sequence.
-            e.CanExecute = ((System.Windows.Controls.ItemCollection)listbox_Phases.Items).Count > listbox_Phases.SelectedItems.Count;
+            e.CanExecute = listbox_Phases.Items.Count > listbox_Phases.SelectedItems.Count;
         }
 
         #endregion " Delete Phase "

@@ -78,12 +78,12 @@ namespace AlroVex.SI.UI.Windows
                 return;
             }
 
-            if (!(((FrameworkElement)(sender as System.Windows.Controls.RadioButton)).DataContext is Phase))
+            if (!((sender as System.Windows.Controls.RadioButton).DataContext is Phase))
             {
                 return;
             }
 
-            Phase phase = ((FrameworkElement)(sender as System.Windows.Controls.RadioButton)).DataContext as Phase;
+            Phase phase = (sender as System.Windows.Controls.RadioButton).DataContext as Phase;
 
             if (phase.Is_variable && phase.IsReferencePhase)
             {

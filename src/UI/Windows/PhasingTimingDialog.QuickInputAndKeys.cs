@@ -63,7 +63,7 @@ public partial class PhasingTimingDialog : MasterSiteBasedDialog
             }
 
             // Ensure Phase Sequence editor reloads the Phases in the newly selected Sequence
-            (listbox_Sequence.Items as CollectionView).Refresh();
+            listbox_Sequence.Items.Refresh();
 
             // Update other fields that are affected by the VPh status
             Site.SelectedSequenceForEditing.NotifyPhaseNamesStringChanged();
@@ -223,8 +223,8 @@ public partial class PhasingTimingDialog : MasterSiteBasedDialog
             }
 
             // Refresh to show Cursor Indicator at new Selected Phase
-            ( listbox_Phases.Items as CollectionView ).Refresh();
-            ( listbox_PhasesAdv.Items as CollectionView ).Refresh();
+            listbox_Phases.Items .Refresh();
+            listbox_PhasesAdv.Items .Refresh();
         }
         else if( e.Key == Key.F2 && tabitemAdvanced.IsKeyboardFocusWithin )
         {

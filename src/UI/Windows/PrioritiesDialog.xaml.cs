@@ -254,7 +254,7 @@ namespace AlroVex.SI.UI.Windows
                 // Quick input is enabled only when the last focused control sits in the same tab
                 // item as this button. Controls outside any tab both resolve to the same ancestor
                 // result.
-                case not null when (PreviousFocusedControl as DependencyObject).FindAncestor<TabItem>() == (sender as Button).FindAncestor<TabItem>():
+                case not null when PreviousFocusedControl.FindAncestor<TabItem>() == (sender as Button).FindAncestor<TabItem>():
                     IsQuickInputEnabled = true;
                     break;
                 default:

@@ -134,8 +134,8 @@ namespace AlroVex.SI.UI.Windows
         {
             // The picked leg is stored both as the current leg and as the leg to highlight, so the
             // selection and the layout highlight show the same leg.
-            Site.CurrentLeg = e.LegItem.Leg as Leg;
-            Site.CurrentLeg_ForHighlight = e.LegItem.Leg as Leg;
+            Site.CurrentLeg = e.LegItem.Leg;
+            Site.CurrentLeg_ForHighlight = e.LegItem.Leg;
 
             if (listboxCircLanes != null)
             {

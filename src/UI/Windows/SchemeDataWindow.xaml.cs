@@ -102,13 +102,13 @@ namespace AlroVex.SI.UI.Windows
             // PreviousFocusedControl must be a non-null FrameworkElement here, as the cast has no
             // null guard. For a collection DataContext, the current item of its default view is
             // taken as the source.
-            if (((FrameworkElement)PreviousFocusedControl).DataContext is IEnumerable items)
+            if (PreviousFocusedControl.DataContext is IEnumerable items)
             {
                 _ = CollectionViewSource.GetDefaultView(items).CurrentItem;
             }
             else
             {
-                _ = ((FrameworkElement)PreviousFocusedControl).DataContext;
+                _ = PreviousFocusedControl.DataContext;
             }
 
             switch (PreviousFocusedControl)

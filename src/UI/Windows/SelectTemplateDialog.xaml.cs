@@ -92,10 +92,10 @@ namespace AlroVex.SI.UI.Windows
         public static DependencyProperty SelectedTemplateProperty = DependencyProperty.Register("SelectedTemplate", typeof(Repository_site),
             typeof(SelectTemplateDialog), new PropertyMetadata(((s, e) => ((SelectTemplateDialog)s).OnSelectedTemplateChanged(e))));
 
-        public static readonly DependencyProperty SoftwareSetupProperty = DependencyProperty.Register("SoftwareSetup", typeof(Model), typeof(SelectTemplateDialog), new PropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty SoftwareSetupProperty = DependencyProperty.Register("SoftwareSetup", typeof(Model), typeof(SelectTemplateDialog), new PropertyMetadata(null));
 
         public static readonly DependencyProperty ThumbnailSizeProperty = DependencyProperty.Register("ThumbnailSize", typeof(double), typeof(SelectTemplateDialog),
-            new PropertyMetadata((object)300d));
+            new PropertyMetadata(300d));
 
         public static readonly DependencyProperty PreviewColumnWidthProperty = DependencyProperty.Register("PreviewColumnWidth", typeof(GridLength), typeof(SelectTemplateDialog),
             new PropertyMetadata(new GridLength(1.5, GridUnitType.Star)));
@@ -455,7 +455,7 @@ namespace AlroVex.SI.UI.Windows
                         var site = db.CurrentProject.AllSites.First(s => s.Name == template.Name);
 
                         //Generate site layout.
-                        template.Layout = SiteLayout.Create((ISite)site);
+                        template.Layout = SiteLayout.Create(site);
 
                         // Measuring with infinite space gives DesiredSize the layout's natural
                         // size, which the preview rectangle in templateList_SelectionChanged uses.

@@ -27,7 +27,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
         if (PreviousFocusedControl == null) return;
 
         // current record of the focused control
-        var datacontext = ((FrameworkElement)PreviousFocusedControl).DataContext;
+        var datacontext = PreviousFocusedControl.DataContext;
         // When a collection is bound, its default view's current item is the record that is being
         // edited.
         currentsetting = datacontext is IEnumerable
@@ -39,23 +39,23 @@ public partial class VolumesDialog : MasterSiteBasedDialog
         {
             // Only the binding path is needed here. The value itself is read later by name through
             // the Apply interfaces.
-            cellnode = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+            cellnode = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
         }
         else if (PreviousFocusedControl is ValidatedNumericBox)
         {
-            cellnode = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+            cellnode = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
         }
         else if (PreviousFocusedControl is ComboBox)
         {
-            cellnode = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+            cellnode = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
         }
         else if (PreviousFocusedControl is TextBox)
         {
-            cellnode = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+            cellnode = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
         }
         else if (PreviousFocusedControl is RadioButton)
         {
-            cellnode = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+            cellnode = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
         }
 
         // grid cell: use the record behind the cell
@@ -724,7 +724,7 @@ public partial class VolumesDialog : MasterSiteBasedDialog
                         case enumSIQuickInputTargetOptions.AllSitesAllLegsAllSelectedNetworks:
                             // Distinct ensures a site that belongs to several selected networks is
                             // written once.
-                            _ApplyPffToPeds(((IEnumerable<Network>)Site.Project.CurrentSelectedNetworksExcludeFolders)
+                            _ApplyPffToPeds(Site.Project.CurrentSelectedNetworksExcludeFolders
                                 .SelectMany(n => n.SortedNetworkSites)
                                 .Select(ns => ns.Site)
                                 .Distinct()

@@ -408,12 +408,12 @@ namespace AlroVex.SI.UI.TabItems.Network
             rowHourlySeparator4.Cells.Add(createValueCell(""));
 
             // The casts to Output_site_vehicle are to the variable's own declared type.
-            rowOperatingCostTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total).ToString("F2")));
-            rowFuelConsumptionTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total).ToString("F1")));
-            rowCarbonDioxideTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total).ToString("F1")));
-            rowHydrocarbonsTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total).ToString("F3")));
-            rowCarbonMonoxideTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total).ToString("F3")));
-            rowNOxTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Nox_total).ToString("F3")));
+            rowOperatingCostTotal.Cells.Add(createValueCell(framOSis.Operating_cost_total.ToString("F2")));
+            rowFuelConsumptionTotal.Cells.Add(createValueCell(framOSis.Fuel_consumption_total.ToString("F1")));
+            rowCarbonDioxideTotal.Cells.Add(createValueCell(framOSis.Carbon_dioxide_total.ToString("F1")));
+            rowHydrocarbonsTotal.Cells.Add(createValueCell(framOSis.Hydrocarbons_total.ToString("F3")));
+            rowCarbonMonoxideTotal.Cells.Add(createValueCell(framOSis.Carbon_monoxide_total.ToString("F3")));
+            rowNOxTotal.Cells.Add(createValueCell(framOSis.Nox_total.ToString("F3")));
 
             // A footer cell is appended after every column block so that the footer row spans the
             // same number of columns as the data rows.
@@ -488,12 +488,12 @@ namespace AlroVex.SI.UI.TabItems.Network
 
             rowHourlySeparator4.Cells.Add(createValueCell(""));
 
-            rowOperatingCostTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Operating_cost_total).ToString("F2")));
-            rowFuelConsumptionTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Fuel_consumption_total).ToString("F1")));
-            rowCarbonDioxideTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Carbon_dioxide_total).ToString("F1")));
-            rowHydrocarbonsTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Hydrocarbons_total).ToString("F3")));
-            rowCarbonMonoxideTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Carbon_monoxide_total).ToString("F3")));
-            rowNOxTotal.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Nox_total).ToString("F3")));
+            rowOperatingCostTotal.Cells.Add(createValueCell(framOSis2.Operating_cost_total.ToString("F2")));
+            rowFuelConsumptionTotal.Cells.Add(createValueCell(framOSis2.Fuel_consumption_total.ToString("F1")));
+            rowCarbonDioxideTotal.Cells.Add(createValueCell(framOSis2.Carbon_dioxide_total.ToString("F1")));
+            rowHydrocarbonsTotal.Cells.Add(createValueCell(framOSis2.Hydrocarbons_total.ToString("F3")));
+            rowCarbonMonoxideTotal.Cells.Add(createValueCell(framOSis2.Carbon_monoxide_total.ToString("F3")));
+            rowNOxTotal.Cells.Add(createValueCell(framOSis2.Nox_total.ToString("F3")));
 
             rowHourlyFooter.Cells.Add(createUnitCell(""));
 
@@ -943,12 +943,12 @@ namespace AlroVex.SI.UI.TabItems.Network
             rowAnnualTravelDistance.Cells.Add(createValueCell((framOSis.Travel_distance_total * framHours1).ToString("N0")));
             rowAnnualTravelTime.Cells.Add(createValueCell((framOSis.Travel_time_total * framHours1).ToString("N0")));
             rowAnnualSeparator1.Cells.Add(createValueCell(""));
-            rowAnnualOperatingCost.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1).ToString("N0")));
-            rowAnnualFuelConsumption.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1).ToString("N0")));
-            rowAnnualCarbonDioxide.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1).ToString("N0")));
-            rowAnnualHydrocarbons.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1).ToString("N0")));
-            rowAnnualCarbonMonoxide.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1).ToString("N0")));
-            rowAnnualNOx.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1).ToString("N0")));
+            rowAnnualOperatingCost.Cells.Add(createValueCell((framOSis.Operating_cost_total * framHours1).ToString("N0")));
+            rowAnnualFuelConsumption.Cells.Add(createValueCell((framOSis.Fuel_consumption_total * framHours1).ToString("N0")));
+            rowAnnualCarbonDioxide.Cells.Add(createValueCell((framOSis.Carbon_dioxide_total * framHours1).ToString("N0")));
+            rowAnnualHydrocarbons.Cells.Add(createValueCell((framOSis.Hydrocarbons_total * framHours1).ToString("N0")));
+            rowAnnualCarbonMonoxide.Cells.Add(createValueCell((framOSis.Carbon_monoxide_total * framHours1).ToString("N0")));
+            rowAnnualNOx.Cells.Add(createValueCell((framOSis.Nox_total * framHours1).ToString("N0")));
 
             rowAnnualFooter.Cells.Add(createValueCell(""));
 
@@ -962,12 +962,12 @@ namespace AlroVex.SI.UI.TabItems.Network
             rowAnnualTravelDistance.Cells.Add(createValueCell((framOSis2.Travel_distance_total * framHours2).ToString("N0")));
             rowAnnualTravelTime.Cells.Add(createValueCell((framOSis2.Travel_time_total * framHours2).ToString("N0")));
             rowAnnualSeparator1.Cells.Add(createValueCell(""));
-            rowAnnualOperatingCost.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Operating_cost_total * framHours2).ToString("N0")));
-            rowAnnualFuelConsumption.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Fuel_consumption_total * framHours2).ToString("N0")));
-            rowAnnualCarbonDioxide.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Carbon_dioxide_total * framHours2).ToString("N0")));
-            rowAnnualHydrocarbons.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Hydrocarbons_total * framHours2).ToString("N0")));
-            rowAnnualCarbonMonoxide.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Carbon_monoxide_total * framHours2).ToString("N0")));
-            rowAnnualNOx.Cells.Add(createValueCell((((SI.Data.Output_site_vehicle)framOSis2).Nox_total * framHours2).ToString("N0")));
+            rowAnnualOperatingCost.Cells.Add(createValueCell((framOSis2.Operating_cost_total * framHours2).ToString("N0")));
+            rowAnnualFuelConsumption.Cells.Add(createValueCell((framOSis2.Fuel_consumption_total * framHours2).ToString("N0")));
+            rowAnnualCarbonDioxide.Cells.Add(createValueCell((framOSis2.Carbon_dioxide_total * framHours2).ToString("N0")));
+            rowAnnualHydrocarbons.Cells.Add(createValueCell((framOSis2.Hydrocarbons_total * framHours2).ToString("N0")));
+            rowAnnualCarbonMonoxide.Cells.Add(createValueCell((framOSis2.Carbon_monoxide_total * framHours2).ToString("N0")));
+            rowAnnualNOx.Cells.Add(createValueCell((framOSis2.Nox_total * framHours2).ToString("N0")));
 
             rowAnnualFooter.Cells.Add(createValueCell(""));
 
@@ -984,12 +984,12 @@ namespace AlroVex.SI.UI.TabItems.Network
             rowAnnualTravelDistance.Cells.Add(createValueCell((framOSis2.Travel_distance_total * framHours2 - framOSis.Travel_distance_total * framHours1).ToString("N0")));
             rowAnnualTravelTime.Cells.Add(createValueCell((framOSis2.Travel_time_total * framHours2 - framOSis.Travel_time_total * framHours1).ToString("N0")));
             rowAnnualSeparator1.Cells.Add(createValueCell(""));
-            rowAnnualOperatingCost.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Operating_cost_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1)).ToString("N0")));
-            rowAnnualFuelConsumption.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Fuel_consumption_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1)).ToString("N0")));
-            rowAnnualCarbonDioxide.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Carbon_dioxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1)).ToString("N0")));
-            rowAnnualHydrocarbons.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Hydrocarbons_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1)).ToString("N0")));
-            rowAnnualCarbonMonoxide.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Carbon_monoxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1)).ToString("N0")));
-            rowAnnualNOx.Cells.Add(createValueCell(((((SI.Data.Output_site_vehicle)framOSis2).Nox_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1)).ToString("N0")));
+            rowAnnualOperatingCost.Cells.Add(createValueCell(((framOSis2.Operating_cost_total * framHours2) - (framOSis.Operating_cost_total * framHours1)).ToString("N0")));
+            rowAnnualFuelConsumption.Cells.Add(createValueCell(((framOSis2.Fuel_consumption_total * framHours2) - (framOSis.Fuel_consumption_total * framHours1)).ToString("N0")));
+            rowAnnualCarbonDioxide.Cells.Add(createValueCell(((framOSis2.Carbon_dioxide_total * framHours2) - (framOSis.Carbon_dioxide_total * framHours1)).ToString("N0")));
+            rowAnnualHydrocarbons.Cells.Add(createValueCell(((framOSis2.Hydrocarbons_total * framHours2) - (framOSis.Hydrocarbons_total * framHours1)).ToString("N0")));
+            rowAnnualCarbonMonoxide.Cells.Add(createValueCell(((framOSis2.Carbon_monoxide_total * framHours2) - (framOSis.Carbon_monoxide_total * framHours1)).ToString("N0")));
+            rowAnnualNOx.Cells.Add(createValueCell(((framOSis2.Nox_total * framHours2) - (framOSis.Nox_total * framHours1)).ToString("N0")));
 
             rowAnnualFooter.Cells.Add(createValueCell(""));
 
@@ -1043,44 +1043,44 @@ namespace AlroVex.SI.UI.TabItems.Network
 
             rowAnnualSeparator1.Cells.Add(createValueCell(""));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1 != 0)
-                rowAnnualOperatingCost.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Operating_cost_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Operating_cost_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Operating_cost_total * framHours1)) == 0)
+            if (framOSis.Operating_cost_total * framHours1 != 0)
+                rowAnnualOperatingCost.Cells.Add(createValueCell((((framOSis2.Operating_cost_total * framHours2) - (framOSis.Operating_cost_total * framHours1)) / (framOSis.Operating_cost_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Operating_cost_total * framHours2) - (framOSis.Operating_cost_total * framHours1)) == 0)
                 rowAnnualOperatingCost.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualOperatingCost.Cells.Add(createValueCell(_NA));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1 != 0)
-                rowAnnualFuelConsumption.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Fuel_consumption_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Fuel_consumption_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Fuel_consumption_total * framHours1)) == 0)
+            if (framOSis.Fuel_consumption_total * framHours1 != 0)
+                rowAnnualFuelConsumption.Cells.Add(createValueCell((((framOSis2.Fuel_consumption_total * framHours2) - (framOSis.Fuel_consumption_total * framHours1)) / (framOSis.Fuel_consumption_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Fuel_consumption_total * framHours2) - (framOSis.Fuel_consumption_total * framHours1)) == 0)
                 rowAnnualFuelConsumption.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualFuelConsumption.Cells.Add(createValueCell(_NA));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1 != 0)
-                rowAnnualCarbonDioxide.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Carbon_dioxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Carbon_dioxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_dioxide_total * framHours1)) == 0)
+            if (framOSis.Carbon_dioxide_total * framHours1 != 0)
+                rowAnnualCarbonDioxide.Cells.Add(createValueCell((((framOSis2.Carbon_dioxide_total * framHours2) - (framOSis.Carbon_dioxide_total * framHours1)) / (framOSis.Carbon_dioxide_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Carbon_dioxide_total * framHours2) - (framOSis.Carbon_dioxide_total * framHours1)) == 0)
                 rowAnnualCarbonDioxide.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualCarbonDioxide.Cells.Add(createValueCell(_NA));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1 != 0)
-                rowAnnualHydrocarbons.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Hydrocarbons_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Hydrocarbons_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Hydrocarbons_total * framHours1)) == 0)
+            if (framOSis.Hydrocarbons_total * framHours1 != 0)
+                rowAnnualHydrocarbons.Cells.Add(createValueCell((((framOSis2.Hydrocarbons_total * framHours2) - (framOSis.Hydrocarbons_total * framHours1)) / (framOSis.Hydrocarbons_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Hydrocarbons_total * framHours2) - (framOSis.Hydrocarbons_total * framHours1)) == 0)
                 rowAnnualHydrocarbons.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualHydrocarbons.Cells.Add(createValueCell(_NA));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1 != 0)
-                rowAnnualCarbonMonoxide.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Carbon_monoxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Carbon_monoxide_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Carbon_monoxide_total * framHours1)) == 0)
+            if (framOSis.Carbon_monoxide_total * framHours1 != 0)
+                rowAnnualCarbonMonoxide.Cells.Add(createValueCell((((framOSis2.Carbon_monoxide_total * framHours2) - (framOSis.Carbon_monoxide_total * framHours1)) / (framOSis.Carbon_monoxide_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Carbon_monoxide_total * framHours2) - (framOSis.Carbon_monoxide_total * framHours1)) == 0)
                 rowAnnualCarbonMonoxide.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualCarbonMonoxide.Cells.Add(createValueCell(_NA));
 
-            if (((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1 != 0)
-                rowAnnualNOx.Cells.Add(createValueCell((((((SI.Data.Output_site_vehicle)framOSis2).Nox_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1)) / (((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_vehicle)framOSis2).Nox_total * framHours2) - (((SI.Data.Output_site_vehicle)framOSis).Nox_total * framHours1)) == 0)
+            if (framOSis.Nox_total * framHours1 != 0)
+                rowAnnualNOx.Cells.Add(createValueCell((((framOSis2.Nox_total * framHours2) - (framOSis.Nox_total * framHours1)) / (framOSis.Nox_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSis2.Nox_total * framHours2) - (framOSis.Nox_total * framHours1)) == 0)
                 rowAnnualNOx.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualNOx.Cells.Add(createValueCell(_NA));
@@ -1791,9 +1791,9 @@ namespace AlroVex.SI.UI.TabItems.Network
 
             // The casts to Output_site_person are to the variables' own declared type. The
             // calculation matches the other annual percent differences.
-            if (((SI.Data.Output_site_person)framOSperson).Operating_cost_total * framHours1 != 0)
-                rowAnnualPersonOperatingCost.Cells.Add(createValueCell((((((SI.Data.Output_site_person)framOSperson2).Operating_cost_total * framHours2) - (((SI.Data.Output_site_person)framOSperson).Operating_cost_total * framHours1)) / (((SI.Data.Output_site_person)framOSperson).Operating_cost_total * framHours1) * 100f).ToString("F1")));
-            else if (((((SI.Data.Output_site_person)framOSperson2).Operating_cost_total * framHours2) - (((SI.Data.Output_site_person)framOSperson).Operating_cost_total * framHours1)) == 0)
+            if (framOSperson.Operating_cost_total * framHours1 != 0)
+                rowAnnualPersonOperatingCost.Cells.Add(createValueCell((((framOSperson2.Operating_cost_total * framHours2) - (framOSperson.Operating_cost_total * framHours1)) / (framOSperson.Operating_cost_total * framHours1) * 100f).ToString("F1")));
+            else if (((framOSperson2.Operating_cost_total * framHours2) - (framOSperson.Operating_cost_total * framHours1)) == 0)
                 rowAnnualPersonOperatingCost.Cells.Add(createValueCell(_zero1NA));
             else
                 rowAnnualPersonOperatingCost.Cells.Add(createValueCell(_NA));

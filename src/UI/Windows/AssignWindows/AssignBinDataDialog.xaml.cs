@@ -527,7 +527,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 AssignVolumeBin.VolumeBinFolder.Project.ChangeUniqueIDs(changeDialog.AllIDs);
             }
 
-            ((FrameworkElement)textBlockBinIDNote).GetBindingExpression(VisibilityProperty).UpdateTarget();
+            textBlockBinIDNote.GetBindingExpression(VisibilityProperty).UpdateTarget();
         }
         /// <summary>
         /// Main Method for state-of-play movement class selection/unselection, after loading Project window, 

@@ -30,7 +30,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         
         public static readonly DependencyProperty AssignSchemesProperty =
             DependencyProperty.Register("AssignSchemes", typeof(IEnumerable<AssignScheme>), typeof(AssignInputRoutesDialog),
-            new UIPropertyMetadata(null, (PropertyChangedCallback)delegate(DependencyObject s, DependencyPropertyChangedEventArgs e) {
+            new UIPropertyMetadata(null, delegate(DependencyObject s, DependencyPropertyChangedEventArgs e) {
                 ((AssignInputRoutesDialog)s).AssignSchemesPropertyChanged(e);
             })
             );

@@ -345,7 +345,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 				default:
 					// Any partial selection is treated like an empty one: the button selects all,
 					// and only a full selection is cleared.
-					if (((CollectionView)listbox_Zones.Items).Count != listbox_Zones.SelectedItems.Count)
+					if (listbox_Zones.Items.Count != listbox_Zones.SelectedItems.Count)
 
 						listbox_Zones.SelectAll();
 

@@ -37,9 +37,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // A control bound to a collection has that collection as its DataContext, so the row
             // being edited is the current item of its default collection view; otherwise the
             // DataContext itself is the row.
-            var rowItem = ((FrameworkElement)PreviousFocusedControl).DataContext is IEnumerable
-                ? CollectionViewSource.GetDefaultView(((FrameworkElement)PreviousFocusedControl).DataContext).CurrentItem
-                : ((FrameworkElement)PreviousFocusedControl).DataContext;
+            var rowItem = PreviousFocusedControl.DataContext is IEnumerable
+                ? CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem
+                : PreviousFocusedControl.DataContext;
 
             // Order matters: ValidatedNumericBox is tested before TextBox, which suggests it
             // derives from TextBox. If the order were swapped, the TextBox branch would take it
@@ -50,23 +50,23 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                 // GetBinding returns null for a control whose property is not bound, and reading
                 // Path would then throw; the quick-input command is expected to run only on bound
                 // controls.
-                label = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                label = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ValidatedNumericBox)
             {
-                label = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                label = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ComboBox)
             {
-                label = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ComboBox.SelectedValueProperty).Path.Path;
+                label = BindingOperations.GetBinding(PreviousFocusedControl, ComboBox.SelectedValueProperty).Path.Path;
             }
             else if (PreviousFocusedControl is TextBox)
             {
-                label = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                label = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is RadioButton)
             {
-                label = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                label = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
 
             string message2 = TryFindResource("dialogtextQuickInput_ApplyCurrentValueTo") as string;

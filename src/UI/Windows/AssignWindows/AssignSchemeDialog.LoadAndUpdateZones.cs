@@ -35,7 +35,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
         SelectedNetwork ??= AssignScheme?.Network;
         Project ??= SelectedNetwork?.Project;
 
-        Configuration = new NetworkConfiguration(AssignScheme, (ObservableCollection<AssignConfigurationZone>)null, (Network)null);
+        Configuration = new NetworkConfiguration(AssignScheme, null, null);
         Configuration.IsMergeNetworksMode = true;
 
         if (configurationControl != null)

@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows {
             foreach (AssignConfigurationZone zone in listboxSchemeZones.SelectedItems) {
                 // Zones are matched to list entries by display text, so two entries with the same
                 // name match only the first.
-                var zoneListItem = ZoneListItems.FirstOrDefault(x => x.ToString() == (string)zone.Name);
+                var zoneListItem = ZoneListItems.FirstOrDefault(x => x.ToString() == zone.Name);
 
                 if (zoneListItem != null)
                     zoneListItem.IsInNetwork = false;

@@ -145,7 +145,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             // Starts from the saved OD_Matrix report entries, ordered by class. It keeps only the
             // classes that the scheme's network includes, so each IsSelected value stays on the
             // shared settings object.
-            var statsReportMCs = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == (int)AlroVex.SI.UI.Classes.StandardReportType.OD_Matrix).OrderBy(mc => mc.MC_class);
+            var statsReportMCs = UserSettingsManager.Options_StandardReportMCs.Where(mc => mc.ReportID == StandardReportType.OD_Matrix).OrderBy(mc => mc.MC_class);
 
             var includedSchemeMovementClasses = AssignScheme.Network.IncludedMCClassesIntersectBinPlusAllMC.ToList();
 

@@ -37,7 +37,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             set => SetValue(AssignSchemesProperty, value);
         }
         public static readonly DependencyProperty AssignSchemesProperty = DependencyProperty.Register(
-            "AssignSchemes", typeof(IEnumerable<AssignScheme>), typeof(TripSummaryOutputDialog),  new UIPropertyMetadata((object)null, (s, e) => ((TripSummaryOutputDialog)s).AssignSchemesPropertyChanged(e)));
+            "AssignSchemes", typeof(IEnumerable<AssignScheme>), typeof(TripSummaryOutputDialog),  new UIPropertyMetadata(null, (s, e) => ((TripSummaryOutputDialog)s).AssignSchemesPropertyChanged(e)));
 
         public bool DialogEdited
         {

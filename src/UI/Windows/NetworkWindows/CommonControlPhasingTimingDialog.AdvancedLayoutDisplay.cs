@@ -25,7 +25,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
             // OfType skips children that are not advanced editors, unlike the Cast used in the tab
             // handler.
             var advancedEditors = siteAdvancedGrid.Children.OfType<PhaseAdvancedEditor>();
-            foreach (var rowGroup in advancedEditors.GroupBy(ed => Grid.GetRow((UIElement)ed))) {
+            foreach (var rowGroup in advancedEditors.GroupBy(ed => Grid.GetRow(ed))) {
                 double maxHeight = 0;
                 try {
                     foreach (var e in rowGroup) {

@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
 			MoveCCGPhaseTo(ccgPhase, maxPosition);
 			DialogEdited = true;
-			((CollectionView)listbox_Sequence.Items).Refresh();
+			listbox_Sequence.Items.Refresh();
 			SelectedPhase = (SingleControllerPhase)listbox_Phases.SelectedItems[listbox_Phases.SelectedItems.Count - 1];
 		}
 

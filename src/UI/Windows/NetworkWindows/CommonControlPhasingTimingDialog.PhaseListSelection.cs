@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         // If the phase being deselected is the one the editors follow, the last remaining
         // selection takes over. When nothing remains selected, SelectedPhase keeps its old value.
         foreach (var removed in e.RemovedItems)
-          if ((object)(SingleControllerPhase)removed == SelectedPhase && selections.Count > 0)
+          if ((SingleControllerPhase)removed == SelectedPhase && selections.Count > 0)
             SelectedPhase = (SingleControllerPhase)selections[selections.Count - 1];
       }
 

@@ -59,7 +59,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             foreach (object item in contextMenu.Items)
             {
                 if (item is Separator)
-                    ((ContextMenu)networkLink.ContextMenu).Items.Add(new Separator());
+                    networkLink.ContextMenu.Items.Add(new Separator());
                 else if (item is MenuItem)
                 {
                     MenuItem menuItem = (MenuItem)item;
@@ -79,7 +79,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                     // The input header item is a label and ignores clicks.
                     menuItem_.IsHitTestVisible = !menuItem.Header.Equals(TryFindResource("nodeSiteInput") as string);
 
-                    ((ContextMenu)networkLink.ContextMenu).Items.Add(menuItem_);
+                    networkLink.ContextMenu.Items.Add(menuItem_);
                 }
             }
 
@@ -90,12 +90,12 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         internal void AddContextMenuItemsSites(SiteControl siteControl, ContextMenu contextMenu)
         {
-            ((FrameworkElement)siteControl).ContextMenu = new ContextMenu() { Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint };
+            siteControl.ContextMenu = new ContextMenu() { Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint };
             
             foreach (object item in contextMenu.Items)
             {
                 if (item is Separator)
-                    ((ContextMenu)siteControl.ContextMenu).Items.Add(new Separator());
+                    siteControl.ContextMenu.Items.Add(new Separator());
                 else if (item is MenuItem)
                 {
                     MenuItem menuItem = ((MenuItem)item);
@@ -116,8 +116,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         !((menuItem_CommandParameter == "8") && (site.IsAWS || site.IsPedCrossing)) &&
                         !((menuItem_CommandParameter == "10") && !site.IsSignals) &&
                         (Configuration.Network.NetworkSites.Select(n => n.Site).Contains(site) ?
-                            !(((FrameworkElement)menuItem).Tag.Equals("RemoveNetwork")) :
-                            !(((FrameworkElement)menuItem).Tag.Equals("SelectedNetworkName")))
+                            !(menuItem.Tag.Equals("RemoveNetwork")) :
+                            !(menuItem.Tag.Equals("SelectedNetworkName")))
                        )
                     {
                         // Template items are copied, not reused, because a WPF element can belong
@@ -131,7 +131,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         // Only the "SiteName" item gets a per-site header. Names longer than 30
                         // characters are cut to 30 and get "..." appended, so a 35-character name
                         // shows as 33 characters.
-                        menuItem_.Header = (((FrameworkElement)menuItem).Tag == null || !((FrameworkElement)menuItem).Tag.Equals("SiteName")) ? 
+                        menuItem_.Header = (menuItem.Tag == null || !menuItem.Tag.Equals("SiteName")) ? 
                                                menuItem.Header : 
                                                $"Site: {site.Intersectionid} [{(site.Name.Length > 30 ? site.Name.Remove(30) + "..." : site.Name)}]";
                         menuItem_.FontWeight = menuItem.FontWeight;
@@ -147,11 +147,11 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                         // so they take no clicks. The Tag null checks are needed here because this
                         // test also covers the header-only match.
                         menuItem_.IsHitTestVisible = (menuItem.Header.Equals(TryFindResource("nodeSiteInput") as string) ||
-                                                      (((FrameworkElement)menuItem).Tag != null && ((FrameworkElement)menuItem).Tag.Equals("SiteName")) ||
-                                                      (((FrameworkElement)menuItem).Tag != null && ((FrameworkElement)menuItem).Tag.Equals("SelectedNetworkName"))
+                                                      (menuItem.Tag != null && menuItem.Tag.Equals("SiteName")) ||
+                                                      (menuItem.Tag != null && menuItem.Tag.Equals("SelectedNetworkName"))
                                                      ) ? false : true;
 
-                        ((ContextMenu)siteControl.ContextMenu).Items.Add(menuItem_);
+                        siteControl.ContextMenu.Items.Add(menuItem_);
                     }
                 }
             }

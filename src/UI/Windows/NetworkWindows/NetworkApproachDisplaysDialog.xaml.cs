@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             CheckBox chkbox = checkboxSelectAllNetworkDisplay;
             ChangeSelectAllCheckBoxIsChecked(chkbox);
-            var selected = (bool?)chkbox.IsChecked ?? false;
+            var selected = chkbox.IsChecked ?? false;
             foreach (var o in NetworkDisplaySource)
             {
                 o.IsSelected = selected;
@@ -262,7 +262,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             CheckBox chkbox = checkboxSelectAllApproachDisplays;
             ChangeSelectAllCheckBoxIsChecked(chkbox);
-            var selected = (bool?)chkbox.IsChecked ?? false;
+            var selected = chkbox.IsChecked ?? false;
             foreach (var o in ApproachDisplaySource)
             {
                 o.IsSelected_Network = selected;

@@ -118,8 +118,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // Change the window style to not show a minimize button
             IntPtr hwnd = new WindowInteropHelper(this).Handle;
             // -16 is the style index for GetWindowLong; the mask keeps every other style bit.
-            long X = GetWindowLong(hwnd, (int)(-16));
-            SetWindowLong(hwnd, (int)(-16), (int)(X & ~WS_MINIMIZEBOX));
+            long X = GetWindowLong(hwnd, -16);
+            SetWindowLong(hwnd, -16, (int)(X & ~WS_MINIMIZEBOX));
 
             // The template's first column stretches and the second is fixed at 5 pixels.
             Grid g = (Grid)Template.FindName("rootGrid", this);

@@ -36,10 +36,10 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             object nwdata;
             // A collection DataContext means the control is bound through a list, so the source is
             // the item current in its default view rather than the collection itself.
-            if (((FrameworkElement)PreviousFocusedControl).DataContext is System.Collections.IEnumerable)
-                nwdata = CollectionViewSource.GetDefaultView(((FrameworkElement)PreviousFocusedControl).DataContext).CurrentItem;
+            if (PreviousFocusedControl.DataContext is System.Collections.IEnumerable)
+                nwdata = CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem;
             else
-                nwdata = ((FrameworkElement)PreviousFocusedControl).DataContext;
+                nwdata = PreviousFocusedControl.DataContext;
 
             // get current property
             var prop = PreviousFocusedControl;
@@ -48,29 +48,29 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 // Assumes the control has a binding on this property; GetBinding returns null for
                 // an unbound control and the Path access then throws.
-                propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                propertyName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (prop is CheckBox)
             {
-                propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                propertyName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (prop is RadioButton)
             {
                 // RadioButton derives from ToggleButton like CheckBox, and the CheckBox test comes
                 // first, so this branch is reached only for a RadioButton that is not a CheckBox.
-                propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                propertyName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (prop is ValidatedNumericBox)
             {
                 // ValidatedNumericBox is checked after TextBox; if it derives from TextBox the
                 // earlier branch already handles it.
-                propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                propertyName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (prop is ComboBox)
             {
                 // ComboBoxes are matched through SelectedValue, so the bound path must be on
                 // SelectedValue, not SelectedItem.
-                propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+                propertyName = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
             }
 
 

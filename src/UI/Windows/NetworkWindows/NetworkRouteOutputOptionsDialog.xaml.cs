@@ -168,7 +168,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
             // Now get the item for assigning new values
 
-            object dataContext = (PreviousFocusedControl as FrameworkElement).DataContext;
+            object dataContext = PreviousFocusedControl.DataContext;
 
             // For a collection context, the current item of its default view is the object that
             // owns the bound property.
@@ -411,8 +411,8 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         private void dialog_Loaded (object sender, RoutedEventArgs e)
         {
             Grid b = (Grid)Template.FindName ("rootGrid", this);
-            (b as Grid).ColumnDefinitions[0].Width = new GridLength (1, GridUnitType.Star);
-            (b as Grid).ColumnDefinitions[1].Width = new GridLength (5, GridUnitType.Pixel);
+            b.ColumnDefinitions[0].Width = new GridLength (1, GridUnitType.Star);
+            b.ColumnDefinitions[1].Width = new GridLength (5, GridUnitType.Pixel);
         }
         #endregion
 

@@ -178,7 +178,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             // An empty list or no ticked template blocks OK. The dialog stays open and nothing is
             // accepted.
-            if ((bool)!(TemplateSource.Any(t => t.IsSelected)))
+            if (!(TemplateSource.Any(t => t.IsSelected)))
             {
                 MessageBox.Show(TryFindResource("dialogOutputNoSelectionErrorText") as string, TryFindResource("dialogOutputNoSelectionErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
@@ -195,7 +195,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         /// </summary>
         private void ChangeSelectAllCheckBoxIsChecked(CheckBox selectAllChkbox)
         {
-            switch ((bool?)selectAllChkbox.IsChecked)
+            switch (selectAllChkbox.IsChecked)
             {
                 case false:
                     selectAllChkbox.IsChecked = true;
@@ -246,7 +246,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // Changing IsSelected from code does not raise SourceUpdated, because that event fires
             // only on transfers from target to source. DialogEdited is therefore set by hand in
             // both branches.
-            switch ((bool?)selectAllChkbox.IsChecked)
+            switch (selectAllChkbox.IsChecked)
             {
                 case true:
                     foreach (var input in TemplateSource)

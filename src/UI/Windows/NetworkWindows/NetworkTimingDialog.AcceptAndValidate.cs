@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
             // Containers exist only for rows the ItemContainerGenerator has generated, and rows
             // without the connection text block are skipped.
             for (var i = 0; i < OffsetData.Items.Count; i++) {
-                DependencyObject myListBoxItem = (DependencyObject)OffsetData.ItemContainerGenerator.ContainerFromIndex(i);
+                DependencyObject myListBoxItem = OffsetData.ItemContainerGenerator.ContainerFromIndex(i);
                 var textblockNetworkConnected = myListBoxItem.FindChildren<TextBlock>(maxDepth: 3).Where(t => t.Name == "TextBlockNetworkLegConnection").ToList();
                 var comboBoxCoordOption = myListBoxItem.FindChildren<ComboBox>(maxDepth: 3).Where(c => c.Name == "Coordinated").ToList();
                 if (textblockNetworkConnected.Count() == 0) {

@@ -144,10 +144,10 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
 
         private void MoveRouteDownExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            var route = ((ListBox)listboxRoutesForOffsets).SelectedItem as Route;
+            var route = listboxRoutesForOffsets.SelectedItem as Route;
             Network.MoveRouteSignalOffsetPriority(route,false);
 
-           ((ListBox)listboxRoutesForOffsets).SelectedItem = route;
+           listboxRoutesForOffsets.SelectedItem = route;
             DialogEdited = true;
         }
 
@@ -158,21 +158,21 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             {
                 return;
             }
-            if (!(((ListBox)listboxRoutesForOffsets).SelectedItem is Route))
+            if (!(listboxRoutesForOffsets.SelectedItem is Route))
             {
                 return;
             }
             // Moving down is disabled on the last item. With no route selected the command is
             // already disabled by the check above.
-            e.CanExecute = (((ListBox)listboxRoutesForOffsets).SelectedIndex < ((ListBox)listboxRoutesForOffsets).Items.Count-1);
+            e.CanExecute = (listboxRoutesForOffsets.SelectedIndex < listboxRoutesForOffsets.Items.Count-1);
         }
 
         private void MoveRouteUpExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            var route = ((ListBox)listboxRoutesForOffsets).SelectedItem as Route;
+            var route = listboxRoutesForOffsets.SelectedItem as Route;
             Network.MoveRouteSignalOffsetPriority(route, true);
 
-            ((ListBox)listboxRoutesForOffsets).SelectedItem = route;
+            listboxRoutesForOffsets.SelectedItem = route;
             DialogEdited = true;
         }
     }

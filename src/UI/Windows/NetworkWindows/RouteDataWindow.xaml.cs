@@ -305,23 +305,23 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
                 // Each branch reads the binding path and discards it. A control with no binding on
                 // that property makes GetBinding return null, and the .Path access would then
                 // throw.
-                _ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                _ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ValidatedNumericBox)
             {
-                _ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, TextBox.TextProperty).Path.Path;
+                _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ComboBox)
             {
-                _ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, Selector.SelectedValueProperty).Path.Path;
+                _ = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
             }
             else if (PreviousFocusedControl is TextBox)
             {
-                _ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, TextBox.TextProperty).Path.Path;
+                _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is RadioButton)
             {
-                _ = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                _ = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
         }
 
@@ -333,7 +333,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             }
 
             var pend = "";
-            var dataContext = (PreviousFocusedControl as FrameworkElement).DataContext;
+            var dataContext = PreviousFocusedControl.DataContext;
             // Controls bound to a collection act on the collection view's current item, not on the
             // collection itself.
             var target = dataContext is not IEnumerable
@@ -345,23 +345,23 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // the bound property is used as the setting key.
             if (PreviousFocusedControl is CheckBox)
             {
-                pend = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                pend = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ValidatedNumericBox)
             {
-                pend = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, TextBox.TextProperty).Path.Path;
+                pend = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ComboBox)
             {
-                pend = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, Selector.SelectedValueProperty).Path.Path;
+                pend = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
             }
             else if (PreviousFocusedControl is TextBox)
             {
-                pend = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, TextBox.TextProperty).Path.Path;
+                pend = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is RadioButton)
             {
-                pend = BindingOperations.GetBinding(PreviousFocusedControl as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                pend = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
 
             QuickInputDialog dlg = null;
@@ -670,13 +670,13 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             var route_MC = listboxMC.SelectedItem as Route_mc;
             if (mc != null)
             {
-                ((FrameworkElement) efficiencyParametersGroupBox).DataContext = null;
-                ((FrameworkElement) efficiencyParametersGroupBox).DataContext = Route;
+                efficiencyParametersGroupBox.DataContext = null;
+                efficiencyParametersGroupBox.DataContext = Route;
             }
             else if (route_MC != null)
             {
-                ((FrameworkElement) efficiencyParametersGroupBox).DataContext = null;
-                ((FrameworkElement) efficiencyParametersGroupBox).DataContext = route_MC;
+                efficiencyParametersGroupBox.DataContext = null;
+                efficiencyParametersGroupBox.DataContext = route_MC;
             }
         }
         private void dataComboboxProgInput_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -340,7 +340,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
             // A null selection passes validation; only an empty list is refused.
             if (SelectedSites != null && SelectedSites.Count() == 0)
             {
-                string message = (string)"There must be at least one Network Site selected in the cloned Network.";
+                string message = "There must be at least one Network Site selected in the cloned Network.";
 
                 ShowErrorMessage(message);
 

@@ -93,7 +93,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
       if (this.Network != null)
       {
         if (this.Network.NetworkCCGs.Count > 0)
-          ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem = (object) this.Network.SortedNetworkCCGs.FirstOrDefault<NetworkCCG>();
+          listbox_CCG.SelectedItem = this.Network.SortedNetworkCCGs.FirstOrDefault<NetworkCCG>();
         this.initiateCachedDataForCancel();
       }
     }
@@ -119,7 +119,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
     private void QuickInputButton_LostFocus(object sender, RoutedEventArgs e)
     {
       this.IsQuickInputEnabled = false;
-      this.PreviousFocusedControl = (Control) null;
+      this.PreviousFocusedControl = null;
     }
 
     protected override void PreviousFocusedControlPropertyChanged(DependencyPropertyChangedEventArgs args)
@@ -135,19 +135,19 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
         case null:
           break;
         case System.Windows.Controls.CheckBox _:
-          string path1 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+          string path1 = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
           break;
         case AlroVex.SI.UI.Controls.ValidatedNumericBox _:
-          string path2 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+          string path2 = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
           break;
         case ComboBox _:
-          string path3 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
+          string path3 = BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
           break;
         case System.Windows.Controls.TextBox _:
-          string path4 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+          string path4 = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
           break;
         case System.Windows.Controls.RadioButton _:
-          string path5 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+          string path5 = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
           break;
       }
     }
@@ -167,19 +167,19 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
         case null:
           break;
         case System.Windows.Controls.CheckBox _:
-          string path1 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+          string path1 = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
           break;
         case AlroVex.SI.UI.Controls.ValidatedNumericBox _:
-          string path2 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+          string path2 = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
           break;
         case ComboBox _:
-          string path3 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
+          string path3 = BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
           break;
         case System.Windows.Controls.TextBox _:
-          string path4 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+          string path4 = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
           break;
         case System.Windows.Controls.RadioButton _:
-          string path5 = BindingOperations.GetBinding((DependencyObject) this.PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+          string path5 = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
           break;
       }
     }
@@ -202,7 +202,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
           // Only the sequences tagged with the site's original group are removed from it;
           // sequences that belong to other groups stay on the site.
           if (dicItem.Value != null)
-            dicItem.Value.DeleteSequences(((IEnumerable<Sequence>) networkSite.Site.Sequences).Where<Sequence>((Func<Sequence, bool>) (s => s.NetworkCCG == dicItem.Value)));
+            dicItem.Value.DeleteSequences(networkSite.Site.Sequences.Where<Sequence>(s => s.NetworkCCG == dicItem.Value));
           // A site that moved into a group created in this session gets no sequences here; the
           // loop over added groups below runs the full sequence check and adds the default
           // sequence instead.
@@ -212,7 +212,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
         }
         // Added groups that ended up with no sites are skipped, so no default sequence is made for
         // an empty group.
-        IEnumerable<NetworkCCG> source = this._addedCCGList.Where<NetworkCCG>((Func<NetworkCCG, bool>) (c => c.SortedNetworkSites.Any<NetworkSite>()));
+        IEnumerable<NetworkCCG> source = this._addedCCGList.Where<NetworkCCG>(c => c.SortedNetworkSites.Any<NetworkSite>());
         foreach (NetworkCCG networkCcg in source)
         {
           networkCcg.CheckAllSiteSequenceAndPhase(false);
@@ -281,13 +281,13 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
           {
             // The temporary delete is used on Cancel, so the sequences are not removed the way
             // Accept removes them.
-            newCCG.DeleteSequencesTemporary(((IEnumerable<Sequence>) key.Site.Sequences).Where<Sequence>((Func<Sequence, bool>) (s => s.NetworkCCG == newCCG)));
+            newCCG.DeleteSequencesTemporary(key.Site.Sequences.Where<Sequence>(s => s.NetworkCCG == newCCG));
             newCCG.DeleteNetworkSite(key);
           }
           NetworkCCG originalCCG = keyValuePair.Value;
           if (originalCCG == null)
           {
-            key.NetworkCCG = (NetworkCCG) null;
+            key.NetworkCCG = null;
           }
           else
           {
@@ -323,7 +323,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
 
     private void ShowErrorMessage(string msg)
     {
-      System.Windows.MessageBox.Show((System.Windows.Window) this, msg, this.TryFindResource((object) "msgboxtextErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Hand);
+      System.Windows.MessageBox.Show(this, msg, this.TryFindResource("msgboxtextErrorCaption") as string, MessageBoxButton.OK, MessageBoxImage.Hand);
     }
 
     protected override bool DoValidateChanges()
@@ -332,7 +332,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
         return false;
       // Blank IDs are rejected before the site count check, so the count messages always have an
       // ID to show.
-      if (this.Network.SortedNetworkCCGs.Any<NetworkCCG>((Func<NetworkCCG, bool>) (n => n.NetworkCCGID == "")))
+      if (this.Network.SortedNetworkCCGs.Any<NetworkCCG>(n => n.NetworkCCGID == ""))
       {
         this.ShowErrorMessage("Blank CCG ID(s) are not allowed.");
         return false;
@@ -379,7 +379,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
     private void NewCCGExecuted(object sender, ExecutedRoutedEventArgs e)
     {
       NetworkCCG networkCcg = this.Network.AddNetworkCCG();
-      ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem = (object) networkCcg;
+      listbox_CCG.SelectedItem = networkCcg;
       this._addedCCGList.Add(networkCcg);
       this.DialogEdited = true;
     }
@@ -395,14 +395,14 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
 
     private void DeleteCCGExecuted(object sender, ExecutedRoutedEventArgs e)
     {
-      if (((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem is NetworkCCG networkCcg && networkCcg != null)
+      if (listbox_CCG.SelectedItem is NetworkCCG networkCcg && networkCcg != null)
       {
-        int selectedIndex = ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedIndex;
+        int selectedIndex = listbox_CCG.SelectedIndex;
         this.Network.DeleteNetworkCCG(networkCcg);
         // After a delete, the selection stays at the same position or moves to the new last item.
         // For example, deleting index 2 of 3 leaves 2 groups, so index 1 is selected.
         if (selectedIndex <= this.Network.NetworkCCGs.Count)
-          ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedIndex = selectedIndex == this.Network.NetworkCCGs.Count ? this.Network.NetworkCCGs.Count - 1 : selectedIndex;
+          listbox_CCG.SelectedIndex = selectedIndex == this.Network.NetworkCCGs.Count ? this.Network.NetworkCCGs.Count - 1 : selectedIndex;
         // A group created and deleted in the same session is just dropped from the added list, so
         // Accept never deletes something the network did not have before.
         if (!this._addedCCGList.Contains(networkCcg))
@@ -422,7 +422,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
 
     private void MoveCCGDownExecuted(object sender, ExecutedRoutedEventArgs e)
     {
-      this.Network.MoveNetworkCCG(((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem as NetworkCCG, false);
+      this.Network.MoveNetworkCCG(listbox_CCG.SelectedItem as NetworkCCG, false);
       this.DialogEdited = true;
     }
 
@@ -430,7 +430,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
     {
       if (this.Network == null)
         return;
-      NetworkCCG selectedItem = ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem as NetworkCCG;
+      NetworkCCG selectedItem = listbox_CCG.SelectedItem as NetworkCCG;
       if (selectedItem == null)
         return;
       // Position is assumed to be zero-based in the unsorted NetworkCCGs list, so the last item
@@ -440,7 +440,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
 
     private void MoveCCGUpExecuted(object sender, ExecutedRoutedEventArgs e)
     {
-      this.Network.MoveNetworkCCG(((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem as NetworkCCG, true);
+      this.Network.MoveNetworkCCG(listbox_CCG.SelectedItem as NetworkCCG, true);
       this.DialogEdited = true;
     }
 
@@ -448,7 +448,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
     {
       if (this.Network == null)
         return;
-      NetworkCCG selectedItem = ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem as NetworkCCG;
+      NetworkCCG selectedItem = listbox_CCG.SelectedItem as NetworkCCG;
       if (selectedItem == null)
         return;
       e.CanExecute = selectedItem.Position > 0;
@@ -458,8 +458,8 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
     {
       if (!this._isOKtoRUN)
         return;
-      ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem = (sender as System.Windows.Controls.Grid).DataContext;
-      this._previousCCG = ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem as NetworkCCG;
+      listbox_CCG.SelectedItem = (sender as System.Windows.Controls.Grid).DataContext;
+      this._previousCCG = listbox_CCG.SelectedItem as NetworkCCG;
       this._previousCCGID = this._previousCCG.NetworkCCGID;
     }
 
@@ -475,15 +475,15 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
       {
         // Every group is compared with every other, so a clash is found whichever text box lost
         // focus. Only the first duplicate found is reported.
-        if (this.Network.SortedNetworkCCGs.Any<NetworkCCG>((Func<NetworkCCG, bool>) (c => c != ccg && c.NetworkCCGID.Equals(ccg.NetworkCCGID))))
+        if (this.Network.SortedNetworkCCGs.Any<NetworkCCG>(c => c != ccg && c.NetworkCCGID.Equals(ccg.NetworkCCGID)))
         {
-          this.showErrorMessage(string.Format(this.TryFindResource((object) "dialogtextNetworkTiming_CCGID_Message") as string, (object) ccg.NetworkCCGID));
+          this.showErrorMessage(string.Format(this.TryFindResource("dialogtextNetworkTiming_CCGID_Message") as string, ccg.NetworkCCGID));
           // The saved ID is put back only when the previously focused group had a non-blank ID;
           // otherwise the duplicate stays and the dialog stays locked.
           if (this._previousCCG != null && !this._previousCCG.NetworkCCGID.Equals(""))
           {
-            this.Network.SortedNetworkCCGs.Where<NetworkCCG>((Func<NetworkCCG, bool>) (c => c == this._previousCCG)).FirstOrDefault<NetworkCCG>().NetworkCCGID = this._previousCCGID;
-            ((System.Windows.Controls.Primitives.Selector) this.listbox_CCG).SelectedItem = (object) this._previousCCG;
+            this.Network.SortedNetworkCCGs.Where<NetworkCCG>(c => c == this._previousCCG).FirstOrDefault<NetworkCCG>().NetworkCCGID = this._previousCCGID;
+            listbox_CCG.SelectedItem = _previousCCG;
           }
           this._isOKtoRUN = false;
           return;
@@ -504,7 +504,7 @@ public partial class DefineCCGsDialog : MasterNetworkBasedDialog
 
     private void dialog_Loaded(object sender, RoutedEventArgs e)
     {
-      Grid templateChild = (Grid) this.Template.FindName("rootGrid", (FrameworkElement) this);
+      Grid templateChild = (Grid) this.Template.FindName("rootGrid", this);
       templateChild.ColumnDefinitions[0].Width = new GridLength(1.0, GridUnitType.Star);
       // Column 0 of the template's root grid takes all the free space, and column 1 is fixed at 5
       // pixels.

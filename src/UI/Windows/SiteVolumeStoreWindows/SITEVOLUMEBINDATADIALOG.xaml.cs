@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             {
                 if ((leg.LegGeometry == (int)enumEditLegGeometry.EditTwoWayLeg || leg.LegGeometry == (int)enumEditLegGeometry.EditOneWayApproachLeg) && leg.SortedVisibleVolVehODs.IsNullOrEmpty())
                 {
-                    ((UIElement)tabitemMovementDefs).Focus();
+                    tabitemMovementDefs.Focus();
                     MessageBox.Show(string.Format((Application.Current.TryFindResource("dialogtextMovementDefinitionsNoMovsVolumeBinMessage") as string), leg.OrientationName), string.Format((Application.Current.TryFindResource("dialogtextNoMovDefsVolumeBinError") as string), SiteVolumeBin.Name), MessageBoxButton.OK, MessageBoxImage.Warning);
                     return false;
                 }
@@ -464,7 +464,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
             if (PreviousFocusedControl == null) return;
 
-            object dataContext = ((FrameworkElement)PreviousFocusedControl).DataContext;
+            object dataContext = PreviousFocusedControl.DataContext;
             dataObject = dataContext is IEnumerable ? CollectionViewSource.GetDefaultView(dataContext).CurrentItem : dataContext;
 
             if (dataObject == null) return;
@@ -472,19 +472,19 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             switch (PreviousFocusedControl)
             {
                 case CheckBox _:
-                    targetVariableName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                    targetVariableName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
                     break;
                 case ValidatedNumericBox _:
-                    targetVariableName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                    targetVariableName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
                     break;
                 case ComboBox _:
-                    targetVariableName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ComboBox.SelectedValueProperty).Path.Path;
+                    targetVariableName = BindingOperations.GetBinding(PreviousFocusedControl, ComboBox.SelectedValueProperty).Path.Path;
                     break;
                 case TextBox _:
-                    targetVariableName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                    targetVariableName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
                     break;
                 case RadioButton _:
-                    targetVariableName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+                    targetVariableName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
                     break;
             }
 
@@ -606,31 +606,31 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
             if (PreviousFocusedControl is System.Windows.Controls.RadioButton)
             {
-                var temp = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty).Path.Path;
+                var temp = BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty).Path.Path;
                 return;
             }
             
             if (PreviousFocusedControl is System.Windows.Controls.CheckBox)
             {
-                var temp = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty).Path.Path;
+                var temp = BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty).Path.Path;
                 return;
             }
 
             if (PreviousFocusedControl is ComboBox)
             {
-                var temp = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
+                var temp = BindingOperations.GetBinding(PreviousFocusedControl, System.Windows.Controls.Primitives.Selector.SelectedValueProperty).Path.Path;
                 return;
             }
 
             if (PreviousFocusedControl is ValidatedNumericBox)
             {
-                var temp = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                var temp = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
                 return;
             }
 
             if (PreviousFocusedControl is TextBox)
             {
-                var temp = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+                var temp = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
                 return;
             }
         }

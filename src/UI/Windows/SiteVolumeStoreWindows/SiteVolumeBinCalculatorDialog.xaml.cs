@@ -428,7 +428,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows {
                 // The ratio rescales a source bin to the new bin's time unit. A new-bin unit of 60
                 // and a source unit of 15 give 4, so a source volume of 25 becomes 100. The float
                 // casts keep the fraction.
-                float timeConversionFactor = (float)newBin.UnitTimeForVolumes / (float)bin.UnitTimeForVolumes;
+                float timeConversionFactor = newBin.UnitTimeForVolumes / (float)bin.UnitTimeForVolumes;
 
                 foreach (SiteVolumeMovVehODMC movMC in bin.SortedExistingMovVehODs.SelectMany(mov => mov.ExistingMovVehODMCs)) {
 
@@ -499,7 +499,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows {
 
             //Pedestrian volumes
             foreach (SiteVolumeBin bin in volumeBins) {
-                float timeConversionFactor = (float)newBin.UnitTimeForVolumes / (float)bin.UnitTimeForVolumes;
+                float timeConversionFactor = newBin.UnitTimeForVolumes / (float)bin.UnitTimeForVolumes;
 
                 foreach (SiteVolumeLeg movPedLeg in bin.ExistingVolumeLegs) {
 

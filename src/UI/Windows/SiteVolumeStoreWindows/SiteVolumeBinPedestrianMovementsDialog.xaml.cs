@@ -322,7 +322,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
          }
          else if (PreviousFocusedControl is ValidatedNumericBox)
          {
-            _ = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+            _ = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
          }
          else if (PreviousFocusedControl is RadioButton)
          {
@@ -562,36 +562,36 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
 
          // When the focused control is bound to a collection, the record to copy from is the
          // collection view's current item, not the collection itself.
-         if (((FrameworkElement)PreviousFocusedControl).DataContext is System.Collections.IEnumerable)
+         if (PreviousFocusedControl.DataContext is System.Collections.IEnumerable)
          {
-            s = CollectionViewSource.GetDefaultView(((FrameworkElement)PreviousFocusedControl).DataContext).CurrentItem;
+            s = CollectionViewSource.GetDefaultView(PreviousFocusedControl.DataContext).CurrentItem;
          }
          else
          {
-            s = ((FrameworkElement)PreviousFocusedControl).DataContext;
+            s = PreviousFocusedControl.DataContext;
          }
 
          if (PreviousFocusedControl != null)
          {
             if (PreviousFocusedControl is System.Windows.Controls.CheckBox)
             {
-               propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+               propertyName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
             else if (PreviousFocusedControl is ValidatedNumericBox)
             {
-               propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+               propertyName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is System.Windows.Controls.ComboBox)
             {
-               propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
+               propertyName = BindingOperations.GetBinding(PreviousFocusedControl, Selector.SelectedValueProperty).Path.Path;
             }
             else if (PreviousFocusedControl is System.Windows.Controls.TextBox)
             {
-               propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, TextBox.TextProperty).Path.Path;
+               propertyName = BindingOperations.GetBinding(PreviousFocusedControl, TextBox.TextProperty).Path.Path;
             }
             else if (PreviousFocusedControl is System.Windows.Controls.RadioButton)
             {
-               propertyName = BindingOperations.GetBinding((DependencyObject)PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
+               propertyName = BindingOperations.GetBinding(PreviousFocusedControl, ToggleButton.IsCheckedProperty).Path.Path;
             }
          }
 

@@ -32,13 +32,13 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             object data;
             // Grid-style controls bind to a collection, so the row being edited is the default
             // view's CurrentItem rather than the DataContext itself.
-            if ((fe as FrameworkElement).DataContext is IEnumerable)
+            if (fe.DataContext is IEnumerable)
             {
-                data = CollectionViewSource.GetDefaultView((fe as FrameworkElement).DataContext).CurrentItem;
+                data = CollectionViewSource.GetDefaultView(fe.DataContext).CurrentItem;
             }
             else
             {
-                data = (fe as FrameworkElement).DataContext;
+                data = fe.DataContext;
             }
             // The property path is read from each control's own value binding, so the switches
             // below key on model property names, not on control names. A control type not listed
@@ -47,23 +47,23 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
             {
                 if (fe is CheckBox)
                 {
-                    binding = BindingOperations.GetBinding(fe as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                    binding = BindingOperations.GetBinding(fe, ToggleButton.IsCheckedProperty).Path.Path;
                 }
                 else if (fe is ValidatedNumericBox)
                 {
-                    binding = BindingOperations.GetBinding(fe as DependencyObject, TextBox.TextProperty).Path.Path;
+                    binding = BindingOperations.GetBinding(fe, TextBox.TextProperty).Path.Path;
                 }
                 else if (fe is ComboBox)
                 {
-                    binding = BindingOperations.GetBinding(fe as DependencyObject, Selector.SelectedValueProperty).Path.Path;
+                    binding = BindingOperations.GetBinding(fe, Selector.SelectedValueProperty).Path.Path;
                 }
                 else if (fe is TextBox)
                 {
-                    binding = BindingOperations.GetBinding(fe as DependencyObject, TextBox.TextProperty).Path.Path;
+                    binding = BindingOperations.GetBinding(fe, TextBox.TextProperty).Path.Path;
                 }
                 else if (fe is RadioButton)
                 {
-                    binding = BindingOperations.GetBinding(fe as DependencyObject, ToggleButton.IsCheckedProperty).Path.Path;
+                    binding = BindingOperations.GetBinding(fe, ToggleButton.IsCheckedProperty).Path.Path;
                 }
             }
             // Grid cells wrap the model object in CellDataItemSource. Unwrapping it lets the

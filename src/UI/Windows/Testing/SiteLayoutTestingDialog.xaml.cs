@@ -370,7 +370,7 @@ namespace AlroVex.SI.UI.Windows.Testing
                                                                                                         // For drive on the left the gap is mirrored, so a
                                                                                                         // gap of 2 gives orientation 6.
                                                                                                         var leg1 = new Leg("South", enumSILegOrientations.South, enumSIPedMovMainCrossingTypes.ZebraCrossing,
-                                                                                                            new Leg_roundabout(leg1CirculatingLanes, downstreamCirculatingLanesUser1 ? leg1DownstreamCirculatingLanes : (int?)null, (float)leg1IslandDiameter, false, false),
+                                                                                                            new Leg_roundabout(leg1CirculatingLanes, downstreamCirculatingLanesUser1 ? leg1DownstreamCirculatingLanes : null, (float)leg1IslandDiameter, false, false),
                                                                                                             CreateRoundaboutLegItems(enumSILegOrientations.South, (enumSILegOrientations)(parameters.ThreeLegs ? 6 : driveOnLeft ? 8 - siteLegGap : siteLegGap), leg1ApproachLanes, leg1SlipLanes, leg1SharedSlip > 0, leg1ExitLanes, laneWidth, true),
                                                                                                             false, false, false);
 
@@ -379,7 +379,7 @@ namespace AlroVex.SI.UI.Windows.Testing
                                                                                                         if (parameters.ThreeLegs)
                                                                                                         {
                                                                                                             leg2 = new Leg("West", enumSILegOrientations.West, enumSIPedMovMainCrossingTypes.ZebraCrossing,
-                                                                                                                new Leg_roundabout(leg2CirculatingLanes, downstreamCirculatingLanesUser2 ? leg2DownstreamCirculatingLanes : (int?)null, (float)leg2IslandDiameter, variant == 1, false),
+                                                                                                                new Leg_roundabout(leg2CirculatingLanes, downstreamCirculatingLanesUser2 ? leg2DownstreamCirculatingLanes : null, (float)leg2IslandDiameter, variant == 1, false),
                                                                                                                 CreateRoundaboutLegItems(enumSILegOrientations.West, (enumSILegOrientations)(driveOnLeft ? 6 - siteLegGap : siteLegGap), leg2ApproachLanes, leg2SlipLanes, false, leg2ExitLanes, laneWidth, true),
                                                                                                                 false, false, false);
                                                                                                         }
@@ -392,7 +392,7 @@ namespace AlroVex.SI.UI.Windows.Testing
                                                                                                             var leg2Orientation = (enumSILegOrientations)(driveOnLeft ? 8 - siteLegGap : siteLegGap);
 
                                                                                                             leg2 = new Leg(leg2Orientation.ToString(), leg2Orientation, enumSIPedMovMainCrossingTypes.ZebraCrossing,
-                                                                                                                new Leg_roundabout(leg2CirculatingLanes, downstreamCirculatingLanesUser2 ? leg2DownstreamCirculatingLanes : (int?)null, (float)leg2IslandDiameter, variant == 1, false),
+                                                                                                                new Leg_roundabout(leg2CirculatingLanes, downstreamCirculatingLanesUser2 ? leg2DownstreamCirculatingLanes : null, (float)leg2IslandDiameter, variant == 1, false),
                                                                                                                 CreateRoundaboutLegItems(leg2Orientation, enumSILegOrientations.South, leg2ApproachLanes, leg2SlipLanes, false, leg2ExitLanes, laneWidth, true),
                                                                                                                 false, false, false);
                                                                                                         }
@@ -407,7 +407,7 @@ namespace AlroVex.SI.UI.Windows.Testing
                                                                                                             var leg3Orientation = (enumSILegOrientations)(driveOnLeft ? 6 - siteLegGap : siteLegGap);
 
                                                                                                             leg3 = new Leg(leg3Orientation.ToString(), leg3Orientation, enumSIPedMovMainCrossingTypes.ZebraCrossing,
-                                                                                                                new Leg_roundabout(leg3CirculatingLanes, downstreamCirculatingLanesUser3 ? leg3DownstreamCirculatingLanes : (int?)null, (float)leg3IslandDiameter, variant == 1, false),
+                                                                                                                new Leg_roundabout(leg3CirculatingLanes, downstreamCirculatingLanesUser3 ? leg3DownstreamCirculatingLanes : null, (float)leg3IslandDiameter, variant == 1, false),
                                                                                                                 CreateRoundaboutLegItems(leg3Orientation, enumSILegOrientations.South, leg3ApproachLanes, leg3SlipLanes, false, leg3ExitLanes, laneWidth, true),
                                                                                                                 false, false, false);
                                                                                                         }

@@ -140,7 +140,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.CCG
 
         public object SelectedMovement
         {
-            get => (object)GetValue(SelectedMovementProperty);
+            get => GetValue(SelectedMovementProperty);
             set => SetValue(SelectedMovementProperty, value);
         }
 
@@ -313,8 +313,8 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.CCG
 
             // Tab indexes below 100 and those of 100 or more are treated as two separate ranges,
             // and each gets its own first and last index.
-            var validTI = ((UIElement)ctrl).FindChildren<ScalableTextBox>(b => b.IsEnabled).Select(b => KeyboardNavigation.GetTabIndex(b)).Where(i => i < 100).ToArray();
-            var blackTI = ((UIElement)ctrl).FindChildren<ScalableTextBox>(b => b.IsEnabled).Select(b => KeyboardNavigation.GetTabIndex(b)).Where(i => i >= 100).ToArray();
+            var validTI = ctrl.FindChildren<ScalableTextBox>(b => b.IsEnabled).Select(b => KeyboardNavigation.GetTabIndex(b)).Where(i => i < 100).ToArray();
+            var blackTI = ctrl.FindChildren<ScalableTextBox>(b => b.IsEnabled).Select(b => KeyboardNavigation.GetTabIndex(b)).Where(i => i >= 100).ToArray();
 
             // An empty range falls back to 0 for both its minimum and its maximum.
             int minTi = validTI.Count() == 0 ? 0 : validTI.Min();

@@ -88,7 +88,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
                         HorizontalAlignment = HorizontalAlignment.Left
                     };
 
-                    ((FrameworkElement)Layout).ContextMenuOpening += Layout_ContextMenuOpening;
+                    Layout.ContextMenuOpening += Layout_ContextMenuOpening;
 
                     // The layout becomes visible only here, after its context menu handler is
                     // attached.
@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
         {
             if (Layout != null)
             {
-                ((FrameworkElement)Layout).ContextMenuOpening -= Layout_ContextMenuOpening;
+                Layout.ContextMenuOpening -= Layout_ContextMenuOpening;
 
                 zoomAndPanControl.Content = null;
 
@@ -148,7 +148,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
             // set directly on the layout is removed.
             if (!ShowContextMenu)
             {
-                ((FrameworkElement)Layout).ContextMenu = null;
+                Layout.ContextMenu = null;
             }
 
             selectedElement = null;
@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
             // a SiteLayout. Any other click leaves site null and assigns no menu.
             if (e.OriginalSource is System.Windows.Shapes.Path)
             {
-                polylineControlParent = ((FrameworkElement)(e.OriginalSource as System.Windows.Shapes.Path)).Parent;
+                polylineControlParent = (e.OriginalSource as System.Windows.Shapes.Path).Parent;
 
                 if (polylineControlParent is SiteLayout)
                 {
@@ -176,8 +176,8 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Route
             // edge.
             if (site != null)
             {
-                ((FrameworkElement)site.Layout).ContextMenu = UpdateContextMenu(site.NetworkSite.Site);
-                ((FrameworkElement)site.Layout).ContextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
+                site.Layout.ContextMenu = UpdateContextMenu(site.NetworkSite.Site);
+                site.Layout.ContextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
             }
         }
 

@@ -200,7 +200,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site {
                 var viborTb = new Viewbox() {
                     MaxHeight = 200,
                     MaxWidth = 200,
-                    Child = (UIElement)phaseEditorToAdd ?? (UIElement)phaseDisplayToAdd
+                    Child = (UIElement)phaseEditorToAdd ?? phaseDisplayToAdd
                 };
 
                 var phaseGrid = new Grid() {

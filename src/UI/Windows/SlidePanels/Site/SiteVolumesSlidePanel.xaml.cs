@@ -228,7 +228,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site
       // and the main display serves all others.
       if (siteDisplay != null && !IsPedestriansVolumeBinDialog)
       {
-        ((System.Windows.Data.CollectionView)siteDisplay.Items).Refresh();
+        siteDisplay.Items.Refresh();
 
         foreach (ValidatedNumericBox box in siteDisplay.FindChildren<ValidatedNumericBox>(20, 0))
         {
@@ -274,7 +274,7 @@ namespace AlroVex.SI.UI.Windows.SlidePanels.Site
       }
       else if (siteDisplayPedVolumeBin != null && IsPedestriansVolumeBinDialog)
       {
-        ((System.Windows.Data.CollectionView)siteDisplayPedVolumeBin.Items).Refresh();
+        siteDisplayPedVolumeBin.Items.Refresh();
 
         var boxes = siteDisplayPedVolumeBin.FindChildren<ValidatedNumericBox>(10, 0);
 
