@@ -24,7 +24,7 @@ namespace RALTELOR.Tests.Reports
         [InlineData(AlroVex.SI.Data.enumLaneControlType.Continuous, "UI/ReportFragments/AssignNetworkSiteCCGReportFragments/AssignNetworkSiteCCGUninterruptedFlowStatsFlowDoc.xaml.cs", @"Any\(l => l\.Control_type == (\d+)\)\)")]
         [InlineData(enumPlatoonDisp.Yes, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteSignalCoordinationLaneFlowDoc.xaml.cs", @"NwSite_SignalPlatoonMode == (\d+)\)")]
         [InlineData(enumLevelOfService.F, "UI/ReportFragments/NetworkSiteReportFragments/NetworkSiteLaneDisplayFlowDoc.LaneColoursAndLegend.cs", @"m\.Level_of_service == (\d+)\)")]
-        [InlineData(enumSignalOffsetOption.NetworkSpecification, "UI/Windows/NetworkWindows/Dlg_NetworkTiming2022.xaml.cs", @"HasValidSignalOffsetRoutes \|\| Network\.SignalOffsetOption == (\d+)\)")]
+        [InlineData(enumSignalOffsetOption.NetworkSpecification, "UI/Windows/NetworkWindows/NetworkTimingDialog.QuickInputButtonClick.cs", @"HasValidSignalOffsetRoutes \|\| Network\.SignalOffsetOption == (\d+)\)")]
         [InlineData(AlroVex.SI.Data.enumPerformanceMeasure.DEGREE_OF_SATURATION, "UI/ReportFragments/SiteReportFragments/SiteMultiSequenceAnalysis.xaml.cs", @"case (\d+): // Degree of Saturation")]
         public void EachNameTakesTheNumberItsSiblingPageTests(Enum name, string sibling, string literal)
         {
