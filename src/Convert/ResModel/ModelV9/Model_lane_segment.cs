@@ -273,8 +273,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 				// _Model is cleared before removing this wrapper from the old model's list, so any
 				// handler on that list that reads Model back sees null.
 				Model model = _Model;
-				bool flag = model != null;
-				if (flag)
+				if (model != null)
 				{
 					Entity.Model = null;
 					model.Entity.Model_lane_segments.Remove(Entity);
@@ -288,8 +287,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 					// The entity link is only added when it is absent, so wrapping an entity that
 					// already points at the new model entity does not add it twice to that
 					// entity's list.
-					bool num = Entity.Model != value.Entity;
-					if (num)
+					if (Entity.Model != value.Entity)
 					{
 						Entity.Model = value.Entity;
 						value.Entity.Model_lane_segments.Add(Entity);

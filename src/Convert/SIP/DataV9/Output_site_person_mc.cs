@@ -486,8 +486,7 @@ public class Output_site_person_mc : INotifyPropertyChanged, INotifyPropertyChan
 			{
 				SendPropertyChanging();
 				Output_site_person output_site_person = _Output_site_person;
-				bool flag = output_site_person != null;
-				if (flag)
+				if (output_site_person != null)
 				{
 					// The old link is cut on both layers, entity and wrapper, before the new
 					// parent is set, so this record never sits in two parents' collections at
@@ -501,8 +500,7 @@ public class Output_site_person_mc : INotifyPropertyChanged, INotifyPropertyChan
 					output_site_person.Output_site_person_mcs.Remove(this);
 				}
 				_Output_site_person = value;
-				bool flag2 = value != null;
-				if (flag2)
+				if (value != null)
 				{
 					// The wrapper is added to the new parent's collection on every change to a
 					// non-null parent; assigning null only detaches.
@@ -510,8 +508,7 @@ public class Output_site_person_mc : INotifyPropertyChanged, INotifyPropertyChan
 					// The entity link is set only when it differs, so an entity that already
 					// points at the new parent's entity is not added to that parent's entity
 					// collection a second time.
-					bool flag3 = Entity.Output_site_person != value.Entity;
-					if (flag3)
+					if (Entity.Output_site_person != value.Entity)
 					{
 						Entity.Output_site_person = value.Entity;
 						value.Entity.Output_site_person_mcs.Add(Entity);

@@ -142,12 +142,11 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 				{
 					this.SendPropertyChanging();
 					Project previousValue = _Project;
-					bool flag1 = (previousValue != null);
 					// Detach from the old project first, clearing the entity link and the
 					// back-reference before the old project's collection is touched, so any
 					// reentrant call into this setter finds _Project null and no stale entity
 					// link.
-					if ((flag1 == true))
+					if ((previousValue != null))
 					{
 						Entity.Project = null;
 						previousValue.Entity.Repository_model_customs.Remove(Entity);
@@ -155,8 +154,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 						previousValue.Repository_model_customs.Remove(this);
 					}
 					_Project = value;
-					bool flag2 = (value != null);
-					if ((flag2 == true))
+					if ((value != null))
 					{
 						// The new project's wrapper list gets this object before the entity check,
 						// so adding is expected to be reentrant-safe or to tolerate a repeat.
