@@ -35,11 +35,8 @@ namespace AlroVex.SI.Convert.SIP
             };
             // Legs are taken in sorted order, so crossings are added in that same per-leg
             // sequence.
-            foreach (AlroVex.SI.Data.Leg sortedLeg in newSite.SortedLegs)
+            foreach (AlroVex.SI.Data.Leg leg in newSite.SortedLegs)
             {
-                // The loop variable is copied into a local because the body reads it after setting
-                // up the predicate holder.
-                AlroVex.SI.Data.Leg leg = sortedLeg;
                 SIP9Importer.LegCrossingMatch crossingMatch = new SIP9Importer.LegCrossingMatch();
                 crossingMatch.origin = leg.Orientation;
                 AlroVex.SI.Data.Movement_ped mainCrossing = null;

@@ -410,10 +410,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 // The wrapped entities are taken once, so each entity in the project is only
                 // compared against the wrappers that were there before this load.
                 var currentEntities = _Repository_model_customs.Select(o => o.Entity).ToList();
-                foreach (var e in
+                foreach (var childEntity in
                     Entity.Repository_model_customs.Where(e => !currentEntities.Contains(e)).ToList())
                 {
-                    var childEntity = e;
                     // The wrapper is not added to _Repository_model_customs here; it joins the set
                     // only through what its Project setter does.
                     var child = new Repository_model_custom(childEntity);
@@ -510,10 +509,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             if (Entity != null)
             {
                 var currentEntities = _NetworkFolders.Select(o => o.Entity).ToList();
-                foreach (var e in
+                foreach (var childEntity in
                     Entity.NetworkFolders.Where(e => !currentEntities.Contains(e)).ToList())
                 {
-                    var childEntity = e;
                     // The wrapper is not added to _NetworkFolders here; it joins the set only
                     // through what its Project setter does.
                     var child = new NetworkFolder(childEntity);
@@ -547,10 +545,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             if (Entity != null)
             {
                 var currentEntities = _SiteFolders.Select(o => o.Entity).ToList();
-                foreach (var e in
+                foreach (var childEntity in
                     Entity.SiteFolders.Where(e => !currentEntities.Contains(e)).ToList())
                 {
-                    var childEntity = e;
                     // The wrapper is not added to _SiteFolders here; it joins the set only through
                     // what its Project setter does.
                     var child = new SiteFolder(childEntity);
