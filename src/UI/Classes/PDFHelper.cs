@@ -234,9 +234,8 @@ namespace AlroVex.SI.UI.Classes
       string res = string.Join("_", pdfNameLst);
 
       // replace unvalid file names
-      string originalString = res;
       // Each reserved path character is replaced with a space, so "A/B" becomes "A B".
-      string actualString = new Regex("[<>:\"/\\\\|?*]").Replace(originalString, " ");
+      string actualString = new Regex("[<>:\"/\\\\|?*]").Replace(res, " ");
 
       return actualString;
     }

@@ -58,9 +58,8 @@ namespace AlroVex.SI.UI.Controls
             {
                 foreach (var networkSite in visibleNetworkSites)
                 {
-                    var networkSite2 = networkSite;
-                    NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite2, this, AssignScheme);
-                    networkDisplayNode.Location = new Point(networkSite2.LayoutX - minX, networkSite2.LayoutY - minY);
+                    NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite, this, AssignScheme);
+                    networkDisplayNode.Location = new Point(networkSite.LayoutX - minX, networkSite.LayoutY - minY);
                     Canvas.SetLeft(networkDisplayNode, networkDisplayNode.Location.X);
                     Canvas.SetTop(networkDisplayNode, networkDisplayNode.Location.Y);
                     Children.Add(networkDisplayNode);
@@ -154,9 +153,8 @@ namespace AlroVex.SI.UI.Controls
                 {
                     foreach (var networkSite in networkSites)
                     {
-                        NetworkSite networkSite2 = networkSite;
-                        NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite2, this, AssignScheme);
-                        networkDisplayNode.Location = new Point(networkSite2.LayoutX - minX, networkSite2.LayoutY - minY);
+                        NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite, this, AssignScheme);
+                        networkDisplayNode.Location = new Point(networkSite.LayoutX - minX, networkSite.LayoutY - minY);
                         networkDisplayNode.NotInRoute = true;
                         Canvas.SetLeft(networkDisplayNode, networkDisplayNode.Location.X);
                         Canvas.SetTop(networkDisplayNode, networkDisplayNode.Location.Y);
@@ -169,9 +167,8 @@ namespace AlroVex.SI.UI.Controls
 
                     foreach (var networkSite in visibleNetworkSites)
                     {
-                        var networkSite2 = networkSite;
-                        NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite2, this, AssignScheme);
-                        networkDisplayNode.Location = new Point(networkSite2.LayoutX - minX, networkSite2.LayoutY - minY);
+                        NetworkDisplayNode networkDisplayNode = new NetworkDisplayNode(networkSite, this, AssignScheme);
+                        networkDisplayNode.Location = new Point(networkSite.LayoutX - minX, networkSite.LayoutY - minY);
                         Canvas.SetLeft(networkDisplayNode, networkDisplayNode.Location.X);
                         Canvas.SetTop(networkDisplayNode, networkDisplayNode.Location.Y);
                         Children.Add(networkDisplayNode);

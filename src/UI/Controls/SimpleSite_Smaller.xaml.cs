@@ -259,8 +259,7 @@ namespace AlroVex.SI.UI.Controls
 
         internal void Refresh()
         {
-            const double controlHeight = 20;
-            var roadNameHeight = controlHeight;
+            const double roadNameHeight = 20;
 
             // The check comes before Children.Clear so that suppressed refreshes keep the existing
             // picture instead of blanking it.

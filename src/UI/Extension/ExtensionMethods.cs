@@ -340,9 +340,7 @@ internal static class ExtensionMethods {
                 continue;
             }
 
-            var retVal = t;
-
-            return retVal;
+            return t;
         }
 
         return null;

@@ -67,15 +67,12 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
 
         protected override string GetCellData(object dataSource, object rowDataItem, object colDataItem)
         {
-            PedestrianVolumeField pedestrianVolumeField;
-
             switch (rowDataItem)
             {
                 // The guard must come before the bare PedestrianVolumeField case, since that case
                 // would also match a leg column and cast it to Movement_ped.
                 case PedestrianVolumeField volume when colDataItem is SI.Data.Leg leg:
-                    pedestrianVolumeField = volume;
-                    switch (pedestrianVolumeField)
+                    switch (volume)
                     {
                         default:
                             // Each inner switch ends in return for every value, so control never
@@ -99,11 +96,10 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                     }
 
                 case PedestrianVolumeField volume2:
-                    pedestrianVolumeField = volume2;
                     // Any column other than a leg is taken to be a Movement_ped; as returns null
                     // for other types, and the member access below would then throw.
                     SI.Data.Movement_ped movement = colDataItem as SI.Data.Movement_ped;
-                    switch (pedestrianVolumeField)
+                    switch (volume2)
                     {
                         default:
                             return null;
@@ -138,8 +134,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                 // before the next matters for the same reason as in GetCellData.
                 case PedestrianVolumeField volume when colDataItem is SI.Data.Leg:
                 {
-                    PedestrianVolumeField pedestrianVolumeField = volume;
-                    switch (pedestrianVolumeField)
+                    switch (volume)
                     {
                         default:
                             return null;
@@ -162,8 +157,7 @@ namespace AlroVex.SI.UI.Controls.LegDisplayGrids
                 // must expose them.
                 case PedestrianVolumeField volume2:
                 {
-                    PedestrianVolumeField pedestrianVolumeField = volume2;
-                    switch (pedestrianVolumeField)
+                    switch (volume2)
                     {
                         default:
                             return null;
