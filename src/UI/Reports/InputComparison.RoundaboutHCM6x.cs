@@ -43,7 +43,6 @@ namespace AlroVex.SI.UI.Reports {
             var Hascapdiff_input2 = false;
 
             int tableColumnCount = (FindName("tableRoundaboutHCM6xData") as Table).Columns.Count;
-            int all_col_count = tableColumnCount;
 
             // Orientations 0 to 7 are scanned in order, so blocks appear in orientation order
             // whatever order the legs have in SortedLegs; only the first leg found for an
@@ -117,7 +116,7 @@ namespace AlroVex.SI.UI.Reports {
                         TableRow lineRow = new TableRow();
                         // The separator spans every column of the table so it runs across the
                         // whole width however many columns the layout defines.
-                        lineRow.Cells.Add(createLineCell(all_col_count));
+                        lineRow.Cells.Add(createLineCell(tableColumnCount));
                         rowGroup.Rows.Add(lineRow);
                     }
                 }
@@ -126,7 +125,6 @@ namespace AlroVex.SI.UI.Reports {
             (FindName("runRouHCM6xDataFooter") as Run).Text = Hascapdiff_input ? "" : "No Difference";
             // for the right table
             int tableColumnCount2 = (FindName("tableRoundaboutHCM6xData2") as Table).Columns.Count;
-            int all_col_count2 = tableColumnCount2;
             // Same scan as the left table, with the second group of parameters; a leg can appear
             // in one table and not the other, depending on where its differences fall.
             for (int orientation = 0; orientation < 8; orientation++) {
@@ -189,7 +187,7 @@ namespace AlroVex.SI.UI.Reports {
                         rowGroup2.Rows.Add(headerRow);
                         rowGroup2.Rows.Add(headerRow2);
                         TableRow lineRow = new TableRow();
-                        lineRow.Cells.Add(createLineCell(all_col_count2));
+                        lineRow.Cells.Add(createLineCell(tableColumnCount2));
                         rowGroup2.Rows.Add(lineRow);
                     }
                 }
@@ -224,7 +222,6 @@ namespace AlroVex.SI.UI.Reports {
             var HasDiff = false;
 
             int tableColumnCount = (FindName("tableRoundaboutHCM6xCalibration") as Table).Columns.Count;
-            int all_col_count = tableColumnCount;
 
             for (int orientation = 0; orientation < 8; orientation++) {
                 var hasDifference = false;
@@ -272,7 +269,7 @@ namespace AlroVex.SI.UI.Reports {
                         rowGroup.Rows.Add(headerRow);
                         rowGroup.Rows.Add(headerRow2);
                         TableRow lineRow = new TableRow();
-                        lineRow.Cells.Add(createLineCell(all_col_count));
+                        lineRow.Cells.Add(createLineCell(tableColumnCount));
                         rowGroup.Rows.Add(lineRow);
                     }
                 }

@@ -82,29 +82,28 @@ namespace AlroVex.SI.UI.Reports
                             hasEntries = true;
                             foreach (var odmov_mc in odmovmcs)
                             {
-                                var item = odmov_mc;
                                 var row = new TableRow();
 
                                 // 1 MOVEMENT NAME
-                                row.Cells.Add(createValueCell(item.Movement_vehicle_od.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell(odmov_mc.Movement_vehicle_od.ODMovName, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
 
                                 // 2 APPROACH CRUISE SPEED
-                                row.Cells.Add(createNumericValueCell(item.Approach_speed, "numericdataitem_approach_cruise_speed"));
+                                row.Cells.Add(createNumericValueCell(odmov_mc.Approach_speed, "numericdataitem_approach_cruise_speed"));
 
                                 // 3 EXIT CRUISE SPEED
-                                row.Cells.Add(createNumericValueCell(item.Exit_speed, "numericdataitem_exit_cruise_speed"));
+                                row.Cells.Add(createNumericValueCell(odmov_mc.Exit_speed, "numericdataitem_exit_cruise_speed"));
 
                                 // 4 NEGOTIATION SPEED
-                                row.Cells.Add(createValueCell((item.Negotiation_speed_user ? item.Negotiation_speed.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell((odmov_mc.Negotiation_speed_user ? odmov_mc.Negotiation_speed.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // 5 NEGOTIATION DISTANCE
-                                row.Cells.Add(createValueCell((item.Negotiation_distance_user ? item.Negotiation_distance.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell((odmov_mc.Negotiation_distance_user ? odmov_mc.Negotiation_distance.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // 6 EXIT DISTANCE
-                                row.Cells.Add(createValueCell((item.Exit_distance_user ? item.Exit_distance.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell((odmov_mc.Exit_distance_user ? odmov_mc.Exit_distance.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // 7 NEGOTIATION RADIUS
-                                row.Cells.Add(createValueCell(item.Negotiation_radius_option == 2 ? item.Negotiation_radius.ToString() : item.Negotiation_radius_option == 3 ? "Straight" : _valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell(odmov_mc.Negotiation_radius_option == 2 ? odmov_mc.Negotiation_radius.ToString() : odmov_mc.Negotiation_radius_option == 3 ? "Straight" : _valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // Each row carries seven cells in a fixed order; the table's
                                 // columns must match that order.

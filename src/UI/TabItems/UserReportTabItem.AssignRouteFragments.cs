@@ -77,8 +77,6 @@ namespace AlroVex.SI.UI.TabItems
                     var reportFragments = SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>();
                     foreach (UserReportTemplateReportFragment f in reportFragments)
                     {
-                        UserReportTemplateReportFragment uf = f;
-
                         if (f.HasReportFragmentPageBreak)
                         {
                             // Fragments 30101 and 30102 always get their requested page break.
@@ -108,13 +106,13 @@ namespace AlroVex.SI.UI.TabItems
 
                             foreach (var mvtClass in sortedFilteredMC)
                             {
-                                ReportCommon.InsertAssignRouteFragment(uf.ReportFragmentID, route, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, mvtClass, true, uf);
+                                ReportCommon.InsertAssignRouteFragment(f.ReportFragmentID, route, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, mvtClass, true, f);
                             }
                         }
                         else
                         {
                             // Passing 0 as the movement class gives a single, unsplit fragment.
-                            ReportCommon.InsertAssignRouteFragment(uf.ReportFragmentID, route, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, 0, true, uf);  //actual fragments
+                            ReportCommon.InsertAssignRouteFragment(f.ReportFragmentID, route, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, 0, true, f);  //actual fragments
                         }
 
                         // An empty call at ContextIdle priority waits until pending dispatcher

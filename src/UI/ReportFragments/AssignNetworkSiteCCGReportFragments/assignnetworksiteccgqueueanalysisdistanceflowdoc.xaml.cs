@@ -333,8 +333,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 }
 
                 //For the time being, use the first well-defined Output_site_vehicle
-                var res = outputForSite.Output_site_vehicles.FirstOrDefault();
-                var outos = res;
+                var outos = outputForSite.Output_site_vehicles.FirstOrDefault();
 
                 // create site summary row
                 var trQueueOutputSite = new TableRow();

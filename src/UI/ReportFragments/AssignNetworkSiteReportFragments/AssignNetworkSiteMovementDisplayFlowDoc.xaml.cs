@@ -48,8 +48,6 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             if (NetworkSite.NetworkCCG_id != null)
                 isInCCG = NetworkSite.Network.NetworkSites.Where(ns => ns.NetworkCCG_id != null && ns.NetworkCCG_id == NetworkSite.NetworkCCG_id).Any();
 
-            bool isCCGSite = isInCCG;
-
             bool footnotesVisible = true;
 
             // With no user template, the first fragment setting of standard report 105 decides
@@ -232,7 +230,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             #endregion
 
             #region Populate CCGInfo
-            if (isCCGSite)
+            if (isInCCG)
             {
                 InsertAfterFirstPresent(sectionCCGInfo, "sectionMCInfo");
 
@@ -480,7 +478,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             #region Populate legend table
 
-            if (isCCGSite)
+            if (isInCCG)
                 movementClassMessage.Text = TryFindResource("noteMCClassMidblockFlows") as string;
 
             // These footnotes are collected again on every build.

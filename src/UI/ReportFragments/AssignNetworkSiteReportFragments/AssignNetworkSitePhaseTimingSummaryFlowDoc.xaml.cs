@@ -88,8 +88,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
         protected override void AssignSchemePropertyChanged(DependencyPropertyChangedEventArgs args)
         {
             // A change of the assign scheme is handled the same way as a change of the network.
-            DependencyPropertyChangedEventArgs e = args;
-            NetworkPropertyChanged(e);
+            NetworkPropertyChanged(args);
         }
 
         protected override void UserReportTemplateReportFragmentPropertyChanged(DependencyPropertyChangedEventArgs args)

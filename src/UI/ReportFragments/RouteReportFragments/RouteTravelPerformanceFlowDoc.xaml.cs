@@ -528,16 +528,14 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                     $"{this.TryFindResource("reportNetworkSummaryPersons") as string}", 1,
                     TextAlignment.Right));
 
-                var data = outputRouteMovPer;
-
-                rowTravelPerformanceSpeedMov.Cells.Add(createValueCell(data.TravelSpeed.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                rowTravelPerformanceDistanceTotalMov.Cells.Add(createValueCell(data.TravelDistanceAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                rowTravelPerformanceTimeTotalMov.Cells.Add(createValueCell(data.TravelTimeAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                rowTravelPerformanceSpeedMov.Cells.Add(createValueCell(outputRouteMovPer.TravelSpeed.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                rowTravelPerformanceDistanceTotalMov.Cells.Add(createValueCell(outputRouteMovPer.TravelDistanceAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                rowTravelPerformanceTimeTotalMov.Cells.Add(createValueCell(outputRouteMovPer.TravelTimeAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
 
                 rowTravelPerformanceDesiredSpeedMov.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
 
-                rowTravelPerformanceRouteDelayAverageMov.Cells.Add(createValueCell(data.TravelDelayAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                rowTravelPerformanceRouteStopRateMov.Cells.Add(createValueCell(data.RouteStopRate.ToString("F2"), enumSITableCellSuperscript.Superscript));
+                rowTravelPerformanceRouteDelayAverageMov.Cells.Add(createValueCell(outputRouteMovPer.TravelDelayAverage.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                rowTravelPerformanceRouteStopRateMov.Cells.Add(createValueCell(outputRouteMovPer.RouteStopRate.ToString("F2"), enumSITableCellSuperscript.Superscript));
                 rowHourlyTravelPerformanceSeparatorMov.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));
 
                 rowNetworkLOSMov.Cells.Add(createValueCell("", enumSITableCellSuperscript.Superscript));

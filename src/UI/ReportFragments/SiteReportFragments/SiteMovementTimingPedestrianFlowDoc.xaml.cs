@@ -289,11 +289,10 @@ public partial class SiteMovementTimingPedestrianFlowDoc : BaseSiteOutputFlowDoc
                 }
                 case Span span:
                 {
-                    Span s = span;
                     // Span types are recreated through a parameterless constructor, so one without
                     // it fails here.
                     Span cloneSpan = (Span) Activator.CreateInstance(span.GetType())!;
-                    foreach (Inline origInline in CloneInlines(s.Inlines))
+                    foreach (Inline origInline in CloneInlines(span.Inlines))
                         cloneSpan.Inlines.Add(origInline);
 
                     clone = cloneSpan;

@@ -221,8 +221,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     case RepMovementType.Vehicle:
                         // Mov_Type.Vehicle guarantees that Mov holds an
                         // Output_movement_vehicle_od_mc_gp, so the cast below is valid.
-                        SortedMov sm = i;
-                        var criticalmovmcgp = (Output_movement_vehicle_od_mc_gp)sm.Mov;
+                        var criticalmovmcgp = (Output_movement_vehicle_od_mc_gp)i.Mov;
                         TableRow vehRow = new TableRow();
                         vehRow.Cells.Add(createValueCell(criticalmovmcgp.Output_movement_vehicle_od_mc.MovVehOD.Display_od_id, TextAlignment.Left, enumSITableCellSuperscript.Superscript));
                         // The OD column shows origin and destination as short leg labels joined by
