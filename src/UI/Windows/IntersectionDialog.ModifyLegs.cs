@@ -218,7 +218,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void AddEffectedODsByOrigin(HashSet<EffectedOD> effectedODs, int ori, int rotation)
         {
-            var leg = SiteInternal.Legs
+            var destinations = SiteInternal.Legs
                 .Where(l => l.LegGeometry == (int)enumSILegGeometry.normalLeg || l.LegGeometry == (int)enumSILegGeometry.offRamp)
                 .Select(l => l.Orientation)
                 .ToArray();
@@ -226,13 +226,12 @@ namespace AlroVex.SI.UI.Windows
             if (rotation != 0)
             {
                 int rot = rotation * -1;
-                for (int i = 0; i < leg.Length; i++)
+                for (int i = 0; i < destinations.Length; i++)
                 {
-                    leg[i] = Site.LegRemap(leg[i], rot);
+                    destinations[i] = Site.LegRemap(destinations[i], rot);
                 }
             }
 
-            var destinations = leg;
             for (int i = 0; i < destinations.Length; i++)
             {
                 var destination = destinations[i];
@@ -247,7 +246,7 @@ namespace AlroVex.SI.UI.Windows
         /// </summary>
         private void AddEffectedODsByDestination(HashSet<EffectedOD> effectedODs, int dest, int rotation)
         {
-            var leg = SiteInternal.Legs
+            var origins = SiteInternal.Legs
                 .Where(l => l.LegGeometry == (int)enumSILegGeometry.normalLeg || l.LegGeometry == (int)enumSILegGeometry.mergeLeg)
                 .Select(l => l.Orientation)
                 .ToArray();
@@ -255,13 +254,12 @@ namespace AlroVex.SI.UI.Windows
             if (rotation != 0)
             {
                 int rot = -1 * rotation;
-                for (int i = 0; i < leg.Length; i++)
+                for (int i = 0; i < origins.Length; i++)
                 {
-                    leg[i] = Site.LegRemap(leg[i], rot);
+                    origins[i] = Site.LegRemap(origins[i], rot);
                 }
             }
 
-            var origins = leg;
             for (int i = 0; i < origins.Length; i++)
             {
                 var origin = origins[i];

@@ -64,12 +64,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 			{
 				dataTemplate = TryFindResource("datatemplateTripMatrixDataGridColumnVolume") as DataTemplate;
 			}
-			DataTemplate dataTemplate2 = dataTemplate;
-			if (dataTemplate2 != null)
+			if (dataTemplate != null)
 			{
 				DataGridTemplateColumn dataGridTemplateColumn = new DataGridTemplateColumn
 				{
-					CellTemplate = dataTemplate2
+					CellTemplate = dataTemplate
 				};
 				dataGridTemplateColumn.Header = e.Column.Header;
 				dataGridTemplateColumn.HeaderTemplate = e.Column.HeaderTemplate;
@@ -95,12 +94,11 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
 			{
 				dataTemplate = TryFindResource("datatemplateTripMatrixDataGrid2ColumnLabel") as DataTemplate;
 			}
-			DataTemplate dataTemplate2 = dataTemplate;
-			if (dataTemplate2 != null)
+			if (dataTemplate != null)
 			{
 				DataGridTemplateColumn dataGridTemplateColumn = new DataGridTemplateColumn
 				{
-					CellTemplate = dataTemplate2
+					CellTemplate = dataTemplate
 				};
 				dataGridTemplateColumn.Header = e.Column.Header;
 				dataGridTemplateColumn.HeaderTemplate = e.Column.HeaderTemplate;

@@ -272,7 +272,6 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     ZoneMaxRowNumber = maxRows,
                     ZoneMaxColumnNumber = maxColumns
                 };
-                var dataItemZoneLabel = dataItemZoneLabel1;
                 DataItemZoneLabel dataItemZoneLabel2 = new DataItemZoneLabel
                 {
                     Content = isOriginToDestination ? "Generated Trips" : "Attracted Trips",
@@ -293,7 +292,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
                     TableGroupNumber = horizontalRowCounter / AssignVolumeBin.ZonesCount + 1,
                     IsEnabled = false
                 };
-                dt.Rows.Add(new object[] { dataItemZoneLabel, dataItemZoneLabel2, dataItemZone1 });
+                dt.Rows.Add(new object[] { dataItemZoneLabel1, dataItemZoneLabel2, dataItemZone1 });
                 // Only one of the two lists is filled, depending on direction. The other keeps
                 // whatever it already held.
                 if (isOriginToDestination) zoneGenerationList.Add(dataItemZone1);
