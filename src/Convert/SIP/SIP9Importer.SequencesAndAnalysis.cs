@@ -66,8 +66,7 @@ namespace AlroVex.SI.Convert.SIP
 
                     // Movement classes that are not included still get a phase movement, but it
                     // keeps the constructor defaults and ignores the old file.
-                    bool InclusionDefaults = newMC.Is_included;
-                    if (InclusionDefaults)
+                    if (newMC.Is_included)
                     {
                         // Old rows are matched on approach, destination leg and movement class. A
                         // combination with no old row keeps the constructor defaults, and when

@@ -409,8 +409,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // The entity link is made only when the entity does not already point at
                         // the new model's entity. Without this, the entity would be added twice to
                         // value.Entity.Model_designlifes.
-                        bool bteqtest = (Entity.Model != value.Entity);
-                        if (bteqtest)
+                        if (Entity.Model != value.Entity)
                         {
                             this.Entity.Model = value.Entity;
                             value.Entity.Model_designlifes.Add(this.Entity);

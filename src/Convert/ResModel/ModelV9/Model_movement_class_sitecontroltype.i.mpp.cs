@@ -302,8 +302,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                         // The entity may already point at the new parent's entity, for example
                         // when built from a loaded entity; skipping the add then keeps the entity
                         // list free of a second copy.
-                        bool same1 = object.ReferenceEquals(Entity.Model, value.Entity);
-                        if (!same1)
+                        if (!object.ReferenceEquals(Entity.Model, value.Entity))
                         {
                             Entity.Model = value.Entity;
                             value.Entity.Model_movement_class_sitecontroltypes.Add(Entity);

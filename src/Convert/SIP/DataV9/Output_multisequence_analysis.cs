@@ -414,8 +414,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                 if ((this._Outputset != value)) {
                     this.SendPropertyChanging();
                     Outputset previousValue = this._Outputset;
-                    bool value1 = previousValue != null;
-                    if (value1) {
+                    if (previousValue != null) {
                         this.Entity.Outputset = null;
                         previousValue.Entity.Output_multisequence_analyses.Remove(this.Entity);
                         // The backing field is cleared before removing from the old set's
@@ -428,8 +427,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     // into this setter with the same value then finds no change and returns
                     // without adding twice.
                     this._Outputset = value;
-                    bool value2 = value != null;
-                    if (value2) {
+                    if (value != null) {
                         value.Output_multisequence_analyses.Add(this);
                         // The stored link is written only when it differs, so a record already
                         // tied to this set is not added to its collection again. Wrappers built
