@@ -145,8 +145,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.MC_class;
-        return value;
+        return Entity.MC_class;
       }
 
       set
@@ -219,8 +218,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.TravelTimeAverage_rate;
-        return value;
+        return Entity.TravelTimeAverage_rate;
       }
 
       set
@@ -274,8 +272,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.TravelDelayAverage;
-        return value;
+        return Entity.TravelDelayAverage;
       }
 
       set
@@ -329,8 +326,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.RouteStopRate_rate;
-        return value;
+        return Entity.RouteStopRate_rate;
       }
 
       set
@@ -350,8 +346,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.DesiredSpeedMethod;
-        return value;
+        return Entity.DesiredSpeedMethod;
       }
 
       set
@@ -371,8 +366,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.DesiredSpeed;
-        return value;
+        return Entity.DesiredSpeed;
       }
 
       set
@@ -409,8 +403,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.TravelTimeIndex;
-        return value;
+        return Entity.TravelTimeIndex;
       }
 
       set
@@ -447,8 +440,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.SpeedEfficiencyFlag;
-        return value;
+        return Entity.SpeedEfficiencyFlag;
       }
 
       set
@@ -468,8 +460,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     {
       get
       {
-        var value = Entity.CongestionCoefficient;
-        return value;
+        return Entity.CongestionCoefficient;
       }
 
       set
