@@ -807,7 +807,7 @@ namespace AlroVex.SI.UI.Controls
                 // focus.
                 if (win != null && win.ApplicationStatus != 1)
                 {
-                    win.ApplicationStatus = 0;    //HATObservedView.NormalCursor;
+                    win.ApplicationStatus = (int)enumApplicationStatus.Ready;    //HATObservedView.NormalCursor;
                     win.Focus();
                 }
             }

@@ -508,7 +508,7 @@ namespace AlroVex.SI.UI.TabItems
         Mouse.OverrideCursor = null;
 
         if (MyMainWindow != null)
-          MyMainWindow.ApplicationStatus = 0;
+          MyMainWindow.ApplicationStatus = (int)enumApplicationStatus.Ready;
       }
     }
     #endregion

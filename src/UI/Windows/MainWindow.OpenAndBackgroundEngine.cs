@@ -115,7 +115,7 @@ namespace AlroVex.SI.UI.Windows
                 _ActiveRibbonTabGroupTab.Clear();
             }
 
-            catch (Exception error) { ShowErrorMessage(error.Message); ApplicationStatus = 0; /* Application Ready */ }
+            catch (Exception error) { ShowErrorMessage(error.Message); ApplicationStatus = (int)enumApplicationStatus.Ready; /* Application Ready */ }
         }
 
 
@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.Windows
                     // it anyway, so every path ends at status 0.
                     if (e.operation != enumSIBackgroundProjectFileOperations.New)
                     {
-                        ApplicationStatus = 0; // Application ready...
+                        ApplicationStatus = (int)enumApplicationStatus.Ready; // Application ready...
                     }
 
                     if (e.operation == enumSIBackgroundProjectFileOperations.Open)
@@ -283,13 +283,13 @@ namespace AlroVex.SI.UI.Windows
                 }
                 finally
                 {
-                    ApplicationStatus = 0; // Application ready...
+                    ApplicationStatus = (int)enumApplicationStatus.Ready; // Application ready...
                 }
             }
             else
             {
                 showErrorMessage(e.exception.Message);
-                ApplicationStatus = 0; // Application ready...
+                ApplicationStatus = (int)enumApplicationStatus.Ready; // Application ready...
             }
         }
 

@@ -121,7 +121,7 @@ namespace AlroVex.SI.UI.Windows
                         // Changes are submitted before the next item is selected, so the selection
                         // change happens on saved data.
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         // eventdata1 is the deleted item's former index in the sorted list. If
                         // eventdata1 or eventdata2 has the wrong type, nothing is reselected.
                         int? oldPosition = e.eventdata1 as int?;
@@ -153,7 +153,7 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.SiteCopy:
                     case enumSIProjectEventType.SiteConvert:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         Site site = e.eventdata2 as Site;
                         if (site != null) {
                             // After add, copy or convert, the new or converted site is selected.
@@ -193,7 +193,7 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.NetworkDelete:
                     case enumSIProjectEventType.NetworkRemoved:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldNetPos = e.eventdata1 as int?;
                         NetworkFolder networkFolder = e.eventdata2 as NetworkFolder;
                         if (oldNetPos.HasValue && networkFolder != null) {
@@ -214,7 +214,7 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.RouteCopy:
                     case enumSIProjectEventType.RouteReverse:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         Route route = e.eventdata2 as Route;
                         if (route != null) {
                             TreeViewNetworks.SetSelectedItem(route);
@@ -225,7 +225,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.RouteDelete:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? newRoutePos = e.eventdata1 as int?;
                         Network routeNetwork = e.eventdata2 as Network;
                         // A null position fails the >= comparison and falls to the last route.
@@ -248,7 +248,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.RouteConvert:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         Route convertedRoute = e.eventdata2 as Route;
                         if (convertedRoute != null) {
                             TreeViewNetworks.SetSelectedItem(convertedRoute);
@@ -259,7 +259,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.SiteFolderDelete:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldPos = e.eventdata1 as int?;
                         if (oldPos.HasValue) {
                             // Same rule at project level. Example: 2 folders remain and oldPos is
@@ -276,7 +276,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.NetworkFolderAdd:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         NetworkFolder newNetworkFolder = e.eventdata2 as NetworkFolder;
                         if (newNetworkFolder != null) {
                             TreeViewNetworks.SetSelectedItem(newNetworkFolder);
@@ -284,7 +284,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.NetworkFolderDelete:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldNetFolderPos = e.eventdata1 as int?;
                         if (oldNetFolderPos.HasValue) {
                             NetworkFolder nextNetworkFolder = Project.NetworkFolders.Count() >= oldNetFolderPos + 1 ? Project.SortedNetworkFolders.ElementAtOrDefault(oldNetFolderPos.Value) : Project.SortedNetworkFolders.LastOrDefault();
@@ -305,7 +305,7 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.NetworkCopy:
                     case enumSIProjectEventType.NetworkCreate:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         Network network = e.eventdata2 as Network;
                         if (network != null) {
                             TreeViewNetworks.SetSelectedItem(network);
@@ -316,18 +316,18 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.AssignSchemeAdd:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         try {
                             mainwindow.Focus();
                         } catch { }
                         break;
                     case enumSIProjectEventType.AssignSchemeFolderAdd:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         break;
                     case enumSIProjectEventType.AssignSchemeFolderDelete:
                         // Unlike most completion cases, no changes are submitted here.
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldSchemeFolderPos = e.eventdata1 as int?;
                         if (oldSchemeFolderPos.HasValue) {
                             _ = Project.CurrentSelectedNetworksExcludeFolders.FirstOrDefault().AssignSchemeFolders.Count() >= oldSchemeFolderPos + 1
@@ -338,14 +338,14 @@ namespace AlroVex.SI.UI.Windows
                     case enumSIProjectEventType.AssignSchemeCopy:
                     case enumSIProjectEventType.AssignSchemeImport:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         try {
                             mainwindow.Focus();
                         } catch { }
                         break;
                     case enumSIProjectEventType.AssignSchemeDelete:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldSchPos = e.eventdata1 as int?;
                         AssignSchemeFolder schemeFolder = e.eventdata2 as AssignSchemeFolder;
                         if (oldSchPos.HasValue && schemeFolder != null) {
@@ -357,7 +357,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.VolumeBinFolderAdd:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         // The volume mode setting decides which tree the folder belongs to. Here
                         // the folder comes from eventdata, not eventdata2.
                         if (UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode) {
@@ -376,7 +376,7 @@ namespace AlroVex.SI.UI.Windows
                         // This case selects in the volume store pane's lists rather than the main
                         // bin trees.
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         int? oldVolumeBinFolderPos = e.eventdata1 as int?;
                         if (UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode) {
                             if (oldVolumeBinFolderPos.HasValue) {
@@ -406,7 +406,7 @@ namespace AlroVex.SI.UI.Windows
                         break;
                     case enumSIProjectEventType.VolumeBinDelete:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         if (UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode) {
                             int? oldVBPos = e.eventdata1 as int?;
                             AssignVolumeBinFolder assignVolumeBinFolder = e.eventdata2 as AssignVolumeBinFolder;
@@ -457,12 +457,12 @@ namespace AlroVex.SI.UI.Windows
                         // These events only need saving and a status reset. Any header refresh for
                         // renames was already done in the first switch.
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         break;
                     case enumSIProjectEventType.VolumeBinAdd:
                     case enumSIProjectEventType.VolumeBinCopy:
                         SubmitDataChanges(null);
-                        ApplicationStatus = 0;
+                        ApplicationStatus = (int)enumApplicationStatus.Ready;
                         if (UserSettingsManager.UserSetting.Option.Is_Assign_Volume_Mode) {
                             AssignVolumeBin addedAssignVolumeBin = e.eventdata2 as AssignVolumeBin;
                             if (addedAssignVolumeBin != null) {
@@ -602,7 +602,7 @@ namespace AlroVex.SI.UI.Windows
                 // so no progress state is left behind, and keyboard focus returns to the selected
                 // tab manager. A failure to set focus is ignored.
                 showErrorMessage(except.Message);
-                ApplicationStatus = 0;
+                ApplicationStatus = (int)enumApplicationStatus.Ready;
                 try {
                     System.Windows.Input.FocusManager.SetFocusedElement(Application.Current.MainWindow, TabControlManager.SelectedTabManager);
                 } catch { }

@@ -208,7 +208,7 @@ namespace AlroVex.SI.UI.Windows
                     // A conversion that failed early leaves no project to open: that is reported
                     // here, on the window's thread, rather than thrown back at the converter.
                     try { sipConversionProgress(sender, e); }
-                    catch (Exception error) { showErrorMessage(error.Message); ApplicationStatus = 0; /* Application Ready */ }
+                    catch (Exception error) { showErrorMessage(error.Message); ApplicationStatus = (int)enumApplicationStatus.Ready; /* Application Ready */ }
                 }));
         }
 
