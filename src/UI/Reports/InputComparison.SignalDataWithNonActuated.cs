@@ -228,9 +228,9 @@ namespace AlroVex.SI.UI.Reports
                                 valueStr1 = _valueNAStr;
                             else if (mc1.Phase_actuation_option == 2)
                                 valueStr1 = mc1.Phase_actuation_percent.ToString();
-                            else if (mc1.Phase_actuation_option == 0)
+                            else if (mc1.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.None)
                                 valueStr1 = _valueNone;
-                            else if (mc1.Phase_actuation_option == 1)
+                            else if (mc1.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.Program)
                                 valueStr1 = "Program";
                             else
                                 valueStr1 = _valueNAStr;
@@ -240,9 +240,9 @@ namespace AlroVex.SI.UI.Reports
                                 valueStr2 = _valueNAStr;
                             else if (mc2.Phase_actuation_option == 2)
                                 valueStr2 = mc2.Phase_actuation_percent.ToString();
-                            else if (mc2.Phase_actuation_option == 0)
+                            else if (mc2.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.None)
                                 valueStr2 = _valueNone;
-                            else if (mc2.Phase_actuation_option == 1)
+                            else if (mc2.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.Program)
                                 valueStr2 = "Program";
                             else
                                 valueStr2 = _valueNAStr;

@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.Reports
                                     // Phase actuation option 1 prints "Program", 0 prints "None",
                                     // and any other option prints the stored percentage, which
                                     // matches the "%" appended to this column's unit label.
-                                    r2.Cells.Add(createValueCell((movementEntity.Phase_actuation_option == 1) ? "Program" : ((movementEntity.Phase_actuation_option == 0) ? "None" : movementEntity.Phase_actuation_percent.ToString()), TextAlignment.Right, enumSITableCellSuperscript.Superscript));
+                                    r2.Cells.Add(createValueCell((movementEntity.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.Program) ? "Program" : ((movementEntity.Phase_actuation_option == (int)enumSICyclePhaseActuationOption.None) ? "None" : movementEntity.Phase_actuation_percent.ToString()), TextAlignment.Right, enumSITableCellSuperscript.Superscript));
                                     rg.Rows.Add(r2);
                                 }
                             }
