@@ -74,7 +74,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 				// Reading .Value throws if LegendVisible is null.
 				if (legendVisible.Value)
 				{
-					ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+					ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
 				}
 				else
 				{
@@ -85,7 +85,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 			else if (UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 112)
 				.StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11202).LegendVisible)
 			{
-				ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+				ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
 			}
 			else
 			{
@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 			row = new TableRow();
 
 			#region Standard movement section
-			if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option != 0)
+			if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option != (int)enumSignalMovementTimingDisplayOption.Effective)
 			{
 				cell = createCell(new Paragraph(new Run((string)TryFindResource("reportMovementTimingDisplayedSignalTimingCCGMovements"))) { FontWeight = FontWeights.Bold, Style = TryFindResource("outputReportStyleParagraphTitleNetwork") as Style });
 			}
@@ -220,7 +220,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 								enumSIMovementControlTypes controlType = (enumSIMovementControlTypes)outputset.Output_movement_vehicle_ods.FirstOrDefault(od => od.Origin == movement.Origin && od.Destination == movement.Destination)
 									.CurrentVersionOutputMovementVehicleODMCs.FirstOrDefault(m => m.MC_class == (int)phaseGroup.Key.MovementClass).Effective_control;
 
-								if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+								if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
 								{
 									barSegments = GetEffectivePhaseSegments(cycleTime, extraTime, phaseGroup, controlType);
 								}

@@ -69,7 +69,7 @@ public partial class AssignNetworkSiteCCGMovTimingPedestrianFlowDoc : BaseNetwor
             bool standardLegendVisible = UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 112).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11203).LegendVisible;
             if (standardLegendVisible)
             {
-                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option==1, false, true, true);
+                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option==(int)enumSignalMovementTimingDisplayOption.Realistic, false, true, true);
             }
             else
             {
@@ -92,7 +92,7 @@ public partial class AssignNetworkSiteCCGMovTimingPedestrianFlowDoc : BaseNetwor
         }
         else
         {
-            ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option==1, false, true, true);
+            ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option==(int)enumSignalMovementTimingDisplayOption.Realistic, false, true, true);
         }
     }
 
@@ -173,7 +173,7 @@ public partial class AssignNetworkSiteCCGMovTimingPedestrianFlowDoc : BaseNetwor
 
                 List<SignalTimingBarSegment> segments;
 
-                if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                 {
                     segments = GetPedestrianPhaseSegments(phaseGroup, cycleTime, extraTime);
                 }

@@ -82,7 +82,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             {
                 // The legend's second argument is true when the displayed timing option (1) is in
                 // use.
-                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
             }
             else
             {
@@ -115,7 +115,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             var headingRow = new TableRow();
             TableCell headingCell;
 
-            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
             {
                 headingCell = createCell(new Paragraph(new Run((string) TryFindResource("reportMovementTimingEffectiveSignalTiming")))
                 {
@@ -247,7 +247,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         .CurrentVersionOutputMovementVehicleODMCs.FirstOrDefault(m => m.MC_class == (int)phaseGroup.Key.MovementClass).Effective_control;
 
                     List<SignalTimingBarSegment> displayedSegments;
-                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                     {
                         // get sorted segments
                         displayedSegments = GetEffectivePhaseSegments(cycleTime, extraTime, phaseGroup, controlType);

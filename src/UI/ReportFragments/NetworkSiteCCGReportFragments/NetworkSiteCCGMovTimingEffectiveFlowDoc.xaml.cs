@@ -83,7 +83,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     // The legend's first flag is true only for displayed timings (option 1),
                     // matching the title and the bars.
-                    ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+                    ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     .FirstOrDefault(s => s.ReportID == 112)
                     .StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11202).LegendVisible)
             {
-                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+                ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
             }
             else
             {
@@ -130,7 +130,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             TableCell titleCell;
             // Option 0 selects effective timings and any other value displayed timings, both here
             // and for the bar segments.
-            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
             {
                 titleCell = createCell(new Paragraph(new Run((string)TryFindResource("reportMovementTimingEffectiveSignalTimingCCG")))
                 {
@@ -249,7 +249,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     var controlType = (enumSIMovementControlTypes)ns.SiteOutputset.Output_movement_vehicle_ods.FirstOrDefault(od => od.Origin == movement.Origin && od.Destination == movement.Destination).CurrentVersionOutputMovementVehicleODMCs.FirstOrDefault(m => m.MC_class == (int)phaseGroup.Key.MovementClass).Effective_control;
 
                     List<SignalTimingBarSegment> barSegments;
-                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                     {
                         barSegments = GetEffectivePhaseSegments(lastCycleTime, extraTime, phaseGroup, controlType);
                     }

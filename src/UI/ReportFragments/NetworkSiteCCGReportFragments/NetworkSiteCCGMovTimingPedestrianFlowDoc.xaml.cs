@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     if (legendVisible)
                     {
-                        ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, false, true, true);
+                        ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, false, true, true);
                     }
                     else
                     {
@@ -171,7 +171,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     }
 
                     List<SignalTimingBarSegment> segments;
-                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                     {
                         segments = GetPedestrianPhaseSegments(phaseGroup, cycleTime, initialExtraTime);
                     }

@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (legendVisible)
             {
                 ReportCommon.CreateSignalTimingLegend(tableLegend,
-                    UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+                    UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
             }
             else
             {
@@ -127,7 +127,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             Paragraph signalStateParagraph;
 
-            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
             {
                 signalStateParagraph = new Paragraph(new Run(TryFindResource("reportMovementTimingEffectiveSignalTiming") as String));
                 signalStateParagraph.FontWeight = FontWeights.Bold;
@@ -251,7 +251,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                 List<SignalTimingBarSegment> segments;
 
-                if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                 {
                     segments = GetEffectivePhaseSegments(cycleTime, extraTime, phaseGroup, controlType);
                 }

@@ -116,7 +116,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             if (false == visible)
                 return;
 
-            ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, 
+            ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, 
                 false, true, true);        
         }
 
@@ -156,7 +156,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         continue;
 
                     List<SignalTimingBarSegment> segments;
-                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+                    if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                         segments = GetPedestrianPhaseSegments(phaseGroup, cycleTime, extraTime);
                     else
                         segments = GetDisplayedPedPhaseSegments(phaseGroup,

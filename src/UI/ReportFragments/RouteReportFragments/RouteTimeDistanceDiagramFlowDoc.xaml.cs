@@ -267,7 +267,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
                 if (showLegend)
                 {
                     Reports.ReportCommon.CreateSignalTimingLegend(tableLegend2,
-                        UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true);
+                        UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true);
                 }
             }
             catch (Exception) { }

@@ -151,7 +151,7 @@ public partial class SiteMovementTimingPedestrianFlowDoc : BaseSiteOutputFlowDoc
                 FirstOrDefault(s => s.ReportFragmentID == 11203).LegendVisible)
         {
             ReportCommon.CreateSignalTimingLegend(tableLegend,
-                UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, false, true, true);
+                UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, false, true, true);
         }
     }
 
@@ -200,7 +200,7 @@ public partial class SiteMovementTimingPedestrianFlowDoc : BaseSiteOutputFlowDoc
             List<SignalTimingBarSegment> segments;
             // Option 0 draws effective green only; any other value draws displayed walk with
             // clearances and intergreens. The legend flag in PopulateLegend uses the same option.
-            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+            if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
                 segments = GetPedestrianPhaseSegments(phaseGroup, cycleTime, extraTime);
             else
                 segments = GetDisplayedPedPhaseSegments(phaseGroup,

@@ -60,7 +60,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       // The template fragment's setting wins; otherwise the standard setting for report 112,
       // fragment 11202 is used, and the chain throws if either entry is missing.
       if(UserRepTemplateReportFragment?.LegendVisible ?? UserSettingsManager.StandardReportSettings.FirstOrDefault(s => s.ReportID == 112).StandardReportFragmentSettings.FirstOrDefault(s => s.ReportFragmentID == 11202).LegendVisible)
-        ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 1, true, true, false);
+        ReportCommon.CreateSignalTimingLegend(tableLegend, UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Realistic, true, true, false);
       else
       {
         // Create an empty table
@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
       // Heading
       TableRow trHeading = new TableRow();
       Paragraph paraHeading;
-      if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+      if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
         paraHeading = new Paragraph(new Run((String)base.TryFindResource("reportMovementTimingEffectiveSignalTiming")));
       else
         paraHeading = new Paragraph(new Run((String)base.TryFindResource("reportMovementTimingDisplayedSignalTimingMovements")));
@@ -175,7 +175,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         // returning null throws.
         enumSIMovementControlTypes controlType = (enumSIMovementControlTypes)Outputset.Output_movement_vehicle_ods.FirstOrDefault(od => (od.Origin == movement.Origin && od.Destination == movement.Destination)).CurrentVersionOutputMovementVehicleODMCs.FirstOrDefault(m => m.MC_class == (int)phaseGroup.Key.MovementClass).Effective_control;
         List<SignalTimingBarSegment> displayedSegments;
-        if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == 0)
+        if (UserSettingsManager.UserOptions.Movement_signal_timing_display_option == (int)enumSignalMovementTimingDisplayOption.Effective)
         {
           // EFFECTIVE signal timing diagrams
           displayedSegments = GetEffectivePhaseSegments(cycleTime, extraTime, phaseGroup, controlType);
