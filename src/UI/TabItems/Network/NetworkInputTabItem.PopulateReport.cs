@@ -124,7 +124,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                 defaultsRow.Cells.Add(vehClassCell);
 
                 // Desired speed
-                TableCell desiredSpeedCell = network_mc.DesiredSpeedMethod != 0 ? createValueCell("-", TextAlignment.Left) : createNumericValueCell(network_mc.DesiredSpeed, "numericdataitem_network_DesiredSpeed");
+                TableCell desiredSpeedCell = network_mc.DesiredSpeedMethod != (int)enumSIDesiredSpeedMethod.UserInput ? createValueCell("-", TextAlignment.Left) : createNumericValueCell(network_mc.DesiredSpeed, "numericdataitem_network_DesiredSpeed");
                 desiredSpeedCell.Padding = new Thickness(10, 0, 0, 0);
                 defaultsRow.Cells.Add(desiredSpeedCell);
 

@@ -251,16 +251,16 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows
         {
             Movement_class mc = listboxMC.SelectedItem as Movement_class;
             Network_mc nmc = listboxMC.SelectedItem as Network_mc;
-            if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0)
-                && Network.IncludedNetworkMCs.Count(m => m.DesiredSpeedMethod == 0) >= 2
-                && Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == 4 && m.DesiredSpeedMethod == 0) != null
+            if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput)
+                && Network.IncludedNetworkMCs.Count(m => m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput) >= 2
+                && Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == 4 && m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput) != null
                 && mc != null)
                 return true;
-            else if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == 0) == false)
+            else if (Network.IncludedNetworkMCs.Any(m => m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput) == false)
                 return false;
-            else if (Network.IncludedNetworkMCs.Count(m => m.DesiredSpeedMethod == 0) < 2)
+            else if (Network.IncludedNetworkMCs.Count(m => m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput) < 2)
                 return false;
-            else if (Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == 4 && m.DesiredSpeedMethod == 0) == null) //bicycle
+            else if (Network.IncludedNetworkMCs.FirstOrDefault(m => m.MC_class == 4 && m.DesiredSpeedMethod == (int)enumSIDesiredSpeedMethod.UserInput) == null) //bicycle
                 return false;
             else if (nmc == null)
                 return false;
