@@ -209,7 +209,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                                 // N/A text. The flag set here switches the lane footnote to its
                                 // N/A wording for the whole document, even if only one row used
                                 // it.
-                                if (oOutput.NwSite_SignalPlatoonMode != 1)
+                                if (oOutput.NwSite_SignalPlatoonMode != (int)enumPlatoonDisp.Yes)
                                 {
                                     blnNAUsedInQueClear = true;
                                     oTR.Cells.Add(createValueCell(strNA, TextAlignment.Right, false));
@@ -258,7 +258,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                                 oTR.Cells.Add(createDividerCell((i + 1).ToString(), TextAlignment.Right, false));
 
-                                if (oOutput.NwSite_SignalPlatoonMode != 1)
+                                if (oOutput.NwSite_SignalPlatoonMode != (int)enumPlatoonDisp.Yes)
                                 {
                                     blnNAUsedInQueClear = true;
                                     oTR.Cells.Add(createDividerCell(strNA, TextAlignment.Right, false));
@@ -301,7 +301,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // it holds the text chosen for the last site in SortedNetworkSites.
                 if (!blnSiteFootnotesVisible)
                     runPlatoonDispFootnote2.Text = "";
-                else if (oOutput.NwSite_SignalPlatoonMode == 1 && Network.IsPlatoonDispersionApplied)
+                else if (oOutput.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes && Network.IsPlatoonDispersionApplied)
                     runPlatoonDispFootnote2.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
                 else
                     runPlatoonDispFootnote2.Text = TryFindResource("reportSignalCoordinationPlatoonDispNoFootnote") as string;

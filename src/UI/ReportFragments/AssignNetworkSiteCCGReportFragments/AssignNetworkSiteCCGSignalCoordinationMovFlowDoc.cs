@@ -386,7 +386,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // This footnote is also a single run that is rewritten per site, so the last
                     // site processed decides its text. Dispersion is reported only when the site's
                     // platoon mode is 1 and the network applies dispersion.
-                    if (NetworkSiteOutput.NwSite_SignalPlatoonMode == 1 &&
+                    if (NetworkSiteOutput.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes &&
                         this.Network.IsPlatoonDispersionApplied)
                     {
                         this.runPlatoonDispFootnote.Text = this.TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;

@@ -439,7 +439,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // The dispersion-applied text is shown only when platoon mode is 1 and the network
             // applies dispersion. Every other case shows the not-applied text.
-            if (SiteOutput.NwSite_SignalPlatoonMode == 1)
+            if (SiteOutput.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
             {
                 if (this.Network.IsPlatoonDispersionApplied)
                 {

@@ -221,7 +221,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     // site's platoon mode is 1. In any other mode both show the
                                     // N/A text, and hasDensityControl selects the N/A variant of
                                     // the queue-clearance footnote.
-                                    if (outputSet.NwSite_SignalPlatoonMode == 1)
+                                    if (outputSet.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
                                     {
                                         // The marker key "5" is added to fnSortedDict at most
                                         // once, however many periods raise it. addFootnote ignores
@@ -300,7 +300,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                     trDetail.Cells.Add(createValueCell((i + 1).ToString(), TextAlignment.Right));
 
                                     // Same platoon-mode rule as in the divider branch.
-                                    if (outputSet.NwSite_SignalPlatoonMode == 1)
+                                    if (outputSet.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
                                     {
                                         if (lane.Output_lane_greenperiods.Where(g => g.Greenperiod == i + 1).FirstOrDefault().Depflow_gt_adjsatn == 1)
                                         {
@@ -357,7 +357,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     {
                         // The "yes" wording needs both platoon mode 1 at the site and platoon
                         // dispersion applied on the network. Anything else gets the "no" wording.
-                        if (outputSet.NwSite_SignalPlatoonMode == 1 && Network.IsPlatoonDispersionApplied == true)
+                        if (outputSet.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes && Network.IsPlatoonDispersionApplied == true)
                         {
                             runPlatoonDispFootnote2.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
                         }

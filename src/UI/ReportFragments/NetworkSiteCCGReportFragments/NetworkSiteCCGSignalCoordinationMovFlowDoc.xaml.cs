@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 if (footnotesVisible)
                 {
                     // Fill in the Footnote for Platoon Dispersion
-                    if (Network.IsPlatoonDispersionApplied && so.NwSite_SignalPlatoonMode == 1)
+                    if (Network.IsPlatoonDispersionApplied && so.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
                     {
                         runPlatoonDispFootnote.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
                     }

@@ -298,7 +298,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // Platoon dispersion is reported as applied only in platoon mode 1 and only when the
             // network applies it; every other case gets the "No" text.
-            if (outputset.NwSite_SignalPlatoonMode == 1)
+            if (outputset.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
             {
                 if (Network.IsPlatoonDispersionApplied)
                     runPlatoonDispFootnote.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
