@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.Controls
                 // before the reference phase green; otherwise it is the green start itself.
                 // FirstOrDefault gives null if no phase is marked as reference, and this line
                 // would then throw.
-                _referencePhaseStartTime = routeNwSite.NetworkSite.Network.OffsetDefinition == 0 ? cs.Green_start - cs.Start_intergreen : cs.Green_start;
+                _referencePhaseStartTime = routeNwSite.NetworkSite.Network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase ? cs.Green_start - cs.Start_intergreen : cs.Green_start;
             }
 
             _isMainRoute = isMainRoute;

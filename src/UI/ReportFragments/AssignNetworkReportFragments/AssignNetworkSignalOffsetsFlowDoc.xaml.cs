@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 Run run = new Run(); run.FontWeight = FontWeights.Bold;
                 // OffsetDefinition 0 selects the phase-start wording; any other value selects the
                 // green-start wording.
-                run.Text = string.Format(TryFindResource("reportNetworkSignalOffsetsOffsetDefinition") as string, network.OffsetDefinition == 0 ?
+                run.Text = string.Format(TryFindResource("reportNetworkSignalOffsetsOffsetDefinition") as string, network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase ?
                                         TryFindResource("reportNetworkSignalOffsetsOffsetDefPhaseStart") as string :
                                         TryFindResource("reportNetworkSignalOffsetsOffsetDefGreenStart") as string);
                 paragMessage.Inlines.Add(run);

@@ -131,7 +131,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             {
                 FontWeight = FontWeights.Bold,
                 Text = string.Format(TryFindResource("reportNetworkSignalOffsetsOffsetDefinition") as string,
-                Network.OffsetDefinition == 0 ? TryFindResource("reportNetworkSignalOffsetsOffsetDefPhaseStart") as string :
+                Network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase ? TryFindResource("reportNetworkSignalOffsetsOffsetDefPhaseStart") as string :
                 TryFindResource("reportNetworkSignalOffsetsOffsetDefGreenStart") as string)
             };
 

@@ -421,7 +421,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     // displayed green start is used. If it is zero, the change time of the start
                     // phase is used. The same choice is applied at the end of the loop, so the
                     // difference compares like with like.
-                    if (Network.OffsetDefinition != 0)
+                    if (Network.OffsetDefinition != (int)Network.enumOffsetDefinition.StartOfPhase)
                         reloffsetphase = (int)Math.Round((double)output_odmcgp.Displayed_start_time) - prevphasetime;
                     else
                         reloffsetphase = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time) - prevphasetime;
@@ -513,7 +513,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
                 // The previous-site references for the next column are stored here, using the same
                 // definition as the relative-offset calculation.
-                if (Network.OffsetDefinition != 0)
+                if (Network.OffsetDefinition != (int)Network.enumOffsetDefinition.StartOfPhase)
                     prevphasetime = (int)Math.Round((double)output_odmcgp.Displayed_start_time);
                 else
                     prevphasetime = (int)Math.Round((double)output_set.CurrentOutputSequence.SortedOutputPhases.FirstOrDefault(p => p.Position == output_odmcgp.Start_phase).Change_time);

@@ -430,7 +430,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             {
                 Run runOffsetMessage = new Run() { FontWeight = FontWeights.Bold };
-                if (Network.OffsetDefinition == 0)
+                if (Network.OffsetDefinition == (int)Network.enumOffsetDefinition.StartOfPhase)
                 {
                     runOffsetMessage.Text = String.Format(TryFindResource("reportNetworkSignalOffsetsOffsetDefinition") as string, TryFindResource("reportNetworkSignalOffsetsOffsetDefPhaseStart") as string);
                 }
