@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.Classes
             UserReportTemplate siteUserReportTemplate = new UserReportTemplate();
 
             siteUserReportTemplate.Name = "Default Site User Report";
-            siteUserReportTemplate.TemplateType = 1;
+            siteUserReportTemplate.TemplateType = (int)enumSIUserReportTemplateTypes.SiteUserReportTemplate;
 
             // Position is taken from the current count, so the first fragment gets 0; the same
             // holds for the template Position set below.
@@ -239,7 +239,7 @@ namespace AlroVex.SI.UI.Classes
             UserReportTemplate networkUserReportTemplate = new UserReportTemplate();
 
             networkUserReportTemplate.Name = "Default Network User Report";
-            networkUserReportTemplate.TemplateType = 2;
+            networkUserReportTemplate.TemplateType = (int)enumSIUserReportTemplateTypes.NetworkUserReportTemplate;
 
             var networkReportFragmentDataItem_Values = ReportFragmentDataContainer.NetworkReportFragmentDataItemList.FirstOrDefault(o => o.ReportFragmentID == 20101);
 
@@ -264,7 +264,7 @@ namespace AlroVex.SI.UI.Classes
             UserReportTemplate routeUserReportTemplate = new UserReportTemplate();
 
             routeUserReportTemplate.Name = "Default Route User Report";
-            routeUserReportTemplate.TemplateType = 3;
+            routeUserReportTemplate.TemplateType = (int)enumSIUserReportTemplateTypes.RouteUserReportTemplate;
 
             var routeReportFragmentDataItem_Values = ReportFragmentDataContainer.RouteReportFragmentDataItemList.FirstOrDefault(o => o.ReportFragmentID == 30101);
 
