@@ -208,8 +208,8 @@ namespace AlroVex.SI.Data
         private List<object> ReferenceCandidates()
         {
             List<object> candidates = new List<object>();
-            candidates.AddRange(SortedValidNetworkCCGs.Where(c => c.CoordinatedOption == 1));
-            candidates.AddRange(SortedSignalNetworkSites_NotInCCG.Where(ns => ns.CoordinatedOption == 1));
+            candidates.AddRange(SortedValidNetworkCCGs.Where(c => c.CoordinatedOption == (int)enumSignalCoordination.MSignal));
+            candidates.AddRange(SortedSignalNetworkSites_NotInCCG.Where(ns => ns.CoordinatedOption == (int)enumSignalCoordination.MSignal));
             return candidates;
         }
 

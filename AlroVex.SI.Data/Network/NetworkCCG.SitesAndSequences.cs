@@ -46,7 +46,7 @@ namespace AlroVex.SI.Data
         /// </summary>
         public bool IsEffectiveCoordinated
         {
-            get { return CoordinatedOption == 1 && NetworkSites.Any(ns => ns.IsSignalised); }
+            get { return CoordinatedOption == (int)enumSignalCoordination.MSignal && NetworkSites.Any(ns => ns.IsSignalised); }
         }
 
         public IEnumerable<int> IncludedMCClassesWithAllMC

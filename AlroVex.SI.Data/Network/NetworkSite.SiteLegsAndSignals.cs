@@ -114,7 +114,7 @@ namespace AlroVex.SI.Data
             {
                 if (!IsSignalised)
                     return false;
-                return NetworkCCG != null ? NetworkCCG.CoordinatedOption == 1 : CoordinatedOption == 1;
+                return NetworkCCG != null ? NetworkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal : CoordinatedOption == (int)enumSignalCoordination.MSignal;
             }
         }
 

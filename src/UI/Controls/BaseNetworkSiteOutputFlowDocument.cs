@@ -280,7 +280,7 @@ namespace AlroVex.SI.UI.Controls
             }
 
             // The site runs at the network cycle time
-            if (NetworkSite.CoordinatedOption != 1)
+            if (NetworkSite.CoordinatedOption != (int)enumSignalCoordination.MSignal)
                 return cycleTimeOptionStr;
 
             // Depends on the network cycle time option

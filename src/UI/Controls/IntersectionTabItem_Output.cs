@@ -192,7 +192,7 @@ namespace AlroVex.SI.UI.Controls
                     green = currentOutputSequence.Max_green_percent.ToString("F1");
                     str = str + System.Environment.NewLine + string.Format(TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, green);
                 }
-            } else if (NetworkCCG.CoordinatedOption == 1) {
+            } else if (NetworkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal) {
                 if (networkOut.Cycle_time_option == (int)enumSICycleTimeOptions.NotOptimised) {
                     str += string.Format(TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
                 } else if (networkOut.Cycle_time_option == (int)enumSICycleTimeOptions.OptimalCycleTime) {

@@ -283,7 +283,7 @@ public class NetworkOutputBasedTabItem : NetworkBasedTabItem, IOutputBasedTabIte
                                      string.Format(TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, maxGreenStr);
             }
         }
-        else if (NetworkCCG.CoordinatedOption == 1)
+        else if (NetworkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
         {
             // Unlike the null CCG case, no cycle time figure is prefixed here; the caller already
             // formats it.

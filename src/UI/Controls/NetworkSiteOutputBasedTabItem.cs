@@ -219,7 +219,7 @@ namespace AlroVex.SI.UI.Controls
 						sMsg = string.Concat(sMsg, System.Environment.NewLine, string.Format(TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, outputseq.Max_green_percent.ToString("F1")));
 					}
 				}
-				else if (NetworkSite.CoordinatedOption == 1)
+				else if (NetworkSite.CoordinatedOption == (int)enumSignalCoordination.MSignal)
 				{
 					if (output.Cycle_time_option == (int) enumSICycleTimeOptions.MANUAL_CYCLE_TIME)
 					{
@@ -277,7 +277,7 @@ namespace AlroVex.SI.UI.Controls
 						sMsg = string.Concat(sMsg, System.Environment.NewLine, string.Format(TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, sequenceset.Max_green_percent.ToString("F1")));
 					}
 				}
-				else if (networkCCG.CoordinatedOption == 1)
+				else if (networkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
 				{
 					if (output.Cycle_time_option == (int) enumSICycleTimeOptions.MANUAL_CYCLE_TIME)
 					{

@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.Reports
                 }
             }
             else
-            if (networkCCG.CoordinatedOption == 1)
+            if (networkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
             {
                 // Unlike the uncoordinated path, no network cycle time line comes first here, and
                 // option 3 is not handled, giving an empty string.
@@ -189,7 +189,7 @@ namespace AlroVex.SI.UI.Reports
                 }
             }
             else
-            if (networkCCG.CoordinatedOption == 1)
+            if (networkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
             {
                 if (networkOutput.Cycle_time_option == 0)
                     retStr += string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);

@@ -104,7 +104,7 @@ namespace AlroVex.SI.UI.Reports
 
             // Option 1 reports the network-wide cycle time. Any other value reports the cycle time
             // of the first site in the group's sorted order.
-            if (ccg.CoordinatedOption == 1)
+            if (ccg.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                 cycleTime = ccg.Network.NetworkOutput.NetworkCycleTime.ToString(opt_displayCycleTimeStr);
             else
                 cycleTime = ccg.SortedNetworkSites.FirstOrDefault().SiteOutputset.CurrentOutputSequence.Cycle_time.ToString(opt_displayCycleTimeStr);

@@ -94,7 +94,7 @@ namespace AlroVex.SI.UI.Reports
                         cycleTimeOptionStr += Environment.NewLine + string.Format(Application.Current.TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, optMaxGreenSettings);
                     }
                 }
-                else if (networkCCG.CoordinatedOption == 1)
+                else if (networkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                 {
                     // With coordination option 1, the network-wide output cycle option picks the
                     // wording. The sequence's own option matters only when the network option is
@@ -163,7 +163,7 @@ namespace AlroVex.SI.UI.Reports
                         cycleTimeOptionStr += Environment.NewLine + string.Format(Application.Current.TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, optMaxGreenSettings);
                     }
                 }
-                else if (nsite.CoordinatedOption == 1)
+                else if (nsite.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                 {
                     // The network-wide output cycle option still decides the wording, even for a
                     // site that is not in a group.

@@ -110,14 +110,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 // option is set.
                 case 0:
                     // Cycle time
-                    if ((NetworkSite.CoordinatedOption == 1 && networkOutput.Cycle_time_option == 0) ||
+                    if ((NetworkSite.CoordinatedOption == (int)enumSignalCoordination.MSignal && networkOutput.Cycle_time_option == 0) ||
                         (NetworkSite.CoordinatedOption == 2 && outputsequence != null && outputsequence.Cycle_time_option == 0))
                     {
                         // If a resource key is missing, the "as string" cast gives null, and
                         // String.Format later treats a null argument as empty text.
                         unittext = base.TryFindResource("reportVariableRunTitleNetworkPracticalCycleTime") as string;
                     }
-                    else if (NetworkSite.CoordinatedOption == 1)
+                    else if (NetworkSite.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                     {
                         unittext = base.TryFindResource("reportVariableRunTitleNetworkOptimumCycleTime") as string;
                     }
@@ -1080,7 +1080,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // Persons footnote for practical cycle time results
             if (analysisMethod == 0 &&
-                ((NetworkSite.CoordinatedOption == 1 && networkOutput.Cycle_time_option == 1) ||
+                ((NetworkSite.CoordinatedOption == (int)enumSignalCoordination.MSignal && networkOutput.Cycle_time_option == 1) ||
                  (NetworkSite.CoordinatedOption == 2 && outputsequence != null && (outputsequence.Cycle_time_option == 1 || outputsequence.Cycle_time_option == 4))))
             {
                 if (paragHourlyTableFootNote.Inlines.Count > 0)

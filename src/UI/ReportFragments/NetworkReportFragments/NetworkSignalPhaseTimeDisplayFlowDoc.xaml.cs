@@ -1019,7 +1019,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                         cycleTimeOption = cycleTimeOption + Environment.NewLine + String.Format(Application.Current.TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, ouputsequence.Max_green_percent.ToString("F1"));
                     }
                 }
-                else if (ccg.CoordinatedOption == 1)
+                else if (ccg.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                 {
                     // Under coordination option 1, the network-wide cycle-time option decides the
                     // text. A user-given network cycle together with sequence option 3 is
@@ -1075,7 +1075,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
                     cycleTimeOption = cycleTimeOption + Environment.NewLine + String.Format(Application.Current.TryFindResource("reportHeaderOutputOptMaxGreenSettings") as string, outputSequence.Max_green_percent.ToString("F1"));
                 }
             }
-            else if (nsite.CoordinatedOption == 1)
+            else if (nsite.CoordinatedOption == (int)enumSignalCoordination.MSignal)
             {
                 if (no.Cycle_time_option == 0)
                 {

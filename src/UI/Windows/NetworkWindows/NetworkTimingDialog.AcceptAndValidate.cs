@@ -128,7 +128,7 @@ namespace AlroVex.SI.UI.Windows.NetworkWindows {
 
             foreach (var s in Network.SortedNetworkSites)
             {
-                if (s.CoordinatedOption == 1)
+                if (s.CoordinatedOption == (int)enumSignalCoordination.MSignal)
                 {
                     if (!s.HasNwLegConnection) {
                         showErrorMessage(Application.Current.TryFindResource("stringUnconnectedSiteCoordinatedError") as string);
