@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // On a roundabout site, group number 1 is labelled "Roundabout"; every other group
                 // number is labelled "General".
-                if (Site.AnalysisData.Selected_sensitivity_groupno == 1)
+                if (Site.AnalysisData.Selected_sensitivity_groupno == (int)enumDemandSensitivityGroups.roundaboutParameters)
                     parameterName = "Roundabout: " + sensitivityparamAnalysed.ParameterName;
                 else
                     parameterName = "General: " + sensitivityparamAnalysed.ParameterName;
