@@ -143,7 +143,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 // The sensitivity message appears only when analysis method is 1 and sensitivity
                 // parameter 1 is selected, and it shows the scale to one decimal place.
-                if ((NetOutput.Analysis_method == 1) && (NetOutput.Network.AnalysisData.SelectedSensitivityParameter == 1))
+                if ((NetOutput.Analysis_method == 1) && (NetOutput.Network.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale))
                 {
                     string s = TryFindResource(@"reportRouAnalysisRouSensitivityAnalysisMessage") as string;
                     sensitivityAnalysisMessageStr = string.Format(s, NetOutput.Selected_parameter_scale.ToString("F1"));

@@ -162,7 +162,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                     // The sensitivity note appears only for analysis method 1 with sensitivity
                     // parameter 1. The scale shows with one decimal, so 1.04 prints as "1.0".
-                    if (assignOutput.Analysis_method == 1 && assignOutput.Network.AnalysisData.SelectedSensitivityParameter == 1)
+                    if (assignOutput.Analysis_method == 1 && assignOutput.Network.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale)
                     {
                         sensitivityAnalysisMessage = string.Format(TryFindResource("reportRouAnalysisRouSensitivityAnalysisMessage") as string, assignOutput.Selected_parameter_scale.ToString("F1"));
                     }
@@ -212,7 +212,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     runHVAdjustMessagewPed.Text = TryFindResource("reportSignControlAnalysisHVAdjustMessage") as string;
                     runHVAdjustPedMessagewPed.Text = TryFindResource("reportSignControlAnalysisPedMessage") as string;
 
-                    if (assignOutput.Analysis_method == 1 && assignOutput.Network.AnalysisData.SelectedSensitivityParameter == 1)
+                    if (assignOutput.Analysis_method == 1 && assignOutput.Network.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale)
                     {
                         sensitivityAnalysisMessage = string.Format(TryFindResource("reportRouAnalysisRouSensitivityAnalysisMessage") as string, assignOutput.Selected_parameter_scale.ToString("F1"));
                     }

@@ -118,7 +118,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // The sensitivity note appears only for analysis method 1 with sensitivity
                 // parameter 1, showing the scale to one decimal, e.g. 1.25 shows as "1.2" or "1.3"
                 // by rounding.
-                if (sitenetworkOutput.Analysis_method == 1 && sitenetworkOutput.Network.AnalysisData.SelectedSensitivityParameter == 1)
+                if (sitenetworkOutput.Analysis_method == 1 && sitenetworkOutput.Network.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale)
                     runSensitivityAnalysisMessage.Text = string.Format(TryFindResource("reportRouAnalysisRouSensitivityAnalysisMessage") as string, sitenetworkOutput.Selected_parameter_scale.ToString("F1"));
                 else
                     runSensitivityAnalysisMessage.Text = "";

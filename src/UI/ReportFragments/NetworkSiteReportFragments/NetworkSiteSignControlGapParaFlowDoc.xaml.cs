@@ -584,7 +584,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 string sensitivityAnalysisText = "";
 
                 if (netOutput.Analysis_method == 1 &&
-                    netOutput.Network.AnalysisData.SelectedSensitivityParameter == 1)
+                    netOutput.Network.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale)
                 {
                     string strSensitivityAnalysis =
                         TryFindResource("reportRouAnalysisRouSensitivityAnalysisMessage") as string;

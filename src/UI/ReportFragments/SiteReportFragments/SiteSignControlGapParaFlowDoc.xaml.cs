@@ -161,7 +161,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					// The sensitivity note appears only when both values are 1. The scale uses one
 					// decimal, so 1.08 is shown as "1.1".
 					if (Outputset != null && Outputset.Analysis_method == 1
-						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == 1) {
+						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale) {
 
 						string txt = this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string;
 						sensitivityAnalysisText = String.Format (txt, Outputset.OutputAnalysisSensitivity.Selected_parameter_scale.ToString ("F1"));
@@ -227,7 +227,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					//
 					var sensitivityAnalysisText = "";
 					if (Outputset != null && Outputset.Analysis_method == 1
-						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == 1) {
+						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale) {
 
 						sensitivityAnalysisText = String.Format (this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string,
 							Outputset.OutputAnalysisSensitivity.Selected_parameter_scale.ToString ("F1"));
