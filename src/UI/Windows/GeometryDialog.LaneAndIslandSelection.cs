@@ -215,9 +215,9 @@ public partial class GeometryDialog
             {
                 // On a one-way approach served only by slip lanes, any non-zero crossing type is
                 // reset to 0. The check avoids writing the property when it is already 0.
-                if (leg.PedMainCrossingType != 0)
+                if (leg.PedMainCrossingType != (int)enumSIPedMainCrossingTypes.None)
                 {
-                    leg.PedMainCrossingType = 0;
+                    leg.PedMainCrossingType = (int)enumSIPedMainCrossingTypes.None;
                 }
 
                 // Skips the two-way check, because a one-way leg has already been handled above.
@@ -229,7 +229,7 @@ public partial class GeometryDialog
             {
                 // On a two-way leg of slip lanes only, only crossing type 2 is cleared. Other
                 // non-zero types are kept.
-                leg.PedMainCrossingType = 0;
+                leg.PedMainCrossingType = (int)enumSIPedMainCrossingTypes.None;
             }
         }
     }

@@ -559,7 +559,7 @@ namespace AlroVex.SI.UI.Windows
             {
                 foreach (var leg in Site.Legs)
                 {
-                    leg.PedMainCrossingType = 0;
+                    leg.PedMainCrossingType = (int)enumSIPedMainCrossingTypes.None;
                 }
             }
         }
