@@ -385,7 +385,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Delay Control (Total) (ped-h/h)";
                     }
-                    else if (Network.NetworkOutput.Analysis_method == 0)
+                    else if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Delay Control (Total) (pers-h/h)";
                     }
@@ -660,7 +660,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return graphSubtitle + "Total Delay Control (pedestrians-h/h)";
                     }
-                    else if (Network.NetworkOutput.Analysis_method == 0)
+                    else if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
@@ -675,7 +675,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return graphSubtitle + "Total Effective Stops (pedestrians/h)";
                     }
-                    else if (Network.NetworkOutput.Analysis_method == 0)
+                    else if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }

@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 // Any analysis method other than zero has results tied to the demand sensitivity
                 // option. Certain graphs are skipped for option 2 or 3, and graphs 22 to 25 read a
                 // field whose suffix depends on the option.
-                if (NetworkCCG.Network.NetworkOutput.Analysis_method != 0)
+                if (NetworkCCG.Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard)
                 {
                     var resultOption = Network.NetworkResultTarget_DemandSensitivity.Option;
 
@@ -682,7 +682,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             returnStr = string.Empty;
 
-            if (Network.NetworkOutput.Analysis_method == 0)
+            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
             {
                 return returnStr;
             }

@@ -194,7 +194,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 // When Analysis_method is 0, graphs 22 to 25 always read the _person field. For
                 // other methods, the results target decides both whether a graph is drawn at all
                 // and which field suffix it uses.
-                if (Network.NetworkOutput.Analysis_method == 0)
+                if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                 {
                     if (graph.Graphid is 22 or 23 or 24 or 25)
                     {
@@ -304,7 +304,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return "Average Back of Queue (ped)";
                     }
@@ -316,7 +316,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return "Average Back of Queue (" + Network.stringDistanceUnitWord + ")";
                     }
@@ -335,7 +335,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, NetworkSite.Site.stringFuelPerHourUnit);
 
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Demand Flow (Total) (pers/h)";
                     }
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
                 case enumSIUserSettingsGraphSeriesProperites.Arrivalflow_Total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Arrival Flow (Total) (pers/h)";
                     }
@@ -371,7 +371,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Delay Control (Total) (pers-h/h)";
                     }
@@ -389,7 +389,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Effective Stop (Total) (pers/h)";
                     }
@@ -407,7 +407,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         // Units equal to 1 selects the mile unit strings; any other value selects
                         // km.
@@ -421,7 +421,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         }
                     }
 
-                    if (Network.NetworkOutput.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
                     {
                         if (Network.Units == 1)
                         {
@@ -443,7 +443,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return "Travel Time (Total) (pers-h/h)";
                     }
@@ -595,7 +595,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 graphSubtitle += " and ";
             }
 
-            if (Network.NetworkOutput.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 1)
             {
                 runFor = " worst lane";
             }
@@ -603,7 +603,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Delay_WorstMovement:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return graphSubtitle + "Average pedestrian delay for the worst pedestrian movement (seconds)";
                     }
@@ -613,7 +613,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_Average:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return graphSubtitle + "Average pedestrian delay (seconds)";
                     }
@@ -623,7 +623,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return graphSubtitle + "Average Back of Queue (pedestrians) for" + runFor;
                     }
@@ -633,7 +633,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         // In the pedestrian case the unit word comes from the site, while the
                         // other queue branches take it from the network.
@@ -645,7 +645,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
-                    if (Network.NetworkOutput.Analysis_method != 0)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                         {
@@ -661,7 +661,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return graphSubtitle + TryFindResource("graph_description_" + graphID)?.ToString();
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
@@ -679,7 +679,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return graphSubtitle + TryFindResource("graph_description_" + graphID)?.ToString();
 
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }
@@ -697,14 +697,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return graphSubtitle + TryFindResource("graph_description_" + graphID)?.ToString();
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Network.NetworkOutput.Analysis_method != 0 && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
                     {
                         return graphSubtitle + (Network.Units == 1
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string)
                             : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     }
 
-                    if (Network.NetworkOutput.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
                     {
                         return graphSubtitle + (Network.Units == 1
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string)
@@ -716,7 +716,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
-                    if (Network.NetworkOutput.Analysis_method == 0)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     }
@@ -761,7 +761,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
         {
             var resultsTitle = string.Empty;
 
-            if (Network.NetworkOutput.Analysis_method == 0)
+            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
             {
                 return resultsTitle;
             }
