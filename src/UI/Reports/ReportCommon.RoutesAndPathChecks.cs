@@ -16,7 +16,7 @@ namespace AlroVex.SI.UI.Reports {
             string res = string.Empty;
             // An analysis method of 0 gives an empty subtitle before the result target is read at
             // all.
-            if(site.Outputset_Mostrecent.Analysis_method == 0) {
+            if(site.Outputset_Mostrecent.Analysis_method == (int)enumSINARAnalysisMethod.DegreeOfSaturation) {
                 return res;
             }
             switch((enumSIAnalysisResultOptions)site.ResultTarget_DemandSensitivity.Option) {

@@ -269,7 +269,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 seq = Site.Outputset_Mostrecent.CurrentOutputSequence.Sequence;
             #endregion
 
-            bool demandAnalysis = Site.Outputset_Mostrecent.Analysis_method != 0;
+            bool demandAnalysis = Site.Outputset_Mostrecent.Analysis_method != (int)enumSINARAnalysisMethod.DegreeOfSaturation;
             bool cycleTimeAnalysis = seq != null && (seq.Cycle_time_option == 1 || seq.Cycle_time_option == 4);
             string yAxisHeader = TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
@@ -492,7 +492,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                 graphSubtitle += " and ";
 
             string worstLaneStrToAdd = "";
-            bool demandAnalysis = Site.Outputset_Mostrecent.Analysis_method != 0;
+            bool demandAnalysis = Site.Outputset_Mostrecent.Analysis_method != (int)enumSINARAnalysisMethod.DegreeOfSaturation;
 
             // This suffix names the part of the site the queue figures refer to. Option 4 reads
             // "the selected lane", and option 6 reads "pedestrian movement".
@@ -692,7 +692,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
         {
             string resultsFor = string.Empty;
 
-            if (Site.Outputset_Mostrecent.Analysis_method == 0)
+            if (Site.Outputset_Mostrecent.Analysis_method == (int)enumSINARAnalysisMethod.DegreeOfSaturation)
                 return resultsFor;
 
             string analysisFor = TryFindResource(string.Format("dialogtextDemandAndSensitivityAnalysisFor_{0}", Site.ResultTarget_DemandSensitivity.Option))?.ToString();

@@ -95,7 +95,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         runGapAccCapacityModel.Text = string.Format("\r\n" + (this.TryFindResource("reportGapAcceptanceCapacity"))?.ToString(), this.TryFindResource($"dialogtextAMSComboGapAcceptCapacity_{Site.ModelSetting.Gap_acceptance_capacity}") as string);
                     }
                     string sensitivityMessage = "";
-                    if (Outputset.Analysis_method == 1)
+                    if (Outputset.Analysis_method == (int)enumSIAnalysisMethod.SensitivityAnalysis)
                     {
                         int selectedParameter = Outputset.Site.AnalysisData.SelectedSensitivityParameter;
                         // Only these selected sensitivity parameters give the adjusted geometry

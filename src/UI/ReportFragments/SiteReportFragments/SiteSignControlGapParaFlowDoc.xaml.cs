@@ -160,7 +160,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					var sensitivityAnalysisText = "";
 					// The sensitivity note appears only when both values are 1. The scale uses one
 					// decimal, so 1.08 is shown as "1.1".
-					if (Outputset != null && Outputset.Analysis_method == 1
+					if (Outputset != null && Outputset.Analysis_method == (int)enumSIAnalysisMethod.SensitivityAnalysis
 						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale) {
 
 						string txt = this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string;
@@ -226,7 +226,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments {
 					runHVAdjustPedMessage.Text = this.TryFindResource ("reportSignControlAnalysisPedMessage") as string;
 					//
 					var sensitivityAnalysisText = "";
-					if (Outputset != null && Outputset.Analysis_method == 1
+					if (Outputset != null && Outputset.Analysis_method == (int)enumSIAnalysisMethod.SensitivityAnalysis
 						&& Outputset.Site.AnalysisData.SelectedSensitivityParameter == (int)enumTreeCollectionDataItem.Sensitivity_Demand_flow_scale) {
 
 						sensitivityAnalysisText = String.Format (this.TryFindResource ("reportRouAnalysisRouSensitivityAnalysisMessage") as string,

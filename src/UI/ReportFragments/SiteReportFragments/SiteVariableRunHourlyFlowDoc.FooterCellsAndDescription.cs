@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             // shown.
             if (Site.IsSignals || Site.IsRoundaboutMetered)
             {
-                if (Site.Outputset_Mostrecent.Analysis_method == 0 && sequence != null && sequence.Cycle_time_option == 1)
+                if (Site.Outputset_Mostrecent.Analysis_method == (int)enumSINARAnalysisMethod.DegreeOfSaturation && sequence != null && sequence.Cycle_time_option == 1)
                     tableCell.ColumnSpan = UserSettingsManager.Options_VariableRuns.Where(i => i.Visible && i.VariableRun_id != 17).Count() + 1;
                 else
                     tableCell.ColumnSpan = UserSettingsManager.Options_VariableRuns.Where(i => i.Visible).Count() + 1;
