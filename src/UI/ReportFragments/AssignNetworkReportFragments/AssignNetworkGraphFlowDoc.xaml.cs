@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                     }
                     else if (g.Graphid == 7)
                     {
-                        if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                        if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                             continue;
                     }
                     else if (g.Graphid >= 22 && g.Graphid <= 25)
@@ -229,7 +229,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             switch (graphSeriesProperty)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Average Back of Queue (ped)";
                     // The text goes through string.Format with no arguments, so any brace in it
                     // has to be a valid escape or Format throws.
@@ -237,9 +237,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
                     if (Output.Analysis_method == 0)
                         return "Demand Flow (Total) (pers/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Demand Flow (Total) (ped/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return "Demand Flow (Total) (pers/h)";
                     // The break falls through to the plain resource header below. This covers
                     // vehicle targets and any option other than 2 or 3.
@@ -251,35 +251,35 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Fuel_Total:
                     return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, network.stringFuelPerHourUnit);
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Average Back of Queue (" + network.stringDistanceUnitWord + ")";
                     return string.Format(network.stringPercentBackOfQueue + " (" + network.stringDistanceUnitWord + ")", Array.Empty<object>());
                 case enumSIUserSettingsGraphSeriesProperites.Arrivalflow_Total:
                     if (Output.Analysis_method == 0)
                         return "Arrival Flow (Total) (pers/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Arrival Flow (Total) (ped/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return "Arrival Flow (Total) (pers/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
                     if (Output.Analysis_method == 0)
                         return "Delay Control (Total) (pers-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Delay Control (Total) (ped-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return "Delay Control (Total) (pers-h/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
                     if (Output.Analysis_method == 0)
                         return "Effective Stop (Total) (pers/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Effective Stop (Total) (ped/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return "Effective Stop (Total) (pers/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         // Units equal to 1 select mile-based unit strings. Any other value selects
                         // kilometre-based ones.
@@ -288,7 +288,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                         else
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string);
                     }
-                    if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         if (network.Units == 1)
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
@@ -302,9 +302,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
                     if (Output.Analysis_method == 0)
                         return "Travel Time (Total) (pers-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return "Travel Time (Total) (ped-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return "Travel Time (Total) (pers-h/h)";
                     break;
             }
@@ -406,7 +406,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             string gothukMethod = "";
             // " worst lane" is added to the queue subtitles for non-sensitivity runs and for
             // result target option 1. Other options describe network-wide values.
-            if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+            if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                 gothukMethod = " worst lane";
 
             var network = Output.Network;
@@ -415,15 +415,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             switch (graphTypeSeriesProperty)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Delay_WorstMovement:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Average pedestrian delay for the worst pedestrian movement (seconds)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Delay_Average:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Average pedestrian delay (seconds)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Average Back of Queue (pedestrians) for" + gothukMethod;
                     // As with the axis header, this text goes through string.Format with no
                     // arguments, so braces in it must be escaped.
@@ -431,44 +431,44 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
                     if (Output.Analysis_method != 0)
                     {
-                        if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                        if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                             return graphSubtitle + "Total demand flow (pedestrians/h)";
-                        if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                        if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                             return graphSubtitle + "Total demand flow (persons/h)";
                     }
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Average Back of Queue (" + network.stringDistanceUnitWord + ") for" + gothukMethod;
                     return graphSubtitle + string.Format(network.stringPercentBackOfQueue + " (" + network.stringDistanceUnitWord + ") for", Array.Empty<object>()) + gothukMethod;
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
                     if (Output.Analysis_method == 0)
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Total Delay Control (pedestrians-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
                     if (Output.Analysis_method == 0)
                         return graphSubtitle + "Total Effective Stops (persons/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Total Effective Stops (pedestrians/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
-                    if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
                     return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
                     if (Output.Analysis_method == 0)
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         return graphSubtitle + "Total Travel Time (pedestrians-h/h)";
-                    if (network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.TravelSpeed:

@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             {
                 // For persons demand under methods 1 to 3, degree of saturation has no value. The
                 // header then drops its asterisk and adds no footnote, and the cells show "-".
-                if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option != 3)
+                if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option != (int)enumSINetworkAnalysisResultOptions.Persons)
                 {
                     // degree of saturation in header
                     paragHourlyTableFootNote.Inlines.Add(new Run(TryFindResource("reportSiteVariableRunHeaderDegreeOfSatnNote") as string));

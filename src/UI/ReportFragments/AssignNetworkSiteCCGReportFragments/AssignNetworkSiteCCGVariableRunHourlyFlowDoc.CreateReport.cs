@@ -117,13 +117,13 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             // 0 results are always reported per person, as the unit choices below show.
             if (analysis_method != 0)
             {
-                if (networkresult.Option == 1) analysisReportTitle += (TryFindResource("reportVariableRunTitleVehicles") as string);
+                if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles) analysisReportTitle += (TryFindResource("reportVariableRunTitleVehicles") as string);
                 else
                 {
-                    if (networkresult.Option == 3) analysisReportTitle += (TryFindResource("reportVariableRunTitlePersons") as string);
+                    if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) analysisReportTitle += (TryFindResource("reportVariableRunTitlePersons") as string);
                     else
                     {
-                        if (networkresult.Option == 2) analysisReportTitle += (TryFindResource("reportVariableRunTitlePedestrians") as string);
+                        if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) analysisReportTitle += (TryFindResource("reportVariableRunTitlePedestrians") as string);
                     }
                 }
             }
@@ -306,8 +306,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // pedestrians, and any other option falls back to vehicles. The same mapping
                 // applies to every flow, stop, time and distance unit below.
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 10, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 10, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 10, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 10, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 10, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_veh_hour, TextAlignment.Right, 10, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(10, HorizontalAlignment.Right));
             }
@@ -316,8 +316,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderArrivalFlow") as string, TextAlignment.Right, 19, false));
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 19, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 19, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 19, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 19, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 19, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_veh_hour, TextAlignment.Right, 19, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(19, HorizontalAlignment.Right));
             }
@@ -357,7 +357,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 // Pedestrian results get their own level-of-service heading. The value cell below
                 // picks the pedestrian field under the same condition.
-                if (analysis_method != 0 && networkresult.Option == 2)
+                if (analysis_method != 0 && networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderLevelOfServicePed") as string, TextAlignment.Right, 21, false));
                 else
                     rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderLevelOfService") as string, TextAlignment.Right, 21, false));
@@ -398,8 +398,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 6).Visible)
             {
                 if (analysis_method == 0) rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedPers") as string, TextAlignment.Right, 6, false));
-                else if (networkresult.Option == 2) rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedPeds") as string, TextAlignment.Right, 6, false));
-                else if (networkresult.Option == 3) rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedPers") as string, TextAlignment.Right, 6, false));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedPeds") as string, TextAlignment.Right, 6, false));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedPers") as string, TextAlignment.Right, 6, false));
                 else rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelSpeedVeh") as string, TextAlignment.Right, 6, false));
                 rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_speed, TextAlignment.Right, 6, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(6, HorizontalAlignment.Right));
@@ -416,8 +416,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderDelayTotal") as string, TextAlignment.Right, 22, false));
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 22, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pedhour_hour, TextAlignment.Right, 22, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 22, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pedhour_hour, TextAlignment.Right, 22, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 22, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_vehhour_hour, TextAlignment.Right, 22, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(22, HorizontalAlignment.Right));
             }
@@ -426,8 +426,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderEffectiveStops") as string, TextAlignment.Right, 23, false));
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 23, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 23, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 23, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_ped_hour, TextAlignment.Right, 23, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pers_hour, TextAlignment.Right, 23, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_veh_hour, TextAlignment.Right, 23, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(23, HorizontalAlignment.Right));
             }
@@ -436,8 +436,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelDistance") as string, TextAlignment.Right, 24, false));
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_persdist_hour, TextAlignment.Right, 24, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_peddist_hour, TextAlignment.Right, 24, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_persdist_hour, TextAlignment.Right, 24, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_peddist_hour, TextAlignment.Right, 24, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_persdist_hour, TextAlignment.Right, 24, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_vehdist_hour, TextAlignment.Right, 24, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(24, HorizontalAlignment.Right));
             }
@@ -446,8 +446,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             {
                 rowTableHeader.Cells.Add(createSortableTableHeaderCell(TryFindResource("reportSiteVariableRunHeaderTravelTime") as string, TextAlignment.Right, 25, false));
                 if (analysis_method == 0) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 25, true));
-                else if (networkresult.Option == 2) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pedhour_hour, TextAlignment.Right, 25, true));
-                else if (networkresult.Option == 3) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 25, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_pedhour_hour, TextAlignment.Right, 25, true));
+                else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_personhour_hour, TextAlignment.Right, 25, true));
                 else rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(Unit_vehhour_hour, TextAlignment.Right, 25, true));
                 rowTableHeaderSort.Cells.Add(createSortingArrowCell(25, HorizontalAlignment.Right));
             }
@@ -544,7 +544,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 {
                     // Degree of saturation is not given for persons on non-zero methods; a dash
                     // keeps the column aligned.
-                    if (analysis_method != 0 && networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    if (analysis_method != 0 && networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Deg_satn.ToString("F3"), enumSITableCellSuperscript.Superscript));
                 }
 
@@ -560,8 +560,8 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 21).Visible)
                 {
-                    if (analysis_method != 0 && networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
-                    else if (analysis_method != 0 && networkresult.Option == 2) rowHourly.Cells.Add(createValueCell(LOStoStr(g.Level_of_service_ped), enumSITableCellSuperscript.Superscript));
+                    if (analysis_method != 0 && networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (analysis_method != 0 && networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowHourly.Cells.Add(createValueCell(LOStoStr(g.Level_of_service_ped), enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(LOStoStr(g.Level_of_service_veh), enumSITableCellSuperscript.Superscript));
                 }
 
@@ -570,14 +570,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // Queue, speed-efficiency, fuel and emission values are shown only for
                     // vehicles or method 0. Pedestrian and person runs get a dash.
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Queue_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Queue_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 18).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Queue_dist_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Queue_dist_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
                 }
 
@@ -599,7 +599,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 20).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.SpeedEfficiency.ToString("F2"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.SpeedEfficiency.ToString("F2"), enumSITableCellSuperscript.Superscript));
                 }
 
@@ -608,36 +608,36 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // Totals pick the field for the result target. An unrecognised option still
                     // adds a dash, so the column count stays equal to the header count.
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_person.ToString("F2"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 1) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_veh.ToString("F2"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 3) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_person.ToString("F2"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_ped.ToString("F2"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_veh.ToString("F2"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_person.ToString("F2"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowHourly.Cells.Add(createValueCell(g.Delay_control_total_ped.ToString("F2"), enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 23).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Total_stops_person.ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 1) rowHourly.Cells.Add(createValueCell(g.Total_stops_veh.ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 3) rowHourly.Cells.Add(createValueCell(g.Total_stops_person.ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2) rowHourly.Cells.Add(createValueCell(g.Total_stops_ped.ToString("F0"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles) rowHourly.Cells.Add(createValueCell(g.Total_stops_veh.ToString("F0"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell(g.Total_stops_person.ToString("F0"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowHourly.Cells.Add(createValueCell(g.Total_stops_ped.ToString("F0"), enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 24).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 1) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 3) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowHourly.Cells.Add(createValueCell(g.Travel_dist_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 25).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 1) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 3) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) rowHourly.Cells.Add(createValueCell(g.Travel_time_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
 
@@ -649,35 +649,35 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 12).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Fuel_consumption_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Fuel_consumption_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 13).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Carbon_dioxide_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Carbon_dioxide_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 14).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Carbon_monoxide_total.ToString("F2"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Carbon_monoxide_total.ToString("F2"), enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 15).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Hydrocarbons_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Hydrocarbons_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
                 }
 
                 if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 16).Visible)
                 {
                     if (analysis_method == 0) rowHourly.Cells.Add(createValueCell(g.Nox_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
-                    else if (networkresult.Option == 2 || networkresult.Option == 3) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
+                    else if (networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || networkresult.Option == (int)enumSINetworkAnalysisResultOptions.Persons) rowHourly.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else rowHourly.Cells.Add(createValueCell(g.Nox_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
                 }
 

@@ -237,14 +237,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                             // These graphs are left out when the results target is option 2 or 3.
                             // The headers below label those options as pedestrian and person
                             // results.
-                            if ((Network.NetworkResultTarget_DemandSensitivity.Option == 2) || (Network.NetworkResultTarget_DemandSensitivity.Option == 3))
+                            if ((Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians) || (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons))
                             {
                                 continue;
                             }
                             break;
 
                         case 7:
-                            if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                            if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                             {
                                 continue;
                             }
@@ -257,15 +257,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                             // The suffix picks the tuple property for the target: option 2 reads
                             // "_ped", option 3 reads "_person" and option 1 reads "_veh". Any
                             // other option leaves no field to plot, so the graph is skipped.
-                            if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                            if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                             {
                                 yValue += "_ped";
                             }
-                            else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                            else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                             {
                                 yValue += "_person";
                             }
-                            else if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                            else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                             {
                                 yValue += "_veh";
                             }
@@ -325,7 +325,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, NetworkSite.Site.stringFuelPerHourUnit);
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return "Average Back of Queue (ped)";
                     }
@@ -339,11 +339,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Demand Flow (Total) (pers/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Demand Flow (Total) (ped/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Demand Flow (Total) (pers/h)";
                     }
@@ -353,7 +353,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return "Average Back of Queue (" + Network.stringDistanceUnitWord + ")";
                     }
@@ -367,11 +367,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Arrival Flow (Total) (pers/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Arrival Flow (Total) (ped/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Arrival Flow (Total) (pers/h)";
                     }
@@ -381,7 +381,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return "Delay Control (Total) (ped-h/h)";
                     }
@@ -389,7 +389,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Delay Control (Total) (pers-h/h)";
                     }
-                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 3))
+                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
                         return "Delay Control (Total) (pers-h/h)";
                     }
@@ -399,7 +399,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return "Effective Stop (Total) (ped/h)";
                     }
@@ -407,7 +407,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Effective Stop (Total) (pers/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Effective Stop (Total) (pers/h)";
                     }
@@ -417,7 +417,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         // Units == 1 selects the mile-based unit strings, and any other value
                         // selects the kilometre ones.
@@ -430,7 +430,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string);
                         }
                     }
-                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option != 3))
+                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
                         if (Network.Units == 1)
                         {
@@ -454,7 +454,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return "Travel Time (Total) (ped-h/h)";
                     }
@@ -462,7 +462,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return "Travel Time (Total) (pers-h/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Travel Time (Total) (pers-h/h)";
                     }
@@ -600,7 +600,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // The worst-lane wording applies only to method 0 and to results target option 1.
             // Option 2 results, for example, omit it.
-            if ((networkOutput.Analysis_method == 0) || (Network.NetworkResultTarget_DemandSensitivity.Option == 1))
+            if ((networkOutput.Analysis_method == 0) || (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles))
             {
                 laneStr = " worst lane";
             }
@@ -608,21 +608,21 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Delay_WorstMovement:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Average pedestrian delay for the worst pedestrian movement (seconds)";
                     }
                     break;
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_Average:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Average pedestrian delay (seconds)";
                     }
                     break;
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Average Back of Queue (pedestrians) for" + laneStr;
                     }
@@ -634,11 +634,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
                     if (networkOutput.Analysis_method != 0)
                     {
-                        if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                        if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             return graphSubtitle + "Total demand flow (pedestrians/h)";
                         }
-                        else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                        else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             return graphSubtitle + "Total demand flow (persons/h)";
                         }
@@ -646,7 +646,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     break;
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Average Back of Queue (" + NetworkSite.Site.stringDistanceUnitWord + ") for" + laneStr;
                     }
@@ -656,7 +656,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_control_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Total Delay Control (pedestrians-h/h)";
                     }
@@ -664,14 +664,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
                     break;
 
                 case enumSIUserSettingsGraphSeriesProperites.Stop_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Total Effective Stops (pedestrians/h)";
                     }
@@ -679,18 +679,18 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }
-                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 3))
+                    else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }
                     break;
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + (Network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     }
-                    else if ((networkOutput.Analysis_method == 0) || (Network.NetworkResultTarget_DemandSensitivity.Option == 3))
+                    else if ((networkOutput.Analysis_method == 0) || (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
                         return graphSubtitle + (Network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
                     }
@@ -700,7 +700,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
-                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == 2))
+                    if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
                         return graphSubtitle + "Total Travel Time (pedestrians-h/h)";
                     }
@@ -708,7 +708,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     }
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     }

@@ -183,17 +183,17 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             if (analysisMethod != 0)
             {
                 // Vehicles
-                if (target.Option == 1)
+                if (target.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                 {
                     unittext += base.TryFindResource("reportVariableRunTitleVehicles") as string;
                 }
                 // Persons
-                else if (target.Option == 3)
+                else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                 {
                     unittext += base.TryFindResource("reportVariableRunTitlePersons") as string;
                 }
                 // Pedestrians
-                else if (target.Option == 2)
+                else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                 {
                     unittext += base.TryFindResource("reportVariableRunTitlePedestrians") as string;
                 }
@@ -351,11 +351,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 10, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedHH, TextAlignment.Right, 10, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 10, true));
                     }
@@ -376,11 +376,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 19, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedHH, TextAlignment.Right, 19, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 19, true));
                     }
@@ -471,7 +471,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 {
                     // The pedestrian LOS label is used only for the pedestrian target outside
                     // method 0, which matches the data cell that reads Level_of_service_ped.
-                    if (analysisMethod != 0 && target.Option == 2)
+                    if (analysisMethod != 0 && target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeader.Cells.Add(createSortableTableHeaderCell(base.TryFindResource("reportSiteVariableRunHeaderLevelOfServicePed") as string, TextAlignment.Right, 21));
                     }
@@ -535,11 +535,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeader.Cells.Add(createSortableTableHeaderCell(base.TryFindResource("reportSiteVariableRunHeaderTravelSpeedPers") as string, TextAlignment.Right, 6));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeader.Cells.Add(createSortableTableHeaderCell(base.TryFindResource("reportSiteVariableRunHeaderTravelSpeedPeds") as string, TextAlignment.Right, 6));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeader.Cells.Add(createSortableTableHeaderCell(base.TryFindResource("reportSiteVariableRunHeaderTravelSpeedPers") as string, TextAlignment.Right, 6));
                     }
@@ -572,11 +572,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHHH, TextAlignment.Right, 22, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedHHH, TextAlignment.Right, 22, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHHH, TextAlignment.Right, 22, true));
                     }
@@ -597,11 +597,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 23, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedHH, TextAlignment.Right, 23, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHH, TextAlignment.Right, 23, true));
                     }
@@ -622,11 +622,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersKmH, TextAlignment.Right, 24, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedKmH, TextAlignment.Right, 24, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersKmH, TextAlignment.Right, 24, true));
                     }
@@ -647,11 +647,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHHH, TextAlignment.Right, 25, true));
                     }
-                    else if (target.Option == 2)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPedHHH, TextAlignment.Right, 25, true));
                     }
-                    else if (target.Option == 3)
+                    else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         rowTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(unitstringPersHHH, TextAlignment.Right, 25, true));
                     }
@@ -787,7 +787,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         // A "-" placeholder keeps the column in line where a value does not apply
                         // to the pedestrian or person targets. Leaving the cell out would shift
                         // every later column.
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Capacity_effective.ToString("F0"), enumSITableCellSuperscript.Superscript));
                         }
@@ -802,7 +802,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         // Degree of saturation is hidden only for the person target, so pedestrian
                         // runs still show a value here.
-                        if (analysisMethod == 0 || target.Option != 3)
+                        if (analysisMethod == 0 || target.Option != (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Deg_satn.ToString("F3"), enumSITableCellSuperscript.Superscript));
                         }
@@ -815,7 +815,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // PracticalSpareCapacity
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 8).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Practical_spare_capacity.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -846,11 +846,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         {
                             row.Cells.Add(createValueCell(LOStoStr(outputgraph.Level_of_service_veh), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 3)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 2)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             row.Cells.Add(createValueCell(LOStoStr(outputgraph.Level_of_service_ped), enumSITableCellSuperscript.Superscript));
                         }
@@ -863,7 +863,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // BACK OF QUEUE
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 3).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Queue_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -875,7 +875,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 18).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Queue_dist_maxback_percentile.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -906,7 +906,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // Speed Efficiency
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 20).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.SpeedEfficiency.ToString("F2"), enumSITableCellSuperscript.Superscript));
                         }
@@ -922,15 +922,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                         // Vehicles come first for methods 1 to 3. Method 0 and the person target
                         // both use person totals. The final "-" branch covers an Option outside 1
                         // to 3.
-                        if (analysisMethod != 0 && target.Option == 1)
+                        if (analysisMethod != 0 && target.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Delay_control_total_veh.ToString("F2"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (analysisMethod == 0 || target.Option == 3)
+                        else if (analysisMethod == 0 || target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Delay_control_total_person.ToString("F2"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 2)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Delay_control_total_ped.ToString("F2"), enumSITableCellSuperscript.Superscript));
                         }
@@ -943,15 +943,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // Effective Stops
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 23).Visible)
                     {
-                        if (analysisMethod != 0 && target.Option == 1)
+                        if (analysisMethod != 0 && target.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Total_stops_veh.ToString("F0"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (analysisMethod == 0 || target.Option == 3)
+                        else if (analysisMethod == 0 || target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Total_stops_person.ToString("F0"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 2)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Total_stops_ped.ToString("F0"), enumSITableCellSuperscript.Superscript));
                         }
@@ -964,15 +964,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // Travel Distance
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 24).Visible)
                     {
-                        if (analysisMethod != 0 && target.Option == 1)
+                        if (analysisMethod != 0 && target.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_dist_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (analysisMethod == 0 || target.Option == 3)
+                        else if (analysisMethod == 0 || target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_dist_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 2)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_dist_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -985,15 +985,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // Travel Time
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 25).Visible)
                     {
-                        if (analysisMethod != 0 && target.Option == 1)
+                        if (analysisMethod != 0 && target.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_time_total_veh.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (analysisMethod == 0 || target.Option == 3)
+                        else if (analysisMethod == 0 || target.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_time_total_person.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
-                        else if (target.Option == 2)
+                        else if (target.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             row.Cells.Add(createValueCell(outputgraph.Travel_time_total_ped.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -1012,7 +1012,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // FUEL
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 12).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Fuel_consumption_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -1025,7 +1025,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // CO2
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 13).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Carbon_dioxide_total.ToString("F1"), enumSITableCellSuperscript.Superscript));
                         }
@@ -1038,7 +1038,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // CO
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 14).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Carbon_monoxide_total.ToString("F2"), enumSITableCellSuperscript.Superscript));
                         }
@@ -1051,7 +1051,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // HC
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 15).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Hydrocarbons_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
                         }
@@ -1064,7 +1064,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     // NOX
                     if (UserSettingsManager.Options_VariableRuns.FirstOrDefault(i => i.VariableRun_id == 16).Visible)
                     {
-                        if (analysisMethod == 0 || (target.Option != 2 && target.Option != 3))
+                        if (analysisMethod == 0 || (target.Option != (int)enumSINetworkAnalysisResultOptions.Pedestrians && target.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                         {
                             row.Cells.Add(createValueCell(outputgraph.Nox_total.ToString("F3"), enumSITableCellSuperscript.Superscript));
                         }

@@ -211,11 +211,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // option adds nothing.
             if (networkOutput.Analysis_method != 0)
             {
-                if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                     title_row += this.TryFindResource("reportVariableRunTitleVehicles") as string;
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     title_row += this.TryFindResource("reportVariableRunTitlePersons") as string;
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     title_row += this.TryFindResource("reportVariableRunTitlePedestrians") as string;
             }
 
@@ -350,9 +350,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 // option 2 is pedestrians, 3 is persons, and anything else is vehicles.
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(ped_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(veh_Y, TextAlignment.Right, vrId, true));
 
@@ -368,9 +368,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(ped_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(veh_Y, TextAlignment.Right, vrId, true));
 
@@ -384,9 +384,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persH_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pedH_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persH_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(vehH_Y, TextAlignment.Right, vrId, true));
 
@@ -400,9 +400,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(ped_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pers_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(veh_Y, TextAlignment.Right, vrId, true));
 
@@ -416,9 +416,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persDist_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pedDist_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persDist_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(vehDist_Y, TextAlignment.Right, vrId, true));
 
@@ -432,9 +432,9 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 if (networkOutput.Analysis_method == 0)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persH_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(pedH_Y, TextAlignment.Right, vrId, true));
-                else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(persH_Y, TextAlignment.Right, vrId, true));
                 else rowAnnualTableHeaderUnit.Cells.Add(createSortableTableHeaderCell(vehH_Y, TextAlignment.Right, vrId, true));
 
@@ -532,11 +532,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // header. A target option outside 1 to 3 shows "-" in place of a value.
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Delay_control_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         tupleRow.Cells.Add(createValueCell((tuple.Delay_control_total_veh * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         tupleRow.Cells.Add(createValueCell((tuple.Delay_control_total_ped * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell((tuple.Delay_control_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
@@ -545,11 +545,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Total_stops_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         tupleRow.Cells.Add(createValueCell((tuple.Total_stops_veh * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         tupleRow.Cells.Add(createValueCell((tuple.Total_stops_ped * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell((tuple.Total_stops_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
@@ -558,11 +558,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_dist_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_dist_total_veh * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_dist_total_ped * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_dist_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
@@ -571,11 +571,11 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_time_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_time_total_veh * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_time_total_ped * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell((tuple.Travel_time_total_person * hoursPerYear).ToString("F0"), enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                 }
@@ -590,7 +590,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // number of cells as the header.
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Fuel_consumption_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell((tuple.Fuel_consumption_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }
@@ -599,7 +599,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Carbon_dioxide_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell((tuple.Carbon_dioxide_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }
@@ -608,7 +608,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Carbon_monoxide_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell((tuple.Carbon_monoxide_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }
@@ -617,7 +617,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Hydrocarbons_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell((tuple.Hydrocarbons_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }
@@ -626,7 +626,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 {
                     if (networkOutput.Analysis_method == 0)
                         tupleRow.Cells.Add(createValueCell((tuple.Nox_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
-                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == 2 || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    else if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         tupleRow.Cells.Add(createValueCell("-", enumSITableCellSuperscript.Superscript));
                     else tupleRow.Cells.Add(createValueCell((tuple.Nox_total * hoursPerYear).ToString("N0"), enumSITableCellSuperscript.Superscript));
                 }

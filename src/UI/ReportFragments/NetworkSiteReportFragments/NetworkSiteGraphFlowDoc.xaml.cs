@@ -304,7 +304,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Average Back of Queue (ped)";
                     }
@@ -316,7 +316,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Average Back of Queue (" + Network.stringDistanceUnitWord + ")";
                     }
@@ -340,12 +340,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return "Demand Flow (Total) (pers/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Demand Flow (Total) (ped/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Demand Flow (Total) (pers/h)";
                     }
@@ -358,12 +358,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return "Arrival Flow (Total) (pers/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Arrival Flow (Total) (ped/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Arrival Flow (Total) (pers/h)";
                     }
@@ -376,12 +376,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return "Delay Control (Total) (pers-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Delay Control (Total) (ped-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Delay Control (Total) (pers-h/h)";
                     }
@@ -394,12 +394,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return "Effective Stop (Total) (pers/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Effective Stop (Total) (ped/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Effective Stop (Total) (pers/h)";
                     }
@@ -407,7 +407,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return TryFindResource("graph_YAxisHeader_" + graphID) as string;
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         // Units equal to 1 selects the mile unit strings; any other value selects
                         // km.
@@ -421,7 +421,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         }
                     }
 
-                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         if (Network.Units == 1)
                         {
@@ -448,12 +448,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return "Travel Time (Total) (pers-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return "Travel Time (Total) (ped-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return "Travel Time (Total) (pers-h/h)";
                     }
@@ -595,7 +595,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 graphSubtitle += " and ";
             }
 
-            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 1)
+            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Vehicles)
             {
                 runFor = " worst lane";
             }
@@ -603,7 +603,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             switch ((enumSIUserSettingsGraphSeriesProperites)graphID)
             {
                 case enumSIUserSettingsGraphSeriesProperites.Delay_WorstMovement:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Average pedestrian delay for the worst pedestrian movement (seconds)";
                     }
@@ -613,7 +613,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Delay_Average:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Average pedestrian delay (seconds)";
                     }
@@ -623,7 +623,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Veh:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Average Back of Queue (pedestrians) for" + runFor;
                     }
@@ -633,7 +633,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Queue_Percentile_Dist:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         // In the pedestrian case the unit word comes from the site, while the
                         // other queue branches take it from the network.
@@ -647,12 +647,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.DemandFlow_Total:
                     if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard)
                     {
-                        if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                        if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                         {
                             return graphSubtitle + "Total demand flow (pedestrians/h)";
                         }
 
-                        if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                        if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                         {
                             return graphSubtitle + "Total demand flow (persons/h)";
                         }
@@ -666,12 +666,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Total Delay Control (pedestrians-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + "Total Delay Control (persons-h/h)";
                     }
@@ -684,12 +684,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Total Effective Stops (pedestrians/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + "Total Effective Stops (persons/h)";
                     }
@@ -697,14 +697,14 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     return graphSubtitle + TryFindResource("graph_description_" + graphID)?.ToString();
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
-                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + (Network.Units == 1
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string)
                             : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     }
 
-                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + (Network.Units == 1
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string)
@@ -721,12 +721,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 2)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
                         return graphSubtitle + "Total Travel Time (pedestrians-h/h)";
                     }
 
-                    if (Network.NetworkResultTarget_DemandSensitivity.Option == 3)
+                    if (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
                         return graphSubtitle + "Total Travel Time (persons-h/h)";
                     }
