@@ -104,7 +104,7 @@ namespace AlroVex.SI.UI.Reports
                                 row.Cells.Add(createValueCell((item.Exit_distance_user ? item.Exit_distance.ToString() : _valueNAStr), TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // 7 NEGOTIATION RADIUS
-                                row.Cells.Add(createValueCell(item.Negotiation_radius_option == 2 ? item.Negotiation_radius.ToString() : item.Negotiation_radius_option == 3 ? "Straight" : _valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
+                                row.Cells.Add(createValueCell(item.Negotiation_radius_option == Negotiation_relation_type.UserDefined ? item.Negotiation_radius.ToString() : item.Negotiation_radius_option == Negotiation_relation_type.Straight ? "Straight" : _valueNAStr, TextAlignment.Center, enumSITableCellSuperscript.Superscript));
 
                                 // Each row carries seven cells in a fixed order; the table's
                                 // columns must match that order.
