@@ -40,7 +40,7 @@ namespace AlroVex.SI.UI.Reports
 
                 // Each cycle time option picks its own resource text. An option outside 0 to 3
                 // adds nothing, so only the cycle time line is returned.
-                if (networkOutput.Cycle_time_option == 0)
+                if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     strTemp += string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
                 else
                 if (networkOutput.Cycle_time_option == 1)
@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Reports
             {
                 // Unlike the uncoordinated path, no network cycle time line comes first here, and
                 // option 3 is not handled, giving an empty string.
-                if (networkOutput.Cycle_time_option == 0)
+                if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     strTemp += string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
                 else
                 if (networkOutput.Cycle_time_option == 1)
@@ -146,7 +146,7 @@ namespace AlroVex.SI.UI.Reports
                 // output options.
                 retStr = string.Format((string)Application.Current.TryFindResource("reportHeaderOutputNetworkCycleTime"), network.NetworkOutput.NetworkCycleTime.ToString(tmp));
 
-                if (networkOutput.Cycle_time_option == 0)
+                if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     retStr += string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
                 else
                 if (networkOutput.Cycle_time_option == 1)
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.Reports
             else
             if (networkCCG.CoordinatedOption == (int)enumSignalCoordination.MSignal)
             {
-                if (networkOutput.Cycle_time_option == 0)
+                if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     retStr += string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string, Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
                 else
                 if (networkOutput.Cycle_time_option == 1)

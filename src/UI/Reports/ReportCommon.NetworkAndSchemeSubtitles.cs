@@ -65,7 +65,7 @@ namespace AlroVex.SI.UI.Reports {
                 // When the cycle time option is 0, the note names the critical site that set it.
                 // It uses the site's CCG ID and name when the site belongs to a CCG, else the
                 // intersection ID and site name.
-                if (network.NetworkOutput.Cycle_time_option == 0) {
+                if (network.NetworkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated) {
                     nwSite = network.SortedSignalNetworkSites.Where(s => s.SiteOutputset.CurrentOutputSequence.Critical_in_network == 1).FirstOrDefault();
                     if (nwSite != null) {
                         var nwccg = nwSite.NetworkCCG;

@@ -99,7 +99,7 @@ namespace AlroVex.SI.UI.Reports
                     // With coordination option 1, the network-wide output cycle option picks the
                     // wording. The sequence's own option matters only when the network option is
                     // 2.
-                    if (networkOutput.Cycle_time_option == 0)
+                    if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     {
                         // The string is empty on entry here, so += gives the same result as plain
                         // assignment.
@@ -167,7 +167,7 @@ namespace AlroVex.SI.UI.Reports
                 {
                     // The network-wide output cycle option still decides the wording, even for a
                     // site that is not in a group.
-                    if (networkOutput.Cycle_time_option == 0)
+                    if (networkOutput.Cycle_time_option == (int)Statics.NetworkCCGData.NetworkCcgCycleTimeOption.Program_calculated)
                     {
                         cycleTimeOptionStr = string.Format(Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr") as string,
                                                          Application.Current.TryFindResource("reportHeaderOutputSignalisedSiteCycleTimeOptionStr_NwCycleTimeProg") as string);
