@@ -21,7 +21,7 @@ namespace AlroVex.SI.UI.TabItems
 
         private void CreateAssignNetworkSiteReportFragments()
         {
-            if (UserReportOption == 10)
+            if (UserReportOption == UserReportType.AssignNetworkSiteReport)
             {
                 runReportTitle.Style = TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
             }
@@ -60,7 +60,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 Table sectionTable = new() { Margin = new Thickness(0) };
 
-                document.Blocks.InsertBefore(document.Blocks.LastBlock, AlroVex.SI.UI.Reports.ReportCommon.AddNetworkSiteInfo(currentNetworkSite, sectionTable, UserReportOption != 10));
+                document.Blocks.InsertBefore(document.Blocks.LastBlock, AlroVex.SI.UI.Reports.ReportCommon.AddNetworkSiteInfo(currentNetworkSite, sectionTable, UserReportOption != UserReportType.AssignNetworkSiteReport));
 
                 Paragraph paragraph2 = new() { Margin = new Thickness(0) };
 
@@ -132,14 +132,14 @@ namespace AlroVex.SI.UI.TabItems
                             foreach (int n in userMCs.Intersect(NetworkMC))
                             {
                                 AlroVex.SI.UI.Reports.ReportCommon.InsertAssignNetworkSiteFragment(fragment.ReportFragmentID, currentNetworkSite, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, n,
-                                    UserReportOption != 10, true, fragment);
+                                    UserReportOption != UserReportType.AssignNetworkSiteReport, true, fragment);
                             }
                         }
                         else
                         {
                             // Fragments not split by movement class pass 0 as the class.
                             AlroVex.SI.UI.Reports.ReportCommon.InsertAssignNetworkSiteFragment(fragment.ReportFragmentID, currentNetworkSite, AssignSchemes.FirstOrDefault(), ref document, ref _objectToDisposeList, 0,
-                                UserReportOption != 10, true, fragment);
+                                UserReportOption != UserReportType.AssignNetworkSiteReport, true, fragment);
                         }
 
                         // Waits at ContextIdle priority so pending layout and input work on the UI

@@ -80,7 +80,7 @@ public partial class UserReportTabItem
             if (SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>()
                 .Any(o => o.ReportDataType == enumSIReportDataType.Output))
             {
-                if (UserReportOption == 4)
+                if (UserReportOption == UserReportType.NetworkByRoutesReport)
                 {
                     foreach (var network in Networks)
                     {

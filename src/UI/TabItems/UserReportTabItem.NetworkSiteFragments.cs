@@ -29,7 +29,7 @@ namespace AlroVex.SI.UI.TabItems
 
 		private void CreateNetworkSiteReportFragments()
 		{
-			if (UserReportOption == 5)
+			if (UserReportOption == UserReportType.NetworkSiteReport)
 			{
 				runReportTitle.Style = TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
 			}
@@ -112,10 +112,10 @@ namespace AlroVex.SI.UI.TabItems
 
 				Paragraph paran = new();
 				paran.Margin = new Thickness(0, 2, 0, 0);
-				document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkSiteInfo(site, paran, !(UserReportOption == 5), false));
+				document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkSiteInfo(site, paran, !(UserReportOption == UserReportType.NetworkSiteReport), false));
 				Paragraph paro = new();
 				paro.Margin = new Thickness(0, 2, 0, 0);
-				document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkInfo(site.Network, paro, !(UserReportOption == 5), false, false));
+				document.Blocks.InsertBefore(document.Blocks.LastBlock, ReportCommon.AddNetworkInfo(site.Network, paro, !(UserReportOption == UserReportType.NetworkSiteReport), false, false));
 
 				if (site.SiteOutputset != null &&
 					SelectedTemplate.ReportItemsObservableCollection.OfType<UserReportTemplateReportFragment>()
@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.TabItems
 					{
 						ReportCommon.InsertNetworkSiteFragment(reportFragment.ReportFragmentID, site,
 									ref document, ref _objectToDisposeList!, ref csgList!, ref dataExists, 0,
-									!(UserReportOption == 5), true, reportFragment);
+									!(UserReportOption == UserReportType.NetworkSiteReport), true, reportFragment);
                     }
 					else
 					{
@@ -198,7 +198,7 @@ namespace AlroVex.SI.UI.TabItems
 						{
 							ReportCommon.InsertNetworkSiteFragment(reportFragment.ReportFragmentID, site, ref document, 
                                 ref _objectToDisposeList!, ref csgList, ref dataExists, movementClassID, 
-                                !(UserReportOption == 5), true, reportFragment);
+                                !(UserReportOption == UserReportType.NetworkSiteReport), true, reportFragment);
 						}
 					}
 
