@@ -35,7 +35,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // Option 5 restyles the title and subtitles for the network display; in the group
                 // layout it also swaps the tab icon and links the group to the header.
-                if (StandardReportOption == 5)
+                if (StandardReportOption == StandardReportType.NetworkSite)
                 {
                     runReportTitle.Style =
                         TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
@@ -82,14 +82,14 @@ namespace AlroVex.SI.UI.TabItems
                 // The predicate does not depend on the fragment, so this is true only when option
                 // 5 is chosen and some fragment belongs to report 106; that combination gets a
                 // wider minimum page width.
-                if (FragmentList.Any(f => f.ReportID == 106 && StandardReportOption == 5))
+                if (FragmentList.Any(f => f.ReportID == 106 && StandardReportOption == StandardReportType.NetworkSite))
                 {
                     document.MinPageWidth = 1100;
                 }
             }
             else
             {
-                if (StandardReportOption == 5)
+                if (StandardReportOption == StandardReportType.NetworkSite)
                 {
                     runReportTitle.Style =
                         TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
@@ -104,11 +104,11 @@ namespace AlroVex.SI.UI.TabItems
                 }
 
                 paraSiteName.Margin = new Thickness(0);
-                ReportCommon.AddNetworkSiteInfo(NetworkSite, paraSiteName, StandardReportOption != 5, false);
+                ReportCommon.AddNetworkSiteInfo(NetworkSite, paraSiteName, StandardReportOption != StandardReportType.NetworkSite, false);
 
                 paraNetworkName.Margin = new Thickness(0);
                 ReportCommon.AddNetworkInfo(NetworkSite.Network, paraNetworkName,
-                                            StandardReportOption != 5, false, false);
+                                            StandardReportOption != StandardReportType.NetworkSite, false, false);
 
                 // Fragment 12001 turns on highlighting of special results in the subtitle, and
                 // only when the interface option is also set.
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.TabItems
                 // The last argument pair is true for every option except 5, matching the site and
                 // network info calls in the plain branch.
                 ReportCommon.InsertNetworkSiteFragment(f.ReportFragmentID, NetworkSite, ref document,
-                                                       ref _objectToDisposeList, MovementClass, StandardReportOption != 5, false, null);
+                                                       ref _objectToDisposeList, MovementClass, StandardReportOption != StandardReportType.NetworkSite, false, null);
             }
         }
     }

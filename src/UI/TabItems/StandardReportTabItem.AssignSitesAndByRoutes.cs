@@ -43,7 +43,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // Option 11 swaps in the network styles and brushes, and only in the CCG case it
                 // also points the tab header at the CCG with a refreshed icon.
-                if (StandardReportOption == 11)
+                if (StandardReportOption == StandardReportType.AssignNetworkSites)
                 {
                     runReportTitle.Style = TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
                     paraDisplaySubtitle.Style = TryFindResource("outputReportStyleParagraphSiteNameNetwork") as Style;
@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.TabItems
 
                 // The StandardReportOption test does not depend on the fragment, so this widens
                 // the page only for option 5 when any fragment belongs to report 106.
-                if (FragmentList.Any(f => f.ReportID == 106 && StandardReportOption == 5))
+                if (FragmentList.Any(f => f.ReportID == 106 && StandardReportOption == StandardReportType.NetworkSite))
                 {
                     // The wider minimum page width applies to the CCG layout only; the non-CCG
                     // branch leaves the width as it was.
@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.TabItems
             }
             else
             {
-                if (StandardReportOption == 11)
+                if (StandardReportOption == StandardReportType.AssignNetworkSites)
                 {
                     runReportTitle.Style = TryFindResource("outputReportStyleParagraphReportTitleNetwork") as Style;
                     paraDisplaySubtitle.Style = TryFindResource("outputReportStyleParagraphSiteNameNetwork") as Style;
@@ -98,9 +98,9 @@ namespace AlroVex.SI.UI.TabItems
                 paragSiteSubtitleInfo.Margin = new Thickness(0);
                 // Option 11 passes false for the first flag here and in the network info call
                 // below, while every other option passes true.
-                ReportCommon.AddNetworkSiteInfo(NetworkSite, paraSiteName, StandardReportOption != 11, false);
+                ReportCommon.AddNetworkSiteInfo(NetworkSite, paraSiteName, StandardReportOption != StandardReportType.AssignNetworkSites, false);
                 paraNetworkName.Margin = new Thickness(0);
-                ReportCommon.AddNetworkInfo(NetworkSite.Network, paraNetworkName, StandardReportOption != 11, true, false);
+                ReportCommon.AddNetworkInfo(NetworkSite.Network, paraNetworkName, StandardReportOption != StandardReportType.AssignNetworkSites, true, false);
 
                 var highlightFragments = FragmentList.Where(r => r.ReportFragmentID == 12001);
                 paragSiteSubtitleInfo.Margin = new Thickness(0);
@@ -137,7 +137,7 @@ namespace AlroVex.SI.UI.TabItems
                 {
                     AddPageBreak();
                 }
-                ReportCommon.InsertAssignNetworkSiteFragment(fragment.ReportFragmentID, NetworkSite, AssignScheme, ref document, ref _objectToDisposeList, MovementClass, StandardReportOption != 11, false, null);
+                ReportCommon.InsertAssignNetworkSiteFragment(fragment.ReportFragmentID, NetworkSite, AssignScheme, ref document, ref _objectToDisposeList, MovementClass, StandardReportOption != StandardReportType.AssignNetworkSites, false, null);
             }
         }
 

@@ -53,13 +53,13 @@ namespace AlroVex.SI.UI.TabItems
                 // example option 7 with ReportID 415 rebuilds through the second branch.
                 Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
-                    if ((StandardReportOption == 7 || StandardReportOption == 11) && ReportID != 415)
+                    if ((StandardReportOption == StandardReportType.AssignScheme || StandardReportOption == StandardReportType.AssignNetworkSites) && ReportID != 415)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
                         CreateReport();
                     }
-                    else if (StandardReportOption == 8 || StandardReportOption == 9 || StandardReportOption == 10 || ReportID == 415)
+                    else if (StandardReportOption == StandardReportType.AssignNetwork || StandardReportOption == 9 || StandardReportOption == StandardReportType.AssignNetworkByRoutes || ReportID == 415)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
@@ -107,7 +107,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
-                    if (StandardReportOption == 7 || StandardReportOption == 8)
+                    if (StandardReportOption == StandardReportType.AssignScheme || StandardReportOption == StandardReportType.AssignNetwork)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
@@ -168,7 +168,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
-                    if (StandardReportOption == 10)
+                    if (StandardReportOption == StandardReportType.AssignNetworkByRoutes)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
@@ -209,7 +209,7 @@ namespace AlroVex.SI.UI.TabItems
             {
                 Dispatcher.Invoke(DispatcherPriority.ContextIdle, () =>
                 {
-                    if (StandardReportOption == 11)
+                    if (StandardReportOption == StandardReportType.AssignNetworkSites)
                     {
                         DocumentViewer.Visibility = Visibility.Visible;
                         ProcessMessage.Visibility = Visibility.Collapsed;
@@ -323,13 +323,13 @@ namespace AlroVex.SI.UI.TabItems
             {
                 return;
             }
-            if (StandardReportOption == 7 && scheme.OutputAssignScheme != null)
+            if (StandardReportOption == StandardReportType.AssignScheme && scheme.OutputAssignScheme != null)
             {
                 DocumentViewer.Visibility = Visibility.Visible;
                 ProcessMessage.Visibility = Visibility.Collapsed;
                 CreateReport();
             }
-            else if (StandardReportOption == 8 && scheme.NetworkOutput != null)
+            else if (StandardReportOption == StandardReportType.AssignNetwork && scheme.NetworkOutput != null)
             {
                 DocumentViewer.Visibility = Visibility.Visible;
                 ProcessMessage.Visibility = Visibility.Collapsed;
@@ -341,19 +341,19 @@ namespace AlroVex.SI.UI.TabItems
                 ProcessMessage.Visibility = Visibility.Collapsed;
                 CreateReport();
             }
-            else if (StandardReportOption == 11 && NetworkSite != null && scheme.GetNetworkSiteOutputset(NetworkSite) != null)
+            else if (StandardReportOption == StandardReportType.AssignNetworkSites && NetworkSite != null && scheme.GetNetworkSiteOutputset(NetworkSite) != null)
             {
                 DocumentViewer.Visibility = Visibility.Visible;
                 ProcessMessage.Visibility = Visibility.Collapsed;
                 CreateReport();
             }
-            else if (StandardReportOption == 10 && Network.HasRoute && scheme.HasNetworkMultiRoutesOutput)
+            else if (StandardReportOption == StandardReportType.AssignNetworkByRoutes && Network.HasRoute && scheme.HasNetworkMultiRoutesOutput)
             {
                 DocumentViewer.Visibility = Visibility.Visible;
                 ProcessMessage.Visibility = Visibility.Collapsed;
                 CreateReport();
             }
-            else if (StandardReportOption == 7 || StandardReportOption == 8 || StandardReportOption == 9 || StandardReportOption == 11 || StandardReportOption == 10)
+            else if (StandardReportOption == StandardReportType.AssignScheme || StandardReportOption == StandardReportType.AssignNetwork || StandardReportOption == 9 || StandardReportOption == StandardReportType.AssignNetworkSites || StandardReportOption == StandardReportType.AssignNetworkByRoutes)
             {
                 if (ReportID == 415)
                 {

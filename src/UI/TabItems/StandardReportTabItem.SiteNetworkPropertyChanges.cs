@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.TabItems
                     // Option 4 uses the multi-route events and handlers instead of the
                     // single-route ones. The same test guards removal and addition, so the pair
                     // must match.
-                    if (StandardReportOption == 4)
+                    if (StandardReportOption == StandardReportType.NetworkByRoutes)
                     {
                         _Network.NetworkMultiRoutesOutputChanged -= StandardReport_NetworkMultiRoutesOutputChanged;
                     }
@@ -153,7 +153,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else if (FragmentList.Any())
                 {
-                    if (StandardReportOption == 4)
+                    if (StandardReportOption == StandardReportType.NetworkByRoutes)
                     {
                         _Network.ChangesSubmitted -= StandardReport_NetworkMultiRoutesInputChanged;
                     }
@@ -176,7 +176,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else if (FragmentList.Any(o => o.ReportDataType == enumSIReportDataType.Output))
                 {
-                    if (StandardReportOption == 4)
+                    if (StandardReportOption == StandardReportType.NetworkByRoutes)
                     {
                         Network.NetworkMultiRoutesOutputChanged += StandardReport_NetworkMultiRoutesOutputChanged;
                     }
@@ -187,7 +187,7 @@ namespace AlroVex.SI.UI.TabItems
                 }
                 else if (FragmentList.Any())
                 {
-                    if (StandardReportOption == 4)
+                    if (StandardReportOption == StandardReportType.NetworkByRoutes)
                     {
                         Network.ChangesSubmitted += StandardReport_NetworkMultiRoutesInputChanged;
                     }

@@ -54,7 +54,7 @@ namespace AlroVex.SI.UI.TabItems
                 case 125:
                     // StandardReportOption 1 reads the site's status. Any other option reads the
                     // network site's status.
-                    status = StandardReportOption == 1 ? Site.DiagnosticStatus : NetworkSite.DiagnosticStatus;
+                    status = StandardReportOption == StandardReportType.Site ? Site.DiagnosticStatus : NetworkSite.DiagnosticStatus;
                     break;
 
                 case 215:
