@@ -32,7 +32,7 @@ namespace AlroVex.SI.UI.Ribbon
             //Selected Movement Classes for Output (taken from corresponding reports)
             IEnumerable<int> selectedMovementClasses =
                 UserSettingsManager.Options_StandardReportMCs.Where(
-                    mc => mc.ReportID == 307 && mc.IsSelected).Select(mc => mc.MC_class);
+                    mc => mc.ReportID == Windows.NetworkWindows.ReportIDs.RouteMovements && mc.IsSelected).Select(mc => mc.MC_class);
 
             //Selected Report Options
             IEnumerable<Options_StandardReport> selectedOptions =
