@@ -283,19 +283,19 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                     {
                         // Units equal to 1 select mile-based unit strings. Any other value selects
                         // kilometre-based ones.
-                        if (network.Units == 1)
+                        if (network.Units == (int)enumUnits.US)
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string);
                         else
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string);
                     }
                     if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
-                        if (network.Units == 1)
+                        if (network.Units == (int)enumUnits.US)
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
                         else
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string);
                     }
-                    if (network.Units == 1)
+                    if (network.Units == (int)enumUnits.US)
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string);
                     else
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string);
@@ -459,10 +459,10 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
                     break;
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
                     if (Output.Analysis_method != 0 && network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
-                        return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
+                        return graphSubtitle + (network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     if (Output.Analysis_method == 0 || network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
-                        return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
-                    return graphSubtitle + (network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
+                        return graphSubtitle + (network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
+                    return graphSubtitle + (network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:
                     if (Output.Analysis_method == 0)
                         return graphSubtitle + "Total Travel Time (persons-h/h)";

@@ -154,7 +154,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments {
 
             // Only Units == 1 selects miles, gallons and mph, and any other value selects the
             // metric units.
-            if (cfNetwork.Units == 1) {
+            if (cfNetwork.Units == (int)enumUnits.US) {
                 unitstring_Speed = (string)TryFindResource("unitstring_Mph");
                 unitstring_Fuel = (string)TryFindResource("unitstring_Gal_H");
                 unitstring_VehDistance = (string)TryFindResource("unitstring_VehMile_H");

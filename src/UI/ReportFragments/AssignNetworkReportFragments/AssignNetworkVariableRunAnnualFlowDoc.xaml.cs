@@ -242,7 +242,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
       // Units equal to 1 selects gallons and miles. Every other value falls back to litres and
       // kilometres.
-      if (network.Units == 1)
+      if (network.Units == (int)enumUnits.US)
       {
         fuelunit_year = TryFindResource("unitstring_Gal_Y") as string;
         vehdistunit_year = TryFindResource("unitstring_VehMile_Y") as string;

@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
             string unitDistance, unitSpeed, unitFuelH, unitVehDistH, unitPedDistH, unitPersDistH;
             // Units value 1 selects feet, miles and gallons. Any other value selects metric units.
-            if (network.Units == 1)
+            if (network.Units == (int)enumUnits.US)
             {
                 unitDistance = TryFindResource("unitstring_Ft") as string;
                 unitSpeed = TryFindResource("unitstring_Mph") as string;

@@ -152,7 +152,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
             // Units == 1 selects the mile and gallon strings, and any other value selects the
             // kilometre and litre strings. Only fuelHY, dsnY, pednY and persnY are read
             // afterwards.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 string vehmimhrmi = TryFindResource("unitstring_Ft") as string;
                 string vehmimphr = TryFindResource("unitstring_Mph") as string;

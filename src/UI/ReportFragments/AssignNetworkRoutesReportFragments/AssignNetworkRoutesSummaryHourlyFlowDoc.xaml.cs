@@ -185,7 +185,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkRoutesReportFragments
 
             // Units value 1 selects miles, gallons and mph. Any other value selects the metric
             // resources.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 unitstringSpeed = (string)TryFindResource("unitstring_Mph");
                 unitstringFuelPerHr = (string)TryFindResource("unitstring_Gal_H");

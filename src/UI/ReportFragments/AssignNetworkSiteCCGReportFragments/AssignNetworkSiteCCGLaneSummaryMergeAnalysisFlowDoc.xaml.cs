@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     // There is a single header run for the whole table, so each site overwrites
                     // it. The unit shown is the one for the last site that has an outputset. Units
                     // value 1 gives feet, and any other value gives metres.
-                    if (site.Units == 1)
+                    if (site.Units == (int)enumUnits.US)
                         runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_Ft") as string;
                     else
                         runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_M") as string;

@@ -117,7 +117,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // The unit runs in the column headers are shared by every site. Each site
                 // overwrites them, so the last site in SortedNetworkSites decides the units shown.
                 // Units == 1 selects feet and feet per second; any other value selects metres.
-                if (networkSite.Site.Units == 1)
+                if (networkSite.Site.Units == (int)enumUnits.US)
                 {
                     runConflictZone.Text = TryFindResource("unitstring_Ft") as string;
                     runWalkingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;

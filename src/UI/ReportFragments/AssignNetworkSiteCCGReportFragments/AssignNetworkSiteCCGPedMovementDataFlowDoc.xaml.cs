@@ -93,7 +93,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 SortedDictionary<string, string> footnotes = new SortedDictionary<string, string>();
 
                 // Replace template names entries in tables with the network's units
-                if (NetworkCCG.Network.Units == 1)
+                if (NetworkCCG.Network.Units == (int)enumUnits.US)
                 {
                     runCrossingDistance.Text = TryFindResource("unitstring_Ft") as string;
                     runWalkingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;

@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
 			// The units code 1 selects feet per second for the speed heading. Any other value
 			// gives metres per second.
-			if( NetworkCCG.Network.Units == 1 )
+			if( NetworkCCG.Network.Units == (int)enumUnits.US )
 				runCrossingSpeed.Text = TryFindResource( "unitstring_Ft_S" ) as string;
 			else
 				runCrossingSpeed.Text = TryFindResource( "unitstring_M_S" ) as string;

@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
             // Units value 1 selects feet per second for the speed heading. Any other value selects
             // metres per second.
-            if (NetworkCCG.Network.Units == 1) runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
+            if (NetworkCCG.Network.Units == (int)enumUnits.US) runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
 
             else runCrossingSpeed.Text = TryFindResource("unitstring_M_S") as string;
 

@@ -106,7 +106,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // site. The last site that has output decides whether feet or metres are shown.
                 // For example, if the last site has Units == 1, feet are shown even when earlier
                 // sites use metres.
-                this.runStoplDistUnit.Text = site.Units == 1 ? this.TryFindResource("unitstring_Ft") as string : this.TryFindResource("unitstring_M") as string;
+                this.runStoplDistUnit.Text = site.Units == (int)enumUnits.US ? this.TryFindResource("unitstring_Ft") as string : this.TryFindResource("unitstring_M") as string;
 
                 foreach (var pa in NetworkSiteOutput.SortedOutput_Legs_User_Settings(Classes.UserSettingsManager.Options_Interface.LegOrderInReports, Classes.UserSettingsManager.Options_Interface.StartingLegInReports, Classes.UserSettingsManager.Options_Interface.PairLegsTogetherInReports))
                 {

@@ -68,7 +68,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // Units equal to 1 selects mph, ft, veh/mi and pc/mi labels. Any other value
                 // selects km/h, m, veh/km and pc/km. Only the header labels change; the lane
                 // values are printed as they are.
-                if (NetworkCCG.Network.Units == 1)
+                if (NetworkCCG.Network.Units == (int)enumUnits.US)
                 {
                     runUnintFlowStatsUnintSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;
                     runUnintFlowStatsSpacingUnit.Text = TryFindResource("unitstring_Ft") as string;

@@ -211,7 +211,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
             #endregion
 
             // Units value 1 selects imperial labels; any other value falls through to metric.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 #region Populate imperial units
 

@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                 // every site. After the loop they show the units and cost unit of the last site
                 // that had an outputset. A Units value of 1 selects gallons per hour, and any
                 // other value selects litres.
-                if (site.Units == 1)
+                if (site.Units == (int)enumUnits.US)
                     runFuelTotal.Text = TryFindResource("unitstring_Gal_H") as string;
                 else
                     runFuelTotal.Text = TryFindResource("unitstring_L_H") as string;

@@ -121,7 +121,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
 
                 // Units 1 keeps the feet labels set above. Any other value relabels the distance
                 // headers in metres.
-                if (networkSite.Site.Units != 1)
+                if (networkSite.Site.Units != (int)enumUnits.US)
                 {
                     runDistanceOverflowQueue.Text = TryFindResource("reportQueueAnalysisOverflowQueueDistance") as string + "(" + TryFindResource("unitstring_M") + ")";
                     runDistanceBackofQueue.Text = TryFindResource("reportQueueAnalysisBackofQueueDistance") as string + "(" + TryFindResource("unitstring_M") + ")";

@@ -76,7 +76,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
                 // Units value 1 selects US headings; any other value falls back to metric. Both
                 // cost headings place Site.Costunit into the resource format string.
-                if (Site.Units == 1)
+                if (Site.Units == (int)enumUnits.US)
 				{
 					runFuelRate.Text = TryFindResource("unitstring_FuelEconomy_us") as string;
                     runCostRate.Text = string.Format(TryFindResource("unitstring_dollar_mi") as string, Site.Costunit);

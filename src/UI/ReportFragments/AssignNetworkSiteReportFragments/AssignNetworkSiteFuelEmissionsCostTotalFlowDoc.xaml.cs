@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             var siteOutput = SiteOutput;
 
             //fuel
-            if (site.Units == 1)//FuelUnitNumber
+            if (site.Units == (int)enumUnits.US)//FuelUnitNumber
             {
                 runFuelTotal.Text = TryFindResource("unitstring_Gal_H") as string;
             }

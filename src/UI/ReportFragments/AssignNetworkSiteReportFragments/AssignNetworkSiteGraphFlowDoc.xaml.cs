@@ -421,7 +421,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     {
                         // Units == 1 selects the mile-based unit strings, and any other value
                         // selects the kilometre ones.
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string);
                         }
@@ -432,7 +432,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
                     else if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option != (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string);
                         }
@@ -443,7 +443,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                     }
                     else
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
                         }
@@ -688,15 +688,15 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
                     if ((networkOutput.Analysis_method != 0) && (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians))
                     {
-                        return graphSubtitle + (Network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
+                        return graphSubtitle + (Network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     }
                     else if ((networkOutput.Analysis_method == 0) || (Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons))
                     {
-                        return graphSubtitle + (Network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
+                        return graphSubtitle + (Network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
                     }
                     else
                     {
-                        return graphSubtitle + (Network.Units == 1 ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
+                        return graphSubtitle + (Network.Units == (int)enumUnits.US ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string) : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
                     }
 
                 case enumSIUserSettingsGraphSeriesProperites.Travel_time_total:

@@ -93,7 +93,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
                 ? TryFindResource("reportPercentileBackQueue_AvgUpperCase") as string
                 : string.Format(TryFindResource("reportPercentileBackQueueUpperCase") as string, Network.Percentile_queue);
 
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
             {
                 runPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                 runLaneLengthUnit.Text = TryFindResource("unitstring_Ft") as string;

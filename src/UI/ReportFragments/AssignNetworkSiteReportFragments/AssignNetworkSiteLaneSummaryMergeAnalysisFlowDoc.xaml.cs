@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             
             // A Units value of 1 selects feet for the short lane length header. Any other value
             // falls back to metres.
-            if (site.Units == 1) // US
+            if (site.Units == (int)enumUnits.US) // US
                 runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_Ft") as string;
             else // Metric
                 runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_M") as string;

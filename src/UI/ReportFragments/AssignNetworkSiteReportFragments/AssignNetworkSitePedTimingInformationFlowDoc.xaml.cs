@@ -80,7 +80,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
 			// A Units value of 1 selects the feet-per-second label; every other value selects
 			// metres per second.
-			if (NetworkSite.Site.Units == 1)
+			if (NetworkSite.Site.Units == (int)enumUnits.US)
 			{
 				runCrossingSpeed.Text = this.TryFindResource("unitstring_Ft_S") as string; // ft/s.
 			}

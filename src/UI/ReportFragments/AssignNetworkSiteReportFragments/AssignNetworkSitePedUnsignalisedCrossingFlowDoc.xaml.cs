@@ -75,7 +75,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             var siteOutput = SiteOutput;
 
             // Units shown in the conflict zone and walking speed headers
-            if (NetworkSite.Site.Units == 1)
+            if (NetworkSite.Site.Units == (int)enumUnits.US)
             {
                 runConflictZone.Text = TryFindResource("unitstring_Ft") as string;
                 runWalkingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;

@@ -91,7 +91,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // Unit code 1 selects feet for every distance heading; any other value selects metres.
             // Only the unit suffix differs between the two branches.
-            if (NetworkSite.Site.Units == 1)
+            if (NetworkSite.Site.Units == (int)enumUnits.US)
             {
                 runDistanceBackofQueue.Text = (TryFindResource("reportQueueAnalysisBackofQueueDistance") as string) + "(" + TryFindResource("unitstring_Ft")?.ToString() + ")";
 

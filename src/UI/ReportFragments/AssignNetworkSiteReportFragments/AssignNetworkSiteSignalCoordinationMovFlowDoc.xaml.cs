@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             bool         hasOpenLegs  = false;
 
             // Units 1 labels stop-line distance in feet; any other value labels it in metres.
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
             {
                 this.runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
             }

@@ -244,7 +244,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             string unitstringKgY = (base.TryFindResource("unitstring_Kg_Y") as string);
 
             // Units of feet and miles
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
             {
                 unitstringM = (base.TryFindResource("unitstring_Ft") as string);
                 unitstringKmH = (base.TryFindResource("unitstring_Mph") as string);

@@ -98,7 +98,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // Units value 1 selects feet for the distance column header; any other value selects
             // metres.
-            if (NetworkSite.Site.Units == 1) //MIMEVIA Standard
+            if (NetworkSite.Site.Units == (int)enumUnits.US) //MIMEVIA Standard
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
             else                            //MIMEVIA Metric
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_M") as string;

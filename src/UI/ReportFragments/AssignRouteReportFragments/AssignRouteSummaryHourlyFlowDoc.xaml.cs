@@ -165,7 +165,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 
             // A Units value of 1 selects US units (mph, gallons, miles). Every other value selects
             // metric.
-            if (Route.Network.Units == 1)
+            if (Route.Network.Units == (int)enumUnits.US)
             {
                 unitstring_Speed = this.TryFindResource("unitstring_Mph") as String;
                 unitstring_Fuel_H = this.TryFindResource("unitstring_Gal_H") as String;

@@ -193,9 +193,9 @@ namespace AlroVex.SI.UI.ReportFragments.AssignRouteReportFragments
 			float hr = 3600;
 			float km = 1000;
 			float mi = 5280;
-			float distanceFactor = Route.Network.Units == 1 ? mi : km;
+			float distanceFactor = Route.Network.Units == (int)enumUnits.US ? mi : km;
 
-			if (Route.Network.Units == 1)
+			if (Route.Network.Units == (int)enumUnits.US)
 			{
 				runTravelDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
 				runAvgSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;

@@ -162,7 +162,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
             string unitFuel_H = null;
 
             // Units == 1 selects US units. Any other value gives metric units.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 unitSpeed = (string)TryFindResource("unitstring_Mph");
                 unitFuel_H = (string)TryFindResource("unitstring_Gal_H");

@@ -202,7 +202,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkRoutesReportFragments
             string unitstring_GramDist;
 
             // Units == 1 picks US units (ft, mph, gal, miles); any other value picks metric.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 unitstring_Length                        = (string)TryFindResource("unitstring_Ft");
                 unitstring_Speed                         = (string)TryFindResource("unitstring_Mph");

@@ -345,7 +345,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     {
                         // Units equal to 1 picks the mile-based unit string; any other value picks
                         // kilometres.
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string);
                         }
@@ -356,13 +356,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // vehicle units.
                     if (analysisMethod == 0 || resultOption == 3)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
                         }
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string);
                     }
-                    if (Network.Units == 1)
+                    if (Network.Units == (int)enumUnits.US)
                     {
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string);
                     }
@@ -600,7 +600,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
                     if (analysisMethod != 0 && resultOption == 2)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return graphSubtitle +
                                 string.Format(TryFindResource("graph_description_" + graphID) as string,
@@ -614,7 +614,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     if (analysisMethod == 0 || resultOption == 3)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return graphSubtitle +
                                 string.Format(TryFindResource("graph_description_" + graphID) as string,
@@ -626,7 +626,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 TryFindResource("unitstring_PersKm_H") as string);
                     }
 
-                    if (Network.Units == 1)
+                    if (Network.Units == (int)enumUnits.US)
                     {
                         return graphSubtitle +
                             string.Format(TryFindResource("graph_description_" + graphID) as string,

@@ -142,7 +142,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     ? TryFindResource("reportPercentileBackQueue_AvgUpperCase") as string
                     : string.Format(TryFindResource("reportPercentileBackQueueUpperCase") as string, Network.Percentile_queue);
 
-                if (thisSite.Units == 1)
+                if (thisSite.Units == (int)enumUnits.US)
                 {
                     runPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                     runLaneLengthUnit.Text = TryFindResource("unitstring_Ft") as string;

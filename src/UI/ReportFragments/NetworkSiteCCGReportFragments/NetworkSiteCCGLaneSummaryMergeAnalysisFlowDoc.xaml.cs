@@ -78,7 +78,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
         // The unit runs live in the shared header row, so each site overwrites them. The header
         // ends up showing the units of the last site that has an output set, not necessarily the
         // site beside it.
-        if (site.Units == 1)
+        if (site.Units == (int)enumUnits.US)
         {
           runMergeAnalysisShortLaneLength.Text = TryFindResource("unitstring_Ft") as string;
           runMergeAnalysisExitQueueLengthUnit.Text = TryFindResource("unitstring_Ft") as string;

@@ -34,7 +34,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             this.runAvgSpeedUnit.Text = this.TryFindResource("unitstring_Mph") as string;
             if (NetworkCCG.Network.NetworkOutput != null)
             {
-                if (NetworkCCG.Network.Units != 1)
+                if (NetworkCCG.Network.Units != (int)enumUnits.US)
                 {
                     this.runPercentileBackQueueDistanceUnit.Text = this.TryFindResource("unitstring_M") as string;
                     this.runAvgSpeedUnit.Text = this.TryFindResource("unitstring_Km_H") as string;

@@ -74,7 +74,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 			runApproachTravelDistance.Text = TryFindResource("unitstring_Ft") as string;
 			runDownstreamDistance.Text = TryFindResource("unitstring_Ft") as string;
 			runQueueSpace.Text = TryFindResource("unitstring_Ft_Ped") as string;
-			if (NetworkCCG.Network.Units != 1)
+			if (NetworkCCG.Network.Units != (int)enumUnits.US)
 			{
 				runCrossingDistance.Text = TryFindResource("unitstring_M") as string;
 				runWalkingSpeed.Text = TryFindResource("unitstring_M_S") as string;

@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             // Units == 1 selects the feet-per-second label; any other value selects metres per
             // second.
-            if (NetworkCCG.Network.Units == 1)
+            if (NetworkCCG.Network.Units == (int)enumUnits.US)
             {
                 runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
             }

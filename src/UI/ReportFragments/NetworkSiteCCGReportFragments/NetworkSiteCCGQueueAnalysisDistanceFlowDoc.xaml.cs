@@ -110,7 +110,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 				// Units == 1 selects feet and any other value selects metres. The header runs are
 				// shared by the whole table, so the labels end up matching the last site
 				// processed.
-				if (networkSite.Site.Units == 1)
+				if (networkSite.Site.Units == (int)enumUnits.US)
 				{
 					runDistanceBackofQueue.Text =
 						(this.TryFindResource("reportQueueAnalysisBackofQueueDistance") as string) +

@@ -70,7 +70,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments {
 
             // A Units value of 1 shows distances in feet; any other value shows metres. Only the
             // unit label changes; the numbers are printed as the output gives them.
-            if(NetworkCCG.Network.Units == 1) {
+            if(NetworkCCG.Network.Units == (int)enumUnits.US) {
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
             } else {
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_M") as string;

@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 // The unit run is shared by all sites, so the header shows the unit of the last
                 // site processed that has output.
-                if (s.Units == 1)
+                if (s.Units == (int)enumUnits.US)
                 {
                     runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
                 }

@@ -268,7 +268,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             // Units 1 selects feet, mph, gallons and miles. Every other value falls back to
             // metric. All later distance and fuel unit strings come from this choice.
-            if (Network.Units == 1)
+            if (Network.Units == (int)enumUnits.US)
             {
                 length_Unit = this.TryFindResource("unitstring_Ft") as string;
                 speed_Unit = this.TryFindResource("unitstring_Mph") as string;

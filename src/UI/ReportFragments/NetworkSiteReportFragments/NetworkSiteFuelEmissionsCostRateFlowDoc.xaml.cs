@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             //*************
             //Set Measurement Units
-            if (NetworkSitebyID.Units == 1)
+            if (NetworkSitebyID.Units == (int)enumUnits.US)
             {
                 // Units equal to 1 selects the per-mile and US fuel-economy captions, and any
                 // other value selects metric. Costunit is substituted into the resource format

@@ -411,7 +411,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                     {
                         // Units equal to 1 selects the mile unit strings; any other value selects
                         // km.
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string);
                         }
@@ -423,7 +423,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
                     if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
                         }
@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                         }
                     }
 
-                    if (Network.Units == 1)
+                    if (Network.Units == (int)enumUnits.US)
                     {
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string);
                     }
@@ -699,19 +699,19 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
                     if (Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard && Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Pedestrians)
                     {
-                        return graphSubtitle + (Network.Units == 1
+                        return graphSubtitle + (Network.Units == (int)enumUnits.US
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string)
                             : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PedKm_H") as string));
                     }
 
                     if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard || Network.NetworkResultTarget_DemandSensitivity.Option == (int)enumSINetworkAnalysisResultOptions.Persons)
                     {
-                        return graphSubtitle + (Network.Units == 1
+                        return graphSubtitle + (Network.Units == (int)enumUnits.US
                             ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string)
                             : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string));
                     }
 
-                    return graphSubtitle + (Network.Units == 1
+                    return graphSubtitle + (Network.Units == (int)enumUnits.US
                         ? string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string)
                         : string.Format(TryFindResource("graph_description_" + graphID) as string, TryFindResource("unitstring_VehKm_H") as string));
 

@@ -140,7 +140,7 @@ public partial class NetworkSiteLaneSummaryFlowDoc : BaseNetworkSiteOutputFlowDo
 
         // Units value 1 selects feet for both queue distance and lane length; any other value
         // selects metres.
-        if (site.Units == 1)
+        if (site.Units == (int)enumUnits.US)
         {
             runPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
             runLaneLengthUnit.Text = TryFindResource("unitstring_Ft") as string;

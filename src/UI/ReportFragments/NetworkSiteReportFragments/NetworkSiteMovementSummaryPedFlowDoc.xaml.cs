@@ -126,7 +126,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             // Units value 1 selects feet; any other value selects metres. The header unit texts
             // are set before the early return below, so they update even when the section is
             // dropped.
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
             {
                 runPedPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                 runPedTravelDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;

@@ -92,7 +92,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // A Units value of 1 selects feet per second. Every other value falls back to metres
             // per second.
-            if (NetworkSite.Site.Units == 1)
+            if (NetworkSite.Site.Units == (int)enumUnits.US)
                 runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
             else
                 runCrossingSpeed.Text = TryFindResource("unitstring_M_S") as string;

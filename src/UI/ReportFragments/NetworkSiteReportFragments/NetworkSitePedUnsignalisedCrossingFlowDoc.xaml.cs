@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             var siteOutputset = NetworkSite.SiteOutputset;
 
             // Only Units == 1 gives foot labels. Every other value falls through to metres.
-            if (NetworkSite.Site.Units == 1)
+            if (NetworkSite.Site.Units == (int)enumUnits.US)
             {
                 runConflictZone.Text = (string)TryFindResource("unitstring_Ft");
                 runWalkingSpeed.Text = (string)TryFindResource("unitstring_Ft_S");

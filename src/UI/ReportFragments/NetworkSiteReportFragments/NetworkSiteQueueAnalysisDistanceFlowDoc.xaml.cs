@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
             string footnoteKey;
 
             // Units equal to 1 gives feet in the distance headings; any other value gives metres.
-            if (NetworkSite.Site.Units == 1)
+            if (NetworkSite.Site.Units == (int)enumUnits.US)
             {
                 runDistanceBackofQueue.Text = (TryFindResource("reportQueueAnalysisBackofQueueDistance") as string) + "(" + TryFindResource("unitstring_Ft") + ")";
                 // Signalised sites label this column as the queue at start of green, and all other

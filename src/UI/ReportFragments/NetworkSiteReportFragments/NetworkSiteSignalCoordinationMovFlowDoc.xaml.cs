@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
 
             // Units value 1 shows feet; any other value shows metres.
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
                 runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
             else
                 runStoplDistUnit.Text = TryFindResource("unitstring_M") as string;

@@ -132,7 +132,7 @@ namespace AlroVex.SI.UI.ReportFragments.RouteReportFragments
 
             // A Units value of 1 selects US customary labels and factors. Every other value uses
             // metric.
-            var usCustomaryUnits = Route.Network.Units == 1;
+            var usCustomaryUnits = Route.Network.Units == (int)enumUnits.US;
             var unit_distance = usCustomaryUnits ? mi_ft : m_km;
 
             var outputRouteMovementBasedVehicle = Output.OutputRouteMovementBasedVehicle;

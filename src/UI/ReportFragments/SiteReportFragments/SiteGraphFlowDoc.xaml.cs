@@ -366,11 +366,11 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     // unit system, where Units 1 selects miles and anything else kilometres. It
                     // fills the {0} placeholder of the header resource.
                     if (demandAnalysis && Site.ResultTarget_DemandSensitivity.Option == 2)
-                        unitKey = Site.Units == 1 ? "unitstring_PedMile_H" : "unitstring_PedKm_H";
+                        unitKey = Site.Units == (int)enumUnits.US ? "unitstring_PedMile_H" : "unitstring_PedKm_H";
                     else if (demandAnalysis ? Site.ResultTarget_DemandSensitivity.Option == 3 : cycleTimeAnalysis)
-                        unitKey = Site.Units == 1 ? "unitstring_PersMile_H" : "unitstring_PersKm_H";
+                        unitKey = Site.Units == (int)enumUnits.US ? "unitstring_PersMile_H" : "unitstring_PersKm_H";
                     else
-                        unitKey = Site.Units == 1 ? "unitstring_VehMile_H" : "unitstring_VehKm_H";
+                        unitKey = Site.Units == (int)enumUnits.US ? "unitstring_VehMile_H" : "unitstring_VehKm_H";
                     return string.Format(yAxisHeader, TryFindResource(unitKey) as string);
 
                 case enumSIUserSettingsGraphSeriesProperites.TravelSpeed:
@@ -642,21 +642,21 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                     string unitToUse;
                     if (demandAnalysis && Site.ResultTarget_DemandSensitivity.Option == 2)
                     {
-                        if (Site.Units == 1)
+                        if (Site.Units == (int)enumUnits.US)
                             unitToUse = TryFindResource("unitstring_PedMile_H") as string;
                         else
                             unitToUse = TryFindResource("unitstring_PedKm_H") as string;
                     }
                     else if (demandAnalysis ? Site.ResultTarget_DemandSensitivity.Option == 3 : cycleTimeAnalysis)
                     {
-                        if (Site.Units == 1)
+                        if (Site.Units == (int)enumUnits.US)
                             unitToUse = TryFindResource("unitstring_PersMile_H") as string;
                         else
                             unitToUse = TryFindResource("unitstring_PersKm_H") as string;
                     }
                     else
                     {
-                        if (Site.Units == 1)
+                        if (Site.Units == (int)enumUnits.US)
                             unitToUse = TryFindResource("unitstring_VehMile_H") as string;
                         else
                             unitToUse = TryFindResource("unitstring_VehKm_H") as string;

@@ -119,7 +119,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // Units value 1 selects feet; any other value selects metres. The queue distance
             // header and the lane length header always share the same unit.
-            if (Site.Units != 1)
+            if (Site.Units != (int)enumUnits.US)
             {
                 runPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_M") as string;
                 runLaneLengthUnit.Text = TryFindResource("unitstring_M") as string;

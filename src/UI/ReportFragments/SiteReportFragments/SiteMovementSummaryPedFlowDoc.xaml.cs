@@ -86,7 +86,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // A Units value of 1 selects the foot-based unit strings. Every other value selects
             // metric.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runPedPercentileBackQueueDistanceUnit.Text = (string)TryFindResource("unitstring_Ft");
                 runPedTravelDistanceUnit.Text = (string)TryFindResource("unitstring_Ft");

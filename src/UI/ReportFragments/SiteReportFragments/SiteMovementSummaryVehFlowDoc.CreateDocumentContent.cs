@@ -194,7 +194,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             runAvgBackQueue.Text = TryFindResource("reportMovementSummaryAvgBackQueue") as string;
 
             // Units equal to 1 selects feet and mph. Every other value selects metres and km/h.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runPercentileBackQueueDistanceUnit.Text = TryFindResource("unitstring_Ft") as string;
                 runAvgSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;

@@ -87,7 +87,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             var footnotes = new SortedDictionary<string, string>();
 
             // Set units for column headings in Table
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 // Column header descriptions
                 runCrossingDistance.Text = TryFindResource("unitstring_Ft") as string;

@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // A Units value of 1 selects feet per second; any other value selects metres per
             // second. This is set before the early return, so the header unit is always updated.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
             }

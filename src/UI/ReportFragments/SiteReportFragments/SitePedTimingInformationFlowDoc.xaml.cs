@@ -69,7 +69,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             SortedDictionary<string, string> fnDict = new();
 
             // A Units value of 1 labels speeds in ft/s, and every other value labels them in m/s.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
                 runCrossingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;
             else
                 runCrossingSpeed.Text = TryFindResource("unitstring_M_S") as string;

@@ -63,7 +63,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // A Units value of 1 selects foot labels. Any other value, including 0, falls back to
             // metre labels.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runConflictZone.Text = TryFindResource("unitstring_Ft") as string;
                 runWalkingSpeed.Text = TryFindResource("unitstring_Ft_S") as string;

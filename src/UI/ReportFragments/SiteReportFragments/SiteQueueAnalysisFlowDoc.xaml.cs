@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // Units equal to 1 selects feet headings, and any other value selects metres. Only the
             // heading text changes here, not the values in the cells.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runDistanceBackofQueue.Text = $"{TryFindResource("reportQueueAnalysisBackofQueueDistance") as string}({TryFindResource("unitstring_Ft")})";                 // 5, 6
 

@@ -90,7 +90,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
             bool tableHasCalculations = false;
 
             // Units == 1 selects feet, and any other value selects metres.
-            runStoplDistUnit.Text = Site.Units == 1 ? TryFindResource("unitstring_Ft") as string : TryFindResource("unitstring_M") as string;
+            runStoplDistUnit.Text = Site.Units == (int)enumUnits.US ? TryFindResource("unitstring_Ft") as string : TryFindResource("unitstring_M") as string;
 
             // Only the generated movement rows are cleared. The header row group declared in XAML
             // stays in place across rebuilds.

@@ -66,7 +66,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // A Units value of 1 selects the imperial unit strings. Any other value selects the
             // metric ones.
-            if (Site.Units == 1)
+            if (Site.Units == (int)enumUnits.US)
             {
                 runUnintFlowStatsUnintSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;
                 runVehicleDensityUnit.Text = TryFindResource("unitstring_veh_mi") as string;
@@ -264,7 +264,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
 
             // This takes the midblock effective detection zone length from the first model
             // settings entry. It uses the same length unit rule as the column headers.
-            headingrow.Cells.Add(new TableCell(new Paragraph(new Run(string.Format(TryFindResource("reportQueueAnalysisFootnote_M1") as string, Outputset.Site.Site_modelsettings.FirstOrDefault().Midblock_eff_det_zone_len, Site.Units == 1 ? TryFindResource("unitstring_Ft") as string : TryFindResource("unitstring_M") as string))) { TextAlignment = TextAlignment.Left }));
+            headingrow.Cells.Add(new TableCell(new Paragraph(new Run(string.Format(TryFindResource("reportQueueAnalysisFootnote_M1") as string, Outputset.Site.Site_modelsettings.FirstOrDefault().Midblock_eff_det_zone_len, Site.Units == (int)enumUnits.US ? TryFindResource("unitstring_Ft") as string : TryFindResource("unitstring_M") as string))) { TextAlignment = TextAlignment.Left }));
             rowgroup.Rows.Add(headingrow);
 
         }
