@@ -320,7 +320,7 @@ namespace AlroVex.SI.UI.Controls
                         siteTypeStr,
                         (site.Signal_analysis_method == enumSISignalAnalysisMethods.Pedal_Cycles
                             ? TryFindResource("enumTextSignalControlType_1")
-                            : (site.Units == 1 ? TryFindResource("reportHeaderSignalControlPretimed") : TryFindResource("reportHeaderSignalControlFixedTime"))) as string,
+                            : (site.Units == (int)enumUnits.US ? TryFindResource("reportHeaderSignalControlPretimed") : TryFindResource("reportHeaderSignalControlFixedTime"))) as string,
                         site.Outputset_Mostrecent.CurrentOutputSequence.Cycle_time);
 
                 // A second line is added when at least one phase in the current sequence is

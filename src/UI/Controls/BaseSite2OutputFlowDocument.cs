@@ -224,7 +224,7 @@ namespace AlroVex.SI.UI.Controls
                     {
                         signalControlStr = TryFindResource("enumTextSignalControlType_1") as string;
                     }
-                    else if (Site.Units == 1)
+                    else if (Site.Units == (int)enumUnits.US)
                     {
                         signalControlStr = TryFindResource("reportHeaderSignalControlPretimed") as string;
                     }

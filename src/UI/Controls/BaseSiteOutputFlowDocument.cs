@@ -243,7 +243,7 @@ namespace AlroVex.SI.UI.Controls
             {
                 sControlType = TryFindResource("enumTextSignalControlType_1")?.ToString();
             }
-            else if (Site.Units == 1)
+            else if (Site.Units == (int)enumUnits.US)
             {
                 sControlType = TryFindResource("reportHeaderSignalControlPretimed")?.ToString();
             }

@@ -49,7 +49,7 @@ namespace AlroVex.SI.UI.Controls
                     ? (Site.IsEffectiveCoordinated
                         ? TryFindResource("enumTextSignalControlType_1")?.ToString() + " Coordinated"
                         : TryFindResource("enumTextSignalControlType_1")?.ToString() + " Isolated")
-                    : Site.Units == 1
+                    : Site.Units == (int)enumUnits.US
                         ? (Site.IsEffectiveCoordinated
                             ? TryFindResource("reportHeaderSignalControlPretimed")?.ToString() + " Coordinated"
                             : TryFindResource("reportHeaderSignalControlPretimed")?.ToString() + " Isolated")

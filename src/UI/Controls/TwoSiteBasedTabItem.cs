@@ -111,7 +111,7 @@ namespace AlroVex.SI.UI.Controls
             // The pretimed label is used when Units is 1 and the fixed-time label otherwise; any
             // method other than ControlParameters uses one of these two.
             object signalStateStr = (Site.Signal_analysis_method != enumSISignalAnalysisMethods.ControlParameters) ?
-                    (Site.Units == 1 ? TryFindResource("reportHeaderSignalControlPretimed") : TryFindResource("reportHeaderSignalControlFixedTime")) :
+                    (Site.Units == (int)enumUnits.US ? TryFindResource("reportHeaderSignalControlPretimed") : TryFindResource("reportHeaderSignalControlFixedTime")) :
                         TryFindResource("enumTextSignalControlType_1");
 
             return string.Format(format, resource, signalStateStr as string);

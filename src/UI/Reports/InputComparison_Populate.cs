@@ -29,9 +29,9 @@ namespace AlroVex.SI.UI.Reports
             if (costParaSetting1 == null && costParaSetting2 == null)
                 return;
 
-            (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == 0) ? "km/h" : "mph";
+            (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == (int)enumUnits.Metric) ? "km/h" : "mph";
 
-            (FindName("runPumpPriceFuelUnit") as Run).Text = Site.Costunit + "/" + ((Site.Units == 1) ? "Gal" : "L");
+            (FindName("runPumpPriceFuelUnit") as Run).Text = Site.Costunit + "/" + ((Site.Units == (int)enumUnits.US) ? "Gal" : "L");
             (FindName("runFuelResourceCostFactorUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_fuel_resource_cost_factor");
             (FindName("runRunningToFuelCostRatioUnit") as Run).Text = Site.GetNumericDataItemsUnitsString("numericdataitem_ratio_running_cost_fuel_cost");
             (FindName("runVehTimeCostAvgIncomeUnit") as Run).Text = Site.Costunit + "/h";

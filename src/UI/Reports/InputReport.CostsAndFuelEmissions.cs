@@ -33,7 +33,7 @@ namespace AlroVex.SI.UI.Reports
             if (Site.IsSignals != true)
                 (FindName("tableCostPara") as Table).RowGroups.Remove(FindName("rowGroupPedCostPara") as TableRowGroup);
 
-            (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == 0) ? "km/h" : "mph";
+            (FindName("runDesiredSpeedUnit") as Run).Text = (Site.Units == (int)enumUnits.Metric) ? "km/h" : "mph";
             (FindName("runCostUnit") as Run).Text = Site.Costunit;
             (FindName("runPedAvgIncome") as Run).Text = numericDataToString(modelSetting.Ped_average_income, "numericdataitem_average_income");
             (FindName("runPedAvgIncomeUnit") as Run).Text = Site.Costunit + "/h";

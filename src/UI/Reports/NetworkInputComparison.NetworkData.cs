@@ -200,14 +200,14 @@ namespace AlroVex.SI.UI.Reports
 
                 // Units 0 is shown as km/h and any other value as mph. Each network's unit sits
                 // under its own coloured desired-speed column.
-                cell = createHighLightedCell((_Network1.Units == 0 ? "km/h" : "mph"), TextAlignment.Left, Brushes.Red, true);
+                cell = createHighLightedCell((_Network1.Units == (int)enumUnits.Metric ? "km/h" : "mph"), TextAlignment.Left, Brushes.Red, true);
                 row.Cells.Add(cell);
                 // The lower-limit column gets a blank unit cell, so the five cells stay aligned
                 // with the header row.
                 cell = createHighLightedCell("", TextAlignment.Left, Brushes.Black, true);
                 row.Cells.Add(cell);
 
-                cell = createHighLightedCell((_Network2.Units == 0 ? "km/h" : "mph"), TextAlignment.Left, Brushes.Blue, true);
+                cell = createHighLightedCell((_Network2.Units == (int)enumUnits.Metric ? "km/h" : "mph"), TextAlignment.Left, Brushes.Blue, true);
                 row.Cells.Add(cell);
                 cell = createHighLightedCell("", TextAlignment.Left, Brushes.Black, true);
                 row.Cells.Add(cell);
@@ -324,13 +324,13 @@ namespace AlroVex.SI.UI.Reports
                 cell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
                 row.Cells.Add(cell);
 
-                cell = createHighLightedCell((_Network1.Units == 0 ? "km/h" : "mph"), TextAlignment.Left, Brushes.Red, true);
+                cell = createHighLightedCell((_Network1.Units == (int)enumUnits.Metric ? "km/h" : "mph"), TextAlignment.Left, Brushes.Red, true);
                 row.Cells.Add(cell);
                 cell = createHighLightedCell("", TextAlignment.Left, Brushes.Black, true);
                 row.Cells.Add(cell);
 
                 // Right hand side
-                cell = createHighLightedCell((_Network2.Units == 0 ? "km/h" : "mph"), TextAlignment.Left, Brushes.Blue, true);
+                cell = createHighLightedCell((_Network2.Units == (int)enumUnits.Metric ? "km/h" : "mph"), TextAlignment.Left, Brushes.Blue, true);
                 row.Cells.Add(cell);
                 cell = createHighLightedCell("", TextAlignment.Left, Brushes.Black, true);
                 row.Cells.Add(cell);

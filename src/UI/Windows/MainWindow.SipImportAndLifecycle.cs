@@ -295,7 +295,7 @@ namespace AlroVex.SI.UI.Windows
                                     SIApp.ProductString,
                                     model.DisplayName,
                                     TryFindResource(model.ModelSite.Driveonleft ? "msgboxtextLeft_lowercase" : "msgboxtextRight_lowercase") as string,
-                                    TryFindResource(model.ModelSite.Units == 1 ? "msgboxtextUnits_US" : "msgboxtextUnits_Metric") as string
+                                    TryFindResource(model.ModelSite.Units == (int)enumUnits.US ? "msgboxtextUnits_US" : "msgboxtextUnits_Metric") as string
                                     ));
                             // Writing under LocalMachine needs write access to that hive. Without
                             // it SetValue throws after the note has been shown, so the note

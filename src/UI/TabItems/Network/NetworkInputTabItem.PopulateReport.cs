@@ -89,7 +89,7 @@ namespace AlroVex.SI.UI.TabItems.Network
                     networkSiteRow.Cells.Add(createValueCell(site.ModelName));
                     networkSiteRow.Cells.Add(createValueCell(site.Model.Usermodel ? AlroVex.SI.Resources.SIResourceManager.GetStringResource(string.Format("base_model_name_{0}", site.Model.Base_model_id)) : TryFindResource("dialogtextNA") as string));
                     networkSiteRow.Cells.Add(createValueCell(site.Driveonleft ? "Left" : "Right"));
-                    networkSiteRow.Cells.Add(createValueCell(site.Units == 0 ? "Metric" : "US"));
+                    networkSiteRow.Cells.Add(createValueCell(site.Units == (int)enumUnits.Metric ? "Metric" : "US"));
                     // Hours per year comes from the site's own model setting when local volumes
                     // are chosen, else from the selected volume bin of the site scenario.
                     networkSiteRow.Cells.Add(createValueCell((site.AreLocalVolumesSelected ? site.ModelSetting.Hours_per_year : site.SelectedSiteScenario.SelectedVolumeBin.HoursPerYear).ToString()));
@@ -105,7 +105,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             runNetworkDataLOSTarget.Text = TryFindResource("enumLOS_Network_" + Network.LOSTarget) as string;
 
             // Network properties - for all sites
-            (FindName("runDesiredSpeedUnit") as Run).Text = Network.Units == 0 ? "km/h" : "mph";
+            (FindName("runDesiredSpeedUnit") as Run).Text = Network.Units == (int)enumUnits.Metric ? "km/h" : "mph";
             // Rows are rebuilt on every call, so clearing first stops duplicates when the report
             // is refreshed.
             TableRowGroup efficiencyRowGroup = FindName("rowGroupEfficiencyParameters") as TableRowGroup;
@@ -191,7 +191,7 @@ namespace AlroVex.SI.UI.TabItems.Network
             runNetworkDataModelDefaultsDriveRule.Text = Network.DriveOnLeft ? TryFindResource("boolTextDriveRule_true") as string : TryFindResource("boolTextDriveRule_false") as string;
 
             // Network properties - Metadata
-            runNetworkDataModelDefaultsUnits.Text = Network.Units == 0 ? "Metric" : "US";
+            runNetworkDataModelDefaultsUnits.Text = Network.Units == (int)enumUnits.Metric ? "Metric" : "US";
             // Counts all network sites, signalised or not.
             runNetworkDataModelDefaultsNoOfSites.Text = Network.NetworkSites.Count().ToString();
 
@@ -398,7 +398,7 @@ namespace AlroVex.SI.UI.TabItems.Network
 
                 tableNetworkRouteRowGroup.Rows.Clear();
 
-                if (Network.Units == 1) runRouteDesiredSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;
+                if (Network.Units == (int)enumUnits.US) runRouteDesiredSpeedUnit.Text = TryFindResource("unitstring_Mph") as string;
                 else runRouteDesiredSpeedUnit.Text = TryFindResource("unitstring_Km_H") as string;
 
                 string summaryOutputOption = "";
