@@ -67,7 +67,7 @@ namespace AlroVex.SI.UI.Reports {
             // Method 2 is compared as design life, 3 as flow scale and 1 as sensitivity. Each
             // branch runs only when both sites use the same method; the early return above has
             // already handled a differing method.
-            if (_site1.AnalysisData.Analysis_option == 2 && _site2.AnalysisData.Analysis_option == 2)
+            if (_site1.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.DesignLife && _site2.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.DesignLife)
             {
                 dLife1 = _site1.AnalysisData.DesignLife;
                 dLife2 = _site2.AnalysisData.DesignLife;
@@ -118,7 +118,7 @@ namespace AlroVex.SI.UI.Reports {
                     rowGroupAnalysisTable.Rows.Add(b);
                 }
             }
-            else if (_site1.AnalysisData.Analysis_option == 3 && _site2.AnalysisData.Analysis_option == 3)
+            else if (_site1.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.FlowScale && _site2.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.FlowScale)
             {
                 FlowScale1 = _site1.AnalysisData.Flowscale;
                 FlowScale2 = _site2.AnalysisData.Flowscale;
@@ -165,7 +165,7 @@ namespace AlroVex.SI.UI.Reports {
                     rowGroupAnalysisTable.Rows.Add(b);
                 }
             }
-            else if (_site1.AnalysisData.Analysis_option == 1 && _site2.AnalysisData.Analysis_option == 1)
+            else if (_site1.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.Sensitivity && _site2.AnalysisData.Analysis_option == (int)enumSIAnalysisOptions.Sensitivity)
             {
                 Sen1 = _site1.AnalysisData.SelectedSensitivityGroup;
                 Sen2 = _site2.AnalysisData.SelectedSensitivityGroup;
