@@ -71,9 +71,9 @@ namespace AlroVex.SI.UI.Reports
 
                 //Get coefficient values for comparison
                 var mc_fuel_Emission1 = movementClass1?.SortedMCFuelEmissions.
-                    FirstOrDefault(i => i.Emission_class == 2);
+                    FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptCO);
                 var mc_fuel_Emission2 = movementClass2?.SortedMCFuelEmissions.
-                    FirstOrDefault(i => i.Emission_class == 2);
+                    FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptCO);
 
                 // Either argument may be null when a class or its emission entry is missing on one
                 // side.
@@ -150,11 +150,11 @@ namespace AlroVex.SI.UI.Reports
 
                 //Get coefficient values for comparison
                 var mc_fuel_Emission1 = movementClass1?.SortedMCFuelEmissions.
-                    FirstOrDefault(i => i.Emission_class == 3);
+                    FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptHC);
                 // A null class on either side gives a null emission entry here, through the
                 // null-conditional.
                 var mc_fuel_Emission2 = movementClass2?.SortedMCFuelEmissions.
-                    FirstOrDefault(i => i.Emission_class == 3);
+                    FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptHC);
 
                 if (CreateRowWithProperties(mc_fuel_Emission1, mc_fuel_Emission2, row1, row2, ExcludedProperties.ToArray()))
                     isMovementClassDifferent = true;

@@ -179,11 +179,11 @@ namespace AlroVex.SI.UI.Reports
                 // Only the emission-class-1 entry is compared. A class with no such entry gives
                 // null, the same as an absent class.
                 if (class1 != null)
-                    fuelLine1 = class1.SortedMCFuelEmissions.FirstOrDefault(i => i.Emission_class == 1);
+                    fuelLine1 = class1.SortedMCFuelEmissions.FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptFC);
                 else
                     fuelLine1 = null;
                 if (class2 != null)
-                    fuelLine2 = class2.SortedMCFuelEmissions.FirstOrDefault(i => i.Emission_class == 1);
+                    fuelLine2 = class2.SortedMCFuelEmissions.FirstOrDefault(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptFC);
                 else
                     fuelLine2 = null;
 

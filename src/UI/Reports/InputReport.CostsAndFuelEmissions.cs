@@ -164,7 +164,7 @@ namespace AlroVex.SI.UI.Reports
                 // Only emission class 1 entries become fuel consumption cells, four per entry, so
                 // the row width depends on how many such entries the class has; a class with none
                 // gets just the name cell.
-                foreach (var mcFuel in mc.SortedMCFuelEmissions.Where(i => i.Emission_class == 1).ToList())
+                foreach (var mcFuel in mc.SortedMCFuelEmissions.Where(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptFC).ToList())
                 {
                     // The entries are still iterated when fuel consumption is excluded, so the row
                     // keeps the same cell count and only the values are replaced by the not
@@ -198,7 +198,7 @@ namespace AlroVex.SI.UI.Reports
 
                 // Only emission class 2 entries feed the CO table, four cells each, so a class
                 // without class 2 entries produces a row holding only its name.
-                foreach (var mcFuel in mc.SortedMCFuelEmissions.Where(i => i.Emission_class == 2).ToList())
+                foreach (var mcFuel in mc.SortedMCFuelEmissions.Where(i => i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptCO).ToList())
                 {
                     // Exclusion is gated on emissions, not fuel consumption; the cell count stays
                     // the same and only the text changes.

@@ -36,7 +36,7 @@ namespace AlroVex.SI.UI.Reports
                 // and one with none yields only the name cell. The row is still added in both
                 // cases.
                 var mcfuels = from i in movementClass.SortedMCFuelEmissions
-                              where i.Emission_class == 3
+                              where i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptHC
                               select i;
                 foreach (var i in mcfuels)
                 {
@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Reports
                 // Emission_class 4 selects the records for this table; the cells per record and
                 // the handling of excluded classes match the hydrocarbon table.
                 var mcfuels = from i in movementClass.SortedMCFuelEmissions
-                              where i.Emission_class == 4
+                              where i.Emission_class == (int)enumSIFuelEmissionClasses.subscriptNOx
                               select i;
                 foreach (Mc_fuel_emission i in mcfuels)
                 {
