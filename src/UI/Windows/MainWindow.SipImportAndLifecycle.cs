@@ -208,7 +208,7 @@ namespace AlroVex.SI.UI.Windows
                     // A conversion that failed early leaves no project to open: that is reported
                     // here, on the window's thread, rather than thrown back at the converter.
                     try { sipConversionProgress(sender, e); }
-                    catch (Exception error) { showErrorMessage(error.Message); ApplicationStatus = 0; /* Application Ready */ }
+                    catch (Exception error) { showErrorMessage(error.Message); ApplicationStatus = (int)enumApplicationStatus.Ready; /* Application Ready */ }
                 }));
         }
 
@@ -295,7 +295,7 @@ namespace AlroVex.SI.UI.Windows
                                     SIApp.ProductString,
                                     model.DisplayName,
                                     TryFindResource(model.ModelSite.Driveonleft ? "msgboxtextLeft_lowercase" : "msgboxtextRight_lowercase") as string,
-                                    TryFindResource(model.ModelSite.Units == 1 ? "msgboxtextUnits_US" : "msgboxtextUnits_Metric") as string
+                                    TryFindResource(model.ModelSite.Units == (int)enumUnits.US ? "msgboxtextUnits_US" : "msgboxtextUnits_Metric") as string
                                     ));
                             // Writing under LocalMachine needs write access to that hive. Without
                             // it SetValue throws after the note has been shown, so the note

@@ -166,7 +166,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
 
             string unitDistance, unitSpeed, unitFuelH, unitVehDistH, unitPedDistH, unitPersDistH;
             // Units value 1 selects feet, miles and gallons. Any other value selects metric units.
-            if (network.Units == 1)
+            if (network.Units == (int)enumUnits.US)
             {
                 unitDistance = TryFindResource("unitstring_Ft") as string;
                 unitSpeed = TryFindResource("unitstring_Mph") as string;
@@ -279,7 +279,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             {
                 // For persons demand under methods 1 to 3, degree of saturation has no value. The
                 // header then drops its asterisk and adds no footnote, and the cells show "-".
-                if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option != 3)
+                if (Output.Analysis_method == 0 || Network.NetworkResultTarget_DemandSensitivity.Option != (int)enumSINetworkAnalysisResultOptions.Persons)
                 {
                     // degree of saturation in header
                     paragHourlyTableFootNote.Inlines.Add(new Run(TryFindResource("reportSiteVariableRunHeaderDegreeOfSatnNote") as string));

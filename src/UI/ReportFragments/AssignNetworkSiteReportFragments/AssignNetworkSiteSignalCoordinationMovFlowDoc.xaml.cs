@@ -84,7 +84,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             bool         hasOpenLegs  = false;
 
             // Units 1 labels stop-line distance in feet; any other value labels it in metres.
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
             {
                 this.runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
             }
@@ -439,7 +439,7 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
 
             // The dispersion-applied text is shown only when platoon mode is 1 and the network
             // applies dispersion. Every other case shows the not-applied text.
-            if (SiteOutput.NwSite_SignalPlatoonMode == 1)
+            if (SiteOutput.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
             {
                 if (this.Network.IsPlatoonDispersionApplied)
                 {

@@ -173,7 +173,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 // Any analysis method other than zero has results tied to the demand sensitivity
                 // option. Certain graphs are skipped for option 2 or 3, and graphs 22 to 25 read a
                 // field whose suffix depends on the option.
-                if (NetworkCCG.Network.NetworkOutput.Analysis_method != 0)
+                if (NetworkCCG.Network.NetworkOutput.Analysis_method != (int)enumMIMEVIAAnalysisMethod.Standard)
                 {
                     var resultOption = Network.NetworkResultTarget_DemandSensitivity.Option;
 
@@ -345,7 +345,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     {
                         // Units equal to 1 picks the mile-based unit string; any other value picks
                         // kilometres.
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PedMile_H") as string);
                         }
@@ -356,13 +356,13 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     // vehicle units.
                     if (analysisMethod == 0 || resultOption == 3)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersMile_H") as string);
                         }
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_PersKm_H") as string);
                     }
-                    if (Network.Units == 1)
+                    if (Network.Units == (int)enumUnits.US)
                     {
                         return string.Format(TryFindResource("graph_YAxisHeader_" + graphID) as string, TryFindResource("unitstring_VehMile_H") as string);
                     }
@@ -600,7 +600,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 case enumSIUserSettingsGraphSeriesProperites.Travel_distance_total:
                     if (analysisMethod != 0 && resultOption == 2)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return graphSubtitle +
                                 string.Format(TryFindResource("graph_description_" + graphID) as string,
@@ -614,7 +614,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                     if (analysisMethod == 0 || resultOption == 3)
                     {
-                        if (Network.Units == 1)
+                        if (Network.Units == (int)enumUnits.US)
                         {
                             return graphSubtitle +
                                 string.Format(TryFindResource("graph_description_" + graphID) as string,
@@ -626,7 +626,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                                 TryFindResource("unitstring_PersKm_H") as string);
                     }
 
-                    if (Network.Units == 1)
+                    if (Network.Units == (int)enumUnits.US)
                     {
                         return graphSubtitle +
                             string.Format(TryFindResource("graph_description_" + graphID) as string,
@@ -682,7 +682,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
             returnStr = string.Empty;
 
-            if (Network.NetworkOutput.Analysis_method == 0)
+            if (Network.NetworkOutput.Analysis_method == (int)enumMIMEVIAAnalysisMethod.Standard)
             {
                 return returnStr;
             }

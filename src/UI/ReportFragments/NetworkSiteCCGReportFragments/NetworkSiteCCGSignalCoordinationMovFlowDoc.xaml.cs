@@ -96,7 +96,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
 
                 // The unit run is shared by all sites, so the header shows the unit of the last
                 // site processed that has output.
-                if (s.Units == 1)
+                if (s.Units == (int)enumUnits.US)
                 {
                     runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
                 }
@@ -433,7 +433,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                 if (footnotesVisible)
                 {
                     // Fill in the Footnote for Platoon Dispersion
-                    if (Network.IsPlatoonDispersionApplied && so.NwSite_SignalPlatoonMode == 1)
+                    if (Network.IsPlatoonDispersionApplied && so.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
                     {
                         runPlatoonDispFootnote.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
                     }

@@ -77,7 +77,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
 
             // Units value 1 shows feet; any other value shows metres.
-            if (site.Units == 1)
+            if (site.Units == (int)enumUnits.US)
                 runStoplDistUnit.Text = TryFindResource("unitstring_Ft") as string;
             else
                 runStoplDistUnit.Text = TryFindResource("unitstring_M") as string;
@@ -298,7 +298,7 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteReportFragments
 
             // Platoon dispersion is reported as applied only in platoon mode 1 and only when the
             // network applies it; every other case gets the "No" text.
-            if (outputset.NwSite_SignalPlatoonMode == 1)
+            if (outputset.NwSite_SignalPlatoonMode == (int)enumPlatoonDisp.Yes)
             {
                 if (Network.IsPlatoonDispersionApplied)
                     runPlatoonDispFootnote.Text = TryFindResource("reportSignalCoordinationPlatoonDispYesFootnote") as string;
