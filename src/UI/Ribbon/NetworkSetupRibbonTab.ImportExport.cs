@@ -247,7 +247,7 @@ namespace AlroVex.SI.UI.Ribbon
                             ShowYesButton = false,
                             ShowNoButton = false,
                             Title = this.TryFindResource("msgboxtitleExportNetworksCompleted") as string,
-                            iconConfirm = {Source = AlroVex.GUIResources.Classes.SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Common/COMMON_Info 32.svg") }
+                            iconConfirm = {Source = AlroVex.GUIResources.Classes.SvgHelper.LoadSvgImage("pack://application:,,,/AlroVex.GUIResources;component/Vectors/Common/COMMON_Info 32.svg")                   }
                         };
                         popup.ShowDialog();
                         // The dialog's checkbox result decides whether this message appears on

@@ -223,8 +223,8 @@ public partial class PhasingTimingDialog : MasterSiteBasedDialog
             }
 
             // Refresh to show Cursor Indicator at new Selected Phase
-            listbox_Phases.Items .Refresh();
-            listbox_PhasesAdv.Items .Refresh();
+            listbox_Phases.Items.Refresh();
+            listbox_PhasesAdv.Items.Refresh();
         }
         else if( e.Key == Key.F2 && tabitemAdvanced.IsKeyboardFocusWithin )
         {

@@ -78,7 +78,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangingEventHandler combined = (PropertyChangingEventHandler)global::System.Delegate.Combine(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, expected);
                 }
-                while (current != (object)expected);
+                while ((object)current != (object)expected);
             }
 
             remove
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)global::System.Delegate.Remove(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, reduced, expected);
                 }
-                while (current != (object)expected);
+                while ((object)current != (object)expected);
             }
         }
 
@@ -110,7 +110,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangedEventHandler combined = (PropertyChangedEventHandler)global::System.Delegate.Combine(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, expected);
                 }
-                while (current != (object)expected);
+                while ((object)current != (object)expected);
             }
 
             remove
@@ -123,7 +123,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)global::System.Delegate.Remove(expected, value);
                     current = global::System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, reduced, expected);
                 }
-                while (current != (object)expected);
+                while ((object)current != (object)expected);
             }
         }
 

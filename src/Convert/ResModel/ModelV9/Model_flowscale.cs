@@ -72,7 +72,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while (previous != (object)current);
+                } while ((object)previous != (object)current);
             }
 
             remove
@@ -84,7 +84,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while (previous != (object)current);
+                } while ((object)previous != (object)current);
             }
         }
 
@@ -102,7 +102,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while (previous != (object)current);
+                } while ((object)previous != (object)current);
             }
 
             remove
@@ -114,7 +114,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
                     previous = current;
                     var combined = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while (previous != (object)current);
+                } while ((object)previous != (object)current);
             }
         }
 

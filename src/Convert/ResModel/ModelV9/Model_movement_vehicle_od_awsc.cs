@@ -128,7 +128,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9
 			{
 				// Reference comparison, so a different Model instance always re-links even if it
 				// wraps the same record.
-				if (_Model != value)
+				if ((object)_Model != (object)value)
 				{
 					SendPropertyChanging();
 					Model previousValue = _Model;

@@ -173,7 +173,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 // lost.
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while (handler != (object)lateVersionOfHandler);
+            while ((object)handler != (object)lateVersionOfHandler);
         }
         remove
         {
@@ -184,7 +184,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while (handler != (object)lateVersionOfHandler);
+            while ((object)handler != (object)lateVersionOfHandler);
         }
     }
 
@@ -212,7 +212,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while (handler != (object)lateVersionOfHandler);
+            while ((object)handler != (object)lateVersionOfHandler);
         }
         remove
         {
@@ -223,7 +223,7 @@ public class Model_movement_vehicle_od_mc : INotifyPropertyChanging, INotifyProp
                 lateVersionOfHandler = handler;
                 handler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(lateVersionOfHandler, value), lateVersionOfHandler);
             }
-            while (handler != (object)lateVersionOfHandler);
+            while ((object)handler != (object)lateVersionOfHandler);
         }
     }
 	

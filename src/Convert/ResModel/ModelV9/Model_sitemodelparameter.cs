@@ -66,7 +66,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
 					// differs from handler2, another thread changed the list, so the combine is
 					// redone against the newer list.
 					handler1 = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, handler3, handler2);
-				} while (handler1 != (object)handler2);
+				} while ((object)handler1 != (object)handler2);
 			}
 			// The remove side uses the same retry loop. Removing a handler that was never added
 			// leaves the list unchanged.
@@ -77,7 +77,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
 					handler2 = handler1;
 					System.ComponentModel.PropertyChangingEventHandler handler3 = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(handler2, value);
 					handler1 = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, handler3, handler2);
-				} while (handler1 != (object)handler2);
+				} while ((object)handler1 != (object)handler2);
 			}
 		}
 		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
@@ -88,7 +88,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
 					handler2 = handler1;
 					System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
 					handler1 = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, handler3, handler2);
-				} while (handler1 != (object)handler2);
+				} while ((object)handler1 != (object)handler2);
 			}
 			remove {
 				System.ComponentModel.PropertyChangedEventHandler handler1 = this._propertyChanged;
@@ -97,7 +97,7 @@ namespace AlroVex.SI.Convert.ResModel.ModelV9 {
 					handler2 = handler1;
 					System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
 					handler1 = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, handler3, handler2);
-				} while (handler1 != (object)handler2);
+				} while ((object)handler1 != (object)handler2);
 			}
 		}
 		/// <summary>

@@ -68,7 +68,7 @@ public class Model_sitemodelparameter_roundabout : INotifyPropertyChanging, INot
                 // the loop reads again and retries, so no subscription is lost without a lock.
                 h = System.Threading.Interlocked.CompareExchange(ref this.propertyChanging, (PropertyChangingEventHandler)System.Delegate.Combine(wh, value), wh);
             }
-            while(h != (object)wh);
+            while((object)h != (object)wh);
         }
         remove
         {
@@ -81,7 +81,7 @@ public class Model_sitemodelparameter_roundabout : INotifyPropertyChanging, INot
                 // the list unchanged.
                 h = System.Threading.Interlocked.CompareExchange(ref this.propertyChanging, (PropertyChangingEventHandler)System.Delegate.Remove(wh, value), wh);
             }
-            while(h != (object)wh);
+            while((object)h != (object)wh);
         }
     }
     
@@ -96,7 +96,7 @@ public class Model_sitemodelparameter_roundabout : INotifyPropertyChanging, INot
                 wh = h;
                 h = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, (PropertyChangedEventHandler)System.Delegate.Combine(wh, value), wh);
             }
-            while (h != (object)wh);
+            while ((object)h != (object)wh);
         }
         remove
         {
@@ -107,7 +107,7 @@ public class Model_sitemodelparameter_roundabout : INotifyPropertyChanging, INot
                 wh = h;
                 h = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, (PropertyChangedEventHandler)System.Delegate.Remove(wh, value), wh);
             }
-            while(h != (object)wh);
+            while((object)h != (object)wh);
         }
     }
 

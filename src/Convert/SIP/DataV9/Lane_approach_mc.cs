@@ -75,7 +75,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     expected = current;
                     combined = (PropertyChangingEventHandler)System.Delegate.Combine(expected, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, expected);
-                } while (current != (object)expected);
+                } while ((object)current != (object)expected);
             }
             // Same retry loop as add; removing a handler that was never added leaves the list
             // unchanged.
@@ -89,7 +89,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     expected = current;
                     combined = (PropertyChangingEventHandler)System.Delegate.Remove(expected, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, expected);
-                } while (current != (object)expected);
+                } while ((object)current != (object)expected);
             }
         }
         
@@ -106,7 +106,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     expected = current;
                     combined = (PropertyChangedEventHandler)System.Delegate.Combine(expected, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, expected);
-                } while (current != (object)expected);
+                } while ((object)current != (object)expected);
             }
             remove
             {
@@ -118,7 +118,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     expected = current;
                     combined = (PropertyChangedEventHandler)System.Delegate.Remove(expected, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, expected);
-                } while (current != (object)expected);
+                } while ((object)current != (object)expected);
             }
         }
 

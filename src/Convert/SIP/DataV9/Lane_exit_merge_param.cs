@@ -65,7 +65,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     System.ComponentModel.PropertyChangingEventHandler _d = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(_h, value);
                     h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.propertyChangingHandler, _d, _h);
                 }
-                while (h != (object)_h);
+                while ((object)h != (object)_h);
             }
             remove
             {
@@ -77,7 +77,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     System.ComponentModel.PropertyChangingEventHandler _d = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(_h, value);
                     h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this.propertyChangingHandler, _d, _h);
                 }
-                while (h != (object)_h);
+                while ((object)h != (object)_h);
             }
         }
 
@@ -96,7 +96,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     System.ComponentModel.PropertyChangedEventHandler _d = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(_h, value);
                     h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChangedHandler, _d, _h);
                 }
-                while (h != (object)_h);
+                while ((object)h != (object)_h);
             }
             remove
             {
@@ -108,7 +108,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     System.ComponentModel.PropertyChangedEventHandler _d = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(_h, value);
                     h = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChangedHandler, _d, _h);
                 }
-                while (h != (object)_h);
+                while ((object)h != (object)_h);
             }
         }
 

@@ -82,7 +82,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanging;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanging, (global::System.ComponentModel.PropertyChangingEventHandler)global::System.Delegate.Combine(previous, value), previous);
                 }
-                while (current != (object)previous);
+                while ((object)current != (object)previous);
             }
             remove
             {
@@ -91,7 +91,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanging;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanging, (global::System.ComponentModel.PropertyChangingEventHandler)global::System.Delegate.Remove(previous, value), previous);
                 }
-                while (current != (object)previous);
+                while ((object)current != (object)previous);
             }
         }
 
@@ -104,7 +104,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanged;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanged, (global::System.ComponentModel.PropertyChangedEventHandler)global::System.Delegate.Combine(previous, value), previous);
                 }
-                while (current != (object)previous);
+                while ((object)current != (object)previous);
             }
             remove
             {
@@ -113,7 +113,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = _propertyChanged;
                     current = global::System.Threading.Interlocked.CompareExchange(ref _propertyChanged, (global::System.ComponentModel.PropertyChangedEventHandler)global::System.Delegate.Remove(previous, value), previous);
                 }
-                while (current != (object)previous);
+                while ((object)current != (object)previous);
             }
         }
 

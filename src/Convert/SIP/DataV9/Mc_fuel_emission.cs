@@ -335,7 +335,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The entity side is linked only when it does not already point at the
                         // owner's entity, so the owner entity's collection never gets the same row
                         // added twice.
-                        if ((Entity.Movement_class != (object?)value.Entity))
+                        if (((object?)Entity.Movement_class != (object?)value.Entity))
                         {
                             this.Entity.Movement_class = value.Entity;
                             value.Entity.Mc_fuel_emissions.Add(this.Entity);

@@ -323,7 +323,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
       {
         // Comparing as object tests reference identity, so any user-defined equality on
         // Movement_class is ignored and only a different instance counts as a change.
-        if (!(_Movement_class == value))
+        if (!((object)_Movement_class == (object)value))
         {
            SendPropertyChanging();
           // The old owner is detached on both sides before the new one is attached, so that this

@@ -72,10 +72,10 @@ public class Movement_vehicle_od_mc : INotifyPropertyChanging, INotifyPropertyCh
         // Compare-and-swap loop. It builds the combined delegate from the list it last read and
         // stores it only if the field still holds that list. If another thread changed the field
         // in between, it retries with the new list, so no concurrent subscription is lost.
-        add { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler previous; PropertyChangingEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangingEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, previous); } while (handler != (object)previous); } 
+        add { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler previous; PropertyChangingEventHandler newHandler; do { previous = handler; newHandler = (PropertyChangingEventHandler)Delegate.Combine(previous, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, previous); } while ((object)handler != (object)previous); } 
         // Same retry loop as add. Removing a handler that was never added leaves the list
         // unchanged, and the loop exits on the first pass.
-        remove { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler newHandler; do { newHandler = (PropertyChangingEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, handler); } while (handler != (object)newHandler); } 
+        remove { PropertyChangingEventHandler handler = this.PropertyChangingEvent; PropertyChangingEventHandler newHandler; do { newHandler = (PropertyChangingEventHandler)Delegate.Remove(handler, value); handler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangingEvent, newHandler, handler); } while ((object)handler != (object)newHandler); } 
     }
 
     public event PropertyChangedEventHandler PropertyChanged

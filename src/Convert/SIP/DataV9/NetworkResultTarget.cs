@@ -188,7 +188,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so assigning the same wrapper again raises no events and
                 // leaves both collections untouched.
-                if ((_Network != value))
+                if (((object)_Network != (object)value))
                 {
                     SendPropertyChanging();
                     Network _NetworkTemp = _Network;
@@ -231,7 +231,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             }
             set
             {
-                if ((_NetworkSite != value))
+                if (((object)_NetworkSite != (object)value))
                 {
                     SendPropertyChanging();
                     NetworkSite _NetworkSiteTemp = _NetworkSite;
@@ -267,7 +267,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             }
             set
             {
-                if ((_Route != value))
+                if (((object)_Route != (object)value))
                 {
                     SendPropertyChanging();
                     Route _RouteTemp = _Route;

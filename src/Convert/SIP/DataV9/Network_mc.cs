@@ -44,7 +44,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     b = b1;
                     System.ComponentModel.PropertyChangingEventHandler value1 = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(b, value);
                     b1 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this._propertyChanging, value1, b);
-                } while (b != (object)b1);
+                } while ((object)b != (object)b1);
             }
             remove {
                  System.ComponentModel.PropertyChangingEventHandler b;
@@ -53,7 +53,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     b = b1;
                     System.ComponentModel.PropertyChangingEventHandler value1 = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(b, value);
                     b1 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangingEventHandler>(ref this._propertyChanging, value1, b);
-                } while (b != (object)b1);
+                } while ((object)b != (object)b1);
             }
         }
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
@@ -64,7 +64,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     b = b1;
                     System.ComponentModel.PropertyChangedEventHandler value1 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(b, value);
                     b1 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this._propertyChanged, value1, b);
-                } while (b != (object)b1);
+                } while ((object)b != (object)b1);
             }
             remove {
                  System.ComponentModel.PropertyChangedEventHandler b;
@@ -73,7 +73,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     b = b1;
                     System.ComponentModel.PropertyChangedEventHandler value1 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(b, value);
                     b1 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this._propertyChanged, value1, b);
-                } while (b != (object)b1);
+                } while ((object)b != (object)b1);
             }
         }
         /// <summary>

@@ -79,7 +79,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // handler list between the read and the swap, so no subscription is lost.
                     eventHandler = Interlocked.CompareExchange(ref propertyChanging, compareEventHandler+value, compareEventHandler);
                 }
-                while (eventHandler != (object)compareEventHandler);
+                while ((object)eventHandler != (object)compareEventHandler);
             }
             remove
             {
@@ -91,7 +91,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // This is a lock-free unsubscribe, retried on the same condition as subscribe.
                     eventHandler = Interlocked.CompareExchange(ref propertyChanging, compareEventHandler-value, compareEventHandler);
                 }
-                while (eventHandler != (object)compareEventHandler);
+                while ((object)eventHandler != (object)compareEventHandler);
             }
         }
         public event PropertyChangedEventHandler PropertyChanged
@@ -105,7 +105,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     compareEventHandler = eventHandler;
                     eventHandler = Interlocked.CompareExchange(ref propertyChanged, compareEventHandler+value, compareEventHandler);
                 }
-                while (eventHandler != (object)compareEventHandler);
+                while ((object)eventHandler != (object)compareEventHandler);
             }
             remove
             {
@@ -116,7 +116,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     compareEventHandler = eventHandler;
                     eventHandler = Interlocked.CompareExchange(ref propertyChanged, compareEventHandler-value, compareEventHandler);
                 }
-                while (eventHandler != (object)compareEventHandler);
+                while ((object)eventHandler != (object)compareEventHandler);
             }
         }
         

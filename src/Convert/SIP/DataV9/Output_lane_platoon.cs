@@ -64,7 +64,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangingEventHandler updated = ((PropertyChangingEventHandler)(System.Delegate.Remove(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanging, updated, original);
                 }
-                while (current != (object)original);
+                while ((object)current != (object)original);
             }
             add
             {
@@ -76,7 +76,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangingEventHandler updated = ((PropertyChangingEventHandler)(System.Delegate.Combine(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanging, updated, original);
                 }
-                while (current != (object)original);
+                while ((object)current != (object)original);
 
             }
         }
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangedEventHandler updated = ((PropertyChangedEventHandler)(System.Delegate.Remove(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
                 }
-                while (current != (object)original);
+                while ((object)current != (object)original);
             }
             add
             {
@@ -105,7 +105,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangedEventHandler updated = ((PropertyChangedEventHandler)(System.Delegate.Combine(original, value)));
                     current = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, updated, original);
                 }
-                while (current != (object)original);
+                while ((object)current != (object)original);
             }
         }
 
@@ -236,7 +236,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so assigning the same parent again raises no events and
                 // leaves both collections untouched.
-                if ((_Output_lane != value))
+                if (((object)_Output_lane != (object)value))
                 {
                     SendPropertyChanging();
                     Output_lane oldValue = _Output_lane;

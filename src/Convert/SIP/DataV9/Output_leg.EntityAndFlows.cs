@@ -79,7 +79,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // between, the loop retries with the newer list, so no concurrent subscription
                     // is lost and no lock is needed.
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while (current != (object)previous);
+                } while ((object)current != (object)previous);
             }
             remove
             {
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // pass.
                     System.ComponentModel.PropertyChangingEventHandler combined = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, combined, previous);
-                } while (current != (object)previous);
+                } while ((object)current != (object)previous);
             }
         }
         public event PropertyChangedEventHandler PropertyChanged
@@ -109,7 +109,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // This uses the same lock-free retry as PropertyChanging, applied to the
                     // PropertyChanged list.
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while (current != (object)previous);
+                } while ((object)current != (object)previous);
             }
             remove
             {
@@ -120,7 +120,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     previous = current;
                     System.ComponentModel.PropertyChangedEventHandler combined = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, combined, previous);
-                } while (current != (object)previous);
+                } while ((object)current != (object)previous);
             }
         }
         

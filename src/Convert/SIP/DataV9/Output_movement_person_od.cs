@@ -60,7 +60,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					PropertyChangingEventHandler newHandler = (PropertyChangingEventHandler)System.Delegate.Combine(oldHandler, value);
 					
 					currentHandler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, newHandler, oldHandler);
-				} while (currentHandler != (object)oldHandler);
+				} while ((object)currentHandler != (object)oldHandler);
 			}
 	
 			remove {
@@ -75,7 +75,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					PropertyChangingEventHandler newHandler = (PropertyChangingEventHandler)System.Delegate.Remove(oldHandler, value);
 					
 					currentHandler = System.Threading.Interlocked.CompareExchange(ref propertyChanging, newHandler, oldHandler);
-				} while (currentHandler != (object)oldHandler);
+				} while ((object)currentHandler != (object)oldHandler);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)System.Delegate.Combine(oldHandler, value);
 					
 					currentHandler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, newHandler, oldHandler);
-				} while (currentHandler != (object)oldHandler);
+				} while ((object)currentHandler != (object)oldHandler);
 			}
 	
 			remove {
@@ -106,7 +106,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)System.Delegate.Remove(oldHandler, value);
 					
 					currentHandler = System.Threading.Interlocked.CompareExchange(ref propertyChanged, newHandler, oldHandler);
-				} while (currentHandler != (object)oldHandler);
+				} while ((object)currentHandler != (object)oldHandler);
 			}
 		}
 
@@ -460,7 +460,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 				
 				// The reference comparison makes assigning the same Outputset again a no-op, so no
 				// events fire and the collections are left alone.
-				if ((_Outputset != value)) {
+				if (((object)_Outputset != (object)value)) {
 					SendPropertyChanging();
 					previousValue = _Outputset;
 					hasPreviousValue = (previousValue != null);

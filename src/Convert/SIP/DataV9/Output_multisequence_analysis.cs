@@ -56,7 +56,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     handler2 = handler;
                     System.ComponentModel.PropertyChangingEventHandler handler3 = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Combine(handler2, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, handler3, handler2);
-                } while (handler != (object)handler2);
+                } while ((object)handler != (object)handler2);
             }
             // Removal uses the same retry loop as add. Removing a handler that was never added
             // leaves the list unchanged.
@@ -67,7 +67,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     handler2 = handler;
                     System.ComponentModel.PropertyChangingEventHandler handler3 = (System.ComponentModel.PropertyChangingEventHandler)System.Delegate.Remove(handler2, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref this._propertyChanging, handler3, handler2);
-                } while (handler != (object)handler2);
+                } while ((object)handler != (object)handler2);
             }
         }
 
@@ -79,7 +79,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     handler2 = handler;
                     System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, handler3, handler2);
-                } while (handler != (object)handler2);
+                } while ((object)handler != (object)handler2);
             }
             remove {
                 System.ComponentModel.PropertyChangedEventHandler handler = this._propertyChanged;
@@ -88,7 +88,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     handler2 = handler;
                     System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref this._propertyChanged, handler3, handler2);
-                } while (handler != (object)handler2);
+                } while ((object)handler != (object)handler2);
             }
         }
 

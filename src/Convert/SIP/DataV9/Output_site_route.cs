@@ -239,7 +239,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
             {
                 // Reference comparison, so an Outputset that merely compares equal to the current
                 // parent still counts as a change and is relinked.
-                if ((_Outputset != value))
+                if (((object)_Outputset != (object)value))
                 {
                     // The single changing notification is raised before any link is touched, so
                     // listeners see the old parent and old collections.

@@ -138,7 +138,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 			set
 			{
 				// Reference comparison, so an equal but distinct Project is treated as a change.
-				if ((_Project != value))
+				if (((object)_Project != (object)value))
 				{
 					this.SendPropertyChanging();
 					Project previousValue = _Project;

@@ -71,7 +71,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // newer value, so concurrent subscriptions are never lost.
                     handler=Interlocked.CompareExchange(ref PropertyChangingEvent, handler3, handler2);
                 }
-                while(handler!=(object)handler2);
+                while((object)handler!=(object)handler2);
 
             }
 
@@ -88,7 +88,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // not overwritten by this removal.
                     handler=Interlocked.CompareExchange(ref PropertyChangingEvent, handler3, handler2);
                 }
-                while(handler!=(object)handler2);
+                while((object)handler!=(object)handler2);
 
             }
         }
@@ -133,7 +133,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // write.
                     handler=Interlocked.CompareExchange(ref PropertyChangedEvent, handler3, handler2);
                 }
-                while(handler!=(object)handler2);
+                while((object)handler!=(object)handler2);
             }
 
             remove
@@ -149,7 +149,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // write.
                     handler=Interlocked.CompareExchange(ref PropertyChangedEvent, handler3, handler2);
                 }
-                while(handler!=(object)handler2);
+                while((object)handler!=(object)handler2);
 
             }
         }

@@ -95,7 +95,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // The cast to object forces a reference comparison, because delegate equality
                     // operators compare invocation lists instead. CompareExchange returns the
                     // prior field value, and that matches old only when the swap took effect.
-                    if (compared == (object)old)
+                    if ((object)compared == (object)old)
                     {
                         break;
                     }
@@ -109,7 +109,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // Removing a handler that was never added leaves the list unchanged, and the
                     // loop still ends after one pass.
                     PropertyChangingEventHandler compared = global::System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChangingHandler, old - value, old);
-                    if (compared == (object)old)
+                    if ((object)compared == (object)old)
                     {
                         break;
                     }
@@ -130,7 +130,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     PropertyChangedEventHandler old = this.propertyChangedHandler;
                     PropertyChangedEventHandler compared = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, old + value, old);
                     // The comparison is by reference, matching what CompareExchange returns.
-                    if (compared == (object)old)
+                    if ((object)compared == (object)old)
                     {
                         break;
                     }
@@ -142,7 +142,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 {
                     PropertyChangedEventHandler old = this.propertyChangedHandler;
                     PropertyChangedEventHandler compared = global::System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, old - value, old);
-                    if (compared == (object)old)
+                    if ((object)compared == (object)old)
                     {
                         break;
                     }

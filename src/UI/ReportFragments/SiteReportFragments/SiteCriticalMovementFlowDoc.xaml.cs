@@ -134,7 +134,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                         sMovTimingInfo.DisplayedGreenTime += outputset.CurrentOutputSequence.Cycle_time;
 
                     sMovTimingInfo.Origin = (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Origin;
-                    sMovTimingInfo.LocalDestination = Movement_vehicle_od.CovertODToLocalTurn((int)mov.Output_movement_vehicle_od_mc.MovVehOD.Origin, (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Destination);
+                    sMovTimingInfo.LocalDestination = Movement_vehicle_od.CovertODToLocalTurn ( (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Origin, (int)mov.Output_movement_vehicle_od_mc.MovVehOD.Destination );
                     sMovTimingInfo.sOrientation = (int)leg.Orientation;
                     sMovTimingInfo.Path = -1;
                     sMovTimingInfo.iCCGSitePosition = 0;
