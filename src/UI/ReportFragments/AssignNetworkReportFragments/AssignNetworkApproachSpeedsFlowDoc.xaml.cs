@@ -189,11 +189,11 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkReportFragments
             sectionContainer.Blocks.Add(diagramCell);
 
             //sep lanes foot note 
+            // Rows are cleared first, so a new display with no footnotes keeps none from an
+            // earlier build.
+            tablerowgroupFootNote.Rows.Clear();
             if (display.fnDict.Count > 0)
             {
-                // Rows are replaced only when the new display has footnotes; with none, rows from
-                // an earlier build are kept.
-                tablerowgroupFootNote.Rows.Clear();
                 foreach (KeyValuePair<string, string> kp in display.fnDict)
                 {
                     var thistablerow = new TableRow();
