@@ -146,9 +146,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 				}
 				sectionContainer.Blocks.Add(c);
 
-				// With no footnotes, the content is complete after the diagram.
-				if (display.fnDict.Count == 0) break;
+				// Rows from an earlier build are cleared; with no footnotes, the content is
+				// complete after the diagram.
 				tablerowgroupFootNote.Rows.Clear();
+				if (display.fnDict.Count == 0) break;
 
 				// Each footnote becomes one row, with its number in the first cell and its text
 				// left aligned in the second.
