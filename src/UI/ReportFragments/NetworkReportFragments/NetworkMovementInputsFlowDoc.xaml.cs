@@ -198,12 +198,12 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkReportFragments
 
             // Add footnotes
 
+            // Rows are replaced rather than appended, so repeated rebuilds do not duplicate
+            // footnotes, and a rebuild with none keeps no old ones.
+            tablerowgroupFootNote.Rows.Clear();
+
             if (display.fnDict.Count > 0)
             {
-                // Rows are replaced rather than appended, so repeated rebuilds do not duplicate
-                // footnotes.
-                tablerowgroupFootNote.Rows.Clear();
-
                 foreach (KeyValuePair<string, string> entry in display.fnDict)
                 {
                     TableRow row = new TableRow();
