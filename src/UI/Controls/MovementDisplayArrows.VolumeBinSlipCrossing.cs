@@ -162,11 +162,11 @@ namespace AlroVex.SI.UI.Controls
                     break;
 
                 case enumSILegOrientations.BottomLeft:
-                    isCenter = !isDriveOnLeft;
+                    isCenter = isDriveOnLeft;
                     break;
 
                 case enumSILegOrientations.BottomRight:
-                    isCenter = isDriveOnLeft;
+                    isCenter = !isDriveOnLeft;
                     break;
 
                 default:
