@@ -368,14 +368,15 @@ namespace AlroVex.SI.UI.Controls
 		}
 
 		/// <summary>
-		/// Geometry uses ActualWidth, so a Refresh that runs before layout (for example from a
-		/// movement change before Loaded) draws with width 0. The Loaded handler redraws once the
-		/// real size is known.
+		/// Geometry uses the Width set for the movement kind, so a Refresh right after a movement
+		/// change draws at the new width before layout has updated ActualWidth. Without a set
+		/// Width it uses ActualWidth, which is 0 before layout; the Loaded handler then redraws
+		/// once the real size is known.
 		/// </summary>
 		private void Refresh()
 		{
             // Update size of the arrow
-            Size sizeWall = new Size(ActualWidth, ActualHeight);
+            Size sizeWall = new Size(double.IsNaN(Width) ? ActualWidth : Width, ActualHeight);
 
 			// Remove existing children
 			Children.Clear();
