@@ -191,13 +191,12 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteCCGReportFragments
                     if (outputSet == null)
                         continue;
 
-                    // This switches the title to the slip-lane wording and clears the row group.
-                    // Rows added for earlier sites in this pass are dropped from the table.
+                    // This switches the title to the slip-lane wording. Rows added for earlier sites
+                    // in this pass stay in the table.
                     runUnsignalisedTitle.Text = TryFindResource("reportPedestrianAnalysisSlipLaneTitle") as string;
-                    tableRowGroupUnsignalisedPedestrianData.Rows.Clear();
 
-                    // A site without running pedestrian movements still changes the title and
-                    // clears the rows, but adds nothing.
+                    // A site without running pedestrian movements still changes the title, but
+                    // adds nothing.
                     if (!networkSite.Site.HasRunningMovementPeds)
                         continue;
 

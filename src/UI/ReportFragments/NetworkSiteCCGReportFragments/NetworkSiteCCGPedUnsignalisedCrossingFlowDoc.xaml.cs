@@ -232,7 +232,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     if (s is not null)
                     {
                         this.runUnsignalisedTitle.Text = this.TryFindResource("reportPedestrianAnalysisSlipLaneTitle") as string;
-                        this.tableRowGroupUnsignalisedPedestrianData.Rows.Clear();
 
                         // Rows are built only when the site has running pedestrian movements.
                         // Otherwise the branch leaves just the slip-lane title.
