@@ -62,7 +62,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                                 LanguageController.GetStringForWordOrPhrase("incomingapproach:",
                                     "Incoming Approach: ") +
                                 movementsSummary.First().MovVehOD.Movement.SChar + "-" +
-                                !Settings.ApproachesInFollowingOrder)
+                                outputleg.Leg.Name)
                     { FontSize = 14 });
 
                 Section.Blocks.Add(
@@ -97,7 +97,7 @@ namespace AlroVex.SI.UI.ReportFragments.SiteReportFragments
                                            new Run(Environment.NewLine +
                                                    LanguageController.GetStringForWordOrPhrase("movementclasssolo", "Movement Class: ") +
                                                    mov.MovVehOD.Movement.SChar + "-" +
-                                                   !Settings.ApproachesInFollowingOrder + Settings.TurnChar))
+                                                   outputleg.Leg.Name + Settings.TurnChar))
                                        {
                                            FontSize = 14
                                        }));
