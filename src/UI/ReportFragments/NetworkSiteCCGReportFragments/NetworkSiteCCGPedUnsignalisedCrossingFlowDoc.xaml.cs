@@ -141,8 +141,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // zebra-crossing leg replaces it with the slip-lane title.
             this.runUnsignalisedTitle.Text =
                 this.TryFindResource("reportPedestrianAnalysisMidblockTitle") as string;
-            // Clears rows from the previous build so that refreshes do not append duplicates.
+            // Clears rows and footnotes from the previous build so that refreshes do not append
+            // duplicates.
             this.tableRowGroupUnsignalisedPedestrianData.Rows.Clear();
+            this.tablerowgroupFootnote.Rows.Clear();
 
             foreach (NetworkSite n in this.NetworkCCG.SortedNetworkSites)
             {
