@@ -141,8 +141,10 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
             // zebra-crossing leg replaces it with the slip-lane title.
             this.runUnsignalisedTitle.Text =
                 this.TryFindResource("reportPedestrianAnalysisMidblockTitle") as string;
-            // Clears rows from the previous build so that refreshes do not append duplicates.
+            // Clears rows and footnotes from the previous build so that refreshes do not append
+            // duplicates.
             this.tableRowGroupUnsignalisedPedestrianData.Rows.Clear();
+            this.tablerowgroupFootnote.Rows.Clear();
 
             foreach (NetworkSite n in this.NetworkCCG.SortedNetworkSites)
             {
@@ -232,7 +234,6 @@ namespace AlroVex.SI.UI.ReportFragments.NetworkSiteCCGReportFragments
                     if (s is not null)
                     {
                         this.runUnsignalisedTitle.Text = this.TryFindResource("reportPedestrianAnalysisSlipLaneTitle") as string;
-                        this.tableRowGroupUnsignalisedPedestrianData.Rows.Clear();
 
                         // Rows are built only when the site has running pedestrian movements.
                         // Otherwise the branch leaves just the slip-lane title.
