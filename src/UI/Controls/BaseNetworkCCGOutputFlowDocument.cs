@@ -317,9 +317,9 @@ namespace AlroVex.SI.UI.Controls
         }
         protected virtual string getAnalysisMessage()
         {
-            // Read before the null test; a null Network throws here, so the Network == null check
-            // below never guards that case.
-            NetworkOutput networkOutput = this.Network.NetworkOutput;
+            // Read before the null test; a null Network gives a null output here, which the check
+            // below then returns on.
+            NetworkOutput networkOutput = this.Network?.NetworkOutput;
             string text = string.Empty;
             if (this.Network == null || networkOutput == null)
             {
