@@ -148,6 +148,7 @@ namespace AlroVex.SI.UI.Classes
                 T item = new()
                 {
                     SelectedTemplate = template,
+                    Sites = new[] { Site },
                     Project = project,
                     UserReportOption = userReportOption,
                     MovementClass = movClass
