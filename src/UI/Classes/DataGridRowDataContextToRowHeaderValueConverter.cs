@@ -14,8 +14,8 @@ public class DataGridRowDataContextToRowHeaderValueConverter : IValueConverter
     /// <returns>Returns a row header name (if found) or the generic "Attraction" row header name.</returns>
     public object? Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        // Input that is not a row, or not bound to a DataRowView, gives null. A null first item
-        // instead leaves the header unchanged.
+        // Input that is not a row, or not bound to a DataRowView, gives null. A null or empty
+        // (DBNull) first item instead leaves the header unchanged.
         if (value is not DataGridRow dataGridRow)
             return null;
 
@@ -24,7 +24,7 @@ public class DataGridRowDataContextToRowHeaderValueConverter : IValueConverter
 
         // Get the Flow Data object (Desired Flows, Heavy Vehicles or Site) from the first item in the data row
 
-        if (dataRow.Row.ItemArray[0] is not object Item0)
+        if (dataRow.Row.ItemArray[0] is not object Item0 || Item0 is DBNull)
             return Binding.DoNothing;
 
         // Use the Flow Data object's IsEnabled property to check if the row is enabled
