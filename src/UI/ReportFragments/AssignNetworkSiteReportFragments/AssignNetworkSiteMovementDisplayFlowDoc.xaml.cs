@@ -499,14 +499,14 @@ namespace AlroVex.SI.UI.ReportFragments.AssignNetworkSiteReportFragments
             }
 
             // The normal footnotes section is only re-ensured here, since it was already placed if
-            // footnotes are visible. The display footnote table is filled only when at least one
-            // entry exists.
+            // footnotes are visible. The display footnote table is emptied of an earlier build's
+            // rows and filled only when at least one entry exists.
+            TableRowGroup tablerowgroupDisplayFootNote = FindName("tablerowgroupDisplayFootNote") as TableRowGroup;
+            tablerowgroupDisplayFootNote.Rows.Clear();
             if (footnotesVisible && Movement_vehicle_odFootnotes.Count > 0)
             {
                 InsertAfterFirstPresent(sectionNormalFootnotes, "sectionDisplay");
 
-                TableRowGroup tablerowgroupDisplayFootNote = FindName("tablerowgroupDisplayFootNote") as TableRowGroup;
-                tablerowgroupDisplayFootNote.Rows.Clear();
                 PopulateFootnotes(tablerowgroupDisplayFootNote, Movement_vehicle_odFootnotes);
             }
 
