@@ -73,7 +73,8 @@ namespace AlroVex.SI.Convert.SIP
 			foreach (var oldMovODMC in oldSite.Movement_vehicle_ods.Where(m => m.IsPossibleAndExisting).SelectMany(o => o.Movement_vehicle_od_mcs.Where(m => ((m.Exists && m.Movement_class.Is_included)
 																			&& (m.Is_late_release == true || m.Is_early_cutoff == true)))))
 			{
-				foreach (var pMov in newSite.Sequences.SelectMany(s => s.Phases).SelectMany(p => p.Phasemovement_vehicles))
+				foreach (var pMov in newSite.Sequences.SelectMany(s => s.Phases).SelectMany(p => p.Phasemovement_vehicles).Where(p => (int)p.Movement_vehicle_origin == oldMovODMC.Movement_vehicle_od.Origin
+																			&& (int)p.Movement_vehicle_destination == oldMovODMC.Movement_vehicle_od.Destination && p.MC_class == oldMovODMC.Movement_class.MC_class))
 				{
 					if (oldMovODMC.Is_late_release)
 					{

@@ -162,6 +162,30 @@ namespace RALTELOR.Tests.Database
         }
 
         [Fact]
+        public void AnOldLateReleaseGoesOnlyToThePhaseMovementsOfItsMovementClass()
+        {
+            string oldFile = WriteOldProject(new[] { "Main St" });
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(oldFile, true))
+            {
+                // The old program kept the late release on the class of the movement.
+                Records.Movement_vehicle_od_mc record = db.Set<Records.Movement_vehicle_od_mc>().Local.Single(m => m.Movement_vehicle_od.Origin == (int)enumSILegOrientations.South && m.Movement_vehicle_od.Destination == (int)enumSILegOrientations.North && m.Movement_class.MC_class == 1);
+                record.Is_late_release = true;
+                record.Late_release = 5;
+                db.Save(oldFile);
+            }
+
+            var (converted, errors, _) = ConvertOldProject(oldFile);
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                List<Phasemovement_vehicle> phaseMovements = db.CurrentProject.AllSites.Single().Sequences.SelectMany(s => s.Phases).SelectMany(p => p.CurrentVersionPhaseMovementVehicles).ToList();
+                Assert.Equal(phaseMovements.Count(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1), phaseMovements.Count(m => m.Is_late_start && m.Late_start == 5));
+                Assert.All(phaseMovements.Where(m => m.Is_late_start), m => Assert.Equal((enumSILegOrientations.South, enumSILegOrientations.North, 1), (m.Movement_vehicle_origin, m.Movement_vehicle_destination, m.MC_class)));
+            }
+        }
+
+        [Fact]
         public void KeepingTheNewDefaultsLeavesTheOldGapAcceptanceDataOut()
         {
             var (converted, errors, _) = ConvertOldProject(WriteOldProject(new[] { "Main St" }), true);
