@@ -11,6 +11,7 @@ using AlroVex.SI.Resources;
 using Xunit;
 using ModelV9 = AlroVex.SI.Convert.ResModel.ModelV9;
 using Records = AlroVex.SI.Entities.ProjectDB;
+using SIP9 = AlroVex.SI.Convert.SIP.DataV9;
 using ResourceRecords = AlroVex.SI.Entities.ResourcesDB;
 
 namespace RALTELOR.Tests.Database
@@ -183,6 +184,20 @@ namespace RALTELOR.Tests.Database
                 Assert.Equal(phaseMovements.Count(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1), phaseMovements.Count(m => m.Is_late_start && m.Late_start == 5));
                 Assert.All(phaseMovements.Where(m => m.Is_late_start), m => Assert.Equal((enumSILegOrientations.South, enumSILegOrientations.North, 1), (m.Movement_vehicle_origin, m.Movement_vehicle_destination, m.MC_class)));
             }
+        }
+
+        [Fact]
+        public void AnOldRowWrappedOnItsOwnJoinsItsParentsUnreadSetOnce()
+        {
+            var lane = new Records.Output_circulating_lane();
+            var row = new Records.Output_circulating_lane_mc { Output_circulating_lane = lane };
+            lane.Output_circulating_lane_mcs.Add(row);
+            var parent = new SIP9.Output_circulating_lane(lane);
+            var wrapper = new SIP9.Output_circulating_lane_mc(row);
+
+            wrapper.Output_circulating_lane = parent;
+
+            Assert.Same(wrapper, Assert.Single(parent.Output_circulating_lane_mcs));
         }
 
         [Fact]

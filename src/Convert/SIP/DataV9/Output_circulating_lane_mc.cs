@@ -162,6 +162,9 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Output_circulating_lane = value;
                     if (value != null == true)
                     {
+                        // Reading a set not read before wraps its records anew, this one's too, so
+                        // that second wrapper is taken out before this one goes in.
+                        value.Output_circulating_lane_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_circulating_lane_mcs.Add(this);
                         // Skips the record-level link when it already points at the new parent's
                         // record, for example when this wrapper was built around an existing
