@@ -193,6 +193,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Analysis = value;
                     if (value != null)
                     {
+                        value.Designlifes.RemoveWhere(o => o.Entity == Entity);
                         value.Designlifes.Add(this);
                         if (this.Entity.Analysis != value.Entity)
                         {

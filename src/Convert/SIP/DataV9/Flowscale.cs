@@ -293,6 +293,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     Boolean hasNewValue = (value != null);
                     if (hasNewValue)
                     {
+                        value.Flowscales.RemoveWhere(o => o.Entity == Entity);
                         value.Flowscales.Add(this);
                         // The entity link is made only when it differs, so an entity that already
                         // points at the new Analysis entity is not added to its Flowscales a

@@ -308,6 +308,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Site = value;
                     if ((value != null))
                     {
+                        value.Gapacceptance_specific_apps.RemoveWhere(o => o.Entity == Entity);
                         value.Gapacceptance_specific_apps.Add(this);
                         if ((this.Entity.Site != value.Entity))
                         {

@@ -387,6 +387,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     if ((value != null)) {
                         // The wrapper set is updated even when the entity link already matches, so
                         // a wrapper built from an existing entity still joins its item's set.
+                        value.Islands.RemoveWhere(o => o.Entity == Entity);
                         value.Islands.Add(this);
                         if ((this.Entity.Leg_item != value.Entity)) {
                             this.Entity.Leg_item = value.Entity;

@@ -218,6 +218,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						// Unlike Island2, Island1 also keeps the wrapper-level IslandConnection1s
 						// list in step, not only the entity lists.
+						value.IslandConnection1s.RemoveWhere(o => o.Entity == Entity);
 						value.IslandConnection1s.Add(this);
 						if (!object.ReferenceEquals(Entity.Island1, value.Entity))
 						{

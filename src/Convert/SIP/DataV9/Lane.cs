@@ -249,6 +249,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // at the new leg. The entity side is updated only when it differs, so a
                         // lane built from an entity loaded with its leg is not added to that leg's
                         // entity Lanes a second time.
+                        value.Lanes.RemoveWhere(o => o.Entity == Entity);
                         value.Lanes.Add(this);
                         if ((this.Entity.Leg_item != value.Entity))
                         {

@@ -670,6 +670,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // Adding this wrapper to the new lane's collection can make the lane
                         // wrapper set Lane back on this object; since _Lane already equals value,
                         // that nested call ends at the inequality check.
+                        value.Lane_approaches.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_approaches.Add(this);
                         // The entity link is written only when it differs, so an entity that
                         // already points at the new lane entity is not added twice to that

@@ -179,6 +179,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The new approach's wrapper collection always gets this record. The
                         // entity side is linked only when it does not already point at
                         // value.Entity, so the entity is not added twice.
+                        value.Lane_approach_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_approach_mcs.Add(this);
                         if (Entity.Lane_approach != value.Entity)
                         {

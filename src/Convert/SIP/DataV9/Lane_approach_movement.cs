@@ -255,6 +255,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // Adding to the model collection happens before the entity link so the model
                     // side is updated even when the entity already points at the new approach's
                     // entity.
+                    value.Lane_approach_movements.RemoveWhere(o => o.Entity == Entity);
                     value.Lane_approach_movements.Add(this);
 
                     // The entity link and its collection entry are written only when they differ,

@@ -216,6 +216,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // The wrapper collection is always updated. The entity side is guarded so
                         // that an entity already linked to value.Entity, for example one passed to
                         // the constructor, is not added a second time.
+                        value.Lane_approach_movement_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_approach_movement_mcs.Add(this);
                         if ((this.Entity.Lane_approach_movement != value.Entity))
                         {

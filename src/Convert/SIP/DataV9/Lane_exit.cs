@@ -157,6 +157,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // Adding to the lane's wrapper set comes first; the entity link below is
                         // only made when it differs, so an entity already pointing at this lane is
                         // not added twice.
+                        value.Lane_exits.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_exits.Add(this);
                         if (Entity.Lane != value.Entity)
                         {

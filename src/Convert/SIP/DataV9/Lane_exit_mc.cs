@@ -332,6 +332,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Lane_exit = value;
                     if ((value != null))
                     {
+                        value.Lane_exit_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_exit_mcs.Add(this);
                         // This is skipped when the entity already points at value's entity, as
                         // when this wrapper was built around an existing linked entity. That keeps

@@ -329,6 +329,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     if ((currentValueNotNull == true))
                     {
                         // ensure that the inverse reference is set
+                        value.Lane_exit_merge_params.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_exit_merge_params.Add(this);
                         if ((this.Entity.Lane_exit != value.Entity))
                         {

@@ -172,6 +172,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     }
                     if ((value != null)) {
                         this._SourceLane = value;
+                        value.Lane_movements_as_SourceLane.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_movements_as_SourceLane.Add(this);
                         // The entity may already point at this lane, for example when it was
                         // loaded that way. The guard keeps the entity from being added a second

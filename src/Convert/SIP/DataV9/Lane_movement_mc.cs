@@ -144,6 +144,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Lane_movement = value;
                     if ((value != null))
                     {
+                        value.Lane_movement_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_movement_mcs.Add(this);
                         // Skip when the entity already points at this parent, as with a wrapped
                         // existing entity, so it isn't added to the parent's entity list twice.

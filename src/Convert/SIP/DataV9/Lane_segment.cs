@@ -521,6 +521,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // Add relies on HashSet semantics, so assigning the same parent twice
                         // through other paths does not list this segment twice.
+                        value.Lane_segments.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_segments.Add(this);
 
                         // The entity link may already point at the new parent when the wrapper is

@@ -282,6 +282,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper collection is added to first, and the entity link is written
                         // only if it is not already in place, so the entity collection does not
                         // get this record twice.
+                        value.Lane_segment_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Lane_segment_mcs.Add(this);
                         if ((this.Entity.Lane_segment != value.Entity))
                         {

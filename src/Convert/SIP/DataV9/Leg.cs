@@ -514,6 +514,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Site = value;
                     if (value != null)
                     {
+                        value.Legs.RemoveWhere(o => o.Entity == Entity);
                         value.Legs.Add(this);
                         // The entity is linked only if it does not already point at the new site's
                         // entity. This keeps value.Entity.Legs from getting the same leg twice.

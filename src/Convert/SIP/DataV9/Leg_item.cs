@@ -193,6 +193,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Leg = value;
                     if ((value != null))
                     {
+                        value.Leg_items.RemoveWhere(o => o.Entity == Entity);
                         value.Leg_items.Add(this);
                         // Skips the entity link when it already points at this leg, so the entity
                         // is not added to Leg_items twice.

@@ -340,6 +340,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Leg_roundabout = value;
                     if (value != null)
                     {
+                        value.Leg_rou_hcms.RemoveWhere(o => o.Entity == Entity);
                         value.Leg_rou_hcms.Add(this);
                         // The record may already belong to this parent, for example when the
                         // wrapper was built around an existing record. Skipping the add then keeps

@@ -776,6 +776,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is always added to the new parent's set. Because it is a
                         // HashSet, adding the same object again does nothing.
+                        value.Leg_roundabouts.RemoveWhere(o => o.Entity == Entity);
                         value.Leg_roundabouts.Add(this);
                         // The entity link is written only when it differs. This avoids adding the
                         // entity to the parent's entity set twice when the entity already points

@@ -284,6 +284,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Movement_class = value;
                     if ((value != null))
                     {
+                        value.Mc_accel_params.RemoveWhere(o => o.Entity == Entity);
                         value.Mc_accel_params.Add(this);
                         // The stored record may already point at the new class's record (for
                         // example when it was loaded linked), and adding again would list it twice

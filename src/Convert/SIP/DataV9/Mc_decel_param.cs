@@ -274,6 +274,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // The wrapper is always added to the new owner's collection, but the entity
                     // link is written only when it does not already point at the new owner's
                     // entity, so the entity is not added to that collection twice.
+                    value.Mc_decel_params.RemoveWhere(o => o.Entity == Entity);
                     value.Mc_decel_params.Add(this);
                     if (!ReferenceEquals(this.Entity.Movement_class, value.Entity))
                     {

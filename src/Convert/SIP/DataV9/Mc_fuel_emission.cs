@@ -331,6 +331,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Movement_class = value;
                     if (value != null)
                     {
+                        value.Mc_fuel_emissions.RemoveWhere(o => o.Entity == Entity);
                         value.Mc_fuel_emissions.Add(this);
                         // The entity side is linked only when it does not already point at the
                         // owner's entity, so the owner entity's collection never gets the same row

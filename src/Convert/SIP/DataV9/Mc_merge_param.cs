@@ -349,6 +349,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
           {
             // The wrapper collection is updated before the entity link, so this record is added to
             // the new owner even when the entity was already linked.
+            value.Mc_merge_params.RemoveWhere(o => o.Entity == Entity);
             value.Mc_merge_params.Add(this);
             // This check keeps the entity record from being added twice when the entity was
             // already linked to the new owner's entity, as with a record loaded through its owner.

@@ -523,6 +523,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper collection and the entity graph are linked in separate steps
                         // and must both be kept in step. Setting only _Site would leave the entity
                         // graph pointing at the old site or at none.
+                        value.Movement_classes.RemoveWhere(o => o.Entity == Entity);
                         value.Movement_classes.Add(this);
                         // Entity.Site is only reassigned, and the class only added to the site's
                         // entity collection, when the entity link differs. This keeps the entity

@@ -716,6 +716,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     }
                     this._Site = value;
                     if ((value != null)) {
+                        value.Movement_peds.RemoveWhere(o => o.Entity == Entity);
                         value.Movement_peds.Add(this);
                         if (((object)Entity.Site != (object)value.Entity)) {
                             Entity.Site = value.Entity;

@@ -515,6 +515,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
           }
           _Site = value;
           if ((value != null)) {
+            value.Movement_vehicle_ods.RemoveWhere(o => o.Entity == Entity);
             value.Movement_vehicle_ods.Add(this);
             // The entity link is only written when it differs, so a wrapper built over an entity
             // already tied to this Site does not add that entity to the Site's collection a second

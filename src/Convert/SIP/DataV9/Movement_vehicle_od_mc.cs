@@ -537,7 +537,7 @@ public class Movement_vehicle_od_mc : INotifyPropertyChanging, INotifyPropertyCh
                 // This wrapper is added to the new parent's wrapper collection every time. The
                 // entity-side link and the entity collection are updated only when the entity does
                 // not already point at the new parent, which avoids a duplicate entry there.
-                if ((value != null)) { value.Movement_vehicle_od_mcs.Add(this); if ((this.Entity.Movement_vehicle_od != value.Entity)) { this.Entity.Movement_vehicle_od = value.Entity; value.Entity.Movement_vehicle_od_mcs.Add(this.Entity); } }
+                if ((value != null)) { value.Movement_vehicle_od_mcs.RemoveWhere(o => o.Entity == Entity); value.Movement_vehicle_od_mcs.Add(this); if ((this.Entity.Movement_vehicle_od != value.Entity)) { this.Entity.Movement_vehicle_od = value.Entity; value.Entity.Movement_vehicle_od_mcs.Add(this.Entity); } }
                 SendPropertyChanged("Movement_vehicle_od");
             }
         }

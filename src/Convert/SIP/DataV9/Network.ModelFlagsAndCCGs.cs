@@ -179,6 +179,7 @@ public partial class Network : INotifyPropertyChanging, INotifyPropertyChanged
 				{
 					// Networks is added to before the entity link is checked; if it is a HashSet,
 					// adding the same network twice has no effect.
+					value.Networks.RemoveWhere(o => o.Entity == Entity);
 					value.Networks.Add(this);
 					// This check stops the entity from being added twice to the project's entity
 					// list when it is already linked, for example during loading.

@@ -350,6 +350,7 @@ public partial class NetworkCCG : INotifyPropertyChanging, INotifyPropertyChange
                 _Network = value;
                 if (value != null)
                 {
+                    value.NetworkCCGs.RemoveWhere(o => o.Entity == Entity);
                     value.NetworkCCGs.Add(this);
                     // The entity may already point at this network, for example when the wrapper
                     // was built around an entity that was already linked. Then the entity is not

@@ -166,6 +166,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // Adds this folder to the new project's wrapper list on every assignment,
                         // whatever the record-level link already holds.
+                        value.NetworkFolders.RemoveWhere(o => o.Entity == Entity);
                         value.NetworkFolders.Add(this);
 
                         // Skips the record-level link when the wrapped record already points at

@@ -274,6 +274,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // Unlike Leg, this setter also keeps the site's wrapper list NetworkLegs
                         // in step, not only the entity lists.
+                        value.NetworkLegs.RemoveWhere(o => o.Entity == Entity);
                         value.NetworkLegs.Add(this);
                         // The entity link is rewritten only if it differs, so an entity already
                         // pointing at this site is not added to its NetworkLegs a second time.

@@ -505,6 +505,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper list is added to every time the leg changes, even when the
                         // entity was already linked. Only the entity-level add is guarded against
                         // duplicates.
+                        value.NetworkLegConnection1s.RemoveWhere(o => o.Entity == Entity);
                         value.NetworkLegConnection1s.Add(this);
                         if ((this.Entity.NetworkLeg1 != value.Entity))
                         {

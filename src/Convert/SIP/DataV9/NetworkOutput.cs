@@ -410,6 +410,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
     				this._DBNetwork = value;
     				if ((value != null)) 
     				{
+    					value.NetworkOutputs.RemoveWhere(o => o.Entity == Entity);
     					value.NetworkOutputs.Add(this);
     					// The guard keeps the entity from being added a second time to the new
     					// network's entity collection when the entity already points at that

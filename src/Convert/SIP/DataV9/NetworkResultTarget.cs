@@ -208,6 +208,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // Unlike Network, the NetworkSite and Route setters change only the entity
                         // collections and leave the wrapper collections alone.
+                        value.NetworkResultTargets.RemoveWhere(o => o.Entity == Entity);
                         value.NetworkResultTargets.Add(this);
                         // Skipping when the entity already points at the new network avoids adding
                         // the entity twice to that network's entity collection.

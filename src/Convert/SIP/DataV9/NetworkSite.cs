@@ -637,6 +637,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					// The wrapper collection is joined first, then the record link. The guard
 					// keeps the record from being added twice when the record already points at
 					// the new network.
+					value.NetworkSites.RemoveWhere(o => o.Entity == Entity);
 					value.NetworkSites.Add(this);
 				    if (Entity.Network != value.Entity)
 					{

@@ -207,6 +207,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     this._Network = value;
                     if ((value != null))
                     {
+                    	value.Network_mcs.RemoveWhere(o => o.Entity == Entity);
                     	value.Network_mcs.Add(this);
                     	// The record may already point at the parent's record, for example when
                     	// the wrapper is built around a loaded record. Skipping then keeps the

@@ -215,6 +215,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						// The wrapper is added to the new parent's collection every time, with no
 						// duplicate check here.
+						value.Opposingmovement_peds.RemoveWhere(o => o.Entity == Entity);
 						value.Opposingmovement_peds.Add(this);
 
 						// The entity link is set only if it differs, so an entity already attached

@@ -287,6 +287,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper always joins the new parent's wrapper collection. The entity
                         // pair is linked only when it is not already linked, so the parent's
                         // entity collection never gets this entity twice.
+                        value.Opposingmovement_vehicles.RemoveWhere(o => o.Entity == Entity);
                         value.Opposingmovement_vehicles.Add(this);
                         // An entity that already points at the new parent's entity means only the
                         // wrapper side was missing.

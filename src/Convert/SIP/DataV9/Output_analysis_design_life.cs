@@ -188,6 +188,7 @@ public partial class Output_analysis_design_life : INotifyPropertyChanging, INot
                 // assigns this same set finds it already equal and does nothing.
                 _Outputset = value;
                 if (value != null) {
+                    value.Output_analysis_design_lifes.RemoveWhere(o => o.Entity == Entity);
                     value.Output_analysis_design_lifes.Add(this);
                     // If the entity already points at the new set's entity, adding it again would
                     // put a duplicate in that entity's collection.

@@ -175,6 +175,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 
                     if (value != null)
                     {
+                        value.Output_analysis_flow_scales.RemoveWhere(o => o.Entity == Entity);
                         value.Output_analysis_flow_scales.Add(this);
                         // The entity-side link is added only when it differs, so a record already
                         // attached to this output set is not added to the entity collection a

@@ -94,6 +94,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     }
                     _Outputset = value;
                     if ((value != null)) {
+                        value.Output_analysis_sensitivities.RemoveWhere(o => o.Entity == Entity);
                         value.Output_analysis_sensitivities.Add(this);
                         // The entity may already point at this set, for example when built from a
                         // loaded row, so the entity link is only added when it differs; this

@@ -260,6 +260,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is added to the new leg's set before the entity link is
                         // made; both sides end up linked whichever side was set first.
+                        value.Output_circulating_lanes.RemoveWhere(o => o.Entity == Entity);
                         value.Output_circulating_lanes.Add(this);
                         // The entity link is set only when it does not already point at the new
                         // leg's entity, so the entity is not added twice to that leg's entity set.

@@ -223,6 +223,7 @@ public class Output_detailedtable : INotifyPropertyChanging, INotifyPropertyChan
                 _Outputset = value;
                 if (value != null)
                 {
+                    value.Output_detailedtables.RemoveWhere(o => o.Entity == Entity);
                     value.Output_detailedtables.Add(this);
                     // The entity link is added only when it differs, which keeps an entity already
                     // pointing at the new parent from being added to its list a second time.

@@ -1419,6 +1419,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 						// The wrapper is added to the new parent's collection before the entity
 						// link is made. If that collection's add calls back into this setter, it
 						// sees the field already equal to value and stops.
+						value.Output_graph_tuples.RemoveWhere(o => o.Entity == Entity);
 						value.Output_graph_tuples.Add(this);
 						// This guard skips the entity-side add when the entity already points at
 						// the parent's entity. That happens when this wrapper was built around an

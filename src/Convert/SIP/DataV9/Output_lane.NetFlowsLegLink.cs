@@ -118,6 +118,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper collection is updated before the entity check, so it is
                         // filled even when the entity link already exists.
+                        value.Output_lanes.RemoveWhere(o => o.Entity == Entity);
                         value.Output_lanes.Add(this);
                         // The entity may already point at this leg, for example when the wrapper
                         // was built over a linked record. Skipping the add then avoids listing the

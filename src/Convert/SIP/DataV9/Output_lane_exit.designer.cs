@@ -385,6 +385,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     }
                     this._Output_leg = value;
                     if ((value != null)) {
+                        value.Output_lane_exits.RemoveWhere(o => o.Entity == Entity);
                         value.Output_lane_exits.Add(this);
                         if ((this.Entity.Output_leg != value.Entity)) {
                             this.Entity.Output_leg = value.Entity;

@@ -494,6 +494,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         {
                             // value is known non-null here because otherChange is true only when
                             // it is.
+                            value!.Output_lane_greenperiods.RemoveWhere(o => o.Entity == Entity);
                             value!.Output_lane_greenperiods.Add(this);
                             // The stored record may already point at this lane's record, for
                             // example when the wrapper is built around a record loaded with its

@@ -378,6 +378,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     bool entitySet = (value != null);
                     if (entitySet)
                     {
+                        value.Output_lane_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_lane_mcs.Add(this);
                         // Only the entity-side link is guarded, so an entity that already points
                         // at the new parent is not added to its collection a second time. The

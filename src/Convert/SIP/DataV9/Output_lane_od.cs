@@ -598,6 +598,7 @@ public class Output_lane_od : INotifyPropertyChanging, INotifyPropertyChanged {
 				if (value != null) {
 					// The new lane's wrapper set gets this object before the record link is
 					// checked, so the wrapper side is updated on every reassignment.
+					value.Output_lane_ods.RemoveWhere(o => o.Entity == Entity);
 					value.Output_lane_ods.Add(this);
 					// The record link is set only when it does not already point at the new lane's
 					// record. Without this check, a record that was already attached would be

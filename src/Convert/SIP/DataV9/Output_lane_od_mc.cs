@@ -340,6 +340,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     var isAttached = value != null;
                     if (isAttached)
                     {
+                        value.Output_lane_od_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_lane_od_mcs.Add(this);
                         // The entity link is set only when it differs, so an entity that already
                         // points at this parent is not added to the parent entity's collection a

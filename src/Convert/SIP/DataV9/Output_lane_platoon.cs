@@ -261,6 +261,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper side is always added, but the entity side only when the
                         // entity does not already point at the new parent's entity, so an entity
                         // that arrived pre-linked is not added to its list twice.
+                        value.Output_lane_platoons.RemoveWhere(o => o.Entity == Entity);
                         value.Output_lane_platoons.Add(this);
                         
                         if ((Entity.Output_lane != value.Entity))

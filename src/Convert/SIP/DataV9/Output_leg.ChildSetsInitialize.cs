@@ -102,6 +102,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					
 					if (value != null)
 					{
+						value.Output_legs.RemoveWhere(o => o.Entity == Entity);
 						value.Output_legs.Add(this);
 						
 						// Skips re-adding when the entity already points at this parent, as after

@@ -712,6 +712,7 @@ public class Output_leg_mc : INotifyPropertyChanging, INotifyPropertyChanged
                 {
                     // Adds without checking first; if the collection does not reject duplicates,
                     // adding the same object through another path could list it twice.
+                    value.Output_leg_mcs.RemoveWhere(o => o.Entity == Entity);
                     value.Output_leg_mcs.Add(this);
 
                     // Skips the record-level link when the record already points at this parent,

@@ -439,6 +439,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					bool hasCurrentValue = (value != null);
 					if (hasCurrentValue)
 					{
+						value.Output_leg_persons.RemoveWhere(o => o.Entity == Entity);
 						value.Output_leg_persons.Add(this);
 						// The entity side is only linked when it is not already on this parent's
 						// entity. This keeps the entity collection free of duplicates when the

@@ -512,6 +512,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // only when it differs, which keeps the entity collection from getting a
                         // duplicate when the entity was already attached, for example when the
                         // wrapper was built around an existing entity.
+                        value.Output_movement_peds.RemoveWhere(o => o.Entity == Entity);
                         value.Output_movement_peds.Add(this);
                         if (!ReferenceEquals(Entity.Outputset, value.Entity))
                         {

@@ -528,6 +528,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // collection is updated only when the entity is not already linked to this
                         // parent's entity, so a matching entity link is not added to the entity
                         // collection a second time.
+                        value.Output_movement_ped_gps.RemoveWhere(o => o.Entity == Entity);
                         value.Output_movement_ped_gps.Add(this);
                         if (Entity.Output_movement_ped != value.Entity)
                         {

@@ -480,6 +480,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					_Outputset = value;
 					hasNewValue = (value != null);
 					if (hasNewValue) {
+						value.Output_movement_person_ods.RemoveWhere(o => o.Entity == Entity);
 						value.Output_movement_person_ods.Add(this);
 						// The entity may already point at the new set's entity, for example when
 						// the link came from the stored record. The check avoids adding the entity

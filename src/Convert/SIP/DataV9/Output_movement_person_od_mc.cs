@@ -413,6 +413,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						// The wrapper-level child list is added to unconditionally, so it relies
 						// on the parent's wrapper list not already holding this instance.
+						value.Output_movement_person_od_mcs.RemoveWhere(o => o.Entity == Entity);
 						value.Output_movement_person_od_mcs.Add(this);
 						// The entity link is set only when it differs, so a wrapper built around
 						// an entity that already points to this parent does not add the entity to

@@ -166,6 +166,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     if ((value != null))
                     {
                         // Attach domain object
+                        value.Output_movement_vehicle_ods.RemoveWhere(o => o.Entity == Entity);
                         value.Output_movement_vehicle_ods.Add(this);
 
                         // Attach entity and update forward scalar ID

@@ -114,6 +114,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // Adding to the parent's set happens after the backing field is assigned.
                         // A reentrant call back into this setter then finds the same value and
                         // returns without work.
+                        value.Output_movement_vehicle_od_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_movement_vehicle_od_mcs.Add(this);
                         // This guard skips the entity update when the entities are already linked.
                         // Loaded records arrive that way, and it stops the entity being added to

@@ -834,6 +834,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					this._Output_movement_vehicle_od_mc = value;
 					if ((value != null))
 					{
+						value.Output_movement_vehicle_od_mc_gps.RemoveWhere(o => o.Entity == Entity);
 						value.Output_movement_vehicle_od_mc_gps.Add(this);
 						// This is skipped when the record already points at the new parent's
 						// record, for example when the wrapper was built around a record that was

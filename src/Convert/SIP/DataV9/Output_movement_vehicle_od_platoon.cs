@@ -282,6 +282,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						
 						_Output_movement_vehicle_od = value;
+						value.Output_movement_vehicle_od_platoons.RemoveWhere(o => o.Entity == Entity);
 						value.Output_movement_vehicle_od_platoons.Add(this);
 						
 						// Skips the entity side when it already points at the new parent's entity,

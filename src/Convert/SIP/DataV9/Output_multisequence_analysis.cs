@@ -428,6 +428,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     // without adding twice.
                     this._Outputset = value;
                     if (value != null) {
+                        value.Output_multisequence_analyses.RemoveWhere(o => o.Entity == Entity);
                         value.Output_multisequence_analyses.Add(this);
                         // The stored link is written only when it differs, so a record already
                         // tied to this set is not added to its collection again. Wrappers built

@@ -197,6 +197,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is linked before the entity so the wrapper collections and
                         // the entity graph both end up holding this phase.
+                        value.Output_multisequence_phases.RemoveWhere(o => o.Entity == Entity);
                         value.Output_multisequence_phases.Add(this);
 
                         // The entity link is set only when it differs, so wrapping an entity that

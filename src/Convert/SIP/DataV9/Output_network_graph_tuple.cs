@@ -1739,6 +1739,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     if ((value != null)) {
                         // The wrapper-level link is added unconditionally on a real change. Only
                         // the entity-level link below is guarded against duplication.
+                        value.Output_network_graph_tuples.RemoveWhere(o => o.Entity == Entity);
                         value.Output_network_graph_tuples.Add(this);
                         // The entity may already point at the new parent's entity, for example
                         // when the wrapper was built around an entity loaded with its relation

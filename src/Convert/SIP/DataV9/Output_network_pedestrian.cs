@@ -359,6 +359,7 @@ public class Output_network_pedestrian : INotifyPropertyChanging, INotifyPropert
                 _NetworkOutput = value;
                 if (value != null)
                 {
+                    value.Output_network_pedestrians.RemoveWhere(o => o.Entity == Entity);
                     value.Output_network_pedestrians.Add(this);
                     // The row may already point at the parent's row, as when wrapping a loaded
                     // row, so it is linked and added only when it does not, which avoids adding it

@@ -521,6 +521,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _NetworkOutput = value;
                     if (value != null)
                         {
+                        value.Output_network_persons.RemoveWhere(o => o.Entity == Entity);
                         value.Output_network_persons.Add(this);
                         // Skips the entity link when it already points at the parent entity, so
                         // the entity is not added to the parent entity's collection twice.

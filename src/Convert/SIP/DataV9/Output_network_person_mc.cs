@@ -477,6 +477,7 @@ this.Entity.OperatingCostTotal = value;
 						// Only the wrapper list is added to unconditionally; the entity link is
 						// set below only when it differs, so an entity already pointing at the new
 						// parent is not added to that parent's entity list a second time.
+						value.Output_network_person_mcs.RemoveWhere(o => o.Entity == Entity);
 						value.Output_network_person_mcs.Add(this);
 						// Reference comparison of the two entities; when the entity link was
 						// already in place, only the wrapper side is updated.

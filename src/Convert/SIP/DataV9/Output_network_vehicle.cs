@@ -1348,6 +1348,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._NetworkOutput = value;
                     if ((value != null))
                     {
+                        value.Output_network_vehicles.RemoveWhere(o => o.Entity == Entity);
                         value.Output_network_vehicles.Add(this);
                         // This check skips the entity-side link when the wrapped entity already
                         // points at the new parent's entity. That happens when an entity that is

@@ -548,6 +548,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // Assigning null only detaches from the old parent; nothing is added
                         // anywhere.
+                        value.Output_network_vehicle_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_network_vehicle_mcs.Add(this);
                         // The entity link is only set when it does not already point at the new
                         // parent's entity, which stops the entity being added twice to the parent

@@ -750,6 +750,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is added without a check, so the wrapper list receives this
                         // phase each time the link is set to a different sequence.
+                        value.Output_phases.RemoveWhere(o => o.Entity == Entity);
                         value.Output_phases.Add(this);
                         // If the entity was already linked to this sequence's entity, for example
                         // when this wrapper was built around an existing entity, this guard keeps

@@ -198,6 +198,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						// The field is assigned first, so a reentrant assignment from the
 						// collection sees the same value and returns at once.
+						value.Output_phase_mov_timing_paths.RemoveWhere(o => o.Entity == Entity);
 						value.Output_phase_mov_timing_paths.Add(this);
 						// Guards against adding the stored record twice when it is already linked,
 						// for example when this wrapper was built around a record that already had

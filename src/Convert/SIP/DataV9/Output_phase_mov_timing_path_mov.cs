@@ -326,6 +326,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					// to no timing path.
 					this._Output_phase_mov_timing_path = value;
 					if ((value != null)) {
+						value.Output_phase_mov_timing_path_movs.RemoveWhere(o => o.Entity == Entity);
 						value.Output_phase_mov_timing_path_movs.Add(this);
 						// The entity may already point at this parent, for example when the
 						// wrapper was built around an entity loaded with its relation. In that

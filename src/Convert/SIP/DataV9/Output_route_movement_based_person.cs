@@ -366,6 +366,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
           if (isValueSet) {
             // The wrapper is added to the new parent's set before the entity link is updated, so
             // both layers end up pointing at the same parent.
+            value.Output_route_movement_based_persons.RemoveWhere(o => o.Entity == Entity);
             value.Output_route_movement_based_persons.Add(this);
             // The entity link is re-pointed and the entity child added only when it differs. This
             // keeps the entity collection free of duplicates when the entity already referenced

@@ -366,6 +366,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper collection gains this row even when the entity link already
                         // matches, so the wrapper side is always filled in for a non-null parent.
+                        value.Output_route_movement_based_person_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_route_movement_based_person_mcs.Add(this);
                         // The underlying entity may already point at the new parent's entity (for
                         // example when the link came from the stored data). In that case the

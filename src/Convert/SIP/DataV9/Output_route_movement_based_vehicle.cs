@@ -410,6 +410,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     }
                     this._NetworkOutput = value;
                     if ((value != null)) {
+                        value.Output_route_movement_based_vehicles.RemoveWhere(o => o.Entity == Entity);
                         value.Output_route_movement_based_vehicles.Add(this);
                         // The entity link is set only when it differs, which avoids adding the
                         // entity twice when it already points at the new parent, as with a wrapper

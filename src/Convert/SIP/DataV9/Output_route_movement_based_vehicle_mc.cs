@@ -512,6 +512,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
         _Output_route_movement_based_vehicle = value;
         if (value != null)
         {
+          value.Output_route_movement_based_vehicle_mcs.RemoveWhere(o => o.Entity == Entity);
           value.Output_route_movement_based_vehicle_mcs.Add(this);
           // The entity link is only set when it differs, so a row whose entity already points at
           // the new parent's entity is not added twice to the entity collection.

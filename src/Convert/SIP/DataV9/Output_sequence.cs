@@ -330,6 +330,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					_Outputset = value;
 					if((value != null))
 					{
+						value.Output_sequences.RemoveWhere(o => o.Entity == Entity);
 						value.Output_sequences.Add(this);
 						// Only touch the entity graph when it is not already linked to this
 						// parent. This stops the entity from being added twice to the parent's

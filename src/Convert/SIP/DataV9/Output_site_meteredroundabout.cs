@@ -210,6 +210,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // above, so both sides stay consistent.
                     if (value != null)
                     {
+                        value.Output_site_meteredroundabouts.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_meteredroundabouts.Add(this);
                         // This check avoids adding the entity to the new parent's entity
                         // collection a second time when the entity already points at that parent,

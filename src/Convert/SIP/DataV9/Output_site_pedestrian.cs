@@ -449,6 +449,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					_Outputset = value;
 					if (value != null)
 						{
+						value.Output_site_pedestrians.RemoveWhere(o => o.Entity == Entity);
 						value.Output_site_pedestrians.Add(this);
 						// This guard keeps the entity from being added twice to the parent
 						// entity's collection when the entity link was already in place, for

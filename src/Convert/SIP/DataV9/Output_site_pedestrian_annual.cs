@@ -300,6 +300,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // The stored records are linked only when the entity does not already
                         // point at the new owner's entity, so a link that is already present is
                         // not added a second time.
+                        value.Output_site_pedestrian_annuals.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_pedestrian_annuals.Add(this);
                         if ((object.ReferenceEquals(this.Entity.Outputset, value.Entity) == false)) {
                             this.Entity.Outputset = value.Entity;

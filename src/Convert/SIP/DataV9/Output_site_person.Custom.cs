@@ -667,6 +667,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Outputset = value;
                     if ((value != null))
                     {
+                        value.Output_site_persons.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_persons.Add(this);
                         // The entity link is written only when it differs, so wrapping an entity
                         // that already points at this parent does not add it a second time to the

@@ -237,6 +237,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Outputset = value;
                     if ((value != null))
                     {
+                        value.Output_site_person_annuals.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_person_annuals.Add(this);
                         if ((Entity.Outputset != value.Entity))
                         {

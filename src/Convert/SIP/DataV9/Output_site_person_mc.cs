@@ -504,6 +504,7 @@ public class Output_site_person_mc : INotifyPropertyChanged, INotifyPropertyChan
 				{
 					// The wrapper is added to the new parent's collection on every change to a
 					// non-null parent; assigning null only detaches.
+					value.Output_site_person_mcs.RemoveWhere(o => o.Entity == Entity);
 					value.Output_site_person_mcs.Add(this);
 					// The entity link is set only when it differs, so an entity that already
 					// points at the new parent's entity is not added to that parent's entity

@@ -264,6 +264,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper collection is always added to, even when the entity link
                         // already pointed at this parent.
+                        value.Output_site_routes.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_routes.Add(this);
                         // The entity link is set only when it differs, so an entity that already
                         // points at this parent is not added to its entity collection a second

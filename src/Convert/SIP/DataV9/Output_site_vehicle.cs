@@ -1113,6 +1113,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // The wrapper is added to the new set's collection before the entity link
                         // is written. Output_site_vehicles is a collection of wrappers, so adding
                         // the same instance twice is harmless if it is already a member.
+                        value.Output_site_vehicles.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_vehicles.Add(this);
                         // The entity link is only written when it differs. This avoids adding the
                         // entity a second time to the parent's entity collection when the entity

@@ -1070,6 +1070,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     // detaches, and the new-parent branch below is skipped.
                     this._Output_site_vehicle = value;
                     if ((value != null)) {
+                        value.Output_site_vehicle_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Output_site_vehicle_mcs.Add(this);
                         // The record-level link is written only when the record does not already
                         // point at the new parent's record. A record that comes from the store

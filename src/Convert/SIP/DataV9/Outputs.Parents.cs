@@ -29,6 +29,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_analysis_design_lifes.RemoveWhere(o => o.Entity == Entity);
                     value.Output_analysis_design_lifes.Add(this);
                     if (!value.Entity.Output_analysis_design_lifes.Contains(Entity))
                         value.Entity.Output_analysis_design_lifes.Add(Entity);
@@ -64,6 +65,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_analysis_flow_scales.RemoveWhere(o => o.Entity == Entity);
                     value.Output_analysis_flow_scales.Add(this);
                     if (!value.Entity.Output_analysis_flow_scales.Contains(Entity))
                         value.Entity.Output_analysis_flow_scales.Add(Entity);
@@ -99,6 +101,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_analysis_sensitivities.RemoveWhere(o => o.Entity == Entity);
                     value.Output_analysis_sensitivities.Add(this);
                     if (!value.Entity.Output_analysis_sensitivities.Contains(Entity))
                         value.Entity.Output_analysis_sensitivities.Add(Entity);
@@ -134,6 +137,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_graph_tuples.RemoveWhere(o => o.Entity == Entity);
                     value.Output_graph_tuples.Add(this);
                     if (!value.Entity.Output_graph_tuples.Contains(Entity))
                         value.Entity.Output_graph_tuples.Add(Entity);
@@ -169,6 +173,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_legs.RemoveWhere(o => o.Entity == Entity);
                     value.Output_legs.Add(this);
                     if (!value.Entity.Output_legs.Contains(Entity))
                         value.Entity.Output_legs.Add(Entity);
@@ -201,6 +206,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_legs.RemoveWhere(o => o.Entity == Entity);
                     value.Output_legs.Add(this);
                     if (!value.Entity.Output_legs.Contains(Entity))
                         value.Entity.Output_legs.Add(Entity);
@@ -236,6 +242,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_leg_persons.RemoveWhere(o => o.Entity == Entity);
                     value.Output_leg_persons.Add(this);
                     if (!value.Entity.Output_leg_persons.Contains(Entity))
                         value.Entity.Output_leg_persons.Add(Entity);
@@ -268,6 +275,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_leg_persons.RemoveWhere(o => o.Entity == Entity);
                     value.Output_leg_persons.Add(this);
                     if (!value.Entity.Output_leg_persons.Contains(Entity))
                         value.Entity.Output_leg_persons.Add(Entity);
@@ -303,6 +311,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_movement_peds.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_peds.Add(this);
                     if (!value.Entity.Output_movement_peds.Contains(Entity))
                         value.Entity.Output_movement_peds.Add(Entity);
@@ -335,6 +344,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_movement_peds.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_peds.Add(this);
                     if (!value.Entity.Output_movement_peds.Contains(Entity))
                         value.Entity.Output_movement_peds.Add(Entity);
@@ -370,6 +380,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_movement_person_ods.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_person_ods.Add(this);
                     if (!value.Entity.Output_movement_person_ods.Contains(Entity))
                         value.Entity.Output_movement_person_ods.Add(Entity);
@@ -402,6 +413,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_movement_person_ods.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_person_ods.Add(this);
                     if (!value.Entity.Output_movement_person_ods.Contains(Entity))
                         value.Entity.Output_movement_person_ods.Add(Entity);
@@ -437,6 +449,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_movement_vehicle_ods.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_vehicle_ods.Add(this);
                     if (!value.Entity.Output_movement_vehicle_ods.Contains(Entity))
                         value.Entity.Output_movement_vehicle_ods.Add(Entity);
@@ -469,6 +482,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_movement_vehicle_ods.RemoveWhere(o => o.Entity == Entity);
                     value.Output_movement_vehicle_ods.Add(this);
                     if (!value.Entity.Output_movement_vehicle_ods.Contains(Entity))
                         value.Entity.Output_movement_vehicle_ods.Add(Entity);
@@ -504,6 +518,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_phase_mov_timing_paths.RemoveWhere(o => o.Entity == Entity);
                     value.Output_phase_mov_timing_paths.Add(this);
                     if (!value.Entity.Output_phase_mov_timing_paths.Contains(Entity))
                         value.Entity.Output_phase_mov_timing_paths.Add(Entity);
@@ -536,6 +551,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_phase_mov_timing_paths.RemoveWhere(o => o.Entity == Entity);
                     value.Output_phase_mov_timing_paths.Add(this);
                     if (!value.Entity.Output_phase_mov_timing_paths.Contains(Entity))
                         value.Entity.Output_phase_mov_timing_paths.Add(Entity);
@@ -571,6 +587,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Analysis = value;
                 if (value != null)
                 {
+                    value.Output_sequences.RemoveWhere(o => o.Entity == Entity);
                     value.Output_sequences.Add(this);
                     if (!value.Entity.Output_sequences.Contains(Entity))
                         value.Entity.Output_sequences.Add(Entity);
@@ -603,6 +620,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Period = value;
                 if (value != null)
                 {
+                    value.Output_sequences.RemoveWhere(o => o.Entity == Entity);
                     value.Output_sequences.Add(this);
                     if (!value.Entity.Output_sequences.Contains(Entity))
                         value.Entity.Output_sequences.Add(Entity);
@@ -638,6 +656,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_meteredroundabouts.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_meteredroundabouts.Add(this);
                     if (!value.Entity.Output_site_meteredroundabouts.Contains(Entity))
                         value.Entity.Output_site_meteredroundabouts.Add(Entity);
@@ -673,6 +692,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_pedestrians.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_pedestrians.Add(this);
                     if (!value.Entity.Output_site_pedestrians.Contains(Entity))
                         value.Entity.Output_site_pedestrians.Add(Entity);
@@ -708,6 +728,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_pedestrian_annuals.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_pedestrian_annuals.Add(this);
                     if (!value.Entity.Output_site_pedestrian_annuals.Contains(Entity))
                         value.Entity.Output_site_pedestrian_annuals.Add(Entity);
@@ -743,6 +764,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_persons.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_persons.Add(this);
                     if (!value.Entity.Output_site_persons.Contains(Entity))
                         value.Entity.Output_site_persons.Add(Entity);
@@ -778,6 +800,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_person_annuals.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_person_annuals.Add(this);
                     if (!value.Entity.Output_site_person_annuals.Contains(Entity))
                         value.Entity.Output_site_person_annuals.Add(Entity);
@@ -813,6 +836,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_routes.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_routes.Add(this);
                     if (!value.Entity.Output_site_routes.Contains(Entity))
                         value.Entity.Output_site_routes.Add(Entity);
@@ -848,6 +872,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_vehicles.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_vehicles.Add(this);
                     if (!value.Entity.Output_site_vehicles.Contains(Entity))
                         value.Entity.Output_site_vehicles.Add(Entity);
@@ -883,6 +908,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                 _Site = value;
                 if (value != null)
                 {
+                    value.Output_site_vehicle_annuals.RemoveWhere(o => o.Entity == Entity);
                     value.Output_site_vehicle_annuals.Add(this);
                     if (!value.Entity.Output_site_vehicle_annuals.Contains(Entity))
                         value.Entity.Output_site_vehicle_annuals.Add(Entity);

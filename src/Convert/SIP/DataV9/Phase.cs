@@ -481,6 +481,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					this._Sequence = value;
 					if ((value != null))
 					{
+						value.Phases.RemoveWhere(o => o.Entity == Entity);
 						value.Phases.Add(this);
 						// The entity may already point at this sequence entity; the guard keeps
 						// the entity from being added to its Phases list twice.

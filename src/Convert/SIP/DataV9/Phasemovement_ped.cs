@@ -220,6 +220,7 @@ public partial class Phasemovement_ped : INotifyPropertyChanging, INotifyPropert
                 {
                     // The wrapper list of the new phase is always added to, even when the entity
                     // side was already linked.
+                    value.Phasemovement_peds.RemoveWhere(o => o.Entity == Entity);
                     value.Phasemovement_peds.Add(this);
                     // The entity link is set only when it differs, so assigning a phase whose
                     // entity is already linked adds no duplicate entry to that entity's list.

@@ -287,6 +287,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     this._Phase = value;
                     // A null value only detaches the movement from its phase, leaving _Phase null.
                     if ((value != null)) {
+                        value.Phasemovement_vehicles.RemoveWhere(o => o.Entity == Entity);
                         value.Phasemovement_vehicles.Add(this);
                         // Skipped when the entity already refers to this phase's entity, for
                         // example a wrapper built over an entity that was loaded already linked.

@@ -158,6 +158,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
 					{
 						// The new project's wrapper list gets this object before the entity check,
 						// so adding is expected to be reentrant-safe or to tolerate a repeat.
+						value.Repository_model_customs.RemoveWhere(o => o.Entity == Entity);
 						value.Repository_model_customs.Add(this);
 						// Skips the entity-side link when it is already in place, so the entity is
 						// not added twice to the project's entity list.

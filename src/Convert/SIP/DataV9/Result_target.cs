@@ -291,6 +291,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     this._Site = value;
                     // Assigning null only detaches; nothing is added anywhere.
                     if ((value != null)) {
+                        value.Result_targets.RemoveWhere(o => o.Entity == Entity);
                         value.Result_targets.Add(this);
                         // Skips the entity-side add when the entity already points at this site,
                         // which keeps the entity's Result_targets list free of a duplicate entry.

@@ -938,6 +938,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // The wrapper side is linked before the record side. Adding to a HashSet
                         // ignores duplicates, so this line does not double-count a route that is
                         // already present.
+                        value.Routes.RemoveWhere(o => o.Entity == Entity);
                         value.Routes.Add(this);
                         // The record link is rewritten only when it differs. When a load step has
                         // already matched the records, this avoids adding the same record to the

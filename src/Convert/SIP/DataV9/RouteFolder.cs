@@ -42,6 +42,7 @@ public class RouteFolder : INotifyPropertyChanging, INotifyPropertyChanged
                 this._Network = value;
                 if (value != null)
                 {
+                    value.RouteFolders.RemoveWhere(o => o.Entity == Entity);
                     value.RouteFolders.Add(this);
                     // The stored record may already point at this network when the wrapper was
                     // built around an existing record; re-adding would put it in RouteFolders

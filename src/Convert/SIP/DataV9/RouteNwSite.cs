@@ -291,6 +291,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is added to the new route's list every time a new route is
                         // assigned. The entity-side add below is guarded, but this one is not.
+                        value.RouteNwSites.RemoveWhere(o => o.Entity == Entity);
                         value.RouteNwSites.Add(this);
                         // The entity may already point at this route, for example after it was
                         // loaded with the link in place. The guard stops a second copy of the

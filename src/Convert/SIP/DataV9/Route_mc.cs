@@ -335,6 +335,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                         // The wrapper is added to the new route's collection after _Route is
                         // assigned, so code reacting to the addition already sees this record
                         // pointing at the new route.
+                        value.Route_mcs.RemoveWhere(o => o.Entity == Entity);
                         value.Route_mcs.Add(this);
                         // The entity link is set only when it differs, so a wrapper built around
                         // an entity that already points at this route does not add the entity to

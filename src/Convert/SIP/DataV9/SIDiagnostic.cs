@@ -454,6 +454,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                         // The wrapper list is updated before the entity link. A repeat set with
                         // the same project is stopped earlier by the inequality guard, so this add
                         // runs once per change.
+                        value.SIDiagnostics.RemoveWhere(o => o.Entity == Entity);
                         value.SIDiagnostics.Add(this);
                         if ((this.Entity.Project != value.Entity)) {
                             this.Entity.Project = value.Entity;

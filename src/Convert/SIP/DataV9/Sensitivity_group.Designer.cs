@@ -279,6 +279,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     // Attach to the new parent and keep the underlying entity in sync.
                     if (value != null)
                     {
+                        value.Sensitivity_groups.RemoveWhere(o => o.Entity == Entity);
                         value.Sensitivity_groups.Add(this);
 
                         if (!ReferenceEquals(Entity.Analysis, value.Entity))

@@ -623,6 +623,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
           if ((value != null)) {
             // The wrapper is added to the site's list before the record link is checked, so the
             // site sees this sequence even when the record already points at it.
+            value.Sequences.RemoveWhere(o => o.Entity == Entity);
             value.Sequences.Add(this);
             // Skips relinking when the record already belongs to this site record, which avoids a
             // second entry in the site record's Sequences.

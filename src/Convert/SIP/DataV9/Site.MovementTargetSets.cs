@@ -122,6 +122,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					bool wasAdded = (value != null);
 					if ((wasAdded))
 					{
+						value.Sites.RemoveWhere(o => o.Entity == Entity);
 						value.Sites.Add(this);
 						// The legacy link is only rewritten when it differs, so wrapping an entity
 						// that already points at this project does not add it to the legacy Sites

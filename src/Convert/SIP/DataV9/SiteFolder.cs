@@ -137,6 +137,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
 					_Project = value;
                     if ((value != null))
 						{
+						value.SiteFolders.RemoveWhere(o => o.Entity == Entity);
 						value.SiteFolders.Add(this);
 						// This guard keeps the entity from being added to the new project's entity
 						// list twice when it is already linked there.

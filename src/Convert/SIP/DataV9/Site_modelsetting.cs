@@ -871,6 +871,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     {
                         // The wrapper is added to the new site's collection before the entity link
                         // is checked. Assigning null only detaches and leaves both sides empty.
+                        value.Site_modelsettings.RemoveWhere(o => o.Entity == Entity);
                         value.Site_modelsettings.Add(this);
                         // The entity pair is linked only when it is not already linked. This keeps
                         // a single entity in value.Entity.Site_modelsettings when the entity came

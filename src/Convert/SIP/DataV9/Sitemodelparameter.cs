@@ -1041,6 +1041,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Site = value;
                     if ((value != null))
                     {
+                        value.Sitemodelparameters.RemoveWhere(o => o.Entity == Entity);
                         value.Sitemodelparameters.Add(this);
                         // This guard stops a second add to the entity collection when the entity
                         // already points at this site, for example when this wrapper was built

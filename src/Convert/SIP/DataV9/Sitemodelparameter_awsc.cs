@@ -262,6 +262,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     this._Sitemodelparameter = value;
                     if ((value != null))
                     {
+                        value.Sitemodelparameter_awscs.RemoveWhere(o => o.Entity == Entity);
                         value.Sitemodelparameter_awscs.Add(this);
                         // Adds to the entity collection only when the entity link actually
                         // changes, so a record that is already attached is not added twice.

@@ -324,6 +324,7 @@ public class Sitemodelparameter_roundabout : INotifyPropertyChanging, INotifyPro
                 {
                     // The wrapper is added before the entity link is set. Setting the same parent
                     // again is prevented by the reference check, not by this collection.
+                    value.Sitemodelparameter_roundabouts.RemoveWhere(o => o.Entity == Entity);
                     value.Sitemodelparameter_roundabouts.Add(this);
 
                     // The entity link is set only when it differs, so assigning a parent whose

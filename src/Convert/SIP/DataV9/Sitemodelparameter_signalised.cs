@@ -379,6 +379,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9 {
                     // stops the setter from running a second time.
                     this._Sitemodelparameter = value;
                     if ((value != null)) {
+                        value.Sitemodelparameter_signaliseds.RemoveWhere(o => o.Entity == Entity);
                         value.Sitemodelparameter_signaliseds.Add(this);
                         // Reference comparison, so an overloaded equality on the record type
                         // cannot hide a stale link. The record-level link and collection entry are

@@ -122,6 +122,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                             {
                                 // The wrapper list gets this object even when the entity link was
                                 // already in place.
+                                value.Twoway_signcontrol_adj_geometry_controls.RemoveWhere(o => o.Entity == Entity);
                                 value.Twoway_signcontrol_adj_geometry_controls.Add(this);
                                 // The entity may already point at this site when it was loaded
                                 // that way; adding it again would put a duplicate in the entity

@@ -215,6 +215,7 @@ public class Twoway_signcontrol_adj_major_num_lane : INotifyPropertyChanging, IN
 				_Site = value;
 				if ((value != null))
 				{
+					value.Twoway_signcontrol_adj_major_num_lanes.RemoveWhere(o => o.Entity == Entity);
 					value.Twoway_signcontrol_adj_major_num_lanes.Add(this);
 					// The stored record may already point at the new site's record, for example
 					// when this wrapper was built around a loaded record. Adding it again in that

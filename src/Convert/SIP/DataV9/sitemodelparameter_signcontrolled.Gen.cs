@@ -361,6 +361,7 @@ namespace AlroVex.SI.Convert.SIP.DataV9
                     _Sitemodelparameter = value;
                     if ((value != null))
                     {
+                        value.Sitemodelparameter_signcontrolleds.RemoveWhere(o => o.Entity == Entity);
                         value.Sitemodelparameter_signcontrolleds.Add(this);
                         // Copying the link to the record and adding the record to the parent
                         // record's collection is skipped when the record already points at the new
