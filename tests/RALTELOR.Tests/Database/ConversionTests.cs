@@ -11,6 +11,7 @@ using AlroVex.SI.Resources;
 using Xunit;
 using ModelV9 = AlroVex.SI.Convert.ResModel.ModelV9;
 using Records = AlroVex.SI.Entities.ProjectDB;
+using SIP9 = AlroVex.SI.Convert.SIP.DataV9;
 using ResourceRecords = AlroVex.SI.Entities.ResourcesDB;
 
 namespace RALTELOR.Tests.Database
@@ -159,6 +160,44 @@ namespace RALTELOR.Tests.Database
                 Assert.Equal(new[] { (enumSILegOrientations.South, enumSILegOrientations.North) }, firstPhase.CurrentVersionPhaseMovementVehicles.Where(m => m.MC_class == 1 && m.Running).Select(m => (m.Movement_vehicle_origin, m.Movement_vehicle_destination)));
                 Assert.Equal((1, 7.5f), (site.Gapacceptance_specific_apps.Single().Type, site.Gapacceptance_specific_apps.Single().Critical_gap));
             }
+        }
+
+        [Fact]
+        public void AnOldLateReleaseGoesOnlyToThePhaseMovementsOfItsMovementClass()
+        {
+            string oldFile = WriteOldProject(new[] { "Main St" });
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(oldFile, true))
+            {
+                // The old program kept the late release on the class of the movement.
+                Records.Movement_vehicle_od_mc record = db.Set<Records.Movement_vehicle_od_mc>().Local.Single(m => m.Movement_vehicle_od.Origin == (int)enumSILegOrientations.South && m.Movement_vehicle_od.Destination == (int)enumSILegOrientations.North && m.Movement_class.MC_class == 1);
+                record.Is_late_release = true;
+                record.Late_release = 5;
+                db.Save(oldFile);
+            }
+
+            var (converted, errors, _) = ConvertOldProject(oldFile);
+
+            Assert.Empty(errors);
+            using (SIProjectDB db = SIProjectDB.OpenSIProjectDB(converted, true))
+            {
+                List<Phasemovement_vehicle> phaseMovements = db.CurrentProject.AllSites.Single().Sequences.SelectMany(s => s.Phases).SelectMany(p => p.CurrentVersionPhaseMovementVehicles).ToList();
+                Assert.Equal(phaseMovements.Count(m => m.Movement_vehicle_origin == enumSILegOrientations.South && m.Movement_vehicle_destination == enumSILegOrientations.North && m.MC_class == 1), phaseMovements.Count(m => m.Is_late_start && m.Late_start == 5));
+                Assert.All(phaseMovements.Where(m => m.Is_late_start), m => Assert.Equal((enumSILegOrientations.South, enumSILegOrientations.North, 1), (m.Movement_vehicle_origin, m.Movement_vehicle_destination, m.MC_class)));
+            }
+        }
+
+        [Fact]
+        public void AnOldRowWrappedOnItsOwnJoinsItsParentsUnreadSetOnce()
+        {
+            var lane = new Records.Output_circulating_lane();
+            var row = new Records.Output_circulating_lane_mc { Output_circulating_lane = lane };
+            lane.Output_circulating_lane_mcs.Add(row);
+            var parent = new SIP9.Output_circulating_lane(lane);
+            var wrapper = new SIP9.Output_circulating_lane_mc(row);
+
+            wrapper.Output_circulating_lane = parent;
+
+            Assert.Same(wrapper, Assert.Single(parent.Output_circulating_lane_mcs));
         }
 
         [Fact]
