@@ -248,15 +248,16 @@ namespace AlroVex.SI.UI.Reports
                                 valueStr2 = _valueNAStr;
 
                             // When comparing against the underlying model, the second site's phase
-                            // actuation value comes from its model movement class, not from mc2.
-                            // When the first site shows N/A or None, that text is copied across so
-                            // the pair compares as equal.
+                            // actuation value comes from its model movement class of the row's class,
+                            // not from mc2, and is N/A when the model has no such class. When the
+                            // first site shows N/A or None, that text is copied across so the pair
+                            // compares as equal.
                             if (_compareUnderlyingModel)
                             {
                                 if (valueStr1 == _valueNAStr || valueStr1 == _valueNone)
                                     valueStr2 = valueStr1;
                                 else
-                                    valueStr2 = _site2.Model.Model_movement_classes.FirstOrDefault(o => o.MC_class == movClass2.MCID).Phase_actuation_percent.ToString();
+                                    valueStr2 = _site2.Model.Model_movement_classes.FirstOrDefault(o => o.MC_class == mc1.MCID)?.Phase_actuation_percent.ToString() ?? _valueNAStr;
                             }
 
                             // Identical values are drawn as plain superscript cells, and differing

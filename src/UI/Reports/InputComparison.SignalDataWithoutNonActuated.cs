@@ -192,14 +192,15 @@ namespace AlroVex.SI.UI.Reports
 							var site2PhaseActuation = phaseActuationText(site2vehODMC);
 
 							// In underlying-model mode, site 2 takes the phase actuation percent
-							// of its model movement class. If site 1 is N/A or none, site 2 copies
-							// that text, so the pair compares equal.
+							// of its model movement class of the row's class, or N/A when the model
+							// has no such class. If site 1 is N/A or none, site 2 copies that text,
+							// so the pair compares equal.
 							if (_compareUnderlyingModel)
 							{
 								if (site1PhaseActuation == _valueNAStr || site1PhaseActuation == _valueNone)
 									site2PhaseActuation = site1PhaseActuation;
 								else
-									site2PhaseActuation = _site2.Model.Model_movement_classes.FirstOrDefault(m => m.MC_class == site2IncludedMovementClasses.MC_class).Phase_actuation_percent.ToString();
+									site2PhaseActuation = _site2.Model.Model_movement_classes.FirstOrDefault(m => m.MC_class == site1vehODMC.MC_class)?.Phase_actuation_percent.ToString() ?? _valueNAStr;
 							}
 
 							void addValueCells(string value1, string value2)
