@@ -137,12 +137,12 @@ namespace AlroVex.SI.UI.Reports
                         if (_compareUnderlyingModel && mt1 == null)
                             continue;
 
-                        // Only OD classes included in the analysis are compared. They are ordered
-                        // by destination before being matched by MCID, which picks the first
-                        // match.
-                        IEnumerable<Movement_vehicle_od_mc> mcs1 = (mt1 == null) ? null : mt1.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true)
+                        // Only OD classes of the current movement class that are included in the
+                        // analysis are compared. They are ordered by destination before being
+                        // matched by MCID, which picks the first match.
+                        IEnumerable<Movement_vehicle_od_mc> mcs1 = (mt1 == null) ? null : mt1.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true && o.MCID == id)
                             .OrderBy(o => o.Movement_vehicle_od.Destination);
-                        IEnumerable<Movement_vehicle_od_mc> mcs2 = (mt2 == null) ? null : mt2.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true)
+                        IEnumerable<Movement_vehicle_od_mc> mcs2 = (mt2 == null) ? null : mt2.CurrentVersionMovementVehicleODMCs.Where(o => o.Movement_class.Is_included == true && o.MCID == id)
                             .OrderBy(o => o.Movement_vehicle_od.Destination);
 
                         for (int mcid = 1; mcid <= 12; mcid++)

@@ -118,8 +118,8 @@ namespace AlroVex.SI.UI.Reports
 						if (_compareUnderlyingModel && site1VehicleOD == null)
 							continue;
 
-						var site1MovementVehicleODMCs = site1VehicleOD == null ? null : site1VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.ID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
-						var site2MovementVehicleODMCs = site2VehicleOD == null ? null : site2VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.ID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
+						var site1MovementVehicleODMCs = site1VehicleOD == null ? null : site1VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.MCID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
+						var site2MovementVehicleODMCs = site2VehicleOD == null ? null : site2VehicleOD.CurrentVersionMovementVehicleODMCs.Where(o => o.MCID == id).OrderBy(o => o.Movement_vehicle_od.Destination);
 
 						if (site1MovementVehicleODMCs == null && site2MovementVehicleODMCs == null)
 							continue;
