@@ -76,12 +76,12 @@ namespace AlroVex.SI.UI.Reports
                         break;
                     case 3:
                         break;
-                    case 4:
+                    case 4: // Optimum maximum green settings, given as percentages
                         string dummy_1 = TryFindResource("dialogtextSequenceDataOptimumCycleTimeLower") as string;
 
-                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(dummy_1, margin, numericDataToString(sequence.Optimum_max_green_percent_lower, "numericdataitem_optimum_cycle_time_lower"), Site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_lower")));
-                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("dialogtextSequenceDataOptimumCycleTimeUpper") as string, margin, numericDataToString(sequence.Optimum_max_green_percent_upper, "numericdataitem_optimum_cycle_time_upper"), Site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_upper")));
-                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("dialogtextSequenceDataOptimumCycleTimeInc") as string, margin, numericDataToString(sequence.Optimum_max_green_percent_increment, "numericdataitem_optimum_cycle_time_inc"), Site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_inc")));
+                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(dummy_1, margin, numericDataToString(sequence.Optimum_max_green_percent_lower, "numericdataitem_optimum_cycle_time_lower"), "%"));
+                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("dialogtextSequenceDataOptimumCycleTimeUpper") as string, margin, numericDataToString(sequence.Optimum_max_green_percent_upper, "numericdataitem_optimum_cycle_time_upper"), "%"));
+                        rowGroupPhasingData.Rows.Add(createVerticalHeaderRow(TryFindResource("dialogtextSequenceDataOptimumCycleTimeInc") as string, margin, numericDataToString(sequence.Optimum_max_green_percent_increment, "numericdataitem_optimum_cycle_time_inc"), "%"));
 
                         break;
 

@@ -91,13 +91,13 @@ namespace AlroVex.SI.UI.TabItems.Network
 							{
 								string optCycleTimeRowLabel = TryFindResource("dialogtextSequenceDataOptimumCycleTimeLower") as string;
 								rowGroupSequenceDataCCG.Rows.Add(createVerticalHeaderRow(optCycleTimeRowLabel,
-									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_lower, "numericdataitem_optimum_cycle_time_lower"), site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_lower")));
+									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_lower, "numericdataitem_optimum_cycle_time_lower"), "%"));
 
 								rowGroupSequenceDataCCG.Rows.Add(createVerticalHeaderRow((TryFindResource("dialogtextSequenceDataOptimumCycleTimeUpper") as string),
-									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_upper, "numericdataitem_optimum_cycle_time_upper"), site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_upper")));
+									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_upper, "numericdataitem_optimum_cycle_time_upper"), "%"));
 
 								rowGroupSequenceDataCCG.Rows.Add(createVerticalHeaderRow((TryFindResource("dialogtextSequenceDataOptimumCycleTimeInc") as string),
-									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_increment, "numericdataitem_optimum_cycle_time_inc"), site.GetNumericDataItemsUnitsString("numericdataitem_optimum_cycle_time_inc")));
+									rowDataThicknessNarrow, numericDataToString(sequence.Optimum_max_green_percent_increment, "numericdataitem_optimum_cycle_time_inc"), "%"));
 								break;
 							}
 						case (int)enumSequenceCycleTimeOption.UserGiven:
