@@ -100,10 +100,10 @@ namespace AlroVex.SI.UI.Reports
                                 continue;
 
                             // Vehicle movements of the included classes are matched to the leg
-                            // through LocalDestinationForSorting. After the filter that key is the
-                            // same for every row, so rows end up in movement class order.
+                            // through their origin, and rows of one OD movement stay together
+                            // in movement class order.
                             IEnumerable<Phasemovement_vehicle> vehRunningPhaseMovs = from phMovVeh in phase.CurrentVersionPhaseMovementVehicles
-                                                                                     where phMovVeh.LocalDestinationForSorting == origin && Site.IncludedMovementClasses.Any(mc => mc.ID == phMovVeh.Movement_class.ID)
+                                                                                     where phMovVeh.LocalOriginForSorting == origin && Site.IncludedMovementClasses.Any(mc => mc.ID == phMovVeh.Movement_class.ID)
                                                                                      orderby phMovVeh.LocalDestinationForSorting, phMovVeh.MC_class // Ordering vehicle phase movements by local destination and then movement class order
                                                                                      select phMovVeh;
 
