@@ -48,9 +48,8 @@ namespace AlroVex.SI.UI.Reports {
                 rowGroupVehMovCalibrationData.Rows.Add(rowMC);
 
                 foreach (var leg in Site.SortedLegs) {
-                    // A movement is matched when the approach is either its origin or its
-                    // destination, so the same movement can be listed under two approaches.
-                    IEnumerable<Movement_vehicle_od> odMovs = Site.SortedPossibleMovement_vehicle_ods.Where(odMov => { return (odMov.OriginLeg == leg || odMov.DestinationLeg == leg); });
+                    // A movement is listed under its origin approach only.
+                    IEnumerable<Movement_vehicle_od> odMovs = Site.SortedPossibleMovement_vehicle_ods.Where(odMov => { return odMov.OriginLeg == leg; });
                     if (odMovs.Count() > 0) {
                         bool addedOD = false;
                         TableRow rowLeg = new TableRow();
