@@ -69,11 +69,11 @@ namespace AlroVex.SI.UI.Reports
                         //and in case we have movements with queue jump lanes
                         foreach (Movement_vehicle_od movement in movementsInLeg)
                         {
-                            // Only entities whose movement class uses the intersection flow regime
-                            // are listed, ordered by destination so rows within a movement come
-                            // out in a stable order.
+                            // Only entities of the current movement class, when it uses the
+                            // intersection flow regime, are listed, ordered by destination so rows
+                            // within a movement come out in a stable order.
                             IEnumerable<Movement_vehicle_od_mc> movementEntities = movement.CurrentVersionMovementVehicleODMCs
-                                                                                        .Where(t => t.Movement_class.FlowRegime == ((int)enumMovementClassFlowRegime.Intersection))
+                                                                                        .Where(t => t.Movement_class == mc && t.Movement_class.FlowRegime == ((int)enumMovementClassFlowRegime.Intersection))
                                                                                         .OrderBy(o => o.Movement_vehicle_od.Destination);
 
                             if (Enumerable.Count(movementEntities) > 0)
