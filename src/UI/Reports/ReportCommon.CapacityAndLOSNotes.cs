@@ -349,8 +349,8 @@ namespace AlroVex.SI.UI.Reports {
         public static void AddRowLaneSummaryLOSValues(int losMethod, TableRowGroup rowGroup) {
 
             // Any value not listed, including an out-of-range int, falls to the
-            // degree-of-saturation text through default. The linear cases are listed only to make
-            // that explicit.
+            // degree-of-saturation text through default. The pure degree-of-saturation case is
+            // listed only to make that explicit.
             switch ((enumSILOSMethods)losMethod) {
                 case enumSILOSMethods.Delay_average:
                 case enumSILOSMethods.Delay_average_conflicting_flows:
@@ -359,12 +359,12 @@ namespace AlroVex.SI.UI.Reports {
 
                 case enumSILOSMethods.Delay_degreeOfSaturation_exponential:
                 case enumSILOSMethods.Delay_degreeOfSaturation_critical_lane:
-                case enumSILOSMethods.DegreeOfSaturation:
+                case enumSILOSMethods.Delay_degreeOfSaturation_linear:
+                case enumSILOSMethods.Delay_degreeOfSaturation_linearAlternate:
                     addRow(TryFindStringResource("reportLaneSummaryLOSAvgDegSat"), rowGroup);
                     break;
 
-                case enumSILOSMethods.Delay_degreeOfSaturation_linear:
-                case enumSILOSMethods.Delay_degreeOfSaturation_linearAlternate:
+                case enumSILOSMethods.DegreeOfSaturation:
                 default:
                     addRow(TryFindStringResource("reportLaneSummaryLOSDegSat"), rowGroup);
                     break;
