@@ -113,11 +113,10 @@ namespace AlroVex.SI.UI.TabItems.Network
             // One efficiency row per included network movement class.
             foreach (Network_mc network_mc in Network.IncludedNetworkMCs)
             {
-                // Vehicle Class
-                var movementClasses = Network.SortedNetworkSites.SelectMany(tbw => tbw.Site.IncludedMovementClasses).Distinct();
+                // Vehicle Class: the included classes of the sites that match this row's class;
+                // IncludedNetworkMCs holds only classes that some site includes.
+                var movementClasses = Network.SortedNetworkSites.SelectMany(tbw => tbw.Site.IncludedMovementClasses).Where(m => m.MC_class == network_mc.MC_class).Distinct();
                 TableRow defaultsRow = new TableRow();
-                // First() throws when no site has a model setting for this network's set. Every
-                // row also shows the first distinct class, not the class of network_mc.
                 TableCell vehClassCell = createValueCell(movementClasses.First().LongName_ForDisplay, TextAlignment.Left);
                 vehClassCell.Padding = new Thickness(10, 0, 0, 0);
                 vehClassCell.Style = TryFindResource("styleParagraphVerticalHeader") as Style;
