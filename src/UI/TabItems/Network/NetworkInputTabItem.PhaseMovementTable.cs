@@ -174,8 +174,8 @@ public partial class NetworkInputTabItem : NetworkBasedTabItem
                         for (int origin = 0; origin < 8; origin++)
                         {
                             paragraph = new Paragraph();
-                            // loop for vehicle movements sorted by destination
-                            foreach (var phasemovement_vehicle in phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class == movementClass).OrderBy(phVeh => phVeh.LocalDestinationForSorting))
+                            // loop for vehicle movements of this origin sorted by destination
+                            foreach (var phasemovement_vehicle in phase.CurrentVersionPhaseMovementVehicles.Where(phVeh => phVeh.Movement_class == movementClass && phVeh.LocalOriginForSorting == origin).OrderBy(phVeh => phVeh.LocalDestinationForSorting))
                             {
                                 paragraph.Inlines.Add(phasemovement_vehicle.MovementVehOD.ODMovName);
                                 // The superscript numbers 1, 2 and 3 must match the footnote
