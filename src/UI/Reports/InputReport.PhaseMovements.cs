@@ -206,7 +206,7 @@ namespace AlroVex.SI.UI.Reports
                             // add all destination names for this origin
                             foreach (var phVeh in phase.CurrentVersionPhaseMovementVehicles.Where
                                 (
-                                        phVeh => phVeh.LocalOriginForSorting == cellOrigin
+                                        phVeh => phVeh.MC_class == movementClass.MC_class && phVeh.LocalOriginForSorting == cellOrigin
                                  )
                                 .OrderBy
                                 (
