@@ -437,10 +437,10 @@ namespace AlroVex.SI.UI.TabItems.Route
             {
                 if (Route.RouteOutput != null)
                 {
-                    // The handler is attached only when there was no previous route. A route with
-                    // no output yet is not subscribed and does not populate the report.
-                    if (args.OldValue == null)
-                        Route.RouteOutputChanged += Route_RouteOutputChanged;
+                    // The old route was detached above, so the new route holds the handler once.
+                    // A route with no output yet is not subscribed and does not populate the
+                    // report.
+                    Route.RouteOutputChanged += Route_RouteOutputChanged;
                     PopulateReport();
                 }
                 return;
@@ -462,8 +462,7 @@ namespace AlroVex.SI.UI.TabItems.Route
             {
                 if (Route2.RouteOutput != null)
                 {
-                    if (args.OldValue == null)
-                        Route2.RouteOutputChanged += Route2_RouteOutputChanged;
+                    Route2.RouteOutputChanged += Route2_RouteOutputChanged;
                     PopulateReport();
                 }
                 return;
