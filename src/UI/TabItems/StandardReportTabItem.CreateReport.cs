@@ -427,8 +427,9 @@ namespace AlroVex.SI.UI.TabItems
             break;
 
           case 5:
-            // Option 5 points Network at the site's parent network, so the network-based fragment
-            // builders see the right network.
+          case 6:
+            // Options 5 and 6 point Network at the site's parent network, so the network-based
+            // fragment builders see the right network.
             this.Network = NetworkSite.Network;
             CreateNetworkSiteReportFragments();
             break;
