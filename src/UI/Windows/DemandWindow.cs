@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 using System.Windows;
 using System.Windows.Controls;
@@ -49,11 +50,15 @@ public partial class DemandWindow : MasterAssignBasedDialog
 
     private void SelectedZoneGroupChanged(DependencyPropertyChangedEventArgs e)
     {
-        // Only a cleared zone group changes TripMatrices here, by emptying the list. A non-null
-        // group leaves TripMatrices as it was.
+        // A cleared zone group empties TripMatrices; a non-null group lists the trip matrices of
+        // its volume sets, in volume set order.
         if (SelectedZoneGroup == null)
         {
             TripMatrices = null;
+        }
+        else
+        {
+            TripMatrices = SelectedZoneGroup.SortedVolumeSets.SelectMany(v => v.TripMatrices).ToList();
         }
     }
 
