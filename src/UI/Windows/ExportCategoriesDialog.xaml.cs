@@ -74,9 +74,9 @@ namespace AlroVex.SI.UI.Windows
                 if (!result.GetValueOrDefault())
                 {
                     // No file was selected
-                    DialogResult = true;
-                    // Cancelling the file picker still closes this dialog with a true result, as a
-                    // completed export would.
+                    DialogResult = false;
+                    // Cancelling the file picker closes this dialog too, with a false result, as
+                    // no file was written.
                     return;
                 }
 

@@ -122,7 +122,10 @@ namespace AlroVex.SI.UI.Windows
                 dlgSave.Filter = TryFindResource("stringExportUserReportTemplateFileDialogFilter") as string;
                 dlgSave.Title = TryFindResource("dialogTitleExportUserReportTemplate") as string;
 
-                if (dlgSave.ShowDialog() == true)
+                // A cancelled Save dialog closes this dialog too, with a false result, as no file
+                // was written.
+                bool saved = dlgSave.ShowDialog() == true;
+                if (saved)
                 {
                     string exportPathFileName = dlgSave.FileName;
 
@@ -146,9 +149,7 @@ namespace AlroVex.SI.UI.Windows
                     Mouse.OverrideCursor = null;
                 }
 
-                // This is reached even when the Save dialog is cancelled, so a true result does
-                // not mean a file was written.
-                DialogResult = true;
+                DialogResult = saved;
             }
             catch (Exception exception)
             {
