@@ -404,23 +404,29 @@ namespace AlroVex.SI.UI.Windows
                 // Targets follow the user's demand order and sources follow SortedNetworkSites.
                 // Zip stops at the shorter sequence, so extra sites on either side are neither
                 // validated nor copied.
-                foreach (var sites in Network.NetworkSites.OrderBy(ns => ns.NwSiteDemandPosition).Zip(SelectedNetwork.SortedNetworkSites, (to, from) => new { to, from }))
+                var pairs = Network.NetworkSites.OrderBy(ns => ns.NwSiteDemandPosition).Zip(SelectedNetwork.SortedNetworkSites, (to, from) => new { to, from }).ToList();
+                foreach (var sites in pairs)
                     {
                     NetworkSite? targetSite = sites.to;
                     NetworkSite? sourceSite = sites.from;
 
-                        // Validation and copying alternate pair by pair. When a mismatch occurs,
-                        // the residual demand has already been written to the earlier pairs and is
-                        // not rolled back.
+                        // Every pair is validated before any is copied, so a mismatch leaves all
+                        // target sites' initial demand unchanged.
                         if (!validateSiteGeometry(sourceSite, targetSite))
                             {
                             DisplayErrorMessage("dialogtextImportInitialDemandNetworkValidationErrorContent");
                             result = false;
                             break;
                             }
-
-                        CopyVehResidualDemand(sourceSite, targetSite, false);
                         }
+
+                if (result)
+                    {
+                    foreach (var sites in pairs)
+                        {
+                        CopyVehResidualDemand(sites.from, sites.to, false);
+                        }
+                    }
                 }
 
             // When the result is false, the dialog stays open if it was shown modally. This
