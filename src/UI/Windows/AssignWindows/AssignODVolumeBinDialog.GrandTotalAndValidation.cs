@@ -146,11 +146,11 @@ public partial class AssignODVolumeBinDialog : MasterVolumeStoreBasedDialog
         }
         else if (GenerationAndAttractionChkbox.IsChecked == true)
         {
-            UpdateAttractionChkBox();
+            UpdateGenerationAndAttractionChkBox();
         }
         else if (AttractionChkbox.IsChecked == true)
         {
-            UpdateGenerationAndAttractionChkBox();
+            UpdateAttractionChkBox();
         }
     }
 
