@@ -24,7 +24,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows {
                     int mcVal = (int)movementClass;
                     matrixZonesDataItemDictionary.Add(mcVal, new List<List<AssignTripMatrixZoneODMC>>());
                     for (int row = 0; row < AssignVolumeBin.ZonesCount; row++) {
-                        List<AssignTripMatrixZoneODMC> temp = allMatrixZoneODMCs.Where((AssignTripMatrixZoneODMC z) => z.MatrixZoneOD != null && z.MatrixZoneOD.OriginZone.Position == zones[row].Position).ToList();
+                        List<AssignTripMatrixZoneODMC> temp = allMatrixZoneODMCs.Where((AssignTripMatrixZoneODMC z) => z.MCClass == mcVal && z.MatrixZoneOD != null && z.MatrixZoneOD.OriginZone.Position == zones[row].Position).ToList();
                         if (temp != null) {
                             matrixZonesDataItemDictionary[mcVal].Add(temp);
                         }
@@ -38,9 +38,9 @@ namespace AlroVex.SI.UI.Windows.AssignWindows {
                         for (int col = 0; col < AssignVolumeBin.ZonesCount; col++) {
                             AssignTripMatrixZoneODMC tempMCData = null;
                             if (isOriginToDestination) {
-                                tempMCData = allMatrixZoneODMCs.FirstOrDefault((AssignTripMatrixZoneODMC z) => z.MatrixZoneOD != null && z.MatrixZoneOD.OriginZone.Position == zones[row].Position && z.MatrixZoneOD.DestinationZone.Position == zones[col].Position);
+                                tempMCData = allMatrixZoneODMCs.FirstOrDefault((AssignTripMatrixZoneODMC z) => z.MCClass == mc && z.MatrixZoneOD != null && z.MatrixZoneOD.OriginZone.Position == zones[row].Position && z.MatrixZoneOD.DestinationZone.Position == zones[col].Position);
                             } else {
-                                tempMCData = allMatrixZoneODMCs.FirstOrDefault((AssignTripMatrixZoneODMC z) => z.MatrixZoneOD != null && z.MatrixZoneOD.DestinationZone.Position == zones[row].Position && z.MatrixZoneOD.OriginZone.Position == zones[col].Position);
+                                tempMCData = allMatrixZoneODMCs.FirstOrDefault((AssignTripMatrixZoneODMC z) => z.MCClass == mc && z.MatrixZoneOD != null && z.MatrixZoneOD.DestinationZone.Position == zones[row].Position && z.MatrixZoneOD.OriginZone.Position == zones[col].Position);
                             }
                             zoneDataItemList.Add(tempMCData);
                         }
