@@ -34,8 +34,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             }
 
             // In matrix format an edited column changes both its group total and its destination
-            // attraction. Otherwise only origin generations for the touched row groups need
-            // updating.
+            // attraction. Otherwise only the totals of the touched row groups need updating.
             if (isMatrixFormat)
             {
                 foreach (int i in _changedCols)
@@ -52,7 +51,7 @@ namespace AlroVex.SI.UI.Windows.AssignWindows
             {
                 foreach (int i in _changedRowGroups)
                 {
-                    calculateTotalGenerationForEachOriginZoneData(i, isTripMatrix);
+                    calculateColumnTripMatrixTotalForOriginOrDestinationGroup(i, isTripMatrix);
                 }
             }
 
