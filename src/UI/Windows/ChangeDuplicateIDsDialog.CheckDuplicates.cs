@@ -97,6 +97,9 @@ namespace AlroVex.SI.UI.Windows
                 }
             }
 
+            if (idCollection == null)
+                return;
+
             // The tab text turns red while at least one site entry is flagged and goes back to
             // black once none are. This relies on the flags set above, so it must run after the
             // loop.
