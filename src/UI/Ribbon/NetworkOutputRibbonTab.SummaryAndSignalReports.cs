@@ -281,12 +281,12 @@ namespace AlroVex.SI.UI.Ribbon
             // Site fails both comparisons.
             e.CanExecute = CheckNetworkOutputCanExecute(n => n.NetworkSites.Any(s => s.Site?.Analysis_method_flag == 3 || s.Site?.Analysis_method_flag == 4));
 
-            ribbonButtonNetworkGraphs.IsEnabled = e.CanExecute;
+            ribbonButtonNetworkVariableRun.IsEnabled = e.CanExecute;
 
             if (e.CanExecute)
-                ribbonButtonNetworkGraphs.Foreground = System.Windows.Media.Brushes.Black;
+                ribbonButtonNetworkVariableRun.Foreground = System.Windows.Media.Brushes.Black;
             else
-                ribbonButtonNetworkGraphs.Foreground = System.Windows.Media.Brushes.Gray;
+                ribbonButtonNetworkVariableRun.Foreground = System.Windows.Media.Brushes.Gray;
         }
 
         #endregion
