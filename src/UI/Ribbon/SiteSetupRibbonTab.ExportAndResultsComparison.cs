@@ -196,7 +196,7 @@ public partial class SiteSetupRibbonTab
                 // a class opens no tab for it.
                 foreach (var movementClass in selectedMovementClasses.Intersect(site.IncludedMovementClassesWithAllMC.Select(mc => mc.MC_class)))
                 {
-                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(ReportCategory.Site, ReportType.ResultsComparisonDetail, site, Project, ReportFormat.Default, movementClass, activeTabGroup);
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(ReportCategory.Site, ReportType.ResultsComparisonOverview, site, Project, ReportFormat.Default, movementClass, activeTabGroup);
                 }
             }
         }));
@@ -220,7 +220,7 @@ public partial class SiteSetupRibbonTab
             {
                 foreach (var movementClass in selectedMovementClasses.Intersect(site.IncludedMovementClassesWithAllMC.Select(mc => mc.MC_class)))
                 {
-                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(ReportCategory.Site, ReportType.ResultsComparisonOverview, site, Project, ReportFormat.Default, movementClass, activeTabGroup);
+                    TabItemsManager.ShowOrCreate<StandardReportTabItem>(ReportCategory.Site, ReportType.ResultsComparisonDetail, site, Project, ReportFormat.Default, movementClass, activeTabGroup);
                 }
             }
         }));
