@@ -12,8 +12,8 @@ namespace AlroVex.SI.UI.Windows
     {
         /// <summary>
         /// Validates the pedestrian settings before they are saved; returns false at the first
-        /// error, after showing its message. Pending changes to other sites are applied partway
-        /// through, so a later rejection still leaves them applied.
+        /// error, after showing its message. Pending changes to other sites are applied only once
+        /// every check has passed, so a rejection leaves them pending.
         /// </summary>
         protected override bool DoValidateChanges()
         {
@@ -32,35 +32,6 @@ namespace AlroVex.SI.UI.Windows
                     {
                         showErrorMessageMovData(string.Format(Application.Current.TryFindResource("dialogtextPedMovRoundaboutPedErrorMsgStrFormat") as string, c.OrientationName.ToUpper()));
                         return false;
-                    }
-                }
-            }
-
-            //-------------
-            if (allSitesAllLanesList != null)
-            {
-                // Pushes each pending "apply to all sites and lanes" change to its target, using
-                // the dictionary key as the argument. Each value must implement
-                // IApplyToAllSitesAllLanes, or the cast yields null and the call throws.
-                foreach (var key in allSitesAllLanesList.Keys)
-                    (allSitesAllLanesList[key] as IApplyToAllSitesAllLanes).ApplyToAllSitesAllLanes(key);
-            }
-
-            if (siteIDs != null)
-            {
-                // The current site is skipped because it is saved by this dialog. Each other
-                // listed site has its outputs removed and is marked as changed, so its results are
-                // recalculated. Ids with no matching site are ignored.
-                for (int index = 0; index < siteIDs.Count(); index++)
-                {
-                    if (Site.Site_id == siteIDs.ElementAt(index))
-                        continue;
-
-                    var otherSite = Site.Project.AllSites.Where(s => s.Site_id == siteIDs.ElementAt(index)).FirstOrDefault();
-                    if (otherSite != null)
-                    {
-                        otherSite.RemoveOutputset(true, true, true);
-                        otherSite.NotifyChangesSubmitted(true);
                     }
                 }
             }
@@ -149,11 +120,6 @@ namespace AlroVex.SI.UI.Windows
                 }
             }
 
-            // Reached only when every earlier check passed. siteIDs is dereferenced here without
-            // the null guard used above, so both lists must exist by this point.
-            siteIDs.Clear();
-            allSitesAllLanesList.Clear();
-
             //---------------
             // Signalised slip lane crossings
             foreach (var c in Site.SortedLegsWithApproachLanes.Where(l => l.MovementPedSlipLaneSignalCrossing_Existing != null))
@@ -228,6 +194,38 @@ namespace AlroVex.SI.UI.Windows
             }
 
             //-------------
+            if (allSitesAllLanesList != null)
+            {
+                // Pushes each pending "apply to all sites and lanes" change to its target, using
+                // the dictionary key as the argument. Each value must implement
+                // IApplyToAllSitesAllLanes, or the cast yields null and the call throws.
+                foreach (var key in allSitesAllLanesList.Keys)
+                    (allSitesAllLanesList[key] as IApplyToAllSitesAllLanes).ApplyToAllSitesAllLanes(key);
+            }
+
+            if (siteIDs != null)
+            {
+                // The current site is skipped because it is saved by this dialog. Each other
+                // listed site has its outputs removed and is marked as changed, so its results are
+                // recalculated. Ids with no matching site are ignored.
+                for (int index = 0; index < siteIDs.Count(); index++)
+                {
+                    if (Site.Site_id == siteIDs.ElementAt(index))
+                        continue;
+
+                    var otherSite = Site.Project.AllSites.Where(s => s.Site_id == siteIDs.ElementAt(index)).FirstOrDefault();
+                    if (otherSite != null)
+                    {
+                        otherSite.RemoveOutputset(true, true, true);
+                        otherSite.NotifyChangesSubmitted(true);
+                    }
+                }
+            }
+
+            // Reached only when every earlier check passed. siteIDs is dereferenced here without
+            // the null guard used above, so both lists must exist by this point.
+            siteIDs.Clear();
+            allSitesAllLanesList.Clear();
 
             return true;
         }
