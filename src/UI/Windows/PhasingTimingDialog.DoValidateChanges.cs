@@ -14,9 +14,8 @@ namespace AlroVex.SI.UI.Windows
     {
         /// <summary>
         /// Each check stops at the first failure and returns false. Reference phases are assigned
-        /// and settings are copied to other sites only when every earlier check passes. The
-        /// sequence-selection check runs last, so a false result from it comes after other sites
-        /// have already been changed and the lists cleared.
+        /// only when every earlier check passes, and settings are copied to other sites only when
+        /// every check has passed.
         /// </summary>
         protected override bool DoValidateChanges()
         {
@@ -162,6 +161,17 @@ namespace AlroVex.SI.UI.Windows
 
             #endregion
 
+            #region Sequence Selection
+
+            // At least one sequence must be selected.
+            if (!Site.SiteSequences.Any(s => s.Is_selected))
+            {
+                showErrorMessage(string.Format(Application.Current.TryFindResource("dialogtextPhasingTiming_WarningMessageNoSequenceSelected") as string));
+                return false;
+            }
+
+            #endregion
+
             #endregion
 
             #region Apply Movement Time Settings
@@ -263,17 +273,6 @@ namespace AlroVex.SI.UI.Windows
                     }
                 }
                 allSitesPhaseMovVehList.Clear();
-            }
-
-            #endregion
-
-            #region Sequence Selection
-
-            // At least one sequence must be selected.
-            if (!Site.SiteSequences.Any(s => s.Is_selected))
-            {
-                showErrorMessage(string.Format(Application.Current.TryFindResource("dialogtextPhasingTiming_WarningMessageNoSequenceSelected") as string));
-                return false;
             }
 
             #endregion
