@@ -28,12 +28,16 @@ namespace AlroVex.SI.UI.Controls
 
 
         /// <summary>
-        /// Unlike the proportion and distance displays, there is no null or route check here, so a
-        /// null leg output throws on CurrentVersionOutputLegMCs.
+        /// As in the proportion and distance displays, links with no leg output or outside the
+        /// route keep their text.
         /// </summary>
         protected override void SetApproachControlText(Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
         {
             var converter = new MovementDisplayMCPropertyValueConverter();
+
+            // Check for unassigned leg outputs (dashed or hidden links)
+            if (legOutput == null || approachLinkControl.NotInRoute)
+                return;
 
             switch (MCClass)
             {
