@@ -30,12 +30,16 @@ namespace AlroVex.SI.UI.Controls
 
 
         /// <summary>
-        /// There is no null leg or route check here, so every link is given text and a null leg
-        /// output throws.
+        /// Links with no leg output or outside the route keep their text, as in the other
+        /// displays.
         /// </summary>
         protected override void SetApproachControlText(Output_leg legOutput, SimpleDisplayNodeLink approachLinkControl)
         {
             var converter = new MovementDisplayMCPropertyValueConverter();
+
+            // Check for unassigned leg outputs (dashed or hidden links)
+            if (legOutput == null || approachLinkControl.NotInRoute)
+                return;
 
             switch (MCClass)
             {
