@@ -46,6 +46,9 @@ namespace AlroVex.SI.UI.Controls
 
 		private Path fill;
 
+		// The bicycle tilt last added to Rotation, taken off again before the next one is added.
+		private int bicycleTilt;
+
 		#endregion
 
 		#region CONSTRUCTOR
@@ -125,10 +128,10 @@ namespace AlroVex.SI.UI.Controls
 					case enumSIPedMovTypes.Bicycle:
 						{
 							Width = 50;
-							// The tilt is added to the current Rotation rather than assigned, so
-							// each change of the bin to a bicycle movement accumulates another 20
-							// degrees.
-							Rotation = Rotation + (driveLeft ? -20 : 20);
+							// The tilt is added to the current Rotation in place of the one an
+							// earlier bicycle movement added, so rebinding does not accumulate it.
+							Rotation = Rotation - bicycleTilt + (driveLeft ? -20 : 20);
+							bicycleTilt = driveLeft ? -20 : 20;
 							Margin = new Thickness(0, 4, 0, 0);
 							break;
 						}
@@ -161,7 +164,7 @@ namespace AlroVex.SI.UI.Controls
 			else
 			{
 				// Same sizing rules as the site-volume path, except that bicycles are 38 wide here
-				// instead of 50. The tilt is cumulative in the same way.
+				// instead of 50. The tilt replaces the earlier one in the same way.
 				var driveLeft = Movement.Site.Driveonleft;
 				var intType = (enumSIPedMovTypes)Movement.Type;
 				switch (intType)
@@ -174,7 +177,8 @@ namespace AlroVex.SI.UI.Controls
                     case enumSIPedMovTypes.Bicycle:
                         {
                             this.Width = 38;
-                            this.Rotation = this.Rotation + (driveLeft ? -20 : 20);
+                            this.Rotation = this.Rotation - bicycleTilt + (driveLeft ? -20 : 20);
+                            bicycleTilt = driveLeft ? -20 : 20;
                             this.Margin = new Thickness(0, 4, 0, 0); 
                             break;
                         }
