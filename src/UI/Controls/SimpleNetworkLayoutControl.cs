@@ -103,13 +103,17 @@ namespace AlroVex.SI.UI.Controls
 
         private void OnNetworkSiteChanged(DependencyPropertyChangedEventArgs e)
         {
+            // Remove the connectors of the previous site
+            foreach (var oldControl in Children.OfType<SimpleNetworkLayoutLinkControl_Smaller>().ToList())
+                Children.Remove(oldControl);
+
             // Update the size to change the translate
             Measure(new Size(300, 300));
             Width = DesiredSize.Width;
             Height = DesiredSize.Height;
 
             // On a null site the image and title are cleared and the method returns, so Location
-            // is left unchanged.
+            // is left unchanged and no connectors remain.
             if (e.NewValue is not NetworkSite networkSite)
             {
                 siteImage.Site = null;
