@@ -323,11 +323,13 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
         }
 
         /// <summary>
-        /// Unlike the checked handler, this runs for code-driven changes too once loaded, clearing
-        /// every visible movement from this leg; only a user's untick marks the dialog edited.
+        /// Like the checked handler, code-driven changes are skipped; only a user's untick clears
+        /// every visible movement from this leg.
         /// </summary>
         private void chkBoxApproach_UnChecked(object sender, RoutedEventArgs e)
         {
+            if (_manuallyClicked) return;
+
             if (_isDialogLoaded)
             {
                 var leg = (sender as CheckBox).DataContext as SiteVolumeLeg;
@@ -339,8 +341,7 @@ namespace AlroVex.SI.UI.Windows.SiteVolumeStoreWindows
                     foreach (var leg1 in vehods)
                         leg1.Exists = false;
 
-                    if (!_manuallyClicked)
-                        DialogEdited = true;
+                    DialogEdited = true;
                 }
             }
         }
