@@ -73,8 +73,7 @@ public class TabGroupItem
             // The multiplier 397 with unchecked overflow mixes Id and Name. For example, Id hash 1
             // and Name hash 2 give 397 ^ 2 = 399.
             hashCode = hashCode * 397 ^ (Name?.GetHashCode() ?? 0);
-            // The icon's hash is also XORed in. A null icon adds 0.
-            hashCode = hashCode ^ (Icon?.GetHashCode() ?? 0);
+            // The icon is left out, as in Equals, so equal items share one hash code.
             return hashCode;
         }
     }
