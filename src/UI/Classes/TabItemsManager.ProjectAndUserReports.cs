@@ -196,7 +196,8 @@ namespace AlroVex.SI.UI.Classes
                     SelectedTemplate = template,
                     Project = project,
                     UserReportOption = userReportOption,
-                    MovementClass = movClass
+                    MovementClass = movClass,
+                    Networks = new[] { Network }
                 };
 
                 if (tabGroup is null)
@@ -241,7 +242,8 @@ namespace AlroVex.SI.UI.Classes
                     SelectedTemplate = template,
                     Project = project,
                     UserReportOption = userReportOption,
-                    MovementClass = movClass
+                    MovementClass = movClass,
+                    Routes = new[] { Route }
                 };
 
                 if (tabGroup is null)
@@ -286,7 +288,8 @@ namespace AlroVex.SI.UI.Classes
                     SelectedTemplate = template,
                     Project = project,
                     UserReportOption = userReportOption,
-                    MovementClass = movClass
+                    MovementClass = movClass,
+                    NetworkSites = new[] { NetworkSite }
                 };
 
                 if (tabGroup is null)
