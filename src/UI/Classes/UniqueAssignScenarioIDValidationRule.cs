@@ -28,7 +28,7 @@ public class UniqueAssignScenarioIDValidationRule: ValidationRule
 
             // If the value is unchanged apart from letter case, it passes before any other check.
             // This way a row does not collide with its own ID.
-            if ((ownerInstance.GetType().GetProperty(propertyName).GetValue(ownerInstance, null) as string).Equals(val, StringComparison.OrdinalIgnoreCase))
+            if ((ownerInstance.GetType().GetProperty(propertyName).GetValue(ownerInstance, null) as string)?.Equals(val, StringComparison.OrdinalIgnoreCase) == true)
                 return ValidationResult.ValidResult;
         }
 
@@ -36,9 +36,9 @@ public class UniqueAssignScenarioIDValidationRule: ValidationRule
             return new ValidationResult(false, "ID cannot be empty");
         else if (ScenarioCollection != null && ScenarioCollection.Collection != null)
         {
-            // Uniqueness here ignores case, so "a1" clashes with "A1". Any scenario with a null ID
-            // throws an exception at this point.
-            if (ScenarioCollection.Collection.Select(s => s.ID.ToUpper()).Contains(val.ToUpper()))
+            // Uniqueness here ignores case, so "a1" clashes with "A1". A scenario with a null ID
+            // clashes with nothing.
+            if (ScenarioCollection.Collection.Select(s => s.ID?.ToUpper()).Contains(val.ToUpper()))
                 return new ValidationResult(false, "The ID '" + val + "' is not unique.");
             else
                 return ValidationResult.ValidResult;

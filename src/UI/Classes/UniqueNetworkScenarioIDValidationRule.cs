@@ -53,7 +53,7 @@ namespace AlroVex.SI.UI.Classes
                 // The scenario keeps its own ID, ignoring case. It is accepted before the empty
                 // and collection checks run. For example, "Net1" proposed for a scenario that
                 // already has ID "NET1" passes, because that collection entry is this scenario.
-                if (existingId.Equals(scenarioId, System.StringComparison.OrdinalIgnoreCase)) // The ID is unchanged for the current scenario so don't count it.
+                if (existingId?.Equals(scenarioId, System.StringComparison.OrdinalIgnoreCase) == true) // The ID is unchanged for the current scenario so don't count it.
                     return ValidationResult.ValidResult;
             }
 
@@ -64,7 +64,7 @@ namespace AlroVex.SI.UI.Classes
             if (ScenarioCollection.Collection == null) { return new ValidationResult(false, "ID collection not provided."); }
             // IDs are compared in upper case using the current culture, so "net1" and "NET1" count
             // as the same ID.
-            if (ScenarioCollection.Collection.Select(s => s.ID.ToUpper()).Contains(scenarioId.ToUpper()))
+            if (ScenarioCollection.Collection.Select(s => s.ID?.ToUpper()).Contains(scenarioId.ToUpper()))
             {
                 return new ValidationResult(false, "The ID '" + scenarioId + "' is not unique.");
             }
