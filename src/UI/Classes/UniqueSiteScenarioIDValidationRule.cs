@@ -63,7 +63,7 @@ namespace AlroVex.SI.UI.Classes
                 string existingId = childInstance.GetType().GetProperty(childBindingSourcePropertyName).GetValue(childInstance, null) as string;
                 // If the ID is unchanged apart from case, the value is valid and the uniqueness
                 // check is skipped. This also skips the empty check.
-                if (existingId.Equals(scenarioId, System.StringComparison.OrdinalIgnoreCase)) // The ID is unchanged for the current scenario so don't count it.
+                if (existingId?.Equals(scenarioId, System.StringComparison.OrdinalIgnoreCase) == true) // The ID is unchanged for the current scenario so don't count it.
                     return ValidationResult.ValidResult;
             }
 
@@ -73,7 +73,7 @@ namespace AlroVex.SI.UI.Classes
             if (ScenarioCollection.Collection == null) { return new ValidationResult(false, "ID collection not provided."); }
             // The comparison ignores case: both sides are upper-cased with the current culture
             // before lookup.
-            if (ScenarioCollection.Collection.Select(s => s.ID.ToUpper()).Contains(scenarioId.ToUpper()))
+            if (ScenarioCollection.Collection.Select(s => s.ID?.ToUpper()).Contains(scenarioId.ToUpper()))
             {
                 return new ValidationResult(false, "The ID '" + scenarioId + "' is not unique.");
             }
