@@ -188,13 +188,12 @@ namespace AlroVex.SI.UI.Controls
             {
                 ApplyToButton control = (sender as ContextMenu).PlacementTarget as ApplyToButton;
 
+                if (control == null) return;
+
                 // The target is taken from the enclosing MasterSiteBasedDialog's
                 // PreviousFocusedControl, not from the Target binding, because opening the menu
-                // moves focus away from the input field. This line runs before the null checks
-                // below, so it needs a non-null control inside a MasterSiteBasedDialog.
-                control.Target = (GetParentDialog(control) as MasterSiteBasedDialog).PreviousFocusedControl;
-
-                if (control == null) return;
+                // moves focus away from the input field. Outside such a dialog there is no target.
+                control.Target = (GetParentDialog(control) as MasterSiteBasedDialog)?.PreviousFocusedControl;
 
                 if (control.Target == null) return;
 
