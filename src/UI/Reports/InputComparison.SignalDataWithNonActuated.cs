@@ -104,9 +104,9 @@ namespace AlroVex.SI.UI.Reports
                         continue;
                     if (_compareUnderlyingModel && mts1 == null)
                         continue;
-                    // A leg is skipped when the first site has no existing vehicle OD movements on
-                    // it, even if the second site has some.
-                    if (mts1.Count() <= 0)
+                    // A leg is skipped when neither site has existing vehicle OD movements on it,
+                    // or, in underlying-model mode, when the first site has none.
+                    if (mts1.Count() <= 0 && (_compareUnderlyingModel || mts2.Count() <= 0))
                         continue;
 
                     TableRow legRow = new TableRow();

@@ -86,9 +86,9 @@ namespace AlroVex.SI.UI.Reports
 					var site1Movements = _site1.SortedExistingMovVehODs.Where(o => (int)o.Origin == orientation);
 					var site2Movements = _site2.SortedExistingMovVehODs.Where(o => (int)o.Origin == orientation);
 
-					// A leg with no site 1 movements is skipped, even if site 2 has movements from
-					// that orientation.
-					if (!site1Movements.Any())
+					// A leg with no movements in either site is skipped, and so is one with no site 1
+					// movements when comparing against the underlying model.
+					if (!site1Movements.Any() && (_compareUnderlyingModel || !site2Movements.Any()))
 						continue;
 
 					TableRow legLongNameRow = new TableRow();
