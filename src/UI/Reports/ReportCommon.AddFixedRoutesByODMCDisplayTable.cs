@@ -118,10 +118,10 @@ namespace AlroVex.SI.UI.Reports
                 {
 
 
-                    // This is the number of the route's classes that are in the selection. It
-                    // becomes the RowSpan of the four route cells, so that they cover one row per
-                    // class.
-                    var rowcount = assignRoute.CurrentVersionRouteMCs.Count(s => MCClasses.Contains(s.MC_class));
+                    // This is the number of the route's selected classes that have an OD entry, as
+                    // only those add a row below. It becomes the RowSpan of the four route cells, so
+                    // that they cover one row per class, and at least the route's own row.
+                    var rowcount = System.Math.Max(1, assignRoute.CurrentVersionRouteMCs.Count(s => MCClasses.Contains(s.MC_class) && odmcvolume.SortedMatrixZoneODMCs.Any(o => o.MCClass == s.MC_class)));
                     bool first = true;
 
                     List<TableRow> newrow = new List<TableRow>();
