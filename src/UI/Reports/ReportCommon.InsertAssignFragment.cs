@@ -351,9 +351,10 @@ namespace AlroVex.SI.UI.Reports
                         if (fragmentID.ToString().StartsWith("411"))
                         {
                             // The last two digits of a 411xx ID pick the OD trip display options.
-                            // An entry with that ID is expected to exist, because its performance
-                            // ID is read straight away.
+                            // A missing entry ends the method quietly, as for the displays above.
                             Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ODPerformance_id == fragmentID % 100);
+                            if (displayOptions == null)
+                                return;
                             int tripPerformanceID = displayOptions.ODPerformance_id;
                             using (AssignODPathsFlowDoc odPathsFragment = new AssignODPathsFlowDoc())
                             {
@@ -377,6 +378,8 @@ namespace AlroVex.SI.UI.Reports
                             // 412xx IDs use the same OD trip display options list as 411xx. Only
                             // the heading text and the content built from it differ.
                             Options_AssignODTripDisplay displayOptions = UserSettingsManager.Options_AssignODTripDisplay.SingleOrDefault(d => d.ODPerformance_id == fragmentID % 100);
+                            if (displayOptions == null)
+                                return;
                             int tripPerformanceID = displayOptions.ODPerformance_id;
                             using (AssignFixedRouteFlowsFlowDoc fragmentOne = new AssignFixedRouteFlowsFlowDoc())
                             {
