@@ -87,12 +87,12 @@ public partial class NetworkOutputRibbonTab : BaseSIRibbonTab
   #region Output classification report
   private void ShowTabOutputMovementClassReports(IEnumerable<AlroVex.SI.Data.Network> SelectedNetworks, IEnumerable<int> selectedMovementClasses, IEnumerable<Options_MovementDisplay> displays, TabGroup activeTabGroup)
   {
-    // Each display and network opens one tab; the movement class loop variable mc is not passed,
-    // so repeated classes reuse the same ShowOrCreate arguments rather than opening separate tabs.
+    // Each network and movement class opens one tab; repeated displays pass the same
+    // ShowOrCreate arguments, so they show the existing tab.
     foreach (var n in SelectedNetworks)
       foreach (var d in displays)
         foreach (var mc in selectedMovementClasses)
-          TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 202, n, Project, 0, d.MovementDisplay_id, activeTabGroup);
+          TabItemsManager.ShowOrCreate<StandardReportTabItem>(1, 202, n, Project, 0, mc, activeTabGroup);
   }
   #endregion
 
