@@ -108,7 +108,7 @@ namespace AlroVex.SI.UI.Ribbon
             }
 
             // The parameter must be a boxed int, or the cast throws. The filtered set is used only
-            // to check that the display id exists.
+            // to check that the display id exists; the id then picks the report option.
             var md = MovementDisplaysRepository.Instance.Service.movementdisplay_Repository.Get().Where(md => md.Movementdisplay_id == (int)e.Parameter);
 
             if (md.Any() == false)
@@ -120,7 +120,7 @@ namespace AlroVex.SI.UI.Ribbon
             {
                 // A single report covers all selected networks together, not one report per
                 // network.
-                TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportTabItem.Type.CustomMovementClassDisplayMultipleNetworks, Res.FileResources.tu_propnetworks, networks, Project);
+                TabItemsManager.ShowOrCreate<StandardReportTabItem>(StandardReportTabItem.Type.CustomMovementClassDisplayMultipleNetworks, Res.FileResources.tu_propnetworks, networks, Project, Res.FileResources.tu_propnetworks * 100 + (int)e.Parameter);
             }));
         }
 
